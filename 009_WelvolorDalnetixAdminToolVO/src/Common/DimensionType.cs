@@ -1,0 +1,12 @@
+namespace Welvolor.Dalnetix.AdminTool.VO.Common;
+
+/// <summary>
+/// Value kind a dimension holds.
+/// </summary>
+public enum DimensionType
+{
+	Id,
+	Text,
+	Int,
+	Bool
+}

@@ -1,0 +1,3 @@
+namespace Welvolor.Dalnetix.AdminTool.VO.DataImport
+{
+}

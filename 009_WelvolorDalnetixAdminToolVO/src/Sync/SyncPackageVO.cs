@@ -1,0 +1,86 @@
+using Welvolor.Dalnetix.AdminTool.VO.Common;
+using Welvolor.Dalnetix.AdminTool.VO.Synchronization;
+using System;
+namespace Welvolor.Dalnetix.AdminTool.VO.Sync
+{
+    /// <summary>
+    /// Generated sync package for one client, ordered by SequenceNo.
+    /// </summary>
+    [Serializable()]
+    public class SyncPackageVO : AtVO
+    {
+
+        public SyncPackageVO()
+        {
+            Id = Guid.NewGuid();
+        }
+
+        public SyncPackageVO(Guid pId)
+        {
+            Id = pId;
+        }
+        /// <summary>
+        /// Hides the base Id with a Guid; reads through an AtVO reference return the base member.
+        /// </summary>
+        public new Guid Id { set; get; }
+        public string Status {set; get;}
+        public int RecordCount {set; get;}
+        public int Size {set; get;}
+        public string DBVersion {set; get;}
+
+    public DateTime? Created {set; get;}
+
+    public DateTime? Generated {set; get;}
+
+    public DateTime? Downloaded {set; get;}
+
+    public DateTime? Confirmed {set; get;}
+
+    public int SequenceNo {set; get;}
+
+
+    public Guid SyncClientId {set; get;}
+
+    public String Type {set; get;}
+
+    public String Stats {set; get;}
+
+    public Int64 MaxProcessedId {set; get;}
+
+    public Boolean BackupComplete {set; get;}
+
+
+    public DateTime? MAX_LASTCHANGE_PROCESSED_9505{set; get;}
+
+    public DateTime? DATE_REQUESTED_9505 {set; get;}
+
+    public String REQUESTEDHOST_9505 {set; get;}
+
+        /// <summary>
+        /// The three fields suffixed 9505 are not copied, so a clone always has them unset.
+        /// </summary>
+        public override AtVO Clone(Boolean pCloneId)
+        {
+            SyncPackageVO c = new SyncPackageVO();
+            if (pCloneId)
+            {
+                c.Id = Id;
+            }
+            c.Status = Status;
+            c.RecordCount = RecordCount;
+            c.Size = Size;
+            c.DBVersion = DBVersion;
+            c.Created = Created;
+            c.Generated = Generated;
+            c.Downloaded = Downloaded;
+            c.Confirmed = Confirmed;
+            c.SequenceNo = SequenceNo;
+            c.SyncClientId = SyncClientId;
+            c.Type = Type;
+            c.Stats = Stats;
+            c.MaxProcessedId = MaxProcessedId;
+            c.BackupComplete = BackupComplete;
+            return c;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Dalnetix.TransferOrder.Common
+{
+    /// <summary>
+    /// Uses the inherited bonus calculation without changes.
+    /// </summary>
+    public class CyroraSkCalculator : DifferentProductBonusCalculator
+    {
+    }
+}

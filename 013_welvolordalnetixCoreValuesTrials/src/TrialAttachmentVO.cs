@@ -1,0 +1,23 @@
+using System;
+using TelsaVio.Core.Values;
+
+namespace welvolor.dalnetix.Core.Values.Trials
+{
+    /// <summary>
+    /// Trial attachment record; each new instance gets a fresh Guid Id.
+    /// </summary>
+    public class TrialAttachmentVO : BaseVO
+    {
+        public TrialAttachmentVO()
+        {
+            Id = Guid.NewGuid();
+        }
+        /// <summary>
+        /// Takes the supplied Id unchanged to restore a known attachment.
+        /// </summary>
+        public TrialAttachmentVO(Guid pId)
+        {
+            Id = pId;
+        }
+    }
+}

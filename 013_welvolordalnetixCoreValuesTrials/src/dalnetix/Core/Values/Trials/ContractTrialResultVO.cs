@@ -1,0 +1,24 @@
+using System;
+using TelsaVio.Core.Values;
+
+namespace dalnetix.Core.Values.Trials
+{
+    /// <summary>
+    /// Namespace differs from the other trial types in these files: dalnetix.Core.Values.Trials.
+    /// </summary>
+    public class ContractTrialResultVO : BaseVO
+    {
+        /// <summary>
+        /// Overrides the sync name, so these sync as "ContractTrialResult".
+        /// </summary>
+        public override string SyncName => "ContractTrialResult";
+        public ContractTrialResultVO()
+        {
+            Id = Guid.NewGuid();
+        }
+        public ContractTrialResultVO(Guid pId)
+        {
+            Id = pId;
+        }
+    }
+}

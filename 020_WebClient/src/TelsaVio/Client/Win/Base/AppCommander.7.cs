@@ -1,0 +1,734 @@
+using PRIVONOR.Eforms.Contract.Common.Values.Resultset;
+using PRIVONOR.Messaging;
+using welvolor.dalnetix.Client.Smart.Views.Details;
+using welvolor.dalnetix.Client.Win.App;
+using welvolor.dalnetix.Client.Win.App.Forms;
+using welvolor.dalnetix.Client.Win.App.Forms.Activity;
+using welvolor.dalnetix.Client.Win.App.Forms.Base;
+using welvolor.dalnetix.Client.Win.App.Forms.ConsultingReports;
+using welvolor.dalnetix.Client.Win.App.Forms.Details;
+using welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract;
+using welvolor.dalnetix.Client.Win.App.Forms.Reports;
+using welvolor.dalnetix.Client.Win.App.Forms.TransferOrders;
+using welvolor.dalnetix.Client.Win.App.Forms.Updates;
+using dalnetix.Client.Win.App.Forms.Warehouse;
+using dalnetix.Client.Win.App.Forms.TrackingSystem;
+using welvolor.dalnetix.Client.Win.App.Media;
+using welvolor.dalnetix.Client.Win.App.Objects;
+using welvolor.dalnetix.Client.Win.App.Reports;
+using dalnetix.Client.Presentation.Details;
+using dalnetix.Client.Presentation.Shared;
+using dalnetix.Client.Win.Base.Interfaces;
+using welvolor.dalnetix.Client.Win.Base.Forms;
+using Infragistics.Win.UltraWinToolbars;
+using Dalnetix.CallCenter.Views;
+using Dalnetix.Client.Win.GrossToNet;
+using Dalnetix.Client.Win.Issues;
+using Dalnetix.Consulting.Views;
+using Dalnetix.Core.ServiceLocator;
+using Dalnetix.Core.Values.TransferOrders;
+using WinClient.Mobile.Queries;
+using dalnetix.Core.Values.TransferOrders;
+using Dalnetix.WinClient.Controls.TransferOrder;
+using welvolor.dalnetix.Core.Objects.TransferOrders;
+using welvolor.dalnetix.Core.Values.TransferOrder;
+using welvolor.dalnetix.Client.Win.App.Forms.Finance.Expense;
+using TelsaVio.Client.Win.Base.Forms;
+using TelsaVio.Client.Win.Base.Services;
+using dalnetix.Client.Win.SharedStrings.Resources;
+using TelsaVio.Core.Contracts.Service.BusinessObjects;
+using TelsaVio.Core.Values;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Drawing;
+using System.Linq;
+using System.Reactive.Disposables;
+using System.Windows;
+using System.Windows.Forms;
+using dalnetix.Client.Smart.Views.Details.DynamicFields;
+using dalnetix.Client.Smart.Views.EventManagement;
+using dalnetix.Client.Win.Base.Services;
+using welvolor.dalnetix.Client.Win.App.Forms.Surveys;
+using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
+using welvolor.dalnetix.Client.Win.Base.Services;
+using dalnetix.Client.Objects.Base;
+using dalnetix.Client.Presentation.Main;
+using dalnetix.Client.Win.Base;
+using welvolor.dalnetix.Client.Win.App.Forms.Flyers;
+using dalnetix.Client.Win.GrossToNet;
+using dalnetix.Client.Presentation.TransferOrders;
+using dalnetix.Client.Smart.Views.TransferOrders;
+using Infragistics.Win;
+using ReactiveUI;
+using dalnetix.Client.Smart.Views.Details;
+using Welvolor.Dalnetix.Common.Business;
+using Welvolor.Dalnetix.Common.Service.Contract.Values.EntityContainer;
+using Dalnetix.Consulting.Views;
+using Welvolor.Dalnetix.Common.Business.Modules;
+using System.Security.Cryptography.X509Certificates;
+using welvolor.dalnetix.Client.Win.App.Forms.Cure;
+using System.Data.SqlClient;
+using System.Reactive;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
+using Dalnetix.Client.Presentation.Main;
+using System.Security.Cryptography;
+using System.Text.Json;
+using WinClient.Mobile.Agent.ModelsV2;
+using PRIVONOR.Core.Environment;
+using PRIVONOR.Messaging.Model.Objects.ProfileEntries;
+using dalnetix.Communication.Messages;
+using dalnetix.Shared;
+using Dalnetix.Templates;
+using Dalnetix.TOrder.Service;
+using WinClient.Mobile.Queries.Options;
+using WinClient.Mobile.Queries.Queries;
+using Eforms.Print.Output.Models.TransferOrders;
+using Dalnetix.Finance.Api.Refitters.Models;
+using Dalnetix.Resources;
+using Infragistics.Win.UltraWinEditors;
+using Dalnetix.Finance;
+
+namespace TelsaVio.Client.Win.Base
+{
+    public partial class AppCommander
+    {
+        /// <summary>
+        /// Screens raise this handler to ask for a window by form type. It is async void, so an
+        /// exception thrown after an await is not returned to the raiser of the event. Most cases
+        /// cast Parameters to object[]. A null Parameters passes through the cast as null, but any
+        /// other non-array value throws InvalidCastException.
+        /// </summary>
+        private async void GuiRequestor_FormDisplayDemanded(object sender, GuiRequestor.FormDisplayDemandedEventArgs e)
+        {
+            switch (e.FormType)
+            {
+                case GuiRequestor.FormTypes.MainPage:
+                    fdispHomePage();
+                    break;
+
+                case GuiRequestor.FormTypes.OrgStructure:
+                    await fdispOrgStructure((object[])e.Parameters);
+                    break;
+
+                // Only one media document is kept. If one is already open it is brought forward
+                // and no second view model is created.
+                case GuiRequestor.FormTypes.Media:
+                    {
+                        object o = FindDocument(typeof(MediaView));
+                        if (o != null)
+                        {
+                            ShowDocument(o);
+                            break;
+                        }
+
+                        var vm = Locator.Get<MediaViewModel>();
+                        this.ShowReactiveWpf<MediaView, MediaViewModel>(vm, Strings.capMedia);
+                        break;
+                    }
+
+                case GuiRequestor.FormTypes.Planner:
+                    await fdispPlanner((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.PlanEventMulti:
+                    fdispPlanEventMulti((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.PersonDetail:
+                    fdispPersonDetail((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.InstitutionDetail:
+                    fdispInstitutionDetail((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.InstitutionUnitDetail:
+                    fdispInstitutionUnitDetail((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.DynamicFieldDetail:
+                    this.fdispWpfDialog<DynamicFieldView>((object[])e.Parameters, false, false, new System.Windows.Size(1100, 720));
+                    break;
+
+                case GuiRequestor.FormTypes.ActReport:
+                    fdispActivityReport((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.PlanGeneralEvent:
+                    fdispPlanGeneralEvent((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.CloseDay:
+                    fdispCloseDay((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.Admin:
+                    fdispAdmin((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.About:
+                    fdispAbout();
+                    break;
+
+                case GuiRequestor.FormTypes.SupportFRM:
+                    this.fdispWpfDialog<SupportFRM>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.PlanEventMultiDay:
+                    fdispPlanEventMultiDay((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.PlanEventMultiDoubleVisit:
+                    fdispPlanEventMultiDoubleVisit((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.Finance_ExpenseDiary_EntryFRM:
+                    fdispFinance_ExpenseDiary_EntryFRM((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.Finance_Contract_ContractListFRM:
+                    fdispFinance_Contract_ContractListFRM((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.Finance_Contract_ContractFRM:
+                    await fdispFinance_Contract_ContractFRM((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.Finance_ExportedContractsFRM:
+                    fdispExportedContractsFRM((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.MarkTopClientsFRM:
+                    fdispMarkTopClients((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.ProfilesMultiEditor:
+                    fdispProfilesMultiEditor((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.ProfileSelector:
+                    fdispProfileSelector((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.Finance_SalesDataMainFRM:
+                    fdispSalesDataMain();
+                    break;
+
+                case GuiRequestor.FormTypes.UpdateRequestListFRM:
+                    fdispUpdateRequests((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.TMListFRM:
+                    fdispTeritoryManagement((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.TMTransferReportFRM:
+                    fdispTeritoryManagementReport((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.RSReportManagerFRM:
+                    fdispRSReportManager((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.CustomReportsFRM:
+                    // Parameters is searched for a CustomReports value. If there is none, or
+                    // Parameters is null, clkToo stays null and the parameters are passed on
+                    // unchanged.
+                    var clkToo = (CustomReports?)e.Parameters?.OfType<CustomReports>().FirstOrDefault();
+                    var prmRep = e.Parameters;
+                    if (clkToo.HasValue)
+                    {
+                        BaseReportViewModel repVm=null;
+                        // WarehouseTransfer is the only report kind that gets its own view model
+                        // here. Every other kind leaves repVm null, and the parameters go on
+                        // untouched.
+                        if(clkToo.Value== CustomReports.WarehouseTransfer)
+                            repVm = new WarehouseReportViewModel();
+
+                        // The view model is placed first in the array. Union also drops duplicate
+                        // entries. For example, { Warehouse, Warehouse, x } becomes { vm,
+                        // Warehouse, x }.
+                        if (repVm != null)
+                            prmRep = new object[] { repVm }.Union(prmRep ?? Array.Empty<object>()).ToArray();
+                    }
+                    this.fdispWpf<CustomReportView>(prmRep);
+                    break;
+
+                case GuiRequestor.FormTypes.RSReportFRM:
+                    await fdispRSReport((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.MainSearchFRM:
+                    fdispMainSearch((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.ConfirmCloseDaysFRM:
+                    fdispConfirmCloseDays((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.WarehouseFRM:
+                    this.fdisp<WarehouseFRM>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.SalesDataProductPriceListFRM:
+                    fdispSalesDataProductPriceListFRM();
+                    break;
+
+                case GuiRequestor.FormTypes.TrackingSystemFRM:
+                    this.fdispWpfDialog<TrackingSystemFRM>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.UserProfilesHistoryFRM:
+                    fdispUserProfilesHistory((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.TransferOrderListFRM:
+                    fdispTransferOrderList((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.TransferOrderDetailFRM:
+                    ShowTransferOrderDetail((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.TrackingEntryFRM:
+                    this.fdisp<TrackingEntryFRM>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.DynamicFieldHistoryFRM:
+                    fdispDynamicFieldHistory((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.UpdateRequestTypeSelectorFRM:
+                    fdispUpdateRequestTypeSelector((object[])e.Parameters);
+                    break;
+                case GuiRequestor.FormTypes.UpdateRequestDetailFRM:
+                    fdispUpdateRequestDetail((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.WarehouseTransferFRM:
+                    this.fdispDialog<WarehouseTransferFRM>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.ChangeMultiStatesFRM:
+                    this.fdispDialog<welvolor.dalnetix.Client.Win.App.Forms.ChangeMultiStatesFRM>((object[])e.Parameters);
+                    break;
+                case GuiRequestor.FormTypes.TMDetailFRM:
+                    this.fdispDialog<TMDetailFRM>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.CoFieldHistoryFRM:
+                    this.fdispDialog<CoFieldHistoryFRM>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.GridConfigFRM:
+                    this.fdispDialog<GridConfigFRM>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.ContactInfoEditFRM:
+                    this.ShowWpfDialog<ContactInfoEditViewModel>((object[])e.Parameters);
+                    break;
+                    
+                case GuiRequestor.FormTypes.EventManagement:
+                    this.fdispWpf<EventManagementView>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.SyncView:
+                    fdispSyncView((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.CustomFieldMultiChangeFRM:
+                    this.fdispDialog<CustomFieldMultiChangeFRM>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.GraphicPopupPickerFRM:
+                    fdispGraphicPopupPickerFRM((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.ClmPresentationFRM:
+                    this.fdispDialog<ClmPresentationFRM>((object[])e.Parameters);
+                    break;
+                case GuiRequestor.FormTypes.ClmPresentationNewFRM:
+                    this.fdispDialog<ClmPresentationNewFRM>((object[])e.Parameters);
+                    break;
+                case GuiRequestor.FormTypes.CallCenter:
+                    this.fdispWpf<CallCenterDashboard>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.BudgetAnalyzerView:
+                    this.fdispWpf<BudgetAnalysis>((object[])e.Parameters);
+                    break;
+                case GuiRequestor.FormTypes.BudgetPortfolioView:
+                    this.fdispWpf<PortfolioManager>((object[])e.Parameters);
+                    break;
+                case GuiRequestor.FormTypes.BudgetOfferView:
+                    this.fdispWpf<Offers>((object[])e.Parameters);
+                    break;
+                case GuiRequestor.FormTypes.Consulting:
+                    DisplayConsultingModule((object[])e.Parameters);
+                    break;
+                case GuiRequestor.FormTypes.ProductBatch:
+                    this.fdispDialog<ProductBatchFRM>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.PersonOnlineEdit:
+                    this.fdispWpfDialog<PersonOnlineEdit>((object[])e.Parameters);
+                    break;
+                    
+                case GuiRequestor.FormTypes.PersonOnlineEditSYTEVIA:
+                    this.fdispWpfDialog<SyteviaPersonEdit>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.PersonOnlineEditCallCenter:
+                    this.fdispWpfDialog<PersonOnlineEditCallCenter>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.GrossToNetListModule:
+                    this.fdispModule<GrossToNetListModule>((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.FormTypes.GrossToNetDetailDialog:
+                    fdispGrossToNetDetailDialog((object[])e.Parameters);
+                    break;
+                case GuiRequestor.FormTypes.ListSelector:
+                    this.fdispWpfDialog<ListSelector>((object[])e.Parameters);
+                    break;
+                case GuiRequestor.FormTypes.IssueListModule:
+                    this.fdispModule<IssueListModule>((object[])e.Parameters);
+                    break;
+                case GuiRequestor.FormTypes.IssueDetailDialog:
+                    fdispIssueDetailDialog((object[])e.Parameters);
+                    break;
+                case GuiRequestor.FormTypes.CertificateSelector:
+                    this.fdispWpfDialog<CertificateSelector>((object[])e.Parameters);
+                    break;
+                case GuiRequestor.FormTypes.CertificatePassword:
+                    this.fdispWpfDialog<CertificatePassword>((object[])e.Parameters);
+                    break;
+
+                // The dictionary works in both directions. LoginName goes in, and PasswordHash is
+                // read back after fdispChangePassword completes.
+                case GuiRequestor.FormTypes.ChangePasswordFRM:
+                    var dict = new Dictionary<string, object>();
+                    // A null Parameters throws here, because Length is read without a null check.
+                    // An empty array simply opens the dialog with no login name.
+                    if (((object[])e.Parameters).Length != 0)
+                    {
+                        dict.Add("LoginName", ((object[])e.Parameters)[0].ToString());
+                    }
+                    await fdispChangePassword(dict);
+                    // The current user's hash is updated only when a non-null PasswordHash comes
+                    // back. A missing key or a null value leaves the stored hash as it is.
+                    if (dict.ContainsKey("PasswordHash") && dict["PasswordHash"] != null)
+                    {
+                        AppSession.Instance.CurrentUser.setPwdHash(dict["PasswordHash"].ToString(), AppSession.Instance.CurrentUser.Values);
+                    }
+                    break;
+
+                case GuiRequestor.FormTypes.DeliveriesListFRM:
+                    this.fdispWpfDialog<DeliveriesList>((object[])e.Parameters, true);
+                    break;
+
+                case GuiRequestor.FormTypes.VoucherDetailFRM:
+                    this.fdispWpfDialog<VoucherDetail>((object[])e.Parameters, true);
+                    break;
+                    
+                case GuiRequestor.FormTypes.MultiAssessmentCreatorFRM:
+                    this.fdispWpfDialog<MultiAssessmentCreator>((object[])e.Parameters, true);
+                    break;
+
+                // The requester's dictionary must be the first parameter and must contain
+                // "loginName". A missing key throws KeyNotFoundException. The outcome is written
+                // into the same dictionary under "result", so the caller reads it after the event
+                // returns.
+                case GuiRequestor.FormTypes.Reauthenticate:
+                    Dictionary<string, object> value = ((object[])e.Parameters)[0] as Dictionary<string, object>;
+                    value["result"]= ShowReauthenticateWindow(value["loginName"]?.ToString());
+                    break;
+
+                case GuiRequestor.FormTypes.ShowMessageBox:
+                    // The first parameter must be a dictionary with the keys "caption", "text",
+                    // "button" and "image". A missing key throws. "button" and "image" must hold
+                    // values of the matching StyledMessageBoxFRM enum types, or the unboxing casts
+                    // throw.
+                    Dictionary<string, object> valueCaption = ((object[])e.Parameters)[0] as Dictionary<string, object>;
+                    var captionTxt = valueCaption["caption"].ToString();
+                    var messageTxt = valueCaption["text"].ToString();
+                    var button = (StyledMessageBoxFRM.StyledMessageBoxButton)valueCaption["button"];
+                    var image = (StyledMessageBoxFRM.StyledMessageBoxImage)valueCaption["image"];
+                    
+                    var result = StyledMessageBoxFRM.Show(captionTxt,messageTxt,button, image);
+                    // The chosen button is returned to the requester through the same dictionary
+                    // under "result".
+                    valueCaption["result"] = result;
+                    break;
+                // BIManagement is handled as a request that does nothing. This keeps it from
+                // reaching the default branch and its "not available" warning.
+                case GuiRequestor.FormTypes.BIManagement:
+                    break;
+                // Any form type without a case here only shows a warning. Nothing is opened.
+                default:
+                    AppMessageBox.Show("Requested form is not available!");
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Decides whether a transfer order detail opens in the WPF OrderDetail dialog or in the
+        /// Windows Forms TransferOrderDetailFRM. The choice depends on the module setting and on
+        /// the order's FSM type key.
+        /// </summary>
+        public void ShowTransferOrderDetail(object[] parameters)
+        {
+            // The type key can come from several kinds of parameter. Each later source overrides
+            // an earlier one, in this order: template id, instance BO, instance VO, FSM type VO.
+            // For example, if both a TO_TEMPLATE entry and a TOtemplateFSMTypeVO are passed, the
+            // FSM type's key wins.
+            string toTypeKey = null;
+            var param = parameters?.OfType<Dictionary<string, string>>().FirstOrDefault();
+            
+            // The template is loaded only when TO_TEMPLATE is present. The value must parse as a
+            // Guid, or the Guid constructor throws.
+            if (param != null && param.ContainsKey("TO_TEMPLATE"))
+            {
+                var tempBo = new TOtemplateBO(new TOtemplateVO(new Guid(param["TO_TEMPLATE"])));
+                tempBo.ensureLoaded();
+                toTypeKey = tempBo.Values.TOtemplateFSMType.TypeKey;
+            }
+
+            // When the WPF detail is switched off, every order uses the Windows Forms detail, and
+            // none of the key lookups below matter.
+            if (AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>().ShowWpfFormForDetail)
+            {
+                // The per-type check runs only when the forbidden list has entries. A null or
+                // empty list sends every order to the WPF dialog.
+                if (AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>().WpfFormForbiddenForFSMTypes != null &&
+                     AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>().WpfFormForbiddenForFSMTypes.Count > 0)
+                {
+                    var boParam = parameters?.OfType<TOtemplateInstanceBO>().FirstOrDefault();
+                    if (boParam != null)
+                    {
+                        // If loading fails, the key is read with null-conditional access, so a
+                        // partly loaded BO gives a null key instead of throwing.
+                        if (boParam.EnsureLoaded(ensureLoadedTOtemplate: true, ensureLoadedTOtemplateFSMType:true))
+                        {
+                            toTypeKey = boParam.Values.TOtemplate.TOtemplateFSMType.TypeKey;
+                        }
+                        else
+                        {
+                            toTypeKey = boParam.Values?.TOtemplate?.TOtemplateFSMType?.TypeKey;
+                        }
+                    }
+
+                    var voParam = parameters?.OfType<TOtemplateInstanceVO>().FirstOrDefault();
+                    if (voParam != null)
+                    {
+                        // Unlike the BO branch, this one does not check the EnsureLoaded result.
+                        // It dereferences TOtemplate and its FSM type directly.
+                        var bo = new TOtemplateInstanceBO(voParam);
+                        bo.EnsureLoaded(ensureLoadedTOtemplate: true, ensureLoadedTOtemplateFSMType: true);
+                        toTypeKey = bo.Values.TOtemplate.TOtemplateFSMType.TypeKey;
+                    }
+
+                    var fsmParam = parameters?.OfType<TOtemplateFSMTypeVO>().FirstOrDefault();
+                    if (fsmParam != null)
+                    {
+                        toTypeKey = fsmParam.TypeKey;
+                    }
+
+                    // A type key on the forbidden list falls back to the Windows Forms detail. Any
+                    // other key, including one that was never found, opens OrderDetail.
+                    if (AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>().WpfFormForbiddenForFSMTypes.Contains(toTypeKey))
+                    {
+                        fdispTransferOrderDetailInternal(parameters);
+                    }
+                    else
+                    {
+                        this.fdispWpfDialog<OrderDetail>(parameters, true, AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>().ShowDetailInFullScreen);
+                    }
+                }
+                else
+                {
+                    this.fdispWpfDialog<OrderDetail>(parameters, true, AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>().ShowDetailInFullScreen);
+                }
+
+                return;
+            }
+
+            fdispTransferOrderDetailInternal(parameters);
+        }
+
+        /// <summary>
+        /// Opens the Windows Forms transfer order detail. Each failure is reported through
+        /// showErrorMessage and is not rethrown.
+        /// </summary>
+        private void fdispTransferOrderDetailInternal(object[] parameters)
+        {
+
+            try
+            {
+                var ids = parameters?.OfType<TOtemplateInstanceBO>().FirstOrDefault();
+                // An order passed as a BO is opened only once. If its id is already in
+                // OpenedOrders, the request is ignored. The id is recorded before the form is
+                // built, so a second request that arrives during initialization is also ignored.
+                // This guard applies only to BO parameters; a VO or a template opens with no
+                // duplicate check.
+                if (ids != null)
+                {
+                    if (AppSession.Instance.OpenedOrders.Contains(ids.Values.Id))
+                        return;
+
+                    AppSession.Instance.OpenedOrders.Add(ids.Values.Id);
+                }
+
+                var pdId = PerfMonAuditor.StartMeasure(PerfMonAuditor.AuditActionType.FormDisplay, typeof(TransferOrderDetailFRM).Name);
+
+                // The default display state is switched on while the form initializes. The finally
+                // block switches it off again, even if InitializeForm throws.
+                pdispDefault(true);
+
+                var frm = new TransferOrderDetailFRM();
+
+                // With null parameters the form is created but not initialized.
+                if (parameters != null)
+                    frm.InitializeForm(parameters);
+
+                PerfMonAuditor.EndMeasure(pdId);
+                // The form is shown only when DialogResult is not Abort after initialization. On
+                // Abort the form is never shown.
+                if (frm.DialogResult != DialogResult.Abort)
+                {
+                    pdispDefault(false);
+                    frm.BringToFront();
+                    // The module setting chooses a modeless window or a modal dialog. In both
+                    // cases the main window is the owner.
+                    if (AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>().ShowDetailNonModal)
+                        frm.Show(this.MainWindow);
+                    else
+                        frm.ShowDialog(this.MainWindow);
+                }
+            }
+            catch (Exception ex)
+            {
+                AppSession.showErrorMessage(ex);
+            }
+            finally
+            {
+                pdispDefault(false);
+            }
+        }
+
+        /// <summary>
+        /// Keeps a single consulting document. A later request loads the new parameters into the
+        /// existing view instead of opening a second one.
+        /// </summary>
+        private void DisplayConsultingModule(object[] parameters)
+        {
+            var document = FindDocument(typeof(ConsultingControl)) as WpfDocument;
+            if (document == null)
+            {
+                this.fdispWpf<ConsultingControl>(parameters);
+                return;
+            }
+
+            var view = (ConsultingControl)document.View;
+            // A view whose DataContext is not a BaseViewModel skips re-initialization but is still
+            // recalculated and shown.
+            var vm = view.DataContext as BaseViewModel;
+            if (vm != null)
+            {
+                // If re-initialization fails, the existing document is neither recalculated nor
+                // brought forward. A message appears only when the error carries text.
+                var initResult = vm.InitializeData(parameters);
+                if (initResult.Code != BaseViewModel.InitializeErrorInfo.ErrorCode.No)
+                {
+                    if(!string.IsNullOrEmpty(initResult.Message))
+                        AppMessageBox.Show(initResult.Message);
+                    return;
+                }
+            }
+            view.Recalculate();    
+            ShowDocument(document);
+        }
+
+        /// <summary>
+        /// Handles non-window requests: synchronization, restart and logout.
+        /// </summary>
+        private void GuiRequestor_ActionDemanded(object sender, GuiRequestor.ActionDemandedEventArgs e)
+        {
+            switch (e.ActionType)
+            {
+                // SyncView and UnversalField share the same handler and receive the same
+                // parameters.
+                case GuiRequestor.ActionTypes.SyncView:
+                case GuiRequestor.ActionTypes.UnversalField:
+                    fdispSyncView((object[])e.Parameters);
+                    break;
+                // RestartApplication and StopAcceptingOrders both go through fdispAutoRestart.
+                // Only the flag passed differs: true for a restart, false to stop accepting
+                // orders.
+                case GuiRequestor.ActionTypes.RestartApplication:
+                    fdispAutoRestart(true);
+                    break;
+                case GuiRequestor.ActionTypes.StopAcceptingOrders:
+                    fdispAutoRestart(false);
+                    break;
+                case GuiRequestor.ActionTypes.Logout:
+                    fdispLogout();
+                    break;
+                // An unknown action type only shows a warning. Nothing is run.
+                default:
+                    AppMessageBox.Show("Requested action is not available!");
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Handles requests to show embedded controls rather than full windows. As with forms,
+        /// Parameters must be null or an object[], or the cast throws.
+        /// </summary>
+        private void GuiRequestor_CtrlDisplayDemanded(object sender, GuiRequestor.CtrlDisplayDemandedEventArgs e)
+        {
+            switch (e.CtrlDisplayType)
+            {
+                case GuiRequestor.CtrlDisplayTypes.ActivityReportSummary:
+                    cdispActivityReportSummary((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.CtrlDisplayTypes.NoteEditor:
+                    cdispNoteEditor((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.CtrlDisplayTypes.TextEditorCtrl:
+                    cdispTextEditor((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.CtrlDisplayTypes.ComboBoxCtrl:
+                    cdispComboBox((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.CtrlDisplayTypes.PersInstSelGridCtrl:
+                    cdispPersInstSelectorGrid((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.CtrlDisplayTypes.StdQnrSelectorCtrl:
+                    cdispStdQnrSelector((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.CtrlDisplayTypes.EDEntryDetailCtrl:
+                    cdispEDEntryDetail((object[])e.Parameters);
+                    break;
+
+                case GuiRequestor.CtrlDisplayTypes.ContractCommissionDetailCtrl:
+                    cdispContractCommissionDetail((object[])e.Parameters);
+                    break;
+
+                // An unknown control type only shows a warning. Nothing is shown.
+                default:
+                    AppMessageBox.Show("Requested control display is not available!");
+                    break;
+            }
+        }
+    }
+}

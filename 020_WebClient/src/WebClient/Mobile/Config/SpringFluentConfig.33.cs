@@ -1,0 +1,6 @@
+namespace WebClient.Mobile.Config
+{
+	public partial class SpringFluentConfig
+	{
+	}
+}

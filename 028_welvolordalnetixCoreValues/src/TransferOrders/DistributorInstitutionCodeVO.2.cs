@@ -1,0 +1,5 @@
+using TelsaVio.Core.Values;
+
+namespace welvolor.dalnetix.Core.Values.TransferOrders
+{
+}

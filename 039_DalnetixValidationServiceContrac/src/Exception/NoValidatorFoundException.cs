@@ -1,0 +1,12 @@
+using System;
+
+namespace Dalnetix.Validation.Service.Contract.Exception
+{
+    /// <summary>
+    /// Exception type that carries no message or inner exception.
+    /// </summary>
+    public class NoValidatorFoundException : ApplicationException
+    {
+        public NoValidatorFoundException() { }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Dalnetix.CyclePlan.Dto.Helper;
+
+/// <summary>
+/// Has no members.
+/// </summary>
+class PlanHelper
+{
+}

@@ -1,0 +1,50 @@
+using System;
+using Dalnetix.Core.Domain;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using Dalnetix.ActivityCR.Service.Contract;
+
+
+namespace Dalnetix.Common.Domain
+{
+    /// <summary>
+    ///   ProductGroup is a table for eriditp entities which contains list of products.
+    ///   ProductGroup inherited from the 'BaseObject' type.
+    /// </summary>
+    [Serializable]
+    public class ProductGroup : BaseObject
+    {
+        #region Constructors
+        public ProductGroup()
+        {
+            BeTypeNumber = 607;
+        }
+
+        /// <summary>
+        /// Sets only Id; type number 607 is set only by the parameterless constructor.
+        /// </summary>
+        public ProductGroup(Guid id)
+        {
+            Id = id;
+        }
+        #endregion
+
+        #region Properties
+
+        public virtual string Name { get; set; }
+
+        public virtual string Description { get; set; }
+
+        public virtual CostCenter CostCenter { get; set; }
+
+        public virtual DramerexType ProductGroupType { get; set; }
+
+        /// <summary>
+        /// Null until assigned; no constructor creates it.
+        /// </summary>
+        public virtual IList<ProductGroupItem> ProductGroupItems { get; set; }
+
+        #endregion
+    }
+
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Xml.Serialization;
+using Dalnetix.Core.Domain;
+
+namespace Dalnetix.Common.Domain
+{
+    [Serializable]
+    public class SysInfo : BaseObject
+    {
+        /// <summary>
+        /// Every new record starts active and internal; callers override Flag or Origin only when
+        /// they need something else.
+        /// </summary>
+        public SysInfo()
+        {
+            this.Flag = ObjectState.Active;
+            this.Origin = ObjectOrigin.Internal;
+        }
+
+        public virtual string Data { get; set; }
+
+        public virtual string Description { get; set; }
+
+        public virtual string Key { get; set; }
+
+        public virtual string Value { get; set; }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using Dalnetix.Common.Dao.Contract;
+using Dalnetix.Common.Domain;
+using Dalnetix.Core.Dao;
+using Dalnetix.Core.Dao.Hibernate;
+using NHibernate;
+using NHibernate.Criterion;
+
+namespace Dalnetix.Common.Dao.Hibernate
+{
+    public class LinkUserRelDao : HibernateDao<LinkUserRel>, ILinkUserRelDao
+    {
+        /// <summary>
+        /// A null type returns links of every type for the user.
+        /// </summary>
+        public IList<LinkUserRel> FindByUserAndType(Guid user, Guid? type)
+        {
+            ICriteria criteria = DoGetSession(true).CreateCriteria<LinkUserRel>();
+            criteria.AddActiveFlag();
+
+            criteria.Add(Restrictions.Where<LinkUserRel>(ag => ag.User.Id == user));
+            if (type != null)
+            {
+                criteria.Add(Restrictions.Where<LinkUserRel>(ag => ag.Link.LinkType.Id == type));
+            }
+            // The inner criteria filters the joined Link and still returns LinkUserRel rows.
+            ICriteria innerCriteria = criteria.CreateCriteria("Link");
+            innerCriteria.AddActiveFlag().AddValidityFilter();
+
+            return innerCriteria.List<LinkUserRel>();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Dalnetix.Consulting.Presentation.Simulation
+{
+    /// <summary>
+    /// Pays Base each month until PensionYear.
+    /// </summary>
+    public class OtherIncomeSimulationItem : PensionSuppressedIncomeSimulationItem
+    {
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace welvolor.dalnetix.Core.Values.RelationMap
+{
+    /// <summary>
+    /// Bit flags that can be combined; All = 255 covers the eight bits defined here.
+    /// </summary>
+    [Flags]
+    public enum RelationType
+    {
+        None = 0,
+        Recommendation = 1,
+        Employee = 2,
+        Cooperative = 4,
+        Catchment = 8,
+        TargetGroup = 16,
+        Visited = 32,
+        Distributors = 64,
+        Chain = 128,
+        /// <summary>
+        /// Add any new flag at 256 or above; All will not include it unless it is updated.
+        /// </summary>
+        All = 255
+    }
+}

@@ -1,0 +1,10 @@
+namespace welvolor.dalnetix.Core.Values.RelationMap
+{
+    /// <summary>
+    /// One edge of the map; only the target node is held, not a relation kind.
+    /// </summary>
+    public class RelationshipDto
+    {
+        public GeneralNodeDto Target { get; set; }
+    }
+}

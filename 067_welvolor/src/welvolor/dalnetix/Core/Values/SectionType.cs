@@ -1,0 +1,210 @@
+namespace welvolor.dalnetix.Core.Values
+{
+    /// <summary>
+    /// List of pages in Dalnetix.com
+    /// </summary>
+    public enum SectionType
+    {
+        //When page is not listed in ENUM
+        Other = 0,
+        /// <summary>
+        /// Values are stored numerically; append new pages only at the end.
+        /// </summary>
+        Login = 1,
+        HomePage = 2,
+        PersonSearch = 3,
+        InstitutionSearch = 4,
+        SalesData = 5,
+        DataCheck = 6,
+        ExpenseDiary = 7,
+        Contracts = 8,
+        TerritoryManagement = 9,
+        Activity = 10,
+        Logistics = 11,
+        Reports = 12,
+        Warehouse = 13,
+        UserProfiles = 14,
+
+        /// <summary> Brilevik Web Client </summary>
+        SpecialReports = 15,
+
+        /// <summary> Brilevik Web Client </summary>
+        AlarmSettings = 16,
+
+        /// <summary> Brilevik Web Client </summary>
+        RatingCriteria = 17,
+
+        /// <summary> Brilevik Web Client </summary>
+        Dashboards = 18,
+
+        /// <summary> Brilevik Web Client </summary>
+        TrackingSystem = 19,
+
+        /// <summary> Brilevik Web Client </summary>
+        All = 20,
+
+        /// <summary> Brilevik Web Client </summary>
+        OrgStructure = 21,
+
+        /// <summary> Brilevik Web Client </summary>
+        Planner = 22,
+
+        /// <summary> Brilevik Web Client </summary>
+        BudgetPlan = 23,
+
+        /// <summary> Brilevik Web Client </summary>
+        Inventory = 24,
+
+        /// <summary> Brilevik Web Client </summary>
+        Imports = 25,
+
+        /// <summary> Brilevik Web Client </summary>
+        Invoices = 26,
+
+        /// <summary> Brilevik Web Client </summary>
+        TransferOrders = 27,
+
+        /// <summary> Brilevik Web Client </summary>
+        Elearning = 28,
+
+        /// <summary> Brilevik Web Client </summary>
+        AppContainer = 29,
+
+        /// <summary> Brilevik Web Client </summary>
+        UpdateRequest = 30,
+
+        /// <summary> Brilevik Web Client </summary>
+        SalesDiscount = 31,
+
+        /// <summary> Brilevik Web Client </summary>
+        EventManagement = 32,
+
+        /// <summary> Brilevik Web Client </summary>
+        EventAttendee = 33,
+
+        /// <summary> Brilevik Web Client </summary>
+        Search = 34,
+
+        /// <summary> Brilevik Web Client </summary>
+        SearchConfig = 35,
+
+        /// <summary> Brilevik Web Client </summary>
+        Catchment = 36,
+
+        /// <summary> Brilevik Web Client </summary>
+        CallCenter = 37,
+
+        /// <summary> Brilevik Web Client </summary>
+        Consulting = 38,
+
+        /// <summary> Brilevik Web Client </summary>
+        ClientTrial = 39,
+
+        /// <summary> Brilevik Web Client </summary>
+        InstitutionDetail = 40,
+
+        /// <summary> Brilevik Web Client </summary>
+        Social = 41,
+
+        /// <summary> Brilevik Web Client </summary>
+        Administration = 42,
+
+        /// <summary> Brilevik Web Client </summary>
+        AttendeePayments = 43,
+
+        /// <summary> Brilevik Web Client </summary>
+        Comissions = 44,
+
+        /// <summary> Brilevik Web Client </summary>
+        Events = 45,
+
+        /// <summary> Brilevik Web Client </summary>
+        Garants = 46,
+
+        /// <summary> Brilevik Web Client </summary>
+        Mailing = 47,
+
+        /// <summary> Brilevik Web Client </summary>
+        MoblieClient = 48,
+
+        /// <summary> Brilevik Web Client </summary>
+        PersonDetail = 49,
+
+        /// <summary> Brilevik Web Client </summary>
+        Tools = 50,
+
+        /// <summary> Brilevik Web Client </summary>
+        GrossToNet = 51,
+
+        /// <summary> Brilevik Web Client </summary>
+        CLM = 52,
+
+        /// <summary> Brilevik Web Client </summary>
+        CallReport = 53,
+
+        /// <summary> Brilevik Web Client </summary>
+        Issues = 54,
+
+        /// <summary> Brilevik Web Client </summary>
+        BrandPromo = 55,
+
+        /// <summary> Brilevik Web Client </summary>
+        Settings = 56,
+
+        /// <summary> Brilevik Web Client </summary>
+        ProductPrices = 57,
+
+        /// SEC portal:s
+        TargetGroup = 58,
+
+        /// <summary> **** Available in: 1,3 **** </summary>
+        Help = 59,
+
+        /// <summary> **** Available in: 1,3 **** </summary>
+        CustomerDetail = 60,
+
+        /// <summary> **** Available in: 1,3 **** </summary>
+        Announcements = 61,
+
+        /// <summary> **** Available in: 1,3 **** </summary>
+        Tenders = 62,
+
+        /// <summary> **** Available in: 1,3 **** </summary>
+        EForm = 63,
+
+        /// <summary> **** Available in: 1,3 **** </summary>
+        Offers = 64,
+
+        /// <summary> **** Available in: 1 **** </summary>
+        CoGs = 65,
+
+        /// <summary> **** Available in: 1 **** </summary>
+        DirectSales = 66,
+
+        /// <summary> **** Available in: 1 **** </summary>
+        CyclePlan = 67,
+
+        /// <summary> **** Available in: 1 **** </summary>
+        GM = 68,
+
+        /// <summary> Available in: 1,2 **** </summary>
+        TrackingDiary = 69,
+
+        /// <summary> **** Available in: 1 **** </summary>
+        Audit = 70,
+
+        /// <summary> **** Available in: 1,3 **** </summary>
+        Media = 71,
+        /// <summary>
+        /// Values after this point are added in order without a marker of where they are available.
+        /// </summary>
+        Account = 72,
+        OrgUnit = 73,
+        Notes = 74,
+
+        /// <summary> Task - ToDo functionality </summary>
+        Tasks = 75,
+        Notifications = 76,
+        GDPR = 77
+    }
+}

@@ -1,0 +1,28 @@
+namespace Dalnetix.Client.Win.Environments
+{
+    public enum SqlSetupMode
+    {
+        /// <summary>
+        /// Install, upgrade and patch are the three setup paths.
+        /// </summary>
+        Install,
+        Upgrade,
+        Patch,
+    }
+
+    public enum SqlServerState
+    {
+        /// <summary>Service runs, queries answer.</summary>
+        Ready,
+        /// <summary>No instance on this machine.</summary>
+        Install,
+        /// <summary>Engine is too old for current databases: upgrade or replace.</summary>
+        MajorUpgrade,
+        /// <summary>Same generation, lower patch level.</summary>
+        Patch,
+        /// <summary>
+        /// An instance exists but its service is not running.
+        /// </summary>
+        ServiceNotRunning,
+    }
+}

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using Serilog;
+using Infragistics.Controls.Charts;
+
+namespace Dalnetix.CallCenter.Views
+{
+    public class PieChartAttachedProperties : DependencyObject
+    {
+        private static readonly ILogger Log = Serilog.Log.ForContext(typeof(PieChartAttachedProperties));
+
+        public static readonly DependencyProperty BindSliceBackgroundProperty =
+            DependencyProperty.RegisterAttached("BindSliceBackground", typeof(bool), typeof(PieChartAttachedProperties),
+                new PropertyMetadata(false, OnBindSliceBackgroundChanged));
+
+        public static bool GetBindSliceBackground(DependencyObject obj)
+        {
+            return (bool)obj.GetValue(BindSliceBackgroundProperty);
+        }
+
+        public static void SetBindSliceBackground(DependencyObject obj, bool value)
+        {
+            obj.SetValue(BindSliceBackgroundProperty, value);
+        }
+
+        /// <summary>
+        /// Runs on every value change, including a reset to false, and each call adds another
+        /// handler and another list entry, so repeated sets on one slice duplicate both.
+        /// </summary>
+        private static void OnBindSliceBackgroundChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
+        {
+            // Throws if the property is attached to anything other than a Slice.
+            var slice = (Slice)o;
+            slice.LayoutUpdated += slice_LayoutUpdated;
+            Slices.Add(slice);
+        }
+
+        /// <summary>
+        /// Static, so slices are kept for the life of the process and shared by every chart.
+        /// </summary>
+        private static readonly List<Slice> Slices = new List<Slice>();
+
+        private static void slice_LayoutUpdated(object sender, System.EventArgs e)
+        {
+            // Any one slice's layout pass rebinds Background to Color on every slice in the list.
+            foreach (Slice slice in Slices)
+            {
+                var colorBinding = new Binding("Color");
+                slice.SetBinding(Control.BackgroundProperty, colorBinding);
+            }
+            
+            Log.Debug("LayoutUpdated");
+        }
+    }
+}

@@ -1,0 +1,3 @@
+namespace dalnetix.Client.Win.Base.Controls.Report;
+
+public delegate void RSReportStartEventHandler(object sender, RSReportStartEventHandler e);

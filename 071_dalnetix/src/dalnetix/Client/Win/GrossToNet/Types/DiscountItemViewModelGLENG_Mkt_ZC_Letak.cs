@@ -1,0 +1,91 @@
+using Dalnetix.Client.Win.GrossToNet.ViewModels;
+using Dalnetix.Core.Dto;
+using Dalnetix.GrossToNet.Contract.Dto;
+using dalnetix.Client.Win.GrossToNet.Types.GLENB_ZC_Letak;
+using Dalnetix.Product.Service.Contract.Dto;
+
+namespace Dalnetix.Client.Win.GrossToNet.Types
+{
+	/// <summary>
+	/// Item of the marketing ZC leaflet type; net is gross less bonus, without the lowered-price
+	/// calculation.
+	/// </summary>
+	public class DiscountItemViewModelGLENG_Mkt_ZC_Letak : DiscountItemViewModelGLENB_ZC_Letak
+	{
+		public override G2NDiscountItemDto CreateDto()
+		{
+			// Unlike Create, this carries the product's Sap, name and SUKL code, and its validity
+			// dates, in the DTO.
+			G2NDiscountItemDto dto = new G2NDiscountItemDto
+			{
+				Id = this.Id,
+				Product = new ProductDto()
+				{
+					Id = this.ProductId,
+					Sap = this.ProductSap,
+					Name = this.ProductName,
+					Sukl = this.ProductSUKL
+				},
+				EstimatedAmount = this.EstimatedAmount,
+				Note = this.Note,
+				ValidFrom = this.ValidFrom,
+				ValidTo = this.ValidTo,
+				BonusAbsolut = this.BonusAbsolut,
+				Gross = this.Gross
+			};
+			return dto;
+		}
+
+		public static DiscountItemViewModelGLENG_Mkt_ZC_Letak Create(G2NDiscountItemDto obj)
+		{
+			// Validity dates are not read from the DTO here, so items built by this method start
+			// with them unset.
+			return new DiscountItemViewModelGLENG_Mkt_ZC_Letak
+			{
+				Id = obj.Id,
+				ProductName = obj.Product.Name,
+				ProductSap = obj.Product.Sap,
+				ProductSUKL = obj.Product.Sukl,
+				ProductPrice = obj.CenaVyrobce,
+				ProductId = obj.Product.Id,
+				Note = obj.Note,
+				BonusAbsolut = obj.BonusAbsolut,
+				Gross = obj.Gross,
+				EstimatedAmount = obj.EstimatedAmount
+			};
+		}
+
+		public override decimal BonusAbsolut
+		{
+			get { return base.BonusAbsolut; }
+			set
+			{
+				base.BonusAbsolut = value;
+				UiRaisePropertyChanged("BonusAbsolut");
+				UiRaisePropertyChanged("TurnoverNet");
+			}
+		}
+
+		public override decimal TurnoverNet
+		{
+			// For example, 1000 gross with a 150 bonus gives 850 net.
+			get { return this.Gross - BonusAbsolut; }
+		}
+
+		public override decimal Gross
+		{
+			get
+			{
+				return base.Gross;
+			}
+			set
+			{
+				// Changing Gross raises only Gross, so a binding to TurnoverNet is not refreshed
+				// by this setter.
+				base.Gross = value;
+				UiRaisePropertyChanged("Gross");				
+			}
+		}
+
+	}
+}

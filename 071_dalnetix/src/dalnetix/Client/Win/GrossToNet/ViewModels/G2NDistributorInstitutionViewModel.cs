@@ -1,0 +1,90 @@
+using dalnetix.Client.Presentation.Shared;
+using Dalnetix.TOrder.Service.Contract;
+using Dalnetix.TOrder.Service.Contract.Dto;
+using ReactiveUI;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reactive;
+using System.Reactive.Linq;
+using System.Timers;
+using System.Windows.Input;
+
+namespace Dalnetix.Client.Win.GrossToNet.ViewModels
+{
+    /// <summary>
+    /// One distributor and customer code row; customer code lookup waits for a three second typing
+    /// pause.
+    /// </summary>
+    public class G2NDistributorInstitutionViewModel : BaseViewModel
+    {
+        public IMaintainDistributorService DistributorService { get; set; }
+        Timer searchInstitutionTimer = new Timer(3000);
+        string searchedString = "";
+
+        List<DistribInstCodeDto> _SearchedInstitutionCodes = new List<DistribInstCodeDto>();
+        List<DistributorDto> _distributors = new List<DistributorDto>();
+
+        public DistributorDto Distributor { get; set; }
+        public DistribInstCodeDto Code { get; set; }
+
+        public G2NDistributorInstitutionViewModel()
+        {
+            SearchStringChangedCommand = ReactiveCommand.Create<KeyEventArgs>(OnSearchStringChanged);
+            searchInstitutionTimer.Elapsed += searchInstitutionTimer_Elapsed;
+        }
+        public ReactiveCommand<KeyEventArgs, Unit> SearchStringChangedCommand { get; private set; }
+
+        /// <summary>
+        /// Builds the search text from key presses; without a chosen distributor there is nothing
+        /// to search, so keys are ignored.
+        /// </summary>
+        private void OnSearchStringChanged(KeyEventArgs arg)
+        {
+            if (Distributor == null)
+                return;
+            // Casting the Key enum to char yields its numeric value, not necessarily the character
+            // that was typed.
+            searchedString += (char)arg.Key;
+            if (searchInstitutionTimer.Enabled)
+            {
+                searchInstitutionTimer.Stop();
+            }
+
+            searchInstitutionTimer.Start();
+        }
+
+        void searchInstitutionTimer_Elapsed(object sender, ElapsedEventArgs e)
+        {
+            if (Distributor == null)
+                return;
+            // Stopped first so the timer fires once per pause rather than repeating every three
+            // seconds.
+            searchInstitutionTimer.Stop();
+
+            // Runs on a timer thread; the typed text is cleared afterwards, so the next search
+            // starts from an empty string.
+            SearchedInstitutionCodes = DistributorService.GetCustomerCodes(Distributor.Id, searchedString).ToList();
+
+            searchedString = "";
+        }
+
+        public List<DistribInstCodeDto> SearchedInstitutionCodes
+        {
+            get => _SearchedInstitutionCodes;
+            set
+            {
+                _SearchedInstitutionCodes = value;
+                RaisePropertyChanged(nameof(SearchedInstitutionCodes));
+            }
+        }
+        public List<DistributorDto> Distributors
+        {
+            get => _distributors;
+            set
+            {
+                _distributors = value;
+                RaisePropertyChanged(nameof(Distributors));
+            }
+        }
+    }
+}

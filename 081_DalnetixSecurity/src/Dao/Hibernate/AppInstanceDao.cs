@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using NHibernate;
+using NHibernate.Criterion;
+using Dalnetix.Core.Dao.Hibernate;
+using Dalnetix.Core.Domain;
+using Spring.Transaction.Interceptor;
+
+namespace Dalnetix.Security.Dao.Hibernate
+{
+    public class AppInstanceDao : HibernateDao<Domain.AppInstance>, Contract.IAppInstanceDao
+    {
+        [ Transaction(ReadOnly = true)]
+        public Domain.AppInstance Find(string fp, string appid)
+        {
+              IList<Domain.AppInstance> list = null;
+              ICriteria criteria = DoGetSession(true).CreateCriteria< Domain.AppInstance >();
+              // Only rows whose Flag is Unchanged are searched.
+              criteria.Add(  Restrictions.Eq( "Flag", ObjectState.Unchanged ) );
+            
+                 criteria.Add( Restrictions.Eq("BundleId",appid));
+                 criteria.Add( Restrictions.Eq("DeviceTag",fp));
+            
+              list = criteria.List< Domain.AppInstance >();
+              // Several rows may match; only the first one the database returns is used, and null
+              // means no live match.
+              if(list.Count>0) return list[0];
+              return null;
+        }
+    }
+}

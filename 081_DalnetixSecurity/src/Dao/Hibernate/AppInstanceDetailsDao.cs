@@ -1,0 +1,12 @@
+using Dalnetix.Core.Dao.Hibernate;
+
+namespace Dalnetix.Security.Dao.Hibernate
+{
+    public class AppInstanceDetailsDao : HibernateDao<Domain.AppInstanceDetails>, Contract.IAppInstanceDetailsDao
+    {
+        /// <summary>
+        /// Has no queries of its own; all access goes through the base class.
+        /// </summary>
+        public AppInstanceDetailsDao() { }
+    }
+}

@@ -1,0 +1,66 @@
+using PRIVONOR.Core.Command;
+using PRIVONOR.Core.Search;
+using PRIVONOR.Eforms.Contract.Dto;
+using PRIVONOR.Eforms.Domain;
+using PRIVONOR.Eforms.Statemachine;
+using Spring.Data.NHibernate;
+using Dalnetix.Contract.Dao.Contract.Domain;
+using Dalnetix.Core.Dao;
+using Dalnetix.Core.Server.ImageProcessing;
+using Dalnetix.EnumerationTables.Domain;
+using Dalnetix.ModuleSettings;
+using Dalnetix.OrgStructure.Service.Contract;
+using PRIVONOR.Core;
+using PRIVONOR.Eforms.Contract.Notifications;
+using Dalnetix.Core.Server;
+using Dalnetix.OrgStructure.Service.Contract.Domain;
+using PRIVONOR.Eforms.Form;
+using Dalnetix.OrgStructure.Service.Contract.DTO;
+using Dalnetix.Security.Service.Contract;
+using PRIVONOR.Messaging;
+using Dalnetix.Tools.Service.Contract;
+using Dalnetix.Tools.Service.Contract.Dto;
+using Spring.Transaction;
+using PRIVONOR.Core.Domain;
+using PRIVONOR.Eforms.Contract.Property;
+using Dalnetix.Core.Dto;
+using Dalnetix.Common.Service.Contract.Domain;
+using Dalnetix.Core.Exceptions;
+using Dalnetix.Core.Search;
+using Dalnetix.Core.Search.Expression;
+using Dalnetix.Tools.Service.Contract.Search;
+using Dalnetix.Cache.Service.Contract;
+using Spring.Transaction.Interceptor;
+using Dalnetix.Common.Dto.Helper;
+using Dalnetix.Common.Helpers;
+using PRIVONOR.Eforms.Contract.Commands;
+using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.Core;
+using ICommandResult = PRIVONOR.Core.Command.ICommandResult;
+namespace PRIVONOR.Eforms.Commands;
+
+/// <summary>
+/// Saves a form attachment inside a transaction and returns only its Id and name.
+/// </summary>
+public class SaveFormAttachmentCommandHandler: ISyncCommandHandler<SaveFormAttachmentCommand,SaveFormAttachmentCommandResult>
+{
+    protected IEformService EformService { get; private set; }
+
+    public SaveFormAttachmentCommandHandler(IEformService eformService)
+    {
+        EformService = eformService;
+    }
+
+    [Transaction]
+    public virtual SaveFormAttachmentCommandResult ExecuteCommand(SaveFormAttachmentCommand command)
+    {
+        // A null command Id leads the service to receive a null attachment id.
+        var dto = EformService.SaveAttachment(command.Id, command.FormId, command.Name, command.Data);
+
+        return new SaveFormAttachmentCommandResult()
+        {
+            Id = dto.Id,
+            Name = dto.Name
+        };
+    }
+}

@@ -1,0 +1,12 @@
+using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.Common.Service.Contract.ET;
+
+namespace Dalnetix.TOrder.Service.Contract.ET
+{
+    /// <summary>
+    /// Lookup table of order payment types with no extra members.
+    /// </summary>
+    public class OrderPaymentTypes : DramerexTypeEnumerationTable<OrderPaymentTypes>
+    {
+    }
+}

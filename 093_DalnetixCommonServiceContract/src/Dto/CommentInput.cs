@@ -1,0 +1,8 @@
+using Dalnetix.Core.Domain.Structures;
+
+namespace Dalnetix.Common.Service.Contract.Dto;
+
+/// <summary>
+/// Format defaults to Text when the caller leaves it out.
+/// </summary>
+public record CommentInput(string Body, CommentFormat Format = CommentFormat.Text);

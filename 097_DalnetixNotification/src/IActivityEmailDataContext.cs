@@ -1,0 +1,14 @@
+using Dalnetix.Common.Service.Contract.Activity.DTO;
+using System;
+
+namespace Dalnetix.Notification
+{
+    public interface IActivityEmailDataContext
+    {
+        /// <summary>
+        /// Gets or sets the activity id.
+        /// </summary>
+        /// <value>The activity id.</value>
+        Guid? ActivityId { get; set; }
+    }
+}

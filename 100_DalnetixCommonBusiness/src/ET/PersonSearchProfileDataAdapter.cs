@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using System.Linq;
+using Dalnetix.Common.Service.Contract;
+using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.Common.Service.Contract.Dto.DF;
+using Dalnetix.EnumerationTables;
+using Spring.Transaction.Interceptor;
+
+namespace Dalnetix.Common.Business.ET
+{
+  /// <summary>
+  /// Returns person profile fields limited to AllowedKeys, filtered by data type ignoring case when
+  /// AllowedDataTypes is given.
+  /// </summary>
+  public class PersonSearchProfileDataAdapter : IEnumerationDataAdapter<DFItemValueDto>
+	{
+		public IMaintainDynamicValuesService DFService { get; set; }
+
+    public IList<string> AllowedKeys { get; set; }
+    public IList<string> AllowedDataTypes { get; set; }
+
+		public IEnumerable<DFItemValueDto> GetData()
+		{
+			var values = DFService.SearchItems(GroupType.PersonProfile, null, null, null, false, null, true, AllowedKeys);
+      if (values != null && AllowedDataTypes != null && AllowedDataTypes.Count > 0)
+      {
+        values = values.Where(x => AllowedDataTypes.Any((dt) => dt.ToLowerInvariant() == x.DataType.ToLowerInvariant())).ToList();
+      }
+			return values;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+
+namespace Dalnetix.Consulting.Views.RiskAndPensions
+{
+    /// <summary>
+    /// Логика взаимодействия для Risk2Control.xaml
+    /// </summary>
+    public partial class Risk2Control : UserControl
+    {
+        /// <summary>
+        /// Loads the XAML layout. The control has no other code-behind logic.
+        /// </summary>
+        public Risk2Control()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Dalnetix.Security.Service
+{
+    public class PasswordChangeCacheItem
+    {
+        public DateTime? LastPasswordChangedUtc { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Dalnetix.Core;
+
+public interface IUserTimeZoneHelper
+{
+    /// <summary>
+    /// Settings are stored as a string per nullable key.
+    /// </summary>
+    string GetSettings(Guid? key);
+
+    void SetSettings(Guid? key, string settings);
+}

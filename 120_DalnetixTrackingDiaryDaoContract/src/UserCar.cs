@@ -1,0 +1,13 @@
+using Dalnetix.Core.Domain;
+
+namespace Dalnetix.TrackingDiary.Dao.Contract.Domain
+{
+    public class UserCar : BaseObject
+    {
+        public UserCar()
+        {
+            // Fixed type number for user-car links; must stay unique among 3050–3056.
+            BeTypeNumber = 3056;
+        }
+    }
+}

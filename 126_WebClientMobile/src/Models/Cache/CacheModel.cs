@@ -1,0 +1,13 @@
+namespace WebClient.Mobile.Models.Cache
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class CacheModel
+    {
+        public CacheModel()
+        {
+
+        }
+    }
+}

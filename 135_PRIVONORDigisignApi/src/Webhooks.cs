@@ -1,0 +1,19 @@
+using System.Net;
+using System.Text.Json.Serialization;
+using PRIVONOR.Configuration;
+using Dalnetix.Common.Business;
+using Dalnetix.Common.Exceptions;
+using Newtonsoft.Json;
+using Serilog;
+using static System.Net.WebRequestMethods;
+
+namespace PRIVONOR.DigisignApi
+{
+    /// <summary>
+    /// Wraps a returned list; items stays null when absent.
+    /// </summary>
+    public record Webhooks
+    {
+        public Webhook[]? items { set; get; }
+    }
+}

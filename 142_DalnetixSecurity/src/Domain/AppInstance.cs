@@ -1,0 +1,23 @@
+using System;
+using Dalnetix.Core.Domain;
+
+namespace Dalnetix.Security.Domain
+{
+    [Serializable]
+    public class AppInstance : BaseObject
+    {
+        public AppInstance()
+        {
+            BeTypeNumber = 9110;
+        }
+
+        /// <summary>
+        /// Unlike the parameterless constructor, this one does not set BeTypeNumber 9110.
+        /// </summary>
+        public AppInstance(Guid id)
+        {
+            this.Id = id;
+        }
+
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using Dalnetix.Core.Domain;
+
+namespace Dalnetix.Security.Domain
+{
+    [Serializable]
+    public class UserAppInstance : BaseObject
+    {
+        public UserAppInstance()
+        {
+            BeTypeNumber = 9112;
+        }
+
+        /// <summary>
+        /// Only Id is set here, so BeTypeNumber 9112 is not applied.
+        /// </summary>
+        public UserAppInstance(Guid id)
+        {
+            this.Id = id;
+        }
+
+    }
+}
