@@ -29,12 +29,12 @@ public static class LinqExtensions
             // Any direction other than Asc or Desc leaves the data in its incoming order.
             switch (sortDirection)
             {
-                case SortDirection.Asc:
+                case SortDirection.Ascending:
                     // ToList produces a new list, so the caller's list is never reordered in
                     // place.
                     data = data.OrderBy(keySelector).ToList();
                     break;
-                case SortDirection.Desc:
+                case SortDirection.Descending:
                     data = data.OrderByDescending(keySelector).ToList();
                     break;
             }
@@ -55,12 +55,12 @@ public static class LinqExtensions
             Func<T, object> keySelector = Expression.Lambda<Func<T, object>>(Expression.Convert(prop, typeof(object)), param).Compile();
             switch (sortDirection)
             {
-                case SortDirection.Asc:
+                case SortDirection.Ascending:
                     // Ordering is deferred and the original sequence is returned unchanged until
                     // enumerated.
                     data = data.OrderBy(keySelector);
                     break;
-                case SortDirection.Desc:
+                case SortDirection.Descending:
                     data = data.OrderByDescending(keySelector);
                     break;
             }
@@ -83,11 +83,11 @@ public static class LinqExtensions
             Expression<Func<T, object>> keySelector = Expression.Lambda<Func<T, object>>(Expression.Convert(prop, typeof(object)), param);
             switch (sortDirection)
             {
-                case SortDirection.Asc:
+                case SortDirection.Ascending:
                     query = query.OrderBy(keySelector);
                     break;
 
-                case SortDirection.Desc:
+                case SortDirection.Descending:
                     query = query.OrderByDescending(keySelector);
                     break;
             }

@@ -145,14 +145,14 @@ public abstract class AbstractDictionaryTable<K, T> where T : class
         // under the lock so that only one thread loads a given key.
         if (this.UseCache && this.Data.TryGetValue(key, out value))
         {
-            return true;
+            return value != null;
         }
 
         lock (this._writeLock)
         {
             if (this.UseCache && this.Data.TryGetValue(key, out value))
             {
-                return true;
+                return value != null;
             }
 
             value = this.DataAdapter.Get(key);

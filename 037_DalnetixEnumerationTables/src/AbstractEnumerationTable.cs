@@ -222,7 +222,7 @@ public abstract class AbstractEnumerationTable<TSelf, TDto> : IEnumerable<TDto>
             // result is stored and returned to every caller.
             LazyInitializer.EnsureInitialized(ref _tet, () =>
             {
-                return ServiceLocator.Locator.Get<TSelf>();
+                return Core.ServiceLocator.Locator.Get<TSelf>();
             });
             return _tet;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using Dalnetix.Common.Service.Contract.Dto;
 
 namespace Dalnetix.Social.Service.Contract.Dto
 {
