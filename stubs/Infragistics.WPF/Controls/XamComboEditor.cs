@@ -21,6 +21,14 @@ public class XamComboEditor : ComboBox
     public static readonly DependencyProperty CheckBoxVisibilityProperty =
         DependencyProperty.Register(nameof(CheckBoxVisibility), typeof(Visibility), typeof(XamComboEditor), new PropertyMetadata(Visibility.Collapsed));
 
+    /// <summary>
+    /// Registered under the same name as the combo box's own selection event, so XAML that attaches
+    /// SelectionChanged finds this one first.
+    /// </summary>
+    public static readonly RoutedEvent SelectionChangedEvent =
+        EventManager.RegisterRoutedEvent(nameof(SelectionChanged), RoutingStrategy.Bubble,
+            typeof(EventHandler<SelectionChangedEventArgs>), typeof(XamComboEditor));
+
     private bool _updating;
 
     public XamComboEditor()
@@ -29,7 +37,11 @@ public class XamComboEditor : ComboBox
     }
 
     /// <summary>Raised when the set of selected items changes.</summary>
-    public new event EventHandler<SelectionChangedEventArgs>? SelectionChanged;
+    public new event EventHandler<SelectionChangedEventArgs> SelectionChanged
+    {
+        add => AddHandler(SelectionChangedEvent, value);
+        remove => RemoveHandler(SelectionChangedEvent, value);
+    }
 
     public bool AllowMultipleSelection
     {
@@ -140,7 +152,7 @@ public class XamComboEditor : ComboBox
             SelectedItems.Add(data);
         }
 
-        SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(removed, added));
+        RaiseEvent(new SelectionChangedEventArgs(SelectionChangedEvent, removed, added));
     }
 
     private void RebuildItems()
@@ -228,9 +240,9 @@ public class ComboEditorItemControl : ComboBoxItem
     }
 }
 
-public class SelectionChangedEventArgs : EventArgs
+public class SelectionChangedEventArgs : RoutedEventArgs
 {
-    public SelectionChangedEventArgs(IList removedItems, IList addedItems)
+    public SelectionChangedEventArgs(RoutedEvent routedEvent, IList removedItems, IList addedItems) : base(routedEvent)
     {
         RemovedItems = removedItems;
         AddedItems = addedItems;
