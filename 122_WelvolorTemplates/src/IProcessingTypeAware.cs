@@ -8,7 +8,11 @@ public enum ProcessingType
 	Normal = 0,
 	Preview = 1,
 	Edit= 2,
-	ValidateEdit=3
+	ValidateEdit=3,
+	/// <summary>
+	/// Images are inlined as data URIs instead of being linked by Content-ID (EmailDataAdapter.GetImageUrl).
+	/// </summary>
+	Raw = 4
 }
 
 public interface IProcessingTypeAware
