@@ -15,7 +15,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
     {
         #region Properties
 
-        private string hashString;
+        private string hashString = string.Empty;
         /// <summary>
         /// Hash string z datovej vrstvy.
         /// </summary>

@@ -188,7 +188,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
 			// items.
 			foreach (RequestObjectInfo rInfo in rInfoList)
 			{
-				if (rInfo.Request.RequestChangeType == RequestChangeType.Create)
+				if (rInfo.Request.RequestChangeType == RequestChangeType.New)
 				{
 					craetedList.Add((T)rInfo.Request.ModifiedObject);
 				}
@@ -267,7 +267,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
 
 			foreach (RequestItemRow required in rows.Where(rir => rir.DataVersion == "ORIGINAL"))
 			{
-				if (StaticLists.Instance.GetChangeTypeById(required.ChangeTypeId).Type.Value == RequestChangeType.Create)
+				if (StaticLists.Instance.GetChangeTypeById(required.ChangeTypeId).Type.Value == RequestChangeType.New)
 				{
 					craetedList.Add((T)required.Object);
 				}

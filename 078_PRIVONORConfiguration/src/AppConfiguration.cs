@@ -222,7 +222,7 @@ public static class AppConfiguration
         if (IsDevelopment || Configuration?.GetValue<bool>("SkipConsoleLog") != true)
             logger = logger.WriteTo.Console(restrictedToMinimumLevel: LogEventLevel.Verbose, outputTemplate: consoleLogTemplate, theme: theme);
 
-        logger = ContextLoggerConfigurationExtension.WithMachineName(logger.Enrich);
+        logger = EnvironmentLoggerConfigurationExtensions.WithMachineName(logger.Enrich);
         if (!string.IsNullOrEmpty(AppName))
             logger = logger.Enrich.WithProperty("app", AppName);
         if (!string.IsNullOrEmpty(Version))

@@ -11,6 +11,11 @@ public abstract class BaseMessageConsumer<T> : IMessageConsumer where T : BasicM
 {
     public abstract object Consume(T msg);
 
+    /// <summary>
+    /// The bus hands over a BasicMessage; it is passed on to the typed Consume.
+    /// </summary>
+    public object Consume(BasicMessage msg) => Consume((T)msg);
+
     private string _topic = string.Empty;
 
     public IMessageBus Bus { get; set; }

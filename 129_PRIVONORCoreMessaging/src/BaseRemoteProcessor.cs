@@ -10,6 +10,11 @@ public abstract class BaseRemoteProcessor<T> : IRemoteProcessor where T : BasicM
 {
     public abstract BasicMessage ProcessCall(T msg);
 
+    /// <summary>
+    /// The bus hands over a BasicMessage; it is passed on to the typed ProcessCall.
+    /// </summary>
+    public BasicMessage ProcessCall(BasicMessage msg) => ProcessCall((T)msg);
+
     private string _topic = string.Empty;
 
     public string Topic

@@ -1,4 +1,5 @@
 using System.Net.Http;
+using Duende.IdentityModel;
 using Duende.IdentityModel.Client;
 using Duende.IdentityModel.OidcClient;
 using Duende.IdentityModel.OidcClient.Browser;
@@ -65,7 +66,7 @@ public sealed class OidcLoginClient
     }
 
     public Task<RefreshTokenResult> RefreshAsync(string refreshToken, CancellationToken ct = default)
-        => _client.RefreshTokenAsync(refreshToken, ct: ct);
+        => _client.RefreshTokenAsync(refreshToken, cancellationToken: ct);
 
     /// <summary>
     /// App sign-out: revokes the refresh token, then runs the front-channel logout.

@@ -7,7 +7,7 @@ namespace PRIVONOR.Configuration.Monitoring;
 
 public class DbHealthCheck : IHealthCheck
 {
-    private static readonly ILogger Log = Serilog.Log.ForContext<DbHealthCheck>();
+    private static readonly ILogger Log = global::Serilog.Log.ForContext<DbHealthCheck>();
     public Task<HealthCheckResult> CheckHealthAsync(HealthCheckContext context, CancellationToken cancellationToken = new CancellationToken())
     {
         try

@@ -108,6 +108,6 @@ public class HealthCheckListener : IDisposable
     public void Dispose()
     {
         _listener.Stop();
-        _listener.Dispose();
+        ((IDisposable)_listener).Dispose();
     }
 }

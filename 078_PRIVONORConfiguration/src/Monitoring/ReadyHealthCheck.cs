@@ -8,7 +8,7 @@ public class ReadyHealthCheck: IHealthCheck
     /// Static, so every instance shares the one flag; it starts false until something sets it.
     /// </summary>
     public static bool IsReady { set; get; }
-    private static readonly Serilog.ILogger Log = Serilog.Log.ForContext<ReadyHealthCheck>();
+    private static readonly global::Serilog.ILogger Log = global::Serilog.Log.ForContext<ReadyHealthCheck>();
     public Task<HealthCheckResult> CheckHealthAsync(HealthCheckContext context, CancellationToken cancellationToken = new CancellationToken())
     {
         // Shutdown wins over IsReady, so traffic is withdrawn once the application begins exiting.

@@ -1,5 +1,4 @@
 using System.Text.Json.Serialization;
-using PRIVONOR.Core.Generator;
 
 namespace PRIVONOR.Auth.Contracts.Registry;
 
