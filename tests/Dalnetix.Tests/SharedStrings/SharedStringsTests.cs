@@ -18,9 +18,9 @@ public class SharedStringsTests
     [Fact]
     public void Designer_lookups_find_their_resource_tables()
     {
-        // the tables hold no texts (not in the repository): a lookup gives null, not an exception
+        // the tables hold the texts the designers' comments give; a key with none gives null, not an exception
         Assert.Null(Strings.About_frmCaption);
-        Assert.Null(dalnetix.Client.Win.SharedStrings.Ig.UltraWinGrid.FilterClearButtonToolTip_FilterCell);
+        Assert.Equal("Clears the filter conditions from the cell", dalnetix.Client.Win.SharedStrings.Ig.UltraWinGrid.FilterClearButtonToolTip_FilterCell);
         Assert.Null(SYTEVIAStrings.AccountTileName);
     }
 }
