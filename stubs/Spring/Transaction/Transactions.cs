@@ -1,0 +1,143 @@
+// Stand-in for Spring.Transaction (Spring.Data): transaction definitions and status, the [Transaction] attribute,
+// the attribute source and the interceptor that runs a [Transaction] method inside a transaction of the
+// configured transaction manager (commit on return, rollback on exception; Task results are waited for).
+using System;
+using System.Data;
+using System.Reflection;
+using System.Threading.Tasks;
+using AopAlliance.Intercept;
+
+namespace Spring.Transaction
+{
+    public enum TransactionPropagation
+    {
+        Required,
+        RequiresNew,
+    }
+
+    public interface ITransactionDefinition
+    {
+        TransactionPropagation PropagationBehavior { get; }
+
+        IsolationLevel TransactionIsolationLevel { get; }
+
+        bool ReadOnly { get; }
+    }
+
+    public interface ITransactionStatus
+    {
+        bool IsNewTransaction { get; }
+
+        bool IsCompleted { get; }
+    }
+
+    public interface IPlatformTransactionManager
+    {
+        ITransactionStatus GetTransaction(ITransactionDefinition definition);
+
+        void Commit(ITransactionStatus status);
+
+        void Rollback(ITransactionStatus status);
+    }
+
+    public class CannotCreateTransactionException : Exception
+    {
+        public CannotCreateTransactionException(string message, Exception inner) : base(message, inner)
+        {
+        }
+    }
+}
+
+namespace Spring.Transaction.Support
+{
+    public class DefaultTransactionDefinition : ITransactionDefinition
+    {
+        public TransactionPropagation PropagationBehavior { get; set; } = TransactionPropagation.Required;
+
+        public IsolationLevel TransactionIsolationLevel { get; set; } = IsolationLevel.Unspecified;
+
+        public bool ReadOnly { get; set; }
+    }
+
+    public enum TransactionSynchronizationState
+    {
+        Always,
+        OnActualTransaction,
+        Never,
+    }
+}
+
+namespace Spring.Transaction.Config
+{
+    public static class TxNamespaceUtils
+    {
+        public const string TRANSACTION_MANAGER_PROPERTY = "TransactionManager";
+    }
+}
+
+namespace Spring.Transaction.Interceptor
+{
+    /// <summary>Marks a method (or a class, for all its methods) whose work runs in one transaction.</summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Class | AttributeTargets.Interface, Inherited = true)]
+    public class TransactionAttribute : Attribute, ITransactionDefinition
+    {
+        public TransactionAttribute()
+        {
+        }
+
+        public TransactionAttribute(TransactionPropagation propagation)
+        {
+            PropagationBehavior = propagation;
+        }
+
+        public TransactionPropagation PropagationBehavior { get; } = TransactionPropagation.Required;
+
+        public IsolationLevel TransactionIsolationLevel => IsolationLevel.ReadCommitted;
+
+        public bool ReadOnly { get; set; }
+    }
+
+    /// <summary>Where a method's transaction settings come from.</summary>
+    internal interface ITransactionAttributeSource
+    {
+        ITransactionDefinition ReturnTransactionAttribute(MethodInfo method, Type targetType);
+    }
+
+    /// <summary>Reads [Transaction] from the method, else from its class.</summary>
+    public class AttributesTransactionAttributeSource : ITransactionAttributeSource
+    {
+        public ITransactionDefinition ReturnTransactionAttribute(MethodInfo method, Type targetType)
+        {
+            return method.GetCustomAttribute<TransactionAttribute>(true)
+                   ?? (targetType ?? method.DeclaringType)?.GetCustomAttribute<TransactionAttribute>(true);
+        }
+    }
+
+    /// <summary>Runs a method that has transaction settings inside a transaction; Task results are waited for first.</summary>
+    public class AsyncTransactionInterceptor : IMethodInterceptor
+    {
+        public IPlatformTransactionManager TransactionManager { get; set; }
+
+        public AttributesTransactionAttributeSource TransactionAttributeSource { get; set; } = new();
+
+        public object Invoke(IMethodInvocation invocation)
+        {
+            var definition = TransactionAttributeSource.ReturnTransactionAttribute(invocation.Method, invocation.TargetType);
+            if (definition == null) return invocation.Proceed();
+            var status = TransactionManager.GetTransaction(definition);
+            object result;
+            try
+            {
+                result = invocation.Proceed();
+                if (result is Task task) task.GetAwaiter().GetResult();
+            }
+            catch
+            {
+                TransactionManager.Rollback(status);
+                throw;
+            }
+            TransactionManager.Commit(status);
+            return result;
+        }
+    }
+}
