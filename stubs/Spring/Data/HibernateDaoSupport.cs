@@ -13,7 +13,7 @@ namespace Spring.Data.NHibernate.Support
         /// <summary>The current session, opened when none is bound.</summary>
         public ISession Session => DoGetSession(true);
 
-        protected ISession DoGetSession(bool allowCreate) => SessionFactoryUtils.DoGetSession(SessionFactory, allowCreate);
+        protected ISession DoGetSession(bool allowCreate = true) => SessionFactoryUtils.DoGetSession(SessionFactory, allowCreate);
     }
 
     public static class SessionScopeSettings

@@ -126,9 +126,9 @@ namespace Spring.Data.NHibernate
         private static Status Complete(ITransactionStatus status)
         {
             var s = (Status)status;
-            if (s.IsCompleted)
+            if (s.Completed)
                 throw new InvalidOperationException("Transaction is already completed - do not call commit or rollback more than once per transaction");
-            s.IsCompleted = true;
+            s.Completed = true;
             return s;
         }
 
@@ -171,7 +171,7 @@ namespace Spring.Data.NHibernate
 
             public FlushMode PreviousFlushMode { get; } = previousFlushMode;
 
-            public bool IsCompleted { get; set; }
+            public bool Completed { get; set; }
         }
     }
 }

@@ -55,6 +55,8 @@ namespace Spring.FluentContext
             public void ToRegistered(string objectName) => factory.RegisterAlias(objectName, alias);
 
             public void ToRegistered<TReference>(string objectName) where TReference : T => ToRegistered(objectName);
+
+            public void ToRegisteredDefault<TReference>() where TReference : T => ToRegistered(DefaultListableObjectFactory.DefaultName(typeof(TReference)));
         }
     }
 
@@ -73,6 +75,36 @@ namespace Spring.FluentContext
     /// <summary>A context filled by fluent registrations.</summary>
     public interface IFluentApplicationContext : IConfigurableApplicationContext
     {
+    }
+
+    /// <summary>Short registrations on a fluent context: by name, by default name, or under a generated name.</summary>
+    public static class FluentApplicationContextExtensions
+    {
+        public static IInstantiationBuildStage<T> Object<T>(this IFluentApplicationContext ctx, string name) => ctx.RegisterNamed<T>(name);
+
+        public static IInstantiationBuildStage<T> Object<T>(this IFluentApplicationContext ctx) => ctx.RegisterDefault<T>();
+
+        public static IInstantiationBuildStage<T> Object<T>(this IFluentApplicationContext ctx, Action<IInstantiationBuildStage<T>> configure)
+        {
+            var stage = ctx.RegisterUniquelyNamed<T>();
+            configure(stage);
+            return stage;
+        }
+
+        /// <summary>Registers, under a generated name, the dictionary the builder fills.</summary>
+        public static void Register<TBuilder>(this IFluentApplicationContext ctx, Action<TBuilder> build)
+        {
+            if (!typeof(TBuilder).IsGenericType || typeof(TBuilder).GetGenericTypeDefinition() != typeof(IDictionaryDefinitionBuilder<,>))
+                throw new NotSupportedException($"'{typeof(TBuilder).Name}' is not a definition builder.");
+            var args = typeof(TBuilder).GetGenericArguments();
+            var builder = Activator.CreateInstance(typeof(DictionaryDefinitionBuilder<,>).MakeGenericType(args));
+            build((TBuilder)builder);
+            var dictionary = ((IManagedDictionarySource)builder).Dictionary;
+            var type = typeof(Dictionary<,>).MakeGenericType(args);
+            var factory = ctx.ObjectFactory;
+            factory.RegisterObjectDefinition(type.FullName + "#" + Guid.NewGuid().ToString("N"),
+                new ObjectDefinition { ObjectType = type, FactoryMethod = () => factory.Resolve(dictionary, type, null) });
+        }
     }
 
     /// <summary>Code that registers a program's objects in a context.</summary>
@@ -103,5 +135,8 @@ namespace Spring.FluentContext.BuildingStages
         void ToRegistered(string objectName);
 
         void ToRegistered<TReference>(string objectName) where TReference : T;
+
+        /// <summary>Links the alias to the object registered as the default of TReference.</summary>
+        void ToRegisteredDefault<TReference>() where TReference : T;
     }
 }

@@ -182,7 +182,12 @@ namespace Spring.FluentContext.Builders
         IDictionaryDefinitionBuilder<TKey, TValue> Set(IDefinition<TKey> key, IDefinition<TValue> value);
     }
 
-    internal sealed class DictionaryDefinitionBuilder<TKey, TValue> : IDictionaryDefinitionBuilder<TKey, TValue>
+    internal interface IManagedDictionarySource
+    {
+        ManagedDictionary Dictionary { get; }
+    }
+
+    internal sealed class DictionaryDefinitionBuilder<TKey, TValue> : IDictionaryDefinitionBuilder<TKey, TValue>, IManagedDictionarySource
     {
         public ManagedDictionary Dictionary { get; } = new(typeof(TKey), typeof(TValue), new List<KeyValuePair<object, object>>());
 

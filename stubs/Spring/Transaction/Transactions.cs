@@ -26,9 +26,7 @@ namespace Spring.Transaction
 
     public interface ITransactionStatus
     {
-        bool IsNewTransaction { get; }
-
-        bool IsCompleted { get; }
+        bool Completed { get; }
     }
 
     public interface IPlatformTransactionManager

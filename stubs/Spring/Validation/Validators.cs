@@ -125,7 +125,7 @@ namespace Spring.Validation
 
         IList<ErrorMessage> GetErrors(string provider);
 
-        IList<string> GetResolvedErrors(string provider, IMessageSource messageSource);
+        List<string> GetResolvedErrors(string provider, IMessageSource messageSource);
     }
 
     /// <summary>Error messages grouped by provider (e.g. "error", "warning").</summary>
@@ -153,7 +153,7 @@ namespace Spring.Validation
             return _errors.TryGetValue(provider, out var list) ? list.AsReadOnly() : new List<ErrorMessage>();
         }
 
-        public IList<string> GetResolvedErrors(string provider, IMessageSource messageSource)
+        public List<string> GetResolvedErrors(string provider, IMessageSource messageSource)
         {
             return GetErrors(provider).Select(e => e.GetMessage(messageSource)).ToList();
         }
