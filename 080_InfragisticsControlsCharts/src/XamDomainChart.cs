@@ -1,4 +1,3 @@
-using Infragistics.Shared;
 using System;
 using System.Windows.Controls;
 using Infragistics.Collections;

@@ -21,12 +21,12 @@ namespace Infragistics.Olap.Xmla
 		{
 			#region Register IOlapViewModel composition
 			OlapComposition viewModelComposition = new OlapComposition();
-			viewModelComposition.AddOlapPart<XmlaDataSource>(typeof(IDataProvider));
+			viewModelComposition.AddOlapPart<XmlaDataSource>(typeof(Data.IDataProvider));
 			viewModelComposition.AddOlapPart<XmlaDataProvider>(typeof(IOlapConnection));
 			viewModelComposition.AddOlapPart<XmlaConnection>(typeof(IConnectionSettings));
 
 			viewModelComposition.AddOlapPart<XmlaConnectionSettings>();
-			OlapContainer<Data.IOlapViewModel>.Instance.Register(typeof(XmlaConnectionSettings), viewModelComposition);
+			OlapContainer<IOlapViewModel>.Instance.Register(typeof(XmlaConnectionSettings), viewModelComposition);
 			#endregion
 
 			#region Register IDataProvider composition
@@ -40,19 +40,19 @@ namespace Infragistics.Olap.Xmla
 
 			#region Register IFilterViewModel composition
 			OlapComposition filterMemberComposition = new OlapComposition();
-			filterMemberComposition.AddOlapPart<Data.FilterViewModelBase>(typeof(Data.IOlapViewModel), typeof(Data.IDataProvider), typeof(Data.ICube), typeof(Data.IHierarchy));
+			filterMemberComposition.AddOlapPart<Data.FilterViewModelBase>(typeof(IOlapViewModel), typeof(Data.IDataProvider), typeof(Data.ICube), typeof(Data.IHierarchy));
 			filterMemberComposition.AddOlapPart<XmlaDataProvider>(typeof(IOlapConnection));
 			filterMemberComposition.AddOlapPart<XmlaConnection>(typeof(IConnectionSettings));
 
 			filterMemberComposition.AddOlapPart<XmlaConnectionSettings>();
 			filterMemberComposition.AddOlapPart<Data.Xmla.SqlAnalysisServices2008.Cube>();
 			filterMemberComposition.AddOlapPart<Data.Xmla.SqlAnalysisServices2008.Hierarchy>();
-			OlapContainer<Data.IFilterViewModel>.Instance.Register(typeof(XmlaConnectionSettings), filterMemberComposition);
+			OlapContainer<IFilterViewModel>.Instance.Register(typeof(XmlaConnectionSettings), filterMemberComposition);
 			#endregion
 
 			#region Register IMeasureViewModel composition
 			OlapComposition measureComposition = new OlapComposition();
-			measureComposition.AddOlapPart<Data.BaseMeasureViewModel>(typeof(Data.IOlapViewModel), typeof(Data.IDataProvider), typeof(Data.ICube), typeof(Data.IMeasure));
+			measureComposition.AddOlapPart<Data.BaseMeasureViewModel>(typeof(IOlapViewModel), typeof(Data.IDataProvider), typeof(Data.ICube), typeof(Data.IMeasure));
 			measureComposition.AddOlapPart<XmlaDataProvider>(typeof(IOlapConnection));
 			measureComposition.AddOlapPart<XmlaConnection>(typeof(IConnectionSettings));
 

@@ -1,13 +1,16 @@
 // Stand-in for Infragistics for WPF (Infragistics.Olap): the OLAP data source the pivot grid and
 // OLAP charts show. It keeps the cube and the items placed on rows, columns, filters and measures
 // (with their initial unique names), saves and loads those placements as customizations and
-// raises ResultChanged when the grid is refreshed. It runs no OLAP queries.
+// raises ResultChanged when the grid is refreshed. It runs no OLAP queries. DataSourceState is a
+// copy of the area items, which query builders read.
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Infragistics.Olap.Data;
+using Infragistics.Olap.Data.Xmla.SqlAnalysisServices2008;
 
 namespace Infragistics.Olap;
 
@@ -23,20 +26,22 @@ public interface IAreaItemViewModel
     string UniqueName { get; }
 }
 
-public interface IHierarchy
-{
-    string UniqueName { get; }
-    ReadOnlyCollection<ILevel> Levels { get; }
-}
-
-public interface ILevel
-{
-    string UniqueName { get; }
-}
-
+/// <summary>A hierarchy placed in an area, with the members its filter selects.</summary>
 public interface IFilterViewModel : IAreaItemViewModel
 {
     IHierarchy Hierarchy { get; }
+
+    /// <summary>The top filter members; null until the members are loaded.</summary>
+    IEnumerable<IFilterMember>? FilterMembers { get; }
+
+    /// <summary>True when every member is selected, null when some are.</summary>
+    bool? IsAllSelected { get; }
+}
+
+/// <summary>A calculated member placed in an area.</summary>
+public interface ICalculatedItemViewModel : IAreaItemViewModel
+{
+    ICalculatedMember Member { get; }
 }
 
 public class ResultChangedEventArgs : EventArgs
@@ -59,6 +64,24 @@ public class AreaItemsCollection : ObservableCollection<IAreaItemViewModel>
 
 public abstract class DataSourceBase : IOlapViewModel
 {
+    /// <summary>A copy of the items of each area that does not follow later changes.</summary>
+    public class DataSourceState
+    {
+        public DataSourceState(IEnumerable<IAreaItemViewModel> rows, IEnumerable<IAreaItemViewModel> columns,
+            IEnumerable<IAreaItemViewModel> filters, IEnumerable<IAreaItemViewModel> measures)
+        {
+            Rows = rows.ToList().AsReadOnly();
+            Columns = columns.ToList().AsReadOnly();
+            Filters = filters.ToList().AsReadOnly();
+            Measures = measures.ToList().AsReadOnly();
+        }
+
+        public IList<IAreaItemViewModel> Rows { get; }
+        public IList<IAreaItemViewModel> Columns { get; }
+        public IList<IAreaItemViewModel> Filters { get; }
+        public IList<IAreaItemViewModel> Measures { get; }
+    }
+
     public event EventHandler<ResultChangedEventArgs>? ResultChanged;
 
     public ICube? Cube { get; set; }

@@ -1,0 +1,9 @@
+namespace Infragistics.Olap.Xmla
+{
+    /// <summary>
+    /// The slicer axis of an MDX statement.
+    /// </summary>
+    public interface IMdxSlicerAxis : IMdxAxis
+    {
+    }
+}
