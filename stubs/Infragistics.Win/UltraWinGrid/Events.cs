@@ -1,0 +1,95 @@
+// Stand-in for the event arguments and handlers of Infragistics.Win.UltraWinGrid (Infragistics
+// Windows Forms grid): what the screens read from them.
+using System;
+using System.ComponentModel;
+
+namespace Infragistics.Win.UltraWinGrid
+{
+    public class AfterSelectChangeEventArgs : EventArgs { }
+    public delegate void AfterSelectChangeEventHandler(object sender, AfterSelectChangeEventArgs e);
+
+    public class BeforeCellUpdateEventArgs : CancelEventArgs { }
+    public delegate void BeforeCellUpdateEventHandler(object sender, BeforeCellUpdateEventArgs e);
+
+    public class BeforeDisplayDataErrorTooltipEventArgs : CancelEventArgs { }
+    public delegate void BeforeDisplayDataErrorTooltipEventHandler(object sender, BeforeDisplayDataErrorTooltipEventArgs e);
+
+    public class BeforeRowsDeletedEventArgs : CancelEventArgs { }
+    public delegate void BeforeRowsDeletedEventHandler(object sender, BeforeRowsDeletedEventArgs e);
+
+    public class CellEventArgs : EventArgs
+    {
+        public CellEventArgs(UltraGridCell cell) { Cell = cell; }
+        public UltraGridCell Cell { get; }
+    }
+    public delegate void CellEventHandler(object sender, CellEventArgs e);
+
+    public class CancelableCellEventArgs : CancelEventArgs
+    {
+        public CancelableCellEventArgs(UltraGridCell cell) { Cell = cell; }
+        public UltraGridCell Cell { get; }
+    }
+    public delegate void CancelableCellEventHandler(object sender, CancelableCellEventArgs e);
+
+    public class CellDataErrorEventArgs : EventArgs { }
+    public delegate void CellDataErrorEventHandler(object sender, CellDataErrorEventArgs e);
+
+    public class ClickCellEventArgs : EventArgs
+    {
+        public ClickCellEventArgs(UltraGridCell cell) { Cell = cell; }
+        public UltraGridCell Cell { get; }
+    }
+    public delegate void ClickCellEventHandler(object sender, ClickCellEventArgs e);
+
+    public class DoubleClickCellEventArgs : EventArgs
+    {
+        public DoubleClickCellEventArgs(UltraGridCell cell) { Cell = cell; }
+        public UltraGridCell Cell { get; }
+    }
+    public delegate void DoubleClickCellEventHandler(object sender, DoubleClickCellEventArgs e);
+
+    public class DoubleClickRowEventArgs : EventArgs
+    {
+        public DoubleClickRowEventArgs(UltraGridRow row) { Row = row; }
+        public UltraGridRow Row { get; }
+    }
+    public delegate void DoubleClickRowEventHandler(object sender, DoubleClickRowEventArgs e);
+
+    public class ErrorEventArgs : EventArgs { }
+    public delegate void ErrorEventHandler(object sender, ErrorEventArgs e);
+
+    public class InitializeLayoutEventArgs : EventArgs
+    {
+        public InitializeLayoutEventArgs(UltraGridLayout layout) { Layout = layout; }
+        public UltraGridLayout Layout { get; }
+    }
+    public delegate void InitializeLayoutEventHandler(object sender, InitializeLayoutEventArgs e);
+
+    public class InitializeRowEventArgs : EventArgs
+    {
+        public InitializeRowEventArgs(UltraGridRow row, bool reInitialize) { Row = row; ReInitialize = reInitialize; }
+        public UltraGridRow Row { get; }
+        public bool ReInitialize { get; }
+    }
+    public delegate void InitializeRowEventHandler(object sender, InitializeRowEventArgs e);
+
+    public class RowEventArgs : EventArgs
+    {
+        public RowEventArgs(UltraGridRow row) { Row = row; }
+        public UltraGridRow Row { get; }
+    }
+    public delegate void RowEventHandler(object sender, RowEventArgs e);
+
+    public class RowSelectedEventArgs : EventArgs
+    {
+        public RowSelectedEventArgs(UltraGridRow row) { Row = row; }
+        public UltraGridRow Row { get; }
+    }
+    public delegate void RowSelectedEventHandler(object sender, RowSelectedEventArgs e);
+
+    public class CancelablePrintEventArgs : CancelEventArgs { }
+    public delegate void InitializePrintEventHandler(object sender, CancelablePrintEventArgs e);
+
+    public class CancelablePrintPreviewEventArgs : CancelablePrintEventArgs { }
+    public delegate void InitializePrintPreviewEventHandler(object sender, CancelablePrintPreviewEventArgs e);
+}
