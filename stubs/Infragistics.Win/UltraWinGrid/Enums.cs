@@ -37,6 +37,11 @@ namespace Infragistics.Win.UltraWinGrid
     public enum SupportDataErrorInfo { None }
     public enum TabNavigation { NextCell, NextControl }
     public enum UltraGridAction { None, AddNewRow, AppendRow, EnterEditMode, ExitEditMode, ToggleDropdown }
+    public enum PerformAutoSizeType { None, VisibleRows, AllRowsInBand }
+    public enum SummaryPosition { Default, UseSummaryPositionColumn, Left, Center, Right }
+    public enum ShowExpansionIndicator { Default, Always, Never, CheckOnDisplay, CheckOnExpand }
+    public enum RowFilterMode { Default, AllRowsInBand, SiblingRowsOnly }
+    public enum GridRowType { DataRow, GroupByRow }
     public enum ViewStyle { SingleBand, MultiBand }
     public enum ViewStyleBand { Vertical, OutlookGroupBy }
     public enum FilterComparisionOperator { Equals, GreaterThan, StartsWith }

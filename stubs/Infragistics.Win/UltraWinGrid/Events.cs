@@ -84,6 +84,7 @@ namespace Infragistics.Win.UltraWinGrid
     {
         public RowSelectedEventArgs(UltraGridRow row) { Row = row; }
         public UltraGridRow Row { get; }
+        public object Owner { get; internal set; }
     }
     public delegate void RowSelectedEventHandler(object sender, RowSelectedEventArgs e);
 

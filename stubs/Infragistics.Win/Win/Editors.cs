@@ -2,6 +2,7 @@
 // (EmbeddableEditorBase, EditorWithText, EditorWithCombo, EditorWithMask, BeforeExitEditMode).
 using System;
 using System.ComponentModel;
+using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
@@ -11,6 +12,8 @@ namespace Infragistics.Win
 
     public class EditorWithText : EmbeddableEditorBase
     {
+        /// <summary>The text box the editor edits in.</summary>
+        public TextBox TextBox { get; } = new TextBox();
     }
 
     public class EditorWithCombo : EditorWithText

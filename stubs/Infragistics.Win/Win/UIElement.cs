@@ -1,16 +1,48 @@
 // Stand-in for the UI element tree of the Infragistics Windows Forms core library
-// (UIElement, creation/draw filters): the elements a screen inspects; nothing is painted.
+// (UIElement, creation/draw filters, tooltip items): the elements a screen inspects; nothing is
+// painted, so no element tree is built by the stand-in controls.
 using System;
 using System.Drawing;
+using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
     public class UIElement
     {
+        public UIElement Parent { get; set; }
+        public Control Control { get; set; }
+        public Rectangle Rect { get; set; }
+        public IToolTipItem ToolTipItem { get; set; }
+        /// <summary>The object the element shows (a cell, a row, an appointment...).</summary>
+        public object Context { get; set; }
+
+        public UIElement GetAncestor(Type type)
+        {
+            for (var e = Parent; e != null; e = e.Parent)
+                if (type.IsInstanceOfType(e)) return e;
+            return null;
+        }
+
+        public object GetContext(Type type)
+        {
+            for (var e = this; e != null; e = e.Parent)
+                if (e.Context != null && type.IsInstanceOfType(e.Context)) return e.Context;
+            return null;
+        }
     }
 
-    public class UIElementDrawParams
+    public struct UIElementDrawParams
     {
+        public UIElement Element { get; set; }
+        public AppearanceData AppearanceData { get; set; }
+        public static GlyphInfoBase Office2007RadioButtonGlyphInfo { get; } = new GlyphInfoBase("Office2007RadioButton");
+    }
+
+    /// <summary>Which glyph a check editor draws.</summary>
+    public class GlyphInfoBase
+    {
+        public GlyphInfoBase(string name) { Name = name; }
+        public string Name { get; }
     }
 
     public class UIElementEventArgs : EventArgs
@@ -21,27 +53,31 @@ namespace Infragistics.Win
 
     public interface IUIElementCreationFilter
     {
+        void AfterCreateChildElements(UIElement parent);
+        bool BeforeCreateChildElements(UIElement parent);
     }
 
     public interface IUIElementDrawFilter
     {
+        DrawPhase GetPhasesToFilter(ref UIElementDrawParams drawParams);
+        bool DrawElement(DrawPhase drawPhase, ref UIElementDrawParams drawParams);
     }
 
     public interface IToolTipItem
     {
+        ToolTipInfo GetToolTipInfo(Point mousePosition, UIElement element, UIElement previousToolTipElement, ToolTipInfo toolTipInfoDefault);
     }
 
     public interface IFilterUIProvider
     {
+        void Close(bool applyChanges);
+        EmbeddableEditorBase GetFilterCellEditor(Infragistics.Win.UltraWinGrid.UltraGridColumn column);
+        void Show(Infragistics.Win.UltraWinGrid.ColumnFilter columnFilter, Infragistics.Win.UltraWinGrid.RowsCollection rows, Rectangle exclusionRect, ValueList values);
     }
 
     public class ToolTipInfo
     {
-    }
-
-    /// <summary>Common mark of the Infragistics controls: the style set an application gives them.</summary>
-    public interface UltraControlBase
-    {
-        string StyleSetName { get; set; }
+        public string ToolTipText { get; set; }
+        public Point Location { get; set; }
     }
 }

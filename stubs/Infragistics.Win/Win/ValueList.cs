@@ -1,24 +1,91 @@
 // Stand-in for Infragistics.Win.ValueList / ValueListItem (Infragistics Windows Forms): a list of
 // value/display-text pairs that editors and grid columns pick from.
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
+    public enum ValueListDisplayStyle { Default, DisplayText, DataValue, DisplayTextAndPicture, Picture }
+
     public class ValueListItem
     {
+        private Appearance _appearance;
+
         public ValueListItem() { }
         public ValueListItem(object dataValue) { DataValue = dataValue; }
         public ValueListItem(object dataValue, string displayText) { DataValue = dataValue; DisplayText = displayText; }
+
         public object DataValue { get; set; }
         public string DisplayText { get; set; }
+        public object Tag { get; set; }
+        public object ListObject { get; set; }
+        public CheckState CheckState { get; set; }
+        public Appearance Appearance => _appearance ??= new Appearance();
+
         public override string ToString() => DisplayText ?? DataValue?.ToString() ?? string.Empty;
+    }
+
+    /// <summary>The items of a value list or combo editor, in order.</summary>
+    public class ValueListItemsCollection : IEnumerable<ValueListItem>
+    {
+        private readonly List<ValueListItem> _items = new List<ValueListItem>();
+
+        public int Count => _items.Count;
+        public ValueListItem this[int index] => _items[index];
+        public IEnumerable All => _items;
+
+        public ValueListItem Add(object dataValue) => Add(new ValueListItem(dataValue));
+        public ValueListItem Add(object dataValue, string displayText) => Add(new ValueListItem(dataValue, displayText));
+        public ValueListItem Add(ValueListItem item) { _items.Add(item); return item; }
+        public void AddRange(IEnumerable<ValueListItem> items) => _items.AddRange(items);
+        public void Insert(int index, ValueListItem item) => _items.Insert(index, item);
+        public void Remove(ValueListItem item) => _items.Remove(item);
+        public void RemoveAt(int index) => _items.RemoveAt(index);
+        public void Clear() => _items.Clear();
+        public int IndexOf(ValueListItem item) => _items.IndexOf(item);
+        public bool Contains(ValueListItem item) => _items.Contains(item);
+        public IEnumerator<ValueListItem> GetEnumerator() => _items.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class ValueList
     {
         public ValueList() { }
-        public ValueList(int key) { }
+        public ValueList(int key) { Key = key.ToString(); }
+
         public string Key { get; set; }
+        public ValueListDisplayStyle DisplayStyle { get; set; }
+        public ValueListItemsCollection ValueListItems { get; } = new ValueListItemsCollection();
+        public int SelectedItemIndex { get; set; } = -1;
+
+        public int SelectedIndex
+        {
+            get => SelectedItemIndex;
+            set => SelectedItemIndex = value;
+        }
+
+        public ValueListItem SelectedItem
+        {
+            get => SelectedItemIndex >= 0 && SelectedItemIndex < ValueListItems.Count ? ValueListItems[SelectedItemIndex] : null;
+            set => SelectedItemIndex = value == null ? -1 : ValueListItems.IndexOf(value);
+        }
+
+        public ValueListItem FindByDataValue(object dataValue) =>
+            ValueListItems.FirstOrDefault(i => Equals(i.DataValue, dataValue));
+
+        /// <summary>The display text of the item at <paramref name="index"/>, or of the item holding the value.</summary>
+        public string GetText(object dataValue, ref int index)
+        {
+            var item = FindByDataValue(dataValue);
+            index = item == null ? -1 : ValueListItems.IndexOf(item);
+            return item?.DisplayText;
+        }
+
+        public object GetValue(int index) => index >= 0 && index < ValueListItems.Count ? ValueListItems[index].DataValue : null;
+
+        public void ReSyncContents() { }
     }
 }

@@ -1,0 +1,10 @@
+// Stand-in for Infragistics.Win.UltraControlBase (Infragistics Windows Forms): the mark all the
+// suite's controls carry. Each stand-in control derives from its nearest Windows Forms control, so
+// the common part is an interface: the style set the application gives them.
+namespace Infragistics.Win
+{
+    public interface UltraControlBase
+    {
+        string StyleSetName { get; set; }
+    }
+}
