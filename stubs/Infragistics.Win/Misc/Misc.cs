@@ -1,7 +1,11 @@
 // Stand-in for Infragistics.Win.Misc (Infragistics Windows Forms): label, button, group boxes,
 // panel, splitter and popup container, each on the nearest Windows Forms control.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Infragistics.Win.Misc

@@ -1,7 +1,12 @@
 // Stand-in for Infragistics.Shared (Infragistics Windows Forms common library): the resource
 // customizer that replaces the controls' built-in strings, and the keyed collection base.
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
 
 namespace Infragistics.Shared
 {

@@ -1,5 +1,13 @@
 // Stand-in for the enumerations of Infragistics.Win.UltraWinGrid (Infragistics Windows Forms grid):
 // only the names the client parts use.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
 namespace Infragistics.Win.UltraWinGrid
 {
     public enum Activation { AllowEdit, ActivateOnly, Disabled, NoEdit }

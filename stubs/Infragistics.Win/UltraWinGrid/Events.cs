@@ -1,7 +1,12 @@
 // Stand-in for the event arguments and handlers of Infragistics.Win.UltraWinGrid (Infragistics
 // Windows Forms grid): what the screens read from them.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinGrid
 {

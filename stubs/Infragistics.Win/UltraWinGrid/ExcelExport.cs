@@ -1,7 +1,12 @@
 // Stand-in for Infragistics.Win.UltraWinGrid.ExcelExport (Infragistics Windows Forms grid to Excel
 // export): the exporter component and its events.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinGrid.ExcelExport
 {

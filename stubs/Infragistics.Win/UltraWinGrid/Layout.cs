@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.CalcEngine;
@@ -13,6 +14,20 @@ namespace Infragistics.Win.UltraWinGrid
 {
     public class UltraGridLayout
     {
+        public bool AutoFitColumns { get; set; }
+        public UIElementBorderStyle BorderStyle { get; set; }
+        public DefaultableBoolean CaptionVisible { get; set; }
+        public int InterBandSpacing { get; set; }
+        public int MaxColScrollRegions { get; set; }
+        public int MaxRowScrollRegions { get; set; }
+        public RowConnectorStyle RowConnectorStyle { get; set; }
+        public ScrollBounds ScrollBounds { get; set; }
+        public ScrollStyle ScrollStyle { get; set; }
+        public Scrollbars Scrollbars { get; set; }
+        public TabNavigation TabNavigation { get; set; }
+        public bool UseFixedHeaders { get; set; }
+        public ViewStyle ViewStyle { get; set; }
+        public ViewStyleBand ViewStyleBand { get; set; }
         private UltraGridOverride _override;
         private Appearance _appearance;
 
@@ -25,7 +40,13 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         public object Grid { get; }
-        public BandsCollection Bands { get; } = new BandsCollection();
+        public BandsCollection Bands => _bands ??= new BandsCollection(this);
+        private BandsCollection _bands;
+        /// <summary>Where the designer adds the bands it creates.</summary>
+        public BandsCollection BandsSerializer => Bands;
+        public AddNewBox AddNewBox { get; } = new AddNewBox();
+        /// <summary>The grid's element tree; the stand-in draws nothing, so it holds no child elements.</summary>
+        public UIElement UIElement { get; } = new UIElement();
         public RowsCollection Rows { get; private set; }
         public UltraGridOverride Override => _override ??= new UltraGridOverride();
         public Appearance Appearance => _appearance ??= new Appearance();
@@ -62,14 +83,18 @@ namespace Infragistics.Win.UltraWinGrid
     public class BandsCollection : IEnumerable<UltraGridBand>
     {
         private readonly List<UltraGridBand> _items = new List<UltraGridBand>();
+        private readonly UltraGridLayout _layout;
+
+        internal BandsCollection(UltraGridLayout layout) { _layout = layout; }
 
         public int Count => _items.Count;
         public UltraGridBand this[int index] => _items[index];
         public UltraGridBand this[string key] => _items.First(b => b.Key == key);
 
-        internal UltraGridBand Add(UltraGridBand band)
+        public UltraGridBand Add(UltraGridBand band)
         {
             band.Index = _items.Count;
+            band.Layout = _layout;
             _items.Add(band);
             return band;
         }
@@ -263,18 +288,88 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class RowLayoutColumnInfo
     {
+        public int OriginX { get; set; }
+        public int OriginY { get; set; }
+        public Size PreferredCellSize { get; set; }
+        public int SpanX { get; set; }
+        public int SpanY { get; set; }
     }
 
     public class UltraGridCardSettings
     {
+        public bool AutoFit { get; set; }
+        public string CaptionField { get; set; }
+        public CardScrollbars CardScrollbars { get; set; }
+        public int MaxCardAreaRows { get; set; }
     }
 
     public class UltraGridOverride
     {
+        public Appearance RowSelectorAppearance { get; set; } = new Appearance();
+        public RowFilterMode RowFilterMode { get; set; }
+        public RowFilterAction RowFilterAction { get; set; }
+        public GroupBySummaryDisplayStyle GroupBySummaryDisplayStyle { get; set; }
+        public IFilterUIProvider FilterUIProvider { get; set; }
+        public AllowMultiCellOperation AllowMultiCellOperations { get; set; }
+        public ShowExpansionIndicator ExpansionIndicator { get; set; }
+        public Appearance ActiveCellAppearance { get; set; } = new Appearance();
+        public Appearance ActiveRowAppearance { get; set; } = new Appearance();
+        public AllowAddNew AllowAddNew { get; set; }
+        public AllowColMoving AllowColMoving { get; set; }
+        public AllowColSizing AllowColSizing { get; set; }
+        public AllowColSwapping AllowColSwapping { get; set; }
+        public DefaultableBoolean AllowDelete { get; set; }
+        public DefaultableBoolean AllowGroupBy { get; set; }
+        public DefaultableBoolean AllowRowFiltering { get; set; }
+        public AllowRowSummaries AllowRowSummaries { get; set; }
+        public DefaultableBoolean AllowUpdate { get; set; }
+        public UIElementBorderStyle BorderStyleCell { get; set; }
+        public UIElementBorderStyle BorderStyleRow { get; set; }
+        public Appearance CardAreaAppearance { get; set; } = new Appearance();
+        public Appearance CellAppearance { get; set; } = new Appearance();
+        public CellClickAction CellClickAction { get; set; }
+        public DefaultableBoolean CellMultiLine { get; set; }
+        public int CellPadding { get; set; }
+        public ColumnAutoSizeMode ColumnAutoSizeMode { get; set; }
+        public Appearance GroupByRowAppearance { get; set; } = new Appearance();
+        public Appearance HeaderAppearance { get; set; } = new Appearance();
+        public HeaderClickAction HeaderClickAction { get; set; }
+        public HeaderStyle HeaderStyle { get; set; }
+        public MergedCellStyle MergedCellStyle { get; set; }
+        public string NullText { get; set; }
+        public Appearance RowAppearance { get; set; } = new Appearance();
+        public int RowSelectorWidth { get; set; }
+        public DefaultableBoolean RowSelectors { get; set; }
+        public RowSizing RowSizing { get; set; }
+        public int RowSizingAutoMaxLines { get; set; }
+        public int RowSpacingBefore { get; set; }
+        public SelectType SelectTypeCell { get; set; }
+        public SelectType SelectTypeCol { get; set; }
+        public SelectType SelectTypeGroupByRow { get; set; }
+        public SelectType SelectTypeRow { get; set; }
+        public SummaryDisplayAreas SummaryDisplayArea { get; set; }
+        public Appearance SummaryFooterAppearance { get; set; } = new Appearance();
+        public Appearance SummaryFooterCaptionAppearance { get; set; } = new Appearance();
+        public DefaultableBoolean SummaryFooterCaptionVisible { get; set; }
+        public SupportDataErrorInfo SupportDataErrorInfo { get; set; }
+        public Appearance TemplateAddRowAppearance { get; set; } = new Appearance();
+        public DefaultableBoolean WrapHeaderText { get; set; }
+    }
+
+    public class AddNewBox
+    {
+        public string Prompt { get; set; }
+        public bool Hidden { get; set; } = true;
     }
 
     public class GroupByBox
     {
+        public Appearance Appearance { get; set; } = new Appearance();
+        public Appearance BandLabelAppearance { get; set; } = new Appearance();
+        public UIElementBorderStyle BorderStyle { get; set; }
+        public bool Hidden { get; set; }
+        public string Prompt { get; set; }
+        public Appearance PromptAppearance { get; set; } = new Appearance();
     }
 
     public class ValueListsCollection : IEnumerable<ValueList>

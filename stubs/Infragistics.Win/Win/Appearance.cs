@@ -1,7 +1,12 @@
 // Stand-in for Infragistics.Win.Appearance / AppearanceBase (Infragistics Windows Forms): holds the
 // look values (colours, image, alignment, font...) a screen sets, without painting them.
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
 
 namespace Infragistics.Win
 {

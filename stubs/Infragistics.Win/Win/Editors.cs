@@ -1,7 +1,11 @@
 // Stand-in for the embeddable editors of the Infragistics Windows Forms core library
 // (EmbeddableEditorBase, EditorWithText, EditorWithCombo, EditorWithMask, BeforeExitEditMode).
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Infragistics.Win

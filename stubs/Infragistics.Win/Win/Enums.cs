@@ -1,5 +1,13 @@
 // Stand-in for the enumerations of the Infragistics Windows Forms core library (Infragistics.Win):
 // only the names the client parts use.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
 namespace Infragistics.Win
 {
     public enum Alpha { Default, Opaque, Transparent, UseAlphaLevel }

@@ -2,7 +2,11 @@
 // (UIElement, creation/draw filters, tooltip items): the elements a screen inspects; nothing is
 // painted, so no element tree is built by the stand-in controls.
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Infragistics.Win
@@ -15,6 +19,11 @@ namespace Infragistics.Win
         public IToolTipItem ToolTipItem { get; set; }
         /// <summary>The object the element shows (a cell, a row, an appointment...).</summary>
         public object Context { get; set; }
+
+        public UIElement LastElementEntered { get; set; }
+
+        /// <summary>The deepest child element under the point; the stand-in builds no children, so only this element can match.</summary>
+        public UIElement ElementFromPoint(Point point) => Rect.Contains(point) ? this : null;
 
         public UIElement GetAncestor(Type type)
         {

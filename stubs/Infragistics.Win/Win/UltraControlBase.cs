@@ -1,6 +1,14 @@
 // Stand-in for Infragistics.Win.UltraControlBase (Infragistics Windows Forms): the mark all the
 // suite's controls carry. Each stand-in control derives from its nearest Windows Forms control, so
 // the common part is an interface: the style set the application gives them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
 namespace Infragistics.Win
 {
     public interface UltraControlBase
