@@ -13,10 +13,27 @@ namespace Infragistics.Win.CalcEngine
 {
     public interface IFormulaValueConverter
     {
+        object ConvertFromUltraCalcValue(UltraCalcValue formulaResult, object context);
+        UltraCalcValue ConvertToUltraCalcValue(object cellValue, object context);
     }
 
     public class UltraCalcValue
     {
+        public UltraCalcValue(object value) { Value = value; }
+
+        public object Value { get; }
+        public bool IsError => Value is UltraCalcErrorValue;
+
+        public double ToDouble(IFormatProvider provider) => Convert.ToDouble(Value, provider);
+
+        public UltraCalcErrorValue ToErrorValue() => Value as UltraCalcErrorValue;
+    }
+
+    /// <summary>The error a formula evaluated to.</summary>
+    public class UltraCalcErrorValue
+    {
+        public UltraCalcErrorValue(string message) { Message = message; }
+        public string Message { get; }
     }
 
     public class UltraCalcException : Exception

@@ -13,6 +13,9 @@ namespace Infragistics.Shared
     public class ResourceCustomizer
     {
         private readonly Dictionary<string, string> _strings = new Dictionary<string, string>();
+
+        /// <summary>Replaces the built-in text under <paramref name="name"/>.</summary>
+        public void SetCustomizedString(string name, string value) => _strings[name] = value;
     }
 
     public abstract class KeyedSubObjectsCollectionBase

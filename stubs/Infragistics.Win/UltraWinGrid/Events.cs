@@ -10,16 +10,31 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinGrid
 {
-    public class AfterSelectChangeEventArgs : EventArgs { }
+    public class AfterSelectChangeEventArgs : EventArgs
+    {
+        public AfterSelectChangeEventArgs(Type type) { Type = type; }
+        /// <summary>The kind of object whose selection changed (row, cell, column).</summary>
+        public Type Type { get; }
+    }
     public delegate void AfterSelectChangeEventHandler(object sender, AfterSelectChangeEventArgs e);
 
-    public class BeforeCellUpdateEventArgs : CancelEventArgs { }
+    public class BeforeCellUpdateEventArgs : CancelEventArgs
+    {
+        public BeforeCellUpdateEventArgs(UltraGridCell cell, object newValue) { Cell = cell; NewValue = newValue; }
+        public UltraGridCell Cell { get; }
+        public object NewValue { get; }
+    }
     public delegate void BeforeCellUpdateEventHandler(object sender, BeforeCellUpdateEventArgs e);
 
     public class BeforeDisplayDataErrorTooltipEventArgs : CancelEventArgs { }
     public delegate void BeforeDisplayDataErrorTooltipEventHandler(object sender, BeforeDisplayDataErrorTooltipEventArgs e);
 
-    public class BeforeRowsDeletedEventArgs : CancelEventArgs { }
+    public class BeforeRowsDeletedEventArgs : CancelEventArgs
+    {
+        public BeforeRowsDeletedEventArgs(UltraGridRow[] rows) { Rows = rows; }
+        public UltraGridRow[] Rows { get; }
+        public bool DisplayPromptMsg { get; set; } = true;
+    }
     public delegate void BeforeRowsDeletedEventHandler(object sender, BeforeRowsDeletedEventArgs e);
 
     public class CellEventArgs : EventArgs
@@ -36,7 +51,14 @@ namespace Infragistics.Win.UltraWinGrid
     }
     public delegate void CancelableCellEventHandler(object sender, CancelableCellEventArgs e);
 
-    public class CellDataErrorEventArgs : EventArgs { }
+    public class CellDataErrorEventArgs : EventArgs
+    {
+        public CellDataErrorEventArgs(bool forceExit) { ForceExit = forceExit; }
+        public bool ForceExit { get; }
+        public bool RaiseErrorEvent { get; set; } = true;
+        public bool RestoreOriginalValue { get; set; } = true;
+        public bool StayInEditMode { get; set; } = true;
+    }
     public delegate void CellDataErrorEventHandler(object sender, CellDataErrorEventArgs e);
 
     public class ClickCellEventArgs : EventArgs
@@ -60,7 +82,22 @@ namespace Infragistics.Win.UltraWinGrid
     }
     public delegate void DoubleClickRowEventHandler(object sender, DoubleClickRowEventArgs e);
 
-    public class ErrorEventArgs : EventArgs { }
+    public class ErrorEventArgs : EventArgs
+    {
+        public ErrorEventArgs(ErrorType errorType, DataErrorInfo dataErrorInfo) { ErrorType = errorType; DataErrorInfo = dataErrorInfo; }
+        public ErrorType ErrorType { get; }
+        public DataErrorInfo DataErrorInfo { get; }
+        public bool Cancel { get; set; }
+    }
+
+    /// <summary>What went wrong when a value was written to the data source.</summary>
+    public class DataErrorInfo
+    {
+        public DataErrorInfo(UltraGridCell cell, object invalidValue, DataErrorSource source) { Cell = cell; InvalidValue = invalidValue; Source = source; }
+        public UltraGridCell Cell { get; }
+        public object InvalidValue { get; }
+        public DataErrorSource Source { get; }
+    }
     public delegate void ErrorEventHandler(object sender, ErrorEventArgs e);
 
     public class InitializeLayoutEventArgs : EventArgs
@@ -93,7 +130,17 @@ namespace Infragistics.Win.UltraWinGrid
     }
     public delegate void RowSelectedEventHandler(object sender, RowSelectedEventArgs e);
 
-    public class CancelablePrintEventArgs : CancelEventArgs { }
+    public class CancelablePrintEventArgs : CancelEventArgs
+    {
+        public System.Drawing.Printing.PrintDocument PrintDocument { get; } = new System.Drawing.Printing.PrintDocument();
+        public LogicalPageLayoutInfo DefaultLogicalPageLayoutInfo { get; } = new LogicalPageLayoutInfo();
+    }
+
+    /// <summary>How the grid is laid out on printed pages.</summary>
+    public class LogicalPageLayoutInfo
+    {
+        public int FitWidthToPages { get; set; }
+    }
     public delegate void InitializePrintEventHandler(object sender, CancelablePrintEventArgs e);
 
     public class CancelablePrintPreviewEventArgs : CancelablePrintEventArgs { }

@@ -123,7 +123,8 @@ namespace Infragistics.Win.UltraWinGrid
         public BandHeader Header { get; } = new BandHeader();
         public UltraGridCardSettings CardSettings { get; } = new UltraGridCardSettings();
         public SummarySettingsCollection Summaries { get; }
-        public SortedColumnsCollection SortedColumns { get; } = new SortedColumnsCollection();
+        public SortedColumnsCollection SortedColumns => _sortedColumns ??= new SortedColumnsCollection(this);
+        private SortedColumnsCollection _sortedColumns;
         public ColumnFiltersCollection ColumnFilters { get; }
         public bool CardView { get; set; }
         public bool ColHeadersVisible { get; set; } = true;
@@ -149,6 +150,11 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class UltraGridColumn
     {
+        public DefaultableBoolean CellMultiLine { get; set; }
+        public EmbeddableEditorBase Editor { get; set; }
+        public object EditorControl { get; set; }
+        public Nullable Nullable { get; set; }
+        public SortIndicator SortIndicator { get; set; }
         private ColumnHeader _header;
         private Appearance _cellAppearance;
 
@@ -160,6 +166,7 @@ namespace Infragistics.Win.UltraWinGrid
         public UltraGridBand Band { get; internal set; }
         public ColumnHeader Header => _header ??= new ColumnHeader(this);
         internal PropertyDescriptor PropertyDescriptor { get; set; }
+        public bool IsBound => PropertyDescriptor != null;
         public Type DataType { get; set; }
         public bool Hidden { get; set; }
         public bool IsGroupByColumn { get; set; }
@@ -180,7 +187,7 @@ namespace Infragistics.Win.UltraWinGrid
         public Activation CellActivation { get; set; }
         public CellClickAction CellClickAction { get; set; }
         public ColumnStyle Style { get; set; }
-        public object ValueList { get; set; }
+        public IValueList ValueList { get; set; }
         public Appearance CellAppearance { get => _cellAppearance ??= new Appearance(); set => _cellAppearance = value; }
         public Appearance CellButtonAppearance { get; set; }
         public Appearance FilterCellAppearance { get; set; }
@@ -238,6 +245,17 @@ namespace Infragistics.Win.UltraWinGrid
         {
             foreach (UltraGridColumn column in columns) Add(column);
         }
+
+        public UltraGridColumn Insert(int index, string key)
+        {
+            var column = new UltraGridColumn(key) { Band = _band };
+            _items.Insert(index, column);
+            for (int i = 0; i < _items.Count; i++) _items[i].Index = i;
+            return column;
+        }
+
+        /// <summary>Removes the columns that no data source property backs.</summary>
+        public void ClearUnbound() => _items.RemoveAll(c => !c.IsBound);
 
         public void Remove(string key) => _items.RemoveAll(c => c.Key == key);
         public void Clear() => _items.Clear();
@@ -388,7 +406,25 @@ namespace Infragistics.Win.UltraWinGrid
     public class SortedColumnsCollection : IEnumerable<UltraGridColumn>
     {
         private readonly List<UltraGridColumn> _items = new List<UltraGridColumn>();
+        private readonly UltraGridBand _band;
+
+        internal SortedColumnsCollection(UltraGridBand band) { _band = band; }
+
         public int Count => _items.Count;
+        public int IndexOf(UltraGridColumn column) => _items.IndexOf(column);
+        public void Clear() => _items.Clear();
+        public int Add(string key, bool descending) => Add(key, descending, false);
+
+        /// <summary>Sorts (or groups) by the column; the column's header shows the direction.</summary>
+        public int Add(string key, bool descending, bool groupBy)
+        {
+            var column = _band.Columns[key];
+            column.SortIndicator = descending ? SortIndicator.Descending : SortIndicator.Ascending;
+            column.IsGroupByColumn = groupBy;
+            _items.Remove(column);
+            _items.Add(column);
+            return _items.Count - 1;
+        }
         public IEnumerator<UltraGridColumn> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -484,6 +520,8 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         public ColumnFilter this[UltraGridColumn column] => this[column.Key];
+
+        public bool Exists(string key) => _items.ContainsKey(key);
 
         public void ClearAllFilters()
         {

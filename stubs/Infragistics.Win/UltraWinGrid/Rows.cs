@@ -13,6 +13,7 @@ namespace Infragistics.Win.UltraWinGrid
 {
     public class UltraGridRow
     {
+        public int Height { get; set; }
         private Appearance _appearance;
         private Appearance _cellAppearance;
         private Appearance _rowSelectorAppearance;
@@ -40,6 +41,21 @@ namespace Infragistics.Win.UltraWinGrid
         public Appearance Appearance { get => _appearance ??= new Appearance(); set => _appearance = value; }
         public Appearance CellAppearance { get => _cellAppearance ??= new Appearance(); set => _cellAppearance = value; }
         public Appearance RowSelectorAppearance { get => _rowSelectorAppearance ??= new Appearance(); set => _rowSelectorAppearance = value; }
+
+        public bool IsDeleted => ListObject is System.Data.DataRowView view && view.Row.RowState == System.Data.DataRowState.Deleted;
+
+        public bool HasNextSibling() => ParentCollection != null && Index < ParentCollection.Count - 1;
+
+        public UltraGridRow GetSibling(SiblingRow sibling)
+        {
+            if (ParentCollection == null || ParentCollection.Count == 0) return null;
+            switch (sibling)
+            {
+                case SiblingRow.First: return ParentCollection[0];
+                case SiblingRow.Next: return HasNextSibling() ? ParentCollection[Index + 1] : null;
+                default: return null;
+            }
+        }
 
         public object GetCellValue(UltraGridColumn column) => Cells[column].Value;
 
@@ -73,6 +89,12 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class UltraGridCell
     {
+        public string SelText { get; set; }
+        public bool Activated { get; set; }
+        public Activation Activation { get; set; }
+        public object EditorComponent { get; set; }
+        public bool Selected { get; set; }
+        public string ToolTipText { get; set; }
         private Appearance _appearance;
         private object _value;
 
@@ -90,8 +112,12 @@ namespace Infragistics.Win.UltraWinGrid
         public bool DroppedDown { get; set; }
         public int SelStart { get; set; }
         public object Tag { get; set; }
-        public object ValueList { get; set; }
-        public object ValueListResolved => ValueList ?? Column.ValueList;
+        public IValueList ValueList { get; set; }
+        public IValueList ValueListResolved => ValueList ?? Column.ValueList;
+        public ColumnStyle Style { get; set; }
+
+        /// <summary>The element showing the cell; the stand-in draws nothing, so there is none.</summary>
+        public UIElement GetUIElement() => null;
         public Appearance Appearance { get => _appearance ??= new Appearance(); set => _appearance = value; }
 
         /// <summary>The bound item's property for this column, or the value last set when unbound.</summary>
@@ -187,6 +213,8 @@ namespace Infragistics.Win.UltraWinGrid
             _items.Insert(Math.Min(newIndex, _items.Count), row);
             for (int i = 0; i < _items.Count; i++) _items[i].Index = i;
         }
+
+        public void Refresh(RefreshRow action) { }
 
         public void ExpandAll(bool recursive)
         {

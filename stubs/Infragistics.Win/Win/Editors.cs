@@ -12,6 +12,7 @@ namespace Infragistics.Win
 {
     public abstract class EmbeddableEditorBase
     {
+        public event KeyPressEventHandler KeyPress;
     }
 
     public class EditorWithText : EmbeddableEditorBase

@@ -16,6 +16,7 @@ namespace Infragistics.Win
         public UIElement Parent { get; set; }
         public Control Control { get; set; }
         public Rectangle Rect { get; set; }
+        public Rectangle RectInsideBorders { get; set; }
         public IToolTipItem ToolTipItem { get; set; }
         /// <summary>The object the element shows (a cell, a row, an appointment...).</summary>
         public object Context { get; set; }

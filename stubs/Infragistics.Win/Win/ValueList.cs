@@ -53,7 +53,16 @@ namespace Infragistics.Win
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class ValueList
+    /// <summary>What a grid column or cell picks its values from (a value list or a drop-down grid).</summary>
+    public interface IValueList
+    {
+        int SelectedItemIndex { get; set; }
+        int ItemCount { get; }
+        object GetValue(int index);
+        string GetText(int index);
+    }
+
+    public class ValueList : IValueList
     {
         public ValueList() { }
         public ValueList(int key) { Key = key.ToString(); }
@@ -78,13 +87,9 @@ namespace Infragistics.Win
         public ValueListItem FindByDataValue(object dataValue) =>
             ValueListItems.FirstOrDefault(i => Equals(i.DataValue, dataValue));
 
-        /// <summary>The display text of the item at <paramref name="index"/>, or of the item holding the value.</summary>
-        public string GetText(object dataValue, ref int index)
-        {
-            var item = FindByDataValue(dataValue);
-            index = item == null ? -1 : ValueListItems.IndexOf(item);
-            return item?.DisplayText;
-        }
+        public int ItemCount => ValueListItems.Count;
+
+        public string GetText(int index) => index >= 0 && index < ValueListItems.Count ? ValueListItems[index].DisplayText : null;
 
         public object GetValue(int index) => index >= 0 && index < ValueListItems.Count ? ValueListItems[index].DataValue : null;
 
