@@ -324,6 +324,7 @@ namespace Infragistics.Win.UltraWinEditors
         public string Key { get; set; }
         public string Text { get; set; }
         public object Tag { get; set; }
+        public bool Enabled { get; set; } = true;
         public Appearance Appearance { get; set; } = new Appearance();
         public event EventHandler Click;
     }

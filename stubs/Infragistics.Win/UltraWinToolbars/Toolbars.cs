@@ -17,40 +17,233 @@ namespace Infragistics.Win.UltraWinToolbars
     public enum ToolbarStyle { Default, Office2007 }
     public enum ToolDragAction { None }
 
-    public class UltraToolbarsManager : Component
+    public enum ToolbarChangeType { Docking, UpdateLayout, Visible, VisibleChanged }
+    public enum ToolbarEventIds { AfterToolCloseup, BeforeToolDropdown }
+
+    /// <summary>Owns the tools and the toolbars that show them, and the settings they share.</summary>
+    public class UltraToolbarsManager : Component, ISupportInitialize, UltraControlBase
     {
-        public UltraToolbarsManager() { }
-        public UltraToolbarsManager(IContainer container) { container?.Add(this); }
+        public UltraToolbarsManager() { Toolbars = new ToolbarsCollection(this); Tools = new RootToolsCollection(this); }
+        public UltraToolbarsManager(IContainer container) : this() { container?.Add(this); }
+
+        public RootToolsCollection Tools { get; }
+        public ToolbarsCollection Toolbars { get; }
+        public SettingsBase ToolbarSettings { get; } = new SettingsBase();
+        public SettingsBase MenuSettings { get; } = new SettingsBase();
+        public List<OptionSet> OptionSets { get; } = new List<OptionSet>();
+        public EventManager EventManager { get; } = new EventManager();
+        public IUIElementCreationFilter CreationFilter { get; set; }
+        public Control DockWithinContainer { get; set; }
+        public Type DockWithinContainerBaseType { get; set; }
+        public int DesignerFlags { get; set; }
+        public ImageList ImageListSmall { get; set; }
+        public ImageList ImageListLarge { get; set; }
+        public Size ImageSizeSmall { get; set; }
+        public Color ImageTransparentColor { get; set; }
+        public bool LockToolbars { get; set; }
+        public bool MdiMergeable { get; set; }
+        public RuntimeCustomizationOptions RuntimeCustomizationOptions { get; set; }
+        public string SettingsKey { get; set; }
+        public bool ShowFontNamesInFont { get; set; }
+        public int ShowFullMenusDelay { get; set; }
+        public DefaultableBoolean ShowMenuShadows { get; set; }
+        public bool ShowQuickCustomizeButton { get; set; }
+        public ToolbarStyle Style { get; set; }
+        public string StyleSetName { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public DefaultableBoolean UseFlatMode { get; set; }
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool Visible { get; set; } = true;
+
+        public event EventHandler AfterCustomizeDialogClosed;
+        public event ToolDropdownEventHandler AfterToolCloseup;
+        public event AfterToolDragEventHandler AfterToolDragEnd;
+        public event ToolClickEventHandler ToolClick;
+        public event ToolEventHandler ToolValueChanged;
+        public event ToolbarModifiedEventHandler ToolbarModified;
+
+        /// <summary>The element under the point; the stand-in draws no elements.</summary>
+        public UIElement UIElementFromPoint(Point point) => null;
+
+        internal void OnToolbarModified(UltraToolbar toolbar, ToolbarChangeType change) =>
+            ToolbarModified?.Invoke(this, new ToolbarModifiedEventArgs(toolbar, change));
+
+        internal void OnToolValueChanged(ToolBase tool)
+        {
+            if (EventManager.IsEnabled(nameof(ToolValueChanged))) ToolValueChanged?.Invoke(this, new ToolEventArgs(tool));
+        }
+
+        public void BeginInit() { }
+        public void EndInit() { }
+    }
+
+    /// <summary>Turns the manager's events on and off.</summary>
+    public class EventManager
+    {
+        private readonly HashSet<string> _disabled = new HashSet<string>();
+
+        public void SetEnabled(ToolbarEventIds id, bool enabled)
+        {
+            if (enabled) _disabled.Remove(id.ToString()); else _disabled.Add(id.ToString());
+        }
+
+        internal bool IsEnabled(string name) => !_disabled.Contains(name);
     }
 
     public class UltraToolbarsDockArea : Control, UltraControlBase
     {
         public string StyleSetName { get; set; }
+        public DockedPosition DockedPosition { get; set; }
+        public UltraToolbarsManager ToolbarsManager { get; set; }
+        public bool UseAppStyling { get; set; } = true;
     }
 
     public abstract class UltraToolbarBase
     {
+        protected UltraToolbarBase(string key)
+        {
+            Key = key;
+            Tools = new ToolsCollection(this);
+        }
+
+        public string Key { get; set; }
+        public ToolsCollection Tools { get; }
+        public UltraToolbarsManager ToolbarsManager { get; internal set; }
     }
 
     public class UltraToolbar : UltraToolbarBase
     {
-        public UltraToolbar() { }
-        public UltraToolbar(string key) { Key = key; }
-        public string Key { get; set; }
+        private bool _visible = true;
+
+        public UltraToolbar(string key) : base(key) { NonInheritedTools = Tools; }
+
+        public string Text { get; set; }
+        public int DockedColumn { get; set; }
+        public int DockedRow { get; set; }
+        public DockedPosition DockedPosition { get; set; }
+        public Point FloatingLocation { get; set; }
+        public Size FloatingSize { get; set; }
+        public bool IsMainMenuBar { get; set; }
+        public bool ShowInToolbarList { get; set; } = true;
+        public SettingsBase Settings { get; } = new SettingsBase();
+        public ToolsCollection NonInheritedTools { get; }
+
+        public bool Visible
+        {
+            get => _visible;
+            set
+            {
+                if (_visible == value) return;
+                _visible = value;
+                ToolbarsManager?.OnToolbarModified(this, ToolbarChangeType.VisibleChanged);
+            }
+        }
     }
 
-    public abstract class SettingsBase
+    /// <summary>Settings a toolbar (or all toolbars, or menus) show their tools with.</summary>
+    public class SettingsBase
     {
+        public DefaultableBoolean AllowDockBottom { get; set; }
+        public DefaultableBoolean AllowDockLeft { get; set; }
+        public DefaultableBoolean AllowDockRight { get; set; }
+        public DefaultableBoolean AllowDockTop { get; set; }
+        public DefaultableBoolean AllowFloating { get; set; }
+        public int PaddingBottom { get; set; }
+        public int PaddingTop { get; set; }
+        public DefaultableBoolean UseLargeImages { get; set; }
+        public ToolDisplayStyle ToolDisplayStyle { get; set; }
+        public TextPlacement CaptionPlacement { get; set; }
+        public DefaultableBoolean AllowCustomize { get; set; }
+        public DefaultableBoolean AllowHiding { get; set; }
+        public DefaultableBoolean FillEntireRow { get; set; }
     }
 
+    public class ToolbarsCollection : IEnumerable<UltraToolbar>
+    {
+        private readonly List<UltraToolbar> _items = new List<UltraToolbar>();
+        private readonly UltraToolbarsManager _manager;
+
+        internal ToolbarsCollection(UltraToolbarsManager manager) { _manager = manager; }
+
+        public int Count => _items.Count;
+        public UltraToolbar this[int index] => _items[index];
+        public UltraToolbar this[string key] => _items.First(t => t.Key == key);
+        public bool Exists(string key) => _items.Any(t => t.Key == key);
+
+        public int Add(UltraToolbar toolbar)
+        {
+            toolbar.ToolbarsManager = _manager;
+            _items.Add(toolbar);
+            return _items.Count - 1;
+        }
+
+        public UltraToolbar AddToolbar(string key)
+        {
+            var toolbar = new UltraToolbar(key);
+            Add(toolbar);
+            return toolbar;
+        }
+
+        public void AddRange(UltraToolbar[] toolbars)
+        {
+            foreach (var toolbar in toolbars) Add(toolbar);
+        }
+
+        public void Remove(UltraToolbar toolbar) => _items.Remove(toolbar);
+        public IEnumerator<UltraToolbar> GetEnumerator() => _items.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>The look, caption and state a tool has wherever it is shown.</summary>
     public class ToolPropsBase
     {
+        public string Caption { get; set; }
+        public string CustomizerCaption { get; set; }
+        public bool Enabled { get; set; } = true;
+        public bool Visible { get; set; } = true;
+        public ToolDisplayStyle DisplayStyle { get; set; }
+        public int MergeOrder { get; set; }
+        public Shortcut Shortcut { get; set; }
+        public int Width { get; set; }
+        public object Tag { get; set; }
+        public Appearances AppearancesSmall { get; } = new Appearances();
+        public Appearances AppearancesLarge { get; } = new Appearances();
+    }
+
+    /// <summary>The look of one instance of a tool on a toolbar or menu.</summary>
+    public class InstanceProps
+    {
+        public string Caption { get; set; }
+        public bool IsFirstInGroup { get; set; }
+        public int Width { get; set; }
+    }
+
+    public class Appearances
+    {
+        public Appearance Appearance { get; set; } = new Appearance();
     }
 
     public abstract class ToolBase
     {
-        protected ToolBase(string key) { Key = key; }
+        public DefaultableBoolean CustomizedVisible { get; set; }
+        protected ToolBase(string key)
+        {
+            Key = key;
+            SharedProps = new ToolPropsBase();
+        }
+
         public string Key { get; }
+        public ToolPropsBase SharedProps { get; }
+        public ToolPropsBase SharedPropsInternal => SharedProps;
+        public InstanceProps InstanceProps { get; } = new InstanceProps();
+        public object Tag { get; set; }
+        public Rectangle Bounds { get; set; }
+        /// <summary>The manager whose Tools collection holds the tool.</summary>
+        public UltraToolbarsManager ToolbarsManager { get; internal set; }
+        public int Index => ToolbarsManager?.Tools.IndexOf(this) ?? -1;
+        public bool VisibleResolved => SharedProps.Visible && CustomizedVisible != DefaultableBoolean.False;
+
+        public event ToolClickEventHandler ToolClick;
     }
 
     public class ButtonTool : ToolBase
@@ -61,6 +254,8 @@ namespace Infragistics.Win.UltraWinToolbars
     public class StateButtonTool : ButtonTool
     {
         public StateButtonTool(string key) : base(key) { }
+        public bool Checked { get; set; }
+        public string OptionSetKey { get; set; }
     }
 
     public class LabelTool : ToolBase
@@ -71,11 +266,50 @@ namespace Infragistics.Win.UltraWinToolbars
     public class TextBoxTool : ToolBase
     {
         public TextBoxTool(string key) : base(key) { }
+        public string Text { get; set; }
     }
 
+    /// <summary>A combo on a toolbar: its items are a value list, selecting one raises ToolValueChanged.</summary>
     public class ComboBoxTool : ToolBase
     {
+        private ValueList _valueList = new ValueList();
+
         public ComboBoxTool(string key) : base(key) { }
+
+        public DropDownStyle DropDownStyle { get; set; }
+
+        public ValueList ValueList
+        {
+            get => _valueList;
+            set => _valueList = value ?? new ValueList();
+        }
+
+        public int SelectedIndex
+        {
+            get => _valueList.SelectedItemIndex;
+            set
+            {
+                if (_valueList.SelectedItemIndex == value) return;
+                _valueList.SelectedItemIndex = value;
+                ToolValueChanged?.Invoke(this, new ToolEventArgs(this));
+                ToolbarsManager?.OnToolValueChanged(this);
+            }
+        }
+
+        public object SelectedItem
+        {
+            get => _valueList.SelectedItem;
+            set => SelectedIndex = value is ValueListItem item ? _valueList.ValueListItems.IndexOf(item) : -1;
+        }
+
+        public string Text
+        {
+            get => SelectedItem is ValueListItem item ? item.DisplayText : _text;
+            set => _text = value;
+        }
+        private string _text;
+
+        public event ToolEventHandler ToolValueChanged;
     }
 
     public class FontListTool : ComboBoxTool
@@ -95,23 +329,80 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class PopupMenuTool : ToolBase
     {
-        public PopupMenuTool(string key) : base(key) { }
+        public PopupMenuTool(string key) : base(key) { Tools = new ToolsCollection(null); }
+        public ToolsCollection Tools { get; }
     }
 
     public class PopupColorPickerTool : ToolBase
     {
         public PopupColorPickerTool(string key) : base(key) { }
+        public Color SelectedColor { get; set; }
+        public Color ReplaceableColor { get; set; }
     }
 
+    /// <summary>Tools kept by key.</summary>
     public abstract class ToolsCollectionBase : IEnumerable<ToolBase>
     {
-        private readonly List<ToolBase> _items = new List<ToolBase>();
-        public IEnumerator<ToolBase> GetEnumerator() => _items.GetEnumerator();
+        protected readonly List<ToolBase> Items = new List<ToolBase>();
+
+        public int Count => Items.Count;
+        public ToolBase this[int index] => Items[index];
+        public ToolBase this[string key] => Items.FirstOrDefault(t => t.Key == key) ?? throw new ArgumentException("Key not found: " + key, nameof(key));
+        public bool Exists(string key) => Items.Any(t => t.Key == key);
+        public bool Contains(ToolBase tool) => Items.Contains(tool);
+        public int IndexOf(ToolBase tool) => Items.IndexOf(tool);
+        public virtual void Add(ToolBase tool) => Items.Add(tool);
+
+        public void AddRange(ToolBase[] tools)
+        {
+            foreach (var tool in tools) Add(tool);
+        }
+
+        public void Remove(ToolBase tool) => Items.Remove(tool);
+        public void Clear() => Items.Clear();
+        public IEnumerator<ToolBase> GetEnumerator() => Items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>The manager's own tools; toolbars and menus show instances of them.</summary>
+    public class RootToolsCollection : ToolsCollectionBase
+    {
+        private readonly UltraToolbarsManager _manager;
+
+        internal RootToolsCollection(UltraToolbarsManager manager) { _manager = manager; }
+
+        public override void Add(ToolBase tool)
+        {
+            tool.ToolbarsManager = _manager;
+            base.Add(tool);
+        }
+    }
+
+    /// <summary>The tools a toolbar or menu shows.</summary>
+    public class ToolsCollection : ToolsCollectionBase
+    {
+        private readonly UltraToolbarBase _toolbar;
+
+        internal ToolsCollection(UltraToolbarBase toolbar) { _toolbar = toolbar; }
+
+        /// <summary>Shows the manager's tool of that key on this toolbar.</summary>
+        public ToolBase AddTool(string key)
+        {
+            var tool = _toolbar?.ToolbarsManager?.Tools[key] ?? throw new ArgumentException("Key not found: " + key, nameof(key));
+            Add(tool);
+            return tool;
+        }
+
+        public void AddToolRange(string[] keys)
+        {
+            foreach (var key in keys) AddTool(key);
+        }
     }
 
     public class OptionSet
     {
+        public OptionSet(string key) { Key = key; }
+        public string Key { get; }
     }
 
     public abstract class PopupControlBase : Control
@@ -120,6 +411,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class ButtonToolUIElement : UIElement
     {
+        public ToolBase Tool { get; set; }
+        public bool IsMouseDown { get; set; }
     }
 
     public class ToolClickEventArgs : EventArgs
@@ -145,12 +438,19 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class ToolbarModifiedEventArgs : EventArgs
     {
+        public ToolbarModifiedEventArgs(UltraToolbar toolbar, ToolbarChangeType toolbarChangeType) { Toolbar = toolbar; ToolbarChangeType = toolbarChangeType; }
+        public UltraToolbar Toolbar { get; }
+        public ToolbarChangeType ToolbarChangeType { get; }
     }
     public delegate void ToolbarModifiedEventHandler(object sender, ToolbarModifiedEventArgs e);
 
     public class AfterToolDragEventArgs : EventArgs
     {
+        public AfterToolDragEventArgs(ToolBase tool, ToolDragAction dragAction) { Tool = tool; DragAction = dragAction; }
+        public ToolBase Tool { get; }
+        public ToolDragAction DragAction { get; }
     }
+    public delegate void AfterToolDragEventHandler(object sender, AfterToolDragEventArgs e);
 
     public class ClosingEventArgs : CancelEventArgs
     {
