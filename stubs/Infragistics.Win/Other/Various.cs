@@ -1,5 +1,6 @@
 // Stand-in for the smaller Infragistics Windows Forms libraries the client uses: masked edit,
-// progress bar, scroll bar, formatted link label, data source, data chart.
+// progress bar, scroll bar, formatted link label, data source (a DataTable the grids bind to), data
+// chart.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +18,27 @@ namespace Infragistics.Win.UltraWinMaskedEdit
     public class UltraMaskedEdit : MaskedTextBox, UltraControlBase
     {
         public string StyleSetName { get; set; }
+        public EditAsType EditAs { get; set; }
+        public int NonAutoSizeHeight { get; set; }
+
+        /// <summary>The entered text (an integer when edited as one); empty text is null.</summary>
+        public object Value
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(Text)) return null;
+                return EditAs == EditAsType.Integer && int.TryParse(Text, out var i) ? i : Text;
+            }
+            set => Text = value?.ToString() ?? string.Empty;
+        }
+
+        public event EventHandler ValueChanged;
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            ValueChanged?.Invoke(this, EventArgs.Empty);
+        }
     }
 }
 
@@ -32,9 +54,28 @@ namespace Infragistics.Win.UltraWinScrollBar
 {
     public enum ScrollBarDisplayStyle { Default, Never }
 
-    public class UltraScrollBar : ScrollBar, UltraControlBase
+    public class UltraScrollBar : VScrollBar, UltraControlBase
     {
+        public UltraScrollBar() { ScrollBarInfo = new ScrollBarInfo(this); }
+
         public string StyleSetName { get; set; }
+        public Size NonAutoSize { get; set; }
+        public ScrollBarInfo ScrollBarInfo { get; }
+    }
+
+    /// <summary>The range settings of a scroll bar, read and written through to it.</summary>
+    public class ScrollBarInfo
+    {
+        private readonly ScrollBar _bar;
+
+        internal ScrollBarInfo(ScrollBar bar) { _bar = bar; }
+
+        public bool Enabled { get => _bar.Enabled; set => _bar.Enabled = value; }
+        public int Minimum { get => _bar.Minimum; set => _bar.Minimum = value; }
+        public int Maximum { get => _bar.Maximum; set => _bar.Maximum = value; }
+        public int LargeChange { get => _bar.LargeChange; set => _bar.LargeChange = value; }
+        public int Value { get => _bar.Value; set => _bar.Value = value; }
+        public bool SetFocusOnClick { get; set; }
     }
 
     public class ScrollArrowUIElement : Infragistics.Win.UIElement
@@ -51,6 +92,16 @@ namespace Infragistics.Win.FormattedLinkLabel
     public class UltraFormattedLinkLabel : Label, UltraControlBase
     {
         public string StyleSetName { get; set; }
+        public Infragistics.Win.UltraWinScrollBar.ScrollBarDisplayStyle ScrollBarDisplayStyle { get; set; }
+
+        /// <summary>The formatted (HTML-like) text; shown as the label's text.</summary>
+        public object Value
+        {
+            get => Text;
+            set => Text = value?.ToString() ?? string.Empty;
+        }
+
+        public event LinkClickedEventHandler LinkClicked;
     }
 
     public class LinkClickedEventArgs : EventArgs
@@ -61,10 +112,45 @@ namespace Infragistics.Win.FormattedLinkLabel
 
 namespace Infragistics.Win.UltraWinDataSource
 {
-    public class UltraDataSource : Component
+    /// <summary>A designer-defined table: its band's columns and the rows added to it, bindable to a grid.</summary>
+    public class UltraDataSource : Component, IListSource
     {
-        public UltraDataSource() { }
-        public UltraDataSource(IContainer container) { container?.Add(this); }
+        private readonly System.Data.DataTable _table = new System.Data.DataTable();
+
+        public UltraDataSource() { Band = new UltraDataBand(_table); Rows = new UltraDataRowsCollection(_table); }
+        public UltraDataSource(IContainer container) : this() { container?.Add(this); }
+
+        public UltraDataBand Band { get; }
+        public UltraDataRowsCollection Rows { get; }
+        public bool UseBindingSource { get; set; }
+
+        bool IListSource.ContainsListCollection => false;
+        IList IListSource.GetList() => _table.DefaultView;
+    }
+
+    public class UltraDataBand
+    {
+        internal UltraDataBand(System.Data.DataTable table) { Columns = new UltraDataColumnsCollection(table); }
+        public UltraDataColumnsCollection Columns { get; }
+    }
+
+    public class UltraDataColumnsCollection
+    {
+        private readonly System.Data.DataTable _table;
+        private readonly List<UltraDataColumn> _items = new List<UltraDataColumn>();
+
+        internal UltraDataColumnsCollection(System.Data.DataTable table) { _table = table; }
+
+        public UltraDataColumn this[string key] => _items.First(c => c.Key == key);
+
+        public void AddRange(object[] columns)
+        {
+            foreach (UltraDataColumn column in columns)
+            {
+                _items.Add(column);
+                _table.Columns.Add(column.Key, column.DataType ?? typeof(object)).ReadOnly = column.ReadOnly == DefaultableBoolean.True;
+            }
+        }
     }
 
     public class UltraDataColumn
@@ -72,10 +158,38 @@ namespace Infragistics.Win.UltraWinDataSource
         public UltraDataColumn() { }
         public UltraDataColumn(string key) { Key = key; }
         public string Key { get; set; }
+        public Type DataType { get; set; }
+        public DefaultableBoolean ReadOnly { get; set; }
+    }
+
+    public class UltraDataRowsCollection
+    {
+        private readonly System.Data.DataTable _table;
+
+        internal UltraDataRowsCollection(System.Data.DataTable table) { _table = table; }
+
+
+        public UltraDataRow Add()
+        {
+            var row = _table.NewRow();
+            _table.Rows.Add(row);
+            return new UltraDataRow(row);
+        }
+
+        public void Clear() => _table.Rows.Clear();
     }
 
     public class UltraDataRow
     {
+        private readonly System.Data.DataRow _row;
+
+        internal UltraDataRow(System.Data.DataRow row) { _row = row; }
+
+        public object this[string key]
+        {
+            get => _row[key];
+            set => _row[key] = value ?? DBNull.Value;
+        }
     }
 }
 

@@ -1,5 +1,6 @@
 // Stand-in for Infragistics.Win.UltraWinTabControl (Infragistics Windows Forms tab control): tabs
-// with their page panels, the selected tab and its change events.
+// with their page panels; selecting a tab shows its page, hides the others and raises the
+// SelectedTabChanging / SelectedTabChanged / ActiveTabChanged events.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,37 +11,165 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinTabControl
 {
+    public enum UltraTabControlAction { SelectNextTabVisible, SelectPrevTabVisible }
+
     public abstract class UltraTabControlBase : Control, UltraControlBase
     {
+        private UltraTab _selectedTab;
+
+        protected UltraTabControlBase() { Tabs = new UltraTabsCollection(this); }
+
         public string StyleSetName { get; set; }
+        public UltraTabsCollection Tabs { get; }
+        public Appearance ClientAreaAppearance { get; set; } = new Appearance();
+        public Color BackColorInternal { get; set; }
+        public int TabsPerRow { get; set; }
+        public Infragistics.Win.UltraWinTabs.TabLayoutStyle TabLayoutStyle { get; set; }
+
+        public event SelectedTabChangingEventHandler SelectedTabChanging;
+        public event SelectedTabChangedEventHandler SelectedTabChanged;
+        public event ActiveTabChangedEventHandler ActiveTabChanged;
+
+        public UltraTab ActiveTab
+        {
+            get => _selectedTab;
+            set => SelectedTab = value;
+        }
+
+        public UltraTab SelectedTab
+        {
+            get => _selectedTab;
+            set
+            {
+                if (ReferenceEquals(_selectedTab, value)) return;
+                var changing = new SelectedTabChangingEventArgs(value);
+                SelectedTabChanging?.Invoke(this, changing);
+                if (changing.Cancel) return;
+                var previous = _selectedTab;
+                _selectedTab = value;
+                foreach (var tab in Tabs)
+                    if (tab.TabPage != null) tab.TabPage.Visible = ReferenceEquals(tab, value);
+                SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(value, previous));
+                ActiveTabChanged?.Invoke(this, new ActiveTabChangedEventArgs(value, previous));
+            }
+        }
+
+        /// <summary>Moves the selection to the next or previous visible, enabled tab; false when there is none.</summary>
+        public bool PerformAction(UltraTabControlAction action)
+        {
+            var visible = Tabs.Where(t => t.Visible && t.Enabled).ToList();
+            int index = visible.IndexOf(_selectedTab);
+            int next = action == UltraTabControlAction.SelectNextTabVisible ? index + 1 : index - 1;
+            if (next < 0 || next >= visible.Count) return false;
+            SelectedTab = visible[next];
+            return true;
+        }
     }
 
     public class UltraTabControl : UltraTabControlBase
     {
+        public UltraTabSharedControlsPage SharedControlsPage { get; set; }
+
+        /// <summary>The controls shown on every tab page.</summary>
+        public Control.ControlCollection SharedControls => (SharedControlsPage ??= new UltraTabSharedControlsPage()).Controls;
     }
 
     public class UltraTab
     {
+        private UltraTabPageControl _tabPage;
+
         public UltraTab() { }
         public UltraTab(string key, string text) { Key = key; Text = text; }
+
         public string Key { get; set; }
         public string Text { get; set; }
+        public object Tag { get; set; }
+        public string ToolTipText { get; set; }
+        public bool Enabled { get; set; } = true;
+        public bool Visible { get; set; } = true;
+        public Appearance Appearance { get; set; } = new Appearance();
+        public UltraTabControlBase TabControl { get; internal set; }
+        public bool Selected => TabControl != null && ReferenceEquals(TabControl.SelectedTab, this);
+        public bool Active => Selected;
+        public int VisibleIndex => TabControl?.Tabs.Where(t => t.Visible).ToList().IndexOf(this) ?? -1;
+
+        public UltraTabPageControl TabPage
+        {
+            get => _tabPage;
+            set
+            {
+                _tabPage = value;
+                if (value != null) value.Tab = this;
+            }
+        }
     }
 
+    public class UltraTabsCollection : IEnumerable<UltraTab>
+    {
+        private readonly List<UltraTab> _items = new List<UltraTab>();
+        private readonly UltraTabControlBase _owner;
+
+        internal UltraTabsCollection(UltraTabControlBase owner) { _owner = owner; }
+
+        public int Count => _items.Count;
+        public UltraTab this[int index] => _items[index];
+        public UltraTab this[string key] => _items.FirstOrDefault(t => t.Key == key) ?? throw new ArgumentException("Key not found: " + key, nameof(key));
+        public bool Exists(string key) => _items.Any(t => t.Key == key);
+
+        public UltraTab Add(UltraTab tab)
+        {
+            tab.TabControl = _owner;
+            _items.Add(tab);
+            if (_owner.SelectedTab == null) _owner.SelectedTab = tab;
+            return tab;
+        }
+
+        public UltraTab Add(string key, string text) => Add(new UltraTab(key, text));
+
+        public void AddRange(UltraTab[] tabs)
+        {
+            foreach (var tab in tabs) Add(tab);
+        }
+
+        public IEnumerator<UltraTab> GetEnumerator() => _items.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>The panel a tab shows.</summary>
     public class UltraTabPageControl : Panel
     {
+        public UltraTab Tab { get; internal set; }
     }
 
     public class UltraTabSharedControlsPage : Panel
     {
     }
 
-    public class ActiveTabChangedEventArgs : EventArgs { }
+    public class ActiveTabChangedEventArgs : EventArgs
+    {
+        public ActiveTabChangedEventArgs(UltraTab tab, UltraTab previousActiveTab) { Tab = tab; PreviousActiveTab = previousActiveTab; }
+        public UltraTab Tab { get; }
+        public UltraTab PreviousActiveTab { get; }
+    }
     public delegate void ActiveTabChangedEventHandler(object sender, ActiveTabChangedEventArgs e);
 
-    public class SelectedTabChangedEventArgs : EventArgs { }
+    public class SelectedTabChangedEventArgs : EventArgs
+    {
+        public SelectedTabChangedEventArgs(UltraTab tab, UltraTab previousSelectedTab) { Tab = tab; PreviousSelectedTab = previousSelectedTab; }
+        public UltraTab Tab { get; }
+        public UltraTab PreviousSelectedTab { get; }
+    }
     public delegate void SelectedTabChangedEventHandler(object sender, SelectedTabChangedEventArgs e);
 
-    public class SelectedTabChangingEventArgs : CancelEventArgs { }
+    public class SelectedTabChangingEventArgs : CancelEventArgs
+    {
+        public SelectedTabChangingEventArgs(UltraTab tab) { Tab = tab; }
+        public UltraTab Tab { get; }
+    }
     public delegate void SelectedTabChangingEventHandler(object sender, SelectedTabChangingEventArgs e);
+}
+
+namespace Infragistics.Win.UltraWinTabs
+{
+    public enum TabLayoutStyle { SingleRowSizeToFit }
 }

@@ -61,6 +61,8 @@ namespace Infragistics.Win
         public UIElement Element { get; }
     }
 
+    public delegate void UIElementEventHandler(object sender, UIElementEventArgs e);
+
     public interface IUIElementCreationFilter
     {
         void AfterCreateChildElements(UIElement parent);
