@@ -25,7 +25,13 @@ namespace Infragistics.Win.CalcEngine
         public object Value { get; }
         public bool IsError => Value is UltraCalcErrorValue;
 
+        public bool IsNull => Value == null;
+        public bool IsDBNull => Value is DBNull;
+        public bool IsDateTime => Value is DateTime;
+
         public double ToDouble(IFormatProvider provider) => Convert.ToDouble(Value, provider);
+        public decimal ToDecimal() => Convert.ToDecimal(Value);
+        public DateTime ToDateTime(IFormatProvider provider) => Convert.ToDateTime(Value, provider);
 
         public UltraCalcErrorValue ToErrorValue() => Value as UltraCalcErrorValue;
     }

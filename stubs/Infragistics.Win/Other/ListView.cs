@@ -78,6 +78,7 @@ namespace Infragistics.Win.UltraWinListView
         public int Count => _items.Count;
         public UltraListViewItem this[int index] => _items[index];
         public int IndexOf(UltraListViewItem item) => _items.IndexOf(item);
+        public bool Exists(string key) => _items.Any(i => i.Key == key);
 
         public UltraListViewItem Add(UltraListViewItem item)
         {

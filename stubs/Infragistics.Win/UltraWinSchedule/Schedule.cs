@@ -45,9 +45,9 @@ namespace Infragistics.Win.UltraWinSchedule
             }
         }
 
-        public Day GetDay(DateTime date, bool create) => new Day(date.Date);
+        public Day GetDay(DateTime date, bool create) => new Day(date.Date, this);
 
-        public Month GetMonth(int month, int year) => new Month(year, month);
+        public Month GetMonth(int month, int year) => new Month(year, month, this);
     }
 
     public class DaysOfWeekCollection
@@ -255,14 +255,23 @@ namespace Infragistics.Win.UltraWinSchedule
     {
     }
 
+    public class AppointmentsSubset
+    {
+        internal AppointmentsSubset(Appointment[] all) { All = all; }
+        public Appointment[] All { get; }
+    }
+
     public class SelectedAppointmentsCollection : List<Appointment>
     {
     }
 
     public class Day
     {
-        internal Day(DateTime date) { Date = date; }
+        private readonly UltraCalendarInfo _info;
+
+        internal Day(DateTime date, UltraCalendarInfo info = null) { Date = date; _info = info; }
         public DateTime Date { get; }
+        public Month Month => new Month(Date.Year, Date.Month, _info);
         public override bool Equals(object obj) => obj is Day d && d.Date == Date;
         public override int GetHashCode() => Date.GetHashCode();
     }
@@ -281,11 +290,18 @@ namespace Infragistics.Win.UltraWinSchedule
 
     public class Month
     {
-        internal Month(int year, int month)
+        private readonly UltraCalendarInfo _info;
+
+        internal Month(int year, int month, UltraCalendarInfo info = null)
         {
             Year = new Year(year);
             MonthNumber = month;
+            _info = info;
         }
+
+        /// <summary>The calendar's appointments that start in this month.</summary>
+        public AppointmentsSubset Appointments => new AppointmentsSubset(
+            _info?.Appointments.Where(a => a.StartDateTime.Year == Year.YearNumber && a.StartDateTime.Month == MonthNumber).ToArray() ?? new Appointment[0]);
 
         public Year Year { get; }
         public int MonthNumber { get; }
@@ -354,7 +370,10 @@ namespace Infragistics.Win.UltraWinSchedule
     }
     public delegate void AfterAppointmentsMovedEventHandler(object sender, AfterAppointmentsMovedEventArgs e);
 
-    public class BeforeActivitiesDeletedEventArgs : CancelEventArgs { }
+    public class BeforeActivitiesDeletedEventArgs : CancelEventArgs
+    {
+        public bool DisplayPromptMsg { get; set; } = true;
+    }
     public delegate void BeforeActivitiesDeletedEventHandler(object sender, BeforeActivitiesDeletedEventArgs e);
 
     public class BeforeAppointmentEditEventArgs : CancelEventArgs { }
@@ -371,6 +390,7 @@ namespace Infragistics.Win.UltraWinSchedule
 
     public class BeforeAppointmentsDeletedEventArgs : CancelEventArgs
     {
+        public bool DisplayPromptMsg { get; set; }
         public BeforeAppointmentsDeletedEventArgs(Appointment[] appointments) { Appointments = appointments; }
         public Appointment[] Appointments { get; }
     }

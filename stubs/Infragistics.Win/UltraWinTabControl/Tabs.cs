@@ -131,6 +131,7 @@ namespace Infragistics.Win.UltraWinTabControl
             foreach (var tab in tabs) Add(tab);
         }
 
+        public void Clear() => _items.Clear();
         public IEnumerator<UltraTab> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
