@@ -169,7 +169,7 @@ namespace Infragistics.Win.UltraWinListView
     public class UltraListViewItemSettings
     {
         public SelectionType SelectionType { get; set; }
-        public DefaultableBoolean HotTracking { get; set; }
+        public bool HotTracking { get; set; }
     }
 
     public class UltraListViewDetailsSettings

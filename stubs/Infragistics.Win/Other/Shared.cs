@@ -18,7 +18,9 @@ namespace Infragistics.Shared
         public void SetCustomizedString(string name, string value) => _strings[name] = value;
     }
 
+    /// <summary>A collection of sub-objects kept by key.</summary>
     public abstract class KeyedSubObjectsCollectionBase
     {
+        public abstract bool Exists(string key);
     }
 }

@@ -85,6 +85,10 @@ namespace Infragistics.Win.UltraWinScrollBar
     public class ScrollTrackSubAreaUIElement : Infragistics.Win.UIElement
     {
     }
+
+    public class ScrollThumbUIElement : Infragistics.Win.UIElement
+    {
+    }
 }
 
 namespace Infragistics.Win.FormattedLinkLabel
@@ -198,5 +202,14 @@ namespace Infragistics.Win.DataVisualization
     public class UltraDataChart : Control, UltraControlBase
     {
         public string StyleSetName { get; set; }
+    }
+}
+
+namespace Infragistics.Win.AppStyling
+{
+    /// <summary>Loads the application's style library; the stand-in draws nothing, so styles are not applied.</summary>
+    public static class StyleManager
+    {
+        public static void Load(string styleLibraryFile) { }
     }
 }

@@ -27,6 +27,7 @@ namespace Infragistics.Win.UltraWinEditors
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
         public bool AlwaysInEditMode { get; set; }
+        public new UIElementBorderStyle BorderStyle { get; set; }
         public string NullText { get; set; }
 
         public event EventHandler ValueChanged;
@@ -40,6 +41,7 @@ namespace Infragistics.Win.UltraWinEditors
 
     public abstract class TextEditorControlBase : EditorButtonControlBase
     {
+        public bool Nullable { get; set; }
         public bool ShowOverflowIndicator { get; set; }
         public ScrollBars Scrollbars { get => ScrollBars; set => ScrollBars = value; }
         public Appearance NullTextAppearance { get; set; } = new Appearance();
@@ -71,7 +73,7 @@ namespace Infragistics.Win.UltraWinEditors
     }
 
     /// <summary>A drop-down list of value/text items; the selected item's text is shown.</summary>
-    public class UltraComboEditor : EditorButtonControlBase
+    public class UltraComboEditor : TextEditorControlBase
     {
         private readonly ValueList _valueList = new ValueList();
         private object _dataSource;
@@ -144,7 +146,7 @@ namespace Infragistics.Win.UltraWinEditors
         }
 
         /// <summary>The selected item's data value; setting it selects the item holding the value.</summary>
-        public object Value
+        public new object Value
         {
             get => SelectedItem != null ? SelectedItem.DataValue : (string.IsNullOrEmpty(Text) ? null : Text);
             set
@@ -376,6 +378,12 @@ namespace Infragistics.Win.UltraWinEditors.UltraWinCalc
 
     public class CalculatorButton
     {
+        private readonly int _action;
+
+        public CalculatorButton() { }
+        /// <summary>A button for one of the calculator's actions, given by number.</summary>
+        public CalculatorButton(int action) { _action = action; }
+
         public string Key { get; set; }
         public string Text { get; set; }
         public Keys KeyCodeValue { get; set; }

@@ -159,7 +159,15 @@ namespace Infragistics.Win.UltraWinGrid
         private Appearance _cellAppearance;
 
         public UltraGridColumn(string key) { Key = key; }
-        public UltraGridColumn(string key, int index, bool hidden) { Key = key; Hidden = hidden; }
+        public UltraGridColumn(string key, int index) { Key = key; }
+
+        public UltraGridColumn(string key, int index, object valueList, int sortIndex, SortIndicator sortIndicator, bool hidden)
+        {
+            Key = key;
+            ValueList = valueList as IValueList;
+            SortIndicator = sortIndicator;
+            Hidden = hidden;
+        }
 
         public string Key { get; set; }
         public int Index { get; internal set; }
@@ -223,6 +231,7 @@ namespace Infragistics.Win.UltraWinGrid
             ?? throw new ArgumentException("Key not found: " + key, nameof(key));
 
         public bool Exists(string key) => _items.Any(c => string.Equals(c.Key, key, StringComparison.OrdinalIgnoreCase));
+        public bool Contains(string key) => Exists(key);
 
         public UltraGridColumn Add(string key) => Add(new UltraGridColumn(key));
         public UltraGridColumn Add(string key, string caption)
@@ -232,7 +241,7 @@ namespace Infragistics.Win.UltraWinGrid
             return column;
         }
 
-        internal UltraGridColumn Add(UltraGridColumn column)
+        public UltraGridColumn Add(UltraGridColumn column)
         {
             column.Band = _band;
             column.Index = _items.Count;
@@ -411,7 +420,9 @@ namespace Infragistics.Win.UltraWinGrid
         internal SortedColumnsCollection(UltraGridBand band) { _band = band; }
 
         public int Count => _items.Count;
+        public UltraGridColumn this[int index] => _items[index];
         public int IndexOf(UltraGridColumn column) => _items.IndexOf(column);
+        public int IndexOf(string key) => _items.FindIndex(c => c.Key == key);
         public void Clear() => _items.Clear();
         public int Add(string key, bool descending) => Add(key, descending, false);
 
@@ -537,6 +548,8 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>The compare value meaning "any non-blank cell".</summary>
         public static readonly object NonBlankCellValue = new object();
 
+        public FilterCondition() { }
+
         public FilterCondition(FilterComparisionOperator comparisionOperator, object compareValue)
         {
             ComparisionOperator = comparisionOperator;
@@ -550,8 +563,8 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         public UltraGridColumn Column { get; internal set; }
-        public FilterComparisionOperator ComparisionOperator { get; }
-        public object CompareValue { get; }
+        public FilterComparisionOperator ComparisionOperator { get; set; }
+        public object CompareValue { get; set; }
     }
 
     public static class Resources

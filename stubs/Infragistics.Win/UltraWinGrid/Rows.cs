@@ -154,7 +154,7 @@ namespace Infragistics.Win.UltraWinGrid
         }
     }
 
-    public class CellsCollection : IEnumerable<UltraGridCell>
+    public class CellsCollection : Infragistics.Shared.KeyedSubObjectsCollectionBase, IEnumerable<UltraGridCell>
     {
         private readonly UltraGridRow _row;
         private readonly Dictionary<UltraGridColumn, UltraGridCell> _cells = new Dictionary<UltraGridColumn, UltraGridCell>();
@@ -175,7 +175,7 @@ namespace Infragistics.Win.UltraWinGrid
             }
         }
 
-        public bool Exists(string key) => _row.Band.Columns.Exists(key);
+        public override bool Exists(string key) => _row.Band.Columns.Exists(key);
 
         public IEnumerator<UltraGridCell> GetEnumerator() => _row.Band.Columns.Select(c => this[c]).GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

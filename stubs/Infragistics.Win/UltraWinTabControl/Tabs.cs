@@ -142,7 +142,7 @@ namespace Infragistics.Win.UltraWinTabControl
         public UltraTab Tab { get; internal set; }
     }
 
-    public class UltraTabSharedControlsPage : Panel
+    public class UltraTabSharedControlsPage : UltraTabPageControl
     {
     }
 

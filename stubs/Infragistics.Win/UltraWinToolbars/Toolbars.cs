@@ -254,6 +254,7 @@ namespace Infragistics.Win.UltraWinToolbars
     public class StateButtonTool : ButtonTool
     {
         public StateButtonTool(string key) : base(key) { }
+        public StateButtonTool(string key, string optionSetKey) : base(key) { OptionSetKey = optionSetKey; }
         public bool Checked { get; set; }
         public string OptionSetKey { get; set; }
     }
@@ -296,10 +297,10 @@ namespace Infragistics.Win.UltraWinToolbars
             }
         }
 
-        public object SelectedItem
+        public ValueListItem SelectedItem
         {
             get => _valueList.SelectedItem;
-            set => SelectedIndex = value is ValueListItem item ? _valueList.ValueListItems.IndexOf(item) : -1;
+            set => SelectedIndex = value == null ? -1 : _valueList.ValueListItems.IndexOf(value);
         }
 
         public string Text
@@ -351,6 +352,7 @@ namespace Infragistics.Win.UltraWinToolbars
         public bool Exists(string key) => Items.Any(t => t.Key == key);
         public bool Contains(ToolBase tool) => Items.Contains(tool);
         public int IndexOf(ToolBase tool) => Items.IndexOf(tool);
+        public int IndexOf(string key) => Items.FindIndex(t => t.Key == key);
         public virtual void Add(ToolBase tool) => Items.Add(tool);
 
         public void AddRange(ToolBase[] tools)
@@ -418,6 +420,9 @@ namespace Infragistics.Win.UltraWinToolbars
     public class ToolClickEventArgs : EventArgs
     {
         public ToolClickEventArgs(ToolBase tool) { Tool = tool; }
+        public ToolClickEventArgs(ToolBase tool, object listToolItem) { Tool = tool; ListToolItem = listToolItem; }
+        /// <summary>The item clicked in a list tool, if any.</summary>
+        public object ListToolItem { get; }
         public ToolBase Tool { get; }
     }
     public delegate void ToolClickEventHandler(object sender, ToolClickEventArgs e);

@@ -39,9 +39,17 @@ namespace Infragistics.Win
         public ValueListItem this[int index] => _items[index];
         public IEnumerable All => _items;
 
-        public ValueListItem Add(object dataValue) => Add(new ValueListItem(dataValue));
-        public ValueListItem Add(object dataValue, string displayText) => Add(new ValueListItem(dataValue, displayText));
-        public ValueListItem Add(ValueListItem item) { _items.Add(item); return item; }
+        public ValueListItem Add(object dataValue) => Add(dataValue, null);
+
+        public ValueListItem Add(object dataValue, string displayText)
+        {
+            var item = new ValueListItem(dataValue, displayText);
+            _items.Add(item);
+            return item;
+        }
+
+        /// <summary>Adds the item; returns its index.</summary>
+        public int Add(ValueListItem item) { _items.Add(item); return _items.Count - 1; }
         public void AddRange(IEnumerable<ValueListItem> items) => _items.AddRange(items);
         public void Insert(int index, ValueListItem item) => _items.Insert(index, item);
         public void Remove(ValueListItem item) => _items.Remove(item);
