@@ -23,6 +23,13 @@ namespace Infragistics.Win.Misc
     public class UltraButton : ControlBase
     {
         public bool AcceptsFocus { get; set; } = true;
+        /// <summary>Horizontal and vertical space around the content.</summary>
+        public new Size Padding
+        {
+            get => new Size(base.Padding.Left, base.Padding.Top);
+            set => base.Padding = new Padding(value.Width, value.Height, value.Width, value.Height);
+        }
+
         public UIElementButtonStyle ButtonStyle { get; set; }
         public Size ImageSize { get; set; }
         public bool WrapText { get; set; }
@@ -35,6 +42,13 @@ namespace Infragistics.Win.Misc
         public Color BackColorInternal { get; set; }
         public bool UseAppStyling { get; set; } = true;
         public bool WrapText { get; set; } = true;
+        /// <summary>Horizontal and vertical space around the content.</summary>
+        public new Size Padding
+        {
+            get => new Size(base.Padding.Left, base.Padding.Top);
+            set => base.Padding = new Padding(value.Width, value.Height, value.Width, value.Height);
+        }
+
     }
 
     public class UltraGroupBox : GroupBox, UltraControlBase

@@ -307,6 +307,13 @@ namespace Infragistics.Win.UltraWinEditors
 
     public class UltraPictureBox : PictureBox, UltraControlBase
     {
+        /// <summary>The image to show: an Image, or anything else (then nothing is shown).</summary>
+        public new object Image
+        {
+            get => base.Image;
+            set => base.Image = value as Image;
+        }
+
         public string StyleSetName { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public Color BackColorInternal { get; set; }

@@ -50,6 +50,7 @@ namespace Infragistics.Win.UltraWinGrid
     public enum ShowExpansionIndicator { Default, Always, Never, CheckOnDisplay, CheckOnExpand }
     public enum RowFilterMode { Default, AllRowsInBand, SiblingRowsOnly }
     public enum GridRowType { DataRow, GroupByRow }
+    public enum UltraComboStyle { DropDown, DropDownList }
     public enum ViewStyle { SingleBand, MultiBand }
     public enum ViewStyleBand { Vertical, OutlookGroupBy }
     public enum FilterComparisionOperator { Equals, GreaterThan, StartsWith }

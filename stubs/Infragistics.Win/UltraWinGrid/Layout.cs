@@ -49,7 +49,7 @@ namespace Infragistics.Win.UltraWinGrid
         public UIElement UIElement { get; } = new UIElement();
         public RowsCollection Rows { get; private set; }
         public UltraGridOverride Override => _override ??= new UltraGridOverride();
-        public Appearance Appearance => _appearance ??= new Appearance();
+        public Appearance Appearance { get => _appearance ??= new Appearance(); set => _appearance = value; }
         public GroupByBox GroupByBox { get; } = new GroupByBox();
         public ValueListsCollection ValueLists { get; } = new ValueListsCollection();
         public AutoFitStyle AutoFitStyle { get; set; }

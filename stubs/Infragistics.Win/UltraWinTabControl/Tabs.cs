@@ -89,9 +89,18 @@ namespace Infragistics.Win.UltraWinTabControl
         public bool Visible { get; set; } = true;
         public Appearance Appearance { get; set; } = new Appearance();
         public UltraTabControlBase TabControl { get; internal set; }
-        public bool Selected => TabControl != null && ReferenceEquals(TabControl.SelectedTab, this);
+        public bool Selected
+        {
+            get => TabControl != null && ReferenceEquals(TabControl.SelectedTab, this);
+            set { if (value && TabControl != null) TabControl.SelectedTab = this; }
+        }
         public bool Active => Selected;
-        public int VisibleIndex => TabControl?.Tabs.Where(t => t.Visible).ToList().IndexOf(this) ?? -1;
+        /// <summary>The position among the visible tabs; setting it moves the tab there.</summary>
+        public int VisibleIndex
+        {
+            get => TabControl?.Tabs.Where(t => t.Visible).ToList().IndexOf(this) ?? -1;
+            set => TabControl?.Tabs.MoveToVisibleIndex(this, value);
+        }
 
         public UltraTabPageControl TabPage
         {
@@ -132,6 +141,14 @@ namespace Infragistics.Win.UltraWinTabControl
         }
 
         public void Clear() => _items.Clear();
+
+        internal void MoveToVisibleIndex(UltraTab tab, int visibleIndex)
+        {
+            var visible = _items.Where(t => t.Visible && t != tab).ToList();
+            _items.Remove(tab);
+            int at = visibleIndex < visible.Count ? _items.IndexOf(visible[Math.Max(0, visibleIndex)]) : _items.Count;
+            _items.Insert(at, tab);
+        }
         public IEnumerator<UltraTab> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -103,11 +103,11 @@ namespace Infragistics.Win.UltraWinToolbars
         protected UltraToolbarBase(string key)
         {
             Key = key;
-            Tools = new ToolsCollection(this);
+            Tools = new UltraToolsCollection(this);
         }
 
         public string Key { get; set; }
-        public ToolsCollection Tools { get; }
+        public UltraToolsCollection Tools { get; }
         public UltraToolbarsManager ToolbarsManager { get; internal set; }
     }
 
@@ -126,7 +126,7 @@ namespace Infragistics.Win.UltraWinToolbars
         public bool IsMainMenuBar { get; set; }
         public bool ShowInToolbarList { get; set; } = true;
         public SettingsBase Settings { get; } = new SettingsBase();
-        public ToolsCollection NonInheritedTools { get; }
+        public UltraToolsCollection NonInheritedTools { get; }
 
         public bool Visible
         {
@@ -330,8 +330,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class PopupMenuTool : ToolBase
     {
-        public PopupMenuTool(string key) : base(key) { Tools = new ToolsCollection(null); }
-        public ToolsCollection Tools { get; }
+        public PopupMenuTool(string key) : base(key) { Tools = new UltraToolsCollection(null); }
+        public UltraToolsCollection Tools { get; }
     }
 
     public class PopupColorPickerTool : ToolBase
@@ -381,11 +381,11 @@ namespace Infragistics.Win.UltraWinToolbars
     }
 
     /// <summary>The tools a toolbar or menu shows.</summary>
-    public class ToolsCollection : ToolsCollectionBase
+    public class UltraToolsCollection : ToolsCollectionBase
     {
         private readonly UltraToolbarBase _toolbar;
 
-        internal ToolsCollection(UltraToolbarBase toolbar) { _toolbar = toolbar; }
+        internal UltraToolsCollection(UltraToolbarBase toolbar) { _toolbar = toolbar; }
 
         /// <summary>Shows the manager's tool of that key on this toolbar.</summary>
         public ToolBase AddTool(string key)

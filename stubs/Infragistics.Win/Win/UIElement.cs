@@ -44,7 +44,8 @@ namespace Infragistics.Win
     public struct UIElementDrawParams
     {
         public UIElement Element { get; set; }
-        public AppearanceData AppearanceData { get; set; }
+        /// <summary>The look being drawn; a draw filter may change it.</summary>
+        public AppearanceData AppearanceData;
         public static GlyphInfoBase Office2007RadioButtonGlyphInfo { get; } = new GlyphInfoBase("Office2007RadioButton");
     }
 

@@ -52,6 +52,12 @@ namespace Infragistics.Win
         public int Add(ValueListItem item) { _items.Add(item); return _items.Count - 1; }
         public void AddRange(IEnumerable<ValueListItem> items) => _items.AddRange(items);
         public void Insert(int index, ValueListItem item) => _items.Insert(index, item);
+        public ValueListItem Insert(int index, object dataValue, string displayText)
+        {
+            var item = new ValueListItem(dataValue, displayText);
+            _items.Insert(index, item);
+            return item;
+        }
         public void Remove(ValueListItem item) => _items.Remove(item);
         public void RemoveAt(int index) => _items.RemoveAt(index);
         public void Clear() => _items.Clear();
