@@ -11,7 +11,7 @@ using System.Windows.Forms;
 namespace Infragistics.Win.UltraWinListView
 {
     public enum UltraListViewStyle { Details, Icons }
-    public enum SelectionType { Single, Extended, None }
+    public enum SelectionType { Single }
     public enum CheckBoxStyle { None, CheckBox }
 
     /// <summary>A list of items with optional sub-item columns; the selection raises ItemSelectionChanged.</summary>

@@ -45,13 +45,11 @@ namespace Infragistics.Win.UltraWinToolTip
         {
             ToolTipText = toolTipText;
             ToolTipImage = toolTipImage;
-            ToolTipTitle = toolTipTitle;
             Enabled = enabled;
         }
 
         public string ToolTipText { get; set; }
         public string ToolTipTextFormatted { get; set; }
-        public string ToolTipTitle { get; set; }
         public ToolTipImage ToolTipImage { get; set; }
         public DefaultableBoolean Enabled { get; set; }
     }

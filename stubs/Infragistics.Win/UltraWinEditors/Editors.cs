@@ -13,7 +13,7 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinEditors
 {
-    public enum NumericType { Integer, Double, Decimal }
+    public enum NumericType { Integer, Double }
 
     /// <summary>A text-box editor with edit buttons on its sides.</summary>
     public abstract class EditorButtonControlBase : TextBox, UltraControlBase, ISupportInitialize
@@ -237,7 +237,6 @@ namespace Infragistics.Win.UltraWinEditors
                     value = NumericType switch
                     {
                         NumericType.Integer => Convert.ToInt32(value, CultureInfo.CurrentCulture),
-                        NumericType.Decimal => Convert.ToDecimal(value, CultureInfo.CurrentCulture),
                         _ => (object)Convert.ToDouble(value, CultureInfo.CurrentCulture),
                     };
                 if (Equals(_value, value)) return;

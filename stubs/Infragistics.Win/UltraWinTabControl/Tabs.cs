@@ -45,12 +45,11 @@ namespace Infragistics.Win.UltraWinTabControl
                 var changing = new SelectedTabChangingEventArgs(value);
                 SelectedTabChanging?.Invoke(this, changing);
                 if (changing.Cancel) return;
-                var previous = _selectedTab;
                 _selectedTab = value;
                 foreach (var tab in Tabs)
                     if (tab.TabPage != null) tab.TabPage.Visible = ReferenceEquals(tab, value);
-                SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(value, previous));
-                ActiveTabChanged?.Invoke(this, new ActiveTabChangedEventArgs(value, previous));
+                SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(value));
+                ActiveTabChanged?.Invoke(this, new ActiveTabChangedEventArgs(value));
             }
         }
 
@@ -165,17 +164,15 @@ namespace Infragistics.Win.UltraWinTabControl
 
     public class ActiveTabChangedEventArgs : EventArgs
     {
-        public ActiveTabChangedEventArgs(UltraTab tab, UltraTab previousActiveTab) { Tab = tab; PreviousActiveTab = previousActiveTab; }
+        public ActiveTabChangedEventArgs(UltraTab tab) { Tab = tab; }
         public UltraTab Tab { get; }
-        public UltraTab PreviousActiveTab { get; }
     }
     public delegate void ActiveTabChangedEventHandler(object sender, ActiveTabChangedEventArgs e);
 
     public class SelectedTabChangedEventArgs : EventArgs
     {
-        public SelectedTabChangedEventArgs(UltraTab tab, UltraTab previousSelectedTab) { Tab = tab; PreviousSelectedTab = previousSelectedTab; }
+        public SelectedTabChangedEventArgs(UltraTab tab) { Tab = tab; }
         public UltraTab Tab { get; }
-        public UltraTab PreviousSelectedTab { get; }
     }
     public delegate void SelectedTabChangedEventHandler(object sender, SelectedTabChangedEventArgs e);
 

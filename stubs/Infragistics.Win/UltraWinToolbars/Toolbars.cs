@@ -395,10 +395,6 @@ namespace Infragistics.Win.UltraWinToolbars
             return tool;
         }
 
-        public void AddToolRange(string[] keys)
-        {
-            foreach (var key in keys) AddTool(key);
-        }
     }
 
     public class OptionSet
@@ -420,9 +416,7 @@ namespace Infragistics.Win.UltraWinToolbars
     public class ToolClickEventArgs : EventArgs
     {
         public ToolClickEventArgs(ToolBase tool) { Tool = tool; }
-        public ToolClickEventArgs(ToolBase tool, object listToolItem) { Tool = tool; ListToolItem = listToolItem; }
-        /// <summary>The item clicked in a list tool, if any.</summary>
-        public object ListToolItem { get; }
+        public ToolClickEventArgs(ToolBase tool, object listToolItem) { Tool = tool; }
         public ToolBase Tool { get; }
     }
     public delegate void ToolClickEventHandler(object sender, ToolClickEventArgs e);

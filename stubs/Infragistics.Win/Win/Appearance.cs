@@ -72,8 +72,6 @@ namespace Infragistics.Win
     /// <summary>The resolved look of an element while it is drawn.</summary>
     public struct AppearanceData
     {
-        public Color BackColor { get; set; }
         public Color BorderColor { get; set; }
-        public Color ForeColor { get; set; }
     }
 }

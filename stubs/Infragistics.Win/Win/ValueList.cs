@@ -10,7 +10,7 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-    public enum ValueListDisplayStyle { Default, DisplayText, DataValue, DisplayTextAndPicture, Picture }
+    public enum ValueListDisplayStyle { Default, DisplayText }
 
     public class ValueListItem
     {
