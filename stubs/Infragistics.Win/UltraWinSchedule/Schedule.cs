@@ -29,6 +29,8 @@ namespace Infragistics.Win.UltraWinSchedule
 
         public string SettingsKey { get; set; }
         public FirstDayOfWeek FirstDayOfWeek { get; set; }
+        /// <summary>The last date the calendar offers.</summary>
+        public DateTime MaxDate { get; set; } = DateTime.MaxValue;
         public AppointmentsCollection Appointments { get; } = new AppointmentsCollection();
         public SelectedAppointmentsCollection SelectedAppointments { get; } = new SelectedAppointmentsCollection();
         public DaysOfWeekCollection DaysOfWeek { get; } = new DaysOfWeekCollection();

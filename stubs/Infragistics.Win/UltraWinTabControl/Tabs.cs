@@ -45,10 +45,11 @@ namespace Infragistics.Win.UltraWinTabControl
                 var changing = new SelectedTabChangingEventArgs(value);
                 SelectedTabChanging?.Invoke(this, changing);
                 if (changing.Cancel) return;
+                var previous = _selectedTab;
                 _selectedTab = value;
                 foreach (var tab in Tabs)
                     if (tab.TabPage != null) tab.TabPage.Visible = ReferenceEquals(tab, value);
-                SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(value));
+                SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(value, previous));
                 ActiveTabChanged?.Invoke(this, new ActiveTabChangedEventArgs(value));
             }
         }
@@ -171,8 +172,9 @@ namespace Infragistics.Win.UltraWinTabControl
 
     public class SelectedTabChangedEventArgs : EventArgs
     {
-        public SelectedTabChangedEventArgs(UltraTab tab) { Tab = tab; }
+        public SelectedTabChangedEventArgs(UltraTab tab, UltraTab previousSelectedTab) { Tab = tab; PreviousSelectedTab = previousSelectedTab; }
         public UltraTab Tab { get; }
+        public UltraTab PreviousSelectedTab { get; }
     }
     public delegate void SelectedTabChangedEventHandler(object sender, SelectedTabChangedEventArgs e);
 
