@@ -15,27 +15,21 @@ public class DataTableCollectionView : CollectionViewAdv
     private string _rowFilter;
 
     public DataTableCollectionView(DataTable table)
-        : this((object)table)
+        : this(new DataView(table), null)
     {
     }
 
     public DataTableCollectionView(DataView view)
-        : this((object)view)
+        : this(new DataView(view.Table, view.RowFilter, view.Sort, view.RowStateFilter), view.RowFilter)
     {
     }
 
-    private DataTableCollectionView(object source)
-        : base((System.Collections.IEnumerable)source, followSource: false)
+    /// <summary>The rows are read through a view of the stand-in's own, so the source view is never changed.</summary>
+    private DataTableCollectionView(DataView rows, string baseFilter)
+        : base(rows, followSource: false)
     {
-        if (source is DataView view)
-        {
-            _rows = new DataView(view.Table, view.RowFilter, view.Sort, view.RowStateFilter);
-            _baseFilter = view.RowFilter;
-        }
-        else
-        {
-            _rows = new DataView((DataTable)source);
-        }
+        _rows = rows;
+        _baseFilter = baseFilter;
         _rows.ListChanged += Source_ListChanged;
     }
 

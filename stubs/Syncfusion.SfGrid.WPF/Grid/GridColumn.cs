@@ -188,7 +188,14 @@ public abstract class GridColumn : GridColumnBase
     /// <summary>Binding an editor writes through when the edit is committed.</summary>
     protected Binding CreateEditBinding()
     {
-        return new Binding(BindingPath) { Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.Explicit, ConverterCulture = CultureInfo.CurrentCulture };
+        // the grid writes the committed value itself, so the editor's binding stays out of the row's binding group
+        return new Binding(BindingPath)
+        {
+            Mode = BindingMode.TwoWay,
+            UpdateSourceTrigger = UpdateSourceTrigger.Explicit,
+            ConverterCulture = CultureInfo.CurrentCulture,
+            BindingGroupName = nameof(GridColumn)
+        };
     }
 
     /// <summary>Element that shows the cell of a record.</summary>

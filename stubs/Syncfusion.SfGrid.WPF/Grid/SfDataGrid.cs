@@ -435,6 +435,7 @@ public partial class SfDataGrid : Control
         }
         var selected = SelectedItems.ToList();
         var current = CurrentItem;
+        EndInnerEdit();
         _displayItems.ResetTo(View.Records.Select(r => r.Data));
         // the selection stays on the records still shown
         foreach (var item in selected.Where(i => _displayItems.Contains(i) && !_inner.SelectedItems.Contains(i)))
@@ -768,6 +769,7 @@ public partial class SfDataGrid : Control
 
     private void GroupColumnDescriptions_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
     {
+        EndInnerEdit();
         using (_display.DeferRefresh())
         {
             _display.GroupDescriptions.Clear();
@@ -974,9 +976,27 @@ public partial class SfDataGrid : Control
             });
         }
         // group captions carry the group summaries
-        if (GroupColumnDescriptions.Count > 0 && GroupSummaryRows.Count > 0 && !_display.IsEditingItem && !_display.IsAddingNew)
+        if (GroupColumnDescriptions.Count > 0 && GroupSummaryRows.Count > 0)
         {
+            EndInnerEdit();
             _display.Refresh();
+        }
+    }
+
+    /// <summary>An open edit is committed before the shown items are rebuilt (the view refuses it while editing).</summary>
+    private void EndInnerEdit()
+    {
+        if (_display.IsEditingItem || _display.IsAddingNew)
+        {
+            _inner.CommitEdit(DataGridEditingUnit.Row, true);
+        }
+        if (_display.IsEditingItem)
+        {
+            _display.CommitEdit();
+        }
+        if (_display.IsAddingNew)
+        {
+            _display.CancelNew();
         }
     }
 

@@ -53,9 +53,4 @@ public static class SfSkinManager
     {
         Settings[themeName] = themeSetting;
     }
-
-    internal static IThemeSetting GetThemeSettings(string themeName)
-    {
-        return themeName != null && Settings.TryGetValue(themeName, out var setting) ? setting : null;
-    }
 }
