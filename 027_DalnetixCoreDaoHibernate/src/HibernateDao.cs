@@ -333,18 +333,18 @@ namespace Dalnetix.Core.Dao.Hibernate
 
 					if (!string.IsNullOrEmpty(dataType))
 					{
-						sortingDirection = "asc".Equals(dataType, StringComparison.InvariantCultureIgnoreCase) ? SortDirection.Asc : SortDirection.Desc;
+						sortingDirection = "asc".Equals(dataType, StringComparison.InvariantCultureIgnoreCase) ? SortDirection.Ascending : SortDirection.Descending;
 					}
 
 					if (crit != null)
 					{						
-                        sortingquery = crit.AddOrder(sortingDirection == SortDirection.Asc ? Order.Asc(sortingparams.Last()) : Order.Desc(sortingparams.Last()));
+                        sortingquery = crit.AddOrder(sortingDirection == SortDirection.Ascending ? Order.Asc(sortingparams.Last()) : Order.Desc(sortingparams.Last()));
 					}
 					else
                     {                       
                         // Without a subcriteria the whole column text is used as the order
                         // property.
-                        sortingquery = sortingquery.AddOrder(sortingDirection == SortDirection.Asc ? Order.Asc(sortingColumn) : Order.Desc(sortingColumn));					
+                        sortingquery = sortingquery.AddOrder(sortingDirection == SortDirection.Ascending ? Order.Asc(sortingColumn) : Order.Desc(sortingColumn));					
 					}				
 				}
 
@@ -369,7 +369,7 @@ namespace Dalnetix.Core.Dao.Hibernate
             {
                 foreach (var sorting in sortColumn.Split(';'))
                 {
-                    sortingquery = sortingquery.AddOrder(sortDirection == SortDirection.Asc ? Order.Asc(sorting) : Order.Desc(sorting));
+                    sortingquery = sortingquery.AddOrder(sortDirection == SortDirection.Ascending ? Order.Asc(sorting) : Order.Desc(sorting));
                 }
             }
 

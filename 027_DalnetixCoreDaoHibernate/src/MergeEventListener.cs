@@ -61,7 +61,7 @@ public class MergeEventListener : DefaultMergeEventListener
 
             Guid id;
             // An empty Id marks a new record. It gets a fresh Guid, creator, editor, origin and
-            // state UNCHANGED, and dates that are already set are kept.
+            // state Active, and dates that are already set are kept.
             if (entity.Id == Guid.Empty)
             {
                 id = Guid.NewGuid();
@@ -74,13 +74,13 @@ public class MergeEventListener : DefaultMergeEventListener
 
                 entity.Adduser = name;
                 entity.Changeuser = name;
-                var origin = ObjectOrigin.OUTSIDE;
+                var origin = ObjectOrigin.Default;
                 if (appInfo is { IsWeb: true })
                 {
-                    origin = ObjectOrigin.WEB_APP;
+                    origin = ObjectOrigin.WEB;
                 }
                 entity.Origin = origin;
-                entity.Flag = ObjectState.UNCHANGED;
+                entity.Flag = ObjectState.Active;
 
             }
             else
@@ -96,7 +96,7 @@ public class MergeEventListener : DefaultMergeEventListener
             Log.Debug("Saving {Type},{Id}", entity.GetType().Name, entity.Id);
             // The query is only built here; both OnMerge overloads run it before the base merge.
             // Flag is sent as its description text, not as a number.
-            return @event.Session.GetNamedQuery("RefreshForSync")
+            return ((ISession)@event.Session).GetNamedQuery("RefreshForSync")
                 .SetParameter("id", @event.RequestedId)
                 .SetParameter("idtab", entity.BeTypeNumber)
                 .SetParameter("user", entity.Changeuser)

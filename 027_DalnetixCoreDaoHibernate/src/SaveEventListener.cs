@@ -97,16 +97,16 @@ namespace Dalnetix.Core.Dao.Hibernate
                     baseObject.Changeuser = user;
 
                     var appInfo = AppInfoContext.Get();
-                    var origin = ObjectOrigin.Unknown;
+                    var origin = ObjectOrigin.Default;
 
                     // Origin is Web only when an AppInfoContext exists and reports IsWeb; in every
-                    // other case it stays Unknown.
+                    // other case it stays Default.
                     if (appInfo != null && appInfo.IsWeb)
                     {
-                        origin = ObjectOrigin.Web;
+                        origin = ObjectOrigin.WEB;
                     }
                     baseObject.Origin = origin;
-                    baseObject.Flag = ObjectState.New;
+                    baseObject.Flag = ObjectState.Active;
 
                     ((ISession)source).GetNamedQuery("RefreshForSync")
                         .SetParameter("id", guid.Value)

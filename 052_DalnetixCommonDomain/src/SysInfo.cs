@@ -8,13 +8,13 @@ namespace Dalnetix.Common.Domain
     public class SysInfo : BaseObject
     {
         /// <summary>
-        /// Every new record starts active and internal; callers override Flag or Origin only when
+        /// Every new record starts active with the default origin; callers override Flag or Origin only when
         /// they need something else.
         /// </summary>
         public SysInfo()
         {
             this.Flag = ObjectState.Active;
-            this.Origin = ObjectOrigin.Internal;
+            this.Origin = ObjectOrigin.Default;
         }
 
         public virtual string Data { get; set; }

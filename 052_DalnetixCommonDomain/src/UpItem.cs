@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dalnetix.Common.Domain.Extensions;
 
 namespace Dalnetix.Common.Domain
 {

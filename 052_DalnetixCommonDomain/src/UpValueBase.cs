@@ -1,5 +1,4 @@
 using System;
-using Dalnetix.Common.Domain.Extensions;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Dalnetix.Common.Domain

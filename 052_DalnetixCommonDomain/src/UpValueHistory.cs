@@ -1,5 +1,4 @@
 using System;
-using Dalnetix.Common.Domain.Extensions;
 
 namespace Dalnetix.Common.Domain
 {

@@ -1,5 +1,4 @@
 using System;
-using Dalnetix.Common.Domain.Extensions;
 using Dalnetix.Core.Domain;
 
 namespace Dalnetix.Common.Domain

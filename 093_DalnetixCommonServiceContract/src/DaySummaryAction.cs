@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Welvolor.FilterChain;
-using Welvolor.ExpressionTree.Dapper;
 using Dalnetix.Common.Service.Contract.Dto;
 
 namespace Dalnetix.Common.Service.Contract

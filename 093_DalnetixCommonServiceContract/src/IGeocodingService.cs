@@ -21,11 +21,6 @@ namespace Dalnetix.Common.Service.Contract
     /// One possible match offered when the outcome is Ambiguous.
     /// </summary>
     public record GeocodeCandidate(double Latitude, double Longitude, string? FormattedAddress, GeocodePrecision Precision, string? Provider);
-    /// <summary>
-    /// Latitude and Longitude are nullable because Ambiguous and NotFound carry no single point.
-    /// Candidates holds the choices when the outcome is Ambiguous.
-    /// </summary>
-    public record GeocodeResolution(GeocodeOutcome Outcome, double? Latitude, double? Longitude, string? NormalizedKey, string? FormattedAddress, GeocodePrecision Precision, string? Provider, System.Collections.Generic.IReadOnlyList<GeocodeCandidate>? Candidates);
     public interface IGeocodingService
     {
         /// <summary>
@@ -33,11 +28,9 @@ namespace Dalnetix.Common.Service.Contract
         /// Tiered lookup: exact normalized key → (if still missing) token-boundary prefix trim, one
         /// token at a time, never below "zip + town". Min precision: Rooftop if requireRooftop, else Intersection.
         /// </summary>
-        /// <returns>Never null. <see cref="GeocodeResolution.Outcome"/> distinguishes a unique hit
-        /// (<see cref="GeocodeOutcome.Resolved"/>), multiple plausible candidates
-        /// (<see cref="GeocodeOutcome.Ambiguous"/> — caller must prompt the user to choose), or no
-        /// match (<see cref="GeocodeOutcome.NotFound"/>). The empty-address case returns the same
-        /// <see cref="GeocodeOutcome.NotFound"/> result a provider miss would.</returns>
+        /// <returns>Never null. <see cref="GeocodeResolution.Success"/> tells a hit from a miss;
+        /// <see cref="GeocodeResolution.TransientError"/> marks a miss worth retrying. The
+        /// empty-address case returns the same result a provider miss would.</returns>
         Task<GeocodeResolution> ResolveAsync(string addressText, bool requireRooftop, CancellationToken ct = default);
     }
 }

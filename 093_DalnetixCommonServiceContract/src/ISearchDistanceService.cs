@@ -16,32 +16,3 @@ public interface ISearchDistanceService
     List<SearchDistanceResultDto> GetDistances(decimal currentLatitude, decimal currentLongitude, List<SearchDistanceItemDto> items, CancellationToken ct);
 }
 
-
-/// <summary>
-/// Input item for distance lookup; GpsX and GpsY hold the item's coordinates.
-/// </summary>
-public class SearchDistanceItemDto
-{
-    public Guid Id { get; set; }
-    public decimal GpsX { get; set; }
-    public decimal GpsY { get; set; }
-}
-
-/// <summary>
-/// One distance result; Id ties it back to the SearchDistanceItemDto it was computed for.
-/// </summary>
-public class SearchDistanceResultDto
-{
-    // "id"
-    public Guid Id { get; set; }
-
-    // "text" (distance text)
-    public string Text { get; set; }
-
-    // "value" (distance)
-    public long Value { get; set; }
-
-
-    // type, district id
-    public Guid? refId { get; set; }
-}

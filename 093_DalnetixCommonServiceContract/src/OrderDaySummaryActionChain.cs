@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Welvolor.FilterChain;
-using Welvolor.ExpressionTree.Dapper;
 using Dalnetix.Common.Service.Contract.Dto;
 
 namespace Dalnetix.Common.Service.Contract

@@ -1,6 +1,5 @@
 using Dalnetix.Core.Dto;
 using System;
-using Dalnetix.Core.Extension;
 
 namespace Dalnetix.Common.Service.Contract.Dto
 {

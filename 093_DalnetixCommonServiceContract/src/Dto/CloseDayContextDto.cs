@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dto.OperationResultDto;
+using static Dalnetix.Core.Dto.OperationResultDto;
 
 namespace Dalnetix.Common.Service.Contract.Dto
 {
@@ -15,7 +15,7 @@ namespace Dalnetix.Common.Service.Contract.Dto
         {
             ErrorMessages = new List<string>();
             // A new context reports success until something changes OpResult.
-            OpResult = OpResult.Success;
+            OpResult = OpResult.OK;
             Result = new List<DaySummaryDto>();
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dalnetix.Core.Domain.Structures;
 
 namespace Dalnetix.Common.Service.Contract.Dto
 {

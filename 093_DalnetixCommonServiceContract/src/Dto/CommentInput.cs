@@ -1,4 +1,3 @@
-using Dalnetix.Core.Domain.Structures;
 
 namespace Dalnetix.Common.Service.Contract.Dto;
 

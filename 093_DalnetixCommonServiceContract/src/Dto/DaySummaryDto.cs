@@ -1,5 +1,5 @@
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dto.OperationResultDto;
+using static Dalnetix.Core.Dto.OperationResultDto;
 using System;
 using System.Collections.Generic;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Dalnetix.Common.Service.Contract.Dto;
-using Dalnetix.Common.Service.Contract.FT;
 using Dalnetix.Core;
 using Dalnetix.Core.ServiceLocator;
 using Dalnetix.EnumerationTables;

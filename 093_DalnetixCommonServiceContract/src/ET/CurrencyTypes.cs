@@ -1,5 +1,4 @@
 using System;
-using Dalnetix.Common.Service.Contract.DAO;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core;
 using Dalnetix.EnumerationTables;

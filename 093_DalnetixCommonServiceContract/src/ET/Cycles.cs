@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Dalnetix.Common.Service.Contract.DAO;
 using Dalnetix.Common.Service.Contract.Dto;
 
 namespace Dalnetix.Common.Service.Contract.ET

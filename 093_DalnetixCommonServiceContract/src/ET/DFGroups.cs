@@ -1,5 +1,3 @@
-using Dalnetix.Common.Service.Contract.FT;
-using Dalnetix.Common.Service.Contract.Model;
 using Dalnetix.Common.Service.Contract.Dto.DF;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.EnumerationTables;

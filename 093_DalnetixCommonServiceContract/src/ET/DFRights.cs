@@ -1,4 +1,3 @@
-using Dalnetix.Common.Service.Contract.FT;
 using Dalnetix.Common.Service.Contract.Dto.DF;
 using Dalnetix.EnumerationTables;
 

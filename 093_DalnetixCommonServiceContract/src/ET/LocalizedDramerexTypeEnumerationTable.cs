@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Dalnetix.Common.Service.Contract.Dto;
-using Dalnetix.Common.Service.Contract.FT;
 using Dalnetix.Core;
 using Dalnetix.EnumerationTables;
 using Dalnetix.Core.ServiceLocator;

@@ -18,7 +18,7 @@ namespace Dalnetix.Common.Service.Contract.ET
         {
             // The located instance is kept in a static field, so every later call reuses the first
             // one returned.
-            get { return _tet = _tet ?? ServiceLocator.Locator.Get<OrgUnitPeriods>();}
+            get { return _tet = _tet ?? Core.ServiceLocator.Locator.Get<OrgUnitPeriods>();}
         }
 
         /// <summary>

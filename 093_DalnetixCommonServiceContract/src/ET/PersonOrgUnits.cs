@@ -18,7 +18,7 @@ namespace Dalnetix.Common.Service.Contract.ET
             get
             {
                 // The first located instance is cached in a static field and reused.
-                return _tet = _tet ?? ServiceLocator.Locator.Get<PersonOrgUnits>();
+                return _tet = _tet ?? Core.ServiceLocator.Locator.Get<PersonOrgUnits>();
             }
         }
 

@@ -17,7 +17,7 @@ namespace Dalnetix.Common.Service.Contract.ET
             get
             {
                 // The located instance is kept in a static field and reused.
-                return _tet = _tet ?? ServiceLocator.Locator.Get<TargetGroups>();
+                return _tet = _tet ?? Core.ServiceLocator.Locator.Get<TargetGroups>();
             }
         }
 

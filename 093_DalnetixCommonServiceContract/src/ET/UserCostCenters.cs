@@ -1,7 +1,6 @@
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.ServiceLocator;
 using Dalnetix.EnumerationTables;
-using Dalnetix.EnumerationTables.BusinessLogic;
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -3,7 +3,6 @@ using Dalnetix.EnumerationTables;
 using System;
 using System.Collections.Generic;
 using Dalnetix.Common.Service.Contract.Dto;
-using Dalnetix.EnumerationTables.BusinessLogic;
 
 namespace Dalnetix.Common.Service.Contract.ET
 {   

@@ -1,6 +1,5 @@
 using Dalnetix.Core.ServiceLocator;
 using Dalnetix.EnumerationTables;
-using Dalnetix.EnumerationTables.BusinessLogic;
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -21,6 +21,16 @@ public static class Locator
         return Current.Resolve<T>(name);
     }
 
+    /// <summary>
+    /// Text of a message key from the registered resource manager, in the current UI culture;
+    /// a key with no text comes back as itself.
+    /// </summary>
+    public static string GetMessage(string name)
+    {
+        var text = Get<IResourceManager>().Localize(name, System.Globalization.CultureInfo.CurrentUICulture);
+        return string.IsNullOrEmpty(text) ? name : text;
+    }
+
     public static bool ContainsObject(string name)
     {
         return Current.ContainsObject(name);
