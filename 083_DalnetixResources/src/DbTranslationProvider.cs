@@ -15,7 +15,7 @@ namespace Dalnetix.Resources
         public DbTranslationProvider()
         {
             // Resolves the manager by its registered name once, at construction.
-            _resourceManager = ServiceLocator.Locator.Get<IResourceManager>("EnumTranslationResourceManager");
+            _resourceManager = Core.ServiceLocator.Locator.Get<IResourceManager>("EnumTranslationResourceManager");
         }
 
         public string Translate(string key, string defaultValue, CultureInfo culture)

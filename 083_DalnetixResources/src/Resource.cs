@@ -5,7 +5,7 @@ namespace Dalnetix.Resources
     using System;
     using System.Linq.Expressions;
     using Core;
-    using Core.CultureHelper;
+    using static Core.CultureHelper;
 
     public class Resource
     {
@@ -18,7 +18,7 @@ namespace Dalnetix.Resources
             get
             {
                 // Resolves the manager once. If two threads race, only one instance is kept.
-                return LazyInitializer.EnsureInitialized(ref _rm, () => ServiceLocator.Locator.Get<ResourceManager>());
+                return LazyInitializer.EnsureInitialized(ref _rm, () => Core.ServiceLocator.Locator.Get<ResourceManager>());
             }
         }
 

@@ -19,6 +19,11 @@ namespace Dalnetix.Resources.ET
             return member.Language + member.Key;
         }
 
+        public override TranslationDto Lookup(TranslationDto member)
+        {
+            return Data.FirstOrDefault(t => GetLookupId(t) == GetLookupId(member));
+        }
+
         public override TranslationDto FindByKey(string key)
         {
             var culture = Thread.CurrentThread.CurrentCulture;
