@@ -68,9 +68,7 @@ namespace Dalnetix.Common.Dto.Helper
 			// taken.
 			if (string.IsNullOrEmpty(extension)) return "application/octet-stream";
 
-			return !MimeTypesMap.TryGetValue(extension, out string mimeType)
-				? "application/octet-stream"
-				: mimeType;
+			return MimeTypeMap.GetMimeType(extension);
 		}
 	}
 }

@@ -156,9 +156,9 @@ namespace Dalnetix.Common.Dto.Helper
             // workplaces, or a null list, gives a null address.
             dto.Address = obj.Workplaces != null && obj.Workplaces.Count > 0 ?
                 obj.Workplaces.Any(x => x.Address != null && x.Address.AddressType != null
-                                            && x.Address.AddressType.Key == AddressTypes.MapEnum(AddressTypes.AddressTypeEnum.WorkAddress))
+                                            && x.Address.AddressType.Key == AddressTypes.MapEnum(AddressTypes.AddressTypeEnum.Company))
                                             ? obj.Workplaces.First(x => x.Address != null && x.Address.AddressType != null
-                                            && x.Address.AddressType.Key == AddressTypes.MapEnum(AddressTypes.AddressTypeEnum.WorkAddress)).Address.CreateDto()
+                                            && x.Address.AddressType.Key == AddressTypes.MapEnum(AddressTypes.AddressTypeEnum.Company)).Address.CreateDto()
                                             : obj.Workplaces[0].Address.CreateDto()
                 : null;
         }

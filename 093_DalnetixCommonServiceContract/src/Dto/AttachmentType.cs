@@ -24,6 +24,6 @@ public enum AttachmentStatus
     Unknown,
     New,
     Updated,
-    Removed,
+    Deleted,
     Renamed
 }

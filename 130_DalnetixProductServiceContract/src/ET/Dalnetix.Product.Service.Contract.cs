@@ -6,7 +6,6 @@ namespace Dalnetix.Product.Service.Contract.ET {
     using System.Threading;
     using Dalnetix.Common.Service.Contract.Dto;
     using Dalnetix.Common.Service.Contract.ET;
-    using Dalnetix.Common.Service.Contract.Service;
     using Dalnetix.Core.ServiceLocator;
     using Dalnetix.EnumerationTables;
     using Dalnetix.Product.Service.Contract.Dto;
