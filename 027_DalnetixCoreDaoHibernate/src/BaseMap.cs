@@ -1,4 +1,6 @@
+using System.Linq.Expressions;
 using Dalnetix.Core.Domain;
+using Dalnetix.Core.Server;
 using FluentNHibernate.Mapping;
 
 namespace Dalnetix.Core.Dao.Hibernate
@@ -41,6 +43,23 @@ namespace Dalnetix.Core.Dao.Hibernate
 
 			if (caching)
 				Cache.ReadWrite();
+		}
+
+		/// <summary>
+		/// One-to-many of the child rows whose flag is Active. The child table number defaults to
+		/// the child's BeTypeNumber (its flag column is FLAG_{number}).
+		/// </summary>
+		protected OneToManyPart<TChild> HasManyActive<TChild>(Expression<Func<T, IEnumerable<TChild>>> memberExpression, string keyColumn = null, uint tableNumber = 0)
+			where TChild : BaseObject, new()
+		{
+			if (tableNumber == 0)
+				tableNumber = (uint)new TChild().BeTypeNumber;
+
+			var part = HasMany(memberExpression)
+				.Where($"FLAG_{tableNumber:0000} = '{DescribedEnumHelper<ObjectState>.GetDescriptionOf(ObjectState.Active)}'");
+			if (keyColumn != null)
+				part.KeyColumn(keyColumn);
+			return part;
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using Welvolor.StateMachine;
 using Dalnetix.Core.Dao;
 using Dalnetix.Common.Service.Contract;
-using Dalnetix.Common.Service.Contract.DTO;
 using Dalnetix.Security.Service.Contract.ET;
 using System;
 using System.Collections.Generic;
@@ -36,7 +35,7 @@ namespace Dalnetix.StateMachine
                     var role = Roles.ET.FirstOrDefault(x => x.Code.Equals(rolename));
                     if (role != null)
                         roleids.AddRange((await RoleDefinitionDao.FindAsync(role.Id, false, ct).ConfigureAwait(false))
-                                .Roles.Where(x => x.Flag == ObjectState.Live).Select(x => x.Id));
+                                .Roles.Where(x => x.Flag == ObjectState.Active).Select(x => x.Id));
                 }
 
                 // With no inherited ids the edit roles replace them. Otherwise the two sets are

@@ -80,7 +80,7 @@ namespace Dalnetix.StateMachine
 
                 // Without StopOnFail the remaining actions still run after a failure, and the
                 // failed result stays in the composite.
-                if (subres.State == ResultState.Fail && StopOnFail)
+                if (subres.State == ResultState.Failed && StopOnFail)
                     break;
             }
             return res;
@@ -154,9 +154,9 @@ namespace Dalnetix.StateMachine
                 conf.SkipNextAction = true;
             }
 
-            // When the process cannot take confirmations, this returns NeedConfirm without setting
+            // When the process cannot take confirmations, this returns a confirm user action without setting
             // a skip, so the next action still runs.
-            return Task.FromResult((IActionResult)new UserActionActionResult(new Core.Dto.UserAction(ConfirmKey)) { State = ResultState.NeedConfirm });
+            return Task.FromResult((IActionResult)new UserActionActionResult(new Core.Dto.UserAction { Key = ConfirmKey }) { State = ResultState.OK });
         }
     }
 }

@@ -161,12 +161,12 @@ namespace Dalnetix.StateMachine
                 // replace with alredy craeat state to have same instance
                 if (statesD.ContainsKey(ssfrom.Id))
                 {
-                    ssfrom = statesD[ssfrom.Id];
+                    ssfrom = (State)statesD[ssfrom.Id];
                 }
 
                 if (statesD.ContainsKey(ssto.Id))
                 {
-                    ssto = statesD[ssto.Id];
+                    ssto = (State)statesD[ssto.Id];
                 }
 
                 // transition
@@ -537,6 +537,19 @@ namespace Dalnetix.StateMachine
             // refer to the transition across model reloads.
             var key = $"{this.Alias ?? _groupKey}|{state.Id}|{code}";
             return CreateNameBasedGuid(VirtualTransitionNamespace, key).ToString();
+        }
+
+        /// <summary>
+        /// Name-based Guid (RFC 4122 version 5, SHA-1): the same namespace and name always give the
+        /// same Guid.
+        /// </summary>
+        protected static Guid CreateNameBasedGuid(Guid namespaceId, string name)
+        {
+            var nameBytes = System.Text.Encoding.UTF8.GetBytes(name);
+            var hash = SHA1.HashData([.. namespaceId.ToByteArray(bigEndian: true), .. nameBytes]);
+            hash[6] = (byte)((hash[6] & 0x0F) | 0x50);
+            hash[8] = (byte)((hash[8] & 0x3F) | 0x80);
+            return new Guid(hash.AsSpan(0, 16), bigEndian: true);
         }
        
         /// <summary>The create state.</summary>

@@ -106,11 +106,11 @@ namespace Dalnetix.StateMachine
                 {
                     // An existing error result from the failing action is kept so its messages are
                     // not replaced by the generic one.
-                    if (!process.TryGetCurrentActionResult(out var d) || d.State != ResultState.Error)
+                    if (!process.TryGetCurrentActionResult(out var d) || d.State != ResultState.Failed)
                     {
                         process.CurrentActionResult = new ActionResult()
                         {
-                            State = ResultState.Error,
+                            State = ResultState.Failed,
                             Messages = new List<string>() { ex.Message }
                         };
                     }
@@ -134,7 +134,7 @@ namespace Dalnetix.StateMachine
         /// <exception cref="StateMachineException">Execution failed.</exception>
         protected virtual void CheckActionResult(IActionResult iActionResult)
         {
-            if(iActionResult != null && iActionResult.State == ResultState.Error)
+            if(iActionResult != null && iActionResult.State == ResultState.Failed)
             {
                 // The false flag makes the failure non-propagating, so ExecuteTransitionAsync
                 // turns it into an error result instead of throwing.

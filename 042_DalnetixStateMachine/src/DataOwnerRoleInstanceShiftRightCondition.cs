@@ -19,7 +19,7 @@ namespace Dalnetix.StateMachine
                 // owner ends the loop.
                 foreach (var roleid in m_roleids)
                 {
-                    r |= SecurityService.IsAuthorized(roleid, owner.DataOwner);
+                    r |= SecurityService.IsAuthorized(roleid, owner.DataOwner, context);
                     if (r)
                         break;
                 }

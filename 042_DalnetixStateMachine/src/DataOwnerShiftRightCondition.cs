@@ -19,7 +19,7 @@ namespace Dalnetix.StateMachine
                 // An empty m_roles means no role can authorise, so the move is denied.
                 foreach (string rolename in m_roles)
                 {
-                    r |= SecurityService.IsAuthorized(rolename, owner.DataOwner);
+                    r |= SecurityService.IsAuthorized(rolename, owner.DataOwner, context);
                     if (r)
                         break;
                 }

@@ -20,13 +20,13 @@ public static class ProcessExt
         // result
         var dt = new ActionResultDto<T>()
         {
-            // default result sate Done
-            Result = StateMachineActionResult.Done,
+            // default result sate Valid
+            Result = StateMachineActionResult.Valid,
             Data = (T)process.Data
         };
 
         // if action was execuetd - return action result
-        if (process.TryGetCurrentActionResult(out var r) && r.State != ResultState.NonExecute)
+        if (process.TryGetCurrentActionResult(out var r))
         {
             // flattern result
             var results = r.Flattern();
@@ -46,7 +46,7 @@ public static class ProcessExt
                 }
 
                 // user confirm or plain user action
-                dt.Result = StateMachineActionResult.UserInputRequired;
+                dt.Result = StateMachineActionResult.UserActionRequired;
                 dt.Messages = confirm.Messages;
                 return dt;
             }
@@ -60,7 +60,7 @@ public static class ProcessExt
                     dt.UserInputs ??= new List<UserInput>();
 
                     var uiar = ar as UserInputActionResult;
-                    dt.Result = StateMachineActionResult.UserInputRequired;
+                    dt.Result = StateMachineActionResult.UserActionRequired;
                     dt.UserInputs.Add(uiar.UserInput);
                 }
 
@@ -76,9 +76,9 @@ public static class ProcessExt
 
                 // An error in any flattened result marks the whole reply a failure, even if input
                 // or actions were requested.
-                if (ar.State == ResultState.Error)
+                if (ar.State == ResultState.Failed)
                 {
-                    dt.Result = StateMachineActionResult.Failure;
+                    dt.Result = StateMachineActionResult.Failed;
                 }
 
                 if (dt.Messages == null)

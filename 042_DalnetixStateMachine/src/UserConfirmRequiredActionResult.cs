@@ -11,7 +11,7 @@ namespace Dalnetix.StateMachine
 		/// </summary>
 		public UserConfirmRequiredActionResult(string confirmKey)
 		{
-			State = ResultState.UserConfirmRequired;
+			State = ResultState.OK;
 			ResultObject = confirmKey;
 		}
 	}

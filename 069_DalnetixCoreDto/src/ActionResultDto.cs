@@ -9,8 +9,7 @@ namespace Dalnetix.Core.Dto
         Valid = 1,
         Failed = 2,
         UserActionRequired = 3,
-        UserAction = 4,
-        NotApplicable = 5
+        UserAction = 4
     }
 
     /// <summary>

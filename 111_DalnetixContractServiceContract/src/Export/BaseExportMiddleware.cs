@@ -91,7 +91,7 @@ namespace Dalnetix.Contract.Service.Contract.Export
             // Blocks synchronously on the async service call.
             var actionResult = ContractService.PerformAction(dto, actionId).Result;
 
-            if (actionResult.Result == StateMachineActionResult.Ok)
+            if (actionResult.Result == StateMachineActionResult.Valid)
             {
                 dto = actionResult.Data;
                 return true;

@@ -24,7 +24,7 @@ namespace Dalnetix.StateMachine.Dao.Hibernate
             // Only rights with a Normal flag are returned, so deleted or inactive rows are
             // excluded.
             var crit = DoGetSession(true).CreateCriteria<StateRight>();
-            crit.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Normal));
+            crit.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Active));
             crit.Add(NHibernate.Criterion.Restrictions.Where<StateRight>(x => x.State.Id == stateid));
             return crit.List<StateRight>();
         }

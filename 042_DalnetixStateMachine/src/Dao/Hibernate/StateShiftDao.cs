@@ -47,7 +47,7 @@ namespace Dalnetix.StateMachine.Dao.Hibernate
             DetachedCriteria idShiftsOfWorkflow = DetachedCriteria.For<DramerexType>();
             // Only Normal-flagged states of the workflow group count; shifts into inactive states
             // are left out.
-            idShiftsOfWorkflow.Add(Restrictions.Eq("Flag", ObjectState.Normal));
+            idShiftsOfWorkflow.Add(Restrictions.Eq("Flag", ObjectState.Active));
             idShiftsOfWorkflow.CreateCriteria("DramerexTypeGroup")
                 .Add(NHibernate.Criterion.Restrictions.Where<DramerexTypeGroup>(x => x.Key == key));
             idShiftsOfWorkflow.SetProjection(NHibernate.Criterion.Projections.Property<DramerexType>(x => x.Id));

@@ -28,8 +28,7 @@ namespace Dalnetix.StateMachine.Dao.Hibernate.Mapping
                 .Fetch.Select()
                 .Cascade.All()
                 .KeyColumn("ID_0025_STATESHIFT")
-                .Table("`T0026_STATESHIFTRIGHT`")
-                .Class(typeof(StateShiftRight));
+                .Table("`T0026_STATESHIFTRIGHT`");
 
         }
     }

@@ -1,0 +1,10 @@
+namespace Dalnetix.StateMachine.Enums
+{
+    /// <summary>
+    /// Object type (table) numbers of the state machine's entities.
+    /// </summary>
+    public enum ObjectTypeEnum
+    {
+        StateShift = 25,
+    }
+}
