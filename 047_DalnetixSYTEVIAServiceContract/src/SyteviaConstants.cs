@@ -12,8 +12,8 @@ public static class SyteviaConstants
     #region Consts
 
     /// <summary>
-    /// A contract in this state is dropped from the add-on state list returned for BasicAdd,
-    /// TradingAdd and GoldAdd.
+    /// A contract in this state is dropped from the add-on state list returned for the Basic, Trading and
+    /// Gold _Public_Documents types.
     /// </summary>
     public const string BasicType = "BASIC_SMLOUVA";
     public const string VyrazenoStateKey = "VYRAZENO";
@@ -92,9 +92,9 @@ public static class SyteviaConstants
             case ContractType.Gold:
                 return new[] { InvesticniAktivniStateKey, InvesticniZmenaUdajuStateKey};
 
-            case ContractType.BasicAdd:
-            case ContractType.TradingAdd:
-            case ContractType.GoldAdd:
+            case ContractType.Basic_Public_Documents:
+            case ContractType.Trading_Public_Documents:
+            case ContractType.Gold_Public_Documents:
                 return ContractStates.ET.Select(x => x.Key).Where(x => x != VyrazenoStateKey).ToArray();
 
             default:

@@ -17,6 +17,20 @@ public readonly struct QuarterDto : IEquatable<QuarterDto>
     public string Quater { get; }
 
     #endregion
+    #region Ctor
+
+    /// <summary>
+    /// The calendar quarter holding date, e.g. 2024-05-17 gives "Q2 2024", 1 April to 30 June.
+    /// </summary>
+    public QuarterDto(DateTime date)
+    {
+        var quarter = (date.Month - 1) / 3 + 1;
+        FirstDayOfQuarter = new DateTime(date.Year, (quarter - 1) * 3 + 1, 1);
+        LastDayOfQuarter = FirstDayOfQuarter.AddMonths(3).AddDays(-1);
+        Quater = $"Q{quarter} {date.Year}";
+    }
+
+    #endregion
     #region Interface Members
 
     public override bool Equals(object obj)
