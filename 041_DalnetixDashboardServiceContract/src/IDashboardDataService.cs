@@ -6,7 +6,6 @@ namespace Dalnetix.Dashboard.Service.Contract
     using System.Threading.Tasks;
     using Dalnetix.Common.Domain;
     using Dalnetix.Dashboard.Service.Contract.Dto;
-    using WebClient.Mobile.Queries.Account;
 
     /// <summary>
     /// Contract for report data, custom dashboard definitions, stock levels and the per-user report

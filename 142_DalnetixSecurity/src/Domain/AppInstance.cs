@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Dalnetix.Core.Domain;
 
 namespace Dalnetix.Security.Domain
@@ -18,6 +19,10 @@ namespace Dalnetix.Security.Domain
         {
             this.Id = id;
         }
+
+        public virtual string BundleId { get; set; }
+        public virtual string DeviceTag { get; set; }
+        public virtual IList<AppInstanceDetails> Details { get; set; }
 
     }
 }

@@ -19,5 +19,9 @@ namespace Dalnetix.Security.Domain
             this.Id = id;
         }
 
+        public virtual string Key { get; set; }
+        public virtual string Value { get; set; }
+        public virtual AppInstance AppInstance { get; set; }
+
     }
 }

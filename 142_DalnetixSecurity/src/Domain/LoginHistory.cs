@@ -19,5 +19,8 @@ namespace Dalnetix.Security.Domain
             this.Id = id;
         }
 
+        public virtual bool Success { get; set; }
+        public virtual UserAppInstance UserAppInstance { get; set; }
+
     }
 }

@@ -19,5 +19,12 @@ namespace Dalnetix.Security.Domain
             this.Id = id;
         }
 
+        public virtual Guid UserId { get; set; }
+        /// <summary>
+        /// Greater than 0 when the user may sign in from this app instance.
+        /// </summary>
+        public virtual int Enabled { get; set; }
+        public virtual AppInstance AppInstance { get; set; }
+
     }
 }

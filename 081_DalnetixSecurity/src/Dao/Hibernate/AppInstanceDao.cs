@@ -7,6 +7,9 @@ using Spring.Transaction.Interceptor;
 
 namespace Dalnetix.Security.Dao.Hibernate
 {
+    // Domain here is Dalnetix.Security.Domain, not the nearer Dalnetix.Security.Dao.Domain.
+    using Domain = Dalnetix.Security.Domain;
+
     public class AppInstanceDao : HibernateDao<Domain.AppInstance>, Contract.IAppInstanceDao
     {
         [ Transaction(ReadOnly = true)]
@@ -14,8 +17,8 @@ namespace Dalnetix.Security.Dao.Hibernate
         {
               IList<Domain.AppInstance> list = null;
               ICriteria criteria = DoGetSession(true).CreateCriteria< Domain.AppInstance >();
-              // Only rows whose Flag is Unchanged are searched.
-              criteria.Add(  Restrictions.Eq( "Flag", ObjectState.Unchanged ) );
+              // Only rows whose Flag is Active are searched.
+              criteria.Add(  Restrictions.Eq( "Flag", ObjectState.Active ) );
             
                  criteria.Add( Restrictions.Eq("BundleId",appid));
                  criteria.Add( Restrictions.Eq("DeviceTag",fp));

@@ -2,6 +2,9 @@ using Dalnetix.Core.Dao.Hibernate;
 
 namespace Dalnetix.Security.Dao.Hibernate
 {
+    // Domain here is Dalnetix.Security.Domain, not the nearer Dalnetix.Security.Dao.Domain.
+    using Domain = Dalnetix.Security.Domain;
+
     public class AppInstanceDetailsDao : HibernateDao<Domain.AppInstanceDetails>, Contract.IAppInstanceDetailsDao
     {
         /// <summary>

@@ -8,13 +8,16 @@ using Spring.Transaction.Interceptor;
 
 namespace Dalnetix.Security.Dao.Hibernate
 {
+    // Domain here is Dalnetix.Security.Domain, not the nearer Dalnetix.Security.Dao.Domain.
+    using Domain = Dalnetix.Security.Domain;
+
     public class UserAppInstanceDao : HibernateDao< Domain.UserAppInstance>, Contract.IUserAppInstanceDao
     {
         [ Transaction(ReadOnly = true)]
         public Domain.UserAppInstance Find(Guid appinstace, Guid userid)
         {
               ICriteria criteria = DoGetSession(true).CreateCriteria< Domain.UserAppInstance >();
-              criteria.Add(  Restrictions.Eq( "Flag", ObjectState.Unchanged ) );
+              criteria.Add(  Restrictions.Eq( "Flag", ObjectState.Active ) );
             
                  criteria.Add( Restrictions.Eq("UserId",userid));
                  criteria.Add( Restrictions.Eq("AppInstance.Id",appinstace));
@@ -28,7 +31,7 @@ namespace Dalnetix.Security.Dao.Hibernate
         public Domain.UserAppInstance Find(string appid, Guid userid)
         {
               ICriteria criteria = DoGetSession(true).CreateCriteria< Domain.UserAppInstance >();
-              criteria.Add(  Restrictions.Eq( "Flag", ObjectState.Unchanged ) );
+              criteria.Add(  Restrictions.Eq( "Flag", ObjectState.Active ) );
             
                  criteria.Add( Restrictions.Eq("UserId",userid));
                  // The subcriteria joins AppInstance so the bundle id can be compared on the

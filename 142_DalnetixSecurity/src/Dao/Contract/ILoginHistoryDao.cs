@@ -1,0 +1,9 @@
+using Dalnetix.Core.Dao;
+using Dalnetix.Security.Domain;
+
+namespace Dalnetix.Security.Dao.Contract
+{
+    public interface ILoginHistoryDao : IDao<LoginHistory>
+    {
+    }
+}
