@@ -13,4 +13,19 @@ public interface ICacheService {
     /// The cached item under key; when there is none, the factory's result, which is cached.
     /// </summary>
     T GetOrCreate<T>(string key, Func<T> factory, DateTimeOffset? expiration = default) where T : class;
+
+    /// <summary>
+    /// The item under key, or null when there is none or it is of another type.
+    /// </summary>
+    T Get<T>(string key) where T : class;
+
+    /// <summary>
+    /// Removes the item under key.
+    /// </summary>
+    void Remove(string key);
+
+    /// <summary>
+    /// Removes every item.
+    /// </summary>
+    void Clear();
 }
