@@ -3,19 +3,14 @@ using Dalnetix.Core.Domain;
 
 namespace Dalnetix.Common.Domain
 {
-	/// <summary>
-	/// A key/value setting, optionally owned by one object (Owner is a raw id, not a reference).
-	/// </summary>
-	[Serializable]
-	public class Setting : BaseObject
-	{
-		public Setting()
-		{
-			BeTypeNumber = 91;
-		}
-
-		public virtual string Key { get; set; }
-		public virtual string Value { get; set; }
-		public virtual Guid? Owner { get; set; }
-	}
+    /// <summary>
+    /// System setting: a key and its value, bound to an owner id.
+    /// </summary>
+    [Serializable]
+    public class Setting : BaseObject
+    {
+        public virtual Guid Owner { get; set; }
+        public virtual string Key { get; set; }
+        public virtual string Value { get; set; }
+    }
 }
