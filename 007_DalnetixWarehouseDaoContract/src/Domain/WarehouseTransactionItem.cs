@@ -40,7 +40,7 @@ namespace Dalnetix.Warehouse.Dao.Contract.Domain
 		public virtual decimal Price { get; set; }
         public virtual string SapNumber { get; set; } // Cislo prirucky
 
-		public virtual Product Product { get; set; } 
+		public virtual Common.Domain.Product Product { get; set; } 
 		public virtual WarehouseTransaction WarehouseTransaction { get; set; } // WarehouseTransactionId
 	    /// <summary>
 	    /// Batch holds plain text, and Productbatch points to a separate entity. Nothing in the

@@ -2,7 +2,6 @@
 
 using Dalnetix.Core.Dto;
 using Dalnetix.OrgStructure.Service.Contract.Dto;
-using Dalnetix.OrgStructure.Service.Contract.DTO;
 using Dalnetix.Security.Service.Contract.DTO;
 using System;
 using Dalnetix.Common.Service.Contract.Dto;

@@ -3,7 +3,6 @@
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Dto;
 using Dalnetix.OrgStructure.Service.Contract.Dto;
-using Dalnetix.TOrder.Service.Contract.Enumerations;
 
 #endregion
 
