@@ -1,5 +1,4 @@
 using Welvolor.Helper.Compression;
-using Seltevan.Common.Utils.Validation;
 using System.Security.Cryptography;
 using System.IO;
 using System;
