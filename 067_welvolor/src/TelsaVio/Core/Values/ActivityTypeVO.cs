@@ -1,6 +1,5 @@
 using System;
 using welvolor.dalnetix.Core.Values;
-using TelsaVio.Core.Utils;
 
 namespace TelsaVio.Core.Values
 {

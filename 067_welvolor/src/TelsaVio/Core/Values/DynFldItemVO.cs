@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using WelvoLor.BECore.Contract;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Entities;
-using Dalnetix.DbModel;
 
 namespace TelsaVio.Core.Values
 {

@@ -1,7 +1,5 @@
-using WelvoLor.Common.Utils;
 
 using TelsaVio.Core.Values;
-using TelsaVio.Service.Contract;
 
 using System;
 

@@ -3,7 +3,7 @@ namespace TelsaVio.Core.Values
     /// <summary>
     /// Flat record whose fields are all kept as strings, with no conversion or validation.
     /// </summary>
-    public class PharMapaVO : Memphis.Core.Values.BaseVO
+    public class PharMapaVO : BaseVO
     {
         private string _kod;
         private string _nazev;

@@ -7,7 +7,6 @@ using System.IO.Compression;
 using System.Runtime.Serialization;
 using welvolor.dalnetix.Core.Values;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dto.Collections;
 using Newtonsoft.Json;
 
 #endregion

@@ -1,5 +1,4 @@
 using System;
-using TelsaVio.Core.AppServer;
 
 namespace TelsaVio.Core.Values
 {

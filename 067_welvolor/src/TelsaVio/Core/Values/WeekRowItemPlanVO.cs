@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using TelsaVio.Core.AppServer;
 using TelsaVio.Core.Values;
 
 namespace TelsaVio.Core.Values

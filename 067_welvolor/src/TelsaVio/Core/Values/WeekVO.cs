@@ -1,6 +1,5 @@
 using System;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.AppServer;
 using System.Xml.Serialization;
 
 namespace TelsaVio.Core.Values

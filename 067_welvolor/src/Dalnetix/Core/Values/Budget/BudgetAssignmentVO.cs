@@ -21,9 +21,9 @@ namespace dalnetix.Core.Values.Budget
         /// </summary>
         private string _currency = "";
         /// <summary>
-        /// New assignments default to Active, so callers need not set the state explicitly.
+        /// New assignments default to Default (active), so callers need not set the state explicitly.
         /// </summary>
-        private welvolor.dalnetix.Core.Values.State _state = welvolor.dalnetix.Core.Values.State.Active;
+        private welvolor.dalnetix.Core.Values.State _state = welvolor.dalnetix.Core.Values.State.Default;
         #endregion Attributes
 
         #region Properties

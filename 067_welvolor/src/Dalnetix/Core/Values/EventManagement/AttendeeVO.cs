@@ -3,7 +3,6 @@ using System.Xml.Linq;
 
 using TelsaVio.Core.Values;
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Core.Values.EventManagement;
 using System.Collections.Generic;
 
 namespace dalnetix.Core.Values.EventManagement

@@ -1,9 +1,7 @@
 using System;
 
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Utils;
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Core.Values.EventManagement;
 
 namespace dalnetix.Core.Values.EventManagement
 {

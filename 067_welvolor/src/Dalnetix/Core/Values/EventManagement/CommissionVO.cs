@@ -1,9 +1,7 @@
 using System;
 
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Crm;
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Core.Values.EventManagement;
 
 namespace dalnetix.Core.Values.EventManagement
 {

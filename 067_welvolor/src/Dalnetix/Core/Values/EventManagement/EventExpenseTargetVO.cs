@@ -1,5 +1,4 @@
 using TelsaVio.Core.Values;
-using welvolor.dalnetix.Core.Values.EventManagement;
 using dalnetix.Core.Values.EventManagement;
 
 namespace dalnetix.Core.Values.EventManagement

@@ -1,6 +1,5 @@
 using System;
 
-using welvolor.dalnetix.Core.Values.EventManagement;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;

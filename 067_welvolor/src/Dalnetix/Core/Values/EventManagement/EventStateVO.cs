@@ -2,7 +2,6 @@ using System;
 
 using TelsaVio.Core.Values;
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Core.Values.EventManagement;
 
 namespace dalnetix.Core.Values.EventManagement
 {

@@ -1,6 +1,5 @@
 using TelsaVio.Core.Values;
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Core.Values.EventManagement;
 
 namespace dalnetix.Core.Values.EventManagement
 {

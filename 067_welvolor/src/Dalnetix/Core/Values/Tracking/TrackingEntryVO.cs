@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 
 using TelsaVio.Core.Values;
 using welvolor.dalnetix.Core.Values;
-using TelsaVio.Core.Enums;
 
 namespace dalnetix.Core.Values.Tracking
 {

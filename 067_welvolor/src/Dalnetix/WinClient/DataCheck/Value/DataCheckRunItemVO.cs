@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Xml.Linq;
 using TelsaVio.Core.Values;
 
 namespace Dalnetix.WinClient.DataCheck.Value

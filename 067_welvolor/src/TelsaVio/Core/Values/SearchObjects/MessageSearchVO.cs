@@ -5,7 +5,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Xml.Linq;
-using applicationUser = Dalnetix.Common.Service.Contract.Dto.UserDto;
 using Dalnetix.Social.Service.Contract.Dto;
 using welvolor.dalnetix.Core.Values.SearchObjects;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using TelsaVio.Core.Values;
 using System.Xml.Serialization;
 using System.Xml.Linq;
-using TelsaVio.Core.Values.Attributes;
 using System.ComponentModel;
 using System.Globalization;
 

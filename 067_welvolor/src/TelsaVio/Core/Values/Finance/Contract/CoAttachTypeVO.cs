@@ -24,7 +24,7 @@ namespace TelsaVio.Core.Values.Finance.Contract {
         /// </summary>
         public override TypeGroup Group
         {
-            get { return Dalnetix.Common.Service.Contract.TypeVO.TypeGroup.ContractAttachment; }
+            get { return TypeVO.TypeGroup.ContractAttachment; }
         }
     }
 }

@@ -81,10 +81,10 @@ namespace welvolor.dalnetix.Core.Values.RelationMap
             if (level > 0)
             {
                 // An empty or blank label matches all targets; otherwise the match is ordinal and
-                // case sensitive. All and Unknown disable the relation filter; other values match
+                // case sensitive. All and None disable the relation filter; other values match
                 // any shared flag bit.
                 var resultSelector = Connections.Where(n => (string.IsNullOrWhiteSpace(label) || n.Target.Label.Contains(label))
-                                                            && (relation == RelationType.All || relation == RelationType.Unknown
+                                                            && (relation == RelationType.All || relation == RelationType.None
                                                                 || (n.Target.Relation & relation) != 0));
 
                 foreach (var item in resultSelector)
