@@ -1,4 +1,4 @@
-using Welvolor.Dalnetix.Common.Providers.DalnetixConfigProvider.DalnetixConfig;
+using static Welvolor.Dalnetix.Common.Providers.DalnetixConfigProvider.DalnetixConfig;
 
 namespace Welvolor.Dalnetix.Common.Providers.ConnectionStringProvider
 {

@@ -1,0 +1,81 @@
+using System;
+using System.Collections;
+using System.Text;
+using Serilog;
+
+namespace TelsaVio.Shared;
+
+#nullable disable
+
+/// <summary>
+/// The client's own exception. Its assembly's version is the client's version, and it logs any
+/// exception with the message that tells where it happened.
+/// </summary>
+public class BaseException : Exception
+{
+    private static readonly ILogger Logger = Serilog.Log.ForContext<BaseException>();
+
+    public BaseException(string message) : base(message) { }
+
+    public BaseException(string message, Exception innerException) : base(message, innerException) { }
+
+    /// <summary>
+    /// Logs this exception, with its inner exception, as an error.
+    /// </summary>
+    public void Log()
+    {
+        Log(this, Message);
+    }
+
+    public static void Log(Exception exception, string message)
+    {
+        Logger.Error(exception, "{Message}", message);
+    }
+
+    public static string GetWinClientVersion()
+    {
+        return typeof(BaseException).Assembly.GetName().Version?.ToString();
+    }
+
+    /// <summary>
+    /// The part of an error mail that follows the exception's own message and stack trace: the
+    /// values put in the exception's Data, then each inner exception with its stack trace. Line
+    /// breaks are written "%0D%0A", as a mailto body needs them.
+    /// </summary>
+    public static string BuildEmailMessage(Exception exception)
+    {
+        StringBuilder message = new StringBuilder();
+        if (exception == null)
+        {
+            return string.Empty;
+        }
+
+        foreach (DictionaryEntry entry in exception.Data)
+        {
+            string value = entry.Value is IEnumerable values && entry.Value is not string
+                ? string.Join(", ", Enumerate(values))
+                : Convert.ToString(entry.Value);
+            message.Append("%0D%0A").Append(entry.Key).Append(": ").Append(value);
+        }
+
+        for (Exception inner = exception.InnerException; inner != null; inner = inner.InnerException)
+        {
+            message.Append("%0D%0A-----------%0D%0A")
+                .Append(inner.GetType().FullName).Append("%0D%0A")
+                .Append("| ").Append(inner.Message).Append(" |%0D%0A%0D%0A");
+            if (inner.StackTrace != null)
+            {
+                message.Append(inner.StackTrace.Replace("\n", "%0D%0A"));
+            }
+        }
+        return message.ToString();
+    }
+
+    private static IEnumerable Enumerate(IEnumerable values)
+    {
+        foreach (object value in values)
+        {
+            yield return Convert.ToString(value);
+        }
+    }
+}
