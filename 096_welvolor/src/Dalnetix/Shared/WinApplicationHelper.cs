@@ -46,7 +46,7 @@ namespace Dalnetix.Shared
     /// when neither holds the value. Errors from either hive are written to the console and the
     /// lookup moves on.
     /// </summary>
-    public static string registryRead(string appRegistryPathName, string keyPath, string keyName, string defaultValue)
+    public static string registryRead(string appRegistryPathName, string keyPath, string keyName, string defaultValue = null)
     {
       // Read from current user key first.
       try

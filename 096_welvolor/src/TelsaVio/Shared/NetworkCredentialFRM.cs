@@ -87,7 +87,7 @@ public class NetworkCredentialFRM : Form
         this.txtRealm = new TextBox();
         this.cmdOK = new Button();
         this.cmdCancel = new Button();
-        this.pictureBox1.BeginInit();
+        ((System.ComponentModel.ISupportInitialize)this.pictureBox1).BeginInit();
         this.SuspendLayout();
         this.pictureBox1.BackColor = Color.White;
         this.pictureBox1.Dock = DockStyle.Top;
@@ -178,7 +178,7 @@ public class NetworkCredentialFRM : Form
         this.Icon = (Icon) componentResourceManager.GetObject("$this.Icon");
         this.Name = nameof (NetworkCredentialFRM);
         this.StartPosition = FormStartPosition.CenterScreen;
-        this.pictureBox1.EndInit();
+        ((System.ComponentModel.ISupportInitialize)this.pictureBox1).EndInit();
         this.ResumeLayout(false);
         this.PerformLayout();
     }
