@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Text;
 using Serilog;
 
@@ -71,7 +72,7 @@ public class BaseException : Exception
         return message.ToString();
     }
 
-    private static IEnumerable Enumerate(IEnumerable values)
+    private static IEnumerable<string> Enumerate(IEnumerable values)
     {
         foreach (object value in values)
         {

@@ -1,0 +1,58 @@
+using Dalnetix.WinClient.DataCheck.Value;
+using TelsaVio.Core.Values;
+using welvolor.dalnetix.Core.Values.RelationMap;
+
+namespace Dalnetix.Tests.CoreValues;
+
+public class CoreValuesTests
+{
+    private static GeneralNodeDto Node(string name, RelationType relation, params GeneralNodeDto[] targets)
+    {
+        var node = new DistributorNodeDto(Guid.NewGuid(), name) { Relation = relation };
+        foreach (var target in targets)
+            node.Connections.Add(new RelationshipDto { Target = target });
+        return node;
+    }
+
+    [Fact]
+    public void Filtered_copy_keeps_matching_connections_down_to_the_level()
+    {
+        var deep = Node("Deep", RelationType.Chain);
+        var root = Node("Root", RelationType.None,
+            Node("Alpha", RelationType.Chain, deep),
+            Node("Beta", RelationType.Employee));
+
+        var all = root.CreateFilteredCopy(null, RelationType.None, 5);
+        var chain = root.CreateFilteredCopy("", RelationType.Chain | RelationType.Catchment, 1);
+        var byLabel = root.CreateFilteredCopy("Bet", RelationType.All, 5);
+
+        Assert.Equal(2, all.Connections.Count);
+        Assert.Equal("Deep", all.Connections[0].Target.Connections.Single().Target.Label);
+        Assert.Equal("Alpha", chain.Connections.Single().Target.Label);
+        Assert.Empty(chain.Connections.Single().Target.Connections);
+        Assert.Equal("Beta", byLabel.Connections.Single().Target.Label);
+        Assert.Empty(root.CreateFilteredCopy(null, RelationType.All, 0).Connections);
+        Assert.Equal(root, all);
+    }
+
+    [Fact]
+    public void Check_data_gathers_the_items_under_a_new_data_root()
+    {
+        string xml = DataCheckRunItemDto.CreateXmlData(
+            "<XML_DATA><DATA_0187><data><i a=\"1\"/><i a=\"2\"/><x/></data></DATA_0187></XML_DATA>");
+
+        Assert.Equal(2, System.Xml.Linq.XDocument.Parse(xml).Root.Elements("i").Count());
+        Assert.Equal("", DataCheckRunItemDto.CreateXmlData(null));
+        Assert.Throws<NullReferenceException>(() => DataCheckRunItemDto.CreateXmlData("<OTHER/>"));
+    }
+
+    [Fact]
+    public void Validity_bounds_are_inclusive_and_min_max_are_open()
+    {
+        var vo = new TypeVO { ValidFrom = new DateTime(2024, 1, 1), ValidTo = new DateTime(2024, 12, 31) };
+
+        Assert.True(vo.IsValidInclusive(new DateTime(2024, 12, 31)));
+        Assert.False(vo.IsValidInclusive(new DateTime(2025, 1, 1)));
+        Assert.True(new TypeVO().IsValidInclusive(DateTime.Now));
+    }
+}
