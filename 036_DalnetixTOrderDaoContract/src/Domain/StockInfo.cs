@@ -33,7 +33,7 @@ namespace Dalnetix.TOrder.Dao.Contract.Domain
 
         public virtual Distributor Distributor { get; set; }
 
-        public virtual Product Product { get; set; }
+        public virtual Common.Domain.Product Product { get; set; }
 
         /// <summary>
         /// Stock and the market counters are whole pieces, unlike OpeStockInfo.Kusy, which is
@@ -88,7 +88,7 @@ namespace Dalnetix.TOrder.Dao.Contract.Domain
 
         public virtual Distributor Distributor { get; set; }
 
-        public virtual Product Product { get; set; }
+        public virtual Common.Domain.Product Product { get; set; }
 
         /// <summary>
         /// AllertLevel and MinToUnlock are thresholds compared against stock counts; nothing here

@@ -18,7 +18,7 @@ namespace Dalnetix.TOrder.Dao.Contract.Domain
         private const string ProductLimitsKey = "product-limits";
         private const string ProductIdKey = "product-id";
         private const string MaxDiscountGroupAKey = "max-discount-group-a";
-        private const string MaxDiscountGroupBKey = "max-discount-group-a";
+        private const string MaxDiscountGroupBKey = "max-discount-group-b";
         private const string NotificationTemplateKey = "notification-template";
 
 
@@ -66,7 +66,7 @@ namespace Dalnetix.TOrder.Dao.Contract.Domain
                     return arrayEl.DescendantNodes().Where(n => n is XElement).Cast<XElement>().Select(keyEl => new Tuple<Guid, decimal, decimal>(
                         Guid.Parse(keyEl.Attribute(ProductIdKey).Value),
                         Convert.ToDecimal(keyEl.Attribute(MaxDiscountGroupAKey).Value),
-                        Convert.ToDecimal(keyEl.Attribute(MaxDiscountGroupAKey).Value)));
+                        Convert.ToDecimal(keyEl.Attribute(MaxDiscountGroupBKey).Value)));
                 }
                 // With no product-limits element, callers get an empty sequence, never null.
                 IEnumerable<Tuple<Guid, decimal, decimal>> result = new List<Tuple<Guid, decimal, decimal>>();

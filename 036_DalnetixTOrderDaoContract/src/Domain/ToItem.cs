@@ -36,7 +36,7 @@ namespace Dalnetix.TOrder.Dao.Contract.Domain
 
         public virtual decimal? Price { get; set; }
 
-        public virtual Product Product { get; set; }
+        public virtual Common.Domain.Product Product { get; set; }
 
         public virtual ToTemplate ToTemplate { get; set; }
 

@@ -48,7 +48,7 @@ namespace Dalnetix.TOrder.Dao.Contract.Domain
 
         public virtual decimal? FreePieces { get; set; }
 
-        public virtual Product Product { get; set; }
+        public virtual Common.Domain.Product Product { get; set; }
 
         public virtual int? ReturnPieces { get; set; }
 
