@@ -104,7 +104,7 @@ namespace Dalnetix.Product.Service
       var result = new List<BrandDto>();
       foreach (var b in l)
       {
-        if (b.Flag == ObjectState.Inactive)
+        if (b.Flag == ObjectState.Deleted)
         {
           // Inactive brands and products are left out only when ActiveOnly is explicitly true;
           // false or null keeps them.
@@ -117,7 +117,7 @@ namespace Dalnetix.Product.Service
         brand.Products = new List<ProductDto>();
         foreach (var p in b.Products)
         {
-          if (p.Flag == ObjectState.Inactive)
+          if (p.Flag == ObjectState.Deleted)
           {
             if (search.ActiveOnly == true)
             {

@@ -23,7 +23,7 @@ public class GenericOrderHandler(IManageOrderService orderService)
     /// One page of int.MaxValue rows, so each search returns every matching order at once.
     /// </summary>
     private static readonly PagingInfoDto Paging = new PagingInfoDto(0, int.MaxValue);
-    private static readonly SortingInfoDto Sorting = new SortingInfoDto("Changedate", SortDirection.DESC);
+    private static readonly SortingInfoDto Sorting = new SortingInfoDto("Changedate", SortDirection.Descending);
 
     /// <summary>
     /// Translates an export action into the action id that transitions list in ActionIds; None maps

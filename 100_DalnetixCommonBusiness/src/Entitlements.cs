@@ -3,28 +3,19 @@ using System.Collections.Generic;
 using System.Linq;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
-using Dalnetix.Common.Domain.UserInfo;
-using Dalnetix.Common.Security.Entity;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Domain;
-using Dalnetix.Core.HELPER;
-using Dalnetix.Core.Utilities;
-using PRIVONOR.Messaging.Data;
-using Dalnetix.Core.Aspects;
 using Dalnetix.Core.Dto;
 using Dalnetix.Common.Dto.Helper;
 using Dalnetix.Common.Service.Contract;
-using Dalnetix.Common.Security.Business;
 using System.Resources;
 using Spring.Util;
-using Dalnetix.Common.Domain.CatOps;
-using Dalnetix.Common.Domain.Catalogs;
 using Dalnetix.Security.Service.Contract.Exception;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Security.Service.Contract.Dto;
-using ET = Dalnetix.Security.Service.Contract.ET;
+using SecurityET = Dalnetix.Security.Service.Contract.ET;
 namespace Dalnetix.Common.Business
 {
     public class EntitlementException : ApplicationException
@@ -116,11 +107,11 @@ namespace Dalnetix.Common.Business
 
             var _lastLogin = lastLogin ?? DateTime.Now.ToUtcKind();
 
-            var pexp = PasswordExpirationDao.FindByUserAndType(user, ET.PasswordExpirationTypes.Server.Id);
+            var pexp = PasswordExpirationDao.FindByUserAndType(user, SecurityET.PasswordExpirationTypes.Server.Id);
             if (pexp == null)
             {
                 pexp = new PasswordExpiration();
-                pexp.Type = new Dalnetix.Common.Domain.DramerexType(ET.PasswordExpirationTypes.Server.Id);
+                pexp.Type = new Dalnetix.Common.Domain.DramerexType(SecurityET.PasswordExpirationTypes.Server.Id);
                 pexp.User = user;
                 pexp.ResetPolicyState();
             }
@@ -170,7 +161,7 @@ namespace Dalnetix.Common.Business
 
         public bool IsAccountExpiredOrLockedOut(User user)
         {
-            var pexp = PasswordExpirationDao.FindByUserAndType(user, ET.PasswordExpirationTypes.Server.Id);
+            var pexp = PasswordExpirationDao.FindByUserAndType(user, SecurityET.PasswordExpirationTypes.Server.Id);
             if (pexp != null)
             {
                 if (pexp.Expiry != null && pexp.Expiry != DateTime.MinValue && pexp.Expiry < DateTime.Now) return true;
@@ -184,7 +175,7 @@ namespace Dalnetix.Common.Business
         /// </summary>
         public bool IsLockedOutByFailedAttempts(User user)
         {
-            var pexp = PasswordExpirationDao.FindByUserAndType(user, ET.PasswordExpirationTypes.Server.Id);
+            var pexp = PasswordExpirationDao.FindByUserAndType(user, SecurityET.PasswordExpirationTypes.Server.Id);
             return IsLockedOutByFailedAttempts(pexp);
         }
 
@@ -205,7 +196,7 @@ namespace Dalnetix.Common.Business
 
         public DateTime? GetPasswordExpirationDate(User user)
         {
-            var pexp = PasswordExpirationDao.FindByUserAndType(user, ET.PasswordExpirationTypes.Server.Id);
+            var pexp = PasswordExpirationDao.FindByUserAndType(user, SecurityET.PasswordExpirationTypes.Server.Id);
             if (pexp != null && pexp.LastPasswordChanged != null && pexp.LastPasswordChanged != DateTime.MinValue)
             {
                 if (CurrentPasswordPolicy == null) return null;
@@ -219,7 +210,7 @@ namespace Dalnetix.Common.Business
 
         public bool MustChangePassword(User user)
         {
-            var pexp = PasswordExpirationDao.FindByUserAndType(user, ET.PasswordExpirationTypes.Server.Id);
+            var pexp = PasswordExpirationDao.FindByUserAndType(user, SecurityET.PasswordExpirationTypes.Server.Id);
             if (pexp != null && pexp.LastPasswordChanged != null && pexp.LastPasswordChanged != DateTime.MinValue)
             {
                 return false;
@@ -230,7 +221,7 @@ namespace Dalnetix.Common.Business
 
         public DateTime? GetPasswordWarnExpirationDate(User user)
         {
-            var pexp = PasswordExpirationDao.FindByUserAndType(user, ET.PasswordExpirationTypes.Server.Id);
+            var pexp = PasswordExpirationDao.FindByUserAndType(user, SecurityET.PasswordExpirationTypes.Server.Id);
             if (pexp != null)
             {
                 if (CurrentPasswordPolicy == null) return null;
@@ -263,7 +254,7 @@ namespace Dalnetix.Common.Business
         public bool RequestPasswordReset(User user, out Guid? token)
         {
             token = null;
-            var pexp = PasswordExpirationDao.FindByUserAndType(user, ET.PasswordExpirationTypes.Server.Id);
+            var pexp = PasswordExpirationDao.FindByUserAndType(user, SecurityET.PasswordExpirationTypes.Server.Id);
 
             if (pexp == null)
                 return false;
@@ -277,7 +268,7 @@ namespace Dalnetix.Common.Business
                     //Another request pending
                     throw new PasswordResetException()
                               {
-                                  Reason = PasswordResetException.FailReason.PasswordReminderRequestBeforeExpiry,
+                                  Reason = PasswordResetException.FailReason.PasswordResetIsPending,
                                   TimeToExpire = pexp.PasswordResetTokenExpiry.Value - now
                               };
                 }
@@ -301,7 +292,7 @@ namespace Dalnetix.Common.Business
         public PasswordExpiration GetUserPasswordExpiration(User user)
         {
             return PasswordExpirationDao
-                .FindByUserAndType(user, ET.PasswordExpirationTypes.Server.Id);
+                .FindByUserAndType(user, SecurityET.PasswordExpirationTypes.Server.Id);
         }
 
         public void SavePasswordexpiration(PasswordExpiration pexp)

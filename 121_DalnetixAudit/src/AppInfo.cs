@@ -5,7 +5,7 @@ using Dalnetix.Core.ServiceLocator;
 
 namespace Dalnetix.Audit
 {
-    public class AppInfo : AppInfoProvider
+    public class AppInfo : BasicAppInfoProvider
     {
         public override string GetApplicationName()
         {

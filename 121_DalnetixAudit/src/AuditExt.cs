@@ -5,7 +5,7 @@ namespace Dalnetix.Audit
     public static class AuditExt
     {
         /// <summary>
-        /// Only items whose Flag is ObjectState.Ok are copied; other items never reach the DTO.
+        /// Only items whose Flag is ObjectState.Active are copied; other items never reach the DTO.
         /// </summary>
         public static Contract.Dto.TokenAuditDto CreateDto(this Domain.TokenAuditHeader x)
         {
@@ -24,7 +24,7 @@ namespace Dalnetix.Audit
             dto.AuthStatus = x.AuthStatus;
             foreach (Domain.TokenAuditItem item in x.Items)
             {
-                if (item.Flag == Core.Domain.ObjectState.Ok)
+                if (item.Flag == Core.Domain.ObjectState.Active)
                 {
                     Contract.Dto.TokenAuditItemDto itemDto = new Contract.Dto.TokenAuditItemDto();
                     itemDto.Id = item.Id;

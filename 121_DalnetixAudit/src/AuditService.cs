@@ -276,7 +276,7 @@ namespace Dalnetix.Audit
             {
                 foreach (Domain.AuditItem item in x.Items)
                 {
-                    if (item.Flag == Core.Domain.ObjectState.Ok)
+                    if (item.Flag == Core.Domain.ObjectState.Active)
                     {
                         Contract.Dto.AuditItemDto itemDto = new Contract.Dto.AuditItemDto();
                         itemDto.Id = item.Id;

@@ -47,7 +47,7 @@ namespace Dalnetix.Product.Service.ET
                 {
                     // The key's UseHistory passes through to the query, so the same price type may
                     // be cached twice, once for each flag value.
-                    result = ProductPriceDao.FindPriceList(null, key.PriceTypeId, key.UseHistory).Select(x => x.CreateDto()).ToList();
+                    result = ProductPriceDao.FindPriceList(null, key.PriceTypeId, key.UseHistory, null).Select(x => x.CreateDto()).ToList();
                     // The list is cached and returned as the same instance, so a caller that
                     // changes it changes what later callers get.
                     cache[key] = result;

@@ -99,7 +99,7 @@ namespace Dalnetix.Common.Business.ET
                         // searched and one becomes the template.
                         if (contact.BeTypeNumber == 10)
                         {
-                            data = DFService.SearchItems(GroupType.Object001, null, null, key.TargetId, true, null, true, this.AllowedKeys, false);
+                            data = DFService.SearchItems(GroupType.Person, null, null, key.TargetId, true, null, true, this.AllowedKeys, false);
                             if (data != null)
                             {
                                 if (this.AllowedDataTypes != null && this.AllowedDataTypes.Count > 0)
@@ -116,7 +116,7 @@ namespace Dalnetix.Common.Business.ET
                         }
                         else if (contact.BeTypeNumber == 12)
                         {
-                            data = DFService.SearchItems(GroupType.Object002, null, null, key.TargetId, true, null, true, this.AllowedKeys, false);
+                            data = DFService.SearchItems(GroupType.Institution, null, null, key.TargetId, true, null, true, this.AllowedKeys, false);
                             if (data != null)
                             {
                                 if (this.AllowedDataTypes != null && this.AllowedDataTypes.Count > 0)

@@ -79,7 +79,7 @@ namespace Dalnetix.Common.Business.ET
                 bi.Key = item.Key;
                 bi.Sorder = item.Sorder;
                 // Marks the row as user-created rather than shipped.
-                bi.Origin = ObjectOrigin.UserChanged;
+                bi.Origin = ObjectOrigin.WEB;
                 this.DramerexTypeDao.Save(bi);
             }
 

@@ -71,15 +71,15 @@ namespace Dalnetix.Common.Business.ET
                             // Default is expected to be resolved while settings load; reaching
                             // here only logs and leaves the list unfiltered.
                             Log.Information("Not supported Default filter mode for entity {0}. Should be replace earlier during load by default setting", this.GroupKey); break;
-                        case ETFilterMode.Include:
+                        case ETFilterMode.AllowedKeys:
                             // Filters stay lazy until ToList below, so f and LikeKey are read
                             // once, at that point.
                             dramerexTypes = dramerexTypes.Where(x => f.Keys.Contains(x.Key));
                             break;
-                        case ETFilterMode.Exclude:
+                        case ETFilterMode.DeniedKeys:
                             dramerexTypes = dramerexTypes.Where(x => !f.Keys.Contains(x.Key));
                             break;
-                        case ETFilterMode.None: { break; }
+                        case ETFilterMode.NoFilter: { break; }
                         default:
                             // Any unknown mode value throws, and nothing is cached for it.
                             throw new ArgumentOutOfRangeException();

@@ -5,7 +5,6 @@ using Dalnetix.Common.Dto.Helper;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Dao;
 using Dalnetix.EnumerationTables;
-using Dalnetix.ModuleSettings.Core;
 using Spring.Transaction.Interceptor;
 
 namespace Dalnetix.Common.Business.ET

@@ -6,7 +6,6 @@ using Dalnetix.Common.Dto.Helper;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.EnumerationTables;
-using Dalnetix.ModuleSettings.Core;
 using Spring.Transaction.Interceptor;
 using Spring.Util;
 

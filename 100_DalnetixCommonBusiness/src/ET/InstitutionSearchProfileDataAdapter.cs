@@ -20,7 +20,7 @@ namespace Dalnetix.Common.Business.ET
 
 		public IEnumerable<DFItemValueDto> GetData()
 		{
-			var values = DFService.SearchItems(GroupType.InstitutionProfile, null, null, null, false, null, true, AllowedKeys);
+			var values = DFService.SearchItems(GroupType.Institution, null, null, null, false, null, true, AllowedKeys);
       // A null or empty AllowedDataTypes keeps every field; matching ignores case, so "Text"
       // matches "text".
       if (values != null && AllowedDataTypes != null && AllowedDataTypes.Count > 0)

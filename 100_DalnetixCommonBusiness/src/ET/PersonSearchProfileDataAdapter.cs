@@ -21,7 +21,7 @@ namespace Dalnetix.Common.Business.ET
 
 		public IEnumerable<DFItemValueDto> GetData()
 		{
-			var values = DFService.SearchItems(GroupType.PersonProfile, null, null, null, false, null, true, AllowedKeys);
+			var values = DFService.SearchItems(GroupType.Person, null, null, null, false, null, true, AllowedKeys);
       if (values != null && AllowedDataTypes != null && AllowedDataTypes.Count > 0)
       {
         values = values.Where(x => AllowedDataTypes.Any((dt) => dt.ToLowerInvariant() == x.DataType.ToLowerInvariant())).ToList();

@@ -1,18 +1,13 @@
 using System;
 using System.Collections.Generic;
 using Spring.Transaction.Interceptor;
-using Dalnetix.Core.Service;
-using Dalnetix.Core.Api;
 using Dalnetix.Common.Service.Contract;
-using Dalnetix.Core.Dto.Helpers;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Domain;
 using Dalnetix.EnumerationTables;
-using Dalnetix.Core.Domain.Projection;
-using Dalnetix.Common.ModuleSettings;
 using Dalnetix.Security.Service.Contract;
 using Spring.Util;
 

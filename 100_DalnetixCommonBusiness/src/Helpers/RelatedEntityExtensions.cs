@@ -23,7 +23,7 @@ namespace Dalnetix.Common.Business.Helpers
             lt.RelationTypeName = cp.Type.Name;
             lt.Id = cp.Id;
             lt.InstitutionId = inst.Id;
-            lt.DisplayedCustomerType = RelatedEntityType.Institute;
+            lt.DisplayedCustomerType = RelatedEntityType.Institution;
             return lt;
         }
         public static LinkedTargetSearchResDto CreatePersonExt(this CatchmentPharmacy cp, Person pers)
@@ -35,11 +35,11 @@ namespace Dalnetix.Common.Business.Helpers
             // position fields unset.
             if (pers.Workplaces.Count > 0)
             {
-                // Takes the highest Primary value among workplaces flagged Update; if none are
+                // Takes the highest Primary value among workplaces flagged Active; if none are
                 // flagged, Max throws on an empty sequence.
-                var prim = pers.Workplaces.Where(x => x.Flag == Core.Domain.ObjectState.Update).Max(x => x.Primary);
+                var prim = pers.Workplaces.Where(x => x.Flag == Core.Domain.ObjectState.Active).Max(x => x.Primary);
                 // Picks the first workplace whose Primary equals that maximum, so this one can be
-                // a workplace not flagged Update.
+                // a workplace not flagged Active.
                 var wp = pers.Workplaces.First(x => x.Primary == prim);
                 // Replaces the plain person DTO with the workplace DTO, so the names and type
                 // below come from the workplace.

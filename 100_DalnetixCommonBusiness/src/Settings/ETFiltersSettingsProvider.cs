@@ -28,7 +28,7 @@ namespace Dalnetix.Common.Business.Settings
             s.Filters = this.ParseETFilters(ms.Data.Root);
 
             // Must run after parsing, so that configured filters take precedence and only missing
-            // or NotSet entries come from the defaults.
+            // or Default entries come from the defaults.
             AppendDefaultsForMissingETs(s.Filters);
 
             return s;
@@ -56,7 +56,7 @@ namespace Dalnetix.Common.Business.Settings
                     filters.Add(etKey, base.DefaultSettings.Filters[etKey]);
                 }
                 else
-                    if (nfs.Mode == ETFilterMode.NotSet)
+                    if (nfs.Mode == ETFilterMode.Default)
                     {
                         filters[etKey] = base.DefaultSettings.Filters[etKey];
                     }

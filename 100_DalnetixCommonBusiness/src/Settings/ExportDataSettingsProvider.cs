@@ -47,10 +47,10 @@ namespace Dalnetix.Common.Business.Settings
                             fg.GridColumnKey = el.Attribute("columnkey")?.Value;
                             // A missing or unknown "type" attribute makes Enum.Parse throw.
                             fg.RestrictionType = (ExportDataSettings.ExportGridRestrictionType)Enum.Parse(typeof(ExportDataSettings.ExportGridRestrictionType), el.Attribute("type")?.Value);
-                            // Only Equals and NotEquals store an int Value; an unparsable number
+                            // Only MaxSizeTakeFirst and MaxSizeTakeLast store an int Value; an unparsable number
                             // leaves Value unset. All other types keep the raw string.
-                            if (fg.RestrictionType != ExportDataSettings.ExportGridRestrictionType.Equals 
-                                && fg.RestrictionType != ExportDataSettings.ExportGridRestrictionType.NotEquals)
+                            if (fg.RestrictionType != ExportDataSettings.ExportGridRestrictionType.MaxSizeTakeFirst 
+                                && fg.RestrictionType != ExportDataSettings.ExportGridRestrictionType.MaxSizeTakeLast)
                             {
                                 fg.Value = el.Attribute("value").Value;
 

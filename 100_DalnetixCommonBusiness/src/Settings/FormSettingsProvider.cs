@@ -58,17 +58,17 @@ namespace Dalnetix.Common.Business.Settings
                  s.Value = a != null ? a.Value : "";
                  a = el.Attribute("type");
                  // Type values are case-sensitive; anything other than "MOST" or "LAST", including
-                 // a missing attribute, means All.
+                 // a missing attribute, means Undefined.
                  if (a != null && a.Value == "MOST")
                  {
-                     s.Type = ElementValueType.OftenUsed;
+                     s.Type = ElementValueType.Most;
                  } else if (a != null && a.Value == "LAST")
                  {
-                     s.Type = ElementValueType.LastUsed;
+                     s.Type = ElementValueType.Last;
                  }
                  else
                  {
-                     s.Type = ElementValueType.All;
+                     s.Type = ElementValueType.Undefined;
                  }
              }
          

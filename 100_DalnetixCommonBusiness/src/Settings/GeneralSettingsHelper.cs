@@ -24,7 +24,7 @@ namespace Dalnetix.Common.Business.Settings
             {
                 // Tag filtering is skipped when any of the user's tags has SeeAll; then userTags
                 // stays null.
-                var uts = ET.UserTags.ET[userid];
+                var uts = Dalnetix.Common.Service.Contract.ET.UserTags.ET[userid];
                 if (!uts.Any(ut=>ut.SeeAll))
                 {
                     // Duplicate tag ids are removed before the list is returned to the caller.

@@ -94,7 +94,7 @@ namespace Dalnetix.Common.Business.Settings
 
         /// <summary>
         /// Shows the far end of a link relative to ctx. Person-to-institution links have no
-        /// direction; same-kind links are Forward when the source owns the link and Backward when
+        /// direction; same-kind links are Direct when the source owns the link and Reversed when
         /// it is the cooperative side, but only for directional types.
         /// </summary>
         protected LinkedTargetSearchResDto CreateDto(CatchmentPharmacy cp, LinkedTargetContext ctx)
@@ -125,14 +125,14 @@ namespace Dalnetix.Common.Business.Settings
                 {
                     dto = cp.CreateInstitutionExt(cp.Institution);
                     dto.RelationDirection =
-                     isDirectional ? RelationDirection.Backward : RelationDirection.None;
+                     isDirectional ? RelationDirection.Reversed : RelationDirection.None;
                 }
                 else if (cp.CooperativeInstitution != null && cp.Institution != null && ctx.SourceEntityId == cp.Institution.Id)  // Institution
                 {
                     // The source owns the link, so the cooperative institution is shown.
                     dto = cp.CreateInstitutionExt(cp.CooperativeInstitution);
                     dto.RelationDirection =
-                       isDirectional? RelationDirection.Forward: RelationDirection.None;
+                       isDirectional? RelationDirection.Direct: RelationDirection.None;
                 }
             }
             else if (cp.Institution == null && cp.CooperativeInstitution == null)
@@ -141,13 +141,13 @@ namespace Dalnetix.Common.Business.Settings
                 {
                     dto = cp.CreatePersonExt(cp.Person);
                     dto.RelationDirection =
-                          isDirectional ? RelationDirection.Backward : RelationDirection.None;
+                          isDirectional ? RelationDirection.Reversed : RelationDirection.None;
                 }
                 else if (cp.CooperativePerson != null && cp.Person != null && ctx.SourceEntityId == cp.Person.Id) // Person
                 {
                     dto = cp.CreatePersonExt(cp.CooperativePerson);
                     dto.RelationDirection =
-                         isDirectional ? RelationDirection.Forward : RelationDirection.None;
+                         isDirectional ? RelationDirection.Direct : RelationDirection.None;
                 }
             }
 
@@ -155,8 +155,8 @@ namespace Dalnetix.Common.Business.Settings
             // below.
             if (isDirectional)
             {
-                // Any direction other than Forward takes the reversed label.
-                dto.RelationDirectionName = dto.RelationDirection == RelationDirection.Forward
+                // Any direction other than Direct takes the reversed label.
+                dto.RelationDirectionName = dto.RelationDirection == RelationDirection.Direct
                     ? relTypeDetail?.DirectRelationDirectionName
                     : relTypeDetail?.ReversedRelationDirectionName;
             }

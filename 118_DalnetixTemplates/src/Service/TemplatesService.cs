@@ -1,5 +1,4 @@
 using Dalnetix.Core.Dto;
-using Dalnetix.EnumerationTables.ET;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Templates.Dao.Contract;
 using Dalnetix.Templates.Service.Contract;

@@ -1,0 +1,133 @@
+using System.Xml.Linq;
+using Dalnetix.Common.Business.ET;
+using Dalnetix.Common.Business.Helpers;
+using Dalnetix.Common.Business.Settings;
+using Dalnetix.Common.Dao.Contract;
+using Dalnetix.Common.Domain;
+using Dalnetix.Common.Service.Contract.Settings;
+using Dalnetix.ModuleSettings;
+using Dalnetix.Tests.Fakes;
+
+namespace Dalnetix.Tests.CommonBusiness;
+
+public class SettingsProvidersTests
+{
+    private class SettingsCache : Dictionary<string, object>, ISettingsCache
+    {
+        public T Get<T>(string key) where T : class => TryGetValue(key, out var v) ? (T)v : null;
+        public void Add<T>(T value, string key, DateTimeOffset? expiration = null) where T : class => this[key] = value;
+        void ISettingsCache.Remove(string key) => Remove(key);
+    }
+
+    private static ModuleSetting Ms(string xml) => new() { Data = XDocument.Parse(xml) };
+
+    [Fact]
+    public void ET_filters_take_mode_and_keys_and_defaults_fill_missing_or_Default_entries()
+    {
+        var defaults = new ETFiltersSettings
+        {
+            Filters = new()
+            {
+                ["CLIENTTP"] = new ETFilter { Mode = ETFilterMode.NoFilter },
+                ["ROLETP"] = new ETFilter { Mode = ETFilterMode.DeniedKeys, Keys = ["X"] },
+                ["CITYTP"] = new ETFilter { Mode = ETFilterMode.AllowedKeys, Keys = ["Y"] },
+            }
+        };
+        var provider = new ETFiltersSettingsProvider { DefaultSettings = defaults };
+
+        var s = provider.ParseSettings(Ms("""
+            <Settings>
+              <CLIENTTP><key>FOSTER</key><key>PATIENT</key></CLIENTTP>
+              <CLIENTTP_FILTERTYPE>AllowedKeys</CLIENTTP_FILTERTYPE>
+              <ROLETP_FILTERTYPE>Default</ROLETP_FILTERTYPE>
+            </Settings>
+            """));
+
+        Assert.Equal(ETFilterMode.AllowedKeys, s.Filters["CLIENTTP"].Mode);
+        Assert.Equal(["FOSTER", "PATIENT"], s.Filters["CLIENTTP"].Keys);
+        Assert.Same(defaults.Filters["ROLETP"], s.Filters["ROLETP"]);
+        Assert.Same(defaults.Filters["CITYTP"], s.Filters["CITYTP"]);
+        Assert.Throws<ArgumentException>(() => provider.ParseSettings(Ms("<s><A_FILTERTYPE>INCLUDE</A_FILTERTYPE></s>")));
+    }
+
+    [Fact]
+    public void DramerexType_adapter_applies_the_configured_filter_mode_of_its_group()
+    {
+        var group = new DramerexTypeGroup { Key = "PERSTP" };
+        var types = new List<DramerexType> { new() { Key = "DOC", DramerexTypeGroup = group }, new() { Key = "NURSE", DramerexTypeGroup = group }, new() { Key = "DENT", DramerexTypeGroup = group } };
+        IList<string> Keys(string xml, string likeKey = null)
+        {
+            var dao = Fake.Of<IModuleSettingDao>(("GetSettingByKey", _ => Ms(xml)));
+            var adapter = new DramerexTypeEnumDataAdapter
+            {
+                GroupKey = "PERSTP",
+                LikeKey = likeKey,
+                Cache = new DictCache(),
+                DramerexTypeDao = Fake.Of<IDramerexTypeDao>(("FindByGroupKey", a => (string)a[0] == "PERSTP" ? types : null)),
+                ETFiltersSettings = new ETFiltersSettingsProvider { ModuleSettingDao = dao, Cache = new SettingsCache(), SettingsKey = "ET_FILTERS" }
+            };
+            return adapter.GetData().Select(x => x.Key).ToList();
+        }
+
+        Assert.Equal(["DOC", "DENT"], Keys("<s><PERSTP_FILTERTYPE>AllowedKeys</PERSTP_FILTERTYPE><PERSTP><key>DOC</key><key>DENT</key></PERSTP></s>"));
+        Assert.Equal(["NURSE", "DENT"], Keys("<s><PERSTP_FILTERTYPE>DeniedKeys</PERSTP_FILTERTYPE><PERSTP><key>DOC</key></PERSTP></s>"));
+        Assert.Equal(["DOC", "NURSE", "DENT"], Keys("<s><PERSTP_FILTERTYPE>NoFilter</PERSTP_FILTERTYPE></s>"));
+        Assert.Equal(["DOC", "DENT"], Keys("<s><OTHER_FILTERTYPE>NoFilter</OTHER_FILTERTYPE></s>", "D"));
+    }
+
+    [Fact]
+    public void Form_settings_map_MOST_and_LAST_and_anything_else_to_Undefined()
+    {
+        var s = new FormSettingsProvider().ParseSettings(Ms("""
+            <s><most-in-last>7</most-in-last>
+              <elements><item key="a" type="MOST" value="1"/><item key="b" type="LAST"/><item key="c" type="most"/></elements></s>
+            """));
+
+        Assert.Equal(7, s.HistoryDepth);
+        Assert.Equal([ElementValueType.Most, ElementValueType.Last, ElementValueType.Undefined], s.Elements.Select(e => e.Type));
+        Assert.Equal(["1", "", ""], s.Elements.Select(e => e.Value));
+        Assert.Throws<ArgumentNullException>(() => new FormSettingsProvider().ParseSettings(Ms("<s><elements><item/></elements></s>")));
+    }
+
+    [Fact]
+    public void Export_restrictions_keep_their_size_as_a_number()
+    {
+        var s = new ExportDataSettingsProvider().ParseSettings(Ms("""
+            <s><export-grid-restrictions><r columnkey="Name" type="MaxSizeTakeFirst" value="3"/><r columnkey="Code" type="MaxSizeTakeLast" value="x"/></export-grid-restrictions></s>
+            """));
+
+        Assert.Equal(3, s.ExportGridRestrictions[0].Value);
+        Assert.Equal(ExportDataSettings.ExportGridRestrictionType.MaxSizeTakeLast, s.ExportGridRestrictions[1].RestrictionType);
+        Assert.Null(s.ExportGridRestrictions[1].Value);
+        Assert.Null(new ExportDataSettingsProvider().ParseSettings(Ms("<s/>")));
+    }
+
+    [Fact]
+    public void General_settings_convert_minutes_and_fall_back_on_defaults()
+    {
+        var s = new GeneralSettingsProvider().ParseSettings(Ms("""
+            <s><location-timer-interval>5</location-timer-interval><location-min-accuracy>nonsense</location-min-accuracy>
+              <token-lifetime-minutes>0</token-lifetime-minutes><session-max-lifetime-hours>8</session-max-lifetime-hours>
+              <default-person-visit-for-ou><v orgunitid="6f9619ff-8b86-d011-b42d-00c04fc964ff" activitytypekey="CALL"/></default-person-visit-for-ou></s>
+            """));
+
+        Assert.Equal(300, s.LocationTimerInterval);
+        Assert.Null(s.LocationMinAccuracy);
+        Assert.Equal(8, s.SessionMaxLifetimeHours);
+        Assert.True(s.ShowGender);
+        Assert.True(s.AllowPasswordReset);
+        Assert.Equal("CALL", s.DefaultPersonVisitKey.Single().Value);
+        Assert.Equal(new KeyValuePair<Guid, string>(Guid.Empty, "VISITINST"), s.DefaultInstitutionVisitKey.Single());
+        Assert.Null(new GeneralSettingsProvider().ParseSettings(Ms("<s/>")));
+    }
+
+    [Fact]
+    public void Guid_short_text_round_trips()
+    {
+        var id = Guid.NewGuid();
+        var text = GuidConverter.ToBase64(id);
+        Assert.Equal(22, text.Length);
+        Assert.DoesNotContain("/", text);
+        Assert.Equal(id, GuidConverter.ToGuid(text));
+    }
+}
