@@ -2,7 +2,6 @@ using System.Net;
 using System.Text.Json.Serialization;
 using PRIVONOR.Configuration;
 using Dalnetix.Common.Business;
-using Dalnetix.Common.Exceptions;
 using Newtonsoft.Json;
 using Serilog;
 using static System.Net.WebRequestMethods;
