@@ -76,6 +76,14 @@ namespace Dalnetix.Security.Service.ET
 			}
 		}
 
+		protected void SetIm(string key, IList<UserDto> data)
+		{
+			lock (m_sync)
+			{
+				GetCachedData()[key] = data;
+			}
+		}
+
 		#endregion
 
 		#region IDictionaryDataAdapter<string,IList<UserDto>> Members

@@ -83,6 +83,14 @@ namespace Dalnetix.Security.Service.ET
 			}
 		}
 
+		protected void SetIm(System.Guid key, IList<GroupDto> data)
+		{
+			lock (m_sync)
+			{
+				GetCachedData()[key] = data;
+			}
+		}
+
 		#endregion
 
 		#region IDictionaryDataAdapter<System.Guid,IList<GroupDto>> Members

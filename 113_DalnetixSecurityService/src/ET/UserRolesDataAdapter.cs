@@ -81,6 +81,14 @@ namespace Dalnetix.Security.Service.ET
 			}
 		}
 
+		protected void SetIm(string key, IList<RoleDto> data)
+		{
+			lock (m_sync)
+			{
+				GetCachedData()[key] = data;
+			}
+		}
+
 		#endregion
 
 		#region IDictionaryDataAdapter<string,IList<RoleDto>> Members

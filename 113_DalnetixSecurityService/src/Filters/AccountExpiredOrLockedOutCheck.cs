@@ -43,7 +43,7 @@ namespace Dalnetix.Security.Service.Filters
 
 			// Outside regular login, or with the mitigation on, only lockouts
 			// by failed login attempts are rejected here.
-			bool accepted = context.Scenario != AuthenticationScenario.Standard || strictExpiration
+			bool accepted = context.Scenario != AuthenticationScenario.Login || strictExpiration
 				? Entitlements.IsLockedOutByFailedAttempts(user)
 				: Entitlements.IsAccountExpiredOrLockedOut(user);
 

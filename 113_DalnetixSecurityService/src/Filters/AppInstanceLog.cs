@@ -1,4 +1,3 @@
-using Dalnetix.Core.Dao.Query;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
 using Dalnetix.Security.Dao.Contract;
@@ -24,7 +23,7 @@ namespace Dalnetix.Security.Service.Filters
 
         public bool Process(IDictionary<string, string> param, FilterContext context)
         {
-            if (context.Scenario != AuthenticationScenario.Standard)
+            if (context.Scenario != AuthenticationScenario.Login)
                 return true;
 
             UserDto user = context.User;

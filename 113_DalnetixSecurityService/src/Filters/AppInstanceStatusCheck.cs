@@ -41,7 +41,7 @@ namespace Dalnetix.Security.Service.Filters
 
         public bool Process(IDictionary<string,string> param, FilterContext context)
         {
-            if (context.Scenario != AuthenticationScenario.Standard)
+            if (context.Scenario != AuthenticationScenario.Login)
                 return true;
 
             if (!GeneralSettingsProvider.Settings.RestrictLoginToSingleDevice)

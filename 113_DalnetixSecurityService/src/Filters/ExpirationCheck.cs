@@ -25,7 +25,7 @@ namespace Dalnetix.Security.Service.Filters
         public bool Process(IDictionary<string, string> param, FilterContext context)
         {
             // Expiration applies to regular login only.
-            if (context.Scenario != AuthenticationScenario.Standard)
+            if (context.Scenario != AuthenticationScenario.Login)
                 return true;
 
 			string username = context.Username;

@@ -13,7 +13,7 @@ namespace Dalnetix.Security.Service.Filters
         public IUserAppInstanceDao UserAppInstanceDao { get; set; }
         public bool Process(IDictionary<string, string> param, FilterContext context)
         {
-            if (context.Scenario != AuthenticationScenario.Standard)
+            if (context.Scenario != AuthenticationScenario.Login)
                 return true;
 
             var app_instance_id = context.AppInstance;

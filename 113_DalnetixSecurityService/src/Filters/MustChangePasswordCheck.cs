@@ -16,7 +16,7 @@ namespace Dalnetix.Security.Service.Filters
 		public bool Process(IDictionary<string, string> param, FilterContext context)
 		{
 			// Force-change applies to regular login only.
-			if (context.Scenario != AuthenticationScenario.Standard)
+			if (context.Scenario != AuthenticationScenario.Login)
 				return true;
 
 			string username = context.Username;

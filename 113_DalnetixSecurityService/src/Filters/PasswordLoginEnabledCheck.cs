@@ -50,7 +50,7 @@ namespace Dalnetix.Security.Service.Filters
 
         public bool Process(IDictionary<string, string> param, FilterContext context)
         {
-            if (context.Scenario == AuthenticationScenario.LoginToken
+            if (context.Scenario == AuthenticationScenario.SsoLogin
                 || IsPasswordLoginEnabled)
                 return true;
 

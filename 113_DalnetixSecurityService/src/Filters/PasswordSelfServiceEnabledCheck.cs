@@ -14,12 +14,12 @@ namespace Dalnetix.Security.Service.Filters
 		{
 			switch (context.Scenario)
 			{
-				case AuthenticationScenario.User:
+				case AuthenticationScenario.ChangePassword:
 					if (!GeneralSettingsProvider.Settings.AllowPasswordChange)
 						return FalseWithMessage(context, "msgPasswordChangeDisabled");
 
 					break;
-				case AuthenticationScenario.LoginId:
+				case AuthenticationScenario.PasswordReset:
 					if (!GeneralSettingsProvider.Settings.AllowPasswordReset)
 						return FalseWithMessage(context, "msgPasswordResetDisabled");
 

@@ -37,7 +37,7 @@ namespace Dalnetix.Security.Service.Filters
 			context.User = user;
 
 			// A password reset has no password to check.
-			if (context.Scenario == AuthenticationScenario.LoginId)
+			if (context.Scenario == AuthenticationScenario.PasswordReset)
 				return true;
 
 			AssertUtils.ArgumentHasText(password, "password");
