@@ -3,6 +3,7 @@ using Welvolor.Templates;
 using Dalnetix.Common.Service.Contract.Notification;
 using Dalnetix.Notification.Push;
 using Dalnetix.Templates;
+using IDataAdapter = Welvolor.Notification.IDataAdapter;
 using Serilog;
 using System;
 using System.Collections;
@@ -40,6 +41,13 @@ namespace Dalnetix.Notification
             {
                 _templateProcessingStrategyFactory = value;
             }
+        }
+
+        public string AssembleTemplate(NotificationTemplateDto dto)
+        {
+            // The strategy that assembles a template is picked per event (see Notify); without an
+            // event there is none to pick.
+            throw new NotSupportedException();
         }
 
         /// <summary>
@@ -118,7 +126,7 @@ namespace Dalnetix.Notification
 
               
                     //Template is independent of other notification events
-                    if (templateProcessingDataContext != null && templateProcessingDataContext.ProcessType == ProcessingType.Template)
+                    if (templateProcessingDataContext != null && templateProcessingDataContext.ProcessType == ProcessingType.Edit)
                     {
                         // Add throws if "IsPreview" is already present, for example when the same
                         // context is notified twice; the exception reaches the catch block and is
@@ -137,7 +145,7 @@ namespace Dalnetix.Notification
                         }
                     }
                     //In case of source or placeholders process preview will be done
-                    else if (templateProcessingDataContext != null && templateProcessingDataContext.ProcessType == ProcessingType.Source)
+                    else if (templateProcessingDataContext != null && templateProcessingDataContext.ProcessType == ProcessingType.Preview)
                     {
                         //Processing info will create preview pdf output instead of real output
                         processingInfoDataProvider.ProcessingInfo.XSLTParameters.Add("IsPreview", true);

@@ -3,6 +3,7 @@ using Dalnetix.ActivityCR.Service.Contract;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
 using Dalnetix.ActivityCR.Service.Contract.ET;
 using Dalnetix.Audit.Contract;
+using IDataAdapter = Welvolor.Notification.IDataAdapter;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core;
 using Dalnetix.Core.Server;
@@ -113,7 +114,7 @@ namespace Dalnetix.Notification
                     // The async creation is run synchronously because the persistence interface
                     // method is synchronous.
                     var activityDto = AsyncHelpers.RunSync(() => CreateActivityAsync(dalnetixEmailNotificationEvent, da, CancellationToken.None));
-                    if (activityDto != null && activityDto.Result == Core.Dto.OperationResultDto.OpResult.Success)
+                    if (activityDto != null && activityDto.Result == Core.Dto.OperationResultDto.OpResult.OK)
                     {
                         activityId = activityDto.Id;
                     }
@@ -163,9 +164,9 @@ namespace Dalnetix.Notification
                 {
                     Data = attachmentDataBytes ?? Encoding.UTF8.GetBytes(d.ToString()),
                     FileName = dalnetixEmailNotificationEvent.Id,
-                    Status = AttachmentStatus.Default
+                    Status = AttachmentStatus.Unknown
                 });
-                if (book != null && book.Result != Core.Dto.OperationResultDto.OpResult.Success)
+                if (book != null && book.Result != Core.Dto.OperationResultDto.OpResult.OK)
                 {
                     Log.Error("ActivityFile.New failed with {Errors}", string.Join(";", book.ErrorMessages));
                 }
@@ -186,7 +187,7 @@ namespace Dalnetix.Notification
                 {
                     // Start and end are both now, as a single-time activity, typed as person or
                     // institution by the first target.
-                    return await ActivityService.UpdateActivityAsync(null, DateTime.Now.ToUtcKind(), DateTime.Now.ToUtcKind(), ActivityTimeRange.SingleTime
+                    return await ActivityService.UpdateActivityAsync(null, DateTime.Now.ToUtcKind(), DateTime.Now.ToUtcKind(), ActivityTimeRange.Custom
                         , activityType.Id, target.Id, target.Type == Target.TargetType.Person ? ActivityType.Person : ActivityType.Institution, "",
                             null, null, null, null, null, false, null, false, null, ct)
                         .ConfigureAwait(false);

@@ -9,7 +9,6 @@ using Dalnetix.Core.Dto;
 using Dalnetix.Templates;
 using System.Linq;
 using Welvolor.Notification.Dto;
-using Dalnetix.Common.Service.Contract.Notification.iAppointment;
 using Welvolor.Templates;
 
 namespace Dalnetix.Notification

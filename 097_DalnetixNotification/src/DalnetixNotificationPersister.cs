@@ -1,5 +1,6 @@
 using Welvolor.Notification;
 using Dalnetix.Audit.Contract;
+using IDataAdapter = Welvolor.Notification.IDataAdapter;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -31,7 +31,7 @@ namespace Dalnetix.Notification
         /// <value>The template.</value>
         public string TemplateBody { get; set; }
 
-        public Contract.EntityType RelEntityType { get; set; }
+        public Push.Contract.EntityType RelEntityType { get; set; }
 
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Dalnetix.Notification
 
             // The new configuration system wins; the legacy app settings are read only when it has
             // no value.
-            var recs = AppConfiguration.Configuration.GetValue<string>("TestEmail") ?? ConfigurationManager.AppSettings["TestEmail"];
+            var recs = AppConfiguration.Configuration.GetValue<string>("TestEmail") ?? System.Configuration.ConfigurationManager.AppSettings["TestEmail"];
             // Entries are separated by ';' with empty ones dropped, for example "a@x;;b@x" gives
             // two addresses. With no setting, no recipients are returned.
             return (recs?.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries) ?? [])
@@ -42,7 +42,7 @@ namespace Dalnetix.Notification
             }
 
             // Same redirection for Cc, using "TestCc".
-            var recs = AppConfiguration.Configuration.GetValue<string>("TestCc") ?? ConfigurationManager.AppSettings["TestCc"];
+            var recs = AppConfiguration.Configuration.GetValue<string>("TestCc") ?? System.Configuration.ConfigurationManager.AppSettings["TestCc"];
             return (recs?.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries) ?? [])
                 .Select(EmailAddress.Create)
                 .ToList();
@@ -56,7 +56,7 @@ namespace Dalnetix.Notification
             }
 
             // Same redirection for Bcc, using "TestBcc".
-            var recs = AppConfiguration.Configuration.GetValue<string>("TestBcc") ?? ConfigurationManager.AppSettings["TestBcc"];
+            var recs = AppConfiguration.Configuration.GetValue<string>("TestBcc") ?? System.Configuration.ConfigurationManager.AppSettings["TestBcc"];
             return (recs?.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries) ?? [])
                 .Select(x => EmailAddress.Create(x))
                 .ToList();

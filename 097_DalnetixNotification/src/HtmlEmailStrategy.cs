@@ -30,7 +30,7 @@ namespace Dalnetix.Notification
         {
             // Stores the HTML of the template's emailBody part on the data context.
             var part = GetPart("emailBody", BytesToStringWithoutBom((byte[])docData));
-            edata.AddTemplatePart(part.ToString(SaveOptions.None), NotificationTemplatePartDto.PartType.Html);
+            edata.AddTemplatePart(part.ToString(SaveOptions.None), NotificationTemplatePartDto.PartType.Body);
         }
 
         public string AssembleTemplate(INotificationEvent ne, NotificationTemplateDto dto)
@@ -40,7 +40,7 @@ namespace Dalnetix.Notification
 
             if (template == null) throw new TemplateNotFoundException();
 
-            var textpart = dto.GetPart(NotificationTemplatePartDto.PartType.Html);
+            var textpart = dto.GetPart(NotificationTemplatePartDto.PartType.Body);
 
             // Placeholders are replaced by their XPath expressions in the stored text before it is
             // placed into the template body.

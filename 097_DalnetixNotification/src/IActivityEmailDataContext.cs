@@ -1,4 +1,3 @@
-using Dalnetix.Common.Service.Contract.Activity.DTO;
 using System;
 
 namespace Dalnetix.Notification

@@ -1,6 +1,5 @@
 using Welvolor.Notification;
 using Dalnetix.Common.Service.Contract.Notification;
-using Dalnetix.Common.Service.Contract.Notification.DTO;
 
 namespace Dalnetix.Notification
 {

@@ -4,6 +4,7 @@ using Welvolor.Templates;
 using Dalnetix.Core.Dto;
 using Dalnetix.Security.Service.Contract.DTO;
 using Dalnetix.Templates;
+using IDataAdapter = Welvolor.Notification.IDataAdapter;
 
 namespace Dalnetix.Notification
 {

@@ -6,7 +6,6 @@ using Welvolor.Notification;
 using System;
 using System.Collections.Generic;
 using System.Net.Mail;
-using Dalnetix.Core.ObjectStore;
 using Welvolor.Notification.Dto;
 using System.Runtime.CompilerServices;
 using Dalnetix.Templates;
@@ -14,22 +13,6 @@ using System.Xml.XPath;
 
 namespace Dalnetix.Notification
 {
-    public enum PushNotificationServiceType
-    {
-        Apns,
-        Gcm
-    }
-
-    public class DeviceRegistration
-    {
-        public string RegistrationId { get; set; }
-        public PushNotificationServiceType ServiceType { get; set; }
-        public string InternalDeviceId { get; set; }
-        public string Handle { get; set; }
-        public Guid? UserId { get; set; }
-        public IList<NotificatonTag> Tags {get;set;}= new List<NotificatonTag>();
-    }
-
     public class PushNotificationMessage
     {
         public string Message { get; set; }

@@ -5,7 +5,6 @@ using Serilog;
 using System.Collections.Generic;
 using Welvolor.Notification.Dto;
 using Dalnetix.Core;
-using Dalnetix.Core.Persistence;
 using Dalnetix.Core.ServiceLocator;
 using Dalnetix.Templates;
 using System;
@@ -14,13 +13,10 @@ using Welvolor.Templates;
 using IDataAdapter = Welvolor.Templates.IDataAdapter;
 using Welvolor.Notification;
 using IDataAdapterNotification = Welvolor.Notification.IDataAdapter;
-using Dalnetix.ActivityCR.Common.BusinessRules;
 using Dalnetix.ActivityCR.Service.Contract;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Audit.Contract.Dto;
 using Dalnetix.Common.Service.Contract;
-using Dalnetix.PRIVONOR.EF.Common.Domain;
-using Dalnetix.EnumerationTables.ET;
 
 namespace Dalnetix.Notification
 {

@@ -12,7 +12,11 @@ public enum ProcessingType
 	/// <summary>
 	/// Images are inlined as data URIs instead of being linked by Content-ID (EmailDataAdapter.GetImageUrl).
 	/// </summary>
-	Raw = 4
+	Raw = 4,
+	/// <summary>
+	/// Renders without sending, for the list of placeholders (Dalnetix.Notification.DalnetixNotification).
+	/// </summary>
+	Placeholders = 5
 }
 
 public interface IProcessingTypeAware

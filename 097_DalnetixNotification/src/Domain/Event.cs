@@ -1,6 +1,5 @@
 using System;
 using Dalnetix.Core.Domain;
-using Dalnetix.Core.Domain.Constraints;
 
 namespace Dalnetix.Notification.Domain
 {

@@ -24,7 +24,7 @@ namespace Dalnetix.Notification.Sms
         {
             var tad = new TokenAuditDto();
             tad.Id = token.AuditId;
-            tad.TokenSource = ET.TokenSourceTypes.ET[token.Source];
+            tad.TokenSource = Audit.Contract.ET.TokenSourceTypes.ET[token.Source];
             tad.Token = token.Token;
             tad.TokenDate = token.IssueDate;
             tad.TokenId = token.Id;
