@@ -41,7 +41,7 @@ public partial class ExportService : IExportService
                     var value = "";
                     try
                     {
-                        var values = DFService.GetValue(dfItemId: id, referencedObjectId: referencedObjectId);
+                        var values = DFService.GetValue(id, referencedObjectId, null);
                         value = values?.Count > 0 ? values[0].Value : "";
                     }
                     catch { }

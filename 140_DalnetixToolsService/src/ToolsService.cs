@@ -27,7 +27,7 @@ namespace Dalnetix.Tools.Service
             type = string.IsNullOrEmpty(type) ? null : type;
             // Both searches share this paging object; it is passed as (0,0) here.
             var pagingInfoDto = new PagingInfoDto(0,0);
-            var sortingInfoDto = new SortingInfoDto("SortName", SortDirection.ASC);
+            var sortingInfoDto = new SortingInfoDto("SortName", SortDirection.Ascending);
             var ret = new List<Guid>();
             if (type == "person" || type == null)
             {

@@ -29,7 +29,7 @@ namespace Dalnetix.Tools.Service.Templates
             // below.
             if ((data as BaseDalnetixDataAdapter).IsPdf && data?.Data is PdfSignExportContext)
             {
-                var doc = new PdfLoadedDocument(new MemoryStream(template.Data));
+                var doc = new PdfLoadedDocument(new MemoryStream((byte[])template.Data));
                 var signData = (PdfSignExportContext) (data?.Data);
 
                 var secureStorage = signData.SecureStorage;

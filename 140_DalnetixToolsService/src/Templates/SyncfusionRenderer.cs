@@ -14,7 +14,7 @@ using Syncfusion.DocIO.DLS;
 using Syncfusion.DocIORenderer;
 using System.IO;
 using System.Xml.XPath;
-using Syncfusion.Office;
+using IDataAdapter = Welvolor.Templates.IDataAdapter;
 
 namespace Dalnetix.Tools.Service.Templates
 {
@@ -34,7 +34,7 @@ namespace Dalnetix.Tools.Service.Templates
         {
             var adapter = data as BaseDalnetixDataAdapter;
             AssertUtils.ArgumentNotNull(adapter, "Data adapter");
-            WordDocument document = new WordDocument(new MemoryStream(template.Data), FormatType.Automatic);
+            WordDocument document = new WordDocument(new MemoryStream((byte[])template.Data), FormatType.Automatic);
             // Subscribed before conversion, so missing fonts are resolved during PDF rendering
             // through DocIOFontSubstitution.
             document.FontSettings.SubstituteFont += DocIOFontSubstitution.OnSubstituteFont;
@@ -56,7 +56,7 @@ namespace Dalnetix.Tools.Service.Templates
             // Must run before GetXmlData and OutputData are read; the adapter must also be an
             // XmlSerializerDataAdapter.
             adapter.PrepareData();
-            foreach (XPathNavigator elementNode in ((XmlSerializerDataAdapter)adapter).GetXmlData().CreateNavigator().Select("/source/entry"))
+            foreach (XPathNavigator elementNode in ((Dalnetix.Templates.XmlSerializerDataAdapter)adapter).GetXmlData().CreateNavigator().Select("/source/entry"))
                 document.Replace(elementNode.GetAttribute("name", ""),
                     elementNode.Value == null ? string.Empty : elementNode.Value.ToString(), true, true);
 
