@@ -99,7 +99,7 @@ namespace Dalnetix.Notification
         public static void ApplyRecipientLanguage(
             this DalnetixProcessingInfo prc,
             INotificationLanguageResolver resolver,
-            Guid? recipientUserId)
+            Guid? recipientUserId = null)
         {
             var lang = resolver.Resolve(recipientUserId);
 
