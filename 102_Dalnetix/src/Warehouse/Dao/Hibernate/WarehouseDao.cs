@@ -6,6 +6,7 @@ using Dalnetix.Core;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Warehouse.Dao.Contract;
 using Dalnetix.Warehouse.Dao.Contract.Domain;
+using Dalnetix.Warehouse.Service.Contract.Dto;
 using Spring.Transaction.Interceptor;
 
 namespace Dalnetix.Warehouse.Dao.Hibernate
@@ -18,9 +19,9 @@ namespace Dalnetix.Warehouse.Dao.Hibernate
             // Only the matching users' warehouses; an empty ids gives an empty list.
             IQueryable<Contract.Domain.Warehouse> qry = GetActive(false).Where(w => ids.Contains(w.User.Id));
 
-            // With includeAllStates false, only warehouses in state Active are kept.
+            // With includeAllStates false, only warehouses in state Open are kept.
             if (!includeAllStates)
-                qry = qry.Where(w => w.Status == WarehouseState.Active);
+                qry = qry.Where(w => w.Status == WarehouseStatus.Open);
             
             return qry.ToList();
         }

@@ -11,13 +11,13 @@ namespace Dalnetix.Warehouse.Dao.Hibernate
     public class WarehouseTransactionAttachmentDao : HibernateDao<WarehouseTransactionAttachment>, IWarehouseTransactionAttachmentDao
     {
         /// <summary>
-        /// Always limited to Flag Normal; a null trid returns those attachments for every
+        /// Always limited to Flag Active; a null trid returns those attachments for every
         /// transaction.
         /// </summary>
         public IList<WarehouseTransactionAttachment> Search(Guid? trid)
         {
             var crit = DoGetSession(true).CreateCriteria<WarehouseTransactionAttachment>();
-            crit.Add(Restrictions.Eq("Flag", ObjectState.Normal));
+            crit.Add(Restrictions.Eq("Flag", ObjectState.Active));
 
             if (trid.HasValue)
             {
@@ -29,13 +29,13 @@ namespace Dalnetix.Warehouse.Dao.Hibernate
 
         /// <summary>
         /// Looks up by BinaryDataId, not by the attachment's own id, and excludes rows whose Flag
-        /// is not Normal.
+        /// is not Active.
         /// </summary>
         public WarehouseTransactionAttachment FindById(Guid id)
         {
 
            var crit = DoGetSession(true).CreateCriteria<WarehouseTransactionAttachment>();
-           crit.Add(Restrictions.Eq("Flag", ObjectState.Normal));
+           crit.Add(Restrictions.Eq("Flag", ObjectState.Active));
            crit.Add(Restrictions.Eq("BinaryDataId", id));
 
            // UniqueResult gives null when nothing matches and throws if more than one row matches.

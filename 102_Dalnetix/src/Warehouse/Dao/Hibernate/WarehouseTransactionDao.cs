@@ -16,7 +16,7 @@ using System.Linq;
 namespace Dalnetix.Warehouse.Dao.Hibernate
 {
     /// <summary>
-    /// Data access for stock transfers; every search here returns only rows whose Flag is Saved.
+    /// Data access for stock transfers; every search here returns only rows whose Flag is Active.
     /// </summary>
     public class WarehouseTransactionDao : HibernateDao<Dao.Contract.Domain.WarehouseTransaction>, IWarehouseTransactionDao
     {
@@ -30,7 +30,7 @@ namespace Dalnetix.Warehouse.Dao.Hibernate
 
             ICriteria crit = session.CreateCriteria<Dao.Contract.Domain.WarehouseTransaction>("WarehouseTrn");
 
-            crit.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Saved));
+            crit.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Active));
             if (from != null)
                 crit.Add(Restrictions.Where<Dao.Contract.Domain.WarehouseTransaction>(x => (x.TransferDate == null && x.CreateDate >= from) || x.TransferDate >= from));
             if (to != null)
@@ -104,7 +104,7 @@ namespace Dalnetix.Warehouse.Dao.Hibernate
 
             ICriteria crit = session.CreateCriteria<Dao.Contract.Domain.WarehouseTransaction>();
 
-            crit.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Saved));
+            crit.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Active));
 
             // A null id pages over all saved transfers.
             if (transid != null)
@@ -139,8 +139,8 @@ namespace Dalnetix.Warehouse.Dao.Hibernate
 
 
 
-            targetcrit.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Saved));
-            targetcrit2.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Saved));
+            targetcrit.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Active));
+            targetcrit2.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Active));
             crit.Add(Restrictions.Where<Dao.Contract.Domain.WarehouseTransactionTarget>(x => x.Warehouse.Id == whid));
             targetcrit2.Add(Restrictions.Where<Dao.Contract.Domain.WarehouseTransaction>(x => x.SourceWarehouse.Id == whid));
 
@@ -163,7 +163,7 @@ namespace Dalnetix.Warehouse.Dao.Hibernate
             ICriteria crit = session.CreateCriteria<Dao.Contract.Domain.WarehouseTransaction>();
 
 
-            crit.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Saved));
+            crit.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Active));
 
             if (whid != null)
             {

@@ -25,7 +25,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 
             // Every line item needs a product, a parent transaction and a product batch; none of
             // the three columns may be null.
-            References(x => x.Product).Class(typeof(Product)).Not.Nullable().Column("ID_0600_PRODUCT").Fetch.Select();
+            References(x => x.Product).Class(typeof(Common.Domain.Product)).Not.Nullable().Column("ID_0600_PRODUCT").Fetch.Select();
             // Each reference loads with a separate select, not a join.
             References(x => x.WarehouseTransaction).Class(typeof(WarehouseTransaction)).Not.Nullable().Column("ID_3710_WHTRANSACTION").Fetch.Select();
             References(x => x.Productbatch).Class(typeof(ProductBatch)).Not.Nullable().Column("ID_0613_PRODUCTBATCH").Fetch.Select();

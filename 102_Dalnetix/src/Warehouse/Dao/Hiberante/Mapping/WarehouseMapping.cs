@@ -3,7 +3,6 @@ using System.Linq;
 using Dalnetix.Warehouse.Dao.Contract.Domain;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dao.Hibernate.Enums;
 using FluentNHibernate.Mapping;
 using Dalnetix.Core.Domain;
 using Dalnetix.Warehouse.Service.Contract.Dto;
