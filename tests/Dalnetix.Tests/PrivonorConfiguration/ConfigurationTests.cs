@@ -10,6 +10,7 @@ using Serilog.Events;
 
 namespace Dalnetix.Tests.PrivonorConfiguration;
 
+[Collection("AppConfiguration")]
 public class ConfigurationTests
 {
     [Fact]
