@@ -66,17 +66,17 @@ namespace Dalnetix.Social.Service
             if (msf.EnforceInstitution && msf.Institution != null)
             {
                 messages = MessageDao.SearchBy(userid.Value, employee.PersonType.Id, orgunits.Select(x => x.Id).ToList(),
-                    appguid.Value, msf.Institution.Value, msf.Person, ApplicationTypes.All.Id, DateTime.Now, msgId: msf.MessageId);
+                    appguid.Value, msf.Institution.Value, msf.Person, ApplicationTypes.All.Id, DateTime.Now, messageId: msf.MessageId);
             }
             else if (msf.EnforcePerson && msf.Person != null)
             {
                 messages = MessageDao.SearchBy(userid.Value, employee.PersonType.Id, orgunits.Select(x => x.Id).ToList(),
-                    appguid.Value, msf.Institution, msf.Person.Value, ApplicationTypes.All.Id, DateTime.Now, msgId: msf.MessageId);
+                    appguid.Value, msf.Institution, msf.Person.Value, ApplicationTypes.All.Id, DateTime.Now, messageId: msf.MessageId);
             }
             else
             {
                 messages = MessageDao.SearchBy(userid.Value, employee.PersonType.Id, orgunits.Select(x => x.Id).ToList(),
-                        appguid.Value, msf.Institution, msf.Person, ApplicationTypes.All.Id, DateTime.Now, msgId: msf.MessageId);
+                        appguid.Value, msf.Institution, msf.Person, ApplicationTypes.All.Id, DateTime.Now, messageId: msf.MessageId);
             }
 
             return PrepareMessageList(messages, userid.Value, msf.Institution, msf.Person, true);

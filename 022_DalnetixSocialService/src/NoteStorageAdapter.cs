@@ -41,7 +41,7 @@ namespace Dalnetix.Social.Service
                     noteType = NoteTypes.TwitterNote;
                 // relatedobjectid.Value throws when no related object is given, so callers must
                 // pass one.
-                NoteSearchService.SaveNote(null, relatedobjectid.Value, null, noteType.Name, dto.Body, NoteType.Default, noteType.Id, dto.Id);
+                NoteSearchService.SaveNote(null, relatedobjectid.Value, null, noteType.Name, dto.Body, NoteType.ToPerson, noteType.Id, dto.Id);
                 return true;
             }
             return false;

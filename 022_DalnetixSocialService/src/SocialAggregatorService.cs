@@ -1,6 +1,5 @@
 using Dalnetix.Social.Service.Contract;
 using Dalnetix.Social.Service.Contract.Dto;
-using Spring.Collections;
 using Spring.Util;
 using System;
 using System.Collections.Generic;

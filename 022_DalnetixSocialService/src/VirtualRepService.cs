@@ -77,7 +77,7 @@ namespace Dalnetix.Social.Service
             }
             // A null participants list selects an ad hoc meet; any list, even one that is empty,
             // selects a participants meet.
-            var req = new CreateMeetQuery() { Customer = customer, Identity = identity, Participants = participants, Type = participants == null ? MeetType.Adhoc : MeetType.Participants, ValidTo = validto };
+            var req = new CreateMeetQuery() { Customer = customer, Identity = identity, Participants = participants, Type = participants == null ? MeetType.Meet : MeetType.Conference, ValidTo = validto };
             req.Data["rep"] = repidentity;
             meet = TwilioProxy.Meet(req);
             // meet.Room is read here, before the null check below, so a null meet throws at this
@@ -87,7 +87,7 @@ namespace Dalnetix.Social.Service
             {
                 var dto = new VirtualMeetDto();
                 var repToken = new VirtualMeetTokenDto(meet.Token, VirtualMeetTokenDto.ParticipantType.Rep);
-                var guestGen = new VirtualMeetTokenDto(guestToken, VirtualMeetTokenDto.ParticipantType.Guest);
+                var guestGen = new VirtualMeetTokenDto(guestToken, VirtualMeetTokenDto.ParticipantType.Contact);
                 dto.Tokens.Add(repToken);
                 dto.Tokens.Add(guestGen);
                 dto.Room = meet.Room;

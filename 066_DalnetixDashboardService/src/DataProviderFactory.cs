@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Dalnetix.Common.Dao.Contract;
-using Dalnetix.Common.Dao.Contract.Model.Parameter;
 using Dalnetix.Dashboard.Service.Contract;
 using Dalnetix.Dashboard.Service.Contract.Dto;
 using Dalnetix.Security.Service.Contract;
@@ -14,7 +13,6 @@ using System.Xml.Linq;
 using Dalnetix.Common.Domain;
 using Spring.Core.IO;
 using Spring.Context.Support;
-using Dalnetix.Common.Business.Lng;
 
 namespace Dalnetix.Dashboard.Service
 {

@@ -24,7 +24,6 @@ using Dalnetix.Issues.Setting;
 using Dalnetix.Issues.StateMachine;
 using Dalnetix.StateMachine;
 using Dalnetix.StateMachine.Helper;
-using Spring.Data.Core;
 using Spring.Transaction.Interceptor;
 using Welvolor.StateMachine;
 using Dalnetix.ModuleSettings;

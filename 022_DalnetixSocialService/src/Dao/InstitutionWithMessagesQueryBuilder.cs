@@ -32,7 +32,7 @@ namespace Dalnetix.Social.Service.Dao
             var selectedAnnouncementIds = searchData.SelectedAnnouncementIds;
 
             var criteria = DetachedCriteria.For<Domain.MessageRelation>("rel");
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Valid));
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
             criteria.Add(Restrictions.IsNotNull("Institution"));
             // An empty or null selection means no message-id filter, not an empty result.
             if (selectedAnnouncementIds != null && selectedAnnouncementIds.Any())
@@ -51,7 +51,7 @@ namespace Dalnetix.Social.Service.Dao
             if (searchData.OnlyInstitutionsWithUnreadAnnouncements)
             {
                 var subCriteria = DetachedCriteria.For<Domain.MessageResult>("res");
-                subCriteria.Add(Restrictions.Eq("Flag", ObjectState.Valid));
+                subCriteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
                 // Correlates with the outer "rel" alias, so the alias names here and in the outer
                 // criteria must stay in step.
                 subCriteria.Add(Restrictions.EqProperty("res.InstitutionId", "rel.Institution"));

@@ -19,18 +19,18 @@ namespace Dalnetix.Social.Service.Dao
     /// </summary>
     public class MessageDao : HibernateDao<Message>, IMessageDao
     {
-        public IList<Message> SearchBy(Guid userid, Guid? usertype, IList<Guid> bu, Guid? application, Guid? institutionid, Guid? personid, Guid allapps, DateTime validity, string readedflag, List<Guid> institutionListIds = null, List<Guid> personListIds = null, Guid? messageId = null)
+        public IList<Message> SearchBy(Guid userid, Guid? usertype, IList<Guid> bu, Guid? application, Guid? institutionid, Guid? personid, Guid allapps, DateTime validity, string readedflag = null, List<Guid> institutionListIds = null, List<Guid> personListIds = null, Guid? messageId = null)
         {
             return GetSearchCriteriaInt(userid, usertype, bu, application, institutionid, personid, allapps, validity, readedflag, institutionListIds, personListIds, messageId).List<Message>();
         }
 
         public async Task<IList<Message>> SearchMessagesForInstitutionOrPersonAsync(Guid? institutionid, Guid? personid, DateTime from, DateTime to)
         {
-            ICriteria criteria = DoGetSession(queryable: true).CreateCriteria<Message>("Message")
-                                                                       .Add(Restrictions.Eq("Flag", ObjectState.Valid));
+            ICriteria criteria = DoGetSession(true).CreateCriteria<Message>("Message")
+                                                                       .Add(Restrictions.Eq("Flag", ObjectState.Active));
 
             ICriteria messageRelation = criteria.CreateCriteria("Relations")
-                .Add(Restrictions.Eq("Flag", ObjectState.Valid));
+                .Add(Restrictions.Eq("Flag", ObjectState.Active));
 
 
             // When both ids are given, the person restriction wins. When neither is given, rel
@@ -54,11 +54,11 @@ namespace Dalnetix.Social.Service.Dao
 
         public IList<Message> SearchByUserCustomers(DateTime validity, List<Guid> geounits, bool filterByTag, string customerType = "institution")
         {
-            ICriteria criteria = DoGetSession(queryable: true).CreateCriteria<Message>("Message");
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Valid));
+            ICriteria criteria = DoGetSession(true).CreateCriteria<Message>("Message");
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
 
             ICriteria messageRelation = criteria.CreateCriteria("Relations", "rel");
-            messageRelation.Add(Restrictions.Eq("Flag", ObjectState.Valid));
+            messageRelation.Add(Restrictions.Eq("Flag", ObjectState.Active));
 
             // Any customerType other than "institution" is treated as person.
             if (customerType == "institution")
@@ -77,7 +77,7 @@ namespace Dalnetix.Social.Service.Dao
             return criteria.List<Message>();
         }
 
-        public async Task<IList<Message>> SearchByAsync(Guid userid, Guid? usertype, IList<Guid> bu, Guid? application, Guid? institutionid, Guid? personid, Guid allapps, DateTime validity, string readedflag, List<Guid> institutionListIds = null, List<Guid> personListIds = null)
+        public async Task<IList<Message>> SearchByAsync(Guid userid, Guid? usertype, IList<Guid> bu, Guid? application, Guid? institutionid, Guid? personid, Guid allapps, DateTime validity, string readedflag = null, List<Guid> institutionListIds = null, List<Guid> personListIds = null)
         {
             return await GetSearchCriteriaInt(userid, usertype, bu, application, institutionid, personid, allapps, validity, readedflag, institutionListIds, personListIds).ListAsync<Message>().ConfigureAwait(false);
         }
@@ -88,10 +88,10 @@ namespace Dalnetix.Social.Service.Dao
         /// </summary>
         private ICriteria GetSearchCriteriaInt(Guid userid, Guid? usertype, IList<Guid> bu, Guid? application, Guid? institutionid, Guid? personid, Guid allapps, DateTime validity, string readedflag, List<Guid> institutionListIds, List<Guid> personListIds, Guid? messageId = null)
         {
-            ICriteria criteria = DoGetSession(queryable: true).CreateCriteria<Message>("Message");
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Valid));
+            ICriteria criteria = DoGetSession(true).CreateCriteria<Message>("Message");
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
             ICriteria messageRelation = criteria.CreateCriteria("Relations");
-            messageRelation.Add(Restrictions.Eq("Flag", ObjectState.Valid));
+            messageRelation.Add(Restrictions.Eq("Flag", ObjectState.Active));
 
             AbstractCriterion criterion2 = null;
             // The user clause always applies. Further clauses are ANDed onto it.
@@ -153,7 +153,7 @@ namespace Dalnetix.Social.Service.Dao
             if (string.IsNullOrEmpty(readedflag))
             {
                 DetachedCriteria subquery =
-                    DetachedCriteria.For<Domain.MessageResult>().Add(Restrictions.Eq("Flag", ObjectState.Valid))
+                    DetachedCriteria.For<Domain.MessageResult>().Add(Restrictions.Eq("Flag", ObjectState.Active))
                         .Add(Restrictions.Where<Domain.MessageResult>(x => x.UserId == userid && x.Key == readedflag))
                         .SetProjection(Projections.Distinct(Projections.Property<Domain.MessageResult>(x => x.Message.Id)));
                 // Excludes messages already answered by this user with a valid result.

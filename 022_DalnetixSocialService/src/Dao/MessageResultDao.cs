@@ -28,8 +28,8 @@ namespace Dalnetix.Social.Service.Dao
 
         private ICriteria FindByInt(Guid userid, Guid msg, Guid? instId = null, Guid? personId = null)
         {
-            ICriteria criteria = DoGetSession(queryable: true).CreateCriteria<MessageResult>("Result");
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Valid));
+            ICriteria criteria = DoGetSession(true).CreateCriteria<MessageResult>("Result");
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
             criteria.Add(Restrictions.Where<MessageResult>(x => x.UserId == userid && x.Message.Id == msg));
             // A null instId or personId adds no filter, so results for any institution or person
             // are returned.
@@ -50,8 +50,8 @@ namespace Dalnetix.Social.Service.Dao
         /// </summary>
         public  IList<MessageResult> FindByMessage(Guid msg, Guid? instId = null, Guid? personId = null)
         {
-            ICriteria criteria = DoGetSession(queryable: true).CreateCriteria<MessageResult>("Result");
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Valid));
+            ICriteria criteria = DoGetSession(true).CreateCriteria<MessageResult>("Result");
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
             criteria.Add(Restrictions.Where<MessageResult>(x => x.Message.Id == msg));
             if (instId != null)
             {

@@ -32,7 +32,7 @@ namespace Dalnetix.Social.Service.Dao
             var selectedAnnouncementIds = searchData.SelectedAnnouncementIds;
 
             var criteria = DetachedCriteria.For<Domain.MessageRelation>("rel");
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Valid));
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
             criteria.Add(Restrictions.IsNotNull("Person"));
             if (selectedAnnouncementIds != null && selectedAnnouncementIds.Any())
             {
@@ -48,7 +48,7 @@ namespace Dalnetix.Social.Service.Dao
             if (searchData.OnlyWithUnreadAnnouncements)
             {
                 var subCriteria = DetachedCriteria.For<Domain.MessageResult>("res");
-                subCriteria.Add(Restrictions.Eq("Flag", ObjectState.Valid));
+                subCriteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
                 // Refers to the outer "rel" alias, so the alias names must stay in step.
                 subCriteria.Add(Restrictions.EqProperty("res.PersonId", "rel.Person"));
                 subCriteria.Add(Restrictions.EqProperty("res.Message.Id", "rel.Message.Id"));

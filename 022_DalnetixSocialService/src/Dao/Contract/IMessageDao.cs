@@ -17,7 +17,7 @@ namespace Dalnetix.Social.Service.Dao.Contract
         /// readedflag is a string filter on read state. The institution and person lists are
         /// optional and default to null, as does messageId.
         /// </summary>
-        IList<Message> SearchBy(Guid userid,Guid? usertype,IList<Guid> bu,Guid? application, Guid? institutionid, Guid? personid,Guid allapps, DateTime validity,string readedflag, List<Guid> institutionListIds = null, List<Guid> personListIds = null, Guid? messageId = null);
+        IList<Message> SearchBy(Guid userid,Guid? usertype,IList<Guid> bu,Guid? application, Guid? institutionid, Guid? personid,Guid allapps, DateTime validity,string readedflag = null, List<Guid> institutionListIds = null, List<Guid> personListIds = null, Guid? messageId = null);
 
         // ── Helper: Search messages for an institution or person ──
         Task<IList<Message>> SearchMessagesForInstitutionOrPersonAsync(Guid? institutionid, Guid? personid, DateTime from, DateTime to);
@@ -29,6 +29,6 @@ namespace Dalnetix.Social.Service.Dao.Contract
         /// Async form of SearchBy, without the messageId filter, so a caller that narrows the
         /// search to one message has to use the synchronous overload.
         /// </summary>
-        Task<IList<Message>> SearchByAsync(Guid userid, Guid? usertype, IList<Guid> bu, Guid? application, Guid? institutionid, Guid? personid, Guid allapps, DateTime validity, string readedflag, List<Guid> institutionListIds = null, List<Guid> personListIds = null);
+        Task<IList<Message>> SearchByAsync(Guid userid, Guid? usertype, IList<Guid> bu, Guid? application, Guid? institutionid, Guid? personid, Guid allapps, DateTime validity, string readedflag = null, List<Guid> institutionListIds = null, List<Guid> personListIds = null);
     }
 }
