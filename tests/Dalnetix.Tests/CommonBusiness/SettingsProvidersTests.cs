@@ -4,6 +4,7 @@ using Dalnetix.Common.Business.Helpers;
 using Dalnetix.Common.Business.Settings;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
+using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.Settings;
 using Dalnetix.ModuleSettings;
 using Dalnetix.Tests.Fakes;
@@ -119,6 +120,36 @@ public class SettingsProvidersTests
         Assert.Equal("CALL", s.DefaultPersonVisitKey.Single().Value);
         Assert.Equal(new KeyValuePair<Guid, string>(Guid.Empty, "VISITINST"), s.DefaultInstitutionVisitKey.Single());
         Assert.Null(new GeneralSettingsProvider().ParseSettings(Ms("<s/>")));
+    }
+
+    [Fact]
+    public void Linked_people_show_the_far_end_with_the_direction_seen_from_the_source()
+    {
+        var directional = new DramerexType(Guid.NewGuid(), "Parent", "PARENT");
+        var plain = new DramerexType(Guid.NewGuid(), "Colleague", "COLLEAGUE");
+        Person P(string name) => new() { Id = Guid.NewGuid(), LastName = name, PrintName = name, Workplaces = [] };
+        CatchmentPharmacy Link(Person owner, Person other, DramerexType type) => new() { Id = Guid.NewGuid(), Person = owner, CooperativePerson = other, Type = type, User = new User(Guid.NewGuid()) };
+        Person a = P("A"), b = P("B"), c = P("C"), d = P("D");
+        var owned = new List<CatchmentPharmacy> { Link(a, b, directional), Link(a, d, plain) };
+        var cooperative = new List<CatchmentPharmacy> { Link(c, a, directional) };
+        var settings = new SettingsCache
+        {
+            ["Settings_REL"] = new RelationTypesSettings
+            {
+                RelationTypes = [new RelationTypeDetail { RelationType = new() { Id = directional.Id }, IsDirectional = true, DirectRelationDirectionName = "parent of", ReversedRelationDirectionName = "child of" }]
+            }
+        };
+        var provider = new LinkedTargetProvider
+        {
+            RelationTypesProvider = new RelationTypesProvider { Cache = settings, SettingsKey = "REL" },
+            CatchmentPharmacyDao = Fake.Of<ICatchmentPharmacyDao>(("CatchmentPharmaciesList", x => (Guid?)x[0] == a.Id ? owned : (Guid?)x[2] == a.Id ? cooperative : null))
+        };
+
+        var links = provider.GetData(new LinkedTargetSearchParam { PersonId = a.Id });
+
+        Assert.Equal([(b.Id, RelationDirection.Direct, "parent of"), (d.Id, RelationDirection.None, null), (c.Id, RelationDirection.Reversed, "child of")],
+            links.Select(l => (l.PersonId, l.RelationDirection, l.RelationDirectionName)));
+        Assert.Equal(RelatedEntityType.Person, links[0].DisplayedCustomerType);
     }
 
     [Fact]
