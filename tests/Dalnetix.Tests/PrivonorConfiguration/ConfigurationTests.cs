@@ -10,7 +10,6 @@ using Serilog.Events;
 
 namespace Dalnetix.Tests.PrivonorConfiguration;
 
-[Collection("AppConfiguration")]
 public class ConfigurationTests
 {
     [Fact]

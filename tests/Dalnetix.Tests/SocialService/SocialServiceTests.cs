@@ -183,7 +183,6 @@ public class SocialServiceTests
     }
 }
 
-[Collection("AppConfiguration")]
 public class SocialServiceSettingsTests
 {
     [Fact]

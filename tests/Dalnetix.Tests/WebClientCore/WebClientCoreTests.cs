@@ -23,7 +23,6 @@ using WebClient.Core.Security;
 
 namespace Dalnetix.Tests.WebClientCore;
 
-[Collection("AppConfiguration")]
 public class WebClientCoreTests
 {
     private static readonly Lazy<bool> Configured = new(() =>
@@ -175,7 +174,6 @@ public class WebClientCoreTests
     }
 }
 
-[Collection("Localization")]
 public class WebClientCoreLocalizationTests
 {
     [Fact]
