@@ -8,6 +8,7 @@ using Welvolor.Dalnetix.AdminTool.VO.UserProfiles;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.Activities
 {
+    using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
     /// <summary>
     /// Activity settings with their child role and translation assignments. Only RoleAssignments is
     /// marked for child synchronization.

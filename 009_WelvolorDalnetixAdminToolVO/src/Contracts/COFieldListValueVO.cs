@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Welvolor.Dalnetix.AdminTool.RPE.Session;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.Contracts

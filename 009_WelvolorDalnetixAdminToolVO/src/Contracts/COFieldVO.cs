@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
-using Welvolor.Dalnetix.AdminTool.RPE.Session;
 using Welvolor.Dalnetix.AdminTool.VO.UserProfiles;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.Contracts

@@ -1,6 +1,5 @@
 using System;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
-using Welvolor.Dalnetix.AdminTool.RPE.Session;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.Contracts
 {

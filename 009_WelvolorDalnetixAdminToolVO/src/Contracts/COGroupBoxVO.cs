@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
-using Welvolor.Dalnetix.AdminTool.RPE.Session;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.Contracts
 {

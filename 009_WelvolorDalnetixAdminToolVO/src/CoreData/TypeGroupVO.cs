@@ -1,5 +1,4 @@
 using System;
-using Welvolor.Dalnetix.AdminTool.RPE.Session;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
 

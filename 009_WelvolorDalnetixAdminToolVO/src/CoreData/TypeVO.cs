@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
-using Welvolor.Dalnetix.AdminTool.RPE.Session;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.CoreData
 {

@@ -1,6 +1,5 @@
 using System;
 
-using PRIVONOR.Core.localized;
 using System.Xml.Serialization;
 
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;

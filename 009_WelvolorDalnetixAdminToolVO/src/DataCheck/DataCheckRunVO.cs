@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using PRIVONOR.Core.localized;
 using System.Xml.Serialization;
 using System.Xml.Linq;
 
@@ -15,6 +14,7 @@ using Dalnetix.WinClient.DataCheck.Value;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.DataCheck
 {
+	using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
 	/// <summary>
 	/// Summary description for DataCheckRun
 	/// </summary>

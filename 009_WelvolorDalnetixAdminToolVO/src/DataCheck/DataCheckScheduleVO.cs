@@ -1,6 +1,5 @@
 using System;
 
-using PRIVONOR.Core.localized;
 
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
@@ -8,6 +7,7 @@ using Welvolor.Dalnetix.AdminTool.VO.CoreData;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.DataCheck
 {
+	using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
 	[Serializable()]
 	[SynchronizationId("Id")]
 	[RequestNameProperty("Name")]

@@ -1,6 +1,5 @@
 using System;
 
-using PRIVONOR.Core.localized;
 
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 using Welvolor.Dalnetix.AdminTool.VO.Common;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using PRIVONOR.Core.localized;
 
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
@@ -9,6 +8,7 @@ using Welvolor.Dalnetix.AdminTool.VO.CoreData;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.DataCheck
 {
+	using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
 	/// <summary>
 	/// Summary description for DataCheck
 	/// </summary>

@@ -8,6 +8,7 @@ using Welvolor.Dalnetix.AdminTool.VO.CoreData;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.HPManager
 {
+	using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
   [EntityLocalizableKey("Homepage Layout")]
   [RequestNameProperty("Name")]
   [SynchronizationId("Id")]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
-using Welvolor.Dalnetix.Types;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.HPManager
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
-using Welvolor.Dalnetix.AdminTool.VO.SecManager;
-using Welvolor.Dalnetix.Types;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.HomePageAT

@@ -1,7 +1,6 @@
 using System;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
-using Welvolor.Dalnetix.AdminTool.VO.GeoPrimitives;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.Institutions;
 

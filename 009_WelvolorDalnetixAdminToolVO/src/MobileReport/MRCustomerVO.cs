@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
-using Welvolor.Dalnetix.AdminTool.VO.FmUsers;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.MobileReport
 {

@@ -5,6 +5,7 @@ using Welvolor.Dalnetix.AdminTool.VO.CoreData;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.Periods
 {
+    using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
     /// <summary>
     /// Class to hold information of Periods.
     /// </summary>

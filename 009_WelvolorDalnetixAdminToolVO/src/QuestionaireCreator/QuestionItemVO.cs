@@ -1,9 +1,7 @@
 using System;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
-using Privonor.Core;
 
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
-using Welvolor.Dalnetix.AdminTool.VO.Grid;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.QuestionaireCreator
 {

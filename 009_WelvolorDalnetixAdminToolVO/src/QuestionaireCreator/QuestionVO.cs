@@ -4,7 +4,6 @@ using Welvolor.Dalnetix.AdminTool.VO.Common;
 using System.ComponentModel;
 using Welvolor.Dalnetix.AdminTool.VO.ProfilesEditor;
 using System.Xml.Serialization;
-using Welvolor.Dalnetix.AdminTool.VO.Grid;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.QuestionaireCreator
 {

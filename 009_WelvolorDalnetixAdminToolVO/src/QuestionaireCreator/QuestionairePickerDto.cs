@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using Welvolor.Dalnetix.AdminTool.VO.QuestionaireCreator;
-using Welvolor.Dalnetix.AdminTool.VO.Grid;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.QuestionaireCreator
 {

@@ -1,5 +1,4 @@
 using System;
-using Privonor.Core;
 
 using Welvolor.Dalnetix.AdminTool.VO.Common;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;

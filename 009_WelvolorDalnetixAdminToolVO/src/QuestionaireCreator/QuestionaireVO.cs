@@ -3,18 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
-using Welvolor.Dalnetix.AdminTool.VO.FormFieldContainer;
 using Welvolor.Dalnetix.AdminTool.VO.QuestionaireCreator;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
-using Privonor.Core;
 
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
-using Welvolor.Dalnetix.AdminTool.VO.Grid;
 using Welvolor.Dalnetix.AdminTool.VO.CoreData;
 using Welvolor.Dalnetix.AdminTool.VO.CLM;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.QuestionaireCreator
 {
+    using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
     /// <summary>
     /// A call report: header, targeting filters, pick lists and the question graph.
     /// </summary>

@@ -1,7 +1,5 @@
 using System;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
-using Welvolor.Dalnetix.AdminTool.VO.FormFieldContainer;
-using Welvolor.Dalnetix.AdminTool.VO.Grid;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.ReportGenerator
 {

@@ -5,6 +5,7 @@ using Welvolor.Dalnetix.AdminTool.VO.CoreData;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.RoleManagement
 {
+    using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
     /// <summary>
     /// Assignment between person type, org. unit and group
     /// </summary>

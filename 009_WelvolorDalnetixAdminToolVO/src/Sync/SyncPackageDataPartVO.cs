@@ -1,5 +1,4 @@
 using Welvolor.Dalnetix.AdminTool.VO.Common;
-using Welvolor.Dalnetix.AdminTool.VO.Synchronization;
 using System;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 

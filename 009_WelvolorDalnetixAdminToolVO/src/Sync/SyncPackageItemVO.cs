@@ -1,5 +1,4 @@
 using Welvolor.Dalnetix.AdminTool.VO.Common;
-using Welvolor.Dalnetix.AdminTool.VO.Synchronization;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 using System;
 namespace Welvolor.Dalnetix.AdminTool.VO.Sync

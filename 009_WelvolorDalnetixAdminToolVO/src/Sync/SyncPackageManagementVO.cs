@@ -1,5 +1,4 @@
 using Welvolor.Dalnetix.AdminTool.VO.Common;
-using Welvolor.Dalnetix.AdminTool.VO.Synchronization;
 using System;
 namespace Welvolor.Dalnetix.AdminTool.VO.Sync
 {

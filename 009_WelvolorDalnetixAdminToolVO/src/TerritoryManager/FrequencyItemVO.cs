@@ -6,6 +6,7 @@ using Welvolor.Dalnetix.AdminTool.VO.QuestionaireCreator;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.TerritoryManager
 {
+    using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
     /// <summary>
     /// Territory-manager column for visit frequency, pairing an activity type with the
     /// questionnaires assigned to it.

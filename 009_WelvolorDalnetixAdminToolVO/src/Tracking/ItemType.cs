@@ -13,5 +13,6 @@ public enum ItemType
 	[StringValue("Calculated")]
 	CALC,
 	[StringValue("Track")]
-	TRACK
+	TRACK,
+	None
 }

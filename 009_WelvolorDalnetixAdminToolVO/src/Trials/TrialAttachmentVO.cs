@@ -9,7 +9,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Trials
     /// </summary>
     [Serializable]
     [SynchronizationId("Id")]
-    public class TrialAttachmentVO : Welvolor.Dalnetix.AdminTool.VO.Common.BEVO
+    public class TrialAttachmentVO : Welvolor.Dalnetix.AdminTool.VO.BEVO
     {
         /// <summary>
         /// Default constructor

@@ -8,7 +8,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Trials
     /// </summary>
     [Serializable]
     [SynchronizationId("Id")]
-    public class TrialNotificationConditionVO : Welvolor.Dalnetix.AdminTool.VO.Common.BEVO
+    public class TrialNotificationConditionVO : Welvolor.Dalnetix.AdminTool.VO.BEVO
     {
         /// <summary>
         /// Default constructor

@@ -10,7 +10,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Trials
     [RequestNameProperty("Name")]
     [EntityLocalizableKey("Trial Notification Type")]
     [SynchronizationId("Id")]
-    public class TrialNotificationTypeVO : Welvolor.Dalnetix.AdminTool.VO.Common.BEVO
+    public class TrialNotificationTypeVO : Welvolor.Dalnetix.AdminTool.VO.BEVO
     {
         /// <summary>
         /// Default constructor

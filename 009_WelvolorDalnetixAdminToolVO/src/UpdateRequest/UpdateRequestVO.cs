@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
-using Welvolor.Dalnetix.AdminTool.VO.Persons;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.UpdateRequest
 {

@@ -1,5 +1,5 @@
 using Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService.Resources;
-using TelsaVio.Core.Values.DynFldItemVO;
+using static TelsaVio.Core.Values.DynFldItemVO;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Text;
 using Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService.Resources;
-using TelsaVio.Core.Values.DynFldItemVO;
+using static TelsaVio.Core.Values.DynFldItemVO;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService
 {

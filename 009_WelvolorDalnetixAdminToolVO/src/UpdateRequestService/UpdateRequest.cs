@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Welvolor.Dalnetix.AdminTool.VO.Helpers;
 using Welvolor.Dalnetix.AdminTool.VO.UpdateRequest;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService

@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.UserProfiles
 {
+	using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
 	/// <summary>
 	/// User profile item. It holds the data type, the list values, dependency lists and links to a
 	/// predecessor and a parent item.

@@ -4,6 +4,7 @@ using Welvolor.Dalnetix.AdminTool.VO.CoreData;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.UsrManager
 { 
+    using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
     // Summary:
     //     Ucnr_OrgUnitTypes
     [Serializable]
