@@ -1,4 +1,3 @@
-using welvolor.dalnetix.Core.Values.Sales.Discount;
 using TelsaVio.Core.Values;
 
 namespace welvolor.dalnetix.Core.Values.TransferOrder

@@ -3,7 +3,7 @@ using TelsaVio.Core.Values;
 namespace welvolor.dalnetix.Core.Values.TransferOrder
 {
     /// <summary>
-    /// Type object grouped under TransferOrderGroup; the key itself comes from TypeVO.
+    /// Type object grouped under TOitemGroup; the key itself comes from TypeVO.
     /// </summary>
     public class TOGroupType : TypeVO
     {
@@ -14,6 +14,6 @@ namespace welvolor.dalnetix.Core.Values.TransferOrder
             base.Id = pId;
         }
 
-        public override TypeGroup Group { get { return TypeGroup.TransferOrderGroup; } }
+        public override TypeGroup Group { get { return TypeGroup.TOitemGroup; } }
     }
 }

@@ -17,7 +17,7 @@ namespace welvolor.dalnetix.Core.Values.TransferOrder
 
         #region Abstract Implementations
 
-        public override TypeGroup Group { get { return TypeGroup.TOitem; } }
+        public override TypeGroup Group { get { return TypeGroup.TOitemType; } }
 
         #endregion Abstract Implementations
     }

@@ -1,7 +1,6 @@
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance;
 using System.Xml;
-using welvolor.dalnetix.Core.Values.Sales.Discount;
 
 namespace welvolor.dalnetix.Core.Values.TransferOrder
 {

@@ -98,7 +98,7 @@ namespace welvolor.dalnetix.Core.Values.TransferOrder
 
         #region Abstract Implementations
 
-        public override TypeGroup Group { get { return TypeGroup.TOtemplateFSM; } }
+        public override TypeGroup Group { get { return TypeGroup.TOTemplateFSMType; } }
 
         #endregion Abstract Implementations
 

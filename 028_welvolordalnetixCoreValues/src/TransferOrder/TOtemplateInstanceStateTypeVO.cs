@@ -23,7 +23,7 @@ namespace welvolor.dalnetix.Core.Values.TransferOrder
 
         #region Abstract Implementations
 
-        public override TypeGroup Group { get { return TypeGroup.TOtemplateInstanceState; } }
+        public override TypeGroup Group { get { return TypeGroup.TOtemplateInstanceStateType; } }
 
         #endregion Abstract Implementations
     }

@@ -11,6 +11,7 @@ using System.Xml.Serialization;
 using welvolor.dalnetix.Core.Values.TransferOrder;
 using System.Globalization;
 using Dalnetix.Common.Service.Contract.Dto;
+using SalesData = Dalnetix.Common.Service.Contract.Dto.SalesData;
 
 namespace welvolor.dalnetix.Core.Values.TransferOrders
 {
@@ -333,9 +334,9 @@ namespace welvolor.dalnetix.Core.Values.TransferOrders
             }
             catch
             {
-                // A missing or unknown GroupPeriod falls back to Unknown, which makes IsRange
+                // A missing or unknown GroupPeriod falls back to NotSpecified, which makes IsRange
                 // false.
-                GroupPeriod = SalesData.SalesPeriodType.Unknown;
+                GroupPeriod = SalesData.SalesPeriodType.NotSpecified;
             }
 
             try
