@@ -51,8 +51,8 @@ public static class SqlSetupBootstrapper
     public static Task<string> EnsureAsync(
         string folder,
         SqlSetupRelease release,
-        IProgress<double>? progress,
-        CancellationToken cancellationToken)
+        IProgress<double>? progress = null,
+        CancellationToken cancellationToken = default)
     {
         string file = Path.Combine(folder, release.Version, ExeName);
 
