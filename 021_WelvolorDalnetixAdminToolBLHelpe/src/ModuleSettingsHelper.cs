@@ -255,7 +255,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
             string name = pItemNode.Name;
             schemaVO.ElementKey = name;
             schemaVO.Name = name;
-            schemaVO.Type = AttributeType.String;
+            schemaVO.Type = AttributeType.Text;
             schemaVO.Unmanaged = true;
             return schemaVO;
         }
@@ -398,7 +398,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
             }
             switch (pAttribute.Type)
             {
-                case AttributeType.DateTime:
+                case AttributeType.Datetime:
                     // A missing or empty date stays an empty string, not a default date.
                     if (pItemNode == null || String.IsNullOrEmpty(pItemNode.InnerXml))
                     {
@@ -415,7 +415,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                         return;
                     }
                     break;
-                case AttributeType.Rich:
+                case AttributeType.CData:
                     // Rich content is the first child of the element, the CDATA written by
                     // serializeItem.
                     pItemNode = pItemNode?.FirstChild;
@@ -503,7 +503,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                     // attribute leaves Value null, and serializeItem then leaves that entry out on
                     // save.
                     element.DisplayName = itemNode.Attributes[KEY].Value;
-                    if (pAttribute.KeyType == AttributeType.Guid && !string.IsNullOrEmpty(element.DisplayName))
+                    if (pAttribute.KeyType == AttributeType.Item && !string.IsNullOrEmpty(element.DisplayName))
                     {
                         element.DisplayName = element.DisplayName;
                     }
@@ -544,7 +544,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                             complexAttributeVO.DisplayName = childAttribute.Name;
                             complexAttributeVO.Value = childAttribute.Value;
                             complexElement.Values.Add(complexAttributeVO);
-                            if (childSchemaVO.Type == AttributeType.Guid)
+                            if (childSchemaVO.Type == AttributeType.Item)
                             {
                                 Guid outGuid;
                                 // Guid values are normalised to the lowercase hyphenated form that
@@ -1026,7 +1026,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                         }
                     }
                     break;
-                case SettingsType.Budgets:
+                case SettingsType.Budget:
                     {
                         XmlNode budgetsNode = commonXmlDoc.CreateNode(XmlNodeType.Element, BUDGETS, null);
                         commonXmlDoc.AppendChild(budgetsNode);
@@ -1038,7 +1038,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
 
                     }
                     break;
-                case SettingsType.Configfields:
+                case SettingsType.Config:
                     {
                         XmlNode configNode = commonXmlDoc.CreateNode(XmlNodeType.Element, CONFIG, null);
                         commonXmlDoc.AppendChild(configNode);
@@ -1249,7 +1249,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                     }
 
                     break;
-                case AttributeType.DateTime:
+                case AttributeType.Datetime:
                     if (String.IsNullOrEmpty(pVO.Value))
                     {
                         itemNode.InnerXml = String.Empty;
@@ -1259,14 +1259,14 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                         itemNode.InnerXml = pVO.Value;
                     }
                     break;
-                case AttributeType.Number:
+                case AttributeType.Decimal:
                 {
                     // A decimal comma is stored as a point. Example: "2,75" is written as "2.75".
                     // A null Value throws here.
                     itemNode.InnerXml = pVO.Value.Replace(",", ".");
                 }
                 break;
-                case AttributeType.Rich:
+                case AttributeType.CData:
                 {
                     // Rich text is wrapped in CDATA. On parsing, parseItemSimple reads the first
                     // child of the element, which is this section.

@@ -267,21 +267,21 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
         {
             switch (pType)
             {
-                case ReportVO.ReportType.USER: return "User detail report";
-                case ReportVO.ReportType.QUESTIONAIRE: return "Call report report";
-                case ReportVO.ReportType.USER_GROUP: return "User - group assignment report";
-                case ReportVO.ReportType.ORG_USER: return "OrgUnit - user history report";
-                case ReportVO.ReportType.POSITION: return "Profiles report";
-                case ReportVO.ReportType.GROUP_ORG_UNIT: return "Groups to OU assignment report";
-                case ReportVO.ReportType.ACTIVITY: return "Questions-answers report";
-                case ReportVO.ReportType.PRODUCT: return "Lists-items report";
-                case ReportVO.ReportType.TERRITORY_MANAGEMENT: return "Territory management report";
-                case ReportVO.ReportType.COST_CENTER: return "Cost centers report";
-                case ReportVO.ReportType.COST_CENTER_ALL: return "Cost centers report";
-                case ReportVO.ReportType.GEO: return "Geo units report";
-                case ReportVO.ReportType.HP_MANAGER: return "HP manager report";
-                case ReportVO.ReportType.BUDGET: return "Budget report";
-                case ReportVO.ReportType.COST_CENTER2: return "Cost centers list all report";
+                case ReportVO.ReportType.UserDetailReport: return "User detail report";
+                case ReportVO.ReportType.QuestionairesReport: return "Call report report";
+                case ReportVO.ReportType.UserGroupReport: return "User - group assignment report";
+                case ReportVO.ReportType.OrgUnitReport: return "OrgUnit - user history report";
+                case ReportVO.ReportType.ProfilesReport: return "Profiles report";
+                case ReportVO.ReportType.GroupsToBUReport: return "Groups to OU assignment report";
+                case ReportVO.ReportType.QuestionAnswerReport: return "Questions-answers report";
+                case ReportVO.ReportType.ListItemReport: return "Lists-items report";
+                case ReportVO.ReportType.TerritoryManagementReport: return "Territory management report";
+                case ReportVO.ReportType.CostCentersReportList: return "Cost centers report";
+                case ReportVO.ReportType.CostCentersReportMap: return "Cost centers report";
+                case ReportVO.ReportType.GeoUnitsReport: return "Geo units report";
+                case ReportVO.ReportType.HPManagerReport: return "HP manager report";
+                case ReportVO.ReportType.BudgetReport: return "Budget report";
+                case ReportVO.ReportType.CostCentersListAll: return "Cost centers list all report";
             }
 
             return "Report";
@@ -293,31 +293,31 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
         public static ReportVO.ReportType mapTypeToEnum(Type pType)
         {
             if (pType == typeof(UserDetailReportItemVO))
-                return ReportVO.ReportType.USER;
+                return ReportVO.ReportType.UserDetailReport;
             if (pType == typeof(UserGroupReportItemVO))
-                return ReportVO.ReportType.USER_GROUP;
+                return ReportVO.ReportType.UserGroupReport;
             if (pType == typeof(QuestionaireReportItemVO))
-                return ReportVO.ReportType.QUESTIONAIRE;
+                return ReportVO.ReportType.QuestionairesReport;
             if (pType == typeof(QuestionAnswerReportItemVO))
-                return ReportVO.ReportType.ACTIVITY;
+                return ReportVO.ReportType.QuestionAnswerReport;
             if (pType == typeof(TerritoryManagementReportItemVO))
-                return ReportVO.ReportType.TERRITORY_MANAGEMENT;
+                return ReportVO.ReportType.TerritoryManagementReport;
             if (pType == typeof(ProfilesReportItemVO))
-                return ReportVO.ReportType.POSITION;
+                return ReportVO.ReportType.ProfilesReport;
             if (pType == typeof(OrgUnitReportItemVO))
-                return ReportVO.ReportType.ORG_USER;
+                return ReportVO.ReportType.OrgUnitReport;
             if (pType == typeof(ListItemReportItemVO))
-                return ReportVO.ReportType.PRODUCT;
+                return ReportVO.ReportType.ListItemReport;
             if (pType == typeof(GroupsToBUReportItemVO))
-                return ReportVO.ReportType.GROUP_ORG_UNIT;
+                return ReportVO.ReportType.GroupsToBUReport;
             if (pType == typeof(CostCentersReportItemVO))
-                return ReportVO.ReportType.COST_CENTER;
+                return ReportVO.ReportType.CostCentersReportList;
             if (pType == typeof(HPManagerReportItemVO))
-                return ReportVO.ReportType.HP_MANAGER;
+                return ReportVO.ReportType.HPManagerReport;
             if (pType == typeof(BudgetReportItemVO))
-                return ReportVO.ReportType.BUDGET;
+                return ReportVO.ReportType.BudgetReport;
 
-            return ReportVO.ReportType.ACTIVITY;
+            return ReportVO.ReportType.QuestionAnswerReport;
         }
 
         /// <summary>
@@ -327,16 +327,16 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
         {
             switch (pEnum)
             {
-                case ReportVO.ReportType.USER:  return typeof(UserDetailReportItemVO);
-                case ReportVO.ReportType.QUESTIONAIRE: return typeof(QuestionaireReportItemVO);
-                case ReportVO.ReportType.USER_GROUP: return typeof(UserGroupReportItemVO);
-                case ReportVO.ReportType.ORG_USER: return typeof(OrgUnitReportItemVO);
-                case ReportVO.ReportType.POSITION: return typeof(ProfilesReportItemVO);
-                case ReportVO.ReportType.GROUP_ORG_UNIT: return typeof(GroupsToBUReportItemVO);
-                case ReportVO.ReportType.ACTIVITY: return typeof(QuestionAnswerReportItemVO);
-                case ReportVO.ReportType.PRODUCT: return typeof(ListItemReportItemVO);
-                case ReportVO.ReportType.TERRITORY_MANAGEMENT: return typeof(TerritoryManagementReportItemVO);
-                case ReportVO.ReportType.COST_CENTER: return typeof(CostCentersReportItemVO);
+                case ReportVO.ReportType.UserDetailReport:  return typeof(UserDetailReportItemVO);
+                case ReportVO.ReportType.QuestionairesReport: return typeof(QuestionaireReportItemVO);
+                case ReportVO.ReportType.UserGroupReport: return typeof(UserGroupReportItemVO);
+                case ReportVO.ReportType.OrgUnitReport: return typeof(OrgUnitReportItemVO);
+                case ReportVO.ReportType.ProfilesReport: return typeof(ProfilesReportItemVO);
+                case ReportVO.ReportType.GroupsToBUReport: return typeof(GroupsToBUReportItemVO);
+                case ReportVO.ReportType.QuestionAnswerReport: return typeof(QuestionAnswerReportItemVO);
+                case ReportVO.ReportType.ListItemReport: return typeof(ListItemReportItemVO);
+                case ReportVO.ReportType.TerritoryManagementReport: return typeof(TerritoryManagementReportItemVO);
+                case ReportVO.ReportType.CostCentersReportList: return typeof(CostCentersReportItemVO);
                 default: return typeof(ReportItemVO);
             }
         }
@@ -363,7 +363,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
         {
             switch (pType)
             {
-                case ReportVO.ReportType.GEO: return "Org unit";
+                case ReportVO.ReportType.GeoUnitsReport: return "Org unit";
             }
 
             return string.Empty;
@@ -373,7 +373,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
         {
             switch (pType)
             {
-                case ReportVO.ReportType.GEO: return "Person type";
+                case ReportVO.ReportType.GeoUnitsReport: return "Person type";
             }
 
             return string.Empty;

@@ -382,11 +382,11 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
             // element below.
             if (item.Key.StartsWith("TM_") || item.Key.StartsWith("CALC_"))
             {
-                item.Origin = ATConfigItemVO.ItemOrigin.THIS_GRID;
+                item.Origin = ATConfigItemVO.ItemOrigin.TM;
             }
             else if (item.Key.StartsWith("DF_"))
             {
-                item.Origin = ATConfigItemVO.ItemOrigin.DF_PROFILE;
+                item.Origin = ATConfigItemVO.ItemOrigin.Profile;
                 // A DF_ key is first looked for in top-level profile groups, then one level down
                 // in child groups; deeper nesting is not searched.
                 if (profiles.Exists(vo => vo.Fields.Exists(subVO => subVO.Key == item.Key)))
@@ -416,7 +416,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                     distrVO.populate(item);
                 // The type is set even when no distributor field matches, so the column still
                 // serializes back as field-type Distributor.
-                item.Type = ATConfigItemVO.ItemType.DISTRIBUTOR; 
+                item.Type = ATConfigItemVO.ItemType.Distributor; 
             }
             else if (item.Key.StartsWith("CPI_"))
             {
@@ -426,7 +426,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                     cpi.populate(item);
                 // As with distributors, the type is set whether or not a matching cycle-plan field
                 // was found.
-                item.Type = ATConfigItemVO.ItemType.CYCLE_PLAN;
+                item.Type = ATConfigItemVO.ItemType.CyclePlan;
             }
             else if (clientFields.Exists(vo => vo.Key == item.Key))
             {
@@ -452,46 +452,46 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                 }
             }
 
-            if (item.Origin == ATConfigItemVO.ItemOrigin.THIS_GRID)
+            if (item.Origin == ATConfigItemVO.ItemOrigin.TM)
             {
-                // A THIS_GRID node must carry field-type and a caption element or this throws. An
+                // A TM node must carry field-type and a caption element or this throws. An
                 // unlisted field-type leaves the type as it was set above.
                 switch (pNode.Attributes[FIELD_TYPE].Value)
                 {
                     // The literal equals FT_CALCULATED and CALCULATED; serializeItem writes
                     // FT_CALCULATED, so all three must stay the same text.
                     case "calculated":
-                        item.Type = ATConfigItemVO.ItemType.CALCULATED_FIELD;
+                        item.Type = ATConfigItemVO.ItemType.Calculated;
                         break;
                     case CONTRACT:
                         // A missing extended attribute means a count column; only an explicit
                         // "yes" makes it an extended contract column.
                         if (pNode.Attributes[EXTENDED] == null || !mapYesNoToBool(pNode.Attributes[EXTENDED]))
                         {
-                            item.Type = ATConfigItemVO.ItemType.CONTRACT_COUNT_FIELD;
+                            item.Type = ATConfigItemVO.ItemType.Contract;
                         }
                         else
                         {
-                            item.Type = ATConfigItemVO.ItemType.CONTRACT_EXTENDED_FIELD;
+                            item.Type = ATConfigItemVO.ItemType.ExtendedContract;
                         }
                         break;
                     case EXPENSE_DIARY:
-                        item.Type = ATConfigItemVO.ItemType.EXPENSE_DIARY;
+                        item.Type = ATConfigItemVO.ItemType.ExpenseDiary;
                         break;
                     case CONTRACT_TYPE:
-                        item.Type = ATConfigItemVO.ItemType.CONTRACT_TYPE;
+                        item.Type = ATConfigItemVO.ItemType.ContractType;
                         break;
                     case CONTRACT_STATE:
-                        item.Type = ATConfigItemVO.ItemType.CONTRACT_STATE;
+                        item.Type = ATConfigItemVO.ItemType.ContractState;
                         break;
                     case SALES_DATA:
-                        item.Type = ATConfigItemVO.ItemType.SALES_DATA;
+                        item.Type = ATConfigItemVO.ItemType.SalesData;
                         break;
                     case ACTIVITY_FREQUENCY:
-                        item.Type = ATConfigItemVO.ItemType.FREQUENCY;
+                        item.Type = ATConfigItemVO.ItemType.Frequency;
                         break;
                     case TRANSFER_ORDERS:
-                        item.Type = ATConfigItemVO.ItemType.TRANSFER_ORDER;
+                        item.Type = ATConfigItemVO.ItemType.TransferOrder;
                         break;
                 }
 
@@ -502,7 +502,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                 if (pNode.SelectSingleNode(DESCRIPTION) != null)
                     item.Description = pNode.SelectSingleNode(DESCRIPTION).InnerText;
             }
-            else if (item.Origin == ATConfigItemVO.ItemOrigin.DF_PROFILE)
+            else if (item.Origin == ATConfigItemVO.ItemOrigin.Profile)
             {
                 if (pNode.SelectSingleNode(DESCRIPTION) != null)
                     item.Description = pNode.SelectSingleNode(DESCRIPTION).InnerText;
@@ -513,7 +513,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
             // matching subclass fails on save.
             switch (item.Type)
             {
-                case ATConfigItemVO.ItemType.EXPENSE_DIARY:
+                case ATConfigItemVO.ItemType.ExpenseDiary:
                 {
                     ExpenseDiaryItemVO vo = new ExpenseDiaryItemVO(item);
 
@@ -529,7 +529,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
 
                     return vo;
                 }
-                case ATConfigItemVO.ItemType.CONTRACT_COUNT_FIELD:
+                case ATConfigItemVO.ItemType.Contract:
                 {
                     ContractItemVO vo = new ContractItemVO(item);
 
@@ -550,7 +550,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
 
                     return vo;
                 }
-                case ATConfigItemVO.ItemType.CONTRACT_EXTENDED_FIELD:
+                case ATConfigItemVO.ItemType.ExtendedContract:
                 {
                     ExtendedContractItemVO vo = new ExtendedContractItemVO(item);
 
@@ -575,7 +575,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                     vo.ContractItemId = new Guid(pNode.SelectSingleNode(FIELD_ID).InnerText);
                     return vo;
                 }
-                case ATConfigItemVO.ItemType.CONTRACT_TYPE:
+                case ATConfigItemVO.ItemType.ContractType:
                 {
                     ContractTypeItemVO vo = new ContractTypeItemVO(item);
 
@@ -596,7 +596,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
 
                     return vo;
                 }
-                case ATConfigItemVO.ItemType.CONTRACT_STATE:
+                case ATConfigItemVO.ItemType.ContractState:
                 {
                     ContractStateItemVO vo = new ContractStateItemVO(item);
 
@@ -617,7 +617,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
 
                     return vo;
                 }
-                case ATConfigItemVO.ItemType.CALCULATED_FIELD:
+                case ATConfigItemVO.ItemType.Calculated:
                 {
                     CalculatedItemVO vo = new CalculatedItemVO(item);
                     // Calculated columns must have an equation element or this throws.
@@ -635,7 +635,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                     }
                     return vo;
                 }
-                case ATConfigItemVO.ItemType.SALES_DATA:
+                case ATConfigItemVO.ItemType.SalesData:
                 {
                     SalesDataItemVO vo = new SalesDataItemVO(item);
 
@@ -664,7 +664,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                     }
                     return vo;
                 }
-                case ATConfigItemVO.ItemType.FREQUENCY:
+                case ATConfigItemVO.ItemType.Frequency:
                 {
                     FrequencyItemVO vo = new FrequencyItemVO(item);
                     foreach (XmlNode sNode in pNode.SelectNodes(ACTIVITY_TYPE))
@@ -679,7 +679,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                     }
                     return vo;
                 }
-                case ATConfigItemVO.ItemType.TRANSFER_ORDER:
+                case ATConfigItemVO.ItemType.TransferOrder:
                 {
                     TOItemVO vo = new TOItemVO(item);
 
@@ -885,7 +885,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
             // The print flag is written in one of two positions depending on whether any column is
             // defined in this grid; both branches write the same attribute, so exactly one fires
             // when it has a value.
-            if (pVO.Items.Any(i => i.Origin == ATConfigItemVO.ItemOrigin.THIS_GRID))
+            if (pVO.Items.Any(i => i.Origin == ATConfigItemVO.ItemOrigin.TM))
             {
                 if (pVO.IsForPrint.HasValue)
                 {
@@ -903,7 +903,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                 xmlNode.Attributes.Append(createAttribute(TGONLY, pVO.TargetGroupOnly.Value));
             }
 
-            if (pVO.Items.All(i => !(i.Origin == ATConfigItemVO.ItemOrigin.THIS_GRID)))
+            if (pVO.Items.All(i => !(i.Origin == ATConfigItemVO.ItemOrigin.TM)))
             {
                 if (pVO.IsForPrint.HasValue)
                 {
@@ -1004,42 +1004,42 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
 
             }
 
-            // DF_PROFILE columns also get a field-type, caption and description here; for them
+            // Profile columns also get a field-type, caption and description here; for them
             // field-type is normally empty since their type is not in this switch.
-            if (pVO.Origin == ATConfigItemVO.ItemOrigin.THIS_GRID || pVO.Origin == ATConfigItemVO.ItemOrigin.DF_PROFILE)
+            if (pVO.Origin == ATConfigItemVO.ItemOrigin.TM || pVO.Origin == ATConfigItemVO.ItemOrigin.Profile)
             {
                 string fieldType = String.Empty;
                 switch (pVO.Type)
                 {
-                    case ATConfigItemVO.ItemType.CALCULATED_FIELD:
+                    case ATConfigItemVO.ItemType.Calculated:
                         fieldType = FT_CALCULATED;
                         break;
-                    case ATConfigItemVO.ItemType.CONTRACT_COUNT_FIELD:
+                    case ATConfigItemVO.ItemType.Contract:
                         fieldType = CONTRACT;
                         // Count columns write extended="no" explicitly; parsing also treats a
                         // missing attribute as a count column.
                         xmlNode.Attributes.Append(createAttribute(EXTENDED, false));
                         break;
-                    case ATConfigItemVO.ItemType.CONTRACT_EXTENDED_FIELD:
+                    case ATConfigItemVO.ItemType.ExtendedContract:
                         fieldType = CONTRACT;
                         xmlNode.Attributes.Append(createAttribute(EXTENDED, true));
                         break;
-                    case ATConfigItemVO.ItemType.EXPENSE_DIARY:
+                    case ATConfigItemVO.ItemType.ExpenseDiary:
                         fieldType = EXPENSE_DIARY;
                         break;
-                    case ATConfigItemVO.ItemType.CONTRACT_STATE:
+                    case ATConfigItemVO.ItemType.ContractState:
                         fieldType = CONTRACT_STATE;
                         break;
-                    case ATConfigItemVO.ItemType.CONTRACT_TYPE:
+                    case ATConfigItemVO.ItemType.ContractType:
                         fieldType = CONTRACT_TYPE;
                         break;
-                    case ATConfigItemVO.ItemType.SALES_DATA:
+                    case ATConfigItemVO.ItemType.SalesData:
                         fieldType = SALES_DATA;
                         break;
-                    case ATConfigItemVO.ItemType.FREQUENCY:
+                    case ATConfigItemVO.ItemType.Frequency:
                         fieldType = ACTIVITY_FREQUENCY;
                         break;
-                    case ATConfigItemVO.ItemType.TRANSFER_ORDER:
+                    case ATConfigItemVO.ItemType.TransferOrder:
                         fieldType = TRANSFER_ORDERS;
                         break;
                 }
@@ -1062,7 +1062,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                 CultureInfo englishInfo = new CultureInfo("en-US");
 
                 // Calculated columns never store dates or the expense-count flag.
-                if (pVO.Type != ATConfigItemVO.ItemType.CALCULATED_FIELD)
+                if (pVO.Type != ATConfigItemVO.ItemType.Calculated)
                 {
                     if (pVO.DateFrom.HasValue)
                     {
@@ -1077,7 +1077,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
 
                 switch (pVO.Type)
                 {
-                    case ATConfigItemVO.ItemType.EXPENSE_DIARY:
+                    case ATConfigItemVO.ItemType.ExpenseDiary:
                         {
                             foreach (CostCenterVO cc in ((ExpenseDiaryItemVO)pVO).CostCenters)
                             {
@@ -1092,7 +1092,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                             break;
                         }
 
-                    case ATConfigItemVO.ItemType.CONTRACT_COUNT_FIELD:
+                    case ATConfigItemVO.ItemType.Contract:
                         {
                             foreach (CostCenterVO cc in ((ContractItemVO)pVO).CostCenters)
                             {
@@ -1112,7 +1112,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                             break;
                         }
 
-                    case ATConfigItemVO.ItemType.CONTRACT_EXTENDED_FIELD:
+                    case ATConfigItemVO.ItemType.ExtendedContract:
                         {
                             foreach (CostCenterVO cc in ((ExtendedContractItemVO)pVO).CostCenters)
                             {
@@ -1134,7 +1134,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                             break;
                         }
 
-                    case ATConfigItemVO.ItemType.CONTRACT_TYPE:
+                    case ATConfigItemVO.ItemType.ContractType:
                         {
                             foreach (CostCenterVO cc in ((ContractTypeItemVO)pVO).CostCenters)
                             {
@@ -1153,7 +1153,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                             break;
                         }
 
-                    case ATConfigItemVO.ItemType.CONTRACT_STATE:
+                    case ATConfigItemVO.ItemType.ContractState:
                         {
                             foreach (CostCenterVO cc in ((ContractStateItemVO)pVO).CostCenters)
                             {
@@ -1173,7 +1173,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                             break;
                         }
 
-                    case ATConfigItemVO.ItemType.SALES_DATA:
+                    case ATConfigItemVO.ItemType.SalesData:
                         {
                             foreach (ProductBrandVO brand in ((SalesDataItemVO)pVO).Brands)
                             {
@@ -1189,13 +1189,13 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
 
                             break;
                         }
-                    case ATConfigItemVO.ItemType.CALCULATED_FIELD:
+                    case ATConfigItemVO.ItemType.Calculated:
                         {
                             xmlNode.AppendChild(createNode(EQUATION, ((CalculatedItemVO)pVO).Equation));
                             xmlNode.Attributes.Append(createAttribute(VALUE_TYPE, ((CalculatedItemVO)pVO).ValueType.ToString()));
                             break;
                         }
-                    case ATConfigItemVO.ItemType.FREQUENCY:
+                    case ATConfigItemVO.ItemType.Frequency:
                         {
                             foreach (var pair in ((FrequencyItemVO)pVO).DataActivities)
                             {
@@ -1209,7 +1209,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                             }
                             break;
                         }
-                    case ATConfigItemVO.ItemType.TRANSFER_ORDER:
+                    case ATConfigItemVO.ItemType.TransferOrder:
                         {
                             foreach (ProductVO product in ((TOItemVO)pVO).Products)
                             {
@@ -1230,11 +1230,11 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
 
             // Distributor and cycle-plan columns are told apart on load by their key prefix, not
             // by this field-type.
-            if (pVO.Type == ATConfigItemVO.ItemType.DISTRIBUTOR)
+            if (pVO.Type == ATConfigItemVO.ItemType.Distributor)
             {
                 xmlNode.Attributes.Append(createAttribute(FIELD_TYPE, FldTypeDistributor));
             }
-            else if (pVO.Type == ATConfigItemVO.ItemType.CYCLE_PLAN)
+            else if (pVO.Type == ATConfigItemVO.ItemType.CyclePlan)
             {
                 xmlNode.Attributes.Append(createAttribute(FIELD_TYPE, FldTypeCyclePlan));
             }

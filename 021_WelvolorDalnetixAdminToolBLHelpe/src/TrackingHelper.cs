@@ -328,13 +328,13 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
 
             // The value list is written only for the ValueList value type, so any values on other
             // types are lost on a round trip.
-            if (pVO.ValueList.Count > 0 && pVO.ConfigItemValueType == ItemValueType.ValueList)
+            if (pVO.ValueList.Count > 0 && pVO.ConfigItemValueType == ItemValueType.List)
             {
                 itemNode.Attributes.Append(createAttribute(VALUE_LIST, String.Join("|", pVO.ValueList.ToArray())));
             }
 
             // The equation and save-calc-value are written only for calculated columns.
-            if (pVO.ConfigItemType == ItemType.Calculated)
+            if (pVO.ConfigItemType == ItemType.CALC)
             {
                 itemNode.Attributes.Append(createAttribute(SAVE_CALCVALUE, pVO.SaveCalcValue));
 
