@@ -326,7 +326,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                 itemNode.Attributes.Append(createAttribute(COLUMNS, value));
             }
 
-            // The value list is written only for the ValueList value type, so any values on other
+            // The value list is written only for the List value type, so any values on other
             // types are lost on a round trip.
             if (pVO.ValueList.Count > 0 && pVO.ConfigItemValueType == ItemValueType.List)
             {
