@@ -185,7 +185,7 @@ namespace Welvolor.Helper.Compression
         /// </summary>
         /// <param name="compressedData"></param>
         /// <returns></returns>
-        public static byte[] Decompress(byte[] compressedData)
+        public static byte[] Decompress(this byte[] compressedData)
         {
             // The input is expected to be bzip2 data, not gzip.
             return Decompress(new MemoryStream(compressedData));
@@ -544,7 +544,7 @@ namespace Welvolor.Helper.Compression
         /// <summary>  是否是为Bzip压缩格式 </summary>
         /// <param name="preamble"></param>
         /// <returns></returns>
-        public static bool IsBzip(byte[]? preamble)
+        public static bool IsBzip(this byte[]? preamble)
         {
             // Only the ASCII letters "BZ" in the first two bytes are checked.
             return preamble != null && "BZ".Equals(Encoding.ASCII.GetString(preamble.Take(2).ToArray()));

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Net.Mail;
+using Attachment = System.Net.Mail.Attachment;
 using Welvolor.Notification;
 using Dalnetix.Audit.Contract;
 using Dalnetix.Common.Dao.Contract;
@@ -12,6 +13,7 @@ using Dalnetix.Templates.Dao.Contract;
 using Serilog;
 using System.Xml.Linq;
 using Welvolor.Templates;
+using IDataAdapterFactory = Welvolor.Templates.IDataAdapterFactory;
 using Welvolor.Helper.Compression;
 using System.IO;
 
