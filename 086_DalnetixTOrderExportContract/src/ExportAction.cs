@@ -16,4 +16,5 @@ public enum ExportAction
     StopOrdering,
     Splitted,
     RejectVoucher,
+    ToClosed,
 }

@@ -55,6 +55,8 @@ public class GenericOrderHandler(IManageOrderService orderService)
                 return "TO_DISTR_SPLIT";
             case ExportAction.RejectVoucher:
                 return "TO_REJECT_VOUCHER";
+            case ExportAction.ToClosed:
+                return "TO_DISTR_CLOSED";
             default:
                 throw new ArgumentOutOfRangeException(nameof(action), action, "Unknown exporter action");
         }

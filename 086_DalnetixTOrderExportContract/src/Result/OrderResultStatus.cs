@@ -34,5 +34,16 @@ namespace Dalnetix.TOrder.Export.Contract.Result
         /// Lỗi app cần kiểm tra log
         /// </summary>
         AppError = 5,
+
+        /// <summary>
+        /// Partly delivered: the confirmed items are split off and the rest of the order keeps its
+        /// state
+        /// </summary>
+        Pending = 6,
+
+        /// <summary>
+        /// Delivered: without items the order is closed, with items it is split
+        /// </summary>
+        Closed = 7,
     }
 }

@@ -31,7 +31,7 @@ public abstract class BaseRetry : IOrderWorker {
 
 		System.Collections.Generic.List<TransferOrderDto> orders;
 		try {
-			orders = OrderHandler.GetOrders(ExportAction.DailyBackup);
+			orders = OrderHandler.GetOrders(ExportAction.AutoOrder);
 		} catch (Exception ex) {
 			Log.Error(ex, "Unable to fetch orders for retry");
 			msg = $"Failed ({ex.Message})";
@@ -51,7 +51,7 @@ public abstract class BaseRetry : IOrderWorker {
 
 						// A disallowed order is marked DailyBackupFailed so that it leaves the
 						// retry list. Only orders that were retried are yielded.
-						var action = isAllowed.Value ? ExportAction.DailyBackup : ExportAction.DailyBackupFailed;
+						var action = isAllowed.Value ? ExportAction.AutoOrder : ExportAction.FailAuto;
 						OrderHandler.PerformAction(order, action);
 					} catch (Exception ex) {
 						Log.Error(ex, "Unable to retry order {Id}", order.Id);

@@ -35,7 +35,7 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware
             var fromDate = !LoadOnlyLastDays.HasValue ? (DateTime?) null :
                 DateTime.Today.AddDays(LoadOnlyLastDays.Value * -1).ToUtcDate();
 
-            var orders = _orderHandler.GetOrders(ExportAction.LOAD_ORDER, fromDate, toDate);
+            var orders = _orderHandler.GetOrders(ExportAction.StartExportToDistributor, fromDate, toDate);
             if (SkipFutureOrders)
             {
                 // Filters again on the local calendar date, dropping anything the UTC bound let

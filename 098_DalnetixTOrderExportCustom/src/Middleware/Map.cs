@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Dalnetix.TOrder.Export.Contract;
-using Dalnetix.TOrder.Export.Custom.Dto;
 using Dalnetix.TOrder.Service.Contract.Dto;
+using Dalnetix.TOrder.Export.Custom.Dto;
 using Serilog;
 
 namespace Dalnetix.TOrder.Export.Custom.Middleware
@@ -30,7 +30,7 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware
                 if (exProv == null)
                 {
                     Log.Warning("Can't find export provider for order '{0}'", order.Id);
-                    OrderHandler.PerformAction(order, ExportAction.SYNCHRONIZE, "Can't find export provider", false);
+                    OrderHandler.PerformAction(order, ExportAction.AppError, "Can't find export provider", false);
                     continue;
                 }
 

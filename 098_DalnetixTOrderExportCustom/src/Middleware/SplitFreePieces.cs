@@ -40,7 +40,7 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware
                 {
                     Log.Error("There is missing rabat code for order id: '{0}' for distributor: '{1}'", o.Id,
                         o.DistributorId);
-                    OrderHandler.PerformAction(o, ExportAction.ERROR, "Missing rabat code", false);
+                    OrderHandler.PerformAction(o, ExportAction.FailedOrder, "Missing rabat code", false);
                     continue;
                 }
 

@@ -31,7 +31,7 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware
                 {
                     // An exception is logged and leaves r false, so that order is dropped and the
                     // rest of the batch continues.
-                    r = _orderHandler.PerformAction(o, ExportAction.START);
+                    r = _orderHandler.PerformAction(o, ExportAction.StartExportToDistributor);
                 }
                 catch (System.Exception ex)
                 {

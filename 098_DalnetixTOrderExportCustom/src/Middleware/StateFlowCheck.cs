@@ -53,7 +53,7 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware
                 }
                 Log.Information("Order {Id} has been already sent, skipping", o.Id);
                 // Cancelled orders are not yielded, so later steps never see them.
-                _orderHandler.PerformAction(o, ExportAction.CANCEL, "No puede enviar mas veces");
+                _orderHandler.PerformAction(o, ExportAction.StopOrdering, "No puede enviar mas veces");
             }
         }
     }

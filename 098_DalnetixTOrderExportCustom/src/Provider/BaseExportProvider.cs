@@ -113,19 +113,19 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
 
             switch (result.Status)
             {
-                case OrderResultStatus.Sending:
-                    OrderHandler.PerformAction(result.Order, ExportAction.ToSent, result.GetFullMessage(), result.UseNote2);
+                case OrderResultStatus.Exported:
+                    OrderHandler.PerformAction(result.Order, ExportAction.ExportToDistributor, result.GetFullMessage(), result.UseNote2);
                     break;
-                case OrderResultStatus.Error:
-                    OrderHandler.PerformAction(result.Order, ExportAction.ToError, result.GetFullMessage(), result.UseNote2);
+                case OrderResultStatus.Failed:
+                    OrderHandler.PerformAction(result.Order, ExportAction.FailedOrder, result.GetFullMessage(), result.UseNote2);
                     break;
                 case OrderResultStatus.Confirmed:
-                    OrderHandler.PerformAction(result.Order, ExportAction.ToWaitInSK, result.GetFullMessage(), result.UseNote2);
+                    OrderHandler.PerformAction(result.Order, ExportAction.CheckDistributor, result.GetFullMessage(), result.UseNote2);
                     break;
                 // A closed result with no item lines closes the whole order; a closed result with
                 // items falls to the default branch and is split.
                 case OrderResultStatus.Closed when !result.Items.Any():
-                    OrderHandler.PerformAction(result.Order, ExportAction.ToClosed, ExportAction.DoNothing);
+                    OrderHandler.PerformAction(result.Order, ExportAction.ToClosed, ExportAction.None);
                     break;
                 default:
                     SplitConfirmedOrder(result);
@@ -172,7 +172,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
 
                 if (newItem != null)
                 {
-                    if (item.Status == ItemResultStatus.Missing)
+                    if (item.Status == ItemResultStatus.MissingStock)
                     {
                         orderMissing.Items.Add(newItem);
                         resultMissing.Items.Add(item);
@@ -215,13 +215,13 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
                 orderMissing?.Id, orderComplete?.Id);
 
             if (result.Order != null)
-                OrderHandler.PerformAction(result.Order, onlyExport ? ExportAction.DoNothing : ExportAction.ToClosed,
-                    ExportAction.DoNothing);
+                OrderHandler.PerformAction(result.Order, onlyExport ? ExportAction.None : ExportAction.ToClosed,
+                    ExportAction.None);
             if (orderMissing != null)
-                OrderHandler.PerformAction(orderMissing, ExportAction.ToWaitInSK, ExportAction.DoNothing,
+                OrderHandler.PerformAction(orderMissing, ExportAction.CheckDistributor, ExportAction.None,
                     resultMissing.GetFullMessage());
             if (orderComplete != null)
-                OrderHandler.PerformAction(orderComplete, ExportAction.ToSent, ExportAction.DoNothing,
+                OrderHandler.PerformAction(orderComplete, ExportAction.ExportToDistributor, ExportAction.None,
                     resultComplete.GetFullMessage());
 
             // With family handling, every part is saved again after the state changes so the
@@ -329,7 +329,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
                     catch (Exception e)
                     {
                         Log.Error(e, "{0}: Saving splitted order failed with error {1}", Name, e.Message);
-                        OrderHandler.PerformAction(order, ExportAction.ToError, "Chyba exportu: " + e.Message, false);
+                        OrderHandler.PerformAction(order, ExportAction.FailedOrder, "Chyba exportu: " + e.Message, false);
                     }
 
                 Log.Information("Order id: '{0}' splitted into {1} parts", order.Id, splittedOrders.Count);
@@ -339,7 +339,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
             catch (Exception e)
             {
                 Log.Error(e, "{0}: Splitting order failed with error {1}", Name, e.Message);
-                OrderHandler.PerformAction(order, ExportAction.ToError, "Chyba exportu: " + e.Message, false);
+                OrderHandler.PerformAction(order, ExportAction.FailedOrder, "Chyba exportu: " + e.Message, false);
                 return new List<TransferOrderDto>();
             }
         }
@@ -351,7 +351,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
         protected bool FailUnknownDistributorInstitutionCode(TransferOrderDto order)
         {
             if (IsValidDistributorInstitutionCode(order, out var errMsg)) return true;
-            OrderHandler.PerformAction(order, ExportAction.ToSent, errMsg, false);
+            OrderHandler.PerformAction(order, ExportAction.ExportToDistributor, errMsg, false);
 
             return false;
         }

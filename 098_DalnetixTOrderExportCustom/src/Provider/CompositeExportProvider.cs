@@ -57,7 +57,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
                     // still left in the chain are not tried.
                     var msg = $"Provider {provider.Name} failed, cancelling export: {e}";
                     Log.Error(msg);
-                    HandleResult(new OrderResult(order, OrderResultStatus.Error, msg, false));
+                    HandleResult(new OrderResult(order, OrderResultStatus.Failed, msg, false));
                     return;
                 }
             }

@@ -47,7 +47,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
                 catch (Exception e)
                 {
                     Log.Error(e, e.Message);
-                    OrderHandler.PerformAction(order, ExportAction.ChangeState, e.Message);
+                    OrderHandler.PerformAction(order, ExportAction.FailedOrder, e.Message);
                 }
             }
         }

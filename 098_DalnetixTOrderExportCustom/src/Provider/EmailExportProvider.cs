@@ -66,7 +66,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
                 catch (Exception e)
                 {
                     Log.Error(e, "Email export failed for order {Id}", order.Id);
-                    OrderHandler.PerformAction(order, ExportAction.ChangeState, e.Message);
+                    OrderHandler.PerformAction(order, ExportAction.FailedOrder, e.Message);
                 }
             }
         }
@@ -95,7 +95,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
                 {
                     // A missing print template gives NotExported instead of Failed, because
                     // nothing was attempted.
-                    return new OrderResult(order, OrderResultStatus.NotExported, "No print template was found for TO template " + order.TemplateId, UseNote2);
+                    return new OrderResult(order, OrderResultStatus.Failed, "No print template was found for TO template " + order.TemplateId, UseNote2);
                 }
 
                 // uzivatelia/osoby pre email

@@ -1,4 +1,3 @@
-using Dalnetix.Common.Domain.Secured.Email;
 using Dalnetix.Core.Domain;
 using Serilog;
 using MailKit.Net.Pop3;
@@ -12,13 +11,11 @@ using Welvolor.SalesDataProcessor.Domain.Dto;
 using Welvolor.SalesDataProcessor.Providers.Utils;
 using Welvolor.SalesDataProcessor.Service;
 using Dalnetix.Common.Dao.Contract;
-using Dalnetix.Core.Objects;
 using Dalnetix.EnumerationTables;
 using System;
 using System.IO;
 using System.Threading;
 using Welvolor.Notification;
-using EnumerationUtils = Dalnetix.Core.Values.EnumerationUtils;
 
 namespace Welvolor.SalesDataProcessor.Service
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Data.SqlClient;
 using System.Text;
-using static Welvolor.Dalnetix.Common.Providers.ConnectionStringProvider;
+using Welvolor.Dalnetix.Common.Providers.ConnectionStringProvider;
 using Welvolor.SalesDataProcessor.Domain.Dto;
 
 namespace Welvolor.SalesDataProcessor.Service

@@ -2,6 +2,7 @@ using PRIVONOR.Configuration;
 using Welvolor.SalesDataProcessor.Domain;
 using Welvolor.SalesDataProcessor.Domain.Dto;
 using Dalnetix.Common.Domain;
+using Period = Welvolor.SalesDataProcessor.Domain.Period;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao.Hibernate;
 using TelsaVio.Core.Objects;

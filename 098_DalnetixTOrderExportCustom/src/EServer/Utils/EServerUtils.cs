@@ -773,9 +773,9 @@ public class EServerUtils
         return result;
     }
 
-    public static List<object> HReturnList(JObject hResult)
+    public static List<dynamic> HReturnList(JObject hResult)
     {
-        List<object> list = new List<object>();
+        List<dynamic> list = new List<dynamic>();
 
         if (hResult != null && hResult.ToString() != "{}")
         {

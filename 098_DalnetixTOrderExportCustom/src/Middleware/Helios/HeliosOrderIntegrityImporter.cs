@@ -1,7 +1,6 @@
 using EServer.Utils;
 using Dalnetix.Core.Dto;
 using Dalnetix.TOrder.Export.Custom.Middleware.Helios.Models;
-using Dalnetix.TOrder.Export.Custom.Middleware.Helios.PharmInfo;
 using Dalnetix.TOrder.Export.Custom.Provider.CZ.Helios;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
@@ -12,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Dalnetix.TOrder.Export.Custom.Provider.CZ.Helios.Extension;
 using Serilog;
 using Serilog.Core;
 

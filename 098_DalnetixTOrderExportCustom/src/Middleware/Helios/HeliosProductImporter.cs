@@ -11,11 +11,12 @@ using Spring.Data.NHibernate;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Helper = Dalnetix.Common.Business.Helper;
 
 
 namespace Dalnetix.TOrder.Export.Custom.Middleware.Helios
 {
+    using Product = global::Dalnetix.Common.Domain.Product;
+
     public class HeliosProductImporter : HeliosBaseImporter
     {
         static readonly Serilog.ILogger Log = Serilog.Log.ForContext<HeliosProductImporter>();

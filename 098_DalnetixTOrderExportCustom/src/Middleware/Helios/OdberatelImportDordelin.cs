@@ -1,4 +1,3 @@
-using Welvolor.Notification.Utils;
 using EServer.Utils;
 using Dalnetix.Common.Domain;
 using Dalnetix.Core.Dao;

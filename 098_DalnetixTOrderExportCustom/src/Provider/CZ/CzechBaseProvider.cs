@@ -108,7 +108,7 @@ public abstract class CzechBaseProvider : BaseExportProvider
                             // the failed original.
                             if (!CheckStockForProduct || !availableItems.Any())
                             {
-                                OrderHandler.PerformAction(origOrder, ExportAction.Fail, ExportAction.None, "Nízká skladová zásoba");
+                                OrderHandler.PerformAction(origOrder, ExportAction.FailedOrder, ExportAction.None, "Nízká skladová zásoba");
                                 continue;
                             }
 
@@ -127,7 +127,7 @@ public abstract class CzechBaseProvider : BaseExportProvider
                             }
 
                             // Fail original order
-                            OrderHandler.PerformAction(origOrder, ExportAction.Fail, ExportAction.None, "Nízká skladová zásoba");
+                            OrderHandler.PerformAction(origOrder, ExportAction.FailedOrder, ExportAction.None, "Nízká skladová zásoba");
                         }
                     }
                 }

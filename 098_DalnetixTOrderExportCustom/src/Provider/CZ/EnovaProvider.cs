@@ -50,7 +50,7 @@ public class EnovaProvider : BaseExportProvider, ISingleExportProvider
                 Log.Error(e, e.Message);
                 // Errors thrown outside the single-order export mark the order as errored and let
                 // the batch continue.
-                OrderHandler.PerformAction(order, ExportAction.Error, e.Message, false);
+                OrderHandler.PerformAction(order, ExportAction.FailedOrder, e.Message, false);
             }
         }
     }
@@ -106,7 +106,7 @@ public class EnovaProvider : BaseExportProvider, ISingleExportProvider
         catch (Exception e)
         {
             Log.Error(e, e.Message);
-            return new OrderResult(order, OrderResultStatus.Error, e.Message, false);
+            return new OrderResult(order, OrderResultStatus.Failed, e.Message, false);
         }
     }
 

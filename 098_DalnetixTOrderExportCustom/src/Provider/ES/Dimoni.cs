@@ -17,7 +17,6 @@ using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Extensions;
 using Dalnetix.TOrder.Dao.Contract.Domain;
 using Dalnetix.TOrder.Export.Contract;
 using Dalnetix.TOrder.Service.Contract;

@@ -282,7 +282,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES
             }
             Log.Information("Processing file {0} had {1} rows", filename, dt.Rows.Count);
 
-            var warningMinimals = StockInfoMinimumDao.GetMinimalsForDistributor(date: generateDate.Date);
+            var warningMinimals = StockInfoMinimumDao.GetMinimalsForDistributor(distributorId: null, date: generateDate.Date);
 
             List<StockInfoDto> warnings = [];
             List<StockInfoDto> blocked = [];
@@ -399,7 +399,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES
             workbook.SaveAs(ms);
             // Rewinds the stream so the attachment reads the workbook from the start.
             ms.Seek(0, SeekOrigin.Begin);
-            Attachment ma = new(ms, new ContentType("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet"));
+            Attachment ma = new(ms, new System.Net.Mime.ContentType("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet"));
             ma.Name = $"StockReport_{DateTime.Now:MM_dd_yyyy__hh_mm}.xlsx";
             message.Attachments.Add(ma);
             MailSender.SendEmail(message);

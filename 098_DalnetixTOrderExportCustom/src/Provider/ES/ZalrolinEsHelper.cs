@@ -16,6 +16,7 @@ using Welvolor.Fedicom;
 using Welvolor.Fedicom.v3;
 using Welvolor.Notification;
 using Welvolor.Notification.Dto;
+using AttachmentDto = Welvolor.Notification.Dto.AttachmentDto;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Dto.Helper;
 using Dalnetix.Common.Service.Contract;

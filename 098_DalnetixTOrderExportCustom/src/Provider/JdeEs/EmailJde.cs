@@ -44,7 +44,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
                     Log.Error(ex, "Sending file via email failed");
                     // Only successful results are downgraded; earlier failures keep their own
                     // message.
-                    foreach (var result in results.Where((r) => r.Status == OrderResultStatus.Success))
+                    foreach (var result in results.Where((r) => r.Status == OrderResultStatus.Exported))
                     {
                         result.Status = OrderResultStatus.Failed;
                         result.Message = "Can't send email";

@@ -15,13 +15,8 @@ using System.Net.Http;
 namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
 {
     using Welvolor.Notification;
-    using Dalnetix.Common.Service.Contract.ET.Message.Transaction;
-    using Dalnetix.Core.Benchmark;
     using Dalnetix.Core.Dto;
     using Dalnetix.Product.Service.Contract.ET;
-    using Dalnetix.Templates.Model;
-    using Dalnetix.TOrder.Export.Custom.Provider.ExcelExporters;
-    using Dalnetix.TOrder.Export.FileBuilders;
     using global::Welvolor.Fedicom;
     using Newtonsoft.Json.Linq;
     using System.Net.Security;
@@ -83,7 +78,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
                 catch (Exception ex)
                 {
                     Log.Error(ex, "Saving file to FTP failed");
-                    foreach (var result in results.Where((r) => r.Status == OrderResultStatus.Success))
+                    foreach (var result in results.Where((r) => r.Status == OrderResultStatus.Exported))
                     {
                         result.Status = OrderResultStatus.Failed;
                         result.Message = "Can't save order to FTP";
@@ -109,7 +104,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
                 catch (Exception ex)
                 {
                     Log.Error(ex, "Sending file via email failed");
-                    foreach (var result in results.Where((r) => r.Status == OrderResultStatus.Success))
+                    foreach (var result in results.Where((r) => r.Status == OrderResultStatus.Exported))
                     {
                         result.Status = OrderResultStatus.Failed;
                         result.Message = "Can't send email";

@@ -10,23 +10,17 @@ using Welvolor.Notification;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.Dto.DF;
-using Dalnetix.Common.Service.Contract.Dto.Doc;
 using Dalnetix.EnumerationTables;
 using Dalnetix.OrgStructure.Service.Contract.Dto;
 using Dalnetix.TOrder.Export.Custom.Provider.ES;
-using Dalnetix.TOrder.Export.Custom.Xml.Es.Jde;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
-using Dalnetix.TOrder.Service.Contract.Enum;
 using Dalnetix.Common.Dao.Contract;
-using Dalnetix.Common.Dao.Contract.Dto;
 using Serilog;
 using Dalnetix.TOrder.Export.Contract.Result;
 using Dalnetix.TOrder.Export.Contract;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.TOrder.Dao.Contract;
-using Dalnetix.TOrder.Service.Contract.Dto.Search;
-using Dalnetix.Common.Service.Contract.Dto.Search;
 using Newtonsoft.Json;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Product.Service.Contract.ET;
@@ -603,9 +597,9 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
 				catch (Exception e)
 				{
 					Log.Error(e, "Sending file via email failed");
-					foreach (OrderResult orderResult in result.Where(r => r.Status == OrderResultStatus.Succeeded))
+					foreach (OrderResult orderResult in result.Where(r => r.Status == OrderResultStatus.Exported))
 					{
-						orderResult.Status = OrderResultStatus.FailedToSendEmail;
+						orderResult.Status = OrderResultStatus.Failed;
 					}
 				}
 				Log.Information("Saving JDE {File} to FTP {Path} under {Login}", file, NetworkPath + NetworkFolderDramelix, UsernameDramelix);
@@ -657,9 +651,9 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
                 catch (Exception e)
                 {
                     Log.Error(e, "Saving file to FTP failed");
-                    foreach (OrderResult r in result.Where(r => r.Status == OrderResultStatus.Succeeded))
+                    foreach (OrderResult r in result.Where(r => r.Status == OrderResultStatus.Exported))
                     {
-                        r.Status = OrderResultStatus.FailedToSendEmail;
+                        r.Status = OrderResultStatus.Failed;
                         r.Message = "Can't save order to FTP";
                         r.UseNote2 = true;
                         if (r.Order != null)

@@ -1,5 +1,4 @@
 using Dalnetix.TOrder.Export.Contract.Result;
-using Dalnetix.TOrder.Export.Custom.Provider.ExcelExporters;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using MimeKit;
 using Newtonsoft.Json;
@@ -9,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Runtime.InteropServices;
+using Dalnetix.TOrder.Export.Custom.Provider.ExcelExporters;
 
 namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
 {
@@ -85,7 +85,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
                             // An existing JDE result is kept as it is; a new success result is
                             // added only for orders that went to the supplier alone.
                             if (!result.Any(x => x.Order.Id == order.Id))
-                                result.Add(new OrderResult { Order = order, Status = OrderResultStatus.Success });
+                                result.Add(new OrderResult { Order = order, Status = OrderResultStatus.Exported });
                         }
                     }
                 }
@@ -94,7 +94,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
                     // One failure stops the loop and marks every successful result failed,
                     // including orders already sent.
                     log.Error(ex, "Sending file via email to zalrolin failed");
-                    foreach (var resultOut in result.Where((r) => r.Status == OrderResultStatus.Success))
+                    foreach (var resultOut in result.Where((r) => r.Status == OrderResultStatus.Exported))
                     {
                         resultOut.Status = OrderResultStatus.Failed;
                         resultOut.Message = "Can't send email";

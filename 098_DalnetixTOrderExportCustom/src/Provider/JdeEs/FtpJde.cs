@@ -101,7 +101,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
                         // PrepareExportFile already set to another status are kept.
                         foreach (OrderResult successfulOrder in orderResults.Where(r => r.Status == OrderResultStatus.Pending))
                         {
-                            successfulOrder.Status = OrderResultStatus.Error;
+                            successfulOrder.Status = OrderResultStatus.Failed;
                             successfulOrder.Message = $"Can't save order to {saveTargetName}";
                         }
                     }

@@ -123,8 +123,8 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
             {
                 Order = o,
                 Status = failedOrders.Any(fo => fo.Id == o.Id)
-                    ? OrderResultStatus.Rejected
-                    : OrderResultStatus.Success,
+                    ? OrderResultStatus.Failed
+                    : OrderResultStatus.Exported,
             }).ToList();
             return path;
         }

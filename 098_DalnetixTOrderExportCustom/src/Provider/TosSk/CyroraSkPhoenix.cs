@@ -14,11 +14,8 @@ using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.ET;
-using Dalnetix.Common.Service.Contract.Dto.Filter;
-using Dalnetix.OrgStructure.Service.Contract.Dto.Filter;
 using Dalnetix.OrgStructure.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.Dto;
-using Dalnetix.TOrder.Service.Contract.Dto.Filter;
 using Serilog;
 using System;
 using System.Collections.Generic;
@@ -115,7 +112,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
 
             if( stock.Status != OrderResultStatus.Exported )
             {
-                OrderHandler.PerformAction(order, ExportAction.Unfinished, stock.GetFullMessage(), false);
+                OrderHandler.PerformAction(order, ExportAction.FailAuto, stock.GetFullMessage(), false);
                 
                 return null;
             }
@@ -149,7 +146,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
                 }
             }
 
-            OrderHandler.PerformAction(split, ExportAction.ReleasePart, null, false);
+            OrderHandler.PerformAction(split, ExportAction.Splitted, null, false);
             order = OrderHandler.SaveOrder(order, false);
 
             return order;

@@ -53,7 +53,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
             // Orders are split by product discount before sending, so each exported order should
             // carry at most one discount action code; ExportAsync still rejects any order that
             // ends up with more than one.
-            orders = orders.SelectMany(o => SplitOrderByProductDiscount(o)).ToList();
+            orders = orders.SelectMany(o => SplitOrderByProductDiscount(o, DefaultDiscount)).ToList();
 
             var proxy = CreateProxy();
 
@@ -73,7 +73,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
             // before a distributor order number is taken.
             if (orderDto.Items.Where(i => !string.IsNullOrWhiteSpace(i.DistributorActionCode)).Select(i => i.DistributorActionCode).Distinct().Count() > 1)
             {
-                OrderHandler.PerformAction(orderDto, ExportAction.Reject, "Vícenásobné kódy slevových akcí");
+                OrderHandler.PerformAction(orderDto, ExportAction.FailedOrder, "Vícenásobné kódy slevových akcí");
                 return;
             }
 
@@ -90,13 +90,13 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
             }
             catch (ProviderException e)
             {
-                OrderHandler.PerformAction(orderDto, ExportAction.Reject, e.Message);
+                OrderHandler.PerformAction(orderDto, ExportAction.FailedOrder, e.Message);
                 return;
             }
             catch (Exception e)
             {
                 Log.Error(e, e.Message);
-                OrderHandler.PerformAction(orderDto, ExportAction.Cancel, e.Message);
+                OrderHandler.PerformAction(orderDto, ExportAction.StopOrdering, e.Message);
                 return;
             }
 
@@ -133,7 +133,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
                 catch (Exception e)
                 {
                     Log.Error(e, e.Message);
-                    OrderHandler.PerformAction(order, ExportAction.Cancel);
+                    OrderHandler.PerformAction(order, ExportAction.StopOrdering);
                 }
             }
         }
@@ -235,7 +235,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
 
             if (!response.Success)
             {
-                result.Status = OrderResultStatus.SupplierError;
+                result.Status = OrderResultStatus.Failed;
                 result.Message = TranslateFaultCode(response.FaultDescription);
                 return result;
             }
@@ -248,19 +248,19 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
                 return result;
             }
 
-            if (response.Confirmation.FaultCode != OrderFaultCode.NoError)
+            if (response.Confirmation.FaultCode != OrderFaultCode.NONE)
             {
-                result.Status = OrderResultStatus.SupplierError;
+                result.Status = OrderResultStatus.Failed;
                 result.Message = "Chyba objednávky: " + TranslateFaultCode(response.Confirmation.FaultCode.ToString());
                 // Only items with their own fault code are listed; they have no Product set,
                 // because the order as a whole failed.
                 foreach (var item in response.Confirmation.Items)
                 {
-                    if (item.FaultCode != OrderFaultCode.NoError)
+                    if (item.FaultCode != OrderFaultCode.NONE)
                     {
                         result.Items.Add(new ItemResult
                         {
-                            Status = ItemResultStatus.SupplierError,
+                            Status = ItemResultStatus.Failed,
                             Message = "Chyba produktu: " + TranslateFaultCode(item.FaultCode.ToString())
                         });
                     }
@@ -268,7 +268,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
             }
             else
             {
-                result.Status = OrderResultStatus.AllConfirmed;
+                result.Status = OrderResultStatus.Closed;
 
                 foreach (var item in response.Confirmation.Items)
                 {
@@ -281,10 +281,10 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
                         {
                             result.Items.Add(new ItemResult
                             {
-                                Status = ItemResultStatus.SupplierError,
+                                Status = ItemResultStatus.Failed,
                                 Message = "Obdržaný neznámý kód produktu: " + item.ADCCode
                             });
-                            result.Status = OrderResultStatus.SupplierError;
+                            result.Status = OrderResultStatus.Failed;
                             continue;
                         }
 
@@ -298,7 +298,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
                             itemResult = new ItemResult
                             {
                                 Product = product,
-                                Status = ItemResultStatus.AllConfirmed,
+                                Status = ItemResultStatus.Success,
                                 SupportFreeAmount = true
                             };
                             result.Items.Add(itemResult);
@@ -332,7 +332,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
             {
                 // The whole catalogue is loaded in one page and cached under a fixed key that all
                 // instances share.
-                productList = _productService.Search(new ProductSearchFilterDto(), new PagingInfoDto(0, int.MaxValue), new SortingInfoDto(nameof(ProductDto.Changedate), SortDirection.Descending)).CurrentData
+                productList = _productService.Search(new ProductSearchFilterDto(), new PagingInfoDto(0, int.MaxValue), new SortingInfoDto("Changedate", SortDirection.Descending)).CurrentData
                     .SelectMany(b => b.Products).ToList();
 
                 CacheService.Add(productList, "PhoenixSkExporter_ProductList");
@@ -489,7 +489,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
 
                 if (clients == null)
                 {
-                    result.Status = OrderResultStatus.SupplierError;
+                    result.Status = OrderResultStatus.Failed;
                     result.Message = "Nelze zistiť distibučné stredisko";
                     return result;
                 }
@@ -498,7 +498,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
 
                 if (distributoryCode == null)
                 {
-                    result.Status = OrderResultStatus.SupplierError;
+                    result.Status = OrderResultStatus.Failed;
                     result.Message = "Neexistujúca lekáreň";
                     return result;
                 }
@@ -517,7 +517,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
                             Message = "Produkt nie je nikde skladom",
                             MissingAmount = (int)(item.Amount + item.FreePieces),
                             Product = item.Product,
-                            Status = ItemResultStatus.AllConfirmed
+                            Status = ItemResultStatus.Success
                         });
                         continue;
                     }
@@ -530,7 +530,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
                             Message = "Produkt nie je skladom v " + distributoryCode.BranchCode,
                             MissingAmount = (int)(item.Amount + item.FreePieces),
                             Product = item.Product,
-                            Status = ItemResultStatus.AllConfirmed
+                            Status = ItemResultStatus.Success
                         });
                         continue;
                     }
@@ -546,18 +546,18 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
                             Message = "Produkt nie je skladom v " + distributoryCode.BranchCode + " v dostatočnom množstve.",
                             MissingAmount = (int)(item.Amount + item.FreePieces - storeStock.Quantity),
                             Product = item.Product,
-                            Status = ItemResultStatus.AllConfirmed
+                            Status = ItemResultStatus.Success
                         });
                     }
                 }
 
                 // The order stays AllConfirmed even when items are short; shortages are reported
                 // only through Items.
-                result.Status = OrderResultStatus.AllConfirmed;
+                result.Status = OrderResultStatus.Closed;
             }
             catch (Exception e)
             {
-                result.Status = OrderResultStatus.SupplierError;
+                result.Status = OrderResultStatus.Failed;
                 result.Message = e.Message;
             }
 

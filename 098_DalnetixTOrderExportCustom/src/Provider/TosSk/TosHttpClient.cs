@@ -40,7 +40,7 @@ public class TosHttpClient : IDisposable
     }
 
     public async Task<OrderResponse> GetConfirmationAsync(AuthenticationHeader header, string? purchaserOrderNumber,
-        string? orderDate)
+        string? orderDate = null)
     {
         var bodyContent = new XElement(XName.Get("GetConfirmation", TypesNamespace));
         // Null arguments are left out of the request entirely instead of being sent as empty

@@ -33,7 +33,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers
         /// <summary>
         /// Resolved on first use and then shared by every provider instance.
         /// </summary>
-        protected static readonly Lazy<Dalnetix.TOrder.Service.Contract.IMaintainDistributorService> DistributorService = new(() => Dalnetix.Core.ServiceLocator.Locator.Get<Dalnetix.TOrder.Service.Contract.IMaintainDistributorService>("MaintainDistributorService"));
+        protected static readonly Lazy<global::Dalnetix.TOrder.Service.Contract.IMaintainDistributorService> DistributorService = new(() => global::Dalnetix.Core.ServiceLocator.Locator.Get<global::Dalnetix.TOrder.Service.Contract.IMaintainDistributorService>("MaintainDistributorService"));
 
         /// <summary>
         /// Defines, whether empty pharmacy or null product fields 

@@ -1,6 +1,7 @@
 using Dalnetix.Core;
 using Microsoft.AspNetCore.Http;
 using NHibernate;
+using ISession = NHibernate.ISession;
 using System.Threading;
 
 namespace Welvolor.SalesDataProcessor.Service.Factory

@@ -5,25 +5,14 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using PRIVONOR.Core;
-using PRIVONOR.Core.EnumerationTables;
 using Welvolor.Notification;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto.DF;
-using Dalnetix.Core.Crypt;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.ET;
-using Dalnetix.Core.Objects.BankAccounts;
-using Dalnetix.Core.Objects.Institutions;
 using Dalnetix.Core.StateMachine;
 using Dalnetix.Core.Values;
-using Dalnetix.Core.Values.Led;
-using Dalnetix.Core.Values.Order;
-using Dalnetix.Core.Values.Properties;
-using Dalnetix.Core.Values.TransferOrders;
 using Dalnetix.EnumerationTables;
-using Dalnetix.Export.Helios;
 using Dalnetix.ModuleSettings;
-using Dalnetix.PharmInfo.Service.Contract;
 using Dalnetix.Product.Service.Contract;
 using Dalnetix.Product.Service.Contract.Dto;
 using Dalnetix.Product.Service.Contract.ET;
@@ -183,11 +172,11 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.Helios
 							if (stateOrders.All(x => x.StavRezervace == "X"))
 							{
 								// whole to cancelled (all items cancelled)
-								OrderHandler.PerformAction(order, ExportAction.Cancel, ExportAction.Save);
+								OrderHandler.PerformAction(order, ExportAction.StopOrdering, ExportAction.None);
 							}
 							else if(stateOrders.Any(x => x.StavRezervace == "/") && order.State.Id != CastecneVykrytoStateID)
 							{
-								var changeStatetrans = OrderHandler.GetTransitions(ExportAction.ExportOrder).FirstOrDefault(x => x.StateFrom.Equals(order.State.Id) && x.Id == ToCastecneVykrytoTransitionId.ToString());
+								var changeStatetrans = OrderHandler.GetTransitions(ExportAction.ExportToDistributor).FirstOrDefault(x => x.StateFrom.Equals(order.State.Id) && x.Id == ToCastecneVykrytoTransitionId.ToString());
 								OrderService.PerformAction(changeStatetrans.Id.ToString(), order);
 							} 
 							else
@@ -323,7 +312,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.Helios
 							order.Items = order.Items.Where(x => x.FreePieces > 0 || x.Amount > 0).ToList();
 							// The original must be cancelled before cloning, because the clone
 							// takes its fields except those overwritten below.
-							OrderHandler.PerformAction(order, ExportAction.Cancel, null, false);
+							OrderHandler.PerformAction(order, ExportAction.StopOrdering, null, false);
 							var remainderOrder = order.DeepClone();
 							remainderOrder.Id = Guid.Empty;
 							remainderOrder.Items = orderItemsToRemainder;
@@ -408,7 +397,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.Helios
 						// posleme email
 						if (isOK & allOK)
 						{
-							retList.Add(new OrderResult(order, OrderResultStatus.OKChangeState));
+							retList.Add(new OrderResult(order, OrderResultStatus.Exported));
 							// je to OK, posleme TO
 							if (SendOrderByEmail)
 							{

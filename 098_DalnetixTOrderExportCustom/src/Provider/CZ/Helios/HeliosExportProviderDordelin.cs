@@ -41,7 +41,7 @@ public class HeliosExportProviderDordelin : HeliosExportProvider
 
         if (!isOK)
         {
-            return orders.Select(x => new OrderResult(x, OrderResultStatus.Error)).ToList();
+            return orders.Select(x => new OrderResult(x, OrderResultStatus.Failed)).ToList();
         }
 
         TransferOrderDto currentOrder = null;
@@ -56,7 +56,7 @@ public class HeliosExportProviderDordelin : HeliosExportProvider
                 if (!_heliosSettingsProvider.Settings.FsmTypeSettingDictionary.ContainsKey(order.FSMType.Key))
                 {
                     Log.Error("FsmType {fsmType} is not in the MS dictionary - has to be set up", order.FSMType.Key);
-                    retList.Add(new OrderResult(order, OrderResultStatus.Error));
+                    retList.Add(new OrderResult(order, OrderResultStatus.Failed));
                     continue;
                 }
 
@@ -94,10 +94,10 @@ public class HeliosExportProviderDordelin : HeliosExportProvider
 
                 if (isOK)
                 {
-                    retList.Add(new OrderResult(order, OrderResultStatus.Ok));
+                    retList.Add(new OrderResult(order, OrderResultStatus.Exported));
                 } else
                 {
-                    retList.Add(new OrderResult(order, OrderResultStatus.Error));
+                    retList.Add(new OrderResult(order, OrderResultStatus.Failed));
                 }
             }
         }
@@ -107,7 +107,7 @@ public class HeliosExportProviderDordelin : HeliosExportProvider
             // later orders get no result at all.
             Log.Error(ex, "Unhandled export exception");
             this._eSu.SendEmailNotification("Upadlo odesílání objednávky do Heliosu:" + currentOrder?.OrderNumber, ex.ToString());
-            retList.Add(new OrderResult(currentOrder, OrderResultStatus.Error));
+            retList.Add(new OrderResult(currentOrder, OrderResultStatus.Failed));
         }
 
         return retList;

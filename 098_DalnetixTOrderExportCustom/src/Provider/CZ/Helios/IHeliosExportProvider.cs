@@ -17,6 +17,6 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.Helios
         /// Called per item with the series and organisation discount computed once per order;
         /// orderId is optional.
         /// </summary>
-        public Task<bool> ExportItem(TransferOrderItemDto item, TransferOrderDto order, bool isFreePieces, DicDto validovanyDIC, string radaDokladu, decimal slevaNaOrganizaci, string orderId = null);
+        public Task<bool> ExportItem(TransferOrderItemDto item, TransferOrderDto order, bool isFreePieces, DicDto validovanyDIC, string radaDokladu, decimal slevaNaOrganizaci = 0, string orderId = null);
     }
 }

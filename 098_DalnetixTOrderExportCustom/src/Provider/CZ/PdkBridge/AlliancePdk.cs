@@ -2,16 +2,13 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
 {
     using Core.Dto;
     using Common.Service.Contract;
-    using Core.Dao.Filter;
     using Cache.Service.Contract;
-    using Common.Da;
     using Contract;
     using Contract.Result;
     using Product.Service.Contract;
     using Product.Service.Contract.Dto;
     using Product.Service.Contract.ET;
     using Serilog;
-    using TOrder.Da.Filter;
     using Service.Contract;
     using Service.Contract.Dto;
     using Service.Contract.ET;
@@ -354,7 +351,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
                     Log.Error(e, "Serialization error");
                     // On a serialization failure the export is recorded as failed, and no file is
                     // written for that order.
-                    OrderHandler.PerformAction(order, ExportAction.Export, e.Message, false);
+                    OrderHandler.PerformAction(order, ExportAction.ExportToDistributor, e.Message, false);
                     return;
                 }
 
@@ -408,7 +405,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
                 }
                 var notSent = unsent.Select(Path.GetFileNameWithoutExtension).ToList();
                 defects.AddRange(ordersToMatch.Where(o => notSent.Contains(o.DistributorOrderNumber))
-                    .Select(o => new OrderResult(o, OrderResultStatus.Error, "Chyba v komunikaci se vzdáleným serverem", false)));
+                    .Select(o => new OrderResult(o, OrderResultStatus.Failed, "Chyba v komunikaci se vzdáleným serverem", false)));
                 foreach (var num in notSent)
                 {
                     Log.Warning("Reported unsent unknown order {No}", num);
@@ -422,7 +419,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
             // Every order in exportedOrders that has no entry in defects yet is reported as a
             // success. This covers both kill cleanups and parsed reply files, so it must run after
             // both have been added. If no reply arrives for an order, it counts as sent.
-            defects.AddRange(exportedOrders.Where(o => defects.All(d => d.Order.Id != o.Id)).Select(o => new OrderResult(o, OrderResultStatus.Success)));
+            defects.AddRange(exportedOrders.Where(o => defects.All(d => d.Order.Id != o.Id)).Select(o => new OrderResult(o, OrderResultStatus.Exported)));
 
             return defects;
         }

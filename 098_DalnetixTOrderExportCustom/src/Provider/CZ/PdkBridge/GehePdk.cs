@@ -62,14 +62,14 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
             if (string.IsNullOrEmpty(order.DistribInstCode))
             {
                 // distributor is missing, don't send anything
-                OrderHandler.PerformAction(order, ExportAction.MarkOrderBySetting, "Chybějící zákaznické číslo");
+                OrderHandler.PerformAction(order, ExportAction.FailedOrder, "Chybějící zákaznické číslo");
                 return null;
             }
 
             var client = GetClient(order.DistribInstCode, out string errMsg);
             if (client == null)
             {
-                OrderHandler.PerformAction(order, ExportAction.MarkOrderBySetting, errMsg);
+                OrderHandler.PerformAction(order, ExportAction.FailedOrder, errMsg);
                 return null;
             }
 
@@ -81,7 +81,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
             }
             catch (Exception ex)
             {
-                OrderHandler.PerformAction(order, ExportAction.MarkOrderByError, ex.Message);
+                OrderHandler.PerformAction(order, ExportAction.FailedOrder, ex.Message);
                 return null;
             }
 
@@ -89,7 +89,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
             if (!results.Any(d => d.Order.Id == order.Id))
             {
                 // service didn't return response for message, it is probably already registered
-                results.Add(new OrderResult(order, OrderResultStatus.Ok));
+                results.Add(new OrderResult(order, OrderResultStatus.Exported));
             }
 
             return results;
@@ -200,7 +200,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
             catch (Exception ex)
             {
                 Log.Error(ex, "{0}: Connection to server failed", Name);
-                return orderToBeSent == null ? null : new List<OrderResult> { new OrderResult(orderToBeSent, OrderResultStatus.Error) };
+                return orderToBeSent == null ? null : new List<OrderResult> { new OrderResult(orderToBeSent, OrderResultStatus.Failed) };
             }
 
             if (responseData.Messages != null)

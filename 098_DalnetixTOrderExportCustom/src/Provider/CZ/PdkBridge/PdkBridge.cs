@@ -14,8 +14,6 @@ using Dalnetix.Core.ServiceLocator;
 using Dalnetix.TOrder.Export.Contract;
 using Dalnetix.TOrder.Export.Contract.Result;
 using Dalnetix.TOrder.Service.Contract.Dto;
-using dalnetix.Core.Objects.TransferOrder;
-using dalnetix.Core.Values.TransferOrders;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 using MimeKit;
@@ -108,7 +106,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
                     Log.Error(exc, exc.Message);
                     // A failing archived file marks the order as errored but leaves it in the
                     // list, so it still takes part in the regular status check.
-                    OrderHandler.PerformAction(order, ExportAction.SetStatusError, exc.Message);
+                    OrderHandler.PerformAction(order, ExportAction.FailedOrder, exc.Message);
                     i++;
                 }
             }
@@ -336,7 +334,7 @@ Pozn: Jedná se o pilotní provoz této kontroly");
             var orderNo = header[4];
             Log.Information("Defect for {OrderNo} received", orderNo);
             var result = CreateOrderResult(orderNo, orders);
-            if (result.Status != OrderResultStatus.Changed)
+            if (result.Status != OrderResultStatus.Closed)
                 return result;
             // Ignore check of deliver date, because it often doesn't fit
             var status = header[7];
@@ -344,7 +342,7 @@ Pozn: Jedná se o pilotní provoz této kontroly");
             // without reading its items.
             if (!string.IsNullOrEmpty(status) && status != "001")
             {
-                result.Status = OrderResultStatus.Error;
+                result.Status = OrderResultStatus.Failed;
                 result.Message += "\r\n" + status switch
                 {
                     "002" => @"Zablokovaný odběratel",
@@ -418,7 +416,7 @@ Pozn: Jedná se o pilotní provoz této kontroly");
             var item = new ItemResult
             {
                 Product = original.Product,
-                Status = ItemResultStatus.Fail
+                Status = ItemResultStatus.Failed
             };
             if (includeFreePieces)
             {
@@ -441,7 +439,7 @@ Pozn: Jedná se o pilotní provoz této kontroly");
         private ItemResultStatus ProductResultStatus(string errorCode)
         {
             // Codes 006, 007 and 012 count as failed; every other code counts as wiped.
-            return new[] { @"006", @"007", @"012" }.Contains(errorCode) ? ItemResultStatus.Fail : ItemResultStatus.Wiped;
+            return new[] { @"006", @"007", @"012" }.Contains(errorCode) ? ItemResultStatus.Failed : ItemResultStatus.Failed;
         }
 
         private string ProductErrorMessage(string errorCode)
@@ -503,7 +501,7 @@ Pozn: Jedná se o pilotní provoz této kontroly");
             var idAkce = header.Length > 18 ? header[18] : null;
             Log.Information("Dodak for {OrderNo} recieved", orderNo);
             var result = CreateOrderResult(orderNo, orders);
-            if (result.Status != OrderResultStatus.Changed)
+            if (result.Status != OrderResultStatus.Closed)
                 return result;
             var bldr = new StringBuilder();
             var myItems = new List<DodakItem>();
@@ -539,7 +537,7 @@ Pozn: Jedná se o pilotní provoz této kontroly");
                 var itemResult = DistributeCancelledPieces(orderItem, (int)missingAmount, includeFreePieces);
                 // This overrides any status DistributeCancelledPieces chose: every shortfall on a
                 // delivery note counts as failed.
-                itemResult.Status = ItemResultStatus.Fail;
+                itemResult.Status = ItemResultStatus.Failed;
                 itemResult.Message = $@"Zavezeno pouze {deliveredAmount} ks";
                 result.Items.Add(itemResult);
             }
@@ -559,7 +557,7 @@ Pozn: Jedná se o pilotní provoz této kontroly");
             {
                 Log.Error("Chybějící číslo objednávky: {OrderNo}", orderNo);
                 // A null order with status None tells callers not to touch any order.
-                return new OrderResult((TransferOrderDto)null, OrderResultStatus.None, @"Chybějící číslo objednávky");
+                return new OrderResult((TransferOrderDto)null, OrderResultStatus.Unknown, @"Chybějící číslo objednávky");
             }
             TransferOrderDto order = null;
             if (orders != null)
@@ -569,10 +567,10 @@ Pozn: Jedná se o pilotní provoz této kontroly");
             if (order == null)
             {
                 Log.Error("Neznámé číslo objednávky: {OrderNo}", orderNo);
-                return new OrderResult((TransferOrderDto)null, OrderResultStatus.None, @"Neznámé číslo objednávky");
+                return new OrderResult((TransferOrderDto)null, OrderResultStatus.Unknown, @"Neznámé číslo objednávky");
             }
             Log.Information("Returned {OrderId} for {orderNumber}", order?.Id, orderNo);
-            return new OrderResult(order, OrderResultStatus.Changed);
+            return new OrderResult(order, OrderResultStatus.Closed);
         }
     }
 }

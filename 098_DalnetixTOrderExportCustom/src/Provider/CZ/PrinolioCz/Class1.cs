@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PrinolioCz;
 
+using Product = Dalnetix.TOrder.Export.Custom.Provider.CZ.PrinolioCz.WebService.HttpSupplier.Product;
+
 public class Order
 {
     public OrderHeader Header { get; set; }

@@ -4,11 +4,9 @@ using System.Net.Http;
 using Dalnetix.EnumerationTables;
 using Dalnetix.Core;
 using Dalnetix.Core.Values;
-using Dalnetix.Core.Values.TransferOrders;
 using Dalnetix.TOrder.Export.Contract;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
-using Dalnetix.TOrder.Service.Contract.Dto.Extensions;
 using Dalnetix.TOrder.Service.Contract.ET;
 using Dalnetix.TOrder.Service.Contract.Stock;
 using Serilog;
@@ -309,7 +307,7 @@ public partial class PrinolioCz : CzechBaseProvider, IStockProvider, ICodeListPr
             // One product without a PDK rejects the whole order before anything is sent.
             if (string.IsNullOrWhiteSpace(order.Items[i].Product.Ean))
             {
-                return new OrderResult(order, OrderResultStatus.Rejected, "Produkt {0} nemá vyplněn PDK kód, objednávka zamítnuta", order.Items[i].Product.Name);
+                return new OrderResult(order, OrderResultStatus.Failed, "Produkt {0} nemá vyplněn PDK kód, objednávka zamítnuta", order.Items[i].Product.Name);
             }
             items[i] = new order_item_type
                        {
@@ -325,7 +323,7 @@ public partial class PrinolioCz : CzechBaseProvider, IStockProvider, ICodeListPr
         LogRequest($"Sending order id: '{order.Id}' response content", result);
         if (result == null)
         {
-            return new OrderResult(order, OrderResultStatus.Rejected, "Chyba odpovědi serveru", false);
+            return new OrderResult(order, OrderResultStatus.Failed, "Chyba odpovědi serveru", false);
         }
         // This compares OrderNumber, not the DistributorOrderNumber set above. When they differ,
         // the number the wholesaler returned is stored on the order and saved through ModifyOrder.
@@ -470,7 +468,7 @@ public partial class PrinolioCz : CzechBaseProvider, IStockProvider, ICodeListPr
         catch (Exception ex)
         {
             Log.Error(ex, $"{Name}: Sending order failed with error " + ex.Message);
-            result = new OrderResult(order, OrderResultStatus.Error, "Chyba exportu: " + ex.Message, false);
+            result = new OrderResult(order, OrderResultStatus.Failed, "Chyba exportu: " + ex.Message, false);
         }
 
         return new[] { result };

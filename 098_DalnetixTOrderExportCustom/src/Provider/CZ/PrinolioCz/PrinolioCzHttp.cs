@@ -1,9 +1,7 @@
 using System.Text;
 using Dalnetix.Core.Dto;
-using PRIVONOR.Messaging.Consts;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Core;
-using Dalnetix.Core.IOC;
 using Dalnetix.EnumerationTables;
 using Dalnetix.Product.Service.Contract;
 using Dalnetix.Product.Service.Contract.ET;
@@ -241,7 +239,7 @@ public class PrinolioCzHttp : CzechBaseProvider, IStockProvider, ICodeListProvid
         // must parse as a long, or the order is rejected before a number is reserved.
         if (!string.IsNullOrWhiteSpace(discountCode) && !long.TryParse(discountCode, out discountLong))
         {
-            return new OrderResult(order, OrderResultStatus.Error, "Transferový kód {0} není číslo", discountCode);
+            return new OrderResult(order, OrderResultStatus.Failed, "Transferový kód {0} není číslo", discountCode);
         }
 
         // The distributor order number is reserved before the request is built, so a failed send
@@ -272,7 +270,7 @@ public class PrinolioCzHttp : CzechBaseProvider, IStockProvider, ICodeListProvid
             // ever sent.
             if (string.IsNullOrWhiteSpace(order.Items[i].Product.Ean))
             {
-                return new OrderResult(order, OrderResultStatus.Error, "Produkt {0} nemá vyplněn PDK kód, objednávka zamítnuta", order.Items[i].Product.Name);
+                return new OrderResult(order, OrderResultStatus.Failed, "Produkt {0} nemá vyplněn PDK kód, objednávka zamítnuta", order.Items[i].Product.Name);
             }
 
             // Line numbers start at zero. Free pieces are added to the ordered quantity only when
@@ -298,7 +296,7 @@ public class PrinolioCzHttp : CzechBaseProvider, IStockProvider, ICodeListProvid
         LogCall("SendOrder", orderRequest, orderConfirm);
         if (orderConfirm == null)
         {
-            return new OrderResult(order, OrderResultStatus.Error, "Chyba odpovědi serveru", false);
+            return new OrderResult(order, OrderResultStatus.Failed, "Chyba odpovědi serveru", false);
         }
 
         // If the confirmation carries a different distributor order number, the order is saved
@@ -451,26 +449,26 @@ public class PrinolioCzHttp : CzechBaseProvider, IStockProvider, ICodeListProvid
                         // Only the listed out-of-stock messages count as a partial error; any
                         // other defect marks the item as an error.
                         res.Status = MissingStockDefectMessages.Contains(item.DefectMessage)
-                            ? ItemResultStatus.PartialError
-                            : ItemResultStatus.Error;
+                            ? ItemResultStatus.MissingStock
+                            : ItemResultStatus.Failed;
                     }
                     else
                     {
-                        res.Status = ItemResultStatus.PartialError;
+                        res.Status = ItemResultStatus.MissingStock;
                     }
 
                     itemConfirm.Add(res);
                 }
 
-                var res2 = new OrderResult(order, OrderResultStatus.PartialError, orderConfirm.Header.ConfirmationNote, false);
+                var res2 = new OrderResult(order, OrderResultStatus.Closed, orderConfirm.Header.ConfirmationNote, false);
                 res2.Items.AddRange(itemConfirm);
                 return res2;
             case "2":
-                return new OrderResult(order, OrderResultStatus.Error, "Zablokovaný odběratel" + (string.IsNullOrWhiteSpace(orderConfirm.Header.ConfirmationNote) ? "" : " - " + orderConfirm.Header.ConfirmationNote), false);
+                return new OrderResult(order, OrderResultStatus.Failed, "Zablokovaný odběratel" + (string.IsNullOrWhiteSpace(orderConfirm.Header.ConfirmationNote) ? "" : " - " + orderConfirm.Header.ConfirmationNote), false);
             case "3":
-                return new OrderResult(order, OrderResultStatus.Error, "Neznámý odběratel" + (string.IsNullOrWhiteSpace(orderConfirm.Header.ConfirmationNote) ? "" : " - " + orderConfirm.Header.ConfirmationNote), false);
+                return new OrderResult(order, OrderResultStatus.Failed, "Neznámý odběratel" + (string.IsNullOrWhiteSpace(orderConfirm.Header.ConfirmationNote) ? "" : " - " + orderConfirm.Header.ConfirmationNote), false);
             case "100":
-                return new OrderResult(order, OrderResultStatus.Info, "Status 100 (opakujte objednávku)" + (string.IsNullOrWhiteSpace(orderConfirm.Header.ConfirmationNote) ? "" : " - " + orderConfirm.Header.ConfirmationNote), false);
+                return new OrderResult(order, OrderResultStatus.Unknown, "Status 100 (opakujte objednávku)" + (string.IsNullOrWhiteSpace(orderConfirm.Header.ConfirmationNote) ? "" : " - " + orderConfirm.Header.ConfirmationNote), false);
             // Any status other than 1, 2, 3 or 100 throws, which Send turns into a fatal result
             // and CheckStatus logs.
             default:
@@ -492,7 +490,7 @@ public class PrinolioCzHttp : CzechBaseProvider, IStockProvider, ICodeListProvid
         catch (Exception e)
         {
             Log.Error(e, "{Name}: Sending order failed", Name);
-            result = new OrderResult(order, OrderResultStatus.Fatal, "Chyba exportu: " + e.Message, false);
+            result = new OrderResult(order, OrderResultStatus.AppError, "Chyba exportu: " + e.Message, false);
         }
         return [result];
     }

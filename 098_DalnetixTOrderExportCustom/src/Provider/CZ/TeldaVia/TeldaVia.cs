@@ -58,7 +58,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.TeldaVia
             var customerStockId = CacheService.Get<Dictionary<string, Guid>>(CachePrefix + "_CustomerStocks");
             if (customerStockId == null)
             {
-                customerStockId = GetCustomers().Result.Join(DistributorTable.ET,
+                customerStockId = GetCustomers().Result.Join(Dalnetix.TOrder.Service.Contract.ET.Distributors.ET,
                     c => "PHOENIX_" + c.PrimaryStore.ToString().ToUpperInvariant(),
                     d => d.Key.Replace("MYTO", "VYSOKEMYTO"),
                     (c, d) => new { Key = c.Id, d.Id }).ToDictionary(x => x.Key, x => x.Id);
@@ -217,7 +217,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.TeldaVia
             catch (Exception e)
             {
                 Log.Error(e, Name + ": Sending order failed with error " + e.Message);
-                result = new OrderResult(order, OrderResultStatus.Error, $"Chyba exportu: {e.Message}");
+                result = new OrderResult(order, OrderResultStatus.Failed, $"Chyba exportu: {e.Message}");
             }
 
             return new[] { result };
@@ -233,13 +233,13 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.TeldaVia
 
             if (string.IsNullOrWhiteSpace(pharmacist))
             {
-                return new OrderResult(order, OrderResultStatus.Fail, "Nevyplněn lékárník");
+                return new OrderResult(order, OrderResultStatus.Failed, "Nevyplněn lékárník");
             }
 
             var missingPdkItem = order.Items.FirstOrDefault(i => string.IsNullOrWhiteSpace(i.Product.Ean));
             if (missingPdkItem != null)
             {
-                return new OrderResult(order, OrderResultStatus.Fail,
+                return new OrderResult(order, OrderResultStatus.Failed,
                     "Produkt {0} nemá vyplněn PDK kód, objednávka zamítnuta", missingPdkItem.Product.Name);
             }
 
@@ -247,7 +247,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.TeldaVia
             OrderResult result;
             List<Product> pinProducts = await GetProducts();
             List<ItemResult> cancelledItems = order.Items.Where(i => pinProducts.All(p => (p.PdkCode ?? "").TrimStart('0') != (i.Product.Ean ?? "").TrimStart('0')))
-                .Select(i => new ItemResult { Product = i.Product, Message = "Produkt nezaveden v číselníku", Status = ItemResultStatus.Fail, MissingAmount = (int)i.Amount, MissingFreeAmount = (int)i.FreePieces, SupportFreeAmount = true })
+                .Select(i => new ItemResult { Product = i.Product, Message = "Produkt nezaveden v číselníku", Status = ItemResultStatus.Failed, MissingAmount = (int)i.Amount, MissingFreeAmount = (int)i.FreePieces, SupportFreeAmount = true })
                 .ToList();
 
             var request = new OrderRequest
@@ -271,7 +271,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.TeldaVia
 
             if (!request.Items.Any())
             {
-                result = new OrderResult(order, OrderResultStatus.Ok);
+                result = new OrderResult(order, OrderResultStatus.Closed);
             }
             else
             {
@@ -287,7 +287,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.TeldaVia
         {
             if (defekt.Status != ResponseStatus.Ok)
             {
-                return new OrderResult(order, OrderResultStatus.Fail, defekt.ErrorMessage ?? defekt.StatusMessage);
+                return new OrderResult(order, OrderResultStatus.Failed, defekt.ErrorMessage ?? defekt.StatusMessage);
             }
 
             if (order.DistributorOrderNumber != defekt.OrderNumber)
@@ -299,26 +299,26 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.TeldaVia
 
             switch (defekt.OrderState)
             {
-                case OrderState.Accepted:
+                case OrderState.Accept:
                     if (defekt.Items is { Count: > 0 })
                     {
                         Log.Error("TeldaVia: Accepted order no: '{0}' should not contain Items in defekt!", defekt.OrderNumber);
                     }
-                    return new OrderResult(order, OrderResultStatus.Ok);
+                    return new OrderResult(order, OrderResultStatus.Closed);
                 case OrderState.Queue:
                     return new OrderResult(order, OrderResultStatus.Pending);
                 case OrderState.SendError:
-                    return new OrderResult(order, OrderResultStatus.Fail, "Chyba odesílání na straně distributora");
+                    return new OrderResult(order, OrderResultStatus.Failed, "Chyba odesílání na straně distributora");
                 case OrderState.CommunicationError:
-                    return new OrderResult(order, OrderResultStatus.Fail, "Chyba komunikace na straně distributora");
+                    return new OrderResult(order, OrderResultStatus.Failed, "Chyba komunikace na straně distributora");
                 case OrderState.Cancel:
-                    return new OrderResult(order, OrderResultStatus.Fail,
+                    return new OrderResult(order, OrderResultStatus.Failed,
                         "Objednávka stornována na straně distributora");
                 case OrderState.Defekt when defekt.StateMessage is { } &&
                                             defekt.StateMessage.ToLowerInvariant() == "kryta":
                     if (defekt.Items == null || defekt.Items.All(i => i.RejectedAmount == 0))
                     {
-                        return new OrderResult(order, OrderResultStatus.Ok);
+                        return new OrderResult(order, OrderResultStatus.Closed);
                     }
 
                     break;
@@ -336,7 +336,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.TeldaVia
                 if (item.CodeType != ProductCodeType.Pdk)
                 {
                     Log.Error("TeldaVia: Recieved {0} product code, PDK expected", item.CodeType);
-                    return new OrderResult(order, OrderResultStatus.Fail,
+                    return new OrderResult(order, OrderResultStatus.Failed,
                         "Obdržen neočekávaný typ kódu produktu: {0}. {1}", item.CodeType, OrderCanBeConfirmedWarning);
                 }
 
@@ -345,7 +345,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.TeldaVia
 
                 if (product == null)
                 {
-                    return new OrderResult(order, OrderResultStatus.Fail,
+                    return new OrderResult(order, OrderResultStatus.Failed,
                         "Obdržen neznámý kód produktu: {0}. {1}", item.ProductCode, OrderCanBeConfirmedWarning);
                 }
 
@@ -355,8 +355,8 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.TeldaVia
                         MissingAmount = item.RejectedAmount,
                         Product = product,
                         Status = true.Equals(item.RejectMessage?.Contains("blokov"))
-                            ? ItemResultStatus.Fail
-                            : ItemResultStatus.Reject,
+                            ? ItemResultStatus.Failed
+                            : ItemResultStatus.Failed,
                         Message = GetItemRejectTypeMessage(item.RejectedType)
                     };
 
@@ -368,7 +368,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.TeldaVia
                 results.Add(itemResult);
             }
 
-            var result = new OrderResult(order, OrderResultStatus.Ok, "{0}: {1}", Name, defekt.StateMessage);
+            var result = new OrderResult(order, OrderResultStatus.Closed, "{0}: {1}", Name, defekt.StateMessage);
             result.Items.AddRange(results);
             return result;
         }

@@ -55,7 +55,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES.Sicomeps
                         // rejected-voucher state. The rest stay in this order.
                         if (confirmedItems.Count != o.Items.Count)
                         {
-                            var invalidOrder = GenericOrderHandler.Clone(o, finalize: false);
+                            var invalidOrder = GenericOrderHandler.Clone(o, cloneItems: false);
                             invalidOrder.ParentOrderId = o.Id;
                             invalidOrder.Note = errorMessage;
                             invalidOrder.Items = confirmedItems;
@@ -72,7 +72,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES.Sicomeps
                             // When every item is rejected, the order goes to errors and is left
                             // out of the export.
                             o.Note = errorMessage;
-                            _handler.PerformAction(o, ExportAction.SendToErrors);
+                            _handler.PerformAction(o, ExportAction.FailedOrder);
                             continue;
                         }
                     }
@@ -84,7 +84,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES.Sicomeps
                         item.VoucherDate = DateTime.Today.ToUtcDate();
                     }
 
-                    _handler.SaveOrder(o, finalize: false);
+                    _handler.SaveOrder(o, saveHistory: false);
                 }
                 catch (Exception ex)
                 {

@@ -42,12 +42,12 @@ public class SynofenEmailProvider : BaseExportProvider
             {
                 Export(order);
                 HandleResult(new OrderResult
-                    { Order = order, Status = OrderResultStatus.Success });
+                    { Order = order, Status = OrderResultStatus.Exported });
             }
             catch (Exception ex)
             {
                 Log.Error(ex, ex.Message);
-                OrderHandler.PerformAction(order, ExportAction.Deactivate, ex.Message);
+                OrderHandler.PerformAction(order, ExportAction.FailedOrder, ex.Message);
             }
     }
 

@@ -1,9 +1,6 @@
 using Welvolor.SalesDataProcessor.Domain;
 using Welvolor.SalesDataProcessor.Domain.Dto;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
-using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders.Alliance;
-using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders.ConversionProviders;
-using Welvolor.SalesDataProcessor.Providers.Providers.PharmacyConversionProvider;
 using Welvolor.SalesDataProcessor.Service;
 using Welvolor.SalesDataProcessor.Service.Attributes;
 using Welvolor.SalesDataProcessor.Providers.Utils;

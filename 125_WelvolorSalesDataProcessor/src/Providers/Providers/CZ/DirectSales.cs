@@ -5,7 +5,6 @@ using Welvolor.SalesDataProcessor.Domain.Dto;
 using Welvolor.SalesDataProcessor.Providers;
 using Welvolor.SalesDataProcessor.Providers.Providers;
 using Welvolor.SalesDataProcessor.Service.Attributes;
-using Welvolor.SalesDataProcessor.Service.Utils;
 using Dalnetix.TOrder.Service.Contract;
 using dalnetix.Data.Sql;
 using System.Data.Common;

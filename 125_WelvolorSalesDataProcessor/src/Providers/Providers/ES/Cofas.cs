@@ -8,12 +8,8 @@ using System.Threading.Tasks;
 using Welvolor.SalesDataProcessor.Domain;
 using Welvolor.SalesDataProcessor.Domain.Dto;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
-using Welvolor.SalesDataProcessor.Providers.Providers.InputEncodingProviders;
-using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders.Alliance;
 using Welvolor.SalesDataProcessor.Providers.Utils;
 using Welvolor.SalesDataProcessor.Service.Attributes;
-using Dalnetix.Core.Utils;
-using Dalnetix.TOrder.Export.Custom.Objects;
 using Serilog;
 
 namespace Welvolor.SalesDataProcessor.Providers.Providers.ES

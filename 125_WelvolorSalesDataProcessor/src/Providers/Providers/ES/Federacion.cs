@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Welvolor.SalesDataProcessor.Domain;
 using Welvolor.SalesDataProcessor.Domain.Dto;
-using Welvolor.SalesDataProcessor.Providers.Providers.InputEncodingProviders;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
 using Welvolor.SalesDataProcessor.Service.Attributes;
 using Dalnetix.Core;

@@ -1,16 +1,13 @@
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Welvolor.Dalnetix.Common.Utils;
 using Welvolor.SalesDataProcessor.Domain;
 using Welvolor.SalesDataProcessor.Providers.Utils;
-using Welvolor.SalesDataProcessor.Providers.Utils.Product5000;
 using Dalnetix.Common;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.ET;
-using Dalnetix.Common.Utils;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.ServiceLocator;

@@ -1,5 +1,3 @@
-using Welvolor.SalesDataProcessor.Common.Log;
-using Welvolor.SalesDataProcessor.Providers.ProviderInterfaces;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
 using System;
 using System.Data;

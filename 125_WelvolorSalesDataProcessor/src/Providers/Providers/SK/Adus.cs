@@ -20,7 +20,7 @@ public class Adus : InputFileConverterProvider
         ProcessAsReader = false;
     }
 
-    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.InputFileInfo fileInfo, SalesInputRow row)
+    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo, SalesInputRow row)
     {
         IsDateValid(fileInfo.ReportFile, row.Date);
         base.CheckLine(fileInfo, row);
@@ -36,7 +36,7 @@ public class Adus : InputFileConverterProvider
             .ToArray();
     }
 
-    public override IEnumerable<SalesInputRow> ReadSales(Welvolor.SalesDataProcessor.Providers.InputFileInfo fileInfo)
+    public override IEnumerable<SalesInputRow> ReadSales(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo)
     {
         using var sr = new StreamReader(fileInfo.DownloadPath!);
         var headers = ParseLine(sr);

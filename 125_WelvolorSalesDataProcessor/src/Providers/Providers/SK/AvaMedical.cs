@@ -12,7 +12,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.SK;
 
 public class AvaMedical : InputFileConverterProvider
 {
-    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.InputFileInfo fileInfo, SalesInputRow row)
+    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo, SalesInputRow row)
     {
         IsDateValid(fileInfo.ReportFile, row.Date);
         base.CheckLine(fileInfo, row);
@@ -82,7 +82,7 @@ public class AvaMedical : InputFileConverterProvider
         return row;
     }
 
-    public override void PreProcess(Welvolor.SalesDataProcessor.Providers.InputFileInfo fileInfo)
+    public override void PreProcess(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo)
     {
         var book = ExcelUtil.Open(fileInfo.DownloadPath);
         // Only the first sheet is kept; the others are removed before the book is saved over the
@@ -133,7 +133,7 @@ public class AvaMedical : InputFileConverterProvider
         book.Close(true, fileInfo.DownloadPath);
     }
 
-    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.InputFileInfo fileInfo, SalesDataProcessor.Providers.Providers.InputFileProviders.StockInputRow row)
+    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo, SalesDataProcessor.Providers.Providers.InputFileProviders.StockInputRow row)
     {
         // Only month and year are compared with the month of sale; the day is ignored.
         if (row.Date.Month != ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale.Month || row.Date.Year != ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale.Year)

@@ -17,13 +17,13 @@ public class Dcx : InputFileConverterProvider
         ProcessAsReader = false;
     }
 
-    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.InputFileInfo fileInfo, SalesInputRow row)
+    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo, SalesInputRow row)
     {
         IsDateValid(fileInfo.ReportFile, row.Date);
         base.CheckLine(fileInfo, row);
     }
 
-    public override IEnumerable<SalesInputRow> ReadSales(Welvolor.SalesDataProcessor.Providers.InputFileInfo fileInfo)
+    public override IEnumerable<SalesInputRow> ReadSales(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo)
     {
         var sheet = ExcelUtil.OpenSheet(fileInfo.DownloadPath!);
         for (int row = 2; row <= sheet.Rows.Length; row++)

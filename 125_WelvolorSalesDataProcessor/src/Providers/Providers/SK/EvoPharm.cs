@@ -15,13 +15,13 @@ public class EvoPharm : InputFileConverterProvider
         ProcessAsReader = false;
     }
 
-    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.InputFileInfo fileInfo, SalesInputRow row)
+    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo, SalesInputRow row)
     {
         IsDateValid(fileInfo.ReportFile, row.Date);
         base.CheckLine(fileInfo, row);
     }
 
-    public override IEnumerable<SalesInputRow> ReadSales(Welvolor.SalesDataProcessor.Providers.InputFileInfo fileInfo)
+    public override IEnumerable<SalesInputRow> ReadSales(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo)
     {
         var dt = ExcelUtil.Read(fileInfo.DownloadPath!);
         // Fails at once when any listed header is missing.

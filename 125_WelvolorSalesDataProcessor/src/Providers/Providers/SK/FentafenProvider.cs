@@ -1,3 +1,4 @@
+using Welvolor.SalesDataProcessor.Domain;
 using Welvolor.SalesDataProcessor.Providers.Providers.CZ;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
 using System.Configuration.Provider;

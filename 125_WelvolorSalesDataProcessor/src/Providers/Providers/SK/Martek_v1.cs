@@ -1,3 +1,5 @@
+using Welvolor.SalesDataProcessor.Domain;
+using Welvolor.SalesDataProcessor.Domain.Dto;
 using System.Text.RegularExpressions;
 using Welvolor.SalesDataProcessor.Providers.Providers;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;

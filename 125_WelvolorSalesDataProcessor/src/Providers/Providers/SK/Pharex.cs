@@ -11,8 +11,6 @@ using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
 using Welvolor.SalesDataProcessor.Providers.Utils;
 using Welvolor.SalesDataProcessor.Service.Attributes;
 using Syncfusion.XlsIO;
-using Welvolor.SalesDataProcessor.Service.Providers.Providers.Common;
-using Welvolor.SalesDataProcessor.Service.Providers.Providers.XcClinics;
 using Serilog;
 
 namespace Welvolor.SalesDataProcessor.Providers.Providers.SK

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
 using Welvolor.SalesDataProcessor.Providers.Utils;
-using Welvolor.SalesDataProcessor.Service.Providers.Providers.Common;
 
 namespace Welvolor.SalesDataProcessor.Providers.Providers.SK
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data.Common;
 using Welvolor.SalesDataProcessor.Domain;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
-using Welvolor.SalesDataProcessor.Service.Providers.Providers.Common;
 using Welvolor.SalesDataProcessor.Service.Providers.Providers.SK;
 
 namespace Welvolor.SalesDataProcessor.Providers.Providers.SK

@@ -15,7 +15,6 @@ using Welvolor.SalesDataProcessor.Domain.Dto;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
 using Welvolor.SalesDataProcessor.Providers.Utils;
 using Welvolor.SalesDataProcessor.Service.Attributes;
-using Welvolor.SalesDataProcessor.Service.Providers.Providers.Common;
 using Welvolor.SalesDataProcessor.Service.Providers.Providers.SK;
 using Serilog;
 

@@ -1,6 +1,4 @@
-using Welvolor.SalesDataProcessor.Common.Log;
 using Welvolor.SalesDataProcessor.Domain;
-using Welvolor.SalesDataProcessor.Providers.ProviderInterfaces;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
 using Welvolor.SalesDataProcessor.Providers.Utils;
 using Welvolor.SalesDataProcessor.Service;

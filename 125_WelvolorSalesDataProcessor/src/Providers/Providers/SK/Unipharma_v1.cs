@@ -1,7 +1,5 @@
-using Welvolor.SalesDataProcessor.Common.Log;
 using Welvolor.SalesDataProcessor.Domain;
 using Welvolor.SalesDataProcessor.Domain.Dto;
-using Welvolor.SalesDataProcessor.Providers.ProviderInterfaces;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
 using Welvolor.SalesDataProcessor.Providers.Utils;
 using Welvolor.SalesDataProcessor.Service;

@@ -12,7 +12,7 @@ public class Ims : PL.Ims
     /// Turns the crosstab sheet into a pipe-separated text file with one line per district and
     /// product pair, then replaces the download with that file.
     /// </summary>
-    public override void PreProcess(SalesDataProcessor.Providers.InputFileInfo fileInfo)
+    public override void PreProcess(SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo)
     {
         var newFilename = Path.ChangeExtension(fileInfo.DownloadPath, ".txt");
         using var target = new StreamWriter(newFilename);

@@ -41,7 +41,7 @@ public class Alliance : InputFileConverterProvider
         return row;
     }
 
-    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.InputFileInfo fileInfo, SalesInputRow row)
+    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo, SalesInputRow row)
     {
         // There is no place code column here, so the code is built from the pharmacy fields read
         // above and must come after ReadNextLine has filled them.

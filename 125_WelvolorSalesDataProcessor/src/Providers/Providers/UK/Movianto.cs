@@ -45,7 +45,7 @@ public class Movianto : InputFileConverterProvider
         return row;
     }
 
-    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.InputFileInfo fileInfo, SalesInputRow row)
+    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo, SalesInputRow row)
     {
         row.Date = ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale;
         row.Pharmacy.PlaceCode = row.Pharmacy.GenerateUniquePlaceCode();

@@ -46,7 +46,7 @@ public class Tps : InputFileConverterProvider
         return row;
     }
 
-    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.InputFileInfo fileInfo, SalesInputRow row)
+    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo, SalesInputRow row)
     {
         row.Date = ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale;
         // Set after the date and before the base check so that the base check sees a filled place

@@ -44,7 +44,7 @@ public class Udg : InputFileConverterProvider
         return row;
     }
 
-    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.InputFileInfo fileInfo, SalesInputRow row)
+    public override void CheckLine(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo, SalesInputRow row)
     {
         row.Date = ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale;
         row.Pharmacy.PlaceCode = row.Pharmacy.GenerateUniquePlaceCode();

@@ -1,8 +1,6 @@
 using Welvolor.SalesDataProcessor.Providers.Providers;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
 using System.Collections.Generic;
-using Welvolor.SalesDataProcessor.Service.Managers;
-using Syncfusion.XlsIO.Parser.Biff_Records;
 
 namespace Welvolor.SalesDataProcessor.Service.Providers.Providers.CZ
 {

@@ -8,6 +8,7 @@ using Welvolor.SalesDataProcessor.Providers.Providers;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
 using dBASE.NET;
 using Dalnetix.Common.Domain;
+using Distributor = Welvolor.SalesDataProcessor.Domain.Distributor;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using NHibernate.Linq;

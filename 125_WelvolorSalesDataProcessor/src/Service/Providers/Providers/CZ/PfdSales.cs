@@ -2,6 +2,7 @@ using Welvolor.SalesDataProcessor.Domain;
 using Welvolor.SalesDataProcessor.Providers.Providers;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
 using Dalnetix.Common.Domain;
+using Distributor = Welvolor.SalesDataProcessor.Domain.Distributor;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Core.Dao;

@@ -1,4 +1,3 @@
-using Welvolor.SalesDataProcessor.Providers.Exceptions;
 using Welvolor.SalesDataProcessor.Providers.Providers;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
 using Welvolor.SalesDataProcessor.Providers.Utils;

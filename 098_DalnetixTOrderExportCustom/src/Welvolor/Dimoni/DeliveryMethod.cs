@@ -1,0 +1,12 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Welvolor.Dimoni
+{
+    [Serializable]
+    public class DeliveryMethod
+    {
+        [XmlAttribute]
+        public string code { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Welvolor.SalesDataProcessor.Domain.Dto
+{
+    public class ResolveResult
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Welvolor.SalesDataProcessor.Domain
+{
+    public class TempInstitution
+    {
+    }
+}

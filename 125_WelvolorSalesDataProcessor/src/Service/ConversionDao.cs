@@ -1,0 +1,6 @@
+namespace Welvolor.SalesDataProcessor.Service
+{
+    public class ConversionDao
+    {
+    }
+}
