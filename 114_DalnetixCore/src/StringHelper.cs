@@ -29,7 +29,7 @@ public static partial class StringHelper
     /// with it is joined with following columns until one ends with it, so quoted fields may
     /// contain the separator. Example: "\"a;b\";c" gives ["a;b", "c"].
     /// </summary>
-    public static string?[] SplitAndTrim(string line, char? delimiter = null, char columnDelimiter = ';')
+    public static string?[] SplitAndTrim(this string line, char? delimiter = null, char columnDelimiter = ';')
     {
         var columns = line.Split(columnDelimiter);
         if (delimiter != null)
@@ -138,18 +138,18 @@ public static partial class StringHelper
         return headerPositions;
     }
     
-    public static List<Dictionary<string,string>> ParseFile(string srcFile, char? delimiter, params string[] expectedColumns)
+    public static List<Dictionary<string,string>> ParseFile(this string srcFile, char? delimiter, params string[] expectedColumns)
     {
         return ParseFile(srcFile, delimiter, ';', null, expectedColumns);
     }
 
-    public static List<Dictionary<string,string>> ParseFile(string srcFile, char? delimiter, 
+    public static List<Dictionary<string,string>> ParseFile(this string srcFile, char? delimiter, 
         Encoding? encoding, params string[] expectedColumns)
     {
         return ParseFile(srcFile, delimiter, ';', encoding, expectedColumns);
     }
 
-    public static List<Dictionary<string, string>> ParseFile(string srcFile, char? delimiter, char columnDelimiter = ';', 
+    public static List<Dictionary<string, string>> ParseFile(this string srcFile, char? delimiter, char columnDelimiter = ';', 
         params string[] expectedColumns)
     {
         return ParseFile(srcFile, delimiter, columnDelimiter, null, expectedColumns);
@@ -160,7 +160,7 @@ public static partial class StringHelper
     /// Without expectedColumns all header names are used, minus a trailing empty one left by a line
     /// ending in the separator.
     /// </summary>
-    public static List<Dictionary<string, string>> ParseFile(string srcFile, char? delimiter, char columnDelimiter,
+    public static List<Dictionary<string, string>> ParseFile(this string srcFile, char? delimiter, char columnDelimiter,
         Encoding? encoding, params string[] expectedColumns)
     {
         var result = new List<Dictionary<string, string>>();

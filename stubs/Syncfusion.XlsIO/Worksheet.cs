@@ -8,7 +8,7 @@ using ClosedXML.Excel;
 
 namespace Syncfusion.XlsIO
 {
-    public interface IWorksheet
+    public interface IWorksheet : ITabSheet
     {
         string Name { get; set; }
 

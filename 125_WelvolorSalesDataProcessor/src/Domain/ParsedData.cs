@@ -12,6 +12,7 @@ namespace Welvolor.SalesDataProcessor.Domain
         public virtual ReportFile ReportFile { get; set; }
         public virtual int? DalnetixProductId { get; set; }
         public virtual TempProduct TempProduct { get; set; }
+        public virtual TempInstitution TempInstitution { get; set; }
         public virtual DateTime Date { get; set; }
     }
 }

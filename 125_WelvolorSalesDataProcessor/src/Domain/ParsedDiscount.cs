@@ -12,6 +12,5 @@ namespace Welvolor.SalesDataProcessor.Domain
         public virtual int Amount { get; set; }
         public virtual decimal? Discount { get; set; }
         public virtual string SheetName { get; set; }
-        public virtual TempInstitution TempInstitution { get; set; }
     }
 }

@@ -26,6 +26,5 @@ namespace Welvolor.SalesDataProcessor.Domain
         public virtual string Batch { get; set; }
         public virtual DateTime? ExpiryDate { get; set; }
         public virtual string Ico { get; set; }
-        public virtual TempInstitution TempInstitution { get; set; }
     }
 }

@@ -10,11 +10,10 @@ namespace Welvolor.SalesDataProcessor.Domain
         public virtual int? ToMarket { get; set; }
         public virtual int? InMarket { get; set; }
         public virtual int? OutMarket { get; set; }
-        public virtual int Stock { get; set; }
+        public virtual int? Stock { get; set; }
         public virtual Guid? PharmacyId { get; set; }
         public virtual string Batch { get; set; }
         public virtual DateTime? ExpiryDate { get; set; }
         public virtual DistributorBranch DistributorBranch { get; set; }
-        public virtual TempInstitution TempInstitution { get; set; }
     }
 }

@@ -1,6 +1,17 @@
+using System;
+
 namespace Welvolor.SalesDataProcessor.Domain
 {
-    public class ReportFile
+    /// <summary>
+    /// A report file with its content.
+    /// </summary>
+    public class ReportFile : ReportFileNoContent
     {
+        public virtual byte[] Content { get; set; }
+
+        /// <summary>
+        /// The units of the file counted for export; worked out when files are listed, not stored.
+        /// </summary>
+        public virtual long UnitsForExport { get; set; }
     }
 }

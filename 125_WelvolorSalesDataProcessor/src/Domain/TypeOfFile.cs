@@ -15,6 +15,8 @@ namespace Welvolor.SalesDataProcessor.Domain
         TrackStock,
         Address,
         Pharmacy,
+        Pharmacy_Sales,
+        Pharmacy_Stock,
         ProductFile,
         Direct,
         Dislocation,

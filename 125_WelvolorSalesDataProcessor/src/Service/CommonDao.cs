@@ -242,7 +242,7 @@ namespace Welvolor.SalesDataProcessor.Service
             var emailList = environment.NotificationEmails?.Split(';', StringSplitOptions.RemoveEmptyEntries).ToList() ?? new List<string>();
             if (environment.NotificationRoleGroupId != null)
             {
-                var usrD = Dalnetix.Core.ServiceLocator.Locator.Get<IUserDao>("UserDao");
+                var usrD = global::Dalnetix.Core.ServiceLocator.Locator.Get<IUserDao>("UserDao");
                 emailList.AddRange(usrD.GetUsers(environment.NotificationRoleGroupId.Value).Select(u => u.Email).Distinct().Where(em => !string.IsNullOrWhiteSpace(em)));
             }
             if (emailList.Count == 0) return;
@@ -251,7 +251,7 @@ namespace Welvolor.SalesDataProcessor.Service
             var branches = await _session.Query<ReportFile>().Where(f => f.FileType == TypeOfFile.Sales && f.ProcessState == ProcessStateType.Acknowledged && f.DateOfSale <= period.DateTo && f.LastDateOfSale >= period.DateFrom).Select(f => f.DistributorBranch.Name).OrderBy(n => n).Distinct().ToListAsync(cancellationToken);
             var branchesString = string.Join(", ", branches);
 
-            var repository = TelsaVio.Data.Sql.OrgUnitDO.Instance.List(TelsaVio.Core.Values.OrgUnitVO.OrgUnitType.Company).FirstOrDefault()?.OrgUnitName;
+            var repository = TelsaVio.Data.Sql.OrgUnitDO.Instance.List(TelsaVio.Core.Values.OrgUnitVO.OrgUnitType.Organization).FirstOrDefault()?.OrgUnitName;
 
             var message = new MimeMessage();
             message.From.Add(MimeKit.InternetAddress.Parse("Sales Data <noreply@sales-data.example>"));
@@ -388,7 +388,7 @@ Tým PRIVONOR"
 
         public MemoryStream GenerateExcelReport(Period period, CancellationToken cancellationToken)
         {
-            var sqlQuery = Dalnetix.Core.StringHelper.ReadResource(typeof(CommonDao).Assembly, "Scripts.EmailNotificationScript.sql");
+            var sqlQuery = global::Dalnetix.Core.StringHelper.ReadResource(typeof(CommonDao).Assembly, "Scripts.EmailNotificationScript.sql");
             DataSet ds;
             try
             {

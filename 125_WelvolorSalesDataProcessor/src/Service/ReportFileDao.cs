@@ -623,7 +623,7 @@ public class ReportFileDao
         DateTime lastDateOfSale, DistributorBranch branch, string changeUser, CancellationToken cancellationToken)
     {
         var converter =
-            InputFileConverterProvider.Create(branch.ProviderClass, dao: this);
+            InputFileConverterProvider.Create(branch.ProviderClass, null, null, this);
 
         using var trn = _session.BeginTransaction();
         try

@@ -54,7 +54,7 @@ namespace Welvolor.SalesDataProcessor.Service
             // Only branches with both EmailSubject and SalesFile set are expected to deliver sales
             // files.
             var branches = await CommonDao.ListBranches().Where(b => b.EmailSubject != null && b.SalesFile != null).Select(b => b.Id).ToListAsync(cancellationToken);
-            var doneFiles = await ReportFileDao.List(period.DateFrom, period.DateTo).Where(f => f.FileType == (int)TypeOfFile.Sales && branches.Contains(f.DistributorBranch.Id)).Select(f => new { f.DateOfSale, f.LastDateOfSale, Id = f.DistributorBranch.Id }).ToListAsync(cancellationToken);
+            var doneFiles = await ReportFileDao.List(period.DateFrom, period.DateTo).Where(f => f.FileType == TypeOfFile.Sales && branches.Contains(f.DistributorBranch.Id)).Select(f => new { f.DateOfSale, f.LastDateOfSale, Id = f.DistributorBranch.Id }).ToListAsync(cancellationToken);
 
             // Every day from DateFrom to DateTo inclusive must be covered by some file of each
             // branch; a file may span several days via DateOfSale to LastDateOfSale.

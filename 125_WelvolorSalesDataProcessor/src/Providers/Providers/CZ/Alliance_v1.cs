@@ -297,7 +297,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.CZ
 							case "Datum" or "DATUM":
 								var date = ConvertCzechDate(raw[column]);
 								exists =
-									IsDateValid(PeriodType.Month, fileInfo.ReportFile.DateOfSale, date);
+									IsDateValid(PeriodType.Monthly, fileInfo.ReportFile.DateOfSale, date);
 								break;
 							case "SEZNAM":
 								if (string.IsNullOrEmpty(strValue)) continue;

@@ -38,8 +38,8 @@ public partial class Phoenix_v1 : InputFileConverterProvider
 
         // && binds tighter than ||, so every SALES file turns reader mode off, but STOCK_ALL only
         // does when the original name ends in lowercase ".csv".
-        if (fileInfo.ReportFile.FileType == TypeOfFile.SALES ||
-            fileInfo.ReportFile.FileType == TypeOfFile.STOCK_ALL && Path.GetExtension(fileInfo.ReportFile.OriginalFilename) == ".csv")
+        if (fileInfo.ReportFile.FileType == TypeOfFile.Sales ||
+            fileInfo.ReportFile.FileType == TypeOfFile.StockAll && Path.GetExtension(fileInfo.ReportFile.OriginalFilename) == ".csv")
         {
             ProcessAsReader = false;
         }
@@ -251,10 +251,10 @@ public partial class Phoenix_v1 : InputFileConverterProvider
     {
         switch (fileInfo.ReportFile.FileType)
         {
-            case TypeOfFile.DISCOUNT:
+            case TypeOfFile.Discount:
                 PreProcessDiscount(fileInfo);
                 break;
-            case TypeOfFile.STOCK_ALL:
+            case TypeOfFile.StockAll:
                 PreProcessStock(fileInfo);
                 break;
         }

@@ -50,7 +50,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.CZ
 
         public override IEnumerable<SalesInputRow> ReadSales(InputFileInfo fileInfo)
         {
-            return DbfUtil.Read(fileInfo.DownloadPath, PopulateSalesRow);
+            return DbfUtil.Read<SalesInputRow>(fileInfo.DownloadPath, PopulateSalesRow);
         }
 
         private void PopulateSalesRow(string fieldName, object val, SalesInputRow parsed)

@@ -30,7 +30,7 @@ public class CentroFarmaceutico : BaseSpanishProvider
         {
             if (order.Errors.Any())
             {
-                throw new ProviderException(String.Join(Environment.NewLine, order.Errors.Distinct()));
+                throw new ProviderException(String.Join(System.Environment.NewLine, order.Errors.Distinct()));
             }
 
             foreach (var fedItem in order.Items)
@@ -54,7 +54,7 @@ public class CentroFarmaceutico : BaseSpanishProvider
 
     protected override int? GetMappedProductId(Distributor distributor, DateTime date, String code, String name)
     {
-        return ZalrolinEsHelper.FindProduct(code, ProductIdentifierType.CnCode)?.SalesId;
+        return ZalrolinEsHelper.FindProduct(code, ProductIdentifierType.Code)?.SalesId;
     }
 
     protected override async Task<ReportFile> IsValidImportFile(ResolveResult file, DistributorBranch branch, CancellationToken cancellationToken)

@@ -74,7 +74,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.ES
             return result[0];
         }
 
-        private static readonly Lazy<Guid> BussinessAddressType = new Lazy<Guid>(() => AbstractEnumerationTable<AddressTypes, DramerexTypeDto>.ET.FindByEnum(AddressTypes.AddressTypeEnum.Bussiness).Id);
+        private static readonly Lazy<Guid> BussinessAddressType = new Lazy<Guid>(() => AbstractEnumerationTable<AddressTypes, DramerexTypeDto>.ET.FindByEnum(AddressTypes.AddressTypeEnum.Company).Id);
 
         private static readonly Lazy<DramerexTypeDto> InstitutionType = new Lazy<DramerexTypeDto>(() => AbstractEnumerationTable<InstitutionTypes, DramerexTypeDto>.ET["FAR"]);
 

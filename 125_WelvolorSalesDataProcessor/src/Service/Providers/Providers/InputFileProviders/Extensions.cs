@@ -49,7 +49,7 @@ namespace Welvolor.SalesDataProcessor.Service.Providers.Providers.InputFileProvi
                 }
                 catch (Exception ex)
                 {
-                    fileInfo.AppendError(ex, parsed);
+                    fileInfo.AppendError(ex, new[] { parsed });
                     continue;
                 }
 
@@ -76,7 +76,7 @@ namespace Welvolor.SalesDataProcessor.Service.Providers.Providers.InputFileProvi
                }
                catch (Exception ex)
                {
-                    fileInfo.AppendError(ex, parsed);
+                    fileInfo.AppendError(ex, new[] { parsed });
                     continue;
                }
 

@@ -9,7 +9,7 @@ namespace Welvolor.SalesDataProcessor.Service.Providers.Providers.SK;
 internal static class SlovakCodeMapper
 {
 	private static readonly Lazy<IHibernateDaoSupportImpl> Dao = new(() =>
-		Dalnetix.Core.ServiceLocator.Locator.Get<IHibernateDaoSupportImpl>("HibernateDaoSupportImpl"));
+		global::Dalnetix.Core.ServiceLocator.Locator.Get<IHibernateDaoSupportImpl>("HibernateDaoSupportImpl"));
 
 	/// <summary>
 	/// Returns an id only when exactly one active institution has this code; zero or several
