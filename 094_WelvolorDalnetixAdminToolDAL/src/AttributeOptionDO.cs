@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using Welvolor.Dalnetix.AdminTool.VO.DataImport;
+using DataRow = System.Data.DataRow;
 using Microsoft.Data.SqlClient;
 
 namespace Welvolor.Dalnetix.AdminTool.DAL

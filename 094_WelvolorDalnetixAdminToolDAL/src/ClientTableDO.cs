@@ -5,6 +5,8 @@ using Welvolor.Dalnetix.AdminTool.VO;
 using Welvolor.Dalnetix.AdminTool.VO.Administration;
 using System.Data;
 using Welvolor.Dalnetix.AdminTool.VO.DataImport;
+using DataRow = System.Data.DataRow;
+using DataTable = System.Data.DataTable;
 using System.Data.Common;
 
 namespace Welvolor.Dalnetix.AdminTool.DAL

@@ -1,5 +1,6 @@
 using Welvolor.Dalnetix.AdminTool.VO;
 using Welvolor.Dalnetix.AdminTool.VO.DataImport;
+using DataRow = System.Data.DataRow;
 using Microsoft.Data.SqlClient;
 using System;
 using System.Collections.Generic;
@@ -234,7 +235,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
                         case "STATUS_0630": vo.Status = (JobStatus)Enum.Parse(typeof(JobStatus), (string)pReader[co]); continue;
                         // Template is created by whichever of its two columns comes first, so id
                         // and key end up on the same object.
-                        case "ID_0600_IMPORTTEMPLATE": if (vo.Template == null) vo.Template = new ImportTemplateVO(); vo.Template.Id = (Int32?)pReader[co]; continue;
+                        case "ID_0600_IMPORTTEMPLATE": if (vo.Template == null) vo.Template = new ImportTemplateVO(); vo.Template.Id = (Int32)pReader[co]; continue;
                         case "KEY_0600": if (vo.Template == null) vo.Template = new ImportTemplateVO(); vo.Template.Key = (string)pReader[co]; continue;
                         case "ID_0090_USER": vo.User = new UserVO((Int32?)pReader[co]); continue;
                         case "FILE_0630": vo.File = (byte[])pReader[co]; continue;

@@ -1,4 +1,5 @@
 using Welvolor.Dalnetix.AdminTool.VO.DataImport;
+using DataRow = System.Data.DataRow;
 using Microsoft.Data.SqlClient;
 using System;
 using System.Collections.Generic;

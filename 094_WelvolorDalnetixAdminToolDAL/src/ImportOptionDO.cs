@@ -1,5 +1,6 @@
 using Welvolor.Dalnetix.AdminTool.VO;
 using Welvolor.Dalnetix.AdminTool.VO.DataImport;
+using DataRow = System.Data.DataRow;
 using Microsoft.Data.SqlClient;
 using System;
 using System.Collections.Generic;

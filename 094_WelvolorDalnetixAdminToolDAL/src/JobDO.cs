@@ -5,7 +5,7 @@ using System.Data.Common;
 using Microsoft.Data.SqlClient;
 using TelsaVio.Data.Sql;
 using Welvolor.Dalnetix.AdminTool.VO;
-using com.ex_is.memphis.Notifications;
+using welvolor.dalnetix.Core.Objects.StaticLists;
 
 namespace Welvolor.Dalnetix.AdminTool.DAL
 {
@@ -511,11 +511,11 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
             jobVO.ReasonDescription = pReader[ColumnNameReasonDescription] as string;
 
             // The status is stored as a Guid. It is mapped to a shared status object through
-            // JobStatusVO.Instance, not loaded from this row.
+            // the JobStatusVO static list, not loaded from this row.
             Guid? _jobId = (Guid?)pReader[ColumnNameJobStatus];
             // Both conditions test the same thing, so this only guards against a null status id.
             if(_jobId != null && _jobId.HasValue)
-                jobVO.JobStatus = JobStatusVO.Instance.GetItemById(_jobId.Value);
+                jobVO.JobStatus = DramerexTypeSL<JobStatusVO>.Instance.GetItemById(_jobId.Value);
 
             jobVO.Priority = (int?)pReader[ColumnNamePriority];
             jobVO.PersonForTypeName = pReader[ColumnNamePersonForTypeName] == DBNull.Value ? null : (string)pReader[ColumnNamePersonForTypeName];

@@ -4,8 +4,6 @@ using System.Data.Common;
 using System.Linq;
 using Microsoft.Data.SqlClient;
 using System.Collections.Generic;
-using PRIVONOR.Dalnetix.Server.Common;
-using PRIVONOR.Dalnetix.Prileren.SQL;
 using Welvolor.Dalnetix.AdminTool.VO;
 
 namespace Welvolor.Dalnetix.AdminTool.DAL

@@ -1,9 +1,6 @@
 using System;
-using PRIVONOR.Garladex.XP;
-using PRIVONOR.Dalnetix.Prileren.SQL;
 using Welvolor.Dalnetix.AdminTool.VO;
 using System.Data.Common;
-using PRIVONOR.Dalnetix.Server.Common;
 using System.Data;
 
 namespace Welvolor.Dalnetix.AdminTool.DAL
