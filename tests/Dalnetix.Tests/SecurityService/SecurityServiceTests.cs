@@ -84,3 +84,69 @@ public class SecurityServiceTests
         Assert.False(check.Process(new Dictionary<string, string>(), new FilterContext { Username = "shared@x.example" }));
     }
 }
+
+public class SecurityServiceClassTests
+{
+    private static readonly RoleDto ViewNotes = new() { Id = Guid.NewGuid(), Name = "All.Notes.View", ApplicationKey = "All", SectionKey = "Notes", ActionKey = "View" };
+    private readonly WinIdentityStorage _storage = new();
+    private readonly Guid _me = Guid.NewGuid();
+
+    public SecurityServiceClassTests()
+    {
+        TestLocator.Register(new Dalnetix.Security.Service.Contract.ET.Roles { Cache = new DictCache(), DataAdapter = new ListAdapter<RoleDto>(ViewNotes) });
+        TestLocator.Register(new Dalnetix.Security.Service.Contract.ET.UserRoles
+        {
+            Cache = new DictCache(),
+            DataAdapter = Fake.Of<Dalnetix.EnumerationTables.IDictionaryDataAdapter<string, IList<RoleDto>>>(("Get", a => (string)a[0] == "jdoe" ? new List<RoleDto> { ViewNotes } : null))
+        });
+        _storage.Set(new UserDto(_me) { Login = "jdoe" });
+    }
+
+    [Fact]
+    public void Authenticate_runs_the_filters_in_order_until_one_refuses()
+    {
+        var seen = new List<string>();
+        IAuthenticationFilter Filter(string name, bool ok) => Fake.Of<IAuthenticationFilter>(("Process", a =>
+        {
+            seen.Add(name + ":" + ((FilterContext)a[1]).Scenario);
+            return ok;
+        }));
+        var service = new Dalnetix.Security.Service.SecurityService { AuthenticationFilters = [Filter("a", true), Filter("b", false), Filter("c", true)] };
+
+        var refused = service.Authenticate("jdoe", "pw", null, AuthenticationScenario.PasswordReset);
+        service.AuthenticationFilters = [Filter("a", true)];
+        var passed = service.Authenticate("jdoe", "pw", null);
+
+        Assert.Equal((false, AuthenticationResultCode.InvalidCredentials), (refused.IsAuthenticated, refused.ResultCode));
+        Assert.Equal((true, AuthenticationResultCode.Success), (passed.IsAuthenticated, passed.ResultCode));
+        Assert.Equal(["a:PasswordReset", "b:PasswordReset", "a:Login"], seen);
+    }
+
+    [Fact]
+    public void Roles_of_the_current_user_are_matched_by_code()
+    {
+        var service = new Dalnetix.Security.Service.SecurityService { IdentityStorage = _storage };
+
+        Assert.True(service.IsUserInRole("All.Notes.View"));
+        Assert.False(service.IsUserInRole("All.Notes.Edit"));
+        Assert.Equal([ViewNotes], service.HasRoles(["all.notes.view", "Other"]));
+        service.LogOut();
+        Assert.False(service.IsUserInRole("All.Notes.View"));
+        Assert.Throws<UnauthorizedAccessException>(() => service.HasRoles(["All.Notes.View"]));
+    }
+
+    [Fact]
+    public void Data_owner_rights_are_asked_for_the_context_user_once_and_then_cached()
+    {
+        var owner = Guid.NewGuid();
+        var other = Guid.NewGuid();
+        var users = Fake.Of<IUserDao>(("GetDataOwners", a => (Guid)a[1] == owner && (Guid)a[2] == other ? new List<DataOwner> { new() } : new List<DataOwner>()));
+        var service = new Dalnetix.Security.Service.SecurityService { IdentityStorage = _storage, Entitlements = new Entitlements { UserDao = users }, RightsCache = new RightsObjectCache() };
+
+        Assert.True(service.IsAuthorized("All.Notes.View", owner, AuthorizationContext.CreateWithUser(other)));
+        Assert.True(service.IsAuthorized("All.Notes.View", owner, AuthorizationContext.CreateWithUser(other)));
+        Assert.False(service.IsAuthorized("All.Notes.View", owner, null));
+        Assert.False(service.IsAuthorized("No.Such.Role", owner, null));
+        Assert.Equal(2, Fake.Get(users).Calls.Count);
+    }
+}
