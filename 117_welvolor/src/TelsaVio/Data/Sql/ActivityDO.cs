@@ -14,7 +14,6 @@ using Dalnetix.Core.Values;
 using Dalnetix.Core;
 using System.Data.Common;
 using System.Threading.Tasks;
-using Dalnetix.Core.Values.Targets;
 using welvolor.dalnetix.Data.Sql;
 using welvolor.dalnetix.Core.Values.SearchConfig;
 
@@ -55,13 +54,13 @@ namespace TelsaVio.Data.Sql
                     return ActivityVO.ActivityTimeRangeType.Day;
 
                 case "M":
-                    return ActivityVO.ActivityTimeRangeType.MoreDays;
+                    return ActivityVO.ActivityTimeRangeType.Morning;
 
                 case "A":
-                    return ActivityVO.ActivityTimeRangeType.AllDay;
+                    return ActivityVO.ActivityTimeRangeType.Afternoon;
 
                 default:
-                    return ActivityVO.ActivityTimeRangeType.Current;
+                    return ActivityVO.ActivityTimeRangeType.Custom;
             }
         }
 
@@ -72,10 +71,10 @@ namespace TelsaVio.Data.Sql
                 case ActivityVO.ActivityTimeRangeType.Day:
                     return "D";
 
-                case ActivityVO.ActivityTimeRangeType.MoreDays:
+                case ActivityVO.ActivityTimeRangeType.Morning:
                     return "M";
 
-                case ActivityVO.ActivityTimeRangeType.AllDay:
+                case ActivityVO.ActivityTimeRangeType.Afternoon:
                     return "A";
 
                 default:
@@ -98,7 +97,7 @@ namespace TelsaVio.Data.Sql
                     return ActivityVO.ActivityReportStatus.NotCompleted;
 
                 default:
-                    return ActivityVO.ActivityReportStatus.None;
+                    return ActivityVO.ActivityReportStatus.Unknown;
             }
         }
 
@@ -266,7 +265,7 @@ namespace TelsaVio.Data.Sql
                                 ? ActivityVO.ActivityReportStatus.NotCompleted
                                 : (int) dr[c] == 4
                                     ? ActivityVO.ActivityReportStatus.Completed
-                                    : ActivityVO.ActivityReportStatus.None;
+                                    : ActivityVO.ActivityReportStatus.Unknown;
                             break;
 
                         case "ID_0301":
@@ -546,11 +545,11 @@ namespace TelsaVio.Data.Sql
 
                     // The referenced object is filled with its base fields, using the group worked
                     // out from the referenced object's type.
-                    if (vO.ReferencedObjectTypeGroup == TypeVO.TypeGroup.Person)
+                    if (vO.ReferencedObjectTypeGroup == TypeVO.TypeGroup.Persons)
                     {
                         PersonDO.Instance.populateVO((PersonVO)vO.ReferencedObject, dr, true);
                     }
-                    else if (vO.ReferencedObjectTypeGroup == TypeVO.TypeGroup.Institution)
+                    else if (vO.ReferencedObjectTypeGroup == TypeVO.TypeGroup.Institutions)
                     {
                         InstitutionDO.Instance.populateVO(vO.ReferencedObject as InstitutionVO, dr, true);
                     }
@@ -726,18 +725,18 @@ namespace TelsaVio.Data.Sql
             switch (status)
             {
                 case 0:
-                    pActivity.ReportStatus = ActivityVO.ActivityReportStatus.None;
+                    pActivity.ReportStatus = ActivityVO.ActivityReportStatus.Unknown;
                     pResult = null;
                     break;
                 case 1:
-                    pActivity.ReportStatus = ActivityVO.ActivityReportStatus.Missing;
+                    pActivity.ReportStatus = ActivityVO.ActivityReportStatus.NotRequired;
                     pResult = null;
                     break;
                 case 2:
                     // For NotStarted, a new result is built. Its questionnaire comes from output
                     // parameter 3, and the second result table lists the questionnaires the user
                     // can choose from.
-                    pActivity.ReportStatus = ActivityVO.ActivityReportStatus.NotStarted;
+                    pActivity.ReportStatus = ActivityVO.ActivityReportStatus.Required;
                     pResult = new StdQnrResultVO();
                     pResult.StdQuestionaire = new StdQuestionaireVO((Guid)param[3].Value);
                     foreach (DataRow row in ds.Tables[1].Rows)
@@ -1016,7 +1015,7 @@ namespace TelsaVio.Data.Sql
 
             //activity state columns
             var stateTypes = string.Join(",",
-             usedFields.Where(f=>f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.ACTIVITY_STATE)
+             usedFields.Where(f=>f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.ActivityState)
                  .Select(f=>f.Key.Replace("ACTSTATE_", "")));
             param.Add(SqlHelper.createSqlParameter("@StateColumns", SqlDbType.NVarChar, stateTypes));
             
@@ -1027,7 +1026,7 @@ namespace TelsaVio.Data.Sql
 
             //profile columns
             var queryProfileCols = 
-                usedFields.Where(f => f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.PROFILE_DF)
+                usedFields.Where(f => f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.DynField)
                 .Select(f=> new Guid(f.Key.Replace("DF_", "")));
             var allProfileCols = BaseDO.buildIdListSQL(queryProfileCols,false);
 
@@ -1042,8 +1041,8 @@ namespace TelsaVio.Data.Sql
 
             // Basic fields are everything except profile and state fields, because those two are
             // sent through their own parameters.
-            List<string> basicFields = usedFields.Where(f => f.MainFieldType != SearchConfigFieldVO.AsociatedFieldType.PROFILE_DF
-                                                             && f.MainFieldType != SearchConfigFieldVO.AsociatedFieldType.ACTIVITY_STATE)
+            List<string> basicFields = usedFields.Where(f => f.MainFieldType != SearchConfigFieldVO.AsociatedFieldType.DynField
+                                                             && f.MainFieldType != SearchConfigFieldVO.AsociatedFieldType.ActivityState)
                 .Select(x => x.Key).ToList();
 
             param.Add(SqlHelper.createSqlParameter("@BasicFields", SqlDbType.VarChar, string.Join(",", basicFields)));
@@ -1146,7 +1145,7 @@ namespace TelsaVio.Data.Sql
             // prefix.
             var queryProfileCols = 
                 pSearchConfig.Fields.Where(f => !f.Hidden 
-                    && f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.PROFILE_DF)
+                    && f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.DynField)
                 .Select(f=> new Guid(f.Key.Replace("DF_", "")));
             var allProfileCols = BaseDO.buildIdListSQL(queryProfileCols,false);
 
@@ -1154,7 +1153,7 @@ namespace TelsaVio.Data.Sql
 
             var stateTypes = string.Join(",",
                 pSearchConfig.Fields.Where(f => 
-                    !f.Hidden && f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.ACTIVITY_STATE)
+                    !f.Hidden && f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.ActivityState)
                     .Select(f=>f.Key.Replace("ACTSTATE_", "")));
             parameters.Add(SqlHelper.createSqlParameter("@StateColumns", SqlDbType.NVarChar, stateTypes));
 

@@ -105,6 +105,28 @@ namespace TelsaVio.Data.Sql{
         public BaseDO(){
             }
 
+		#region Command helpers
+
+		/// <summary>
+		/// Timeout, in seconds, of the stored procedure calls of the derived data objects.
+		/// </summary>
+		protected const int COMMAND_TIMEOUT = SqlHelper.CommandTimeout;
+		protected const int SQL_COMMAND_DEFAULT_TIMEOUT = SqlHelper.CommandTimeout;
+
+		protected static SqlParameter createSqlParameter(string paramName, SqlDbType paramDbType, object paramValue)
+			=> SqlHelper.createSqlParameter(paramName, paramDbType, paramValue);
+
+		protected static SqlParameter createSqlParameter(string paramName, ParameterDirection paramDirection, SqlDbType paramDbType, object paramValue)
+			=> SqlHelper.createSqlParameter(paramName, paramDirection, paramDbType, paramValue);
+
+		protected static SqlParameter createSqlParameter(string paramName, SqlDbType paramDbType, int paramSize, object paramValue)
+			=> SqlHelper.createSqlParameter(paramName, paramDbType, paramSize, paramValue);
+
+		protected static SqlParameter createSqlParameter(string paramName, ParameterDirection paramDirection, SqlDbType paramDbType, int paramSize, object paramValue)
+			=> SqlHelper.createSqlParameter(paramName, paramDirection, paramDbType, paramSize, paramValue);
+
+		#endregion
+
         #region BaseVO population functions
         /// <summary>
         /// For the valueObject populates the meta fields

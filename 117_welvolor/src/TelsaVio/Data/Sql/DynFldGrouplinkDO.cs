@@ -7,7 +7,6 @@ using Serilog;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Values;
 using TelsaVio.Core.Values;
-using Dalnetix.Core.Dao.Hibernate.Exceptions;
 using NHibernate.Criterion;
 
 namespace TelsaVio.Data.Sql

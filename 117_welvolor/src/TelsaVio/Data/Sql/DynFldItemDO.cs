@@ -525,7 +525,7 @@ namespace TelsaVio.Data.Sql
             }
         }
 
-        public bool saveValue(DynFldItemVO.ItemValue pValue, UserVO pChangeUser, bool pChangeLog, DynFldItemVO.DynFldValueType valueType = DynFldItemVO.DynFldValueType.none)
+        public bool saveValue(DynFldItemVO.ItemValue pValue, UserVO pChangeUser, bool pChangeLog, DynFldItemVO.DynFldValueType? valueType = null)
         {
             try
             {
@@ -533,7 +533,7 @@ namespace TelsaVio.Data.Sql
 
                 switch (valueType)
                 {
-                    case DynFldItemVO.DynFldValueType.text:
+                    case DynFldItemVO.DynFldValueType.Text:
                         if (pValue.Value is decimal)
                         {
                             var dVal = (decimal)pValue.Value;
@@ -544,7 +544,7 @@ namespace TelsaVio.Data.Sql
                             lValue = pValue.Value.ToString().Replace(',', '.');
                         }
                         break;
-                    case DynFldItemVO.DynFldValueType.date:
+                    case DynFldItemVO.DynFldValueType.Date:
                         // A DateTime is used as it is. Anything else is parsed from its string
                         // with the current culture and stored as year-month-day with dashes,
                         // without the time part.

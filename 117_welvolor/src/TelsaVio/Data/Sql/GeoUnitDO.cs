@@ -46,7 +46,7 @@ namespace TelsaVio.Data.Sql
                 case "REGION": return GeoUnitVO.GeoUnitType.Region;
                 case "MINIBRICK": return GeoUnitVO.GeoUnitType.Minibrick;
                 case "PROVINCE": return GeoUnitVO.GeoUnitType.Province;
-                default: return GeoUnitVO.GeoUnitType.NotDefined;
+                default: return GeoUnitVO.GeoUnitType.NotSpecified;
             }
         }
 

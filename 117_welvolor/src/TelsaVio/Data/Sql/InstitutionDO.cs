@@ -12,10 +12,7 @@ using Dalnetix.Social.Service.Contract.Dto;
 using Seltevan.Common.Utils;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.CombinedVOs;
-using TelsaVio.Core.Values.DynamicFields;
 using TelsaVio.Core.Values.SearchObjects;
-using TelsaVio.Data.Sql.Profiles;
-using Dalnetix.Core.Values.TransferOrders;
 using Serilog;
 
 namespace TelsaVio.Data.Sql

@@ -54,11 +54,11 @@ namespace TelsaVio.Data.Sql
 			// key throws here.
 			switch (pTypeKey.ToUpper())
 			{
-				case "ORGANIZATION": return OrgUnitVO.OrgUnitType.ORGANIZATION;
-				case "ORGMAIN": return OrgUnitVO.OrgUnitType.MAINORGANISATION;
-				case "LINE": return OrgUnitVO.OrgUnitType.LINE;
-				case "AREA": return OrgUnitVO.OrgUnitType.AREA;
-				default: return OrgUnitVO.OrgUnitType.OTHER;
+				case "ORGANIZATION": return OrgUnitVO.OrgUnitType.Organization;
+				case "ORGMAIN": return OrgUnitVO.OrgUnitType.MainTarget;
+				case "LINE": return OrgUnitVO.OrgUnitType.Line;
+				case "AREA": return OrgUnitVO.OrgUnitType.Area;
+				default: return OrgUnitVO.OrgUnitType.NotSpecified;
 			}
 		}
 		///<summary>
@@ -69,13 +69,13 @@ namespace TelsaVio.Data.Sql
 		private string mapOrgUnitTypeEnum(OrgUnitVO.OrgUnitType pTypeEnum)
 		{
 			// Inverse of mapOrgUnitTypeKey for the four named types; every other value, including
-			// NO_VALUE, is sent as "OTHER".
+			// All and NotSpecified, is sent as "OTHER".
 			switch (pTypeEnum)
 			{
-				case OrgUnitVO.OrgUnitType.ORGANIZATION: return "ORGANIZATION";
-				case OrgUnitVO.OrgUnitType.MAINORGANISATION: return "ORGMAIN";
-				case OrgUnitVO.OrgUnitType.LINE: return "LINE";
-				case OrgUnitVO.OrgUnitType.AREA: return "AREA";
+				case OrgUnitVO.OrgUnitType.Organization: return "ORGANIZATION";
+				case OrgUnitVO.OrgUnitType.MainTarget: return "ORGMAIN";
+				case OrgUnitVO.OrgUnitType.Line: return "LINE";
+				case OrgUnitVO.OrgUnitType.Area: return "AREA";
 				default: return "OTHER";
 			}
 		}
@@ -128,14 +128,14 @@ namespace TelsaVio.Data.Sql
 		/// </summary>
 		/// <returns>Alle OrgUnits</returns>
 		/// 
-		public List<OrgUnitVO> List(OrgUnitVO.OrgUnitType pOrgUnitType = OrgUnitVO.OrgUnitType.NO_VALUE)
+		public List<OrgUnitVO> List(OrgUnitVO.OrgUnitType pOrgUnitType = OrgUnitVO.OrgUnitType.All)
 		{
 			List<OrgUnitVO> result = new List<OrgUnitVO>();
 
 			DataSet ds;
 			// NO_VALUE means "no filter" and selects the unfiltered procedure; any other type is
 			// passed as its key string, limited to 20 characters.
-			if (pOrgUnitType != OrgUnitVO.OrgUnitType.NO_VALUE)
+			if (pOrgUnitType != OrgUnitVO.OrgUnitType.All)
 			{
 				var param = SqlHelper.createSqlParameter("@KEY_0101", SqlDbType.NVarChar, 20, mapOrgUnitTypeEnum(pOrgUnitType));
 				ds = SqlHelper.ExecuteDataset("proc_T0100_ORGUNIT_list_by_TYPE", new Microsoft.Data.SqlClient.SqlParameter[] { param });
@@ -396,8 +396,8 @@ namespace TelsaVio.Data.Sql
 			var orgUnitVO = new OrgUnitVO();
 			this.populateVO(orgUnitVO, ds.Tables[0].Rows[0]);
 
-			if (orgUnitVO.Type == OrgUnitVO.OrgUnitType.LINE) return orgUnitVO;
-			if (orgUnitVO.Type == OrgUnitVO.OrgUnitType.AREA)
+			if (orgUnitVO.Type == OrgUnitVO.OrgUnitType.Line) return orgUnitVO;
+			if (orgUnitVO.Type == OrgUnitVO.OrgUnitType.Area)
 			{
 				// The parent must be a Guid; a DBNull parent leaves the AREA itself as the result.
 				var parent = ds.Tables[0].Rows[0]["ID_0100_PARENT"];

@@ -783,13 +783,13 @@ namespace TelsaVio.Data.Sql
             switch (pKey.ToUpper())
             {
                 case "M":
-                    return PersonVO.PersonGender.MALE;
+                    return PersonVO.PersonGender.Male;
 
                 case "F":
-                    return PersonVO.PersonGender.FEMALE;
+                    return PersonVO.PersonGender.Female;
 
                 default:
-                    return PersonVO.PersonGender.Undefined;
+                    return PersonVO.PersonGender.Unknown;
             }
         }
 
@@ -800,10 +800,10 @@ namespace TelsaVio.Data.Sql
         {
             switch (pGender)
             {
-                case PersonVO.PersonGender.MALE:
+                case PersonVO.PersonGender.Male:
                     return "M";
 
-                case PersonVO.PersonGender.FEMALE:
+                case PersonVO.PersonGender.Female:
                     return "F";
 
                 default:

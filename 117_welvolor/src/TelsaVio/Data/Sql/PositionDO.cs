@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Data.SqlClient;
 using System.Data;
 using TelsaVio.Core.Values;
-using welvolor.dalnetix.Core.Dao;
 using welvolor.dalnetix.Data.Sql;
 using welvolor.dalnetix.Core;
 using Serilog;

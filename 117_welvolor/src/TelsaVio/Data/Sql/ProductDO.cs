@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using Microsoft.Data.SqlClient;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Warehouse;
 using TelsaVio.Core.Values.Finance.Contract;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Data.Sql;

@@ -4,7 +4,6 @@ using System.Data;
 using TelsaVio.Core.Values;
 using Microsoft.Data.SqlClient;
 using System.Collections;
-using TelsaVio.Core.Values.General;
 
 namespace TelsaVio.Data.Sql 
 {

@@ -7,7 +7,6 @@ using welvolor.dalnetix.Core.Values;
 using Dalnetix.Common.Service.Contract.Dto.SalesData;
 using Dalnetix.Core;
 using TelsaVio.Shared;
-using TelsaVio.Shared.Common;
 using Microsoft.Data.SqlClient;
 
 namespace TelsaVio.Data.Sql

@@ -6,7 +6,6 @@ using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.CombinedVOs;
 using TelsaVio.Core.Values;
 using TelsaVio.Shared;
-using TelsaVio.Shared.Common;
 using Microsoft.Data.SqlClient;
 
 namespace TelsaVio.Data.Sql

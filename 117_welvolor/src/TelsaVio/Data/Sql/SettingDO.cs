@@ -56,7 +56,7 @@ namespace TelsaVio.Data.Sql
 					vo.OwnerId = (System.Guid)dr[dc];
 					break;
 				    case "KEY_0091":
-					// A code with no entry in keyFromDb becomes KeyEnum.NotDefined rather than
+					// A code with no entry in keyFromDb becomes KeyEnum.Default rather than
 					// throwing.
 					vo.Key = keyFromDb(dr[dc].ToString());
 					break;
@@ -137,90 +137,90 @@ namespace TelsaVio.Data.Sql
 			switch (pStr)
 			{
 		        case "CNTRCT_MAXENTRYCNT":
-			        return SettingVO.KeyEnum.CN_MaxEntryCount;
+			        return SettingVO.KeyEnum.ContractMaxEntryCount;
 		        case "CNTRCT_SHWRELNUM":
-			        return SettingVO.KeyEnum.CN_ShowRelatedNumbers;
+			        return SettingVO.KeyEnum.ContractShowRelatedContractNumber;
 		        case "CNTRCT_DONTCHKAMNT":
-			        return SettingVO.KeyEnum.CN_DontCheckAmount;
+			        return SettingVO.KeyEnum.ContractDontCheckAmount;
 		        case "CNTRCT_CHKPROPSEDAMNT":
-			        return SettingVO.KeyEnum.CN_CheckProposedAmount;
+			        return SettingVO.KeyEnum.ContractCheckProposedAmount;
 		        case "CNTRCT_SHWAMNTSKTAB":
-			        return SettingVO.KeyEnum.CN_ShowAmountsSKTab;
+			        return SettingVO.KeyEnum.ContractShowAmountSKTab;
 		        case "CNTRCT_SHWPROPAMNTTAB":
-			        return SettingVO.KeyEnum.CN_ShowProposedAmounts;
+			        return SettingVO.KeyEnum.ContractShowProposedAmountTab;
 		        case "CNTRCT_HIDEAMNTCZTAB":
-			        return SettingVO.KeyEnum.CN_HideAmountsCZTab;
+			        return SettingVO.KeyEnum.ContractHideAmountCZTab;
 		        case "CNTRCT_MDTRRELNUM":
-			        return SettingVO.KeyEnum.CN_MandatoryRelatedNumbers;
+			        return SettingVO.KeyEnum.ContractManadatoryRelatedContractNumber;
 				case "CNTRCT_HIDEDESC0":
-					return SettingVO.KeyEnum.CN_HideDesc0;
+					return SettingVO.KeyEnum.ContractHideDescription0;
 				case "CNTRCT_HIDEDESC1":
-					return SettingVO.KeyEnum.CN_HideDesc1;
+					return SettingVO.KeyEnum.ContractHideDescription1;
 				case "CNTRCT_HIDEDESC2":
-					return SettingVO.KeyEnum.CN_HideDesc2;
+					return SettingVO.KeyEnum.ContractHideDescription2;
 				case "CNTRCT_DSBLAMNTDESC":
-					return SettingVO.KeyEnum.CN_DisableAmountDesc;
+					return SettingVO.KeyEnum.ContractDisableAmountDescription;
 				case "CNTRCT_SKIPACCNT":
-					return SettingVO.KeyEnum.CN_DontCheckAccessories;
+					return SettingVO.KeyEnum.ContractSkipAccounting;
 				case "CNTRCT_OPTACCNUM":
-					return SettingVO.KeyEnum.CN_OptionalAccountNo;
+					return SettingVO.KeyEnum.ContractOptionalAccountNumber;
 				case "CNTRCT_EXPSAPCIDPRF":
-					return SettingVO.KeyEnum.CN_ExportSAPCostCenterPrefix;
+					return SettingVO.KeyEnum.ContractExportToSAP_PrefixCID;
 				case "CNTRCT_EXPSAPM1DPP":
-					return SettingVO.KeyEnum.CN_ExportSAPStockCode;
+					return SettingVO.KeyEnum.ContractExportToSAP_M1DPPReplacement;
 				case "CNTRCT_EXPSAPZIPFRM":
-					return SettingVO.KeyEnum.CN_ExportSAPZipFormat;
+					return SettingVO.KeyEnum.ContractExportToSAP_SetNumberFormatZIP;
 				case "TOP_CLIENT_TOP1":
-					return SettingVO.KeyEnum.TC_Top1;
+					return SettingVO.KeyEnum.TopClientsTop1;
 				case "REPRAT_CALLRATE":
-					return SettingVO.KeyEnum.REPRAT_CallRateRadius;
+					return SettingVO.KeyEnum.RepRatingCallRate;
 				case "REPRAT_CLOSEDDAYS":
-					return SettingVO.KeyEnum.REPRAT_ClosedDaysAfterBeat;
+					return SettingVO.KeyEnum.RepRatingClosedDays;
 				case "REPRAT_VISITDAYS":
-					return SettingVO.KeyEnum.REPRAT_VisitDaysAfterCall;
+					return SettingVO.KeyEnum.RepRatingVisitDays;
 				case "REPRAT_SYCHR":
-					return SettingVO.KeyEnum.REPRAT_TeamSychronizationHours;
+					return SettingVO.KeyEnum.RepRatingSynchr;
 				case "REPRAT_CALLCOVERAGE":
-					return SettingVO.KeyEnum.REPRAT_MinCallActivityForCoverage;
+					return SettingVO.KeyEnum.RepRatingCallCoverage;
 				case "REPRAT_FREQUENCY":
-					return SettingVO.KeyEnum.REPRAT_MinFrequencyForFreqActivity;
+					return SettingVO.KeyEnum.RepRatingFrequency;
 				case "CNTRCT_SHOWSPCDPT":
-					return SettingVO.KeyEnum.CN_ShowSpecDepartment;
+					return SettingVO.KeyEnum.ContractShowSpecialistDeputy;
 				case "CNTRCT_SKIPDESC0":
-					return SettingVO.KeyEnum.CN_DontCheckDesc0;
+					return SettingVO.KeyEnum.ContractSkipDescription0;
 				case "CNTRCT_SHOWPROVIDER":
-					return SettingVO.KeyEnum.CN_ShowProvider;
+					return SettingVO.KeyEnum.ContractShowProvider;
 				case "CNTRCT_HIDEBANK":
-					return SettingVO.KeyEnum.CN_HideBank;
+					return SettingVO.KeyEnum.ContractHideBankContact;
 				case "CNTRCT_HIDEOOU":
-					return SettingVO.KeyEnum.CN_HideOoU;
+					return SettingVO.KeyEnum.ContractHideOOU;
 				case "CNTRCT_HIDEPERSN":
-					return SettingVO.KeyEnum.CN_HidePersn;
+					return SettingVO.KeyEnum.ContractHidePerson;
 				case "CNTRCT_HIDEATTCH":
-					return SettingVO.KeyEnum.CN_HideAttach;
+					return SettingVO.KeyEnum.ContractHideAttachment;
 				case "CNTRCT_HIDEDESC0LST":
-					return SettingVO.KeyEnum.CN_HideDesc0Lst;
+					return SettingVO.KeyEnum.ContractHideDescription0List;
 				case "CNTRCT_HIDEDESC1LST":
-					return SettingVO.KeyEnum.CN_HideDesc1Lst;
+					return SettingVO.KeyEnum.ContractHideDescription1List;
 				case "CNTRCT_HIDEDESC2LST":
-					return SettingVO.KeyEnum.CN_HideDesc2Lst;
+					return SettingVO.KeyEnum.ContractHideDescription2List;
 				case "CNTRCT_DONTCHKPERSN":
-					return SettingVO.KeyEnum.CN_DontCheckPersn;
+					return SettingVO.KeyEnum.ContractDontCheckPerson;
 				case "CNTRCT_DONTCHKOOU":
-					return SettingVO.KeyEnum.CN_DontCheckOOU;
+					return SettingVO.KeyEnum.ContractDontCheckOOU;
 				case "CNTRCT_CHKSPECIALST":
-					return SettingVO.KeyEnum.CN_CheckSpecialist;
+					return SettingVO.KeyEnum.ContractCheckSpecialistDeputy;
 				case "CNTRCT_CHKNEGOTIATR":
-					return SettingVO.KeyEnum.CN_CheckNegotiator;
+					return SettingVO.KeyEnum.ContractCheckNegotiator;
 				case "CNTRCT_CHKPROVIDICO":
-					return SettingVO.KeyEnum.CN_CheckProvider;
+					return SettingVO.KeyEnum.ContractCheckProviderICO;
 				case "CNTRCT_HIDECOTYPE":
-					return SettingVO.KeyEnum.CN_HideCoType;
+					return SettingVO.KeyEnum.ContractHideTypeForNewContract;
 				case "TRACK_SYS_LAST_WARN":
-					return SettingVO.KeyEnum.TRACK_OnLineSystemLastWarn;
+					return SettingVO.KeyEnum.TrackingSystemLastWarning;
 		        // Unknown or null codes fall through to NotDefined.
 		        default:
-			        return SettingVO.KeyEnum.NotDefined;
+			        return SettingVO.KeyEnum.Default;
 			}
 		}
 		
@@ -228,91 +228,91 @@ namespace TelsaVio.Data.Sql
 		{
 			switch (pKey)
 			{
-		        case SettingVO.KeyEnum.CN_MaxEntryCount:
+		        case SettingVO.KeyEnum.ContractMaxEntryCount:
 			        return "CNTRCT_MAXENTRYCNT";
-		        case SettingVO.KeyEnum.CN_ShowRelatedNumbers:
+		        case SettingVO.KeyEnum.ContractShowRelatedContractNumber:
 			        return "CNTRCT_SHWRELNUM";
-		        case SettingVO.KeyEnum.CN_DontCheckAmount:
+		        case SettingVO.KeyEnum.ContractDontCheckAmount:
 			        return "CNTRCT_DONTCHKAMNT";
-		        case SettingVO.KeyEnum.CN_CheckProposedAmount:
+		        case SettingVO.KeyEnum.ContractCheckProposedAmount:
 			        return "CNTRCT_CHKPROPSEDAMNT";
-		        case SettingVO.KeyEnum.CN_ShowAmountsSKTab:
+		        case SettingVO.KeyEnum.ContractShowAmountSKTab:
 			        return "CNTRCT_SHWAMNTSKTAB";
-		        case SettingVO.KeyEnum.CN_ShowProposedAmounts:
+		        case SettingVO.KeyEnum.ContractShowProposedAmountTab:
 			        return "CNTRCT_SHWPROPAMNTTAB";
-		        case SettingVO.KeyEnum.CN_HideAmountsCZTab:
+		        case SettingVO.KeyEnum.ContractHideAmountCZTab:
 			        return "CNTRCT_HIDEAMNTCZTAB";
-		        case SettingVO.KeyEnum.CN_MandatoryRelatedNumbers:
+		        case SettingVO.KeyEnum.ContractManadatoryRelatedContractNumber:
 			        return "CNTRCT_MDTRRELNUM";
-		        case SettingVO.KeyEnum.CN_HideDesc0:
+		        case SettingVO.KeyEnum.ContractHideDescription0:
 				    return "CNTRCT_HIDEDESC0";
-				case SettingVO.KeyEnum.CN_HideDesc1:
+				case SettingVO.KeyEnum.ContractHideDescription1:
 					return "CNTRCT_HIDEDESC1";
-				case SettingVO.KeyEnum.CN_HideDesc2:
+				case SettingVO.KeyEnum.ContractHideDescription2:
 					return "CNTRCT_HIDEDESC2";
-				case SettingVO.KeyEnum.CN_DisableAmountDesc:
+				case SettingVO.KeyEnum.ContractDisableAmountDescription:
 					return "CNTRCT_DSBLAMNTDESC";
-				case SettingVO.KeyEnum.CN_DontCheckAccessories:
+				case SettingVO.KeyEnum.ContractSkipAccounting:
 					return "CNTRCT_SKIPACCNT";
-				case SettingVO.KeyEnum.CN_OptionalAccountNo:
+				case SettingVO.KeyEnum.ContractOptionalAccountNumber:
 					return "CNTRCT_OPTACCNUM";
-				case SettingVO.KeyEnum.CN_ExportSAPCostCenterPrefix:
+				case SettingVO.KeyEnum.ContractExportToSAP_PrefixCID:
 					return "CNTRCT_EXPSAPCIDPRF";
-				case SettingVO.KeyEnum.CN_ExportSAPStockCode:
+				case SettingVO.KeyEnum.ContractExportToSAP_M1DPPReplacement:
 					return "CNTRCT_EXPSAPM1DPP";
-				case SettingVO.KeyEnum.CN_ExportSAPZipFormat:
+				case SettingVO.KeyEnum.ContractExportToSAP_SetNumberFormatZIP:
 					return "CNTRCT_EXPSAPZIPFRM";
-				case SettingVO.KeyEnum.TC_Top1:
+				case SettingVO.KeyEnum.TopClientsTop1:
 					return "TOP_CLIENT_TOP1";
-				case SettingVO.KeyEnum.REPRAT_CallRateRadius:
+				case SettingVO.KeyEnum.RepRatingCallRate:
 					return "REPRAT_CALLRATE";
-				case SettingVO.KeyEnum.REPRAT_ClosedDaysAfterBeat:
+				case SettingVO.KeyEnum.RepRatingClosedDays:
 					return "REPRAT_CLOSEDDAYS";
-				case SettingVO.KeyEnum.REPRAT_VisitDaysAfterCall:
+				case SettingVO.KeyEnum.RepRatingVisitDays:
 					return "REPRAT_VISITDAYS";
-				case SettingVO.KeyEnum.REPRAT_TeamSychronizationHours:
+				case SettingVO.KeyEnum.RepRatingSynchr:
 					return "REPRAT_SYCHR";
-				case SettingVO.KeyEnum.REPRAT_MinCallActivityForCoverage:
+				case SettingVO.KeyEnum.RepRatingCallCoverage:
 					return "REPRAT_CALLCOVERAGE";
-				case SettingVO.KeyEnum.REPRAT_MinFrequencyForFreqActivity:
+				case SettingVO.KeyEnum.RepRatingFrequency:
 					return "REPRAT_FREQUENCY";
-				// SYNC_EventLog has no matching case in keyFromDb, so a row read back with this
+				// EventLog_LastSynchronization has no matching case in keyFromDb, so a row read back with this
 				// code becomes NotDefined.
-				case SettingVO.KeyEnum.SYNC_EventLog:
+				case SettingVO.KeyEnum.EventLog_LastSynchronization:
 					return "EVENTLOG_SYNCHRONIZATION";
-				case SettingVO.KeyEnum.CN_ShowSpecDepartment:
+				case SettingVO.KeyEnum.ContractShowSpecialistDeputy:
 					return "CNTRCT_SHOWSPCDPT";
-				case SettingVO.KeyEnum.CN_DontCheckDesc0:
+				case SettingVO.KeyEnum.ContractSkipDescription0:
 					return "CNTRCT_SKIPDESC0";
-				case SettingVO.KeyEnum.CN_ShowProvider:
+				case SettingVO.KeyEnum.ContractShowProvider:
 					return "CNTRCT_SHOWPROVIDER";
-				case SettingVO.KeyEnum.CN_HideBank:
+				case SettingVO.KeyEnum.ContractHideBankContact:
 					return "CNTRCT_HIDEBANK";
-				case SettingVO.KeyEnum.CN_HideOoU:
+				case SettingVO.KeyEnum.ContractHideOOU:
 					return "CNTRCT_HIDEOOU";
-				case SettingVO.KeyEnum.CN_HidePersn:
+				case SettingVO.KeyEnum.ContractHidePerson:
 					return "CNTRCT_HIDEPERSN";
-				case SettingVO.KeyEnum.CN_HideAttach:
+				case SettingVO.KeyEnum.ContractHideAttachment:
 					return "CNTRCT_HIDEATTCH";
-				case SettingVO.KeyEnum.CN_HideDesc0Lst:
+				case SettingVO.KeyEnum.ContractHideDescription0List:
 					return "CNTRCT_HIDEDESC0LST";
-				case SettingVO.KeyEnum.CN_HideDesc1Lst:
+				case SettingVO.KeyEnum.ContractHideDescription1List:
 					return "CNTRCT_HIDEDESC1LST";
-				case SettingVO.KeyEnum.CN_HideDesc2Lst:
+				case SettingVO.KeyEnum.ContractHideDescription2List:
 					return "CNTRCT_HIDEDESC2LST";
-				case SettingVO.KeyEnum.CN_DontCheckPersn:
+				case SettingVO.KeyEnum.ContractDontCheckPerson:
 					return "CNTRCT_DONTCHKPERSN";
-				case SettingVO.KeyEnum.CN_DontCheckOOU:
+				case SettingVO.KeyEnum.ContractDontCheckOOU:
 					return "CNTRCT_DONTCHKOOU";
-				case SettingVO.KeyEnum.CN_CheckSpecialist:
+				case SettingVO.KeyEnum.ContractCheckSpecialistDeputy:
 					return "CNTRCT_CHKSPECIALST";
-				case SettingVO.KeyEnum.CN_CheckNegotiator:
+				case SettingVO.KeyEnum.ContractCheckNegotiator:
 					return "CNTRCT_CHKNEGOTIATR";
-				case SettingVO.KeyEnum.CN_CheckProvider:
+				case SettingVO.KeyEnum.ContractCheckProviderICO:
 					return "CNTRCT_CHKPROVIDICO";
-				case SettingVO.KeyEnum.CN_HideCoType:
+				case SettingVO.KeyEnum.ContractHideTypeForNewContract:
 					return "CNTRCT_HIDECOTYPE";
-				case SettingVO.KeyEnum.TRACK_OnLineSystemLastWarn:
+				case SettingVO.KeyEnum.TrackingSystemLastWarning:
 					return "TRACK_SYS_LAST_WARN";
 		        // Unmapped keys, NotDefined included, yield null, which is passed to the
 		        // procedures as the key.

@@ -241,7 +241,7 @@ namespace TelsaVio.Data.Sql
 																_results.Tables.Add(data);
 																lastCommandResult.SetData(data);
 																break;
-										case SqlExecutionMethodEnum.ExecuteReader :
+										case SqlExecutionMethodEnum.ExecuteDataset :
 																DataTable readerData = new DataTable();
 																Microsoft.Data.SqlClient.SqlDataAdapter adapter = new Microsoft.Data.SqlClient.SqlDataAdapter(cmd);
 																adapter.Fill(readerData);

@@ -9,6 +9,7 @@ using NHibernate;
 using NHibernate.Connection;
 using NHibernate.Impl;
 using Serilog;
+using ConnectionProvider = Welvolor.Dalnetix.Common.Providers.ConnectionStringProvider.ConnectionProvider;
 
 namespace TelsaVio.Data.Sql;
 

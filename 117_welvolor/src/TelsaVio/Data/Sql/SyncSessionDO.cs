@@ -4,7 +4,6 @@ using System.Data.Common;
 using Microsoft.Data.SqlClient;
 using TelsaVio.Core.Values;
 using TelsaVio.Shared;
-using welvolor.Dalnetix.Common;
 
 namespace TelsaVio.Data.Sql
 {

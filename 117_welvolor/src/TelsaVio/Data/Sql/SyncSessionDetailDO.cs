@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using Microsoft.Data.SqlClient;
-using TelsaVio.Core.Dao.Hibernate;
 using TelsaVio.Core.Values;
 using TelsaVio.Shared;
 using NHibernate;

@@ -47,16 +47,16 @@ namespace TelsaVio.Data.Sql {
       // NOT_SET, and a null key throws.
       switch (pKey.ToUpper()) {
         case "NEW":
-          return WebServiceUserData.UserDataStatus.NEW;
+          return WebServiceUserData.UserDataStatus.New;
         case "SUCCESS":
-          return WebServiceUserData.UserDataStatus.SUCCESS;
+          return WebServiceUserData.UserDataStatus.Success;
         case "ERROR":
-          return WebServiceUserData.UserDataStatus.ERROR;
+          return WebServiceUserData.UserDataStatus.Error;
         case "IGNORE":
-          return WebServiceUserData.UserDataStatus.IGNORE;
+          return WebServiceUserData.UserDataStatus.Ignore;
       }
 
-      return WebServiceUserData.UserDataStatus.NOT_SET;
+      return WebServiceUserData.UserDataStatus.Unkown;
     }
 
     /// <summary>
@@ -65,13 +65,13 @@ namespace TelsaVio.Data.Sql {
     /// </summary>
     public String mapUserDataStatusEnum(WebServiceUserData.UserDataStatus pEnum) {
       switch (pEnum) {
-        case WebServiceUserData.UserDataStatus.NEW:
+        case WebServiceUserData.UserDataStatus.New:
           return "NEW";
-        case WebServiceUserData.UserDataStatus.SUCCESS:
+        case WebServiceUserData.UserDataStatus.Success:
           return "SUCCESS";
-        case WebServiceUserData.UserDataStatus.ERROR:
+        case WebServiceUserData.UserDataStatus.Error:
           return "ERROR";
-        case WebServiceUserData.UserDataStatus.IGNORE:
+        case WebServiceUserData.UserDataStatus.Ignore:
           return "IGNORE";
       }
 

@@ -276,7 +276,7 @@ namespace TelsaVio.Data.Sql
 			parameters[i++] = SqlHelper.createSqlParameter("@DATEFROM", SqlDbType.DateTime, getParameterValue(pSVO.DateFrom));
 			parameters[i++] = SqlHelper.createSqlParameter("@DATETO", SqlDbType.DateTime, getParameterValue(pSVO.DateTo));
 			// The All status means no status filter and is sent as null.
-			parameters[i++] = SqlHelper.createSqlParameter("@STATUS_0500", SqlDbType.VarChar, 20, (pSVO.Status == UpdateRequestVO.UpdateRequestStatus.All ? null : UpdateRequestVO.MapStatusEnum(pSVO.Status)));
+			parameters[i++] = SqlHelper.createSqlParameter("@STATUS_0500", SqlDbType.VarChar, 20, (pSVO.Status == UpdateRequestVO.UpdateRequestStatus.Unknown ? null : UpdateRequestVO.MapStatusEnum(pSVO.Status)));
 			parameters[i++] = SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, getParameterValue(pSVO.OwnerId));
 			parameters[i++] = SqlHelper.createSqlParameter("@ID_0023_UPDREQTYPE", SqlDbType.UniqueIdentifier, getParameterValue(pSVO.TypeId));
 			// Unknown action means no action filter and is sent as null.

@@ -4,7 +4,6 @@ using TelsaVio.Core;
 using TelsaVio.Core.Values;
 using System.Data;
 using welvolor.dalnetix.Core.Values;
-using welvolor.common.Utils;
 
 namespace TelsaVio.Data.Sql
 {

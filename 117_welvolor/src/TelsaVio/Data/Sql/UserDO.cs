@@ -7,12 +7,10 @@ using System.Linq;
 using TelsaVio.Core.Values;
 using welvolor.dalnetix.Core.Values.RelationMap;
 using TelsaVio.Core.Values.CombinedVOs;
-using TelsaVio.Core.Values.Enums;
 using TelsaVio.Core.Values.Finance;
 using TelsaVio.Data.Sql.Finance;
 using Serilog;
 using System.Transactions;
-using Welvolor.dalnetix.Common.Utils;
 
 namespace TelsaVio.Data.Sql
 {
@@ -213,10 +211,10 @@ namespace TelsaVio.Data.Sql
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_login_DomainName", prms, CommandType.StoredProcedure, 300);
             if (ds.Tables[0].Rows.Count == 0)
             {
-                return LoginResult.NameUnknown;
+                return LoginResult.UnknownDomainName;
             }
             populateVO(vo, ds.Tables[0].Rows[0], false);
-            return LoginResult.SUCCESS;
+            return LoginResult.LoggedSuccessfully;
         }
 
         /// <summary>
@@ -231,10 +229,10 @@ namespace TelsaVio.Data.Sql
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_login_HASH", prms, CommandType.StoredProcedure, 300);
             if (ds.Tables[0].Rows.Count == 0)
             {
-                return LoginResult.PasswordWrong;
+                return LoginResult.BadPassword;
             }
             populateVO(vo, ds.Tables[0].Rows[0], false);
-            return LoginResult.SUCCESS;
+            return LoginResult.LoggedSuccessfully;
         }
 
         public DataSet listAllPersonNamesUnderCostCenters()

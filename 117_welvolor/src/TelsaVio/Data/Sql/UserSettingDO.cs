@@ -155,19 +155,19 @@ namespace TelsaVio.Data.Sql
 			switch (pStr)
 			{
 				case "CNTRCT_AGREEOOU"	:
-					return UserSettingVO.KeyEnum.CNTRCT_AGREEOOU;
+					return UserSettingVO.KeyEnum.ContractOOUAgreement;
 				case "CNTRCT_MDTRPIN"	:
-					return UserSettingVO.KeyEnum.CNTRCT_MDTRPIN;
+					return UserSettingVO.KeyEnum.ContractMandatoryPIN;
 				case "USER_LAST_CHECKIN":
-					return UserSettingVO.KeyEnum.USER_LAST_CHECKIN;
+					return UserSettingVO.KeyEnum.Sync_USER_LAST_CHECKIN;
 				case "USER_LAST_SYNC":
-					return UserSettingVO.KeyEnum.USER_LAST_SYNC;
+					return UserSettingVO.KeyEnum.Sync_USER_LAST_SYNC;
 				case "PLANNER_USEONLYTG":
-					return UserSettingVO.KeyEnum.PLANNER_USEONLYTG;
+					return UserSettingVO.KeyEnum.Planner_UseOnlyTG;
 				default										:
 					// Unknown or mistyped stored keys do not throw; they become Undefined, so
 					// callers must expect that value.
-					return UserSettingVO.KeyEnum.Undefined;
+					return UserSettingVO.KeyEnum.Default;
 			}
 		}
 
@@ -180,15 +180,15 @@ namespace TelsaVio.Data.Sql
 		{
 			switch (pKey)
 			{
-				case UserSettingVO.KeyEnum.CNTRCT_AGREEOOU		:
+				case UserSettingVO.KeyEnum.ContractOOUAgreement		:
 					return "CNTRCT_AGREEOOU";
-				case UserSettingVO.KeyEnum.CNTRCT_MDTRPIN		:
+				case UserSettingVO.KeyEnum.ContractMandatoryPIN		:
 					return "CNTRCT_MDTRPIN";
-				case UserSettingVO.KeyEnum.USER_LAST_CHECKIN	:
+				case UserSettingVO.KeyEnum.Sync_USER_LAST_CHECKIN	:
 					return "USER_LAST_CHECKIN";
-				case UserSettingVO.KeyEnum.USER_LAST_SYNC		:
+				case UserSettingVO.KeyEnum.Sync_USER_LAST_SYNC		:
 					return "USER_LAST_SYNC";
-				case UserSettingVO.KeyEnum.PLANNER_USEONLYTG	:
+				case UserSettingVO.KeyEnum.Planner_UseOnlyTG	:
 					return "PLANNER_USEONLYTG";
 				default											:
 					// Undefined and any unlisted enum value map to null, which save and

@@ -2,9 +2,6 @@ using System;
 using System.Data;
 using TelsaVio.Core.Values;
 using Microsoft.Data.SqlClient;
-using TelsaVio.Core.Values.Financial;
-using TelsaVio.Core.Values.General;
-using TelsaVio.Data.Sql.DataPortal;
 
 namespace TelsaVio.Data.Sql
 {

@@ -9,7 +9,8 @@ namespace dalnetix.Core.Values.Warehouse
         Supervisor = 1,
         User = 2,
         Unauthorized = 3,
-        SupervisorReadOnly = 4
+        SupervisorReadOnly = 4,
+        Detail = 5
 
     }
 }

@@ -252,10 +252,10 @@ namespace dalnetix.Data.Sql.Budget
                         // skipped silently.
                         switch (currentVO.State)
                         {
-                            case welvolor.dalnetix.Core.Values.State.CHANGED:
+                            case welvolor.dalnetix.Core.Values.State.Updated:
                                     save(currentVO, pChangeUser);
                                 break;
-                            case welvolor.dalnetix.Core.Values.State.MARKED_FOR_DELETION:
+                            case welvolor.dalnetix.Core.Values.State.Deleted:
                                 delete(currentVO, pChangeUser);
                                 break;
                         }

@@ -11,7 +11,7 @@ using TelsaVio.Core.Values;
 
 using TelsaVio.Data.Sql;
 using Serilog;
-using BaseDO = welvolor.dalnetix.Data.Sql.BaseDO;
+using BaseDO = TelsaVio.Data.Sql.BaseDO;
 
 namespace dalnetix.Data.Sql.EventManagement
 {

@@ -8,7 +8,7 @@ using dalnetix.Core.Values.EventManagement;
 
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
-using BaseDO = welvolor.dalnetix.Data.Sql.BaseDO;
+using BaseDO = TelsaVio.Data.Sql.BaseDO;
 
 namespace dalnetix.Data.Sql.EventManagement
 {

@@ -4,12 +4,7 @@ using System.Data;
 using System.Linq;
 using dalnetix.Core.Values.Tracking;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Documents;
-using TelsaVio.Core.Values.OAM;
-using TelsaVio.Core.Values.Reports;
-using TelsaVio.Core.Values.Searching;
 using TelsaVio.Data.Sql;
-using TelsaVio.Data.Sql.OAM;
 using Microsoft.Data.SqlClient;
 using SqlHelper = TelsaVio.Data.Sql.SqlHelper;
 

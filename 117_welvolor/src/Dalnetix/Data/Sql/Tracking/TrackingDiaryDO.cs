@@ -1,12 +1,8 @@
 using Dalnetix.Core.Values;
-using Dalnetix.Core.Values.Calendar;
-using dalnetix.Core.Values.Common;
-using Dalnetix.Core.Values.Requests;
 using dalnetix.Core.Values.Tracking;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 using welvolor.dalnetix.Data.Sql;
-using welvolor.Dalnetix.Common.Utility;
 using Microsoft.Data.SqlClient;
 using System.Collections.Generic;
 using System.Data;
@@ -236,7 +232,7 @@ namespace dalnetix.Data.Sql.Tracking
             if (pKey.ToUpper().Equals("OPEN")) return TrackingDiaryVO.DiaryStatus.Open;
             if (pKey.ToUpper().Equals("COMPLETED")) return TrackingDiaryVO.DiaryStatus.Completed;
             if (pKey.Equals("REVIEWED") || pKey.Equals("Reviewed")) return TrackingDiaryVO.DiaryStatus.Reviewed;
-            return TrackingDiaryVO.DiaryStatus.Undefined;
+            return TrackingDiaryVO.DiaryStatus.Unknown;
         }
         private static string mapStatusEnum(TrackingDiaryVO.DiaryStatus pStatus)
         {

@@ -11,7 +11,6 @@ using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 
 using dalnetix.Core.Values.Tracking;
-using TelsaVio.Core.Dao.Hibernate;
 
 using BaseDO = TelsaVio.Data.Sql.BaseDO;
 

@@ -34,7 +34,7 @@ namespace Dalnetix.WinClient.DataCheck.Data
                     // only when the Guid isn't cached yet.
                     TypeVO sectionType = SqlConnector.CnnProvider.GetObjectFromCache<TypeVO>((Guid)value, delegate
                     {
-                        return TypeDO.Instance.find((Guid)value, TypeVO.TypeGroup.SECTION);
+                        return TypeDO.Instance.find((Guid)value, TypeVO.TypeGroup.SectionType);
                     });
                     // When no section type is found, Section keeps its prior value; a found
                     // TypeKey must match a SectionType name or Enum.Parse throws.
@@ -80,11 +80,11 @@ namespace Dalnetix.WinClient.DataCheck.Data
             sqlParams.Add(SqlHelper.createSqlParameter("@ID_0096_ROLE", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(role)));
             // The schedule and section filters are passed only when set, so NONE or NOT_DEFINED
             // sends no parameter and the procedure gets no value for that filter.
-            if (scheduleType != DataCheckScheduleType.NONE)
+            if (scheduleType != DataCheckScheduleType.Unknown)
             {
                 sqlParams.Add(SqlHelper.createSqlParameter("@ScheduleType", SqlDbType.NVarChar, 50, scheduleType));
             }
-            if (section != welvolor.dalnetix.Core.Values.SectionType.NOT_DEFINED)
+            if (section != welvolor.dalnetix.Core.Values.SectionType.Other)
             {
                 sqlParams.Add(SqlHelper.createSqlParameter("@Section", SqlDbType.NVarChar, 50, section));
             }

@@ -63,7 +63,7 @@ namespace Dalnetix.WinClient.DataCheck.Data
                     // member.
                     var sectionType = SqlConnector.CnnProvider.GetObjectFromCache(
                     (Guid)value,
-                        () => TypeDO.Instance.find((Guid)value, TypeVO.TypeGroup.Section));
+                        () => TypeDO.Instance.find((Guid)value, TypeVO.TypeGroup.SectionType));
                     // An unknown Guid leaves Section at its default value instead of failing.
                     if (sectionType != null)
                         vo.Section = (SectionType)Enum.Parse(typeof(SectionType), sectionType.TypeKey);
@@ -83,7 +83,7 @@ namespace Dalnetix.WinClient.DataCheck.Data
                 case "ID_0023_SCHEDULE_TYPE":
                     var scheduleType = SqlConnector.CnnProvider.GetObjectFromCache(
                           (Guid)value,
-                          () => TypeDO.Instance.find((Guid)value, TypeVO.TypeGroup.DataCheckSchedule));
+                          () => TypeDO.Instance.find((Guid)value, TypeVO.TypeGroup.DataCheckScheduleType));
                     if (scheduleType != null)
                         vo.ScheduleType = (DataCheckScheduleType)Enum.Parse(typeof(DataCheckScheduleType), scheduleType.TypeKey);
                     break;

@@ -67,7 +67,7 @@ namespace welvolor.dalnetix.Data.Sql {
                     // id, and only on a miss is it loaded from TypeDO within the catchment
                     // pharmacy type group. The result is cast to CatchmentTypeVO, so a type of
                     // another kind would throw here.
-                    vo.Type = (CatchmentTypeVO)SqlConnector.CnnProvider.GetObjectFromCache((Guid)value, () => { return TypeDO.Instance.find((Guid)value, TypeVO.TypeGroup._CatchmentPharmacy); });
+                    vo.Type = (CatchmentTypeVO)SqlConnector.CnnProvider.GetObjectFromCache((Guid)value, () => { return TypeDO.Instance.find((Guid)value, TypeVO.TypeGroup.Catchment); });
                     break;
                 case "IDNO1_0019":
                     // The three free id numbers are kept as strings; they are saved as NVarChar of

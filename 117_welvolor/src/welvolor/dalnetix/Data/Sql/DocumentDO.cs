@@ -84,7 +84,7 @@ namespace welvolor.dalnetix.Data.Sql
                                 // Falls back to SECTION_NONE when the lookup result is null or its
                                 // key is not a SectionType name. Either case raises inside the
                                 // try.
-                                vo.Section = SectionType.SECTION_NONE;
+                                vo.Section = SectionType.Other;
                             }
 
                             break;

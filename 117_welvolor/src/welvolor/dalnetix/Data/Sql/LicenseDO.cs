@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections.Generic;
 using Microsoft.Data.SqlClient;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Common.Contract;
 using TelsaVio.Core.Values.Finance.Contract;
 using TelsaVio.Data.Sql;
 using welvolor.dalnetix.Core.Values;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using Microsoft.Data.SqlClient;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Enumerations;
 using TelsaVio.Data.Sql;
-using TelsaVio.Data.Sql.Enumerations;
 using welvolor.dalnetix.Core.Values;
 
 namespace welvolor.dalnetix.Data.Sql

@@ -4,8 +4,6 @@ using System.Data;
 using Microsoft.Data.SqlClient;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
-using TelsaVio.Core.Values.Enumerations;
-using TelsaVio.Data.Sql.Enumerations;
 using welvolor.dalnetix.Core.Values;
 
 namespace welvolor.dalnetix.Data.Sql

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Data.SqlClient;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Enumerations;
 using TelsaVio.Data.Sql;
-using TelsaVio.Data.Sql.Enumerations;
 using welvolor.dalnetix.Core.Values;
 using System.Data;
 

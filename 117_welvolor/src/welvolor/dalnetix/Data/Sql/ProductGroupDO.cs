@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using Microsoft.Data.SqlClient;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Enumerations;
 using TelsaVio.Core.Values.Finance;
-using TelsaVio.Data.Sql.Enumerations;
 using TelsaVio.Data.Sql;
 using welvolor.dalnetix.Core.Values;
 

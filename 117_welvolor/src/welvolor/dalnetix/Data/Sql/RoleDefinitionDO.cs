@@ -68,7 +68,7 @@ namespace welvolor.dalnetix.Data.Sql
                             {
 								vo.ApplicationType = (ApplicationType)Enum.Parse(typeof(ApplicationType), dr[dc].ToString());
                             }
-                            catch { vo.ApplicationType = ApplicationType.None; }
+                            catch { vo.ApplicationType = ApplicationType.Other; }
                         break;
                         case "SECTION_KEY":
                             vo.SectionTypeString = dr[dc].ToString();
@@ -78,7 +78,7 @@ namespace welvolor.dalnetix.Data.Sql
                             {
                                 vo.SectionType = (SectionType)Enum.Parse(typeof(SectionType), dr[dc].ToString());
                             }
-                            catch { vo.SectionType = SectionType.None; }
+                            catch { vo.SectionType = SectionType.Other; }
                         break;
                         case "ACTION_KEY":
                             vo.ActionTypeString = dr[dc].ToString();
@@ -88,7 +88,7 @@ namespace welvolor.dalnetix.Data.Sql
                             {
                                 vo.ActionType = (ActionType)Enum.Parse(typeof(ActionType), dr[dc].ToString());
                             }
-                            catch { vo.ActionType = ActionType.None; }
+                            catch { vo.ActionType = ActionType.Other; }
                         break;
                     }
                 }

@@ -125,7 +125,7 @@ namespace welvolor.dalnetix.Data.Sql
             queryParams.Add(SqlHelper.createSqlParameter("@ID_0012_INSTITUTION", System.Data.SqlDbType.UniqueIdentifier, institutionId));
             // Interval searches pass a date range; every other grouping passes the selected period
             // ids instead.
-            if (search.GroupPeriod == SalesPeriodType.Interval)
+            if (search.GroupPeriod == SalesPeriodType.Range)
             {
                 queryParams.Add(SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, search.DateFrom));
                 queryParams.Add(SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, search.DateTo));
@@ -137,7 +137,7 @@ namespace welvolor.dalnetix.Data.Sql
             }
             // Exactly one of products or brands is sent, chosen by the grouping form, even when
             // that list is empty.
-            if (search.GroupByForm == SalesDataFormType.Products)
+            if (search.GroupByForm == SalesDataFormType.Product)
             {
                 string productsIDs = BaseDO.buildIdListSQL(search.Products, false);
                 queryParams.Add(SqlHelper.createSqlParameter("@ID_0600_PRODUCT_ARRAY", SqlDbType.VarChar, productsIDs));
@@ -148,7 +148,7 @@ namespace welvolor.dalnetix.Data.Sql
                 queryParams.Add(SqlHelper.createSqlParameter("@ID_0601_BRAND_ARRAY", SqlDbType.VarChar, brandIDs));
             }
             queryParams.Add(SqlHelper.createSqlParameter("@PIVOT_TYPE", SqlDbType.VarChar, search.CountOrPrice));
-            queryParams.Add(SqlHelper.createSqlParameter("@SHOW_DISTRIBUTOR", SqlDbType.Bit, search.DistributorGrouping == SalesDataWarehouseGrouping.ShowWarehouses));
+            queryParams.Add(SqlHelper.createSqlParameter("@SHOW_DISTRIBUTOR", SqlDbType.Bit, search.DistributorGrouping == SalesDataWarehouseGrouping.Warehouse));
 
             var dataSet = SqlHelper.ExecuteDataset("proc_T5000_SALESDATA_search_by_InstitutionID_pivot", queryParams.ToArray(), CommandType.StoredProcedure, 300);
             // Anything other than exactly one result table is treated as no result and returns
@@ -187,7 +187,7 @@ namespace welvolor.dalnetix.Data.Sql
         public static DataTable SearchForInstitution(System.Guid institutionId, Dalnetix.Common.Service.Contract.Dto.SalesData.SalesDataSearchDto search)
         {
             List<SqlParameter> queryParams = new List<SqlParameter>();
-            if (search.GroupPeriod == SalesPeriodType.Interval)
+            if (search.GroupPeriod == SalesPeriodType.Range)
             {
                 queryParams.Add(SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, search.DateFrom));
                 queryParams.Add(SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, search.DateTo));
@@ -200,15 +200,15 @@ namespace welvolor.dalnetix.Data.Sql
             queryParams.Add(SqlHelper.createSqlParameter("@ID_0012_INSTITUTION", ParameterDirection.Input, SqlDbType.UniqueIdentifier, institutionId));
             // Unlike the pivot search, an empty or null product or brand list sends no filter
             // parameter at all.
-            if (search.GroupByForm == SalesDataFormType.Products && search.Products != null && search.Products.Count > 0)
+            if (search.GroupByForm == SalesDataFormType.Product && search.Products != null && search.Products.Count > 0)
             {
                 queryParams.Add(SqlHelper.createSqlParameter("@ID_0600_PRODUCT_ARRAY", ParameterDirection.Input, SqlDbType.VarChar, BaseDO.buildIdListSQL(search.Products, false)));
             }
-            if (search.GroupByForm == SalesDataFormType.Brands && search.Brands != null && search.Brands.Count > 0)
+            if (search.GroupByForm == SalesDataFormType.Brand && search.Brands != null && search.Brands.Count > 0)
             {
                 queryParams.Add(SqlHelper.createSqlParameter("@ID_0601_BRAND_ARRAY", ParameterDirection.Input, SqlDbType.VarChar, BaseDO.buildIdListSQL(search.Brands, false)));
             }
-            queryParams.Add(SqlHelper.createSqlParameter("@SHOW_DISTRIBUTOR", SqlDbType.Bit, search.DistributorGrouping == SalesDataWarehouseGrouping.ShowWarehouses));
+            queryParams.Add(SqlHelper.createSqlParameter("@SHOW_DISTRIBUTOR", SqlDbType.Bit, search.DistributorGrouping == SalesDataWarehouseGrouping.Warehouse));
 
             // Assumes the procedure always returns at least one table; a null dataset or no tables
             // throws here.

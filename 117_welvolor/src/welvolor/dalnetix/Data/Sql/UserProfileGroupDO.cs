@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using Microsoft.Data.SqlClient;
 using welvolor.dalnetix.Core.Values;
-using TelsaVio.Core.Exceptions;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 

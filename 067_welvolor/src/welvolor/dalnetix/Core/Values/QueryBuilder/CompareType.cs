@@ -13,6 +13,11 @@ namespace welvolor.dalnetix.Core.Values.QueryBuilder
         LessThan,
         LessOrEqual,
         Greater,
-        GreaterOrEqual
+        GreaterOrEqual,
+        ValueMatch,
+        ValueDoesntMatch,
+        ValueExactMatch,
+        ValueExactDoesntMatch,
+        Contains
     }
 }

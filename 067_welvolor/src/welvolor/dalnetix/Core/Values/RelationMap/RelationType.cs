@@ -20,6 +20,18 @@ namespace welvolor.dalnetix.Core.Values.RelationMap
         /// <summary>
         /// Add any new flag at 256 or above; All will not include it unless it is updated.
         /// </summary>
-        All = 255
+        All = 255,
+        // Relation kinds read by name from the relation map queries of persons and institutions.
+        Workplace = 256,
+        HasFinancialAccess = 512,
+        Address = 1024,
+        Part = 2048,
+        UserReplacement = 4096,
+        UserReplacementHasFinancialAccess = 8192,
+        ContactPerson = 16384,
+        LoyaltyCardHolder = 32768,
+        ContactPersonFor = 65536,
+        Pharmacy = 131072,
+        OutOfTargetedGroup = 262144
     }
 }

@@ -6,18 +6,16 @@ using System.Linq;
 using System.Text;
 using Microsoft.Data.SqlClient;
 using TelsaVio.Core.Values;
-using welvolor.dalnetix.Core.Dto;
 using TelsaVio.Core.Values.Finance.Contract;
 using TelsaVio.Core.Values.SearchObjects;
 using welvolor.dalnetix.Core.Values.StateMachine;
 using welvolor.dalnetix.Core.Values.Finance.Contract;
 using welvolor.dalnetix.Data.Sql.Finance.Contract;
 using welvolor.dalnetix.Data.Sql;
-using TelsaVio.Core.Values.Finance.Todos.Search;
 using System.Data.SqlTypes;
 using Dalnetix.Core.Dao.Hibernate;
 using QueryHelper = Dalnetix.Core.Dao.Hibernate.QueryHelper;
-using SqlHelper = Dalnetix.Data.Sql.SqlHelper;
+using SqlHelper = TelsaVio.Data.Sql.SqlHelper;
 
 namespace TelsaVio.Data.Sql.Finance.Contract
 {

@@ -6,10 +6,7 @@ using System.Data;
 using System.Linq;
 using System.Runtime.InteropServices;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Finance.Entertainment;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
-using TelsaVio.Core.Values.Reporting;
-using TelsaVio.Core.Values.Security;
 
 namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
 {
@@ -61,7 +58,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             if (pKey.ToUpper().Equals("REVIEWED"))
                 return DiaryVO.DiaryStatus.Reviewed;
 
-            return DiaryVO.DiaryStatus.Void;
+            return DiaryVO.DiaryStatus.Unknown;
         }
 		
 		/// <summary>
@@ -89,7 +86,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             if (pKey.ToUpper().Equals("REVIEWED"))
                 return DiaryVO.DiaryMoneyTransferStatus.Reviewed;
 
-            return DiaryVO.DiaryMoneyTransferStatus.Open;
+            return DiaryVO.DiaryMoneyTransferStatus.Unknown;
         }
 
         /// <summary>

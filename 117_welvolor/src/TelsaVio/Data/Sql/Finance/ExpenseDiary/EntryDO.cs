@@ -50,17 +50,17 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             // Case-insensitive match on the stored status text. Any unknown value yields the
             // enum's default value. A null key throws on ToUpper.
             if (pKey.ToUpper().Equals("OK"))
-                return EntryVO.EntryStatus.OK;
+                return EntryVO.EntryStatus.Ok;
             if (pKey.ToUpper().Equals("MODIFIED"))
-                return EntryVO.EntryStatus.MODIFIED;
+                return EntryVO.EntryStatus.Modified;
             if (pKey.ToUpper().Equals("MOVED"))
-                return EntryVO.EntryStatus.MOVED;
+                return EntryVO.EntryStatus.Moved;
             if (pKey.ToUpper().Equals("DELETED"))
-                return EntryVO.EntryStatus.DELETED;
+                return EntryVO.EntryStatus.Deleted;
             if (pKey.ToUpper().Equals("ADDED"))
-                return EntryVO.EntryStatus.ADDED;
+                return EntryVO.EntryStatus.Added;
             if (pKey.ToUpper().Equals("HOLD"))
-                return EntryVO.EntryStatus.HOLD;
+                return EntryVO.EntryStatus.Hold;
 
             return default(EntryVO.EntryStatus);
         }
@@ -72,17 +72,17 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
         /// <returns></returns>
         private string mapStatusEnum(EntryVO.EntryStatus pStatus)
         {
-            if (pStatus == EntryVO.EntryStatus.OK)
+            if (pStatus == EntryVO.EntryStatus.Ok)
                 return "OK";
-            if (pStatus == EntryVO.EntryStatus.MODIFIED)
+            if (pStatus == EntryVO.EntryStatus.Modified)
                 return "MODIFIED";
-            if (pStatus == EntryVO.EntryStatus.MOVED)
+            if (pStatus == EntryVO.EntryStatus.Moved)
                 return "MOVED";
-            if (pStatus == EntryVO.EntryStatus.DELETED)
+            if (pStatus == EntryVO.EntryStatus.Deleted)
                 return "DELETED";
-            if (pStatus == EntryVO.EntryStatus.ADDED)
+            if (pStatus == EntryVO.EntryStatus.Added)
                 return "ADDED";
-            if (pStatus == EntryVO.EntryStatus.HOLD)
+            if (pStatus == EntryVO.EntryStatus.Hold)
                 return "HOLD";
 
             return "";
@@ -100,11 +100,11 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             switch (pKey.ToUpper())
             {
                 case "Y":
-                    return EntryVO.EntryApproved.Y;
+                    return EntryVO.EntryApproved.Yes;
                 case "N":
-                    return EntryVO.EntryApproved.N;
+                    return EntryVO.EntryApproved.No;
                 default:
-                    return EntryVO.EntryApproved.DEFAULT;
+                    return EntryVO.EntryApproved.Unknown;
             }
         }
 
@@ -117,9 +117,9 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
         {
             switch (pApproved)
             {
-                case EntryVO.EntryApproved.Y:
+                case EntryVO.EntryApproved.Yes:
                     return "Y";
-                case EntryVO.EntryApproved.N:
+                case EntryVO.EntryApproved.No:
                     return "N";
                 default:
                     return "";

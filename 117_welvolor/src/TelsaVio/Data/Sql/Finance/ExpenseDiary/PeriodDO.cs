@@ -46,10 +46,10 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             // ToUpper uses the current culture, so a culture with special casing rules could fail
             // to match "OPEN".
             if (pKey.ToUpper().Equals("OPEN"))
-                return PeriodVO.PeriodStatus.OPEN;
+                return PeriodVO.PeriodStatus.Open;
             if (pKey.ToUpper().Equals("CLOSED"))
-                return PeriodVO.PeriodStatus.CLOSED;
-            return PeriodVO.PeriodStatus.UNKNOWN;
+                return PeriodVO.PeriodStatus.Closed;
+            return PeriodVO.PeriodStatus.NotSet;
         }
         /// <summary>
         /// UNKNOWN and any other value are written as an empty string, so a round trip from an
@@ -57,9 +57,9 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
         /// </summary>
         private string mapStatusEnum(PeriodVO.PeriodStatus pStatus)
         {
-            if (pStatus == PeriodVO.PeriodStatus.OPEN)
+            if (pStatus == PeriodVO.PeriodStatus.Open)
                 return "OPEN";
-            if (pStatus == PeriodVO.PeriodStatus.CLOSED)
+            if (pStatus == PeriodVO.PeriodStatus.Closed)
                 return "CLOSED";
             return "";
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using Microsoft.Data.SqlClient;
 
-using TelsaVio.Core.Values.BaseValues;
 using TelsaVio.Data.Sql;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.CLM;

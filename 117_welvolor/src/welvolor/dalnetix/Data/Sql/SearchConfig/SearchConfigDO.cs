@@ -273,8 +273,8 @@ namespace welvolor.dalnetix.Data.Sql.SearchConfig {
 			// Only PERSON and INSTITUTION have a procedure. Any other key throws before the
 			// database is called.
 			switch (vo.CfgKey) {
-				case SearchConfigVO.ConfigKey.PERSON: proc = "proc_win_TM_PersonSearch"; break;
-				case SearchConfigVO.ConfigKey.INSTITUTION: proc = "proc_win_TM_InstitutionSearch"; break;
+				case SearchConfigVO.ConfigKey.Person: proc = "proc_win_TM_PersonSearch"; break;
+				case SearchConfigVO.ConfigKey.Institution: proc = "proc_win_TM_InstitutionSearch"; break;
 				default: throw new ArgumentOutOfRangeException("vo.CfgKey", vo.CfgKey, "Unknown config key");
 			}
 
@@ -288,8 +288,8 @@ namespace welvolor.dalnetix.Data.Sql.SearchConfig {
 
 			string proc;
 			switch (vo.CfgKey) {
-				case SearchConfigVO.ConfigKey.PERSON: proc = "proc_win_TM_AM_PersonSearch"; break;
-				case SearchConfigVO.ConfigKey.INSTITUTION: proc = "proc_win_TM_AM_InstitutionSearch"; break;
+				case SearchConfigVO.ConfigKey.Person: proc = "proc_win_TM_AM_PersonSearch"; break;
+				case SearchConfigVO.ConfigKey.Institution: proc = "proc_win_TM_AM_InstitutionSearch"; break;
 				default: throw new ArgumentOutOfRangeException("vo.CfgKey", vo.CfgKey, "Unknown config key");
 			}
 

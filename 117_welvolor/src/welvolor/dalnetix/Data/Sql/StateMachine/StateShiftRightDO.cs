@@ -7,10 +7,8 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
     using TelsaVio.Data.Sql;
     using Microsoft.Data.SqlClient;
     using welvolor.dalnetix.Core.Values;
-    using TelsaVio.Core.Exceptions;
     using TelsaVio.Core.Values;
     using welvolor.dalnetix.Core.Values.StateMachine;
-    using welvolor.dalnetix.Common.Aspects.Logging;
     using welvolor.dalnetix.Core.Values.StateMachine;
 
     public class StateShiftRightDO : BaseDO

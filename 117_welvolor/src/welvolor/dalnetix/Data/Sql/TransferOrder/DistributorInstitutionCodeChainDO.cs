@@ -1,4 +1,3 @@
-using Welvolor.Devkits.Dao.Hibernate;
 using TelsaVio.Data.Sql;
 using Microsoft.Data.SqlClient;
 using System;

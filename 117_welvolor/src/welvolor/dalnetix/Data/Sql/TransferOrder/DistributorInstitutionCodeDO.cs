@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Welvolor.Devkits.Dao.Hibernate;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.TransferOrders;
 using TelsaVio.Core.Values;

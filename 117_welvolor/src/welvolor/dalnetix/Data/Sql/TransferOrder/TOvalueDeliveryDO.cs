@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Welvolor.Devkits.Dao.Hibernate;
 using welvolor.dalnetix.Core.Values.TransferOrder;
 using welvolor.dalnetix.Core.Values.TransferOrders;
 using TelsaVio.Core.Values;

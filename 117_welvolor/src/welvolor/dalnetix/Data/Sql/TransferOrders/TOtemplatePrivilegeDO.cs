@@ -3,7 +3,6 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
     using System;
     using System.Collections.Generic;
     using System.Data;
-    using TelsaVio.Core.Exceptions;
     using TelsaVio.Data.Sql;
     using Microsoft.Data.SqlClient;
     using welvolor.dalnetix.Core.Values.TransferOrder;

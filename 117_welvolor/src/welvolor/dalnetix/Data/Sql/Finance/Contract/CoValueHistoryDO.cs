@@ -6,7 +6,6 @@ using Microsoft.Data.SqlClient;
 using TelsaVio.Data.Sql;
 using TelsaVio.Core.Values;
 
-using TelsaVio.Core.Values.BaseValues;
 using welvolor.dalnetix.Core.Values.Finance.Contract;
 
 namespace welvolor.dalnetix.Data.Sql.Finance.Contract

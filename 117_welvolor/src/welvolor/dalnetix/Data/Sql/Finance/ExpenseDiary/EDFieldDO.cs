@@ -3,17 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using TelsaVio.Data;
-using TelsaVio.Core.Dao;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Security;
-using TelsaVio.Core.Dao.Transactions;
 using TelsaVio.Data.Sql;
-using welvolor.dalnetix.Core.Exceptions;
-using welvolor.dalnetix.Core.Dao.ExpenseDiary;
 using welvolor.dalnetix.Core.Values.Finance.ExpenseDiary;
 using NHibernate.SqlCommand;
-using welvolor.dalnetix.Data.Sql.UnitOfWork;
-using welvolor.dalnetix.Core.Dto.Finance.ExpenseDiary;
 using Microsoft.Data.SqlClient;
 using welvolor.dalnetix.Core.Values;
 
