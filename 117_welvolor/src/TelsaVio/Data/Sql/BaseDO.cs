@@ -125,6 +125,9 @@ namespace TelsaVio.Data.Sql{
 		protected static SqlParameter createSqlParameter(string paramName, ParameterDirection paramDirection, SqlDbType paramDbType, int paramSize, object paramValue)
 			=> SqlHelper.createSqlParameter(paramName, paramDirection, paramDbType, paramSize, paramValue);
 
+		protected static SqlParameter createSqlStringParameter(string paramName, int paramSize, string paramValue)
+			=> SqlHelper.createSqlStringParameter(paramName, paramSize, paramValue);
+
 		#endregion
 
         #region BaseVO population functions

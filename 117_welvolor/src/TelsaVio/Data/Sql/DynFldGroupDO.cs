@@ -508,7 +508,7 @@ namespace TelsaVio.Data.Sql
             {
                 return null;// null = no linkbekey, check for dfg that aren't linked to any item
             }
-            else if (pOwnerVO.GetType() == typeof(PersonVO) || pOwnerVO.GetType() == typeof(Memphis.Core.Values.CombinedVOs.PersonWithDetailsCVO))
+            else if (pOwnerVO.GetType() == typeof(PersonVO) || pOwnerVO.GetType() == typeof(TelsaVio.Core.Values.CombinedVOs.PersonWithDetailsCVO))
             {
                 return "PERSON";
             }
@@ -520,7 +520,7 @@ namespace TelsaVio.Data.Sql
             {
                 return "INSTUNIT";
             }
-            else if (pOwnerVO.GetType() == typeof(Memphis.Core.Values.Finance.Contract.ContractVO))
+            else if (pOwnerVO.GetType() == typeof(TelsaVio.Core.Values.Finance.Contract.ContractVO))
             {
                 return "CONTRACT";
             }

@@ -36,7 +36,7 @@ public static class SqlConnector
     private static IConnectionProvider? NHibernateConnectionProvider {
         get {
             if (_nHibernateConnectionProvider is null
-                && ServiceLocator.Locator?.ContainsObject("NHibernateSessionFactory") == true) {
+                && ServiceLocator.Locator.Resolver is not null && ServiceLocator.Locator.ContainsObject("NHibernateSessionFactory")) {
                 _nHibernateConnectionProvider = ((SessionFactoryImpl)ServiceLocator.Locator.Get<ISessionFactory>("NHibernateSessionFactory")).ConnectionProvider;
             }
             return _nHibernateConnectionProvider;

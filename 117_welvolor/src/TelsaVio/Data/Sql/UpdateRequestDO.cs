@@ -302,8 +302,8 @@ namespace TelsaVio.Data.Sql
 			parameters[i++] = SqlHelper.createSqlParameter("@DATETO", SqlDbType.DateTime, getParameterValue(pDateTo));
 			// An empty list is sent as null, which the procedure is expected to read as no filter;
 			// both lists must not be null.
-			parameters[i++] = SqlHelper.createSqlParameter("@STATUS_0500_LIST", SqlDbType.NVarChar, (pStatusList.Count == 0 ? null : buildIdList(pStatusList)));
-			parameters[i++] = SqlHelper.createSqlParameter("@ID_0090_OWNER_LIST", SqlDbType.NVarChar, (pUserList.Count == 0 ? null : buildIdList(pUserList)));
+			parameters[i++] = SqlHelper.createSqlParameter("@STATUS_0500_LIST", SqlDbType.NVarChar, (pStatusList.Count == 0 ? null : buildIdList(pStatusList, null)));
+			parameters[i++] = SqlHelper.createSqlParameter("@ID_0090_OWNER_LIST", SqlDbType.NVarChar, (pUserList.Count == 0 ? null : buildIdList(pUserList, null)));
 			// Filtering here always uses the created date, never the server time.
 			parameters[i++] = SqlHelper.createSqlParameter("@USE_SERVER_DATE", SqlDbType.Bit, false);
 

@@ -12,6 +12,7 @@ namespace welvolor.dalnetix.Core.Values
         public string Description { get; set; }
         public int Sorder { get; set; }
         public ProductGroupVO ProductGroup { get; set; }
+        public UserProfileGroupTypeVO GroupType { get; set; }
 
         public UserProfileGroupVO() : base() { }
         public UserProfileGroupVO(Guid pId) : base(pId) { }

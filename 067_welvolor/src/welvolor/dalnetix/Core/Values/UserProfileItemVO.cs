@@ -13,6 +13,7 @@ namespace welvolor.dalnetix.Core.Values
         public string Description { get; set; }
         public string Key { get; set; }
         public UserProfileGroupVO UPGroup { get; set; }
+        public UserProfileItemTypeVO Type { get; set; }
         public string ListValues { get; set; }
         public string DefaultValue { get; set; }
         public bool Encrypted { get; set; }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using Microsoft.Data.SqlClient;
 using welvolor.dalnetix.Core.Values;
+using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 
 namespace welvolor.dalnetix.Data.Sql

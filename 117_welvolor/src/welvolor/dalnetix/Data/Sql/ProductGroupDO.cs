@@ -82,5 +82,10 @@ namespace welvolor.dalnetix.Data.Sql
                 throw;
             }
         }
+        protected override System.Collections.Generic.List<SqlParameter> PrepareSaveParameters(ProductGroupVO values)
+        {
+            // These rows are only read here.
+            throw new System.NotSupportedException("Saving product groups is not supported.");
+        }
     }
 }

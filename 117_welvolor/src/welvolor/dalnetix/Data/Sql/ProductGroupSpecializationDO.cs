@@ -45,5 +45,10 @@ namespace welvolor.dalnetix.Data.Sql
                     break;
             }
         }
+        protected override System.Collections.Generic.List<SqlParameter> PrepareSaveParameters(ProductGroupSpecializationVO values)
+        {
+            // These rows are only read here.
+            throw new System.NotSupportedException("Saving product group specializations is not supported.");
+        }
     }
 }

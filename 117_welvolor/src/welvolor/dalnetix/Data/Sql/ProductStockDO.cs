@@ -46,5 +46,10 @@ namespace welvolor.dalnetix.Data.Sql
 					break;
 			}
           }
+        protected override System.Collections.Generic.List<SqlParameter> PrepareSaveParameters(ProductStockVO values)
+        {
+            // These rows are only read here.
+            throw new System.NotSupportedException("Saving product stocks is not supported.");
+        }
     }
 }

@@ -50,5 +50,10 @@ namespace welvolor.dalnetix.Data.Sql
                     break;
             }
         }
+        protected override System.Collections.Generic.List<SqlParameter> PrepareSaveParameters(ProductStockMinVO values)
+        {
+            // These rows are only read here.
+            throw new System.NotSupportedException("Saving product stock minimums is not supported.");
+        }
     }
 }

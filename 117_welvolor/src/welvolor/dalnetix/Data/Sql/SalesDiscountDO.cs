@@ -72,12 +72,12 @@ namespace welvolor.dalnetix.Data.Sql {
 				
 					case "VALIDFROM_0620":
 						// Date columns go through getDateTimeValue instead of a direct cast, and
-						// the result is stored as a nullable date.
-						vo.ValidFrom = (DateTime?) getDateTimeValue(value);
+						// the result is stored as a date.
+						vo.ValidFrom = getDateTimeValue(value);
 						break;
 				
 					case "VALIDTO_0620":
-						vo.ValidTo = (DateTime?) getDateTimeValue(value);
+						vo.ValidTo = getDateTimeValue(value);
 						break;
 				
 					case "ID_5010_DISTRIBUTOR":

@@ -76,7 +76,7 @@ namespace welvolor.dalnetix.Data.Sql
                             vo.Description = dr[dtCol].ToString();
                             break;
                         case "ID_0023_TYPE":
-                            vo.Type = new UserProfileTypeVO(new Guid(dr[dtCol].ToString()));
+                            vo.Type = new UserProfileItemTypeVO(new Guid(dr[dtCol].ToString()));
                             break;
                         case "LISTVALUES_0141":
                             vo.ListValues = dr[dtCol].ToString();

@@ -87,5 +87,10 @@ namespace welvolor.dalnetix.Data.Sql
         SqlHelper.createSqlParameter("@ID_5010_DISTRIBUTOR", SqlDbType.UniqueIdentifier, distributorId)
       }, CommandType.StoredProcedure, 300, false);
         }
+        protected override System.Collections.Generic.List<SqlParameter> PrepareSaveParameters(WholeSalerStockVO values)
+        {
+            // These rows are only read here.
+            throw new System.NotSupportedException("Saving wholesaler stocks through the base class (SaveSingleSnap saves a snapshot) is not supported.");
+        }
     }
 }

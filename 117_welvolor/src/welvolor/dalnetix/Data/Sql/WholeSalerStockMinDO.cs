@@ -32,5 +32,10 @@ namespace welvolor.dalnetix.Data.Sql
                 case "MINTOUNLOCK_5031": vo.MinToUnlock = (Int32)value; break;
             }
         }
+        protected override System.Collections.Generic.List<SqlParameter> PrepareSaveParameters(WholeSalerStockMinVO values)
+        {
+            // These rows are only read here.
+            throw new System.NotSupportedException("Saving wholesaler stock minimums is not supported.");
+        }
     }
 }

@@ -424,7 +424,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 CoEntryVO entryvo = new CoEntryVO();
-                new welvolor.dalnetix.Data.Sql.Finance.Contract.CoEntryDO().populateVO(entryvo, dr, true);
+                new TelsaVio.Data.Sql.Finance.Contract.CoEntryDO().populateVO(entryvo, dr, true);
                 pVO.Entries.Add(entryvo);
             }
             _stateDO.listAllContractHistory(pVO);

@@ -14,7 +14,7 @@ namespace welvolor.dalnetix.Core.Values.Finance.ExpenseDiary
             get { return "EDPeriodOrgUnit"; }
         }
 
-        public PeriodVO EDPeriod { get; set; }
+        public TelsaVio.Core.Values.Finance.ExpenseDiary.PeriodVO EDPeriod { get; set; }
 
         public OrgUnitVO OrgUnit { get; set; }
 

@@ -30,7 +30,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.ExpenseDiary
                     vo.Id = (Guid)value;
                     break;
                 case "ID_3001_EDPERIOD":
-                    vo.EDPeriod = new PeriodVO((Guid)value);
+                    vo.EDPeriod = new TelsaVio.Core.Values.Finance.ExpenseDiary.PeriodVO((Guid)value);
                     break;
                 case "ID_0100_ORGUNIT":
                     vo.OrgUnit = new OrgUnitVO((Guid)value);
@@ -74,7 +74,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.ExpenseDiary
             {
                 EDPeriodOrgUnitVO vo = new EDPeriodOrgUnitVO();
                 this.PopulateVO(vo, dr, false);
-                PeriodDO.Instance.populateVO(vo.EDPeriod, dr);
+                TelsaVio.Data.Sql.Finance.ExpenseDiary.PeriodDO.Instance.populateVO(vo.EDPeriod, dr);
                 OrgUnitDO.Instance.populateVO(vo.OrgUnit, dr);
                 list.Add(vo);
             }

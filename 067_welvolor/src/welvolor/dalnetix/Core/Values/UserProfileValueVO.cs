@@ -1,0 +1,46 @@
+using System;
+using TelsaVio.Core.Values;
+
+namespace welvolor.dalnetix.Core.Values
+{
+    /// <summary>
+    /// The value of one user profile item for its owner, optionally bound to a car, a period, an
+    /// event or attendee, a product, an expense diary entry, a gross-to-net discount, an activity
+    /// detail or a report. Changes of the value and note mark it dirty while MonitorDirty is on.
+    /// </summary>
+    public class UserProfileValueVO : BaseVO
+    {
+        private string _value;
+        private string _note;
+
+        public UserProfileItemVO UPItem { get; set; }
+        public UserProfileGroupVO UPGroup { get; set; }
+        public UserVO Owner { get; set; }
+
+        public string Value
+        {
+            get { return _value; }
+            set { UpdateDirty(_value, value); _value = value; }
+        }
+
+        public string Note
+        {
+            get { return _note; }
+            set { UpdateDirty(_note, value); _note = value; }
+        }
+
+        public UserProfileValueBinaryDataVO Data { get; set; }
+        public PeriodVO Period { get; set; }
+        public ProductVO Product { get; set; }
+        public Guid? CarId { get; set; }
+        public Guid? EventId { get; set; }
+        public Guid? EventAttendeeId { get; set; }
+        public Guid? EDEntryId { get; set; }
+        public Guid? G2NDiscountId { get; set; }
+        public Guid? ActivityDetailId { get; set; }
+        public Guid? ReportId { get; set; }
+
+        public UserProfileValueVO() : base() { }
+        public UserProfileValueVO(Guid pId) : base(pId) { }
+    }
+}
