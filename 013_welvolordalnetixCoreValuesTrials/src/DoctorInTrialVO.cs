@@ -19,5 +19,11 @@ namespace welvolor.dalnetix.Core.Values.Trials
         {
             Id = pId;
         }
+
+        public TelsaVio.Core.Values.PersonVO DocPerson { get; set; }
+        public TrialVO Trial { get; set; }
+        public DateTime? RecruitmentNotificationDate { get; set; }
+        public DateTime? OpenNotificationDate { get; set; }
+        public int AddPatients { get; set; }
     }
 }

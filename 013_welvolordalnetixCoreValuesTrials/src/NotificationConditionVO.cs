@@ -19,5 +19,10 @@ namespace welvolor.dalnetix.Core.Values.Trials
         {
             Id = pId;
         }
+
+        public string Value { get; set; }
+        public string Expression { get; set; }
+        public TrialQuestionVO TrialQuestion { get; set; }
+        public NotificationTypeVO NotificationType { get; set; }
     }
 }

@@ -19,5 +19,12 @@ namespace welvolor.dalnetix.Core.Values.Trials
         {
             Id = pId;
         }
+
+        public string Name { get; set; }
+        public string Emails { get; set; }
+        public welvolor.dalnetix.Core.Values.NotificationTemplateVO NotificationTemplate { get; set; }
+        public welvolor.dalnetix.Core.Values.PrintTemplateVO AttachmentTemplate { get; set; }
+        public bool PreviewAttachment { get; set; }
+        public bool NotifyReporter { get; set; }
     }
 }

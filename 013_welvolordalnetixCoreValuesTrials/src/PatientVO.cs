@@ -19,5 +19,7 @@ namespace welvolor.dalnetix.Core.Values.Trials
         {
             Id = pId;
         }
+
+        public string Key { get; set; }
     }
 }

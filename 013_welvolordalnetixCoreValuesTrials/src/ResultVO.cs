@@ -20,5 +20,19 @@ namespace welvolor.dalnetix.Core.Values.Trials
         {
             Id = pId;
         }
+
+        public string State { get; set; }
+        public DateTime? FillStart { get; set; }
+        public DateTime? FillEnd { get; set; }
+        public DateTime? FillDeadline { get; set; }
+        public DateTime? DocNotified { get; set; }
+        public DateTime? RepNotified { get; set; }
+        public PatientVO Patient { get; set; }
+        public Guid DoctorId { get; set; }
+        public TrialQuestionaireVO Questionnaire { get; set; }
+        public int Payable { get; set; }
+        public string PatientInTrialCode { get; set; }
+        public string PatientInTrialNumber { get; set; }
+        public global::dalnetix.Core.Values.Trials.ContractTrialResultVO ContractTrialResult { get; set; }
     }
 }

@@ -19,5 +19,12 @@ namespace welvolor.dalnetix.Core.Values.Trials
         {
             Id = pId;
         }
+
+        public TrialVO Trial { get; set; }
+        public string Name { get; set; }
+        public string Ext { get; set; }
+        public long Size { get; set; }
+        public int Order { get; set; }
+        public Guid BinaryDataId { get; set; }
     }
 }

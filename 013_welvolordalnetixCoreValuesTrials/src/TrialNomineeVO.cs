@@ -19,5 +19,9 @@ namespace welvolor.dalnetix.Core.Values.Trials
         {
             Id = pId;
         }
+
+        public TrialVO Trial { get; set; }
+        public TelsaVio.Core.Values.PersonVO DocPerson { get; set; }
+        public TelsaVio.Core.Values.PersonVO NominatorPerson { get; set; }
     }
 }

@@ -19,5 +19,8 @@ namespace welvolor.dalnetix.Core.Values.Trials
         {
             Id = pId;
         }
+
+        public TrialVO Trial { get; set; }
+        public welvolor.dalnetix.Core.Values.NotificationTemplateVO Template { get; set; }
     }
 }

@@ -19,5 +19,17 @@ namespace welvolor.dalnetix.Core.Values.Trials
         {
             Id = pId;
         }
+
+        public TrialVO Trial { get; set; }
+        public string Name { get; set; }
+        public char Type { get; set; }
+        public int Order { get; set; }
+        public int Length { get; set; }
+        public DateTime OpenFrom { get; set; }
+        public DateTime OpenTo { get; set; }
+        public decimal? Price { get; set; }
+        public int IsPaid { get; set; }
+        public bool Active { get; set; }
+        public TrialPeriodVO RelativeToPeriod { get; set; }
     }
 }

@@ -15,5 +15,8 @@ namespace welvolor.dalnetix.Core.Values.Trials
         public TrialQuestionGroupVO(Guid pId) : base(pId)
         {
         }
+
+        public TrialVO Trial { get; set; }
+        public string Name { get; set; }
     }
 }

@@ -19,5 +19,9 @@ namespace welvolor.dalnetix.Core.Values.Trials
         {
             Id = pId;
         }
+
+        public TrialQuestionVO Question { get; set; }
+        public string Text { get; set; }
+        public int Order { get; set; }
     }
 }

@@ -23,5 +23,18 @@ namespace welvolor.dalnetix.Core.Values.Trials
             Options = new List<TrialQuestionOptionVO>();
             NotificationConditions = new List<NotificationConditionVO>();
         }
+
+        public TrialQuestionaireVO Questionnaire { get; set; }
+        public TrialQuestionnaireSectionVO Section { get; set; }
+        public TrialQuestionTypeVO QuestionType { get; set; }
+        public byte No { get; set; }
+        public string Text { get; set; }
+        public string Constraint { get; set; }
+        public string PlaceholderKey { get; set; }
+        public bool AnswerRequired { get; set; }
+        public bool HasAttachment { get; set; }
+        public bool Sae { get; set; }
+        public int IsCounted { get; set; }
+        public Guid QuestionGroupId { get; set; }
     }
 }

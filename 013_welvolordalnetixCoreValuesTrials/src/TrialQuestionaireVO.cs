@@ -22,5 +22,7 @@ namespace welvolor.dalnetix.Core.Values.Trials
             Questions = new List<TrialQuestionVO>();
             Sections = new List<TrialQuestionnaireSectionVO>();
         }
+
+        public TrialPeriodVO Period { get; set; }
     }
 }

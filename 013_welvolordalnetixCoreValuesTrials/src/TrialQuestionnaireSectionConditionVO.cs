@@ -19,5 +19,10 @@ namespace welvolor.dalnetix.Core.Values.Trials
         {
             Id = pId;
         }
+
+        public TrialQuestionnaireSectionVO TrialSection { get; set; }
+        public TrialQuestionVO TrialQuestion { get; set; }
+        public string Expression { get; set; }
+        public string Value { get; set; }
     }
 }

@@ -25,5 +25,12 @@ namespace welvolor.dalnetix.Core.Values.Trials
             Conditions = new List<TrialQuestionnaireSectionConditionVO>();
             Attachments = new List<TrialSectionAttachmentVO>();
         }
+
+        public TrialQuestionaireVO Questionnaire { get; set; }
+        public TrialQuestionnaireSectionVO ParentSection { get; set; }
+        public TrialSectionTypeVO SectionType { get; set; }
+        public string Name { get; set; }
+        public string Note { get; set; }
+        public int Order { get; set; }
     }
 }

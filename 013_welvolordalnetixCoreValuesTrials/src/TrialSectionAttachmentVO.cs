@@ -19,5 +19,8 @@ namespace welvolor.dalnetix.Core.Values.Trials
         {
             Id = pId;
         }
+
+        public TrialQuestionnaireSectionVO Section { get; set; }
+        public TrialAttachmentVO Attachment { get; set; }
     }
 }

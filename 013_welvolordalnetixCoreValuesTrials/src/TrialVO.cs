@@ -19,5 +19,22 @@ namespace welvolor.dalnetix.Core.Values.Trials
         {
             Id = pId;
         }
+
+        public string Name { get; set; }
+        public string Code { get; set; }
+        public string Description { get; set; }
+        public string InternalOrder { get; set; }
+        public TelsaVio.Core.Values.Finance.CostCenterVO CostCenter { get; set; }
+        public welvolor.dalnetix.Core.Values.ProductGroupVO ProductGroup { get; set; }
+        public char Target { get; set; }
+        public DateTime OpenFrom { get; set; }
+        public DateTime OpenTo { get; set; }
+        public DateTime RecruitmentFrom { get; set; }
+        public DateTime RecruitmentTo { get; set; }
+        public bool Active { get; set; }
+        public bool NotifyDoctor { get; set; }
+        public bool NotifyRep { get; set; }
+        public bool Sharing { get; set; }
+        public string PShareListSpecializations { get; set; }
     }
 }

@@ -3,6 +3,7 @@ using TelsaVio.Data.Sql;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.Trials;
 using Microsoft.Data.SqlClient;
 

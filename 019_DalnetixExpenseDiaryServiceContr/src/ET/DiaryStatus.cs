@@ -15,5 +15,11 @@ namespace Dalnetix.ExpenseDiary.Service.Contract.ET
         Open = 2,
         [Description("")]
         Undefined = 3,
+        [Description("REOPENED")]
+        Reopened = 4,
+        [Description("REJECTED")]
+        Rejected = 5,
+        [Description("CLOSED")]
+        Closed = 6,
     }
 }

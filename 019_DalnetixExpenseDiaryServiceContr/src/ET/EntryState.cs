@@ -22,5 +22,11 @@ namespace Dalnetix.ExpenseDiary.Service.Contract.ET
         Unknown = 5,
         [Description("HOLD")]
         Hold = 6,
+        Accepted = 7,
+        Archived = 8,
+        Exporter = 9,
+        New = 10,
+        Rejected = 11,
+        Reopened = 12
     }
 }

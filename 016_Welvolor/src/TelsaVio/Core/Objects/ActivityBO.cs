@@ -13,7 +13,6 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
-using Dalnetix.EnumerationTables.Values;
 
 namespace TelsaVio.Core.Objects
 {
@@ -87,7 +86,7 @@ namespace TelsaVio.Core.Objects
                 // The Equals call boxes the enum constant and compares by value, so only an exact
                 // PERSON type group counts; a visit to any other referenced kind is neither a
                 // person nor an institution visit.
-                return this.IsVisit && this._vo.ReferencedObjectTypeGroup.Equals((object)TypeVO.TypeGroup.PERSON);
+                return this.IsVisit && this._vo.ReferencedObjectTypeGroup.Equals((object)TypeVO.TypeGroup.Persons);
             }
         }
 
@@ -95,7 +94,7 @@ namespace TelsaVio.Core.Objects
         {
             get
             {
-                return this.IsVisit && this._vo.ReferencedObjectTypeGroup.Equals((object)TypeVO.TypeGroup.INSTITUTION);
+                return this.IsVisit && this._vo.ReferencedObjectTypeGroup.Equals((object)TypeVO.TypeGroup.Institutions);
             }
         }
 
@@ -110,7 +109,7 @@ namespace TelsaVio.Core.Objects
                 // Any status other than UNDEFINED, NOT_REQUIRED or REPORTED counts as uncompleted.
                 // Calling getReportStatus may load the questionnaire result from the data layer
                 // the first time it runs.
-                return !reportStatus.Equals(ActivityVO.ActivityReportStatus.UNDEFINED) && !reportStatus.Equals(ActivityVO.ActivityReportStatus.NOT_REQUIRED) && !reportStatus.Equals(ActivityVO.ActivityReportStatus.REPORTED);
+                return !reportStatus.Equals(ActivityVO.ActivityReportStatus.Unknown) && !reportStatus.Equals(ActivityVO.ActivityReportStatus.NotRequired) && !reportStatus.Equals(ActivityVO.ActivityReportStatus.Completed);
             }
         }
 
@@ -130,10 +129,10 @@ namespace TelsaVio.Core.Objects
                 // viewed. An open one allows any status except UNDEFINED and NOT_REQUIRED.
                 if (this.IsClosed)
                 {
-                    if (!reportStatus.Equals(ActivityVO.ActivityReportStatus.REPORTED))
+                    if (!reportStatus.Equals(ActivityVO.ActivityReportStatus.Completed))
                         return false;
                 }
-                else if (reportStatus.Equals(ActivityVO.ActivityReportStatus.UNDEFINED) || reportStatus.Equals(ActivityVO.ActivityReportStatus.NOT_REQUIRED))
+                else if (reportStatus.Equals(ActivityVO.ActivityReportStatus.Unknown) || reportStatus.Equals(ActivityVO.ActivityReportStatus.NotRequired))
                     return false;
                 return true;
             }
@@ -187,7 +186,7 @@ namespace TelsaVio.Core.Objects
             this.setLinkedStaticObjects();
             // The result is ignored here; the call is made for its side effect of caching
             // QuestionaireResult and ReportStatus on the VO.
-            if (this._vo.ReportStatus.Equals((object)ActivityVO.ActivityReportStatus.UNDEFINED))
+            if (this._vo.ReportStatus.Equals((object)ActivityVO.ActivityReportStatus.Unknown))
                 this.getReportStatus();
             if (this._vo.IsNew)
                 return false;
@@ -202,7 +201,7 @@ namespace TelsaVio.Core.Objects
             if (pType.ActivityGroup.Equals((object)ActivityTypeVO.ActivityGroupType.ABSENCE))
                 activityVo.TimeRange = ActivityVO.ActivityTimeRangeType.Day;
             else
-                activityVo.TimeRange = ActivityVO.ActivityTimeRangeType.NotDefined;
+                activityVo.TimeRange = ActivityVO.ActivityTimeRangeType.Custom;
             return activityVo;
         }
 
@@ -298,7 +297,7 @@ namespace TelsaVio.Core.Objects
             this.updateActivityValues(pPerson);
             // Only DOUBLEVISITWITHASSESSMENT changes the type. Any other value keeps the type set
             // by the person update, and the user always becomes ReferencedRelatedObject2.
-            if (pType == ActivityTypeVO.ActivityTypes.DOUBLEVISITWITHASSESSMENT)
+            if (pType == ActivityTypeVO.ActivityTypes.DoubleVisitWithAssessment)
                 this._vo.Type = DramerexTypeSL<ActivityTypeVO, ActivityTypeSL>.Instance.getDoubleVisitWithAssesment();
             this._vo.ReferencedRelatedObject2 = (IValueObject)pUser;
         }
@@ -567,10 +566,10 @@ namespace TelsaVio.Core.Objects
                 if (qnrResultVo.IsCompleted)
                 {
                     new StdQnrResultBO(qnrResultVo).setClosed(pChangeUser, pChangeLog);
-                    this._vo.ReportStatus = ActivityVO.ActivityReportStatus.REPORTED;
+                    this._vo.ReportStatus = ActivityVO.ActivityReportStatus.Completed;
                 }
                 else
-                    this._vo.ReportStatus = ActivityVO.ActivityReportStatus.UNDEFINED;
+                    this._vo.ReportStatus = ActivityVO.ActivityReportStatus.Unknown;
             }
             // getReportStatus returns the cached questionnaire result when there is one, so after
             // a successful close ReportStatus keeps the value set above unless the data layer
@@ -715,7 +714,7 @@ namespace TelsaVio.Core.Objects
             Color color = Color.Gray;
             if (this.IsInFuture)
                 color = Color.Blue;
-            else if (this.Values.Completed && this.Values.ReportStatus == ActivityVO.ActivityReportStatus.REPORTED)
+            else if (this.Values.Completed && this.Values.ReportStatus == ActivityVO.ActivityReportStatus.Completed)
                 color = Color.Gold;
             else
             {

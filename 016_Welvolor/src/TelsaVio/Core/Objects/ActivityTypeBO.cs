@@ -163,7 +163,7 @@ namespace TelsaVio.Core.Objects
         {
             // A null user passes null for both the user values and the role lookup, so the data
             // layer decides visibility without any user or role.
-            return ActivityTypeDO.Instance.GetVisibleActivityTypesInPlanner(pUser != null ? pUser.Values : null, pUser != null ? pUser.FindRole(ApplicationType.Memphis, SectionType.ActivityTypesInPlanner_Section, ActionType.Visible) : null, DramerexTypeSL<ActivityTypeVO, ActivityTypeSL>.Instance.List);
+            return ActivityTypeDO.Instance.GetVisibleActivityTypesInPlanner(pUser != null ? pUser.Values : null, pUser != null ? pUser.FindRole(ApplicationType.WinClient, SectionType.ActivityTypesInPlanner_Section, ActionType.Visible) : null, DramerexTypeSL<ActivityTypeVO, ActivityTypeSL>.Instance.List);
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace TelsaVio.Core.Objects
         /// </summary>
         public new ArrayList getList()
         {
-            return getList(TypeVO.TypeGroup.Address);
+            return getList(TypeVO.TypeGroup.Addresses);
         }
     }
 }

@@ -54,7 +54,7 @@ namespace TelsaVio.Core.Objects
             _vo.DateStart = DateTime.Now;
             _vo.Owner = pUser;
             _vo.Status = ConnectorSessionVO.ConnectorSessionStatus.InProgress;
-            _vo.Direction = ConnectorSessionVO.ConnectorSessionDirection.Out;
+            _vo.Direction = ConnectorSessionVO.ConnectorSessionDirection.Send;
             save(pUser);
         }
 

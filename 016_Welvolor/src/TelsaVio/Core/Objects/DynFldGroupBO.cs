@@ -134,7 +134,7 @@ namespace TelsaVio.Core.Objects
 
 			voItem.SetValue(new UnknownVO(pOwnerId), pValue, System.Guid.Empty);
 
-			return DynFldItemDO.Instance.saveValue(voItem.Value, pChangeUser, pChangeLog, DynFldItemVO.DynFldValueType.DO_NOT_OVERRIDE);
+			return DynFldItemDO.Instance.saveValue(voItem.Value, pChangeUser, pChangeLog, null);
         }
 
         public static bool saveSingleValue(DynFldItemVO pDynFldItem, UserVO pChangeUser, bool pChangeLog)
@@ -149,7 +149,7 @@ namespace TelsaVio.Core.Objects
             List<DynFldGroupVO.AccessListItem> list = new List<DynFldGroupVO.AccessListItem>();
             foreach ( BEOrgUnitVO oui in orgUnits )
             {
-                foreach (DynFldGroupVO.AccessListItem aliCur in DynFldGroupDO.Instance.listWithAccessCheck(pObjectVO, oui.OrgUnit.Id, System.Guid.Empty, true, 0, false, false, RightVO.Rights.FLDGROUP_READ, new RightVO(RightVO.Rights.NONE), pOverrideDatetimeValidity))
+                foreach (DynFldGroupVO.AccessListItem aliCur in DynFldGroupDO.Instance.listWithAccessCheck(pObjectVO, oui.OrgUnit.Id, System.Guid.Empty, true, 0, false, false, RightVO.Rights.FLDGROUP_READ, new RightVO(RightVO.Rights.None), pOverrideDatetimeValidity))
 				{
 					bool foundExists = false;
 					foreach ( DynFldGroupVO.AccessListItem aliCompare in list )
@@ -223,7 +223,7 @@ namespace TelsaVio.Core.Objects
                 bool pWithItemsOnly)
         {
             return DynFldGroupDO.Instance.listWithAccessCheck( pObjectVO, pOrgUnit.Id, pParentGroup.Id, false, -1, false, pWithItemsOnly,
-                RightVO.Rights.FLDGROUP_READ, new RightVO(RightVO.Rights.NONE));
+                RightVO.Rights.FLDGROUP_READ, new RightVO(RightVO.Rights.None));
         }
 
         // This method returns all items with dirty value - for this group only or going recursive if needed

@@ -8,7 +8,6 @@ using Dalnetix.Common.Helpers;
 using Dalnetix.Core.ServiceLocator;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
-using Dalnetix.Client.Win.SharedStrings;
 using NCrontab;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
@@ -152,14 +151,14 @@ namespace TelsaVio.Core.Objects
         /// Wraps the owner and value in a throwaway item so the data layer receives only the value
         /// part.
         /// </summary>
-        public static bool saveValue(System.Guid pOwnerId, System.Guid pDynFldItemId, object pValue, UserVO pChangeUser, bool pChangeLog, DynFldItemVO.DynFldValueType pValueType = DynFldItemVO.DynFldValueType.Single)
+        public static bool saveValue(System.Guid pOwnerId, System.Guid pDynFldItemId, object pValue, UserVO pChangeUser, bool pChangeLog, DynFldItemVO.DynFldValueType? pValueType = null)
         {
             DynFldItemVO dif = new DynFldItemVO(pDynFldItemId);
             dif.SetValue(new UnknownVO(pOwnerId), pValue);
             return DynFldItemDO.Instance.saveValue(dif.Value, pChangeUser, pChangeLog, pValueType);
         }
 
-        public static bool SaveValueIfChanged(System.Guid pOwnerId, System.Guid pDynFldItemId, object pValue, UserVO pChangeUser, bool pChangeLog, DynFldItemVO.DynFldValueType pValueType = DynFldItemVO.DynFldValueType.Single)
+        public static bool SaveValueIfChanged(System.Guid pOwnerId, System.Guid pDynFldItemId, object pValue, UserVO pChangeUser, bool pChangeLog, DynFldItemVO.DynFldValueType? pValueType = null)
         {
             //check if there is a value already, if so it is not necessary to re-save the same value
             DynFldItemVO.ItemValue val = findValue(pDynFldItemId, pOwnerId);
@@ -490,14 +489,14 @@ namespace TelsaVio.Core.Objects
             // gives Rating, Single and Value, and "Single" gives only Single.
             switch (valueType)
             {
-                case TelsaVio.Core.Values.DynFldItemVO.DynFldValueType.Multiple:
+                case TelsaVio.Core.Values.DynFldItemVO.DynFldValueType.MultiValue:
                     t.Add(DynFldItemVO.DynFldValueType.Single.ToString());
                     break;
-                case DynFldItemVO.DynFldValueType.Rating:
+                case DynFldItemVO.DynFldValueType.SortingList:
                     t.Add(DynFldItemVO.DynFldValueType.Single.ToString());
                     break;
                 case DynFldItemVO.DynFldValueType.Value:
-                    t.Add(DynFldItemVO.DynFldValueType.Rating.ToString());
+                    t.Add(DynFldItemVO.DynFldValueType.SortingList.ToString());
                     t.Add(DynFldItemVO.DynFldValueType.Single.ToString());
                     break;
             }

@@ -5,8 +5,6 @@ using System.Linq;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
 using welvolor.dalnetix.Core.Values; 
-using Dalnetix.Client.Win.SharedStrings;
-using LanguageIdSL = welvolor.dalnetix.Core.Objects.StaticLists.LanguageIdSL;
 using welvolor.dalnetix.Core.Values.TransferOrders;
 
 namespace TelsaVio.Core.Objects
@@ -83,7 +81,7 @@ namespace TelsaVio.Core.Objects
 
         public static List<GeoUnitVO> GetDistrictsList()
         {
-            return GeoUnitBO.List(GeoUnitVO.GeoUnitType.DISTRCIT);
+            return GeoUnitBO.List(GeoUnitVO.GeoUnitType.District);
         }
 
         public static ArrayList getListForRelatedItem (Guid pRelItemId)

@@ -29,7 +29,7 @@ namespace TelsaVio.Core.Objects
 
         public static List<HPLinkTypeVO> getList()
         {
-            var list = new HPLinkTypeBO().getList(TypeVO.TypeGroup.HPLINK);
+            var list = new HPLinkTypeBO().getList(TypeVO.TypeGroup.HomePageLink);
             List<HPLinkTypeVO> typlist = new List<HPLinkTypeVO>();
             // The cast in the foreach throws if the group returns an item that is not an
             // HPLinkTypeVO.

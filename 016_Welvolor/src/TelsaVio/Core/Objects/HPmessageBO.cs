@@ -6,7 +6,6 @@ using TelsaVio.Data.Sql;
 using welvolor.dalnetix.Core.Values;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Objects.StaticLists;
-using Dalnetix.Client.Win.SharedStrings;
 
 namespace TelsaVio.Core.Objects
 {

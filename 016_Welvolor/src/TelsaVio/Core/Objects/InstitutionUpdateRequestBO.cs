@@ -3,7 +3,6 @@ using System.Linq;
 using System.Xml;
 using TelsaVio.Core.Values;
 using Seltevan.Common.Utils;
-using TelsaVio.Values;
 using TelsaVio.Data.Sql;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 

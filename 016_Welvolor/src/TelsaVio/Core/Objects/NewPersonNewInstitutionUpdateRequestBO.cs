@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using TelsaVio.Core.Values;
 using Seltevan.Common.Utils;
-using TelsaVio.Values;
 using TelsaVio.Data.Sql;
 
 namespace TelsaVio.Core.Objects

@@ -10,7 +10,6 @@ using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 using System.Collections.Generic;
 
-using welvolor.dalnetix.Core.Values.Masterdata;
 using System.Transactions;
 
 namespace TelsaVio.Core.Objects
@@ -351,8 +350,8 @@ namespace TelsaVio.Core.Objects
         /// <returns></returns>
         public static List<OrgUnitVO> List()
         {
-            // OrgUnitType.Unknown is the value passed for a list that is not limited to one type.
-            return OrgUnitDO.Instance.List(OrgUnitVO.OrgUnitType.Unknown);
+            // OrgUnitType.NotSpecified is the value passed for a list that is not limited to one type.
+            return OrgUnitDO.Instance.List(OrgUnitVO.OrgUnitType.NotSpecified);
         }
         /// <summary>
         /// ListWithDeactivated - gets List of Organization with deactivated OrgUnits included

@@ -13,7 +13,6 @@ using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.SearchObjects;
 using welvolor.dalnetix.Core.Values.RelationMap;
 using welvolor.dalnetix.Core.Values.ModuleSettings;
-using TelsaVio.Core.Values.DynFld;
 
 #pragma warning disable 1591
 

@@ -49,7 +49,7 @@ namespace TelsaVio.Core.Objects {
 
         public ArrayList getList() {
             // Fixes the type group, so only person types are returned.
-            return getList(TypeVO.TypeGroup.PersonType);
+            return getList(TypeVO.TypeGroup.Persons);
         }
 
         /// <summary>

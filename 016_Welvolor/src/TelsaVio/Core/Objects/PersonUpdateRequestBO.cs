@@ -1,11 +1,8 @@
 using System;
 using System.Globalization;
 using Seltevan.Common.Utils;
-using TelsaVio.Core.Objects.CountryObjects;
-using TelsaVio.Core.Objects.LicenseObjects;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Constants;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 
 namespace TelsaVio.Core.Objects {

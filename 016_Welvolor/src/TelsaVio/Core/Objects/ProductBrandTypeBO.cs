@@ -44,7 +44,7 @@ namespace TelsaVio.Core.Objects {
         /// </summary>
         public ArrayList getList()
         {
-            return getList(TypeVO.TypeGroup.ProductBrandType);
+            return getList(TypeVO.TypeGroup.ProductBrands);
         }
 
     }

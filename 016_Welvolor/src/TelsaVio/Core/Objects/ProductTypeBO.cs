@@ -44,7 +44,7 @@ namespace TelsaVio.Core.Objects {
         /// </summary>
         public ArrayList getList()
         {
-            return getList(TypeVO.TypeGroup.ProductType);
+            return getList(TypeVO.TypeGroup.Products);
         }
 
     }

@@ -4,15 +4,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 
-using TelsaVio.Core.Dao;
-using TelsaVio.Core.Dao.Hibernate;
-using TelsaVio.Core.Dao.Util;
 
 
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 
-using TelsaVio.Core.Dto;
 
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.SearchConfig;
@@ -174,7 +170,7 @@ namespace TelsaVio.Core.Objects
             {
                 foreach (ActivityVO activity in _vo.Activities)
                 {
-                    if (!activity.ReportStatus.Equals(ActivityVO.ActivityReportStatus.Uncompleted) && !activity.Completed)
+                    if (!activity.ReportStatus.Equals(ActivityVO.ActivityReportStatus.NotCompleted) && !activity.Completed)
                         return true;
                 }
                 return false;
@@ -190,7 +186,7 @@ namespace TelsaVio.Core.Objects
         {
             foreach (ActivityVO activity in _vo.Activities)
             {
-                if (activity.ReportStatus != ActivityVO.ActivityReportStatus.Uncompleted && !activity.Completed && activity.Type.CanHaveContactReport)
+                if (activity.ReportStatus != ActivityVO.ActivityReportStatus.NotCompleted && !activity.Completed && activity.Type.CanHaveContactReport)
                 {
                     PersonVO person = activity.ReferencedObject as PersonVO;
                     if (person != null)

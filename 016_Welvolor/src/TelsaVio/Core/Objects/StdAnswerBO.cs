@@ -294,7 +294,7 @@ namespace TelsaVio.Core.Objects
 		{
 			if(!pItem.UserValueId.Equals(Guid.Empty))
 			{
-				if(pItem.ItemOwnerType == DynFldItemVO.DynFldItemOwnerType.USER)
+				if(pItem.ItemOwnerType == DynFldItemVO.DynFldItemOwnerType.User)
 				{
 					pAttribute = pDoc.CreateAttribute("dynflduseritemvalueid");
 					pAttribute.Value = pItem.UserValueId.ToString();
@@ -432,7 +432,7 @@ namespace TelsaVio.Core.Objects
 				else
 					return false;
 			}
-			else if(pQuestionType==	StdQuestionVO.StdQuestionType.NUMERICAL)
+			else if(pQuestionType==	StdQuestionVO.StdQuestionType.DecimalNumber)
 			{
 				try{
 					pValue = double.Parse(pValue.ToString());
@@ -447,7 +447,7 @@ namespace TelsaVio.Core.Objects
 				else
 					return false;
 			}
-			else if(pQuestionType==	StdQuestionVO.StdQuestionType.DATETIME)
+			else if(pQuestionType==	StdQuestionVO.StdQuestionType.Date)
 			{
 				DateTime _val;
 				bool isDate = false;
@@ -473,7 +473,7 @@ namespace TelsaVio.Core.Objects
 				else
 					return false;
 			}
-			else if(pQuestionType==	StdQuestionVO.StdQuestionType.STRING)
+			else if(pQuestionType==	StdQuestionVO.StdQuestionType.Text)
 			{
 				if(pValue==null ||  !isValueEqual(pValue.ToString()))
 				{

@@ -84,10 +84,10 @@ namespace TelsaVio.Core.Objects
 				switch(_node.Attributes["type"].Value)
 				{
 					case "numeric":
-						_newVO.Type = StdItemVO.StdItemType.NUMERICAL;
+						_newVO.Type = StdItemVO.StdItemType.Numeric;
 						break;
 					case "text":
-						_newVO.Type = StdItemVO.StdItemType.TEXT;
+						_newVO.Type = StdItemVO.StdItemType.Text;
 						break;
 					default:
 						_newVO.Type = StdItemVO.StdItemType.BOOLEAN;

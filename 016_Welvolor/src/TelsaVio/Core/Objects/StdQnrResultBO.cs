@@ -282,7 +282,7 @@ namespace TelsaVio.Core.Objects
                 object answerValue;
                 switch (question.Values.Type)
                 {
-                    case StdQuestionVO.StdQuestionType.PicklistSingleAnswer:
+                    case StdQuestionVO.StdQuestionType.List:
                     case StdQuestionVO.StdQuestionType.MenuList:
                         answerValue = question.SelectedAnswer.Values.Text;
                         break;
@@ -337,8 +337,8 @@ namespace TelsaVio.Core.Objects
                         // updated.
                         p.Values.UserValue = question.SelectedAnswer.Values.SavedDynFldUserItemValueId.Equals(Guid.Empty) ? new DynFldItemVO.UserItemValue() : new DynFldItemVO.UserItemValue(question.SelectedAnswer.Values.SavedDynFldUserItemValueId);
                         p.Values.UserValue.Activity = this.Values.Owner;
-                        p.Values.UserValue.User = this.Values.Owner.Owner;
-                        p.Values.UserValue.Owner = this.Values.Owner.Owner;
+                        p.Values.UserValue.User = (UserVO)this.Values.Owner.Owner;
+                        p.Values.UserValue.Owner = (UserVO)this.Values.Owner.Owner;
                         p.Values.UserValue.DynFldItem = p.Values;
                         p.Values.UserValue.Value = answerValue;
                         p.SaveUserValue(pChangeUser, pChangeLog);
@@ -445,11 +445,11 @@ namespace TelsaVio.Core.Objects
         {
             var j = new AuditBO(new AuditVO
             {
-                Application = welvolor.dalnetix.Core.Values.ApplicationType.Memphis,
+                Application = welvolor.dalnetix.Core.Values.ApplicationType.WinClient,
                 Section = welvolor.dalnetix.Core.Values.SectionType.ELU0053_CALLREPORT,
                 Action = action,
                 Date = DateTime.Now,
-                Status = welvolor.dalnetix.Core.Values.AuditStatusType.Success,
+                Status = welvolor.dalnetix.Core.Values.AuditStatusType.Completed,
                 User = changeUser,
                 Items = new Dictionary<string, string>
                 {

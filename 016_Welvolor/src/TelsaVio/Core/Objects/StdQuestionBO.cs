@@ -60,8 +60,8 @@ namespace TelsaVio.Core.Objects
                 // Free-entry types count as answered only when the selected answer holds a value
                 // whose string form is not empty; a selected answer with a blank value still
                 // counts as unanswered.
-                if ((_vo.Type == StdQuestionVO.StdQuestionType.Wholenumber) ||
-                    (_vo.Type == StdQuestionVO.StdQuestionType.Decimalnumber) ||
+                if ((_vo.Type == StdQuestionVO.StdQuestionType.WholeNumber) ||
+                    (_vo.Type == StdQuestionVO.StdQuestionType.DecimalNumber) ||
                     (_vo.Type == StdQuestionVO.StdQuestionType.Text) || (StdQuestionVO.StdQuestionType.Date == _vo.Type))
                 {
                     return ((SelectedAnswer != null) && (SelectedAnswer.Values.Value != null)
@@ -71,8 +71,8 @@ namespace TelsaVio.Core.Objects
                 
                 // Multi-select types track choices through each answer's Selected flag, not
                 // through SelectedAnswer, so the count of flagged answers decides.
-                if ((_vo.Type == StdQuestionVO.StdQuestionType.Checklist)
-                    || (_vo.Type == StdQuestionVO.StdQuestionType.Sortinglist))
+                if ((_vo.Type == StdQuestionVO.StdQuestionType.CheckList)
+                    || (_vo.Type == StdQuestionVO.StdQuestionType.SortingList))
                 {
                     return (SelectedAnswers.Count != 0);
                 }
@@ -328,23 +328,23 @@ namespace TelsaVio.Core.Objects
             {
                 attr.Value = "list";
             }
-            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.Checklist))
+            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.CheckList))
             {
                 attr.Value = "checklist";
             }
-            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.Sortinglist))
+            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.SortingList))
             {
                 attr.Value = "sortinglist";
             }
-            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.Wholenumber))
+            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.WholeNumber))
             {
                 attr.Value = "wholenumber";
             }
-            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.Decimalnumber))
+            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.DecimalNumber))
             {
                 attr.Value = "decimalnumber";
             }
-            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.Listview))
+            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.ListView))
             {
                 attr.Value = "listview";
             }
@@ -358,7 +358,7 @@ namespace TelsaVio.Core.Objects
                 // mapStringToType reads both back as Date.
                 attr.Value = "date";
             }
-            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.Clm))
+            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.CLM))
             {
                 attr.Value = "clm";
             }
@@ -477,23 +477,23 @@ namespace TelsaVio.Core.Objects
             {
                 attr.Value = "list";
             }
-            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.Checklist))
+            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.CheckList))
             {
                 attr.Value = "checklist";
             }
-            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.Sortinglist))
+            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.SortingList))
             {
                 attr.Value = "sortinglist";
             }
-            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.Wholenumber))
+            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.WholeNumber))
             {
                 attr.Value = "wholenumber";
             }
-            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.Decimalnumber))
+            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.DecimalNumber))
             {
                 attr.Value = "decimalnumber";
             }
-            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.Listview))
+            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.ListView))
             {
                 attr.Value = "listview";
             }
@@ -505,7 +505,7 @@ namespace TelsaVio.Core.Objects
             {
                 attr.Value = "text";
             }
-            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.Clm))
+            else if (_vo.Type.Equals(StdQuestionVO.StdQuestionType.CLM))
             {
                 attr.Value = "clm";
             }
@@ -607,7 +607,7 @@ namespace TelsaVio.Core.Objects
                 XmlNode oAnswerNode;
                 // Multi-select types write one answer element for each flagged answer. Every other
                 // type writes only SelectedAnswer.
-                if ((_vo.Type == StdQuestionVO.StdQuestionType.Checklist) || (_vo.Type == StdQuestionVO.StdQuestionType.Sortinglist))
+                if ((_vo.Type == StdQuestionVO.StdQuestionType.CheckList) || (_vo.Type == StdQuestionVO.StdQuestionType.SortingList))
                 {
                     foreach (StdAnswerVO oAnswerVO in SelectedAnswers)
                     {
@@ -736,7 +736,7 @@ namespace TelsaVio.Core.Objects
             var str = "";
             switch (_vo.Type)
             {
-                case StdQuestionVO.StdQuestionType.Checklist:
+                case StdQuestionVO.StdQuestionType.CheckList:
                     foreach (StdAnswerVO vAnswerVO in SelectedAnswers)
                     {
                         // Texts are joined with "; ". For example, selections A and B give "A; B",
@@ -744,7 +744,7 @@ namespace TelsaVio.Core.Objects
                         str = str + (str.Equals("") ? "" : "; ") + vAnswerVO.Text;
                     }
                     break;
-                case StdQuestionVO.StdQuestionType.Sortinglist: // added selectedAnswers ordered by SortOrder
+                case StdQuestionVO.StdQuestionType.SortingList: // added selectedAnswers ordered by SortOrder
                     // Sorting lists are joined in Sorder order, not in stored order.
                     foreach (StdAnswerVO vAnswerVO in SelectedAnswers.Cast<StdAnswerVO>().OrderBy(x => x.Sorder))
                     {
@@ -782,7 +782,7 @@ namespace TelsaVio.Core.Objects
         public string getSelectedAnswerNoteText()
         {
             var str = "";
-            if ((_vo.Type == StdQuestionVO.StdQuestionType.Checklist) || (_vo.Type == StdQuestionVO.StdQuestionType.Sortinglist))
+            if ((_vo.Type == StdQuestionVO.StdQuestionType.CheckList) || (_vo.Type == StdQuestionVO.StdQuestionType.SortingList))
             {
                 foreach (StdAnswerVO oAnswerVO in SelectedAnswers)
                 {
@@ -825,27 +825,27 @@ namespace TelsaVio.Core.Objects
                 case "list":
                     return StdQuestionVO.StdQuestionType.List;
                 case "checklist":
-                    return StdQuestionVO.StdQuestionType.Checklist;
+                    return StdQuestionVO.StdQuestionType.CheckList;
                 case "sortinglist":
-                    return StdQuestionVO.StdQuestionType.Sortinglist;
+                    return StdQuestionVO.StdQuestionType.SortingList;
                 case "yes/no":
                     return StdQuestionVO.StdQuestionType.Text;
                 case "numeric":
-                    return StdQuestionVO.StdQuestionType.Wholenumber;
+                    return StdQuestionVO.StdQuestionType.WholeNumber;
                 case "wholenumber":
-                    return StdQuestionVO.StdQuestionType.Wholenumber;
+                    return StdQuestionVO.StdQuestionType.WholeNumber;
                 case "decimalnumber":
-                    return StdQuestionVO.StdQuestionType.Decimalnumber;
+                    return StdQuestionVO.StdQuestionType.DecimalNumber;
                 case "text":
                     return StdQuestionVO.StdQuestionType.Text;
                 case "listview":
-                    return StdQuestionVO.StdQuestionType.Listview;
+                    return StdQuestionVO.StdQuestionType.ListView;
                 case "date":
                     return StdQuestionVO.StdQuestionType.Date;
                 case "datetime":
                     return StdQuestionVO.StdQuestionType.Date;
 				case "clm":
-                    return StdQuestionVO.StdQuestionType.Clm;
+                    return StdQuestionVO.StdQuestionType.CLM;
                 default:
                     return StdQuestionVO.StdQuestionType.Text;
             }

@@ -856,7 +856,7 @@ namespace TelsaVio.Core.Objects
               q.Values.Answers = new ArrayList((((IEnumerable<StdAnswerVO>)q.Values.Answers.Cast<StdAnswerVO>().OrderBy((x) => { return x.Sorder; })).ToList()));
             }
 
-            else if (qr.Values.Type == StdQuestionVO.StdQuestionType.SingleChoice)
+            else if (qr.Values.Type == StdQuestionVO.StdQuestionType.List)
             {
               // This uses qr.SelectedAnswer before the null test in the else-if. A result question
               // that is answered but has no single selected answer will throw here.

@@ -51,8 +51,8 @@ namespace TelsaVio.Core.Objects
             Values = new SyncSessionVO();
             Values.DateStart = System.DateTime.Now;
             Values.Owner = pUser;
-            Values.Status = SyncSessionVO.SyncSessionStatus.Initiated;
-            Values.Direction = SyncSessionVO.SyncSessionDirection.Server2Client;
+            Values.Status = SyncSessionVO.SyncSessionStatus.New;
+            Values.Direction = SyncSessionVO.SyncSessionDirection.Download;
             save();
         }
         

@@ -1,6 +1,5 @@
 using System.Data;
 using System.IO;
-using Seltevan.Erp.Core.Exceptions;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 using Spring.Util;
@@ -9,9 +8,7 @@ using System.Transactions;
 using System.Linq;
 using System;
 using System.Collections.Generic;
-using dalnetix.Core.Dto;
 using Welvolor.Common.Utils;
-using TelsaVio.Core.Values.Utils;
 using welvolor.dalnetix.Core.Values;
 
 namespace TelsaVio.Core.Objects
@@ -262,7 +259,7 @@ namespace TelsaVio.Core.Objects
 					if (uc.BeType != 0)
 						item.BeType = uc.BeType;
 					else
-						item.BeType = BaseDO.Instance.getBeTypeId(uc.ValueObject);
+						item.BeType = (int)BaseDO.Instance.getBeTypeId(uc.ValueObject);
 					// Pads the type id to four digits from the right, e.g. BeType 23 gives "0023"
 					// and column "ID_0023"; ids longer than four digits keep only their last four.
 					string s = "000" + item.BeType.ToString();
@@ -460,11 +457,11 @@ namespace TelsaVio.Core.Objects
             }
             // Live hosts are checked before test hosts, so a host listed in both counts as Actual.
             if (IsRunningAgainstServer(values.LifeServerHostnames, synchronizatorUrl))
-                return ApplicationInstanceType.Actual;
+                return ApplicationInstanceType.Live;
             else if (IsRunningAgainstServer(values.TestServerHostnames, synchronizatorUrl))
                 return ApplicationInstanceType.Simulation;
             else
-                return ApplicationInstanceType.Development;
+                return ApplicationInstanceType.Test;
         }
         
         private static bool IsRunningAgainstServer(string hostnames, string url)

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using welvolor.dalnetix.Common.Module; 
 using welvolor.dalnetix.Core.Objects;
-using Seltevan.Erp.Core.Exceptions;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 using Spring.Context;

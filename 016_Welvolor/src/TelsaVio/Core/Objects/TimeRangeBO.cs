@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values.ModuleSettings;
-using welvolor.dalnetix.Core.Values.Unchangeable;
 using TelsaVio.Core.Values;
 
 namespace TelsaVio.Core.Objects;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using dalnetix.Core.Values.ModuleSettings;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 

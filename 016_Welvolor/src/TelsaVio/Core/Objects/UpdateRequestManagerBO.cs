@@ -165,9 +165,9 @@ namespace TelsaVio.Core.Objects
             {
                 switch (vo.Action)
                 {
-                    case UpdateRequestVO.UpdateRequestAction.Update:
+                    case UpdateRequestVO.UpdateRequestAction.Modify:
                     case UpdateRequestVO.UpdateRequestAction.NewPerson:
-                    case UpdateRequestVO.UpdateRequestAction.AddWorkplace:
+                    case UpdateRequestVO.UpdateRequestAction.ModifyPersonAddWorkplace:
                     case UpdateRequestVO.UpdateRequestAction.ChangeWorkplace:
                     case UpdateRequestVO.UpdateRequestAction.ChangeSpecialty:
                     case UpdateRequestVO.UpdateRequestAction.ChangeTarget:
@@ -189,7 +189,7 @@ namespace TelsaVio.Core.Objects
             {
                 switch (vo.Action)
                 {
-                    case UpdateRequestVO.UpdateRequestAction.Update:
+                    case UpdateRequestVO.UpdateRequestAction.Modify:
                     case UpdateRequestVO.UpdateRequestAction.NewInstitution:
                     case UpdateRequestVO.UpdateRequestAction.ChangeHierarchy:
                     case UpdateRequestVO.UpdateRequestAction.Activate:

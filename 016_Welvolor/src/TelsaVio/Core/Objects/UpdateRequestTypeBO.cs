@@ -70,7 +70,7 @@ namespace TelsaVio.Core.Objects
             }
             // The lookup is always in the update request type group, whatever group the value
             // holds.
-            return _vo.IsLoaded || find(_vo, TypeVO.TypeGroup.UpdateRequestType);
+            return _vo.IsLoaded || find(_vo, TypeVO.TypeGroup.UpdateRequests);
         }
         #endregion Ensure
 
@@ -82,7 +82,7 @@ namespace TelsaVio.Core.Objects
         public System.Collections.ArrayList getList()
         {
             // Only the update request type group is listed.
-            return base.getList(TypeVO.TypeGroup.UpdateRequestType);
+            return base.getList(TypeVO.TypeGroup.UpdateRequests);
         }
         #endregion List
         #endregion Public methods

@@ -7,18 +7,12 @@ using TelsaVio.Data.Sql;
 using TelsaVio.Shared;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Objects.Finance;
-using TelsaVio.Data.Sql.Exceptions;
-using TelsaVio.Core.Objects.CRM;
 using Serilog;
-using TelsaVio.Core.Values.RoleData;
 using TelsaVio.Core.Objects.StaticLists;
 using welvolor.dalnetix.Communication.Messages;
 using welvolor.dalnetix.Common;
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Core.Values.UserFilters;
 using System.Diagnostics.CodeAnalysis;
-using welvolor.dalnetix.Core.Values.Security.Password;
-using welvolor.dalnetix.Core.Values.Security;
 using welvolor.dalnetix.Core.Values.RelationMap;
 using welvolor.dalnetix.Core.Objects;
 
@@ -313,7 +307,7 @@ namespace TelsaVio.Core.Objects
             // Only a successful result loads the full graph; on any other result the returned
             // values hold just the domain name.
             var lr = UserDO.Instance.LoginDomainName(_vo);
-            if (lr == LoginResult.Success)
+            if (lr == LoginResult.LoggedSuccessfully)
             {
                 ensureLoaded(true, true);
             }
@@ -325,7 +319,7 @@ namespace TelsaVio.Core.Objects
         {
             // A null password is passed on as a null hash rather than hashed. The password expiry
             // record comes from the policy for this login name with server expiry type.
-            return loginHash(pLoginName, (pPassword != null) ? HashPassword(pPassword) : null, PasswordPolicyBO.CurrentPasswordPolicy.GetPasswordExpiryForLogin(pLoginName, PasswordExpiryTypeSL.Server)) == LoginResult.Success;
+            return loginHash(pLoginName, (pPassword != null) ? HashPassword(pPassword) : null, PasswordPolicyBO.CurrentPasswordPolicy.GetPasswordExpiryForLogin(pLoginName, PasswordExpiryTypeSL.Server)) == LoginResult.LoggedSuccessfully;
         }
 
         public LoginResult loginHash(string pLoginName, string pPasswordHash, PasswordExpiryVO pPasswordExpiry)
@@ -340,7 +334,7 @@ namespace TelsaVio.Core.Objects
             // reloaded or the store is queried.
             if (pPasswordExpiry == null)
             {
-                return LoginResult.PasswordIncorrect;
+                return LoginResult.BadPassword;
             }
 
             // The policy is reloaded so the attempt and expiry checks use current settings.
@@ -350,7 +344,7 @@ namespace TelsaVio.Core.Objects
             // Either check alone lets the login go on.
             if (!PasswordPolicyBO.CurrentPasswordPolicy.NewLoginAttemptAllowed(pPasswordExpiry) && PasswordPolicyBO.CurrentPasswordPolicy.ExceededLoginAttempts(pPasswordExpiry))
             {
-                return LoginResult.LoginAttemptsExceeded;
+                return LoginResult.TooMuchAttempts;
             }
 
             // Expiry is checked before the credentials, so an expired password is reported
@@ -364,14 +358,14 @@ namespace TelsaVio.Core.Objects
 
             // Only Success resets the expiry counters and only PasswordIncorrect counts a failed
             // attempt; other results leave them unchanged, though the record is still saved below.
-            if (login == LoginResult.Success)
+            if (login == LoginResult.LoggedSuccessfully)
             {
                 // IsLoggedIn is set only on these two results; for any other result it keeps its
                 // earlier value.
                 IsLoggedIn = true;
                 PasswordPolicyBO.CurrentPasswordPolicy.ResetPasswordExpiryAfterSuccessfulLogin(pPasswordExpiry);
             }
-            else if (login == LoginResult.PasswordIncorrect)
+            else if (login == LoginResult.BadPassword)
             {
                 IsLoggedIn = false;
                 PasswordPolicyBO.CurrentPasswordPolicy.UpdatePasswordExpiryAfterUnSuccessfulLogin(pPasswordExpiry);
@@ -475,7 +469,7 @@ namespace TelsaVio.Core.Objects
         public void LoadUserSettings()
         {
             // All keys are loaded at once, so GetUserSetting can answer any key afterwards.
-            _vo.UserSettings = new UserSettingBO().findUserSetting(_vo.Id, UserSettingVO.KeyEnum.ALL);
+            _vo.UserSettings = new UserSettingBO().findUserSetting(_vo.Id, UserSettingVO.KeyEnum.Default);
         }//public void LoadUserSettings()
 
         public void LoadAllocatedCostCenters()
@@ -675,7 +669,7 @@ namespace TelsaVio.Core.Objects
                 return new ChangePasswordResult()
                 {
                     Message = "User " + pLoginName + " not found or duplicate",
-                    ErrorType = UserBO.LoginExceptionType.LoginNameNotFoundOrDuplicate
+                    ErrorType = (int)UserBO.LoginExceptionType.LoginNameNotFoundOrDuplicate
                 };
             }
             userBO = user;
@@ -696,7 +690,7 @@ namespace TelsaVio.Core.Objects
                     return new ChangePasswordResult()
                     {
                         Message = "Too much login attempts",
-                        ErrorType = UserBO.LoginExceptionType.TooMuchLoginAttempts
+                        ErrorType = (int)UserBO.LoginExceptionType.TooMuchLoginAttempts
                     };
                 }
             }
@@ -709,7 +703,7 @@ namespace TelsaVio.Core.Objects
                 return new ChangePasswordResult()
                 {
                     Message = "Invalid password",
-                    ErrorType = LoginExceptionType.UserNotAuthorized
+                    ErrorType = (int)LoginExceptionType.UserNotAuthorized
                 };
             }
 
@@ -720,25 +714,25 @@ namespace TelsaVio.Core.Objects
                 // used only for the complexity message.
                 switch (PasswordPolicyBO.CurrentPasswordPolicy.VerifyNewPassword(pLoginName, newPassword, ref unMetList))
                 {
-                    case PasswordPolicyBO.NewPasswordVerificationResult.Ok:
+                    case PasswordPolicyBO.NewPasswordVerificationResult.OK:
                         break;
                     case PasswordPolicyBO.NewPasswordVerificationResult.PasswordExistsInHistory:
                         return new ChangePasswordResult()
                         {
                             Message = "Password already exists in history",
-                            ErrorType = LoginExceptionType.PasswordExistsInHistory
+                            ErrorType = (int)LoginExceptionType.PasswordExistsInHistory
                         };
                     case PasswordPolicyBO.NewPasswordVerificationResult.PasswordNotComplexEnough:
                         return new ChangePasswordResult()
                         {
                             Message = $"Password does not meet these complexity requirements:{buildUmnetRulesString(unMetList)}",
-                            ErrorType = LoginExceptionType.PasswordNotComplexEnough
+                            ErrorType = (int)LoginExceptionType.PasswordNotComplexEnough
                         };
                     case PasswordPolicyBO.NewPasswordVerificationResult.ForbiddenPassword:
                         return new ChangePasswordResult()
                         {
                             Message = "Password cannot be set, please use another one",
-                            ErrorType = LoginExceptionType.ForbiddenPassword
+                            ErrorType = (int)LoginExceptionType.ForbiddenPassword
                         };
                 }
             }

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Dalnetix.Common.Utilities;
 using Spring.Objects.Factory;
 using TelsaVio.Core.Objects.StaticLists;
-using TelsaVio.Core.Objects.Exceptions;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 

@@ -82,6 +82,7 @@ namespace TelsaVio.Core.Values
         {
             Visit,
             Other,
+            ABSENCE
         }
 
         public enum ActivityDetailControlType : byte
@@ -93,6 +94,12 @@ namespace TelsaVio.Core.Values
             OtherActivity,
             MultiTarget,
             DoubleVisitNoTarget,
+            CallWithAssessment,
+            GroupWithAssessment,
+            MasterForm,
+            MultiSelect,
+            OutreachWithAssessment,
+            OutreachWithTargetAssessment
         }
 
         #endregion

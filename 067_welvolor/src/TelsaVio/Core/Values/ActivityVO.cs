@@ -21,7 +21,13 @@ namespace TelsaVio.Core.Values
             NotRequired = 1, // Not Required Report
             Required = 2, // Pending Report
             NotCompleted = 3, // Report Required and Not Completed
-            Completed = 4, // Report Completed
+            Completed = 4, // Report Completed,
+            IsQuestionaire = 5,
+            IsQuestionaireWithAvailable = 6,
+            NotAvailable = 7,
+            Standard = 8,
+            StandardQuestionnaireCompleted = 9,
+            StandardQuestionnaireInProgress = 10
         }
 
         public enum ActivityTimeRangeType : byte

@@ -74,7 +74,8 @@ namespace TelsaVio.Core.Values
 			Unknown,
 			New,
 			Failed,
-			Completed
+			Completed,
+			InProgress
 		}
 	}
 }

@@ -92,7 +92,9 @@ namespace TelsaVio.Core.Values
 			Text = 3,
 			DropDown = 4,
 			MultiValue = 5,
-            SortingList = 6
+            SortingList = 6,
+			Single = 7,
+			Value = 8
 		}
 
 		public enum DynFldItemOwnerType : byte

@@ -20,6 +20,7 @@ namespace TelsaVio.Core.Values
 			Region = 3,
 			Minibrick = 4,
 			Province = 5,
+			ReportGeoUnitType = 6
 		}
 		#endregion 
 

@@ -188,7 +188,8 @@ namespace TelsaVio.Core.Values
             /// <summary>
             /// Celá organizaèná štruktúra
             /// </summary>
-            All = 5
+            All = 5,
+            BugetaryPayer = 6
         }
 
         #endregion Enum

@@ -113,7 +113,8 @@ namespace TelsaVio.Core.Values
             Read = 0x02,
             Write = 0x04,
             Admin = 0x08,
-            AccessAdmin = 0x10
+            AccessAdmin = 0x10,
+            FLDGROUP_READ = 32
         }
     }
 }

@@ -104,7 +104,8 @@ namespace TelsaVio.Core.Values
             RepRatingCallCoverage = 204,
             RepRatingFrequency = 205,
 
-            TrackingSystemLastWarning = 300
+            TrackingSystemLastWarning = 300,
+            TargetGroupForUser = 301
         }
     }
 }

@@ -8,7 +8,8 @@ namespace TelsaVio.Core.Values
         /// <summary>
         /// Stored as a byte. NotSpecified (0) is what a new item has.
         /// </summary>
-        public enum StdItemType : byte { NotSpecified = 0, Text = 1, Numeric = 2 }
+        public enum StdItemType : byte { NotSpecified = 0, Text = 1, Numeric = 2,
+        BOOLEAN = 3 }
 
         private int _no;
         private object _value;

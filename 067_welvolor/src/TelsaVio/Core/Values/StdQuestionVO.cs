@@ -22,7 +22,14 @@ namespace TelsaVio.Core.Values
             CheckList = 5,
             Date = 6,
             CLM = 7,
-            SortingList = 8
+            SortingList = 8,
+            BOOLEAN = 9,
+            CHECKBOX = 10,
+            MultipleChoice = 11,
+            OrderedPicklistMultiAnswer = 12,
+            PicklistMultiAnswer = 13,
+            RankedMultipleChoice = 14,
+            MenuList = 15
         }
 
         private int _no;

@@ -41,7 +41,8 @@ public class SystemInfoVO : BaseVO
             Success = 2,
             Error = 3,
             Unkown = 0,
-            Ignore = 4
+            Ignore = 4,
+            Started = 5
         }
 
         public Guid Id { get; set; } = Guid.NewGuid();

@@ -196,7 +196,9 @@ namespace TelsaVio.Core.Values
             TOTemplateInstanceChannelType,
             JobStatus,
             ActivityStateLogType,
-            TOTemplateInstancePlatformType
+            TOTemplateInstancePlatformType,
+            ExpenseIncomeType = 98,
+            HOME = 99
         }
 
         #endregion

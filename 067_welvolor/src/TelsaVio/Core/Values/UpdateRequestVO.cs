@@ -47,7 +47,16 @@ namespace TelsaVio.Core.Values
             /// </summary>
             NewActivity = 22,
             ModifyActivity = 23,
-            DeleteActivity = 24
+            DeleteActivity = 24,
+            Activate = 25,
+            ChangeHierarchy = 26,
+            ChangeSaleAreas = 27,
+            ChangeSpecialty = 28,
+            ChangeTarget = 29,
+            ChangeWorkplace = 30,
+            Duplicity = 31,
+            DuplicityInstitution = 32,
+            MissingSaleAreas = 33
         }
 
         #endregion

@@ -112,6 +112,8 @@ namespace TelsaVio.Data.Sql{
 		/// </summary>
 		protected const int COMMAND_TIMEOUT = SqlHelper.CommandTimeout;
 		protected const int SQL_COMMAND_DEFAULT_TIMEOUT = SqlHelper.CommandTimeout;
+		protected const int CommandTimeout = SqlHelper.CommandTimeout;
+		protected const int SQL_COMMAND_TIMEOUT_300_S = 300;
 
 		protected static SqlParameter createSqlParameter(string paramName, SqlDbType paramDbType, object paramValue)
 			=> SqlHelper.createSqlParameter(paramName, paramDbType, paramValue);

@@ -20,5 +20,8 @@ namespace dalnetix.Core.Values.Trials
         {
             Id = pId;
         }
+
+        public Guid ContractId { get; set; }
+        public Guid TrialResultId { get; set; }
     }
 }

@@ -202,7 +202,7 @@ namespace TelsaVio.Core.Objects.Report
                     // credentials.
                     if (stdReport.Type.TypeKey == "RT_REP_SERVICES" || stdReport.Type.TypeKey == "RT_REP_MOBILEREPORT" || stdReport.Type.TypeKey == "RT_DASHBOARD_PAGE")
                     {
-                        rsReport.ProcessingMode = RSReportVO.ReportProcessingMode.Server;
+                        rsReport.ProcessingMode = RSReportVO.ReportProcessingMode.Remote;
                         RSServerReportVO serverReport = new RSServerReportVO();
                         serverReport.ReportPath = stdReport.RSReportPath;
                         // The Uri constructor throws if the setting exists but its ServerUrl is
@@ -243,7 +243,7 @@ namespace TelsaVio.Core.Objects.Report
         {
             foreach (RSReportVO rsReport in reports)
             {
-                if (rsReport.ProcessingMode == RSReportVO.ReportProcessingMode.Server &&
+                if (rsReport.ProcessingMode == RSReportVO.ReportProcessingMode.Remote &&
                     rsReport.ServerReport.CredentialsName != null && pReports.CredentialsDictionary.ContainsKey(rsReport.ServerReport.CredentialsName))
                 {
                     // All reports that share a setting name get the same credentials object.

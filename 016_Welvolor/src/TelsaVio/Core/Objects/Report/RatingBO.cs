@@ -1,5 +1,4 @@
 using System;
-using Dalnetix.Common.Utilities;
 using TelsaVio.Data.Sql.Report;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Report;

@@ -22,10 +22,10 @@ namespace TelsaVio.Core.Objects.Report
         /// <summary>
         /// Fixes the type group to RatingType so callers need not pass it.
         /// </summary>
-        public new ArrayList getList() { return getList(TypeVO.TypeGroup.RatingType); }
+        public new ArrayList getList() { return getList(TypeVO.TypeGroup.Rating); }
         /// <summary>
         /// The cast expects the base find to return a RatingTypeVO for this group.
         /// </summary>
-        public new RatingTypeVO find(Guid pId0023) { return (RatingTypeVO)find(pId0023, TypeVO.TypeGroup.RatingType); }
+        public new RatingTypeVO find(Guid pId0023) { return (RatingTypeVO)find(pId0023, TypeVO.TypeGroup.Rating); }
     }
 }

@@ -138,7 +138,7 @@ namespace TelsaVio.Core.Objects.StaticLists
         /// </summary>
         public ActivityTypeVO getDefaultInstitutionActivityType(string fallBackType, UserBO pUser)
         {
-            ActivityTypeVO at = ListOfVisibleActivityTypesInPlanner(pUser).FirstOrDefault(x => x.ActivityDetail is not null && x.ActivityDetail.IsDefault && x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Institution);
+            ActivityTypeVO at = ListOfVisibleActivityTypesInPlanner(pUser).FirstOrDefault(x => x.ActivityDetail is not null && x.ActivityDetail.IsDefault && x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.InstitutionVisit);
 
             if (at is null)
             {

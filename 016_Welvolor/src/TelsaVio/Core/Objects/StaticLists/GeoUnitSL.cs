@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TelsaVio.Core.Values;
 using Dalnetix.Resources.ET;
-using Dalnetix.Communication.Messages;
 using Dalnetix.Common.Helpers;
 using Dalnetix.EnumerationTables;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Collections.Generic;
-using Seltevan.Remoting.Client;
 
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Objects;

@@ -4,9 +4,6 @@ using System.Data;
 
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Objects;
-using TelsaVio.Core.Exceptions;
-using TelsaVio.Security;
-using TelsaVio.Common;
 using TelsaVio.Data.Sql;
 
 using welvolor.dalnetix.Core.Values;

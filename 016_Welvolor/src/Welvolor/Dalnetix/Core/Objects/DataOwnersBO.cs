@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 
-using Seltevan.Remoting.Client;
 
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Objects;
-using TelsaVio.Core.Exceptions;
-using TelsaVio.Core.Session;
 
 using welvolor.dalnetix.Data.Sql;
 using welvolor.dalnetix.Core.Values;

@@ -25,7 +25,7 @@ namespace welvolor.dalnetix.Core.Objects
         /// </summary>
         public override void InitializeUpdateRequest(IBusinessObject pSourceBO)
         {
-            Values.Type = StaticLists.UpdateRequestTypeSL.GetInstitutionUpdateRequest();
+            Values.Type = TelsaVio.Core.Objects.StaticLists.UpdateRequestTypeSL.GetInstitutionUpdateRequest();
             InstitutionBO sourceInstitutionBO = (InstitutionBO)pSourceBO;
 
             _originalBO = sourceInstitutionBO;

@@ -25,7 +25,7 @@ namespace welvolor.dalnetix.Core.Objects
         /// </summary>
         public override void InitializeUpdateRequest(IBusinessObject pSourceBO)
         {
-            Values.Type = StaticLists.UpdateRequestTypeSL.GetPersonUpdateRequest();
+            Values.Type = TelsaVio.Core.Objects.StaticLists.UpdateRequestTypeSL.GetPersonUpdateRequest();
             PersonBO sourcePersonBO = (PersonBO)pSourceBO;
 
             _originalBO = sourcePersonBO;

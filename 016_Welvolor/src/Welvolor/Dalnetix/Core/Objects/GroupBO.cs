@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using TelsaVio.Core.Helpers;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 

@@ -34,7 +34,7 @@ namespace welvolor.dalnetix.Core.Objects
          * Vrati list moznosti
          */
         public static List<HPLayoutWindowTypeVO> getList() {
-            var retVO = new HPLayoutWindowTypeBO().getList(TypeVO.TypeGroup.PORTAL_ER_HP_LAYOUT_WINDOW_TYPE);
+            var retVO = new HPLayoutWindowTypeBO().getList(TypeVO.TypeGroup.HomePageLayoutWindowType);
             List<HPLayoutWindowTypeVO> retList = new List<HPLayoutWindowTypeVO>();
 
             foreach (HPLayoutWindowTypeVO windowTypeVO in retVO) {
@@ -49,7 +49,7 @@ namespace welvolor.dalnetix.Core.Objects
          * Najde ze seznamu moznych hodnot dle parametru.
          */
         public static HPLayoutWindowTypeVO getItemByKey(string key) {
-            ArrayList arrayList = new HPLayoutWindowTypeBO().getList(TypeVO.TypeGroup.PORTAL_ER_HP_LAYOUT_WINDOW_TYPE);
+            ArrayList arrayList = new HPLayoutWindowTypeBO().getList(TypeVO.TypeGroup.HomePageLayoutWindowType);
 
             foreach (HPLayoutWindowTypeVO vo in arrayList) {
                 if(vo.TypeKey == key) {

@@ -4,9 +4,6 @@ using System.Linq;
 using System.Data;
 
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Core.Roles;
-using Seltevan.ClientServer.Basebox.Core.Objects;
-using Seltevan.ClientServer.Basebox.Core.Objects.Security;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 

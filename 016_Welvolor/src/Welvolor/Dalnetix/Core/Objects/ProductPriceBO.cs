@@ -192,8 +192,8 @@ namespace welvolor.dalnetix.Core.Objects
                 // does nothing and still returns true.
                 switch (price.State)
                 {
-                    case VOStates.Added:
-                    case VOStates.Modified:
+                    case VOStates.New:
+                    case VOStates.Updated:
                         ProductPriceDO.Instance.save(price, pChangeUser);
                         break;
                     case VOStates.Deleted:

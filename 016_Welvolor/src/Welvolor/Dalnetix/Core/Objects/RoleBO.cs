@@ -116,14 +116,14 @@ namespace welvolor.dalnetix.Core.Objects
 
         /// <summary>
         /// Reads the "application-instance" app setting; a missing, empty or unparsable value all
-        /// yield ApplicationInstanceType.None rather than an exception.
+        /// yield ApplicationInstanceType.Other rather than an exception.
         /// </summary>
         public static ApplicationInstanceType GetApplicationInstance()
         {
             string str = Seltevan.Common.Utils.ApplicationHelper.getAppConfigSetting("application-instance", null);
             if (string.IsNullOrEmpty(str))
             {
-                return ApplicationInstanceType.None;
+                return ApplicationInstanceType.Other;
             }
 
             try
@@ -134,7 +134,7 @@ namespace welvolor.dalnetix.Core.Objects
             }
             catch
             {
-                return ApplicationInstanceType.None;
+                return ApplicationInstanceType.Other;
             }
         }
 

@@ -62,7 +62,7 @@ namespace welvolor.dalnetix.Core.Objects
         /// All filters after the group are optional; null values are passed through to data access
         /// unchanged.
         /// </summary>
-        public static List<UserProfileValueVO> GetAllItemsAndValuesForGroup(UserProfileGroupVO pGroup, UserVO? pUser = null, BaseVO? pCar = null, PeriodVO? pPeriod = null, System.Guid? eventId = null, System.Guid? eventAttendeeId = null, EntryVO? edEntry = null, System.Guid? g2nDiscountId = null)
+        public static List<UserProfileValueVO> GetAllItemsAndValuesForGroup(UserProfileGroupVO pGroup, UserVO? pUser = null, BaseVO? pCar = null, welvolor.dalnetix.Core.Values.PeriodVO? pPeriod = null, System.Guid? eventId = null, System.Guid? eventAttendeeId = null, EntryVO? edEntry = null, System.Guid? g2nDiscountId = null)
         {
             return UserProfileGroupDO.Instance.GetAllItemsAndValuesForGroup(pGroup,pUser,pCar,pPeriod, eventId, eventAttendeeId, edEntry, g2nDiscountId);
         }

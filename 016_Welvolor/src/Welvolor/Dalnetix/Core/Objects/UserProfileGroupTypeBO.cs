@@ -51,7 +51,7 @@ namespace welvolor.dalnetix.Core.Objects
             {
                 return false;
             }
-            return (this.Values.IsLoaded || find(this.Values, TypeVO.TypeGroup.USER_PROFILE_GROUP_TYPE));
+            return (this.Values.IsLoaded || find(this.Values, TypeVO.TypeGroup.UserProfileGroupType));
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace welvolor.dalnetix.Core.Objects
         /// </summary>
         public new ArrayList getList()
         {
-            return getList(TypeVO.TypeGroup.USER_PROFILE_GROUP_TYPE);
+            return getList(TypeVO.TypeGroup.UserProfileGroupType);
         }
 
     }

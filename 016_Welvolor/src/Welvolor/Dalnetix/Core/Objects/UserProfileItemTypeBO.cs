@@ -34,12 +34,12 @@ namespace welvolor.dalnetix.Core.Objects
   public bool ensureLoaded()
   {
       if (_vo.IsNew) return false;
-      return _vo.IsLoaded || find(_vo, TypeVO.TypeGroup.ProfileItemType);
+      return _vo.IsLoaded || find(_vo, TypeVO.TypeGroup.UserProfileType);
   }
   
   public System.Collections.ArrayList getList()
   {
-      return getList(TypeVO.TypeGroup.ProfileItemType);
+      return getList(TypeVO.TypeGroup.UserProfileType);
   }
  }
 }

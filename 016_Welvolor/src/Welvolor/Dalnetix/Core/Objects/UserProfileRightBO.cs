@@ -55,7 +55,7 @@ namespace welvolor.dalnetix.Core.Objects
       pDataOwner.ReloadRoles();
       // The last argument is passed as null; the rights are filtered by the viewed user and the
       // profile group type.
-      return UserProfileRightDO.Instance.ListForOwnerAndUserWithUPGroups(pDataOwner.Values, pDataOwner.FindRole(ApplicationType.CyclePlanPassenger, SectionType.UserProfileManagement, ActionType.ReadItems), pViewedUser, profileType,null);
+      return UserProfileRightDO.Instance.ListForOwnerAndUserWithUPGroups(pDataOwner.Values, pDataOwner.FindRole(ApplicationType.CyclePlanPassenger, SectionType.UserProfiles, ActionType.ReadItems), pViewedUser, profileType,null);
   }
 
   /// <summary>
@@ -64,7 +64,7 @@ namespace welvolor.dalnetix.Core.Objects
   public static List<UserProfileItemVO> ListProfilesForUser(UserBO pDataOwner, UserVO pViewedUser, UserProfileGroupTypeVO.GroupTypeEnum profileType)
   {
       pDataOwner.ReloadRoles();
-      return UserProfileRightDO.Instance.ListProfilesForUser(pDataOwner.Values, pDataOwner.FindRole(ApplicationType.CyclePlanPassenger, SectionType.UserProfileManagement, ActionType.ReadItems), pViewedUser, profileType);
+      return UserProfileRightDO.Instance.ListProfilesForUser(pDataOwner.Values, pDataOwner.FindRole(ApplicationType.CyclePlanPassenger, SectionType.UserProfiles, ActionType.ReadItems), pViewedUser, profileType);
   }
 
   public UserProfileRightVO Find()

@@ -68,7 +68,7 @@ namespace welvolor.dalnetix.Core.Objects
 		{
 			// Reuses the existing record for this name, including one flagged as deleted, so each
 			// name keeps a single row.
-			var bvo = BinaryDataDO.Instance.getListByKey(WinClientFileTypeKey, filename, realBinary: true).FirstOrDefault() ?? new BinaryDataVO
+			var bvo = BinaryDataDO.Instance.getListByKey(WinClientFileTypeKey, filename, loadData: true).FirstOrDefault() ?? new BinaryDataVO
 			{
 				Type = TypeBO<BinaryDataTypeVO>.FindByKey(WinClientFileTypeKey),
 				Name = filename,
@@ -90,7 +90,7 @@ namespace welvolor.dalnetix.Core.Objects
 
 		public static void DeleteFileFromDatabase(string filename, UserVO changeUser)
 		{
-			var file = BinaryDataDO.Instance.getListByKey(WinClientFileTypeKey, filename, realBinary: true).FirstOrDefault();
+			var file = BinaryDataDO.Instance.getListByKey(WinClientFileTypeKey, filename, loadData: true).FirstOrDefault();
 			// Only records that are still active are marked deleted; otherwise nothing is saved.
 			if (file == null || file.Flag != "A") //We want to delete files that hasn't been deleted already only
 				return;

@@ -5,9 +5,6 @@ using dalnetix.Data.Sql.Budget;
 using dalnetix.Core.Values.Budget;
 
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Finance.Contractual;
-using TelsaVio.Core.Objects.Exceptions;
-using TelsaVio.Core.Values.Finance.Account;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values.Finance;
 

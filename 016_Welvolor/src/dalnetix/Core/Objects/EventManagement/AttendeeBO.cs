@@ -107,18 +107,18 @@ namespace dalnetix.Core.Objects.EventManagement
         public static void LoadRights(AttendeeWithRightsDTO att, UserBO userBO, StateMachineBO machine)
         {
             bool CanAdd =
-                 machine.HasRightForSectionActionState(SectionType.EventSection, ActionType.AddAttendee, new TypeVO(att.Event.StateId), new UserVO(att.Event.OwnerId), userBO.Values);
+                 machine.HasRightForSectionActionState(SectionType.Events, ActionType.AddAttendee, new TypeVO(att.Event.StateId), new UserVO(att.Event.OwnerId), userBO.Values);
 
             att.CanEdit =
-                 machine.HasRightForSectionActionState(SectionType.AttendeeSection, ActionType.Edit, new TypeVO(att.StateId), new UserVO(att.OwnerId), userBO.Values) &&
+                 machine.HasRightForSectionActionState(SectionType.EventAttendee, ActionType.Edit, new TypeVO(att.StateId), new UserVO(att.OwnerId), userBO.Values) &&
                  CanAdd;
 
             att.CanAddExpense =
-                 machine.HasRightForSectionActionState(SectionType.AttendeeSection, ActionType.AddExpense, new TypeVO(att.StateId), new UserVO(att.OwnerId), userBO.Values) &&
+                 machine.HasRightForSectionActionState(SectionType.EventAttendee, ActionType.AddExpense, new TypeVO(att.StateId), new UserVO(att.OwnerId), userBO.Values) &&
                  CanAdd;
 
             att.CanEditExpense =
-                 machine.HasRightForSectionActionState(SectionType.AttendeeSection, ActionType.EditExpense, new TypeVO(att.StateId), new UserVO(att.OwnerId), userBO.Values) &&
+                 machine.HasRightForSectionActionState(SectionType.EventAttendee, ActionType.EditExpense, new TypeVO(att.StateId), new UserVO(att.OwnerId), userBO.Values) &&
                  CanAdd;
         }
 

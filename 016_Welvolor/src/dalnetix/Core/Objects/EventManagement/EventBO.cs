@@ -114,18 +114,18 @@ namespace dalnetix.Core.Objects.EventManagement
             dto.CanEdit =
                     stateMachine.
                         HasRightForSectionActionState
-                        (SectionType.EventSection, ActionType.Edit, new TypeVO(dto.StateId),
+                        (SectionType.Events, ActionType.Edit, new TypeVO(dto.StateId),
                             new UserVO(dto.OwnerId), pUser.Values);
             dto.CanView =
                     stateMachine.
                         HasRightForSectionActionState
-                        (SectionType.EventSection, ActionType.View, new TypeVO(dto.StateId),
+                        (SectionType.Events, ActionType.View, new TypeVO(dto.StateId),
                             new UserVO(dto.OwnerId), pUser.Values);
 
             dto.CanAddRequest =
                     stateMachine.
                         HasRightForSectionActionState
-                        (SectionType.EventSection, ActionType.AddRequest, new TypeVO(dto.StateId),
+                        (SectionType.Events, ActionType.AddRequest, new TypeVO(dto.StateId),
                             new UserVO(dto.OwnerId), pUser.Values);
         }
 

@@ -1,7 +1,6 @@
 using TelsaVio.Shared;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Managers;
 using dalnetix.Core.Values.Tracking;
 
 namespace dalnetix.Core.Objects.Tracking

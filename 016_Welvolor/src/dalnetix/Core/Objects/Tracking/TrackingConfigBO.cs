@@ -272,7 +272,7 @@ namespace dalnetix.Core.Objects.Tracking
       // custom-summary defaults to Sum when absent.
       fieldVO.CustomSummary = (TrackingConfigFieldVO.CustomSummaryEnum)Enum.Parse(
         typeof(TrackingConfigFieldVO.CustomSummaryEnum),
-        XmlHelper.getNodeStringAttributeValue(pFieldNode, "custom-summary", TrackingConfigFieldVO.CustomSummaryEnum.Sum.ToString()));
+        XmlHelper.getNodeStringAttributeValue(pFieldNode, "custom-summary", TrackingConfigFieldVO.CustomSummaryEnum.Default.ToString()));
 
       fieldVO.SaveCalcValue = XmlHelper.getNodeYesNoAttributeValue(pFieldNode, "save-calc-value", fieldVO.SaveCalcValue);
 

@@ -1,8 +1,5 @@
 using PRIVONOR.Eforms.Contract;
 using Seltevan.Common.Utils;
-using welvolor.dalnetix.Common.Communication.Messages;
-using welvolor.dalnetix.Common.Helpers;
-using welvolor.dalnetix.Common.Resources;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary;
 using welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.StaticLists;
@@ -10,32 +7,19 @@ using welvolor.dalnetix.Core.Objects.StaticLists;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.Finance.ExpenseDiary;
 using welvolor.dalnetix.Core.Values.Trials;
-using welvolor.dalnetix.Core.Values.UserDataBase;
 using welvolor.dalnetix.Data.Sql;
-using welvolor.dalnetix.Data.Sql.Deposit;
 using dalnetix.Core.Values.Tracking;
 using dalnetix.Data.Sql.Tracking;
-using welvolor.Dalnetix.Common;
-using welvolor.Security.Service.Contract;
 using Dalnetix.ActivityCR.Service.Contract;
 using Dalnetix.Cache.Service.Contract;
-using Dalnetix.CommonEnumerationTable;
 using Dalnetix.ExpenseDiary.Service.Contract;
-using TelsaVio.Core.Data.Sql;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.Finance.ExpenseDiary;
 using TelsaVio.Core.Objects.StaticLists;
-using TelsaVio.Core.Objects.Utilities;
-using TelsaVio.Core.Objects.Utilities.Helper;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Deposit;
 using TelsaVio.Core.Values.Finance;
-using TelsaVio.Core.Values.Finance.AccountTro;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
-using TelsaVio.Core.Values.ToDo;
-using TelsaVio.Core.Values.UserData;
 using Serilog;
-using Spring.Threading.Collections.Generic;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -208,7 +192,7 @@ namespace dalnetix.Core.Objects.Tracking
 							// csak ideiglenesen nullázzuk, vissza lesz írva
 							value.Value = 0.ToString();
 						}
-						else if (field.ValueType == TrackingConfigFieldVO.ValueTypeEnum.BOOLEAN)
+						else if (field.ValueType == TrackingConfigFieldVO.ValueTypeEnum.Bool)
 						{
 							// alapból is legyen false-ra állítva
 							value.Value = false.ToString();
@@ -418,7 +402,7 @@ namespace dalnetix.Core.Objects.Tracking
 			}
 			else
 			{
-				if (onlyWhenOpen && (nextDiary.Values.Status != TrackingDiaryVO.DiaryStatus.OPEN))
+				if (onlyWhenOpen && (nextDiary.Values.Status != TrackingDiaryVO.DiaryStatus.Open))
 				{
 					return; // csak ha Open
 				}
@@ -575,7 +559,7 @@ namespace dalnetix.Core.Objects.Tracking
 			{
 				return null;
 			}
-			pIsDiaryOpen = (diary.Values.Status == TrackingDiaryVO.DiaryStatus.OPEN);
+			pIsDiaryOpen = (diary.Values.Status == TrackingDiaryVO.DiaryStatus.Open);
 			diary.generateEntries(pConfig, null, false, null, null);
 			TrackingEntryVO entry = diary.getEntryFromEntryDictionary(pDate);
 
@@ -673,7 +657,7 @@ namespace dalnetix.Core.Objects.Tracking
 					{
 						break;
 					}
-					double summedFuelValueAtt4 = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.FUEL));
+					double summedFuelValueAtt4 = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.Fuel));
 					double summedKMValueForFuelTypes = trackingDiaryBO.calculateSUM(config.getKmCalculatingFields());
 					// Consumption per 100 km = (opening tank - closing tank + fuel filled) / km *
 					// 100. Example: 20 - 10 + 60 = 70 l over 1000 km gives 7.0. When the km sum is
@@ -693,14 +677,14 @@ namespace dalnetix.Core.Objects.Tracking
 						break;
 					}
 
-					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.PRIVATE_KM), isDriverSpecific ? carAndDriver : null);
+					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.PrivateKM), isDriverSpecific ? carAndDriver : null);
 					break;
 				case "TRACK_BUSINESS_KM":
 					if (trackingDiaryBO is null || trackingDiaryBO.Values is null)
 					{
 						break;
 					}
-					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.BUSINESS_KM));
+					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.BusinessKM));
 					break;
 				case "TRACK_TOTAL_KM":
 					if (trackingDiaryBO is null || trackingDiaryBO.Values is null)
@@ -714,7 +698,7 @@ namespace dalnetix.Core.Objects.Tracking
 					{
 						break;
 					}
-					var allPrivateKM = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.PRIVATE_KM));
+					var allPrivateKM = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.PrivateKM));
 					var kmBonus = trackingDiaryBO.Values.KilometerBonus ?? 0;
 					ret = allPrivateKM - kmBonus;
 					break;
@@ -723,7 +707,7 @@ namespace dalnetix.Core.Objects.Tracking
 					{
 						break;
 					}
-					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.FUEL), isDriverSpecific ? carAndDriver : null);
+					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.Fuel), isDriverSpecific ? carAndDriver : null);
 					break;
 				case "TRACK_TOTAL_PAYMENT":
 					if (trackingDiaryBO is null || trackingDiaryBO.Values is null)
@@ -739,7 +723,7 @@ namespace dalnetix.Core.Objects.Tracking
 					}
 
 					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.PRICE)) /
-					trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.FUEL));
+					trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.Fuel));
 					break;
 				case "TRACK_PRIVATE_KM_PRICE":
 					if (trackingDiaryBO is null || trackingDiaryBO.Values is null)
@@ -784,63 +768,63 @@ namespace dalnetix.Core.Objects.Tracking
 					{
 						break;
 					}
-					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.DIET));
+					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.Diet));
 					break;
 				case "TRACK_MEALTICKET":
 					if (trackingDiaryBO is null || trackingDiaryBO.Values is null)
 					{
 						break;
 					}
-					ret = trackingDiaryBO.calculateTrueCount(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.MEALTICKET));
+					ret = trackingDiaryBO.calculateTrueCount(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.MealTicket));
 					break;
 				case "TRACK_SUM_SPECIFICNUMBER1":
 					if (trackingDiaryBO is null || trackingDiaryBO.Values is null)
 					{
 						break;
 					}
-					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.SPECIFICNUMBER1));
+					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.SpecificNumber1));
 					break;
 				case "TRACK_SUM_SPECIFICNUMBER2":
 					if (trackingDiaryBO is null || trackingDiaryBO.Values is null)
 					{
 						break;
 					}
-					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.SPECIFICNUMBER2));
+					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.SpecificNumber2));
 					break;
 				case "TRACK_SUM_SPECIFICNUMBER3":
 					if (trackingDiaryBO is null || trackingDiaryBO.Values is null)
 					{
 						break;
 					}
-					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.SPECIFICNUMBER3));
+					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.SpecificNumber3));
 					break;
 				case "TRACK_SUM_SPECIFICNUMBER4":
 					if (trackingDiaryBO is null || trackingDiaryBO.Values is null)
 					{
 						break;
 					}
-					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.SPECIFICNUMBER4));
+					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.SpecificNumber4));
 					break;
 				case "TRACK_SUM_SPECIFICNUMBER5":
 					if (trackingDiaryBO is null || trackingDiaryBO.Values is null)
 					{
 						break;
 					}
-					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.SPECIFICNUMBER5));
+					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.SpecificNumber5));
 					break;
 				case "TRACK_SUM_SPECIFICNUMBER6":
 					if (trackingDiaryBO is null || trackingDiaryBO.Values is null)
 					{
 						break;
 					}
-					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.SPECIFICNUMBER6));
+					ret = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.SpecificNumber6));
 					break;
 				case "TRACK_TOTAL_LITER_PROFILED":
 					if (trackingDiaryBO is null || trackingDiaryBO.Values is null)
 					{
 						break;
 					}
-					double summedFuelValueAtt4Profiled = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.FUEL));
+					double summedFuelValueAtt4Profiled = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.Fuel));
 					// The field argument is required for the PROFILED keys; it supplies the
 					// profile keys to add.
 					double summedFuelAndCarUserPeriodProfileValues = SumProfileValues(period, carAndDriver, field.CarUserPeriodProfilesFUEL);
@@ -851,7 +835,7 @@ namespace dalnetix.Core.Objects.Tracking
 					{
 						break;
 					}
-					double summedFuelValueAtt4Profiled1 = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.FUEL));
+					double summedFuelValueAtt4Profiled1 = trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.Fuel));
 					double summedKMValueForFuelTypesProfiled = trackingDiaryBO.calculateSUM(config.getKmCalculatingFields());
 					double summedCarUserPeriodProfileValues = SumProfileValues(period, carAndDriver, field.CarUserPeriodProfilesFUEL);
 					ret = (
@@ -872,7 +856,7 @@ namespace dalnetix.Core.Objects.Tracking
 					double summedPaymentValueAtt8Profiled = SumProfileValues(period, carAndDriver, field.CarUserPeriodProfilesPHM);
 					double summedFuelValueAtt4Profiled2 = SumProfileValues(period, carAndDriver, field.CarUserPeriodProfilesFUEL);
 					ret = (trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.PRICE)) + summedPaymentValueAtt8Profiled) /
-					(trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.FUEL)) + summedFuelValueAtt4Profiled2);
+					(trackingDiaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.Fuel)) + summedFuelValueAtt4Profiled2);
 					break;
 				case "TRACK_PRIVATE_KM_PRICE_PROFILED":
 					if (trackingDiaryBO is null || trackingDiaryBO.Values is null)
@@ -1257,7 +1241,7 @@ namespace dalnetix.Core.Objects.Tracking
 							diaryBO.loadEntries(true);
 							// The result of loadEntries is not assigned here. The sum reads
 							// diaryBO's own EntryDictionaryFilteredByValidity.
-							var diet = diaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.DIET), cad);
+							var diet = diaryBO.calculateSUM(config.getAttributedFields(TrackingConfigFieldVO.AttributesEnum.Diet), cad);
 							if (!double.IsNaN(diet))
 							{
 								ret_dietSumm += diet;
@@ -1395,13 +1379,13 @@ namespace dalnetix.Core.Objects.Tracking
 						{
 							List<TrackingConfigFieldVO> fieldList = new List<TrackingConfigFieldVO>();
 							fieldList.Add(fieldFromKey_AggOf);
-							if (fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.DOUBLE
-								|| fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.INTEGER
-								|| fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.MONEY)
+							if (fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.Double
+								|| fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.WholeNumber
+								|| fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.DecimalNumber)
 							{
 								ret = trackingDiaryBO.calculateSUM(fieldList);
 							}
-							else if (fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.BOOLEAN)
+							else if (fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.Bool)
 							{
 								ret = trackingDiaryBO.calculateTrueCount(fieldList);
 							}
@@ -1419,13 +1403,13 @@ namespace dalnetix.Core.Objects.Tracking
 						{
 							List<TrackingConfigFieldVO> fieldList = new List<TrackingConfigFieldVO>();
 							fieldList.Add(fieldFromKey_AggOf);
-							if (fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.DOUBLE
-								|| fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.INTEGER
-								|| fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.MONEY)
+							if (fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.Double
+								|| fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.WholeNumber
+								|| fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.DecimalNumber)
 							{
 								ret = (long)MathHelper.roundnum(trackingDiaryBO.calculateSUM(fieldList), 0);
 							}
-							else if (fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.BOOLEAN)
+							else if (fieldFromKey_AggOf.ValueType == TrackingConfigFieldVO.ValueTypeEnum.Bool)
 							{
 								ret = (int)trackingDiaryBO.calculateTrueCount(fieldList);
 							}
@@ -1484,7 +1468,7 @@ namespace dalnetix.Core.Objects.Tracking
 			DataSet ret = new DataSet();
 			DataTable dt = ret.Tables.Add();
 			dt.Columns.Add("ID_3052", typeof(Guid));
-			List<TrackingConfigFieldVO> fields = trackingConfig.getFieldsByGroupAndType(TrackingConfigFieldVO.GroupEnum.DAYS, TrackingConfigFieldVO.TrackingFieldTypeEnum.GENERIC);
+			List<TrackingConfigFieldVO> fields = trackingConfig.getFieldsByGroupAndType(TrackingConfigFieldVO.GroupEnum.DAYS, TrackingConfigFieldVO.TrackingFieldTypeEnum.UNKNOWN);
 			foreach (TrackingConfigFieldVO field in fields)
 			{
 				dt.Columns.Add(field.Key, typeof(string));
@@ -1606,8 +1590,8 @@ namespace dalnetix.Core.Objects.Tracking
 			// only when it is not "False", so the default false written by generateEntries does
 			// not count.
 			return Values.EntryDictionaryFilteredByValidity.Any(entry => entry.Value.ValueDictionary.Any(v => editableFields.Any(ef => ef.Key == v.Key)
-				&& v.Value is not null && ((editableFields.FirstOrDefault(i => i.Key == v.Value.Field).ValueType != TrackingConfigFieldVO.ValueTypeEnum.BOOLEAN
-				&& v.Value.Value is not null) || (editableFields.FirstOrDefault(i => i.Key == v.Value.Field).ValueType == TrackingConfigFieldVO.ValueTypeEnum.BOOLEAN
+				&& v.Value is not null && ((editableFields.FirstOrDefault(i => i.Key == v.Value.Field).ValueType != TrackingConfigFieldVO.ValueTypeEnum.Bool
+				&& v.Value.Value is not null) || (editableFields.FirstOrDefault(i => i.Key == v.Value.Field).ValueType == TrackingConfigFieldVO.ValueTypeEnum.Bool
 				&& v.Value.Value != false.ToString()))));
 		}
 

@@ -35,6 +35,9 @@ namespace dalnetix.Core.Values.Tracking
             SpecificNumber6 = 0x10000,
             KMOutsideCity = 0x20000,
             KMInCity = 0x40000,
+            BECAUSEOF_CONSUMPTION_OVER_AVERAGE = 524288,
+            BECAUSEOF_CONSUMPTION_OVER_AVERAGE_2 = 1048576,
+            PRICE = 2097152
         }
 
         public enum TrackingFieldTypeEnum
@@ -42,7 +45,9 @@ namespace dalnetix.Core.Values.Tracking
             TRACK,
             TF,
             CALC,
-            UNKNOWN
+            UNKNOWN,
+            TT_String,
+            TT_Value
         }
 
         /// <summary>
@@ -59,7 +64,9 @@ namespace dalnetix.Core.Values.Tracking
         {
             entry,
             stat,
-            unknown
+            unknown,
+            DAYS,
+            TF_Header
         }
 
         public enum ValueTypeEnum

@@ -229,6 +229,14 @@ namespace welvolor.dalnetix.Core.Values
         CanSeePlatform = 219,
         PersonTarget = 220,
         ExtendedAbout = 221,
-        DisableModule = 222
+        DisableModule = 222,
+        AddAttendee = 223,
+        ELU00143_COMPLETE = 224,
+        ELU00152_CHANGES = 225,
+        FinishActivity = 226,
+        PersonOutOfWork = 227,
+        ReadItems = 228,
+        Update = 229,
+        Visible = 230
     }
 }

@@ -8,6 +8,7 @@ namespace welvolor.dalnetix.Core.Values
         Other = 0,
         Test = 1,
         Live = 2,
-        All = 3
+        All = 3,
+        Simulation = 4
     }
 }

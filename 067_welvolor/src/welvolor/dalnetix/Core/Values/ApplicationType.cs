@@ -18,6 +18,8 @@ namespace welvolor.dalnetix.Core.Values
         Tenders = 9,
         InvestmentWeb = 10,
         InceptionCrm = 11,
-        OnlineCrm = 12
+        OnlineCrm = 12,
+        CyclePlanPassenger = 13,
+        contract = 14
     }
 }

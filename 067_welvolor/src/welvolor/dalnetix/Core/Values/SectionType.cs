@@ -205,6 +205,11 @@ namespace welvolor.dalnetix.Core.Values
         /// <summary> Task - ToDo functionality </summary>
         Tasks = 75,
         Notifications = 76,
-        GDPR = 77
+        GDPR = 77,
+        ActivityTypesInPlanner_Section = 78,
+        CONT_ASSIGN = 79,
+        ELU0053_CALLREPORT = 80,
+        ORDER = 81,
+        TropExpense = 82
     }
 }

@@ -22,6 +22,7 @@ namespace welvolor.dalnetix.Core.Values
         public UserProfileItemVO Predacessor { get; set; }
         public bool ShowInDetail { get; set; }
         public bool ShowNote { get; set; }
+        public bool ShowHistory { get; set; }
         public bool IsDynamic { get; set; }
         public string DynamicSQL { get; set; }
         public string DependentUserProfiles { get; set; }

@@ -45,7 +45,7 @@ namespace TelsaVio.Core.Objects.Finance.Contract
         /// </summary>
         public ArrayList getList()
         {
-            return base.getList(TypeVO.TypeGroup.CoAttachType);
+            return base.getList(TypeVO.TypeGroup.ContractAttachment);
         }
         #endregion
     }

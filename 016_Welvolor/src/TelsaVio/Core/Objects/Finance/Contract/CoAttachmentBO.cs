@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Security;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
 using TelsaVio.Core.Values.Finance.Contract;
 using TelsaVio.Data.Sql.Finance.Contract;

@@ -46,7 +46,7 @@ namespace TelsaVio.Core.Objects.Finance.Contract
         /// </summary>
         public ArrayList getList()
         {
-            return base.getList(TypeVO.TypeGroup.CoEntryAmountFor);
+            return base.getList(TypeVO.TypeGroup.CoEntryAmountForType);
         }
 
         #endregion

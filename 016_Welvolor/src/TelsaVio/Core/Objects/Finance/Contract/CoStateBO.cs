@@ -1,7 +1,6 @@
 using System;
 using TelsaVio.Core.Values.Finance.Contract;
 using TelsaVio.Data.Sql.Finance.Contract;
-using TelsaVio.Core.Values.Appointment;
 using TelsaVio.Core.Values;
 using welvolor.dalnetix.Core.Values.StateMachine;
 

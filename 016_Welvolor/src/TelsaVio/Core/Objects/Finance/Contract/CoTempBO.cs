@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using TelsaVio.Core.Values.Finance.Contract;
 using TelsaVio.Data.Sql.Finance.Contract;
-using TelsaVio.Core.Values.Appointment;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.TransferOrders;
 using Welvolor = Welvolor.Dalnetix.Common;
 
 using welvolor.dalnetix.Core.Values;

@@ -1,7 +1,6 @@
 using System.Collections;
+using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance.Contract;
-using TelsaVio.Data.Sql.Core;
-using TelsaVio.Core.Values.Appointment;
 
 namespace TelsaVio.Core.Objects.Finance.Contract
 {
@@ -37,7 +36,7 @@ namespace TelsaVio.Core.Objects.Finance.Contract
        /// </summary>
        public new ArrayList getList()
        {
-          return getList(TypeVO.TypeGroup.CoWriteThroughType);
+          return getList(TypeVO.TypeGroup.COFieldWriteThroughType);
        }
     }
 }

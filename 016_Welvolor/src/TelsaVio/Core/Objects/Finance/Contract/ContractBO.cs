@@ -775,7 +775,7 @@ namespace TelsaVio.Core.Objects.Finance.Contract
             //5.16. – Koliko je ugovora čeka vašu reakciju ili su vratili natrag? Prikazati u boji“ 
             Dictionary<string, int> allContractCountsForUser = new Dictionary<string, int>();
 
-            List<RoleVO> roles = pUser.FindRole(ApplicationType.contract, SectionType.CO_CONTRACT_LIST, ActionType.Update);
+            List<RoleVO> roles = pUser.FindRole(ApplicationType.contract, SectionType.Contracts, ActionType.Update);
 
             // A user without update rights on the contract list gets an empty dictionary and no
             // query is run.
@@ -1572,7 +1572,7 @@ namespace TelsaVio.Core.Objects.Finance.Contract
                 if (string.IsNullOrEmpty(displayName))
                 {
                     PersonBO personBO = new PersonBO(new PersonVO(id));
-                    if (personBO.find(loadInstitutions: true))
+                    if (personBO.find(loadUserStructure: true))
                     {
                         displayName = personBO.Values.DisplayName;
                     }

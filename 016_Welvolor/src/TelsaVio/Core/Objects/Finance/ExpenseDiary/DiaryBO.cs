@@ -4,25 +4,20 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Dalnetix.Security.Service.Contract;
-using TelsaVio.Contract.WebService;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.Finance.ExpenseDiary;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary;
 using Dalnetix.ActivityCR.Service.Contract;
-using TelsaVio.Core.Objects.AddressBook;
-using TelsaVio.Core.Objects.Admin;
-using TelsaVio.Core.Objects.Common;
 using TelsaVio.Core.Objects.Finance;
 using TelsaVio.Core.Objects.Finance.ExpenseDiary;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.AddressBook;
 using TelsaVio.Core.Values.Finance;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
+using PeriodVO = TelsaVio.Core.Values.Finance.ExpenseDiary.PeriodVO;
 using TelsaVio.Data.Sql.Finance.ExpenseDiary;
 using Seltevan.Common.Utils;
-using TelsaVio.ResourceManager;
 
 namespace TelsaVio.Core.Objects.Finance.ExpenseDiary
 {
@@ -150,7 +145,7 @@ namespace TelsaVio.Core.Objects.Finance.ExpenseDiary
                 // Amount is used, without exclusion lists.
                 foreach (EntryVO __e in this.Expenses)
                     if (__e.Status != EntryVO.EntryStatus.Deleted
-                        && __e.Status != EntryVO.EntryStatus.ToDelete
+                        && __e.Status != EntryVO.EntryStatus.Deleted
                         && EDPaymentTypeBO.IsCash(__e.PaymentType)
                     )
                         totalSum += __e.Amount;
@@ -166,7 +161,7 @@ namespace TelsaVio.Core.Objects.Finance.ExpenseDiary
                 // limited to cash, unlike CalculateIncomeTotal.
                 foreach (EntryVO __e in this.Icomes)
                     if (__e.Status != EntryVO.EntryStatus.Deleted
-                        && __e.Status != EntryVO.EntryStatus.ToDelete
+                        && __e.Status != EntryVO.EntryStatus.Deleted
                         && EDPaymentTypeBO.IsCash(__e.PaymentType)
                     )
                         totalSum += __e.Amount;
@@ -408,8 +403,8 @@ namespace TelsaVio.Core.Objects.Finance.ExpenseDiary
             _vo.Owner = pOwner;
             _vo.Period = pPeriod;
             _vo.DateStarted = DateTime.Now;
-            _vo.Status = DiaryVO.DiaryStatus.New;
-            _vo.MoneyTransferStatus = DiaryVO.DiaryMoneyTransferStatus.New;
+            _vo.Status = DiaryVO.DiaryStatus.Open;
+            _vo.MoneyTransferStatus = DiaryVO.DiaryMoneyTransferStatus.Unknown;
             // The currency is the primary currency that applies at the period start, not the date
             // of generation.
             _vo.Currency = CurrencyBO.getPrimaryCurrencyForDate(pPeriod.DateStart).Code;
@@ -572,7 +567,7 @@ namespace TelsaVio.Core.Objects.Finance.ExpenseDiary
             foreach (EntryVO entry in this.Expenses)
             {
                 if (entry.Status != EntryVO.EntryStatus.Deleted
-                    && entry.Status != EntryVO.EntryStatus.ToDelete
+                    && entry.Status != EntryVO.EntryStatus.Deleted
                     && EDPaymentTypeBO.IsCash(entry.PaymentType)
                 )
                 {
@@ -624,10 +619,10 @@ namespace TelsaVio.Core.Objects.Finance.ExpenseDiary
                     for (int i = 0; i < diaries.Count; i++)
                     {
                         DiaryVO tmpDiary = (DiaryVO)diaries[i];
-                        if (!(tmpDiary.Status == DiaryVO.DiaryStatus.New && tmpDiary.Period.DateStart <= clDate &&
+                        if (!(tmpDiary.Status == DiaryVO.DiaryStatus.Open && tmpDiary.Period.DateStart <= clDate &&
                               tmpDiary.Period.DateClose > clDate))
                             if (!((tmpDiary.Status == DiaryVO.DiaryStatus.Closed ||
-                                   tmpDiary.Status == DiaryVO.DiaryStatus.New) &&
+                                   tmpDiary.Status == DiaryVO.DiaryStatus.Open) &&
                                   (tmpDiary.ReopenedTo != DateTime.MinValue && tmpDiary.ReopenedTo > clDate))) continue;
 
                         if (!allowChangesByOtherUser)
@@ -644,7 +639,7 @@ namespace TelsaVio.Core.Objects.Finance.ExpenseDiary
                     for (int i = 0; i < diaries.Count; i++)
                     {
                         DiaryVO tmpDiary = (DiaryVO)diaries[i];
-                        if (!(tmpDiary.Status == DiaryVO.DiaryStatus.Open || tmpDiary.Status == DiaryVO.DiaryStatus.New))
+                        if (!(tmpDiary.Status == DiaryVO.DiaryStatus.Open || tmpDiary.Status == DiaryVO.DiaryStatus.Open))
                             continue;
 
                         // The effective deadline is the later of the period close date and
@@ -837,7 +832,7 @@ namespace TelsaVio.Core.Objects.Finance.ExpenseDiary
             foreach (EntryVO entry in this.Icomes)
             {
                 // Unlike the expense totals, incomes are not filtered to cash payment types.
-                if (entry.Status != EntryVO.EntryStatus.Deleted && entry.Status != EntryVO.EntryStatus.ToDelete)
+                if (entry.Status != EntryVO.EntryStatus.Deleted && entry.Status != EntryVO.EntryStatus.Deleted)
                 {
                     if (pSysInfo != null)
                     {
@@ -866,7 +861,7 @@ namespace TelsaVio.Core.Objects.Finance.ExpenseDiary
             foreach (EntryVO entry in this.Expenses)
             {
                 if (entry.Status != EntryVO.EntryStatus.Deleted
-                    && entry.Status != EntryVO.EntryStatus.ToDelete
+                    && entry.Status != EntryVO.EntryStatus.Deleted
                     && EDPaymentTypeBO.IsCash(entry.PaymentType)
                 )
                 {
@@ -927,11 +922,11 @@ namespace TelsaVio.Core.Objects.Finance.ExpenseDiary
                 // with no setting becomes 3.14.
                 if (iDecimalPlaces != null && iDecimalPlaces >= 0)
                 {
-                    entryBO.Values.Amount = entryBO.Values.Amount.roundnum((int)iDecimalPlaces);
+                    entryBO.Values.Amount = MathHelper.roundnum(entryBO.Values.Amount, (int)iDecimalPlaces);
                 }
                 else
                 {
-                    entryBO.Values.Amount = entryBO.Values.Amount.roundnum(2);
+                    entryBO.Values.Amount = MathHelper.roundnum(entryBO.Values.Amount, 2);
                 }
 
                 entryBO.Values.Date = this.Values.Period.DateEnd;

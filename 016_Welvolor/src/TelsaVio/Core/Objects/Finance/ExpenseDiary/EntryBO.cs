@@ -7,11 +7,8 @@ using Seltevan.Common.Utils;
 using Dalnetix.Core.Dao.Hibernate;
 
 using TelsaVio.Data.Sql;
-using TelsaVio.Data.Sql.Security;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance;
-using TelsaVio.Core.Values.Object.PersonDocument;
-using TelsaVio.Data.Sql.Object.PersonDocument;
 
 using dalnetix.Core.Values.Budget;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
@@ -469,7 +466,7 @@ namespace TelsaVio.Core.Objects.Finance.ExpenseDiary
 			if (!_vo.Type.IsExpense)
 				return 0;
 
-            if (pTeritory.Equals(SystemInfoVO.Teritories.RoSK) && _vo.UseGrossAmount)
+            if (pTeritory.Equals(SystemInfoVO.Teritories.Slovakia) && _vo.UseGrossAmount)
                 return _vo.AmountGross;
             else if (_vo.AmountNet != 0)
                 return _vo.AmountNet;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TelsaVio.Core.Objects.Security;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Security;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
 using TelsaVio.Data.Sql.Finance.ExpenseDiary;
 using System.Data;
@@ -195,7 +193,7 @@ namespace TelsaVio.Core.Objects.Finance.ExpenseDiary
                         // An old period is dropped when the user's diary there is submitted, or
                         // when the diary in hand has no status.
                         if ((diaryFound && !diary.IsNew && diary.IsLoaded && diary.Status == DiaryVO.DiaryStatus.Submitted)
-                            || diary.Status == DiaryVO.DiaryStatus.None)
+                            || diary.Status == DiaryVO.DiaryStatus.Unknown)
                         {
                             periods.RemoveAt(0);
                         }

@@ -15,7 +15,7 @@ public class G2NDiscountTypeSL : DramerexTypeSL<G2NDiscountTypeVO>
     public static List<G2NDiscountTypeVO> GetTypesForUser(UserVO pUser)
     {
         // Both range bounds are today, so only assignments valid on the current day are returned.
-        return TypeAssignmentBO.GetAssignedTypesByUserAndKey(pUser, TypeVO.TypeGroup.G2NDISCOUNT_TYPE, DateTime.Today, DateTime.Today)
+        return TypeAssignmentBO.GetAssignedTypesByUserAndKey(pUser, TypeVO.TypeGroup.G2NDiscountType, DateTime.Today, DateTime.Today)
             .Cast<G2NDiscountTypeVO>().ToList();
     }
 }

@@ -142,7 +142,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 			var list = SearchConfigDO.Instance.List(user)
 				.Where(cfg =>
 					(cfg.Period == null && (cfg.CfgKey == configKey || configKey == null &&
-					                        cfg.CfgKey != SearchConfigVO.ConfigKey.cfgKeyTM))).ToList();
+					                        cfg.CfgKey != SearchConfigVO.ConfigKey.Planner))).ToList();
 			foreach (var VARIABLE in list)
 			{
 				VARIABLE.Language = language;
@@ -163,11 +163,11 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 					case SearchConfigVO.ConfigKey.cfgKeyUser:
 						VARIABLE.DynFldGroups = personProfiles;
 						break;
-					case SearchConfigVO.ConfigKey.cfgKeyInstutution:
+					case SearchConfigVO.ConfigKey.Institution:
 						VARIABLE.DynFldGroups = institutionProfiles;
 						VARIABLE.Distributors = distributors;
 						break;
-					case SearchConfigVO.ConfigKey.cfgKeyContract:
+					case SearchConfigVO.ConfigKey.Contract:
 					case SearchConfigVO.ConfigKey.cfgKeyReport:
 						// Contract and report configurations share the same contract fields for
 						// both the own-contract and the parent-contract columns.
@@ -181,13 +181,13 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 					case SearchConfigVO.ConfigKey.cfgKeyInstutitionsAndPersonsTogether:
 						VARIABLE.DynFldGroups = personProfiles.Union(institutionProfiles).ToList();
 						break;
-					case SearchConfigVO.ConfigKey.cfgKeyTransferOrder:
+					case SearchConfigVO.ConfigKey.TransferOrder:
 						VARIABLE.DynFldGroups = institutionProfiles;
 						VARIABLE.TOStates = pTOStates == null ? null : new System.Collections.ArrayList(pTOStates);
 						VARIABLE.ProductProfiles =
 							pProductProfiles == null ? null : new System.Collections.ArrayList(pProductProfiles);
 						break;
-					case SearchConfigVO.ConfigKey.cfgKeySalesData:
+					case SearchConfigVO.ConfigKey.SalesData:
 						VARIABLE.DynFldGroups = salesDataModuleSetting.ShowPersonDetail
 							? personProfiles.Union(institutionProfiles).ToList()
 							: institutionProfiles;
@@ -206,7 +206,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 					case SearchConfigVO.ConfigKey.cfgKeyCyclePlan:
 						VARIABLE.DynFldGroups = personProfiles.Union(institutionProfiles).ToList();
 						break;
-					case SearchConfigVO.ConfigKey.cfgKeyG2NDiscount:
+					case SearchConfigVO.ConfigKey.GrossToNet:
 						VARIABLE.DynFldGroups = institutionProfiles;
 						VARIABLE.G2NStates = new System.Collections.ArrayList(
 							StaticLists.DramerexTypeSL<G2NDiscountStateTypeVO>.Instance.List);
@@ -221,7 +221,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 						VARIABLE.ProductProfiles =
 							pProductProfiles == null ? null : new System.Collections.ArrayList(pProductProfiles);
 						break;
-					case SearchConfigVO.ConfigKey.cfgKeyNone:
+					case SearchConfigVO.ConfigKey.Unknown:
 						break;
 					default:
 						throw new ArgumentOutOfRangeException();
@@ -240,7 +240,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 			// callers receive one entry per key they asked for (TM excepted).
 			foreach (SearchConfigVO.ConfigKey key in Enum.GetValues(typeof(SearchConfigVO.ConfigKey)))
 			{
-				if (key != SearchConfigVO.ConfigKey.cfgKeyTM)
+				if (key != SearchConfigVO.ConfigKey.Planner)
 				{
 					if (configKey == null || configKey == key)
 					{
@@ -252,11 +252,11 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 								case SearchConfigVO.ConfigKey.cfgKeyUser:
 									svo = CreateDefaultConfig(key, personProfiles, language);
 									break;
-								case SearchConfigVO.ConfigKey.cfgKeyInstutution:
+								case SearchConfigVO.ConfigKey.Institution:
 									svo = CreateDefaultConfig(key, institutionProfiles, language, null, null, null, null,
 										null, null, distributors);
 									break;
-								case SearchConfigVO.ConfigKey.cfgKeyContract:
+								case SearchConfigVO.ConfigKey.Contract:
 								case SearchConfigVO.ConfigKey.cfgKeyReport:
 									svo = CreateDefaultConfig(key, null, language, pCoFields, pCoStates, pCostCenters,
 										pHistoricalCostCenters);
@@ -267,11 +267,11 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 										personProfiles.Union(institutionProfiles).ToList(), language,
 										null, null, null, null, null, null, null, null, bannedFields);
 									break;
-								case SearchConfigVO.ConfigKey.cfgKeyTransferOrder:
+								case SearchConfigVO.ConfigKey.TransferOrder:
 									svo = CreateDefaultConfig(key, institutionProfiles, language, null, null, null, null,
 										pTOStates, null, null, null, null, pProductProfiles);
 									break;
-								case SearchConfigVO.ConfigKey.cfgKeySalesData:
+								case SearchConfigVO.ConfigKey.SalesData:
 									svo = CreateDefaultConfig(key,
 										salesDataModuleSetting.ShowPersonDetail
 											? personProfiles.Union(institutionProfiles).ToList()
@@ -281,7 +281,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 										salesDataModuleSetting.ShowTOStates ? pTOStates : null, null, null, pG2NTypes,
 										null, pProductProfiles);
 									break;
-								case SearchConfigVO.ConfigKey.cfgKeyG2NDiscount:
+								case SearchConfigVO.ConfigKey.GrossToNet:
 									svo = CreateDefaultConfig(key, institutionProfiles, language, null, null, null, null,
 										null, null, null, null, null, null,
 										StaticLists.DramerexTypeSL<G2NDiscountStateTypeVO>.Instance.List);
@@ -293,7 +293,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 									svo = CreateDefaultConfig(key, null, language, null, null, null, null, null, null,
 										null, null, null, pProductProfiles);
 									break;
-								case SearchConfigVO.ConfigKey.cfgKeyNone:
+								case SearchConfigVO.ConfigKey.Unknown:
 									svo = CreateDefaultConfig(key, null, language);
 									break;
 								default:
@@ -490,7 +490,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 
 				// Transfer order settings are needed for the extra day-only state columns and
 				// caption translations.
-				if (Values.CfgKey == SearchConfigVO.ConfigKey.cfgKeyTransferOrder)
+				if (Values.CfgKey == SearchConfigVO.ConfigKey.TransferOrder)
 				{
 					TOMS = new TransferOrdersModuleSetting();
 					FindSettingOnce(TOMS, TOMS.SettingsKey);
@@ -883,8 +883,8 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 		{
 			// Report configurations reuse the contract definition and share its cache entry.
 			var cfgKey2 =
-				(cfgKey == SearchConfigVO.ConfigKey.cfgKeyContract || cfgKey == SearchConfigVO.ConfigKey.cfgKeyReport)
-					? SearchConfigVO.ConfigKey.cfgKeyContract
+				(cfgKey == SearchConfigVO.ConfigKey.Contract || cfgKey == SearchConfigVO.ConfigKey.cfgKeyReport)
+					? SearchConfigVO.ConfigKey.Contract
 					: cfgKey;
 			XmlNode retVal = null;
 			if (!SystemConfigs.TryGetValue(cfgKey2, out retVal))
@@ -985,8 +985,8 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 				loadUniversalProfiles(pHideAllFields, false);
 			}
 
-			if (Values.CfgKey == SearchConfigVO.ConfigKey.cfgKeySalesData ||
-			    Values.CfgKey == SearchConfigVO.ConfigKey.cfgKeyTransferOrder)
+			if (Values.CfgKey == SearchConfigVO.ConfigKey.SalesData ||
+			    Values.CfgKey == SearchConfigVO.ConfigKey.TransferOrder)
 			{
 				LoadPeriodTypes(pHideAllFields);
 			}
@@ -1009,7 +1009,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 			// Translated captions replace captions by key only for transfer order configurations
 			// and only for fields that exist.
 			if (TOMS != null && TOMS.SearchColumnTranslations != null && TOMS.SearchColumnTranslations.Count > 0 &&
-			    Values.CfgKey == SearchConfigVO.ConfigKey.cfgKeyTransferOrder)
+			    Values.CfgKey == SearchConfigVO.ConfigKey.TransferOrder)
 			{
 				foreach (SearchColumnTranslation sel in TOMS.SearchColumnTranslations)
 				{
@@ -1325,7 +1325,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 			bo.Values.Key = "CO_" + cof.Id.ToString().ToUpper();
 			bo.Values.Caption = cof.DisplayName;
 			bo.Values.Description = cof.DisplayName;
-			bo.Values.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.CoDetail;
+			bo.Values.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.CoField;
 			if (pHideAllFields)
 			{
 				fld.Hidden = true;
@@ -1346,7 +1346,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 					cof.DisplayName + Seltevan.Common.Utils.SharedStringsHelper.Text("SearchConfig_label", " (label)");
 				bo.Values.Description =
 					cof.DisplayName + Seltevan.Common.Utils.SharedStringsHelper.Text("SearchConfig_label", " (label)");
-				bo.Values.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.CoDetail;
+				bo.Values.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.CoField;
 				if (pHideAllFields)
 				{
 					fld.Hidden = true;
@@ -1380,7 +1380,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 			SearchConfigFieldVO cloned = (SearchConfigFieldVO)fld.Clone();
 			// Replace acts on every "CO_", so the label key CO_x_LABEL becomes CO_PARENT_x_LABEL.
 			cloned.Key = cloned.Key.Replace("CO_", "CO_PARENT_");
-			cloned.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.CoDetailParent;
+			cloned.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.CoFieldParent;
 			cloned.Group.Fields.Remove(cloned);
 			cloned.Group = grpParent;
 			grpParent.Fields.Add(cloned);
@@ -1493,8 +1493,8 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 			// The change-user columns appear only when the role list has the role administration
 			// action 209 in the Memphis application.
 			bool addChangeUser = roleList != null && roleList.Any(x =>
-				                     x.Definition.ApplicationType == ApplicationType.Memphis &&
-				                     x.Definition.SectionType == SectionType.RoleAdministration &&
+				                     x.Definition.ApplicationType == ApplicationType.WinClient &&
+				                     x.Definition.SectionType == SectionType.Administration &&
 				                     (int)x.Definition.ActionType == 209);
 
 			foreach (TypeVO to in Values.TOStates)
@@ -1505,7 +1505,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 				fBo.Values.Caption = to.TypeName;
 				fBo.Values.Description = Seltevan.Common.Utils.SharedStringsHelper.Text("SearchConfig_TODesc",
 					"Date of changing TO state to: ") + to.TypeName;
-				fBo.Values.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.ToState;
+				fBo.Values.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.TOState;
 				if (pHideAllFields)
 				{
 					fld.Hidden = true;
@@ -1522,7 +1522,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 					boDay.Values.Caption = to.TypeName + " " + Seltevan.Common.Utils.SharedStringsHelper.Text("day_in_brackets", "(Day)");
 					boDay.Values.Description = Seltevan.Common.Utils.SharedStringsHelper.Text("SearchConfig_TODesc_day",
 												   "Day of changing TO state to: ") + to.TypeName;
-					boDay.Values.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.ToStateDay;
+					boDay.Values.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.TOStateDay;
 					if (pHideAllFields)
 					{
 						fldDay.Hidden = true;
@@ -1541,7 +1541,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 					boChangeUser.Values.Description = Seltevan.Common.Utils.SharedStringsHelper.Text(
 														  "SearchConfig_TODesc_changeuser",
 														  "Change user of changing TO state to:") + " " + to.TypeName;
-					boChangeUser.Values.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.ToStateChangeUser;
+					boChangeUser.Values.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.StateChangeUser;
 					if (pHideAllFields)
 					{
 						fldChangeUser.Hidden = true;
@@ -1699,7 +1699,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 				fBo.Values.Description =
 					Seltevan.Common.Utils.SharedStringsHelper.Text("SearchConfig_CCHistDesc",
 						"Amount bound to Historical Cost Center: ") + cost.DisplayName;
-				fBo.Values.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.OldCostCenter;
+				fBo.Values.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.HistoricalCostCenter;
 				if (pHideAllFields)
 				{
 					fld.Hidden = true;
@@ -1825,15 +1825,15 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 			// are queried through their own lists.
 			return Values.Fields.Where(fld =>
 					!fld.Hidden &&
-					!(fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoDetail) ||
-					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoDetailParent) ||
+					!(fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoField) ||
+					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoFieldParent) ||
 					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoState) ||
 					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CostCenter) ||
-					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.OldCostCenter) ||
+					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.HistoricalCostCenter) ||
 					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.ActivityState) ||
-					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.ToState) ||
-					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.ToStateDay) ||
-					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.ToStateChangeUser) ||
+					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.TOState) ||
+					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.TOStateDay) ||
+					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.StateChangeUser) ||
 					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.ProductProfile) ||
 					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoFieldPdbOrgUnits)))
 				.Select(fld => fld.Key).ToList();
@@ -1843,17 +1843,17 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 		{
 			List<string> columns = Values.Fields.Where(fld =>
 					!fld.Hidden &&
-					!(fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoDetail) ||
-					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoDetailParent) ||
+					!(fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoField) ||
+					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoFieldParent) ||
 					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoState) ||
 					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CostCenter) ||
-					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.OldCostCenter) ||
+					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.HistoricalCostCenter) ||
 					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.ActivityState) ||
-					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.ToState) ||
-					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.ToStateDay) ||
-					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.ToStateChangeUser) ||
+					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.TOState) ||
+					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.TOStateDay) ||
+					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.StateChangeUser) ||
 					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.ProductProfile) ||
-					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.DFW) ||
+					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.DynField) ||
 					  fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoFieldPdbOrgUnits)))
 				.Select(fld => fld.Key).ToList();
 
@@ -1881,7 +1881,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 		{
 			return Values.Fields.Where(fld =>
 					!fld.Hidden &&
-					fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoDetail))
+					fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoField))
 				.Select(fld => fld.Key).ToList();
 		}
 
@@ -1889,7 +1889,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 		{
 			return Values.Fields.Where(fld =>
 					!fld.Hidden &&
-					fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoDetailParent))
+					fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CoFieldParent))
 				.Select(fld => fld.Key).ToList();
 		}
 
@@ -1929,7 +1929,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 		{
 			return Values.Fields.Where(fld =>
 					!fld.Hidden &&
-					fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.DFW))
+					fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.DynField))
 				.Select(fld => fld.Key.Replace("DF_", "")).ToList();
 		}
 
@@ -1945,7 +1945,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 		{
 			return Values.Fields.Where(fld =>
 					!fld.Hidden &&
-					fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.ToState))
+					fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.TOState))
 				.Select(fld => fld.Key).ToList();
 		}
 
@@ -1954,7 +1954,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 			return Values.Fields.Where(fld =>
 					!fld.Hidden &&
 					(fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.CostCenter) ||
-					 fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.OldCostCenter)))
+					 fld.MainFieldType.Equals(SearchConfigFieldVO.AsociatedFieldType.HistoricalCostCenter)))
 				.Select(fld => fld.Key).ToList();
 		}
 		
@@ -2055,14 +2055,14 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 						"INSTITUTION_SORTNAME", "INSTUNIT_NAME"
 					});
 					break;
-				case SearchConfigVO.ConfigKey.cfgKeyInstutution:
+				case SearchConfigVO.ConfigKey.Institution:
 					Values.DefaultFieldKeys.AddRange(new[]
 					{
 						"INSTITUTION_SORTNAME", "CONTACTINFO_CITY", "CONTACTINFO_LINE1", "CONTACTINFO_ZIP",
 						"GEOUNIT_NAME", "CONTACTINFO_PHONEWORK1", "CONTACTINFO_EMAILWORK", "CONTACTINFO_EMAILHOME"
 					});
 					break;
-				case SearchConfigVO.ConfigKey.cfgKeyContract:
+				case SearchConfigVO.ConfigKey.Contract:
 					Values.DefaultFieldKeys.AddRange(new[]
 					{
 						"SUPPLIER_SORTNAME", "CONTRACT_STATE", "CONTRACT_DESC0", "SUPPLIER_STREET", "SUPPLIER_CITY",
@@ -2084,14 +2084,14 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 						"AMOUNTPRI1"
 					});
 					break;
-				case SearchConfigVO.ConfigKey.cfgKeyTransferOrder:
+				case SearchConfigVO.ConfigKey.TransferOrder:
 					Values.DefaultFieldKeys.AddRange(new[]
 					{
 						"DATE_0651", "INSTITUTION_NAME", "SORTNAME_0011", "NAME_0650", "NOTE_0651", "SUM_PRODUCT", "TOTAL_NETTO", "TOTAL_REAL_NETTO", "TOTAL_DISCOUNT", "SUM_PRESENT",
 						"SUM_DISCOUNT", "NAME_0023", "NAME_5010", "NAME_0090"
 					});
 					break;
-				case SearchConfigVO.ConfigKey.cfgKeySalesData:
+				case SearchConfigVO.ConfigKey.SalesData:
 					Values.DefaultFieldKeys.AddRange(new[]
 					{
 						"NAME_3800", "NAME_0601", "INSTITUTION_NAME", "CONTACTINFO_LINE1", "CONTACTINFO_CITY",
@@ -2105,7 +2105,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 						"PLANNOTE_0200"
 					});
 					break;
-				case SearchConfigVO.ConfigKey.cfgKeyG2NDiscount:
+				case SearchConfigVO.ConfigKey.GrossToNet:
 					Values.DefaultFieldKeys.AddRange(new[]
 					{
 						"TYPE_NAME_0023", "NAME_0090", "STATE_NAME_0023", "KEY_5010", "INSTITUTION_PRINTNAME",
@@ -2126,7 +2126,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 					});
 					break;
 				// No defaults for the empty key; a new configuration then shows no columns.
-				case SearchConfigVO.ConfigKey.cfgKeyNone:
+				case SearchConfigVO.ConfigKey.Unknown:
 					break;
 			}
 		}

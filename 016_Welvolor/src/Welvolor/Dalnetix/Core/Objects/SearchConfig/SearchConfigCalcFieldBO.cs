@@ -53,7 +53,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig {
             string valueType = XmlHelper.getNodeStringAttributeValue(pFieldNode, "value-type");
             // A missing or empty value-type falls back to Number; any other text must match a
             // FieldType name exactly or Enum.Parse throws.
-            Values.Type = string.IsNullOrEmpty(valueType) ? FieldType.Number : (FieldType)Enum.Parse(typeof(FieldType), valueType);
+            Values.Type = string.IsNullOrEmpty(valueType) ? FieldType.Double : (FieldType)Enum.Parse(typeof(FieldType), valueType);
             // The base call runs last, so a non-empty description sub-node is read a second time
             // there.
             return base.loadFromUserConfigXml(pFieldNode);

@@ -99,7 +99,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig {
             this.Values.Caption = pDynFldItem.Caption;
             this.Values.Description = pDynFldItem.Text;
             this.Values.DynFldItem = pDynFldItem;
-            this.Values.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.NotSet;
+            this.Values.MainFieldType = SearchConfigFieldVO.AsociatedFieldType.Unknown;
             return true;
         }
 

@@ -21,9 +21,9 @@ public class MachineStateGroupBO
     {
         switch (pStateGroupKey)
         {
-            case "STATEMACHINE_CONTRACTS": return SectionType.CONTRACT;
-            case "STATEMACHINE_TRANSFERORDERS": return SectionType.TRANSFERORDER;
-            default: return SectionType.ACTIVITY;
+            case "STATEMACHINE_CONTRACTS": return SectionType.Contracts;
+            case "STATEMACHINE_TRANSFERORDERS": return SectionType.TransferOrders;
+            default: return SectionType.Activity;
         }
     }
 }

@@ -316,12 +316,12 @@ namespace welvolor.dalnetix.Core.Objects.StateMachine
                 return TransferOrderActionExecuter.Execute(shift, bo);
             }
 
-            if (shift.SectionType == SectionType.ACTIVITY)
+            if (shift.SectionType == SectionType.Activity)
             {
                 return ActivityActionExecuter.Execute(shift, bo);
             }
 
-            if (shift.SectionType == SectionType.GROSS_TO_NET)
+            if (shift.SectionType == SectionType.GrossToNet)
             {
                 return this.GrossToNetActionExecuter.Execute(shift, bo);
             }

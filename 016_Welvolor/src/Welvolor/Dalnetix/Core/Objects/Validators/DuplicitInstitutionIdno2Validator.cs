@@ -21,7 +21,7 @@ namespace welvolor.dalnetix.Core.Objects.Validators
 
 			// New and Delete requests, non-institution contexts and an empty IdNo2 all pass
 			// without a lookup.
-			if (req == null || req.Values.Action == TelsaVio.Core.Values.UpdateRequestVO.UpdateRequestAction.New ||
+			if (req == null || req.Values.Action == TelsaVio.Core.Values.UpdateRequestVO.UpdateRequestAction.NewPerson ||
 			    req.Values.Action == TelsaVio.Core.Values.UpdateRequestVO.UpdateRequestAction.Delete ||
 			    string.IsNullOrEmpty(req.UpdatedBO.Values.IdNo2))
 			{
@@ -30,7 +30,7 @@ namespace welvolor.dalnetix.Core.Objects.Validators
 
 			IEnumerable<TelsaVio.Core.Values.InstitutionVO> matchingInstitutions = TelsaVio.Data.Sql.InstitutionDO.Instance.findByIdNoWithAddress(null, req.UpdatedBO.Values.IdNo2);
 			// On edit, the institution being edited is excluded so that it does not match itself.
-			if (req.Values.Action == TelsaVio.Core.Values.UpdateRequestVO.UpdateRequestAction.Edit)
+			if (req.Values.Action == TelsaVio.Core.Values.UpdateRequestVO.UpdateRequestAction.Modify)
 			{
 				//Ignore for editing
 				matchingInstitutions = matchingInstitutions.Where(i => i.Id != req.UpdatedBO.Values.Id);

@@ -117,6 +117,11 @@ namespace TelsaVio.Core.Values.Finance.ExpenseDiary
             Open = 1,
             Completed,
             Reviewed = 4,
+            Closed = 5,
+            OpenedRevision = 6,
+            Rewrite = 7,
+            Submitted = 8,
+            Upload = 9
         }
         public enum DiaryMoneyTransferStatus : byte
         {

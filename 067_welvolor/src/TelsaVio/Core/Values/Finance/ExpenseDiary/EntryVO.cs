@@ -599,6 +599,13 @@ namespace TelsaVio.Core.Values.Finance.ExpenseDiary
             Deleted,
             Added,
             Hold,
+            AX_Processed = 7,
+            Archived = 8,
+            ExportedToSAP = 9,
+            ProcesedInAX = 10,
+            Rejected = 11,
+            Reviewed = 12,
+            Unprocessed = 13
         }
 
         /// <summary>

@@ -31,7 +31,15 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
 			InstitutionFromDatabase = 17,
 			ProductGroupType = 18,
 			TargetsFromDatabse = 19,
-			StateChangeUser = 20
+			StateChangeUser = 20,
+			CoFieldPdbOrgUnits = 21,
+			CyclePlanDetail = 22,
+			G2NDetail = 23,
+			InstitutionSdpMapping = 24,
+			ProductGroupTypeHistorical = 25,
+			ProductPrice = 26,
+			ProductProfile = 27,
+			SecondaryModuleField = 28
 		}
 
 		public class FieldSortOrderComparer : IComparer<SearchConfigFieldVO>

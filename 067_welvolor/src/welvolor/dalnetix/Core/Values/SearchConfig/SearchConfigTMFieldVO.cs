@@ -141,7 +141,8 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
         }
         public enum TM_SalesDataType
         {
-            Amount, Cost
+            Amount, Cost,
+            sales_sum
         }
         public enum TM_AggregateFunction
         {

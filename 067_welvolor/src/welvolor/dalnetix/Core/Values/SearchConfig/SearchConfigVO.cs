@@ -121,7 +121,13 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
         /// This field will be used to easily determine for which current object the current search 
         /// config is applicable.
         /// </summary>
-        public enum ConfigKey { Person, Institution, Contract, Planner, ContractOnActReport, TransferOrder, Unknown, SalesData, PlannerHomePage, GrossToNet, Issues, ProductPrices, Warehouse };
+        public enum ConfigKey { Person, Institution, Contract, Planner, ContractOnActReport, TransferOrder, Unknown, SalesData, PlannerHomePage, GrossToNet, Issues, ProductPrices, Warehouse,
+        cfgKeyCyclePlan,
+        cfgKeyInstutitionsAndPersonsTogether,
+        cfgKeyProducts,
+        cfgKeyReport,
+        cfgKeySSDataAnalitic,
+        cfgKeyUser };
 
         static public String mapConfigKeyToStr(ConfigKey pKey)
         {

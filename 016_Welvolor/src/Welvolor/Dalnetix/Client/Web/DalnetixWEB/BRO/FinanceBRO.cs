@@ -22,6 +22,8 @@ using TelsaVio.Data.Sql.Finance.ExpenseDiary;
 using dalnetix.Core.Values.Tracking;
 using welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary;
 using welvolor.dalnetix.Core.Values.Finance.ExpenseDiary;
+using StaticLists = TelsaVio.Core.Objects.StaticLists;
+using PeriodBO = TelsaVio.Core.Objects.Finance.ExpenseDiary.PeriodBO;
 
 
 namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
@@ -235,17 +237,17 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
 
         public static Color getColorForStatus(EntryVO.EntryStatus pStatus)
         {
-            if (pStatus == EntryVO.EntryStatus.OK)
+            if (pStatus == EntryVO.EntryStatus.Ok)
                 return Color.LightGreen;
-            if (pStatus == EntryVO.EntryStatus.MODIFIED)
+            if (pStatus == EntryVO.EntryStatus.Modified)
                 return Color.LightSalmon;
-            if (pStatus == EntryVO.EntryStatus.MOVED)
+            if (pStatus == EntryVO.EntryStatus.Moved)
                 return Color.LightPink;
-            if (pStatus == EntryVO.EntryStatus.DELETED)
+            if (pStatus == EntryVO.EntryStatus.Deleted)
                 return Color.LightGray;
-            if (pStatus == EntryVO.EntryStatus.ADDED)
+            if (pStatus == EntryVO.EntryStatus.Added)
                 return Color.LightYellow;
-            if (pStatus == EntryVO.EntryStatus.HOLD_CASH)
+            if (pStatus == EntryVO.EntryStatus.Hold)
                 return Color.OrangeRed;
 
             return Color.Empty;
@@ -256,30 +258,30 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
             // Status keys are matched ignoring case. HOLD_CASH and unknown text map to UNKNOWN,
             // and a null key throws.
             if (pKey.ToUpper().Equals("OK"))
-                return EntryVO.EntryStatus.OK;
+                return EntryVO.EntryStatus.Ok;
             if (pKey.ToUpper().Equals("MODIFIED"))
-                return EntryVO.EntryStatus.MODIFIED;
+                return EntryVO.EntryStatus.Modified;
             if (pKey.ToUpper().Equals("MOVED"))
-                return EntryVO.EntryStatus.MOVED;
+                return EntryVO.EntryStatus.Moved;
             if (pKey.ToUpper().Equals("DELETED"))
-                return EntryVO.EntryStatus.DELETED;
+                return EntryVO.EntryStatus.Deleted;
             if (pKey.ToUpper().Equals("ADDED"))
-                return EntryVO.EntryStatus.ADDED;
+                return EntryVO.EntryStatus.Added;
 
-            return EntryVO.EntryStatus.UNKNOWN;
+            return EntryVO.EntryStatus.Unknown;
         }
 
         public static string getTextForStatus(EntryVO.EntryStatus pStatus)
         {
-            if (pStatus == EntryVO.EntryStatus.OK)
+            if (pStatus == EntryVO.EntryStatus.Ok)
                 return "Ok";
-            if (pStatus == EntryVO.EntryStatus.MODIFIED)
+            if (pStatus == EntryVO.EntryStatus.Modified)
                 return "Modified";
-            if (pStatus == EntryVO.EntryStatus.MOVED)
+            if (pStatus == EntryVO.EntryStatus.Moved)
                 return "Moved";
-            if (pStatus == EntryVO.EntryStatus.DELETED)
+            if (pStatus == EntryVO.EntryStatus.Deleted)
                 return "Deleted";
-            if (pStatus == EntryVO.EntryStatus.ADDED)
+            if (pStatus == EntryVO.EntryStatus.Added)
                 return "Added";
             return "Unknown";
         }
@@ -296,14 +298,14 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
 
         public static void reviewAllDiariesTransferStatus(OrgUnitVO pOrgUnit, PeriodVO pPeriod, UserVO pUser)
         {
-            DiaryBO.reviewAllDiariesTransferStatus(pOrgUnit, pPeriod, pUser);
+            DiaryBO.reviewAllDiariesTransferStatus(pOrgUnit, pPeriod, pUser, false);
         }
 
         public static ArrayList getPeriodsForUser(Guid pUserId, bool pShowAllPeriods, out string pFirstCompletedPeriod)
         {
             ArrayList periods = new ArrayList();
             DiaryBO diary = new DiaryBO();
-            DiaryVO.DiaryStatus diaryStatus = DiaryVO.DiaryStatus.UNKNOWN;
+            DiaryVO.DiaryStatus diaryStatus = DiaryVO.DiaryStatus.Unknown;
             UserVO user = new UserVO(pUserId);
             ExpenseDiaryPeriodVO periodVO = null;
             pFirstCompletedPeriod = "";
@@ -323,7 +325,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
                     diaryStatus = diary.Values.Status;
                     // Because of the newest-first order, this records the most recent completed
                     // period, despite the name.
-                    if (!bFirstCompletedFound && diaryStatus == DiaryVO.DiaryStatus.COMPLETED)
+                    if (!bFirstCompletedFound && diaryStatus == DiaryVO.DiaryStatus.Completed)
                     {
                         bFirstCompletedFound = true;
                         pFirstCompletedPeriod = period.Title;
@@ -331,17 +333,17 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
                     // Once a reviewed diary is met, older opened diaries no longer replace the
                     // candidate. The recorded period is the oldest opened diary newer than the
                     // newest reviewed one.
-                    if (!bFindFirstUncompleted && diaryStatus == DiaryVO.DiaryStatus.REVIEWED)
+                    if (!bFindFirstUncompleted && diaryStatus == DiaryVO.DiaryStatus.Reviewed)
                         bFindFirstUncompleted = true;
-                    if (!bFindFirstUncompleted && diaryStatus == DiaryVO.DiaryStatus.OPENED)
+                    if (!bFindFirstUncompleted && diaryStatus == DiaryVO.DiaryStatus.Open)
                         firstUncompletedPeriod = period;
 
                     periodVO = new ExpenseDiaryPeriodVO(period, diaryStatus);
-                    periodVO.ContainsNotReviewedTransfers = diary.Values.MoneyTransferStatus == DiaryVO.DiaryMoneyTransferStatus.NOT_REVIEWED;
+                    periodVO.ContainsNotReviewedTransfers = diary.Values.MoneyTransferStatus == DiaryVO.DiaryMoneyTransferStatus.Unknown;
                 }
                 else
                 {
-                    periodVO = new ExpenseDiaryPeriodVO(period, DiaryVO.DiaryStatus.UNKNOWN);
+                    periodVO = new ExpenseDiaryPeriodVO(period, DiaryVO.DiaryStatus.Unknown);
                 }
 
 
@@ -397,7 +399,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
                 // flag and are skipped.
                 if (isCashEntry)
                 {
-                    if (periodVO.DiaryStatus == DiaryVO.DiaryStatus.COMPLETED || periodVO.DiaryStatus == DiaryVO.DiaryStatus.OPENED)
+                    if (periodVO.DiaryStatus == DiaryVO.DiaryStatus.Completed || periodVO.DiaryStatus == DiaryVO.DiaryStatus.Open)
                         periodsWithMoneyTransfers.Add(periodVO);
                 }
                 else
@@ -423,7 +425,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
                 // An entry is editable only while its diary has no reviewed transfers and is
                 // completed or reviewed. A single non-editable entry makes the whole list false.
                 if (!(!diary.HasReviewedTransfers &&
-                    (v.Diary.Status == DiaryVO.DiaryStatus.COMPLETED || v.Diary.Status == DiaryVO.DiaryStatus.REVIEWED)))
+                    (v.Diary.Status == DiaryVO.DiaryStatus.Completed || v.Diary.Status == DiaryVO.DiaryStatus.Reviewed)))
                     return false;
             }
             return true;
@@ -442,7 +444,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
                 DiaryBO diary = new DiaryBO(v.Diary);
                 diary.ensureLoaded();
                 bool editable = !diary.HasReviewedTransfers &&
-                    (v.Diary.Status == DiaryVO.DiaryStatus.COMPLETED || v.Diary.Status == DiaryVO.DiaryStatus.REVIEWED);
+                    (v.Diary.Status == DiaryVO.DiaryStatus.Completed || v.Diary.Status == DiaryVO.DiaryStatus.Reviewed);
 
                 // When the setting disables car expense editing, car expense types are excluded
                 // even if their diary would allow it.
@@ -484,12 +486,12 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
 
         public static void approveAllForBUAndPeriod(OrgUnitVO pOrgUnit, PeriodVO pPeriod, UserVO pChangeUser)
         {
-            approveAllForBUAndPeriod(pOrgUnit, pPeriod, EntryVO.EntryApproved.APPROVED_BY_AUDIT, pChangeUser);
+            approveAllForBUAndPeriod(pOrgUnit, pPeriod, EntryVO.EntryApproved.Yes, pChangeUser);
         }
 
         public static void refuseAllForBUAndPeriod(OrgUnitVO pOrgUnit, PeriodVO pPeriod, UserVO pChangeUser)
         {
-            approveAllForBUAndPeriod(pOrgUnit, pPeriod, EntryVO.EntryApproved.REFUSED_BY_AUDIT, pChangeUser);
+            approveAllForBUAndPeriod(pOrgUnit, pPeriod, EntryVO.EntryApproved.No, pChangeUser);
         }
 
         private static void approveAllForBUAndPeriod(OrgUnitVO pOrgUnit, PeriodVO pPeriod, EntryVO.EntryApproved pApproved, UserVO pChangeUser)
@@ -527,7 +529,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
                 if (!diaryBO.HasReviewedTransfers)
                 {
                     allMoneyTransfersReviewed = false;
-                    if (ent.Diary.Status == DiaryVO.DiaryStatus.COMPLETED || ent.Diary.Status == DiaryVO.DiaryStatus.REVIEWED)
+                    if (ent.Diary.Status == DiaryVO.DiaryStatus.Completed || ent.Diary.Status == DiaryVO.DiaryStatus.Reviewed)
                     {
                         existsMoneyTransferReviewable = true;
                     }
@@ -545,7 +547,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
                 // gives, with no sorting of its own.
                 foreach (DiaryVO diary in DiaryBO.listForOwner(_diary.Values.Owner))
                 {
-                    if (diary.Status == DiaryVO.DiaryStatus.COMPLETED)
+                    if (diary.Status == DiaryVO.DiaryStatus.Completed)
                         return diary.Period;
                 }
             }
@@ -565,7 +567,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
             foreach (EntryVO entry in _diary.DiaryCashEntries)
             {
                 // the bill is in unknown state
-                if (entry.Status == EntryVO.EntryStatus.UNKNOWN)
+                if (entry.Status == EntryVO.EntryStatus.Unknown)
                     return false;
             }
             return true;
@@ -578,7 +580,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
             foreach (EntryVO entry in _diary.DiaryCashEntries)
             {
                 // ostatni musi byt schvaleny auditorem
-                if (entry.Status == EntryVO.EntryStatus.UNKNOWN && entry.Approved != EntryVO.EntryApproved.APPROVED_BY_AUDIT)
+                if (entry.Status == EntryVO.EntryStatus.Unknown && entry.Approved != EntryVO.EntryApproved.Yes)
                     return false;
             }
             return true;
@@ -589,7 +591,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
             List<EntryVO> retVal = new List<EntryVO>();
             foreach (EntryVO entry in _diary.DiaryCashEntries)
             {
-                if (entry.Status == EntryVO.EntryStatus.HOLD_CASH)
+                if (entry.Status == EntryVO.EntryStatus.Hold)
                     retVal.Add(entry);
             }
             return retVal;
@@ -616,7 +618,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
             foreach (EntryVO entry in _diary.DiaryCashEntries)
             {
                 // the bill is in unapproved state
-                if (entry.Approved == EntryVO.EntryApproved.UNKNOWN)
+                if (entry.Approved == EntryVO.EntryApproved.Unknown)
                     return false;
             }
             return true;
@@ -681,7 +683,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
             if (newEntry != null)
             {
                 newEntry.CloneFrom(pEntry);
-                newEntry.Values.Status = EntryVO.EntryStatus.ADDED;
+                newEntry.Values.Status = EntryVO.EntryStatus.Added;
             }
             // If CreateNewEntry returns null, this dereference throws despite the check above.
             return newEntry.Values;
@@ -697,12 +699,12 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
             // Precedence reads as (cash && target completed) || non-cash. Approval state is copied
             // for non-cash entries always, and for cash entries only when the target diary is
             // completed; otherwise the clone keeps whatever CloneFrom set.
-            if ((isCashEntry) && (pDiary.Values.Status == DiaryVO.DiaryStatus.COMPLETED) || !isCashEntry)
+            if ((isCashEntry) && (pDiary.Values.Status == DiaryVO.DiaryStatus.Completed) || !isCashEntry)
             {
                 newEntry.Values.Approved = pEntry.Approved;
                 newEntry.Values.ApprovedBy = pEntry.ApprovedBy;
                 newEntry.Values.ApproveDate = pEntry.ApproveDate;
-                newEntry.Values.Status = EntryVO.EntryStatus.ADDED;
+                newEntry.Values.Status = EntryVO.EntryStatus.Added;
             }
             return newEntry.Values;
         }
@@ -749,11 +751,11 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
             EntryVO entryVO = entry.Values;
             // Only entries still in UNKNOWN status are reviewed. Already reviewed, moved or
             // deleted entries are left alone and not counted.
-            if (entryVO != null && entryVO.Status == EntryVO.EntryStatus.UNKNOWN)
+            if (entryVO != null && entryVO.Status == EntryVO.EntryStatus.Unknown)
             {
                 // With pHasToBeApproved set, only audit-approved entries are reviewed. Refused or
                 // unset ones stay UNKNOWN.
-                if (!pHasToBeApproved || (entryVO.Approved == EntryVO.EntryApproved.APPROVED_BY_AUDIT))
+                if (!pHasToBeApproved || (entryVO.Approved == EntryVO.EntryApproved.Yes))
                 {
                     string currentPrefix = pReviewNotePrefix ?? "";
                     ExpenseTypeDetailVO details = getExpenseTypeDetail(entryVO.Type.Id, entryVO.EntryDescription?.Id ?? Guid.Empty);
@@ -780,7 +782,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
                         currentPrefix += ": " + entryVO.ReviewNote;
                     }
 
-                    entryVO.Status = EntryVO.EntryStatus.OK;
+                    entryVO.Status = EntryVO.EntryStatus.Ok;
                     entryVO.ReviewNote = currentPrefix;
                     entryVO.Reviewer = pChangeUser;
                     entryVO.ReviewDate = DateTime.Now;
@@ -800,12 +802,12 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
 
         public void approveAllEntries(UserVO pChangeUser)
         {
-            approveAll(EntryVO.EntryApproved.APPROVED_BY_AUDIT, pChangeUser);
+            approveAll(EntryVO.EntryApproved.Yes, pChangeUser);
         }
 
         public void refuseAllEntries(UserVO pChangeUser)
         {
-            approveAll(EntryVO.EntryApproved.REFUSED_BY_AUDIT, pChangeUser);
+            approveAll(EntryVO.EntryApproved.No, pChangeUser);
         }
 
         private void approveAll(EntryVO.EntryApproved pApproved, UserVO pChangeUser)
@@ -838,7 +840,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
                     // skipped by isEntryExportable and both exports, so the amount is counted only
                     // once, in the clone.
                     entry.ReviewNote = pMovedNote;
-                    entry.Status = EntryVO.EntryStatus.MOVED;
+                    entry.Status = EntryVO.EntryStatus.Moved;
                     entry.Reviewer = pChangeUser;
                     entry.ReviewDate = DateTime.Now;
 
@@ -915,8 +917,8 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
         public static bool isEntryExportable(EntryVO pVO)
         {
             if ((pVO.Type.IsExpense)
-                && (pVO.Status != EntryVO.EntryStatus.DELETED)
-                && (pVO.Status != EntryVO.EntryStatus.MOVED)
+                && (pVO.Status != EntryVO.EntryStatus.Deleted)
+                && (pVO.Status != EntryVO.EntryStatus.Moved)
                 && !pVO.Type.TypeKey.Equals("EXP_ZSC")
                 && !pVO.Type.TypeKey.Equals("EXP_SETTLEMENT")
             )
@@ -1249,7 +1251,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
             {
                 // Before review the totals are computed live. Once REVIEWED, the stored totals are
                 // returned, so later changes do not shift an approved diary.
-                if (_diary.Values.Status != DiaryVO.DiaryStatus.REVIEWED)
+                if (_diary.Values.Status != DiaryVO.DiaryStatus.Reviewed)
                 {
                     return _diary.CalculateExpensesTotal(SystemInfo.ED_PL_Customisation, SystemInfo);
                 }
@@ -1264,7 +1266,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
         {
             get
             {
-                if (_diary.Values.Status != DiaryVO.DiaryStatus.REVIEWED)
+                if (_diary.Values.Status != DiaryVO.DiaryStatus.Reviewed)
                 {
                     return _diary.CalculateIncomeTotal(SystemInfo);
                 }
@@ -1373,15 +1375,15 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
 
             // Card-paid entries and the three fuel or car-service types are left out, so both
             // exports sum only cash-paid expenses.
-            List<EntryVO> expenses = diary.DiaryEntries.FindAll(p => p.Status != EntryVO.EntryStatus.DELETED &&
-                                                               p.Status != EntryVO.EntryStatus.MOVED &&
+            List<EntryVO> expenses = diary.DiaryEntries.FindAll(p => p.Status != EntryVO.EntryStatus.Deleted &&
+                                                               p.Status != EntryVO.EntryStatus.Moved &&
                                                                p.Type != null && p.Type.IsExpense &&
                                                                !p.PaidVisa &&
                                                                p.Type.TypeKey != "EXP_FUELCARD" &&
                                                                p.Type.TypeKey != "EXP_CARSERVIS" &&
                                                                p.Type.TypeKey != "EXP_FUELPRIVAT");
-            double advance = diary.DiaryEntries.FindAll(p => p.Status != EntryVO.EntryStatus.DELETED &&
-                                                       p.Status != EntryVO.EntryStatus.MOVED &&
+            double advance = diary.DiaryEntries.FindAll(p => p.Status != EntryVO.EntryStatus.Deleted &&
+                                                       p.Status != EntryVO.EntryStatus.Moved &&
                                                        p.Type != null && p.Type.IsIncome &&
                                                        p.Type.TypeKey == "INC_ADVCASH").Sum(p => p.Amount);
 
@@ -1464,15 +1466,15 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
             if (diary == null || diary.Values.Owner == null || diary.Values.Owner.Details == null)
                 return "";
 
-            List<EntryVO> expenses = diary.DiaryEntries.FindAll(p => p.Status != EntryVO.EntryStatus.DELETED &&
-                                                               p.Status != EntryVO.EntryStatus.MOVED &&
+            List<EntryVO> expenses = diary.DiaryEntries.FindAll(p => p.Status != EntryVO.EntryStatus.Deleted &&
+                                                               p.Status != EntryVO.EntryStatus.Moved &&
                                                                p.Type != null && p.Type.IsExpense &&
                                                                !p.PaidVisa &&
                                                                p.Type.TypeKey != "EXP_FUELCARD" &&
                                                                p.Type.TypeKey != "EXP_CARSERVIS" &&
                                                                p.Type.TypeKey != "EXP_FUELPRIVAT");
-            double advance = diary.DiaryEntries.FindAll(p => p.Status != EntryVO.EntryStatus.DELETED &&
-                                                       p.Status != EntryVO.EntryStatus.MOVED &&
+            double advance = diary.DiaryEntries.FindAll(p => p.Status != EntryVO.EntryStatus.Deleted &&
+                                                       p.Status != EntryVO.EntryStatus.Moved &&
                                                        p.Type != null && p.Type.IsIncome &&
                                                        p.Type.TypeKey == "INC_ADVCASH").Sum(p => p.Amount);
 
@@ -1607,11 +1609,11 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
 
                 // Money transfers added to this diary count as unreviewed too, so they also become
                 // OK.
-                bool epMoneyTransfer = EDPaymentTypeBO.IsMoneyTransfer(diaryEntry.PaymentType) && diaryEntry.Status == EntryVO.EntryStatus.ADDED;
+                bool epMoneyTransfer = EDPaymentTypeBO.IsMoneyTransfer(diaryEntry.PaymentType) && diaryEntry.Status == EntryVO.EntryStatus.Added;
 
-                if (diaryEntry.Status == EntryVO.EntryStatus.UNKNOWN || epMoneyTransfer)
+                if (diaryEntry.Status == EntryVO.EntryStatus.Unknown || epMoneyTransfer)
                 {
-                    diaryEntry.Status = EntryVO.EntryStatus.OK;
+                    diaryEntry.Status = EntryVO.EntryStatus.Ok;
                     saveNeeded = true;
                 }
 
@@ -1885,7 +1887,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
                 newEntry.Values.Amount = difference;
                 newEntry.Values.Date = DateTime.Today;
                 newEntry.Values.CostCenter = this.DiaryOwner.CostCenter;
-                newEntry.Values.Status = EntryVO.EntryStatus.ADDED;
+                newEntry.Values.Status = EntryVO.EntryStatus.Added;
                 newEntry.Values.Reviewer = pChangeUser;
 
                 ExpenseTypeDetailVO details = getExpenseTypeDetail(newEntry.Values.Type.Id, Guid.Empty);
@@ -1925,7 +1927,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
             // Only completed diaries are approved. For any other status nothing happens. The order
             // matters: items are reviewed, the balance entry is added, then the status moves to
             // REVIEWED.
-            if (this.DiaryStatus == DiaryVO.DiaryStatus.COMPLETED)
+            if (this.DiaryStatus == DiaryVO.DiaryStatus.Completed)
             {
                 this.ApproveAllItems(changeUser);
                 ExpenseDiaryModuleSetting ms = ModuleSettingBO.Load<ExpenseDiaryModuleSetting>();
@@ -1934,7 +1936,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
                     this.CallTheBalance(ms, changeUser);
                 }
 
-                this.updateStatusAndTransferBalance(DiaryVO.DiaryStatus.REVIEWED, changeUser);
+                this.updateStatusAndTransferBalance(DiaryVO.DiaryStatus.Reviewed, changeUser);
             }
         }
 

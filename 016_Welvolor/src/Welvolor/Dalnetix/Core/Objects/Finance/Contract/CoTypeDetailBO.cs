@@ -1,12 +1,6 @@
-using welvolor.dalnetix.Core.Dao;
-using welvolor.dalnetix.Core.Dao.Finance.Contract;
 using welvolor.dalnetix.Core.Values.Finance.Contract;
 using Dalnetix.Core.ServiceLocator;
-using Dalnetix.Core.SQL;
-using TelsaVio.Core.Dao.Interface;
 using TelsaVio.Core.Objects;
-using SF.Data.QueryBuilder.Interfaces.Filter;
-using SF.Data.QueryBuilder.Interfaces;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Data.Sql.Finance.Contract;
 

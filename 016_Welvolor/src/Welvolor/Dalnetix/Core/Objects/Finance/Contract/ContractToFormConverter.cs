@@ -144,7 +144,7 @@ public static class ContractToFormConverter
                             ContractBO.TargetFromDatabaseInfo.TargetTypeEnum.Person => TargetTypeEnum.Person,
                             ContractBO.TargetFromDatabaseInfo.TargetTypeEnum.Institution =>
                                 TargetTypeEnum.Institution,
-                            _ => TargetTypeEnum.None
+                            _ => TargetTypeEnum.Unknown
                         }
                     });
                 }

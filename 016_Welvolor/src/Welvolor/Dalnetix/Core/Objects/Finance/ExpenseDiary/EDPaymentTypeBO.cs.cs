@@ -69,7 +69,7 @@ public class EDPaymentTypeBO : TypeBO, IBusinessObject
 
     public ArrayList getList()
     {
-        return getList(TypeVO.TypeGroup.PAYMENT_TYPE);
+        return getList(TypeVO.TypeGroup.EDPaymentType);
     }
 
     public static bool IsMoneyTransfer(EDPaymentTypeVO _vo)

@@ -51,6 +51,14 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
         }
 
         /// <summary>
+        /// The group boxes of one contract type that are valid on the given day.
+        /// </summary>
+        public List<CoGroupboxVO> ListGroupboxesForCoType(CoTypeVO pCoType, DateTime pDateValid)
+        {
+            return listForTypes(new List<Guid> { pCoType.Id }).Where(g => g.IsValidInclusive(pDateValid)).ToList();
+        }
+
+        /// <summary>
         /// The passed object is filled in place and returned; null is returned when no row matches
         /// the id.
         /// </summary>

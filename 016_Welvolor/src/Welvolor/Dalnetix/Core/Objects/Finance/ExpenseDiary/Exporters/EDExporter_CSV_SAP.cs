@@ -2,7 +2,6 @@ using TelsaVio.Core.Objects.Finance;
 using TelsaVio.Core.Objects.Finance.ExpenseDiary;
 using TelsaVio.Core.Values.Finance;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
-using TelsaVio.Core.Values.RelatedData;
 using System;
 using System.IO;
 using System.Linq;

@@ -63,7 +63,7 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.Validators
                             Key = entry.Type.TypeKey
                         },
                         Status =
-                        entry.Status == EntryVO.EntryStatus.New ? EntryState.New :
+                        entry.Status == EntryVO.EntryStatus.Added ? EntryState.New :
                         (entry.Status == EntryVO.EntryStatus.Unprocessed ? EntryState.Reopened
                         : (entry.Status == EntryVO.EntryStatus.Reviewed ? EntryState.Accepted : 
                         (entry.Status == EntryVO.EntryStatus.Rejected ? EntryState.Rejected :
