@@ -31,5 +31,6 @@ namespace welvolor.dalnetix.Core.Values.Trials
         public int IsPaid { get; set; }
         public bool Active { get; set; }
         public TrialPeriodVO RelativeToPeriod { get; set; }
+        public TrialQuestionaireVO Questionaire { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using TelsaVio.Core.Values;
 
 namespace welvolor.dalnetix.Core.Values.Trials
@@ -36,5 +37,10 @@ namespace welvolor.dalnetix.Core.Values.Trials
         public bool NotifyRep { get; set; }
         public bool Sharing { get; set; }
         public string PShareListSpecializations { get; set; }
+        public List<DoctorInTrialVO> Doctors { get; set; }
+        public List<TrialAttachmentVO> Attachments { get; set; }
+        public List<TrialPeriodVO> Periods { get; set; }
+        public List<TrialQuestionGroupVO> QuestionGroups { get; set; }
+        public List<TrialNotificationVO> Notifications { get; set; }
     }
 }

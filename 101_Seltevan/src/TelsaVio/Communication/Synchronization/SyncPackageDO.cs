@@ -92,33 +92,33 @@ namespace TelsaVio.Communication.Synchronization
         }
 
         /// <summary>
-        /// Any text other than these two, including a different letter case, maps to PENDING.
+        /// Any text other than these two, including a different letter case, maps to Unknown.
         /// </summary>
         private static PackagePartBO.PartStatuses MapStatusKey(string strStatus)
         {
             switch (strStatus)
             {
                 case "GENERATED":
-                    return PackagePartBO.PartStatuses.READY;
+                    return PackagePartBO.PartStatuses.Generated;
                 case "DOWNLOADED":
-                    return PackagePartBO.PartStatuses.COMPLETED;
+                    return PackagePartBO.PartStatuses.Downloaded;
                 default:
-                    return PackagePartBO.PartStatuses.PENDING;
+                    return PackagePartBO.PartStatuses.Unknown;
             }
 
         }
 
         /// <summary>
-        /// Reverses MapStatusKey for READY and COMPLETED only. PENDING and any other value throw
+        /// Reverses MapStatusKey for Generated and Downloaded only. Unknown and any other value throw
         /// because no stored text maps back to them.
         /// </summary>
         public static string MapStatusEnum(PackagePartBO.PartStatuses pEnum)
         {
             switch (pEnum)
             {
-                case PackagePartBO.PartStatuses.READY:
+                case PackagePartBO.PartStatuses.Generated:
                     return "GENERATED";
-                case PackagePartBO.PartStatuses.COMPLETED:
+                case PackagePartBO.PartStatuses.Downloaded:
                     return "DOWNLOADED";
                 default:
                     throw new ArgumentOutOfRangeException("pEnum", pEnum, null);

@@ -248,7 +248,7 @@ namespace dalnetix.Communication.Synchronization
                                      DateFrom = dateFrom,
                                      DateTo = dateTo,
                                      UploadDate = DateTime.Now,
-                                     UploadStatus = SalesUploadStatus.Complete,
+                                     UploadStatus = SalesUploadStatus.Upload,
                                      UploadUser = "SDP_merge"
                                  };
                     Log.Information("Creating sales upload for district: {0}",dieInstitution.Values.Address.GeoUnit.Id);

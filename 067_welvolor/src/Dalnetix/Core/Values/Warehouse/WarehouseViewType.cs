@@ -10,7 +10,8 @@ namespace dalnetix.Core.Values.Warehouse
         User = 2,
         Unauthorized = 3,
         SupervisorReadOnly = 4,
-        Detail = 5
+        Detail = 5,
+        SelfAndInferiors = 6
 
     }
 }

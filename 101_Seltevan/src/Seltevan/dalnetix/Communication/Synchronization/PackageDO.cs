@@ -37,7 +37,7 @@ namespace Seltevan.dalnetix.Communication.Synchronization {
         }
 
         /// <summary>
-        /// Matching ignores case. Any unknown key, including an empty one, maps to None; a null key
+        /// Matching ignores case. Any unknown key, including an empty one, maps to Unknown; a null key
         /// throws.
         /// </summary>
         public static PackageBO.Statuses MapStatusKey(string pKey) {
@@ -51,15 +51,15 @@ namespace Seltevan.dalnetix.Communication.Synchronization {
                 case "CONFIRMED":
                     return PackageBO.Statuses.Confirmed;
                 case "CONFIRMED_ERROR":
-                    return PackageBO.Statuses.Confirmed_Error;
+                    return PackageBO.Statuses.ConfirmedWithError;
                 default:
-                    return PackageBO.Statuses.None;
+                    return PackageBO.Statuses.Unknown;
             }
         }
 
         /// <summary>
-        /// Inverse of MapStatusKey. None and any other value have no key and throw, so ChangeStatus
-        /// cannot send None.
+        /// Inverse of MapStatusKey. Unknown and any other value have no key and throw, so ChangeStatus
+        /// cannot send Unknown.
         /// </summary>
         public static string MapStatusEnumToKey(PackageBO.Statuses status) {
             switch (status) {
@@ -71,7 +71,7 @@ namespace Seltevan.dalnetix.Communication.Synchronization {
                     return "DOWNLOADED";
                 case PackageBO.Statuses.Confirmed:
                     return "CONFIRMED";
-                case PackageBO.Statuses.Confirmed_Error:
+                case PackageBO.Statuses.ConfirmedWithError:
                     return "CONFIRMED_ERROR";
                 default:
                     throw new ArgumentOutOfRangeException(nameof(status));
@@ -79,7 +79,7 @@ namespace Seltevan.dalnetix.Communication.Synchronization {
         }
 
         /// <summary>
-        /// Only Generated, Downloaded, Confirmed and Confirmed_Error have a procedure. Any other
+        /// Only Generated, Downloaded, Confirmed and ConfirmedWithError have a procedure. Any other
         /// status leaves proc null, and the call fails and is rethrown with the status and package
         /// id.
         /// </summary>
@@ -101,7 +101,7 @@ namespace Seltevan.dalnetix.Communication.Synchronization {
                     case PackageBO.Statuses.Confirmed:
                         proc = "proc_T9505_SYNCPACKAGE_save_CONFIRMED";
                         break;
-                    case PackageBO.Statuses.Confirmed_Error:
+                    case PackageBO.Statuses.ConfirmedWithError:
                         proc = "proc_T9505_SYNCPACKAGE_save_CONFIRMED_ERROR";
                         break;
 

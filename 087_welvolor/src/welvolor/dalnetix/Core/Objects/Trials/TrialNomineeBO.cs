@@ -1,6 +1,5 @@
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Prm;
 
 using welvolor.dalnetix.Core.Values.Trials;
 using welvolor.dalnetix.Data.Sql.Trials;
