@@ -11,7 +11,8 @@ namespace dalnetix.Core.Values.Warehouse
         Unauthorized = 3,
         SupervisorReadOnly = 4,
         Detail = 5,
-        SelfAndInferiors = 6
+        SelfAndInferiors = 6,
+        WarehousesInferior = 7
 
     }
 }

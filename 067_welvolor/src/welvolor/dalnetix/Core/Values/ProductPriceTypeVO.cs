@@ -14,6 +14,7 @@ namespace welvolor.dalnetix.Core.Values
             ProductionPrice,
             AveragePrice,
             CostPrice,
+            Regular,
         }
 
 

@@ -97,10 +97,10 @@ namespace dalnetix.Core.Objects.Warehouse
             // A stock-in always becomes a return; otherwise a warehouse destination means a
             // transfer and any other destination is an issue to an outside target.
             var optType = isStockIn
-                ? OperationType.ReturnOfStock
+                ? OperationType.StockIn
                 : ((pDst is WarehouseVO warehouse)
-                    ? OperationType.TransferBetweenWarehouses
-                    : OperationType.IssueForTarget);
+                    ? OperationType.Transfer
+                    : OperationType.StockOut);
             return CreateTransferTransaction(optType, source, pDst, pItems, dataOwner, out validationErrors, pChangeUser, description, transferDate);
         }
 
@@ -160,7 +160,7 @@ namespace dalnetix.Core.Objects.Warehouse
 
             transaction.Values.Items = transaction.CreateTransactionItems(pItems).ToList();
             // Returns store negative amounts, so an item of 5 is kept as -5.
-            if (type == OperationType.ReturnOfStock)
+            if (type == OperationType.StockIn)
             {
                 foreach (WarehouseTransactionItemVO t in transaction.Values.Items)
                 {
@@ -176,7 +176,7 @@ namespace dalnetix.Core.Objects.Warehouse
 
             // Only issues to targets are numbered here, and only after passing validation, so
             // rejected issues use no number.
-            if (type == OperationType.IssueForTarget)
+            if (type == OperationType.StockOut)
             {
                 // Falls back to the change user when no data owner is given.
                 transaction.Values.TrnNo = numberingProvider.GetTransactionNumber(transaction.Values, dataOwnerUser ?? pChangeUser);
@@ -190,7 +190,7 @@ namespace dalnetix.Core.Objects.Warehouse
         {
             var transaction = new WarehouseTransactionBO();
             // Every new transaction starts in the InStock status, whatever its operation.
-            transaction.Values.Status = TransactionStatus.InStock;
+            transaction.Values.Status = TransactionStatus.Finished;
             transaction.Values.SourceWarehouse = source;
             transaction.Values.Operation = pOperation;
             transaction.Values.CreateDate = DateTime.Now;
@@ -224,7 +224,7 @@ namespace dalnetix.Core.Objects.Warehouse
 
             // Amounts were just copied from the batches as positive, so returns must be negated
             // again.
-            if (transaction.Operation.Type == OperationType.ReturnOfStock)
+            if (transaction.Operation.Type == OperationType.StockIn)
             {
                 foreach (var t in transaction.Items)
                 {

@@ -1,11 +1,8 @@
 using dalnetix.Core.Objects.Warehouse;
 using dalnetix.Core.Values.Warehouse;
 using dalnetix.Core;
-using TelsaVio.BL.Objects;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Objects;
-using TelsaVio.Core.Values.Criteria;
-using TelsaVio.Core.Objects.Criteria;
 using welvolor.dalnetix.Core.Objects.Warehouse.DisplayObjects;
 
 namespace dalnetix.Core.Objects.Warehouse

@@ -5,7 +5,6 @@ using System.Linq;
 using Dalnetix.Core.ServiceLocator;
 using dalnetix.Core.Objects.Warehouse.StaticLists;
 using dalnetix.Core.Values.Warehouse;
-using dalnetix.Data.Sql.StaticLists;
 using dalnetix.Data.Sql.Warehouse;
 using dalnetix.Validation;
 using TelsaVio.Core.Objects;
@@ -250,24 +249,24 @@ namespace dalnetix.Core.Objects.Warehouse
         }
 
         /// <summary>
-        /// Moves a New transaction straight to Accepted when its operation allows immediate
-        /// processing, and keeps Accepted as Accepted. Any other status, including New without
-        /// immediate processing and Rejected, becomes InProgress.
+        /// Moves a New transaction straight to Finished when its operation allows immediate
+        /// processing, and keeps Finished as Finished. Any other status, including New without
+        /// immediate processing and Rejected, becomes WaitingForConfirmation.
         /// </summary>
         private TransactionStatus NextState()
         {
-            var result = TransactionStatus.InProgress;
+            var result = TransactionStatus.WaitingForConfirmation;
             // ImmediateProcessing is read just below, so the operation is reloaded from the static
             // list if it is only a reference.
             if (!Values.Operation.IsLoaded) 
                 Values.Operation = WarehouseOperationTypeSL.Instance.GetItemById(Values.Operation.Id);
             if (Values.Status == TransactionStatus.New && Values.Operation.ImmediateProcessing)
             {
-                result = TransactionStatus.Accepted;
+                result = TransactionStatus.Finished;
             }
-            else if (Values.Status == TransactionStatus.Accepted)
+            else if (Values.Status == TransactionStatus.Finished)
             {
-                result = TransactionStatus.Accepted;
+                result = TransactionStatus.Finished;
             }
 
             Log.Debug("Changing status from {0} to {1}", Values.Status, result);
@@ -278,28 +277,28 @@ namespace dalnetix.Core.Objects.Warehouse
         }
 
         /// <summary>
-        /// Transitions for an explicit decision. InProgress goes to Accepted when accept is true
-        /// and to Rejected when it is false. New with immediate processing goes to Accepted,
-        /// Accepted stays Accepted, and anything else becomes InProgress.
+        /// Transitions for an explicit decision. WaitingForConfirmation goes to Finished when accept is true
+        /// and to Rejected when it is false. New with immediate processing goes to Finished,
+        /// Finished stays Finished, and anything else becomes WaitingForConfirmation.
         /// </summary>
         private TransactionStatus NextState(bool accept)
         {
-            var result = TransactionStatus.InProgress;
+            var result = TransactionStatus.WaitingForConfirmation;
             // The operation is not reloaded here, so ImmediateProcessing must already hold its
             // real value.
             if (Values.Status == TransactionStatus.New && Values.Operation.ImmediateProcessing)
             {
-                result = TransactionStatus.Accepted;
+                result = TransactionStatus.Finished;
             }
-            else if(Values.Status == TransactionStatus.InProgress & accept)
+            else if(Values.Status == TransactionStatus.WaitingForConfirmation & accept)
             {
-                result = TransactionStatus.Accepted;
+                result = TransactionStatus.Finished;
             }
-            else if (Values.Status == TransactionStatus.Accepted)
+            else if (Values.Status == TransactionStatus.Finished)
             {
-                result = TransactionStatus.Accepted;
+                result = TransactionStatus.Finished;
             }
-            else if(Values.Status == TransactionStatus.InProgress && !accept)
+            else if(Values.Status == TransactionStatus.WaitingForConfirmation && !accept)
             {
                 result = TransactionStatus.Rejected;
             }

@@ -1,11 +1,7 @@
-using dalnetix.Core.Objects.Tranzexed.StaticLists;
 using dalnetix.Core.Objects.Warehouse;
-using dalnetix.Validation.Rules.StaticLists;
-using dalnetix.Core.Values.Tranzaction;
 using dalnetix.Data.Sql.Warehouse;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
-using Spring.Context.Attributes;
 using Spring.Validation;
 using System;
 using System.Collections.Generic;

@@ -10,6 +10,8 @@ using Dalnetix.Product.Service.Contract.Dto;
 using dalnetix.Core.Objects.Warehouse;
 using dalnetix.Core.Values.Warehouse;
 using Spring.Validation;
+using WarehouseStatus = Dalnetix.Warehouse.Service.Contract.Dto.WarehouseStatus;
+using TransactionStatus = Dalnetix.Warehouse.Service.Contract.Dto.TransactionStatus;
 
 namespace welvolor.dalnetix.Core.Objects.Warehouse
 {
@@ -152,7 +154,7 @@ namespace welvolor.dalnetix.Core.Objects.Warehouse
 					ExpirationDate = obj.ProductBatch.ExpirationDate
 				}).ToList(),
 				Description = vo.Description,
-				Type = vo.Target.Institution != null ? TransactionType.Sale : vo.Target.Person != null ? TransactionType.MedicalPrescription : vo.Target.Warehouse != null ? TransactionType.Transfer : vo.Target.Activity != null ? TransactionType.Service : TransactionType.Activity,
+				Type = vo.Target.Institution != null ? TransactionType.ToInstitution : vo.Target.Person != null ? TransactionType.ToPerson : vo.Target.Warehouse != null ? TransactionType.ToWarehouse : vo.Target.Activity != null ? TransactionType.ToActivity : TransactionType.None,
 				Accepting = true,
 				IsReadOnly = false,
 				AvailableStates = null,
