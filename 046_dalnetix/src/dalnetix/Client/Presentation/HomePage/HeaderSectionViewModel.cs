@@ -10,7 +10,7 @@ public sealed class HeaderSectionViewModel : HomeSectionViewModel
     /// Uses the base constructor without a caption, unlike the other sections.
     /// </summary>
     public HeaderSectionViewModel(HomeSectionPlacement placement, HomeHeaderViewModel header)
-        : base(placement)
+        : base(placement, null)
     {
         Header = header;
     }

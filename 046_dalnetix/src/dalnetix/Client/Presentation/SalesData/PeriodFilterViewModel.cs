@@ -63,7 +63,7 @@ public sealed class PeriodFilterViewModel : ReactiveObject
         set => SelectedType = Types.FirstOrDefault(t => t.Type == value) ?? SelectedType;
     }
 
-    public bool IsRange => PeriodType == SalesPeriodType.DateTimeRange;
+    public bool IsRange => PeriodType == SalesPeriodType.Range;
 
     private DateTime? _dateFrom;
     public DateTime? DateFrom
@@ -153,8 +153,8 @@ public sealed class PeriodFilterViewModel : ReactiveObject
         // If the list starts with the range type, the second type becomes the default unless a
         // range is preselected. For example, [DateTimeRange, Week] gives Week, or DateTimeRange
         // with preselectRange. An empty list gives BillingMonthPrevious.
-        _defaultType = preselectRange || Types.Count <= 1 || Types[0].Type != SalesPeriodType.DateTimeRange
-            ? Types.FirstOrDefault()?.Type ?? SalesPeriodType.BillingMonthPrevious
+        _defaultType = preselectRange || Types.Count <= 1 || Types[0].Type != SalesPeriodType.Range
+            ? Types.FirstOrDefault()?.Type ?? SalesPeriodType.Month
             : Types[1].Type;
 
         // The setter skips equal values, so clearing the field first makes it run even for the
@@ -205,10 +205,10 @@ public sealed class PeriodFilterViewModel : ReactiveObject
 
     private static string TypeName(SalesPeriodType type) => type switch
     {
-        SalesPeriodType.DateTimeRange => Strings.txtFromTo,
+        SalesPeriodType.Range => Strings.txtFromTo,
         SalesPeriodType.Week => Strings.optWeek,
         SalesPeriodType.HalfMonth => Strings.optHalfMonth,
-        SalesPeriodType.BillingMonthPrevious => Strings.optMonth,
+        SalesPeriodType.Month => Strings.optMonth,
         SalesPeriodType.Quarter => Strings.optQuarter,
         SalesPeriodType.Cycle => Strings.txtCycle,
         SalesPeriodType.Year => Strings.txtYear,

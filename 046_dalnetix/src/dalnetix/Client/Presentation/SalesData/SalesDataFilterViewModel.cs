@@ -124,11 +124,11 @@ namespace dalnetix.Client.Presentation.SalesData
 
         public PeriodFilterViewModel Period { get; }
 
-        public CheckTreeViewModel Districts { get; } = new CheckTreeViewModel(withGroups: false);
-        public CheckTreeViewModel Products { get; } = new CheckTreeViewModel(withGroups: true) { HasDefaults = true };
-        public CheckTreeViewModel Distributors { get; } = new CheckTreeViewModel(withGroups: false);
-        public CheckTreeViewModel InstitutionTypes { get; } = new CheckTreeViewModel(withGroups: false) { HasDefaults = true };
-        public CheckTreeViewModel TransferOrderStates { get; } = new CheckTreeViewModel(withGroups: false);
+        public CheckTreeViewModel Districts { get; } = new CheckTreeViewModel(countOnlyLeaves: false);
+        public CheckTreeViewModel Products { get; } = new CheckTreeViewModel(countOnlyLeaves: true) { HasDefaults = true };
+        public CheckTreeViewModel Distributors { get; } = new CheckTreeViewModel(countOnlyLeaves: false);
+        public CheckTreeViewModel InstitutionTypes { get; } = new CheckTreeViewModel(countOnlyLeaves: false) { HasDefaults = true };
+        public CheckTreeViewModel TransferOrderStates { get; } = new CheckTreeViewModel(countOnlyLeaves: false);
 
         public IReadOnlyList<PlanOption> Plans { get; private set; } = Array.Empty<PlanOption>();
         public PlanOption SelectedPlan
@@ -163,7 +163,7 @@ namespace dalnetix.Client.Presentation.SalesData
 
         // Result grouping that is not edited on the panel itself but carried
         // through the filter dto.
-        public SalesDataFormType GroupByForm { get; set; } = SalesDataFormType.Form1;
+        public SalesDataFormType GroupByForm { get; set; } = SalesDataFormType.Product;
         public SalesDataWarehouseGrouping DistributorGrouping { get; set; }
         public IReadOnlyList<TeamItem> OrgUnits { get; private set; } = Array.Empty<TeamItem>();
         public IReadOnlyList<TeamItem> Representatives { get; private set; } = Array.Empty<TeamItem>();
@@ -419,7 +419,7 @@ namespace dalnetix.Client.Presentation.SalesData
                 count += ShowTransferOrderStates && !TransferOrderStates.IsDefault ? 1 : 0;
                 // Example: picking a non-Sales plan and turning on Show zero sales gives a count
                 // of 2, so IsAdvancedDefault becomes false.
-                count += SelectedPlan != null && SelectedPlan.Type != SalesDataPlanType.Sales ? 1 : 0;
+                count += SelectedPlan != null && SelectedPlan.Type != SalesDataPlanType.None ? 1 : 0;
                 // Discount counts as a change only when the option is visible and differs from the
                 // user's default.
                 count += ShowDiscountOption && ShowDiscount != _settings.DiscountByDefault ? 1 : 0;
@@ -487,11 +487,11 @@ namespace dalnetix.Client.Presentation.SalesData
                     Products.Load(data.Products, data.DefaultProducts);
                     Distributors.Load(data.Distributors, _settings.PreselectedDistributors);
 
-                    // Preselected distributors switch the grouping to Codeless. With no
+                    // Preselected distributors switch the grouping to Distributor. With no
                     // preselection, the grouping keeps its current value.
                     if (_settings.PreselectedDistributors.Count > 0)
                     {
-                        DistributorGrouping = SalesDataWarehouseGrouping.Codeless;
+                        DistributorGrouping = SalesDataWarehouseGrouping.Distributor;
                     }
 
                     _defaultInstitutionTypes = data.DefaultInstitutionTypes;
@@ -704,7 +704,7 @@ namespace dalnetix.Client.Presentation.SalesData
             var dto = new SalesDataSearchDto
             {
                 GeoUnits = Districts.GetCheckedIds(),
-                GroupByTerritory = SalesDataTerritoryType.Territory,
+                GroupByTerritory = SalesDataTerritoryType.District,
                 GroupByForm = GroupByForm,
                 Products = Products.GetCheckedIds(),
                 ShowInstitutionWithoutSales = ShowZeroSalesOption && ShowZeroSales,
@@ -714,7 +714,7 @@ namespace dalnetix.Client.Presentation.SalesData
                 DistributorGrouping = DistributorGrouping,
                 InstitutionTypes = ShowInstitutionTypes ? InstitutionTypes.GetCheckedIds() : null,
                 ShowDiscount = ShowDiscount,
-                Plan = SelectedPlan?.Type ?? SalesDataPlanType.Sales,
+                Plan = SelectedPlan?.Type ?? SalesDataPlanType.None,
                 GroupPeriod = Period.PeriodType,
                 NegativeSales = NegativeSalesOnly,
                 TOStates = ShowTransferOrderStates ? TransferOrderStates.GetCheckedIds() : new List<Guid>()
@@ -727,7 +727,7 @@ namespace dalnetix.Client.Presentation.SalesData
                 dto.TargetGroupId = SelectedTargetGroup.Id;
                 if (OnlyTopClients)
                 {
-                    dto.TargetGroupView = SalesDataTargetGroupViewType.InstitutionSelection;
+                    dto.TargetGroupView = SalesDataTargetGroupViewType.Filter;
                 }
             }
 
@@ -814,7 +814,7 @@ namespace dalnetix.Client.Presentation.SalesData
                 }
                 NegativeSalesOnly = dto.NegativeSales;
                 FullText = dto.FullText;
-                OnlyTopClients = dto.TargetGroupView == SalesDataTargetGroupViewType.InstitutionSelection;
+                OnlyTopClients = dto.TargetGroupView == SalesDataTargetGroupViewType.Filter;
 
                 if (dto.SelectedOrgUnit.HasValue)
                 {

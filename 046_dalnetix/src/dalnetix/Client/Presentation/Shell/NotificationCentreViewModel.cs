@@ -34,8 +34,8 @@ public class NotificationCentreViewModel : ReactiveObject
     {
         _source = source;
         Items = new ReadOnlyObservableCollection<NotificationItemViewModel>(_items);
-        ToggleCommand = ReactiveCommand.Create(() => IsOpen = !IsOpen);
-        DismissToastCommand = ReactiveCommand.Create(() => Toast = null);
+        ToggleCommand = ReactiveCommand.Create(() => { IsOpen = !IsOpen; });
+        DismissToastCommand = ReactiveCommand.Create(() => { Toast = null; });
 
         if (_source is not null)
         {
@@ -131,9 +131,9 @@ public class NotificationCentreViewModel : ReactiveObject
         if (Toast is not null && !all.Any(n => n.Source == Toast.Info.Source))
             Toast = null;
 
-        // Only Critical and higher raise a toast, and it is taken from the rebuilt rows so it
+        // Only errors raise a toast, and it is taken from the rebuilt rows so it
         // shares the flyout item's command.
-        if (added is not null && !IsOpen && added.Level >= NotificationLevel.Critical)
+        if (added is not null && !IsOpen && added.Level >= NotificationLevel.Error)
             Toast = _items.FirstOrDefault(i => i.Info.Source == added.Source);
     }
 

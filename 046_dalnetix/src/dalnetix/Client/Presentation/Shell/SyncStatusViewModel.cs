@@ -157,7 +157,7 @@ namespace dalnetix.Client.Presentation.Shell
                 // 5 hours ago gives Warning, "5h 0m".
                 var uptime = _now() - _uptime.GetAppStartTime();
                 AppUptimeLevel = uptime < AppUptimeWarning
-                    ? UptimeLevel.Normal
+                    ? UptimeLevel.Ok
                     : uptime < AppUptimeError ? UptimeLevel.Warning : UptimeLevel.Error;
                 AppUptimeText = FormatUptime(uptime);
             }

@@ -610,7 +610,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms.Login
 			{
 				// On a set-owner prompt, closing keeps the old owner instead of cancelling.
 				CompleteDatabaseOwner(DatabaseOwner.Kind == DatabaseOwnerKind.SetOwner
-					? DatabaseOwnerChoice.OldOwner
+					? DatabaseOwnerChoice.Ok
 					: DatabaseOwnerChoice.Cancel);
 				return;
 			}

@@ -296,7 +296,7 @@ public class UserTreeSelectorViewModel : ReactiveObject
 
     /// <summary>The selected users.</summary>
     public List<UserVO> SelectedUsers => IsMultiple
-        ? _userNodes.Values.Where(nodes => nodes[0].IsChecked == true).Select(nodes => nodes[0].User).ToList()
+        ? _userNodes.Values.Where(nodes => nodes[0].IsChecked == true).Select(nodes => nodes[0].User).ToList<UserVO>()
         : SelectedNode is { } node
             ? [node.User]
             : [];
@@ -309,7 +309,7 @@ public class UserTreeSelectorViewModel : ReactiveObject
             .Where(n => n.IsOrgUnit && n.IsChecked == true)
             .Select(n => n.OrgUnit!)
             .DistinctBy(o => o.Id)
-            .ToList()
+            .ToList<OrgUnitVO>()
         : [];
 
     /// <summary>

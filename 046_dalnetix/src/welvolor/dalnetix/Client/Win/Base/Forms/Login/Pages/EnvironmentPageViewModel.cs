@@ -130,7 +130,7 @@ public class EnvironmentPageViewModel : LoginPageViewModel
         OpenCommand = IdleCommand(() => Open(Selected), () => Selected is not null);
         OpenItemCommand = IdleCommand<EnvironmentItemViewModel>(Open);
         AddCommand = IdleCommand(
-            () => Shell.Push(IsServerReady ? new AddEnvironmentPageViewModel(Shell) : new TunnelPageViewModel(Shell)),
+            () => Shell.Push(IsServerReady ? new AddEnvironmentPageViewModel(Shell) : new TunnelPageViewModel(Shell, "")),
             () => !IsLoading && (IsServerReady || IsRemoteAllowed));
         RefreshCommand = IdleCommand(() => LoadAsync(false), () => !IsLoading);
         DeleteCommand = IdleCommand<EnvironmentItemViewModel>(Delete);

@@ -55,7 +55,7 @@ public class SignInPageViewModel : LoginPageViewModel
     /// <summary>
     /// Offered only in manual mode without SSO.
     /// </summary>
-    public bool ShowLoginAs => Shell.Mode == LoginWindowMode.Manual && !Shell.SsoEnabled;
+    public bool ShowLoginAs => Shell.Mode == LoginWindowMode.Login && !Shell.SsoEnabled;
 
     /// <summary>
     /// The password form is shown whenever password login is enabled, and
@@ -73,7 +73,7 @@ public class SignInPageViewModel : LoginPageViewModel
     /// </summary>
     public bool IsSsoDefault => ShowSso && !ShowPasswordForm;
 
-    public bool ShowChangePasswordLink => Shell.Mode == LoginWindowMode.Manual && ShowPasswordForm;
+    public bool ShowChangePasswordLink => Shell.Mode == LoginWindowMode.Login && ShowPasswordForm;
 
     public bool ShowReauthenticateInfo => Shell.Mode == LoginWindowMode.Reauthenticate;
 
@@ -262,7 +262,7 @@ public class SignInPageViewModel : LoginPageViewModel
         try
         {
             var attempt = await Shell.Backend.LoginWithPasswordAsync(
-                Shell.LoginName.Trim(), Password);
+                Shell.LoginName.Trim(), Password, CancellationToken.None);
 
             // An allowed login still fails when impersonation is refused; AuthError is already set
             // and finally clears the working state.
