@@ -16,7 +16,7 @@ public static class CustomerBrand
 {
     static readonly ILogger Log = Serilog.Log.ForContext(typeof(CustomerBrand));
 
-    const string BrandsUri              = "/dalnetix.Client.Win.Wpf;component/Themes/Brands/";
+    const string BrandsUri              = "/welvolor.dalnetix.Client.Win.Base;component/Themes/Brands/";
     public const string PrimaryColorKey = "Brand.PrimaryColor";
     public const string AccentColorKey  = "Brand.AccentColor";
     public const string PrimaryKey      = "Brand.Primary";

@@ -9,7 +9,7 @@ public static class ResourceFolders
     // Matches the "resources_<CustomerCode>" convention.
     private const string Prefix = "resources_";
 
-    public static string FirstCustomer(IEnumerable<string> folders, ISet<string> customers)
+    public static string FirstCustomer(this IEnumerable<string> folders, ISet<string> customers)
     {
         foreach (var path in folders ?? Array.Empty<string>())
         {
