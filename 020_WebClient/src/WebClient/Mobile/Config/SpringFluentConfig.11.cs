@@ -6,7 +6,7 @@ using Dalnetix.Common.Business.ET;
 
 namespace WebClient.Mobile.Config
 {
-    public class SpringFluentConfig
+    public partial class SpringFluentConfig
     {
         /// <summary>
         /// References are resolved by name, so the lists can be registered before their adapters.

@@ -12,7 +12,7 @@ using Spring.FluentContext.Definitions;
 
 namespace WebClient.Mobile.Config
 {
-    public class SpringFluentConfig
+    public partial class SpringFluentConfig
     {
         /// <summary>
         /// Every lookup table here binds the same "IEnumerationTableCache" object as its Cache.

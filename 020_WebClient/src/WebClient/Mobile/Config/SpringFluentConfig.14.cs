@@ -34,7 +34,7 @@ namespace WebClient.Mobile.Config
     /// <summary>
     /// Spring config class for notifications
     /// </summary>
-    public class SpringFluentConfig
+    public partial class SpringFluentConfig
     {
         /// <summary>
         /// Initialize the spring context

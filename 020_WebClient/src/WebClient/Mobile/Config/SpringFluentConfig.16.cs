@@ -41,7 +41,7 @@ namespace WebClient.Mobile.Config
     /// renaming a registration means updating every ToRegistered, Def.Reference and XML ref that
     /// uses that name.
     /// </summary>
-    public class SpringFluentConfig
+    public partial class SpringFluentConfig
     {
         /// <summary>
         /// Only adds object definitions to ctx. Several beans here point to names registered later

@@ -20,7 +20,7 @@ using Dalnetix.Contract.StateMachine;
 
 namespace WebClient.Mobile.Config
 {
-    public class SpringFluentConfig
+    public partial class SpringFluentConfig
     {
 
         public static void Init_services_comment(AbstractApplicationContext ctx)

@@ -30,7 +30,7 @@ using System.Collections.Generic;
 
 namespace WebClient.Mobile.Config
 {
-    public class SpringFluentConfig
+    public partial class SpringFluentConfig
     {
 
         #region Metody pro registraci aplikac

@@ -20,7 +20,7 @@ using Dalnetix.Validation.Service;
 
 namespace WebClient.Mobile.Config
 {
-    public class SpringFluentConfig
+    public partial class SpringFluentConfig
     {
         public static void Init_services_torder(IConfigurableApplicationContext ctx )
         {

@@ -21,7 +21,7 @@ namespace WebClient.Mobile.Config
     /// names, so renaming any of them breaks the ToRegistered and Def.Reference lookups that use
     /// it.
     /// </summary>
-    public class SpringFluentConfig
+    public partial class SpringFluentConfig
     {
         /// <summary>
         /// Init service torder stockinfo in Spring context.

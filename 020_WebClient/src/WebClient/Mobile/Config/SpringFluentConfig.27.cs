@@ -14,7 +14,7 @@ using Welvolor.StateMachine;
 
 namespace WebClient.Mobile.Config
 {
-    public class SpringFluentConfig
+    public partial class SpringFluentConfig
     {
         public static void Init_statemachine_cycleplan(AbstractApplicationContext ctx)
         {

@@ -23,7 +23,7 @@ using PRIVONOR.Configuration;
 
 namespace WebClient.Mobile.Config
 {
-    public class SpringFluentConfig
+    public partial class SpringFluentConfig
     {
         public static void Init_statemachine_g2n(Spring.Context.Support.AbstractApplicationContext ctx)
         {

@@ -6,7 +6,7 @@ using Spring.FluentContext.Definitions;
 
 namespace WebClient.Mobile.Config;
 
-public class SpringFluentConfig
+public partial class SpringFluentConfig
 {
   public static void Init_Resources(AbstractApplicationContext ctx)
   {

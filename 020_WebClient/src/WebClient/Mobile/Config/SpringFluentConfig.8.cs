@@ -7,7 +7,7 @@ using System;
 
 namespace WebClient.Mobile.Config
 {
-    public class SpringFluentConfig
+    public partial class SpringFluentConfig
     {
         /// <summary>
         /// Registers T with an inline adapter whose GroupKey is set to dramerexTypeGroupKey, plus the

@@ -32,7 +32,7 @@ using System.Collections.Generic;
 
 namespace WebClient.Mobile.Config
 {
-    public class SpringFluentConfig
+    public partial class SpringFluentConfig
     {
         /// <summary>
         /// Registers the gross-to-net services by name in the given context. Properties bound with
