@@ -1,6 +1,5 @@
 using System;
 using welvolor.dalnetix.Core.Values;
-using dalnetix.Client.Win.Presentation;
 using Dalnetix.Consulting.Business;
 using TelsaVio.Core.Values;
 
