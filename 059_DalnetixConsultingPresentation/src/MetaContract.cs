@@ -1,3 +1,4 @@
+using Dalnetix.Consulting.Presentation.Views.Contracts;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance.Contract;
 using ReactiveUI;

@@ -1,5 +1,6 @@
 using System;
 using welvolor.dalnetix.Core.Values;
+using dalnetix.Client.Win.Presentation;
 using Dalnetix.Consulting.Business;
 using TelsaVio.Core.Values;
 

@@ -1,4 +1,5 @@
 using Dalnetix.Consulting.Presentation.Simulation;
+using Dalnetix.Consulting.Util;
 using System.Windows.Controls;
 using Dalnetix.Consulting.Presentation;
 

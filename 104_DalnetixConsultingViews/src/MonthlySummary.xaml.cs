@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
+using Dalnetix.Consulting.Presentation.CoFields;
 using Dalnetix.Consulting.Presentation.PensionSummary;
 
 namespace Dalnetix.Consulting.Views

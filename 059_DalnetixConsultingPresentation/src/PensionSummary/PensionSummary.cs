@@ -1,14 +1,23 @@
 using System;
 using Dalnetix.Consulting.Business;
+using Dalnetix.Consulting.Business.Clients;
+using Dalnetix.Consulting.Business.Contracts;
+using Dalnetix.Consulting.Business.Portfolio.Adapter;
 using TelsaVio.Client.Win.Base.Services;
+using TelsaVio.Core.Values.Clients;
 using ReactiveUI;
 using System.Collections.Generic;
 using System.Linq;
 using Dalnetix.Consulting.Presentation.PensionSummary;
 using System.Windows.Input;
 using System.Windows;
+using Dalnetix.Consulting.Business.Officer;
+using TelsaVio.Core.Values.Helpers;
+using Dalnetix.Consulting.Business.Contract;
 using Dalnetix.Consulting.Business.RisksAndPensions;
+using Dalnetix.Consulting.Presentation.Monthly;
 using dalnetix.Client.Presentation.Shared;
+using Dalnetix.Consulting.Business.Portfolio;
 using System.Reactive.Linq;
 
 namespace Dalnetix.Consulting.Presentation.PensionSummary

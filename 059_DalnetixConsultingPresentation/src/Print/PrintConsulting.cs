@@ -1,4 +1,5 @@
 using Dalnetix.Consulting.Business;
+using Dalnetix.Consulting.Business.Consulting;
 using Dalnetix.Consulting.Business.RisksAndPensions;
 using Dalnetix.Consulting.Presentation.RisksAndPensions;
 using TelsaVio.Core.Objects;

@@ -1,6 +1,5 @@
 using Welvolor.Dalnetix.Common;
 using Welvolor.Spring;
-using welvolor.dalnetix.Client.Win.App.Objects;
 using dalnetix.Client.Win.SharedStrings;
 using TelsaVio.Client.Win.Base.Services;
 
