@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using TelsaVio.Data;
-using TelsaVio.Core.Dao;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Dao.Transactions;
 using TelsaVio.Data.Sql;
 using TelsaVio.Data.Sql.Finance.ExpenseDiary;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
-using welvolor.dalnetix.Core.Dao.ExpenseDiary;
 using welvolor.dalnetix.Core.Values.Finance.ExpenseDiary;
 using welvolor.dalnetix.Core.Values;
 using Microsoft.Data.SqlClient;
@@ -33,7 +30,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.ExpenseDiary
                     vo.Id = (Guid)value;
                     break;
                 case "ID_3001_EDPERIOD":
-                    vo.EDPeriod = new PeriodVO((Guid)value);
+                    vo.EDPeriod = new TelsaVio.Core.Values.Finance.ExpenseDiary.PeriodVO((Guid)value);
                     break;
                 case "ID_0100_ORGUNIT":
                     vo.OrgUnit = new OrgUnitVO((Guid)value);
@@ -77,7 +74,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.ExpenseDiary
             {
                 EDPeriodOrgUnitVO vo = new EDPeriodOrgUnitVO();
                 this.PopulateVO(vo, dr, false);
-                PeriodDO.Instance.populateVO(vo.EDPeriod, dr);
+                TelsaVio.Data.Sql.Finance.ExpenseDiary.PeriodDO.Instance.populateVO(vo.EDPeriod, dr);
                 OrgUnitDO.Instance.populateVO(vo.OrgUnit, dr);
                 list.Add(vo);
             }
