@@ -71,7 +71,7 @@ public static class DtoHelper
         dto.LastName = bo.Values.LastName;
         dto.BirthDate = bo.Values.BirthDate?.ToUtcDate();
         // Any gender other than MALE, including an unset one, is sent as "F".
-        dto.Gender = bo.Values.Gender == PersonVO.PersonGender.MALE ? "M" : "F";
+        dto.Gender = bo.Values.Gender == PersonVO.PersonGender.Male ? "M" : "F";
         dto.Id = bo.Values.IsNew ? Guid.Empty : bo.Values.Id;
         dto.PersonTypeId = bo.Values.Type.Id;
         dto.Ico = bo.Values.Ico;

@@ -8,15 +8,11 @@ using System.Windows.Forms;
 using Welvolor.Dalnetix.Common;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Values.TransferOrders;
 using Dalnetix.SYTEVIA.Language;
 using dalnetix.Client.Presentation.Shared;
 using dalnetix.Client.Win.SharedStrings.Resources;
-using dalnetix.Core.Dto;
 using dalnetix.Core.Values;
-using TelsaVio.Client.Win.Base.Common;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Core.Dto;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
@@ -46,9 +42,9 @@ namespace dalnetix.Client.Presentation.Details
                 this.WhenAnyValue(x => x.IsIdle, x => x.IsValid, (idle, valid) => idle && valid));
         }
 
-        public List<TitleBeforeNameTypeVO> TitlesBefore => StaticLists.TitleBeforeNameTypeSL.List;
+        public List<TitleBeforeNameTypeVO> TitlesBefore => DramerexTypeSL<TitleBeforeNameTypeVO>.Instance.List;
 
-        public List<TitleAfterNameTypeVO> TitlesAfter => StaticLists.TitleAfterNameTypeSL.List;
+        public List<TitleAfterNameTypeVO> TitlesAfter => DramerexTypeSL<TitleAfterNameTypeVO>.Instance.List;
 
         private void Close()
         {
@@ -75,8 +71,8 @@ namespace dalnetix.Client.Presentation.Details
                 {
                     ContactObject.Values.BirthDate = birthDate;
                     ContactObject.Values.Gender = isWoman
-                        ? PersonVO.PersonGender.WOMAN
-                        : PersonVO.PersonGender.MAN;
+                        ? PersonVO.PersonGender.Female
+                        : PersonVO.PersonGender.Male;
                 }
                 RaiseContactChanged();
             }
@@ -84,28 +80,28 @@ namespace dalnetix.Client.Presentation.Details
 
         public bool IsMale
         {
-            get => ContactObject?.Values.Gender == PersonVO.PersonGender.MAN;
+            get => ContactObject?.Values.Gender == PersonVO.PersonGender.Male;
             set
             {
                 // IsMale and IsFemale write the same Gender field. Setting either one to false
                 // selects the other gender.
                 if (IsMale == value) return;
                 ContactObject.Values.Gender = value
-                    ? PersonVO.PersonGender.MAN
-                    : PersonVO.PersonGender.WOMAN;
+                    ? PersonVO.PersonGender.Male
+                    : PersonVO.PersonGender.Female;
                 RaiseContactChanged();
             }
         }
         
         public bool IsFemale
         {
-            get => ContactObject?.Values.Gender == PersonVO.PersonGender.WOMAN;
+            get => ContactObject?.Values.Gender == PersonVO.PersonGender.Female;
             set
             {
                 if (IsFemale == value) return;
                 ContactObject.Values.Gender = value
-                    ? PersonVO.PersonGender.WOMAN
-                    : PersonVO.PersonGender.MAN;
+                    ? PersonVO.PersonGender.Female
+                    : PersonVO.PersonGender.Male;
                 RaiseContactChanged();
             }
         }
@@ -285,8 +281,8 @@ namespace dalnetix.Client.Presentation.Details
             {
                 ContactObject.Values.BirthDate = birthday;
                 ContactObject.Values.Gender = isWoman
-                    ? PersonVO.PersonGender.WOMAN
-                    : PersonVO.PersonGender.MAN;
+                    ? PersonVO.PersonGender.Female
+                    : PersonVO.PersonGender.Male;
             }
         }
         
@@ -332,7 +328,7 @@ namespace dalnetix.Client.Presentation.Details
             }
 
             OperationResultDto<T> result = proxy.CallRestService<OperationResultDto<T>>(RemoteSaveMethod, person);
-            if (result.Result != OperationResultDto.OpResult.Success)
+            if (result.Result != OperationResultDto.OpResult.OK)
             {
                 MessageDialog.Show ("Error: " + string.Join(", ", result.ErrorMessages), Strings.tbData_ContactInfoEdit, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return null;
@@ -391,7 +387,7 @@ namespace dalnetix.Client.Presentation.Details
             }
 
             ContactObject.Workplace.Values.Address.Active = true;
-            ContactObject.Workplace.Values.Address.Type = simple.Address.AddressTypeId == Guid.Empty ? StaticLists.AddressTypeSL.GetBusinessAddress () : StaticLists.AddressTypeSL.GetItemById (simple.Address.AddressTypeId);
+            ContactObject.Workplace.Values.Address.Type = simple.Address.AddressTypeId == Guid.Empty ? AddressTypeSL.GetBusinessAddress () : AddressTypeSL.Instance.GetItemById (simple.Address.AddressTypeId);
             // The workplace address is stored before the institution address is cloned from it, so
             // the clone carries the stored state.
             new AddressBO (ContactObject.Workplace.Values.Address).save (IAppSession.Instance.CurrentUser.Values);

@@ -8,7 +8,6 @@ using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
-using TelsaVio.Client.Win.Base.Common;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 using Dalnetix.Common.Service.Contract.Dto;
 using dalnetix.Client.Presentation.Shared;
@@ -38,7 +37,7 @@ namespace dalnetix.Client.Presentation.Details
             {
                 if (_positions == null)
                 {
-                    _positions = StaticLists.PositionSL.Instance.List.OrderBy(p => p.PositionName).ToList();
+                    _positions = PositionSL.Instance.List.OrderBy(p => p.PositionName).ToList();
                 }
                 return _positions;
             }
@@ -55,7 +54,7 @@ namespace dalnetix.Client.Presentation.Details
             {
                 if (_personTypes == null)
                 {
-                    _personTypes = StaticLists.PersonTypeSL.List.OrderBy(t => t.TypeName).ToList();
+                    _personTypes = PersonTypeSL.Instance.List.OrderBy(t => t.TypeName).ToList();
                 }
                 return _personTypes;
             }
@@ -68,7 +67,7 @@ namespace dalnetix.Client.Presentation.Details
             {
                 if (_instTypes == null)
                 {
-                    _instTypes = StaticLists.InstitutionTypeSL.List.OrderBy(t => t.TypeName).ToList();
+                    _instTypes = InstitutionTypeSL.Instance.List.OrderBy(t => t.TypeName).ToList();
                 }
                 return _instTypes;
             }

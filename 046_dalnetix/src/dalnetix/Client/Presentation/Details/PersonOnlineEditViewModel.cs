@@ -15,6 +15,7 @@ using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.ModuleSettings;
 using dalnetix.Client.Presentation.Shared;
 using dalnetix.Client.Win.SharedStrings;
+using Resources = dalnetix.Client.Win.SharedStrings.Resources;
 
 namespace dalnetix.Client.Presentation.Details
 {

@@ -11,9 +11,7 @@ using dalnetix.Client.Win.SharedStrings.Resources;
 using Dalnetix.Core.Dto;
 using Dalnetix.Core.ServiceLocator;
 using Dalnetix.SYTEVIA.Language;
-using TelsaVio.Client.Win.Base.Controls;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.Base.Utils;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
@@ -134,7 +132,7 @@ namespace dalnetix.Client.Presentation.Details
                     // Any result other than success shows the error list and leaves the contact
                     // object unfilled.
                     var result = proxy.CallRestService<OperationResultDto<SyteviaContactDetailDto>>("Sytevia/GetPerson", new IdQuery(person.Values.Id));
-                    if (result.Result != OperationResultDto.OpResult.Success)
+                    if (result.Result != OperationResultDto.OpResult.OK)
                     {
                         MessageDialog.Show("Error: " + string.Join(", ", result.ErrorMessages), Strings.tbData_ContactInfoEdit, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
@@ -187,7 +185,7 @@ namespace dalnetix.Client.Presentation.Details
                     // proxy is null here when no proxy was returned, and bvmLogin stays null when
                     // the person call failed.
                     var loginResult = proxy.CallRestService<OperationResultDto<SyteviaContactDetailDto>>("Sytevia/GetUserByLogin", new { q = bvmLogin });
-                    if (loginResult.Result == OperationResultDto.OpResult.Success)
+                    if (loginResult.Result == OperationResultDto.OpResult.OK)
                     {
                         Login = loginResult.Data.Login;
                     }

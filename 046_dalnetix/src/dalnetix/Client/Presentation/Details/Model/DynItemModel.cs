@@ -53,7 +53,7 @@ public class DynItemModel : INotifyPropertyChanged
 		// the item's group with the access-list entry.
 		Item.Group = (DynFldGroupVO) groups[item.Group.Id];
 		// Read-only when the item itself is, or the group right is below ReadWrite.
-		IsReadOnly = Item.IsReadOnly || groups[item.Group.Id].Right.Right < DynVOAccessRightVO.DynFldRightEnum.ReadWrite;
+		IsReadOnly = Item.IsReadOnly || groups[item.Group.Id].Right.Right < RightVO.Rights.Write;
 
         if (Item.Value == null)
 			Item.Value = new DynFldItemVO.ItemValue(owner, Item, null);
@@ -85,7 +85,7 @@ public class DynItemModel : INotifyPropertyChanged
 		{
 			switch (Item.ValueType)
 			{
-				case DynFldItemVO.DynFldValueType.MultiList:
+				case DynFldItemVO.DynFldValueType.MultiValue:
 					if (IsReadOnly)
                         return Item.Value.Value;
 
@@ -100,8 +100,8 @@ public class DynItemModel : INotifyPropertyChanged
 						DateTime.TryParseExact(s, AlternateDateFormats, null, DateTimeStyles.None, out date))
 						return date;
 					return null;
-				case DynFldItemVO.DynFldValueType.Int:
-				case DynFldItemVO.DynFldValueType.Double:
+				case DynFldItemVO.DynFldValueType.WholeNumber:
+				case DynFldItemVO.DynFldValueType.DecimalNumber:
 					if (Item.Value.Value == null || !(Item.Value.Value is string))
 						return Item.Value.Value;
 					// Accepts either ',' or '.' as the decimal separator, for example "3,5" gives

@@ -80,7 +80,7 @@ public static class UserTreeBuilder
         var typeKey = user.Person?.Type?.TypeKey;
         return string.IsNullOrEmpty(typeKey)
             ? null
-            : LOV.Instance.getCachedList(DramerexTypeSL.Instance).GetItemByKey(typeKey)
+            : TelsaVio.Core.Objects.StaticLists.PersonTypeSL.Instance.GetItemByKey(typeKey)
                 ?.DisplayName;
     }
 }
