@@ -10,6 +10,7 @@ namespace Welvolor.SalesDataProcessor.Domain.Dto
     public class ExportResult
     {
         public bool Skipped { get; set; }
+        public string ErrorMessage { get; set; }
         public int RowsExported { get; set; }
         public List<DistributorMapChangeResult> DistributorMapChange { get; set; }
         public List<KeyValuePair<int, List<DateTime>>> PeriodLengths { get; set; }
