@@ -1,4 +1,6 @@
+using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.StaticLists;
+using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.TransferOrders;
 using welvolor.dalnetix.Data.Sql;
 using EServer.Utils;
@@ -23,7 +25,7 @@ using System.Text.Json;
 
 namespace Dalnetix.TOrder.Export.Custom.Middleware.Helios
 {
-    public class OdberatelImport : HeliosBaseImporter
+    public abstract class OdberatelImport : HeliosBaseImporter
     {
         /// <summary>
         /// Prefix for identifiers of records that come from this import.
@@ -169,7 +171,7 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware.Helios
                 // never create empty profile rows. An existing value is still overwritten by a
                 // blank one.
                 if (value == toCompare?.Value || (toCompare == null && string.IsNullOrWhiteSpace(value))) return;
-                DynFldItemBO.saveValue(id, dfItemId, value, ChangeUser, false, DynFldItemVO.DynFldValueType.StringValue);
+                DynFldItemBO.saveValue(id, dfItemId, value, ChangeUser, false, DynFldItemVO.DynFldValueType.Text);
             }
             catch (Exception ex) { Log.Error(ex, "Unable to save profile {Id} for institution {InstitutionId}", dfItemId, id); }
         }

@@ -38,7 +38,7 @@ using Welvolor.Dimoni;
 
 namespace Dalnetix.TOrder.Export.Custom.Provider.ES
 {
-    public class Dimoni : IDimoni
+    public partial class Dimoni : IDimoni
     {
         private static readonly Guid PaymentDueDateProfileId = new Guid("D89F9264-6C2C-4883-956F-CAA93C06C3BB");
 		private static readonly Guid PaymentConditionProfileId = new Guid("233c03b9-d54f-4964-963b-53a6e60d9142");
@@ -112,14 +112,14 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES
 		
 				// Status A maps to "Confirmed"; IsAcknowledged compares against exactly this
 				// string.
-				DynFldItemBO.SaveValueIfChanged(id, AcknowledgeProfileId, (account.DebtorData.ComerData.status == typeAccountDebtorDataComerDataStatus.A ? "Confirmed" : "NOT confirmed"), ChangeUser, true, DynFldItemVO.DynFldValueType.String);
-				DynFldItemBO.SaveValueIfChanged(id, PaymentConditionProfileId, account.DebtorData.Debtor.PaymentCondition.code, ChangeUser, true, DynFldItemVO.DynFldValueType.String);
+				DynFldItemBO.SaveValueIfChanged(id, AcknowledgeProfileId, (account.DebtorData.ComerData.status == typeAccountDebtorDataComerDataStatus.A ? "Confirmed" : "NOT confirmed"), ChangeUser, true, DynFldItemVO.DynFldValueType.Text);
+				DynFldItemBO.SaveValueIfChanged(id, PaymentConditionProfileId, account.DebtorData.Debtor.PaymentCondition.code, ChangeUser, true, DynFldItemVO.DynFldValueType.Text);
 				// The channel profile stores the code of the debtor's own bank account.
-				DynFldItemBO.SaveValueIfChanged(id, ChannelProfileId, account.DebtorData.Debtor.OwnBankAccount.code, ChangeUser, true, DynFldItemVO.DynFldValueType.String);
+				DynFldItemBO.SaveValueIfChanged(id, ChannelProfileId, account.DebtorData.Debtor.OwnBankAccount.code, ChangeUser, true, DynFldItemVO.DynFldValueType.Text);
 			
-				DynFldItemBO.SaveValueIfChanged(id, CreditLineProfileId, account.DebtorData.Debtor.CreditLine, ChangeUser, true, DynFldItemVO.DynFldValueType.String);
-				DynFldItemBO.SaveValueIfChanged(id, VatCodeProfileId, account.DebtorData.ComerData.VAT, ChangeUser, true, DynFldItemVO.DynFldValueType.String);
-				DynFldItemBO.SaveValueIfChanged(id, RazonSocialProfileId, account.DebtorData.Debtor.Name, ChangeUser, true, DynFldItemVO.DynFldValueType.String);
+				DynFldItemBO.SaveValueIfChanged(id, CreditLineProfileId, account.DebtorData.Debtor.CreditLine, ChangeUser, true, DynFldItemVO.DynFldValueType.Text);
+				DynFldItemBO.SaveValueIfChanged(id, VatCodeProfileId, account.DebtorData.ComerData.VAT, ChangeUser, true, DynFldItemVO.DynFldValueType.Text);
+				DynFldItemBO.SaveValueIfChanged(id, RazonSocialProfileId, account.DebtorData.Debtor.Name, ChangeUser, true, DynFldItemVO.DynFldValueType.Text);
 			}
 		}
 

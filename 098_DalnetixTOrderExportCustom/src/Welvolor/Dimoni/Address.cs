@@ -15,5 +15,6 @@ namespace Welvolor.Dimoni
         [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)] public string Country { get; set; }
         [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)] public string Phone { get; set; }
         [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)] public string DirEMail { get; set; }
+        [XmlAttribute] public AddressType type { get; set; }
     }
 }

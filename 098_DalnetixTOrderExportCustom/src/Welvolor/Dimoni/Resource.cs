@@ -7,6 +7,9 @@ namespace Welvolor.Dimoni
     [Serializable]
     public class Resource
     {
+        [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string Name { get; set; }
+
         [XmlAttribute]
         public string code { get; set; }
     }

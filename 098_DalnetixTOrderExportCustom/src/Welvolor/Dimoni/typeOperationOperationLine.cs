@@ -3,13 +3,16 @@ using System.Xml.Serialization;
 
 namespace Welvolor.Dimoni
 {
-    /// <summary>One line of an operation: the item, its quantity, price and discount.</summary>
+    /// <summary>One line of an operation: the item from a warehouse, its quantity, price and discounts.</summary>
     [Serializable]
     [XmlType(AnonymousType = true)]
     public class typeOperationOperationLine
     {
         [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
-        public string Description { get; set; }
+        public Warehouse Warehouse { get; set; }
+
+        [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public Item Item { get; set; }
 
         [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public float Quantity { get; set; }
@@ -17,10 +20,14 @@ namespace Welvolor.Dimoni
         [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public float Price { get; set; }
 
-        [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
-        public float Discount { get; set; }
+        [XmlArray(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        [XmlArrayItem("Discount", Form = System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable = false)]
+        public typeDiscountItemLineDiscountItemValue[] Discounts { get; set; }
 
         [XmlAttribute]
-        public string item { get; set; }
+        public string lineNo { get; set; }
+
+        [XmlAttribute]
+        public typeOperationOperationLinePricezero pricezero { get; set; }
     }
 }

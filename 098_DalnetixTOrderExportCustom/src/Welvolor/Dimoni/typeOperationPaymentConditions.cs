@@ -7,7 +7,7 @@ namespace Welvolor.Dimoni
     [XmlType(AnonymousType = true)]
     public class typeOperationPaymentConditions
     {
-        [XmlAttribute]
-        public string code { get; set; }
+        [XmlElement(Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public PaymentCondition PaymentCondition { get; set; }
     }
 }
