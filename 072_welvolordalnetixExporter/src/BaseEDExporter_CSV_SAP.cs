@@ -32,7 +32,7 @@ namespace welvolor.dalnetix.Exporter
         var exp = new T();
         // Wait blocks until the asynchronous export finishes, so the file is complete before the
         // writer is disposed. When ExportedBy is null, the name passed is null.
-        exp.Export(fs, diary, sett, this.ExportedBy?.Person.PrintName).Wait();
+        exp.Export(fs, diary, sett, this.ExportedBy?.Person.PrintName, CancellationToken.None).Wait();
         return true;
       }
     }

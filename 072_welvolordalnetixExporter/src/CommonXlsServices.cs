@@ -153,7 +153,7 @@ namespace welvolor.dalnetix.Exporter
     /// <param name="columnIndex">sloupěc v listu excel</param>
     /// <param name="value">Hodnota k vložení</param>
     [Obsolete("Use Dalnetix.Tools.ExcelWorkbook instead")]
-		public static void CellSetValue(IRange cells, int rowIndex, int columnIndex, object value, bool isRelative = false, ExcelDataFormat dataFormat = ExcelDataFormat.Unknown)
+		public static void CellSetValue(IRange cells, int rowIndex, int columnIndex, object value = null, bool isRelative = false, ExcelDataFormat dataFormat = ExcelDataFormat.Unknown)
     {
       if (cells == null)
         return;

@@ -2,7 +2,6 @@ using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 using welvolor.dalnetix.Core.Objects.TransferOrders;
 using welvolor.dalnetix.Core.Values.TransferOrder;
-using ERP.WELVOLOR.Importer;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;

@@ -57,7 +57,7 @@ namespace welvolor.dalnetix.Exporter
                 // Only entries whose status is neither Approved nor Rejected are written here. The
                 // two EXP_OMV types are never exported, and parking entries are left out so they
                 // can be written once as a combined row below.
-                if (entr.Status != TelsaVio.Core.Values.Finance.ExpenseDiary.EntryVO.EntryStatus.Approved && entr.Status != TelsaVio.Core.Values.Finance.ExpenseDiary.EntryVO.EntryStatus.Rejected && entr.Type.TypeKey != "EXP_OMV5010500" && entr.Type.TypeKey != "EXP_OMV5110100" && entr.Type.TypeKey != Parkovne)
+                if (entr.Status != TelsaVio.Core.Values.Finance.ExpenseDiary.EntryVO.EntryStatus.Reviewed && entr.Status != TelsaVio.Core.Values.Finance.ExpenseDiary.EntryVO.EntryStatus.Rejected && entr.Type.TypeKey != "EXP_OMV5010500" && entr.Type.TypeKey != "EXP_OMV5110100" && entr.Type.TypeKey != Parkovne)
                 {
                     ExportEntryRow(sw, entr, diary);
                     if (entr.VAT != 0)
@@ -233,7 +233,7 @@ namespace welvolor.dalnetix.Exporter
                     entries.find(car, track);
                     // Entries are generated before the TRACK values are read, since those values
                     // are computed from them.
-                    entries.generateEntries(trConfig, diary.Values.Owner, false);
+                    entries.generateEntries(trConfig, diary.Values.Owner, false, null, null);
 
                     tmpOver += (double)TrackingDiaryBO.getTRACKValue("TRACK_CONSUMPTION_OVER_AVERAGE", entries, trConfig, track, car);
                     tmpPrivateDriveCost += (double)TrackingDiaryBO.getTRACKValue("TRACK_PRIVATE_KM_PRICE", entries, trConfig, track, car);
@@ -478,12 +478,12 @@ namespace welvolor.dalnetix.Exporter
             sw.Write("20" + _separator);
             // The per-rate totals use the same status filter as the entry loop. They are computed
             // from the stored amounts, so they do not include the parking totals merged later.
-            sw.Write(diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Approved && p.Status != EntryVO.EntryStatus.Rejected && p.VAT == 10).Sum(p => p.AmountNet).ToString().Replace(',', '.') + _separator);
-            sw.Write(diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Approved && p.Status != EntryVO.EntryStatus.Rejected && p.VAT == 20).Sum(p => p.AmountNet).ToString().Replace(',', '.') + _separator);
+            sw.Write(diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Reviewed && p.Status != EntryVO.EntryStatus.Rejected && p.VAT == 10).Sum(p => p.AmountNet).ToString().Replace(',', '.') + _separator);
+            sw.Write(diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Reviewed && p.Status != EntryVO.EntryStatus.Rejected && p.VAT == 20).Sum(p => p.AmountNet).ToString().Replace(',', '.') + _separator);
             sw.Write("0" + _separator);
             sw.Write(diary.CalculateExpensesTotal(false,_sysInfo).ToString().Replace(',', '.') + _separator);
-            sw.Write(diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Approved && p.Status != EntryVO.EntryStatus.Rejected && p.VAT == 10).Sum(p => p.AmountVAT).ToString().Replace(',', '.') + _separator);
-            sw.Write(diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Approved && p.Status != EntryVO.EntryStatus.Rejected && p.VAT == 20).Sum(p => p.AmountVAT).ToString().Replace(',', '.') + _separator);
+            sw.Write(diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Reviewed && p.Status != EntryVO.EntryStatus.Rejected && p.VAT == 10).Sum(p => p.AmountVAT).ToString().Replace(',', '.') + _separator);
+            sw.Write(diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Reviewed && p.Status != EntryVO.EntryStatus.Rejected && p.VAT == 20).Sum(p => p.AmountVAT).ToString().Replace(',', '.') + _separator);
             sw.Write("0" + _separator);
             sw.Write((ExportedBy != null ? ExportedBy.Person.FirstName + " " + ExportedBy.Person.LastName : "") + _separator);
             // The numbered comments mark column positions in the header layout.

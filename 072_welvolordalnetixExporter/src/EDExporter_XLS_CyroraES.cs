@@ -5,9 +5,7 @@ using System.Linq;
 using System.Data;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.Finance.ExpenseDiary;
-using TelsaVio.Core.Objects.TransferOrder;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.TransferOrders;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
@@ -83,7 +81,7 @@ namespace welvolor.dalnetix.Exporter
 
           // Entries with status From_CAT or From_IDTF are left out of both the summary totals and
           // the ledger rows.
-          List<EntryVO> expenses = dia.Expenses.Where(p => p.Status != EntryVO.EntryStatus.From_CAT && p.Status != EntryVO.EntryStatus.From_IDTF).ToList();
+          List<EntryVO> expenses = dia.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Added && p.Status != EntryVO.EntryStatus.Added).ToList();
 
           // MaxValue distances mean the first reading always becomes the current best. With no
           // readings, both odometer values stay 0.
@@ -137,7 +135,7 @@ namespace welvolor.dalnetix.Exporter
 
             trackingDiary.generateEntries(trackingConfig, dia.Values.Owner, false, null, null);
 
-            foreach (var trackingConfField in trackingConfig.getFieldsByType(TrackingConfigFieldVO.TrackingFieldTypeEnum.Primary))
+            foreach (var trackingConfField in trackingConfig.getFieldsByType(TrackingConfigFieldVO.TrackingFieldTypeEnum.TRACK))
             {
               try
               {

@@ -7,11 +7,11 @@ using Serilog;
 
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.Finance;
+using TelsaVio.Core.Objects.Finance.ExpenseDiary;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
-using TelsaVio.Core.Values.Filters;
 
 using dalnetix.Core.Objects.Tracking;
 using dalnetix.Core.Values.Tracking;
@@ -178,8 +178,8 @@ namespace welvolor.dalnetix.Exporter
       var cDiary = new TrackingDiaryBO(TrackingDiaryBO.listForCar(car).Find(
         p => p.Period.DateStart >= Diary.Values.Period.DateStart
           && p.Period.DateEnd <= Diary.Values.Period.DateEnd));
-      cDiary.generateEntries(tc, Diary.Values.Owner, false);
-      foreach (TrackingConfigFieldVO field in tc.getFieldsByType(TrackingConfigFieldVO.TrackingFieldTypeEnum.BaseData))
+      cDiary.generateEntries(tc, Diary.Values.Owner, false, null, null);
+      foreach (TrackingConfigFieldVO field in tc.getFieldsByType(TrackingConfigFieldVO.TrackingFieldTypeEnum.TF))
       {
         try
         {
@@ -547,8 +547,8 @@ namespace welvolor.dalnetix.Exporter
       // The type key is compared case-insensitively here. SetEntrySum compares type keys with an
       // exact match.
       return entries.Where(q => q.Date == dt && q.Type.TypeKey.Equals(typeKey, StringComparison.OrdinalIgnoreCase)
-                                                && q.Status != EntryVO.EntryStatus.Notused
-                                                && (q.Status != EntryVO.EntryStatus.PAYMENTCC_TRANSFERABLE));
+                                                && q.Status != EntryVO.EntryStatus.Hold
+                                                && (q.Status != EntryVO.EntryStatus.Moved));
     }
 
     /// <summary>
@@ -616,16 +616,16 @@ namespace welvolor.dalnetix.Exporter
 
     protected static string GetSapAccountForExpenseTypeKey(string key)
     {
-      return StaticLists.ExpenseDiaryEntryTypeSL.Instance.Expenses.Where(e => e.TypeKey == key).Select(e => e.ExpenseTypeDetail.SapAccount).FirstOrDefault() ?? string.Empty;
+      return TelsaVio.Core.Objects.StaticLists.ExpenseDiaryEntryTypeSL.Instance.Expenses.Where(e => e.TypeKey == key).Select(e => e.ExpenseTypeDetail.SapAccount).FirstOrDefault() ?? string.Empty;
     }
 
-    protected void SetEntrySum(IRange cell, DateTime date, IEnumerable<string> typeKeys)
+    protected void SetEntrySum(IRange cell, DateTime date, params string[] typeKeys)
     {
       // Expenses count positive and income negative. Example: expenses of 50 and income of 20 on
       // the date give 30. A net zero leaves the cell untouched rather than writing 0.
       double number = Diary.DiaryEntries.Where(e => e.Date == date &&
-      e.Status != EntryVO.EntryStatus.Notused &&
-      e.Status != EntryVO.EntryStatus.PAYMENTCC_TRANSFERABLE &&
+      e.Status != EntryVO.EntryStatus.Hold &&
+      e.Status != EntryVO.EntryStatus.Moved &&
       typeKeys.Contains(e.Type.TypeKey)).Sum(e => e.Type.IsExpense ? e.Amount : -e.Amount);
 
       if (number == 0)

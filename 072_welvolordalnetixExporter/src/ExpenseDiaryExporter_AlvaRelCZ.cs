@@ -7,12 +7,9 @@ using TelsaVio.Core.Objects.StaticLists;
 using dalnetix.Data.Sql;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.Finance.ExpenseDiary;
-using TelsaVio.Core.Objects.MetaData;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
-using TelsaVio.Core.Values.MetaData;
-using TelsaVio.Core.Values.MetaData.Settings.Enums;
 using Syncfusion.XlsIO;
 using System;
 using System.Collections;
@@ -74,14 +71,14 @@ namespace welvolor.dalnetix.Exporter
       Decimal result1;
       // A missing or unparsable profile value leaves result at 0, so it adds nothing. Values are
       // parsed with the invariant culture, so a decimal comma is not read as a separator.
-      Decimal.TryParse(welvolor.dalnetix.Core.Objects.UserProfileValueBO.GetValueForTargetAndItemKey("UP_AUTO", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.USER, new Guid?(), Diary.Values.Owner, (welvolor.dalnetix.Core.Values.PeriodVO) null)?.Value, System.Globalization.NumberStyles.Any, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out result1);
+      Decimal.TryParse(welvolor.dalnetix.Core.Objects.UserProfileValueBO.GetValueForTargetAndItemKey("UP_AUTO", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE, new Guid?(), Diary.Values.Owner, (welvolor.dalnetix.Core.Values.PeriodVO) null)?.Value, System.Globalization.NumberStyles.Any, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out result1);
       this.pausalPlusMimorad += result1;
       Decimal result2;
-      Decimal.TryParse(welvolor.dalnetix.Core.Objects.UserProfileValueBO.GetValueForTargetAndItemKey("UP_TELEFON", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.USER, new Guid?(), Diary.Values.Owner, (welvolor.dalnetix.Core.Values.PeriodVO) null)?.Value, System.Globalization.NumberStyles.Any, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out result2);
+      Decimal.TryParse(welvolor.dalnetix.Core.Objects.UserProfileValueBO.GetValueForTargetAndItemKey("UP_TELEFON", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE, new Guid?(), Diary.Values.Owner, (welvolor.dalnetix.Core.Values.PeriodVO) null)?.Value, System.Globalization.NumberStyles.Any, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out result2);
       // This profile value is subtracted, unlike the other two, which are added.
       this.pausalPlusMimorad -= result2;
       Decimal result3;
-      Decimal.TryParse(welvolor.dalnetix.Core.Objects.UserProfileValueBO.GetValueForTargetAndItemKey("UP_PRIPLATKY", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.USER, new Guid?(), Diary.Values.Owner, (welvolor.dalnetix.Core.Values.PeriodVO) null)?.Value, System.Globalization.NumberStyles.Any, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out result3);
+      Decimal.TryParse(welvolor.dalnetix.Core.Objects.UserProfileValueBO.GetValueForTargetAndItemKey("UP_PRIPLATKY", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE, new Guid?(), Diary.Values.Owner, (welvolor.dalnetix.Core.Values.PeriodVO) null)?.Value, System.Globalization.NumberStyles.Any, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out result3);
       this.pausalPlusMimorad += result3;
     }
 
@@ -91,8 +88,8 @@ namespace welvolor.dalnetix.Exporter
       // Rejected and cancelled entries are left out of every sum below.
       List<EntryVO> list1 = Enumerable.ToList<EntryVO>(Enumerable.Where<EntryVO>((IEnumerable<EntryVO>) Diary.DiaryEntries, (Func<EntryVO, bool>) (e =>
       {
-        if (e.Status != EntryVO.EntryStatus.REJECTED)
-          return e.Status != EntryVO.EntryStatus.CANCELED;
+        if (e.Status != EntryVO.EntryStatus.Rejected)
+          return e.Status != EntryVO.EntryStatus.Deleted;
         return false;
       })));
       double? nullable1 = Enumerable.Sum<EntryVO>(Enumerable.Where<EntryVO>((IEnumerable<EntryVO>) list1, (Func<EntryVO, bool>) (x => x.Type.TypeKey == "EXP_ACC")), new Func<EntryVO, double?>(GetNetAmount));
@@ -131,7 +128,7 @@ namespace welvolor.dalnetix.Exporter
       {
         DateFrom = Diary.Values.Period.DateStart,
         DateTo = Diary.Values.Period.DateEnd,
-        GroupPeriod = SalesPeriodType.CUSTOM,
+        GroupPeriod = SalesPeriodType.Range,
         SelectedUser = new Guid?(Diary.Values.Owner.Id),
         GeoUnits = Enumerable.ToList<Guid>(Enumerable.Select<BEGeoUnitVO, Guid>(Enumerable.Cast<BEGeoUnitVO>((IEnumerable) TelsaVio.Core.Objects.GeoUnitBO.getListForRelatedItem(Diary.Values.Owner.Person.Id)), (Func<BEGeoUnitVO, Guid>) (x => x.GeoUnit.Id))),
         Products = Enumerable.ToList<Guid>(Enumerable.Select<ProductVO, Guid>(Enumerable.Where<ProductVO>((IEnumerable<ProductVO>) ProductSL.Instance.List, (Func<ProductVO, bool>) (x => !string.IsNullOrEmpty(x.IdNo3))), (Func<ProductVO, Guid>) (x => x.Id)))
@@ -166,8 +163,8 @@ namespace welvolor.dalnetix.Exporter
     {
       double? nullable1 = Enumerable.Sum<EntryVO>(Enumerable.Where<EntryVO>((IEnumerable<EntryVO>) Enumerable.ToList<EntryVO>(Enumerable.Where<EntryVO>((IEnumerable<EntryVO>) Diary.DiaryEntries, (Func<EntryVO, bool>) (e =>
       {
-        if (e.Status != EntryVO.EntryStatus.REJECTED)
-          return e.Status != EntryVO.EntryStatus.CANCELED;
+        if (e.Status != EntryVO.EntryStatus.Rejected)
+          return e.Status != EntryVO.EntryStatus.Deleted;
         return false;
       }))), (Func<EntryVO, bool>) (x =>
       {

@@ -9,8 +9,8 @@ using dalnetix.Core.Values.Tracking;
 using Syncfusion.XlsIO;
 using System.Linq;
 using System.Data;
-using welvolor.dalnetix.Objects;
 using dalnetix.Core.Objects;
+using welvolor.dalnetix.Core.Objects;
 using TelsaVio.Core.Values;
 using welvolor.dalnetix.Core.Values;
 
@@ -46,7 +46,7 @@ namespace welvolor.dalnetix.Exporter
             // followed by "0324".
             cells["E2"].Text = string.Format("{0}{1:MMyy}", new string(Diary.Values.Owner.Person.LastName.Take(5).ToArray()), Diary.Values.Period.DateStart);
 
-            UserProfileValueVO defaultRouteValVO = UserProfileValueBO.GetValueForTargetAndItemKey("DEFAULT_ROUTE_FROM_TO", UserProfileGroupTypeVO.GroupTypeEnum.ROUTETEMPLATE,
+            UserProfileValueVO defaultRouteValVO = UserProfileValueBO.GetValueForTargetAndItemKey("DEFAULT_ROUTE_FROM_TO", UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE,
                 _trackingEntries.OrderBy(e => e.Value.Diary.Car.IsSpareCar).Select(e => e.Value.Diary.Car.Id).FirstOrDefault());
             if (defaultRouteValVO != null)
                 cells["C3"].Text = defaultRouteValVO.Value;
@@ -69,7 +69,7 @@ namespace welvolor.dalnetix.Exporter
 
         private void SetExpenseColumnSum(IWorksheet sheet, int column, IEnumerable<string> typeKeys)
         {
-            Dictionary<double, List<EntryVO>> taxDict = Diary.DiaryEntries.Where(e => e.Status != EntryVO.EntryStatus.Deleted && e.Status != EntryVO.EntryStatus.Cancelled && typeKeys.Contains(e.Type.TypeKey)).GroupBy(e => e.VAT).ToDictionary(g => g.Key, g => g.ToList());
+            Dictionary<double, List<EntryVO>> taxDict = Diary.DiaryEntries.Where(e => e.Status != EntryVO.EntryStatus.Deleted && e.Status != EntryVO.EntryStatus.Deleted && typeKeys.Contains(e.Type.TypeKey)).GroupBy(e => e.VAT).ToDictionary(g => g.Key, g => g.ToList());
 
             // Rows 41 to 43 hold net sums for the 0, 15 and 21 rates, and rows 44 and 45 hold the
             // VAT for 15 and 21. Entries whose type is not an expense are subtracted. Example: an
@@ -97,7 +97,7 @@ namespace welvolor.dalnetix.Exporter
         {
             // The card-paid total uses the gross Amount with no VAT split and no sign flip for
             // income. It goes to row 39, apart from the VAT rows.
-            double cardPaidSum = Diary.Expenses.Where(e => e.Status != EntryVO.EntryStatus.Deleted && e.Status != EntryVO.EntryStatus.Cancelled && typeKeys.Contains(e.Type.TypeKey)).Sum(e => e.Amount);
+            double cardPaidSum = Diary.Expenses.Where(e => e.Status != EntryVO.EntryStatus.Deleted && e.Status != EntryVO.EntryStatus.Deleted && typeKeys.Contains(e.Type.TypeKey)).Sum(e => e.Amount);
             sheet.Range[39, column].Number = cardPaidSum;
         }
 
@@ -255,7 +255,7 @@ namespace welvolor.dalnetix.Exporter
 
 
             //Doklady
-            List<EntryVO> ents = Diary.Expenses.Where(e => e.Status != EntryVO.EntryStatus.Deleted && e.Status != EntryVO.EntryStatus.Cancelled
+            List<EntryVO> ents = Diary.Expenses.Where(e => e.Status != EntryVO.EntryStatus.Deleted && e.Status != EntryVO.EntryStatus.Deleted
                 && new string[] { "EXP_dary_uznatelne", "EXP_pronajem", "EXP_repre", "EXP_repre_osob" }.Contains(e.Type.TypeKey)).ToList();
 
             // When there are no gift, rent or hospitality receipts, the receipts sheet stays as in
@@ -313,7 +313,7 @@ namespace welvolor.dalnetix.Exporter
                 // Find returns the first tracking diary for the car whose period lies inside the
                 // expense diary's period. A diary that only overlaps the period is not matched.
                 TrackingDiaryBO entryDiary = new TrackingDiaryBO(TrackingDiaryBO.listForCar(car.Car).Find(p => p.Period.DateStart >= Diary.Values.Period.DateStart && p.Period.DateEnd <= Diary.Values.Period.DateEnd));
-                entryDiary.generateEntries(_trackingConfig, user.Values, false);
+                entryDiary.generateEntries(_trackingConfig, user.Values, false, null, null);
 
                 // Only days inside the car's validity window with a non-blank business or private
                 // km value are kept. The select assigns e.Diary as a side effect, and line 281 and

@@ -8,8 +8,6 @@ using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.Common.Utils;
 
-using dalnetix.Core.Values.TransferOrders;
-using dalnetix.Core.Objects.TransferOrder;
 
 using dalnetix.Core.Objects.Tracking;
 using dalnetix.Core.Values.Tracking;
@@ -52,7 +50,7 @@ namespace welvolor.dalnetix.Exporter
                 // The first tracking diary lying fully inside the expense diary period is used. If
                 // none matches, Find returns null and the diary is built from null.
                 var diary = new TrackingDiaryBO(diaries.Find(p => p.Period.DateStart >= Diary.Values.Period.DateStart && p.Period.DateEnd <= Diary.Values.Period.DateEnd));
-                diary.generateEntries(_trackingConfig, mainUser.Values);
+                diary.generateEntries(_trackingConfig, mainUser.Values, false, null, null);
 
                 // Only entries inside the car's assignment period that have business or private
                 // kilometres filled in are kept. The projection assigns e.Diary as a side effect,
@@ -71,7 +69,7 @@ namespace welvolor.dalnetix.Exporter
             // OrderBy on IsSpareCar puts false first, so a regular car wins over a spare car.
             // Every later lookup by date therefore sees at most one car per day.
             _trackingEntries = lstEntries.GroupBy(e => e.Date).ToDictionary(g => g.Key, g => g.OrderBy(e => e.Diary.Car.IsSpareCar).First());
-            _statFields = _trackingConfig.getFieldsByGroup(TrackingConfigFieldVO.GroupEnum.STATS);
+            _statFields = _trackingConfig.getFieldsByGroup(TrackingConfigFieldVO.GroupEnum.stat);
         }
 
         protected override void ExcelExportSetSumsInSecondaryCurrency(IRange cells)
@@ -245,7 +243,7 @@ namespace welvolor.dalnetix.Exporter
             // Deleted and storno entries are excluded here, and the entries are grouped by their
             // VAT rate. Income types are subtracted, so income reduces the total.
             var entriesByVAT = Diary.DiaryEntries.Where(e => e.Status != EntryVO.EntryStatus.Deleted &&
-                                                             e.Status != EntryVO.EntryStatus.Storno &&
+                                                             e.Status != EntryVO.EntryStatus.Deleted &&
                                                              typeKeys.Contains(e.Type.TypeKey)).GroupBy(e => e.VAT).ToDictionary(g => g.Key, g => g.ToList());
             // Only the rates 0, 15 and 21 are written. Entries at any other rate are dropped from
             // these totals. The keys are compared by exact double equality.
@@ -286,7 +284,7 @@ namespace welvolor.dalnetix.Exporter
             // Row 39 holds the card-paid totals. The gross Amount is summed with no sign flip and
             // no VAT split.
             double sum = Diary.Expenses.Where(e => e.Status != EntryVO.EntryStatus.Deleted &&
-                                          e.Status != EntryVO.EntryStatus.Storno &&
+                                          e.Status != EntryVO.EntryStatus.Deleted &&
                                           typeKeys.Contains(e.Type.TypeKey)).Sum(e => e.Amount);
 
             sheet.Range[39, column].Number = sum;
@@ -318,16 +316,16 @@ namespace welvolor.dalnetix.Exporter
 
                 var car = lstCars[i];
 
-                var filteredExpenses = Diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Deleted && p.Status != EntryVO.EntryStatus.Storno).ToList();
+                var filteredExpenses = Diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Deleted && p.Status != EntryVO.EntryStatus.Deleted).ToList();
                 if (car != null)
                 {
                     var driver = new CarAndDriverVO(car, Diary.Values.Owner);
                     var diaries = TrackingDiaryBO.listForCar(car);
                     var diary = new TrackingDiaryBO(diaries.Find(p => p.Period.DateStart >= Diary.Values.Period.DateStart && p.Period.DateEnd <= Diary.Values.Period.DateEnd));
-                    diary.generateEntries(_trackingConfig, Diary.Values.Owner);
+                    diary.generateEntries(_trackingConfig, Diary.Values.Owner, false, null, null);
                     // The calculated fields are evaluated per car. A field that throws keeps its
                     // previous value.
-                    foreach (var f in _trackingConfig.getFieldsByType(TrackingConfigFieldVO.TrackingFieldTypeEnum.Calculated))
+                    foreach (var f in _trackingConfig.getFieldsByType(TrackingConfigFieldVO.TrackingFieldTypeEnum.CALC))
                     {
                         try
                         {
@@ -565,7 +563,7 @@ namespace welvolor.dalnetix.Exporter
 
             // The default route is taken for the first regular car, or a spare car if there is
             // none. With no entries, the id is the default value.
-            var item = UserProfileValueBO.GetValueForTargetAndItemKey("DEFAULT_ROUTE_FROM_TO", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.Special, _trackingEntries.OrderBy(e => e.Value.Diary.Car.IsSpareCar).Select(e => e.Value.Diary.Car.Id).FirstOrDefault());
+            var item = UserProfileValueBO.GetValueForTargetAndItemKey("DEFAULT_ROUTE_FROM_TO", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE, _trackingEntries.OrderBy(e => e.Value.Diary.Car.IsSpareCar).Select(e => e.Value.Diary.Car.Id).FirstOrDefault());
 
             if (item != null)
             {

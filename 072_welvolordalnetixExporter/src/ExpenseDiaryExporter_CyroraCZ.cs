@@ -154,7 +154,7 @@ namespace welvolor.dalnetix.Exporter
 			{
 
 				var eeke = Diary.DiaryEntries.Where(k => k.Status != EntryVO.EntryStatus.Deleted
-														&& k.Status != EntryVO.EntryStatus.Audited
+														&& k.Status != EntryVO.EntryStatus.Reviewed
 														&& k.Type.TypeKey == kvp.Key)
 							.OrderBy(var => var.No);
 				foreach (var kkkk in eeke)
@@ -237,7 +237,7 @@ namespace welvolor.dalnetix.Exporter
 			if (!ModuleSettings.NepocitaneTypy.Contains("EXP_579500 Obchodní"))
 			{
 				foreach (var kkkk in Diary.DiaryEntries.Where(k => k.Status != EntryVO.EntryStatus.Deleted
-														&& k.Status != EntryVO.EntryStatus.Audited
+														&& k.Status != EntryVO.EntryStatus.Reviewed
 														&& k.Type.TypeKey == "EXP_579500 Obchodní")
 											.OrderBy(var => var.No))
 				{
@@ -267,7 +267,7 @@ namespace welvolor.dalnetix.Exporter
 			if (!ModuleSettings.NepocitaneTypy.Contains("EXP_579500 Seminář"))
 			{
 				foreach (var kkkk in Diary.DiaryEntries.Where(k => k.Status != EntryVO.EntryStatus.Deleted
-														&& k.Status != EntryVO.EntryStatus.Audited
+														&& k.Status != EntryVO.EntryStatus.Reviewed
 														&& k.Type.TypeKey == "EXP_579500 Seminář")
 											.OrderBy(var => var.No))
 				{
@@ -292,7 +292,7 @@ namespace welvolor.dalnetix.Exporter
 			if (!ModuleSettings.NepocitaneTypy.Contains("EXP_579500 minisemin"))
 			{
 				foreach (var kkkk in Diary.DiaryEntries.Where(k => k.Status != EntryVO.EntryStatus.Deleted
-														&& k.Status != EntryVO.EntryStatus.Audited
+														&& k.Status != EntryVO.EntryStatus.Reviewed
 														&& k.Type.TypeKey == "EXP_579500 minisemin")
 											.OrderBy(var => var.No))
 				{
@@ -571,8 +571,8 @@ namespace welvolor.dalnetix.Exporter
 			// Columns that carry the ExportToExcelHeader attribute are excluded here, so the grid
 			// shows only the visible main fields that lack it, in SortOrder. The header and the
 			// grid share this list, so their columns stay aligned.
-			List<TrackingConfigFieldVO> visibleColumns = trackingConfig.getFieldsByGroup(TrackingConfigFieldVO.GroupEnum.Main)
-				.Where(i => !i.Hidden && (i.Attributes & (int)TrackingConfigFieldVO.AttributesEnum.ExportToExcelHeader) != (int)TrackingConfigFieldVO.AttributesEnum.ExportToExcelHeader)
+			List<TrackingConfigFieldVO> visibleColumns = trackingConfig.getFieldsByGroup(TrackingConfigFieldVO.GroupEnum.entry)
+				.Where(i => !i.Hidden && (i.Attributes & (int)TrackingConfigFieldVO.AttributesEnum.NonExportable) != (int)TrackingConfigFieldVO.AttributesEnum.NonExportable)
 				.OrderBy(i => i.SortOrder).ToList();
 
 			for (int i = 0; i < visibleColumns.Count; i++)
@@ -637,10 +637,10 @@ namespace welvolor.dalnetix.Exporter
 							case TrackingConfigFieldVO.ValueTypeEnum.Time:
 								val = DateTime.Parse(strVal, CultureInfo.InvariantCulture);
 								break;
-							case TrackingConfigFieldVO.ValueTypeEnum.DecimalCurrency:
+							case TrackingConfigFieldVO.ValueTypeEnum.DecimalNumber:
 								val = decimal.Parse(strVal, CultureInfo.InvariantCulture);
 								break;
-							case TrackingConfigFieldVO.ValueTypeEnum.Integer:
+							case TrackingConfigFieldVO.ValueTypeEnum.WholeNumber:
 								int number;
 								// An integer that does not parse is left as its original text
 								// instead of failing the export.
@@ -649,13 +649,13 @@ namespace welvolor.dalnetix.Exporter
 									val = number;
 								}
 								break;
-							case TrackingConfigFieldVO.ValueTypeEnum.Real:
+							case TrackingConfigFieldVO.ValueTypeEnum.Double:
 								val = double.Parse(strVal, CultureInfo.InvariantCulture);
 								break;
-							case TrackingConfigFieldVO.ValueTypeEnum.TextSelect:
+							case TrackingConfigFieldVO.ValueTypeEnum.List:
 								val = strVal;
 								break;
-							case TrackingConfigFieldVO.ValueTypeEnum.Checkbox:
+							case TrackingConfigFieldVO.ValueTypeEnum.Bool:
 								val = bool.Parse(strVal);
 								break;
 						}
@@ -664,7 +664,7 @@ namespace welvolor.dalnetix.Exporter
 						{
 							// Checkbox values can be exported as 1 or 0 when the field has this
 							// attribute; otherwise they stay boolean.
-							if (column.IsAttributed(TrackingConfigFieldVO.AttributesEnum.ExportBinaryAsNumber))
+							if (column.IsAttributed(TrackingConfigFieldVO.AttributesEnum.ExportAsInteger))
 							{
 								val = ((bool)val) ? 1 : 0;
 							}
@@ -832,7 +832,7 @@ namespace welvolor.dalnetix.Exporter
 			foreach (EntryVO item in Diary.Expenses)
 			{
 				if (item.Status != EntryVO.EntryStatus.Deleted
-					&& item.Status != EntryVO.EntryStatus.Audited
+					&& item.Status != EntryVO.EntryStatus.Reviewed
 					&& EDPaymentTypeBO.IsCash(item.PaymentType)
 					&& !ModuleSettings.NepocitaneTypy.Contains(item.Type.TypeKey))
 				{
@@ -854,7 +854,7 @@ namespace welvolor.dalnetix.Exporter
 			// Cash expenses minus incomes, with INC_SOUKM entries added back, so those incomes do
 			// not reduce the cash balance.
 			pDictItems.Add("[EXPENSESINBALANCE_MINUS_INCOMES]", totalCashInPrimaryCurrency - Diary.CalculatedIncomesTotal + Diary.DiaryEntries.Cast<EntryVO>().Where(i => i.Status != EntryVO.EntryStatus.Deleted
-					&& i.Status != EntryVO.EntryStatus.Audited
+					&& i.Status != EntryVO.EntryStatus.Reviewed
 					&& i.Type.TypeKey == "INC_SOUKM").Sum(x => x.Amount));
 
 			foreach (var aggregat in ModuleSettings.SouhrnDictionary.Values.Distinct())
@@ -864,7 +864,7 @@ namespace welvolor.dalnetix.Exporter
 				foreach (var kvp in ModuleSettings.SouhrnDictionary.Where(i => i.Value == aggregat))
 				{
 					var info = Diary.DiaryEntries.Cast<EntryVO>().Where(i => i.Status != EntryVO.EntryStatus.Deleted
-															&& i.Status != EntryVO.EntryStatus.Audited
+															&& i.Status != EntryVO.EntryStatus.Reviewed
 															&& i.Type.TypeKey == kvp.Key);
 					foreach (var item in info)
 					{
@@ -891,7 +891,7 @@ namespace welvolor.dalnetix.Exporter
 
 			string regexCount = @"PD:(\s*[0-9]+\s*)";
 			foreach (var x in Diary.DiaryEntries.Cast<EntryVO>().Where(k => k.Status != EntryVO.EntryStatus.Deleted
-																	&& k.Status != EntryVO.EntryStatus.Audited
+																	&& k.Status != EntryVO.EntryStatus.Reviewed
 																	&& !ModuleSettings.NepocitaneTypy.Contains(k.Type.TypeKey))
 												.OrderBy(var => var.No))
 			{

@@ -41,7 +41,7 @@ namespace welvolor.dalnetix.Exporter {
 				// none matches, currentDiary is null and the lookups below depend on it.
 				var currentDiary = diaries.Find(p => p.Period.DateStart >= base.Diary.Values.Period.DateStart && p.Period.DateEnd <= base.Diary.Values.Period.DateEnd);
 				_trackingDiary = new TrackingDiaryBO(currentDiary);
-				_trackingDiary.generateEntries(_trackingConfig, base.Diary.Values.Owner, false);
+				_trackingDiary.generateEntries(_trackingConfig, base.Diary.Values.Owner, false, null, null);
 
 				// Get the most recent tracking diary that ends at or before the start of the current diary
 				_previousDiary = diaries
@@ -51,11 +51,11 @@ namespace welvolor.dalnetix.Exporter {
 					.FirstOrDefault();
 				// Entries for the previous diary are generated here so the validation step can
 				// read its closing odometer value.
-				_previousDiary?.generateEntries(_trackingConfig, base.Diary.Values.Owner, false);
+				_previousDiary?.generateEntries(_trackingConfig, base.Diary.Values.Owner, false, null, null);
 
 				// A date field that fails to resolve is left as it was. A missing value should not
 				// block building the exporter.
-				foreach (var field in _trackingConfig.getFieldsByType(TrackingConfigFieldVO.TrackingFieldTypeEnum.Date)) {
+				foreach (var field in _trackingConfig.getFieldsByType(TrackingConfigFieldVO.TrackingFieldTypeEnum.TF)) {
 					try {
 						field.TRACKValue = TrackingDiaryBO.getTRACKValue(
 							field.Key, _trackingDiary, _trackingConfig, _trackingDiary.Values.Period, carAndDriver);
@@ -74,7 +74,7 @@ namespace welvolor.dalnetix.Exporter {
 			IRange cells = ws.Range;
 
 			// Deleted and DoNotPrint entries are excluded from every daily sum and description.
-			var entriesList = Diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Deleted && p.Status != EntryVO.EntryStatus.DoNotPrint).ToList();
+			var entriesList = Diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Deleted && p.Status != EntryVO.EntryStatus.Hold).ToList();
 			// Each day of the period takes one row, starting at row 11. The template must have
 			// enough rows for the longest period.
 			for (DateTime date = Diary.Values.Period.DateStart; date <= Diary.Values.Period.DateEnd; date = date.AddDays(1)) {
@@ -210,8 +210,8 @@ namespace welvolor.dalnetix.Exporter {
 		/// Returns null when the profile value is absent or not numeric. Callers treat null as "not
 		/// entered".
 		/// </summary>
-		private int? GetProfileValue(string itemKey, PeriodVO period) {
-			var value = UserProfileValueBO.GetValueForTargetAndItemKey(itemKey, UserProfileGroupTypeVO.GroupTypeEnum.CarAndDriver, _car.Id, Diary.Values.Owner, period);
+		private int? GetProfileValue(string itemKey, welvolor.dalnetix.Core.Values.PeriodVO period) {
+			var value = UserProfileValueBO.GetValueForTargetAndItemKey(itemKey, UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE, _car.Id, Diary.Values.Owner, period);
 			if (value == null || value.Value == null) {
 				return null;
 			}

@@ -4,7 +4,6 @@ using System.Linq;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.Finance;
 using TelsaVio.Core.Objects.Finance.ExpenseDiary;
-using TelsaVio.Core.Objects.Finance.ExpRep;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
@@ -45,7 +44,7 @@ namespace welvolor.dalnetix.Exporter
             IRange cells = ws.Range;
             // Proxied and partially proxied entries are dropped once here, so every per-day count
             // and sum below ignores them.
-            List<EntryVO> valid_entries = Diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.PROXIED && p.Status != EntryVO.EntryStatus.PARTIALLY_PROXIED).ToList();
+            List<EntryVO> valid_entries = Diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Moved && p.Status != EntryVO.EntryStatus.Moved).ToList();
 			
 			TrackingConfigBO tc = null;
 			TrackingDiaryBO tbo = null;
@@ -62,11 +61,11 @@ namespace welvolor.dalnetix.Exporter
 				// Picks the first tracking diary of the car lying wholly inside the expense
 				// period; Find returns null when none does.
 				tbo = new TrackingDiaryBO(TrackingDiaryBO.listForCar(current_car).Find(p => p.Period.DateStart >= Diary.Values.Period.DateStart && p.Period.DateEnd <= Diary.Values.Period.DateEnd));
-				tbo.generateEntries(tc, Diary.Values.Owner);
+				tbo.generateEntries(tc, Diary.Values.Owner, false, null, null);
 			
 				// FIX_LIST fields get their value up front; a failure for one field is swallowed
 				// so the export goes on with the rest.
-				foreach(TrackingConfigFieldVO f in tc.getFieldsByType(TrackingConfigFieldVO.TrackingFieldTypeEnum.FIX_LIST))
+				foreach(TrackingConfigFieldVO f in tc.getFieldsByType(TrackingConfigFieldVO.TrackingFieldTypeEnum.TT_Value))
 				{
 					try
 					{

@@ -146,12 +146,12 @@ namespace welvolor.dalnetix.Exporter
 
             // Income and expenses both leave out voided and invalid entries; the balance in row 11
             // is income minus gross expenses, e.g. 500 income and 320 expenses give 180.
-            double icomes = Diary.Icomes.Where(p => p.Status != EntryVO.EntryStatus.Voided && p.Status != EntryVO.EntryStatus.Invalid).Sum(p => p.Amount);
+            double icomes = Diary.Icomes.Where(p => p.Status != EntryVO.EntryStatus.Deleted && p.Status != EntryVO.EntryStatus.Rejected).Sum(p => p.Amount);
             CommonXlsServices.CellSetValue(cells, 9, 3, icomes.ToString(), false);
 
             // Expenses are counted gross, net plus VAT, unlike the net and VAT columns of the
             // entry rows.
-            double expenses = Diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Voided && p.Status != EntryVO.EntryStatus.Invalid).Sum(p => p.AmountNet + p.AmountVAT);
+            double expenses = Diary.Expenses.Where(p => p.Status != EntryVO.EntryStatus.Deleted && p.Status != EntryVO.EntryStatus.Rejected).Sum(p => p.AmountNet + p.AmountVAT);
             CommonXlsServices.CellSetValue(cells, 10, 3, expenses.ToString(), false);
 
             CommonXlsServices.CellSetValue(cells, 11, 3, (icomes - expenses).ToString(), false);

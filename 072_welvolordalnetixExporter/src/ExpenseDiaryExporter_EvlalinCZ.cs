@@ -1,13 +1,11 @@
 using welvolor.dalnetix.Core.Values.Finance.ExpenseDiary;
-using welvolor.dalnetix.Core.Values.Tracking;
 using dalnetix.Core.Objects.Tracking;
 using dalnetix.Core.Values.Tracking;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.Finance.ExpenseDiary;
-using TelsaVio.Core.Objects.Finance.TransferOrder;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance;
-using TelsaVio.Core.Values.Finance.GeneralLedger;
+using TelsaVio.Core.Values.Finance.ExpenseDiary;
 using Serilog;
 using Syncfusion.XlsIO;
 using System.Globalization;
@@ -125,7 +123,7 @@ namespace welvolor.dalnetix.Exporter
 				CarAndDriverVO cd = _cars.FirstOrDefault((CarAndDriverVO c) => !c.Car.IsSpareCar && c.IsValidInclusive(e.Date));
 				string route = cd == null
 					? null
-					: welvolor.dalnetix.Core.Objects.UserProfileValueBO.GetValueForTargetAndItemKey("DEFAULT_ROUTE_FROM_TO", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.Car, cd.Car.Id, null, null)?.Value;
+					: welvolor.dalnetix.Core.Objects.UserProfileValueBO.GetValueForTargetAndItemKey("DEFAULT_ROUTE_FROM_TO", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE, cd.Car.Id, null, null)?.Value;
 				tsTravel.Range["C2"].DateTime = e.Date;
 				tsTravel.Range["C4"].Value = e.Description;
 				tsTravel.Range["C5"].Value = cd?.Car.CarPlate;
@@ -343,14 +341,14 @@ namespace welvolor.dalnetix.Exporter
 			_trackingConfig.findForUserAndDate(null, DateTime.MaxValue);
 
 			UserBO userBO = new(new UserVO(Diary.Values.Owner.Id));
-			userBO.ensureLoaded(loadPerson: false, loadCars: true);
+			userBO.ensureLoaded(false, true);
 			_cars = CarBO.listForUser(userBO.Values, Diary.Values.Period.DateStart, Diary.Values.Period.DateEnd);
 			_trackingDiaries = [];
 			foreach (CarAndDriverVO cd in _cars)
 			{
 				TrackingDiaryBO td = new TrackingDiaryBO(TrackingDiaryBO.listForCar(cd.Car)
 					.Find((TrackingDiaryVO p) => p.Period.DateStart >= Diary.Values.Period.DateStart && p.Period.DateEnd <= Diary.Values.Period.DateEnd));
-				td.generateEntries(_trackingConfig, userBO.Values);
+				td.generateEntries(_trackingConfig, userBO.Values, false, null, null);
 				if (td.Values.EntryDictionary.Values.Any(e => cd.IsValidInclusive(e.Date)))
 				{
 					_trackingDiaries.Add(td);

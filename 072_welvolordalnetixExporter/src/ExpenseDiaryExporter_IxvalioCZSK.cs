@@ -9,7 +9,6 @@ using TelsaVio.Core.Values.Finance;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
 using Syncfusion.XlsIO;
 using System.Drawing;
-using welvolor.Common.Utils.RunTimeOptions;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -43,7 +42,7 @@ namespace welvolor.dalnetix.Exporter
             if (Diary.Values.Owner.Person == null)
             {
                 UserBO userBO = new UserBO(Diary.Values.Owner);
-                userBO.ensureLoaded(loadPerson: true, loadOperators: true);
+                userBO.ensureLoaded(true, true);
                 userBO.EnsurePersonLoaded();
             }
             base.ExcelExportFillHeader(cells);
@@ -61,7 +60,7 @@ namespace welvolor.dalnetix.Exporter
             int rowIdx = 11;
             // Converted and removed entries are skipped, and the row numbers are left without
             // gaps.
-            foreach (EntryVO entry in Diary.DiaryEntries.Where(e => e.Status != EntryVO.EntryStatus.Converted && e.Status != EntryVO.EntryStatus.Removed))
+            foreach (EntryVO entry in Diary.DiaryEntries.Where(e => e.Status != EntryVO.EntryStatus.Moved && e.Status != EntryVO.EntryStatus.Deleted))
             {
                 CommonXlsServices.CellSetValue(wsData.Range, rowIdx, 1, entry.No.ToString(), false);
                 CommonXlsServices.CellSetValue(wsData.Range, rowIdx, 2, entry.Date.ToString("dd.MM.yyyy"), false);

@@ -102,7 +102,7 @@ namespace welvolor.dalnetix.Exporter
             if (tp != null)
             {
                 person = new PersonBO(tp);
-                person.findWithWorkplace();
+                person.findWithWorkplace(true);
             }
             else
             {

@@ -1,8 +1,6 @@
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.Finance;
 using TelsaVio.Core.Objects.Finance.ExpenseDiary;
-using TelsaVio.Core.Objects.SearchCriteria;
-using TelsaVio.Core.OrderBy;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
@@ -15,8 +13,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using welvolor.dalnetix.Core.Values;
-using TelsaVio.Core.SearchCriteria;
-using MemphisClient.Helpers;
 using welvolor.dalnetix;
 
 
@@ -96,13 +92,13 @@ namespace welvolor.dalnetix.Exporter
             // Deleted and edited entries are skipped so only current entries are exported. An
             // entry counts as an expense when its type key contains "EXP_" anywhere in it.
             ExpenseEntries = Diary.DiaryEntries
-                                  .Where(entry => entry.Status != EntryVO.EntryStatus.Deleted && entry.Status != EntryVO.EntryStatus.Edited)
+                                  .Where(entry => entry.Status != EntryVO.EntryStatus.Deleted && entry.Status != EntryVO.EntryStatus.Modified)
                                   .Where(entry => entry.Type.TypeKey.Contains("EXP_"))
                                   .Where(entry => !excludeKeysRepository.ContainsKey(entry.Type.TypeKey))
                                   .ToList();
 
             IncomeEntries = Diary.DiaryEntries
-                                 .Where(entry => entry.Status != EntryVO.EntryStatus.Deleted && entry.Status != EntryVO.EntryStatus.Edited)
+                                 .Where(entry => entry.Status != EntryVO.EntryStatus.Deleted && entry.Status != EntryVO.EntryStatus.Modified)
                                  .Where(entry => entry.Type.TypeKey.Contains("INC_"))
                                  .Where(entry => !excludeKeysRepository.ContainsKey(entry.Type.TypeKey))
                                  .ToList();

@@ -90,7 +90,7 @@ namespace welvolor.dalnetix.Exporter
 
             foreach (EntryVO ed in Diary.Expenses)
             {
-                if (ed.Status == EntryVO.EntryStatus.Voided || ed.Status == EntryVO.EntryStatus.Invalid)
+                if (ed.Status == EntryVO.EntryStatus.Deleted || ed.Status == EntryVO.EntryStatus.Rejected)
                     continue;
 
                 // Once the template rows are used up, a row is inserted and given the same
