@@ -66,6 +66,10 @@ public class OrderDetail_type
   public numericJDE_Type ReturnBasePrice_URAT { get; set; }
 
   public numericJDE_Type TradedDiscount_TRDC { get; set; }
+
+  public string Voucher_date { get; set; }
+
+  public string Voucher_number { get; set; }
 }
 
 [Serializable]
@@ -104,6 +108,22 @@ public class OrderHeader_type
   public string CollectFlag_FRTH { get; set; }
 
   public numericJDE_Type NumberOfDetailLines_EDDL { get; set; }
+
+  public string DistributorCode { get; set; }
+
+  public string Tipo_de_pedido { get; set; }
+
+  public string Nombre_ped_Diferido { get; set; }
+
+  public string Fecha_de_entrega_limite { get; set; }
+
+  public string Posibilidad_de_superar_las_cantidades { get; set; }
+
+  public string Distintos_puntos_de_entrega { get; set; }
+
+  public string NiF_del_Grupo { get; set; }
+
+  public string Pharmacist_name { get; set; }
 
   [XmlElement("OrderDetail")]
   public OrderDetail_type[] OrderDetail { get; set; }

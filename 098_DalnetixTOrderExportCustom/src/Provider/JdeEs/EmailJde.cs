@@ -62,10 +62,10 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
         {
             var message = MailSender.BuildMessage(
                                 from: Sender,
-                                to: SendTo,
+                                sendTo: SendTo,
                                 subject: string.Format(Subject, subjectParameter),
                                 replyTo: ReplyTo,
-                                body: Message,
+                                textBody: Message,
                                 attachment: attachment);
 
 

@@ -785,7 +785,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
         {
             var result = new numericJDE_Type
             {
-                Value = (long?)((value * (decimal)Math.Pow(10, dec)) ?? 0m),
+                Value = (long)((value * (decimal)Math.Pow(10, dec)) ?? 0m),
                 DEC = value != null ? dec.ToString() : "0"
             };
 
