@@ -47,7 +47,7 @@ namespace Welvolor.SalesDataProcessor.Domain
         /// </summary>
         public virtual string GenerateUniquePlaceCode()
         {
-            if (string.IsNullOrWhiteSpace(PlaceName) && string.IsNullOrWhiteSpace(PlaceAddress))
+            if (IsEmpty)
                 throw new ArgumentNullException(nameof(PlaceName));
             var text = string.Join("|", PlaceName, PlaceAddress, PlaceCity, PlacePostalCode);
             return Convert.ToBase64String(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(text)));

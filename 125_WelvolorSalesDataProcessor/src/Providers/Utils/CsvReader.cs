@@ -1,4 +1,6 @@
+using System;
 using System.Data;
+using System.Globalization;
 using System.Data.Common;
 using System.IO;
 using System.Linq;
@@ -9,7 +11,9 @@ namespace Welvolor.SalesDataProcessor.Providers.Utils;
 
 /// <summary>
 /// Opens a delimited text file with a header row as a data reader; the column separator (';', ',',
-/// tab or '|') is the one the header line holds most of, and values may be quoted with '"'.
+/// tab or '|') is the one the header line holds most of, and values may be quoted with '"'. A
+/// column whose values are all numbers reads as double, as converters expect of numeric cells;
+/// the others read as text.
 /// </summary>
 public static class CsvReader
 {
@@ -19,20 +23,29 @@ public static class CsvReader
     {
         var header = File.ReadLines(filename, encoding ?? Encoding.UTF8).FirstOrDefault() ?? string.Empty;
         var separator = Separators.OrderByDescending(s => header.Count(c => c == s)).First();
+        var rows = filename.ParseFile('"', separator, encoding);
         var table = new DataTable();
-        foreach (var row in filename.ParseFile('"', separator, encoding))
+        if (rows.Count > 0)
         {
-            if (table.Columns.Count == 0)
+            foreach (var column in rows[0].Keys)
             {
-                foreach (var column in row.Keys)
-                {
-                    table.Columns.Add(column, typeof(string));
-                }
+                var numeric = rows.All(r => string.IsNullOrWhiteSpace(r[column]) || TryNumber(r[column], out _));
+                table.Columns.Add(column, numeric ? typeof(double) : typeof(string));
             }
+        }
 
-            table.Rows.Add(row.Values.Cast<object>().ToArray());
+        foreach (var row in rows)
+        {
+            table.Rows.Add(table.Columns.Cast<DataColumn>()
+                .Select(c => string.IsNullOrWhiteSpace(row[c.ColumnName]) ? DBNull.Value
+                    : c.DataType == typeof(double) && TryNumber(row[c.ColumnName], out var number) ? number : (object)row[c.ColumnName])
+                .ToArray());
         }
 
         return table.CreateDataReader();
     }
+
+    private static bool TryNumber(string text, out double number)
+        => double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number)
+           || double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out number);
 }

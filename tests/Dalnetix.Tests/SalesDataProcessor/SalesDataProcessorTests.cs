@@ -1,0 +1,86 @@
+using System.Text;
+using Welvolor.SalesDataProcessor.Domain;
+using Welvolor.SalesDataProcessor.Providers.Providers;
+using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
+using Welvolor.SalesDataProcessor.Service;
+using Welvolor.SalesDataProcessor.Service.Providers.Providers.CZ;
+using UkAlliance = Welvolor.SalesDataProcessor.Providers.Providers.UK.Alliance;
+
+namespace Dalnetix.Tests.SalesDataProcessor;
+
+public class SalesDataProcessorTests
+{
+    private static readonly Distributor Distributor = new() { Id = 1, Key = "ALLIANCE_UK" };
+
+    private static InputFileInfo Open(Type converter, string name, string content) => new(new ReportFile
+    {
+        FileType = TypeOfFile.Sales,
+        OriginalFilename = name,
+        Content = Encoding.UTF8.GetBytes(content),
+        DateOfSale = new DateTime(2024, 3, 1),
+        LastDateOfSale = new DateTime(2024, 3, 31),
+        DistributorBranch = new DistributorBranch { ProviderClass = converter.AssemblyQualifiedName, Distributor = Distributor }
+    }, null, null, null);
+
+    [Fact]
+    public void A_distributor_csv_is_read_row_by_row_into_sales_rows()
+    {
+        var info = Open(typeof(UkAlliance), "sales.csv",
+            "Customer Account Name;Product Code;Product Name;Net Qty;Brickname\nBoots;0123;Aspirin;5.0;Leeds\nLloyds;77;Ibalgin;2;York\n");
+
+        var rows = info.Read().Cast<SalesInputRow>().ToList();
+
+        Assert.Equal(2, rows.Count);
+        Assert.Equal(("Boots", "123", "Aspirin", 5, "Leeds"), (rows[0].Info1, rows[0].ProductCode, rows[0].ProductName, rows[0].Quantity, rows[0].Pharmacy.PlaceCity));
+        // Rows without a place code get one made from the pharmacy fields, the same for the same pharmacy.
+        Assert.NotEqual(rows[0].Pharmacy.PlaceCode, rows[1].Pharmacy.PlaceCode);
+        info.Converter.CheckLine(info, rows[1]);
+        Assert.Equal((new DateTime(2024, 3, 1), Distributor), (rows[1].Date, rows[1].Pharmacy.Distributor));
+        Assert.False(info.HasErrors());
+    }
+
+    [Fact]
+    public void A_sales_row_outside_the_files_period_is_refused()
+    {
+        var info = Open(typeof(ApotekaService), "sales.mdb", "");
+        var row = new SalesInputRow { Date = new DateTime(2024, 4, 1) };
+
+        Assert.Throws<ApplicationException>(() => info.Converter.CheckLine(info, row));
+        row.Date = new DateTime(2024, 3, 31);
+        info.Converter.CheckLine(info, row);
+        Assert.Same(Distributor, row.Pharmacy.Distributor);
+    }
+
+    [Theory]
+    [InlineData(PeriodType.Weekly, "2024-03-04", "2024-03-10", true)]
+    [InlineData(PeriodType.Weekly, "2024-03-04", "2024-03-11", false)]
+    [InlineData(PeriodType.TwoWeeks, "2024-03-04", "2024-03-17", true)]
+    [InlineData(PeriodType.HalfMonthly, "2024-03-01", "2024-03-16", true)]
+    [InlineData(PeriodType.HalfMonthly, "2024-03-01", "2024-03-17", false)]
+    [InlineData(PeriodType.TenDays, "2024-03-10", "2024-03-09", false)]
+    [InlineData(PeriodType.Monthly, "2024-03-01", "2024-03-31", true)]
+    [InlineData(PeriodType.Daily, "2024-03-01", "2024-03-02", false)]
+    public void Sale_dates_must_fall_in_the_period_the_branch_reports_for(PeriodType period, string file, string sale, bool valid)
+        => Assert.Equal(valid, Probe.Valid(period, DateTime.Parse(file), DateTime.Parse(sale)));
+
+    [Fact]
+    public void Mail_subjects_are_matched_by_the_branch_pattern_and_product_codes_by_name()
+    {
+        var branch = new DistributorBranch { EmailSubject = @"^Prodeje \d{4}" };
+        Assert.True(CommonDao.MatchMailSubject(branch, "Prodeje 2024 brezen"));
+        Assert.False(CommonDao.MatchMailSubject(branch, "Re: Prodeje 2024"));
+        Assert.False(CommonDao.MatchMailSubject(new DistributorBranch(), "Prodeje 2024"));
+
+        var row = new SalesInputRow { ProductName = "Aspirin 100" };
+        Assert.Equal(row.GenerateUniqueProductCode(), new SalesInputRow { ProductName = "Aspirin 100" }.GenerateUniqueProductCode());
+        row.IsRabat = true;
+        Assert.Equal("RABAT", row.Info2);
+        Assert.Equal("[VOLUME_5000]", SalesChecker.TranslateFieldName("Revenue", true));
+        Assert.Throws<ApplicationException>(() => SalesChecker.TranslateFieldName("Price", false));
+    }
+
+    private sealed class Probe : InputFileConverterProvider
+    {
+        public static bool Valid(PeriodType period, DateTime file, DateTime sale) => IsDateValid(period, file, sale);
+    }
+}

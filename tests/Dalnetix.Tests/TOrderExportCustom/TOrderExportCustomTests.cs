@@ -1,0 +1,72 @@
+using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.Tests.Fakes;
+using Dalnetix.TOrder.Export.Contract;
+using Dalnetix.TOrder.Export.Custom.Dto;
+using Dalnetix.TOrder.Export.Custom.Middleware;
+using Dalnetix.TOrder.Export.Custom.Middleware.Helios.Models;
+using Dalnetix.TOrder.Service.Contract.Dto;
+using EServer.Utils;
+using Newtonsoft.Json.Linq;
+
+namespace Dalnetix.Tests.TOrderExportCustom;
+
+public class TOrderExportCustomTests
+{
+    private static IExportProvider Provider(string name) => Fake.Of<IExportProvider>(("get_Name", _ => name));
+
+    [Fact]
+    public void Orders_go_to_the_most_specific_mapping_and_checking_providers_always_run()
+    {
+        Guid template = Guid.NewGuid(), distributor = Guid.NewGuid(), state = Guid.NewGuid();
+        IExportProvider both = Provider("both"), byTemplate = Provider("template"), byDistributor = Provider("distributor"),
+            fallback = Provider("default"), forState = Provider("state"), checker = Provider("checker");
+        var map = new Map
+        {
+            Mapping =
+            [
+                new ProviderMappingDefinition { Provider = fallback },
+                new ProviderMappingDefinition { Provider = byDistributor, DistributorIds = [distributor] },
+                new ProviderMappingDefinition { Provider = byTemplate, TemplateIds = [template] },
+                new ProviderMappingDefinition { Provider = both, TemplateIds = [template], DistributorIds = [distributor] },
+                new ProviderMappingDefinition { Provider = forState, StateIds = [state] },
+                new ProviderMappingDefinition { Provider = checker, StateIds = [Guid.NewGuid()], WillRunCheckEvenWithoutOrders = true },
+            ]
+        };
+        TransferOrderDto Order(Guid? t, Guid? d, Guid s) => new() { TemplateId = t ?? Guid.NewGuid(), DistributorId = d, State = new DramerexTypeDto { Id = s } };
+
+        var result = map.MapToProviders([Order(template, distributor, Guid.Empty), Order(template, null, Guid.Empty), Order(null, distributor, Guid.Empty),
+            Order(null, null, Guid.Empty), Order(template, distributor, state)]);
+
+        Assert.Equal(["both", "template", "distributor", "default", "state", "checker"], result.Keys.Select(p => p.Name));
+        Assert.All(result.Where(r => r.Key != checker), r => Assert.Single(r.Value));
+        Assert.Empty(result[checker]);
+    }
+
+    [Fact]
+    public void A_Helios_browse_answer_becomes_one_row_per_record()
+    {
+        var table = new JObject
+        {
+            ["fieldcount"] = 7,
+            ["recordcount"] = 2,
+            ["rows"] = new JArray(Row("10", "OBJ-1f", "Direct"), Row("11", "OBJ-2", "Transfer"))
+        };
+        var answer = new JObject
+        {
+            ["result"] = new JArray(new JObject
+            {
+                ["type"] = "HeliosResultTypes.ResultBrowse.THeliosResultBrowse",
+                ["fields"] = new JObject { ["Result"] = new JObject { ["fields"] = new JObject { ["QueryBrowse"] = new JObject { ["table"] = table } } } }
+            })
+        };
+
+        var orders = EServerUtils.HReturnList(answer).Select(HeliosOrder.Convert).ToList();
+
+        Assert.Equal([("10", "OBJ-1f", "Direct"), ("11", "OBJ-2", "Transfer")], orders.Select(o => (o.ID, o.Code, o.TemplateName)));
+        Assert.Empty(EServerUtils.HReturnList(new JObject()));
+    }
+
+    private static JArray Row(string id, string code, string template)
+        => new(new[] { ("ID", id), ("Code", code), ("Text1", template), ("IDSklad", "1"), ("RadaDokladu", "OBJ"), ("CisloOrg", "5"), ("MistoUrceni", "") }
+            .Select(c => new JObject { ["FieldName"] = c.Item1, ["Value"] = c.Item2 }));
+}
