@@ -21,7 +21,7 @@ namespace Infragistics.Win.UltraWinGrid
     public enum CardScrollbars { Default, None }
     public enum CellClickAction { Default, CellSelect, Edit, EditAndSelectText, RowSelect }
     public enum ColumnAutoSizeMode { Default, AllRowsInBand }
-    public enum ColumnStyle { Default, Button, CheckBox, Date, Double, DoublePositive, DropDown, DropDownList, DropDownValidate, Edit, Integer, IntegerNonNegative, Time }
+    public enum ColumnStyle { Default, Button, CheckBox, Date, Double, DoublePositive, DropDown, DropDownList, DropDownValidate, Edit, Integer, IntegerNonNegative, Time, URL }
     public enum DataErrorSource { Unknown, CellUpdate }
     public enum ErrorType { Generic, Data }
     public enum GroupBySummaryDisplayStyle { Default, SummaryCellsAlwaysBelowDescription }

@@ -257,13 +257,13 @@ namespace TelsaVio.Client.Win.Base.Services
                         // fail to convert; other value types are left as they are.
                         switch (lDynFldItemVo.ValueType)
                         {
-                            case TelsaVio.Core.Values.DynFldItemVO.DynFldValueType.Numeric_Int:
+                            case TelsaVio.Core.Values.DynFldItemVO.DynFldValueType.WholeNumber:
                                 lLocalValue = changeColumnType(dc, -1);
                                 break;
-                            case TelsaVio.Core.Values.DynFldItemVO.DynFldValueType.Numeric_Real:
+                            case TelsaVio.Core.Values.DynFldItemVO.DynFldValueType.DecimalNumber:
                                 lLocalValue = ChangeColumnTypeWithConvert(dc, -1d);
                                 break;
-                            case TelsaVio.Core.Values.DynFldItemVO.DynFldValueType.DateTime:
+                            case TelsaVio.Core.Values.DynFldItemVO.DynFldValueType.Date:
                                 lLocalValue = changeColumnType(dc, new DateTime(1970,1,1));
                                 break;
                             default:

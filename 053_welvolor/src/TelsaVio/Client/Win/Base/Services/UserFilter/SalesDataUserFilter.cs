@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using Dalnetix.Common.Service.Contract.Dto.SalesData;
-using TelsaVio.Core.Values.VOserialization;
 
 namespace TelsaVio.Client.Win.Base.Services.UserFilter
 {

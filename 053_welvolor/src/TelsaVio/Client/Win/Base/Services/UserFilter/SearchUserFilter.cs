@@ -8,15 +8,11 @@ using welvolor.dalnetix.Core.Objects;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values.SearchObjects;
-using TelsaVio.Core.Values.AsAccount;
 
-using welvolor.dalnetix.Core.Values.MarketingCampaign;
 using System.Security.Cryptography;
-using TelsaVio.Core.Values.TransferOrders;
 using welvolor.dalnetix.Core.Values.TransferOrders;
 using Welvolor.StateMachine;
 using welvolor.dalnetix.Core.Values.StateMachine;
-using welvolor.dalnetix.Core.Values.MailMerge;
 using System.Xml.Serialization;
 using welvolor.dalnetix.Core.Values.ModuleSettings;
 using welvolor.dalnetix.Core.Values.SearchObjects;

@@ -11,7 +11,6 @@ using welvolor.dalnetix.Core.Objects.StateMachine;
 using Welvolor.StateMachine;
 
 using welvolor.dalnetix.Core.Values.StateMachine;
-using welvolor.dalnetix.Core.Values.ReportWizard;
 using welvolor.dalnetix.Core.Values.ModuleSettings;
 using Serilog;
 

@@ -127,8 +127,8 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
 
                     foreach (ExportDataSettings.ExportGridRestriction egr in options.ExportGridRestrictions)
                     {
-                        if (egr.RestrictionType == ExportDataSettings.ExportGridRestrictionType.MinLenght ||
-                            egr.RestrictionType == ExportDataSettings.ExportGridRestrictionType.MaxLenght)
+                        if (egr.RestrictionType == ExportDataSettings.ExportGridRestrictionType.MaxSizeTakeFirst ||
+                            egr.RestrictionType == ExportDataSettings.ExportGridRestrictionType.MaxSizeTakeLast)
                         {
                             if (ug.DisplayLayout.Bands.Count > 0 && ug.DisplayLayout.Bands[0].Columns.Exists(egr.GridColumnKey))
                             {
@@ -142,12 +142,12 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
                                     // keeps "ABC", MaxLenght keeps "CDE".
                                     if (length > (int)egr.Value)
                                     {
-                                        if (egr.RestrictionType == ExportDataSettings.ExportGridRestrictionType.MinLenght)
+                                        if (egr.RestrictionType == ExportDataSettings.ExportGridRestrictionType.MaxSizeTakeFirst)
                                         {
                                             cell.Value = cell.Value.ToString().Substring(0, (int)egr.Value);
                                         }
 
-                                        if (egr.RestrictionType == ExportDataSettings.ExportGridRestrictionType.MaxLenght)
+                                        if (egr.RestrictionType == ExportDataSettings.ExportGridRestrictionType.MaxSizeTakeLast)
                                         {
                                             cell.Value = cell.Value.ToString().Substring(length - (int)egr.Value, (int)egr.Value);
                                         }

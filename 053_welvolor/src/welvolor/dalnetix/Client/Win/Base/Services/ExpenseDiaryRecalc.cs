@@ -4,7 +4,6 @@ using TelsaVio.Client.Win.Base.Services;
 using Dalnetix.ModuleSettings;
 using dalnetix.Core.Objects.Tracking;
 using dalnetix.Core.Values.Tracking;
-using dalnetix.Core.Values;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
 
 namespace welvolor.dalnetix.Client.Win.Base.Services

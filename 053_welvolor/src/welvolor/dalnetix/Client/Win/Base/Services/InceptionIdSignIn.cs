@@ -74,9 +74,9 @@ public static partial class InceptionIdSignIn
         try
         {
             var result = await client.LoginAsync(
-                enrollmentCode: enrollmentCode,
+                tenant: enrollmentCode,
                 loginHint: loginHint,
-                cancellationToken: cancellationToken,
+                ct: cancellationToken,
                 switchAccount: switchAccount).ConfigureAwait(false);
 
             if (result.IsError)

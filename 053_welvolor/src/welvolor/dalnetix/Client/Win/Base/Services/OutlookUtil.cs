@@ -9,7 +9,6 @@ using System.Text;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.Base.Presentation;
 using welvolor.dalnetix.Core.Values;
 using Serilog;
 
