@@ -104,11 +104,11 @@ namespace TelsaVio.Client.Win.Base
         {
             switch (e.FormType)
             {
-                case GuiRequestor.FormTypes.MainPage:
+                case GuiRequestor.FormTypes.HomePageFRM:
                     fdispHomePage();
                     break;
 
-                case GuiRequestor.FormTypes.OrgStructure:
+                case GuiRequestor.FormTypes.OrgStructureFRM:
                     await fdispOrgStructure((object[])e.Parameters);
                     break;
 
@@ -128,59 +128,59 @@ namespace TelsaVio.Client.Win.Base
                         break;
                     }
 
-                case GuiRequestor.FormTypes.Planner:
+                case GuiRequestor.FormTypes.PlannerFRM:
                     await fdispPlanner((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.PlanEventMulti:
+                case GuiRequestor.FormTypes.PlanEventMultiFRM:
                     fdispPlanEventMulti((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.PersonDetail:
+                case GuiRequestor.FormTypes.PersonDetailFRM:
                     fdispPersonDetail((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.InstitutionDetail:
+                case GuiRequestor.FormTypes.InstitutionDetailFRM:
                     fdispInstitutionDetail((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.InstitutionUnitDetail:
+                case GuiRequestor.FormTypes.InstitutionUnitDetailFRM:
                     fdispInstitutionUnitDetail((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.DynamicFieldDetail:
+                case GuiRequestor.FormTypes.DynamicFieldsFRM:
                     this.fdispWpfDialog<DynamicFieldView>((object[])e.Parameters, false, false, new System.Windows.Size(1100, 720));
                     break;
 
-                case GuiRequestor.FormTypes.ActReport:
+                case GuiRequestor.FormTypes.ActivityReportFRM:
                     fdispActivityReport((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.PlanGeneralEvent:
+                case GuiRequestor.FormTypes.PlanGeneralEventFRM:
                     fdispPlanGeneralEvent((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.CloseDay:
+                case GuiRequestor.FormTypes.CloseDayFRM:
                     fdispCloseDay((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.Admin:
+                case GuiRequestor.FormTypes.AdminFRM:
                     fdispAdmin((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.About:
+                case GuiRequestor.FormTypes.AboutFRM:
                     fdispAbout();
                     break;
 
-                case GuiRequestor.FormTypes.SupportFRM:
+                case GuiRequestor.FormTypes.Support:
                     this.fdispWpfDialog<SupportFRM>((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.PlanEventMultiDay:
+                case GuiRequestor.FormTypes.PlanEventMultiDayFRM:
                     fdispPlanEventMultiDay((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.PlanEventMultiDoubleVisit:
+                case GuiRequestor.FormTypes.PlanEventMultiDoubleVisitFRM:
                     fdispPlanEventMultiDoubleVisit((object[])e.Parameters);
                     break;
 
@@ -196,7 +196,7 @@ namespace TelsaVio.Client.Win.Base
                     await fdispFinance_Contract_ContractFRM((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.Finance_ExportedContractsFRM:
+                case GuiRequestor.FormTypes.ExportedContractsFRM:
                     fdispExportedContractsFRM((object[])e.Parameters);
                     break;
 
@@ -204,27 +204,27 @@ namespace TelsaVio.Client.Win.Base
                     fdispMarkTopClients((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.ProfilesMultiEditor:
+                case GuiRequestor.FormTypes.ProfilesMultiEditorFRM:
                     fdispProfilesMultiEditor((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.ProfileSelector:
+                case GuiRequestor.FormTypes.ProfileSelectorFRM:
                     fdispProfileSelector((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.Finance_SalesDataMainFRM:
+                case GuiRequestor.FormTypes.SalesData_MainFRM:
                     fdispSalesDataMain();
                     break;
 
-                case GuiRequestor.FormTypes.UpdateRequestListFRM:
+                case GuiRequestor.FormTypes.UpdateRequestsFRM:
                     fdispUpdateRequests((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.TMListFRM:
+                case GuiRequestor.FormTypes.TeritoryManagementFRM:
                     fdispTeritoryManagement((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.TMTransferReportFRM:
+                case GuiRequestor.FormTypes.TeritoryManagementReportFRM:
                     fdispTeritoryManagementReport((object[])e.Parameters);
                     break;
 
@@ -232,7 +232,7 @@ namespace TelsaVio.Client.Win.Base
                     fdispRSReportManager((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.CustomReportsFRM:
+                case GuiRequestor.FormTypes.CustomReport:
                     // Parameters is searched for a CustomReports value. If there is none, or
                     // Parameters is null, clkToo stays null and the parameters are passed on
                     // unchanged.
@@ -326,7 +326,7 @@ namespace TelsaVio.Client.Win.Base
                     this.fdispDialog<GridConfigFRM>((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.ContactInfoEditFRM:
+                case GuiRequestor.FormTypes.ContactInfoEdit:
                     this.ShowWpfDialog<ContactInfoEditViewModel>((object[])e.Parameters);
                     break;
                     
@@ -334,7 +334,7 @@ namespace TelsaVio.Client.Win.Base
                     this.fdispWpf<EventManagementView>((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.SyncView:
+                case GuiRequestor.FormTypes.SynchronizatorFRM:
                     fdispSyncView((object[])e.Parameters);
                     break;
 
@@ -352,20 +352,20 @@ namespace TelsaVio.Client.Win.Base
                 case GuiRequestor.FormTypes.ClmPresentationNewFRM:
                     this.fdispDialog<ClmPresentationNewFRM>((object[])e.Parameters);
                     break;
-                case GuiRequestor.FormTypes.CallCenter:
+                case GuiRequestor.FormTypes.CallCenterDashboard:
                     this.fdispWpf<CallCenterDashboard>((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.BudgetAnalyzerView:
+                case GuiRequestor.FormTypes.BudgetAnalysis:
                     this.fdispWpf<BudgetAnalysis>((object[])e.Parameters);
                     break;
-                case GuiRequestor.FormTypes.BudgetPortfolioView:
+                case GuiRequestor.FormTypes.PortfolioManager:
                     this.fdispWpf<PortfolioManager>((object[])e.Parameters);
                     break;
-                case GuiRequestor.FormTypes.BudgetOfferView:
+                case GuiRequestor.FormTypes.Offers:
                     this.fdispWpf<Offers>((object[])e.Parameters);
                     break;
-                case GuiRequestor.FormTypes.Consulting:
+                case GuiRequestor.FormTypes.ConsultingModule:
                     DisplayConsultingModule((object[])e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.ProductBatch:
@@ -376,7 +376,7 @@ namespace TelsaVio.Client.Win.Base
                     this.fdispWpfDialog<PersonOnlineEdit>((object[])e.Parameters);
                     break;
                     
-                case GuiRequestor.FormTypes.PersonOnlineEditSYTEVIA:
+                case GuiRequestor.FormTypes.SyteviaPersonOnlineEdit:
                     this.fdispWpfDialog<SyteviaPersonEdit>((object[])e.Parameters);
                     break;
 
@@ -384,20 +384,20 @@ namespace TelsaVio.Client.Win.Base
                     this.fdispWpfDialog<PersonOnlineEditCallCenter>((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.GrossToNetListModule:
+                case GuiRequestor.FormTypes.GrossToNetListFRM:
                     this.fdispModule<GrossToNetListModule>((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.FormTypes.GrossToNetDetailDialog:
+                case GuiRequestor.FormTypes.GrossToNetDetail:
                     fdispGrossToNetDetailDialog((object[])e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.ListSelector:
                     this.fdispWpfDialog<ListSelector>((object[])e.Parameters);
                     break;
-                case GuiRequestor.FormTypes.IssueListModule:
+                case GuiRequestor.FormTypes.IssueListFRM:
                     this.fdispModule<IssueListModule>((object[])e.Parameters);
                     break;
-                case GuiRequestor.FormTypes.IssueDetailDialog:
+                case GuiRequestor.FormTypes.IssueDetail:
                     fdispIssueDetailDialog((object[])e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.CertificateSelector:
@@ -409,7 +409,7 @@ namespace TelsaVio.Client.Win.Base
 
                 // The dictionary works in both directions. LoginName goes in, and PasswordHash is
                 // read back after fdispChangePassword completes.
-                case GuiRequestor.FormTypes.ChangePasswordFRM:
+                case GuiRequestor.FormTypes.PasswordChange:
                     var dict = new Dictionary<string, object>();
                     // A null Parameters throws here, because Length is read without a null check.
                     // An empty array simply opens the dialog with no login name.
@@ -426,15 +426,15 @@ namespace TelsaVio.Client.Win.Base
                     }
                     break;
 
-                case GuiRequestor.FormTypes.DeliveriesListFRM:
+                case GuiRequestor.FormTypes.DeliveriesList:
                     this.fdispWpfDialog<DeliveriesList>((object[])e.Parameters, true);
                     break;
 
-                case GuiRequestor.FormTypes.VoucherDetailFRM:
+                case GuiRequestor.FormTypes.TransferOrderVoucherDetail:
                     this.fdispWpfDialog<VoucherDetail>((object[])e.Parameters, true);
                     break;
                     
-                case GuiRequestor.FormTypes.MultiAssessmentCreatorFRM:
+                case GuiRequestor.FormTypes.G2NDiscountMultiAssessment:
                     this.fdispWpfDialog<MultiAssessmentCreator>((object[])e.Parameters, true);
                     break;
 
@@ -442,12 +442,12 @@ namespace TelsaVio.Client.Win.Base
                 // "loginName". A missing key throws KeyNotFoundException. The outcome is written
                 // into the same dictionary under "result", so the caller reads it after the event
                 // returns.
-                case GuiRequestor.FormTypes.Reauthenticate:
+                case GuiRequestor.FormTypes.ShowLoginFrm:
                     Dictionary<string, object> value = ((object[])e.Parameters)[0] as Dictionary<string, object>;
                     value["result"]= ShowReauthenticateWindow(value["loginName"]?.ToString());
                     break;
 
-                case GuiRequestor.FormTypes.ShowMessageBox:
+                case GuiRequestor.FormTypes.StyledMessageBox:
                     // The first parameter must be a dictionary with the keys "caption", "text",
                     // "button" and "image". A missing key throws. "button" and "image" must hold
                     // values of the matching StyledMessageBoxFRM enum types, or the unboxing casts

@@ -142,10 +142,10 @@ namespace TelsaVio.Client.Win.Base
                         GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ShowEFormDetails, eformReferenceVo, param);
                         break;
                     case "person":
-                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Person, new PersonVO(new Guid(id)));
+                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, new PersonVO(new Guid(id)));
                         break;
                     case "institution":
-                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Institution, new InstitutionVO(new Guid(id)));
+                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, new InstitutionVO(new Guid(id)));
                         break;
                     case "order":
                         var instanceVo = new TOtemplateInstanceBO(new TOtemplateInstanceVO(new Guid(id)));
@@ -165,7 +165,7 @@ namespace TelsaVio.Client.Win.Base
                                     instanceVo.ParentInstanceBO.Values.Date, setting.HighlightTopProducts, setting.HighlightTopProductsCount, instanceVo.ParentInstanceBO.Values.Institution);
                         }
 
-                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.OrderDetails, instanceVo);
+                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderDetailFRM, instanceVo);
                         break;
                     case "attachment":
                         // The GUID text is used as the file name when the server reports no file

@@ -155,13 +155,13 @@ namespace TelsaVio.Client.Win.Base
 			switch (descriptor.Key)
 			{
 				case "PersonDetailFRM":
-					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetail, new PersonBO(id));
+					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, new PersonBO(id));
 					break;
 				case "InstitutionDetailFRM":
-					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetail, new InstitutionBO(id));
+					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, new InstitutionBO(id));
 					break;
 				case "InstitutionUnitDetailFRM":
-					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionUnitDetail, new InstitutionUnitBO(id));
+					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionUnitDetailFRM, new InstitutionUnitBO(id));
 					break;
 			}
 		}
@@ -220,49 +220,49 @@ namespace TelsaVio.Client.Win.Base
 
 		private IEnumerable<NavItemViewModel> BuildNavigation()
 		{
-			yield return Show("mnuHome_HomePage", "Home Page", GuiRequestor.FormTypes.HomePage, Keys.Control | Keys.Shift | Keys.H);
+			yield return Show("mnuHome_HomePage", "Home Page", GuiRequestor.FormTypes.HomePageFRM, Keys.Control | Keys.Shift | Keys.H);
 
 			yield return NavItemViewModel.Group("grpCustomers", SharedStrings.Resources.Strings.Shell_GroupCustomers,
-				Role(SectionType.MainSearch, ActionType.ViewPanel) ? Show("mnuCatalogs_Search", "Search", GuiRequestor.FormTypes.MainSearch, Keys.F3) : null,
-				Role(SectionType.TM, ActionType.ViewPanel) ? Show("mnuCatalogs_TM", "Territory Management", GuiRequestor.FormTypes.TMSearch) : null,
-				Role(SectionType.OrgStructure, ActionType.ViewPanel) ? Show("mnuCatalogs_OrgStructure", "Organization Structure", GuiRequestor.FormTypes.OrgStructure) : null,
+				Role(SectionType.MainSearch, ActionType.ViewPanel) ? Show("mnuCatalogs_Search", "Search", GuiRequestor.FormTypes.MainSearchFRM, Keys.F3) : null,
+				Role(SectionType.TM, ActionType.ViewPanel) ? Show("mnuCatalogs_TM", "Territory Management", GuiRequestor.FormTypes.TeritoryManagementFRM) : null,
+				Role(SectionType.OrgStructure, ActionType.ViewPanel) ? Show("mnuCatalogs_OrgStructure", "Organization Structure", GuiRequestor.FormTypes.OrgStructureFRM) : null,
 				Role(SectionType.Media, ActionType.ViewPanel) ? Leaf("mnu_Media", SharedStrings.Resources.Strings.capMedia, () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Media), caption: SharedStrings.Resources.Strings.capMedia) : null);
 
 			yield return NavItemViewModel.Group("grpPlanning", SharedStrings.Resources.Strings.Shell_GroupPlanning,
-				Role(SectionType.Planner, ActionType.ViewPanel) ? Show("mnuPlanning", "Planning", GuiRequestor.FormTypes.Planner, Keys.Control | Keys.P) : null,
+				Role(SectionType.Planner, ActionType.ViewPanel) ? Show("mnuPlanning", "Planning", GuiRequestor.FormTypes.PlannerFRM, Keys.Control | Keys.P) : null,
 				Role(SectionType.EventManagement, ActionType.ViewPanel) ? Leaf("mnuEventManagement", "Event Management", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.EventManagement, ImageListFRM.GetIcon(ImageListFRM.Icons.EventManagement), SharedStringsHelper.Text("EventManagement", "Event Management"))) : null,
 				Role(SectionType.CallCenter, ActionType.ViewPanel) ? Leaf("mnuCallCenter", "Call Center", _host.ToggleCallCenterDesk, caption: SharedStringsHelper.Text("CallCenter", "Call Center")) : null);
 
 			yield return NavItemViewModel.Group("grpSales", SharedStrings.Resources.Strings.Shell_GroupSales,
-				Role(SectionType.SalesData, ActionType.ViewPanel) ? Show("mnuSalesData", "SalesData", GuiRequestor.FormTypes.SalesDataSearch) : null,
-				Role(SectionType.Productprice, ActionType.ViewPanel) ? Show("mnuCatalogs_ProductPrice", "Product Price", GuiRequestor.FormTypes.SalesDataProductList) : null,
-				Role(SectionType.TransferOrder, ActionType.ViewPanel) ? Leaf("mnuTransferOrders", null, () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderManagement), caption: SharedStringsHelper.Text("TransferOrders", "Transfer Orders")) : null,
-				Role(SectionType.GrossToNet, ActionType.ViewPanel) ? Leaf("mnuGrossToNet", null, () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.GrossToNetManagement), caption: SharedStringsHelper.Text("GrossToNet", "Gross To Net")) : null,
-				Role(SectionType.Issue, ActionType.ViewPanel) ? Leaf("mnuIssues", null, () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.IssueManagement), caption: SharedStringsHelper.Text("mnu_Issues", "Issues")) : null);
+				Role(SectionType.SalesData, ActionType.ViewPanel) ? Show("mnuSalesData", "SalesData", GuiRequestor.FormTypes.SalesData_MainFRM) : null,
+				Role(SectionType.Productprice, ActionType.ViewPanel) ? Show("mnuCatalogs_ProductPrice", "Product Price", GuiRequestor.FormTypes.SalesDataProductPriceListFRM) : null,
+				Role(SectionType.TransferOrder, ActionType.ViewPanel) ? Leaf("mnuTransferOrders", null, () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderListFRM), caption: SharedStringsHelper.Text("TransferOrders", "Transfer Orders")) : null,
+				Role(SectionType.GrossToNet, ActionType.ViewPanel) ? Leaf("mnuGrossToNet", null, () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.GrossToNetListFRM), caption: SharedStringsHelper.Text("GrossToNet", "Gross To Net")) : null,
+				Role(SectionType.Issue, ActionType.ViewPanel) ? Leaf("mnuIssues", null, () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.IssueListFRM), caption: SharedStringsHelper.Text("mnu_Issues", "Issues")) : null);
 
 			yield return NavItemViewModel.Group("grpFinance", SharedStrings.Resources.Strings.Shell_GroupFinance,
-				Role(SectionType.ExpenseDiary, ActionType.ViewPanel) ? Show("mnuFinance_ExpDiary", "Expense Diary", GuiRequestor.FormTypes.ExpenseDiaryList) : null,
-				AppSession.Instance.HasRightsForContracts() ? Show("mnuFinance_Contracts", "Contracts", GuiRequestor.FormTypes.ContractList) : null);
+				Role(SectionType.ExpenseDiary, ActionType.ViewPanel) ? Show("mnuFinance_ExpDiary", "Expense Diary", GuiRequestor.FormTypes.Finance_ExpenseDiary_EntryFRM) : null,
+				AppSession.Instance.HasRightsForContracts() ? Show("mnuFinance_Contracts", "Contracts", GuiRequestor.FormTypes.Finance_Contract_ContractListFRM) : null);
 
 			yield return NavItemViewModel.Group("grpLogistics", SharedStrings.Resources.Strings.Shell_GroupLogistics,
-				Role(SectionType.Warehouse, ActionType.ViewPanel) ? Show("mnuWarehouse_Main", "Warehouse", GuiRequestor.FormTypes.Warehouse) : null,
+				Role(SectionType.Warehouse, ActionType.ViewPanel) ? Show("mnuWarehouse_Main", "Warehouse", GuiRequestor.FormTypes.WarehouseFRM) : null,
 				Role(SectionType.TrackingSystem, ActionType.ViewPanel) ? Leaf("mnuTrackingSystem", null, ShowTrackingSystem, caption: SharedStringsHelper.Text("txtTrackingSystem", "Tracking System")) : null);
 
 			yield return NavItemViewModel.Group("grpChangeRequests", Caption("mnuSync_UpdateRequests", "My Update Requests"),
-				Leaf("mnuSync_UpdateRequests", "My Update Requests", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequestsBrowser,
+				Leaf("mnuSync_UpdateRequests", "My Update Requests", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequestsFRM,
 					null, UpdateRequestManagerBO.getListForOwner(AppSession.Instance.DataOwnerUser.Values), false)),
-				Role(SectionType.PersonProperties, ActionType.UpdatePropertiesOnline) ? Leaf("mnuSync_PersonOnlineEdit", "Edit Person Online", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonOnlineChange)) : null,
-				Role(SectionType.PersonProperties, ActionType.UpdateSYTEVIAPropertiesOnline) ? Leaf("mnuSync_SyteviaPersonOnlineEdit", "Edit Person Online", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SYTEVIAPersonOnlineChange)) : null);
+				Role(SectionType.PersonProperties, ActionType.UpdatePropertiesOnline) ? Leaf("mnuSync_PersonOnlineEdit", "Edit Person Online", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonOnlineEdit)) : null,
+				Role(SectionType.PersonProperties, ActionType.UpdateSYTEVIAPropertiesOnline) ? Leaf("mnuSync_SyteviaPersonOnlineEdit", "Edit Person Online", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SyteviaPersonOnlineEdit)) : null);
 
 			var reportManager = AppSession.Instance.ReportManager;
 			var culture = LocalizationHelper.Instance.Culture;
 			yield return NavItemViewModel.Group("grpReports", SharedStrings.Resources.Strings.Shell_GroupReports,
-				Role(SectionType.Statistics, ActionType.ViewPanel) ? Show("mnuReports_Manager", "Reports Manager", GuiRequestor.FormTypes.ReportManager, parameters: new object[] { reportManager, culture }) : null,
-				Role(SectionType.TM, ActionType.ViewReport) ? Show("mnuReports_TM_Report", "Teritory Management Report", GuiRequestor.FormTypes.TMReport) : null,
+				Role(SectionType.Statistics, ActionType.ViewPanel) ? Show("mnuReports_Manager", "Reports Manager", GuiRequestor.FormTypes.RSReportManagerFRM, parameters: new object[] { reportManager, culture }) : null,
+				Role(SectionType.TM, ActionType.ViewReport) ? Show("mnuReports_TM_Report", "Teritory Management Report", GuiRequestor.FormTypes.TeritoryManagementReportFRM) : null,
 				Role(SectionType.CallCenter, ActionType.ViewReport) ? Show("mnuReport_CallCenter", "Call Center Dashboard", GuiRequestor.FormTypes.CallCenterDashboard, parameters: new object[] { SharedStringsHelper.Text("mnuReport_CallCenter", "Call Center dashboard") }) : null,
-				Role(SectionType.ExpenseDiary, ActionType.ViewReport) ? Show("mnuReports_ExpenseDiary", "Expense Diary Analysis", GuiRequestor.FormTypes.ReportManager, parameters: new object[] { reportManager, culture, "ApplicationType.WinClient,SectionType.ExpenseDiary,ActionType.ViewReport" }) : null,
-				Role(SectionType.Planner, ActionType.ViewReport) ? Show("mnuReports_Planner", "Planner Analysis", GuiRequestor.FormTypes.ReportManager, parameters: new object[] { reportManager, culture, "ApplicationType.WinClient,SectionType.Planner,ActionType.ViewReport" }) : null,
-				Role(SectionType.Warehouse, ActionType.ViewReport) ? Show("mnuReports_Warehouse", "Warehouse Analysis", GuiRequestor.FormTypes.CustomReportView, parameters: new object[] { CustomReports.WarehouseOverview }) : null);
+				Role(SectionType.ExpenseDiary, ActionType.ViewReport) ? Show("mnuReports_ExpenseDiary", "Expense Diary Analysis", GuiRequestor.FormTypes.RSReportManagerFRM, parameters: new object[] { reportManager, culture, "ApplicationType.WinClient,SectionType.ExpenseDiary,ActionType.ViewReport" }) : null,
+				Role(SectionType.Planner, ActionType.ViewReport) ? Show("mnuReports_Planner", "Planner Analysis", GuiRequestor.FormTypes.RSReportManagerFRM, parameters: new object[] { reportManager, culture, "ApplicationType.WinClient,SectionType.Planner,ActionType.ViewReport" }) : null,
+				Role(SectionType.Warehouse, ActionType.ViewReport) ? Show("mnuReports_Warehouse", "Warehouse Analysis", GuiRequestor.FormTypes.CustomReport, parameters: new object[] { CustomReports.WarehouseOverview }) : null);
 
 			yield return BuildLinks();
 		}
@@ -311,9 +311,9 @@ namespace TelsaVio.Client.Win.Base
 				yield return NavItemViewModel.Submenu("mnuTools_Culture", SharedStrings.Resources.Strings.Shell_Language, cultures);
 			}
 			if (Role(SectionType.GlobalTools, ActionType.UpdateOwn) && AppSession.Instance.PasswordLoginEnabled)
-				yield return Leaf("mnuTools_ChangePassword", "Change Password", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ChangePassword, AppSession.Instance.DataOwnerUser.Values.LoginName));
+				yield return Leaf("mnuTools_ChangePassword", "Change Password", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PasswordChange, AppSession.Instance.DataOwnerUser.Values.LoginName));
 			if (Role(SectionType.GlobalTools, ActionType.UseAdministratorTools))
-				yield return Leaf("mnuTools_Admin", "System Administration", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.AdministratorTools));
+				yield return Leaf("mnuTools_Admin", "System Administration", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.AdminFRM));
 			var profiles = AppSession.Instance.GetModuleSetting<ProfilesModuleSetting>();
 			yield return NavItemViewModel.Submenu("mnuService", SharedStrings.Resources.Strings.Shell_Service,
 				profiles.UseDynamicCalculatedProfiles
@@ -330,12 +330,12 @@ namespace TelsaVio.Client.Win.Base
 					}));
 
 			if (HasSupportInformation())
-				yield return Leaf("mnuTools_Support", "Support", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SupportContactInformation));
+				yield return Leaf("mnuTools_Support", "Support", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Support));
 			if (Role(SectionType.RemoteSupport, ActionType.UsePassword))
 				yield return Leaf("mnuSync_RemoteSupport", "Remote Support", StartAnyDesk);
 			else
 				RemoveAnyDesk();
-			yield return Leaf("mnuTools_About", "About", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.About));
+			yield return Leaf("mnuTools_About", "About", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.AboutFRM));
 			yield return Leaf("mnuTools_Logout", "Log Out", () =>
 			{
 				if (!ConfirmLogout())
@@ -350,16 +350,16 @@ namespace TelsaVio.Client.Win.Base
 			if (!AppSession.RunAgainstServerDb)
 				yield return Leaf("mnuSync_ServerDataRun", "Synchronize database with server", () =>
 				{
-					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SyncWindow, SyncWindowActions.SyncAgainstServer);
+					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SynchronizatorFRM, SyncWindowActions.SyncAgainstServer);
 					SyncAppStartupChecker.OnAppStartupCheckEvent(null);
 				}, Keys.Control | Keys.Shift | Keys.S);
 			var update = UpdateService.Current;
 			if (update != null)
 				yield return Leaf("mnuSync_ServerApp", "Check for updates", () => CheckForUpdates(update));
 			else if (!AppSession.RunAgainstServerDb)
-				yield return Leaf("mnuSync_ServerApp", "Check for updates", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SyncWindow, SyncWindowActions.CheckVersion));
+				yield return Leaf("mnuSync_ServerApp", "Check for updates", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SynchronizatorFRM, SyncWindowActions.CheckVersion));
 			if (!AppSession.RunAgainstServerDb)
-				yield return Leaf("mnuSync_Maintenance", "Maintenance", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SyncWindow, SyncWindowActions.ClientMaintenance));
+				yield return Leaf("mnuSync_Maintenance", "Maintenance", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SynchronizatorFRM, SyncWindowActions.ClientMaintenance));
 		}
 
 		private async void CheckForUpdates(UpdateService update)
@@ -386,9 +386,9 @@ namespace TelsaVio.Client.Win.Base
 		private static void ShowTrackingSystem()
 		{
 			if (Role(SectionType.TrackingSystem, ActionType.ViewPanel))
-				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TrackingList, AppSession.Instance.DataOwnerUser, AppSession.Instance.CurrentUser.Values);
+				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TrackingSystemFRM, AppSession.Instance.DataOwnerUser, AppSession.Instance.CurrentUser.Values);
 			else
-				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TrackingEntry);
+				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TrackingEntryFRM);
 		}
 
 		private bool SwitchCulture(string culture)

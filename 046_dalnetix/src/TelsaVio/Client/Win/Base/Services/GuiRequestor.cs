@@ -123,6 +123,8 @@ public class GuiRequestor
         DigisignWebView2 = 95,
         ShowLoginFrm = 96,
         StyledMessageBox = 97,
+        BIManagement = 98,
+        ShowEFormDetails = 99,
         None = byte.MaxValue
     }
 
