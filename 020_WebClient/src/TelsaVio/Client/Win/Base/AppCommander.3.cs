@@ -493,7 +493,7 @@ namespace TelsaVio.Client.Win.Base
                 App.Forms.Search.MainSearchModule.SearchFilterOption pSearchFilterOption = App.Forms.Search.MainSearchModule.SearchFilterOption.NotSpecified;
                 DialogToken pDialogToken = null;
                 // Callers get a single entity unless they pass a different notify type.
-                GuiRequestor.DialogCompletedNotifyType dialogCompletedNotifyType = DialogCompletedNotifyType.SingleEntityResult;
+                GuiRequestor.DialogCompletedNotifyType dialogCompletedNotifyType = DialogCompletedNotifyType.DialogCompleted;
 
                 if (pParams != null) {
                     foreach (object pParam in pParams) {
@@ -525,7 +525,7 @@ namespace TelsaVio.Client.Win.Base
                     IBusinessObject returnObject = null;
                     ArrayList returnObjects = [];
                     if (result.Equals(DialogResult.OK)) {
-                        if (dialogCompletedNotifyType == DialogCompletedNotifyType.SingleEntityResult) {
+                        if (dialogCompletedNotifyType == DialogCompletedNotifyType.DialogCompleted) {
                             // When a person is selected, the person wins. Otherwise the
                             // institution is returned, which may itself be null.
                             if (frmMainSearch.SelectedPerson != null) {
@@ -533,7 +533,7 @@ namespace TelsaVio.Client.Win.Base
                             } else {
                                 returnObject = frmMainSearch.SelectedInstitution;
                             }
-                        } else if (dialogCompletedNotifyType == DialogCompletedNotifyType.MultipleEntityResult) {
+                        } else if (dialogCompletedNotifyType == DialogCompletedNotifyType.DialogCompletedExt) {
                             if (frmMainSearch.SelectedPerson != null) {
                                 // The person check decides between the person list and the
                                 // institution list. A selection that mixes both returns only
@@ -542,7 +542,7 @@ namespace TelsaVio.Client.Win.Base
                             } else {
                                 returnObjects = frmMainSearch.SelectedInstitutions;
                             }
-                        } else if (dialogCompletedNotifyType == DialogCompletedNotifyType.ObjectCombinationResult) {
+                        } else if (dialogCompletedNotifyType == DialogCompletedNotifyType.DialogCompletedExtReturningPersonWithDetailsCVO) {
                             // Mixed selections of several kinds are returned only through
                             // ObjectCombinationResult.
                             returnObjects = frmMainSearch.SelectedObjects;
@@ -553,17 +553,17 @@ namespace TelsaVio.Client.Win.Base
                     // caller is notified.
                     frmMainSearch.Dispose();
 
-                    if (dialogCompletedNotifyType == DialogCompletedNotifyType.SingleEntityResult) {
+                    if (dialogCompletedNotifyType == DialogCompletedNotifyType.DialogCompleted) {
                         // Single results go through NotifyDialogCompleted; both list modes use
                         // NotifyDialogCompletedExt.
                         GuiRequestor.Instance.NotifyDialogCompleted(result, pDialogToken, returnObject);
                     }
 
-                    if (dialogCompletedNotifyType == DialogCompletedNotifyType.MultipleEntityResult) {
+                    if (dialogCompletedNotifyType == DialogCompletedNotifyType.DialogCompletedExt) {
                         GuiRequestor.Instance.NotifyDialogCompletedExt(result, pDialogToken, returnObjects);
                     }
 
-                    if (dialogCompletedNotifyType == DialogCompletedNotifyType.ObjectCombinationResult) {
+                    if (dialogCompletedNotifyType == DialogCompletedNotifyType.DialogCompletedExtReturningPersonWithDetailsCVO) {
                         GuiRequestor.Instance.NotifyDialogCompletedExt(result, pDialogToken, returnObjects);
                     }
                 } else {

@@ -659,19 +659,19 @@ namespace TelsaVio.Client.Win.Base
         {
             switch (e.ActionType)
             {
-                // SyncView and UnversalField share the same handler and receive the same
+                // The manual and the automatic synchronization share the same handler and receive the same
                 // parameters.
-                case GuiRequestor.ActionTypes.SyncView:
-                case GuiRequestor.ActionTypes.UnversalField:
+                case GuiRequestor.ActionTypes.SynchronizeDataWithServer:
+                case GuiRequestor.ActionTypes.AutoSynchronizeDataWithServer:
                     fdispSyncView((object[])e.Parameters);
                     break;
-                // RestartApplication and StopAcceptingOrders both go through fdispAutoRestart.
-                // Only the flag passed differs: true for a restart, false to stop accepting
-                // orders.
-                case GuiRequestor.ActionTypes.RestartApplication:
+                // AutoRestart and AutoRestartNoMessage both go through fdispAutoRestart.
+                // Only the flag passed differs: true asks the user first, false restarts
+                // without asking.
+                case GuiRequestor.ActionTypes.AutoRestart:
                     fdispAutoRestart(true);
                     break;
-                case GuiRequestor.ActionTypes.StopAcceptingOrders:
+                case GuiRequestor.ActionTypes.AutoRestartNoMessage:
                     fdispAutoRestart(false);
                     break;
                 case GuiRequestor.ActionTypes.Logout:
@@ -700,27 +700,27 @@ namespace TelsaVio.Client.Win.Base
                     cdispNoteEditor((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.CtrlDisplayTypes.TextEditorCtrl:
+                case GuiRequestor.CtrlDisplayTypes.TextEditor:
                     cdispTextEditor((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.CtrlDisplayTypes.ComboBoxCtrl:
+                case GuiRequestor.CtrlDisplayTypes.ComboBox:
                     cdispComboBox((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.CtrlDisplayTypes.PersInstSelGridCtrl:
+                case GuiRequestor.CtrlDisplayTypes.PersInstSelectorGrid:
                     cdispPersInstSelectorGrid((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.CtrlDisplayTypes.StdQnrSelectorCtrl:
+                case GuiRequestor.CtrlDisplayTypes.StdQnrSelector:
                     cdispStdQnrSelector((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.CtrlDisplayTypes.EDEntryDetailCtrl:
+                case GuiRequestor.CtrlDisplayTypes.EDExpenseDetail:
                     cdispEDEntryDetail((object[])e.Parameters);
                     break;
 
-                case GuiRequestor.CtrlDisplayTypes.ContractCommissionDetailCtrl:
+                case GuiRequestor.CtrlDisplayTypes.ContractCommissionDetail:
                     cdispContractCommissionDetail((object[])e.Parameters);
                     break;
 

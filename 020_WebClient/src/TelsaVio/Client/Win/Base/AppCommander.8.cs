@@ -111,7 +111,7 @@ public partial class AppCommander
 
     private void GuiRequestor_ProgressDemanded(object sender, GuiRequestor.ProgressDemandedEventArgs e)
     {
-        this.pdispDefault(e.ProgressType == GuiRequestor.ProgressTypes.ShowProgress);
+        this.pdispDefault(e.ProgressType == GuiRequestor.ProgressTypes.ShowBusy);
     }
 
     private string buildDesc(List<PolicyCharGroupVO> pUnMetList)

@@ -121,10 +121,10 @@ namespace TelsaVio.Client.Win.Base
 				return;
 
 			_viewModel.Update = update;
-			update.RestartRequested += (_, _) => GuiRequestor.Instance.DemandAction(GuiRequestor.ActionTypes.RESTART);
-			// A required update that is ready demands the SQLERRORQUIT action rather than a plain
+			update.RestartRequested += (_, _) => GuiRequestor.Instance.DemandAction(GuiRequestor.ActionTypes.AutoRestart);
+			// A required update that is ready demands the restart without a prompt rather than the prompting
 			// restart.
-			update.RequiredUpdateReady += (_, _) => GuiRequestor.Instance.DemandAction(GuiRequestor.ActionTypes.SQLERRORQUIT);
+			update.RequiredUpdateReady += (_, _) => GuiRequestor.Instance.DemandAction(GuiRequestor.ActionTypes.AutoRestartNoMessage);
 
 			// SQL bundle updates only when running against the local database
 			if (!AppSession.RunAgainstServerDb)
@@ -134,7 +134,7 @@ namespace TelsaVio.Client.Win.Base
 				{
 					// These arguments apply to the next start after the restart requested below.
 					PackageRestart.NextStartArguments = new[] { "--pick-environment", "--sql-update" };
-					GuiRequestor.Instance.DemandAction(GuiRequestor.ActionTypes.RESTART);
+					GuiRequestor.Instance.DemandAction(GuiRequestor.ActionTypes.AutoRestart);
 				};
 			}
 
