@@ -168,7 +168,7 @@ namespace TelsaVio.Client.Win.Base
                 // is refused.
                 if (AppSession.Instance.IsSuperuser() == false)
                 {
-                    await ShowDatabaseOwnerInStartupWindowAsync(DatabaseOwnerKind.Admin);
+                    await ShowDatabaseOwnerInStartupWindowAsync(DatabaseOwnerKind.NotOwner);
                     return false;
                 }
 
@@ -176,7 +176,7 @@ namespace TelsaVio.Client.Win.Base
                 if (impersonatedUserId.Equals(Guid.Empty) ||
                     impersonatedUserId.Equals(AppSession.Instance.SystemInfo.getDbOwnerId()) == false)
                 {
-                    await ShowDatabaseOwnerInStartupWindowAsync(DatabaseOwnerKind.SuperUser);
+                    await ShowDatabaseOwnerInStartupWindowAsync(DatabaseOwnerKind.NotOwnerSuperUser);
 
                     string logMessage =
                         $"SuperUser successful login under own identity. Login Name {AppSession.Instance.CurrentUser.Values.LoginName} User Name {AppSession.Instance.CurrentUser.Values.UserName}";
@@ -271,16 +271,16 @@ namespace TelsaVio.Client.Win.Base
                 else
                 {
                     DatabaseOwnerChoice choice = await ShowDatabaseOwnerInStartupWindowAsync(
-                        DatabaseOwnerKind.First, !impersonatedUserId.Equals(Guid.Empty));
+                        DatabaseOwnerKind.SetOwner, !impersonatedUserId.Equals(Guid.Empty));
 
                     // Any choice other than the two handled ones leaves the owner empty, so the
                     // question comes up again at the next login.
                     switch (choice)
                     {
-                        case DatabaseOwnerChoice.OwnAccount:
+                        case DatabaseOwnerChoice.LoggedInUser:
                             AppSession.Instance.SystemInfo.setDbOwnerId(AppSession.Instance.CurrentUser.Values.Id);
                             break;
-                        case DatabaseOwnerChoice.SuppliedImpersonator:
+                        case DatabaseOwnerChoice.ImpersonatedUser:
                             AppSession.Instance.SystemInfo.setDbOwnerId(impersonatedUserId);
                             break;
                     }
@@ -333,7 +333,7 @@ namespace TelsaVio.Client.Win.Base
 
                 pdispDefault(false);
 
-                LoginWindowMode mode = LoginWindowMode.ChangePassword;
+                LoginWindowMode mode = LoginWindowMode.ChangePasswordOnly;
                 string login = LoginNameParam as string;
                 LoginViewModel loginViewModel = ShowLoginWindow(mode, login, Shell?.Handle ?? IntPtr.Zero);
 

@@ -441,7 +441,7 @@ public partial class AppCommander
         // targets a known account.
         if (string.IsNullOrEmpty(loginName))
             loginName = AppSession.Instance.CurrentUser.Values.LoginName;
-        return ShowLoginWindow(LoginWindowMode.Reauthentication, loginName, Shell?.Handle ?? IntPtr.Zero) != null;
+        return ShowLoginWindow(LoginWindowMode.Reauthenticate, loginName, Shell?.Handle ?? IntPtr.Zero) != null;
     }
 
     private async Task<PasswordChangeAttempt> ChangePasswordCoreAsync(string loginName, string oldPasswordPlain, string newPasswordPlain)
@@ -601,7 +601,7 @@ public partial class AppCommander
             // Re-authentication restores the running session instead of performing a full sign-in.
             // Both paths run on the thread pool, off the UI thread; the token only cancels a task
             // that has not started yet.
-            if (_mode == LoginWindowMode.Reauthentication)
+            if (_mode == LoginWindowMode.Reauthenticate)
                 return Task.Run(() => ReauthenticateAsync(loginName, plainPassword), cancellationToken);
 
             return Task.Run(async () =>

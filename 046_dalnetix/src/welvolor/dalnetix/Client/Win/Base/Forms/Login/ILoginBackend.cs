@@ -31,5 +31,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms.Login
         Login,
         Reauthenticate,
         ChangePasswordOnly,
+        ChangeUser,
+        LoginBySso,
     }
 }
