@@ -10,7 +10,9 @@ namespace dalnetix.Core.Values.Warehouse
         User = 2,
         Unauthorized = 3,
         SupervisorReadOnly = 4,
-        Detail = 5
+        Detail = 5,
+        SelfAndInferiors = 6,
+        WarehousesInferior = 7
 
     }
 }
