@@ -1,7 +1,5 @@
 using Dalnetix.Consulting.Business;
-using Dalnetix.Consulting.Persistence;
 using Dalnetix.Core.Values.Consulting;
-using TelsaVio.Core.Business;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 using Serilog;

@@ -1,6 +1,4 @@
-using Dalnetix.Consulting.Persistence;
 using Dalnetix.Core.Values.Consulting;
-using TelsaVio.Core.Business;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 using Serilog;

@@ -86,10 +86,10 @@ namespace Dalnetix.Consulting.Business
             {
                 // Products outside the requested group are skipped; matching ones get their type
                 // replaced by the full static list item.
-                if (ProductGroupSL.Instance.GetGroupOfProduct(product.Id).Id == productGroupId)
+                if (GetProductGroup(product.Id).Id == productGroupId)
                 {
                     validProds.Add(product);
-                    product.Type = ProductTypeSL.Instance.GetItemById(product.Type.Id);
+                    product.Type = DramerexTypeSL<ProductTypeVO>.Instance.GetItemById(product.Type.Id);
                 }
             }
             return validProds.OrderBy(p => p.DisplayName);

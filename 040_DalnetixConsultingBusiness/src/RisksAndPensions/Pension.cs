@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Dalnetix.Consulting.Business.Extensions;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 

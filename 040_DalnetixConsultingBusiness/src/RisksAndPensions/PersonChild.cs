@@ -1,7 +1,4 @@
 using System.ComponentModel;
-using Dalnetix.Consulting.Business.Risks_And_Pensions;
-using TelsaVio.Business;
-using TelsaVio.Business.Sql;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 
@@ -210,7 +207,7 @@ public class RiskParameterBase : INotifyPropertyChanged
             Owner = new PersonVO(ownerId),
             DynFldItem = ditem
         };
-        DynFldItemDO.Instance.saveValue(dfValue, changeUser);
+        DynFldItemDO.Instance.saveValue(dfValue, changeUser, false);
         // The owner's cached profile is invalidated after every saved value, so the next profile
         // read sees the new flag.
         ProfileBase.InvalidateProfile(ownerId);

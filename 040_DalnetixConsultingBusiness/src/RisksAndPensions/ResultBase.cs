@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Dalnetix.Consulting.Business.Extensions;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 

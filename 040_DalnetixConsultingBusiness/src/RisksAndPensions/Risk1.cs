@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Dalnetix.Consulting.Business.Extensions;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 
