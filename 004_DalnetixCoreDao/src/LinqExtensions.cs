@@ -170,4 +170,20 @@ public static class LinqExtensions
             yield return r;
         }
     }
+
+    /// <summary>
+    /// True when the start bound is empty or lies on or before the date.
+    /// </summary>
+    public static bool IsFromOrEmpty(this DateTime? from, DateTime date)
+    {
+        return !from.HasValue || from.Value <= date;
+    }
+
+    /// <summary>
+    /// True when the end bound is empty or lies on or after the date.
+    /// </summary>
+    public static bool IsToOrEmpty(this DateTime? to, DateTime date)
+    {
+        return !to.HasValue || to.Value >= date;
+    }
 }

@@ -288,7 +288,7 @@ namespace Dalnetix.TransferOrder.Common
         /// </summary>
         /// <param name="item">item which to apply special offer to</param>
         /// <param name="sd">special offer, which will be applied</param>
-        public virtual void ApplyDiscountOnItem(TransferOrderItemDto item, SpecialOfferDetailDto sd, decimal? freePieces) {
+        public virtual void ApplyDiscountOnItem(TransferOrderItemDto item, SpecialOfferDetailDto sd, decimal? freePieces = null) {
             //set special Offer id
             item.SalesDiscountId = sd.Id;
             item.DistributorActionCode = sd.DistributorCode;

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using Welvolor.Notification;
 using PRIVONOR.Core;
-using PRIVONOR.Core.Exceptions;
 using Dalnetix.ModuleSettings;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.TransferOrder.Common.Validators;

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.ET;
-using Dalnetix.Common.Service.Contract.Result;
 using Dalnetix.Product.Service.Contract.Dto;
 using Dalnetix.Product.Service.Contract.ET;
 using Dalnetix.TOrder.Service.Contract;

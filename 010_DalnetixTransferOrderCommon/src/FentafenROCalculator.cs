@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Dalnetix.Core.Dto;
 using Dalnetix.Product.Service.Contract.Dto;
-using Dalnetix.TOrder.Common;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.ET;
-using ModuleSettings;
 using Serilog;
 
 namespace Dalnetix.TransferOrder.Common

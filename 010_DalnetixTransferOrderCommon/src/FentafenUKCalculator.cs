@@ -1,7 +1,5 @@
 using Dalnetix.Product.Service.Contract.Dto;
-using Dalnetix.TOrder.Common;
 using Dalnetix.TOrder.Service.Contract.Dto;
-using ModuleSettings;
 using System.Collections.Generic;
 
 namespace Dalnetix.TransferOrder.Common

@@ -115,7 +115,7 @@ namespace Dalnetix.TransferOrder.Common
                 // and are not marked as added by the calculator.
                 if (itemOffers.Count > 0)
                 {
-                    CalculateItem(item, itemOffers, isGaltevanOrder: true);
+                    CalculateItem(item, itemOffers, calculateBestRatio: true);
                     item.IsAddedByCalculator = true;
                 }
             }

@@ -3,7 +3,6 @@ using System.Linq;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto.DF;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Service;
 using Dalnetix.ModuleSettings;
 using Dalnetix.Product.Service.Contract;
 using Dalnetix.Product.Service.Contract.Dto;

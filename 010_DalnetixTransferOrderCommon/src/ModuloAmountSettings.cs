@@ -1,5 +1,4 @@
 using Dalnetix.Core.Dao;
-using Dalnetix.Core.Serialization;
 using Dalnetix.ModuleSettings;
 using System;
 using System.Collections.Generic;

@@ -4,13 +4,13 @@ using System.Linq;
 using Dalnetix.Core;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
-using Dalnetix.TOrder.Service.Contract.EnumerationTablesManager;
 using Dalnetix.Product.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.ET;
 using Dalnetix.Common.Service.Contract.Dto;
 using System.Collections;
 using Dalnetix.ModuleSettings;
 using Dalnetix.Product.Service.Contract.Dto;
+using Dalnetix.Core.Dto;
 using Serilog;
 
 namespace Dalnetix.TransferOrder.Common
@@ -39,7 +39,7 @@ namespace Dalnetix.TransferOrder.Common
 		{
 			return new
 			{
-				ItemPriceSettingsProvider.Settings,
+				ItemPriceSettings = ItemPriceSettingsProvider.Settings,
 				LevelsSettingsProvider.Settings.DiscountByBruttoLevels,
 				SettingsProvider.Settings
 			};

@@ -106,7 +106,7 @@ namespace Dalnetix.TransferOrder.Common
         private void IsApplicable(ZalrolinES_MaximalDiscount prd, TransferOrderDto to, bool applyAutomatically)
         {
             IList<Guid> productsInDaGroup = prd.ProductGroupId != null
-                ? (EnumerationTable<ProductGroups, ProductGroupDto>.ET.FirstOrDefault(g => g.Id == prd.ProductGroupId.Value))?.Items
+                ? (AbstractEnumerationTable<ProductGroups, ProductGroupDto>.ET.FirstOrDefault(g => g.Id == prd.ProductGroupId.Value))?.Items
                 .Where(x => (x.ValidFrom == default || x.ValidFrom <= to.Date.Date) && ((x.ValidTo == default) || (x.ValidTo >= to.Date.Date)))
                 .Select(x => x.Product.Id).ToList()
                 ?? new List<Guid>()
@@ -153,7 +153,7 @@ namespace Dalnetix.TransferOrder.Common
             if (prd.ConditionalProductGroupId != null)
             {
                 decimal totalAmountInProductGroup = 0;
-                var thisGroup = EnumerationTable<ProductGroups, ProductGroupDto>.ET.FindById(prd.ConditionalProductGroupId.Value);
+                var thisGroup = AbstractEnumerationTable<ProductGroups, ProductGroupDto>.ET.FindById(prd.ConditionalProductGroupId.Value);
                 if (thisGroup != null)
                 {
                     // Unlike the target group above, item validity dates are not filtered here, so

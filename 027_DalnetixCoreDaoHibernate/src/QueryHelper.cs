@@ -28,7 +28,7 @@ public static class QueryHelper
     /// Splits search text on spaces, keeping the first quoted phrase as one term placed first.
     /// Example: ab "c d" e gives ["c d", "ab", "e"]. Null or empty input returns null.
     /// </summary>
-    public static IList<string> ParseSearchText(string search)
+    public static IList<string> ParseSearchText(this string search)
     {
         if (!string.IsNullOrEmpty(search))
         {
@@ -58,7 +58,7 @@ public static class QueryHelper
     /// <summary>
     /// Joins one LIKE per property with OR. An empty property list returns null.
     /// </summary>
-    public static AbstractCriterion Like(IList<string> properties, string value, MatchMode matchMode, string collate = null)
+    public static AbstractCriterion Like(this IList<string> properties, string value, MatchMode matchMode = null, string collate = null)
     {
         AbstractCriterion res = null;
         foreach (var property in properties)
@@ -160,6 +160,14 @@ public static class QueryHelper
         }
 
         return set;
+    }
+
+    /// <summary>
+    /// Runs a plain SQL text without parameters.
+    /// </summary>
+    public static DataSet ExecuteNativeQuery(ISession session, string query)
+    {
+        return ExecuteNativeQuery(session, query, null, CommandType.Text);
     }
 
     public static void AddParameter(this IList<SqlParameter> pa, string name, SqlDbType type, object value)

@@ -218,7 +218,7 @@ namespace Dalnetix.Common.Service
                     // A workplace counts as active only if its institution's address is active and
                     // the workplace itself is in the standard state. Ownership, when asked for,
                     // can only narrow this.
-                    dtoWks.IsActive = item.Institution.Address.IsActive && item.Flag == ObjectState.Standard;
+                    dtoWks.IsActive = item.Institution.Address.IsActive && item.Flag == ObjectState.Active;
                     if (evaluateOwnership) {
                         // Ownership means the institution's district is one of the current user's
                         // profile districts.
@@ -258,7 +258,7 @@ namespace Dalnetix.Common.Service
                 dtoInst.InstitutionType = inst.InstitutionType.CreateDto();
 
                 var output1 = dtoInst.CreateContactInfo();
-                output1.IsActive = inst.Flag == ObjectState.Standard && inst.Address.IsActive;
+                output1.IsActive = inst.Flag == ObjectState.Active && inst.Address.IsActive;
                 dtoInst.Address = inst.Address.CreateDto();
                 dtoInst.Address.GeoUnit = inst.Address.GeoUnit.CreateDto();
 

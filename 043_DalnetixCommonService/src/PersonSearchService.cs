@@ -430,7 +430,7 @@ public class PersonSearchService : IPersonSearchService
             paging = new PagingInfoDto(0, int.MaxValue);
 
         if (sorting == null)
-            sorting = new SortingInfoDto("Login", SortDirection.Asc);
+            sorting = new SortingInfoDto("Login", SortDirection.Ascending);
         #region Sort redirection for Person priperties
         // The UI sorts by flat column names, but these fields live on the user's Person, so the
         // names are rewritten to property paths the DAO can order by. Other names pass through
@@ -489,7 +489,7 @@ public class PersonSearchService : IPersonSearchService
             paging = new PagingInfoDto(0, int.MaxValue);
 
         // default as sorting is not used
-        var sorting = new SortingInfoDto("", SortDirection.Asc);
+        var sorting = new SortingInfoDto("", SortDirection.Ascending);
 
 
         var pagedList = WorkplaceDao.GetWorkplacesByParameters(null, parishId, search, operationalType, typeIds, profileKey, profileValue, paging, sorting);

@@ -12,14 +12,14 @@ namespace Dalnetix.Common.Service.Contract;
 /// </summary>
 public interface IMaintainDynamicValuesService
 {
-    DFItemValueDto GetValue(Guid? valueid, Guid? itemid, bool loadattributes = false);
+    DFItemValueDto GetValue(Guid? valueid, Guid? itemid, bool loadattributes);
 
 
     /// <summary>
     /// Date defaults to null and searchpredecessor to true; loaditemwithoutval also returns items
     /// that have no value.
     /// </summary>
-    IList<DFItemValueDto> GetValue(Guid? itemid, Guid? relatedobject, Guid? owner, DateTime? date = null,
+    IList<DFItemValueDto> GetValue(Guid? itemid, Guid? relatedobject, Guid? owner = null, DateTime? date = null,
         Guid? actid = null, bool searchpredecessor = true, bool loaditem = true, bool loadhistory = false,
         bool loaditemwithoutval = false, bool loadattributes = false);
 

@@ -22,7 +22,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
         {
             return DoGetSession(true)
                 .CreateCriteria<Distributor>()
-                .Add(Restrictions.Where<Distributor>(x => x.Flag == Flags.Default))
+                .Add(Restrictions.Where<Distributor>(x => x.Flag == Core.Domain.ObjectState.Active))
                 .Add(Restrictions.Where<Distributor>(x => x.DistributorType.Id.IsIn(types) || x.DistributorType == null))
                 .List<Distributor>();
         }
@@ -52,7 +52,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
         {
             return DoGetSession(true)
                 .CreateCriteria<Distributor>()
-                .Add(Restrictions.Where<Distributor>(x => x.Flag == Flags.Default))
+                .Add(Restrictions.Where<Distributor>(x => x.Flag == Core.Domain.ObjectState.Active))
                 .Add(Restrictions.Where<Distributor>(x => x.Idno1 == idno1))
                 .List<Distributor>()
                 .FirstOrDefault();
@@ -63,7 +63,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
         {
             return DoGetSession(true)
                 .CreateCriteria<Distributor>()
-                .Add(Restrictions.Where<Distributor>(x => x.Flag == Flags.Default))
+                .Add(Restrictions.Where<Distributor>(x => x.Flag == Core.Domain.ObjectState.Active))
                 .Add(Restrictions.Where<Distributor>(x => x.Name == name))
                 .List<Distributor>()
                 .FirstOrDefault();

@@ -194,11 +194,11 @@ namespace Dalnetix.TOrder.Dao.Hibernate
             {
                 // The text may match anywhere in the code, the institution name, or the address
                 // line or city. Collation is passed through to Like.
-                criteria.Add(Like(new List<string>() { "CustomerCode", "Institution.Name", "Address.Line1", "Address.City" }, customerCodePart, MatchMode.Anywhere, collate));
+                criteria.Add(QueryHelper.Like(new List<string>() { "CustomerCode", "Institution.Name", "Address.Line1", "Address.City" }, customerCodePart, MatchMode.Anywhere, collate));
             }
             if (!string.IsNullOrEmpty(ico))
             {
-                criteria.Add(Like(new List<string>() { "Institution.Ico" }, ico, MatchMode.Anywhere, null));
+                criteria.Add(QueryHelper.Like(new List<string>() { "Institution.Ico" }, ico, MatchMode.Anywhere, null));
             }
 
             return criteria.List<DistributorInstitutionCode>();

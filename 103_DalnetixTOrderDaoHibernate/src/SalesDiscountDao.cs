@@ -31,7 +31,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
                 validTo = DateTime.SpecifyKind(DateTime.Now.Date, DateTimeKind.Utc);
 
             var criteria = DoGetSession(true).CreateCriteria<SalesDiscount>();
-            criteria.Add(Restrictions.Where<SalesDiscount>(x => x.Flag == ObjectFlags.Normal));
+            criteria.Add(Restrictions.Where<SalesDiscount>(x => x.Flag == ObjectState.Active));
             // Standard overlap test: the discount starts on or before the range end and ends on or
             // after the range start.
             criteria.Add(Restrictions.Where<SalesDiscount>(x =>

@@ -33,7 +33,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
                 validdate = DateTime.SpecifyKind(DateTime.Now.Date, DateTimeKind.Utc);
 
             ICriteria cw = DoGetSession().CreateCriteria<SalesDiscountTorel>();
-            cw.Add(Restrictions.Where<SalesDiscountTorel>(x => x.Flag == ObjectState.Normal));
+            cw.Add(Restrictions.Where<SalesDiscountTorel>(x => x.Flag == ObjectState.Active));
 
             // Joins the parent discount and keeps links whose discount has no end date or ends on
             // or after the valid date; there is no start-date check.

@@ -68,7 +68,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
                .SetParameter<Guid>("institutionId", institutionId)
                .List<OpeStockInfo>()
                .GroupBy(i => i.ProductId)
-               .Select(obj => new StockInfo { Date = DateTime.Now, Distributor = null, Stock = (int)obj.Sum(x => (x.Kusy)), Product = new Product(obj.Key) })
+               .Select(obj => new StockInfo { Date = DateTime.Now, Distributor = null, Stock = (int)obj.Sum(x => (x.Kusy)), Product = new Common.Domain.Product(obj.Key) })
                .ToList();
         }
     }

@@ -38,7 +38,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
                         
                         && (x.ValidTo == null || x.ValidTo >= date.Value)
                         ));
-            cw.Add(Restrictions.Eq("Flag", ObjectState.Normal));
+            cw.Add(Restrictions.Eq("Flag", ObjectState.Active));
             return cw.List<StockInfoMinimum>();
         }
 

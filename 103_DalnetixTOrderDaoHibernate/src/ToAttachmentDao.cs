@@ -15,7 +15,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
         public IList<ToAttachment> Search(Guid? orderId)
         {
             ICriteria criteria = DoGetSession().CreateCriteria<ToAttachment>();
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Normal));
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
 
             // Without an order id, every active attachment is returned.
             if (orderId != null)
@@ -28,7 +28,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
         public ToAttachment FindByAttId(Guid id)
         {
             ICriteria criteria = DoGetSession().CreateCriteria<ToAttachment>();
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Normal));
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
 
             // Matches on the binary-data id, not the attachment's own id; more than one active
             // match makes UniqueResult throw, and none gives null.

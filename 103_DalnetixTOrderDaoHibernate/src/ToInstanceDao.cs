@@ -29,7 +29,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
 
             var criteria = DoGetSession(true).CreateCriteria<ToInstance>();
 
-            criteria.Add(Restrictions.Where<ToInstance>((x) => x.Flag == ObjectState.Default));
+            criteria.Add(Restrictions.Where<ToInstance>((x) => x.Flag == ObjectState.Active));
             
             if (targetid != null)
             {
@@ -109,7 +109,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
                 // appears once.
                 var toValues = DetachedCriteria.For<ToValue>();
 
-                toValues.Add(Restrictions.Eq("Flag", ObjectState.Default));
+                toValues.Add(Restrictions.Eq("Flag", ObjectState.Active));
                 toValues.Add(Restrictions.In("Product.Id", products.ToList()));
 
                 toValues.SetProjection(Projections.Property<ToValue>(x => x.ToInstance));
@@ -242,7 +242,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
             ICriteria crit = DoGetSession(true).CreateCriteria<ToInstance>();
 
             crit.Add(Restrictions.Where<ToInstance>(x => x.ParentOrder.Id == id)); 
-            crit.Add(Restrictions.Where<ToInstance>(x => x.Flag == ObjectState.Default));
+            crit.Add(Restrictions.Where<ToInstance>(x => x.Flag == ObjectState.Active));
             
             return crit.List<ToInstance>();
         }

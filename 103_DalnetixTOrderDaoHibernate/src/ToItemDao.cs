@@ -17,7 +17,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate {
             ICriteria criteria = DoGetSession(true).CreateCriteria<ToItem>();
             criteria.Add(Restrictions.Where<ToItem>(x => x.ToTemplate.Id == toTemplateId));
             criteria.Add(Restrictions.Where<ToItem>(x => x.Product.Id == productId));
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Default));
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
 
             return criteria.UniqueResult<ToItem>();
         }

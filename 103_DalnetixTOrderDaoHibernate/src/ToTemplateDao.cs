@@ -7,7 +7,6 @@ using NHibernate.Criterion;
 using Dalnetix.Common.Domain;
 using Dalnetix.TOrder.Dao.Contract;
 using Dalnetix.TOrder.Dao.Contract.Domain;
-using Dalnetix.TOrder.Dto;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Dto;
 
@@ -25,7 +24,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
             // With no start given, the range shrinks to the single day date, so a template must be
             // valid on that date.
             datefrom ??= date;
-            cz.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Saved));
+            cz.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Active));
             cz.Add(Restrictions.Where<ToTemplate>(x => (x.ValidFrom == null || x.ValidFrom <= date) && (x.ValidTo == null || x.ValidTo >= datefrom)));
             return cz.List<ToTemplate>();
         }

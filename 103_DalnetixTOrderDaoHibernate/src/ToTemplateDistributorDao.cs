@@ -6,7 +6,6 @@ using NHibernate.Criterion;
 using Dalnetix.Common.Domain;
 using Dalnetix.TOrder.Dao.Contract;
 using Dalnetix.TOrder.Dao.Contract.Domain;
-using Dalnetix.TOrder.Dto;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Dto;
 using Dalnetix.Core.Domain;
@@ -21,7 +20,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
         public IList<ToTemplateDistributor> FindDistributor(Guid templateid)
         {
             ICriteria cw = DoGetSession(true).CreateCriteria<ToTemplateDistributor>();
-            cw.Add(Restrictions.Where<ToTemplateDistributor>(x => x.Flag == ObjectState.Saved));
+            cw.Add(Restrictions.Where<ToTemplateDistributor>(x => x.Flag == ObjectState.Active));
             // Compares the ToTemplate property directly with a Guid, so here it holds the template
             // id, not a mapped entity.
             cw.Add(Restrictions.Where<ToTemplateDistributor>(x => x.ToTemplate == templateid));

@@ -8,10 +8,8 @@ using NHibernate.Mapping;
 using Dalnetix.Common.Domain;
 using Dalnetix.TOrder.Dao.Contract;
 using Dalnetix.TOrder.Dao.Contract.Domain;
-using Dalnetix.TOrder.Dto;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
-using Dalnetix.Core.Utils;
 using Dalnetix.Core.Dto;
 
 namespace Dalnetix.TOrder.Dao.Hibernate
@@ -26,7 +24,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
         public IList<ToTemplatePrivilege> FindByTemplate(Guid tmpid)
         {
             ICriteria ct = DoGetSession(true).CreateCriteria<ToTemplatePrivilege>();
-            ct.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Saved));
+            ct.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Active));
             // Filtering on Template.Id uses the foreign key value, so no join to the template
             // table is needed.
             ct.Add(Restrictions.Where<ToTemplatePrivilege>(x => x.Template.Id == tmpid));

@@ -4,7 +4,6 @@ using Dalnetix.Common.Domain;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.TOrder.Dao.Contract;
 using Dalnetix.TOrder.Dao.Contract.Domain;
-using Dalnetix.TOrder.Dto;
 using Dalnetix.Core.Dto;
 using NHibernate;
 using NHibernate.Criterion;
@@ -26,7 +25,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
         public IList<ToValueDelivery> FindByOrderId(Guid orderId)
         {
             ICriteria ct = DoGetSession(true).CreateCriteria<ToValueDelivery>();
-            ct.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Saved));
+            ct.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Active));
             // A sub-criteria joins through ToValue, because deliveries link to the order only
             // through their value row.
             ct.CreateCriteria("ToValue").Add(Restrictions.Where<Contract.Domain.ToValue>(x => x.ToInstance.Id == orderId));

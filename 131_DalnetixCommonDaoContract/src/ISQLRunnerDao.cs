@@ -19,12 +19,12 @@ namespace Dalnetix.Common.Dao.Contract
 		/// <summary>
 		/// Executes a query and returns a list of the results
 		/// </summary>
-		IList ExcecuteList(string sql, Dictionary<string, object> parameters);
+		IList ExcecuteList(string sql, Dictionary<string, object> parameters = null);
 		
 		/// <summary>
 		/// Executes a query and returns a list of the results
 		/// </summary>
-		Task<IList> ExcecuteListAsync(string sql, Dictionary<string, object> parameters);
+		Task<IList> ExcecuteListAsync(string sql, Dictionary<string, object> parameters = null);
 		
 		/// <summary>
 		/// Executes a non select type query

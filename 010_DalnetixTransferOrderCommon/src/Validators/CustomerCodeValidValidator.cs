@@ -1,7 +1,6 @@
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dto;
 using Dalnetix.TOrder.Dao.Contract;
-using Dalnetix.TOrder.Dao.Contract.DTO;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Spring.Validation;
 using System;

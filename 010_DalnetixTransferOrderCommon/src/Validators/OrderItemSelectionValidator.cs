@@ -5,10 +5,8 @@ using Spring.Validation;
 
 
 using Dalnetix.Common.Domain;
-using Dalnetix.Common.Domain.Enumerations;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.Security.Service.Contract;
-using PRIVONOR.Core.Data;
 
 namespace Dalnetix.TransferOrder.Common.Validators
 {

@@ -26,7 +26,7 @@ namespace Dalnetix.TransferOrder.Common.Validators
                         // The order's day, without its time, both keys the offer lookup and is
                         // compared with each offer's validity range.
                         var date = to.Date.Date.ToUtcDate();
-                        var specialOffersList = ET.SpecialOffers.ET[new DateIdKey() { Id = to.TemplateId, Date = date }];
+                        var specialOffersList = SpecialOffers.ET[new DateIdKey() { Id = to.TemplateId, Date = date }];
                         // A missing ValidFrom or ValidTo leaves that side open, both bounds are
                         // inclusive, and an offer with no distributor applies to every
                         // distributor.

@@ -7,12 +7,9 @@ using Dalnetix.Core.Dao;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
 using Dalnetix.Core.Domain;
-using Dalnetix.Core.Service;
-using Dalnetix.Service.Contract;
 using FluentNHibernate;
 using NHibernate;
 using NHibernate.Criterion;
-using Spring.Data.Core;
 using Spring.Data.NHibernate;
 
 namespace Dalnetix.Common.Dao.Hibernate
@@ -31,7 +28,7 @@ namespace Dalnetix.Common.Dao.Hibernate
             // The Definition sub-criteria holds the key filters, and only definitions with a
             // Normal flag count; the data rows themselves are not filtered on a flag.
             ICriteria d = c.CreateCriteria("Definition");
-            d.Add(Restrictions.Eq("Flag", ObjectState.Normal));
+            d.Add(Restrictions.Eq("Flag", ObjectState.Active));
             if (!string.IsNullOrEmpty(grpkey))
                 d.Add(Restrictions.Where<CLMDataDefinition>(x => x.GroupKey == grpkey));
 
@@ -54,7 +51,7 @@ namespace Dalnetix.Common.Dao.Hibernate
             c.Add(Restrictions.Where<CLMData>(x => x.Activity.Id == actid));
 
             ICriteria d = c.CreateCriteria("Definition");
-            d.Add(Restrictions.Eq("Flag", ObjectState.Normal));
+            d.Add(Restrictions.Eq("Flag", ObjectState.Active));
             d.Add(Restrictions.Where<CLMDataDefinition>(x => x.Presentation.Id == presid));
 
             return c.List<CLMData>();

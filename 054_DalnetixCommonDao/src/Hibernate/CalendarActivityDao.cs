@@ -261,7 +261,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         {
             // Shared filters: undeleted rows, an inclusive date range, owners, type ids, type
             // keys, and optional existence of a questionnaire result.
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Default));
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
             if (from.HasValue)
                 criteria.Add(Restrictions.Where<CalendarActivity>(x => x.Date >= from.Value));
             if (to.HasValue)
@@ -291,7 +291,7 @@ namespace Dalnetix.Common.Dao.Hibernate
             if (hascr.HasValue && hascr.Value)
             {
                 var subc = DetachedCriteria.For<StdQnrResult>("res");
-                subc.Add(Restrictions.Eq("Flag", ObjectState.Default));
+                subc.Add(Restrictions.Eq("Flag", ObjectState.Active));
                 // The subquery is correlated through the outer criteria's alias, so this works
                 // only when that criteria's root is the activity.
                 subc.Add(Restrictions.EqProperty("res.Owner.Id", criteria.Alias + ".Id"));

@@ -20,7 +20,7 @@ namespace Dalnetix.Common.Dao.Hibernate
             // UniqueResult throws if two undeleted days share this date, and returns null if there
             // are none.
             var criteria = DoGetSession().CreateCriteria<Calendar>();
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Default));
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
             criteria.Add(Restrictions.Where<Calendar>(x => x.Date == date));
 
             return criteria.UniqueResult<Calendar>();
@@ -29,7 +29,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         public IList<Calendar> FindByDateRange(DateTime from, DateTime to)
         {
             var criteria = DoGetSession().CreateCriteria<Calendar>();
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Default));
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
             // Both ends of the range are inclusive.
             criteria.Add(Restrictions.Where<Calendar>(x => x.Date >= from && x.Date <= to));
 

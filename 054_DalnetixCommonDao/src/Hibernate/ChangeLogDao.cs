@@ -7,12 +7,9 @@ using Dalnetix.Core.Dao;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Service;
-using Dalnetix.Service.Contract;
 using FluentNHibernate;
 using NHibernate;
 using NHibernate.Criterion;
-using Spring.Data.Core;
 using Spring.Data.NHibernate;
 
 namespace Dalnetix.Common.Dao.Hibernate

@@ -20,7 +20,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         public IList<Citizenship> GetByPerson(Guid personId)
         {
             var c = DoGetSession().CreateCriteria<Citizenship>();
-            c.Add(Restrictions.Eq("Flag", ObjectState.Normal));
+            c.Add(Restrictions.Eq("Flag", ObjectState.Active));
             // The sub-criteria joins Person, so restrictions added to it apply to the person, not
             // to the citizenship.
             var p = c.CreateCriteria("Person");

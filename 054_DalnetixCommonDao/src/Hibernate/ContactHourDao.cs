@@ -8,7 +8,6 @@ using NHibernate.Linq;
 
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dao.Contract;
 using Dalnetix.Core.Domain;
 
 using Dalnetix.Common.Dao.Contract;

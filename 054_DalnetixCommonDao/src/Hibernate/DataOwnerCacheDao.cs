@@ -8,7 +8,6 @@ using NHibernate.Linq;
 
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
-using Dalnetix.Core.Dao.Contract;
 
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;

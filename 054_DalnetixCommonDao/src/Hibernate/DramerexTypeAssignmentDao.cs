@@ -24,7 +24,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         public IList<DramerexTypeAssignment> SearchAssignment(Guid typeid, List<Guid> groups)
         {
             var criteria = DoGetSession().CreateCriteria<DramerexTypeAssignment>();
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Default));
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
             criteria.AddValidityFilter();
             criteria.Add(Restrictions.Where<DramerexTypeAssignment>(x => x.DramerexType.Id == typeid));
 

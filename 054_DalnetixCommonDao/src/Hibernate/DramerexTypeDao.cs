@@ -19,7 +19,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         public IList<DramerexType> FindByGroupKey(string key)
         {
             var criteria = DoGetSession().CreateCriteria<DramerexType>();
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Default));
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
             ICriteria subcriteria = criteria.CreateCriteria("DramerexTypeGroup");
             subcriteria.Add(Restrictions.Where<DramerexTypeGroup>(x => x.Key == key));
             return criteria.List<DramerexType>();
@@ -33,7 +33,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         public DramerexType FindByKey(string key)
         {
             var criteria = DoGetSession().CreateCriteria<DramerexType>();
-            criteria.Add(Restrictions.Eq("Flag", ObjectState.Default));
+            criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
             criteria.Add(Restrictions.Eq("Key", key));
 
             var list = criteria.List<DramerexType>();

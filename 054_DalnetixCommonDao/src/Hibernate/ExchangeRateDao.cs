@@ -70,7 +70,7 @@ namespace Dalnetix.Common.Dao.Hibernate
            
             // Paging and sorting are applied after all filters; paging and sorting must not be
             // null.
-            return GetPagedData(paging.PageIndex, paging.PageSize, sorting.SortingColumn, sorting.SortDirection, ref crit);
+            return GetPagedData(paging.PageIndex, paging.PageSize, sorting.SortingColumn, sorting.SortDirection, ref crit, ref crit);
         }
 
 

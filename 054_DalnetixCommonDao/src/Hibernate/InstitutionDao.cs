@@ -7,7 +7,6 @@ using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Extensions;
 using Dalnetix.ModuleSettings;
 using Dalnetix.TOrder.Dao.Hibernate;
 using NHibernate;
@@ -281,6 +280,15 @@ namespace Dalnetix.Common.Dao.Hibernate
             criteria.CreateAlias("Address", "Address");
 
             return criteria.List<Institution>();
+        }
+
+        /// <summary>
+        /// The plain institution holds no counters per period and user, so this loads it by id;
+        /// subclasses that read counters override it.
+        /// </summary>
+        public virtual Institution FindExt(Guid id, Guid periodid, Guid userid)
+        {
+            return Find(id);
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         /// <summary>
         /// Delegates with no related-result filter.
         /// </summary>
-        public PagedDataDto<InstitutionNote> GetNotesByInstitutionId(Guid institutionid, int pageindex, int pagesize, string sortingColumn = "Changedate", SortDirection sortingDirection = SortDirection.Ascend, DataOwnerInfo dataownerfilter = null)
+        public PagedDataDto<InstitutionNote> GetNotesByInstitutionId(Guid institutionid, int pageindex, int pagesize, string sortingColumn = "Changedate", SortDirection sortingDirection = SortDirection.Ascending, DataOwnerInfo dataownerfilter = null)
         {
             return GetNotes(institutionid, null, pageindex, pagesize, sortingColumn, sortingDirection, dataownerfilter);
         }
@@ -26,7 +26,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         /// Pages the active notes of one institution, optionally limited to one result and to data
         /// owners visible to the watcher's roles.
         /// </summary>
-        public PagedDataDto<InstitutionNote> GetNotes(Guid institutionid, Guid? related, int pageindex, int pagesize, string sortingColumn = "Changedate", SortDirection sortingDirection = SortDirection.Ascend, DataOwnerInfo dataownerfilter = null)
+        public PagedDataDto<InstitutionNote> GetNotes(Guid institutionid, Guid? related, int pageindex, int pagesize, string sortingColumn = "Changedate", SortDirection sortingDirection = SortDirection.Ascending, DataOwnerInfo dataownerfilter = null)
         {
             ICriteria criteria = DoGetSession(true).CreateCriteria<InstitutionNote>();
             criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));

@@ -21,7 +21,7 @@ public class NoteDao : HibernateDao<Note>, INoteDao
         // Only notes not marked deleted are returned; extid is matched as a substring anywhere in
         // IdNo1, so an empty extid matches every note.
         ICriteria pd = DoGetSession(true).CreateCriteria<Note>();
-        pd.Add(Restrictions.Eq("Flag", ObjectState.Alive));
+        pd.Add(Restrictions.Eq("Flag", ObjectState.Active));
         pd.Add(Restrictions.On<Note>(x => x.IdNo1).IsLike(extid,
             NHibernate.Criterion.MatchMode.Anywhere));
         // With no typeid the result covers all note types.
@@ -44,7 +44,7 @@ public class NoteDao : HibernateDao<Note>, INoteDao
         // always come first in the result.
         List<Note> lt = new List<Note>();
         ICriteria pd = DoGetSession(true).CreateCriteria<PersonNote>();
-        pd.Add(Restrictions.Eq("Flag", ObjectState.Alive));
+        pd.Add(Restrictions.Eq("Flag", ObjectState.Active));
         
         pd.Add(Restrictions.On<PersonNote>(x => x.IdNo1).IsLike(extid,
             NHibernate.Criterion.MatchMode.Anywhere));
@@ -63,7 +63,7 @@ public class NoteDao : HibernateDao<Note>, INoteDao
         // The criteria variable is reused for a fresh query; none of the person restrictions carry
         // over.
         pd = DoGetSession(true).CreateCriteria<InstitutionNote>();
-        pd.Add(Restrictions.Eq("Flag", ObjectState.Alive));
+        pd.Add(Restrictions.Eq("Flag", ObjectState.Active));
         
         pd.Add(Restrictions.On<InstitutionNote>(x => x.IdNo1).IsLike(extid,
             NHibernate.Criterion.MatchMode.Anywhere));

@@ -26,7 +26,7 @@ public class OrgUnitDao : HibernateDao<OrgUnit>, IOrgUnitDao
 
         if (activeonly)
         {
-            sc.Add(Restrictions.Eq("Flag", ObjectState.Alive));
+            sc.Add(Restrictions.Eq("Flag", ObjectState.Active));
             // date.Value throws when activeonly is true and no date is given, so callers must pass
             // one. A null ValidFrom or ValidTo counts as open-ended.
             sc.Add(Restrictions.Where<OrgUnitTree>(x => (x.ValidFrom <= date.Value || x.ValidFrom == null) && (x.ValidTo >= date.Value || x.ValidTo == null)));
@@ -48,7 +48,7 @@ public class OrgUnitDao : HibernateDao<OrgUnit>, IOrgUnitDao
 
         if(activeonly)
         {
-            sc.Add(Restrictions.Eq("Flag", ObjectState.Alive));
+            sc.Add(Restrictions.Eq("Flag", ObjectState.Active));
             sc.Add(Restrictions.Where<OrgUnitTree>(x => (x.ValidFrom <= date.Value || x.ValidFrom == null) && (x.ValidTo >= date.Value || x.ValidTo == null)));
         }
 
@@ -68,7 +68,7 @@ public class OrgUnitDao : HibernateDao<OrgUnit>, IOrgUnitDao
     {
         DetachedCriteria dc = DetachedCriteria.For<OrgUnitTree>();
 
-        dc.Add(Restrictions.Eq("Flag", ObjectState.Alive));
+        dc.Add(Restrictions.Eq("Flag", ObjectState.Active));
 
         dc.Add(Restrictions.Where<OrgUnitTree>(x => x.Child.Id == id));
         

@@ -24,7 +24,7 @@ public class OrgUnitUsertypeGroupDao : HibernateDao<OrgUnitUserTypeGroup>, IOrgU
         return DoGetSession(true).CreateCriteria<OrgUnitUserTypeGroup>()
         .Add(Restrictions.Where<OrgUnitUserTypeGroup>(x => x.Type.Id == usertype))
         .Add(Restrictions.Where<OrgUnitUserTypeGroup>(x => x.OrgUnit.Id == orgunit || x.OrgUnit == null))
-        .Add(Restrictions.Where<OrgUnitUserTypeGroup>(x => x.Flag == ObjectState.Alive))
+        .Add(Restrictions.Where<OrgUnitUserTypeGroup>(x => x.Flag == ObjectState.Active))
         .List<OrgUnitUserTypeGroup>();
     }
 }

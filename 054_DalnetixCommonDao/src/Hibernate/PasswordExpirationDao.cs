@@ -23,7 +23,7 @@ public class PasswordExpirationDao : HibernateDao<PasswordExpiration>, IPassword
         // returns null if none does.
         PasswordExpiration pe = this.DoGetSession(true).CreateCriteria<PasswordExpiration>()
                                 .Add(Restrictions.Eq("User", user))
-                                .Add(Restrictions.Eq("Flag", ObjectState.Alive))
+                                .Add(Restrictions.Eq("Flag", ObjectState.Active))
                                 .CreateCriteria("Type")
                                 .Add(Restrictions.Where<DramerexType>(x => x.Id == typeid))
                                 .UniqueResult<PasswordExpiration>();
@@ -39,7 +39,7 @@ public class PasswordExpirationDao : HibernateDao<PasswordExpiration>, IPassword
         // throw.
         PasswordExpiration pe = this.DoGetSession(true).CreateCriteria<PasswordExpiration>()
                                 .Add(Restrictions.Eq("PasswordResetToken", token))
-                                .Add(Restrictions.Eq("Flag", ObjectState.Alive))
+                                .Add(Restrictions.Eq("Flag", ObjectState.Active))
                                 .UniqueResult<PasswordExpiration>();
 
 

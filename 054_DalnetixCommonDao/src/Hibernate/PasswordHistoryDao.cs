@@ -22,7 +22,7 @@ public class PasswordHistoryDao : HibernateDao<PasswordHistory>, IPasswordHistor
         // the latest passwords are compared.
         return this.DoGetSession(true).CreateCriteria<PasswordHistory>()
             .Add(Restrictions.Eq("User", user))
-            .Add(Restrictions.Eq("Flag", ObjectState.Alive))                                
+            .Add(Restrictions.Eq("Flag", ObjectState.Active))                                
             .AddOrder(Order.Desc("Changedate"))            
             .SetFirstResult(0)
             .SetMaxResults(take)

@@ -23,14 +23,14 @@ public class PeriodDao : HibernateDao<Period>, IPeriodDao
         DateTime date = DateTime.Now.Date.ToUtcDate();
         
         ICriteria plc = DoGetSession(true).CreateCriteria<Period>();
-        plc.Add(Restrictions.Where<Period>(x => x.Flag == ObjectState.Alive));
+        plc.Add(Restrictions.Where<Period>(x => x.Flag == ObjectState.Active));
         plc.Add(Restrictions.Where<Period>(x => x.DateFrom <= date && x.DateTo >= date));
         
         ICriteria sc = plc.CreateCriteria("PeriodOrgUnits");
         // Only links of relation type REL_GENERAL_PERIOD tie a period to an org unit.
         sc.CreateCriteria("RelationType").Add(Restrictions.Where<DramerexType>(x => x.Key == "REL_GENERAL_PERIOD"));
         sc.Add(Restrictions.Where<PersonOrgUnit>(x => x.OrgUnit.Id == orgunit));
-        sc.Add(Restrictions.Where<PersonOrgUnit>(x => x.Flag == ObjectState.Alive));
+        sc.Add(Restrictions.Where<PersonOrgUnit>(x => x.Flag == ObjectState.Active));
 
         // More than one live current period for the unit makes UniqueResult throw; none gives
         // null.
@@ -45,7 +45,7 @@ public class PeriodDao : HibernateDao<Period>, IPeriodDao
     public IList<Period> ListPeriodsForOrgUnit(Guid orgunit, DateTime? date = null)
     {
         ICriteria plc = DoGetSession(true).CreateCriteria<Period>();
-        plc.Add(Restrictions.Where<Period>(x => x.Flag == ObjectState.Alive));
+        plc.Add(Restrictions.Where<Period>(x => x.Flag == ObjectState.Active));
         
         // Without a date, periods of every date range are listed.
         if(date.HasValue)
@@ -64,7 +64,7 @@ public class PeriodDao : HibernateDao<Period>, IPeriodDao
         des.Add(Subqueries.PropertyIn("OrgUnit.Id", OrgUnitDao.GetTreeParentCriteria(orgunit)));
 
         sc.Add(des);
-        sc.Add(Restrictions.Where<PersonOrgUnit>(x => x.Flag == ObjectState.Alive));
+        sc.Add(Restrictions.Where<PersonOrgUnit>(x => x.Flag == ObjectState.Active));
 
         // Joining the link collection can return the same period once per matching link.
         return plc.List<Period>();
@@ -78,7 +78,7 @@ public class PeriodDao : HibernateDao<Period>, IPeriodDao
     public IList<Period> ListPeriods(string periodType)
     {
         ICriteria plc = DoGetSession(true).CreateCriteria<Period>();
-        plc.Add(Restrictions.Eq("Flag", ObjectState.Alive));
+        plc.Add(Restrictions.Eq("Flag", ObjectState.Active));
         plc.CreateCriteria("PeriodType").Add(Restrictions.Eq("Key", periodType));
         return plc.List<Period>();
     }

@@ -21,7 +21,7 @@ public class PersonActivityTargetDao : HibernateDao<PersonActivityTarget>, IPers
     {
         DetachedCriteria dc = DetachedCriteria.For<PersonActivityTarget>();
 
-        dc.Add(Restrictions.Eq("Flag", ObjectState.Alive));
+        dc.Add(Restrictions.Eq("Flag", ObjectState.Active));
 
         if (targetid.HasValue)
         {

@@ -22,7 +22,7 @@ public class PersonAttachmentDao : HibernateDao<PersonAttachment>, IPersonAttach
     {
         ICriteria pac = DoGetSession(true).CreateCriteria<PersonAttachment>();
 
-        pac.Add(Restrictions.Eq("Flag", ObjectState.Alive));
+        pac.Add(Restrictions.Eq("Flag", ObjectState.Active));
 
         if (personId.HasValue)
         {
@@ -56,7 +56,7 @@ public class PersonAttachmentDao : HibernateDao<PersonAttachment>, IPersonAttach
     {
         ICriteria pac = DoGetSession(true).CreateCriteria<PersonAttachment>();
 
-        pac.Add(Restrictions.Eq("Flag", ObjectState.Alive));
+        pac.Add(Restrictions.Eq("Flag", ObjectState.Active));
         pac.Add(Restrictions.Eq("BinaryDataId", id));
 
         // UniqueResult throws if several live attachments share the binary data id.

@@ -27,7 +27,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         public PagedDataDto<Person> SearchWithPaging(string name, string hideprefix, IList<Guid> types,
                                                      Guid userid, Guid? tgitemid, int pageindex = 0,
                                                      int pagesize = 0, string sortingColumn = null,
-                                                     SortDirection sortingDirection = SortDirection.ASC,
+                                                     SortDirection sortingDirection = SortDirection.Ascending,
                                                      bool targetgroup = false, bool withworplace = true, bool validUsersOnly = false)
         {
             ICriteria criteria = DoGetSession(true).CreateCriteria(typeof (Person));

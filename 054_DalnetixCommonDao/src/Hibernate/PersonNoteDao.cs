@@ -17,12 +17,12 @@ namespace Dalnetix.Common.Dao.Hibernate
         /// <summary>
         /// Shortcut for GetNotes with no related-result filter.
         /// </summary>
-        public PagedDataDto<PersonNote> GetNotesByPersonId(Guid personid, int pageindex, int pagesize, string sortingColumn = "Changedate", SortDirection sortingDirection = SortDirection.ASC, DataOwnerInfo dataownerfilter = null)
+        public PagedDataDto<PersonNote> GetNotesByPersonId(Guid personid, int pageindex, int pagesize, string sortingColumn = "Changedate", SortDirection sortingDirection = SortDirection.Ascending, DataOwnerInfo dataownerfilter = null)
         {
             return GetNotes(personid, null, pageindex, pagesize, sortingColumn, sortingDirection, dataownerfilter);
         }
         
-        public PagedDataDto<PersonNote> GetNotes(Guid personid, Guid? related, int pageindex, int pagesize, string sortingColumn = "Changedate", SortDirection sortingDirection = SortDirection.ASC, DataOwnerInfo dataownerfilter = null)
+        public PagedDataDto<PersonNote> GetNotes(Guid personid, Guid? related, int pageindex, int pagesize, string sortingColumn = "Changedate", SortDirection sortingDirection = SortDirection.Ascending, DataOwnerInfo dataownerfilter = null)
         {
             ICriteria criteria = DoGetSession(true).CreateCriteria<PersonNote>();
             criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));

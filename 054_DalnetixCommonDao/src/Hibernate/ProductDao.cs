@@ -14,6 +14,8 @@ using Spring.Transaction.Interceptor;
 
 namespace Dalnetix.Common.Dao.Hibernate
 {
+	using Product = Dalnetix.Common.Domain.Product;
+
 	public class ProductDao : HibernateDao<Product>, IProductDao
 	{
 		[Transaction(ReadOnly = true)]

@@ -2,7 +2,6 @@ using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Core.Dao.Hibernate;
 using NHibernate;
 using NHibernate.Transform;
-using Spring.Data.Generic;
 using Spring.Data.NHibernate;
 using Spring.Data.NHibernate.Support;
 using Spring.Transaction.Interceptor;
@@ -20,12 +19,12 @@ namespace Dalnetix.Common.Dao.Hibernate
     /// </summary>
     public class SQLRunnerDao : HibernateDaoSupport, ISQLRunnerDao
     {
-        public IList ExcecuteList(string sql, Dictionary<string, object> parameters)
+        public IList ExcecuteList(string sql, Dictionary<string, object> parameters = null)
         {
             return PrepareQuery(sql, parameters).List();
         }
 
-        public Task<IList> ExcecuteListAsync(string sql, Dictionary<string, object> parameters)
+        public Task<IList> ExcecuteListAsync(string sql, Dictionary<string, object> parameters = null)
         {
             return PrepareQuery(sql, parameters).ListAsync();
         }

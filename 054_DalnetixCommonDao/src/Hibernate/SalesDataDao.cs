@@ -141,7 +141,7 @@ namespace Dalnetix.Common.Dao.Hibernate
 
             // A Selected period sends an explicit date range; any other period type sends the
             // chosen period ids instead.
-            if (search.GroupPeriod == SalesPeriodType.Selected)
+            if (search.GroupPeriod == SalesPeriodType.Range)
             {
                 QueryHelper.AddParameter(param, "@DATE_FROM", SqlDbType.DateTime, search.DateFrom.ToUtcDate());
                 QueryHelper.AddParameter(param, "@DATE_TO", SqlDbType.DateTime, search.DateTo.ToUtcDate());

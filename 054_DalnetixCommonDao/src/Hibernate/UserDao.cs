@@ -50,7 +50,7 @@ namespace Dalnetix.Common.Dao.Hibernate
             return DoGetSession()
                 .CreateCriteria<User>()
                 .Add(Restrictions.On<User>(x => x.Login).IsLike(login, MatchMode.Exact))
-                .Add(Restrictions.Where<User>(x => x.Flag == BaseObject.Active))
+                .Add(Restrictions.Where<User>(x => x.Flag == ObjectState.Active))
                 .List<User>();
         }
 
@@ -79,7 +79,7 @@ namespace Dalnetix.Common.Dao.Hibernate
             // Only the first active user for the person is returned, or null when there is none.
             return DoGetSession()
                 .CreateCriteria<User>()
-                .Add(Restrictions.Where<User>(x => x.Flag == BaseObject.Active && x.Person.Id == personId))
+                .Add(Restrictions.Where<User>(x => x.Flag == ObjectState.Active && x.Person.Id == personId))
                 .List<User>()
                 .FirstOrDefault();
         }
@@ -100,7 +100,7 @@ namespace Dalnetix.Common.Dao.Hibernate
             // match wins.
             return DoGetSession()
                 .CreateCriteria<User>()
-                .Add(Restrictions.Where<User>(x => x.Flag == BaseObject.Active))
+                .Add(Restrictions.Where<User>(x => x.Flag == ObjectState.Active))
                 .CreateCriteria("Details")
                 .Add(Restrictions.Where<UserDetail>(x => x.PersonalNo == personalNo))
                 .List<User>().FirstOrDefault();

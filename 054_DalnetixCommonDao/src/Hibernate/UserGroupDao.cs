@@ -18,7 +18,7 @@ namespace Dalnetix.Common.Dao.Hibernate
             // Only active memberships are returned; the user and group flags are not checked.
             return DoGetSession().CreateCriteria<UserGroup>()
                     .Add(Restrictions.Where<UserGroup>(x => x.User.Id == userid))
-                    .Add(Restrictions.Where<UserGroup>(x => x.Flag == BaseObject.Active))
+                    .Add(Restrictions.Where<UserGroup>(x => x.Flag == ObjectState.Active))
                     .List<UserGroup>();
         }
 
@@ -26,7 +26,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         {
             return DoGetSession().CreateCriteria<UserGroup>()
                     .Add(Restrictions.Where<UserGroup>(x => x.Group.Id == grpid))
-                    .Add(Restrictions.Where<UserGroup>(x => x.Flag == BaseObject.Active))
+                    .Add(Restrictions.Where<UserGroup>(x => x.Flag == ObjectState.Active))
                     .List<UserGroup>();
         }
 
@@ -39,7 +39,7 @@ namespace Dalnetix.Common.Dao.Hibernate
             return DoGetSession()
                     .CreateCriteria<Group>()
                     .Add(Restrictions.Where<Group>(x => x.Name == groupName))
-                    .Add(Restrictions.Where<Group>(x => x.Flag == BaseObject.Active))
+                    .Add(Restrictions.Where<Group>(x => x.Flag == ObjectState.Active))
                     .List<Group>();
         }
     }

@@ -20,7 +20,7 @@ namespace Dalnetix.Common.Dao.Hibernate
             var today = DateTime.UtcNow.Date.ToUtcDate();
             var crit = DoGetSession().CreateCriteria<UserTag>();
             crit.AddActiveFlag()
-                .AddValidityFilter(effectiveDate: DateTime.Today);
+                .AddValidityFilter(date: DateTime.Today);
             // Only tags that are active and valid today are returned.
             crit.Add(Restrictions.Where<UserTag>(x => x.UserId == userId));
             return crit.List<UserTag>();

@@ -14,7 +14,6 @@ using Dalnetix.Common.Service.Contract.Settings;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Helpers;
 using Dalnetix.EnumerationTables;
 using Dalnetix.ModuleSettings;
 using Dalnetix.TerritoryManagement.Contract.Settings;

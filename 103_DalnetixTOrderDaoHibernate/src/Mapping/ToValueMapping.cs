@@ -35,7 +35,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate.Mapping
                 .CustomType<UtcDateTimeTypeWithConversion>();
             Map(x => x.VoucherReportedByPharmacy, "VOUCHER_REPORTED_BY_PHARMACY_0653");
             References(x => x.Product)
-                .Class(typeof(Product))
+                .Class(typeof(Common.Domain.Product))
                 .Column("ID_0600_PRODUCT")
                 .Fetch.Select();
             References(x => x.ToInstance)

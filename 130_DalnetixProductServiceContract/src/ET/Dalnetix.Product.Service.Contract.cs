@@ -94,7 +94,7 @@ namespace Dalnetix.Product.Service.Contract.ET {
     /// change while it sits in a dictionary.
     /// </summary>
     public class ProductPricesKey {
-        public ProductPricesKey(Guid pricetypeid, bool usehistory) {
+        public ProductPricesKey(Guid pricetypeid, bool usehistory = false) {
             this.PriceTypeId = pricetypeid;
             this.UseHistory = usehistory;
         }

@@ -11,7 +11,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class DfGroupMapping : BaseMap<DfGroup>
     {
-        public DfGroupMapping() : base(ref_table: 60, curr_rev: 3, withMultiAudit: true, withIdCaching: true)
+        public DfGroupMapping() : base(60, 3, true, true)
         {
             Table("`T0060_DFGROUP`");
             Schema("dbo");

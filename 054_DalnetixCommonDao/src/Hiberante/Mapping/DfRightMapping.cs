@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class DfRightMapping : BaseMap<DfRight>
     {
-        public DfRightMapping() : base(ref_table: 66, curr_rev: 1, withMultiAudit: true, withIdCaching: true)
+        public DfRightMapping() : base(66, 1, true, true)
         {
             Table("`T0066_DFRIGHT`");
             Schema("dbo");

@@ -11,7 +11,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class DfValueHistoryMapping : BaseMap<DfValueHistory>
     {
-        public DfValueHistoryMapping() : base(ref_table: 65, curr_rev: 1, withMultiAudit: true, withIdCaching: true)
+        public DfValueHistoryMapping() : base(65, 1, true, true)
         {
             Table("`T0065_DFVALUEHISTORY`");
             Schema("dbo");

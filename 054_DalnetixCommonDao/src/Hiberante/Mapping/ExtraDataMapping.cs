@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class ExtraDataMapping : BaseMap<ExtraData>
     {
-        public ExtraDataMapping() : base(ref_table: 4, curr_rev: 1, withMultiAudit: true, withIdCaching: true)
+        public ExtraDataMapping() : base(4, 1, true, true)
         {
             Table("`T0004_EXTRADATA`");
             Schema("dbo");

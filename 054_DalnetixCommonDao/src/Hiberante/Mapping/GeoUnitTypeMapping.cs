@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class GeoUnitTypeMapping : BaseMap<GeoUnitType>
     {
-        public GeoUnitTypeMapping() : base(ref_table: 111, curr_rev: 1, withMultiAudit: true, withIdCaching: true)
+        public GeoUnitTypeMapping() : base(111, 1, true, true)
         {
             Table("`T0111_GEOUNITTYPE`");
             Schema("dbo");

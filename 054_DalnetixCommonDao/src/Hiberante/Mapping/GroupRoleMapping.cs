@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class GroupRoleMapping : BaseMap<GroupRole>
     {
-        public GroupRoleMapping() : base(ref_table: 97, curr_rev: 2, withMultiAudit: true, withIdCaching: true)
+        public GroupRoleMapping() : base(97, 2, true, true)
         {
             Table("`T0097_GROUPROLE`");
             Schema("dbo");

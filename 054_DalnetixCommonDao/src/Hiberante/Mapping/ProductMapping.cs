@@ -4,6 +4,8 @@ using FluentNHibernate.Mapping;
 
 namespace Dalnetix.Common.Dao.Hiberante.Mapping;
 
+using Product = Dalnetix.Common.Domain.Product;
+
 /// <summary>
 /// Mapping produktů
 

@@ -29,7 +29,7 @@ public class ProductMoleculeMapping : BaseMap<ProductMolecule>
             .Fetch.Select();
 
         References(x => x.Product)
-            .Class(typeof(Product))
+            .Class(typeof(Common.Domain.Product))
             .Column("ID_0600_PRODUCT")
             .Fetch.Select();
     }

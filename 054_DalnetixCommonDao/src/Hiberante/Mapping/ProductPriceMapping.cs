@@ -18,7 +18,7 @@ public class ProductPriceMapping : BaseMap<ProductPrice>
         Map(x => x.Price).Column("PRICE_0606");
 
         References(x => x.Product)
-            .Class(typeof(Product))
+            .Class(typeof(Common.Domain.Product))
             .Column("ID_0600_PRODUCT")
             .Fetch.Select();
 

@@ -26,7 +26,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
 
             // Period, Product, Item and Owner are mapped as references, unlike the other ids.
             References(x => x.Period).Column("ID_3800_PERIOD").Class(typeof(Period)).Fetch.Select();
-            References(x => x.Product).Column("ID_0600_PRODUCT").Class(typeof(Product)).Fetch.Select();
+            References(x => x.Product).Column("ID_0600_PRODUCT").Class(typeof(Common.Domain.Product)).Fetch.Select();
             References(x => x.Item).Column("ID_0141_UPITEM").Class(typeof(UpItem)).Fetch.Select();
             References(x => x.Owner).Column("ID_0090_OWNER").Class(typeof(User)).Fetch.Select();
         }

@@ -17,7 +17,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
 			Map(x => x.G2NDiscountId).Column("ID_0680_G2N_DISCOUNT");
 
 			References(x => x.Period).Column("ID_3800_PERIOD").Class(typeof(Period)).Fetch.Select();
-			References(x => x.Product).Column("ID_0600_PRODUCT").Class(typeof(Product)).Fetch.Select();
+			References(x => x.Product).Column("ID_0600_PRODUCT").Class(typeof(Common.Domain.Product)).Fetch.Select();
 			// Must match the UPGROUP_USER label produced by the base discriminator formula.
 			DiscriminatorValue("UPGROUP_USER");
 		}
