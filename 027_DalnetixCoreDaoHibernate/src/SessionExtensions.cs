@@ -33,7 +33,7 @@ namespace Dalnetix.Core.Dao.Hibernate
         /// Unproxies through the session bound to the NHibernateSessionFactory, which is created
         /// when none is bound.
         /// </summary>
-        public static T InitializeAndUnproxy<T>(object entity)
+        public static T InitializeAndUnproxy<T>(this object entity)
         {
             if (entity == null)
             {

@@ -4,7 +4,7 @@ using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core;
-using Ganss.XSS;
+using Ganss.Xss;
 using Serilog;
 using Spring.Transaction.Interceptor;
 
@@ -67,10 +67,10 @@ public class CommentService : ICommentService
             return CommentPermissions.None;
         }
 
-        var permissions = CommentPermissions.View;
+        var permissions = CommentPermissions.Read;
         if (SecurityService.IsAuthorized(roles.Comment, owner.Value))
         {
-            permissions |= CommentPermissions.CreateTop | CommentPermissions.Reply | CommentPermissions.Edit;
+            permissions |= CommentPermissions.Comment | CommentPermissions.EditOwn;
         }
 
         if (SecurityService.IsAuthorized(roles.Resolve, owner.Value))
@@ -80,7 +80,7 @@ public class CommentService : ICommentService
 
         if (SecurityService.IsAuthorized(roles.Dispose, owner.Value))
         {
-            permissions |= CommentPermissions.Delete;
+            permissions |= CommentPermissions.DeleteOwn;
         }
 
         if (SecurityService.IsAuthorized(roles.EditAny, owner.Value))
@@ -125,7 +125,7 @@ public class CommentService : ICommentService
     #region Zapis - editor komentare (deleguje do SAO CommentEditor, typy shodne)
 
     [Transaction]
-    public CommentDto CreateThread(CommentInput input, CommentEditorMode allowed = CommentEditorMode.Smart, CommentActionAuthorization auth = null)
+    public CommentDto CreateThread(CommentInput input, CommentEditorMode allowed = CommentEditorMode.Both, CommentActionAuthorization auth = null)
     {
         EnsureAuthorized(auth);
         var comment = new Domain.Comment
@@ -142,7 +142,7 @@ public class CommentService : ICommentService
     }
 
     [Transaction]
-    public CommentDto Reply(Guid parentId, CommentInput input, CommentEditorMode allowed = CommentEditorMode.Smart, CommentActionAuthorization auth = null)
+    public CommentDto Reply(Guid parentId, CommentInput input, CommentEditorMode allowed = CommentEditorMode.Both, CommentActionAuthorization auth = null)
     {
         var parent = CommentDao.Find(parentId);
         if (parent is null)
@@ -170,7 +170,7 @@ public class CommentService : ICommentService
     }
 
     [Transaction]
-    public CommentDto Edit(Guid commentId, CommentInput input, CommentEditorMode allowed = CommentEditorMode.Smart, CommentActionAuthorization auth = null)
+    public CommentDto Edit(Guid commentId, CommentInput input, CommentEditorMode allowed = CommentEditorMode.Both, CommentActionAuthorization auth = null)
     {
         var comment = CommentDao.Find(commentId);
         if (comment is null)
@@ -320,8 +320,8 @@ public class CommentService : ICommentService
 
         var supported = input.Format switch
         {
-            CommentFormat.Text => allowed == CommentEditorMode.Smart || allowed == CommentEditorMode.PlainText,
-            CommentFormat.Html => allowed == CommentEditorMode.Html || allowed == CommentEditorMode.Smart,
+            CommentFormat.Text => allowed == CommentEditorMode.Both || allowed == CommentEditorMode.TextOnly,
+            CommentFormat.Html => allowed == CommentEditorMode.HtmlOnly || allowed == CommentEditorMode.Both,
             _ => false
         };
         if (!supported)

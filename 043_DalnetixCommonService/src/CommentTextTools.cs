@@ -1,6 +1,6 @@
 using System.Net;
 using System.Text.RegularExpressions;
-using Ganss.XSS;
+using Ganss.Xss;
 
 namespace Dalnetix.Common.Service;
 

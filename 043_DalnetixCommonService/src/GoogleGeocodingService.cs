@@ -33,7 +33,7 @@ namespace Dalnetix.Common.Service
 
             XElement latElement = null;
             XElement lngElement = null;
-            ManualLocationResolveStatus status = ManualLocationResolveStatus.Success;
+            ManualLocationResolveStatus status = ManualLocationResolveStatus.Resolved;
 
             try
             {
@@ -51,7 +51,7 @@ namespace Dalnetix.Common.Service
                     // quota or denied, leave PersistStatus unset.
                     if (statusElement.Value?.ToUpperInvariant().Contains("ZERO_RESULTS") == true)
                     {
-                        return Task.FromResult(new GeocodeResolution { Success = false, PersistStatus = ManualLocationResolveStatus.Failed });
+                        return Task.FromResult(new GeocodeResolution { Success = false, PersistStatus = ManualLocationResolveStatus.NeedsToBeResolvedManually });
                     }
                     return Task.FromResult(new GeocodeResolution { Success = false });
                 }
@@ -61,7 +61,7 @@ namespace Dalnetix.Common.Service
                 if (partialMatch != null && bool.TryParse(partialMatch.Value, out bool isPartial) && isPartial)
                 {
                     Log.Debug("Partial match for {0}; discarding result", addressText);
-                    return Task.FromResult(new GeocodeResolution { Success = false, PersistStatus = ManualLocationResolveStatus.Failed });
+                    return Task.FromResult(new GeocodeResolution { Success = false, PersistStatus = ManualLocationResolveStatus.NeedsToBeResolvedManually });
                 }
 
                 XElement location = result.Element("geometry").Element("location");
@@ -75,7 +75,7 @@ namespace Dalnetix.Common.Service
                     Log.Debug("Not rooftop; address accuracy is {0}", locationType.Value);
                     if (requireRooftop)
                     {
-                        return Task.FromResult(new GeocodeResolution { Success = false, PersistStatus = ManualLocationResolveStatus.Failed });
+                        return Task.FromResult(new GeocodeResolution { Success = false, PersistStatus = ManualLocationResolveStatus.NeedsToBeResolvedManually });
                     }
                     else
                     {
@@ -85,17 +85,17 @@ namespace Dalnetix.Common.Service
                         switch (locationType.Value.ToUpper())
                         {
                             case "RANGE_INTERPOLATED":
-                                status = ManualLocationResolveStatus.SuccessRangeInterpolated;
+                                status = ManualLocationResolveStatus.ResolvedByGoogleLocationTypeRANGE_INTERPOLATED;
                                 break;
                             case "GEOMETRIC_CENTER":
-                                status = ManualLocationResolveStatus.SuccessGeometricCenter;
+                                status = ManualLocationResolveStatus.ResolvedByGoogleLocationTypeGEOMETRIC_CENTER;
                                 break;
                             case "APPROXIMATE":
-                                status = ManualLocationResolveStatus.SuccessApproximate;
+                                status = ManualLocationResolveStatus.ResolvedByGoogleLocationTypeAPPROXIMATE;
                                 break;
                             default:
                                 Log.Debug("Unknown location type {0}", locationType.Value.ToUpper());
-                                status = ManualLocationResolveStatus.SuccessApproximate;
+                                status = ManualLocationResolveStatus.ResolvedByGoogleLocationTypeAPPROXIMATE;
                                 break;
                         }
                     }

@@ -1,8 +1,6 @@
 #region
 
-using PRIVONOR.Core.Implementation.ServiceModel;
 using PRIVONOR.Core.Messaging;
-using Dalnetix.Audit.Service.Contract;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Dao.Hibernate;
 using Dalnetix.Common.Domain;
@@ -24,7 +22,6 @@ using Dalnetix.Validation.Service.Contract;
 using Serilog;
 using Spring.Transaction.Interceptor;
 using Spring.Util;
-using PRIVONOR.Core.Messaging.Rabbitmq;
 using PRIVONOR.Core.Messaging;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Tools.Service.Contract;
@@ -225,9 +222,9 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
         
         if(validate){
             var validationResults = ValidationService.Validate(value,"ProfileCanEdit", new Dictionary<string, object>());
-            if (validationResults.Result != Validation.Service.Contract.Dto.ValidationResult.Success)
+            if (validationResults.Result != Validation.Service.Contract.Dto.ValidationResult.OK)
             {
-                ret.Result = OperationResultDto.OpResult.Error;
+                ret.Result = OperationResultDto.OpResult.Fail;
                 foreach(var s in validationResults.GetResolvedMessages())
                 {
                     ret.ErrorMessages.Add(s);
@@ -273,7 +270,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
             if (val.Value == value.Value)
             {
                 Log.Information("Profile value for ID {Id} is the same, saving skipped", val.Id);
-                ret.Result = OperationResultDto.OpResult.Success;
+                ret.Result = OperationResultDto.OpResult.OK;
                 ret.Id = val.Id;
                 return ret;
             }
@@ -283,7 +280,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
         // leaves the stored value untouched. The comparison ignores case.
         if (checkdatatype && !value.DataType.Equals(item.DataType, StringComparison.InvariantCultureIgnoreCase))
         {
-            ret.Result = OperationResultDto.OpResult.Error;
+            ret.Result = OperationResultDto.OpResult.Fail;
             var msg =
                 $"Data type {value.DataType} not compatible with {item.DataType} for item {item.Id}";
             ret.ErrorMessages.Add(msg);
@@ -308,7 +305,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
         // The change message is sent only once the surrounding transaction completes, so consumers
         // never see a change that was rolled back.
         MessageBusManager.Bus.PublishWhenTransactionCompletes(new DFChangedMessage{DFItem=CreateItem(val.DfItem,false)});
-        ret.Result = OperationResultDto.OpResult.Success;
+        ret.Result = OperationResultDto.OpResult.OK;
         return ret;
     }
 
@@ -319,9 +316,9 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
         
         if(validate){
             var validationResults = ValidationService.Validate(value,"ProfileCanEdit", new Dictionary<string, object>());
-            if (validationResults.Result != Validation.Service.Contract.Dto.ValidationResult.Success)
+            if (validationResults.Result != Validation.Service.Contract.Dto.ValidationResult.OK)
             {
-                ret.Result = OperationResultDto.OpResult.Error;
+                ret.Result = OperationResultDto.OpResult.Fail;
                 foreach(var s in validationResults.GetResolvedMessages())
                 {
                     ret.ErrorMessages.Add(s);
@@ -339,7 +336,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
 
         MessageBusManager.Bus.PublishWhenTransactionCompletes(new DFChangedMessage{DFItem=CreateItem(item,false)});
         
-        ret.Result = OperationResultDto.OpResult.Success;
+        ret.Result = OperationResultDto.OpResult.OK;
         return ret;
     }
 
@@ -383,8 +380,8 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
         }
 
         result.Result = result.ErrorMessages.Any()
-            ? OperationResultDto.OpResult.Error
-            : OperationResultDto.OpResult.Success;
+            ? OperationResultDto.OpResult.Fail
+            : OperationResultDto.OpResult.OK;
         return result;
     }
 
@@ -522,7 +519,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
         {
             dfgr = DFGroupTypes.Institution.Select(x => x.GroupId).Distinct().ToList();
         }
-        else if (searchfilter.Type == GroupType.Both)
+        else if (searchfilter.Type == GroupType.PersonOrInstitution)
         {
             dfgr = DFGroupTypes.Person.Select(x => x.GroupId).Distinct().ToList();
             dfgr.AddRange(DFGroupTypes.Institution.Select(x => x.GroupId).Distinct().ToList());
@@ -632,7 +629,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
     {
         var msg = new OperationResultDto();
         msg.ErrorMessages = new List<string>();
-        msg.Result = OperationResultDto.OpResult.Success;
+        msg.Result = OperationResultDto.OpResult.OK;
         int scnt = 0;
         int total = 0;
         // Each value from the source item is copied to the destination for the same related object
@@ -657,7 +654,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
                         if (!diksi.Values.Contains(dfvalue.Value))
                         {
                             
-                            msg.Result = OperationResultDto.OpResult.Error;
+                            msg.Result = OperationResultDto.OpResult.Fail;
                             continue;
                         }
                     }
@@ -671,9 +668,9 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
                     try
                     {
                         var ret = SaveValue(value, checkdatatype);
-                        if (ret.Result == OperationResultDto.OpResult.Error)
+                        if (ret.Result == OperationResultDto.OpResult.Fail)
                         {
-                            msg.Result = OperationResultDto.OpResult.Error;
+                            msg.Result = OperationResultDto.OpResult.Fail;
                             foreach (var m in ret.ErrorMessages)
                             {
                                 msg.ErrorMessages.Add(m);
@@ -688,7 +685,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
                     }
                     catch (Exception ex)
                     {
-                        msg.Result = OperationResultDto.OpResult.Error;
+                        msg.Result = OperationResultDto.OpResult.Fail;
                         msg.ErrorMessages.Add(ex.Message);
                         
                     }
@@ -699,7 +696,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
 
         // The localized summary receives the number of values copied and the number attempted. For
         // example, 3 of 5 gives scnt 3 and total 5.
-        if (msg.Result == OperationResultDto.OpResult.Error || scnt != total)
+        if (msg.Result == OperationResultDto.OpResult.Fail || scnt != total)
         {
             msg.ErrorMessages.Add(string.Format(Resource.Localize(() => "msgBulkCopyProfiles"), scnt, total));
         }
@@ -716,16 +713,16 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
     {
         var msg = new OperationResultDto();
         msg.ErrorMessages = new List<string>();
-        msg.Result = OperationResultDto.OpResult.Success;
+        msg.Result = OperationResultDto.OpResult.OK;
         // Validation runs once up front against the destination item only. Each SaveValue call
         // also validates again when validate is set.
         if(validate){
             var dtovalue = new Dalnetix.Common.Service.Contract.Dto.DF.DFValueDto();
             dtovalue.ItemId=destination;
             var validationResults = ValidationService.Validate(dtovalue,"ProfileCanEdit", new Dictionary<string, object>());
-            if (validationResults.Result !=  Validation.Service.Contract.Dto.ValidationResult.Success)
+            if (validationResults.Result !=  Validation.Service.Contract.Dto.ValidationResult.OK)
             {
-                msg.Result = OperationResultDto.OpResult.Error;
+                msg.Result = OperationResultDto.OpResult.Fail;
                 foreach(var s in validationResults.GetResolvedMessages())
                 {
                     msg.ErrorMessages.Add(s);
@@ -750,13 +747,13 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
                 // kept because errors always set Error and the result is only overwritten by later
                 // saves.
                 msg.Result = ret.Result ;
-                if (ret.Result == OperationResultDto.OpResult.Error)
+                if (ret.Result == OperationResultDto.OpResult.Fail)
                 {
                     foreach(var m in ret.ErrorMessages)
                     {
                         msg.ErrorMessages.Add(m);
                     }
-                    msg.Result = OperationResultDto.OpResult.Error;
+                    msg.Result = OperationResultDto.OpResult.Fail;
 
                     continue;
 
@@ -764,7 +761,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
             }
             catch (Exception ex)
             {
-                msg.Result = OperationResultDto.OpResult.Error;
+                msg.Result = OperationResultDto.OpResult.Fail;
                 msg.ErrorMessages.Add(ex.Message);
                 
             }
@@ -927,7 +924,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
     
         // The validity filter is off, so a target group item that is outside its dates can still
         // be found and set.
-        var profiles = this.SearchItems(GroupType.Special, new [] { DFSpecialGroups.TargetGroup.Id }.ToList(), userId, targetId, validityfilter: false);
+        var profiles = this.SearchItems(GroupType.Others, new [] { DFSpecialGroups.TargetGroup.Id }.ToList(), userId, targetId, validityfilter: false);
         var targetGroup = profiles.FirstOrDefault(x => x.ItemId == targetGroupId);
 
 
@@ -956,7 +953,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
             targetGroup.Author = userId;
 
             var saveResult = this.SaveValue(targetGroup,false,true);
-            result.IsValid = saveResult.Result == OperationResultDto.OpResult.Success;
+            result.IsValid = saveResult.Result == OperationResultDto.OpResult.OK;
             if (!result.IsValid)
             {
                 result.ErrorMessages = saveResult.ErrorMessages;

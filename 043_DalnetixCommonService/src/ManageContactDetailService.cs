@@ -617,7 +617,7 @@ namespace Dalnetix.Common.Service
                 // pokud existuje, nic nechci provádět
                 if (CatchmentPharmacyDao.CatchmentPharmaciesList(personId, institutionId, cooperativePersonId, cooperativeInstitutionId,
                     userId, productGroupId, DateTime.Today, relationTypeKey).Any())
-                    return new OperationResultDto { Result = OperationResultDto.OpResult.Ok };
+                    return new OperationResultDto { Result = OperationResultDto.OpResult.OK };
 
                 if (validate)
                 {
@@ -628,11 +628,11 @@ namespace Dalnetix.Common.Service
 
                     var valRes = ValidationService.Validate(req, "CanCreateRelation", new Dictionary<string, object>());
 
-                    if (valRes.Result != Validation.Service.Contract.Dto.ValidationResult.Valid)
+                    if (valRes.Result != Validation.Service.Contract.Dto.ValidationResult.OK)
                     {
                         var result = new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Error
+                            Result = OperationResultDto.OpResult.Fail
                         };
 
                         foreach (var msg in valRes.GetResolvedMessages())
@@ -685,13 +685,13 @@ namespace Dalnetix.Common.Service
                 return new OperationResultDto
                 {
                     ErrorMessages = new[] { ex.Message },
-                    Result = OperationResultDto.OpResult.Error
+                    Result = OperationResultDto.OpResult.Fail
                 };
             }
 
             return new OperationResultDto
             {
-                Result = OperationResultDto.OpResult.Ok
+                Result = OperationResultDto.OpResult.OK
             };
         }
 
@@ -706,14 +706,14 @@ namespace Dalnetix.Common.Service
                 Log.Error(ex, ex.Message);
                 return new OperationResultDto
                 {
-                    Result = OperationResultDto.OpResult.Error,
+                    Result = OperationResultDto.OpResult.Fail,
                     ErrorMessages = new[] { ex.Message }
                 };
             }
 
             return new OperationResultDto
             {
-                Result = OperationResultDto.OpResult.Ok
+                Result = OperationResultDto.OpResult.OK
             };
         }
 
@@ -742,7 +742,7 @@ namespace Dalnetix.Common.Service
                 person = SaveWorkplace(person, isPrimary);
                 return new OperationResultDto<AddressDto>()
                 {
-                    Result = OperationResultDto.OpResult.Ok,
+                    Result = OperationResultDto.OpResult.OK,
                     Data = person.Address
                 };
             }
@@ -752,7 +752,7 @@ namespace Dalnetix.Common.Service
                 return new OperationResultDto<AddressDto>()
                 {
                     ErrorMessages = new[] { ex.Message },
-                    Result = OperationResultDto.OpResult.Error
+                    Result = OperationResultDto.OpResult.Fail
                 };
             }
         }
@@ -833,7 +833,7 @@ namespace Dalnetix.Common.Service
         [TransactionAttribute]
         public void DeactivatePerson(Guid personId)
         {
-            var wpls = WorkplaceDao.PersonFindWithWorkplace(personId, isPrimary: true);
+            var wpls = WorkplaceDao.PersonFindWithWorkplace(personId, primaryonly: true);
             var addresIds = wpls.Select(w => w.Address.Id).ToArray();
             AddressDao.Deactivate(addresIds);
             var workplaces = wpls.Select(w => w.Id).ToArray();
@@ -842,7 +842,7 @@ namespace Dalnetix.Common.Service
 
         [TransactionAttribute]
         public AddressDto SaveAddressLocation(Guid addressId, double longitude, double latitude,
-            ManualLocationResolveStatus status = ManualLocationResolveStatus.OkAdministrator)
+            ManualLocationResolveStatus status = ManualLocationResolveStatus.Resolved)
         {
             var add = AddressDao.Find(addressId, false);
             add.ManualLocationResolve = status;
@@ -966,7 +966,7 @@ namespace Dalnetix.Common.Service
                 FileManagerService.Rename(attch.Id, attch.Name);
             }
 
-            return new OperationResultDto { Id = attch.Id, Result = OperationResultDto.OpResult.Ok };
+            return new OperationResultDto { Id = attch.Id, Result = OperationResultDto.OpResult.OK };
         }
     }
 }

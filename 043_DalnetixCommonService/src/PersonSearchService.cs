@@ -546,14 +546,14 @@ public class PersonSearchService : IPersonSearchService
                                                                         {"targetid", targetid}
                                                                     });
 
-        if (results.Result == ValidationResult.Success)
+        if (results.Result == ValidationResult.OK)
         {
             this.LinkedPatientProvider.Save(patient, param);
-            rtn.Result = OperationResultDto.OpResult.Success;
+            rtn.Result = OperationResultDto.OpResult.OK;
         }
         else
         {
-            rtn.Result = OperationResultDto.OpResult.Rejected;
+            rtn.Result = OperationResultDto.OpResult.Fail;
             rtn.ErrorMessages = results.Errors.GetResolvedErrors("error", Spring.Context.Support.ContextRegistry.GetContext()).OfType<string>().ToList();
         }
 
@@ -567,7 +567,7 @@ public class PersonSearchService : IPersonSearchService
         var rtn = new OperationResultDto();
         // Success is reported without checking whether the link existed. Any failure would have to
         // come from Delete throwing.
-        rtn.Result = OperationResultDto.OpResult.Success;
+        rtn.Result = OperationResultDto.OpResult.OK;
 
         this.LinkedPatientProvider.Delete(linkid);
 

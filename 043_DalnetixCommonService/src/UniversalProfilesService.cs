@@ -21,7 +21,6 @@ using Dalnetix.Security.Service.Contract.DTO;
 using Dalnetix.Security.Service.Contract.ET;
 using Dalnetix.Validation.Service.Contract;
 using Serilog;
-using Spring.Data.Exceptions;
 using Spring.Transaction.Interceptor;
 using Spring.Util;
 
@@ -121,7 +120,7 @@ namespace Dalnetix.Common.Service
             if (validate)
             {
                 var val = ValidationService.Validate(value, "UserProfileCanEdit", new Dictionary<string, object>());
-                if (val.Result != Validation.Service.Contract.Dto.ValidationResult.Valid)
+                if (val.Result != Validation.Service.Contract.Dto.ValidationResult.OK)
                 {
                     rv.Result = OperationResultDto.OpResult.Fail;
 
@@ -140,7 +139,7 @@ namespace Dalnetix.Common.Service
 
                 if (result != null)
                 {
-                    rv.Result = OperationResultDto.OpResult.Ok;
+                    rv.Result = OperationResultDto.OpResult.OK;
                     return rv;
                 }
                 else
@@ -223,16 +222,16 @@ namespace Dalnetix.Common.Service
                 case UpGroupType.Event:
                     groupkey = "UPGROUP_EVENT";
                     break;
-                case UpGroupType.EventAttende:
+                case UpGroupType.EventAttendee:
                     groupkey = "UPGROUP_EVENTATTENDE";
                     break;
                 case UpGroupType.Car:
                     groupkey = "UPGROUP_CAR";
                     break;
-                case UpGroupType.UserCarPerm:
+                case UpGroupType.UserCarPeriod:
                     groupkey = "UPGROUP_USER_CAR_PER";
                     break;
-                case UpGroupType.EDEntry:
+                case UpGroupType.EdEntry:
                     groupkey = "UPGROUP_EDENTRY";
                     break;
                 case UpGroupType.Product:

@@ -15,6 +15,11 @@ namespace Dalnetix.Common.Domain
 			BeTypeNumber = 301;
 		}
 
+		public StdQnrResult(Guid id) : this()
+		{
+			Id = id;
+		}
+
 		public virtual Activity Owner { get; set; }
 		public virtual StdQuestionaire StdQuestionaire { get; set; }
 		public virtual string Data { get; set; }

@@ -112,4 +112,6 @@ public enum ManualLocationResolveStatus : byte
     ResolvedByGoogleLocationTypeRANGE_INTERPOLATED=4,
     ResolvedByGoogleLocationTypeGEOMETRIC_CENTER=5,
     ResolvedByGoogleLocationTypeAPPROXIMATE=6,
+    Skip=7,
+    Nothing=8,
 }

@@ -185,7 +185,7 @@ namespace Dalnetix.Common.Service.FileStorage
         private Attachment FindAttachment(Guid guid)
         {
             // Person attachments are searched first; null means no attachment with this id.
-            var att = this.PersonAttachmentDao.FindByAttId(guid);
+            Attachment att = this.PersonAttachmentDao.FindByAttId(guid);
             if (att == null)
             {
                 att = this.InstitutionAttachmentDao.FindByAttId(guid);

@@ -85,7 +85,7 @@ namespace Dalnetix.Common.Service.Gdpr
 
             // Only the consent profile key is requested for this person.
             var items = DynamicValuesService.SearchItems(
-                GroupType.PersonInfo,
+                GroupType.Person,
                 new List<Guid> { },
                 null,
                 personId,

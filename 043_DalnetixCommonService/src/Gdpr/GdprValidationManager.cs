@@ -48,7 +48,7 @@ namespace Dalnetix.Common.Service.Gdpr
 
             var result = GdprValidationService.Validate(context, validatorName, contextParams);
             // Any result other than Failed passes.
-            if (result.Result != ValidationResult.Failed)
+            if (result.Result != ValidationResult.Fail)
                 return OperationResultDto.OK;
 
             // Specificka warning hlaska - GetWarningText() (bez prefixu) jen pokud je definovana.
@@ -62,7 +62,7 @@ namespace Dalnetix.Common.Service.Gdpr
                 // Hard-block aktivity - dialog se specifickou hlaskou (bez override tlacitka)
                 return new OperationResultDto
                 {
-                    Result = OperationResultDto.OpResult.Error,
+                    Result = OperationResultDto.OpResult.Fail,
                     ErrorMessages = new List<string> { warningText ?? "GDPR_CONFIRMATION_REQUIRED" }
                 };
             }

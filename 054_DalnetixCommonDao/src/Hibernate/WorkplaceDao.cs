@@ -328,7 +328,7 @@ namespace Dalnetix.Common.Dao.Hibernate
 
         #region Search Person in Institition methods
         public virtual IList<Workplace> PersonFindWithWorkplace(Guid? personid,
-                                                                 Guid? workplaceid,
+                                                                 Guid? workplaceid = null,
                                                                  bool activeadronly = true,
                                                                  bool primaryonly = false,
                                                                  Guid? positionId = null,
