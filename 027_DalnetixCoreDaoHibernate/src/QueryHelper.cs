@@ -234,7 +234,7 @@ public static class QueryHelper
         return table;
     }
 
-    public static void AddParam(DataTable table, Guid id)
+    public static void AddParam(this DataTable table, Guid id)
     {
         var row = table.NewRow();
         row["Id"] = id;

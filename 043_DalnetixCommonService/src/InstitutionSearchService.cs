@@ -61,7 +61,7 @@ namespace Dalnetix.Common.Service
 
             PrepareParamsForSearch(search, pi, si, onlyusers, out data, out geo, out types, out collate, out prf);
 
-            data = InstitutionDao.SearchInstitutionWithPaging(search.Name, geo, types, pi, si, SecurityService.CurrentUser.Id, prf, search.TgItemId, search.TargetGroupOnly, collate, alsoDeactivatedAddress: search.AlsoDectivatedAddresses);
+            data = InstitutionDao.SearchInstitutionWithPaging(search.Name, geo, types, pi, si, SecurityService.CurrentUser.Id, prf, search.TgItemId, search.TargetGroupOnly, collate, alsoDeactivatedAddresses: search.AlsoDectivatedAddresses);
 
             return new PagedDataDto<InstitutionSimpleDto>(data.CurrentData.Select(x =>
             {
@@ -173,14 +173,13 @@ namespace Dalnetix.Common.Service
             var types = InstitutionTypes.ET.Select(x => x.Id).ToList();
 
             var data = WorkplaceDao.SearchWorkplaceWithPaging(
-                    institutionId: null,
-                    personId: personid,
+                    institutionid: null,
+                    personid: personid,
                     pi: pi,
                     si: si,
-                    currentUserId: this.SecurityService.CurrentUser.Id,
-                    geoUnits: geo,
-                    types: types,
-                    onlyuser: true);
+                    userid: this.SecurityService.CurrentUser.Id,
+                    geounits: geo,
+                    types: types);
 
             return new PagedDataDto<InstitutionDto>(data.CurrentData.Select(x =>
             {
@@ -285,7 +284,7 @@ namespace Dalnetix.Common.Service
                 {
                     // The settings are cast with as, so settings of another type pass a null
                     // profile id to GetValue. Only the first value returned is used.
-                    output1.Institution.CustomProfile = DFService.GetValue((SearchSettingsProvider.Settings as SearchSettings)?.CustomInstProfileId, ownerId: inst.Id).FirstOrDefault();
+                    output1.Institution.CustomProfile = DFService.GetValue((SearchSettingsProvider.Settings as SearchSettings)?.CustomInstProfileId, relatedobject: inst.Id).FirstOrDefault();
                 }
 
                 output.Add(output1);
@@ -301,9 +300,9 @@ namespace Dalnetix.Common.Service
             // Only pharmacy-to-doctor catchment links valid at the current local time are listed.
             foreach (var item in CatchmentPharmacyDao.CatchmentPharmaciesList(
                     personId: personId,
-                    curUserId: SecurityService.CurrentUser.Id,
-                    validFrom: DateTime.Now,
-                    pharmacyTypeKey: CatchmentPharmacyTypes.PharmacyDoctor.Key))
+                    userId: SecurityService.CurrentUser.Id,
+                    date: DateTime.Now,
+                    relTypeKey: CatchmentPharmacyTypes.PharmacyDoctor.Key))
             {
                 var dto = item.Institution.CreateDto();
                 dto.Address = item.Institution.Address.CreateDto();
@@ -411,7 +410,7 @@ namespace Dalnetix.Common.Service
                     }
                 }
                 return output;
-            }, TimeSpan.FromHours(8)).TryGetValue(owningDistrictId, out var repUserId))
+            }, DateTimeOffset.Now + TimeSpan.FromHours(8)).TryGetValue(owningDistrictId, out var repUserId))
             {
                 return null;
             }

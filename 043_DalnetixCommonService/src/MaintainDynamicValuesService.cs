@@ -546,7 +546,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
 
         var values = DfItemDao.FindByGroups(disjun, valdate, string.IsNullOrEmpty(searchfilter.ItemKey)? null:new List<string>{searchfilter.ItemKey},
             string.IsNullOrEmpty(searchfilter.GroupKey)? null:new List<string>{searchfilter.GroupKey},
-            searchfilter.ProductId, searchfilter.PredecessorId, filteredkeys: searchfilter.FilteredKeys);
+            searchfilter.ProductId, searchfilter.PredecessorId, null, filteredkeys: searchfilter.FilteredKeys);
 
         // Both the period id and the period must be set; then items linked to that exact period,
         // and items without a period whose own dates overlap the period, are kept, while items

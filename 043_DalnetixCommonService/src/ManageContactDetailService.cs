@@ -248,7 +248,7 @@ namespace Dalnetix.Common.Service
             }
             else if (address.AddressType == null || address.AddressType.Id == Guid.Empty)
             {
-                address.AddressType = new DramerexType(AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.INSTADDR).Id);
+                address.AddressType = new DramerexType(AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Company).Id);
             }
 
             address.EmailHome = dto.EmailHome;
@@ -266,7 +266,7 @@ namespace Dalnetix.Common.Service
             }
             if (dto.Latitude != null && dto.Longitude != null)
             {
-                address.Location = new Point(dto.Longitude.Value, dto.Latitude.Value)
+                address.Location = new Point((double)dto.Longitude.Value, (double)dto.Latitude.Value)
                 {
                     SRID = 4326
                 };
@@ -396,7 +396,7 @@ namespace Dalnetix.Common.Service
         {
             var results = new List<DfValue>();
             var profl = DfItemDao.List(true);
-            var oldProfVal = DfValueDao.FindValue(ownerId: ownerId);
+            var oldProfVal = DfValueDao.FindValue(relatedobject: ownerId);
             foreach (DFValueDto prof in profList)
             {
 
@@ -522,7 +522,7 @@ namespace Dalnetix.Common.Service
 
             if (dto.Position != null)
             {
-                wpl.Position = new Position
+                wpl.Position = new Common.Domain.Position
                 {
                     Id = dto.Position.Id,
                     Sorder = dto.Position.Sorder
@@ -767,8 +767,8 @@ namespace Dalnetix.Common.Service
             {
                 var coop = item.CooperativePerson.CreateDto();
                 coop.Address = item.CooperativePerson.Workplaces != null && item.CooperativePerson.Workplaces.Count > 0 ?
-                    item.CooperativePerson.Workplaces.Any(x => x.Address != null && x.Address.AddressType != null && x.Address.AddressType.Key == Dalnetix.Common.Service.Contract.ET.AddressTypes.MapEnum(Dalnetix.Common.Service.Contract.ET.AddressTypes.AddressTypeEnum.INSTADDR)) ?
-                        item.CooperativePerson.Workplaces.First(x => x.Address != null && x.Address.AddressType != null && x.Address.AddressType.Key == Dalnetix.Common.Service.Contract.ET.AddressTypes.MapEnum(Dalnetix.Common.Service.Contract.ET.AddressTypes.AddressTypeEnum.INSTADDR)).Address.CreateDto() : item.CooperativePerson.Workplaces[0].Address.CreateDto() : null;
+                    item.CooperativePerson.Workplaces.Any(x => x.Address != null && x.Address.AddressType != null && x.Address.AddressType.Key == Dalnetix.Common.Service.Contract.ET.AddressTypes.MapEnum(Dalnetix.Common.Service.Contract.ET.AddressTypes.AddressTypeEnum.Company)) ?
+                        item.CooperativePerson.Workplaces.First(x => x.Address != null && x.Address.AddressType != null && x.Address.AddressType.Key == Dalnetix.Common.Service.Contract.ET.AddressTypes.MapEnum(Dalnetix.Common.Service.Contract.ET.AddressTypes.AddressTypeEnum.Company)).Address.CreateDto() : item.CooperativePerson.Workplaces[0].Address.CreateDto() : null;
                 result.Add(coop);
             }
             return result;
@@ -922,8 +922,8 @@ namespace Dalnetix.Common.Service
         [TransactionAttribute]
         public void DeleteMailAddresses(Guid personId)
         {
-            var typeId = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.E_MAIL).Id;
-            foreach (var wpl in PersonSearchService.Search(new PersonSearchFilterDto { PersonId = personId, TargetGroupOnly = false }).CurrentData
+            var typeId = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Postal).Id;
+            foreach (var wpl in PersonSearchService.Search(new PersonSearchFilterDto { PersonId = personId, TargetGroupOnly = false }, null, null).CurrentData
                 .Where(wpl => wpl.Address.AddressTypeId == typeId).ToList())
                 {
                     Log.Debug("Deleting workplace ID: " + wpl.Id.ToString());
@@ -953,7 +953,7 @@ namespace Dalnetix.Common.Service
                 var file = FileManagerService.Store(null, attch.Name, attch.Data, info);
                 attch.Id = file.Id;
             }
-            else if (attch.Status == AttachmentStatus.Modified)
+            else if (attch.Status == AttachmentStatus.Updated)
             {
                 FileManagerService.Store(attch.Id, attch.Name, attch.Data, info);
             }

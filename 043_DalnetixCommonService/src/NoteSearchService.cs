@@ -96,7 +96,7 @@ namespace Dalnetix.Common.Service
         [Transaction]
         public NoteDto GetNote(Guid id, NoteType type, Guid? ownerid = null)
         {
-            if (type == NoteType.PersonNote)
+            if (type == NoteType.ToPerson)
             {
                 var pnote = PersonNoteDao.Find(id);
                 var ret = pnote.CreateDto();
@@ -111,7 +111,7 @@ namespace Dalnetix.Common.Service
                 return ret;
             }
             
-            if (type == NoteType.InstitutionNote)
+            if (type == NoteType.ToInstitution)
             {
                 var pnote = InstitutionNoteDao.Find(id);
                 var ret = pnote.CreateDto();
@@ -141,7 +141,7 @@ namespace Dalnetix.Common.Service
         {
             AssertUtils.ArgumentNotNull(pi, "paging");
             AssertUtils.ArgumentNotNull(si, "sorting");
-            if (t == NoteType.PersonNote)
+            if (t == NoteType.ToPerson)
             {
                 var rightsInfo = SecurityService.GetRightsInfo("All.PersonDetail.ViewNotes");
 
@@ -161,7 +161,7 @@ namespace Dalnetix.Common.Service
                 return new PagedDataDto<NoteDto>(ret, paged.TotalItems);
             }
             
-            if (t == NoteType.InstitutionNote)
+            if (t == NoteType.ToInstitution)
             {
                 var rightsInfo = SecurityService.GetRightsInfo("All.InstitutionDetail.ViewNotes");
 
@@ -196,7 +196,7 @@ namespace Dalnetix.Common.Service
         public NoteDto SaveNote(Guid? Id, Guid targetId, Guid? stdresultid, string caption,
                                 string textPlain, NoteType t, Guid? notetype = null, string extid = null)
         {
-            if (t == NoteType.PersonNote)
+            if (t == NoteType.ToPerson)
             {
                 var pnote = Id.HasValue
                                 ? PersonNoteDao.Find(Id.Value)
@@ -217,7 +217,7 @@ namespace Dalnetix.Common.Service
                 return pnote.CreateDto();
             }
             
-            if (t == NoteType.InstitutionNote)
+            if (t == NoteType.ToInstitution)
             {
                 var pnote = Id.HasValue
                                 ? InstitutionNoteDao.Find(Id.Value)
@@ -249,11 +249,11 @@ namespace Dalnetix.Common.Service
         [Transaction]
         public bool DeleteNote(Guid id, NoteType type)
         {
-            if (type == NoteType.PersonNote)
+            if (type == NoteType.ToPerson)
             {
                 PersonNoteDao.Delete(id);
             }
-            else if (type == NoteType.InstitutionNote)
+            else if (type == NoteType.ToInstitution)
             {
                 InstitutionNoteDao.Delete(id);
             }

@@ -67,7 +67,7 @@ public class PersonSearchService : IPersonSearchService
         results = WorkplaceDao.SearchPersonWithPaging(search.Name, geo, types, specs, pi, si,
              SecurityService.CurrentUser.Id, search.TgItemId, props, search.TargetGroupOnly, collate, true,
              search.Phone, search.BirthNumber, search.SearchTextInSpec, search.Ico, search.Gender, search.WithBirthNumberOnly,
-             search.PrimaryOnly, institutionId: search.InstitutionId, personId: search.PersonId);
+             search.PrimaryOnly, institutionid: search.InstitutionId, personId: search.PersonId);
 
         return new PagedDataDto<PersonSimpleDto>(results.CurrentData.Select(x =>
         {
@@ -199,7 +199,7 @@ public class PersonSearchService : IPersonSearchService
         // restricted to one institution, within the current user's geo units and all person types.
         rs = WorkplaceDao.SearchPersonWithPaging("", geo, types, null, pi, si,
             SecurityService.CurrentUser.Id, null, null, false, null,
-            true, null, null, true, null, "", false, true, institutionId: institutionid);
+            true, null, null, true, null, "", false, true, institutionid: institutionid);
 
         return new PagedDataDto<PersonSimpleDto>(rs.CurrentData.Select(x =>
         {
@@ -483,7 +483,7 @@ public class PersonSearchService : IPersonSearchService
         // empty id list instead.
         var typeIds = personTypeKeys == null ? null : PersonTypes.ET.Where(t => personTypeKeys.Contains(t.Key)).Select(t => t.Id).ToList();
         // Only operational addresses are searched.
-        var operationalType = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Operational).Id;
+        var operationalType = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Acting).Id;
 
         if (paging == null)
             paging = new PagingInfoDto(0, int.MaxValue);

@@ -491,13 +491,11 @@ namespace Dalnetix.Common.Service
             }
 
             var ips = UpItemDao.FindByGroups(
-                groups: groupid,
-                relatedObjectId: searchfilter.RelatedObjectId ?? user,
+                grps: groupid,
+                targetid: searchfilter.RelatedObjectId ?? user,
                 date: DateTime.Today,
-                itemkeys: keys,
-                loginname: null,
-                filterclass: null,
-                filteredKeys: searchfilter.FilteredKeys
+                allowedkeys: keys,
+                filteredkeys: searchfilter.FilteredKeys
             );
 
             var dest = ips.OrderBy(i => i.Sorder).Select(x => x.CreateItemValueDto()).ToList();

@@ -19,7 +19,7 @@ namespace Dalnetix.Common.Dao.Contract
         /// <summary>
         /// Every filter is nullable; any null argument leaves that filter out.
         /// </summary>
-        IList<DfValue> FindValue(Guid? itemid, Guid? relatedobject, Guid? owner, DateTime? date);
+        IList<DfValue> FindValue(Guid? itemid = null, Guid? relatedobject = null, Guid? owner = null, DateTime? date = null);
         /// <summary>
         /// Counts parallel profiles for one item and owner.
         /// </summary>

@@ -13,6 +13,6 @@ namespace Dalnetix.Common.Dao.Contract
         /// <summary>
         /// A null type applies no type filter.
         /// </summary>
-        IList<LinkUserRel> FindByUserAndType(Guid user, Guid? type);
+        IList<LinkUserRel> FindByUserAndType(Guid user, Guid? type = null);
     }
 }

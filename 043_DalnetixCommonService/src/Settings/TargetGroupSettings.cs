@@ -8,6 +8,8 @@ using Spring.Transaction.Interceptor;
 
 namespace Dalnetix.Common.Service.Settings
 {
+	using UserSettings = Dalnetix.Common.Service.Contract.ET.UserSettings;
+
 	/// <summary>
 	///     Nastaveni cilove skupiny
 	/// </summary>

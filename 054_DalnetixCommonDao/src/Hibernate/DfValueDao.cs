@@ -156,7 +156,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         }
 
         [Transaction(ReadOnly = true)]
-        public IList<DfValue> FindValue(Guid? itemid, Guid? relatedobject, Guid? owner, DateTime? date)
+        public IList<DfValue> FindValue(Guid? itemid = null, Guid? relatedobject = null, Guid? owner = null, DateTime? date = null)
         {
             var criteria = this.DoGetSession(true).CreateCriteria<DfValue>();
             criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));

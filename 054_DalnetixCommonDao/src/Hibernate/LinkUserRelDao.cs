@@ -14,7 +14,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         /// <summary>
         /// A null type returns links of every type for the user.
         /// </summary>
-        public IList<LinkUserRel> FindByUserAndType(Guid user, Guid? type)
+        public IList<LinkUserRel> FindByUserAndType(Guid user, Guid? type = null)
         {
             ICriteria criteria = DoGetSession(true).CreateCriteria<LinkUserRel>();
             criteria.AddActiveFlag();
