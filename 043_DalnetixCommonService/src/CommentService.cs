@@ -80,7 +80,7 @@ public class CommentService : ICommentService
 
         if (SecurityService.IsAuthorized(roles.Dispose, owner.Value))
         {
-            permissions |= CommentPermissions.DeleteOwn;
+            permissions |= CommentPermissions.Dispose;
         }
 
         if (SecurityService.IsAuthorized(roles.EditAny, owner.Value))

@@ -51,7 +51,7 @@ namespace Dalnetix.Common.Service
                     // quota or denied, leave PersistStatus unset.
                     if (statusElement.Value?.ToUpperInvariant().Contains("ZERO_RESULTS") == true)
                     {
-                        return Task.FromResult(new GeocodeResolution { Success = false, PersistStatus = ManualLocationResolveStatus.NeedsToBeResolvedManually });
+                        return Task.FromResult(new GeocodeResolution { Success = false, PersistStatus = ManualLocationResolveStatus.Failed });
                     }
                     return Task.FromResult(new GeocodeResolution { Success = false });
                 }
@@ -61,7 +61,7 @@ namespace Dalnetix.Common.Service
                 if (partialMatch != null && bool.TryParse(partialMatch.Value, out bool isPartial) && isPartial)
                 {
                     Log.Debug("Partial match for {0}; discarding result", addressText);
-                    return Task.FromResult(new GeocodeResolution { Success = false, PersistStatus = ManualLocationResolveStatus.NeedsToBeResolvedManually });
+                    return Task.FromResult(new GeocodeResolution { Success = false, PersistStatus = ManualLocationResolveStatus.Failed });
                 }
 
                 XElement location = result.Element("geometry").Element("location");
@@ -75,7 +75,7 @@ namespace Dalnetix.Common.Service
                     Log.Debug("Not rooftop; address accuracy is {0}", locationType.Value);
                     if (requireRooftop)
                     {
-                        return Task.FromResult(new GeocodeResolution { Success = false, PersistStatus = ManualLocationResolveStatus.NeedsToBeResolvedManually });
+                        return Task.FromResult(new GeocodeResolution { Success = false, PersistStatus = ManualLocationResolveStatus.Failed });
                     }
                     else
                     {

@@ -922,7 +922,7 @@ namespace Dalnetix.Common.Service
         [TransactionAttribute]
         public void DeleteMailAddresses(Guid personId)
         {
-            var typeId = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Postal).Id;
+            var typeId = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.E_MAIL).Id;
             foreach (var wpl in PersonSearchService.Search(new PersonSearchFilterDto { PersonId = personId, TargetGroupOnly = false }, null, null).CurrentData
                 .Where(wpl => wpl.Address.AddressTypeId == typeId).ToList())
                 {

@@ -57,7 +57,7 @@ namespace Dalnetix.Common.Service
                     return Task.FromResult(new GeocodeResolution
                     {
                         Success = false,
-                        PersistStatus = ManualLocationResolveStatus.NeedsToBeResolvedManually,
+                        PersistStatus = ManualLocationResolveStatus.NotFound,
                     });
                 }
                 XAttribute attribute2 = el.Element("point").Element("item").Attribute("source");
@@ -69,7 +69,7 @@ namespace Dalnetix.Common.Service
                     return Task.FromResult(new GeocodeResolution
                     {
                         Success = false,
-                        PersistStatus = ManualLocationResolveStatus.NeedsToBeResolvedManually,
+                        PersistStatus = ManualLocationResolveStatus.NotFound,
                     });
                 }
                 lng = el.Element("point").Element("item").Attribute("x");

@@ -114,4 +114,6 @@ public enum ManualLocationResolveStatus : byte
     ResolvedByGoogleLocationTypeAPPROXIMATE=6,
     Skip=7,
     Nothing=8,
+    Failed=9,
+    NotFound=10,
 }

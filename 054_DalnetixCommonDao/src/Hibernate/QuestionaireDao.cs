@@ -119,7 +119,7 @@ namespace Dalnetix.Common.Dao.Hibernate
                         .SetProjection(Projections.Property("clm.Questionaire"))
                         .Add(Restrictions.Eq("clm.Flag", ObjectState.Active))
                         .Add(Restrictions.IsNotNull("clm.Questionaire"))
-                        .Add(Restrictions.Not(Restrictions.Eq("clm.StatusCode", ClmStatus.INACTIVE)));
+                        .Add(Restrictions.Not(Restrictions.Eq("clm.StatusCode", ClmStatus.Rejected)));
 
             // Keeps questionnaires with no active presentation, or with at least one active
             // presentation that is not rejected; only those whose active presentations are all

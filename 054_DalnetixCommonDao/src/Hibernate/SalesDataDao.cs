@@ -139,7 +139,7 @@ namespace Dalnetix.Common.Dao.Hibernate
                 QueryHelper.AddIdArrayParam(param, "@ID_0012_DISTRIBUTOR_ARRAY", search.Distributors);
             }
 
-            // A Selected period sends an explicit date range; any other period type sends the
+            // A Range period sends an explicit date range; any other period type sends the
             // chosen period ids instead.
             if (search.GroupPeriod == SalesPeriodType.Range)
             {

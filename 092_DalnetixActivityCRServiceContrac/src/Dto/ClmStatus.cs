@@ -6,6 +6,7 @@ namespace Dalnetix.ActivityCR.Service.Contract.Dto
     public enum ClmStatus
     {
         INACTIVE, ACTIVE,
-        PUBLISHED
+        PUBLISHED,
+        Rejected
     }
 }

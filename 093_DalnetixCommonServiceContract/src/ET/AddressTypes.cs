@@ -21,6 +21,8 @@ public class AddressTypes : LocalizedDramerexTypeEnumerationTable<AddressTypes>
                 return AddressTypeEnum.Acting;
             case "INSTADDR":
                 return AddressTypeEnum.Company;
+            case "E_MAIL":
+                return AddressTypeEnum.E_MAIL;
             default:
                 return AddressTypeEnum.Other;
         }
@@ -40,6 +42,8 @@ public class AddressTypes : LocalizedDramerexTypeEnumerationTable<AddressTypes>
                 return "ACT_PLACE";
             case AddressTypeEnum.Company:
                 return "INSTADDR";
+            case AddressTypeEnum.E_MAIL:
+                return "E_MAIL";
             // Other has no key and maps to an empty string, so Other does not round-trip through
             // both MapEnum methods.
             default:
@@ -64,6 +68,7 @@ public class AddressTypes : LocalizedDramerexTypeEnumerationTable<AddressTypes>
         Postal,
         Company,
         Other,
-        Acting
+        Acting,
+        E_MAIL
     }
 }
