@@ -964,7 +964,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
             // Both a missing target group item and a closed edit window give the same "no target
             // group" message.
             result.IsValid = false;
-            result.ErrorMessages = new List<string> {SR.Messages.msg_notg};
+            result.ErrorMessages = new List<string> {global::Dalnetix.Resources.SR.Messages.msg_notg};
         }
         
         return result;

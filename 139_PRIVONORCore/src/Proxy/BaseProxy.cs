@@ -15,7 +15,8 @@ namespace PRIVONOR.Proxy;
 /// Base of the HTTP clients of the support and API servers. A call goes to base URL +
 /// controller path + method name (the calling member's name unless given) through the named
 /// HttpClient; a POST sends the data as JSON, a GET sends a dictionary's entries as query
-/// parameters. The JSON answer is read into the result type.
+/// parameters. The JSON answer is read into the result type. An anonymous call goes without the
+/// header providers' headers.
 /// </summary>
 public abstract class BaseProxy
 {
@@ -47,12 +48,21 @@ public abstract class BaseProxy
         return _urlProvider.GetBaseUrl();
     }
 
-    protected T Call<T>(object data, bool post, [CallerMemberName] string method = null)
+    /// <summary>
+    /// Writes the proxy's set-up (controller path, client factory and call filter) to the debug log.
+    /// </summary>
+    protected void DebugLog(ILogger logger, string controller, IHttpClientFactory httpClientFactory, ICallFilter callFilter)
     {
-        return CallAsync<T>(data, CancellationToken.None, post, method).GetAwaiter().GetResult();
+        logger?.LogDebug("Proxy {Proxy} on {Controller}: client {Client} from {Factory}, call filter {Filter}",
+            GetType().Name, controller, _clientName, httpClientFactory?.GetType().Name, callFilter?.GetType().Name);
     }
 
-    protected async Task<T> CallAsync<T>(object data, CancellationToken ct, bool post,
+    protected T Call<T>(object data, bool post, bool anonymous = false, [CallerMemberName] string method = null)
+    {
+        return CallAsync<T>(data, CancellationToken.None, post, anonymous, method).GetAwaiter().GetResult();
+    }
+
+    protected async Task<T> CallAsync<T>(object data, CancellationToken ct, bool post, bool anonymous = false,
         [CallerMemberName] string method = null)
     {
         string url = BuildUrl(await GetBaseUrl().ConfigureAwait(false), _controller, method);
@@ -62,7 +72,7 @@ public abstract class BaseProxy
         using HttpRequestMessage request = new HttpRequestMessage(post ? HttpMethod.Post : HttpMethod.Get, url);
         if (post)
             request.Content = new StringContent(JsonSerializer.Serialize(data, JsonOptions), Encoding.UTF8, "application/json");
-        foreach (IHeaderProvider provider in _headerProviders ?? Enumerable.Empty<IHeaderProvider>())
+        foreach (IHeaderProvider provider in anonymous ? Enumerable.Empty<IHeaderProvider>() : _headerProviders ?? Enumerable.Empty<IHeaderProvider>())
         {
             foreach (KeyValuePair<string, string> header in provider.GetHeaders() ?? Enumerable.Empty<KeyValuePair<string, string>>())
                 request.Headers.TryAddWithoutValidation(header.Key, header.Value);
