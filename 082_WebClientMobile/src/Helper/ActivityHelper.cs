@@ -83,9 +83,9 @@ public class ActivityHelper
         model.AuthorId = res.OwnerId;
         model.AuthorName = res.OwnerName;
 
-        // Optional and Outage activities are never treated as a person visit, even when a person
+        // User and Outage activities are never treated as a person visit, even when a person
         // is attached.
-        if (model.Activity.ContactInformation.Person != null && model.Activity.Type != ActivityType.Optional && model.Activity.Type != ActivityType.Outage)
+        if (model.Activity.ContactInformation.Person != null && model.Activity.Type != ActivityType.User && model.Activity.Type != ActivityType.Outage)
         {
             model.SubjectId = model.Activity.ContactInformation.Id;
             model.SubjectName = model.Activity.ContactInformation.Person.PrintName;
@@ -108,10 +108,10 @@ public class ActivityHelper
             model.SubjectSortName = res.ContactInformation.Institution.SortName;
             model.HasExpense = this.HasExpense((Guid)model.SubjectId, model.Activity.DateFrom, model.AuthorId);
         }
-        else if (model.Activity.Type == ActivityType.Optional)
+        else if (model.Activity.Type == ActivityType.User)
         {
             model.Type = "user";
-            // Optional activities read the person without a null check, so an Optional activity
+            // User activities read the person without a null check, so a User activity
             // with no person throws NullReferenceException.
             model.SubjectId = res.ContactInformation.Person.Id;
             model.SubjectName = res.ContactInformation.Person.PrintName;

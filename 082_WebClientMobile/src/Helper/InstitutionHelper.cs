@@ -6,13 +6,9 @@ using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 
 using Dalnetix.Common.Service.Contract.Dto.DF;
-using Dalnetix.Common.Service.Contract.Dto.Input;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Common.Service.Contract.Settings;
-using Dalnetix.Core.Domain.CustomTypes;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Exceptions;
-using Dalnetix.Core.SortFilterPaging.FilteringDescriptors;
 using Dalnetix.EnumerationTables;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Social.Service.Contract;

@@ -34,7 +34,7 @@ public class PersonHelper
     [Transaction(ReadOnly = true)]
     public virtual List<ContactDetailAggregateModel> GetPersonDetails(Guid id, bool loadtg = true, bool ratings = true, bool oou = true, bool forcerefresh = false, bool loadActiveOnly = true, bool evaluateOwnership = false, bool announcements = true)
     {
-        var contactDetails = PersonSearch.GetContactDetail(id, null, true, false, false, false, loadActiveOnly, effectiveOnly: false, evaluateOwnership);
+        var contactDetails = PersonSearch.GetContactDetail(id, null, true, false, false, false, loadActiveOnly, loadUnits: false, evaluateOwnership);
         if (contactDetails == null)
         {
             // No contact detail matched the id, so the id is retried as a person id, which may
@@ -72,7 +72,7 @@ public class PersonHelper
         {
             // The cache key is the contact-detail id, so the lookup first treats the argument as
             // that id and only falls back to treating it as a person id.
-            var contactDetails = PersonSearch.GetContactDetail(null, wksid, true, false, false, false, loadActiveOnly, effectiveOnly: false, evaluateOwnership);
+            var contactDetails = PersonSearch.GetContactDetail(null, wksid, true, false, false, false, loadActiveOnly, loadUnits: false, evaluateOwnership);
             if (contactDetails == null)
             {
                 contactDetails = PersonSearch.GetContactDetail(wksid, null, true, true, true, false, loadActiveOnly, false, evaluateOwnership);

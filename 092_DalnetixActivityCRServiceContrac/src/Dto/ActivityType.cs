@@ -5,6 +5,7 @@ namespace Dalnetix.ActivityCR.Service.Contract.Dto
     /// </summary>
     public enum ActivityType : int
     {
-        Person, Institution, User, MultiTarget // to save target number
+        Person, Institution, User, MultiTarget, // to save target number
+        Outage
     }
 }

@@ -1,4 +1,3 @@
-using Dalnetix.Authentication.Dto;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.EnumerationTables;

@@ -1,4 +1,3 @@
-using Dalnetix.Common.Service.Contract.Dto.LogDetail;
 using Dalnetix.Core.Dto;
 using System;
 using System.Collections.Generic;
@@ -160,9 +159,10 @@ namespace WebClient.Mobile.Models.Consulting
 
     /// <summary>
     /// Conversions between Czech season labels and dates, and between risk keys and Czech risk
-    /// labels.
+    /// labels. File-local: the consulting models convert through the ConvertExt of
+    /// InvestmentModel.extension.cs (day.month.year dates, English risk codes).
     /// </summary>
-    public static class ConvertExt
+    file static class ConvertExt
     {
         /// <summary>
         /// Parses "&lt;season&gt; &lt;year&gt;" into the first day of the season's first month. For
