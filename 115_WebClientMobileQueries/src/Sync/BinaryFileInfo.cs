@@ -1,4 +1,3 @@
-using Dalnetix.Common.Service.Contract.Dto.GeoVisits;
 using System;
 
 namespace WebClient.Mobile.Queries.Sync
