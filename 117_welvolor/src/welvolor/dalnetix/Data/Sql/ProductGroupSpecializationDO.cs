@@ -1,9 +1,7 @@
 using System;
 using Microsoft.Data.SqlClient;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Enumerations;
 using TelsaVio.Data.Sql;
-using TelsaVio.Data.Sql.Enumerations;
 using welvolor.dalnetix.Core.Values;
 
 namespace welvolor.dalnetix.Data.Sql
@@ -46,6 +44,11 @@ namespace welvolor.dalnetix.Data.Sql
                 default:
                     break;
             }
+        }
+        protected override System.Collections.Generic.List<SqlParameter> PrepareSaveParameters(ProductGroupSpecializationVO values)
+        {
+            // These rows are only read here.
+            throw new System.NotSupportedException("Saving product group specializations is not supported.");
         }
     }
 }
