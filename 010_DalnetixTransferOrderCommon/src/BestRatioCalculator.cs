@@ -46,8 +46,8 @@ namespace Dalnetix.TransferOrder.Common
         }
 
         /// <summary>
-        /// Orders without an institution or distributor get only the base calculation and skip line
-        /// pricing and the total.
+        /// Orders without an institution or distributor get only the base calculation (whose
+        /// AfterCalculate still prices the lines and the total) and no ratios.
         /// </summary>
         public override TransferOrderDto Calculate(TransferOrderDto order) {
             try {

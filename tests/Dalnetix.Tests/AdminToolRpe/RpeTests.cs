@@ -1,6 +1,7 @@
 using Welvolor.Dalnetix.AdminTool.RPE;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 using Welvolor.Dalnetix.AdminTool.RPE.Serialization;
+using BinaryData = Welvolor.Dalnetix.AdminTool.RPE.BinaryData;
 
 namespace Dalnetix.Tests.AdminToolRpe;
 

@@ -12,8 +12,8 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 		{
 			Table("`T0196_PASSWORDHISTORY`");
 			base.Schema("dbo");
-			Map((PasswordHistory x) => x.Changedate, "CHANGEDATE_0196").CustomType<UtcDateTimeTypeWithConversion>();
-			Map((PasswordHistory x) => x.Changeuser, "CHANGEUSER_0196");
+			// Changedate and Changeuser (CHANGEDATE_0196, CHANGEUSER_0196) are mapped by the base
+			// with the other stamps of cluster 1; mapping them again fails the configuration.
 			// Login and hash columns carry the 0090 suffix, not 0196.
 			Map((PasswordHistory x) => x.Login, "LOGIN_0090");
 			Map((PasswordHistory x) => x.PasswordHash, "PWDHASH_0090");
