@@ -45,7 +45,7 @@ namespace Dalnetix.TransferOrder.Common
                         }
                         else
                         {
-                            item.Amount = Math.Round(item.Amount / modulo.Modulo * modulo.Modulo, 2);
+                            item.Amount = Math.Round(Math.Truncate(item.Amount / modulo.Modulo) * modulo.Modulo, 2);
                         }
                     }
                 }
