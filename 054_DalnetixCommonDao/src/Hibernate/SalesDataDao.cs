@@ -139,9 +139,9 @@ namespace Dalnetix.Common.Dao.Hibernate
                 QueryHelper.AddIdArrayParam(param, "@ID_0012_DISTRIBUTOR_ARRAY", search.Distributors);
             }
 
-            // A Selected period sends an explicit date range; any other period type sends the
+            // A Range period sends an explicit date range; any other period type sends the
             // chosen period ids instead.
-            if (search.GroupPeriod == SalesPeriodType.Selected)
+            if (search.GroupPeriod == SalesPeriodType.Range)
             {
                 QueryHelper.AddParameter(param, "@DATE_FROM", SqlDbType.DateTime, search.DateFrom.ToUtcDate());
                 QueryHelper.AddParameter(param, "@DATE_TO", SqlDbType.DateTime, search.DateTo.ToUtcDate());
