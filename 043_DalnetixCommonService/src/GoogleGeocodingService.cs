@@ -33,7 +33,7 @@ namespace Dalnetix.Common.Service
 
             XElement latElement = null;
             XElement lngElement = null;
-            ManualLocationResolveStatus status = ManualLocationResolveStatus.Success;
+            ManualLocationResolveStatus status = ManualLocationResolveStatus.Resolved;
 
             try
             {
@@ -85,17 +85,17 @@ namespace Dalnetix.Common.Service
                         switch (locationType.Value.ToUpper())
                         {
                             case "RANGE_INTERPOLATED":
-                                status = ManualLocationResolveStatus.SuccessRangeInterpolated;
+                                status = ManualLocationResolveStatus.ResolvedByGoogleLocationTypeRANGE_INTERPOLATED;
                                 break;
                             case "GEOMETRIC_CENTER":
-                                status = ManualLocationResolveStatus.SuccessGeometricCenter;
+                                status = ManualLocationResolveStatus.ResolvedByGoogleLocationTypeGEOMETRIC_CENTER;
                                 break;
                             case "APPROXIMATE":
-                                status = ManualLocationResolveStatus.SuccessApproximate;
+                                status = ManualLocationResolveStatus.ResolvedByGoogleLocationTypeAPPROXIMATE;
                                 break;
                             default:
                                 Log.Debug("Unknown location type {0}", locationType.Value.ToUpper());
-                                status = ManualLocationResolveStatus.SuccessApproximate;
+                                status = ManualLocationResolveStatus.ResolvedByGoogleLocationTypeAPPROXIMATE;
                                 break;
                         }
                     }
