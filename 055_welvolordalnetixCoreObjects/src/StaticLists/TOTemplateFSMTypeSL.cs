@@ -27,7 +27,7 @@ public class TOTemplateFSMTypeSL : TypeBO
         {
             // With static lists disabled every read goes back to the source, so the cached copy is
             // ignored.
-            if (BaseVO.DisableStaticLists) return base.getList(TypeVO.TypeGroup.TransferOrderType);
+            if (BaseVO.DisableStaticLists) return base.getList(TypeVO.TypeGroup.TOTemplateFSMType);
             return _typesList;
         }
     }
@@ -87,6 +87,6 @@ public class TOTemplateFSMTypeSL : TypeBO
 
     public void reload()
     {
-        _typesList = base.getList(TypeVO.TypeGroup.TransferOrderType);
+        _typesList = base.getList(TypeVO.TypeGroup.TOTemplateFSMType);
     }
 }

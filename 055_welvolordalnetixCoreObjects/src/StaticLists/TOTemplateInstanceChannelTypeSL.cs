@@ -26,7 +26,7 @@ public class TOTemplateInstanceChannelTypeSL : TypeBO
         get
         {
             // Disabled static lists force a fresh read on every access.
-            if (BaseVO.DisableStaticLists) return base.getList(TypeVO.TypeGroup.TransferOrderBonusChannelType);
+            if (BaseVO.DisableStaticLists) return base.getList(TypeVO.TypeGroup.TOTemplateInstanceChannelType);
             return _typesList;
         }
     }
@@ -69,6 +69,6 @@ public class TOTemplateInstanceChannelTypeSL : TypeBO
 	
 	public void reload()
     {
-        _typesList = base.getList(TypeVO.TypeGroup.TransferOrderBonusChannelType);
+        _typesList = base.getList(TypeVO.TypeGroup.TOTemplateInstanceChannelType);
     }
 }

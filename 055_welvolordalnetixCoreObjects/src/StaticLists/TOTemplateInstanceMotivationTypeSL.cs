@@ -26,7 +26,7 @@ public class TOTemplateInstanceMotivationTypeSL : TypeBO
         get
         {
             // Disabled static lists force a fresh read on every access.
-            if (BaseVO.DisableStaticLists) return base.getList(TypeVO.TypeGroup.TransferOrderBonusMotivationType);
+            if (BaseVO.DisableStaticLists) return base.getList(TypeVO.TypeGroup.TOTemplateInstanceMotivationType);
             return _typesList;
         }
     }
@@ -69,6 +69,6 @@ public class TOTemplateInstanceMotivationTypeSL : TypeBO
 	
 	public void reload()
     {
-        _typesList = base.getList(TypeVO.TypeGroup.TransferOrderBonusMotivationType);
+        _typesList = base.getList(TypeVO.TypeGroup.TOTemplateInstanceMotivationType);
     }
 }

@@ -25,7 +25,7 @@ public class TOTemplateInstancePaymentTypeSL : TypeBO
         get
         {
             // Disabled static lists force a fresh read on every access.
-            if (BaseVO.DisableStaticLists) return base.getList(TypeVO.TypeGroup.TransferOrderBonusPaymentType);
+            if (BaseVO.DisableStaticLists) return base.getList(TypeVO.TypeGroup.TOTemplateInstancePaymentType);
             return _typesList;
         }
     }
@@ -68,6 +68,6 @@ public class TOTemplateInstancePaymentTypeSL : TypeBO
 	
 	public void reload()
     {
-        _typesList = base.getList(TypeVO.TypeGroup.TransferOrderBonusPaymentType);
+        _typesList = base.getList(TypeVO.TypeGroup.TOTemplateInstancePaymentType);
     }
 }

@@ -1,7 +1,6 @@
 using welvolor.dalnetix.Core.Values.TransferOrder;
 using welvolor.dalnetix.Data.Sql.TransferOrders;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Security;
 
 namespace welvolor.dalnetix.Core.Objects.TransferOrder
 {

@@ -1,6 +1,5 @@
 using TelsaVio.Core.Values;
 using System.Xml.Serialization;
-using TelsaVio.Core.Values.Security;
 using welvolor.dalnetix.Core.Values.TransferOrders;
 using welvolor.dalnetix.Data.Sql.TransferOrder;
 

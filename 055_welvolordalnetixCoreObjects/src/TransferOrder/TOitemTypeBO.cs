@@ -4,8 +4,7 @@ using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using welvolor.dalnetix.Core.Values.TransferOrder;
 using welvolor.dalnetix.Data.Sql;
-using TelsaVio.Core.Values.Security;
-using TelsaVio.Core.Values.TypeVO;
+using static TelsaVio.Core.Values.TypeVO;
 
 namespace welvolor.dalnetix.Core.Objects.TransferOrder
 {

@@ -1,6 +1,5 @@
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Security;
-using TelsaVio.Core.Values.TypeVO;
+using static TelsaVio.Core.Values.TypeVO;
 using System.Collections;
 using System.Collections.Generic;
 using TelsaVio.Core.Objects;

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using TelsaVio.Core.Objects;
-using TelsaVio.Core.Common;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Security;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Data.Sql;
 

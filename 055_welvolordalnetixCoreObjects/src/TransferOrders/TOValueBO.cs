@@ -8,11 +8,11 @@ using welvolor.dalnetix.Core.Values.TransferOrder;
 using welvolor.dalnetix.Core.Values.TransferOrders;
 using welvolor.dalnetix.Data.Sql.TransferOrder;
 using welvolor.dalnetix.Data.Sql.TransferOrders;
-using dalnetix.Core.Objects.StaticLists;
 using dalnetix.Core.Objects.Warehouse;
 using dalnetix.Core.Values.Warehouse;
 using dalnetix.Data.Sql.Warehouse;
 using Dalnetix.TransferOrder.Common;
+using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
 
@@ -139,7 +139,7 @@ public class TOValueBO : IBusinessObject
         DateTime pDate)
     {
         return TOValueDO.Instance.GetItemsWithValuesForTOinstanceByKey(pTOtempInst, "DISCOUNT", pDate,
-            false, 0, null, 0, null, null, null);
+            false, 0, null, 0, null, null, null, null, null);
     }
 
     /// <summary>

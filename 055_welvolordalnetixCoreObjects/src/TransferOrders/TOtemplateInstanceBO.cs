@@ -564,11 +564,11 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrders
             var obl_fields = config.Fields.Where(fld=>!fld.Hidden && (fld.Group.Key=="INSTITUTION" || fld.Group.Key=="ADDRESS")).Select(fld=>fld.Key).ToList();
 			// Field keys carry a type prefix before a Guid. The prefix is stripped, and a key that
 			// is not a Guid afterwards throws a FormatException.
-			var df_fields = config.Fields.Where(fld=>!fld.Hidden && fld.MainFieldType==welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.DynFld).Select(fld=>new Guid(fld.Key.Replace("DF_",""))).ToList();
+			var df_fields = config.Fields.Where(fld=>!fld.Hidden && fld.MainFieldType==welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.DynField).Select(fld=>new Guid(fld.Key.Replace("DF_",""))).ToList();
 			var stateDf_fields = config.Fields.Where(fld=>!fld.Hidden && fld.MainFieldType==welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.TOstateDynFld).Select(fld=>new Guid(fld.Key.Replace("TOSTATE_",""))).ToList();   
-			var stateDt_fields = config.Fields.Where(fld=>!fld.Hidden && fld.MainFieldType==welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.TOstateDate).Select(fld=>new Guid(fld.Key.Replace("TOSTATE_DAY_",""))).ToList();  
-            var stateChangeUser_fields = config.Fields.Where(fld=>!fld.Hidden && fld.MainFieldType==welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.TOstateChangeUser).Select(fld=>new Guid(fld.Key.Replace("TOSTATE_CHANGEUSER_",""))).ToList();
-			var uppFieldsList = config.Fields.Where(fld=>!fld.Hidden && fld.MainFieldType==welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.UP).Select(fld=>new Guid(fld.Key.Replace("UPP_",""))).ToList();
+			var stateDt_fields = config.Fields.Where(fld=>!fld.Hidden && fld.MainFieldType==welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.TOStateDay).Select(fld=>new Guid(fld.Key.Replace("TOSTATE_DAY_",""))).ToList();  
+            var stateChangeUser_fields = config.Fields.Where(fld=>!fld.Hidden && fld.MainFieldType==welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.StateChangeUser).Select(fld=>new Guid(fld.Key.Replace("TOSTATE_CHANGEUSER_",""))).ToList();
+			var uppFieldsList = config.Fields.Where(fld=>!fld.Hidden && fld.MainFieldType==welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.UniversalProfiles).Select(fld=>new Guid(fld.Key.Replace("UPP_",""))).ToList();
             var to_fields = config.Fields.Where(fld=>!fld.Hidden && fld.Group.Key=="TO").Select(fld=>fld.Key).ToList();
 			// This drops the first seven characters of the key, which assumes a fixed-length group
 			// prefix.
@@ -607,10 +607,10 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrders
         {
             // oblast
             var obl_fields = config.Fields.Where(fld => !fld.Hidden && fld.Group.Key == "INSTITUTION").Select(fld => fld.Key).ToList();
-            var df_fields = config.Fields.Where(fld => !fld.Hidden && fld.MainFieldType == welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.DynFld).Select(fld => new Guid(fld.Key.Replace("DF_", ""))).ToList();
+            var df_fields = config.Fields.Where(fld => !fld.Hidden && fld.MainFieldType == welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.DynField).Select(fld => new Guid(fld.Key.Replace("DF_", ""))).ToList();
             var stateDf_fields = config.Fields.Where(fld => !fld.Hidden && fld.MainFieldType == welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.TOstateDynFld).Select(fld => new Guid(fld.Key.Replace("TOSTATE_", ""))).ToList();
-            var stateDt_fields = config.Fields.Where(fld => !fld.Hidden && fld.MainFieldType == welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.TOstateDate).Select(fld => new Guid(fld.Key.Replace("TOSTATE_DAY_", ""))).ToList();
-            var uppFieldsList = config.Fields.Where(fld => !fld.Hidden && fld.MainFieldType == welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.UP).Select(fld => new Guid(fld.Key.Replace("UPP_", ""))).ToList();
+            var stateDt_fields = config.Fields.Where(fld => !fld.Hidden && fld.MainFieldType == welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.TOStateDay).Select(fld => new Guid(fld.Key.Replace("TOSTATE_DAY_", ""))).ToList();
+            var uppFieldsList = config.Fields.Where(fld => !fld.Hidden && fld.MainFieldType == welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO.AsociatedFieldType.UniversalProfiles).Select(fld => new Guid(fld.Key.Replace("UPP_", ""))).ToList();
 
             var to_fields = config.Fields.Where(fld => !fld.Hidden && fld.Group.Key == "TO" && string.IsNullOrEmpty(fld.Formula)).Select(fld => fld.Key).ToList();
             var to_fields_formulas = config.Fields.Where(fld => !fld.Hidden && fld.Group.Key == "TO" && !string.IsNullOrEmpty(fld.Formula)).Select(fld => fld.Formula + " AS [" + fld.Key + "] ").ToList();

@@ -5,7 +5,6 @@ using welvolor.dalnetix.Core.Values.TransferOrder;
 using welvolor.dalnetix.Core.Values.TransferOrders;
 using welvolor.dalnetix.Data.Sql.TransferOrder;
 using welvolor.dalnetix.Data.Sql.TransferOrders;
-using Dalnetix.Core.Dto.TransferOrders;
 using Dalnetix.TransferOrder.Common;
 using TelsaVio.Core.Values;
 

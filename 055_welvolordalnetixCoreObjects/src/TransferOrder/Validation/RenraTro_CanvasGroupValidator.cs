@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.TransferOrder;
-using TelsaVio.Core.Values.TypeVO;
+using static TelsaVio.Core.Values.TypeVO;
 
 namespace welvolor.dalnetix.Core.Objects.TransferOrder.Validation
 {

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Core.Values.PromoCode;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.TransferOrder;
-using TelsaVio.Base;
 using TelsaVio.Core.Values;
 
 namespace welvolor.dalnetix.Core.Objects.TransferOrder.Validation

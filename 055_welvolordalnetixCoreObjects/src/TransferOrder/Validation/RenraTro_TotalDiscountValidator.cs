@@ -3,13 +3,10 @@ using System.Linq;
 using System.Collections.Generic;
 using Spring.Validation;
 using welvolor.dalnetix.Core.Objects.TransferOrders;
-using TelsaVio.Base;
 using welvolor.dalnetix.Core.Objects;
-using Seltevan.Dao.Hibernate;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Core.Values.PromoCode;
 
 namespace welvolor.dalnetix.Core.Objects.TransferOrder.Validation
 {

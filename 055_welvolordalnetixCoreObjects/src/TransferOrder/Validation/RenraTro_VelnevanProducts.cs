@@ -1,7 +1,7 @@
 using welvolor.dalnetix.Core.Objects.TransferOrders;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.TransferOrder;
-using TelsaVio.Core.Values.TypeVO;
+using static TelsaVio.Core.Values.TypeVO;
 using Spring.Validation;
 using System;
 using System.Collections.Generic;

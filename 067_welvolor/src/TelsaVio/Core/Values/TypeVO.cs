@@ -198,7 +198,8 @@ namespace TelsaVio.Core.Values
             ActivityStateLogType,
             TOTemplateInstancePlatformType,
             ExpenseIncomeType = 98,
-            HOME = 99
+            HOME = 99,
+            USER_DEFINED_1 = 100
         }
 
         #endregion

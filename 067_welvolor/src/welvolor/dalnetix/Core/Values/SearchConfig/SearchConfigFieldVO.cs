@@ -39,7 +39,8 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
 			ProductGroupTypeHistorical = 25,
 			ProductPrice = 26,
 			ProductProfile = 27,
-			SecondaryModuleField = 28
+			SecondaryModuleField = 28,
+			TOstateDynFld = 29
 		}
 
 		public class FieldSortOrderComparer : IComparer<SearchConfigFieldVO>
