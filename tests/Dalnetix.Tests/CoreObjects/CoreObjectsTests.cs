@@ -1,0 +1,65 @@
+using TelsaVio.Core.Objects;
+using TelsaVio.Core.Objects.Finance.ExpenseDiary;
+
+namespace Dalnetix.Tests.CoreObjects;
+
+public class CoreObjectsTests
+{
+    [Fact]
+    public void Expense_amounts_must_agree_with_the_vat_rate()
+    {
+        Assert.True(EntryBO.AreAmountsCorrect(12.004, 10.00, 20));
+        Assert.False(EntryBO.AreAmountsCorrect(12.10, 10.00, 20));
+        Assert.True(EntryBO.AreAmountsCorrect(10, 10, 0));
+        Assert.False(EntryBO.AreAmountsCorrect(double.NaN, 10, 20));
+    }
+
+    [Fact]
+    public void Czech_and_slovak_bank_numbers_are_checked_only_there()
+    {
+        Assert.True(ValidatorHelper.isBankCodeValid("0800", "CZ"));
+        Assert.False(ValidatorHelper.isBankCodeValid("80", "SK"));
+        Assert.True(ValidatorHelper.isBankCodeValid("80", "PL"));
+
+        Assert.True(ValidatorHelper.isAccountValid("19-2000145399", "CZ"));
+        Assert.False(ValidatorHelper.isAccountValid("19-2000145398", "CZ"));
+        Assert.True(ValidatorHelper.isAccountValid("anything", "RO"));
+    }
+
+    [Theory]
+    [InlineData("CZ65 0800 0000 1920 0014 5399", "CZ", true)]
+    [InlineData("CZ65 0800 0000 1920 0014 5398", "CZ", false)]
+    [InlineData("GB82WEST12345698765432", "RO", true)]
+    [InlineData("", "CZ", false)]
+    public void Iban_check_digits(string iban, string territory, bool valid)
+    {
+        Assert.Equal(valid, ValidatorHelper.isIbanValid(iban, territory));
+    }
+
+    [Fact]
+    public void Polish_iban_may_omit_its_country_code()
+    {
+        Assert.True(ValidatorHelper.IsValidPLIbanOrIbanWithoutCountryCode("PL61109010140000071219812874"));
+        Assert.True(ValidatorHelper.IsValidPLIbanOrIbanWithoutCountryCode("61 1090 1014 0000 0712 1981 2874"));
+        Assert.False(ValidatorHelper.IsValidPLIbanOrIbanWithoutCountryCode("DE89370400440532013000"));
+    }
+
+    [Fact]
+    public void Pesel_and_birth_numbers()
+    {
+        Assert.True(ValidatorHelper.isPESELValid("44051401359"));
+        Assert.False(ValidatorHelper.isPESELValid("44051401358"));
+        Assert.Equal(new DateTime(1944, 5, 14), ValidatorHelper.getBirthDateFromPESEL("44051401359"));
+        Assert.Equal(new DateTime(2002, 12, 1), ValidatorHelper.getBirthDateFromPESEL("02320100000"));
+        Assert.Equal(19, ValidatorHelper.GetYearDifference(new DateTime(2002, 12, 1), new DateTime(2022, 11, 30)));
+        Assert.Equal(20, ValidatorHelper.GetYearDifference(new DateTime(2002, 12, 1), new DateTime(2022, 12, 1)));
+
+        Assert.True(ValidatorHelper.isPinValid("736028/5163"));
+        Assert.False(ValidatorHelper.isPinValid("7360285164"));
+        Assert.True(ValidatorHelper.isPinValid("530101123"));
+        Assert.False(ValidatorHelper.isPinValid("731301/5163"));
+
+        Assert.True(ValidatorHelper.isEmailValid("rep@pharma.cz"));
+        Assert.False(ValidatorHelper.isEmailValid("rep@pharma"));
+    }
+}
