@@ -1,3 +1,4 @@
+using System.Data;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 
@@ -45,5 +46,23 @@ public class DataSqlTests
     public void Activity_time_range_keys(string key, ActivityVO.ActivityTimeRangeType type)
     {
         Assert.Equal(type, ActivityDO.mapTimeRangeKey(key));
+    }
+
+    [Fact]
+    public void Client_data_dates_are_sent_as_invariant_text_under_the_same_names()
+    {
+        var ds = new DataSet();
+        var t = ds.Tables.Add();
+        t.Columns.Add("ID_0001", typeof(Guid));
+        t.Columns.Add("CHANGEDATE_0001", typeof(DateTime));
+        t.Rows.Add(Guid.NewGuid(), new DateTime(2024, 3, 5, 14, 7, 9, 123));
+        t.Rows.Add(Guid.NewGuid(), DBNull.Value);
+
+        SqlHelper.convertClientDataTS(ds);
+
+        Assert.Equal(typeof(string), t.Columns["CHANGEDATE_0001"].DataType);
+        Assert.Equal("2024-03-05 14:07:09.123", t.Rows[0]["CHANGEDATE_0001"]);
+        Assert.Equal(DBNull.Value, t.Rows[1]["CHANGEDATE_0001"]);
+        Assert.Equal(2, t.Columns.Count);
     }
 }
