@@ -151,14 +151,14 @@ namespace TelsaVio.Core.Objects
         /// Wraps the owner and value in a throwaway item so the data layer receives only the value
         /// part.
         /// </summary>
-        public static bool saveValue(System.Guid pOwnerId, System.Guid pDynFldItemId, object pValue, UserVO pChangeUser, bool pChangeLog, DynFldItemVO.DynFldValueType? pValueType = null)
+        public static bool saveValue(System.Guid pOwnerId, System.Guid pDynFldItemId, object pValue, UserVO pChangeUser, bool pChangeLog, DynFldItemVO.DynFldValueType pValueType = DynFldItemVO.DynFldValueType.Single)
         {
             DynFldItemVO dif = new DynFldItemVO(pDynFldItemId);
             dif.SetValue(new UnknownVO(pOwnerId), pValue);
             return DynFldItemDO.Instance.saveValue(dif.Value, pChangeUser, pChangeLog, pValueType);
         }
 
-        public static bool SaveValueIfChanged(System.Guid pOwnerId, System.Guid pDynFldItemId, object pValue, UserVO pChangeUser, bool pChangeLog, DynFldItemVO.DynFldValueType? pValueType = null)
+        public static bool SaveValueIfChanged(System.Guid pOwnerId, System.Guid pDynFldItemId, object pValue, UserVO pChangeUser, bool pChangeLog, DynFldItemVO.DynFldValueType pValueType = DynFldItemVO.DynFldValueType.Single)
         {
             //check if there is a value already, if so it is not necessary to re-save the same value
             DynFldItemVO.ItemValue val = findValue(pDynFldItemId, pOwnerId);
