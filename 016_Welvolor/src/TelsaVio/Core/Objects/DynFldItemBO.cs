@@ -492,11 +492,11 @@ namespace TelsaVio.Core.Objects
                 case TelsaVio.Core.Values.DynFldItemVO.DynFldValueType.MultiValue:
                     t.Add(DynFldItemVO.DynFldValueType.Single.ToString());
                     break;
-                case DynFldItemVO.DynFldValueType.SortingList:
+                case DynFldItemVO.DynFldValueType.Rating:
                     t.Add(DynFldItemVO.DynFldValueType.Single.ToString());
                     break;
                 case DynFldItemVO.DynFldValueType.Value:
-                    t.Add(DynFldItemVO.DynFldValueType.SortingList.ToString());
+                    t.Add(DynFldItemVO.DynFldValueType.Rating.ToString());
                     t.Add(DynFldItemVO.DynFldValueType.Single.ToString());
                     break;
             }

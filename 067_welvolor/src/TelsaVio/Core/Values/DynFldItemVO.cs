@@ -94,7 +94,8 @@ namespace TelsaVio.Core.Values
 			MultiValue = 5,
             SortingList = 6,
 			Single = 7,
-			Value = 8
+			Value = 8,
+			Rating = 9
 		}
 
 		public enum DynFldItemOwnerType : byte
