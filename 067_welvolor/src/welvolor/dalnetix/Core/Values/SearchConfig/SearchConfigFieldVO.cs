@@ -40,7 +40,8 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
 			ProductPrice = 26,
 			ProductProfile = 27,
 			SecondaryModuleField = 28,
-			TOstateDynFld = 29
+			DATE = 29,
+			TOstateDynFld = 30
 		}
 
 		public class FieldSortOrderComparer : IComparer<SearchConfigFieldVO>
