@@ -14,7 +14,6 @@ using Dalnetix.Common.Service.Contract.Settings;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Helpers;
 using Dalnetix.EnumerationTables;
 using Dalnetix.ModuleSettings;
 using Dalnetix.TerritoryManagement.Contract.Settings;
@@ -329,7 +328,7 @@ namespace Dalnetix.Common.Dao.Hibernate
 
         #region Search Person in Institition methods
         public virtual IList<Workplace> PersonFindWithWorkplace(Guid? personid,
-                                                                 Guid? workplaceid,
+                                                                 Guid? workplaceid = null,
                                                                  bool activeadronly = true,
                                                                  bool primaryonly = false,
                                                                  Guid? positionId = null,
