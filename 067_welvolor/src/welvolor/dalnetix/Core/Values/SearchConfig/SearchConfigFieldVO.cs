@@ -39,7 +39,9 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
 			ProductGroupTypeHistorical = 25,
 			ProductPrice = 26,
 			ProductProfile = 27,
-			SecondaryModuleField = 28
+			SecondaryModuleField = 28,
+			DATE = 29,
+			TOstateDynFld = 30
 		}
 
 		public class FieldSortOrderComparer : IComparer<SearchConfigFieldVO>
