@@ -214,7 +214,7 @@ namespace welvolor.dalnetix.Exporter
             var warning = default(IEnumerable<string>);
             foreach (var b in r)
             {
-                b.SaveWithItems(false, null, new UserVO{LoginName = "dafne-import"},ref warning);
+                b.SaveWithItems(false, null, new UserVO{LoginName = "dafne-import"},out warning);
             }
             return r;
         }

@@ -219,7 +219,7 @@ namespace welvolor.dalnetix.Exporter
 
 					List<TOValueVO> discountOrReturnValues = null;
 					var type = tempBO.Values.TOtemplate.TOtemplateFSMType.TypeEnum;
-					var isReturn = (type == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferReturn);
+					var isReturn = (type == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.ReturnChange);
 					if (isReturn)
 					{
 						discountOrReturnValues = tempBO.TOvaluesProducts.Where(q => q.ReturnPieces > 0).ToList();
@@ -269,14 +269,14 @@ namespace welvolor.dalnetix.Exporter
 
 		private static bool IncludeDiscountOrReturn(welvolor.dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType orderType)
 		{
-			return orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferStock
-				|| orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferSales
-				|| orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferReturn
-				|| orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferMaMe
-				|| orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferDetail
-				|| orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferByHour
-				|| orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferMetricsLines
-				|| orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferSupplyOrder;
+			return orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.Attached
+				|| orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.Transfer
+				|| orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.ReturnChange
+				|| orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.FidelizacionOla
+				|| orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.Direct
+				|| orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.Fidelizacion
+				|| orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.GrupoComprasFidel
+				|| orderType == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.GrupoComprasFidelOla;
 		}
 
 		private void ValidateActualOrder(OrderHeader_type orderHeader, OrderHeader_type discountOrReturnHeader)
@@ -375,9 +375,9 @@ namespace welvolor.dalnetix.Exporter
 			}
 			orderHeader.ShipToTaxID_URRF_SHAN = toTempIns.InstitutionICO;
 
-			if (toTempIns.TOtemplate.TOtemplateFSMType.TypeEnum == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferSales
-				|| toTempIns.TOtemplate.TOtemplateFSMType.TypeEnum == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferDayTransfers
-				|| toTempIns.TOtemplate.TOtemplateFSMType.TypeEnum == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferDayTransfersDetail)
+			if (toTempIns.TOtemplate.TOtemplateFSMType.TypeEnum == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.Transfer
+				|| toTempIns.TOtemplate.TOtemplateFSMType.TypeEnum == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.Mayorista
+				|| toTempIns.TOtemplate.TOtemplateFSMType.TypeEnum == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.MayoristaOla)
 			{
 				// Only the main header of these types carries the distributor key, and the extra
 				// free-goods header does not.
@@ -394,12 +394,12 @@ namespace welvolor.dalnetix.Exporter
 
 			orderHeader.TransportPriority_MOT = null;
 
-			if (toTempIns.TOtemplate.TOtemplateFSMType.TypeEnum == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferReturn && discountOrReturn)
+			if (toTempIns.TOtemplate.TOtemplateFSMType.TypeEnum == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.ReturnChange && discountOrReturn)
 			{
 				orderHeader.ReasonCode_RCD = GetReasonCode(toTempIns);
 			}
 
-			if (toTempIns.TOtemplate.TOtemplateFSMType.TypeEnum == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferReturn && discountOrReturn)
+			if (toTempIns.TOtemplate.TOtemplateFSMType.TypeEnum == dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.ReturnChange && discountOrReturn)
 			{
 				orderHeader.CollectFlag_FRTH = toTempIns.Collect ? "1": "0";
 			}
@@ -450,8 +450,8 @@ namespace welvolor.dalnetix.Exporter
 		private static Decimal? GetItemsNumber(TOValueVO toValue, TOtemplateVO toTemplate, bool discountOrReturn, bool isReturn = false)
 		{
 			return discountOrReturn
-				? (isReturn ? -toValue.ReturnPieces.Value : toValue.FreePieces.Value)
-				: toValue.Value.Value;
+				? (isReturn ? -toValue.ReturnPieces : toValue.FreePieces)
+				: toValue.Value;
 		}
 
 		private static string GetReasonCode(TOtemplateInstanceVO toTempIns)
@@ -463,13 +463,13 @@ namespace welvolor.dalnetix.Exporter
 			var type = toTempIns.MotivationType.TypeEnum;
 			switch (type)
 			{
-				case dalnetix.Core.Values.TransferOrder.TOTemplateInstanceMotivationTypeVO.TOTemplateInstanceMotivationType.CIC:
+				case dalnetix.Core.Values.TransferOrder.TOTemplateInstanceMotivationTypeVO.TOTemplateInstanceMotivationType.Compensation:
 					return ReasonCode.CIC.ToString();
-				case dalnetix.Core.Values.TransferOrder.TOTemplateInstanceMotivationTypeVO.TOTemplateInstanceMotivationType.Disposal:
+				case dalnetix.Core.Values.TransferOrder.TOTemplateInstanceMotivationTypeVO.TOTemplateInstanceMotivationType.Lowering:
 					return ReasonCode.DIS.ToString();
-				case dalnetix.Core.Values.TransferOrder.TOTemplateInstanceMotivationTypeVO.TOTemplateInstanceMotivationType.WrongDispatch:
+				case dalnetix.Core.Values.TransferOrder.TOTemplateInstanceMotivationTypeVO.TOTemplateInstanceMotivationType.Error:
 					return ReasonCode.WGD.ToString();
-				case dalnetix.Core.Values.TransferOrder.TOTemplateInstanceMotivationTypeVO.TOTemplateInstanceMotivationType.ComplaintReturns:
+				case dalnetix.Core.Values.TransferOrder.TOTemplateInstanceMotivationTypeVO.TOTemplateInstanceMotivationType.Discard:
 					return ReasonCode.CR.ToString();
 			}
 
@@ -512,25 +512,25 @@ namespace welvolor.dalnetix.Exporter
 			var type = toTempIns.TOtemplate.TOtemplateFSMType.TypeEnum;
 			switch (type)
 			{
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferDetail:
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferByHour:
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferMaMe:
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferMetricsLines:
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferSupplyOrder:
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferDisplays:
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferReturnsDetail:
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferFrontendSalesDetail:
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferFrontendReturnsDetail:
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferSamples:
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferPromotions:
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferSupplyOrderDetail:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.Direct:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.Fidelizacion:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.FidelizacionOla:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.GrupoComprasFidel:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.GrupoComprasFidelOla:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.ContratoPromo:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.ContratoPromoOla:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.EquipoInfo:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.EquipoInfoOla:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.GrupoCompras:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.Otros:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.OtrosOla:
 					return (!discountOrReturn) ? OrderType.SO.ToString() : OrderType.SF.ToString();
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferSales:
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferDayTransfers:
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferDayTransfersDetail:
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferFrontendSales:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.Transfer:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.Mayorista:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.MayoristaOla:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.NorvovanFid:
 					return (!discountOrReturn) ? OrderType.SW.ToString() : OrderType.SF.ToString();
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferStock:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.Attached:
 					{
 						// Stock transfers take their order type from the root of the parent chain,
 						// so a parent is required.
@@ -555,15 +555,15 @@ namespace welvolor.dalnetix.Exporter
 						// fails the order.
 						switch (parentTempIns.TOtemplate.TOtemplateFSMType.TypeEnum)
 						{
-							case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferDetail:
+							case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.Direct:
 								return (!discountOrReturn) ? OrderType.SO.ToString() : OrderType.SF.ToString();
-							case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferSales:
+							case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.Transfer:
 								return (!discountOrReturn) ? OrderType.SW.ToString() : OrderType.SF.ToString();
 						}
 
 						throw new IndexOutOfRangeException("Unknown parent order type");
 					}
-				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.TransferReturn:
+				case dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO.TOTempltateFSMType.ReturnChange:
 					return !discountOrReturn ? OrderType.SO.ToString() : OrderType.CO.ToString();
 			}
 

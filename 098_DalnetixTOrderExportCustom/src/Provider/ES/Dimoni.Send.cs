@@ -5,6 +5,7 @@ using System.Linq;
 using Dalnetix.Common.Domain;
 using Dalnetix.Core.Dto;
 using Dalnetix.TOrder.Service.Contract.Dto;
+using TelsaVio.Core.Objects;
 using Welvolor.Dimoni;
 
 namespace Dalnetix.TOrder.Export.Custom.Provider.ES
@@ -71,7 +72,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES
 
         private typeAccount CreateAccount(Institution institution)
         {
-            string Profile(Guid profileId) => DynFldItemBO.findValue(profileId, institution.Id)?.Value;
+            string Profile(Guid profileId) => DynFldItemBO.findValue(profileId, institution.Id)?.Value?.ToString();
 
             var address = institution.Address == null ? null : GetAddress(institution.Address);
             if (address != null)

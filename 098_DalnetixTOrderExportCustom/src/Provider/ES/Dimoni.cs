@@ -352,10 +352,10 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES
 					TelsaVio.Core.Objects.StaticLists.ProductSL.Instance.List.Add(product);
 				}
 
-				UpdatePrice(product, welvolor.dalnetix.Core.Values.ProductPriceTypeVO.Types.Sales, item.Prices.PVB);
+				UpdatePrice(product, welvolor.dalnetix.Core.Values.ProductPriceTypeVO.Types.Regular, item.Prices.PVB);
 				// The purchase price is taken from the item's Dimensions.Length field of the feed,
 				// not from its Prices block.
-				UpdatePrice(product, welvolor.dalnetix.Core.Values.ProductPriceTypeVO.Types.Purchase, item.Dimensions.Length);
+				UpdatePrice(product, welvolor.dalnetix.Core.Values.ProductPriceTypeVO.Types.CostPrice, item.Dimensions.Length);
 			}
 		}
 
@@ -458,7 +458,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES
 					var oLine = new typeOperationOperationLine();
 					oLine.lineNo = (adc++).ToString();
 					oLine.pricezero = typeOperationOperationLinePricezero.S;
-					oLine.Warehouse = new Warehouse();
+					oLine.Warehouse = new Welvolor.Dimoni.Warehouse();
 					oLine.Warehouse.code = "E1";
 					oLine.Item = new Item();
 					oLine.Item.code = orderItem.Product.Idno1;
@@ -488,7 +488,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES
 					var oLine2 = new typeOperationOperationLine();
 					oLine2.lineNo = (adc++).ToString();
 					oLine2.pricezero = typeOperationOperationLinePricezero.S;
-					oLine2.Warehouse = new Warehouse();
+					oLine2.Warehouse = new Welvolor.Dimoni.Warehouse();
 					oLine2.Warehouse.code = "E1";
 					oLine2.Item = new Item();
 					oLine2.Item.code = orderItem.Product.Idno1;

@@ -505,8 +505,8 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
         {
             return OrderService.GetNextDistributorOrderNumber(
                 distributorId: distributorId,
-                excludeOrder: orderId,
-                maxLength: 8);
+                writeToOrderId: orderId,
+                maxNumberLength: 8);
         }
     }
 }

@@ -48,7 +48,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
         /// </summary>
         private static readonly PagingInfoDto Paging = new PagingInfoDto(0, 1);
 
-        private static readonly SortingInfoDto Sorting = new SortingInfoDto(nameof(ITransferOrderSearchFilterDto.Changedate), SortDirection.Descending);
+        private static readonly SortingInfoDto Sorting = new SortingInfoDto("Changedate", SortDirection.Descending);
 
         protected string Url { get; set; }
 
