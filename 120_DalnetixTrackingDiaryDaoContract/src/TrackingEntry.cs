@@ -1,3 +1,4 @@
+using System;
 using Dalnetix.Core.Domain;
 
 namespace Dalnetix.TrackingDiary.Dao.Contract.Domain
@@ -9,6 +10,8 @@ namespace Dalnetix.TrackingDiary.Dao.Contract.Domain
             // Fixed type number for entries; must stay unique among 3050–3056.
             BeTypeNumber = 3052;
         }
+
+        public virtual DateTime Date { get; set; }
         
     }
 }

@@ -18,6 +18,8 @@ namespace Dalnetix.ExpenseDiary.Dao.Contract.ET
         /// The Description value for Undefined includes a trailing pipe character.
         /// </summary>
         [Description("UNKNOWN|")]
-        Undefined
+        Undefined,
+        [Description("REOPENED")]
+        Reopened
     }
 }

@@ -11,7 +11,6 @@ using Dalnetix.Core.Dto;
 using Dalnetix.EnumerationTables;
 using Dalnetix.ExpenseDiary.Service.Contract;
 using Dalnetix.ExpenseDiary.Service.Contract.Dto;
-using Dalnetix.ExpenseDiary.Service.Contract.Dto.Helper;
 using Dalnetix.ExpenseDiary.Service.Contract.ET;
 using Dalnetix.ExpenseDiary.Service.Dto.Helper;
 using Dalnetix.ExpenseDiary.Service.Validation;
@@ -32,11 +31,8 @@ using Dalnetix.ExpenseDiary.Dao.Contract.ET;
 using Dalnetix.TrackingDiary.Service.Contract.Dto;
 using Dalnetix.TrackingDiary.Dao.Contract.Domain;
 using Dalnetix.Common.Domain;
-using Dalnetix.Validation.Service.Contract.Dto.Helper;
 using Dalnetix.ExpenseDiary.Service.Settings;
 using Dalnetix.ModuleSettings;
-using Dalnetix.ExpenseDiary.Service.Contract.Dto.Settings;
-using Dalnetix.Common.Dto.UP.Filter;
 using Dalnetix.Common.Service.Contract.Dto.UP;
 
 namespace Dalnetix.ExpenseDiary.Service

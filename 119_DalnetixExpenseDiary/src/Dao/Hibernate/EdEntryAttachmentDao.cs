@@ -17,7 +17,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
     public EdEntryAttachment FindByAttId(Guid id)
     {
       var crit = DoGetSession().CreateCriteria<EdEntryAttachment>();
-      crit.Add(Restrictions.Eq("Flag", ObjectState.Valid));
+      crit.Add(Restrictions.Eq("Flag", ObjectState.Active));
       crit.Add(Restrictions.Eq("BinaryDataId", id));
 
       return crit.UniqueResult<EdEntryAttachment>();
@@ -30,7 +30,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
     public IList<EdEntryAttachment> Search(Guid? edid, string typeKey = null)
     {
       var crit = DoGetSession().CreateCriteria<EdEntryAttachment>();
-      crit.Add(Restrictions.Eq("Flag", ObjectState.Valid));
+      crit.Add(Restrictions.Eq("Flag", ObjectState.Active));
       if (edid.HasValue)
       {
         crit.Add(Restrictions.Eq("EdEntry.Id", edid.Value));

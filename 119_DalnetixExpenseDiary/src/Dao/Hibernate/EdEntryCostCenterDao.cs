@@ -20,7 +20,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
         {
             ICriteria ret = DoGetSession().CreateCriteria<EdEntryCostCenter>();
 
-            ret.Add(Restrictions.Where<EdEntryCostCenter>(x => x.Flag == Core.Domain.ObjectState.ACTIVE));
+            ret.Add(Restrictions.Where<EdEntryCostCenter>(x => x.Flag == Core.Domain.ObjectState.Active));
             ret.Add(Restrictions.Where<EdEntryCostCenter>(x => x.EdEntry.Id == entryId));
 
             return ret.List<EdEntryCostCenter>();

@@ -26,7 +26,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
         {
             ICriteria ret = DoGetSession().CreateCriteria<EdEntry>();
 
-            ret.Add(Restrictions.Where<EdEntry>(x => x.Flag == Core.Domain.ObjectState.ACTIVE));
+            ret.Add(Restrictions.Where<EdEntry>(x => x.Flag == Core.Domain.ObjectState.Active));
 
             // Joins the owning diary so that owner and period filters apply to the diary rather
             // than the entry.
@@ -65,7 +65,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
                 // targetid are kept.
                 ICriteria targetscrt = ret.CreateCriteria("Targets");
 
-                targetscrt.Add(Restrictions.Where<EdEntryTarget>(x => x.Flag == ObjectState.ACTIVE && x.Target == targetid.Value));
+                targetscrt.Add(Restrictions.Where<EdEntryTarget>(x => x.Flag == ObjectState.Active && x.Target == targetid.Value));
             }           
 
             // The same criteria is passed for both data and count, so the total reflects every
@@ -82,7 +82,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
         {
             ICriteria ret = DoGetSession().CreateCriteria<EdEntry>();
 
-            ret.Add(Restrictions.Where<EdEntry>(x => x.Flag == Core.Domain.ObjectState.ACTIVE));
+            ret.Add(Restrictions.Where<EdEntry>(x => x.Flag == Core.Domain.ObjectState.Active));
             ret.Add(Restrictions.Where<EdEntry>(x => x.Diary.Id == ediaryid));
 
             ret.CreateCriteria("EdEntryType").Add(Restrictions.On<DramerexType>(x => x.Key).IsLike(type, MatchMode.Start));
@@ -103,7 +103,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
         {
             ICriteria ret = DoGetSession().CreateCriteria<EdEntry>();
 
-            ret.Add(Restrictions.Where<EdEntry>(x => x.Flag == Core.Domain.ObjectState.ACTIVE));
+            ret.Add(Restrictions.Where<EdEntry>(x => x.Flag == Core.Domain.ObjectState.Active));
             ret.Add(Restrictions.Where<EdEntry>(x => x.Diary.Id == diary));
 
             if(type != "")

@@ -20,7 +20,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
         {
             ICriteria ret = DoGetSession().CreateCriteria<EdEntryDescription>();
 
-            ret.Add(Restrictions.Where<EdEntryDescription>(x => x.Flag == Core.Domain.ObjectState.ACTIVE));
+            ret.Add(Restrictions.Where<EdEntryDescription>(x => x.Flag == Core.Domain.ObjectState.Active));
             ret.Add(Restrictions.Where<EdEntryDescription>(x => x.EntryType == type));
 
             return ret.List<EdEntryDescription>();

@@ -19,7 +19,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
         {
             ICriteria ret = DoGetSession().CreateCriteria<EdEntryTarget>();
 
-            ret.Add(Restrictions.Where<EdEntryTarget>(x => x.Flag == Core.Domain.ObjectState.ACTIVE));
+            ret.Add(Restrictions.Where<EdEntryTarget>(x => x.Flag == Core.Domain.ObjectState.Active));
             ret.Add(Restrictions.Where<EdEntryTarget>(x => x.EdEntry.Id == entry));
 
             return ret.List<EdEntryTarget>();

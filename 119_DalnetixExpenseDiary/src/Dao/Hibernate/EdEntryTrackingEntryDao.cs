@@ -22,7 +22,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
         {
             ICriteria ret = DoGetSession().CreateCriteria<EdEntryTrackingEntry>();
 
-            ret.Add(Restrictions.Where<EdEntryTrackingEntry>(x => x.Flag == Core.Domain.ObjectState.ACTIVE));
+            ret.Add(Restrictions.Where<EdEntryTrackingEntry>(x => x.Flag == Core.Domain.ObjectState.Active));
 
             if(cars != null)
                 ret.Add(Restrictions.Where<EdEntryTrackingEntry>(x => x.Car.Id.IsIn(cars)));

@@ -82,7 +82,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
         {
             ICriteria ret = DoGetSession().CreateCriteria<EdPeriod>();
 
-            ret.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.ACTIVE));
+            ret.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Active));
 
             ret.Add(Restrictions.Where<EdPeriod>(x => x.DateStart <= date));
 

@@ -13,7 +13,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
     {
         /// <summary>
         /// Returns the owner's active diaries that should move to newStatus as of date. Only
-        /// STATUS_OPEN and STATUS_CLOSED are handled; any other status throws. userid and
+        /// Open and Completed are handled; any other status throws. userid and
         /// allowChangeByOtherUser are not read here.
         /// </summary>
         public IList<Contract.Domain.ExpenseDiary> GetDiariesToSetToNewStatus(EdStatusTypes newStatus, Guid userid, Guid ownerid, DateTime date, bool allowChangeByOtherUser = false)
@@ -37,16 +37,16 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
             switch (newStatus)
             {
 
-                case EdStatusTypes.STATUS_OPEN:
-                    criteria.Add(Restrictions.Where<Contract.Domain.ExpenseDiary>(x => x.Status == EdStatusTypes.STATUS_REOPENED));
+                case EdStatusTypes.Open:
+                    criteria.Add(Restrictions.Where<Contract.Domain.ExpenseDiary>(x => x.Status == EdStatusTypes.Reopened));
                     criteria.Add(Restrictions.Where<Contract.Domain.ExpenseDiary>(x => x.Period.DateStart <= date && x.Period.DateClose >= date));
                     result = criteria.List<Contract.Domain.ExpenseDiary>();
 
                     // Closed or reopened diaries with a reopen running past date must be open,
                     // even when date lies outside their period.
                     criteriaReopens.Add(Restrictions.Where<Contract.Domain.ExpenseDiary>(x =>
-                    x.Status == EdStatusTypes.STATUS_CLOSED
-                    || x.Status == EdStatusTypes.STATUS_REOPENED));
+                    x.Status == EdStatusTypes.Completed
+                    || x.Status == EdStatusTypes.Reopened));
                     criteriaReopens.Add(Restrictions.Gt("DiaryReopens.ReopenedTo", date));
                     reopensEnumerator = criteriaReopens.List<Contract.Domain.ExpenseDiary>().GetEnumerator();
                     while (reopensEnumerator.MoveNext())
@@ -61,10 +61,10 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
                         }
                     }
                     return result;
-                case EdStatusTypes.STATUS_CLOSED:
+                case EdStatusTypes.Completed:
                     // Open or reopened diaries whose period closed before date. For example, a
                     // period closing on the 31st qualifies from the 1st onward.
-                    criteria.Add(Restrictions.Where<Contract.Domain.ExpenseDiary>(x => x.Status == EdStatusTypes.STATUS_REOPENED || x.Status == EdStatusTypes.STATUS_OPEN));
+                    criteria.Add(Restrictions.Where<Contract.Domain.ExpenseDiary>(x => x.Status == EdStatusTypes.Reopened || x.Status == EdStatusTypes.Open));
                     criteria.Add(Restrictions.Where<Contract.Domain.ExpenseDiary>(x => x.Period.DateClose < date));
                     criteria.AddOrder(new Order("Period.DateStart", true));
                     result = criteria.List<Contract.Domain.ExpenseDiary>();

@@ -1,4 +1,3 @@
-using Dalnetix.Common.Service.Contract.Dto.Client;
 using Dalnetix.EnumerationTables;
 using Dalnetix.ExpenseDiary.Dao.Contract;
 using Dalnetix.ExpenseDiary.Dao.Contract.Domain;

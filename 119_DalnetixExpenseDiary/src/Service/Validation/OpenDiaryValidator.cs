@@ -43,7 +43,7 @@ namespace Dalnetix.ExpenseDiary.Service.Validation {
                 return false;
 
             switch (diary.Status) {
-                case Dao.Contract.ET.EdStatusTypes.Reopenned:
+                case Dao.Contract.ET.EdStatusTypes.Reopened:
                     return true;
                 case Dao.Contract.ET.EdStatusTypes.Open:
 

@@ -48,7 +48,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate.Mapping
                 .Fetch.Join();
 
             References(x => x.Product)
-                .Class(typeof(Product))
+                .Class(typeof(Dalnetix.Common.Domain.Product))
                 .Column("ID_0600_PRODUCT")
                 .Fetch.Join();
 

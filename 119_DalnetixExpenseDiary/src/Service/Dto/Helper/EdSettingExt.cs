@@ -4,7 +4,6 @@ using Dalnetix.ExpenseDiary.Dao.Contract.Domain;
 using Dalnetix.ExpenseDiary.Service.Contract.Dto;
 using Dalnetix.ExpenseDiary.Service.Contract.ET;
 using System.Linq;
-using Dalnetix.Validation.Service.Contract.ET;
 
 namespace Dalnetix.ExpenseDiary.Service.Dto.Helper
 {

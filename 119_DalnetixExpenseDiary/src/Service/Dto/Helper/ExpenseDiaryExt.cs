@@ -21,26 +21,26 @@ namespace Dalnetix.ExpenseDiary.Service.Dto.Helper
     {
       switch (obj)
       {
-        case Dao.Contract.ET.EdEntryStatus.Unapproved:
-          return EntryState.Unapproved;
+        case Dao.Contract.ET.EdEntryStatus.Ok:
+          return EntryState.Ok;
 
-        case Dao.Contract.ET.EdEntryStatus.InPayment:
-          return EntryState.InPayment;
+        case Dao.Contract.ET.EdEntryStatus.Modified:
+          return EntryState.Modified;
 
-        case Dao.Contract.ET.EdEntryStatus.PartlyPaid:
-          return EntryState.PartlyPaid;
+        case Dao.Contract.ET.EdEntryStatus.Moved:
+          return EntryState.Moved;
 
-        case Dao.Contract.ET.EdEntryStatus.Paid:
-          return EntryState.Paid;
+        case Dao.Contract.ET.EdEntryStatus.Deleted:
+          return EntryState.Deleted;
 
-        case Dao.Contract.ET.EdEntryStatus.Canceled:
-          return EntryState.Canceled;
+        case Dao.Contract.ET.EdEntryStatus.Added:
+          return EntryState.Added;
 
-        case Dao.Contract.ET.EdEntryStatus.TransferredToSap:
-          return EntryState.TransferredToSap;
+        case Dao.Contract.ET.EdEntryStatus.Unknown:
+          return EntryState.Unknown;
 
-        case Dao.Contract.ET.EdEntryStatus.PreApproved:
-          return EntryState.PreApproved;
+        case Dao.Contract.ET.EdEntryStatus.Hold:
+          return EntryState.Hold;
 
         default:
           throw new FatalObjectException(
@@ -56,17 +56,17 @@ namespace Dalnetix.ExpenseDiary.Service.Dto.Helper
     {
       switch (obj)
       {
-        case Dao.Contract.ET.EdStatusTypes.Sending:
-          return DiaryStatus.Sending;
+        case Dao.Contract.ET.EdStatusTypes.Completed:
+          return DiaryStatus.Completed;
 
-        case Dao.Contract.ET.EdStatusTypes.Unapproved:
-          return DiaryStatus.Unapproved;
+        case Dao.Contract.ET.EdStatusTypes.Reviewed:
+          return DiaryStatus.Reviewed;
 
-        case Dao.Contract.ET.EdStatusTypes.Closed:
-          return DiaryStatus.Closed;
+        case Dao.Contract.ET.EdStatusTypes.Open:
+          return DiaryStatus.Open;
 
-        case Dao.Contract.ET.EdStatusTypes.ClosedDuringTransferToSap:
-          return DiaryStatus.ClosedDuringTransferToSap;
+        case Dao.Contract.ET.EdStatusTypes.Undefined:
+          return DiaryStatus.Undefined;
 
         default:
           throw new FatalObjectException(
