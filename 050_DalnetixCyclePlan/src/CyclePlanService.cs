@@ -388,18 +388,18 @@ namespace Dalnetix.CyclePlan
 					Log.Information("New plan item {0}, {1}, {2}", plan, item.Target.Id,item.ItemStatus);
 					loadedite.Add(CyclePlanHelper.CreatePlanItem(plan, item).CreateDto());
 				}
-				else if (item.ItemStatus == PlanItemStatus.Edit ||
+				else if (item.ItemStatus == PlanItemStatus.Updated ||
 				         (item.ItemStatus == PlanItemStatus.New && plandto.Items.Any(x => x.Target.Id == item.Target.Id)))
 				{
 					var uci = CyclePlanHelper.EditPlanItem(plandto.Id, item, item.Status.Id);
-					if (item.ItemStatus != PlanItemStatus.Edit)
+					if (item.ItemStatus != PlanItemStatus.Updated)
 					{
 						Log.Error("Updating plan item {0}, {1}, {2}", plan, item.Target.Id, item.ItemStatus);
 					}
 					Log.Information("Updating plan item {0}, {1}, {2}", plan, item.Target.Id, item.ItemStatus);
 					loadedite.Add(uci.CreateDto());
 				}
-				else if (item.ItemStatus == PlanItemStatus.Deleted)
+				else if (item.ItemStatus == PlanItemStatus.Removed)
 				{
 					// Deleting an item needs its Id. Targets that are not yet saved cannot be
 					// removed this way.
@@ -511,7 +511,7 @@ namespace Dalnetix.CyclePlan
 			var res = PartialGenerate(plan, items.Select(x => x.Target).ToList());
 			// Target-group profiles are marked with "1" only when every item was generated without
 			// error.
-			if (res.Result==OperationResultDto.OpResult.Success)
+			if (res.Result==OperationResultDto.OpResult.OK)
 			{
 				var data=GetPlan(plan,null);
 				Guid tag=	data.TargetGroupId;
@@ -555,7 +555,7 @@ namespace Dalnetix.CyclePlan
 							RevertUserValues(item);
 						}
 						item.Status = CyclePlanItemStatus.Approved;
-						item.ItemStatus = PlanItemStatus.Edit;
+						item.ItemStatus = PlanItemStatus.Updated;
 					}
 					return PartialItemSubmit(plan, items);
 				}
@@ -567,7 +567,7 @@ namespace Dalnetix.CyclePlan
 						// Rejecting resets the proposed values to the current ones, adds the
 						// auto-rejection note and marks the item Approved.
 						RevertUserValues(item);
-						item.ItemStatus = PlanItemStatus.Edit;
+						item.ItemStatus = PlanItemStatus.Updated;
 					}
 					return PartialItemSubmit(plan, items);
 				}
@@ -578,7 +578,7 @@ namespace Dalnetix.CyclePlan
 					foreach (CyclePlanItemDto item in items)
 					{
 						item.Status = CyclePlanItemStatus.Approved;
-					    item.ItemStatus = PlanItemStatus.Edit;
+					    item.ItemStatus = PlanItemStatus.Updated;
 					}
 					return PartialItemSubmit(plan, items);
 				}
@@ -589,7 +589,7 @@ namespace Dalnetix.CyclePlan
 						item.ProposedFreq = item.CurrentFreq;
 						item.ProposedRating = item.CurrentRating;
 						item.Status = CyclePlanItemStatus.Approved;
-					    item.ItemStatus = PlanItemStatus.Edit;
+					    item.ItemStatus = PlanItemStatus.Updated;
 					}
 					return PartialItemSubmit(plan, items);
 				}
@@ -601,11 +601,11 @@ namespace Dalnetix.CyclePlan
 				{
 					items = items.Select(x =>
 					{
-						x.ItemStatus = PlanItemStatus.Deleted;
+						x.ItemStatus = PlanItemStatus.Removed;
 						return x;
 					}).ToList();
 					var res = PartialItemSubmit(plan, items);
-					if (res.Result == OperationResultDto.OpResult.Success)
+					if (res.Result == OperationResultDto.OpResult.OK)
 					{
 						var data = GetPlan(plan, null);
 						Guid tag = data.TargetGroupId;
@@ -633,7 +633,7 @@ namespace Dalnetix.CyclePlan
 			            {
 			                item.Status = setstate;                        
 			            }
-                        item.ItemStatus = PlanItemStatus.Edit;
+                        item.ItemStatus = PlanItemStatus.Updated;
                     }
                     return PartialItemSubmit(plan, items);
                 }
@@ -842,7 +842,7 @@ namespace Dalnetix.CyclePlan
 			currenttgitem.RatingId = planitem.DfItem.Id;
 			currenttgitem.CurrentRating = planitem.Rating;
 			currenttgitem.CurrentFreq = planitem.TargetFreq;
-			currenttgitem.ItemStatus = PlanItemStatus.None;
+			currenttgitem.ItemStatus = PlanItemStatus.Unknown;
 			currenttgitem.Status = CyclePlanItemStatus.RequiresApproval;
 			currenttgitem.Target = tgitem;
 			currenttgitem.Type = tgitem.Type;
@@ -1056,7 +1056,7 @@ namespace Dalnetix.CyclePlan
 		            {
                         foreach (var item in found)
                         {
-                            item.ItemStatus = PlanItemStatus.Deleted;
+                            item.ItemStatus = PlanItemStatus.Removed;
                         }
  
 		                PartialItemSubmit(plan.Id, found);
@@ -1144,7 +1144,7 @@ namespace Dalnetix.CyclePlan
 		        {
 		            foreach (var item in itemsToRemove)
                     {
-                        item.ItemStatus = PlanItemStatus.Deleted;
+                        item.ItemStatus = PlanItemStatus.Removed;
                     }
                  
 		            PartialItemSubmit(plan.Id, itemsToRemove);

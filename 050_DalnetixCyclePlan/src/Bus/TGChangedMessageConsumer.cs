@@ -1,6 +1,4 @@
-using Welvolor.StateMachine.Contract.Domain;
 using Dalnetix.CyclePlan.Contract;
-using Dalnetix.CyclePlan.Service;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Bus;
@@ -9,7 +7,6 @@ using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Security.Service.Contract;
 using System;
 using Dalnetix.Security.Service.Contract.DTO;
-using Dalnetix.Core.Extensions;
 
 namespace Dalnetix.CyclePlan.Bus
 {

@@ -33,7 +33,7 @@ namespace Dalnetix.CyclePlan.Dao
 		[Transaction(ReadOnly = true)]
 		public IList<UserCyclePlan> FindByUser(Guid userid, DateTime? date = null, List<string> finalSates = null)
 		{
-			var criteria = DoGetSession(readOnly: true).CreateCriteria<UserCyclePlan>();
+			var criteria = DoGetSession(true).CreateCriteria<UserCyclePlan>();
 			criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
 			criteria.Add(Restrictions.Eq("User.Id", userid));
 
@@ -60,7 +60,7 @@ namespace Dalnetix.CyclePlan.Dao
 		[Transaction(ReadOnly = true)]
 		public UserCyclePlan FindByUserAndTemplate(Guid userid, CyclePlanTemplate plantemplate)
 		{
-			var criteria = DoGetSession(readOnly: true).CreateCriteria<UserCyclePlan>();
+			var criteria = DoGetSession(true).CreateCriteria<UserCyclePlan>();
 			criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
 			criteria.Add(Restrictions.Eq("CyclePlanTemplate.Id", plantemplate.Id));
 			criteria.Add(Restrictions.Eq("User.Id", userid));
@@ -75,7 +75,7 @@ namespace Dalnetix.CyclePlan.Dao
 		public PagedDataDto<UserCyclePlan> Search(IList<Guid> states, Guid? period, Guid? user, Guid? template,
 			int pageindex, int pagesize, string sortcolumn, SortDirection sortDirection)
 		{
-			var criteria = DoGetSession(readOnly: true).CreateCriteria<UserCyclePlan>("UserPlan");
+			var criteria = DoGetSession(true).CreateCriteria<UserCyclePlan>("UserPlan");
 			criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
 			// The template join is created once and shared by the period and template filters,
 			// because creating a second criteria on the same association path makes NHibernate
@@ -121,7 +121,7 @@ namespace Dalnetix.CyclePlan.Dao
 		[Transaction(ReadOnly = true)]
 		public IList<Domain.InstitutionPlan> GetPlanForInstitution(Guid planid, Guid owner)
 		{
-			var criteria = DoGetSession(readOnly: true).CreateCriteria<Domain.InstitutionPlan>("IPlan");
+			var criteria = DoGetSession(true).CreateCriteria<Domain.InstitutionPlan>("IPlan");
 			criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
 			criteria.Add(Restrictions.Eq("CyclePlanId", planid));
 			criteria.Add(Restrictions.Eq("UserId", owner));
@@ -131,7 +131,7 @@ namespace Dalnetix.CyclePlan.Dao
 		[Transaction(ReadOnly = true)]
 		public IList<Domain.WorkplacePlan> GetPlanForWorkplace(Guid planid, Guid owner)
 		{
-			var criteria = DoGetSession(readOnly: true).CreateCriteria<Domain.WorkplacePlan>("IPlan");
+			var criteria = DoGetSession(true).CreateCriteria<Domain.WorkplacePlan>("IPlan");
 			criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
 			criteria.Add(Restrictions.Eq("CyclePlanId", planid));
 			criteria.Add(Restrictions.Eq("UserId", owner));
@@ -202,7 +202,7 @@ group by
 order by OPENDATE_0212
 ";
 
-			var data = await SqlRunnerDao.ExcecuteListAsync(sql).ConfigureAwait(false);
+			var data = await SqlRunnerDao.ExcecuteListAsync(sql, null).ConfigureAwait(false);
 			if (data == null) return 0;
 
 			var numErrors = 0;

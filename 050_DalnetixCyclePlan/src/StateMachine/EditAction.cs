@@ -31,13 +31,13 @@ namespace Dalnetix.CyclePlan.StateMachine
             CyclePlanDto dto = context.CyclePlan;
             List<CyclePlanItemDto> newitems = new List<CyclePlanItemDto>();
 
-            // Items are split into new ones (NoItem) sent to "create" and the rest sent to "edit";
+            // Items are split into new ones (New) sent to "create" and the rest sent to "edit";
             // the plan's items are replaced by what the service returns.
-            foreach (var grp in dto.Items.GroupBy(x => x.ItemStatus == PlanItemStatus.NoItem))
+            foreach (var grp in dto.Items.GroupBy(x => x.ItemStatus == PlanItemStatus.New))
             {
                 var res = CyclePlanService.PerformItemAction(grp.Key?"create":"edit", dto.Id, grp.ToList());
                 // Stops at the first failing group; earlier groups' changes are not undone here.
-                if (res.Result != OperationResultDto.OpResult.Success)
+                if (res.Result != OperationResultDto.OpResult.OK)
                     return Task.FromResult<IActionResult>(AbstractAction.Fail(dto));
                 newitems.AddRange(res.Data);
             }

@@ -36,9 +36,9 @@ namespace Dalnetix.CyclePlan.StateMachine
             foreach (var grp in groups)
             {
                 var op = "edit";
-                if (grp.Key == PlanItemStatus.ApprovedByM) op = "mapprove";
-                else if (grp.Key == PlanItemStatus.RejectedByM) op = "mreject";
-                else if (grp.Key == PlanItemStatus.NoItem) op = "mcreate";
+                if (grp.Key == PlanItemStatus.Approved) op = "mapprove";
+                else if (grp.Key == PlanItemStatus.Rejected) op = "mreject";
+                else if (grp.Key == PlanItemStatus.New) op = "mcreate";
                 else if (grp.Key == PlanItemStatus.Removed) op = "mremove";
                 else throw new NotSupportedException();
 
@@ -46,11 +46,11 @@ namespace Dalnetix.CyclePlan.StateMachine
                 if (subres.IsFailed())
                 {
                     // A failed group marks the whole result failed but later groups still run.
-                    res.Result = OperationResultDto.OpResult.ServiceError;
+                    res.Result = OperationResultDto.OpResult.Fail;
                     res.ErrorMessages = subres.ErrorMessages;
                 }
             }
-            if (res.Result == OperationResultDto.OpResult.Success)
+            if (res.Result == OperationResultDto.OpResult.OK)
             {
                 // On success the plan's items are replaced with res.Data, which is never filled
                 // from the group results in this method.

@@ -64,7 +64,7 @@ namespace Dalnetix.CyclePlan.StateMachine
                 MaintainDynamicValues.SaveValue(iValue, false, false);
             }
             
-            if (res.Result == OperationResultDto.OpResult.Success)
+            if (res.Result == OperationResultDto.OpResult.OK)
             {
                 loaded.Items = res.Data;
                 return loaded;

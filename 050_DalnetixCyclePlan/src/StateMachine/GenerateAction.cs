@@ -50,7 +50,7 @@ namespace Dalnetix.CyclePlan.StateMachine
             var res = CyclePlanService.Generate(trg, src);
             // Only ServiceError aborts the shift; other non-success results still put res.Data on
             // the process.
-            if (res.Result == OperationResultDto.OpResult.ServiceError)
+            if (res.Result == OperationResultDto.OpResult.Fail)
                 throw new StateMachineException();
             context.CyclePlan = res.Data;
             return Task.FromResult<IActionResult>(AbstractAction.Done(res.Data));

@@ -223,7 +223,7 @@ public static class CreateDtoExt
     public static CyclePlanItemAuditDto CreateCPAuditItemDto(this CyclePlanItemDto dto, Guid planId)
     {
         var item = new CyclePlanItemAuditDto {PlanId = planId};
-        if (dto.ItemStatus == PlanItemStatus.New || dto.ItemStatus == PlanItemStatus.Update)
+        if (dto.ItemStatus == PlanItemStatus.New || dto.ItemStatus == PlanItemStatus.Updated)
         {
             item.CurrentFreq = dto.CurrentFreq;
             item.CurrentRating = dto.CurrentRating;
@@ -231,14 +231,14 @@ public static class CreateDtoExt
             item.TargetId = dto.Target.Id;
             item.StatusId = dto.Status.Id;
             item.Note = dto.Note;
-            if (dto.ItemStatus == PlanItemStatus.Update)
+            if (dto.ItemStatus == PlanItemStatus.Updated)
             {
                 item.Id = dto.Id;
                 item.ProposedFreq = dto.ProposedFreq;
                 item.ProposedRating = dto.ProposedRating;
             }
         }
-        else if (dto.ItemStatus == PlanItemStatus.Delete)
+        else if (dto.ItemStatus == PlanItemStatus.Removed)
         {
             item.Id = dto.Id;
         }
