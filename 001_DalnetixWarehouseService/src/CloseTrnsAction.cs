@@ -16,14 +16,14 @@ namespace Dalnetix.Warehouse.Service
         {
             return ProcessTransactions(data, (ent) =>
             {
-                return MaintainWarehouseService.NextState(ent.Id, forward: true);
+                return MaintainWarehouseService.NextState(ent.Id, accept: true);
             });
         }
         public override bool Validate(ref CloseDayContextDto data)
         {
             return ProcessTransactions(data, (ent) =>
             {
-                return MaintainWarehouseService.ValidateNextState(ent.Id, forward: true);
+                return MaintainWarehouseService.ValidateNextState(ent.Id, accept: true);
             });
         }
         private bool ProcessTransactions(CloseDayContextDto data, Func<TransactionEntryDto, OperationResultDto<TransactionEntryDto>> action)
@@ -40,24 +40,24 @@ namespace Dalnetix.Warehouse.Service
             filter.WarehouseId = store.Id;
             filter.DateFrom = date;
             filter.DateTo = date;
-            var sortingInfo = new SortingInfoDto("CreateDate", SortDirection.Desc);
+            var sortingInfo = new SortingInfoDto("CreateDate", SortDirection.Descending);
             var paginf = new PagingInfoDto()
             {
                 PageIndex = 0,
                 PageSize = 0
             };
-            filter.Status.Add(TransactionStatus.Processed);
-            filter.Status.Add(TransactionStatus.Validated);
+            filter.Status.Add(TransactionStatus.New);
+            filter.Status.Add(TransactionStatus.WaitingForConfirmation);
             var list = MaintainWarehouseService.SearchTransaction(filter, paginf, sortingInfo);
             bool result = true;
             foreach (var ent in list.CurrentData)
             {
-                if (ent.Operation == ET.OperationTypes.Transfer)
+                if (ent.Operation == Contract.ET.OperationTypes.Transfer)
                     continue;
                 var res = action(ent);
-                if (res.Result != OperationResultDto.OpResult.Ok)
+                if (res.Result != OperationResultDto.OpResult.OK)
                 {
-                    data.OpResult = OperationResultDto.OpResult.Error;
+                    data.OpResult = OperationResultDto.OpResult.Fail;
                     data.ErrorMessages.Add(res.ErrorMessages.FirstOrDefault() ?? "error");
                     result = false;
                     break;

@@ -281,15 +281,15 @@ namespace Dalnetix.Warehouse.Service
                 {
                     switch (search.Type)
                     {
-                        case TransactionType.Person:
+                        case TransactionType.ToPerson:
                             if (item.WarehouseTransactionTargets[0].Person == null) continue;
                             entries.Add(this.PopulateTransactionEntry(item, search.PopulateAmount));
                             break;
-                        case TransactionType.Institution:
+                        case TransactionType.ToInstitution:
                             if (item.WarehouseTransactionTargets[0].Institution == null) continue;
                             entries.Add(this.PopulateTransactionEntry(item, search.PopulateAmount));
                             break;
-                        case TransactionType.Warehouse:
+                        case TransactionType.ToWarehouse:
                             if (item.WarehouseTransactionTargets[0].Warehouse == null) continue;
                             entries.Add(this.PopulateTransactionEntry(item, search.PopulateAmount));
                             break;
@@ -590,7 +590,7 @@ namespace Dalnetix.Warehouse.Service
 
             if (this.GetAvailableStates(trnid, null).Any(x => x == reqstatus))
             {
-                if (trn.Status == TransactionStatus.Submitted && reqstatus == TransactionStatus.Finished)
+                if (trn.Status == TransactionStatus.WaitingForConfirmation && reqstatus == TransactionStatus.Finished)
                 {
 
                     MessageBusManager!.Bus.PublishWhenTransactionCompletes(new ObjectChangedMessage { CacheKey = "WH_" + this.GetCurrentWarehouse()!.Id });
@@ -749,7 +749,7 @@ namespace Dalnetix.Warehouse.Service
             chuser ??= this.SecurityService!.CurrentUser.Id;
             transferDate ??= DateTime.Today;
 
-            if (type != TransactionType.Receipt)
+            if (type != TransactionType.StockIn)
             {
                 foreach (var item in items)
                 {
@@ -794,33 +794,33 @@ namespace Dalnetix.Warehouse.Service
         /// <returns>calculated transaction type</returns>
         private TransactionType GetTrnType(OperationTypeDto optype, TransactionType? type = null)
         {
-            var res = TransactionType.Warehouse;
+            var res = TransactionType.ToWarehouse;
             if (OperationTypes.StockOut.Equals(optype))
             {
-                if (type is null or TransactionType.Person)
+                if (type is null or TransactionType.ToPerson)
                 {
-                    res = TransactionType.Person;
+                    res = TransactionType.ToPerson;
                 }
-                else if (OperationTypes.StockOut.Equals(optype) && type == TransactionType.Institution)
+                else if (OperationTypes.StockOut.Equals(optype) && type == TransactionType.ToInstitution)
                 {
-                    res = TransactionType.Institution;
+                    res = TransactionType.ToInstitution;
                 }
-                else if (OperationTypes.StockOut.Equals(optype) && type == TransactionType.Distributor)
+                else if (OperationTypes.StockOut.Equals(optype) && type == TransactionType.ToActivity)
                 {
-                    res = TransactionType.Distributor;
+                    res = TransactionType.ToActivity;
                 }
             }
-            else if (OperationTypes.Transfer.Equals(optype) && type == TransactionType.Warehouse)
+            else if (OperationTypes.Transfer.Equals(optype) && type == TransactionType.ToWarehouse)
             {
-                res = TransactionType.Warehouse;
+                res = TransactionType.ToWarehouse;
             }
             else if (OperationTypes.Inventory.Equals(optype) && type == TransactionType.Inventory)
             {
                 res = TransactionType.Inventory;
             }
-            else if (OperationTypes.StockIn.Equals(optype) && type == TransactionType.Receipt)
+            else if (OperationTypes.StockIn.Equals(optype) && type == TransactionType.StockIn)
             {
-                res = TransactionType.Receipt;
+                res = TransactionType.StockIn;
             }
 
             return res;
@@ -843,23 +843,23 @@ namespace Dalnetix.Warehouse.Service
                 target = targets[0];
             }
 
-            var res = TransactionType.Person;
+            var res = TransactionType.ToPerson;
             if (OperationTypes.StockOut.Equals(optype) && target is PersonSimpleDto)
             {
                 //default
-                res = TransactionType.Person;
+                res = TransactionType.ToPerson;
             }
             else if (OperationTypes.StockOut.Equals(optype) && target is InstitutionDto)
             {
-                res = TransactionType.Institution;
+                res = TransactionType.ToInstitution;
             }
             else if (OperationTypes.StockIn.Equals(optype) && target is WarehouseDto)
             {
-                res = TransactionType.Receipt;
+                res = TransactionType.StockIn;
             }
             else if (OperationTypes.Transfer.Equals(optype) && target is WarehouseDto)
             {
-                res = TransactionType.Warehouse;
+                res = TransactionType.ToWarehouse;
             }
             else if (OperationTypes.Inventory.Equals(optype) && target is WarehouseDto)
             {
@@ -878,15 +878,15 @@ namespace Dalnetix.Warehouse.Service
         {
             OperationTypeDto res;
 
-            if (type == TransactionType.Institution)
+            if (type == TransactionType.ToInstitution)
             {
                 res = OperationTypes.StockOut;
             }
-            else if (type == TransactionType.Person)
+            else if (type == TransactionType.ToPerson)
             {
                 res = OperationTypes.StockOut;
             }
-            else if (type == TransactionType.Distributor)
+            else if (type == TransactionType.ToActivity)
             {
                 res = OperationTypes.StockOut;
             }
@@ -894,7 +894,7 @@ namespace Dalnetix.Warehouse.Service
             {
                 res = OperationTypes.Inventory;
             }
-            else if (type == TransactionType.Receipt)
+            else if (type == TransactionType.StockIn)
             {
                 res = OperationTypes.StockIn;
             }
@@ -927,7 +927,7 @@ namespace Dalnetix.Warehouse.Service
             optype ??= StockOutOperationTypes.StockOut.Id;
             var res = this.ValidateTransfer(trnid, srcwhid, dstobjectid, optype, type, items, transferDate, desc, chuser);
 
-            if (res.Result == OperationResultDto.OpResult.Failed)
+            if (res.Result == OperationResultDto.OpResult.Fail)
             {
                 return res;
             }
@@ -956,7 +956,7 @@ namespace Dalnetix.Warehouse.Service
             {
                 return new OperationResultDto
                 {
-                    Result = OperationResultDto.OpResult.Failed,
+                    Result = OperationResultDto.OpResult.Fail,
                     ErrorMessages = valres.GetResolvedMessages()
                 };
             }
@@ -1002,11 +1002,11 @@ namespace Dalnetix.Warehouse.Service
             {
                 if (this.PersonDao!.Find(dstobjectid!.Value, false) != null)
                 {
-                    type = TransactionType.Person;
+                    type = TransactionType.ToPerson;
                 }
                 else if (this.InstitutionDao!.Find(dstobjectid!.Value, false) != null)
                 {
-                    type = TransactionType.Institution;
+                    type = TransactionType.ToInstitution;
                 }
                 else
                 {
@@ -1054,12 +1054,12 @@ namespace Dalnetix.Warehouse.Service
                 trndto.SrcWarehousId = srcwhid!.Value;
                 trndto.Operation = this.GetOpType(type.GetValueOrDefault(), optype);
 
-                if (type is TransactionType.Institution)
+                if (type is TransactionType.ToInstitution)
                 {
                     var institutions = this.InstitutionSearch!.GetInstitutionDetail(dstobjectid!.Value, null, false, false, false);
                     trndto.Targets.Add(institutions[0].Institution);
                 }
-                else if (type is TransactionType.Person)
+                else if (type is TransactionType.ToPerson)
                 {
                     var persons = this.PersonSearch!.GetContactDetail(dstobjectid!.Value, null, false, false, true, false, true, false, false);
                     trndto.Targets.Add(persons[0].Person);
@@ -1080,7 +1080,7 @@ namespace Dalnetix.Warehouse.Service
 
             foreach (var item in items)
             {
-                if (type != TransactionType.Receipt)
+                if (type != TransactionType.StockIn)
                 {
                     InventoryItemDto? p = null;
                     var op = this.GetWarehouseProductDetail(item, null, true, null);
@@ -1103,7 +1103,7 @@ namespace Dalnetix.Warehouse.Service
             {
                 return new OperationResultDto<TransactionEntryDto>
                 {
-                    Result = OperationResultDto.OpResult.Failed,
+                    Result = OperationResultDto.OpResult.Fail,
                     Data = trndto,
                     ErrorMessages = vdto.GetResolvedMessages()
                 };
@@ -1198,11 +1198,11 @@ namespace Dalnetix.Warehouse.Service
 
             if (this.PersonDao!.Find(targetid, false) != null)
             {
-                titem.Type = TransactionType.Person;
+                titem.Type = TransactionType.ToPerson;
             }
             else if (this.InstitutionDao!.Find(targetid, false) != null)
             {
-                titem.Type = TransactionType.Institution;
+                titem.Type = TransactionType.ToInstitution;
             }
 
             titem.Item = new InventoryItemDto { Id = idto.Id, Amount = idto.Amount, Product = idto.Product };
@@ -1228,7 +1228,7 @@ namespace Dalnetix.Warehouse.Service
             return new OperationResultDto<InventoryItemDto>(titem.Item)
             {
                 ErrorMessages = valres.GetResolvedMessages(),
-                Result = valres.Result == ValidationResult.Error ? OperationResultDto.OpResult.Failed : OperationResultDto.OpResult.Warning
+                Result = valres.Result == ValidationResult.Error ? OperationResultDto.OpResult.Fail : OperationResultDto.OpResult.Warning
             };
         }
 
@@ -1310,13 +1310,13 @@ namespace Dalnetix.Warehouse.Service
         /// <returns>the next status</returns>
         private static TransactionStatus GetNextStatus(TransactionEntryDto trndto, bool accept)
         {
-            var newStatus = TransactionStatus.Submitted;
+            var newStatus = TransactionStatus.WaitingForConfirmation;
 
             if (trndto.Status == TransactionStatus.New && trndto.Operation.ImmediateProcessing)
             {
                 newStatus = TransactionStatus.Finished;
             }
-            else if ((trndto.Status == TransactionStatus.Submitted) && accept)
+            else if ((trndto.Status == TransactionStatus.WaitingForConfirmation) && accept)
             {
                 newStatus = TransactionStatus.Finished;
             }
@@ -1324,7 +1324,7 @@ namespace Dalnetix.Warehouse.Service
             {
                 newStatus = TransactionStatus.Finished;
             }
-            else if ((trndto.Status == TransactionStatus.Submitted) && !accept)
+            else if ((trndto.Status == TransactionStatus.WaitingForConfirmation) && !accept)
             {
                 newStatus = TransactionStatus.Rejected;
             }
@@ -1406,13 +1406,13 @@ namespace Dalnetix.Warehouse.Service
                 res.Add(TransactionStatus.New);
             }
 
-            if (trndto.Status == TransactionStatus.Submitted && trndto.Accepting)
+            if (trndto.Status == TransactionStatus.WaitingForConfirmation && trndto.Accepting)
             {
                 res.Add(TransactionStatus.Finished);
                 res.Add(TransactionStatus.Rejected);
             }
 
-            if (trndto.Status == TransactionStatus.Submitted && !trndto.Accepting)
+            if (trndto.Status == TransactionStatus.WaitingForConfirmation && !trndto.Accepting)
             {
                 res.Add(TransactionStatus.Rejected);
             }
@@ -1560,7 +1560,7 @@ namespace Dalnetix.Warehouse.Service
         {
             var currentuid = this.SecurityService!.CurrentUser.Id;
 
-            var accept = dto.Status == TransactionStatus.Submitted && dto.Targets != null && dto.Targets.Any(x => x.Id == wh);
+            var accept = dto.Status == TransactionStatus.WaitingForConfirmation && dto.Targets != null && dto.Targets.Any(x => x.Id == wh);
             if (OperationTypes.Transfer.Equals(dto.Operation))
             {
                 accept &= whowner == currentuid || (!this.SettingsProvider!.Settings.TransferUseConfirmRole || this.SecurityService.IsUserInRole("MobileWeb.Warehouse.Confirm"));
@@ -1624,7 +1624,7 @@ namespace Dalnetix.Warehouse.Service
 
             var ti = items.Select(x => this.CreateTransactionItem(whtrn, x)).ToList();
             whtrn.Items = ti;
-            if (type != TransactionType.Receipt)
+            if (type != TransactionType.StockIn)
             {
                 this.CreatetransactionTarget(whtrn, dstobjectid!, type);
             }
@@ -1638,7 +1638,7 @@ namespace Dalnetix.Warehouse.Service
         /// <returns>the transaction</returns>
         private WarehouseTransaction GetTransferTransaction(Guid? trnid)
         {
-            return this.WarehouseTransactionDao!.SearchById(trnid, 0, 10, "CreateDate", SortDirection.Desc).CurrentData.First();
+            return this.WarehouseTransactionDao!.SearchById(trnid, 0, 10, "CreateDate", SortDirection.Descending).CurrentData.First();
         }
 
         /// <summary>
@@ -1688,15 +1688,15 @@ namespace Dalnetix.Warehouse.Service
             };
 
 
-            if (type == TransactionType.Institution)
+            if (type == TransactionType.ToInstitution)
             {
                 inst = this.InstitutionDao!.Find(dst, false);
             }
-            else if (type == TransactionType.Person)
+            else if (type == TransactionType.ToPerson)
             {
                 pers = this.PersonDao!.Find(dst, false);
             }
-            else if (type == TransactionType.Warehouse)
+            else if (type == TransactionType.ToWarehouse)
             {
                 wh = this.WarehouseDao!.Find(dst, false);
             }
@@ -1704,7 +1704,7 @@ namespace Dalnetix.Warehouse.Service
             {
                 wh = this.WarehouseDao!.Find(dst, false);
             }
-            else if (type == TransactionType.Receipt)
+            else if (type == TransactionType.StockIn)
             {
                 wh = this.WarehouseDao!.Find(dst, false);
             }
@@ -1969,7 +1969,7 @@ namespace Dalnetix.Warehouse.Service
             {
                 return new OperationResultDto<ProductImportPreviewDto>
                 {
-                    Result = OperationResultDto.OpResult.Failed,
+                    Result = OperationResultDto.OpResult.Fail,
                     Data = result,
                     ErrorMessages = [WHSR.imp_error_no_valid_rows]
                 };
@@ -1992,7 +1992,7 @@ namespace Dalnetix.Warehouse.Service
                 Log.Information("Stock-in import into warehouse {WarehouseId} rejected, {InvalidCount} of {TotalCount} selected rows are invalid", warehouseId, invalid.Count, resolutions.Count);
                 return new OperationResultDto<ProductImportPreviewDto>
                 {
-                    Result = OperationResultDto.OpResult.Failed,
+                    Result = OperationResultDto.OpResult.Fail,
                     Data = result,
                     ErrorMessages = [WHSR.imp_error_rows_invalid]
                 };
@@ -2008,7 +2008,7 @@ namespace Dalnetix.Warehouse.Service
             {
                 return new OperationResultDto<ProductImportPreviewDto>
                 {
-                    Result = OperationResultDto.OpResult.Failed,
+                    Result = OperationResultDto.OpResult.Fail,
                     Data = result,
                     ErrorMessages = [WHSR.imp_error_no_valid_rows]
                 };
@@ -2042,12 +2042,12 @@ namespace Dalnetix.Warehouse.Service
                                                srcwhid: warehouseId,
                                                dstobjectid: warehouseId,
                                                optype: OperationTypes.StockIn.Id,
-                                               type: TransactionType.Receipt,
+                                               type: TransactionType.StockIn,
                                                items: transferItems,
                                                transferDate: DateTime.Today.ToUtcDate(),
                                                state: TransactionStatus.Finished);
 
-            if (transfer.Result == OperationResultDto.OpResult.Failed)
+            if (transfer.Result == OperationResultDto.OpResult.Fail)
             {
                 Log.Warning("Stock-in import into warehouse {WarehouseId} failed: {Errors}", warehouseId, transfer.ErrorMessages);
                 throw new WarehouseException(string.Join(" ", transfer.ErrorMessages ?? []));

@@ -29,9 +29,9 @@ namespace Dalnetix.Warehouse.Service.Validation
         // Other transaction types keep a margin of zero, so only items already past expiry block
         // them.
         monthsToExpire = 0;
-        if (trn.Type == TransactionType.Institution)
+        if (trn.Type == TransactionType.ToInstitution)
           monthsToExpire = MonthsToExpireForInstitution;
-        else if (trn.Type == TransactionType.Person)
+        else if (trn.Type == TransactionType.ToPerson)
           monthsToExpire = MonthsToExpireForPersons;
 
         // Items without an expiration date or with no positive amount never block. For example, a

@@ -192,7 +192,7 @@ namespace Dalnetix.Warehouse.Service.Validation
     {
       IList<DFItemValueDto> tier = new List<DFItemValueDto>();
       int maxSamples=0;
-      if (type == TransactionType.Person)
+      if (type == TransactionType.ToPerson)
       {
         tier = MaintainDynamicValuesService.GetValue(personProfileId, targetId, default(Guid?), default(DateTime?), default(Guid?), true, true, false, false, false);
         if (tier.Count > 0)
@@ -202,7 +202,7 @@ namespace Dalnetix.Warehouse.Service.Validation
                .Select(c => c.MaxAmount).FirstOrDefault();
         }
       }
-      else if (type == TransactionType.Institution)
+      else if (type == TransactionType.ToInstitution)
       {
         tier = MaintainDynamicValuesService.GetValue(institutionProfileId, targetId, default(Guid?), default(DateTime?), default(Guid?), true, true, false, false, false);
         if (tier.Count > 0)

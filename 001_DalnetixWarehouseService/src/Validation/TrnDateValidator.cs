@@ -21,12 +21,12 @@ namespace Dalnetix.Warehouse.Service.Validation
                 return true;
             }
 
-            if (trn.Status == TransactionStatus.Closed || trn.Status == TransactionStatus.Canceled)
+            if (trn.Status == TransactionStatus.Finished || trn.Status == TransactionStatus.Rejected)
             {
                 return true;
             }
 
-            var day = CalendarService.GetDaySummary(trn.TransferDate.Value.Date, trn.Warehouse.OwnerId);
+            var day = CalendarService.GetDaySummary(trn.TransferDate.Value.Date, trn.Warehouse.OwnerId, false, false);
             return !day.IsClosed;
         }
     }

@@ -19,7 +19,7 @@ namespace Dalnetix.Warehouse.Service.Validation
 
             if (to != null && to.Id != Guid.Empty)
             {
-                availableStatus = MaintainWarehouseService.GetAvailableStates(to.Id);
+                availableStatus = MaintainWarehouseService.GetAvailableStates(to.Id, null);
             }
             return TrnStateValidatorHelper.CheckFinalStatus(to, availableStatus);
         }
@@ -43,7 +43,7 @@ namespace Dalnetix.Warehouse.Service.Validation
                 //immediate processing
                 if (to.Status == TransactionStatus.New && to.Operation.ImmediateProcessing)
                 {
-                    availableStatus.Add(TransactionStatus.Closed);
+                    availableStatus.Add(TransactionStatus.Finished);
                 }
             }
             else
@@ -54,8 +54,8 @@ namespace Dalnetix.Warehouse.Service.Validation
             }
 
             // Trn state Final State : Closed or Canceled
-            availableStatus.Add(TransactionStatus.Closed);
-            availableStatus.Add(TransactionStatus.Canceled);
+            availableStatus.Add(TransactionStatus.Finished);
+            availableStatus.Add(TransactionStatus.Rejected);
 
             return availableStatus.Any(x => x == to.Status);
         }

@@ -60,7 +60,7 @@ namespace Dalnetix.Warehouse.Service.Validation.ClosingDay
                 DateFrom = loatestClosedDay.Day.AddDays(1),
                 DateTo = dto.Day.Date,
                 TargetId = wh.Id,
-                Type = TransactionType.Out
+                Type = TransactionType.ToWarehouse
             };
             // The page size is zero, as in the yearly query of the entry validator.
             var paging = new PagingInfoDto
