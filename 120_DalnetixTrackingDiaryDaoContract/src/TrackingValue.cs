@@ -9,6 +9,8 @@ namespace Dalnetix.TrackingDiary.Dao.Contract.Domain
             // Fixed type number for values; must stay unique among 3050–3056.
             BeTypeNumber = 3053;
         }
+
+        public virtual string Field { get; set; }
         
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Welvolor.Templates;
 using Dalnetix.Templates;
-using PRIVONOR.Core.Core;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Warehouse.Service.Contract.Dto;

@@ -11,6 +11,7 @@ using System.Text.RegularExpressions;
 using System.Xml.XPath;
 using System.IO;
 using System.Data;
+using IDataAdapter = Welvolor.Templates.IDataAdapter;
 
 namespace Dalnetix.Warehouse.Service.Templates {
     /// <summary>
@@ -22,7 +23,7 @@ namespace Dalnetix.Warehouse.Service.Templates {
             var adapter = data as BaseDalnetixDataAdapter;
             AssertUtils.ArgumentNotNull(adapter, "Data adapter");
 
-            var document = new WordDocument(new MemoryStream(template.Data), FormatType.Automatic);
+            var document = new WordDocument(new MemoryStream((byte[])template.Data), FormatType.Automatic);
 
             // Placeholder hits are found before PrepareData runs, so they describe the template
             // and not the data.

@@ -42,7 +42,7 @@ namespace Dalnetix.Warehouse.Service.Validation
             var ids = dto.Targets.Select(x => x.Id);
             var validationSuccessful = true;
 
-            if (dto.Operation == ET.OperationTypes.StockOut)
+            if (dto.Operation == Contract.ET.OperationTypes.StockOut)
             {
                 foreach (var inWhId in ids)
                 {

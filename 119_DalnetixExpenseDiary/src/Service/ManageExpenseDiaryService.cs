@@ -286,7 +286,7 @@ namespace Dalnetix.ExpenseDiary.Service
             }
 
             dto.DiaryId = diary.Id;
-            dto.DiaryState = diary.Status;
+            dto.DiaryState = diary.Status.CreateEt();
 
             return diary;
         }
@@ -302,24 +302,24 @@ namespace Dalnetix.ExpenseDiary.Service
             try
             {
                 result = ValidationService.IsValidationDefined("SaveEdEntry") ?
-                    ValidationService.Validate(eddto, "SaveEdEntry") :
-                    new ValidationResultsDto(ValidationResult.Valid);
+                    ValidationService.Validate(eddto, "SaveEdEntry", null) :
+                    new ValidationResultsDto(ValidationResult.OK);
             }
             catch (NoValidatorFoundException ex)
             {
                 Log.Error(ex, ex.Message);
-                result = new ValidationResultsDto(ValidationResult.Valid);
+                result = new ValidationResultsDto(ValidationResult.OK);
             }
 
-            if (result.Result == ValidationResult.Valid ||
+            if (result.Result == ValidationResult.OK ||
                 (result.Result == ValidationResult.Warning && force == true)
             )
             {
-                if (eddto.DiaryState == DiaryStatus.Return) // if diary is in return state then change it to active
+                if (eddto.DiaryState == DiaryStatus.Completed) // if diary is in return state then change it to active
                 {
                      if (diary != null)
                      {
-                         diary.Status = Dalnetix.ExpenseDiary.Dao.Contract.ET.EdStatusTypes.Active;
+                         diary.Status = Dalnetix.ExpenseDiary.Dao.Contract.ET.EdStatusTypes.Open;
 
                          ExpenseDiaryDao.Save(diary);
                      }
@@ -343,12 +343,12 @@ namespace Dalnetix.ExpenseDiary.Service
 
                 res.ErrorMessages = result.Errors.GetResolvedErrors("warning", ContextRegistry.GetContext());
 
-                res.Result = OperationResultDto.OpResult.WarningErrors;
+                res.Result = OperationResultDto.OpResult.Warning;
             }
             else
             {
                 res.ErrorMessages = result.Errors.GetResolvedErrors("error", ContextRegistry.GetContext());
-                res.Result = OperationResultDto.OpResult.FunctionalError;
+                res.Result = OperationResultDto.OpResult.Fail;
             }
 
             return res;
@@ -464,7 +464,7 @@ namespace Dalnetix.ExpenseDiary.Service
         public OperationResultDto CheckPeriod(Guid? ownerid, Guid? userid, DateTime? date)
         {
             OperationResultDto res = new OperationResultDto();
-            res.Result = OperationResultDto.OpResult.Ok;
+            res.Result = OperationResultDto.OpResult.OK;
 
             try
             {
@@ -483,7 +483,7 @@ namespace Dalnetix.ExpenseDiary.Service
                     date = DateTime.Today.ToUtcDate();
                 }
 
-                foreach (ExpenseDiary.Dao.Contract.Domain.ExpenseDiary diary in ExpenseDiaryDao.GetDiariesToSetToNewStatus(EdStatusTypes.Return, userid.Value, ownerid.Value, date.Value, true))
+                foreach (ExpenseDiary.Dao.Contract.Domain.ExpenseDiary diary in ExpenseDiaryDao.GetDiariesToSetToNewStatus(EdStatusTypes.Completed, userid.Value, ownerid.Value, date.Value, true))
                 {
                     decimal totalexp = 0;
                     decimal totalinc = 0;
@@ -520,7 +520,7 @@ namespace Dalnetix.ExpenseDiary.Service
                         }
                     }
 
-                    diary.Status = EdStatusTypes.Return;
+                    diary.Status = EdStatusTypes.Completed;
 
                     diary.TotalExp = totalexp;
                     diary.TotalInc = totalinc;
@@ -530,7 +530,7 @@ namespace Dalnetix.ExpenseDiary.Service
                     ExpenseDiaryDao.Save(diary);
                 }
 
-                foreach (ExpenseDiary.Dao.Contract.Domain.ExpenseDiary diary in ExpenseDiaryDao.GetDiariesToSetToNewStatus(EdStatusTypes.Active, userid.Value, ownerid.Value, date.Value, true))
+                foreach (ExpenseDiary.Dao.Contract.Domain.ExpenseDiary diary in ExpenseDiaryDao.GetDiariesToSetToNewStatus(EdStatusTypes.Open, userid.Value, ownerid.Value, date.Value, true))
                 {
                     var prevdiary = ExpenseDiaryDao.GetPrevDiary(diary.Id, diary.Owner.Id);
 
@@ -572,7 +572,7 @@ namespace Dalnetix.ExpenseDiary.Service
 
                     OpenBalanceDao.Save(diarybalance);
 
-                    diary.Status = EdStatusTypes.Active;
+                    diary.Status = EdStatusTypes.Open;
 
                     ExpenseDiaryDao.Save(diary);
                 }
@@ -581,7 +581,7 @@ namespace Dalnetix.ExpenseDiary.Service
             {
                 Console.WriteLine(ex.Message);
 
-                res.Result = OperationResultDto.OpResult.FunctionalError;
+                res.Result = OperationResultDto.OpResult.Fail;
                 res.ErrorMessages = new List<string>();
                 res.ErrorMessages.Add("Problem occured during diary processing. Please contact help support.");
             }
@@ -613,7 +613,7 @@ namespace Dalnetix.ExpenseDiary.Service
 
                 EdEntryType = new DramerexType(eddto.Type.Id),
 
-                Status = EdEntryStatus.Completed,
+                Status = EdEntryStatus.Ok,
 
                 Supplier = eddto.Supplier,
 
@@ -660,12 +660,12 @@ namespace Dalnetix.ExpenseDiary.Service
                 if (edEntryTarget.Type == 10) // Workplace
                 {
                     // Search existing as person
-                    var dbpersworkpls = WorkplaceDao.PersonFindWithWorkplace(edEntryTarget.TargetId, null, true).Where(x => x.Flag == ObjectState.Present).ToList();
+                    var dbpersworkpls = WorkplaceDao.PersonFindWithWorkplace(edEntryTarget.TargetId, null, true).Where(x => x.Flag == ObjectState.Active).ToList();
 
                     // Search existing as workplace
                     if (dbpersworkpls == null || dbpersworkpls.Any() == false)
                     {
-                        dbpersworkpls = WorkplaceDao.PersonFindWithWorkplace(null, edEntryTarget.TargetId, true).Where(x => x.Flag == ObjectState.Present).ToList();
+                        dbpersworkpls = WorkplaceDao.PersonFindWithWorkplace(null, edEntryTarget.TargetId, true).Where(x => x.Flag == ObjectState.Active).ToList();
                     }
 
                     // Save data
@@ -811,12 +811,12 @@ namespace Dalnetix.ExpenseDiary.Service
                     if (cltgtg.Type == 10) // Workplace
                     {
                         // Search existing as person
-                        var dbpersworkpls = WorkplaceDao.PersonFindWithWorkplace(cltgtg.TargetId, null, true).Where(x => x.Flag == ObjectState.Present).ToList();
+                        var dbpersworkpls = WorkplaceDao.PersonFindWithWorkplace(cltgtg.TargetId, null, true).Where(x => x.Flag == ObjectState.Active).ToList();
 
                         // Search existing as workplace
                         if (dbpersworkpls == null || dbpersworkpls.Any() == false)
                         {
-                            dbpersworkpls = WorkplaceDao.PersonFindWithWorkplace(null, cltgtg.TargetId, true).Where(x => x.Flag == ObjectState.Present).ToList();
+                            dbpersworkpls = WorkplaceDao.PersonFindWithWorkplace(null, cltgtg.TargetId, true).Where(x => x.Flag == ObjectState.Active).ToList();
                         }
 
                         // Save data
@@ -864,9 +864,9 @@ namespace Dalnetix.ExpenseDiary.Service
             {
                 if (newCCs.FirstOrDefault(x => x.Id == existingCC.CostCenter.Id) != null)
                 {
-                    if (existingCC.Flag != ObjectState.Present) // previously deleted, restore it
+                    if (existingCC.Flag != ObjectState.Active) // previously deleted, restore it
                     {
-                        existingCC.Flag = ObjectState.Present;
+                        existingCC.Flag = ObjectState.Active;
                         EdEntryCostCenterDao.Save(existingCC);
                     }
                 }
@@ -1161,7 +1161,7 @@ namespace Dalnetix.ExpenseDiary.Service
 
                 if (dtoupv != null)  // Values - update
                 {
-                    upvalue.Flag = ObjectState.Present;
+                    upvalue.Flag = ObjectState.Active;
                     upvalue.Value = dtoupv.Value;
                     var edupv = UpValueDao.Save(upvalue) as EdUpValue;
                     rernewedupv.Add(edupv.CreateDto());

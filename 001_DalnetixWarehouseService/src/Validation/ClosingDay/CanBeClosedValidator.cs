@@ -73,7 +73,7 @@ namespace Dalnetix.Warehouse.Service.Validation.ClosingDay
             foreach(var trn in transactions)
             {
                 // The check stops at the first movement that is not final.
-                ok &= TrnStateValidatorHelper.CheckFinalStatus(trn, MaintainWarehouseService.GetAvailableStates(trn.Id));
+                ok &= TrnStateValidatorHelper.CheckFinalStatus(trn, MaintainWarehouseService.GetAvailableStates(trn.Id, null));
                 if (!ok)
                     break;
             }
