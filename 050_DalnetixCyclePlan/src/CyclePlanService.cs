@@ -1217,6 +1217,38 @@ namespace Dalnetix.CyclePlan
                 throw;
             }
         }
+		/// <summary>
+		/// Runs the transition with the given id from the plan's current state. A previous period,
+		/// when given, goes with the process so that generating can copy from it. A failed action
+		/// gives a failed result with its messages.
+		/// </summary>
+		[Transaction]
+		public OperationResultDto<CyclePlanDto> PerformAction(string action, CyclePlanDto plan, CyclePlanPeriodDto prev = null)
+		{
+			AssertUtils.ArgumentNotNull(action, "action");
+			AssertUtils.ArgumentNotNull(plan, "plan");
+			CyclePlanProcess process = ProcessFactory.CreateProcess(plan, StateModel, true, prev);
+			var trans = AsyncHelpers.RunSync<IList<ITransition>>(() => StateMachine.GetValidTransitionsAsync(StateModel, process, null, ""));
+			var transition = trans?.FirstOrDefault(x => x.Id == action);
+			if (transition == null)
+			{
+				return new OperationResultDto<CyclePlanDto>("Invalid action");
+			}
+			AsyncHelpers.RunSync(() => StateMachine.ExecuteTransitionAsync(transition, process));
+			Dalnetix.StateMachine.ProcessExt.TryGetCurrentActionResult(process, out var ares);
+			if (ares != null && ares.State == ResultState.Failed)
+			{
+				var failed = new OperationResultDto<CyclePlanDto>(process.CyclePlan) { Result = OperationResultDto.OpResult.Fail };
+				foreach (var msg in ares.Messages ?? new List<string>())
+				{
+					failed.ErrorMessages.Add(msg);
+				}
+				return failed;
+			}
+			var dto = ares?.ResultObject as CyclePlanDto ?? process.CyclePlan;
+			dto.AvailableActions = GetAvailableActions(dto);
+			return new OperationResultDto<CyclePlanDto>(dto);
+		}
 		[Transaction(ReadOnly = true)]
 		public CyclePlanSummaryDto GetPlanSummary(Guid planid)
 		{
