@@ -48,7 +48,7 @@ namespace Dalnetix.CyclePlan.StateMachine
             }
 
             var res = CyclePlanService.Generate(trg, src);
-            // Only ServiceError aborts the shift; other non-success results still put res.Data on
+            // Only Fail aborts the shift; other non-success results still put res.Data on
             // the process.
             if (res.Result == OperationResultDto.OpResult.Fail)
                 throw new StateMachineException();
