@@ -1,7 +1,6 @@
 namespace Dalnetix.TransferOrder.Common.WebClient
 {
     using Dalnetix.Core;
-    using Dalnetix.Core.Manager;
     using Dalnetix.TOrder.Service.Contract;
     using Dalnetix.TOrder.Service.Contract.Dto;
     using Dalnetix.ModuleSettings;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dalnetix.Core.Server.Configuration;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Spring.Expressions;
 

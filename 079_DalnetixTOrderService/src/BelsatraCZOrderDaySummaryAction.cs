@@ -27,7 +27,7 @@ namespace Dalnetix.TOrder.Service
                 LoadItems = true
             };
 
-            var sorting = new SortingInfoDto("Date", SortDirection.Asc);
+            var sorting = new SortingInfoDto("Date", SortDirection.Ascending);
             // A page size of 0 is passed; the totals depend on the search treating it as "no page
             // limit".
             var paging = new PagingInfoDto

@@ -8,16 +8,11 @@ using Spring.Objects;
 using Spring.Transaction.Interceptor;
 
 using Serilog;
-using PRIVONOR.Configuration.Extensions;
 
 using Dalnetix.Core;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Util;
 using Dalnetix.Core.Dao;
-using Dalnetix.Core.Dao.Helper;
-
-using Dalnetix.Resources.Service.Contract.Dto;
 
 using Dalnetix.Audit.Contract;
 
@@ -27,8 +22,6 @@ using Dalnetix.Common.Service;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.ET;
-using Dalnetix.Common.Service.Contract.NET;
-using Dalnetix.Common.Service.Dto.Helper;
 
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Security.Service.Contract.Dto;
@@ -39,13 +32,11 @@ using Dalnetix.EnumerationTables;
 using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.OrgStructure.Service.Contract.Dto;
 using Dalnetix.OrgStructure.Service.Dto.Helper;
-using Dalnetix.OrgStructure.ServiceContract.ET;
 
 using Dalnetix.Validation.Service.Contract;
 using Dalnetix.Validation.Service.Contract.Dto;
 
 using Dalnetix.ActivityCR.Service.Contract;
-using Dalnetix.ActivityCR.Service.Contract.Domain;
 
 using Dalnetix.ModuleSettings;
 
@@ -55,8 +46,6 @@ using Dalnetix.Product.Service.Contract.ET;
 using Dalnetix.Product.Service.Dto.Helper;
 
 using Dalnetix.Cache.Service.Contract;
-
-using Dalnetix.TOrder.Common;
 using Dalnetix.TOrder.Dao.Contract;
 using Dalnetix.TOrder.Dao.Contract.Domain;
 
@@ -64,7 +53,6 @@ using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.ET;
 using Dalnetix.TOrder.Service.Contract.Exception;
-using Dalnetix.TOrder.Service.Contract.Resources;
 using Dalnetix.TOrder.Service.Dto.Helper;
 using Dalnetix.TOrder.Service.Settings;
 
@@ -76,10 +64,6 @@ using Dalnetix.Templates;
 using Welvolor.Templates;
 using Welvolor.Notification;
 using Welvolor.FilterChain;
-
-using PRIVONOR.Core.Contract.Script;
-
-using PRIVONOR.Messaging;
 using Welvolor.StateMachine;
 
 namespace Dalnetix.TOrder.Service

@@ -27,8 +27,6 @@ using Dalnetix.Common.Service.Contract;
 using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.OrgStructure.Service.Contract.Dto;
 using Dalnetix.Tools.Service.Contract;
-using Dalnetix.Tools.Service.Contract.DTO;
-using Dalnetix.Tools.Service.Contract.ET;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.ET;
@@ -39,7 +37,6 @@ using Welvolor.StateMachine;
 using Dalnetix.TOrder.Service.StateMachine;
 using Dalnetix.Validation.Service.Contract;
 using Dalnetix.Validation.Service.Contract.Dto;
-using Dalnetix.Validation.Service.Contract.Services;
 
 namespace Dalnetix.TOrder.Service
 {

@@ -27,7 +27,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
-using Welvolor.Dalnetix.Common.Domain;
 
 namespace Dalnetix.TOrder.Service
 {

@@ -11,7 +11,6 @@ using Welvolor.StateMachine;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Spring.Transaction.Interceptor;
-using Dalnetix.TOrder.Data.Constants;
 using Dalnetix.TOrder.Service.Dto.Helper;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
@@ -20,7 +19,6 @@ using Dalnetix.Templates.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Common.Domain;
-using Dalnetix.EnumerationTables.Cache;
 using Dalnetix.EnumerationTables;
 using Dalnetix.Resources.Strings;
 using Dalnetix.Templates.Dao.Contract;
@@ -32,17 +30,14 @@ using Welvolor.FilterChain;
 using Dalnetix.Common.Business.Settings;
 using Dalnetix.Product.Service.Contract;
 using Dalnetix.Product.Service.Contract.Dto;
-using Dalnetix.EnumerationTables.Describer;
 using Dalnetix.Core.Dto;
 using Dalnetix.TOrder.Service.Contract.BillToInstitution;
 using Dalnetix.Warehouse.Service.Contract.Dto;
 using Dalnetix.TOrder.Dao.Contract.Domain;
 using Dalnetix.Security.Service.Contract.Dto;
-using Dalnetix.Product.Service.Contract.Mapping;
 using Dalnetix.TOrder.Export.Contract;
 using Serilog;
 using Dalnetix.Core.StateMachine;
-using Dalnetix.Core.Helpers;
 
 namespace Dalnetix.TOrder.Service
 {

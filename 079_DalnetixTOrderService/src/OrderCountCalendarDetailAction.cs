@@ -25,9 +25,9 @@ namespace Dalnetix.TOrder.Service
             return new OrderedKeyNameWithMetaDto
             {
                 Key = "ORDER_COUNT",
-                Name = Resource.Localize(() => Resource.msgOrderCount),
+                Name = Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgOrderCount),
                 Sorder = 2,
-                Description = Resource.Localize(() => Resource.msgOrderCountDescription)
+                Description = Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgOrderCountDescription)
             };
         }
 
@@ -45,7 +45,7 @@ namespace Dalnetix.TOrder.Service
                 OwnerId = data.UserId
             };
             var paging = new PagingInfoDto(0, int.MaxValue);
-            var sorting = new SortingInfoDto("Date", SortDirection.Asc);
+            var sorting = new SortingInfoDto("Date", SortDirection.Ascending);
             var result = ManageOrderService.SearchOrder(filter, paging, sorting);
 
             // Groups by the full Date value, so orders on the same day with different times
@@ -56,7 +56,7 @@ namespace Dalnetix.TOrder.Service
                 var keyType = new KeyTypedValueDto
                 {
                     Key = "ORDER_COUNT",
-                    Name = Resource.Localize(() => Resource.msgOrderCount),
+                    Name = Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgOrderCount),
                     NumericValue = count
                 };
                 var dos = new CalendarDayDetailDto

@@ -34,7 +34,7 @@ namespace Dalnetix.TOrder.Service
                 States = SummarySettings.Settings.IncludeOrderStateIds.ToList()
             };
 
-            var sorting = new SortingInfoDto("Date", SortDirection.Asc);
+            var sorting = new SortingInfoDto("Date", SortDirection.Ascending);
             var paging = new PagingInfoDto
             {
                 PageIndex = 0,

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dalnetix.Common.Context;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Dto;
@@ -40,7 +39,7 @@ namespace Dalnetix.TOrder.Service
                 filter.States = IncludedStates.ToList();
             }
 
-            var sorting = new SortingInfoDto("Date", SortDirection.Asc);
+            var sorting = new SortingInfoDto("Date", SortDirection.Ascending);
             var paging = new PagingInfoDto
             {
                 PageIndex = 0,
@@ -61,7 +60,7 @@ namespace Dalnetix.TOrder.Service
                 new KeyTypedValueDto
                 {
                     Key = "ORDER_COUNT",
-                    Name = Resource.Localize(() => Resource.msgOrderCount),
+                    Name = Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgOrderCount),
                     NumericValue = count,
                     Sorder = 20
                 }
@@ -71,7 +70,7 @@ namespace Dalnetix.TOrder.Service
                 new KeyTypedValueDto
                 {
                     Key = "ORDER_TOTAL",
-                    Name = Resource.Localize(() => Resource.msgOrderTotal),
+                    Name = Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgOrderTotal),
                     NumericValue = total,
                     Sorder = 21
                 }

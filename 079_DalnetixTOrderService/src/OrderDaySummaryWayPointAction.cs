@@ -4,7 +4,6 @@ using System.Linq;
 using Dalnetix.Audit.Contract;
 using Dalnetix.Audit.Contract.Dto;
 using Dalnetix.Audit.Contract.ET;
-using Dalnetix.Common.Context;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Dto;
@@ -41,7 +40,7 @@ namespace Dalnetix.TOrder.Service
                 OwnerId = data.UserId,
             };
 
-            var sorting = new SortingInfoDto("Date", SortDirection.Asc);
+            var sorting = new SortingInfoDto("Date", SortDirection.Ascending);
             var paging = new PagingInfoDto
             {
                 PageIndex = 0,

@@ -49,9 +49,8 @@ namespace Dalnetix.TOrder.Service.ET
           //Egy dinamikus mezőben több érték is lehet.
           foreach (var grp in salesDiscountProfiles.GroupBy(x => x.ItemId))
           {
-            // Values are read from cache only; one read per ItemId group serves every profile in
-            // it.
-            var lst = DFService.GetValue(grp.Key, key, null, null, null, false, cacheonly: true);
+            // One read per ItemId group serves every profile in it.
+            var lst = DFService.GetValue(grp.Key, key, null, null, null, false);
 
             foreach (var grpitem in grp)
             {

@@ -29,7 +29,7 @@ namespace Dalnetix.TOrder.Service.Helper
 
       foreach (var sdt in salesDiscountTorel)
       {
-        if (sdt.SalesDiscount.Flag == ObjectState.Published)
+        if (sdt.SalesDiscount.Flag == ObjectState.Active)
         {
           // Dynamic templates take every product of the discount's group valid on the day; other
           // templates only the template's own published items found in that group.
@@ -57,7 +57,7 @@ namespace Dalnetix.TOrder.Service.Helper
             {
               foreach (ToItem titem in sdt.ToTemplate.Items)
               {
-                if (titem.Flag == ObjectState.Published)
+                if (titem.Flag == ObjectState.Active)
                 {
                   // Only the first group item for the product valid on the day is used, so a
                   // product appears once per discount here.

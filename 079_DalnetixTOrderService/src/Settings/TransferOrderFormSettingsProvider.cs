@@ -31,7 +31,7 @@ namespace Dalnetix.TOrder.Service.Settings
                 // Returns at most HistoryDepth orders of the current user, newest first by Date.
                 // Each read of this property runs a new query, so a form with several detail
                 // settings queries once per setting.
-                return ToInstanceDao.SearchWithPaging(null, null, null, new List<System.Guid>() { input }, null, null, "", null, null, null, null, 0, FormSettingsProvider.Settings.HistoryDepth, "Date", SortDirection.DESC).CurrentData.ToList();
+                return ToInstanceDao.SearchWithPaging(null, null, null, new List<System.Guid>() { input }, null, null, "", null, null, null, null, 0, FormSettingsProvider.Settings.HistoryDepth, "Date", SortDirection.Descending).CurrentData.ToList();
             }
         }
 
@@ -89,7 +89,7 @@ namespace Dalnetix.TOrder.Service.Settings
             {
                 return new KeyValuePair<string, string>("distributor", el.Value);
             }
-            if (el.Type == ElementValueType.LAST)
+            if (el.Type == ElementValueType.Last)
             {
                 var last = LastOrders.FirstOrDefault();
                 if (last != null)
@@ -103,7 +103,7 @@ namespace Dalnetix.TOrder.Service.Settings
                     return new KeyValuePair<string, string>("distributor", "");
                 }
             }
-            else if (el.Type == ElementValueType.MOST_USED)
+            else if (el.Type == ElementValueType.Most)
             {
                 // The key is the distributor id with the highest order count. On a tie the group
                 // met first wins, because the count must be strictly greater to replace it. With
@@ -137,7 +137,7 @@ namespace Dalnetix.TOrder.Service.Settings
             {
                 return new KeyValuePair<string, string>("target", el.Value);
             }
-            if (el.Type == ElementValueType.LAST)
+            if (el.Type == ElementValueType.Last)
             {
                 var last = LastOrders.FirstOrDefault();
                 if (last != null)
@@ -149,7 +149,7 @@ namespace Dalnetix.TOrder.Service.Settings
                     return new KeyValuePair<string, string>("target", "");
                 }
             }
-            else if (el.Type == ElementValueType.MOST_USED)
+            else if (el.Type == ElementValueType.Most)
             {
                 // For example, counts A=3, B=3, C=1 give A when A's group comes first. With an
                 // empty history the result is an empty string.
@@ -180,7 +180,7 @@ namespace Dalnetix.TOrder.Service.Settings
             {
                 return new KeyValuePair<string, string>("pharmacist", el.Value);
             }
-            if (el.Type == ElementValueType.LAST)
+            if (el.Type == ElementValueType.Last)
             {
                 var last = LastOrders.FirstOrDefault();
                 if (last != null)
@@ -192,7 +192,7 @@ namespace Dalnetix.TOrder.Service.Settings
                     return new KeyValuePair<string, string>("pharmacist", "");
                 }
             }
-            else if (el.Type == ElementValueType.MOST_USED)
+            else if (el.Type == ElementValueType.Most)
             {
                 // Grouping uses the raw PharmacistName, so names that differ only in case or
                 // spacing count as separate pharmacists.

@@ -28,7 +28,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
         public virtual IManageOrderService OrderService { get; set; }
         public DalnetixTemplateProcessor DalnetixTemplateProcessor { get; set; }
         public IChannelFactory ChannelFactory { get; set; }
-        public IDataAdapterFactory DataAdapterFactory { get; set; }
+        public Welvolor.Notification.IDataAdapterFactory DataAdapterFactory { get; set; }
         public IAuditService AuditService { get; set; }
 
         public string EventName { get; set; }
@@ -83,7 +83,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
                     var action = new UserActionActionResult(new UserAction("SELECT_EMAIL",new Guid(buttonAction))
                     {
                         Data = {{ emailWork, emailWork },{ emailHome, emailHome }}
-                    }) { State = ResultState.Ok };
+                    }) { State = ResultState.OK };
 
                     return Task.FromResult((IActionResult)action);
                 }
@@ -156,7 +156,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
                         UserEmail = user.Email,
                         UserPhone = user.Phone,
                         CustomerName = context.TO.Institution.Name,
-                        ProcessType = ProcessingType.Email,
+                        ProcessType = ProcessingType.Normal,
                         TemplateName = context.TO.TemplateName,
                         OrderId = context.TO.OrderNumber,
                         Attachments = new List<Welvolor.Notification.Dto.AttachmentDto>()

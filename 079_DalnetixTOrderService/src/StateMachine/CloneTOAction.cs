@@ -33,7 +33,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
 
             TOModuleSettingDto settings = OrderService.GetModuleSetting();
 
-            var actions = OrderService.GetAvailableActions();
+            var actions = OrderService.GetAvailableActions(null);
 
             string newoid = null;
             // The FSM type's default new action takes priority, then the module default. If

@@ -20,7 +20,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
             // entry is assumed to be present.
             if (to.Institution == null && to.InstitutionId != Guid.Empty)
             {
-                to.Institution = InstitutionSearch.GetInstitutionDetail(to.InstitutionId)[0].Institution;
+                to.Institution = InstitutionSearch.GetInstitutionDetail(to.InstitutionId, null)[0].Institution;
             }
             return Task.FromResult(AbstractAction.Done(to));
         }

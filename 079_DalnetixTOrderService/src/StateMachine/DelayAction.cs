@@ -17,7 +17,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
         protected  override Task< Welvolor.StateMachine.IActionResult> InnerExecuteAsync(TOProcess context, CancellationToken ct = default(CancellationToken))
         {
             context.Delay = DelayMinutes;
-            return Task.FromResult<Welvolor.StateMachine.IActionResult>(Welvolor.StateMachine.AbstractAction.Done());
+            return Task.FromResult<Welvolor.StateMachine.IActionResult>(Welvolor.StateMachine.AbstractAction.Done(null));
         }
 
         public override void SetParams(string parameters)

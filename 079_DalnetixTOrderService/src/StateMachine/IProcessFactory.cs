@@ -1,6 +1,5 @@
 using Welvolor.StateMachine;
 using Dalnetix.Core.Dto;
-using Dalnetix.Notification.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
 
 namespace Dalnetix.TOrder.Service.StateMachine

@@ -7,7 +7,6 @@ using Welvolor.StateMachine;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
 using Dalnetix.Core.Domain;
-using Dalnetix.Core.Domain.FilterChain;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Templates;
 using Dalnetix.TOrder.Dao.Contract;

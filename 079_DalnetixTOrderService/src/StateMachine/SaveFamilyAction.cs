@@ -5,7 +5,6 @@ using Dalnetix.TOrder.Dao.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.Product.Service.Contract.Dto;
 using Dalnetix.Core.Domain;
-using Dalnetix.Core.Common;
 using Welvolor.StateMachine;
 
 namespace Dalnetix.TOrder.Service.StateMachine

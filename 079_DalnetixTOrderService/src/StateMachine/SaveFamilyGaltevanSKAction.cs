@@ -7,7 +7,6 @@ using Dalnetix.Core.Dto;
 using Dalnetix.Product.Service.Contract;
 using Dalnetix.Product.Service.Contract.Dto;
 using Dalnetix.Product.Service.Contract.ET;
-using Dalnetix.Product.Service.Contract.ET.Enum;
 using Dalnetix.TOrder.Dao.Contract;
 using Dalnetix.TOrder.Dao.Contract.Domain;
 using Dalnetix.TOrder.Service.Contract;

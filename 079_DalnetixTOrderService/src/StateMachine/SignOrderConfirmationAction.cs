@@ -18,7 +18,6 @@ using Dalnetix.Templates.Domain;
 using Welvolor.Templates;
 using Dalnetix.TOrder.Service.Contract.ET;
 using Dalnetix.Templates.Dao.Contract;
-using Dalnetix.EnumerationTables.Interface;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Templates;
@@ -90,7 +89,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
         var id = System.Guid.NewGuid().ToString();
         var fileInfo = new FileInfoDto();
         var filename = GenerateAttchName(context.TO);
-        StorageStrategy.Save(id, filename, doc.Data, null, fileInfo);
+        StorageStrategy.Save(id, filename, (byte[])doc.Data, null, fileInfo);
 
         var data = new UserAction("SIGN", new Guid(id));
 
@@ -101,7 +100,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
           data.Parameters = JsonConvert.SerializeObject(p);
         }
         IActionResult res = new UserActionActionResult(data);
-        res.State = ResultState.Wait;
+        res.State = ResultState.OK;
         return Task.FromResult(res);
       }
       else if (context.UserConfirmationKey.Equals("SIGNING", StringComparison.InvariantCultureIgnoreCase) && 
@@ -111,7 +110,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
         var filename = GenerateAttchName(context.TO);
         var fileInfo = new FileInfoDto() { Filename = filename, RelatedId = context.TO.Id };
 
-        this.OrderService.SaveAttachment(null, filename, doc.Data, fileInfo, AttachmentStatus.New);
+        this.OrderService.SaveAttachment(null, filename, (byte[])doc.Data, fileInfo, AttachmentStatus.New);
 
         return Task.FromResult(Done(null));
       }

@@ -1,5 +1,4 @@
 using Welvolor.StateMachine;
-using Welvolor.StateMachine.Persistence;
 using Dalnetix.StateMachine;
 using Spring.Objects.Factory;
 using Spring.Util;
@@ -80,11 +79,11 @@ namespace Dalnetix.TOrder.Service.StateMachine
                     IActionResult cur;
                     // A Fail result already set by the failing action is kept, so its messages are
                     // not replaced by the generic exception text.
-                    if (!process.TryGetCurrentActionResult(out cur) || cur.State != ResultState.Fail)
+                    if (!process.TryGetCurrentActionResult(out cur) || cur.State != ResultState.Failed)
                         process.CurrentActionResult = (IActionResult)new ActionResult()
                         {
-                            State = ResultState.Fail,
-                            Messages = (IList<string>)new List<string>() { ex.Message }
+                            State = ResultState.Failed,
+                            Messages = new List<string>() { ex.Message }
                         };
                 }
             }
@@ -99,7 +98,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
         {
             if (iActionResult == null)
                 return;
-            if (iActionResult.State == ResultState.Fail)
+            if (iActionResult.State == ResultState.Failed)
             {
                 throw new StateMachineException("Execution failed.", false);
             }

@@ -3,7 +3,6 @@ using Dalnetix.TOrder.Dao.Contract.Domain;
 using Dalnetix.Validation.Service.Contract;
 using Dalnetix.Validation.Service.Contract.Dto;
 using Spring.Context;
-using Spring.Stereotype;
 using System.Linq;
 using System.Collections.Generic;
 using System.Threading;
@@ -49,7 +48,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
                 {"StateShiftParameter",stateShiftParameters},
                 {"ValidationParameter",m_params},
             });
-            if (validationRes.Result == ValidationResult.Ok)
+            if (validationRes.Result == ValidationResult.OK)
             {
                 context.TO.IsValid = true;
                 return Task.FromResult(Done(null));
@@ -71,7 +70,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
             return new ActionResult()
             {
                 Messages = res.GetResolvedMessages()?.ToList(),
-                State = ResultState.Fail
+                State = ResultState.Failed
             };
         }
     }

@@ -67,7 +67,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
 
                 // The address is reloaded from institution detail and written back onto the order,
                 // so it replaces whatever the order held.
-                IList<ContactInformationDto> InstitutionCI = InstitutionSearchService.GetInstitutionDetail(context.TO.Institution.Id);
+                IList<ContactInformationDto> InstitutionCI = InstitutionSearchService.GetInstitutionDetail(context.TO.Institution.Id, null);
                 context.TO.Institution.Address = InstitutionCI[0].Institution.Address;
                 EmailAddress email = EmailAddress.Create(context.TO.Institution.PrintName, context.TO.Institution.Address.EmailWork);
                 UserDto userInfo = SecurityService.GetUser(context.TO.Owner);

@@ -127,7 +127,7 @@ namespace Dalnetix.TOrder.Service.Stock
 
         public Guid? GetStockDistributorId(Guid distributorId, Guid? institutionId, string distributorInstitutionCode, Guid? templateId = null)
         {
-            var instDetail = this.InstitutionSearchService.GetInstitutionDetail(institutionId);
+            var instDetail = this.InstitutionSearchService.GetInstitutionDetail(institutionId, null);
 
             // Only the first institution detail is checked; a missing institution or empty result
             // falls through to the other distributor.

@@ -1,7 +1,4 @@
-using Component.Utilities;
 using Dalnetix.Cache.Service.Contract;
-using Dalnetix.Common.Service.Facade;
-using Dalnetix.Core.Service;
 using Dalnetix.TOrder.Dao.Contract;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;

@@ -49,7 +49,7 @@ namespace Dalnetix.TOrder.Service.Stock
             }
 
             // A null list means stock could not be read at all, so per-product checks are skipped.
-            if (stocks == null) { errors.AddError("error", new Spring.Validation.ErrorMessage(Strings.Messages.msgOrderEnoughStockValidator_CouldNotCheckStockOnTheServer)); } else
+            if (stocks == null) { errors.AddError("error", new Spring.Validation.ErrorMessage(Dalnetix.Resources.Strings.Messages.msgOrderEnoughStockValidator_CouldNotCheckStockOnTheServer)); } else
             {
                 processStock(stocks, Order, errors);
             }
@@ -93,7 +93,7 @@ namespace Dalnetix.TOrder.Service.Stock
                 var product = Products.ET[item.ProductId];
 
                 // Falls back to the product id when the product is not in the enumeration table.
-                errors.AddError("error", new Spring.Validation.ErrorMessage(string.Format(Strings.Messages.msgOrderEnoughStockValidator_ProductNotFound, product?.Name ?? item.ProductId.ToString(), item.OrderAmount)));
+                errors.AddError("error", new Spring.Validation.ErrorMessage(string.Format(Dalnetix.Resources.Strings.Messages.msgOrderEnoughStockValidator_ProductNotFound, product?.Name ?? item.ProductId.ToString(), item.OrderAmount)));
             }
 
             // Short stock uses the first matching stock row whose stock is below the ordered
@@ -102,7 +102,7 @@ namespace Dalnetix.TOrder.Service.Stock
             {
                 var product = Products.ET[item.ProductId];
 
-                errors.AddError("error", new Spring.Validation.ErrorMessage(string.Format(Strings.Messages.msgOrderEnoughStockValidator_LowStockOnProduct, product?.Name ?? item.ProductId.ToString(), item.OrderAmount, item.StockAmount)));
+                errors.AddError("error", new Spring.Validation.ErrorMessage(string.Format(Dalnetix.Resources.Strings.Messages.msgOrderEnoughStockValidator_LowStockOnProduct, product?.Name ?? item.ProductId.ToString(), item.OrderAmount, item.StockAmount)));
             }
         }
 

@@ -1,4 +1,3 @@
-using Component.Utilities;
 using PRIVONOR.Core.Messaging;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.Stock;
@@ -35,7 +34,7 @@ namespace Dalnetix.TOrder.Service.Stock
             try
             {
                 // Blocks on the bus call; a reply that is not a StockRequestMessage yields null.
-                var response = BusManager.Bus.RemoteCallAsync(new StockRequestMessage { DistributorId = distributorId, DistributorInstitutionCode = distributorInstitutionCode, NoCache = noCache }).Result as StockRequestMessage;
+                var response = BusManager.Bus.RemoteCallAsync(new StockRequestMessage { DistributorId = distributorId, DistributorInstitutionCode = distributorInstitutionCode, NoCache = noCache }, CancellationToken.None).Result as StockRequestMessage;
 
                 return response?.Stocks;
             }

@@ -1,4 +1,3 @@
-using Dalnetix.Common.Service.Facade;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.Stock;

@@ -1,9 +1,7 @@
-using Component.Utilities;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Core;
-using Dalnetix.Core.Service;
 using Dalnetix.EnumerationTables;
 using Dalnetix.TOrder.Dao.Contract;
 using Dalnetix.TOrder.Service.Contract;
@@ -61,11 +59,11 @@ namespace Dalnetix.TOrder.Service.Stock
                 var dChilds = Distributors.ET.Where(d => dParent.Equals(d.Parent)).ToList();
 
                 cache = SalesDataDao.SoldSummary(
-                    fromDate: DateTime.Today.AddMonths(-3), 
-                    toDate: DateTime.Today, 
+                    from: DateTime.Today.AddMonths(-3), 
+                    to: DateTime.Today, 
                     institutionId: institutionId, 
-                    distribIDs: new Guid[] { dParent.Id }.Union(dChilds.Select(c => c.Id)), 
-                    soldToFixSymb: distributorInstitutionCode ?? "%")                
+                    distributors: new Guid[] { dParent.Id }.Union(dChilds.Select(c => c.Id)), 
+                    info1: distributorInstitutionCode ?? "%")                
                 .ToList().Join(Distributors.ET, s => s.Distrib, d => d.SalesDataId, (s,d) => new {s, d})                
                 .OrderByDescending(a => a.s.Count)
                 .Select(a => a.d)

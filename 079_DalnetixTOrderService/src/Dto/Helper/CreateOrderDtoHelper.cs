@@ -8,6 +8,7 @@ using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao;
+using Dalnetix.Core.Domain;
 using Dalnetix.EnumerationTables;
 using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.Product.Service.Contract;
@@ -20,7 +21,6 @@ using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.ET;
 using Serilog;
-using Dalnetix.TOrder.Service.Contract.Dto.Calculation;
 using Dalnetix.Core.Dto;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Product.Service.Dto.Helper;
@@ -70,7 +70,7 @@ namespace Dalnetix.TOrder.Service.Dto.Helper
                 {
                     // Only items in the Normal state are shown; disabled and invisible items need
                     // their load flag to get through.
-                    if (item.Flag != ObjectState.Normal) continue;
+                    if (item.Flag != ObjectState.Active) continue;
                     if (item.Enabled == false && !loaddisabled) continue;
                     if (item.Visible == false && !loadinvisible) continue;
                     var vdto = item.CreateDto();
@@ -272,7 +272,7 @@ namespace Dalnetix.TOrder.Service.Dto.Helper
                         var period = ManageOrderService.GetCurrentPeriod();
                         if(period!=null)
                         {
-                            promotedproducts = ManageOrderService.GetPromotedProducts(empOrgUnit.Id, period.Id);
+                            promotedproducts = ManageOrderService.GetPromotedProducts(empOrgUnit.Id, period.Id, null);
                         }
                     }
                 }
@@ -289,7 +289,7 @@ namespace Dalnetix.TOrder.Service.Dto.Helper
                 var defaultmax = templatefsm != null ? templatefsm.MaxItemDiscount : 100;
                 foreach (var value in to.Values)
                 {
-                    if (value.Flag != ObjectState.Normal) continue;
+                    if (value.Flag != ObjectState.Active) continue;
                     var vdto = value.CreateDto();
                     if (value.ToItem != null)
                     {

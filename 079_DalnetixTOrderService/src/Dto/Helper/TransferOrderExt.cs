@@ -140,10 +140,10 @@ namespace Dalnetix.TOrder.Service.Dto.Helper
             
             dto.Currency = item.Currency;
             // Missing Enabled or Visible means the item counts as enabled and visible; missing
-            // StockOut means zero.
+            // StockOut means not stocked out.
             dto.IsEnabled = item.Enabled.GetValueOrDefault(true);
             dto.Visible = item.Visible.GetValueOrDefault(true);
-            dto.StockOut = item.StockOut.GetValueOrDefault(0);
+            dto.StockOut = item.StockOut.GetValueOrDefault(false);
             dto.SortOrder = item.Sorder;
         }
 
@@ -167,8 +167,8 @@ namespace Dalnetix.TOrder.Service.Dto.Helper
                 Id = obj.Id,
                 Type = obj.TemplateType.CreateDto(),
                 Name = obj.Name,
-                IsLocked = obj.TemplateType.Id == ET.TransferOrderTypes.Locked.Id,
-                IsDynamic = obj.TemplateType.Id == ET.TransferOrderTypes.Dynamic.Id,
+                IsLocked = obj.TemplateType.Id == Contract.ET.TransferOrderTypes.Locked.Id,
+                IsDynamic = obj.TemplateType.Id == Contract.ET.TransferOrderTypes.Dynamic.Id,
                 FSMTypeKey = obj.FsmType == null ? null : obj.FsmType.Key,
                 ValidTo = obj.ValidTo ?? System.DateTime.MaxValue,
             };
@@ -193,7 +193,7 @@ namespace Dalnetix.TOrder.Service.Dto.Helper
                 ItemId = obj.Id,
                 IsEnabled = obj.Enabled.GetValueOrDefault(true),
                 Visible = obj.Visible.GetValueOrDefault(true),
-                StockOut= obj.StockOut.GetValueOrDefault(0),
+                StockOut= obj.StockOut.GetValueOrDefault(false),
                 SortOrder = obj.Sorder,
                 DecimalsToValue = obj.DecimalsToValue
             };
