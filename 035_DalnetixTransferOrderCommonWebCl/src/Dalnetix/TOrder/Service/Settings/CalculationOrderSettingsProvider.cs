@@ -7,7 +7,7 @@ namespace Dalnetix.TOrder.Service.Settings
     /// <summary>
     /// Adds no parsing of its own; all behaviour comes from the base provider.
     /// </summary>
-    public class CalculationOrderSettingsProvider : BaseSettingsProvider<TOModuleSettingDto>
+    public class CalculationOrderSettingsProvider : TransferOrderSettingsProvider
     {
     }
 }
