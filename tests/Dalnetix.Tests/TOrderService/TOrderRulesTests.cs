@@ -1,0 +1,101 @@
+using System.Xml.Linq;
+using Dalnetix.Common.Domain;
+using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.Core.Dto;
+using Dalnetix.TOrder.Service;
+using Dalnetix.TOrder.Service.Contract.Dto;
+using Dalnetix.TOrder.Service.Settings;
+using Dalnetix.TOrder.Service.StateMachine;
+
+namespace Dalnetix.Tests.TOrderService;
+
+public class TOrderRulesTests
+{
+    private static TOProcess Order(Action<TransferOrderDto> set)
+    {
+        var to = new TransferOrderDto();
+        set(to);
+        return new TOProcess { TO = to };
+    }
+
+    [Fact]
+    public void The_calculator_runs_the_row_formula_on_every_item_and_then_the_order_formula_of_the_order_type()
+    {
+        var calculator = new BaseTOCalculator();
+        calculator.RowExpressions["STD"] = new Calculation { Id = "row", Expressions = ["NettoPrice = Amount * Price"] };
+        calculator.Expressions["STD"] = new Calculation { Id = "order", Expressions = ["TotalPrice = 7"] };
+        calculator.RowExpressions["B2B"] = new Calculation { Id = "b2b", Expressions = ["NettoPrice = 0"] };
+        var to = new TransferOrderDto
+        {
+            Type = new DramerexTypeDto { Key = "STD" },
+            Items = [new TransferOrderItemDto { Amount = 2, Price = 10m }, new TransferOrderItemDto { Amount = 3, Price = 5m }]
+        };
+
+        calculator.Calculate(to);
+
+        Assert.Equal([20m, 15m], to.Items.Select(x => x.NettoPrice));
+        Assert.Equal(7m, to.TotalPrice);
+    }
+
+    [Fact]
+    public async Task Order_conditions_test_the_date_the_template_and_the_fsm_type()
+    {
+        var inFuture = new IsInFutureCondition();
+        inFuture.SetParams("2");
+        Assert.True(await inFuture.EvalAsync(Order(o => o.Date = DateTime.Today.AddDays(2)), null));
+        Assert.False(await inFuture.EvalAsync(Order(o => o.Date = DateTime.Today.AddDays(1)), null));
+
+        var template = Guid.NewGuid();
+        var typeIn = new IsTypeInCondition();
+        typeIn.SetParams("Weekly,other");
+        var order = Order(o => { o.Template = new TransferOrderTemplateDto { Id = template, Name = "WEEKLY" }; o.TemplateId = template; o.TemplateName = "WEEKLY"; });
+        Assert.True(await typeIn.EvalAsync(order, null));
+        typeIn.Not = true;
+        Assert.False(await typeIn.EvalAsync(order, null));
+        Assert.False(await typeIn.EvalAsync(Order(o => { }), null));
+
+        var fsm = new ExceptFsmTypeCondition();
+        fsm.SetParams("B2B");
+        Assert.True(await fsm.EvalAsync(Order(o => o.FSMType = new DramerexTypeDto { Key = "B2B" }), null));
+        Assert.False(await fsm.EvalAsync(Order(o => o.FSMType = new DramerexTypeDto { Key = "B2C" }), null));
+
+        Assert.True(await new IsNewCondition().EvalAsync(new TOProcess { Id = Guid.Empty.ToString() }, null));
+        Assert.False(await new IsNewCondition().EvalAsync(new TOProcess { Id = Guid.NewGuid().ToString() }, null));
+    }
+
+    [Fact]
+    public void Order_module_settings_are_read_from_the_stored_xml()
+    {
+        Guid fsm = Guid.NewGuid(), allowed = Guid.NewGuid(), billTo = Guid.NewGuid();
+        var s = new TransferOrderSettingsProvider().ParseSettings(new ModuleSetting
+        {
+            Data = XDocument.Parse($"""
+                <settings>
+                  <recalculate>true</recalculate>
+                  <ui-settings><default-first-action><id>A1</id><desc>Save</desc></default-first-action></ui-settings>
+                  <allowed-fsm-types><value>{allowed}</value></allowed-fsm-types>
+                  <special-offer-types><value>SO1</value><value>SO2</value></special-offer-types>
+                  <fsm-settings>
+                    <fsm-type id="{fsm}" name="B2B">
+                      <ui-settings />
+                      <max-item-discount>25</max-item-discount>
+                      <calculate-best-ratio>true</calculate-best-ratio>
+                      <explicit-list-of-bill-to-institutions><item value="{billTo}" /></explicit-list-of-bill-to-institutions>
+                    </fsm-type>
+                  </fsm-settings>
+                </settings>
+                """)
+        });
+
+        Assert.True(s.Recalculate);
+        Assert.Equal(("A1", "Save"), (s.DefaultFirstAction.Id, s.DefaultFirstAction.Description));
+        Assert.Null(s.DefaultNewAction);
+        Assert.Equal([allowed], s.AllowedFSMTypes);
+        Assert.Empty(s.AllowedGroups);
+        Assert.Equal(["SO1", "SO2"], s.SpecialOfferTypes);
+        var type = Assert.Single(s.FSMtypes);
+        Assert.Equal((fsm, "B2B", 25m, true, false), (type.Id, type.Name, type.MaxItemDiscount, type.CalculateBestRatio, type.SaveCalculatedDiscount));
+        Assert.Equal([billTo], type.UiSettings.ExplicitListOfBillToInstitutions);
+        Assert.Null(type.UiSettings.DefaultFirstAction);
+    }
+}
