@@ -49,7 +49,6 @@ using Spring.Context.Support;
 using Spring.Transaction.Interceptor;
 using Spring.Util;
 using NHibernate.Linq;
-using WHSR = Dalnetix.Warehouse.Service.Contract.ResourceTable.ApplicationStringTable;
 
 namespace Dalnetix.Warehouse.Service
 {
@@ -220,7 +219,7 @@ namespace Dalnetix.Warehouse.Service
                 var query = ((IWarehouseDao)this.WarehouseDao!).GetActive(false);
                 if (!includeAllStates)
                 {
-                    query = query.Where(w => (int)w.Status == (int)Dalnetix.Common.Service.Contract.Dto.StatesDto.ACTIVE);
+                    query = query.Where(w => (int)w.Status == (int)WarehouseStatus.Open);
                 }
                 warehouses = await query.ToListAsync(ct).ConfigureAwait(false);
             }
@@ -320,7 +319,7 @@ namespace Dalnetix.Warehouse.Service
             trnDto.Operation = OperationTypes.ET.FirstOrDefault(x =>
                 x.Id == trn.Operation.Id);
 
-            trnDto.Items = [.. trn.Items.Where(x => x.Flag == ObjectState.Normal).Select(x => this.CreateTransactionItem(x, stockamount))];
+            trnDto.Items = [.. trn.Items.Where(x => x.Flag == ObjectState.Active).Select(x => this.CreateTransactionItem(x, stockamount))];
             trnDto.Targets = [.. trn.WarehouseTransactionTargets.Select(this.CreateTarget)];
 
             trnDto.Type = this.GetTrnTypeByTarget(trnDto.Operation, trnDto.Targets);
@@ -709,7 +708,7 @@ namespace Dalnetix.Warehouse.Service
                     {
                         if (newItem.Flag == ObjectState.Deleted)
                         {
-                            newItem.Flag = ObjectState.Normal;
+                            newItem.Flag = ObjectState.Active;
                             this.WarehouseTransactionItemDao!.Save(newItem);
                         }
 
@@ -732,7 +731,7 @@ namespace Dalnetix.Warehouse.Service
                         var it = this.CreateTransactionItem(wti);
                         trn.Items.Add(it);
                     }
-                    else if (wti.Flag == ObjectState.Normal)
+                    else if (wti.Flag == ObjectState.Active)
                     {
                         this.WarehouseTransactionItemDao!.Delete(wti);
                     }
@@ -950,7 +949,7 @@ namespace Dalnetix.Warehouse.Service
         /// <returns>the operation result</returns>
         public OperationResultDto DeleteTransfer(TransactionEntryDto dto)
         {
-            var valres = this.ValidationService!.Validate(dto, "DeleteWHTransactionEntry");
+            var valres = this.ValidationService!.Validate(dto, "DeleteWHTransactionEntry", null);
 
             if (valres.Result != ValidationResult.OK)
             {
@@ -1097,7 +1096,7 @@ namespace Dalnetix.Warehouse.Service
             trndto.Type = type.GetValueOrDefault();
             trndto.TargetId = (Guid)dstobjectid!;
 
-            var vdto = this.ValidationService!.Validate(trndto, "WHTransactionEntry");
+            var vdto = this.ValidationService!.Validate(trndto, "WHTransactionEntry", null);
 
             if (vdto.Result != ValidationResult.OK)
             {
@@ -1228,7 +1227,7 @@ namespace Dalnetix.Warehouse.Service
             return new OperationResultDto<InventoryItemDto>(titem.Item)
             {
                 ErrorMessages = valres.GetResolvedMessages(),
-                Result = valres.Result == ValidationResult.Error ? OperationResultDto.OpResult.Fail : OperationResultDto.OpResult.Warning
+                Result = valres.Result == ValidationResult.Fail ? OperationResultDto.OpResult.Fail : OperationResultDto.OpResult.Warning
             };
         }
 
@@ -1529,7 +1528,7 @@ namespace Dalnetix.Warehouse.Service
                 Mimetype = "application/octet-stream",
             };
 
-            FileManagerService!.Store(null, fileInfoDto.Filename, res.Data, fileInfoDto);
+            FileManagerService!.Store(null, fileInfoDto.Filename, (byte[])res.Data, fileInfoDto);
 
             // Create status change
             if(this.SwitchState(trnid, TransactionStatus.Finished).Result != OperationResultDto.OpResult.OK)
@@ -1537,7 +1536,7 @@ namespace Dalnetix.Warehouse.Service
                 Log.Warning($"Cannot change status of transfer with id: {trnid} to finished after signature.");
             }
 
-            return new AttachmentDto { Name = $"export_{trnid}.pdf", Data = res.Data };
+            return new AttachmentDto { Name = $"export_{trnid}.pdf", Data = (byte[])res.Data };
         }
 
         /// <summary>
@@ -1605,7 +1604,7 @@ namespace Dalnetix.Warehouse.Service
             var operation = new WarehouseOperation(optype!.Id);
             var status = TransactionStatus.New;
 
-            var td = this.CalendarService!.GetDaySummary(transferDate, source.User.Id);
+            var td = this.CalendarService!.GetDaySummary(transferDate, source.User.Id, false, false);
 
             if ((transferDate < this.CalendarService.GetFirstOpenDay().Day || (td != null && td.IsClosed))
                                     && optype.ImmediateProcessing
@@ -1742,7 +1741,7 @@ namespace Dalnetix.Warehouse.Service
                 SapNumber = item.SapNumber
             };
 
-            ProductBatch? batch = p.Batches.FirstOrDefault(x => x.ExpirationDate == wti.ExpirationDate && x.Batch == wti.Batch && x.Sapnumber == wti.SapNumber && x.Flag == ObjectState.Normal);
+            ProductBatch? batch = p.Batches.FirstOrDefault(x => x.ExpirationDate == wti.ExpirationDate && x.Batch == wti.Batch && x.Sapnumber == wti.SapNumber && x.Flag == ObjectState.Active);
             if (batch != null)
             {
                 wti.Productbatch = batch;
@@ -2219,12 +2218,12 @@ namespace Dalnetix.Warehouse.Service
         {
             var batch = res.Row.ProductBatchId is null
                             ? null
-                            : product.Batches?.FirstOrDefault(b => b.Id == res.Row.ProductBatchId.Value && b.Flag == ObjectState.Normal);
+                            : product.Batches?.FirstOrDefault(b => b.Id == res.Row.ProductBatchId.Value && b.Flag == ObjectState.Active);
 
             return batch ?? product.Batches?.FirstOrDefault(b => b.ExpirationDate == res.ExpirationDate
                                                                  && b.Batch == res.Batch
                                                                  && b.Sapnumber == res.SapNumber
-                                                                 && b.Flag == ObjectState.Normal);
+                                                                 && b.Flag == ObjectState.Active);
         }
 
         /// <summary>
@@ -2360,6 +2359,43 @@ namespace Dalnetix.Warehouse.Service
                                        || !currentPrices.TryGetValue(res.Product.Id, out var current)
                                        || current != res.Row.Price!.Value;
             }
+        }
+
+        /// <summary>
+        /// Active catalog products named by the rows, by name (one query for all rows)
+        /// </summary>
+        private IDictionary<string, Product> LoadProductsByName(IList<ProductImportRowDto> rows)
+        {
+            var names = rows.Select(r => r.ProductName?.Trim()).Where(n => !string.IsNullOrEmpty(n)).Distinct().ToList();
+            return this.ProductDao!.GetActive(false).Where(p => names.Contains(p.Name)).ToList()
+                .GroupBy(p => p.Name).ToDictionary(g => g.Key, g => g.First());
+        }
+
+        /// <summary>
+        /// Active brands named by the rows, by name (one query for all rows)
+        /// </summary>
+        private IDictionary<string, Brand> LoadBrandsByName(IList<ProductImportRowDto> rows)
+        {
+            var names = rows.Select(r => r.Brand?.Trim()).Where(n => !string.IsNullOrEmpty(n)).Distinct().ToList();
+            return this.BrandDao!.GetActive(false).Where(b => names.Contains(b.Name)).ToList()
+                .GroupBy(b => b.Name).ToDictionary(g => g.Key, g => g.First());
+        }
+
+        /// <summary>
+        /// The price of the given type in force today for each product (no Geo price), the latest valid one when several are
+        /// </summary>
+        private IDictionary<Guid, decimal> LoadPricesInForce(IList<Guid> productIds, Guid priceTypeId)
+        {
+            var today = DateTime.Today.ToUtcDate();
+            return this.ProductPriceDao!.GetActive(false)
+                .Where(p => productIds.Contains(p.Product.Id)
+                            && p.PriceType.Id == priceTypeId
+                            && p.GeoUnit == null
+                            && (p.ValidFrom == null || p.ValidFrom <= today)
+                            && (p.ValidTo == null || p.ValidTo >= today))
+                .ToList()
+                .GroupBy(p => p.Product.Id)
+                .ToDictionary(g => g.Key, g => g.OrderByDescending(p => p.ValidFrom).First().Price);
         }
 
         /// <summary>

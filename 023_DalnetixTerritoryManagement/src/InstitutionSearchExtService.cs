@@ -29,7 +29,7 @@ namespace Dalnetix.TerritoryManagement{
                 throw new ArgumentNullException();
             }
             SecurityService.ThrowIfNotAuthenticated();
-            var currentLocation = ManageContactDetailService.GetActiveTg();
+            var currentLocation = ManageContactDetailService.GetActiveTg(null);
             // The cycle comes from the active target group's period, else from the current cycle;
             // if neither exists it stays Guid.Empty.
             var currentCycle = Guid.Empty;
@@ -60,7 +60,7 @@ namespace Dalnetix.TerritoryManagement{
                     p.Institution.Address = AddressExt.CreateDto(workplace.Address);
                     // A record counts as active only when the institution address is active and
                     // the workplace flag is Ok.
-                    p.IsActive = (workplace.Institution.Address.IsActive && workplace.Flag == ObjectState.Ok);
+                    p.IsActive = (workplace.Institution.Address.IsActive && workplace.Flag == ObjectState.Active);
                     if (evaluateOwnership){
                         // With ownership evaluation, a record is active only when its address geo
                         // unit is one of the current user's geo units.
@@ -94,7 +94,7 @@ namespace Dalnetix.TerritoryManagement{
                 var instWithCounters = ActivityCountersHelper.CreateInstitutionWithCountersDto(institution);
                 instWithCounters.InstitutionType = DramerexTypeExt.CreateDto(institution.InstitutionType);
                 var p = InstitutionExt.CreateContactInfo(instWithCounters);
-                p.IsActive = (institution.Flag == ObjectState.Ok && institution.Address.IsActive);
+                p.IsActive = (institution.Flag == ObjectState.Active && institution.Address.IsActive);
                 instWithCounters.Address = AddressExt.CreateDto(institution.Address);
                 instWithCounters.Address.GeoUnit = AddressExt.CreateDto(institution.Address.GeoUnit);
                 var instContactHours = ContactHourDao.FindByOwner(id.Value);
@@ -148,7 +148,7 @@ namespace Dalnetix.TerritoryManagement{
             string instName;
             IList<Common.Domain.DfValue> profileItems;
             PrepareParamsForSearch(search, pi, si, onlyusers, out x, out geoUnitIds, out dramerexTypeIds, out instName, out profileItems);
-            var currentLocation = ManageContactDetailService.GetActiveTg();
+            var currentLocation = ManageContactDetailService.GetActiveTg(null);
             // Same cycle resolution as in GetInstitutionDetail: active target group period first,
             // then the current cycle, else Guid.Empty.
             var currentCycle = Guid.Empty;

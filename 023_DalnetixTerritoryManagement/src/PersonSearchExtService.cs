@@ -4,7 +4,6 @@ using PRIVONOR.Core;
 using System.Linq;
 using Welvolor.ExpressionTree;
 using Dalnetix.Common.Dao.Contract;
-using Dalnetix.Common.Dao.Contract.Search;
 using Dalnetix.Common.Dto.Helper;
 using Dalnetix.Common.Service;
 using Dalnetix.Common.Service.Contract;
@@ -15,7 +14,6 @@ using Dalnetix.Core.Dto;
 using Dalnetix.EnumerationTables;
 using Dalnetix.ModuleSettings;
 using Dalnetix.TerritoryManagement.Contract.Dto;
-using Dalnetix.TerritoryManagement.Contract.Dto.Helper;
 using Spring.Transaction.Interceptor;
 using DateTime = System.DateTime;
 using Dalnetix.TerritoryManagement.Contract.Settings;
@@ -40,7 +38,7 @@ namespace Dalnetix.TerritoryManagement
             // Authentication is checked first because the current user's id drives both the
             // workplace query and the ownership check.
             this.SecurityService.ThrowIfNotAuthenticated();
-            var activeTg = ManageContactDetailService.GetActiveTg();
+            var activeTg = ManageContactDetailService.GetActiveTg(null);
             // Guid.Empty stays as the period when there is neither an active target group period
             // nor a current cycle.
             var periodId = Guid.Empty;
@@ -53,7 +51,7 @@ namespace Dalnetix.TerritoryManagement
             {
                 periodId = Cycles.ET.GetCurrent().Id;
             }
-            var workplaces = WorkplaceDao.PersonFindWithWorkplace(id, wksid, loadActiveOnly, false, periodId: periodId, userId: this.SecurityService.CurrentUser.Id);
+            var workplaces = WorkplaceDao.PersonFindWithWorkplace(id, wksid, loadActiveOnly, false, periodid: periodId, userid: this.SecurityService.CurrentUser.Id);
             // With throwifnotfound off, an empty or null result falls through and the method
             // returns null, not an empty list.
             if (throwifnotfound)
@@ -129,13 +127,13 @@ namespace Dalnetix.TerritoryManagement
                 // address's geo unit to be among the current user's geo units.
                 if (evaluateOwnership)
                 {
-                    var isValid = ET.UserGeoUnits.ET[this.SecurityService.CurrentUser.PersonId].Select(x => x.Id).Contains(next.Person.Address.GeoUnit.Id);
+                    var isValid = UserGeoUnits.ET[this.SecurityService.CurrentUser.PersonId].Select(x => x.Id).Contains(next.Person.Address.GeoUnit.Id);
                     next.IsActive &= isValid;
                 }
 
                 if (loadcustomprofile)
                 {
-                    next.Person.CustomProfile = this.DFService.GetValue(customPersProfileId: (SearchSettingsProvider.Settings as SearchSettings)?.CustomPersProfileId, linkedid: w.Person.Id, periodid: null, lastDate: null, tgItemId: null, includeAttachment: false, loadbinary: false, skipSave: false, skipParsingDetails: false).FirstOrDefault();
+                    next.Person.CustomProfile = this.DFService.GetValue((SearchSettingsProvider.Settings as SearchSettings)?.CustomPersProfileId, w.Person.Id).FirstOrDefault();
                 }
                 res.Add(next);
             }
@@ -173,7 +171,7 @@ namespace Dalnetix.TerritoryManagement
                 out sex, out dnfvalues);
             // Same period choice as GetContactDetail: active target group period, then current
             // cycle, else Guid.Empty.
-            var activeTg = ManageContactDetailService.GetActiveTg();
+            var activeTg = ManageContactDetailService.GetActiveTg(null);
             var periodId = Guid.Empty;
             if (activeTg != null && activeTg.PeriodId.HasValue)
             {
@@ -227,9 +225,9 @@ namespace Dalnetix.TerritoryManagement
 
             var x1 = WorkplaceDao.SearchPersonWithPaging(search.Name, types, positionIds, specIds, pi, si,
                 this.SecurityService.CurrentUser.Id, search.TgItemId, dnfvalues, search.TargetGroupOnly,  
-                sex, searchByNameAndBirthNumber: true, 
-                 search.Phone, search.BirthNumber, search.SearchTextInSpec, search.Ico, search.Gender, false, search.PrimaryOnly, additionalParams, search.InstitutionId, periodId: null, searchTextInInstitutionExtIds: search.SearchTextInInstitutionExtIds,
-                selectedTags: search.FilterByTags ? search.UserTags : null, personAnnouncementSearch: search.PersonAnnouncementSearch, settings: st);
+                sex, activeadronly: true, 
+                 search.Phone, search.BirthNumber, search.SearchTextInSpec, search.Ico, search.Gender, false, search.PrimaryOnly, additionalParams, search.InstitutionId, personId: null, searchInInstExtId: search.SearchTextInInstitutionExtIds,
+                filterByTags: search.FilterByTags ? search.UserTags : null, personAnnouncements: search.PersonAnnouncementSearch, searchSettings: st);
             // TotalItems comes from the query, so paging counts stay correct when only one page is
             // mapped.
             return new PagedDataDto<PersonSimpleDto>(x1.CurrentData.Select(x =>

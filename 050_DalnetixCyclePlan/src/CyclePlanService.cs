@@ -316,7 +316,7 @@ namespace Dalnetix.CyclePlan
 				{
 					// Items flagged for deletion stay on the plan entity but are left out of the
 					// result.
-					if (item.Flag == ObjectState.Delete)
+					if (item.Flag == ObjectState.Deleted)
 					{
 						continue;
 					}
@@ -358,7 +358,7 @@ namespace Dalnetix.CyclePlan
 
 					// The detail load returns only saved items. Deleted-flagged items are left
 					// out, as in GetPlan.
-					foreach (var item in ucp.Items.Where(x => x.Flag == ObjectState.Save))
+					foreach (var item in ucp.Items.Where(x => x.Flag == ObjectState.Active))
 					{
 						var cpitem = item.CreateDto();
 						item.PopulateTarget(cpitem, taggrpids);
@@ -440,9 +440,9 @@ namespace Dalnetix.CyclePlan
 						fromdb.Items.Add(ucpinew);
 						loadedite.Add(ucpinew.CreateDto());
 					}
-					else if (ucpi.Flag == ObjectState.Delete)
+					else if (ucpi.Flag == ObjectState.Deleted)
 					{
-						ucpi.Flag = ObjectState.Save;
+						ucpi.Flag = ObjectState.Active;
 						UserCyclePlanItemDao.Save(ucpi);
 						// Audit renew item
                         CyclePlanItemDto aucpi = CyclePlanHelper.CreatePlanItem(ucpi);
@@ -459,7 +459,7 @@ namespace Dalnetix.CyclePlan
 					{
 						// Only items flagged Save are deleted here, so an item already flagged for
 						// deletion is not audited twice.
-						if (ucpi.Flag == ObjectState.Save)
+						if (ucpi.Flag == ObjectState.Active)
 						{
 							UserCyclePlanItemDao.Delete(ucpi);
 							// Audit delete item
@@ -984,7 +984,7 @@ namespace Dalnetix.CyclePlan
 			OrgUnitDto ou = orgitem[0];
 			// The call rates of the employee's first org unit are summed into a single rate. The
 			// activity type is set to an empty Guid.
-			var filtered = list.Where(x => x.Flag == ObjectState.Save && x.OrgUnit.Id == ou.Id).ToList();
+			var filtered = list.Where(x => x.Flag == ObjectState.Active && x.OrgUnit.Id == ou.Id).ToList();
 			dto.NoOfWorkingDays = datedetail.NoOfWorkingDays;
 			decimal totalrate = filtered.Sum(x => x.Rate);
 			dto.CallRates = new List<CallRateDto>() { new CallRateDto() { Rate = totalrate, ActivityTypeId = Guid.Empty, OrgUnitId = ou.Id } };
@@ -1234,7 +1234,7 @@ namespace Dalnetix.CyclePlan
 			{
 				return new OperationResultDto<CyclePlanDto>("Invalid action");
 			}
-			AsyncHelpers.RunSync(() => StateMachine.ExecuteTransitionAsync(transition, process));
+			StateMachine.ExecuteTransitionAsync(transition, process).GetAwaiter().GetResult();
 			Dalnetix.StateMachine.ProcessExt.TryGetCurrentActionResult(process, out var ares);
 			if (ares != null && ares.State == ResultState.Failed)
 			{

@@ -104,7 +104,7 @@ namespace Dalnetix.TOrder.Service
                 // An item is listed only if it is unchanged, enabled and visible (null counts as
                 // true) unless LoadDisabled or LoadInvisible is set, and B2B-active when
                 // B2B-inactive products are being removed.
-                if (itm.Flag == ObjectState.Unchanged && (itm.Enabled != false || tfilter.LoadDisabled) && (itm.Visible != false || tfilter.LoadInvisible) && (itm.Product.B2BActive == true || !removeB2BInactiveProducts))
+                if (itm.Flag == ObjectState.Active && (itm.Enabled != false || tfilter.LoadDisabled) && (itm.Visible != false || tfilter.LoadInvisible) && (itm.Product.B2BActive == true || !removeB2BInactiveProducts))
                 {
                     BrandDto org = null;
                     if (!dorgs.ContainsKey(itm.Product.Brand.Id))
@@ -133,7 +133,7 @@ namespace Dalnetix.TOrder.Service
                     // price from this step; the first returned price is used.
                     if (Dalnetix.Product.Service.Contract.ET.ProductPriceTypes.ProductionPrice != null)
                     {
-                        var pp = ProductSearchService.GetProductPrice(p.Id, Dalnetix.Product.Service.Contract.ET.ProductPriceTypes.ProductionPrice.Id);
+                        var pp = ProductSearchService.GetProductPrice(p.Id, Dalnetix.Product.Service.Contract.ET.ProductPriceTypes.ProductionPrice.Id, false, null);
                         if (pp != null && pp.Count > 0)
                         {
                             p.Price = pp[0].Price;
@@ -299,7 +299,7 @@ namespace Dalnetix.TOrder.Service
             AssertUtils.ArgumentNotNull(dtmpl, "Template");
             // Only unchanged items count as part of the template; a product missing from it is
             // allowed only for Dynamic templates or when promoted products are allowed.
-            ToItem itm = dtmpl.Items.FirstOrDefault(x => x.Product.Id == productid && x.Flag == ObjectState.Unchanged);
+            ToItem itm = dtmpl.Items.FirstOrDefault(x => x.Product.Id == productid && x.Flag == ObjectState.Active);
             if (itm == null)
             {
                 var settings = GetModuleSetting();
@@ -332,7 +332,7 @@ namespace Dalnetix.TOrder.Service
                     var p = ProductSearchService.GetProductDetail(productid, false, false, false);
 
                     // The product detail is loaded only to put its name into the exception.
-                    throw new TemplateException("Missing Product on Template", dtmpl.Name, p.Name); ;
+                    throw new Contract.Exception.TemplateException("Missing Product on Template", dtmpl.Name, p.Name); ;
                 }
                 
             }
@@ -430,7 +430,7 @@ namespace Dalnetix.TOrder.Service
             ProductPriceDto costByProduct = null;
             if (Dalnetix.Product.Service.Contract.ET.ProductPriceTypes.CostPrice != null)
             {
-                var cp = ProductSearchService.GetProductPrice(res.Product.Id, Dalnetix.Product.Service.Contract.ET.ProductPriceTypes.CostPrice.Id);
+                var cp = ProductSearchService.GetProductPrice(res.Product.Id, Dalnetix.Product.Service.Contract.ET.ProductPriceTypes.CostPrice.Id, false, null);
                 if (cp != null && cp.Count > 0)
                 {
                     costByProduct = cp[0];
@@ -457,7 +457,7 @@ namespace Dalnetix.TOrder.Service
             {
                 // The newest prices come first, limited to the configured depth, e.g. a depth of 3
                 // keeps the last three prices by ValidTo.
-                res.PriceHistory = ProductSearchService.GetProductPrice(productid, Dalnetix.Product.Service.Contract.ET.ProductPriceTypes.ET[setting.PriceType].Id, true).OrderByDescending(p => p.ValidTo).Take(setting.Depth).ToList();
+                res.PriceHistory = ProductSearchService.GetProductPrice(productid, Dalnetix.Product.Service.Contract.ET.ProductPriceTypes.ET[setting.PriceType].Id, true, null).OrderByDescending(p => p.ValidTo).Take(setting.Depth).ToList();
             }
             
             return res;

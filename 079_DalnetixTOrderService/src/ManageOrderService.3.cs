@@ -135,7 +135,7 @@ namespace Dalnetix.TOrder.Service
             };
 
             order.Template = CreateOrderDtoHelper.CreateTemplateDto(template, true, true, true, false,
-                true, filter: filter, asofdate: order.Date);
+                true, spfilter: filter, date: order.Date);
 
 
 			if (order.Template.FSMType != null)
@@ -148,7 +148,7 @@ namespace Dalnetix.TOrder.Service
             // order is returned with the resolved messages and no actions or rights.
             ValidationResultsDto res = Validate(order);
 
-            if (res.Result == ValidationResult.Pass)
+            if (res.Result == ValidationResult.OK)
                 this.Calculate(order);
             else
                 return new ActionResultDto { IsValid = false, Order = order, ErrorMessages = res.GetResolvedMessages() };
@@ -177,7 +177,7 @@ namespace Dalnetix.TOrder.Service
             if (o == null)
                 return null;
 
-            TransferOrderDto order = CreateOrderDtoHelper.CreateOrderDto(o, loaditem,loadDetailData:true);
+            TransferOrderDto order = CreateOrderDtoHelper.CreateOrderDto(o, loaditem,loadoffers:true);
             ToTemplate template = ToTemplateDao.Find(order.TemplateId);
             AssertUtils.ArgumentNotNull(template, "template");
             order.Type = template.TemplateType.CreateDto();
@@ -248,12 +248,12 @@ namespace Dalnetix.TOrder.Service
         }
 
         [Transaction]
-        public FileDto SaveAttachment(Guid? id, string fileName, byte[] data, FileInfoDto fi, AttachmentStatus status = AttachmentStatus.AddedAttachment)
+        public FileDto SaveAttachment(Guid? id, string fileName, byte[] data, FileInfoDto fi, AttachmentStatus status = AttachmentStatus.New)
         {
             FileDto resp = null;
             // A rename needs a non-null id and returns null; every other status stores the data
             // and returns the stored file.
-            if (status == AttachmentStatus.RenamedAttachment)
+            if (status == AttachmentStatus.Renamed)
             {
                 FileManagerService.Rename(id.Value, fileName);
             }
@@ -403,6 +403,78 @@ namespace Dalnetix.TOrder.Service
             return orderstates.Select(x => new TransferOrderState { Key = x.Id, Name = x.Description }).ToList();
         }
 
+        /// <summary>
+        /// Runs the transition with the given id from the order's current state. The audit, the
+        /// confirmation key, the signatures and the selected e-mails go with the process; a failed
+        /// action gives an invalid result with its messages, a user action is handed back.
+        /// </summary>
+        [Transaction]
+        public ActionResultDto PerformAction(string action, TransferOrderDto to, bool loaddetails = true, GeoAuditInfoDto audit = null, string confirmationKey = null, List<SignatureDto> signatures = null, List<string> selectedMails = null)
+        {
+            AssertUtils.ArgumentNotNull(action, "action");
+            AssertUtils.ArgumentNotNull(to, "order");
+            var process = ProcessFactory.CreateProcess(to, audit, StateModel, loaddetails, confirmationKey) as TOProcess;
+            process.SelectedEmails = selectedMails;
+            process.Signatures = signatures?.Select(x => new AttachmentDto { Name = x.Key, Data = x.Data }).ToList();
+
+            var transition = AsyncHelpers.RunSync(() => this.StateMachine.GetValidTransitionsAsync(StateModel, process, null)).FirstOrDefault(x => x.Id == action);
+            if (transition == null)
+            {
+                return new ActionResultDto { Id = to.Id, Order = to, IsValid = false, Result = StateMachineActionResult.Failed, ErrorMessages = new List<string> { "Invalid action" } };
+            }
+            this.StateMachine.ExecuteTransitionAsync(transition, process).GetAwaiter().GetResult();
+
+            var order = process.TO;
+            Dalnetix.StateMachine.ProcessExt.TryGetCurrentActionResult(process, out var ares);
+            var res = new ActionResultDto { Id = order.Id, Order = order, IsValid = ares?.State != ResultState.Failed, ErrorMessages = ares?.Messages ?? new List<string>() };
+            if (!res.IsValid)
+            {
+                res.Result = StateMachineActionResult.Failed;
+                return res;
+            }
+            if (ares is Dalnetix.StateMachine.UserActionActionResult ua && ua.Action != null)
+            {
+                res.Result = StateMachineActionResult.UserActionRequired;
+                res.Actions = new List<UserAction> { ua.Action };
+            }
+            else
+            {
+                res.Result = StateMachineActionResult.Valid;
+            }
+            order.AvailableActions = GetAvailableActionsForTO(order).ToList();
+            this.EvaluateRights(order);
+            return res;
+        }
+
+        /// <summary>
+        /// Copies the order sourceid, with its items, to a new order for the institution destid
+        /// dated today, under the given template or else the source's own; it is saved through the
+        /// save action of the workflow.
+        /// </summary>
+        [Transaction]
+        public TransferOrderDto MakeCopy(Guid sourceid, Guid destid, Guid? templateid)
+        {
+            var source = GetOrder(sourceid, true);
+            AssertUtils.ArgumentNotNull(source, "order");
+            var copy = source.DeepClone();
+            copy.Id = Guid.Empty;
+            copy.OrderNumber = null;
+            copy.Owner = SecurityService.CurrentUser.Id;
+            copy.Date = DateTimeExtension.ToUtcDate(DateTime.Today);
+            copy.InstitutionId = destid;
+            copy.Institution = null;
+            copy.TemplateId = templateid ?? source.TemplateId;
+            copy.State = GetOrderStartState(false).CreateDto();
+            foreach (var item in copy.Items)
+            {
+                item.Id = Guid.Empty;
+            }
+
+            var process = ProcessFactory.CreateProcess(copy, null, StateModel, true) as TOProcess;
+            AsyncHelpers.RunSync(() => this.SaveAction.ExecuteAsync(process, null));
+            return process.TO;
+        }
+
         [Transaction]
         public IList<ActionDto> GetAvailableActionsForTO(TransferOrderDto to)
         {
@@ -413,7 +485,7 @@ namespace Dalnetix.TOrder.Service
             // call.
             try
             {
-                validtransactions = AsyncHelpers.RunSync(() => this.StateMachine.GetValidTransitionsAsync(StateModel, process));
+                validtransactions = AsyncHelpers.RunSync(() => this.StateMachine.GetValidTransitionsAsync(StateModel, process, null));
             }
             catch (StateModelException moex)
             {

@@ -3,6 +3,10 @@ using Welvolor.Dalnetix.Common;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Dto.Helper;
 using Dalnetix.Common.Service.Contract;
+using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.Product.Service.Contract.Dto;
+using Dalnetix.Product.Service.Contract.ET;
+using Dalnetix.Core.Server;
 using Dalnetix.Common.Service.Contract.Dto.DF;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao;
@@ -52,7 +56,7 @@ namespace Dalnetix.TOrder.Service
 
             //get list of transitions
             return
-                AsyncHelpers.RunSync(() => this.StateMachine.GetValidTransitionsAsync(StateModel, process)).Select(
+                AsyncHelpers.RunSync(() => this.StateMachine.GetValidTransitionsAsync(StateModel, process, null)).Select(
                     TransitionExt.Create).ToList();
         }
 

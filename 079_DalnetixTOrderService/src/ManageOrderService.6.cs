@@ -33,7 +33,6 @@ using Dalnetix.StateMachine.Dao.Contract;
 using Dalnetix.StateMachine.Domain;
 using Newtonsoft.Json;
 using Serilog;
-using Effect = Welvolor.FilterChain.Effect;
 
 using Dalnetix.Core.Dto;
 using Dalnetix.Core.StateMachine;
@@ -49,7 +48,7 @@ namespace Dalnetix.TOrder.Service
 		{
 			private byte[] GetPrintTemplate(Guid toTemplateId, Guid? printTemplateId)
 			{
-				var templates = ET.ToPrintTemplates.ET[toTemplateId];
+				var templates = Contract.ET.ToPrintTemplates.ET[toTemplateId];
 
 				if (printTemplateId != null && !templates.Contains(printTemplateId.Value))
 				{
@@ -100,7 +99,7 @@ namespace Dalnetix.TOrder.Service
 				}
 				else
 				{
-					start = StateShiftDao.GetStartState(ET.TransferOrderStates.ET.Select(x => x.Id).ToList());
+					start = StateShiftDao.GetStartState(Contract.ET.TransferOrderStates.ET.Select(x => x.Id).ToList());
 				}
 				return start.StateTo;
 			}
@@ -192,7 +191,7 @@ namespace Dalnetix.TOrder.Service
                         dto.OwnerName = processInstance.Owner.Person.PrintName;
 
                         // Nacita sa v manazerskom servise - informatívne
-                        dto.TotalPrice = processInstance.Values.Where(x=>x.Flag == ObjectState.Valid).Sum(x => x.Price*x.Value);
+                        dto.TotalPrice = processInstance.Values.Where(x=>x.Flag == ObjectState.Active).Sum(x => x.Price*x.Value);
 
                         Calculate(dto, "SummaryTOCalculation");
 
@@ -244,7 +243,7 @@ namespace Dalnetix.TOrder.Service
                     dto.OwnerName = processInstance.Owner.Person.PrintName;
 
                     // Nacita sa v manazerskom servise - informatívne
-                    dto.TotalPrice = processInstance.Values.Where(x => x.Flag == ObjectState.Valid).Sum(x => x.Price * x.Value);
+                    dto.TotalPrice = processInstance.Values.Where(x => x.Flag == ObjectState.Active).Sum(x => x.Price * x.Value);
 
                     bool isTemplateLoaded = dto.Template != null;
                     Calculate(dto, "SummaryTOCalculation");
@@ -273,10 +272,10 @@ namespace Dalnetix.TOrder.Service
                 }
                 if(to.InstitutionId != Guid.Empty) 
                 { 
-                    var institutionInformationDto = InstitutionSearchService.GetInstitutionDetail(to.InstitutionId);
+                    var institutionInformationDto = InstitutionSearchService.GetInstitutionDetail(to.InstitutionId, null);
                     to.Institution = institutionInformationDto[0].Institution;
 
-                    to.Institution.SpecialOffersItems = ET.InstitutionSalesDiscountProfiles.ET[to.Institution.Id];
+                    to.Institution.SpecialOffersItems = Contract.ET.InstitutionSalesDiscountProfiles.ET[to.Institution.Id];
 
                     var chain = SettingsProvider.Settings.DistributorChainDfitem;
                     if (chain != null)
@@ -286,7 +285,7 @@ namespace Dalnetix.TOrder.Service
                 }
                 if (to.BillToInstitutionId != null && to.BillToInstitutionId != Guid.Empty)
                 {
-                    var billInstitutionInformationDto = InstitutionSearchService.GetInstitutionDetail(to.BillToInstitutionId);
+                    var billInstitutionInformationDto = InstitutionSearchService.GetInstitutionDetail(to.BillToInstitutionId, null);
                     to.BillToInstitution = billInstitutionInformationDto[0].Institution;
                     to.BillToInstitution.Address = billInstitutionInformationDto[0].Institution.Address;
                 }
@@ -295,10 +294,7 @@ namespace Dalnetix.TOrder.Service
                 {
                     foreach (var i in to.Items)
                     {
-                        var productInformationDto = ProductSearchService.GetProductDetail(i.Product.Id,
-                            overridePackingNoWithStock: false, 
-                            overrideAvailablePackingNoWithStock: false, 
-                            handleDiscount: false);
+                        var productInformationDto = ProductSearchService.GetProductDetail(i.Product.Id);
 
                         i.Product = productInformationDto;
                     }
@@ -324,8 +320,8 @@ namespace Dalnetix.TOrder.Service
 
             private ValidationResultsDto Validate(TransferOrderDto dto)
             {
-                var validator = ValidationService.Validate(dto, "TOOrder");
-                if (validator.Result == ValidationResult.ImportantMessage)
+                var validator = ValidationService.Validate(dto, "TOOrder", null);
+                if (validator.Result == ValidationResult.Warning)
                 {
                     dto.IsValid = true;
                 }
@@ -348,9 +344,7 @@ namespace Dalnetix.TOrder.Service
                 user = SecurityService.CurrentUser.Id; 
                    
                 var subordinates = ManageOrgStructureService.GetSubordinates(user, 
-                                                                                  checkDateValidity: true,
-                                                                                  includeIndirect: true,
-                                                                                  includeAssistants: false);
+                                                                                  activeonly: true);
                 // Add the current user to the dictionary
                 subordinates.Insert(0, new EmployeeDto { Id = user, UserId = user });
 
@@ -361,7 +355,7 @@ namespace Dalnetix.TOrder.Service
                     dummy.Owner = employee.UserId;
                     var actions = new List<TransitionDto>();
                     // for all TO states
-                    foreach (var st in ET.TransferOrderStates.ET)
+                    foreach (var st in Contract.ET.TransferOrderStates.ET)
                     {
                         dummy.State = st;
 

@@ -16,6 +16,7 @@ using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Templates.Service.Contract;
 using Dalnetix.Templates.Service.Contract.Dto;
+using PrintTemplateDto = Dalnetix.Common.Service.Contract.Dto.PrintTemplateDto;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Common.Domain;
@@ -224,7 +225,7 @@ namespace Dalnetix.TOrder.Service
         {
             // Resource keys are built as "to_history_" plus the column name; with no resource the
             // raw column name is shown.
-            var translation = Strings.Messages.ResourceManager.GetString("to_history_" + columnName);
+            var translation = Dalnetix.Resources.Strings.Messages.ResourceManager.GetString("to_history_" + columnName);
             return !string.IsNullOrEmpty(translation) ? translation : columnName;
         }
 

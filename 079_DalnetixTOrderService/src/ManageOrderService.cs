@@ -313,7 +313,8 @@ public partial class ManageOrderService : IManageOrderService
         //finds orders without the result 
         var excludestates = GetAvailableStates(true).Select(x => Guid.Parse(x.Key)).ToList();
 
-        var orders = ToInstanceDao.SearchWithPaging(institutionId, date, stateexcluded: excludestates);
+        var orders = ToInstanceDao.SearchWithPaging(institutionId, date, null, null, null, null, null, null, null, null, null, 0, 0, "Date", SortDirection.Descending);
+        orders = new PagedDataDto<ToInstance>(orders.CurrentData.Where(x => x.State == null || !excludestates.Contains(x.State.Id)), orders.TotalItems);
 
         // Names are trimmed before Distinct, so entries differing only in surrounding spaces
         // merge; e-mails are not trimmed and are compared as stored.

@@ -6,10 +6,8 @@ using System.Linq;
 using Dalnetix.CyclePlan.Contract;
 using Dalnetix.Resources;
 using Dalnetix.CyclePlan.Contract.Dto;
-using Dalnetix.CyclePlan.Contract.Dto.Helper;
 using Dalnetix.CyclePlan.Dto.Helper;
 using Dalnetix.TerritoryManagement.Contract;
-using PRIVONOR.Messaging;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Tools.Service.Contract;
@@ -22,14 +20,12 @@ using Dalnetix.Cache.Service.Contract;
 using Serilog;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.ActivityCR.Service.Contract;
-using Dalnetix.Common.Contract.ModuleSettings;
 using Dalnetix.Core.Server;
 using Welvolor.StateMachine;
 using Dalnetix.Common.Service;
 using Dalnetix.ModuleSettings;
 using Spring.Transaction;
 using System.Transactions;
-using Dalnetix.CyclePlan.WebServices;
 using Dalnetix.Common.Domain;
 using Dalnetix.EnumerationTables;
 using Dalnetix.Common.Service.Contract.ET;
@@ -41,10 +37,6 @@ using Dalnetix.Tools.Service.Contract.Dto;
 using Dalnetix.Common.Dto.Helper;
 using Spring.Util;
 using Dalnetix.Core.Dto;
-using Dalnetix.Common.Dto.Filter.Helper;
-using Dalnetix.Core.Dto.Filter.Helper;
-using Dalnetix.Common.Helper;
-using Dalnetix.CyclePlan.Domain.Filter.Helper;
 
 namespace Dalnetix.CyclePlan.Helper
 {
@@ -102,10 +94,10 @@ namespace Dalnetix.CyclePlan.Helper
                     }
                     else
                     {
-                        // An item without an id is new, so only Add is valid for it, and it must
+                        // An item without an id is new, so only Create is valid for it, and it must
                         // arrive without a status; CreatePlan sets AutoApproved itself.
-                        if (action != ItemAction.Add) throw new StateMachineException();
-                        if (action == ItemAction.Add && item.Status != null) throw new StateMachineException();
+                        if (action != ItemAction.Create) throw new StateMachineException();
+                        if (action == ItemAction.Create && item.Status != null) throw new StateMachineException();
                     }
                 }
             }
@@ -113,7 +105,7 @@ namespace Dalnetix.CyclePlan.Helper
 
         /// <summary>
         /// The plan is saved first so its Id exists before items reference it. With applyitemfilter
-        /// only items marked ApprovedAndRequired are copied; otherwise all are. Every copied item
+        /// only items marked Approved are copied; otherwise all are. Every copied item
         /// becomes AutoApproved, overwriting the DTO's status.
         /// </summary>
         public UserCyclePlan CreatePlan(CyclePlanDto plandto, bool applyitemfilter = false)
@@ -128,7 +120,7 @@ namespace Dalnetix.CyclePlan.Helper
             ucycp.TargetGroup = tg;
             ucycp.Status = new DramerexType(plandto.Status.Id);
             ucycp = UserCyclePlanDao.Save(ucycp);
-            foreach (CyclePlanItemDto cpidto in plandto.Items.Where(x => (!applyitemfilter || x.ItemStatus == PlanItemStatus.ApprovedAndRequired)))
+            foreach (CyclePlanItemDto cpidto in plandto.Items.Where(x => (!applyitemfilter || x.ItemStatus == PlanItemStatus.Approved)))
             {
                 cpidto.Status = CyclePlanItemStatus.AutoApproved;
                 UserCyclePlanItem ucpi = CreatePlanItem(ucycp.Id, cpidto);
@@ -159,7 +151,7 @@ namespace Dalnetix.CyclePlan.Helper
             // Only the plan Id is set on this reference; the item is tied to the plan without
             // loading it.
             auci.UserCyclePlan = new UserCyclePlan { Id = plan };
-            if (cpi.Type == PlanType.Workplace)
+            if (cpi.Type == PlanType.Person)
                 auci.Person = new Person { Id = cpi.Target.Id };
             else if (cpi.Type == PlanType.Institution)
                 auci.Institution = new Institution(cpi.Target.Id);
@@ -250,7 +242,7 @@ namespace Dalnetix.CyclePlan.Helper
             // Paging of 0, 0 is passed together with all = true to fetch the whole result in one
             // page.
             PagingInfoDto info = new PagingInfoDto(0, 0);
-            SortingInfoDto sort = new SortingInfoDto("SortName", SortDirection.ASC);
+            SortingInfoDto sort = new SortingInfoDto("SortName", SortDirection.Ascending);
             List<Guid> allids = new List<Guid>();
             EmployeeDto empDto = OrgStructureService.GetEmployee(current.UserId);
             List<Guid> geo = UserGeoUnits.ET[empDto.Id].Select(x => x.Id).ToList();
@@ -269,7 +261,7 @@ namespace Dalnetix.CyclePlan.Helper
             DFService.SetProfiles(tggroupidfut, allids, curid, "1", false);
 
             sresult = WorkplaceDao.SearchPersonWithPaging("", geo, null, null, info, sort, curid, tggroupidfut, null, all);
-            tglist.AddRange(sresult.CurrentData.Select(x => new CyclePlanTargetDto() { Id = x.Person.Id, Type = PlanType.Workplace }));
+            tglist.AddRange(sresult.CurrentData.Select(x => new CyclePlanTargetDto() { Id = x.Person.Id, Type = PlanType.Person }));
             iresult = InstitutionDao.SearchInstitutionWithPaging("", geo, null, info, sort, curid, null, tggroupidfut, all);
             tglist.AddRange(iresult.CurrentData.Select(x => new CyclePlanTargetDto() { Id = x.Id, Type = PlanType.Institution }));
         }

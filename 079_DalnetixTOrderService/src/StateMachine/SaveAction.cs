@@ -207,7 +207,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
                 {
                     toval = new ToValue();
                 }
-                toval.Flag = ObjectState.New;
+                toval.Flag = ObjectState.Active;
                 toval.Price = toitem.UnitPrice;
                 toval.Value = toitem.Amount;
                 toval.FreePieces = toitem.FreePieces;
@@ -474,13 +474,13 @@ namespace Dalnetix.TOrder.Service.StateMachine
 
             foreach (ToValue toval in toInstance.Values)
             {
-                if (toval.Flag == ObjectState.None)
+                if (toval.Flag == ObjectState.Active)
                 {
                     toval.Changedate = auditDate;
                     TransferOrderItemDto item = dto.Items.FirstOrDefault(x => x.Id == toval.Id);
                     if (item == null)
                     {
-                        if (toval.Flag == ObjectState.None)
+                        if (toval.Flag == ObjectState.Active)
                         {
                             ToValueDao.Delete(toval);
                         }

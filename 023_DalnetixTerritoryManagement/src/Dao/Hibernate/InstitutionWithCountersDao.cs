@@ -4,20 +4,16 @@ using System.Linq;
 using PRIVONOR.Core;
 using Dalnetix.Common.Dao.Hibernate;
 using Dalnetix.Common.Domain;
-using Dalnetix.Common.Domain.Enum;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Security;
 using Dalnetix.ModuleSettings;
 using Dalnetix.TerritoryManagement.Contract.Settings;
 using Dalnetix.TerritoryManagement.Domain;
 using NHibernate;
 using NHibernate.Criterion;
 using NHibernate.Transform;
-using Spring.Data.Core;
-using Spring.Data.Generic;
 using Spring.Util;
 
 namespace Dalnetix.TerritoryManagement.Dao.Hibernate
@@ -105,7 +101,7 @@ namespace Dalnetix.TerritoryManagement.Dao.Hibernate
                     si.SortingColumn = daysSort.Replace("DaysFromLastVisit", "IsDaysFromLastVisitNull") + ";" + si.SortingColumn;
             }
 
-            return GetPagedData<InstitutionWithCounters>(pi, si, ref crit).Convert<Institution>();
+            return GetPagedData<InstitutionWithCounters>(pi, si, ref crit, ref crit).Convert<Institution>();
         }
         #endregion
 

@@ -4,7 +4,6 @@ using System.Linq;
 using PRIVONOR.Core;
 using Dalnetix.Common.Dao.Hibernate;
 using Dalnetix.Common.Domain;
-using Dalnetix.Common.Domain.Enum;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
@@ -14,7 +13,6 @@ using Dalnetix.TerritoryManagement.Contract.Settings;
 using Dalnetix.TerritoryManagement.Domain;
 using NHibernate;
 using NHibernate.Criterion;
-using Spring.Data.Core;
 using Spring.Util;
 
 namespace Dalnetix.TerritoryManagement.Dao.Hibernate
@@ -130,7 +128,7 @@ namespace Dalnetix.TerritoryManagement.Dao.Hibernate
                     si.SortingColumn = daysSort.Replace("DaysFromLastVisit", "IsDaysFromLastVisitNull") + ";" + si.SortingColumn;
             }
            
-            return GetPagedData<WorkplaceWithCounters>(pi,si, ref crit).Convert<Workplace>();
+            return GetPagedData<WorkplaceWithCounters>(pi,si, ref crit, ref crit).Convert<Workplace>();
         }
         #endregion
 
