@@ -46,8 +46,8 @@ namespace Dalnetix.TransferOrder.Common
         }
 
         /// <summary>
-        /// Orders without an institution or distributor get only the base calculation and skip line
-        /// pricing and the total.
+        /// Orders without an institution or distributor get only the base calculation (whose
+        /// AfterCalculate still prices the lines and the total) and no ratios.
         /// </summary>
         public override TransferOrderDto Calculate(TransferOrderDto order) {
             try {
@@ -288,7 +288,7 @@ namespace Dalnetix.TransferOrder.Common
         /// </summary>
         /// <param name="item">item which to apply special offer to</param>
         /// <param name="sd">special offer, which will be applied</param>
-        public virtual void ApplyDiscountOnItem(TransferOrderItemDto item, SpecialOfferDetailDto sd, decimal? freePieces) {
+        public virtual void ApplyDiscountOnItem(TransferOrderItemDto item, SpecialOfferDetailDto sd, decimal? freePieces = null) {
             //set special Offer id
             item.SalesDiscountId = sd.Id;
             item.DistributorActionCode = sd.DistributorCode;

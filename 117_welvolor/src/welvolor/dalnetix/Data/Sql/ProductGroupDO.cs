@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using Microsoft.Data.SqlClient;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Enumerations;
 using TelsaVio.Core.Values.Finance;
-using TelsaVio.Data.Sql.Enumerations;
 using TelsaVio.Data.Sql;
 using welvolor.dalnetix.Core.Values;
 
@@ -83,6 +81,11 @@ namespace welvolor.dalnetix.Data.Sql
             {
                 throw;
             }
+        }
+        protected override System.Collections.Generic.List<SqlParameter> PrepareSaveParameters(ProductGroupVO values)
+        {
+            // These rows are only read here.
+            throw new System.NotSupportedException("Saving product groups is not supported.");
         }
     }
 }
