@@ -112,3 +112,33 @@ public class CyclePlanRulesTests
         Assert.Equal<(Guid?, Guid, Guid?)>((removed.Id, plan, null), (r.Id, r.PlanId, r.TargetId));
     }
 }
+
+public class CyclePlanActionTests
+{
+    public CyclePlanActionTests() =>
+        TestLocator.Register(new Dalnetix.CyclePlan.Contract.ET.CyclePlanStatus { Cache = new DictCache(), DataAdapter = new ListGroupAdapter<Dalnetix.Common.Service.Contract.Dto.DramerexTypeDto>() { GroupKey = "CPSTATE" } });
+
+    [Fact]
+    public void A_plan_action_runs_its_transition_and_a_failed_step_gives_its_messages()
+    {
+        var plan = new CyclePlanDto { Id = Guid.NewGuid() };
+        IActionResult outcome = AbstractAction.Done(plan);
+        var service = new Dalnetix.CyclePlan.CyclePlanService
+        {
+            StateMachine = Fake.Of<IStateMachine>(
+                ("GetValidTransitionsAsync", _ => Task.FromResult<IList<ITransition>>([Fake.Of<ITransition>(("get_Id", _ => "submit"))])),
+                ("ExecuteTransitionAsync", a => { ((IProcess)a[1]).CurrentActionResult = outcome; return Task.CompletedTask; })),
+            ModelPersistence = Fake.Of<IStateModelPersistenceSupport>(("GetPersisted", _ => Fake.Of<IStateModel>())),
+            ProcessFactory = Fake.Of<IProcessFactory>(("CreateProcess", a => new CyclePlanProcess { CyclePlan = (CyclePlanDto)a[0], Previous = (CyclePlanPeriodDto)a[3] }))
+        };
+
+        var ok = service.PerformAction("submit", plan);
+        Assert.Equal(OperationResultDto.OpResult.OK, ok.Result);
+        Assert.Equal(["submit"], ok.Data.AvailableActions.Select(x => x.Id));
+
+        outcome = AbstractAction.Fail("too many visits");
+        var failed = service.PerformAction("submit", plan);
+        Assert.Equal((OperationResultDto.OpResult.Fail, "too many visits"), (failed.Result, failed.ErrorMessages.Single()));
+        Assert.True(service.PerformAction("approve", plan).IsFailed());
+    }
+}

@@ -167,3 +167,27 @@ public class WarehouseRulesTests
         Assert.Equal((OperationResultDto.OpResult.Fail, "no stock"), (day.OpResult, day.ErrorMessages.Single()));
     }
 }
+
+public class StockImportTests
+{
+    [Fact]
+    public void Stock_in_rows_are_resolved_against_the_catalog_and_invalid_rows_stop_the_import()
+    {
+        TestLocator.Register(new Dalnetix.Product.Service.Contract.ET.ProductTypes { Cache = new DictCache(), DataAdapter = new ListAdapter<DramerexTypeDto>(new DramerexTypeDto { Id = Guid.NewGuid(), Key = "BASIC_PRODUCT", Name = "Basic" }) });
+        var aspirin = new Dalnetix.Common.Domain.Product { Id = Guid.NewGuid(), Name = "Aspirin" };
+        var service = new MaintainWarehouseService(null)
+        {
+            ProductDao = Fake.Of<Dalnetix.Common.Dao.Contract.IProductDao>(("GetActive", _ => new List<Dalnetix.Common.Domain.Product> { aspirin, new() { Name = "Other" } }.AsQueryable())),
+            BrandDao = Fake.Of<Dalnetix.Common.Dao.Contract.IBrandDao>(("GetActive", _ => new List<Brand> { new() { Name = "Bayer" } }.AsQueryable()))
+        };
+        ProductImportRowDto Row(string product, string brand, decimal amount, string type = null) => new() { ProductName = product, Brand = brand, Amount = amount, ProductType = type };
+        var rows = new List<ProductImportRowDto> { Row(" Aspirin ", "Bayer", 5), Row("Aspirin", "Bayer", 0), Row("New one", null, 1), Row("New one", "Acme", 1, "Liquid") };
+
+        var res = service.ImportStockItems(Guid.NewGuid(), rows, false);
+
+        Assert.Equal(OperationResultDto.OpResult.Fail, res.Result);
+        Assert.Equal("Some rows of the file are invalid.", res.ErrorMessages.Single());
+        Assert.Equal([null, "Invalid quantity.", "The brand is missing.", "The product type Liquid was not found."], rows.Select(r => r.ErrorMessage));
+        Assert.Equal("The file holds no valid rows.", service.ImportStockItems(Guid.NewGuid(), [Row("Aspirin", null, 0)], true).ErrorMessages.Single());
+    }
+}

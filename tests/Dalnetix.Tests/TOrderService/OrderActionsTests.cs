@@ -1,0 +1,91 @@
+using System.Xml.Linq;
+using Dalnetix.Common.Domain;
+using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.Core.Dto;
+using Dalnetix.TOrder.Service;
+using Dalnetix.TOrder.Service.Contract.Dto;
+using Dalnetix.TOrder.Service.Contract.ET;
+using Dalnetix.TOrder.Service.StateMachine;
+using Dalnetix.Tests.Fakes;
+using Dalnetix.TransferOrder.Common;
+using Dalnetix.TransferOrder.Common.WebClient;
+using Welvolor.StateMachine;
+
+namespace Dalnetix.Tests.TOrderService;
+
+public class OrderActionsTests
+{
+    public OrderActionsTests() =>
+        TestLocator.Register(new TransferOrderStates { Cache = new DictCache(), DataAdapter = new ListGroupAdapter<DramerexTypeDto>() { GroupKey = "TOSTATE" } });
+
+    private static ITransition Transition(string id, string code = null) => Fake.Of<ITransition>(("get_Id", _ => id), ("get_Description", _ => code));
+
+    private static ManageOrderService Service(TOProcess process, Func<IActionResult> outcome)
+    {
+        var machine = Fake.Of<IStateMachine>(
+            ("GetValidTransitionsAsync", _ => Task.FromResult<IList<ITransition>>([Transition("send"), Transition("save", "__SAVE__")])),
+            ("ExecuteTransitionAsync", a => { ((IProcess)a[1]).CurrentActionResult = outcome(); return Task.CompletedTask; }));
+        return new ManageOrderService
+        {
+            StateMachine = machine,
+            ModelPersistence = Fake.Of<IStateModelPersistenceSupport>(("GetPersisted", _ => Fake.Of<IStateModel>())),
+            ProcessFactory = Fake.Of<IProcessFactory>(("CreateProcess", _ => process))
+        };
+    }
+
+    [Fact]
+    public void An_order_action_runs_its_transition_and_returns_the_order_with_its_next_actions()
+    {
+        var order = new TransferOrderDto { Id = Guid.NewGuid() };
+        var process = new TOProcess { TO = order };
+
+        var res = Service(process, () => AbstractAction.Done(order)).PerformAction("send", order, selectedMails: ["a@b.c"]);
+
+        Assert.True(res.IsValid);
+        Assert.Equal(StateMachineActionResult.Valid, res.Result);
+        Assert.Equal(["send", "save"], res.Order.AvailableActions.Select(x => x.Id));
+        Assert.Equal(["a@b.c"], process.SelectedEmails);
+
+        var failed = Service(new TOProcess { TO = order }, () => AbstractAction.Fail("no stock")).PerformAction("send", order);
+        Assert.Equal((false, StateMachineActionResult.Failed, "no stock"), (failed.IsValid, failed.Result, failed.ErrorMessages.Single()));
+        Assert.False(Service(new TOProcess { TO = order }, () => AbstractAction.Done(order)).PerformAction("unknown", order).IsValid);
+    }
+
+    [Fact]
+    public async Task The_calculate_step_recalculates_the_order_with_a_freshly_initialized_calculator()
+    {
+        var calculator = Fake.Of<ICalculator>(("Calculate", a => a[0]));
+        var manager = new CalculationManager { Resolver = Fake.Of<Dalnetix.Core.IResolver>(("Resolve", _ => calculator)) };
+        var order = new TransferOrderDto();
+
+        var res = await new CalculateAction { CalculationManager = manager }.ExecuteAsync(new TOProcess { TO = order });
+
+        Assert.Equal(ResultState.OK, res.State);
+        Assert.Equal(["Initilize", "Calculate"], Fake.Get(calculator).Calls.Select(c => c.Name));
+        Assert.Same(order, Fake.Get(calculator).Calls[1].Args[0]);
+    }
+
+    [Fact]
+    public void Discount_levels_are_read_from_the_settings_with_open_bounds_where_missing()
+    {
+        var distributor = Guid.NewGuid();
+        var s = new DiscountByLevelSettingsProvider().ParseSettings(new ModuleSetting
+        {
+            Data = XDocument.Parse($"""
+                <settings>
+                  <discount-by-brutto-levels><level level-from="100.5" discount="2" fsm-type-key="B2B" /><level level-to="100.5" discount="0" /></discount-by-brutto-levels>
+                  <discount-by-pieces-count-levels><level level-from="10" discount="5" /></discount-by-pieces-count-levels>
+                  <special-offer-code-for-distributors><offer code="X1" distributor="{distributor}" /><offer code=" " /></special-offer-code-for-distributors>
+                </settings>
+                """)
+        });
+
+        var brutto = s.DiscountByBruttoLevels.ToList();
+        Assert.Equal((100.5m, (decimal?)null, 2m, "B2B"), (brutto[0].LevelFrom, brutto[0].LevelTo, brutto[0].Discount, brutto[0].FSMTypeKey));
+        Assert.Equal((decimal.MinValue, (decimal?)100.5m), (brutto[1].LevelFrom, brutto[1].LevelTo));
+        var pieces = s.DiscountByPiecesCountLevels.Single();
+        Assert.Equal((10, int.MaxValue, 5m), (pieces.LevelFrom, pieces.LevelTo, pieces.Discount));
+        Assert.Empty(s.DiscountByMoleculeLevels);
+        Assert.Equal(("X1", distributor), (s.SpecialOfferCodeForDistributors.Single().Code, s.SpecialOfferCodeForDistributors.Single().DistributorId));
+    }
+}
