@@ -84,7 +84,7 @@ namespace Dalnetix.TOrder.Service.Settings
         private KeyValuePair<string, string> GetDefaultDistributor(ElementSetting el)
         {
             // A configured value takes priority over history. Only an empty string falls through
-            // to LAST or MOST_USED.
+            // to Last or Most.
             if (el.Value != "")
             {
                 return new KeyValuePair<string, string>("distributor", el.Value);
@@ -124,7 +124,7 @@ namespace Dalnetix.TOrder.Service.Settings
             }
             else
             {
-                // Any value type other than LAST or MOST_USED, when no fixed value is set, throws
+                // Any value type other than Last or Most, when no fixed value is set, throws
                 // here and fails the whole form load.
                 throw new System.NotImplementedException();
             }

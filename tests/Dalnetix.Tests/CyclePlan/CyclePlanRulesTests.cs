@@ -1,4 +1,5 @@
 using Dalnetix.Common.Service.Contract;
+using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.Dto.DF;
 using Dalnetix.Core.Dto;
 using Dalnetix.CyclePlan.Contract;
@@ -140,5 +141,34 @@ public class CyclePlanActionTests
         var failed = service.PerformAction("submit", plan);
         Assert.Equal((OperationResultDto.OpResult.Fail, "too many visits"), (failed.Result, failed.ErrorMessages.Single()));
         Assert.True(service.PerformAction("approve", plan).IsFailed());
+    }
+}
+
+public class CyclePlanItemRulesTests
+{
+    [Fact]
+    public void Item_actions_must_fit_the_stored_item_status()
+    {
+        DramerexTypeDto Status(string key) => new() { Id = Guid.NewGuid(), Key = key };
+        DramerexTypeDto approved = Status("APPROVED"), requires = Status("REQUIRES_APPROVAL"), auto = Status("AUTO_APPROVED"), rejected = Status("REJECTED");
+        TestLocator.Register(new Dalnetix.CyclePlan.Contract.ET.CyclePlanItemStatus { Cache = new DictCache(), DataAdapter = new ListAdapter<DramerexTypeDto>(approved, requires, auto, rejected) });
+        Dalnetix.CyclePlan.Domain.UserCyclePlanItem Stored(DramerexTypeDto s) => new() { Id = Guid.NewGuid(), Status = new Dalnetix.Common.Domain.DramerexType(s.Id) };
+        var items = new[] { Stored(approved), Stored(requires), Stored(rejected) };
+        var helper = new Dalnetix.CyclePlan.Helper.CyclePlanHelper
+        {
+            UserCyclePlanDao = Fake.Of<Dalnetix.CyclePlan.Dao.Contract.IUserCyclePlanDao>(("Find", _ => new Dalnetix.CyclePlan.Domain.UserCyclePlan { Items = items })),
+            SecurityService = Fake.Of<Dalnetix.Security.Service.Contract.ISecurityService>(("get_CurrentUser", _ => new Dalnetix.Security.Service.Contract.DTO.UserDto())),
+            OrgStructureService = Fake.Of<Dalnetix.OrgStructure.Service.Contract.IManageOrgStructureService>()
+        };
+        void Check(Dalnetix.CyclePlan.Helper.ItemAction action, params CyclePlanItemDto[] dtos) => helper.CheckItemStatus(action, Guid.NewGuid(), dtos);
+        CyclePlanItemDto Of(Dalnetix.CyclePlan.Domain.UserCyclePlanItem i) => new() { Id = i.Id };
+
+        Check(Dalnetix.CyclePlan.Helper.ItemAction.Edit, Of(items[1]));
+        Check(Dalnetix.CyclePlan.Helper.ItemAction.Approve, Of(items[0]), Of(items[1]));
+        Check(Dalnetix.CyclePlan.Helper.ItemAction.Create, new CyclePlanItemDto());
+        Assert.Throws<StateMachineException>(() => { Check(Dalnetix.CyclePlan.Helper.ItemAction.Edit, Of(items[0])); });
+        Assert.Throws<StateMachineException>(() => { Check(Dalnetix.CyclePlan.Helper.ItemAction.Reject, Of(items[2])); });
+        Assert.Throws<StateMachineException>(() => { Check(Dalnetix.CyclePlan.Helper.ItemAction.Edit, new CyclePlanItemDto()); });
+        Assert.Throws<StateMachineException>(() => { Check(Dalnetix.CyclePlan.Helper.ItemAction.Create, new CyclePlanItemDto { Status = auto }); });
     }
 }

@@ -99,3 +99,48 @@ public class TOrderRulesTests
         Assert.Null(type.UiSettings.DefaultFirstAction);
     }
 }
+
+public class OrderFormDefaultsTests
+{
+    [Fact]
+    public void Order_form_defaults_take_the_configured_value_else_the_last_or_the_most_used_of_the_recent_orders()
+    {
+        Guid a = Guid.NewGuid(), b = Guid.NewGuid();
+        var orders = new List<Dalnetix.TOrder.Dao.Contract.Domain.ToInstance>();
+        foreach (var d in new[] { b, a, a, b, a })
+            orders.Add(new() { Distributor = new Dalnetix.Common.Domain.Distributor { Id = d } });
+        var elements = new List<Dalnetix.Common.Service.Contract.Settings.ElementSetting>();
+        var provider = new TransferOrderFormSettingsProvider
+        {
+            SecurityService = Dalnetix.Tests.Fakes.Fake.Of<Dalnetix.Security.Service.Contract.ISecurityService>(("get_CurrentUser", _ => new Dalnetix.Security.Service.Contract.DTO.UserDto())),
+            ToInstanceDao = Dalnetix.Tests.Fakes.Fake.Of<Dalnetix.TOrder.Dao.Contract.IToInstanceDao>(("SearchWithPaging", _ => new PagedDataDto<Dalnetix.TOrder.Dao.Contract.Domain.ToInstance>(orders, orders.Count))),
+            FormSettingsProvider = new Dalnetix.Common.Business.Settings.FormSettingsProvider
+            {
+                Cache = new NoCache(),
+                ModuleSettingDao = Dalnetix.Tests.Fakes.Fake.Of<Dalnetix.Common.Dao.Contract.IModuleSettingDao>(),
+                DefaultSettings = new Dalnetix.Common.Service.Contract.Settings.FormSettings { HistoryDepth = 5, Elements = elements }
+            }
+        };
+        string Distributor(string value, Dalnetix.Common.Service.Contract.Settings.ElementValueType type)
+        {
+            elements.Clear();
+            elements.Add(new() { Key = "order.detail.distributor", Value = value, Type = type });
+            return provider.GetFormSettings().Single().Values.Single().Value;
+        }
+
+        Assert.Equal("fixed", Distributor("fixed", Dalnetix.Common.Service.Contract.Settings.ElementValueType.Last));
+        Assert.Equal(b.ToString(), Distributor("", Dalnetix.Common.Service.Contract.Settings.ElementValueType.Last));
+        Assert.Equal(a.ToString(), Distributor("", Dalnetix.Common.Service.Contract.Settings.ElementValueType.Most));
+        Assert.Throws<NotImplementedException>(() => Distributor("", Dalnetix.Common.Service.Contract.Settings.ElementValueType.Undefined));
+        elements.Clear();
+        Assert.Empty(provider.GetFormSettings());
+    }
+
+    private class NoCache : Dalnetix.ModuleSettings.ISettingsCache
+    {
+        public T Get<T>(string key) where T : class => null;
+        public void Add<T>(T value, string key, DateTimeOffset? expiration = null) where T : class { }
+        public void Remove(string key) { }
+        public void Clear() { }
+    }
+}
