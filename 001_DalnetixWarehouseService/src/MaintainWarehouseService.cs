@@ -49,7 +49,6 @@ using Spring.Context.Support;
 using Spring.Transaction.Interceptor;
 using Spring.Util;
 using NHibernate.Linq;
-using WHSR = Dalnetix.Warehouse.Service.Contract.ResourceTable.ApplicationStringTable;
 
 namespace Dalnetix.Warehouse.Service
 {
@@ -220,7 +219,7 @@ namespace Dalnetix.Warehouse.Service
                 var query = ((IWarehouseDao)this.WarehouseDao!).GetActive(false);
                 if (!includeAllStates)
                 {
-                    query = query.Where(w => (int)w.Status == (int)Dalnetix.Common.Service.Contract.Dto.StatesDto.ACTIVE);
+                    query = query.Where(w => (int)w.Status == (int)WarehouseStatus.Open);
                 }
                 warehouses = await query.ToListAsync(ct).ConfigureAwait(false);
             }
@@ -281,15 +280,15 @@ namespace Dalnetix.Warehouse.Service
                 {
                     switch (search.Type)
                     {
-                        case TransactionType.Person:
+                        case TransactionType.ToPerson:
                             if (item.WarehouseTransactionTargets[0].Person == null) continue;
                             entries.Add(this.PopulateTransactionEntry(item, search.PopulateAmount));
                             break;
-                        case TransactionType.Institution:
+                        case TransactionType.ToInstitution:
                             if (item.WarehouseTransactionTargets[0].Institution == null) continue;
                             entries.Add(this.PopulateTransactionEntry(item, search.PopulateAmount));
                             break;
-                        case TransactionType.Warehouse:
+                        case TransactionType.ToWarehouse:
                             if (item.WarehouseTransactionTargets[0].Warehouse == null) continue;
                             entries.Add(this.PopulateTransactionEntry(item, search.PopulateAmount));
                             break;
@@ -320,7 +319,7 @@ namespace Dalnetix.Warehouse.Service
             trnDto.Operation = OperationTypes.ET.FirstOrDefault(x =>
                 x.Id == trn.Operation.Id);
 
-            trnDto.Items = [.. trn.Items.Where(x => x.Flag == ObjectState.Normal).Select(x => this.CreateTransactionItem(x, stockamount))];
+            trnDto.Items = [.. trn.Items.Where(x => x.Flag == ObjectState.Active).Select(x => this.CreateTransactionItem(x, stockamount))];
             trnDto.Targets = [.. trn.WarehouseTransactionTargets.Select(this.CreateTarget)];
 
             trnDto.Type = this.GetTrnTypeByTarget(trnDto.Operation, trnDto.Targets);
@@ -590,7 +589,7 @@ namespace Dalnetix.Warehouse.Service
 
             if (this.GetAvailableStates(trnid, null).Any(x => x == reqstatus))
             {
-                if (trn.Status == TransactionStatus.Submitted && reqstatus == TransactionStatus.Finished)
+                if (trn.Status == TransactionStatus.WaitingForConfirmation && reqstatus == TransactionStatus.Finished)
                 {
 
                     MessageBusManager!.Bus.PublishWhenTransactionCompletes(new ObjectChangedMessage { CacheKey = "WH_" + this.GetCurrentWarehouse()!.Id });
@@ -709,7 +708,7 @@ namespace Dalnetix.Warehouse.Service
                     {
                         if (newItem.Flag == ObjectState.Deleted)
                         {
-                            newItem.Flag = ObjectState.Normal;
+                            newItem.Flag = ObjectState.Active;
                             this.WarehouseTransactionItemDao!.Save(newItem);
                         }
 
@@ -732,7 +731,7 @@ namespace Dalnetix.Warehouse.Service
                         var it = this.CreateTransactionItem(wti);
                         trn.Items.Add(it);
                     }
-                    else if (wti.Flag == ObjectState.Normal)
+                    else if (wti.Flag == ObjectState.Active)
                     {
                         this.WarehouseTransactionItemDao!.Delete(wti);
                     }
@@ -749,7 +748,7 @@ namespace Dalnetix.Warehouse.Service
             chuser ??= this.SecurityService!.CurrentUser.Id;
             transferDate ??= DateTime.Today;
 
-            if (type != TransactionType.Receipt)
+            if (type != TransactionType.StockIn)
             {
                 foreach (var item in items)
                 {
@@ -794,33 +793,33 @@ namespace Dalnetix.Warehouse.Service
         /// <returns>calculated transaction type</returns>
         private TransactionType GetTrnType(OperationTypeDto optype, TransactionType? type = null)
         {
-            var res = TransactionType.Warehouse;
+            var res = TransactionType.ToWarehouse;
             if (OperationTypes.StockOut.Equals(optype))
             {
-                if (type is null or TransactionType.Person)
+                if (type is null or TransactionType.ToPerson)
                 {
-                    res = TransactionType.Person;
+                    res = TransactionType.ToPerson;
                 }
-                else if (OperationTypes.StockOut.Equals(optype) && type == TransactionType.Institution)
+                else if (OperationTypes.StockOut.Equals(optype) && type == TransactionType.ToInstitution)
                 {
-                    res = TransactionType.Institution;
+                    res = TransactionType.ToInstitution;
                 }
-                else if (OperationTypes.StockOut.Equals(optype) && type == TransactionType.Distributor)
+                else if (OperationTypes.StockOut.Equals(optype) && type == TransactionType.ToActivity)
                 {
-                    res = TransactionType.Distributor;
+                    res = TransactionType.ToActivity;
                 }
             }
-            else if (OperationTypes.Transfer.Equals(optype) && type == TransactionType.Warehouse)
+            else if (OperationTypes.Transfer.Equals(optype) && type == TransactionType.ToWarehouse)
             {
-                res = TransactionType.Warehouse;
+                res = TransactionType.ToWarehouse;
             }
             else if (OperationTypes.Inventory.Equals(optype) && type == TransactionType.Inventory)
             {
                 res = TransactionType.Inventory;
             }
-            else if (OperationTypes.StockIn.Equals(optype) && type == TransactionType.Receipt)
+            else if (OperationTypes.StockIn.Equals(optype) && type == TransactionType.StockIn)
             {
-                res = TransactionType.Receipt;
+                res = TransactionType.StockIn;
             }
 
             return res;
@@ -843,23 +842,23 @@ namespace Dalnetix.Warehouse.Service
                 target = targets[0];
             }
 
-            var res = TransactionType.Person;
+            var res = TransactionType.ToPerson;
             if (OperationTypes.StockOut.Equals(optype) && target is PersonSimpleDto)
             {
                 //default
-                res = TransactionType.Person;
+                res = TransactionType.ToPerson;
             }
             else if (OperationTypes.StockOut.Equals(optype) && target is InstitutionDto)
             {
-                res = TransactionType.Institution;
+                res = TransactionType.ToInstitution;
             }
             else if (OperationTypes.StockIn.Equals(optype) && target is WarehouseDto)
             {
-                res = TransactionType.Receipt;
+                res = TransactionType.StockIn;
             }
             else if (OperationTypes.Transfer.Equals(optype) && target is WarehouseDto)
             {
-                res = TransactionType.Warehouse;
+                res = TransactionType.ToWarehouse;
             }
             else if (OperationTypes.Inventory.Equals(optype) && target is WarehouseDto)
             {
@@ -878,15 +877,15 @@ namespace Dalnetix.Warehouse.Service
         {
             OperationTypeDto res;
 
-            if (type == TransactionType.Institution)
+            if (type == TransactionType.ToInstitution)
             {
                 res = OperationTypes.StockOut;
             }
-            else if (type == TransactionType.Person)
+            else if (type == TransactionType.ToPerson)
             {
                 res = OperationTypes.StockOut;
             }
-            else if (type == TransactionType.Distributor)
+            else if (type == TransactionType.ToActivity)
             {
                 res = OperationTypes.StockOut;
             }
@@ -894,7 +893,7 @@ namespace Dalnetix.Warehouse.Service
             {
                 res = OperationTypes.Inventory;
             }
-            else if (type == TransactionType.Receipt)
+            else if (type == TransactionType.StockIn)
             {
                 res = OperationTypes.StockIn;
             }
@@ -927,7 +926,7 @@ namespace Dalnetix.Warehouse.Service
             optype ??= StockOutOperationTypes.StockOut.Id;
             var res = this.ValidateTransfer(trnid, srcwhid, dstobjectid, optype, type, items, transferDate, desc, chuser);
 
-            if (res.Result == OperationResultDto.OpResult.Failed)
+            if (res.Result == OperationResultDto.OpResult.Fail)
             {
                 return res;
             }
@@ -950,13 +949,13 @@ namespace Dalnetix.Warehouse.Service
         /// <returns>the operation result</returns>
         public OperationResultDto DeleteTransfer(TransactionEntryDto dto)
         {
-            var valres = this.ValidationService!.Validate(dto, "DeleteWHTransactionEntry");
+            var valres = this.ValidationService!.Validate(dto, "DeleteWHTransactionEntry", null);
 
             if (valres.Result != ValidationResult.OK)
             {
                 return new OperationResultDto
                 {
-                    Result = OperationResultDto.OpResult.Failed,
+                    Result = OperationResultDto.OpResult.Fail,
                     ErrorMessages = valres.GetResolvedMessages()
                 };
             }
@@ -1002,11 +1001,11 @@ namespace Dalnetix.Warehouse.Service
             {
                 if (this.PersonDao!.Find(dstobjectid!.Value, false) != null)
                 {
-                    type = TransactionType.Person;
+                    type = TransactionType.ToPerson;
                 }
                 else if (this.InstitutionDao!.Find(dstobjectid!.Value, false) != null)
                 {
-                    type = TransactionType.Institution;
+                    type = TransactionType.ToInstitution;
                 }
                 else
                 {
@@ -1054,12 +1053,12 @@ namespace Dalnetix.Warehouse.Service
                 trndto.SrcWarehousId = srcwhid!.Value;
                 trndto.Operation = this.GetOpType(type.GetValueOrDefault(), optype);
 
-                if (type is TransactionType.Institution)
+                if (type is TransactionType.ToInstitution)
                 {
                     var institutions = this.InstitutionSearch!.GetInstitutionDetail(dstobjectid!.Value, null, false, false, false);
                     trndto.Targets.Add(institutions[0].Institution);
                 }
-                else if (type is TransactionType.Person)
+                else if (type is TransactionType.ToPerson)
                 {
                     var persons = this.PersonSearch!.GetContactDetail(dstobjectid!.Value, null, false, false, true, false, true, false, false);
                     trndto.Targets.Add(persons[0].Person);
@@ -1080,7 +1079,7 @@ namespace Dalnetix.Warehouse.Service
 
             foreach (var item in items)
             {
-                if (type != TransactionType.Receipt)
+                if (type != TransactionType.StockIn)
                 {
                     InventoryItemDto? p = null;
                     var op = this.GetWarehouseProductDetail(item, null, true, null);
@@ -1097,13 +1096,13 @@ namespace Dalnetix.Warehouse.Service
             trndto.Type = type.GetValueOrDefault();
             trndto.TargetId = (Guid)dstobjectid!;
 
-            var vdto = this.ValidationService!.Validate(trndto, "WHTransactionEntry");
+            var vdto = this.ValidationService!.Validate(trndto, "WHTransactionEntry", null);
 
             if (vdto.Result != ValidationResult.OK)
             {
                 return new OperationResultDto<TransactionEntryDto>
                 {
-                    Result = OperationResultDto.OpResult.Failed,
+                    Result = OperationResultDto.OpResult.Fail,
                     Data = trndto,
                     ErrorMessages = vdto.GetResolvedMessages()
                 };
@@ -1198,11 +1197,11 @@ namespace Dalnetix.Warehouse.Service
 
             if (this.PersonDao!.Find(targetid, false) != null)
             {
-                titem.Type = TransactionType.Person;
+                titem.Type = TransactionType.ToPerson;
             }
             else if (this.InstitutionDao!.Find(targetid, false) != null)
             {
-                titem.Type = TransactionType.Institution;
+                titem.Type = TransactionType.ToInstitution;
             }
 
             titem.Item = new InventoryItemDto { Id = idto.Id, Amount = idto.Amount, Product = idto.Product };
@@ -1228,7 +1227,7 @@ namespace Dalnetix.Warehouse.Service
             return new OperationResultDto<InventoryItemDto>(titem.Item)
             {
                 ErrorMessages = valres.GetResolvedMessages(),
-                Result = valres.Result == ValidationResult.Error ? OperationResultDto.OpResult.Failed : OperationResultDto.OpResult.Warning
+                Result = valres.Result == ValidationResult.Fail ? OperationResultDto.OpResult.Fail : OperationResultDto.OpResult.Warning
             };
         }
 
@@ -1310,13 +1309,13 @@ namespace Dalnetix.Warehouse.Service
         /// <returns>the next status</returns>
         private static TransactionStatus GetNextStatus(TransactionEntryDto trndto, bool accept)
         {
-            var newStatus = TransactionStatus.Submitted;
+            var newStatus = TransactionStatus.WaitingForConfirmation;
 
             if (trndto.Status == TransactionStatus.New && trndto.Operation.ImmediateProcessing)
             {
                 newStatus = TransactionStatus.Finished;
             }
-            else if ((trndto.Status == TransactionStatus.Submitted) && accept)
+            else if ((trndto.Status == TransactionStatus.WaitingForConfirmation) && accept)
             {
                 newStatus = TransactionStatus.Finished;
             }
@@ -1324,7 +1323,7 @@ namespace Dalnetix.Warehouse.Service
             {
                 newStatus = TransactionStatus.Finished;
             }
-            else if ((trndto.Status == TransactionStatus.Submitted) && !accept)
+            else if ((trndto.Status == TransactionStatus.WaitingForConfirmation) && !accept)
             {
                 newStatus = TransactionStatus.Rejected;
             }
@@ -1406,13 +1405,13 @@ namespace Dalnetix.Warehouse.Service
                 res.Add(TransactionStatus.New);
             }
 
-            if (trndto.Status == TransactionStatus.Submitted && trndto.Accepting)
+            if (trndto.Status == TransactionStatus.WaitingForConfirmation && trndto.Accepting)
             {
                 res.Add(TransactionStatus.Finished);
                 res.Add(TransactionStatus.Rejected);
             }
 
-            if (trndto.Status == TransactionStatus.Submitted && !trndto.Accepting)
+            if (trndto.Status == TransactionStatus.WaitingForConfirmation && !trndto.Accepting)
             {
                 res.Add(TransactionStatus.Rejected);
             }
@@ -1529,7 +1528,7 @@ namespace Dalnetix.Warehouse.Service
                 Mimetype = "application/octet-stream",
             };
 
-            FileManagerService!.Store(null, fileInfoDto.Filename, res.Data, fileInfoDto);
+            FileManagerService!.Store(null, fileInfoDto.Filename, (byte[])res.Data, fileInfoDto);
 
             // Create status change
             if(this.SwitchState(trnid, TransactionStatus.Finished).Result != OperationResultDto.OpResult.OK)
@@ -1537,7 +1536,7 @@ namespace Dalnetix.Warehouse.Service
                 Log.Warning($"Cannot change status of transfer with id: {trnid} to finished after signature.");
             }
 
-            return new AttachmentDto { Name = $"export_{trnid}.pdf", Data = res.Data };
+            return new AttachmentDto { Name = $"export_{trnid}.pdf", Data = (byte[])res.Data };
         }
 
         /// <summary>
@@ -1560,7 +1559,7 @@ namespace Dalnetix.Warehouse.Service
         {
             var currentuid = this.SecurityService!.CurrentUser.Id;
 
-            var accept = dto.Status == TransactionStatus.Submitted && dto.Targets != null && dto.Targets.Any(x => x.Id == wh);
+            var accept = dto.Status == TransactionStatus.WaitingForConfirmation && dto.Targets != null && dto.Targets.Any(x => x.Id == wh);
             if (OperationTypes.Transfer.Equals(dto.Operation))
             {
                 accept &= whowner == currentuid || (!this.SettingsProvider!.Settings.TransferUseConfirmRole || this.SecurityService.IsUserInRole("MobileWeb.Warehouse.Confirm"));
@@ -1605,7 +1604,7 @@ namespace Dalnetix.Warehouse.Service
             var operation = new WarehouseOperation(optype!.Id);
             var status = TransactionStatus.New;
 
-            var td = this.CalendarService!.GetDaySummary(transferDate, source.User.Id);
+            var td = this.CalendarService!.GetDaySummary(transferDate, source.User.Id, false, false);
 
             if ((transferDate < this.CalendarService.GetFirstOpenDay().Day || (td != null && td.IsClosed))
                                     && optype.ImmediateProcessing
@@ -1624,7 +1623,7 @@ namespace Dalnetix.Warehouse.Service
 
             var ti = items.Select(x => this.CreateTransactionItem(whtrn, x)).ToList();
             whtrn.Items = ti;
-            if (type != TransactionType.Receipt)
+            if (type != TransactionType.StockIn)
             {
                 this.CreatetransactionTarget(whtrn, dstobjectid!, type);
             }
@@ -1638,7 +1637,7 @@ namespace Dalnetix.Warehouse.Service
         /// <returns>the transaction</returns>
         private WarehouseTransaction GetTransferTransaction(Guid? trnid)
         {
-            return this.WarehouseTransactionDao!.SearchById(trnid, 0, 10, "CreateDate", SortDirection.Desc).CurrentData.First();
+            return this.WarehouseTransactionDao!.SearchById(trnid, 0, 10, "CreateDate", SortDirection.Descending).CurrentData.First();
         }
 
         /// <summary>
@@ -1688,15 +1687,15 @@ namespace Dalnetix.Warehouse.Service
             };
 
 
-            if (type == TransactionType.Institution)
+            if (type == TransactionType.ToInstitution)
             {
                 inst = this.InstitutionDao!.Find(dst, false);
             }
-            else if (type == TransactionType.Person)
+            else if (type == TransactionType.ToPerson)
             {
                 pers = this.PersonDao!.Find(dst, false);
             }
-            else if (type == TransactionType.Warehouse)
+            else if (type == TransactionType.ToWarehouse)
             {
                 wh = this.WarehouseDao!.Find(dst, false);
             }
@@ -1704,7 +1703,7 @@ namespace Dalnetix.Warehouse.Service
             {
                 wh = this.WarehouseDao!.Find(dst, false);
             }
-            else if (type == TransactionType.Receipt)
+            else if (type == TransactionType.StockIn)
             {
                 wh = this.WarehouseDao!.Find(dst, false);
             }
@@ -1742,7 +1741,7 @@ namespace Dalnetix.Warehouse.Service
                 SapNumber = item.SapNumber
             };
 
-            ProductBatch? batch = p.Batches.FirstOrDefault(x => x.ExpirationDate == wti.ExpirationDate && x.Batch == wti.Batch && x.Sapnumber == wti.SapNumber && x.Flag == ObjectState.Normal);
+            ProductBatch? batch = p.Batches.FirstOrDefault(x => x.ExpirationDate == wti.ExpirationDate && x.Batch == wti.Batch && x.Sapnumber == wti.SapNumber && x.Flag == ObjectState.Active);
             if (batch != null)
             {
                 wti.Productbatch = batch;
@@ -1969,7 +1968,7 @@ namespace Dalnetix.Warehouse.Service
             {
                 return new OperationResultDto<ProductImportPreviewDto>
                 {
-                    Result = OperationResultDto.OpResult.Failed,
+                    Result = OperationResultDto.OpResult.Fail,
                     Data = result,
                     ErrorMessages = [WHSR.imp_error_no_valid_rows]
                 };
@@ -1992,7 +1991,7 @@ namespace Dalnetix.Warehouse.Service
                 Log.Information("Stock-in import into warehouse {WarehouseId} rejected, {InvalidCount} of {TotalCount} selected rows are invalid", warehouseId, invalid.Count, resolutions.Count);
                 return new OperationResultDto<ProductImportPreviewDto>
                 {
-                    Result = OperationResultDto.OpResult.Failed,
+                    Result = OperationResultDto.OpResult.Fail,
                     Data = result,
                     ErrorMessages = [WHSR.imp_error_rows_invalid]
                 };
@@ -2008,7 +2007,7 @@ namespace Dalnetix.Warehouse.Service
             {
                 return new OperationResultDto<ProductImportPreviewDto>
                 {
-                    Result = OperationResultDto.OpResult.Failed,
+                    Result = OperationResultDto.OpResult.Fail,
                     Data = result,
                     ErrorMessages = [WHSR.imp_error_no_valid_rows]
                 };
@@ -2042,12 +2041,12 @@ namespace Dalnetix.Warehouse.Service
                                                srcwhid: warehouseId,
                                                dstobjectid: warehouseId,
                                                optype: OperationTypes.StockIn.Id,
-                                               type: TransactionType.Receipt,
+                                               type: TransactionType.StockIn,
                                                items: transferItems,
                                                transferDate: DateTime.Today.ToUtcDate(),
                                                state: TransactionStatus.Finished);
 
-            if (transfer.Result == OperationResultDto.OpResult.Failed)
+            if (transfer.Result == OperationResultDto.OpResult.Fail)
             {
                 Log.Warning("Stock-in import into warehouse {WarehouseId} failed: {Errors}", warehouseId, transfer.ErrorMessages);
                 throw new WarehouseException(string.Join(" ", transfer.ErrorMessages ?? []));
@@ -2219,12 +2218,12 @@ namespace Dalnetix.Warehouse.Service
         {
             var batch = res.Row.ProductBatchId is null
                             ? null
-                            : product.Batches?.FirstOrDefault(b => b.Id == res.Row.ProductBatchId.Value && b.Flag == ObjectState.Normal);
+                            : product.Batches?.FirstOrDefault(b => b.Id == res.Row.ProductBatchId.Value && b.Flag == ObjectState.Active);
 
             return batch ?? product.Batches?.FirstOrDefault(b => b.ExpirationDate == res.ExpirationDate
                                                                  && b.Batch == res.Batch
                                                                  && b.Sapnumber == res.SapNumber
-                                                                 && b.Flag == ObjectState.Normal);
+                                                                 && b.Flag == ObjectState.Active);
         }
 
         /// <summary>
@@ -2360,6 +2359,43 @@ namespace Dalnetix.Warehouse.Service
                                        || !currentPrices.TryGetValue(res.Product.Id, out var current)
                                        || current != res.Row.Price!.Value;
             }
+        }
+
+        /// <summary>
+        /// Active catalog products named by the rows, by name (one query for all rows)
+        /// </summary>
+        private IDictionary<string, Product> LoadProductsByName(IList<ProductImportRowDto> rows)
+        {
+            var names = rows.Select(r => r.ProductName?.Trim()).Where(n => !string.IsNullOrEmpty(n)).Distinct().ToList();
+            return this.ProductDao!.GetActive(false).Where(p => names.Contains(p.Name)).ToList()
+                .GroupBy(p => p.Name).ToDictionary(g => g.Key, g => g.First());
+        }
+
+        /// <summary>
+        /// Active brands named by the rows, by name (one query for all rows)
+        /// </summary>
+        private IDictionary<string, Brand> LoadBrandsByName(IList<ProductImportRowDto> rows)
+        {
+            var names = rows.Select(r => r.Brand?.Trim()).Where(n => !string.IsNullOrEmpty(n)).Distinct().ToList();
+            return this.BrandDao!.GetActive(false).Where(b => names.Contains(b.Name)).ToList()
+                .GroupBy(b => b.Name).ToDictionary(g => g.Key, g => g.First());
+        }
+
+        /// <summary>
+        /// The price of the given type in force today for each product (no Geo price), the latest valid one when several are
+        /// </summary>
+        private IDictionary<Guid, decimal> LoadPricesInForce(IList<Guid> productIds, Guid priceTypeId)
+        {
+            var today = DateTime.Today.ToUtcDate();
+            return this.ProductPriceDao!.GetActive(false)
+                .Where(p => productIds.Contains(p.Product.Id)
+                            && p.PriceType.Id == priceTypeId
+                            && p.GeoUnit == null
+                            && (p.ValidFrom == null || p.ValidFrom <= today)
+                            && (p.ValidTo == null || p.ValidTo >= today))
+                .ToList()
+                .GroupBy(p => p.Product.Id)
+                .ToDictionary(g => g.Key, g => g.OrderByDescending(p => p.ValidFrom).First().Price);
         }
 
         /// <summary>
