@@ -1,38 +1,27 @@
 using PRIVONOR.Configuration;
 using PRIVONOR.Core.Messaging;
 using Serilog;
-using Welvolor.Dalnetix.Common.EventArgs;
 using Welvolor.FilterChain;
 using Welvolor.StateMachine;
 using Dalnetix.Audit.Contract;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Business;
 using Dalnetix.Common.Dao.Contract;
-using Dalnetix.Common.Dao.Contract.Helper;
-using Dalnetix.Common.Dao.Contract.Parameters;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Dto.Helper;
 using Dalnetix.Common.Service;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.ET;
-using Dalnetix.Common.Service.Contract.Parameters;
-using Dalnetix.Common.Service.Contract.Parameters.Criteria;
-using Dalnetix.Common.Service.Contract.ServiceEvents;
 using Dalnetix.Core;
-using Dalnetix.Core.Data;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dto.Extension;
 using Dalnetix.Core.Server;
-using Dalnetix.Core.Service;
 using Dalnetix.EnumerationTables;
 using Dalnetix.ModuleSettings;
-using Dalnetix.Notification.Contract;
 using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.Product.Service.Contract;
-using Dalnetix.Product.Service.Contract.Parameters;
 using Dalnetix.Resources;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Security.Service.Contract.DTO;
@@ -42,42 +31,25 @@ using Dalnetix.StateMachine.Domain;
 using Dalnetix.TOrder.Dao.Contract;
 using Dalnetix.TOrder.Dao.Contract.Domain;
 using Dalnetix.TOrder.Export.Contract;
-using Dalnetix.TOrder.Service.Books;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.ET;
-using Dalnetix.TOrder.Service.Contract.Events;
-using Dalnetix.TOrder.Service.Contract.Parameters;
-using Dalnetix.TOrder.Service.Contract.Parameters.OrderInsert;
-using Dalnetix.TOrder.Service.Contract.ServiceEvents;
-using Dalnetix.TOrder.Service.Contract.ServiceEvents.Import;
-using Dalnetix.TOrder.Service.Contract.Types;
-using Dalnetix.TOrder.Service.Dto.CalculationMethods;
-using Dalnetix.TOrder.Service.Dto.Exceptions;
-using Dalnetix.TOrder.Service.Dto.Factories;
 using Dalnetix.TOrder.Service.Dto.Helper;
-using Dalnetix.TOrder.Service.ExportImport;
-using Dalnetix.TOrder.Service.ServiceEvents;
 using Dalnetix.TOrder.Service.Settings;
 using Dalnetix.TOrder.Service.StateMachine;
-using Dalnetix.TOrder.Service.Stocktaking;
 using Dalnetix.Templates.Dao.Contract;
-using Dalnetix.Templates.Dao.Contract.Domain;
 using Dalnetix.Templates.Service.Contract;
 using Dalnetix.Tools.Service.Contract;
 using Dalnetix.TransferOrder.Common;
 using Dalnetix.UserSettings;
 using Dalnetix.Validation.Service.Contract;
-using Dalnetix.Warehouse.Dao.Contract.Criteria;
 using Dalnetix.Warehouse.Service.Contract;
 using Dalnetix.Warehouse.Service.Contract.Dto;
 using Spring.Data;
-using Spring.Data.Support;
 using Spring.Transaction;
 using Spring.Transaction.Interceptor;
 using Type = System.Type;
 using Serilog;
-using Dalnetix.Common.Service.Services;
 
 namespace Dalnetix.TOrder.Service;
 
@@ -341,7 +313,8 @@ public partial class ManageOrderService : IManageOrderService
         //finds orders without the result 
         var excludestates = GetAvailableStates(true).Select(x => Guid.Parse(x.Key)).ToList();
 
-        var orders = ToInstanceDao.SearchWithPaging(institutionId, date, stateexcluded: excludestates);
+        var orders = ToInstanceDao.SearchWithPaging(institutionId, date, null, null, null, null, null, null, null, null, null, 0, 0, "Date", SortDirection.Descending);
+        orders = new PagedDataDto<ToInstance>(orders.CurrentData.Where(x => x.State == null || !excludestates.Contains(x.State.Id)), orders.TotalItems);
 
         // Names are trimmed before Distinct, so entries differing only in surrounding spaces
         // merge; e-mails are not trimmed and are compared as stored.
