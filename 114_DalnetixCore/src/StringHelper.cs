@@ -96,7 +96,7 @@ public static partial class StringHelper
     /// Returns one array per line; trailing lines that split to a single null column (blank lines)
     /// are dropped, but blank lines in the middle are kept.
     /// </summary>
-    public static List<string?[]> ReadFile(string srcFile, char? delimiter = null, Encoding? encoding = null, char columnDelimiter = ';')
+    public static List<string?[]> ReadFile(this string srcFile, char? delimiter = null, Encoding? encoding = null, char columnDelimiter = ';')
     {
         Log.Information("Reading file: " + srcFile);
         var lines = encoding == null

@@ -188,7 +188,7 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware
                 errorMessage = $"Invalid amount {amountStr}";
                 return null;
             }
-            var product = ZalrolinEsHelper.FindProduct(productCode, ProductIdentifierType.Activa);
+            var product = ZalrolinEsHelper.FindProduct(productCode, ProductIdentifierType.Code);
             if (product == null)
             {
                 errorMessage = $"Product {productCode} not found, {amount} pieces";

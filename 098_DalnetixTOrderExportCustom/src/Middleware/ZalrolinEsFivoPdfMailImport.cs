@@ -211,7 +211,7 @@ public partial class ZalrolinEsFivoPdfMailImport : BaseMailImport
             return null;
         }
 
-        var product = ZalrolinEsHelper.FindProduct(productCode, ProductIdentifierType.Code2);
+        var product = ZalrolinEsHelper.FindProduct(productCode, ProductIdentifierType.Code);
         if (product == null)
         {
             errorMessage = $"Product {productCode} not found, {amount} pieces";

@@ -13,6 +13,7 @@ using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Welvolor.Notification;
 using Welvolor.Notification.Dto;
+using AttachmentDto = Welvolor.Notification.Dto.AttachmentDto;
 using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.OrgStructure.Service.Contract.Dto;
 using Serilog;

@@ -238,7 +238,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES
                 {
                     itemCounter++;
                     _orderService.Calculate(item, "SummaryTOCalculation");
-                    _orderService.PerformAction(transition.Id, item, force: true);
+                    _orderService.PerformAction(transition.Id, item, true);
                     // Integer percent, e.g. after 1 of 3 orders it reports 33.
                     progress?.Report(itemCounter * 100 / totalCount);
                 }

@@ -225,7 +225,7 @@ public partial class ZalrolinEsHelper
         _userScopeFactory = userScopeFactory;
         // Loaded once per helper on the first NIF miss. After that every order from an unknown
         // pharmacy gets this same instance.
-        _unknownInstitution = new Lazy<InstitutionDto>(() => _institutionService.GetInstitutionDetail(UnknownInstitutionId).FirstOrDefault()?.Institution);
+        _unknownInstitution = new Lazy<InstitutionDto>(() => _institutionService.GetInstitutionDetail(UnknownInstitutionId, null).FirstOrDefault()?.Institution);
         _securityService = securityService;
         TransferTemplates = transferTemplates;
         _orgStructureService = orgStructureService;
@@ -345,7 +345,7 @@ public partial class ZalrolinEsHelper
         }
 
         order.TemplateId = templateId.Value;
-        order.Template = _orderService.GetTemplate(order.TemplateId, cloneable: true, includeProductMargin: false, lockActive: false);
+        order.Template = _orderService.GetTemplate(order.TemplateId, loaditems: true, loadfsm: true);
 
         return success;
     }
@@ -569,7 +569,7 @@ public partial class ZalrolinEsHelper
             }
 
             var orderInstance = new TOtemplateInstanceBO(new TOtemplateInstanceVO(order.Id));
-            orderInstance.EnsureLoaded(true);
+            orderInstance.EnsureLoaded(true, true, true);
 
             // Zero-quantity lines are dropped, so they neither count toward the fentanyl split nor
             // get saved with it.
@@ -846,7 +846,7 @@ Laboratorio Dramelix.";
             case ProductIdentifierType.Ean:
                 mapFunc = dto => dto.Ean;
                 break;
-            case ProductIdentifierType.Sukl:
+            case ProductIdentifierType.Code:
                 mapFunc = dto => dto.Sukl;
                 break;
             default:
@@ -884,7 +884,7 @@ Laboratorio Dramelix.";
                 }
             }
 
-            if (product == null && codeType == ProductIdentifierType.Sukl && code.Length == 7)
+            if (product == null && codeType == ProductIdentifierType.Code && code.Length == 7)
             {
                 // A seven-character Sukl is also tried without its last character.
                 var shortCode = code.Substring(0, 6);
@@ -1112,7 +1112,7 @@ Laboratorio Dramelix.";
             var manId = _orgStructureService.FindManagers(rep.Id).FirstOrDefault();
             // Guid.Empty means there is no manager, so the area manager's name and email stay
             // null.
-            EmployeeDto areaMan = manId != Guid.Empty ? _orgStructureService.GetEmployee(employeeId: manId) : null;
+            EmployeeDto areaMan = manId != Guid.Empty ? _orgStructureService.GetEmployee(userid: manId) : null;
 
             return new EmailNotificationModel
             {

@@ -7,6 +7,8 @@ using System.Threading.Tasks;
 using PRIVONOR.Core;
 using Welvolor.Notification;
 using Dalnetix.Common.Service.Contract;
+using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Common.Service.Contract.Dto.DF;
 using Dalnetix.Core.Dto;
 using Dalnetix.Core.StateMachine;
