@@ -45,7 +45,10 @@ namespace Welvolor.Dalnetix.AdminTool.VO
             PreGeneration = 9,
             FailedNonActual = 10,
             CancelConfirmed = 11,
-            DownloadFailed = 12
+            DownloadFailed = 12,
+            New,
+            DownloadExpired,
+            CancelError
         }
     }
 }

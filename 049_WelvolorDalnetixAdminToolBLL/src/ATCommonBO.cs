@@ -1,34 +1,24 @@
 using System;
 using System.Collections.Generic;
 using Welvolor.Dalnetix.AdminTool.RPE;
-using Welvolor.Dalnetix.AdminTool.Common;
 using Welvolor.Dalnetix.AdminTool.VO;
 using Welvolor.Dalnetix.AdminTool.VO.RoleManagement;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
 using Welvolor.Dalnetix.AdminTool.VO.UsrManager;
 using Welvolor.SalesDataProcessor.Service;
 using Welvolor.Dalnetix.AdminTool.RPE.Providers;
-using Welvolor.Dalnetix.AdminTool.RPE.Cache;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Core.ServiceLocator;
-using Dalnetix.Common.Service.Contract.Facade.FileSystem;
-using Dalnetix.Common.Domain.VObjects;
 using Dalnetix.Security.Service.Contract;
 using Welvolor.Dalnetix.AdminTool.DAL;
 using TelsaVio.Core.Objects;
 using System.Linq;
 using System.Data;
 using System.Data.Common;
-using Seltevan.SE.Common.Service.DB.DBCommand;
 using Dalnetix.TOrder.Service.Contract;
-using Dalnetix.TOrder.Service.Contract.TOrderExportService;
-using Welvolor.Dalnetix.AdminTool.Common.Utils.Security;
-using dalnetix.Core.Objects.Exceptions;
-using Dalnetix.Common.Service.Contract.Facade.Serialization.Xml;
 using TelsaVio.Core.Values;
 using System.Net.NetworkInformation;
 using TelsaVio.Data.Sql;
-using Welvolor.Communication.Messages.Messages;
 
 
 namespace Welvolor.Dalnetix.AdminTool.BLL
@@ -121,7 +111,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
             {
                 // An unknown or null section name leaves the filter at "all" instead of failing,
                 // because the parse error is swallowed.
-                welvolor.dalnetix.Core.Values.SectionType section = welvolor.dalnetix.Core.Values.SectionType.all;
+                welvolor.dalnetix.Core.Values.SectionType section = welvolor.dalnetix.Core.Values.SectionType.All;
                 try
                 {
                     section = (welvolor.dalnetix.Core.Values.SectionType)Enum.Parse(typeof(welvolor.dalnetix.Core.Values.SectionType), pSec, true);
@@ -129,7 +119,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
                 catch (Exception)
                 { }
 
-                welvolor.dalnetix.Core.Values.ActionType actionType = welvolor.dalnetix.Core.Values.ActionType.all;
+                welvolor.dalnetix.Core.Values.ActionType actionType = welvolor.dalnetix.Core.Values.ActionType.All;
                 try
                 {
                     // An empty action, or one that fails to parse, likewise falls back to "all".

@@ -6,8 +6,6 @@ using Welvolor.Dalnetix.AdminTool.VO;
 using Welvolor.Dalnetix.AdminTool.DAL;
 using Welvolor.Dalnetix.AdminTool.RPE.Providers;
 using Welvolor.Dalnetix.AdminTool.RPE;
-using Welvolor.Dalnetix.AdminTool.Common;
-using Welvolor.Dalnetix.AdminTool.Common.Utils;
 #endregion
 
 namespace Welvolor.Dalnetix.AdminTool.BLL

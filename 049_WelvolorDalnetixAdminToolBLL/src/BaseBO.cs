@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Welvolor.Dalnetix.AdminTool.RPE.Providers;
 using Welvolor.Dalnetix.AdminTool.RPE;
 using Welvolor.Dalnetix.AdminTool.VO;
-using Welvolor.Dalnetix.AdminTool.RPE.Cache;
 using System.Data.Common;
 using Welvolor.Dalnetix.AdminTool.RPE.Util;
 using Dalnetix.Core.ServiceLocator;
@@ -32,7 +31,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
                 RequestObjectEditInfo editInfo = RequestObjectContainer.GetObjectEditInfo(typeof(T), id.Value);
                 // Items inserted within the current request are marked as not yet existing in
                 // storage; every other item is marked as existing.
-                if (editInfo.ManagedInRequest && editInfo.RequestItemType == RequestChangeType.Insert)
+                if (editInfo.ManagedInRequest && editInfo.RequestItemType == RequestChangeType.New)
                     (item as BEVO).Exists = false;
                 else
                     (item as BEVO).Exists = true;
@@ -51,7 +50,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
             Guid? id = RpeUtil.GetObjectId(result);
             
             RequestObjectEditInfo editInfo = RequestObjectContainer.GetObjectEditInfo(typeof(T), id.Value);
-            if (editInfo.ManagedInRequest && editInfo.RequestItemType == RequestChangeType.Insert)
+            if (editInfo.ManagedInRequest && editInfo.RequestItemType == RequestChangeType.New)
                 (result as BEVO).Exists = false;
             else
                 (result as BEVO).Exists = true;

@@ -9,7 +9,6 @@ using Welvolor.Dalnetix.AdminTool.VO.DataCheck;
 using Welvolor.Dalnetix.AdminTool.VO.CoreData;
 using Welvolor.Dalnetix.AdminTool.RPE;
 using System.Linq;
-using Welvolor.Dalnetix.AdminTool.VO.SqlEditor;
 using Dalnetix.WinClient.DataCheck.Data;
 using Dalnetix.WinClient.DataCheck.Business;
 using welvolor.dalnetix.Core.Objects;

@@ -255,7 +255,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
                 pJob.Started = null;
                 pJob.Successful = null;
                 pJob.Generator = null;
-                pJob.JobStatus = JobStatusSL.Instance.GetItemByKey(JobStatusVO.StatusEnum.WaitsForGeneration);
+                pJob.JobStatus = JobStatusSL.Instance.GetItemByKey(JobStatusVO.StatusEnum.Waiting);
                 Save(pJob);
             }
             catch (Exception exc)
@@ -278,7 +278,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
                     SyncServerBO.DeleteClientLogically(pJob.CurrentClientId.Value, true);
                 }
 
-                pJob.JobStatus = JobStatusSL.Instance.GetItemByKey(JobStatusVO.StatusEnum.DownloadReady);
+                pJob.JobStatus = JobStatusSL.Instance.GetItemByKey(JobStatusVO.StatusEnum.Completed);
                 Save(pJob);
             }
             catch (Exception exc)
@@ -383,9 +383,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
             switch (job.JobStatus.Status)
             {
                 case JobStatusVO.StatusEnum.New:
-                case JobStatusVO.StatusEnum.WaitsForGeneration:
+                case JobStatusVO.StatusEnum.Waiting:
                 case JobStatusVO.StatusEnum.DownloadExpired:
-                case JobStatusVO.StatusEnum.GenerationError:
+                case JobStatusVO.StatusEnum.Failed:
                     return true;
             }
 
@@ -423,7 +423,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
                 // differently.
                 job.JobStatus = JobStatusSL.Instance.GetItemByKey(job.Generator != null ? 
                         Welvolor.Dalnetix.AdminTool.VO.JobStatusVO.StatusEnum.CancelError : 
-                        Welvolor.Dalnetix.AdminTool.VO.JobStatusVO.StatusEnum.CancelReady);
+                        Welvolor.Dalnetix.AdminTool.VO.JobStatusVO.StatusEnum.Cancelled);
                 Save(job);
             }
             catch (Exception exc)
@@ -451,7 +451,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
             try
             {
                 JobVO lFind = new JobVO();
-                lFind.JobStatus = JobStatusSL.Instance.GetItemByKey(JobStatusVO.StatusEnum.CancelReady);
+                lFind.JobStatus = JobStatusSL.Instance.GetItemByKey(JobStatusVO.StatusEnum.Cancelled);
                 return JobDO.Instance.FindByData(lFind);
             }
             catch (Exception exc)

@@ -44,7 +44,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
                 // For Modify the original object supplies the id and type and the cache is told it
                 // is an existing object. Every other change type uses the modified object and is
                 // treated as new.
-                if (request.RequestChangeType == RequestChangeType.Modify)
+                if (request.RequestChangeType == RequestChangeType.Update)
                 {
                     id = RpeUtil.GetObjectId(request.OriginalObject).Value;
                     type = request.OriginalObject.GetType();
@@ -230,7 +230,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
                 Guid guid;
                 Type type;
                 Boolean isNew;
-                if (req.RequestChangeType == RequestChangeType.Modify)
+                if (req.RequestChangeType == RequestChangeType.Update)
                 {
                     guid = RpeUtil.GetObjectId(req.OriginalObject).Value;
                     type = req.OriginalObject.GetType();
@@ -340,7 +340,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
                 {
                     Delete(info.ManagedRequestId.Value);
                 }
-                else if (info.RequestItemType == RequestChangeType.Modify)
+                else if (info.RequestItemType == RequestChangeType.Update)
                 {
                     // A pending Modify request is returned as it stands, without turning it into a
                     // Delete.

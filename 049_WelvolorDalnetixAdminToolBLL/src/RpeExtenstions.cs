@@ -4,7 +4,6 @@ using Welvolor.Dalnetix.AdminTool.RPE.Util;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Welvolor.Dalnetix.AdminTool.VO.SqlEditor;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL {
     /// <summary>Class of Linq extensions to support RPE Object Edit System</summary>
@@ -25,7 +24,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL {
                     var changeInfo = RequestObjectContainer.GetObjectEditInfo(typeof(T), objId.Value);
                     // Marks an object as not existing only when it is managed in a request whose
                     // change type is Drop; every other BEVO is reset to existing.
-                    if (changeInfo.ManagedInRequest && changeInfo.RequestItemType == RequestChangeType.Drop) {
+                    if (changeInfo.ManagedInRequest && changeInfo.RequestItemType == RequestChangeType.Delete) {
                         (obj as BEVO).Exists = false;
                     }
                     else {

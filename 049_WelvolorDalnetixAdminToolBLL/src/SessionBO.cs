@@ -1,4 +1,3 @@
-using Welvolor.Dalnetix.AdminTool.Common.Utils;
 using Welvolor.Dalnetix.AdminTool.DAL;
 using Welvolor.Dalnetix.AdminTool.VO;
 using System;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Welvolor.Dalnetix.AdminTool.BLL;
-using Welvolor.Dalnetix.AdminTool.Common.Utils;
 using Welvolor.Dalnetix.AdminTool.DAL;
 using Welvolor.Dalnetix.AdminTool.RPE.Providers;
 using Welvolor.Dalnetix.AdminTool.VO;

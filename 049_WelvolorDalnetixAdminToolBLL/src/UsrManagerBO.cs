@@ -9,25 +9,16 @@ using Welvolor.Dalnetix.AdminTool.BLL.Factories;
 using Welvolor.Dalnetix.AdminTool.VO;
 using Welvolor.Dalnetix.AdminTool.VO.CCManager;
 using Welvolor.Dalnetix.AdminTool.VO.GeoUnits;
-using Welvolor.Dalnetix.AdminTool.VO.GroupManager;
 using Welvolor.Dalnetix.AdminTool.VO.Institutions;
 using Welvolor.Dalnetix.AdminTool.VO.OrgStructManager;
-using Welvolor.Dalnetix.AdminTool.VO.QueryBuilder;
 using Welvolor.Dalnetix.AdminTool.VO.RoleManagement;
 using Welvolor.Dalnetix.AdminTool.VO.Tracking;
 using Welvolor.Dalnetix.AdminTool.VO.UsrManager;
 using dalnetix.Core;
-using dalnetix.Core.Objects.Finance;
 using TelsaVio.Core.Objects;
-using TelsaVio.Core.Objects.Request;
-using TelsaVio.Core.Objects.Staff;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance;
-using TelsaVio.Core.Values.Request;
-using TelsaVio.Core.Values.Staff;
-using TelsaVio.Core.Values.Tracking;
-using TelsaVio.Core.Values.WorkScheduler;
 using TelsaVio.Data.Sql;
 using Welvolor.Dalnetix.AdminTool.RPE;
 using CalendarBO = TelsaVio.Core.Objects.CalendarBO;
@@ -42,7 +33,6 @@ using DriverVO = Welvolor.Dalnetix.AdminTool.VO.Tracking.DriverVO;
 using CarVO = Welvolor.Dalnetix.AdminTool.VO.Tracking.CarVO;
 using LicenseVO = Welvolor.Dalnetix.AdminTool.VO.UsrManager.LicenseVO;
 using UserVO = TelsaVio.Core.Values.UserVO;
-using VehicleType = TelsaVio.Common.Constants.VehicleType;
 using WorkplaceVO = TelsaVio.Core.Values.WorkplaceVO;
 using Serilog;
 using Welvolor.Dalnetix.AdminTool.RPE.Data;
@@ -448,7 +438,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
 					PasswordPolicyBO.CurrentPasswordPolicy.reload(); //zoznami sa nenacitavaju, tak sa pri kazdom overovani pasu nacitaju znova kvoli multiusami
 				}
 				PasswordPolicyBO pasPolicy = PasswordPolicyBO.CurrentPasswordPolicy;
-				PasswordPolicyBO.NewPasswordVerificationResult verResult = PasswordPolicyBO.NewPasswordVerificationResult.Verified;
+				PasswordPolicyBO.NewPasswordVerificationResult verResult = PasswordPolicyBO.NewPasswordVerificationResult.OK;
 
 				if(pVerifyPassword) //na overovanie musime mat id pouzivatela
 				{
@@ -462,11 +452,11 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
 						{
 							throw new ApplicationException("Password is not complex enough!");
 						}
-					case PasswordPolicyBO.NewPasswordVerificationResult.PasswordAlreadyExists:
+					case PasswordPolicyBO.NewPasswordVerificationResult.PasswordExistsInHistory:
 						{
 							throw new ApplicationException("Password already exists in user's password history!");
 						}
-					case PasswordPolicyBO.NewPasswordVerificationResult.DictionaryWordFound:
+					case PasswordPolicyBO.NewPasswordVerificationResult.ForbiddenPassword:
 						{
 							throw new ApplicationException("Password can't be used, please choose another one!");
 						}
@@ -643,7 +633,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
 					user.OrgUnits = orgunits.Select(bou => Factories.UsrManagerFactory.CreateATBEOrgUnitVO(bou, user.PersonId.Value)).ToList();
 					
 
-					user.PersonTypeName = TelsaVio.Core.Objects.TypeBO.List(TelsaVio.Core.Values.TypeVO.TypeGroup.PERSON_TYPE, true)
+					user.PersonTypeName = TelsaVio.Core.Objects.TypeBO.List(TelsaVio.Core.Values.TypeVO.TypeGroup.Persons, true)
 						.Where(p => p.Id == user.PersonTypeId)
 						.FirstOrDefault()
 						.DisplayName;
@@ -822,7 +812,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
 			}
 
 			PasswordPolicyBO pasPolicy = PasswordPolicyBO.CurrentPasswordPolicy;
-			PasswordPolicyBO.NewPasswordVerificationResult verResult = PasswordPolicyBO.NewPasswordVerificationResult.Verified;
+			PasswordPolicyBO.NewPasswordVerificationResult verResult = PasswordPolicyBO.NewPasswordVerificationResult.OK;
 			List<PolicyCharGroupVO> errGroups = new List<PolicyCharGroupVO>();
 
 			if (verifyPassword) // na overovanie musime mat ID pouzivatela
@@ -845,12 +835,12 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
 						}
 						break;
 					}
-				case PasswordPolicyBO.NewPasswordVerificationResult.PasswordAlreadyExists:
+				case PasswordPolicyBO.NewPasswordVerificationResult.PasswordExistsInHistory:
 					{
 						errMsg = "Password already exists in user's password history!";
 						break;
 					}
-				case PasswordPolicyBO.NewPasswordVerificationResult.DictionaryWordFound:
+				case PasswordPolicyBO.NewPasswordVerificationResult.ForbiddenPassword:
 					{
 						errMsg = "Password can't be used, please choose another one!";
 						break;

@@ -36,5 +36,6 @@ namespace Dalnetix.Common.Domain
 		AccountGeounit = 3201,
 		ChangeLog = 9200,
 		ChangeLogColumn = 9205,
+		WholesalerStockMin = 5031
 	}
 }

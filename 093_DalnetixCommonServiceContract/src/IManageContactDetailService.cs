@@ -116,4 +116,5 @@ public enum ManualLocationResolveStatus : byte
     Nothing=8,
     Failed=9,
     NotFound=10,
+    ManuallyFixed
 }

@@ -17,7 +17,7 @@ public static partial class StringHelper
     /// Treats null, DBNull and empty string as one "no value", so any two of them compare equal;
     /// otherwise falls back to Equals on the new value.
     /// </summary>
-    public static bool AreSame(object? dbValue, object? newValue)
+    public static bool AreSame(this object? dbValue, object? newValue)
     {
         return (newValue == null || newValue == DBNull.Value || string.Empty.Equals(newValue)) 
                && (dbValue == DBNull.Value || dbValue == null || string.Empty.Equals(dbValue))

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 
 namespace Welvolor.Dalnetix.AdminTool.VO.Contracts
@@ -21,6 +22,29 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Contracts
 		[Synchronization]
 		public int Sorder { get; set; }
 
+		/// <summary>
+		/// The user groups the type is assigned to, with validity and edit ranges.
+		/// </summary>
+		public List<COTypeAssignmentVO> Assignments
+		{
+			get { return assignments ??= new List<COTypeAssignmentVO>(); }
+			set { assignments = value; }
+		}
+
+		private List<COTypeAssignmentVO> assignments;
+
+		public COTypeDetailVO Detail { get; set; }
+
+		/// <summary>
+		/// Set when the type has pending request changes.
+		/// </summary>
+		public bool IsRequestObject { get; set; }
+
+		/// <summary>
+		/// Names of the assigned user groups, comma separated, for display.
+		/// </summary>
+		public string UserGroupsDescription { get; set; }
+
 		public COTypeVO()
 		{
 			base.Id = Guid.NewGuid();
@@ -41,6 +65,10 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Contracts
 			cOTypeVO.Name = Name;
 			cOTypeVO.Key = Key;
 			cOTypeVO.Sorder = Sorder;
+			cOTypeVO.Assignments = new List<COTypeAssignmentVO>(Assignments);
+			cOTypeVO.Detail = Detail;
+			cOTypeVO.IsRequestObject = IsRequestObject;
+			cOTypeVO.UserGroupsDescription = UserGroupsDescription;
 			cOTypeVO.Exists = Exists;
 			return cOTypeVO;
 		}

@@ -9,5 +9,14 @@ public enum RecordStatus
 	Valid,
 	Failed,
 	Insert,
-	Update
+	Update,
+	Pending,
+	NotProcessed,
+	NotAssigned,
+	Ready,
+	Mapped,
+	Duplicate,
+	Imported,
+	DataGathered,
+	ServerOrCBEIMerge
 }

@@ -27,7 +27,9 @@ namespace Welvolor.Dalnetix.AdminTool.VO.ReportGenerator
         public enum GrpType
         {
             Personal = 0,
-            Product = 1
+            Product = 1,
+            Cost,
+            Component
         }
 
         #endregion

@@ -43,7 +43,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.TerritoryManager
         {
             None,
             UsrCfg,
-            TmCfg
+            TmCfg,
+            ALL
         }
         
         /// <summary>

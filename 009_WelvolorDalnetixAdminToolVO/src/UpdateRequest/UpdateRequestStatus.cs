@@ -12,5 +12,7 @@ public enum UpdateRequestStatus
 	Accepted,
 	SendForVerification,
 	NeedMoreInfo,
-	InfoAdded
+	InfoAdded,
+	All,
+	Completed
 }

@@ -4,7 +4,6 @@ using welvolor.dalnetix.Core.Values.Trials;
 using welvolor.dalnetix.Data.Sql;
 using Welvolor.Dalnetix.AdminTool.BLL.Factories;
 using Welvolor.Dalnetix.AdminTool.RPE;
-using Welvolor.Dalnetix.Common.Dao.Contract;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
@@ -60,7 +59,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Activity
 
                 List<ActivityTypeVO> tmp = new List<ActivityTypeVO>();
                 // Only active type records are read unless applyOnlyActiveRecords is false.
-                foreach (ActivityTypeVO vo in TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.ACTIVITY_TYPE, applyOnlyActiveRecords))
+                foreach (ActivityTypeVO vo in TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.Activities, applyOnlyActiveRecords))
                 {
                     if (pLoadDetails)
                     {

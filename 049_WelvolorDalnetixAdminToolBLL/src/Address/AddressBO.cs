@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Welvolor.Dalnetix.AdminTool.VO;
-using Welvolor.Dalnetix.AdminTool.BLL.RPE;
 using Welvolor.Dalnetix.AdminTool.DAL;
 using welvolor.dalnetix.Core.Objects;
 using Welvolor.Dalnetix.AdminTool.VO.Address;

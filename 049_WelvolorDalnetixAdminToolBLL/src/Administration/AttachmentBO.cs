@@ -5,7 +5,6 @@ using Welvolor.Dalnetix.AdminTool.VO.Administration;
 using System.Linq;
 using TelsaVio.Data.Sql;
 using Microsoft.Data.SqlClient;
-using Welvolor.Dalnetix.AdminTool.BLL.Common;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.Administration
 {

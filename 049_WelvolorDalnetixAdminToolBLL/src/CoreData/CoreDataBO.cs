@@ -30,7 +30,6 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CoreData
 
     using Serilog;
 
-    using global::AdminTool.BLL.Base;
 
     /// <summary>
     /// CoreDataBO
@@ -1007,7 +1006,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CoreData
                 case TypeGroupVO.TypeGroup.AlternativeBankAccounts:
                     return TelsaVio.Core.Values.TypeVO.TypeGroup.ALTERNATIVE_BANK_ACCOUNT;
                 case TypeGroupVO.TypeGroup.ContractTypes:
-                    return TelsaVio.Core.Values.TypeVO.TypeGroup.CONTRACT_TYPE;
+                    return TelsaVio.Core.Values.TypeVO.TypeGroup.ContractType;
                 case TypeGroupVO.TypeGroup.EducationTypes:
                     return TelsaVio.Core.Values.TypeVO.TypeGroup.EDUCATION_TYPE;
                 case TypeGroupVO.TypeGroup.Schools:
@@ -1038,8 +1037,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CoreData
                     return TelsaVio.Core.Values.TypeVO.TypeGroup.EXPENSE_TYPE;
                 case TypeGroupVO.TypeGroup.CashDesks:
                     return TelsaVio.Core.Values.TypeVO.TypeGroup.CASH_DESKS;
-                case TypeGroupVO.TypeGroup.AddressTypes:
-                    return TelsaVio.Core.Values.TypeVO.TypeGroup.ADDRESS_TYPES;
+                case TypeGroupVO.TypeGroup.AddressType:
+                    return TelsaVio.Core.Values.TypeVO.TypeGroup.Addresses;
                 case TypeGroupVO.TypeGroup.PositionTypes:
                     return TelsaVio.Core.Values.TypeVO.TypeGroup.POSITION_TYPES;
                 case TypeGroupVO.TypeGroup.IncomeType:
@@ -1152,7 +1151,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CoreData
             // is matched against the full data set.
             IEnumerable<PersonVO> allPeresons = this.ListPersons(true, true);
             DataRow currentDataRow = null;
-            if ((pCompareFlags & PersonCompare.Name) == PersonCompare.Name)
+            if ((pCompareFlags & PersonCompare.FullName) == PersonCompare.FullName)
             {
                 // The filter is lazy and reads currentDataRow, which is null here; it is only
                 // evaluated inside the row loop below after currentDataRow is set, so each row is
@@ -1163,7 +1162,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CoreData
                      && IgnoreCultureCaseInsensitiveDiacritics(person.LastName) == IgnoreCultureCaseInsensitiveDiacritics((string)currentDataRow.Cells[ACMap[this.GetPropertyName(() => person.LastName)]].CellValue));
             }
 
-            if ((pCompareFlags & PersonCompare.IdNo) == PersonCompare.IdNo)
+            if ((pCompareFlags & PersonCompare.PersonalCode) == PersonCompare.PersonalCode)
             {
                 // Identity numbers are compared exactly, with no trimming, case folding or
                 // diacritic removal, unlike the name comparison above. Combined with the name

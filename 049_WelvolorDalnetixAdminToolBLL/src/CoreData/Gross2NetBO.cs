@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using welvolor.dalnetix.Core.Infrastructure;
-using welvolor.dalnetix.Core.Infrastructure.CampaignHandling;
-using welvolor.dalnetix.Core.Infrastructure.CyclePlanHandling;
 using welvolor.dalnetix.Core.Objects;
 using Welvolor.Dalnetix.AdminTool.BLL.Factories;
 using Welvolor.Dalnetix.AdminTool.VO.CoreData;
 using Dalnetix.Core.ServiceLocator;
 using Dalnetix.GrossToNet.Contract;
-using Dalnetix.Server.VO.CyclePlan;
-using RpeExtenstions = Welvolor.Dalnetix.AdminTool.RPE.RpeExtenstions;
 using Welvolor.Dalnetix.AdminTool.VO.G2N;
 using welvolor.dalnetix.Core.Values.ModuleSettings;
 
@@ -91,7 +86,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CoreData
         {
             // Guid.Empty is passed as the scope argument together with true; the result comes
             // unchanged from CoreDataBO.
-            return CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.CyclePlanStatus, Guid.Empty, true);
+            return CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.UserCyclePlanStatus, Guid.Empty, true);
         }
     }
 }

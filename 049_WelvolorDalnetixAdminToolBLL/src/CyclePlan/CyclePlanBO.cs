@@ -72,7 +72,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CyclePlan
                          LoadDetail = true
                      },
                     new PagingInfoDto(),
-                    new SortingInfoDto("Id", SortDirection.Asc)
+                    new SortingInfoDto("Id", SortDirection.Ascending)
                 ).CurrentData.FirstOrDefault();
             }
             catch (NullReferenceException)
@@ -213,7 +213,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CyclePlan
             UserCyclePlanItemVO ret = new UserCyclePlanItemVO();
             ret.Id = dto.Id;
             // Any type other than person is mapped to Institution.
-            ret.CyclePlanType = dto.Type == global::Dalnetix.CyclePlan.Contract.Dto.PlanType.person ? TargetType.Person : TargetType.Institution;
+            ret.CyclePlanType = dto.Type == global::Dalnetix.CyclePlan.Contract.Dto.PlanType.Person ? TargetType.Person : TargetType.Institution;
             if (ret.CyclePlanType == TargetType.Person)
             {
                 TelsaVio.Core.Objects.PersonBO personBO = new TelsaVio.Core.Objects.PersonBO();

@@ -152,12 +152,12 @@ public class DataImportBO : IDataImportBO
 
                 switch (changeTypeRow.Type!.Value)
                 {
-                    case RequestChangeType.CREATE:
+                    case RequestChangeType.New:
                         dbObjectVO.Id = RpeUtil.GetObjectId(ri, t);
                         dbObjectVO.DisplayName = RpeUtil.GetPropertyValue(ri, propertyInfo);
                         dbObjects.Add(dbObjectVO);
                         break;
-                    case RequestChangeType.MODIFY:
+                    case RequestChangeType.Update:
                         dbObjectVO.Id = RpeUtil.GetObjectId(ri, t);
                         dbObjectVO.DisplayName = RpeUtil.GetPropertyValue(ri, propertyInfo);
                         foreach (DBObjectVO o in dbObjects)

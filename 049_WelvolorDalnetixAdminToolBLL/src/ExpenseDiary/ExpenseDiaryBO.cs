@@ -566,11 +566,11 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ExpenseDiary
             {
                 List<StaticTypeVO> voStatuses = new List<StaticTypeVO>();
                 DiaryVO.DiaryStatus eStatus;
-                eStatus = DiaryVO.DiaryStatus.OPEN;
+                eStatus = DiaryVO.DiaryStatus.Open;
                 // For these statuses the same text is passed as both arguments.
                 voStatuses.Add(new StaticTypeVO(eStatus.ToString(), eStatus.ToString()));
 
-                eStatus = DiaryVO.DiaryStatus.CLOSED;
+                eStatus = DiaryVO.DiaryStatus.Closed;
                 voStatuses.Add(new StaticTypeVO(eStatus.ToString(), eStatus.ToString()));
 
                 eStatus = DiaryVO.DiaryStatus.CLOSED_NO_SUCCESSOR;

@@ -3,10 +3,9 @@ using Welvolor.Dalnetix.AdminTool.VO.Common;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.Finance.ExpenseDiary;
 using TelsaVio.Core.Values;
-using Welvolor.Dalnetix.AdminTool.VO.ReferenceData;
-using TelsaVio.Core.Values.Logistics;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
 using Welvolor.Dalnetix.AdminTool.VO.RoleManagement;
+using PeriodVO = welvolor.dalnetix.Core.Values.PeriodVO;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.Factories;
 

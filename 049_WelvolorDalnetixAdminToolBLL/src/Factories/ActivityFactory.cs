@@ -1,9 +1,9 @@
-using Privonor.Messaging.Transformation;
 using Welvolor.Dalnetix.AdminTool.VO.Activities;
 using Welvolor.Dalnetix.AdminTool.VO.CoreData;
 using System.Linq;
 using System.Globalization;
 using TelsaVio.Core.Values;
+using ActivityVO = Welvolor.Dalnetix.AdminTool.VO.Activities.ActivityVO;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
 {

@@ -1,6 +1,4 @@
 using Welvolor.Dalnetix.AdminTool.VO.Contracts;
-using welvolor.dalnetix.Core.Dao;
-using welvolor.dalnetix.Core.Values.Addressing;
 using welvolor.dalnetix.Core.Values.Finance.Contract;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;

@@ -169,7 +169,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
 
                     // Person.Type is dereferenced without a check, and find must return a type for
                     // DisplayName to be read.
-                    expenseDiaryVO.PersonType = TypeDO.Instance.find(owner.Person.Type.Id,TypeVO.TypeGroup.User).DisplayName;
+                    expenseDiaryVO.PersonType = TypeDO.Instance.find(owner.Person.Type.Id,TypeVO.TypeGroup.Users).DisplayName;
 
                     OrgUnitDO.Instance.getBUbyUser(owner.Id);
                     expenseDiaryVO.OrgUnitsDisplayName = "";

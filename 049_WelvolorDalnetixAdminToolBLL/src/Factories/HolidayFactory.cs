@@ -1,4 +1,3 @@
-using Welvolor.Dalnetix.AdminTool.SQLMapDAO;
 using Welvolor.Dalnetix.AdminTool.VO;
 using TelsaVio.Core.Values;
 using System;

@@ -30,14 +30,14 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
             {
                 prn.ApplicationId = proxyObject.Application.Id;
                 prn.ApplicationName =
-                         TypeDO.Instance.find(prn.ApplicationId, TypeVO.TypeGroup.Application).DisplayName;
+                         TypeDO.Instance.find(prn.ApplicationId, TypeVO.TypeGroup.ApplicationType).DisplayName;
             }
 
             if (proxyObject.Section != null)
             {
                 prn.SectionId = proxyObject.Section.Id;
                 prn.SectionName =
-                         TypeDO.Instance.find(prn.SectionId, TypeVO.TypeGroup.Section).DisplayName;
+                         TypeDO.Instance.find(prn.SectionId, TypeVO.TypeGroup.SectionType).DisplayName;
             }
 
             prn.ClientAdministrable = proxyObject.ClientAdministrable;

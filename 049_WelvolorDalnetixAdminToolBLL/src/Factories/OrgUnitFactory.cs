@@ -3,7 +3,6 @@ using Welvolor.Dalnetix.AdminTool.VO;
 using Welvolor.Dalnetix.AdminTool.VO.OrgStructManager;
 using welvolor.dalnetix.Core.Values;
 using TelsaVio.Core.Values;
-using WinClientOrgUnitRelation = TelsaVio.Core.Values.OrgUnitRelationVO;
 using OrgUnitVO = Welvolor.Dalnetix.AdminTool.VO.OrgStructManager.OrgUnitVO;
 using OrgUnitTypeVO = Welvolor.Dalnetix.AdminTool.VO.OrgStructManager.OrgUnitTypeVO;
 using WinClientOrgUnitVO = TelsaVio.Core.Values.OrgUnitVO;

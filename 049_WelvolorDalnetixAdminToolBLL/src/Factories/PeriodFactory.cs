@@ -8,6 +8,7 @@ using PeriodVO = Welvolor.Dalnetix.AdminTool.VO.Periods.PeriodVO;
 using PeriodAssignmentVO = Welvolor.Dalnetix.AdminTool.VO.Periods.PeriodAssignmentVO;
 using TargetGroupAssignmentVO = Welvolor.Dalnetix.AdminTool.VO.Periods.TargetGroupAssignmentVO;
 using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
+using UserVO = TelsaVio.Core.Values.UserVO;
 
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.Factories

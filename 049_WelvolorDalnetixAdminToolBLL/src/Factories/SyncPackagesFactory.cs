@@ -1,4 +1,3 @@
-using welvolor.dalnetix.Core.Objects.Statistic;
 using Welvolor.Dalnetix.AdminTool.VO.SyncPackages;
 using System;
 using System.Collections.Generic;

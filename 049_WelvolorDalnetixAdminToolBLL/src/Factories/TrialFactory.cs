@@ -1,5 +1,4 @@
 using System;
-using Welvolor.Dalnetix.AdminTool.VO.BasicData;
 using Welvolor.Dalnetix.AdminTool.VO.RoleManagement;
 using Welvolor.Dalnetix.AdminTool.VO.Trials;
 using Welvolor.Dalnetix.AdminTool.VO;

@@ -2,15 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Welvolor.Dalnetix.AdminTool.VO.CoreData;
-using Welvolor.Dalnetix.AdminTool.VO.AreaManagement;
-using Welvolor.Dalnetix.AdminTool.VO.BasicData;
-using Welvolor.Dalnetix.AdminTool.VO.Accounts;
 using Welvolor.Dalnetix.AdminTool.VO.Warehouse;
-using Welvolor.Dalnetix.AdminTool.VO.ProductManagement;
 using Welvolor.Dalnetix.AdminTool.VO.UserProfiles;
 using Welvolor.Dalnetix.AdminTool.VO.RoleManagement;
 using welvolor.dalnetix.Core.Values;
-using Welvolor.Dalnetix.AdminTool.VO.Errorlog;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
 {
@@ -216,9 +211,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
         private static UPReadWrite mapBooleansToReadWrite(welvolor.dalnetix.Core.Values.UserProfileRightVO proxyObject)
         {
             if (proxyObject.Right_write)
-                return UPReadWrite.ReadWrite;
+                return UPReadWrite.Write;
             else
-                return UPReadWrite.ReadOnly;
+                return UPReadWrite.Read;
         }
 
         /// <summary>
@@ -228,11 +223,11 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
         private static UPAccessType mapBooleansToGeneralAccess(welvolor.dalnetix.Core.Values.UserProfileRightVO proxyObject)
         {
             if (proxyObject.AccessAll)
-                return UPAccessType.ALL;
+                return UPAccessType.All;
             else if (proxyObject.AccessSubOrd)
-                return UPAccessType.SubOrd;
+                return UPAccessType.Subord;
             else if (proxyObject.AccessOnlyMy)
-                return UPAccessType.OnlyMy;
+                return UPAccessType.My;
             else 
                 return UPAccessType.None;
         }

@@ -90,7 +90,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.LocalSecurity
                 List<TelsaVio.Core.Values.PolicyCharGroupVO> policyCharGroups = new List<PolicyCharGroupVO>();
                 // Defaults to Unallowed, so with no current policy the password is refused and
                 // nothing changes.
-                PasswordPolicyBO.NewPasswordVerificationResult result = PasswordPolicyBO.NewPasswordVerificationResult.Unallowed;
+                PasswordPolicyBO.NewPasswordVerificationResult result = PasswordPolicyBO.NewPasswordVerificationResult.ForbiddenPassword;
                 if (policy != null)
                 {
                     result = policy.VerifyNewPassword(userBo.Values.LoginName, pPassword, out policyCharGroups);
@@ -98,22 +98,22 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.LocalSecurity
 
                 switch (result)
                 {
-                    case PasswordPolicyBO.NewPasswordVerificationResult.Reused:
-                        return NewPasswordVerificationResult.Reused;
-                    case PasswordPolicyBO.NewPasswordVerificationResult.Success:
+                    case PasswordPolicyBO.NewPasswordVerificationResult.PasswordExistsInHistory:
+                        return NewPasswordVerificationResult.PasswordExistsInHistory;
+                    case PasswordPolicyBO.NewPasswordVerificationResult.OK:
                         // Only the Success result changes the password; it is hashed before
                         // storing and the change time is the local clock.
                         userBo.ChangePassword(UserBO.HashPassword(pPassword), DateTime.Now, changeUser,true);
                         // Only the login names are logged, never the password.
                         Log.Information("admintool user {0} changed password for {1}",
                             changeUser.LoginName, pLocalUser.Login);
-                        return NewPasswordVerificationResult.Success;
-                    case PasswordPolicyBO.NewPasswordVerificationResult.TooLow:
-                        return NewPasswordVerificationResult.TooLow;
+                        return NewPasswordVerificationResult.OK;
+                    case PasswordPolicyBO.NewPasswordVerificationResult.PasswordNotComplexEnough:
+                        return NewPasswordVerificationResult.PasswordNotComplexEnough;
                     // Any other verification result, including ones added later, maps to
                     // Unallowed.
                     default:
-                        return NewPasswordVerificationResult.Unallowed;
+                        return NewPasswordVerificationResult.ForbiddenPassword;
                 }
             }
             catch (Exception ex)

@@ -1,17 +1,9 @@
-using AdminTool.Common.ProxyHack;
-using AdminTool.DAL.ProxyHack;
 using Welvolor.Dalnetix.AdminTool.BLL.Factories;
-using Welvolor.Dalnetix.AdminTool.DAL.DynFldItem;
 using Welvolor.Dalnetix.AdminTool.RPE;
 using Welvolor.Dalnetix.AdminTool.VO;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
 using Welvolor.Dalnetix.AdminTool.VO.ProfilesEditor;
-using Welvolor.Dalnetix.AdminTool.VO.Shared.Helpers;
 using welvolor.dalnetix.Core.Values;
-using dalnetix.Common.DynamicFields;
-using Dalnetix.Core.Objects.DynFldGroup;
-using TelsaVio.Core.Dao;
-using TelsaVio.Core.Dao.Hibernate;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using NHibernate;
@@ -21,7 +13,6 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using static TelsaVio.Core.Values.DynFldItemVO;
-using AdminTool.DAL.Common;
 using Welvolor.Dalnetix.AdminTool.DAL;
 using Welvolor.Dalnetix.AdminTool.VO.UsrManager;
 

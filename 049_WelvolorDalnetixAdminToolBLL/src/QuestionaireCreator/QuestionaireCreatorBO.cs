@@ -14,6 +14,7 @@ using Welvolor.Dalnetix.AdminTool.BLL.CoreData;
 using Welvolor.Dalnetix.AdminTool.RPE;
 using TelsaVio.Data.Sql;
 using Welvolor.Dalnetix.AdminTool.BLL.ProfilesEditor;
+using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
 
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.QuestionaireCreator

@@ -5,10 +5,8 @@ using System.Collections.Generic;
 using dalnetix.Core.Objects.Budget;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.Finance;
-using TelsaVio.Core.Objects.Questionnaire;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Warehouse;
 using TelsaVio.Core.Objects.Finance;
 using TelsaVio.Core.Objects;
 using Welvolor.Dalnetix.AdminTool.VO;
@@ -17,9 +15,7 @@ using Welvolor.Dalnetix.AdminTool.VO.Common;
 using Welvolor.Dalnetix.AdminTool.VO.ReportGenerator;
 using BudgetAssignmentBO = dalnetix.Core.Objects.Budget.BudgetAssignmentBO;
 using BudgetBO = dalnetix.Core.Objects.Budget.BudgetBO;
-using BudgetPeriodBO = dalnetix.Core.Objects.Budget.BudgetPeriodBO;
 using Welvolor.Dalnetix.AdminTool.VO.ProfilesEditor;
-using Welvolor.Dalnetix.AdminTool.VO.TerritoriesMan;
 using Welvolor.Dalnetix.AdminTool.VO.CoreData;
 using welvolor.dalnetix.Core.Values.SearchConfig;
 using welvolor.dalnetix.Core.Objects.SearchConfig;
@@ -27,7 +23,6 @@ using UserBO = TelsaVio.Core.Objects.UserBO;
 using StdQuestionaireBO = TelsaVio.Core.Objects.StdQuestionaireBO;
 using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
 using CostCenterVO = TelsaVio.Core.Values.Finance.CostCenterVO;
-using BusinessException = Welvolor.Dalnetix.AdminTool.DAL.BusinessException;
 using Welvolor.Dalnetix.AdminTool.BLL.ProfilesEditor;
 using Welvolor.Dalnetix.AdminTool.BLL.Factories;
 
@@ -77,33 +72,33 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 			{
 				switch ( pReportType )
 				{
-					case ReportVO.ReportType.QUESTIONAIRES:
+					case ReportVO.ReportType.QuestionairesReport:
 						return new ArrayList( GetQuestionaires( pBUs ) );
-					case ReportVO.ReportType.USERGROUPS:
+					case ReportVO.ReportType.UserGroupReport:
 						return new ArrayList( GetUserGroups() );
-					case ReportVO.ReportType.USERDETAILS:
+					case ReportVO.ReportType.UserDetailReport:
 						return new ArrayList( GetUserDetails( pBU ) );
-					case ReportVO.ReportType.ORGUNITS:
+					case ReportVO.ReportType.OrgUnitReport:
 						// The ORGUNITS report lists users for the given date and does not use the
 						// selected org unit.
 						return new ArrayList( GetUsersForDate( pDate ) );
-					case ReportVO.ReportType.PROFILES:
+					case ReportVO.ReportType.ProfilesReport:
 						return new ArrayList( GetProfiles( pBU, pLinkBEKey ) );
-					case ReportVO.ReportType.GROUPS2BUS:
+					case ReportVO.ReportType.GroupsToBUReport:
 						return new ArrayList( GetGroupsAssigned( pBU ) );
-					case ReportVO.ReportType.QUESTIONSANSWERS:
+					case ReportVO.ReportType.QuestionAnswerReport:
 						return new ArrayList( GetQuestionsAnswers( pBUs ) );
-					case ReportVO.ReportType.LISTITEMS:
+					case ReportVO.ReportType.ListItemReport:
 						return new ArrayList( GetListItems( pBUs ) );
-					case ReportVO.ReportType.CONFIGSEARCH:
+					case ReportVO.ReportType.TerritoryManagementReport:
 						return new ArrayList( GetConfigItems( pBU ) );
-					case ReportVO.ReportType.COSTCENTERSLIST:
+					case ReportVO.ReportType.CostCentersReportList:
 						return new ArrayList( GetCostCentersForList( pBU, pID ) );
-					case ReportVO.ReportType.HPMESSAGES:
+					case ReportVO.ReportType.HPManagerReport:
 						return new ArrayList( GetHPMessages() );
-					case ReportVO.ReportType.BUDGETASSIGNMENTS:
+					case ReportVO.ReportType.BudgetReport:
 						return new ArrayList( GetBudgets( pBUs, pBudgets, pPeriods ) );
-					case ReportVO.ReportType.COSTCENTERSALL:
+					case ReportVO.ReportType.CostCentersListAll:
 						return new ArrayList( getCostCentersListAll( pOnlyActive ) );
 					default:
 						return new ArrayList();
@@ -129,9 +124,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 			{
 				switch ( pReportType )
 				{
-					case ReportVO.ReportType.COSTCENTERS:
+					case ReportVO.ReportType.CostCentersReportMap:
 						return getCostCenterColumns( pBU, pCCGrp );
-					case ReportVO.ReportType.PERSONS_GEOUNITS:
+					case ReportVO.ReportType.GeoUnitsReport:
 						return GetPersonsWithGeoUnits( pBU, pPersonTypeList );
 					default:
 						return new List<MapReportColumnVO>();
@@ -153,9 +148,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 			{
 				switch ( pReportType )
 				{
-					case ReportVO.ReportType.COSTCENTERS:
+					case ReportVO.ReportType.CostCentersReportMap:
 						return getCostCenters( pBU );
-					case ReportVO.ReportType.PERSONS_GEOUNITS:
+					case ReportVO.ReportType.GeoUnitsReport:
 						return GetGeoUnitsWithPersons( pBU, pPersonTypeList );
 					default:
 						return new List<MapReportItemVO>();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Welvolor.Dalnetix.AdminTool.BLL.Factories;
 using Welvolor.Dalnetix.AdminTool.DAL;
-using Welvolor.Dalnetix.AdminTool.DAL.MetaObject;
 using Welvolor.Dalnetix.AdminTool.VO;
 using Welvolor.Dalnetix.AdminTool.VO.ReportManagement;
 using welvolor.dalnetix.Core.Objects;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Welvolor.Dalnetix.AdminTool.VO.RoleManagement;
 using Welvolor.Dalnetix.AdminTool.BLL.Factories;
-using Welvolor.Dalnetix.AdminTool.VO.AssortmentManagement;
 using Welvolor.Dalnetix.AdminTool.VO.UsrManager;
 using TelsaVio.Core.Objects;
 using Welvolor.Dalnetix.AdminTool.RPE;

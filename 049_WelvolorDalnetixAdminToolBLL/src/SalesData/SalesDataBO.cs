@@ -1,7 +1,6 @@
 using Welvolor.Dalnetix.AdminTool.BLHelper.Interface;
 using Welvolor.Dalnetix.AdminTool.BLL.Factories;
 using Welvolor.Dalnetix.AdminTool.BLL.Periods;
-using Welvolor.Dalnetix.AdminTool.Common;
 using Welvolor.Dalnetix.AdminTool.RPE;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
 using Welvolor.Dalnetix.AdminTool.VO.CCManager;
@@ -134,7 +133,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.SalesData
 
                 if (withTypes)
                 {
-                    var prodTypes = TelsaVio.Core.Objects.TypeBO.List(TelsaVio.Core.Values.TypeVO.TypeGroup.PRODUCT_TYPE, true).ToDictionary(x => x.Id, x => x.DisplayName);
+                    var prodTypes = TelsaVio.Core.Objects.TypeBO.List(TelsaVio.Core.Values.TypeVO.TypeGroup.Products, true).ToDictionary(x => x.Id, x => x.DisplayName);
                     foreach (var product in vResultList
                         .Where(n => n.ProductTypeId != null && n.ProductTypeId != Guid.Empty))
                     {
@@ -818,7 +817,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.SalesData
                 if (withTypeNames)
                 {
                     var prodTypes = TelsaVio.Core.Objects.TypeBO
-                        .List(TelsaVio.Core.Values.TypeVO.TypeGroup.PRODUCT_TYPE, true).ToDictionary(x => x.Id, x => x.DisplayName);
+                        .List(TelsaVio.Core.Values.TypeVO.TypeGroup.Products, true).ToDictionary(x => x.Id, x => x.DisplayName);
                     foreach (var product in results
                         .Where(n => n.ProductTypeId != null && n.ProductTypeId != Guid.Empty))
                     {

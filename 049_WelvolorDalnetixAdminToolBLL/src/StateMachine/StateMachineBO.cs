@@ -131,7 +131,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.StateMachine
 
                 // States are read by group key while shifts and rights are read by group id, so
                 // both must point to the same group.
-                foreach (TypeVO cType in TypeBO.List(pStateGroup.Key))
+                foreach (TypeVO cType in TelsaVio.Core.Objects.TypeBO.List(pStateGroup.Key))
                 {
                     StateVO state = StateMachineFactory.CreateStateVO(cType);
                     // Sets the group id on each state, since it is not taken from the type.

@@ -6,7 +6,6 @@ using dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.StateMachine;
-using welvolor.dalnetix.Core.Objects.BusinessEntity;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.Tasks
 {

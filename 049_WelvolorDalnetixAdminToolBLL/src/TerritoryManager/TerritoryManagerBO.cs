@@ -34,7 +34,6 @@ using welvolor.dalnetix.Core.Values.TransferOrder;
 using Dalnetix.Core.ServiceLocator;
 using Dalnetix.EnumerationTables;
 using Dalnetix.GrossToNet.Contract;
-using Dalnetix.TOrder.Export.Custom.Compensation;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance.Contract;
@@ -176,9 +175,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
                 if (cfgKind != ATConfigVO.CfgKind.ALL && configs != null)
                 {
                     // Any other kind than these two leaves the list unfiltered.
-                    if (cfgKind == ATConfigVO.CfgKind.TERRITORIES_ONLY)
+                    if (cfgKind == ATConfigVO.CfgKind.TmCfg)
                         configs = configs.Where(cfg => cfg.IsTmConfig).ToList();
-                    else if (cfgKind == ATConfigVO.CfgKind.WINCONFIG)
+                    else if (cfgKind == ATConfigVO.CfgKind.UsrCfg)
                         configs = configs.Where(cfg => !cfg.IsTmConfig && cfg.Type == cfgType).ToList();
                 }
 
@@ -314,7 +313,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
                         null, UserProfileItemBO.ListByType(UserProfileGroupTypeVO.GroupTypeEnum.PEOPLE), false);
                     break;
 
-                case SearchConfigVO.ConfigKey.CONTRACTS:
+                case SearchConfigVO.ConfigKey.Contract:
                 case SearchConfigVO.ConfigKey.CONTRACTS_2:
                     sc = SearchConfigBO.CreateNewConfig(configKey, null, "en", null, null, null, null, null,
                         null, null, null, null, null, null, null, null, null, false);
@@ -342,7 +341,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
                         null, null, null, null, null, null, false);
                     break;
 
-                case SearchConfigVO.ConfigKey.TRANSFERORDERS:
+                case SearchConfigVO.ConfigKey.TransferOrder:
                     var toCfg = new TransferOrdersModuleSetting();
                     // The transfer order module setting has to be loaded before it is passed into
                     // the config.
@@ -353,7 +352,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
                         null, null, null, false);
                     break;
 
-                case SearchConfigVO.ConfigKey.GROSSTONET:
+                case SearchConfigVO.ConfigKey.GrossToNet:
                     // Maps each discount type key from the G2N module settings to its type object,
                     // keeping the column number as value. Duplicate type objects for different
                     // keys would make ToDictionary throw.
@@ -370,7 +369,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
                         UserProfileItemBO.ListByType(UserProfileGroupTypeVO.GroupTypeEnum.SALESGROUPS), null, null, null, false);
                     break;
 
-                case SearchConfigVO.ConfigKey.SALES_DATA:
+                case SearchConfigVO.ConfigKey.SalesData:
                     sc = SearchConfigBO.CreateNewConfig(configKey, null, "en", null, null, null, null, null,
                         null, null, null, null, null,
                         UserProfileItemBO.ListByType(UserProfileGroupTypeVO.GroupTypeEnum.SALESGROUPS), null, null, null, false);
@@ -828,13 +827,13 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
             {
                 return new List<AggregateFunctionVO>
                 {
-                    new AggregateFunctionVO(ExtendedContractItemVO.Aggregates.AVERAGE.ToString(),"Average"),
-                    new AggregateFunctionVO(ExtendedContractItemVO.Aggregates.SUM.ToString(), "Sum"),
-                    new AggregateFunctionVO(ExtendedContractItemVO.Aggregates.MAXIMUM.ToString(), "Maximum"),
-                    new AggregateFunctionVO(ExtendedContractItemVO.Aggregates.MINIMUM.ToString(), "Minimum"),
-                    new AggregateFunctionVO(ExtendedContractItemVO.Aggregates.ALL.ToString(), "Display All"),
-                    new AggregateFunctionVO(ExtendedContractItemVO.Aggregates.NEWEST.ToString(), "Newest"),
-                    new AggregateFunctionVO(ExtendedContractItemVO.Aggregates.OLDEST.ToString(), "Oldest")
+                    new AggregateFunctionVO(ExtendedContractItemVO.Aggregates.avg.ToString(),"Average"),
+                    new AggregateFunctionVO(ExtendedContractItemVO.Aggregates.sum.ToString(), "Sum"),
+                    new AggregateFunctionVO(ExtendedContractItemVO.Aggregates.max.ToString(), "Maximum"),
+                    new AggregateFunctionVO(ExtendedContractItemVO.Aggregates.min.ToString(), "Minimum"),
+                    new AggregateFunctionVO(ExtendedContractItemVO.Aggregates.concatenate.ToString(), "Display All"),
+                    new AggregateFunctionVO(ExtendedContractItemVO.Aggregates.newest.ToString(), "Newest"),
+                    new AggregateFunctionVO(ExtendedContractItemVO.Aggregates.oldest.ToString(), "Oldest")
                 };
             }
             catch (Exception e)
@@ -849,15 +848,15 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
             {
                 return new List<ATConfigItemTypeVO>
                 {
-                    new(ATConfigItemVO.ItemType.CALCULATED, "Calculated field"),
-                    new(ATConfigItemVO.ItemType.CONTRACT, "Contract field"),
-                    new(ATConfigItemVO.ItemType.X_CONTRACT, "Extended contract field"),
-                    new(ATConfigItemVO.ItemType.CONTRACT_TYPE, "Contract type field"),
-                    new(ATConfigItemVO.ItemType.CONTRACT_STATE, "Contract state field"),
-                    new(ATConfigItemVO.ItemType.EXPENSE, "Expense diary field"),
-                    new(ATConfigItemVO.ItemType.SALES_DATA, "Sales data field"),
-                    new(ATConfigItemVO.ItemType.CLIENT_INFO, "Frequency field"),
-                    new(ATConfigItemVO.ItemType.TRANSFER_ORDER, "Transfer order field")
+                    new(ATConfigItemVO.ItemType.Calculated, "Calculated field"),
+                    new(ATConfigItemVO.ItemType.Contract, "Contract field"),
+                    new(ATConfigItemVO.ItemType.ExtendedContract, "Extended contract field"),
+                    new(ATConfigItemVO.ItemType.ContractType, "Contract type field"),
+                    new(ATConfigItemVO.ItemType.ContractState, "Contract state field"),
+                    new(ATConfigItemVO.ItemType.ExpenseDiary, "Expense diary field"),
+                    new(ATConfigItemVO.ItemType.SalesData, "Sales data field"),
+                    new(ATConfigItemVO.ItemType.Frequency, "Frequency field"),
+                    new(ATConfigItemVO.ItemType.TransferOrder, "Transfer order field")
                 };
             }
             catch (Exception e)
@@ -1021,7 +1020,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
         {
             //get configs of same kind as original config where same users, groups or org units are configured
             foreach (var config in GetConfigsForList(DateTime.Now, DateTime.Now.AddYears(100), true, Guid.Empty, true,
-                cfg.IsTmConfig ? ATConfigVO.CfgKind.TERRITORIES_ONLY : ATConfigVO.CfgKind.WINCONFIG, cfg.Type))
+                cfg.IsTmConfig ? ATConfigVO.CfgKind.TmCfg : ATConfigVO.CfgKind.UsrCfg, cfg.Type))
             {
                 // The WINCONFIG filter already checks the type, but the territory-only kind does
                 // not, so this keeps only configs of exactly the same type.

@@ -18,6 +18,7 @@ using welvolor.dalnetix.Core.Values.TransferOrder;
 using welvolor.dalnetix.Data.Sql.TransferOrders;
 
 using TelsaVio.Core.Objects;
+using SalesDiscountVO = Welvolor.Dalnetix.AdminTool.VO.SalesData.SalesDiscountVO;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.TransferOrders
 {

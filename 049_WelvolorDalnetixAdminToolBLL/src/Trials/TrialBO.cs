@@ -8,14 +8,10 @@ using Welvolor.Dalnetix.AdminTool.BLL.Factories;
 using VOTransferTrial = welvolor.dalnetix.Core.Values.Trials.TrialVO;
 using VOTransferDoctorInTrial = welvolor.dalnetix.Core.Values.Trials.DoctorInTrialVO;
 using BOTransferTrial = welvolor.dalnetix.Core.Objects.Trials.TrialBO;
-using Seltevan.Security.BLL;
-using Seltevan.Communication.BLL;
-using Seltevan.Communication.Sender.BLL;
 using VOTransferGeoUnit = TelsaVio.Core.Values.GeoUnitVO;
 using VOTransferUser = TelsaVio.Core.Values.UserVO;
 using TelsaVio.Core.Values.CombinedVOs;
 using TelsaVio.Core.Objects;
-using TelsaVio.Core.Objects.CombinedBOs;
 using VOTransferTrialNotificationType = welvolor.dalnetix.Core.Values.Trials.NotificationTypeVO;
 using BOTransferTrialNotificationType = welvolor.dalnetix.Core.Objects.Trials.NotificationTypeBO;
 using TelsaVio.Core.Values;
@@ -25,11 +21,8 @@ using VOTransferTrialNominee = welvolor.dalnetix.Core.Values.Trials.TrialNominee
 using BOTransferTrialNominee = welvolor.dalnetix.Core.Objects.Trials.TrialNomineeBO;
 using Welvolor.Dalnetix.AdminTool.RPE;
 using Welvolor.Dalnetix.AdminTool.RPE.Providers;
-using Welvolor.Dalnetix.AdminTool.BLL.BackupProcesses;
-using TelsaVio.Objects;
 using VOTransferResult = welvolor.dalnetix.Core.Values.Trials.ResultVO;
 using Welvolor.Dalnetix.Server.Synchronizer.Objects;
-using Welvolor.Dalnetix.Server.Synchronizer.Objects.Backup;
 using Welvolor.Dalnetix.AdminTool.BLL.ClientNotifications;
 using Welvolor.Dalnetix.AdminTool.BLL.Notification.Channel;
 

@@ -5,7 +5,6 @@ using Welvolor.Dalnetix.AdminTool.VO.UpdateRequest;
 using Welvolor.Dalnetix.AdminTool.BLL.Factories;
 using Welvolor.Dalnetix.AdminTool.RPE;
 using TelsaVio.Core.Objects;
-using TelsaVio.Core.Dao;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
 {
@@ -81,9 +80,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
                     new UpdateRequestStatusVO(UpdateRequestStatus.Submitted, "Submitted"),
                     new UpdateRequestStatusVO(UpdateRequestStatus.Rejected, "Rejected"),
                     new UpdateRequestStatusVO(UpdateRequestStatus.Accepted, "Accepted"),
-                    new UpdateRequestStatusVO(UpdateRequestStatus.sentForVerification, "Sent For Verification"),
-                    new UpdateRequestStatusVO(UpdateRequestStatus.needMoreInfo, "Need More Info"),
-                    new UpdateRequestStatusVO(UpdateRequestStatus.infoAdded, "Info Added")
+                    new UpdateRequestStatusVO(UpdateRequestStatus.SendForVerification, "Sent For Verification"),
+                    new UpdateRequestStatusVO(UpdateRequestStatus.NeedMoreInfo, "Need More Info"),
+                    new UpdateRequestStatusVO(UpdateRequestStatus.InfoAdded, "Info Added")
                 };
             }
             catch (Exception e)
@@ -102,13 +101,13 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
                 {
 
                     new UpdateRequestActionVO(UpdateRequestAction.Other, "Other"),
-                    new UpdateRequestActionVO(UpdateRequestAction.ModifyContact, "Modify"),
-                    new UpdateRequestActionVO(UpdateRequestAction.NewContact, "New Person"),
-                    new UpdateRequestActionVO(UpdateRequestAction.NewContactHeadquarter, "New Institution"),
-                    new UpdateRequestActionVO(UpdateRequestAction.NewContactWorkplace, "New Workplace"),
-                    new UpdateRequestActionVO(UpdateRequestAction.NewTritonUser, "New User"),
+                    new UpdateRequestActionVO(UpdateRequestAction.Modify, "Modify"),
+                    new UpdateRequestActionVO(UpdateRequestAction.NewPerson, "New Person"),
+                    new UpdateRequestActionVO(UpdateRequestAction.NewInstitution, "New Institution"),
+                    new UpdateRequestActionVO(UpdateRequestAction.NewWorkplace, "New Workplace"),
+                    new UpdateRequestActionVO(UpdateRequestAction.NewUser, "New User"),
                     new UpdateRequestActionVO(UpdateRequestAction.NewCostCenter, "New Cost Center"),
-                    new UpdateRequestActionVO(UpdateRequestAction.NewContactHeadquarterNewWorkplace, "New Person, New Institution"),
+                    new UpdateRequestActionVO(UpdateRequestAction.NewPersonNewInstitution, "New Person, New Institution"),
                     new UpdateRequestActionVO(UpdateRequestAction.DeleteInstitution, "Delete Institution"),
                     new UpdateRequestActionVO(UpdateRequestAction.DeletePerson, "Delete Person"),
                     new UpdateRequestActionVO(UpdateRequestAction.ModifyInstitutionParametres, "Modify Institution Parametres"),
@@ -116,8 +115,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
                     new UpdateRequestActionVO(UpdateRequestAction.ModifyPersonAddWorkplace, "Modify Person - Add Workplace"),
                     new UpdateRequestActionVO(UpdateRequestAction.ModifyPersonParametres, "Modify Person Parametres"),
                     new UpdateRequestActionVO(UpdateRequestAction.NewInstitutionUnit, "New Institution Unit"),
-                    new UpdateRequestActionVO(UpdateRequestAction.ReportHQDuplicity, "Report Institution Duplicity"),
-                    new UpdateRequestActionVO(UpdateRequestAction.ReportCPDuplicity, "Report Person Duplicity"),
+                    new UpdateRequestActionVO(UpdateRequestAction.ReportDuplicityInstitution, "Report Institution Duplicity"),
+                    new UpdateRequestActionVO(UpdateRequestAction.ReportDuplicityPerson, "Report Person Duplicity"),
                     new UpdateRequestActionVO(UpdateRequestAction.ReportMissingSales, "Report Missing Sales")
                 };
             }
@@ -135,7 +134,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
                 return new List<UpdateRequestProviderVO>()
                 {
                     new UpdateRequestProviderVO(Provider.Triton, "Triton"),
-                    new UpdateRequestProviderVO(Provider.TritonLink, "Triton CSV pipe separated"),
+                    new UpdateRequestProviderVO(Provider.TritonCSV, "Triton CSV pipe separated"),
                     new UpdateRequestProviderVO(Provider.Partner, "Partner"),
                     new UpdateRequestProviderVO(Provider.DalderioPL, "DalderioPL")
                 };

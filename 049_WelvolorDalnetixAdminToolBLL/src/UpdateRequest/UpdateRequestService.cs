@@ -21,8 +21,6 @@ using Welvolor.Dalnetix.AdminTool.RPE.Providers;
 using Welvolor.SalesDataProcessor.Service;
 using PRIVONOR.Core.Messaging;
 using dalnetix.Core.Values;
-using TelsaVio.Core.Values.TransferOrders;
-using TelsaVio.Core.Values.Trials;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,15 +28,13 @@ using Dalnetix.CyclePlan.Contract;
 using Welvolor.Dalnetix.AdminTool.VO.UpdateRequest;
 using Newtonsoft.Json;
 using Serilog;
-using TelsaVio.Data.Sql.Dictionary;
-using dalnetix.Core.Values.TransferOrders;
 using Dalnetix.Core;
-using dalnetix.Server.Synchronizer.Objects;
-using Dalnetix.CyclePlan.Contract.CycleProcess.TOEOPModels;
-using Dalnetix.TOrder.Export.Custom.Hr;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
 {
+    using Institution = Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService.Institution;
+    using Address = Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService.Address;
+
     public static class UpdateRequestService
     {
         public const int MaxResults = 50;
@@ -730,12 +726,12 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
                         Guid val;
                         if (Guid.TryParse(col.CurrentValue, out val))
                         {
-                            col.CurrentValue = TypeDO.Instance.find(val, TypeVO.TypeGroup.Inst).DisplayName;
+                            col.CurrentValue = TypeDO.Instance.find(val, TypeVO.TypeGroup.Institutions).DisplayName;
                         }
 
                         if (Guid.TryParse(col.OriginalValue, out val))
                         {
-                            col.OriginalValue = TypeDO.Instance.find(val, TypeVO.TypeGroup.Inst).DisplayName;
+                            col.OriginalValue = TypeDO.Instance.find(val, TypeVO.TypeGroup.Institutions).DisplayName;
                         }
                     }
                 }
@@ -750,12 +746,12 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
                         Guid val;
                         if (Guid.TryParse(col.CurrentValue, out val))
                         {
-                            col.CurrentValue = TypeDO.Instance.find(val, TypeVO.TypeGroup.Pers).DisplayName;
+                            col.CurrentValue = TypeDO.Instance.find(val, TypeVO.TypeGroup.Persons).DisplayName;
                         }
 
                         if (Guid.TryParse(col.OriginalValue, out val))
                         {
-                            col.OriginalValue = TypeDO.Instance.find(val, TypeVO.TypeGroup.Pers).DisplayName;
+                            col.OriginalValue = TypeDO.Instance.find(val, TypeVO.TypeGroup.Persons).DisplayName;
                         }
                     }
                 }

@@ -16,7 +16,6 @@ using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.ModuleSettings;
 using welvolor.dalnetix.Data.Sql;
-using dalnetix.Validation;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Bus;
@@ -30,6 +29,12 @@ using TelsaVio.Core.Values.SearchObjects;
 using TelsaVio.Data.Sql;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest;
+
+using Institution = Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService.Institution;
+using Address = Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService.Address;
+using InstitutionVO = TelsaVio.Core.Values.InstitutionVO;
+using AddressVO = TelsaVio.Core.Values.AddressVO;
+using WorkplaceVO = TelsaVio.Core.Values.WorkplaceVO;
 
 public static class UpdateRequestServiceConverters
 {
@@ -335,7 +340,7 @@ public static class UpdateRequestServiceConverters
             OwnerId = search.OwnerId,
             UseServerDate = true,
             Status = search.UnprocessedOnly
-                ? UpdateRequestVO.UpdateRequestStatus.UREStatusCreated
+                ? UpdateRequestVO.UpdateRequestStatus.New
                 : UpdateRequestVO.UpdateRequestStatus.UREStatusAll
         };
         return vo;
@@ -629,7 +634,7 @@ public static class UpdateRequestServiceConverters
                     updateRequestVO,
                     to,
                     success == false,
-                    RuntimeConfig.ApplicationRunMode == ApplicationRunModes.Live,
+                    RuntimeConfig.ApplicationRunMode == ApplicationRunModes.Release,
                     urModuleSetting.Value,
                     note
                 );
@@ -905,7 +910,7 @@ public static class UpdateRequestServiceConverters
             if (address.HasChanged(vo))
             {
                 // we have changed address, which will be interpreted as a need to re-geocode the address
-                vo.ManualLocationResolveStatus = ManualLocationResolveStatus.Unresolved;
+                vo.ManualLocationResolveStatus = ManualLocationResolveStatus.NeedsToBeResolvedManually;
             }
         }
 
@@ -947,10 +952,10 @@ public static class UpdateRequestServiceConverters
             notification.TemplateProcessor = tp;
 
 
-            notificationEvent.To = EmailExt.ToEmail(to ?? (RuntimeConfig.ApplicationRunMode == ApplicationRunModes.Live ? urMS.UREmailAddressesWhenChangingIBANorNIF_Live : urMS.UREmailAddressesWhenChangingIBANorNIF_Test));
+            notificationEvent.To = EmailExt.ToEmail(to ?? (RuntimeConfig.ApplicationRunMode == ApplicationRunModes.Release ? urMS.UREmailAddressesWhenChangingIBANorNIF_Live : urMS.UREmailAddressesWhenChangingIBANorNIF_Test));
             // Owner and rep-manager addresses are added only in live mode, and only when the
             // settings allow it.
-            if (RuntimeConfig.ApplicationRunMode == ApplicationRunModes.Live)
+            if (RuntimeConfig.ApplicationRunMode == ApplicationRunModes.Release)
             {
                 // For test environment lets be more reserved...
                 if (urMS.URSendEmailToOwner)

@@ -1,7 +1,6 @@
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 using welvolor.dalnetix.Core.Values.ModuleSettings;
-using welvolor.dalnetix.Core.Values.StaticLists;
 using welvolor.dalnetix.Core.Values.TransferOrders;
 using Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService;
 using TelsaVio.Core.Objects;
@@ -18,6 +17,9 @@ using System.Xml.Linq;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
 {
+    using Institution = Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService.Institution;
+    using Address = Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService.Address;
+
     public static partial class UpdateRequestServiceParser
     {
         private static readonly ILogger Log = Serilog.Log.ForContext(typeof(UpdateRequestServiceParser));
@@ -305,13 +307,13 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
         {
             switch (request.Action)
             {
-                case UpdateRequestVO.UpdateRequestAction.CREATE_NEW_INSTITUTION:
+                case UpdateRequestVO.UpdateRequestAction.NewInstitution:
                 case UpdateRequestVO.UpdateRequestAction.ADD_DUPLICIT_INSTITUTION:
                 case UpdateRequestVO.UpdateRequestAction.UPDATE_DUPLICIT_INSTITUTION:
                 case UpdateRequestVO.UpdateRequestAction.MERGE_DUPLICIT_INSTITUTION:
                     return ParseInstitutionRequest(request);
 
-                case UpdateRequestVO.UpdateRequestAction.CREATE_NEW_PERSON:
+                case UpdateRequestVO.UpdateRequestAction.NewPerson:
                 case UpdateRequestVO.UpdateRequestAction.UPDATE_INSTITUTION_TO_INDIVIDUAL:
                 case UpdateRequestVO.UpdateRequestAction.UPDATE_INSTITUTION_TO_INSTITUTION:
                 case UpdateRequestVO.UpdateRequestAction.UPDATE_INSTITUTION_TO_MIXED:
@@ -323,10 +325,10 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
                 case UpdateRequestVO.UpdateRequestAction.DEACTIVATE_PERSON:
                     return ParsePersonRequest(request);
 
-                case UpdateRequestVO.UpdateRequestAction.MISSING_SALES_UPDATE_REQUEST:
+                case UpdateRequestVO.UpdateRequestAction.ReportMissingSales:
                     return ParseMissingSalesRequest(request);
-                case UpdateRequestVO.UpdateRequestAction.CREATE_NEW_INSTITUTION_UNIT:
-                case UpdateRequestVO.UpdateRequestAction.UPDATE_INSTITUTION_UNIT:
+                case UpdateRequestVO.UpdateRequestAction.NewInstitutionUnit:
+                case UpdateRequestVO.UpdateRequestAction.ModifyInstitutionUnit:
                     return ParseInstitutionUnitRequest(request);
 
                 default:
@@ -423,7 +425,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
                         req.UpdatedInstitution = req.CurrentInstitution;
                         break;
                     }
-                case VO.UpdateRequest.UpdateRequestAction.CREATE_NEW_INSTITUTION:
+                case VO.UpdateRequest.UpdateRequestAction.NewInstitution:
                     {
                         // A new institution has nothing to compare against. Originals are cleared
                         // and fresh ids are issued, so the updated institution and its address
@@ -590,7 +592,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
             request.UpdatedUnit = LoadRequestInstitutionUnit(doc.Element("updated"));
 
             // A new unit gets fresh ids and has no original to compare against.
-            if (request.Action == VO.UpdateRequest.UpdateRequestAction.CREATE_NEW_INSTITUTION_UNIT)
+            if (request.Action == VO.UpdateRequest.UpdateRequestAction.NewInstitutionUnit)
             {
                 request.OriginalUnit = new InstitutionUnit();
                 request.UpdatedUnit.Id = Guid.NewGuid();

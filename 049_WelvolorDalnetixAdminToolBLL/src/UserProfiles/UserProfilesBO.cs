@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Welvolor.Dalnetix.AdminTool.BLL.Factories;
 using welvolor.dalnetix.Core.Objects;
-using dalnetix.Core.Values.TransferOrders;
 using Welvolor.Dalnetix.AdminTool.VO.UserProfiles;
 using welvolor.dalnetix.Core.Values;
 
@@ -13,11 +12,6 @@ using Welvolor.Dalnetix.AdminTool.VO.Tracking;
 using Welvolor.Dalnetix.AdminTool.VO.Common;
 using Welvolor.Dalnetix.AdminTool.VO.Activities;
 using Welvolor.Dalnetix.AdminTool.VO.CoreData;
-using PRIVONOR.Messaging.TransferOrders;
-using welvolor.dalnetix.Core.Objects.TransferOrder.Events;
-using Dalnetix.TOrder.Custom;
-using Seltevan.Bos;
-using Seltevan.Domain;
 using System.Linq;
 using System.Text.RegularExpressions;
 

@@ -1,6 +1,7 @@
 namespace Welvolor.Dalnetix.AdminTool.RPE.Data
 {
-    public enum ExecutionType { Application = 0, Validation = 1 }
+    public enum ExecutionType { Application = 0, Validation = 1,
+ ExecuteScript }
     public enum ExecutionResult { Ok = 0, Warning = 1, Error = 2 }
 
     /// <summary>

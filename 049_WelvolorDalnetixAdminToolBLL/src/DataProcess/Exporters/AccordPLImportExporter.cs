@@ -1,7 +1,6 @@
 using System.Data.SqlTypes;
 using System.Reflection;
 using System.Text;
-using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Importers;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Accord;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Fendenix;
 using System.Xml;

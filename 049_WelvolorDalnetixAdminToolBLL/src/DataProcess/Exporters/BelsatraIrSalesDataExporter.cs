@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using Welvolor.Dalnetix.AdminTool.DAL;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
-using Welvolor.Dalnetix.Common.Helpers;
 using TelsaVio.Data.Sql;
 using Welvolor.Dalnetix.Common;
-using Welvolor.Dalnetix.AdminTool.DAL.Sql;
 using Welvolor.Dalnetix.AdminTool.VO;
 using Serilog;
 using System.Data;
 using Microsoft.Data.SqlClient;
-using Welvolor.Dalnetix.AdminTool.DAL.Sql.DataProcess;
 using System.Xml.Linq;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Belsatra;
 

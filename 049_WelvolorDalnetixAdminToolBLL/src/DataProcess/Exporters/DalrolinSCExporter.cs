@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using Welvolor.Dalnetix.AdminTool.DAL;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
-using Welvolor.Dalnetix.Common.Helpers;
 using TelsaVio.Data.Sql;
 using Welvolor.Dalnetix.Common;
-using Welvolor.Dalnetix.AdminTool.DAL.Sql;
 using Welvolor.Dalnetix.AdminTool.VO;
 using Serilog;
 using Dalnetix.Core.Dao.Hibernate;
-using Dalnetix.Server.VO;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Exporters
 {

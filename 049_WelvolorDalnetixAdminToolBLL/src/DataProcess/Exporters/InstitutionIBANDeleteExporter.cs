@@ -1,6 +1,4 @@
-using Welvolor.Dalnetix.Common.Extensions;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers;
-using Welvolor.Dalnetix.AdminTool.BLL.Extensions;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
 using TelsaVio.Data.Sql;
 using System.Data;

@@ -1,14 +1,11 @@
 using System.Collections.Generic;
 using Welvolor.Dalnetix.AdminTool.DAL;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
-using Welvolor.Dalnetix.Common.Helpers;
 using TelsaVio.Data.Sql;
 using Welvolor.Dalnetix.Common;
-using Welvolor.Dalnetix.AdminTool.DAL.Sql;
 using Welvolor.Dalnetix.AdminTool.VO;
 using Serilog;
 using Microsoft.Data.SqlClient;
-using Welvolor.Dalnetix.AdminTool.DAL.Sql.DataProcess;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Exporters
 {

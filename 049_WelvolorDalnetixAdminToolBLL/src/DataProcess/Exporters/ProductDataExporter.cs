@@ -1,11 +1,9 @@
-using AdminTool.BLL;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
 using Microsoft.Data.SqlClient;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Fendenix;
-using Welvolor.Dalnetix.AdminTool.DAL.DataProcess;
 using TelsaVio.Data.Sql;
 using System.Xml.Serialization;
 using Serilog;

@@ -1,5 +1,4 @@
 using System.Text;
-using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Importers;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Fendenix;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Talvetix;

@@ -1,4 +1,3 @@
-using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Importers;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Talvetix;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
 using System.Data;

@@ -3,7 +3,6 @@ using System.Data;
 using System.Runtime.CompilerServices;
 
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
-using Dalnetix.EnumerationTables.I18N;
 using TelsaVio.Data.Sql;
 using Serilog;
 using Syncfusion.XlsIO;

@@ -311,16 +311,16 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers
                 return;
             }
 
-            var typeGroups = TypeBO.ListGroups();
+            var typeGroups = TelsaVio.Core.Objects.TypeBO.ListGroups();
             _atc4groupId = typeGroups.First(g => g.Key == "ATC4").Id;
             _atc5groupId = typeGroups.First(g => g.Key == "ATC5").Id;
             _productGroupId = typeGroups.First(g => g.Key == "IMS_PRODUCT").Id;
             //molecules
             _molecules = BaseBO<MoleculeVO, MoleculeDO>.List().ToDictionary(m => m.Name, m => m.Id);
 
-            _atc4s = TypeBO.List("ATC4").ToDictionary(t => t.TypeName, t => t.Id);
-            _atc5s = TypeBO.List("ATC5").ToDictionary(t => t.TypeName, t => t.Id);
-            _products = TypeBO.List("IMS_PRODUCT").ToDictionary(t => t.TypeName, t => t.Id);
+            _atc4s = TelsaVio.Core.Objects.TypeBO.List("ATC4").ToDictionary(t => t.TypeName, t => t.Id);
+            _atc5s = TelsaVio.Core.Objects.TypeBO.List("ATC5").ToDictionary(t => t.TypeName, t => t.Id);
+            _products = TelsaVio.Core.Objects.TypeBO.List("IMS_PRODUCT").ToDictionary(t => t.TypeName, t => t.Id);
 
             _manufacturers = ManufacturerDO.Instance.List().ToDictionary(m => m.Name, m => m.Id);
 

@@ -121,7 +121,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers
 
         public class ColumnConfig<T1>
         {
-            public ColumnConfig(string columnName, Action<T1, object, ColumnConfig<T1>> propertySetter, bool mandatory, bool required, bool emptyToNull, bool uniqueValuesOnly = false, Func<object, bool> valueChecker = null)
+            public ColumnConfig(string columnName, Action<T1, object, ColumnConfig<T1>> propertySetter, bool mandatory = false, bool required = false, bool emptyToNull = false, bool uniqueValuesOnly = false, Func<object, bool> valueChecker = null)
             {
                 this.ColumnName = columnName;
                 this.EmptyToNull = emptyToNull;

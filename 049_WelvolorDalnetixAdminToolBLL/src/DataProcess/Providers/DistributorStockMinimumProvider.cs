@@ -8,6 +8,7 @@ using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
 using Welvolor.Dalnetix.AdminTool.VO.DistributorStock;
 using Welvolor.SalesDataProcessor.Providers.Utils;
 using Dalnetix.Core;
+using BeTypes = Dalnetix.Common.Domain.BeTypes;
 using Dalnetix.TOrder.Service.Contract;
 using TelsaVio.Core.Objects;
 using welvolor.dalnetix.Core.Objects;
@@ -131,7 +132,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers
                     entity.AddUser = existingEntity.CreatedUser;
                 }
 
-                yield return new RecordObject(entity, existingEntity == null ? RecordType.New : RecordType.Updated);
+                yield return new RecordObject(entity, existingEntity == null ? RecordType.Create : RecordType.Update);
             }
         }
 
@@ -149,9 +150,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers
             // New records carry the default Guid in both DalnetixId and ExternalId.
             exportRecord.DalnetixId = exportRecord.Object.Id;
             exportRecord.ExternalId = exportRecord.Object.Id.ToString();
-            exportRecord.Status = entity.Record == RecordType.New ? RecordStatus.New : RecordStatus.Updated;
+            exportRecord.Status = entity.Record == RecordType.Create ? RecordStatus.Insert : RecordStatus.Update;
 
-            if (entity.Record == RecordType.New)
+            if (entity.Record == RecordType.Create)
             {
                 exportRecord.Object.AddUser = "Distributor Stock Minimum Provider Import";
                 exportRecord.Object.AddDate = DateTime.Now;

@@ -179,7 +179,7 @@ public class GenericExcelProcessor : BaseFileInputProvider
         {
             BeType = BussinessEntity.DynProfile,
             Data = xDoc,
-            Status = RecordStatus.New,
+            Status = RecordStatus.Insert,
             DalnetixId = Guid.Empty,
             ProcessFileId = this.LocalFileId,
             ExternalId = Guid.Empty.ToString(),

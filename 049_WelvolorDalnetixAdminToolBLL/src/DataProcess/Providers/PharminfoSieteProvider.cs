@@ -77,7 +77,7 @@ public class PharminfoSieteProvider : BaseFileInputProvider
             DalnetixId = itemValue.Id,
             BeType = BussinessEntity.InsDynFldItemValue,
             ProcessFileId = LocalFileId,
-            Status = itemValue.IsNew ? RecordStatus.New : RecordStatus.Update,
+            Status = itemValue.IsNew ? RecordStatus.Insert : RecordStatus.Update,
         };
     }
 

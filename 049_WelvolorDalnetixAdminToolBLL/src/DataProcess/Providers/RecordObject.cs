@@ -19,7 +19,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers
 
             this.Object = obj;
             this.Record = record;
-            this.Status = RecordStatus.New;
+            this.Status = RecordStatus.Insert;
         }
 
         public RecordObject(object obj, RecordType record, RecordStatus status, string message)

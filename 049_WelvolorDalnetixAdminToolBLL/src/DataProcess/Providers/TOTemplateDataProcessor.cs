@@ -1,3 +1,4 @@
+using TelsaVio.Core.Values.StructureRelationship;
 using System.Linq;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
 using Welvolor.SalesDataProcessor.Providers.Utils;
@@ -6,7 +7,6 @@ using TelsaVio.Core.Objects.Finance;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance;
 using welvolor.dalnetix.Core.Objects.TransferOrders;
-using TelsaVio.Core.Values.StructureRelationship;
 using System.Xml.Linq;
 using System;
 using System.Data;

@@ -1,8 +1,6 @@
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Shared;
-using Welvolor.Dalnetix.AdminTool.BLL.Providers.BasketGenerator;
 using Welvolor.Dalnetix.AdminTool.DAL;
 using Welvolor.SalesDataProcessor.Providers.Utils;
-using Welvolor.SalesDataProcessor.Providers.VOs;
 using Syncfusion.XlsIO;
 using System.Data;
 using System.Text.RegularExpressions;
@@ -117,9 +115,9 @@ public class AccordPLImportProcessor : ColumnConfigInputProvider<AccordPLImportR
         var doc = XDocument.Parse(xmlString);
 
         return new Welvolor.Dalnetix.AdminTool.VO.DataProcess.ExportRecord() {
-            BeType = BT.BusinessEntityTypes.ID.AccordParticipant,
+            BeType = BEType.Person,
             Data = doc,
-            Status = Welvolor.Dalnetix.AdminTool.VO.DataProcess.RecordStatus.New,
+            Status = Welvolor.Dalnetix.AdminTool.VO.DataProcess.RecordStatus.Insert,
             DalnetixId = Guid.Empty,
             ProcessFileId = LocalFileId,
             ExternalId = Guid.Empty.ToString()

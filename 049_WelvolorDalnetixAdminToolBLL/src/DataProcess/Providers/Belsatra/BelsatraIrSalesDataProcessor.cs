@@ -1,9 +1,8 @@
+using welvolor.salesDataProcessor.providers.Message;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
-using Welvolor.SalesDataProcessor.Providers.IO;
 using Welvolor.SalesDataProcessor.Providers.Utils;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
-using welvolor.salesDataProcessor.providers.Message;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.Finance;
 using TelsaVio.Core.Values;
@@ -75,7 +74,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Belsatra
                 .Where(x => !string.IsNullOrEmpty(x.Address?.Zip?.Trim().Trim('-')));
             Institutions = institutions.ToLookup(k => k.Address.Zip, v => (InstitutionVO)v);
 
-            SalesPlanTypes = TypeBO.List(TypeVO.TypeGroup.SP_TYPE)
+            SalesPlanTypes = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.SalesPlanType)
                 .ToDictionary(k => k.DisplayName, v => v);
         }
 
@@ -176,7 +175,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Belsatra
             {
                 BeType = BeType.BE_NAOSIMPORT_SP,
                 Data = document,
-                Status = RecordStatus.NEW,
+                Status = RecordStatus.Insert,
                 DalnetixId = sp.Id,
                 ProcessFileId = LocalFileId,
                 ExternalId = sp.Id.ToString()

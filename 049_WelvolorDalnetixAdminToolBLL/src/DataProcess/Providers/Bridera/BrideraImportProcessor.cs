@@ -1,8 +1,6 @@
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Shared;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
-using Welvolor.SalesDataProcessor.Providers.IO;
 using Welvolor.SalesDataProcessor.Providers.Utils;
-using welvolor.salesDataProcessor.providers.Message;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -40,14 +38,14 @@ public class BrideraImportProcessor : ColumnConfigInputProvider<BrideraImportRow
     /// </summary>
     private List<ColumnConfig<BrideraImportRow>> _columns = new List<ColumnConfig<BrideraImportRow>>()
     {
-        new ColumnConfig<BrideraImportRow>(colFirst_Name, (BrideraImportRow pr, object val, ColumnConfig<BrideraImportRow> cc ) => pr.First_Name = getValueSave(val, cc), isNotNull: true),
+        new ColumnConfig<BrideraImportRow>(colFirst_Name, (BrideraImportRow pr, object val, ColumnConfig<BrideraImportRow> cc ) => pr.First_Name = getValueSave(val, cc), mandatory: true, required: true),
         new ColumnConfig<BrideraImportRow>(colLast_name, (BrideraImportRow pr, object val, ColumnConfig<BrideraImportRow> cc ) => pr.Last_name = getValueSave(val, cc)),
-        new ColumnConfig<BrideraImportRow>(colLicense_Nr, (BrideraImportRow pr, object val, ColumnConfig<BrideraImportRow> cc ) => pr.License_Nr = getValueSave(val, cc), isNotNull:true),
+        new ColumnConfig<BrideraImportRow>(colLicense_Nr, (BrideraImportRow pr, object val, ColumnConfig<BrideraImportRow> cc ) => pr.License_Nr = getValueSave(val, cc), mandatory: true, required: true),
         new ColumnConfig<BrideraImportRow>(colSpecialty, (BrideraImportRow pr, object val, ColumnConfig<BrideraImportRow> cc ) => pr.Specialty = getValueSave(val, cc)),
         new ColumnConfig<BrideraImportRow>(colWorkplace, (BrideraImportRow pr, object val, ColumnConfig<BrideraImportRow> cc) => pr.Workplace = getValueSave(val, cc)),
         new ColumnConfig<BrideraImportRow>(colStreet, (BrideraImportRow pr, object val, ColumnConfig<BrideraImportRow> cc ) => pr.Street = getValueSave(val, cc)),
         new ColumnConfig<BrideraImportRow>(colPostcode , (BrideraImportRow pr, object val, ColumnConfig<BrideraImportRow> cc ) => pr.Postcode = getValueSave(val, cc)),
-        new ColumnConfig<BrideraImportRow>(colTown, (BrideraImportRow pr, object val, ColumnConfig<BrideraImportRow> cc ) => pr.Town = getValueSave(val, cc), isNotNull: true),
+        new ColumnConfig<BrideraImportRow>(colTown, (BrideraImportRow pr, object val, ColumnConfig<BrideraImportRow> cc ) => pr.Town = getValueSave(val, cc), mandatory: true, required: true),
         new ColumnConfig<BrideraImportRow>(colSubcluster, (BrideraImportRow pr, object val, ColumnConfig<BrideraImportRow> cc ) => pr.Subcluster = getValueSave(val, cc)),
         new ColumnConfig<BrideraImportRow>(colCluster, (BrideraImportRow pr, object val, ColumnConfig<BrideraImportRow> cc ) => pr.Cluster = getValueSave(val, cc)),
         new ColumnConfig<BrideraImportRow>(colRegion, (BrideraImportRow pr, object val, ColumnConfig<BrideraImportRow> cc ) => pr.Region = getValueSave(val, cc)),
@@ -132,7 +130,7 @@ public class BrideraImportProcessor : ColumnConfigInputProvider<BrideraImportRow
         {
             BeType = welvolor.salesDataProcessor.providers.Message.BeType.BE_IMPORTHCP,
             Data = document,
-            Status = RecordStatus.NEW,
+            Status = RecordStatus.Insert,
             DalnetixId = Guid.Empty,
             ProcessFileId = LocalFileId,
             ExternalId = rec.ExternalID.ToString()

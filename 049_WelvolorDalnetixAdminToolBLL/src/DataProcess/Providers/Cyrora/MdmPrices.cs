@@ -44,7 +44,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
             Log.Information("Start MDM Prices");
             // The price type is resolved by key "ProductionPrice"; without it no record can be
             // typed, so initialization fails.
-            priceType = TypeBO.List(TypeVO.TypeGroup.ProductPriceType, true).Where(p => p.TypeKey == "ProductionPrice").Select(x => new ProductPriceTypeVO(x.Id)).FirstOrDefault();
+            priceType = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.ProductPrice, true).Where(p => p.TypeKey == "ProductionPrice").Select(x => new ProductPriceTypeVO(x.Id)).FirstOrDefault();
             if (priceType == null)
                 throw new ArgumentException("Type ProductionPrice is not specified in T0023");
 

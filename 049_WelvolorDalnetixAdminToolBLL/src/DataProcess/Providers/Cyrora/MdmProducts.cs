@@ -1,6 +1,4 @@
-using Welvolor.Dalnetix.AdminTool.Common;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
-using Welvolor.SalesDataProcessor.Domain.ProviderConfigs.Cyrora;
 using welvolor.dalnetix.Data.Sql;
 using welvolor.dalnetix.Core.Values;
 using TelsaVio.Core.Values;
@@ -19,7 +17,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Configuration;
 using System.Globalization;
-using PRIVONOR.Messaging.MessageShipping.Rest;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
 {
@@ -31,7 +28,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
         /// This is loaded when the provider is constructed, not in InitDictionaries. Type group Ids
         /// are read from this snapshot when new type records are built.
         /// </summary>
-        private List<TypeGroupVO> TypeGroups = TypeBO.ListGroups();
+        private List<TypeGroupVO> TypeGroups = TelsaVio.Core.Objects.TypeBO.ListGroups();
         private Dictionary<string, welvolor.dalnetix.Core.Values.DosageFormTypeVO> DosageFormTypes { get; set; }
         private Dictionary<string, welvolor.dalnetix.Core.Values.ContainerTypeVO> ContainerTypes { get; set; }
         private Dictionary<string, welvolor.dalnetix.Core.Values.ProductCategoryTypeVO> ProductCategories { get; set; }
@@ -67,15 +64,15 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
         private void InitDictionaries()
         {
             Log.Information("Start MDM Products");
-            DosageFormTypes = TypeBO.List(TypeVO.TypeGroup.DosageFormType).ToDictionary(x => x.TypeKey, x => new welvolor.dalnetix.Core.Values.DosageFormTypeVO(x.Id), StringComparer.InvariantCultureIgnoreCase);
-            ContainerTypes = TypeBO.List(TypeVO.TypeGroup.ContainerType).ToDictionary(x => x.TypeKey, x => new welvolor.dalnetix.Core.Values.ContainerTypeVO(x.Id), StringComparer.InvariantCultureIgnoreCase);
-            ProductCategories = TypeBO.List(TypeVO.TypeGroup.ProductCategory).ToDictionary(x => x.TypeKey, x => new welvolor.dalnetix.Core.Values.ProductCategoryTypeVO(x.Id), StringComparer.InvariantCultureIgnoreCase);
+            DosageFormTypes = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.DosageFormType).ToDictionary(x => x.TypeKey, x => new welvolor.dalnetix.Core.Values.DosageFormTypeVO(x.Id), StringComparer.InvariantCultureIgnoreCase);
+            ContainerTypes = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.ContainerType).ToDictionary(x => x.TypeKey, x => new welvolor.dalnetix.Core.Values.ContainerTypeVO(x.Id), StringComparer.InvariantCultureIgnoreCase);
+            ProductCategories = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.ProductCategory).ToDictionary(x => x.TypeKey, x => new welvolor.dalnetix.Core.Values.ProductCategoryTypeVO(x.Id), StringComparer.InvariantCultureIgnoreCase);
             Manufacturers = ManufacturerDO.Instance.ListAll().Where(x => !string.IsNullOrEmpty(x.Idno1)).ToDictionary(x => x.Idno1, x => x);
-            LegalEntities = TypeBO.List(TypeVO.TypeGroup.LegalEntity).ToDictionary(x => x.TypeKey, x => new welvolor.dalnetix.Core.Values.LegalEntityVO(x.Id), StringComparer.InvariantCultureIgnoreCase);
+            LegalEntities = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.LegalEntity).ToDictionary(x => x.TypeKey, x => new welvolor.dalnetix.Core.Values.LegalEntityVO(x.Id), StringComparer.InvariantCultureIgnoreCase);
             // Unlike the type dictionaries, Products and Manufacturers use the default comparer,
             // so SKU and supplier lookups are case-sensitive. ToDictionary throws on a duplicate
             // IdNo1.
-            Products = StaticLists.ProductSL.Instance.ListAll().ToDictionary(x => x.IdNo1, x => x);
+            Products = TelsaVio.Core.Objects.StaticLists.ProductSL.Instance.ListAll().ToDictionary(x => x.IdNo1, x => x);
 
             //Product Geo Entities - PK: Idno1 - COUNTRY_NAME and SKU_ID
             
@@ -90,7 +87,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
                 GeoUnits[geoUnitVo.IdNo2] = geoUnitVo;
             }
             Molecules = MoleculeDO.Instance.ListAll().ToDictionary(x => x.Idno1, x => x.Id);
-            basicProductType = TypeBO.List(TypeVO.TypeGroup.ProductType)
+            basicProductType = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.Products)
                 .Where(p => p.TypeKey == "BASIC_PRODUCT")
                 .Select(x => new ProductTypeVO(x.Id))
                 .FirstOrDefault();
@@ -522,7 +519,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
                     DalnetixId = productVo.Id,
                     ExternalId = productVo.IdNo1,
                     Object = productVo,
-                    Status = Products.ContainsKey(productVo.IdNo1) ? RecordStatus.Updated : RecordStatus.Added,
+                    Status = Products.ContainsKey(productVo.IdNo1) ? RecordStatus.Update : RecordStatus.Insert,
                     BeType = 600,
                 };
 
@@ -540,7 +537,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
                     DalnetixId = item.Id,
                     ExternalId = item.TypeKey,
                     Object = item,
-                    Status = ContainerTypes.ContainsKey(item.TypeKey) ? RecordStatus.Updated : RecordStatus.Added,
+                    Status = ContainerTypes.ContainsKey(item.TypeKey) ? RecordStatus.Update : RecordStatus.Insert,
                     BeType = 23,
                 };
 
@@ -558,7 +555,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
                     DalnetixId = item.Id,
                     ExternalId = item.TypeKey,
                     Object = item,
-                    Status = ProductCategories.ContainsKey(item.TypeKey) ? RecordStatus.Updated : RecordStatus.Added,
+                    Status = ProductCategories.ContainsKey(item.TypeKey) ? RecordStatus.Update : RecordStatus.Insert,
                     BeType = 23,
                 };
 
@@ -576,7 +573,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
                     DalnetixId = item.Id,
                     ExternalId = item.TypeKey,
                     Object = item,
-                    Status = LegalEntities.ContainsKey(item.TypeKey) ? RecordStatus.Updated : RecordStatus.Added,
+                    Status = LegalEntities.ContainsKey(item.TypeKey) ? RecordStatus.Update : RecordStatus.Insert,
                     BeType = 23,
                 };
 
@@ -596,7 +593,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
                 productItemRecord.DalnetixId = item.Id;
                 productItemRecord.ExternalId = item.Idno1;
                 productItemRecord.Object = item;
-                productItemRecord.Status = ProductGeoUnits.ContainsKey(geoidNo1) ? RecordStatus.Updated : RecordStatus.Added;
+                productItemRecord.Status = ProductGeoUnits.ContainsKey(geoidNo1) ? RecordStatus.Update : RecordStatus.Insert;
                 productItemRecord.BeType = 617;
 
                 ProductGeoUnits[geoidNo1] = item;
@@ -613,7 +610,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
                     DalnetixId = item.Id,
                     ExternalId = item.Idno1,
                     Object = item,
-                    Status = ProductMolecules.ContainsKey(item.Idno1) ? RecordStatus.Updated : RecordStatus.Added,
+                    Status = ProductMolecules.ContainsKey(item.Idno1) ? RecordStatus.Update : RecordStatus.Insert,
                     BeType = 604,
                 };
 
@@ -631,7 +628,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
                     DalnetixId = item.Id,
                     ExternalId = item.TypeKey,
                     Object = item,
-                    Status = DosageFormTypes.ContainsKey(item.TypeKey) ? RecordStatus.Updated : RecordStatus.Added,
+                    Status = DosageFormTypes.ContainsKey(item.TypeKey) ? RecordStatus.Update : RecordStatus.Insert,
                     BeType = 23,
                 };
 
@@ -649,7 +646,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
                     DalnetixId = item.Id,
                     ExternalId = item.InternationalNonproprietaryName,
                     Object = item,
-                    Status = Molecules.ContainsKey(item.Idno1) ? RecordStatus.Updated : RecordStatus.Added,
+                    Status = Molecules.ContainsKey(item.Idno1) ? RecordStatus.Update : RecordStatus.Insert,
                     BeType = 602,
                 };
 
@@ -667,7 +664,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
                     DalnetixId = item.Id,
                     ExternalId = item.Idno1,
                     Object = item,
-                    Status = Manufacturers.ContainsKey(item.Idno1) ? RecordStatus.Updated : RecordStatus.Added,
+                    Status = Manufacturers.ContainsKey(item.Idno1) ? RecordStatus.Update : RecordStatus.Insert,
                     BeType = 5040,
                 };
 
@@ -685,7 +682,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
                     DalnetixId = item.Id,
                     ExternalId = item.Idno1,
                     Object = item,
-                    Status = ProductLegalEntities.ContainsKey(item.Idno1) ? RecordStatus.Updated : RecordStatus.Added,
+                    Status = ProductLegalEntities.ContainsKey(item.Idno1) ? RecordStatus.Update : RecordStatus.Insert,
                     BeType = 618,
                 };
 

@@ -4,13 +4,11 @@ using System.Linq;
 using System.Collections.Generic;
 using Microsoft.Data.SqlClient;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
-using TelsaVio.Core.Objects.Providers.ExcelFile;
 using Welvolor.SalesDataProcessor.Providers.Utils;
 using Syncfusion.XlsIO;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
-using TelsaVio.Core.Objects.Interfaces;
 using System.Text;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
@@ -42,7 +40,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
         protected const string colIndex = "Index";
         protected const string colPRIMARY_0017 = "PRIMARY_0017";
 
-        protected List<TypeGroupVO> TypeGroups = TypeBO.ListGroups();
+        protected List<TypeGroupVO> TypeGroups = TelsaVio.Core.Objects.TypeBO.ListGroups();
         protected Dictionary<string, GeoUnitVO> GeoUnits { get; set; }
         protected Dictionary<string, AddressTypeVO> AddressTypes { get; set; }
         protected Dictionary<string, InstitutionTypeVO> InstitutionTypes { get; set; }
@@ -98,13 +96,13 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
             var neededColumnsCount = book.Worksheets[1].ExportDataTable(1, 1, book.Worksheets[1].Rows.Length, book.Worksheets[1].Columns.Length, ExcelExportDataTableOptions.ColumnNames | ExcelExportDataTableOptions.ComputedFormulaValues);
 
             //load stt city list
-            this.GeoUnits = StaticLists.GeoUnitSL.Instance.Districts.Cast<GeoUnitVO>().ToDictionary(x => x.GeoUnitName, x => x);
+            this.GeoUnits = TelsaVio.Core.Objects.StaticLists.GeoUnitSL.Instance.Districts.Cast<GeoUnitVO>().ToDictionary(x => x.GeoUnitName, x => x);
             // ToDictionary throws on duplicate keys, so each lookup list must hold unique names or
             // type keys.
-            this.AddressTypes = TypeBO.List(TypeVO.TypeGroup.AddressType, true).ToDictionary(x => x.TypeKey, x => x as AddressTypeVO);
-            this.InstitutionTypes = TypeBO.List(TypeVO.TypeGroup.InstitutionType, true).ToDictionary(x => x.TypeKey, x => x as InstitutionTypeVO);
-            this.InstitutionUnitTypes = TypeBO.List(TypeVO.TypeGroup.InstitutionUnitType, true).ToDictionary(x => x.TypeKey, x => x as InstitutionUnitTypeVO);
-            this.InstSpecTypes = TypeBO.List(TypeVO.TypeGroup.InstitutionUnitSpecializationType, true).ToDictionary(x => x.TypeKey, x => x as InstitutionUnitSpecializationTypeVO);
+            this.AddressTypes = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.Addresses, true).ToDictionary(x => x.TypeKey, x => x as AddressTypeVO);
+            this.InstitutionTypes = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.Institutions, true).ToDictionary(x => x.TypeKey, x => x as InstitutionTypeVO);
+            this.InstitutionUnitTypes = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.InstitutionUnits, true).ToDictionary(x => x.TypeKey, x => x as InstitutionUnitTypeVO);
+            this.InstSpecTypes = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.InstitutionUnitSpecializations, true).ToDictionary(x => x.TypeKey, x => x as InstitutionUnitSpecializationTypeVO);
         }
 
         /// <summary>
@@ -182,7 +180,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
             vo.CreatedDate = vo.ChangedDate = DateTime.Now;
             vo.CreatedUser = vo.ChangedUser = "OneKeyImport";
             vo.Flag = "A";
-            vo.Origin = BaseVO.ObjectOrigin.Dalnetix;
+            vo.Origin = BaseVO.ObjectOrigin.Default;
 
             // Exact type comparison: subclasses of these VO types fall through and yield null.
             if (record.GetType().Equals(typeof(GeoUnitVO)))
@@ -200,7 +198,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
                         DalnetixId = vo.Id,
                         ExternalId = geoVO.IdNo1,
                         Object = geoVO,
-                        Status = RecordStatus.New,
+                        Status = RecordStatus.Insert,
                         BeType = 110,
                     };
                     rec.SerializeData();
@@ -221,7 +219,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
                         DalnetixId = typeVO.Id,
                         ExternalId = typeVO.TypeKey,
                         Object = typeVO,
-                        Status = RecordStatus.New,
+                        Status = RecordStatus.Insert,
                         BeType = 23,
                     };
                     rec.SerializeData();
@@ -240,7 +238,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
                 // Addresses are always exported, as New or Update depending on IsNew, unlike geo
                 // units and address types, which are exported only the first time they are seen.
                 if (addrVO.IsNew)
-                    rec.Status = RecordStatus.New;
+                    rec.Status = RecordStatus.Insert;
                 else
                     rec.Status = RecordStatus.Update;
                 rec.BeType = 11;

@@ -11,7 +11,6 @@ using TelsaVio.Core.Values;
 using PRIVONOR.Core;
 using Welvolor.SalesDataProcessor.Providers.Utils;
 using System.Data.Common;
-using TelsaVio.Exceptions;
 using Serilog;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
@@ -414,7 +413,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
                         DalnetixId = instTypeItem.Id,
                         ExternalId = instTypeItem.TypeKey,
                         Object = instTypeItem,
-                        Status = RecordStatus.RootNew,
+                        Status = RecordStatus.Insert,
                         BeType = 23
                     };
                     result.SerializeData();
@@ -432,7 +431,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
                     DalnetixId = instTypeItem.Id,
                     ExternalId = instTypeItem.TypeKey,
                     Object = instTypeItem,
-                    Status = RecordStatus.RootNew,
+                    Status = RecordStatus.Insert,
                     BeType = 23
                 };
                 result.SerializeData();
@@ -448,7 +447,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
                 // sheet.
                 result.ExternalId = inst.IdNo1;
                 result.Object = inst;
-                if (inst.IsNew) result.Status = RecordStatus.RootNew; else result.Status = RecordStatus.RootChanged;
+                if (inst.IsNew) result.Status = RecordStatus.Insert; else result.Status = RecordStatus.Update;
                 result.BeType = 12;
                 result.SerializeData();
                 return result;
@@ -461,7 +460,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
                 result.DalnetixId = inst.Id;
                 result.ExternalId = inst.IdNo1;
                 result.Object = inst;
-                if (inst.IsNew) result.Status = RecordStatus.RootNew; else result.Status = RecordStatus.RootChanged;
+                if (inst.IsNew) result.Status = RecordStatus.Insert; else result.Status = RecordStatus.Update;
                 result.BeType = 14;
                 result.SerializeData();
                 return result;

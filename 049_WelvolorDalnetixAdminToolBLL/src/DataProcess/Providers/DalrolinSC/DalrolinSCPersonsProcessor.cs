@@ -5,18 +5,13 @@ using System.IO;
 using System.Linq;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
 using Welvolor.SalesDataProcessor.Providers.Utils;
-using Welvolor.Dalnetix.Common.Objects;
-using TelsaVio.Common.Objects;
 using Syncfusion.XlsIO;
 using Welvolor.SalesDataProcessor.Providers;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Objects;
 using TelsaVio.Data.Sql;
-using Welvolor.SalesDataProcessor.VO.DataProcess;
 using System.Text;
 using TelsaVio.Core.Objects.StaticLists;
-using dalnetix.Core.Values.TransferOrders;
-using PRIVONOR.Communication.Synchronization.Url;
 
 #nullable enable
 namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
@@ -51,7 +46,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
             // Lookup caches are loaded here rather than in the constructor. Read depends on all of
             // them, so ValidateStructure must run before Read.
             Specializations = TelsaVio.Core.Objects.StaticLists.SpecializationSL.Instance.List.Cast<SpecializationVO>().ToDictionary(x => x.Key, x => x);
-            PersonTypes = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.PersonType).ToDictionary(x => x.TypeKey, x => x as PersonTypeVO);
+            PersonTypes = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.Persons).ToDictionary(x => x.TypeKey, x => x as PersonTypeVO);
 
             // Both tables are read in full once and then joined in memory for every spreadsheet
             // row.
@@ -794,7 +789,7 @@ left join vw_T0023_BEITYPE_with_details pt on p.ID_0023_PERSONTYPE = pt.ID_0023
                     DalnetixId = pos.Id,
                     ExternalId = pos.Key,
                     Object = pos,
-                    Status = RecordStatus.New,
+                    Status = RecordStatus.Insert,
                     BeType = 15,
                 };
                 result.SerializeData();
@@ -809,7 +804,7 @@ left join vw_T0023_BEITYPE_with_details pt on p.ID_0023_PERSONTYPE = pt.ID_0023
                     DalnetixId = spec.Id,
                     ExternalId = spec.Key,
                     Object = spec,
-                    Status = RecordStatus.New,
+                    Status = RecordStatus.Insert,
                     BeType = 1001,
                 };
                 result.SerializeData();
@@ -827,7 +822,7 @@ left join vw_T0023_BEITYPE_with_details pt on p.ID_0023_PERSONTYPE = pt.ID_0023
                     DalnetixId = dramerex.Id,
                     ExternalId = dramerex.TypeKey,
                     Object = dramerex,
-                    Status = RecordStatus.New,
+                    Status = RecordStatus.Insert,
                     BeType = 23,
                 };
                 result.SerializeData();
@@ -844,8 +839,8 @@ left join vw_T0023_BEITYPE_with_details pt on p.ID_0023_PERSONTYPE = pt.ID_0023
                 // IsNew tells apart records created from the spreadsheet and records reloaded from
                 // the database by id.
                 if (per.IsNew)
-                    result.Status = RecordStatus.New;
-                else result.Status = RecordStatus.Updated;
+                    result.Status = RecordStatus.Insert;
+                else result.Status = RecordStatus.Update;
                 result.BeType = 10;
                 result.SerializeData();
                 return result;
@@ -859,8 +854,8 @@ left join vw_T0023_BEITYPE_with_details pt on p.ID_0023_PERSONTYPE = pt.ID_0023
                 result.ExternalId = wp.IdNo1;
                 result.Object = wp;
                 if (wp.IsNew)
-                    result.Status = RecordStatus.New;
-                else result.Status = RecordStatus.Updated;
+                    result.Status = RecordStatus.Insert;
+                else result.Status = RecordStatus.Update;
                 result.BeType = 17;
                 result.SerializeData();
                 return result;

@@ -1,3 +1,4 @@
+using TelsaVio.Core.Values.StructureRelationship;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -8,7 +9,6 @@ using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values.TransferOrders;
 using welvolor.dalnetix.Data.Sql.TransferOrder;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
-using TelsaVio.Core.Values.StructureRelationship;
 using Syncfusion.XlsIO;
 using welvolor.dalnetix.Core.Objects.TransferOrder;
 using Welvolor.SalesDataProcessor.Providers.Utils;
@@ -187,7 +187,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Elmeren
 				Object = (DistributorInstitutionCodeChainVO)recob.Object,
 				ProcessFileId = LocalFileId,
 				DalnetixId = ((BaseVO)recob.Object).Id,
-				Status = recob.Record == RecordType.Create ? RecordStatus.New : RecordStatus.Mapped
+				Status = recob.Record == RecordType.Create ? RecordStatus.Insert : RecordStatus.Mapped
 			};
 			if (recob.Record == RecordType.Delete)
 			{
@@ -196,7 +196,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Elmeren
 			// One timestamp is used for both the created and changed fields. Created fields are
 			// set only for new records.
 			DateTime now = DateTime.Now;
-			if (converted.Status == RecordStatus.New)
+			if (converted.Status == RecordStatus.Insert)
 			{
 				((BaseVO)recob.Object).CreatedUser = ChangeUser;
 				((BaseVO)recob.Object).CreatedDate = now;

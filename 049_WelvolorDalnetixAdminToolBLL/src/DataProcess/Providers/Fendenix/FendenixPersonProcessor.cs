@@ -361,7 +361,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Fendenix
             {
                 BeType = BEType.Person,
                 Data = doc,
-                Status = RecordStatus.IMPORTED,
+                Status = RecordStatus.Imported,
                 DalnetixId = Guid.Empty,
                 ProcessFileId = LocalFileId,
                 ExternalId = Guid.Empty.ToString()

@@ -4,13 +4,9 @@ using System.Data;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
-using Welvolor.Dalnetix.AdminTool.BLL.Managers.FentafenGPS;
-using Welvolor.Dalnetix.AdminTool.BLL.Utils;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
 using Welvolor.SalesDataProcessor.Providers.Utils;
 using Dalnetix.GrossToNet.Contract;
-using Dalnetix.TOrder.Export.Custom.VO;
-using Dalnetix.TOrder.Service.Contract.Model;
 using Syncfusion.XlsIO;
 using DataTable = System.Data.DataTable;
 

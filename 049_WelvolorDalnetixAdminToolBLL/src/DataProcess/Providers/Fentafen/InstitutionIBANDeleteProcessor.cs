@@ -2,14 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Welvolor.Dalnetix.AdminTool.BLL.Managers.Dalnetix.Codelist;
-using Welvolor.Dalnetix.AdminTool.BLL.Utils;
 using Welvolor.Dalnetix.AdminTool.RPE.Configuration;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
 using Dalnetix.GrossToNet.Contract;
-using Dalnetix.GrossToNet.Contract.Utils;
-using Dalnetix.TOrder.Export.Custom.VO;
-using Dalnetix.TOrder.Service.Contract.Model;
 using Syncfusion.XlsIO;
 using DataTable = System.Data.DataTable;
 

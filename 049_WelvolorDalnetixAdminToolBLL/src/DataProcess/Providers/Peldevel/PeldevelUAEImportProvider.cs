@@ -6,7 +6,6 @@ using global::System.Xml.Linq;
 using global::System.Xml.Serialization;
 using Serilog;
 using Syncfusion.XlsIO;
-using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.RPE.RecordValidation;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Shared;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Peldevel
@@ -184,7 +183,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Peldevel
             {
                 BeType = 10,
                 Data = xDocument,
-                Status = RecordStatus.New,
+                Status = RecordStatus.Insert,
                 DalnetixId = System.Guid.Empty,
                 ProcessFileId = LocalFileId,
                 ExternalId = System.Guid.Empty.ToString()

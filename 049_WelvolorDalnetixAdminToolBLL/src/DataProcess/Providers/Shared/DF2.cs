@@ -1,5 +1,4 @@
 using System;
-using Welvolor.Dalnetix.AdminTool.BLL.Common;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Shared
 {

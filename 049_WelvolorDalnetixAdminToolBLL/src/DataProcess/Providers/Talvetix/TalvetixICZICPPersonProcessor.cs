@@ -1,4 +1,3 @@
-using PRIVONOR.Messaging;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Exporters;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Fendenix;
 using Welvolor.SalesDataProcessor.Providers.Utils;

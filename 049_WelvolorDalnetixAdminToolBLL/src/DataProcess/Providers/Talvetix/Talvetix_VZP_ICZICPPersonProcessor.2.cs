@@ -31,7 +31,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Talvetix
             icpToOkres = null;
             // Specialization names are keyed by the code list's Key, and duplicate keys make
             // ToDictionary throw.
-            specializations = StaticLists.SpecializationSL.Instance.List.ToDictionary(s => s.Key, s => s.SpecializationName);
+            specializations = TelsaVio.Core.Objects.StaticLists.SpecializationSL.Instance.List.ToDictionary(s => s.Key, s => s.SpecializationName);
         }
 
         public override void ValidateStructure()

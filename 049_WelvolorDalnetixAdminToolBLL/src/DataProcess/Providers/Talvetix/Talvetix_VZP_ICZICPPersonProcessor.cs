@@ -4,16 +4,15 @@ using System.Data;
 using System.Linq;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers;
 using Welvolor.Dalnetix.AdminTool.DAL;
-using AdminTool.BLL.model;
 using NHibernate;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Talvetix
 {
     public partial class Talvetix_VZP_ICZICPPersonProcessor: ColumnConfigInputProvider<VZP_Row>
     {
-        TalvetixICZProcessor TalvetixICZProcessor;
-        TalvetixICPProcessor TalvetixICPProcessor;
-        TalvetixPersonProcessor TalvetixPersonProcessor;
+        TalvetixICZProcessor TalvetixICZProcessor = new TalvetixICZProcessor();
+        TalvetixICPProcessor TalvetixICPProcessor = new TalvetixICPProcessor();
+        TalvetixPersonProcessor TalvetixPersonProcessor = new TalvetixPersonProcessor();
 
         public const String colICP = "ICP";
         public const String colODB = "ODB";

@@ -88,7 +88,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.UK
         private Dictionary<String, PersonVO> People { get; set; }
         private Dictionary<String, DynFldItemVO.ItemValue> ProfileValues { get; set; }
 
-        private List<TypeGroupVO> TypeGroups = TypeBO.ListGroups();
+        private List<TypeGroupVO> TypeGroups = TelsaVio.Core.Objects.TypeBO.ListGroups();
 
         private Dictionary<String, WorkplaceVO> Workplaces { get; set; }
 
@@ -99,11 +99,11 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.UK
             Specializations = SpecializationSL.Instance.List.Where(x => x.Key != "NULL").ToDictionary(x => x.Key, x => x.Id);
             GeoUnits = GeoUnitSL.Instance.Districts.ToDictionary(x => x.IdNo1, x => x.Id);
             Positions = PositionSL.Instance.List.Where(x => x.Key != "NULL").ToDictionary(x => x.Key, x => x.Id);
-            PersonTypes = TypeBO.List(TypeVO.TypeGroup.Person, true).ToDictionary(x => x.TypeKey, x => x.Id);
-            InstitutionTypes = TypeBO.List(TypeVO.TypeGroup.Institution, true).ToDictionary(x => x.TypeKey, x => x.Id);
-            AddressTypes = TypeBO.List(TypeVO.TypeGroup.Address, true).ToDictionary(x => x.TypeKey, x => x.Id);
-            WorkingStatusTypes = TypeBO.List(TypeVO.TypeGroup.WorkingStatus, true).ToDictionary(x => x.TypeKey, x => x.Id);
-            InstSpecTypes = TypeBO.List(TypeVO.TypeGroup.InstitutionUnitSpecialization, true).ToDictionary(x => x.TypeKey, x => x.Id);
+            PersonTypes = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.Persons, true).ToDictionary(x => x.TypeKey, x => x.Id);
+            InstitutionTypes = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.Institutions, true).ToDictionary(x => x.TypeKey, x => x.Id);
+            AddressTypes = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.Addresses, true).ToDictionary(x => x.TypeKey, x => x.Id);
+            WorkingStatusTypes = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.WorkingStatus, true).ToDictionary(x => x.TypeKey, x => x.Id);
+            InstSpecTypes = TelsaVio.Core.Objects.TypeBO.List(TypeVO.TypeGroup.InstitutionUnitSpecializations, true).ToDictionary(x => x.TypeKey, x => x.Id);
             // Addresses, institutions, units, people and workplaces are all keyed by the external
             // IdNo1. Duplicate external ids in the stored data make ToDictionary throw here.
             Addresses = AddressBO.List().ToDictionary(addr => addr.IdNo1);
@@ -780,7 +780,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.UK
             item.ProcessFileId = LocalFileId;
             item.DalnetixId = record.Id;
             item.BeType = record.BeTypeNumber;
-            item.Status = RecordStatus.New;
+            item.Status = RecordStatus.Insert;
             if (record.GetType().Equals(typeof(GeoUnitVO)))
             {
                 GeoUnitVO geo = (GeoUnitVO)record;
@@ -804,7 +804,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.UK
                 // list loaded when the provider was constructed.
                 dramerex.GroupId = TypeGroups.FirstOrDefault(x => x.Key == TypeDO.mapTypeGroupEnum(dramerex.Group)).Id;
                 item.ExternalId = dramerex.TypeKey;
-                item.Status = RecordStatus.New;
+                item.Status = RecordStatus.Insert;
             }
             else if (record.GetType().Equals(typeof(AddressVO)))
             {

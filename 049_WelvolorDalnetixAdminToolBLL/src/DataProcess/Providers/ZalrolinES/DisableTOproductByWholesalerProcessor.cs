@@ -4,20 +4,13 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using Welvolor.Dalnetix.AdminTool.BLL.Managers.Dalnetix.Codelist;
-using Welvolor.Dalnetix.AdminTool.BLL.Managers.FentafenGPS;
-using Welvolor.Dalnetix.AdminTool.BLL.Utils;
 using Welvolor.Dalnetix.AdminTool.RPE.Configuration;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
 using Welvolor.SalesDataProcessor.Providers.Utils;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.TransferOrder.Validation;
-using welvolor.dalnetix.Core.Values.TransferOrder.Validation;
 using dalnetix.Notifications.Emails;
-using Dalnetix.Core.Definitions;
 using Dalnetix.GrossToNet.Contract;
-using Dalnetix.TOrder.Export.Custom.VO;
-using Dalnetix.TOrder.Service.Contract.Model;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using Syncfusion.XlsIO;
@@ -235,7 +228,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.ZalrolinES
 
             // The runtime environment might be different from the evaluated
             // configuration when running this directly from IDE
-            var recipients = RuntimeConfig.ApplicationRunMode != ApplicationRunModes.Production ?
+            var recipients = RuntimeConfig.ApplicationRunMode != ApplicationRunModes.Release ?
                 new List<string> { "import.admin@mail.example" } :
                 Setting.EmailNotify;
 

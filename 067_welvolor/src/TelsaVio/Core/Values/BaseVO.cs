@@ -14,7 +14,10 @@ namespace TelsaVio.Core.Values
         public enum ObjectOrigin : byte {
             Default, // C
             PDA, // P
-            WEB // W
+            WEB,
+            ImportNoAssignment,
+            External,
+            UnknownSource // W
         }
 
         /// <summary>

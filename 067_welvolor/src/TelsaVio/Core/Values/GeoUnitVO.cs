@@ -20,7 +20,9 @@ namespace TelsaVio.Core.Values
 			Region = 3,
 			Minibrick = 4,
 			Province = 5,
-			ReportGeoUnitType = 6
+			ReportGeoUnitType = 6,
+			Brick,
+			ProductGeoUnit
 		}
 		#endregion 
 

@@ -189,7 +189,13 @@ namespace TelsaVio.Core.Values
             /// Celá organizaèná štruktúra
             /// </summary>
             All = 5,
-            BugetaryPayer = 6
+            BugetaryPayer = 6,
+            Company,
+            State,
+            Region,
+            Team,
+            DEPARTMENT,
+            orgUnitWarehouse
         }
 
         #endregion Enum

@@ -56,7 +56,23 @@ namespace TelsaVio.Core.Values
             ChangeWorkplace = 30,
             Duplicity = 31,
             DuplicityInstitution = 32,
-            MissingSaleAreas = 33
+            MissingSaleAreas = 33,
+            ADD_DUPLICIT_INSTITUTION,
+            UPDATE_DUPLICIT_INSTITUTION,
+            MERGE_DUPLICIT_INSTITUTION,
+            UPDATE_INSTITUTION_TO_INDIVIDUAL,
+            UPDATE_INSTITUTION_TO_INSTITUTION,
+            UPDATE_INSTITUTION_TO_MIXED,
+            UPDATE_INSTITUTION_TO_DOCTORAL,
+            DEACTIVATE_INSTITUTION,
+            ADD_DUPLICIT_PERSON,
+            UPDATE_DUPLICIT_PERSON,
+            MERGE_DUPLICIT_PERSON,
+            DEACTIVATE_PERSON,
+            AccountAcceptanceRequest,
+            AccountLinkData,
+            ChangeInstitutionInactivity,
+            Other
         }
 
         #endregion
@@ -77,6 +93,7 @@ namespace TelsaVio.Core.Values
             SendForVerification,
             NeedMoreInfo,
             InfoAdded,
+            UREStatusAll
         }
 
         /// <summary>

@@ -9,5 +9,6 @@ namespace welvolor.dalnetix.Communication.Messages
 		UploadFailed,	// 1 - uploading zip file has failed (Garbage message)
 		Generated,
 		GeneratedFailed,
+		InProgress
 	}
 }

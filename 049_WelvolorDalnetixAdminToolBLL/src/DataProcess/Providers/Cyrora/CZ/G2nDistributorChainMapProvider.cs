@@ -231,7 +231,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora.CZ
             var obj = (TelsaVio.Core.Values.BaseVO) ro.Object;
             exportRecord.DalnetixId = obj.Id;
             // A record type of 0 maps to create, every other type to update.
-            exportRecord.Status = (int)ro.Record == 0 ? RecordStatus.ToBeCreated : RecordStatus.ToBeUpdated;
+            exportRecord.Status = (int)ro.Record == 0 ? RecordStatus.Insert : RecordStatus.Update;
 
             // Delete records are still marked for update, with the row flagged "D".
             if (ro.Record == RecordType.Delete)
@@ -240,7 +240,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora.CZ
             DateTime now = DateTime.Now;
             // Creation fields are set only for new records; change fields are set for every record
             // with the same timestamp.
-            if (exportRecord.Status == RecordStatus.ToBeCreated)
+            if (exportRecord.Status == RecordStatus.Insert)
             {
                 obj.CreatedUser = this.ChangeUser;
                 obj.CreatedDate = now;

@@ -554,8 +554,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora.CZ
                 // Anything that is not a Create, including a Delete, is reported as Updated.
                 result.Status =
                     recordObject.Record == RecordType.Create
-                        ? RecordStatus.Created
-                        : RecordStatus.Updated;
+                        ? RecordStatus.Insert
+                        : RecordStatus.Update;
             }
 
             return result;

@@ -9,6 +9,7 @@ namespace welvolor.dalnetix.Core.Values
         Test = 1,
         Live = 2,
         All = 3,
-        Simulation = 4
+        Simulation = 4,
+        Server
     }
 }

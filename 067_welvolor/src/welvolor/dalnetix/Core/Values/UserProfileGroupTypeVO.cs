@@ -13,7 +13,9 @@ namespace welvolor.dalnetix.Core.Values
             ExpenseDiaryEntry,
             EventManagement,
             EventAttendee,
-            CAR_USER_PERIOD_PROFILE
+            CAR_USER_PERIOD_PROFILE,
+            PEOPLE,
+            SALESGROUPS
         }
 
         public UserProfileGroupTypeVO() : base() { }

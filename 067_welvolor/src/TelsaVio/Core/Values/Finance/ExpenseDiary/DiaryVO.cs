@@ -121,7 +121,9 @@ namespace TelsaVio.Core.Values.Finance.ExpenseDiary
             OpenedRevision = 6,
             Rewrite = 7,
             Submitted = 8,
-            Upload = 9
+            Upload = 9,
+            CLOSED_NO_SUCCESSOR,
+            RESERVED
         }
         public enum DiaryMoneyTransferStatus : byte
         {

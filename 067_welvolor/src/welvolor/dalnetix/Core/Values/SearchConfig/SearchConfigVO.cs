@@ -127,7 +127,14 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
         cfgKeyProducts,
         cfgKeyReport,
         cfgKeySSDataAnalitic,
-        cfgKeyUser };
+        cfgKeyUser,
+        TERRITORIES,
+        CONTRACTS_2,
+        CONTRACTS_TYPES,
+        CONTRACTS_STATES,
+        EXPENSES,
+        EXPENSES_2,
+        EXPENSES_3 };
 
         static public String mapConfigKeyToStr(ConfigKey pKey)
         {
