@@ -25,6 +25,7 @@ namespace welvolor.dalnetix.Core.Values.Trials
         public string Code { get; set; }
         public string Description { get; set; }
         public string InternalOrder { get; set; }
+        public string GLCode { get; set; }
         public TelsaVio.Core.Values.Finance.CostCenterVO CostCenter { get; set; }
         public welvolor.dalnetix.Core.Values.ProductGroupVO ProductGroup { get; set; }
         public char Target { get; set; }

@@ -1,3 +1,4 @@
+using Welvolor.Dalnetix.AdminTool.Common.Utils;
 using Welvolor.Dalnetix.AdminTool.DAL;
 using Welvolor.Dalnetix.AdminTool.VO;
 using System;

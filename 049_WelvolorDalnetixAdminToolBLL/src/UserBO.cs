@@ -1,3 +1,4 @@
+using Welvolor.Dalnetix.AdminTool.Common.Utils;
 using System;
 using System.Collections.Generic;
 using Welvolor.Dalnetix.AdminTool.BLL;

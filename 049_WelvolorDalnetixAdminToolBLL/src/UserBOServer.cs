@@ -8,6 +8,9 @@ using Welvolor.Dalnetix.AdminTool.BLL.OrgStructManager;
 using Welvolor.Dalnetix.AdminTool.VO.DBGen;
 using Welvolor.Dalnetix.AdminTool.VO.UsrManager;
 using System.Linq;
+using BEOrgUnitVO = Welvolor.Dalnetix.AdminTool.VO.UsrManager.BEOrgUnitVO;
+using OrgUnitVO = Welvolor.Dalnetix.AdminTool.VO.OrgStructManager.OrgUnitVO;
+using OrgUnitBO = Welvolor.Dalnetix.AdminTool.BLL.OrgStructManager.OrgUnitBO;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL
 {

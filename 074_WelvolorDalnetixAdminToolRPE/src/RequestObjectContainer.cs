@@ -145,7 +145,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
 		/// deleted items are dropped, created items are appended, then the filter and sort run over
 		/// the merged result.
 		/// </summary>
-		public static List<T> ApplyChangesToList<T>(IEnumerable<T> list = null, Predicate<T> pFilterDelegate = null,
+		public static List<T> ApplyChangesToList<T>(this IEnumerable<T> list, Predicate<T> pFilterDelegate = null,
 			IComparer<T> comparer = null)
 		{
 			if (list == null)
@@ -225,7 +225,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
 			return result;
 		}
 		//--------------------------------------------------------------------------------
-		public static List<T> ApplyChangesFromRequestItems<T>(IEnumerable<T> list = null,
+		public static List<T> ApplyChangesFromRequestItems<T>(this IEnumerable<T> list,
 	Predicate<T> pFilterDelegate = null, IComparer<T> comparer = null)
 		{
 			if (list == null)
@@ -293,7 +293,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
 		/// Returns given object or its modified version if the object id
 		/// (it must have attribute AutoIdAttribute assigned) matches with some Request item.
 		/// </summary>
-		public static T ApplyChangesToItem<T>(T item)
+		public static T ApplyChangesToItem<T>(this T item)
 			where T : class
 		{
 			Boolean dummy;

@@ -33,6 +33,14 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Common
 
         public string Parish { get; set; }
 
+        /// <summary>
+        /// Name and city, e.g. "Nemocnice Motol, Praha"; just the name when the city is unknown.
+        /// </summary>
+        public string FullName
+        {
+            get { return string.IsNullOrEmpty(City) ? Name : Name + ", " + City; }
+        }
+
         public override AtVO Clone(bool pCloneId)
         {
             ATInstitutionVO clone = pCloneId ? new ATInstitutionVO(Id) : new ATInstitutionVO();

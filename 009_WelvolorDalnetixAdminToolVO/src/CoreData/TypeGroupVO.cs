@@ -122,7 +122,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.CoreData
 			DisciplinaryPenalty,
 			LawEnforcementReason,
 			LawEnforcementTrainingName,
-			BankAccounts
+			BankAccounts,
+			ScreenType
 		}
 
 		public string Name { get; set; }

@@ -43,7 +43,7 @@ public class BudgetBO : BaseBO
             }
 
             //Filling CostCenter names
-            List<TelsaVio.Core.Values.Finance.CostCenterVO> costCenters = CostCenterBO.listAll();
+            List<TelsaVio.Core.Values.Finance.CostCenterVO> costCenters = TelsaVio.Core.Objects.Finance.CostCenterBO.listAll();
             foreach (BudgetVO budgetVO in voList)
             {
                 foreach (BudgetItemRelationVO rel in budgetVO.Items)

@@ -121,7 +121,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CyclePlan
             global::Dalnetix.CyclePlan.Contract.ICyclePlanService service = Locator.Get<global::Dalnetix.CyclePlan.Contract.ICyclePlanService>("CyclePlanService");
             // Specializations are loaded once without pending changes and shared by every
             // converted row, instead of being looked up per row.
-            var specializations = CoreDataBO.Instance.ListSpecializations(includeRpe: false);
+            var specializations = CoreDataBO.Instance.ListSpecializations(pApplyRPEData: false);
 
             List<VisitFrequencyVO> ret = service.ListVisitFrequencyPlan()
                 .Select(x => visitFreqPlanDtoToVo(x, specializations))
@@ -157,7 +157,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CyclePlan
         {
             CyclePlanVO ret = new CyclePlanVO(dto.CyclePlanId)
             {
-                Period = PeriodBO.Instance.ListPeriods(pIncludeInactive: false, pIncludeRpe: pIncludeRpe)
+                Period = PeriodBO.Instance.ListPeriods(pIncludeNullOption: false, applyRPEData: pIncludeRpe)
                         .SingleOrDefault(x => x.Id == dto.Period.Id),
                 OpenDate = dto.OpenDate,
                 RepCloseDate = dto.RepCloseDate,
@@ -172,7 +172,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CyclePlan
             // value.
             CyclePlanVO ret = new CyclePlanVO(dto.PlanId.Value)
             {
-                Period = PeriodBO.Instance.ListPeriods(pIncludeInactive: false, pIncludeRpe: pIncludeRpe)
+                Period = PeriodBO.Instance.ListPeriods(pIncludeNullOption: false, applyRPEData: pIncludeRpe)
                         .SingleOrDefault(x => x.Id == dto.PeriodId),
                 OpenDate = dto.OpenDate,
                 RepCloseDate = dto.RepCloseDate,
@@ -278,7 +278,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CyclePlan
         {
             VisitFrequencyVO ret = new VisitFrequencyVO();
             ret.Id = dto.Id;
-            ret.OrgUnit = OrgUnitBO.Instance.GetOrgUnit(dto.OrgUnitId, includeRpe: false);
+            ret.OrgUnit = OrgUnitBO.Instance.GetOrgUnit(dto.OrgUnitId, pApplyRpeData: false);
             // With no specialization list, only the Id is set. With a list, Find returns null when
             // the Id is not in it.
             if (specializtations == null)

@@ -301,7 +301,7 @@ public class DataImportBO : IDataImportBO
             foreach (System.Data.DataColumn prefillDataColumn in perfillDataSet.Tables[0].Columns)
             {
                 List<Guid> prefillDataIdList = [];
-                foreach (DataRow row in perfillDataSet.Tables[0].Rows)
+                foreach (System.Data.DataRow row in perfillDataSet.Tables[0].Rows)
                 {
                     Guid id = new(row[prefillDataColumn].ToString());
                     prefillDataIdList.Add(id);

@@ -96,7 +96,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataImport
                     {
                         if (attr.ClientTable != null)
                         {
-                            attr.Objects = DataImportBO.Instance.GetObjects(attr);
+                            attr.Objects = DataImportBO.Instance.GetObjects(attr, null);
                         }
                     }
                 }
@@ -122,14 +122,14 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataImport
                     // loaded dynamically.
                     if (ioption.ClientTable != null || !String.IsNullOrEmpty(ioption.CustomSQL))
                     {
-                        ioption.Objects = DataImportBO.Instance.GetObjects(ioption);
+                        ioption.Objects = DataImportBO.Instance.GetObjects(ioption, null);
                     }
                     else if (!ioption.LoadObjectsDynamically && ioption.ImportAttributeId != 0)
                     {
                         ImportAttributeVO attr = template.Attributes.Find(delegate(ImportAttributeVO vo) { return vo.Id == ioption.ImportAttributeId; });
                         if (attr != null)
                         {
-                            ioption.Objects = DataImportBO.Instance.GetObjects(attr);
+                            ioption.Objects = DataImportBO.Instance.GetObjects(attr, null);
                         }
                     }
                     if (ioption.LoadObjectsDynamically)

@@ -138,7 +138,7 @@ where ID_9301 = @ID_9301";
             // The content column is selected only here and in FindWithContent, so list queries
             // never load file bodies.
             var s = (byte[])SqlHelper.ExecuteScalar(
-                        "select CONTENT_9301 from T9301_PROCESSFILE where ID_9301 = @ID_9301", param)
+                        "select CONTENT_9301 from T9301_PROCESSFILE where ID_9301 = @ID_9301", new[] { param })
                     ;
             System.IO.File.WriteAllBytes(path, s);
         }
@@ -181,7 +181,7 @@ where ID_9301 = @ID_9301";
         {
             var param = SqlHelper.createSqlParameter("@ID_9301", SqlDbType.Int, fileId);
             SqlHelper.ExecuteNonQuery("delete from T9302_EXPORTRECORD where ID_9301_FILE = @ID_9301",
-                        param);
+                        new[] { param });
         }
 
         /// <summary>
@@ -192,7 +192,7 @@ where ID_9301 = @ID_9301";
         {
             var param = SqlHelper.createSqlParameter("@ID_9301", SqlDbType.Int, fileId);
             SqlHelper.ExecuteNonQuery("delete from T9301_PROCESSFILE where ID_9301 = @ID_9301",
-                        param);
+                        new[] { param });
         }
 
         private static ProcessFile Populate(DataRow row)

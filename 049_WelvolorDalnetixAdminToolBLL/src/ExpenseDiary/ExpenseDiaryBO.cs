@@ -15,6 +15,9 @@ using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
 using welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary;
 using System.Linq;
+using ExpenseTypeDetailVO = Welvolor.Dalnetix.AdminTool.VO.ExpenseDiary.ExpenseTypeDetailVO;
+using OpenBalanceVO = Welvolor.Dalnetix.AdminTool.VO.ExpenseDiary.OpenBalanceVO;
+using UserVO = TelsaVio.Core.Values.UserVO;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.ExpenseDiary
 {

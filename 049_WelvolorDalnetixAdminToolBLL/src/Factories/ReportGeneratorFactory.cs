@@ -397,5 +397,33 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
             vo.OrgUnitName = voAT.Name;
             return vo;
         }
+
+        /// <summary>
+        /// One report row per field of the search configuration assigned to the org. unit; a
+        /// missing configuration or field list gives no rows.
+        /// </summary>
+        public static List<TerritoryManagementReportItemVO> CreateTerritoryManagementReportVO(welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigOrgUnitVO proxyObject)
+        {
+            var items = new List<TerritoryManagementReportItemVO>();
+            if (proxyObject?.Config?.Fields == null)
+            {
+                return items;
+            }
+            foreach (var field in proxyObject.Config.Fields)
+            {
+                items.Add(new TerritoryManagementReportItemVO
+                {
+                    Config = proxyObject.Config.Caption,
+                    Field = field.Caption,
+                    Hidden = field.Hidden,
+                    Fixed = field.FixedHeader,
+                    Position = field.ColumnPositionIndex,
+                    Edit = field.AllowEdit,
+                    Width = field.Width,
+                    ShortName = field.ShortName
+                });
+            }
+            return items;
+        }
     }
 }

@@ -79,7 +79,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
                     vo.BinaryDataId = trialAttachment.BinaryDataId;
                     vo.TrialId = trialAttachment.Trial.Id;
                     vo.Name = trialAttachment.Name;
-                    vo.Order = trialAttachment.Order;
+                    vo.Order = (byte)trialAttachment.Order;
                     // Size is narrowed with an unchecked cast; a value above int.MaxValue would
                     // wrap to a wrong number instead of throwing.
                     vo.Size = (int)trialAttachment.Size;
@@ -99,7 +99,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
                     prdVo.Name = prd.Name;
                     prdVo.OpenFrom = prd.OpenFrom;
                     prdVo.OpenTo = prd.OpenTo;
-                    prdVo.Order = prd.Order;
+                    prdVo.Order = (byte)prd.Order;
                     prdVo.Price = prd.Price;
                     prdVo.IsPaid = prd.IsPaid;
                     prdVo.Questionaire = new TrialQuestionaireVO(prd.Questionaire.Id);
@@ -166,7 +166,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
             TrialQuestionnaireSectionVO sectionVO = new TrialQuestionnaireSectionVO(pSec.Id);
             sectionVO.Name = pSec.Name;
             sectionVO.Note = pSec.Note;
-            sectionVO.Order = pSec.Order;
+            sectionVO.Order = (byte)pSec.Order;
             if (pSec.ParentSection != null)
                 sectionVO.ParentSectionId = pSec.ParentSection.Id;
             else
@@ -227,7 +227,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
                         foreach (welvolor.dalnetix.Core.Values.Trials.TrialQuestionOptionVO o in q.Options)
                         {
                             TrialQuestionOptionVO oVo = new TrialQuestionOptionVO(o.Id);
-                            oVo.Order = o.Order;
+                            oVo.Order = (byte)o.Order;
                             oVo.Text = o.Text;
                             oVo.TrialQuestionId = o.Question.Id;
                             qVO.Options.Add(oVo);

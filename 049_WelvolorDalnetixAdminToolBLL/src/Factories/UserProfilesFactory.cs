@@ -169,7 +169,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
                 atObject.OwnerId = proxyObject.Owner.Id;
             }
             
-            atObject.CarId = proxyObject.CarId;
+            atObject.CarId = proxyObject.CarId ?? Guid.Empty;
 
             if (proxyObject.Period != null)
             {

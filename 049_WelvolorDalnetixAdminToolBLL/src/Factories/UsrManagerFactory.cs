@@ -224,7 +224,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
                         {
                                 Id = us.Id,
                                 DbKey = us.DbKey,
-                                Key = us.Key,
+                                Key = (Welvolor.Dalnetix.AdminTool.VO.UsrManager.UserSettingVO.KeyEnum)us.Key,
                                 OwnerId = us.OwnerId,
                                 ValidFrom = us.ValidFrom,
                         };

@@ -18,7 +18,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.LocalSecurity
             try
             {
                 LocalUserVOCollection returnVOs = new LocalUserVOCollection();
-                foreach (DataRow row in UserBO.listAllSortNameTypeOrgUnitNames().Tables[0].Rows)
+                foreach (DataRow row in TelsaVio.Core.Objects.UserBO.listAllSortNameTypeOrgUnitNames().Tables[0].Rows)
                 {
                     LocalUserVO userVO = new LocalUserVO();
                     // Direct casts throw if ID_0090, SORTNAME_0010, LOGIN_0090, NAME_0023 or
@@ -63,7 +63,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.LocalSecurity
                     PasswordExpiryVO passwdExpVO = new PasswordExpiryVO()
                     {
                         UserId = pLocalUserModified.Id,
-                        Type = StaticLists.PasswordExpiryTypeSL.Server,
+                        Type = TelsaVio.Core.Objects.StaticLists.PasswordExpiryTypeSL.Server,
                         PasswordExpiryDate = pLocalUserModified.PasswordExpiryDate.Value
                     };
 
@@ -82,7 +82,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.LocalSecurity
             {
                 UserVO changeUser = CreateChangeUser();
 
-                UserBO userBo = new UserBO(new UserVO(pLocalUser.Id));
+                TelsaVio.Core.Objects.UserBO userBo = new TelsaVio.Core.Objects.UserBO(new UserVO(pLocalUser.Id));
                 userBo.ensureLoaded();
 
                 PasswordPolicyBO policy = PasswordPolicyBO.CurrentPasswordPolicy;
@@ -93,7 +93,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.LocalSecurity
                 PasswordPolicyBO.NewPasswordVerificationResult result = PasswordPolicyBO.NewPasswordVerificationResult.ForbiddenPassword;
                 if (policy != null)
                 {
-                    result = policy.VerifyNewPassword(userBo.Values.LoginName, pPassword, out policyCharGroups);
+                    result = policy.VerifyNewPassword(userBo.Values.LoginName, pPassword, ref policyCharGroups);
                 }
 
                 switch (result)
@@ -103,7 +103,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.LocalSecurity
                     case PasswordPolicyBO.NewPasswordVerificationResult.OK:
                         // Only the Success result changes the password; it is hashed before
                         // storing and the change time is the local clock.
-                        userBo.ChangePassword(UserBO.HashPassword(pPassword), DateTime.Now, changeUser,true);
+                        userBo.ChangePassword(TelsaVio.Core.Objects.UserBO.HashPassword(pPassword), DateTime.Now, changeUser,true);
                         // Only the login names are logged, never the password.
                         Log.Information("admintool user {0} changed password for {1}",
                             changeUser.LoginName, pLocalUser.Login);

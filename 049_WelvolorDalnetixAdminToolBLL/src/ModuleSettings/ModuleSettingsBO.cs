@@ -153,7 +153,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ModuleSettings
                 List<ModuleSettingsVO> returnList = new List<ModuleSettingsVO>();
 
                 // Settings whose Managed flag is false are left out of the result.
-                List<ModuleSettingVO> lVOs = ModuleSettingBO.List();
+                List<ModuleSettingVO> lVOs = ModuleSettingBO.List().ToList();
                 foreach (ModuleSettingVO vo in lVOs)
                 {
                     if (vo.Managed)

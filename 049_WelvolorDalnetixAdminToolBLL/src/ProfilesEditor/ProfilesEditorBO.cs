@@ -15,6 +15,7 @@ using System.Linq;
 using static TelsaVio.Core.Values.DynFldItemVO;
 using Welvolor.Dalnetix.AdminTool.DAL;
 using Welvolor.Dalnetix.AdminTool.VO.UsrManager;
+using PersonVO = Welvolor.Dalnetix.AdminTool.VO.UsrManager.PersonVO;
 
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.ProfilesEditor
@@ -574,7 +575,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ProfilesEditor
                 {
                     // The VO is null when the group is not stored yet, so a bare VO carrying pID
                     // is substituted before pending changes are applied.
-                    vo = RequestObjectContainer.ApplyChangesToItem(vo ?? new DFGroupVO(pID), ref deletedOk);
+                    vo = RequestObjectContainer.ApplyChangesToItem(vo ?? new DFGroupVO(pID), out deletedOk);
                 }
 
                 // When a request did not mark the group deleted, a group found as a child inside
@@ -637,7 +638,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ProfilesEditor
 
                 if (pApplyRPEData)
                 {
-                    vo = RequestObjectContainer.ApplyChangesToItem(vo ?? new DFItemVO(pID), ref deletedOk);
+                    vo = RequestObjectContainer.ApplyChangesToItem(vo ?? new DFItemVO(pID), out deletedOk);
                 }
 
                 if (pApplyRPEData && !deletedOk)
@@ -711,7 +712,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ProfilesEditor
 
                 if (pApplyRPEData)
                 {
-                    vo = RequestObjectContainer.ApplyChangesToItem(vo ?? new DFItemVO(pID), ref deletedOk);
+                    vo = RequestObjectContainer.ApplyChangesToItem(vo ?? new DFItemVO(pID), out deletedOk);
                 }
 
                 if (pApplyRPEData && !deletedOk)
@@ -859,8 +860,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ProfilesEditor
 
                 // All institutions and persons are loaded once up front to resolve owner names.
                 // Owners not found in these lists keep OwnerName unset.
-                List<ATInstitutionVO> instituionsVOs = Common.ATCommonBO.Instance.ListInstitutions();
-                List<PersonVO> personVOs = Common.ATCommonBO.Instance.ListPersons();
+                List<ATInstitutionVO> instituionsVOs = ATCommonBO.Instance.ListInstitutions();
+                List<PersonVO> personVOs = ATCommonBO.Instance.ListPersons();
 
                 List<welvolor.dalnetix.Core.Values.DynFldHistoryValueVO> itemValues = TelsaVio.Core.Objects.DynFldItemBO.ListValuesForItem(pItemId);
 

@@ -15,6 +15,7 @@ using Welvolor.Dalnetix.AdminTool.RPE;
 using TelsaVio.Data.Sql;
 using Welvolor.Dalnetix.AdminTool.BLL.ProfilesEditor;
 using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
+using TypeGroupVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeGroupVO;
 
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.QuestionaireCreator
@@ -107,7 +108,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.QuestionaireCreator
                 }
 
                 // Get Presentation for questionaire
-                welvolor.dalnetix.Core.Values.PresentationVO lPresentationVO = PresentationBO.GetForQuestionaire(lStdQuestionaireVO);
+                welvolor.dalnetix.Core.Values.CLM.PresentationVO lPresentationVO = PresentationBO.GetForQuestionaire(lStdQuestionaireVO);
 
                 var lQuestionairePresentationVO = CLMFactory.CreatePresentationVO(lPresentationVO);
                 // Presentation changes are applied only when a presentation exists; a
@@ -221,8 +222,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.QuestionaireCreator
             try
             {
                 List<QuestionaireTemplateVO> lResult = new List<QuestionaireTemplateVO>();
-                List<STDQPrintTemplateVO> lTemplateList = STDQPrintTemplateBO.List();
-                foreach (STDQPrintTemplateVO lTemplate in lTemplateList)
+                List<welvolor.dalnetix.Core.Values.STDQPrintTemplateVO> lTemplateList = STDQPrintTemplateBO.List();
+                foreach (welvolor.dalnetix.Core.Values.STDQPrintTemplateVO lTemplate in lTemplateList)
                 {
                     QuestionaireTemplateVO lQuestionaireTemplateVO = QuestionaireCreatorFactory.CreateTemplateVO(lTemplate);
                     lResult.Add(lQuestionaireTemplateVO);

@@ -25,6 +25,8 @@ using TypeVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO;
 using CostCenterVO = TelsaVio.Core.Values.Finance.CostCenterVO;
 using Welvolor.Dalnetix.AdminTool.BLL.ProfilesEditor;
 using Welvolor.Dalnetix.AdminTool.BLL.Factories;
+using SpecializationVO = TelsaVio.Core.Values.SpecializationVO;
+using UserVO = TelsaVio.Core.Values.UserVO;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 {
@@ -209,14 +211,14 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 					new List<StdQuestionaireVO>(
 						new StdQuestionaireBO().listAvailable(
 							DateTime.Today, string.Join(",", buIDs.ToArray()),
-							Guid.Empty, Guid.Empty, Guid.Empty ) );
+							Guid.Empty, Guid.Empty, Guid.Empty ).Cast<StdQuestionaireVO>() );
 
 				//replace static list items
-				questionaires.ForEach( q => q.ActivityTypes.ForEach( at =>
+				questionaires.ForEach( q => q.ActivityTypes.Cast<ActivityTypeVO>().ToList().ForEach( at =>
 					typeList.FindAll( singleType => singleType.Id == at.Id ).ForEach( lt => at.TypeName = lt.TypeName ) ) );
-				questionaires.ForEach( q => q.Specializations.ForEach( s =>
+				questionaires.ForEach( q => q.Specializations.Cast<SpecializationVO>().ToList().ForEach( s =>
 					specList.FindAll( singleSpec => singleSpec.Id == s.Id ).ForEach( sl => s.SpecializationName = sl.SpecializationName ) ) );
-				questionaires.ForEach( q => q.GenericTypes.ForEach( gt =>
+				questionaires.ForEach( q => q.GenericTypes.Cast<TelsaVio.Core.Values.TypeVO>().ToList().ForEach( gt =>
 					ptList.FindAll( pt => pt.Id == gt.Id ).ForEach( spt => gt.TypeName = spt.TypeName ) ) );
 
 				foreach ( StdQuestionaireVO q in questionaires )
@@ -259,7 +261,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 				List<UserDetailReportItemVO> userDetailReportItems =
 					new List<UserDetailReportItemVO>();
 
-				foreach ( UserVO vo in UserBO.listAllForAT_Report( pBU.Id ) )
+				foreach ( UserVO vo in TelsaVio.Core.Objects.UserBO.listAllForAT_Report( pBU.Id ) )
 				{
 					UserDetailReportItemVO rIVO =
 						ReportGeneratorFactory.CreateUserDetailReportVO( vo );
@@ -279,7 +281,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 			{
 				List<OrgUnitReportItemVO> orgUnitReportItems = new List<OrgUnitReportItemVO>();
 
-				foreach ( UserVO vo in UserBO.listAllForAT_Report( pDate ) )
+				foreach ( UserVO vo in TelsaVio.Core.Objects.UserBO.listAllForAT_Report( pDate ) )
 				{
 					OrgUnitReportItemVO ouRiVO = ReportGeneratorFactory.CreateOrgUnitReportVO( vo );
 					orgUnitReportItems.Add( ouRiVO );
@@ -420,14 +422,14 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 					new List<StdQuestionaireVO>(
 						new StdQuestionaireBO().listAvailable(
 							DateTime.Today, string.Join(",", buIDs),
-							Guid.Empty, Guid.Empty, Guid.Empty ) );
+							Guid.Empty, Guid.Empty, Guid.Empty ).Cast<StdQuestionaireVO>() );
 
 				//replace static list items
-				questionaires.ForEach( q => q.ActivityTypes.ForEach( at =>
+				questionaires.ForEach( q => q.ActivityTypes.Cast<ActivityTypeVO>().ToList().ForEach( at =>
 					typeList.FindAll( singleType => singleType.Id == at.Id ).ForEach( lt => at.TypeName = lt.TypeName ) ) );
-				questionaires.ForEach( q => q.Specializations.ForEach( s =>
+				questionaires.ForEach( q => q.Specializations.Cast<SpecializationVO>().ToList().ForEach( s =>
 					specList.FindAll( singleSpec => singleSpec.Id == s.Id ).ForEach( sl => s.SpecializationName = sl.SpecializationName ) ) );
-				questionaires.ForEach( q => q.GenericTypes.ForEach( gt =>
+				questionaires.ForEach( q => q.GenericTypes.Cast<TelsaVio.Core.Values.TypeVO>().ToList().ForEach( gt =>
 					ptList.FindAll( pt => pt.Id == gt.Id ).ForEach( spt => gt.TypeName = spt.TypeName ) ) );
 
 				foreach ( StdQuestionaireVO q in questionaires )
@@ -462,15 +464,15 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 					new List<StdQuestionaireVO>(
 						new StdQuestionaireBO().listAvailable(
 							DateTime.Today, string.Join( ",", buIDs ),
-							Guid.Empty, Guid.Empty, Guid.Empty ) );
+							Guid.Empty, Guid.Empty, Guid.Empty ).Cast<StdQuestionaireVO>() );
 
 				// The same static-list name replacement that GetQuestionaires performs, done
 				// before the list items are built.
-				questionaires.ForEach( q => q.ActivityTypes.ForEach( at =>
+				questionaires.ForEach( q => q.ActivityTypes.Cast<ActivityTypeVO>().ToList().ForEach( at =>
 					typeList.FindAll( singleType => singleType.Id == at.Id ).ForEach( lt => at.TypeName = lt.TypeName ) ) );
-				questionaires.ForEach( q => q.Specializations.ForEach( s =>
+				questionaires.ForEach( q => q.Specializations.Cast<SpecializationVO>().ToList().ForEach( s =>
 					specList.FindAll( singleSpec => singleSpec.Id == s.Id ).ForEach( sl => s.SpecializationName = sl.SpecializationName ) ) );
-				questionaires.ForEach( q => q.GenericTypes.ForEach( gt =>
+				questionaires.ForEach( q => q.GenericTypes.Cast<TelsaVio.Core.Values.TypeVO>().ToList().ForEach( gt =>
 					ptList.FindAll( pt => pt.Id == gt.Id ).ForEach( spt => gt.TypeName = spt.TypeName ) ) );
 
 				foreach ( StdQuestionaireVO q in questionaires )
@@ -536,7 +538,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 					new List<CostCentersReportItemVO>();
 
 				foreach ( CostCenterVO vo in
-					CostCenterBO.list(
+					TelsaVio.Core.Objects.Finance.CostCenterBO.list(
 						new OrgUnitVO( pBU.Id ), new TelsaVio.Core.Values.Finance.CostCenterGroupVO( pCcGrpId ) ) )
 				{
 					CostCentersReportItemVO ccRIVO =
@@ -652,7 +654,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 				// Produces one column per cost centre in the given group and org unit, using the
 				// caption as its header.
 				foreach ( var cc in
-					CostCenterBO.list(
+					TelsaVio.Core.Objects.Finance.CostCenterBO.list(
 						new OrgUnitVO( pBU.Id ), new TelsaVio.Core.Values.Finance.CostCenterGroupVO( pCCGrp.Id ) ) )
 				{
 					reportColumns.Add( new MapReportColumnVO( cc.Caption ) );
@@ -674,7 +676,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 				Dictionary<Guid, MapReportItemVO> dict =
 					new Dictionary<Guid, MapReportItemVO>();
 
-				foreach ( UserVO user in UserBO.listUsersWithProductCostCenters(
+				foreach ( UserVO user in TelsaVio.Core.Objects.UserBO.listUsersWithProductCostCenters(
 					new OrgUnitVO( pBU.Id ) ) )
 				{
 					// Builds one row per user Id, with the user's name and every cost centre
@@ -795,8 +797,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 				// any element that is not a CostCenterVO throws.
 				IEnumerable<CostCenterVO> ccs =
 					pOnlyActive ? 
-					CostCenterBO.listAll() : 
-					CostCenterBO.listAllWithNoActive().Cast<CostCenterVO>().ToList();
+					TelsaVio.Core.Objects.Finance.CostCenterBO.listAll() : 
+					TelsaVio.Core.Objects.Finance.CostCenterBO.listAllWithNoActive().Cast<CostCenterVO>().ToList();
 
 				foreach ( CostCenterVO vo in ccs )
 				{

@@ -45,6 +45,7 @@ using BEOrgUnitVO = Welvolor.Dalnetix.AdminTool.VO.UsrManager.BEOrgUnitVO;
 using ActivityStateTypeVO = welvolor.dalnetix.Core.Values.ActivityStateTypeVO;
 using PeriodTypeVO = welvolor.dalnetix.Core.Values.PeriodTypeVO;
 using UserProfileGroupTypeVO = welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO;
+using TypeGroupVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeGroupVO;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
 {
@@ -107,9 +108,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
                 var configOrgUnits = SearchConfigOrgUnitBO.List().Select(TerritoryManagerFactory.CreateATConfigOrgUnitVO).ApplyChanges(pApplyRPEData).ToList();
                 var orgUnits = OrgUnitBO.List().Select(OrgUnitFactory.CreateOrgUnitVO).ApplyChanges(pApplyRPEData).ToList();
                 var configUsers = SearchConfigUserBO.List().Select(TerritoryManagerFactory.CreateATConfigUserVO).ApplyChanges(pApplyRPEData).ToList();
-                var users = UserBO.ListForAT().Select(UsrManagerFactory.CreateATUserVO).ApplyChanges(pApplyRPEData).ToList();
+                var users = TelsaVio.Core.Objects.UserBO.ListForAT().Select(UsrManagerFactory.CreateATUserVO).ApplyChanges(pApplyRPEData).ToList();
                 var configGroups = SearchConfigUserGroupBO.List().Select(TerritoryManagerFactory.CreateATConfigGroupVO).ApplyChanges(pApplyRPEData).ToList();
-                var groups = GroupBO.List().Select(RoleManagementFactory.CreateATGroupVO).ApplyChanges(pApplyRPEData).ToList();
+                var groups = welvolor.dalnetix.Core.Objects.GroupBO.List().Select(RoleManagementFactory.CreateATGroupVO).ApplyChanges(pApplyRPEData).ToList();
 
                 // Validity is checked against the requested window after the counts are set, so
                 // counts are computed for configs that are then dropped.
@@ -632,7 +633,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
         {
             try
             {
-                var sdDistibutors = SalesDataBO.Instance.ListDistributors(true);
+                var sdDistibutors = SalesData.SalesDataBO.Instance.ListDistributors(true, false);
                 // No distributor list gives null, not an empty list.
                 if (sdDistibutors == null)
                     return null;
@@ -698,7 +699,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
         {
             try
             {
-                return ContractBO.Instance.ListCOTypes(true);
+                return ContractBO.Instance.ListCOTypes(true, false, false);
             }
             catch (Exception e)
             {
@@ -713,7 +714,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
         {
             try
             {
-                return ExpenseDiaryBO.Instance.ListExpenseTypes(true);
+                return ExpenseDiaryBO.Instance.ListExpenseTypes(true, false, false);
             }
             catch (Exception e)
             {
@@ -873,7 +874,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
                 .Where(ms => ms.Key.Contains("CFG_") && !ms.Key.Contains("_OVERRIDE"))
                 .ToLookup(ms => ms.Key);
 
-            var types = CoreData.CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.SearchConfig);
+            var types = CoreData.CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.SearchConfigType, Guid.Empty, applyRpe);
 
             return types.Where(sc => administrableConfigTypes.Contains(sc.Key)).ToList();
         }
@@ -900,7 +901,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
 
             // Unlike GetConfigsForList, these configs are neither filtered by org unit nor run
             // through ApplyChanges, and their assignment lists are not filled.
-            configs = SearchConfigBO.listWithoutData(pDateFrom, pDateTo, true)
+            configs = SearchConfigBO.listWithoutData(pDateFrom, pDateTo, true, Guid.Empty)
                                 .Select(TerritoryManagerFactory.CreateATConfigVO).ToList();
 
             var configOrgUnits = SearchConfigOrgUnitBO.List().Select(TerritoryManagerFactory.CreateATConfigOrgUnitVO).ApplyChanges(applyChanges).ToList();
@@ -939,8 +940,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
                 throw new ArgumentException("beOrgUnits cannot be null");
 
             // A null relation list from GroupBO is treated as empty so the union below still runs.
-            var groupUserRelations = GroupBO.ListUserRelationsAll()?.Select(RoleManagementFactory.CreateUserAssignmentVO).ApplyChanges(applyChanges).ToList() ?? new List<UserAssignmentVO>();
-            var groupOrgUnitRelations = GroupBO.ListOrgUnitPersonTypeRelationsAll()?.Select(RoleManagementFactory.CreateOUTypeAssignmentVO).ApplyChanges(applyChanges).ToList() ?? new List<OUTypeAssignmentVO>();
+            var groupUserRelations = welvolor.dalnetix.Core.Objects.GroupBO.ListUserRelationsAll()?.Select(RoleManagementFactory.CreateUserAssignmentVO).ApplyChanges(applyChanges).ToList() ?? new List<UserAssignmentVO>();
+            var groupOrgUnitRelations = welvolor.dalnetix.Core.Objects.GroupBO.ListOrgUnitPersonTypeRelationsAll()?.Select(RoleManagementFactory.CreateOUTypeAssignmentVO).ApplyChanges(applyChanges).ToList() ?? new List<OUTypeAssignmentVO>();
 
             // Union removes groups reached both directly and through an org unit/person type
             // relation, by the group objects' equality. Guid.Empty on a relation's person type or
@@ -970,10 +971,10 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TerritoryManager
             var cfgGroups = cfg.UserGroups;
             var cfgOrgUnits = cfg.OrgUnits;
 
-            var userGroups = (GroupBO.ListUserRelationsAll()?.Select(ugr => RoleManagementFactory.CreateUserAssignmentVO(ugr)).ApplyChanges(applyChanges) ?? new List<UserAssignmentVO>()).ToList();
+            var userGroups = (welvolor.dalnetix.Core.Objects.GroupBO.ListUserRelationsAll()?.Select(ugr => RoleManagementFactory.CreateUserAssignmentVO(ugr)).ApplyChanges(applyChanges) ?? new List<UserAssignmentVO>()).ToList();
             // Only relations that have a group and whose group is one of the config's own groups
             // are kept; later lookups rely on Group not being null here.
-            var orgUnitPersonTypeRelations = (GroupBO.ListOrgUnitPersonTypeRelationsAll()?.Select(_relation => RoleManagementFactory.CreateOUTypeAssignmentVO(_relation)).ApplyChanges(applyChanges) ?? new List<OUTypeAssignmentVO>()).Where(otg => otg.Group != null && cfgGroups.Any(g => g.GroupId == otg.Group.Id)).ToList();
+            var orgUnitPersonTypeRelations = (welvolor.dalnetix.Core.Objects.GroupBO.ListOrgUnitPersonTypeRelationsAll()?.Select(_relation => RoleManagementFactory.CreateOUTypeAssignmentVO(_relation)).ApplyChanges(applyChanges) ?? new List<OUTypeAssignmentVO>()).Where(otg => otg.Group != null && cfgGroups.Any(g => g.GroupId == otg.Group.Id)).ToList();
 
             var users = UsrManagerBO.Instance.ListUsers(applyChanges, true);
             var beOrgUnits = OrgUnitBO.ListAssignments().Select(_orgUnitAssignment => UsrManagerFactory.CreateBeOrgUnit(_orgUnitAssignment)).ApplyChanges(applyChanges).ToList();

@@ -19,6 +19,7 @@ using welvolor.dalnetix.Data.Sql.TransferOrders;
 
 using TelsaVio.Core.Objects;
 using SalesDiscountVO = Welvolor.Dalnetix.AdminTool.VO.SalesData.SalesDiscountVO;
+using TOTemplatePrivilegeVO = welvolor.dalnetix.Core.Values.TransferOrder.TOTemplatePrivilegeVO;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.TransferOrders
 {
@@ -98,7 +99,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TransferOrders
                 var distributorsByTemplate = DistributorTORelDO.Instance.ListWithDetails()
                     .GroupBy(i => i.TOTemplate.Id)
                     .ToDictionary(g => g.Key, g => g.ToList());
-                var discountsByTemplate = SalesDiscountTORelBO.ListWithDetailsByDate(pDateFrom, pDateTo)
+                var discountsByTemplate = SalesDiscountTORelBO.ListWithDetailsByDate(pDateFrom, pDateTo, null)
                     .GroupBy(r => r.TOTemplate.Id)
                     .ToDictionary(g => g.Key, g => g.ToList());
 

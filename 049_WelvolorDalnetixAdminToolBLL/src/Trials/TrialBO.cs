@@ -183,7 +183,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Trials
                     localSpecs.Add(new SpecializationVO(g));
 
                 List<VOTransferUser> doctors =
-                    UserBO.listDoctors(localGeoUnits, localSpecs, pPersonTypeId, pFirstName, pLastName);
+                    TelsaVio.Core.Objects.UserBO.listDoctors(localGeoUnits, localSpecs, pPersonTypeId, pFirstName, pLastName);
 
                 foreach (VOTransferUser u in doctors)
                 {
@@ -241,7 +241,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Trials
                 }
                 else
                 {
-                    RPEObjectEditInfo trialEx = RequestObjectContainer.GetObjectEditInfo(typeof(TrialVO), pTrialId);
+                    RequestObjectEditInfo trialEx = RequestObjectContainer.GetObjectEditInfo(typeof(TrialVO), pTrialId);
                     // When the trial is managed in a request, its attachment may only exist in the
                     // request's changes. The data is therefore taken from the trial with request
                     // changes applied.

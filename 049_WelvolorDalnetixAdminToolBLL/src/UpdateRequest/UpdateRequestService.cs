@@ -29,6 +29,7 @@ using Welvolor.Dalnetix.AdminTool.VO.UpdateRequest;
 using Newtonsoft.Json;
 using Serilog;
 using Dalnetix.Core;
+using UpdateRequestVO = TelsaVio.Core.Values.UpdateRequestVO;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
 {
@@ -689,7 +690,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
             Log.Information("Changing workplace addresses linked to institution id: '{0}'", institutionId);
             // Every workplace of the institution receives the institution address fields,
             // including its Active state.
-            var workplaces = WorkplaceBO.ListByIds(null, institutionId);
+            var workplaces = WorkplaceBO.ListByIds(null, institutionId, null);
             foreach (var workplace in workplaces)
             {
                 var wplAddress = new AddressBO(workplace.Address)

@@ -351,7 +351,7 @@ public static class UpdateRequestServiceConverters
     /// fails. In the failure case nothing is saved. On success, institution.Id is set to the saved
     /// id.
     /// </summary>
-    public static string? SaveChangesFromUpdateRequests(Institution institution, UserVO changeUser, string? note, Guid? updateRequestId = null, List<string> to = null, bool skipCustomValidations = false)
+    public static string? SaveChangesFromUpdateRequests(this Institution institution, UserVO changeUser, string? note, Guid? updateRequestId = null, List<string> to = null, bool skipCustomValidations = false)
     {
         InstitutionBO origBo = null;
         var institutionBo = new InstitutionBO(institution.Id);
@@ -379,7 +379,7 @@ public static class UpdateRequestServiceConverters
             }
 
             // Assign/Override the address-type to BUSINESS i.e BUSINESS_ADDRESS
-            institutionBo.Values.Address.Type = StaticLists.AddressTypeSL.GetBusinessAddress();
+            institutionBo.Values.Address.Type = TelsaVio.Core.Objects.StaticLists.AddressTypeSL.GetBusinessAddress();
         }
         else
         {
@@ -459,7 +459,7 @@ public static class UpdateRequestServiceConverters
         if (institutionBo.Values.Address.GeoUnit != null && institutionBo.Values.Address.GeoUnit.Id != institution.Address.District.Id)
         {
             if (institution.VDL != null)
-                SalesDataDO.GetSalesDataInfoForInstitution(institution.VDL.Value, ref periodFrom, ref periodTo);
+                SalesDataDO.GetSalesDataInfoForInstitution(institution.VDL.Value, out periodFrom, out periodTo);
         }
 
         UpdateAddress(institutionBo.Values.Address, institution.Address);
@@ -473,12 +473,13 @@ public static class UpdateRequestServiceConverters
         institutionBo.Values.Address.GeoUnit = UpdateRequestService.ConvertGeounit(institution.Address.District);
         institutionBo.Values.Address.Parish = institutionBo.Values.Address.GeoUnit.GeoUnitName;
 
-        var vm = ServiceLocator.Locator.Get<ValidationManager>();
+        var vm = ServiceLocator.Locator.Get<dalnetix.Validation.ValidationManager>();
         string? error = null;
         // skipCustomValidations bypasses the validation manager entirely. When validation fails
         // without a message, a generic text is returned.
-        if (!skipCustomValidations && !vm.Validate(institutionBo.Values, ref error, null))
+        if (!skipCustomValidations && !vm.Validate(institutionBo.Values, out IEnumerable<string> validationErrors, null))
         {
+            error = validationErrors == null || !validationErrors.Any() ? null : string.Join(Environment.NewLine, validationErrors);
             return error ?? "Server validation failed! Can't save object.";
         }
 
@@ -667,7 +668,7 @@ public static class UpdateRequestServiceConverters
             var bo = new dalnetix.Notifications.Emails.InstitutionURCompositeObject(
                 institution.Values,
                 updateRequest?.Owner,
-                updateRequest?.Owner != null ? new UserBO(updateRequest?.Owner).findAMForUser() : null,
+                updateRequest?.Owner != null ? new TelsaVio.Core.Objects.UserBO(updateRequest?.Owner).findAMForUser() : null,
                 note);
             // The old values and the employee list are included only for existing institutions.
             if (isNew == false)
@@ -965,7 +966,7 @@ public static class UpdateRequestServiceConverters
                 }
                 if (urMS.URSendEmailToRepManager && bo.UROwnerManager != null)
                 {
-                    var managerBo = new UserBO();
+                    var managerBo = new TelsaVio.Core.Objects.UserBO();
                     if (managerBo.find(bo.UROwnerManager) && !string.IsNullOrEmpty(managerBo.Values.Email))
                     {
                         notificationEvent.To.Add(EmailAddress.Create(managerBo.Values.Email));

@@ -405,7 +405,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UserProfiles
 
                 // Two types share the name BinaryDataVO. The store type is written fully
                 // qualified, and the factory turns it into the tool's own BinaryDataVO.
-                IList<TelsaVio.Core.Values.BinaryDataVO> bdvList = UserProfileItemBO.ListUPprintTemplates();
+                IList<TelsaVio.Core.Values.BinaryDataVO> bdvList = UserProfileItemBO.ListUPprintTemplates().ToList();
                 foreach (TelsaVio.Core.Values.BinaryDataVO upItemVO in bdvList)
                 {
                     BinaryDataVO binaryDataVO = UserProfilesFactory.CreateBinaryDataVO(upItemVO);

@@ -67,9 +67,9 @@ public class SalesDataProcessorTests
     public void Mail_subjects_are_matched_by_the_branch_pattern_and_product_codes_by_name()
     {
         var branch = new DistributorBranch { EmailSubject = @"^Prodeje \d{4}" };
-        Assert.True(CommonDao.MatchMailSubject(branch, "Prodeje 2024 brezen"));
-        Assert.False(CommonDao.MatchMailSubject(branch, "Re: Prodeje 2024"));
-        Assert.False(CommonDao.MatchMailSubject(new DistributorBranch(), "Prodeje 2024"));
+        Assert.True(Welvolor.SalesDataProcessor.Service.CommonDao.MatchMailSubject(branch, "Prodeje 2024 brezen"));
+        Assert.False(Welvolor.SalesDataProcessor.Service.CommonDao.MatchMailSubject(branch, "Re: Prodeje 2024"));
+        Assert.False(Welvolor.SalesDataProcessor.Service.CommonDao.MatchMailSubject(new DistributorBranch(), "Prodeje 2024"));
 
         var row = new SalesInputRow { ProductName = "Aspirin 100" };
         Assert.Equal(row.GenerateUniqueProductCode(), new SalesInputRow { ProductName = "Aspirin 100" }.GenerateUniqueProductCode());

@@ -176,7 +176,7 @@ EXECUTE proc_T0017_WORKPLACE_save_with_check
 
         var sql = sqlBuilder.ToString();
         Log.Debug(sql);
-        SqlHelper.ExecuteNonQuery(sql, null, commandTimeout: 300);
+        SqlHelper.ExecuteNonQuery(sql, null, timeout: 300);
     }
 
     protected virtual void SetPropertyValueInSQL(object propertyValue, ref string sql, PropertyInfo prop)

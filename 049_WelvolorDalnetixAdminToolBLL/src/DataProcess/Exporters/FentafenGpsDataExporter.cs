@@ -1,3 +1,4 @@
+using Welvolor.Dalnetix.AdminTool.BLL.Managers.FentafenGPS;
 using System.Data;
 using System.Xml.Linq;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;

@@ -122,7 +122,7 @@ end
 
                 Log.Debug(sql);
 
-                SqlHelper.ExecuteNonQuery(sql, null, commandTimeout: 300);
+                SqlHelper.ExecuteNonQuery(sql, null, timeout: 300);
             }
 
             return elements.Count;

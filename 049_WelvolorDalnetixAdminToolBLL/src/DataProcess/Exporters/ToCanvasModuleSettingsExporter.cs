@@ -29,7 +29,7 @@ internal class ToCanvasModuleSettingsExporter : BaseModuleSettingExporter
                 new XElement("packages", itemsByIdOrder))
         );
 
-        SqlHelper.ExecuteNonQuery(GetUpdateSql(xmlUpdatedByCurrenItems), null, commandTimeout: 300);
+        SqlHelper.ExecuteNonQuery(GetUpdateSql(xmlUpdatedByCurrenItems), null, timeout: 300);
         return xmlUpdatedByCurrenItems.Descendants("item").Where(x => !currentXml.Descendants("item").Any(y => y.ToString() == x.ToString())).Count();
     }
 
@@ -66,7 +66,7 @@ internal class ToCanvasVirtualWarehouseModuleSettingsExporter : BaseModuleSettin
             pkg.Add(i);
         }
 
-        SqlHelper.ExecuteNonQuery(GetUpdateSql(newData), null, commandTimeout: 300);
+        SqlHelper.ExecuteNonQuery(GetUpdateSql(newData), null, timeout: 300);
         return newData.Descendants("item").Where(x => !currentXml.Descendants("item").Any(y => y.ToString() == x.ToString())).Count();
     }
 

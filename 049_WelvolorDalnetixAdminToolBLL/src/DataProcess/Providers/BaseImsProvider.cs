@@ -69,12 +69,12 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers
 
             var t = record.GetType();
             // Types not listed map to 0.
-            exportRecord.BeType = t.Equals(typeof(TypeVO)) ? (int)global::Dalnetix.EnumerationTables.DalnetixType :
-                                  t.Equals(typeof(GeoUnitVO)) ? (int)global::Dalnetix.EnumerationTables.Geounit :
-                                  t.Equals(typeof(MoleculeVO)) ? (int)global::Dalnetix.EnumerationTables.Molecule :
-                                  t.Equals(typeof(ManufacturerVO)) ? (int)global::Dalnetix.EnumerationTables.Manufacturer :
-                                  t.Equals(typeof(GeoUnitTreeVO)) ? (int)global::Dalnetix.EnumerationTables.GeounitTreeNode : 
-                                  t.Equals(typeof(ImsPackVO)) ? (int)global::Dalnetix.EnumerationTables.ImsPack : 0;
+            exportRecord.BeType = t.Equals(typeof(TypeVO)) ? 23 :
+                                  t.Equals(typeof(GeoUnitVO)) ? 110 :
+                                  t.Equals(typeof(MoleculeVO)) ? 602 :
+                                  t.Equals(typeof(ManufacturerVO)) ? 5040 :
+                                  t.Equals(typeof(GeoUnitTreeVO)) ? 112 : 
+                                  t.Equals(typeof(ImsPackVO)) ? 5005 : 0;
 
             return exportRecord;
         }

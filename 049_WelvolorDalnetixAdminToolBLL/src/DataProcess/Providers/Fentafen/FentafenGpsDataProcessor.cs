@@ -1,3 +1,4 @@
+using Welvolor.Dalnetix.AdminTool.BLL.Managers.FentafenGPS;
 using System;
 using System.Collections.Generic;
 using System.Data;

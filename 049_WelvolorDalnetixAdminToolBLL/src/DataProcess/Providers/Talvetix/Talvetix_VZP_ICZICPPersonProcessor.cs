@@ -123,7 +123,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Talvetix
             { "specialization",(r, t) => {
                     // Convert.ToInt32 throws on an empty or non-numeric ODB cell, so a row without
                     // a numeric code fails here before the lookup runs.
-                    var icp = Convert.ToInt32(r[colODB]);
+                    var icp = System.Convert.ToInt32(r[colODB]);
                     if (t.icpToSpec.ContainsKey(icp))
                         return t.icpToSpec[icp];
                     else
@@ -169,7 +169,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Talvetix
                 // For workplaces the region comes from the code-to-district table keyed by the ODB
                 // number, while subRegion still comes from the postcode table; both must hold an
                 // entry or the row is rejected.
-                var icp = Convert.ToInt32(r[colODB]);
+                var icp = System.Convert.ToInt32(r[colODB]);
 
                 if (t.icpToOkres.ContainsKey(icp))
                     return t.icpToOkres[icp];
@@ -194,7 +194,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Talvetix
                     throw new UserInputException($"Není okres k obci {zip}");
             }},
             { "specialization",(r, t) => {
-                var icp = Convert.ToInt32(r[colODB]);
+                var icp = System.Convert.ToInt32(r[colODB]);
                 if (t.icpToSpec.ContainsKey(icp))
                     return t.icpToSpec[icp];
                 else

@@ -235,7 +235,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.ZalrolinES
             if (recipients==null || !recipients.Any())
                 return;
 
-            var user = new UserBO();
+            var user = new TelsaVio.Core.Objects.UserBO();
             user.findByLogin("servis");
 
             var body = $@"Estimado Administrador,<br/>

@@ -93,7 +93,8 @@ namespace TelsaVio.Core.Values
             SendForVerification,
             NeedMoreInfo,
             InfoAdded,
-            UREStatusAll
+            UREStatusAll,
+            NotProcessed
         }
 
         /// <summary>
