@@ -1,19 +1,12 @@
-using PRIVONOR.Boolean.Dsl;
 
 using PRIVONOR.Core.Messaging;
 
-using Dalnetix.ActivityCR.Service.CachePolicy;
 using Dalnetix.ActivityCR.Service.Contract;
 using Dalnetix.ActivityCR.Service.Contract.Bus;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
 using Dalnetix.ActivityCR.Service.Contract.ET;
-using Dalnetix.ActivityCR.Service.Contract.FSMFactory;
 using Dalnetix.ActivityCR.Service.Dto.Helper;
-using Dalnetix.ActivityCR.Service.FSM.Helpers;
 using Dalnetix.ActivityCR.Service.Helpers;
-using Dalnetix.ActivityCR.Service.Processor.Activity;
-using Dalnetix.audit.Contract;
-using Dalnetix.audit.Contract.ET;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
@@ -25,28 +18,22 @@ using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
 using Dalnetix.Core.Server;
-using Dalnetix.Core.Server.Configuration.Settings;
-using Dalnetix.Core.Server.Messages;
 using Dalnetix.DirectSales.Contract;
 using Dalnetix.EnumerationTables;
 using Dalnetix.ModuleSettings;
 using Dalnetix.OrgStructure.Service;
 using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.OrgStructure.Service.Contract.ET;
-using Dalnetix.OrgStructure.Service.Rights;
 using Dalnetix.Resources;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Security.Service.Contract.Dto;
 using Dalnetix.Security.Service.Contract.DTO;
-using Dalnetix.Security.Service.Rights;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.Validation.Service.Contract;
 using Dalnetix.Validation.Service.Contract.Dto;
-using PRIVONOR.Eforms.Contract.Messages;
 
 using Microsoft.Extensions.Logging;
 
-using Welvolor.FilterChain.Common;
 using Spring.Context.Support;
 using Spring.Transaction.Interceptor;
 using System;
@@ -55,7 +42,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-using static Dalnetix.ActivityCR.Service.Contract.SR;
 using static Dalnetix.Common.Service.Contract.SR;
 
 namespace Dalnetix.ActivityCR.Service;

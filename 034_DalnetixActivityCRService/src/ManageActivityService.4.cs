@@ -5,8 +5,6 @@ using Dalnetix.ActivityCR.Service.Contract.Dto;
 using Dalnetix.ActivityCR.Service.Contract.ET;
 using Dalnetix.ActivityCR.Service.Dto.Helper;
 using Dalnetix.ActivityCR.Service.Helpers;
-using Dalnetix.ActivityCR.Service.Helpers.SCHelpers;
-using Dalnetix.ActivityCR.Service.Helpers.SC;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
@@ -28,16 +26,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Dalnetix.StateMachine;
-using Spring.Expressions.Parser.antlr;
 using Dalnetix.Common.Service.Contract;
-using Dalnetix.Common.Service.Contract.BO;
 using System.Collections.Concurrent;
-using PRIVONOR.Messaging.Core.Messages;
 using Dalnetix.Core.Domain;
-using Dalnetix.Common.Certificate.DoctorAtWorkCertificate.Message;
-using Dalnetix.Common.Service.Contract.BO.UpsertResults;
-using Dalnetix.Common.Dao.Contract.Dto;
-using Dalnetix.Core.Dao.Contract;
 using Welvolor.StateMachine;
 
 namespace Dalnetix.ActivityCR.Service

@@ -1,5 +1,4 @@
 using PRIVONOR.Eforms;
-using PRIVONOR.Eforms.Contract.Dao;
 using Welvolor.Helper.Compression;
 using Dalnetix.ActivityCR.Service.Contract;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
@@ -11,10 +10,8 @@ using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.Dto.DF;
 using Dalnetix.Common.Service.Contract.ET;
-using Dalnetix.Contract.Email.Dto;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dao.Extension;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Resources;
 using Dalnetix.Validation.Service.Contract;
@@ -33,8 +30,6 @@ using System.Xml.Linq;
 using Util = Welvolor.Helper.Util;
 using Dalnetix.Core;
 using Dalnetix.DirectSales.Contract;
-using Dalnetix.DirectSales.Contract.Dao;
-using Dalnetix.DirectSales.Domain;
 using StdQuestionaire = Dalnetix.Common.Domain.StdQuestionaire;
 
 namespace Dalnetix.ActivityCR.Service

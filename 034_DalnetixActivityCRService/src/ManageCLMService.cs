@@ -1,10 +1,8 @@
 using PRIVONOR.Core;
 using Dalnetix.ActivityCR.Service.CLM;
-using Dalnetix.ActivityCR.Service.CLM.Action;
 using Dalnetix.ActivityCR.Service.Contract;
 using Dalnetix.ActivityCR.Service.Contract.Clm;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
-using Dalnetix.ActivityCR.Service.Contract.Exception;
 using Dalnetix.ActivityCR.Service.Dto.Helper;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Dao.Contract;

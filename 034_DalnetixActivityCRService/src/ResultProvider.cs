@@ -11,7 +11,6 @@ using Dalnetix.Common.Service.Contract.Dto.DF;
 using Dalnetix.Core;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
-using Dalnetix.Common.Service.Dto.Helper;
 using Dalnetix.Core.Localization;
 using Dalnetix.Core.Server;
 using Serilog;

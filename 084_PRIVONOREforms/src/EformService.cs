@@ -12,7 +12,6 @@ using Dalnetix.Contract.Domain;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Server.Helpers;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Security.Service.Contract.DTO;
 

@@ -1,4 +1,3 @@
-using Dalnetix.Contract.Dto;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Dto;
 using Dalnetix.ActivityCR.Service.Contract.Dto;

@@ -1,5 +1,3 @@
-using Dalnetix.Contract.Dto;
-using Dalnetix.EnumerationTables.Dto;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;

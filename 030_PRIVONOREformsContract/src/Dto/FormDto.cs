@@ -1,7 +1,9 @@
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Dto;
+using PRIVONOR.Core.Support;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace PRIVONOR.Eforms.Contract.Dto
 {
@@ -9,13 +11,36 @@ namespace PRIVONOR.Eforms.Contract.Dto
     /// One filled-in form (contract): its type, state, owner and supplier, the address it is made
     /// for, the values of its fields and its attachments. The action commands carry it.
     /// </summary>
-    public class FormDto : ObjectWithIdDto
+    public class FormDto : ObjectWithIdDto, ICloneable<FormDto>
     {
         public FormDto()
         {
             // Starts with an empty list so field values can be added without a null check.
             Values = new List<FormFieldValueDto>();
+            Entries = new List<FormEntryDto>();
         }
+
+        /// <summary>
+        /// The date the form was made, with its time of day.
+        /// </summary>
+        public DateTime Date { get; set; }
+
+        /// <summary>
+        /// A number shown instead of Number where a numbering strategy formats it.
+        /// </summary>
+        public string CustomDisplayName { get; set; }
+
+        public DateTime? DateOfBirth { get; set; }
+        public DateTime? SignatureDate { get; set; }
+        public string Rc { get; set; }
+        public string AccountNumber { get; set; }
+        public string Bank { get; set; }
+
+        public IList<FormEntryDto> Entries { get; set; }
+
+        public IList<NoteDto> StateNotes { get; set; }
+
+        public IList<ActionDto> AvailableActions { get; set; }
 
         public Guid TypeId { get; set; }
         public string TypeName { get; set; }
@@ -64,6 +89,34 @@ namespace PRIVONOR.Eforms.Contract.Dto
 
         public IList<AttachmentDto> Attachments { get; set; }
 
-        public bool HasAttachment => Attachments != null && Attachments.Count > 0;
+        private bool? _hasAttachment;
+
+        /// <summary>
+        /// Set where the attachments are counted without being loaded; else read from Attachments.
+        /// </summary>
+        public bool HasAttachment
+        {
+            get => _hasAttachment ?? (Attachments != null && Attachments.Count > 0);
+            set => _hasAttachment = value;
+        }
+
+        /// <summary>
+        /// Orders the values by group and then by their order in the group, and the entries by
+        /// number.
+        /// </summary>
+        public void Sort()
+        {
+            Values = Values.OrderBy(x => x.GroupOrder).ThenBy(x => x.Sorder).ToList();
+            Entries = Entries.OrderBy(x => x.Number).ToList();
+        }
+
+        /// <summary>
+        /// A deep copy: values, entries, attachments and notes are copies, so a caller can clear
+        /// their ids to save the copy as a new form.
+        /// </summary>
+        public FormDto TypedClone()
+        {
+            return this.DeepClone();
+        }
     }
 }

@@ -19,7 +19,6 @@ using Dalnetix.Audit.Contract;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.Dto.DF;
-using Dalnetix.Common.Service.Contract.IP.Dto;
 using Dalnetix.Common.Service.Contract.Notification;
 using Dalnetix.Common.Service.Contract.Proxy;
 using Dalnetix.Core;

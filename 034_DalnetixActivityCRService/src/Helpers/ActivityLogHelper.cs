@@ -6,7 +6,6 @@ using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract.Settings;
 using Dalnetix.Core;
 using Dalnetix.Core.Domain;
-using Dalnetix.Core.Domain.Type;
 using Dalnetix.ModuleSettings;
 using Dalnetix.Security.Service.Contract;
 

@@ -1,9 +1,6 @@
 using Welvolor.StateMachine;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
-using Dalnetix.ActivityCR.Service.Contract.Dto.StateMachine;
 using Dalnetix.ActivityCR.Service.Contract.ET;
-using Dalnetix.ActivityCR.Service.Contract.StateMachine;
-using Dalnetix.ActivityCR.Service.Dao.StateMachine;
 using Dalnetix.ActivityCR.Service.Dto;
 using Dalnetix.ActivityCR.Service.Dto.Helper;
 using Dalnetix.ActivityCR.Service.StateMachine;
@@ -11,7 +8,6 @@ using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract.Settings;
-using Dalnetix.Common.Service.Dao;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Domain;

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
-using PRIVONOR.Proxy;
 
 namespace Dalnetix.ActivityCR.Service.Proxy
 {

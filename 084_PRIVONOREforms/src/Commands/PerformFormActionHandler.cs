@@ -11,18 +11,12 @@ using PRIVONOR.Eforms.Statemachine;
 using Dalnetix.Core;
 using Dalnetix.Core.Dto;
 using Serilog;
-using PRIVONOR.Eforms.Contract.Action;
 using PRIVONOR.Eforms.Contract.Commands;
-using PRIVONOR.Eforms.Contract.Search;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract;
-using Dalnetix.Common.Service.Contract.Search;
 using Dalnetix.Contract.Dao.Contract.Domain;
 using Dalnetix.Core.Dao;
-using Dalnetix.Core.Search;
-using Dalnetix.Core.Search.Expression;
 using Dalnetix.Core.Server;
-using Dalnetix.EnumerationTables.Domain;
 using Spring.Transaction.Interceptor;
 
 namespace PRIVONOR.Eforms.Commands;

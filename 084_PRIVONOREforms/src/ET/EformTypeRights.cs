@@ -1,24 +1,16 @@
 using Dalnetix.Contract.Dao.Contract;
 using Dalnetix.Contract.Dao.Contract.Domain;
 using Dalnetix.Contract.Service.Contract.ET;
-using Dalnetix.Core.DomainEngine.Lists;
 using Dalnetix.Core.ServiceLocator;
 using Dalnetix.EnumerationTables;
 using PRIVONOR.Eforms.Contract.Dto;
-using PRIVONOR.Eforms.Util;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Dalnetix.Security.Service.Contract.Service;
 using Dalnetix.Common.Dao.Contract;
-using Dalnetix.Common.Service.Dto;
-using Dalnetix.Core.Types;
-using Dalnetix.EnumerationTables.Contract;
 using Spring.Util;
-using PRIVONOR.Eforms.Contract.Dao;
-using PRIVONOR.Eforms.Domain;
 
 namespace PRIVONOR.Eforms.ET
 {

@@ -15,7 +15,6 @@ using Dalnetix.Core.Dto;
 using System.Resources;
 using System.Threading;
 using System.Threading.Tasks;
-using PRIVONOR.Eforms.Contract.Queries;
 using Dalnetix.Common.Dto.Helper;
 using System.ComponentModel.DataAnnotations;
 using PRIVONOR.Eforms.Dto;

@@ -1,5 +1,5 @@
-using PRIVONOR.Core.Query;
 using PRIVONOR.Eforms.Contract.Queries;
+using PRIVONOR.Core.Query;
 using PRIVONOR.Eforms.Contract.Dto;
 
 namespace PRIVONOR.Eforms.Queries

@@ -1,3 +1,4 @@
+using PRIVONOR.Eforms.Contract.Queries;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using PRIVONOR.Core.Query;
 using PRIVONOR.Eforms.Contract.Dto;
-using PRIVONOR.Eforms.Contract.Queries;
 using PRIVONOR.Eforms.Dto;
 using PRIVONOR.Eforms.Statemachine;
 using Dalnetix.Common.Dao.Contract;

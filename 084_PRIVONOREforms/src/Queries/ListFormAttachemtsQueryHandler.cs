@@ -1,5 +1,5 @@
-using PRIVONOR.Core.Query;
 using PRIVONOR.Eforms.Contract.Queries;
+using PRIVONOR.Core.Query;
 using PRIVONOR.Eforms.Statemachine;
 using Dalnetix.Common.Service.Contract;
 using Serilog;

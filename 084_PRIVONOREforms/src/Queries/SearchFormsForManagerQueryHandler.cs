@@ -1,6 +1,6 @@
+using PRIVONOR.Eforms.Contract.Queries;
 using System.Security.Cryptography;
 
-using PRIVONOR.Eforms.Contract.Queries;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,10 +1,8 @@
+using PRIVONOR.Eforms.Contract.Queries;
 using Dalnetix.Common.Dao.Contract;
-using Dalnetix.Common.Dao.Contract.Domain;
 using Dalnetix.Common.Domain;
-using Dalnetix.Common.IQCommon.Helper;
 using Dalnetix.Common.Service;
 using PRIVONOR.Eforms.Contract.Dto;
-using PRIVONOR.Eforms.Contract.Queries;
 using PRIVONOR.Eforms.ET;
 using PRIVONOR.Eforms.Helper;
 using Serilog;
@@ -17,17 +15,12 @@ using System.Threading.Tasks;
 using PRIVONOR.Core.Query;
 using PRIVONOR.Eforms.Statemachine;
 using Dalnetix.ModuleSettings;
-using Dalnetix.Security.Service.Contract.Context;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Core.Dto;
 using Spring.Transaction.Interceptor;
-using Dalnetix.Security.Service.Contract.Rights;
 using Dalnetix.Contract.Dao.Contract.Domain;
 using Dalnetix.Templates;
-using Dalnetix.Core.Types;
 using Dalnetix.Contract.Dao.Contract;
-using Dalnetix.Contract.Dao.Contract.Domain.Filter;
-using Dalnetix.Core.Domain.Filter;
 using Dalnetix.Contract.Service.Contract.Dto;
 
 namespace PRIVONOR.Eforms.Queries

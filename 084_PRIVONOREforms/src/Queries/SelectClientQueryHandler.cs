@@ -1,8 +1,6 @@
-using PRIVONOR.Core.Query;
 using PRIVONOR.Eforms.Contract.Queries;
-using PRIVONOR.Eforms.Contract.Dao;
+using PRIVONOR.Core.Query;
 using Dalnetix.Common.Dao.Contract;
-using Dalnetix.Common.Domain.Filter;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Security.Service.Contract;

@@ -6,7 +6,6 @@ using Spring.Util;
 using System.Threading;
 using System.Threading.Tasks;
 using Dalnetix.Common.Dto.Helper;
-using Dalnetix.Common.Dto.Helper.Collections;
 
 namespace PRIVONOR.Eforms.Statemachine
 {

@@ -1,5 +1,4 @@
 using Welvolor.StateMachine;
-using PRIVONOR.Eforms.Statemachine.Factories;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.StateMachine;
 using Serilog;

@@ -2,7 +2,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using PRIVONOR.Eforms.Contract;
 using PRIVONOR.Eforms.Contract.Dto;
-using PRIVONOR.Eforms.Statemachine.Process;
 using Dalnetix.Common.Helpers;
 using Dalnetix.Contract.Dao.Contract;
 using Dalnetix.Contract.Dao.Contract.Domain;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Welvolor.StateMachine;
-using PRIVONOR.Eforms.Statemachine.Process;
 using PRIVONOR.Eforms.Contract.Dto;
 using PRIVONOR.Eforms.Settings;
 

@@ -15,7 +15,6 @@ using Dalnetix.Core.Server;
 using Dalnetix.Resources;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Security.Service.Contract.DTO;
-using Dalnetix.Services.Data;
 using Dalnetix.StateMachine;
 using Dalnetix.StateMachine.ET;
 using Dalnetix.StateMachine.Helper;

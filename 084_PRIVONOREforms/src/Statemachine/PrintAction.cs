@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Welvolor.StateMachine;
 using PRIVONOR.Eforms.Contract.Dto;
-using PRIVONOR.Eforms.Contract.Service;
 using PRIVONOR.Eforms.Template;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.FileStorage;

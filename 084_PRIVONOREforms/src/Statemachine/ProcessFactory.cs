@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Welvolor.StateMachine;
 using PRIVONOR.Eforms.Contract.Dto;
-using PRIVONOR.Eforms.Contract.Service;
 using Dalnetix.Contract.Dao.Contract;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.StateMachine;

@@ -9,7 +9,6 @@ using Dalnetix.Contract.Dao.Contract;
 using Dalnetix.Contract.Dao.Contract.Domain;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dto.Helper;
 using Dalnetix.EnumerationTables;
 using Dalnetix.StateMachine;
 using Spring.Util;

@@ -16,7 +16,6 @@ using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.OrgStructure.Service.Contract.Dto;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Templates;
-using Dalnetix.Templates.Schema;
 using Serilog;
 using System;
 using System.Collections.Generic;

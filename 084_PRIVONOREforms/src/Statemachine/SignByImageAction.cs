@@ -1,6 +1,5 @@
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dto.Attributes;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.StateMachine;

@@ -2,7 +2,6 @@ using System;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Domain;
 using Dalnetix.StateMachine;
-using Dalnetix.StateMachine.Abstraction.Description;
 
 namespace PRIVONOR.Eforms.Statemachine
 {

@@ -1,9 +1,7 @@
 using PRIVONOR.Eforms.Contract.Dto;
 using Welvolor.StateMachine;
 using Dalnetix.Common.Service.Contract;
-using Welvolor.StateMachine.Action;
 using Dalnetix.Common.Service.Contract.Dto.DF;
-using Dalnetix.Common.Service.Contract.Dto.OrgStructure;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.StateMachine;

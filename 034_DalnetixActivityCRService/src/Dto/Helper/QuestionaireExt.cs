@@ -1,5 +1,4 @@
 using Dalnetix.ActivityCR.Service.Contract.Dto;
-using Dalnetix.ActivityCR.Service.Contract.Query;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Dto.Helper;
 using System;
