@@ -72,7 +72,7 @@ namespace PRIVONOR.Eforms.Queries
 
             // The processor is picked by the form type id, so each form type maps client data in
             // its own way.
-            var s2 = Dalnetix.Templates.FormValueProcessorFactory.Get(query.Form.TypeId, FormValueProcessor).ProcessValues(query.Form, context);
+            var s2 = FormValueProcessorFactory.Get(query.Form.TypeId, FormValueProcessor).ProcessValues(query.Form, context);
 
             SelectClientResult result = new SelectClientResult
             {
