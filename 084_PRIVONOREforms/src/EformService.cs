@@ -572,10 +572,10 @@ namespace PRIVONOR.Eforms
 
         public AttachmentDto SaveAttachment(Guid? attid, Guid contractid, string name, byte[] indata, 
             string filename = null, bool deleteAttachment = false, 
-            AttachmentStatus status = AttachmentStatus.Undefined)
+            AttachmentStatus status = AttachmentStatus.Unknown)
         {
             AttachmentDto att = null;
-            if (status == AttachmentStatus.ToBeRenamed)
+            if (status == AttachmentStatus.Renamed)
             {
                 FileManagerService.Rename(attid.Value, name);
             }
@@ -590,7 +590,7 @@ namespace PRIVONOR.Eforms
 
         private AttachmentDto SaveAttachmentInt(Guid? attid, Guid contractid, string name, byte[] indata, 
             string filename = null, bool deleteAttachment = false,
-            AttachmentStatus status = AttachmentStatus.Undefined)
+            AttachmentStatus status = AttachmentStatus.Unknown)
         {
             if (filename == null)
             {

@@ -211,7 +211,7 @@ namespace PRIVONOR.Eforms
         /// </summary>
         public virtual FormFieldValueDto ProcessValue(FormDto dto, FormFieldValueDto valueDto, FormValueProcessorContext context)
         {
-            if (context != null && context.Type == ProviderType.Other)
+            if (context != null && context.Type == ProviderType.CustomField)
             {
                 HandleSpecialFieldType(valueDto);
             }

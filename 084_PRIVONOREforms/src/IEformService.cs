@@ -60,7 +60,7 @@ namespace PRIVONOR.Eforms
         /// saving.
         /// </summary>
         AttachmentDto SaveAttachment(Guid? attid, Guid contractid, string name, byte[] indata
-            , string filename = null, bool deleteAttachment = false, AttachmentStatus status = AttachmentStatus.Original);
+            , string filename = null, bool deleteAttachment = false, AttachmentStatus status = AttachmentStatus.Unknown);
 
         /// <summary>
         /// Binary data is loaded only when requested.

@@ -24,7 +24,7 @@ namespace PRIVONOR.Eforms
                 // prefix are skipped.
                 var typee = id[0] switch
                 {
-                    'I' => TargetTypeEnum.Inst,
+                    'I' => TargetTypeEnum.Institution,
                     'P' => TargetTypeEnum.Person,
                     _ => TargetTypeEnum.Unknown
                 };
@@ -55,9 +55,9 @@ namespace PRIVONOR.Eforms
             {
                 result = ET.TargetsFromDatabase.ET[new TargetNameFromDatabaseKeyDto(TargetTypeEnum.Person, id)];
             }
-            else if (type == TargetTypeEnum.Inst)
+            else if (type == TargetTypeEnum.Institution)
             {
-                result = ET.TargetsFromDatabase.ET[new TargetNameFromDatabaseKeyDto(TargetTypeEnum.Inst, id)];
+                result = ET.TargetsFromDatabase.ET[new TargetNameFromDatabaseKeyDto(TargetTypeEnum.Institution, id)];
             }
 
             // When no name is known for the target, the GUID text is used as its display name.

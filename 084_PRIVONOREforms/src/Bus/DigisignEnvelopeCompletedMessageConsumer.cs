@@ -127,7 +127,7 @@ public class DigisignEnvelopeCompletedMessageConsumer : IMessageConsumer
 
             // A state shift is attempted only after a successful signing and only for a template
             // that has a shift key configured.
-            if (digiRes.State == ResultState.Success)  // result is success so lets check if we also need to shift some state if configured
+            if (digiRes.State == ResultState.OK)  // result is success so lets check if we also need to shift some state if configured
             {
                 if (DigisignApiSettingProvider.Settings.TemplateSettings.TryGetValue(template.name, out var templateSettingDto) && templateSettingDto != null)
                 {

@@ -71,9 +71,9 @@ public class PerformFormActionHandler: ICommandHandler<PerformFormActionCommand,
                 });
             }
             var pr = await ImPerformAction(command, dto, actionid, ct).ConfigureAwait(false);
-            // Templates are returned only for plain success or error, not for other results such
-            // as a new state.
-            if (pr.ActionResult.Result == StateMachineActionResult.Error || pr.ActionResult.Result == StateMachineActionResult.Success)
+            // Templates are returned only for success or error, not when a user action is
+            // required.
+            if (pr.ActionResult.Result == StateMachineActionResult.Failed || pr.ActionResult.Result == StateMachineActionResult.Valid)
             {
                 res.Templates = pr.Process.Templates;
             }
@@ -88,7 +88,7 @@ public class PerformFormActionHandler: ICommandHandler<PerformFormActionCommand,
             // When no form could be obtained the caller gets an error result with an empty Id and
             // a single NOTFOUND action.
             res.Id =  Guid.Empty;
-            res.Result = StateMachineActionResult.Error;
+            res.Result = StateMachineActionResult.Failed;
             res.Actions = new List<UserAction>();
             res.Messages = new List<string>(){"Nenalezeno."};
             res.Actions.Add(new UserAction("NOTFOUND", Guid.Empty));
@@ -137,9 +137,9 @@ public class PerformFormActionHandler: ICommandHandler<PerformFormActionCommand,
 
                 var savePr = await _machineHelper.PerformActionAsync(dto, actionid, confirmationKeys, command.SelectedTemplateId,
                     command.Signatures, command.Note, "EFD_", null, ct).ConfigureAwait(false);
-                // Anything but a new state means the form was not created, so that result is
+                // Anything but success means the form was not created, so that result is
                 // returned and the requested action is not attempted.
-                if (savePr.ActionResult.Result != StateMachineActionResult.SuccessNewState)
+                if (savePr.ActionResult.Result != StateMachineActionResult.Valid)
                 {
                     return savePr;
                 }

@@ -443,7 +443,7 @@ namespace PRIVONOR.Eforms.Dto
                 Name = domain.Name,
                 FileName = domain.Name,
                 Type = AttachmentDto.GetAttachmentType(Path.GetExtension(domain.Name)),
-                Status = domain.Flag == Dalnetix.Core.Domain.ObjectState.Active ? AttachmentStatus.Saved : AttachmentStatus.New,
+                Status = domain.Flag == Dalnetix.Core.Domain.ObjectState.Active ? AttachmentStatus.Updated : AttachmentStatus.New,
                 Added = domain.Adddate,
                 Updated = domain.Changedate,
                 Adduser = domain.Adduser,

@@ -106,7 +106,7 @@ namespace PRIVONOR.Eforms.ET
             FormConfigDto config = EformSettingsProvider.Settings;
 
             TargetFromDatabaseInfoDto info = new TargetFromDatabaseInfoDto(type, customerId, null);
-            if (type == TargetTypeEnum.PERSON)
+            if (type == TargetTypeEnum.Person)
             {
                 // An empty query setting falls back to the person details' print name.
                 if (!string.IsNullOrEmpty(config.PersonFromDatabaseQuery))

@@ -72,7 +72,7 @@ namespace PRIVONOR.Eforms.Queries
 
             // The page size defaults to 10 when the query gives none.
             PagingInfoDto pid = new PagingInfoDto(query.PageIndex.GetValueOrDefault(), query.PageSize.GetValueOrDefault(10));
-            SortingInfoDto si = new SortingInfoDto("Changedate", SortDirection.desc);
+            SortingInfoDto si = new SortingInfoDto("Changedate", SortDirection.Descending);
 
             var settings = this.EformService.GetModuleSettings();
 

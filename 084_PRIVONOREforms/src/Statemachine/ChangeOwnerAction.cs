@@ -77,7 +77,7 @@ public class ChangeOwnerAction : DalnetixAction<FormProcess>
         // NotFinal keeps the process open until the confirmation arrives.
         return new UserActionActionResult(uaRes)
         {
-            State = Welvolor.StateMachine.ResultState.NotFinal,
+            State = Welvolor.StateMachine.ResultState.Pending,
         };
     }
 

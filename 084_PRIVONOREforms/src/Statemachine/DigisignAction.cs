@@ -91,7 +91,7 @@ namespace PRIVONOR.Eforms.Statemachine
             var result = await this.Digisign(ctx.Form, DigisignTemplateName, returnUrl).ConfigureAwait(false);
             // A pending signature or a wait must not fall through to the following workflow
             // action, so that action is skipped until this step is run again.
-            if ((result.State == ResultState.UiActionRequest) || (result.State == ResultState.Waiting)) ctx.SkipNextAction = true;
+            if (result.State == ResultState.Pending) ctx.SkipNextAction = true;
             return result;
         }
 
@@ -308,7 +308,7 @@ namespace PRIVONOR.Eforms.Statemachine
                     ["url"] = html,
                     ["recipient.name"] = recipientNames
                 }
-            }) {State = ResultState.UiActionRequest};
+            }) {State = ResultState.Pending};
 
             return userActionResult;
         }
@@ -377,7 +377,7 @@ namespace PRIVONOR.Eforms.Statemachine
                 // Dots become '_' and every invalid file name character is turned into '_', so
                 // "a.b.pdf" becomes "a_b_pdf".
                 fileName = string.Join('_', fileName.Replace(".", "_").Split(Path.GetInvalidFileNameChars()));
-                var resultingFileAttachment = EformService.SaveAttachment(Guid.Empty, contractId, fileName, file, fileName, false, AttachmentStatus.Saved);
+                var resultingFileAttachment = EformService.SaveAttachment(Guid.Empty, contractId, fileName, file, fileName, false, AttachmentStatus.Updated);
                 resultingAttachments.Add(resultingFileAttachment);
             }
             else
@@ -418,7 +418,7 @@ namespace PRIVONOR.Eforms.Statemachine
                     {
                         fileName = Path.ChangeExtension(fileName, Path.GetExtension(file.Key));
                     }
-                    var resultingFileAttachment = EformService.SaveAttachment(Guid.Empty, contractId, fileName, file.Value.Item1, fileName, false, AttachmentStatus.Saved);
+                    var resultingFileAttachment = EformService.SaveAttachment(Guid.Empty, contractId, fileName, file.Value.Item1, fileName, false, AttachmentStatus.Updated);
                     resultingAttachments.Add(resultingFileAttachment);
                 }
             }

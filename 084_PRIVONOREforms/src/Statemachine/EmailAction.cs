@@ -262,7 +262,7 @@ public class EmailAction : PrintAction
                 previewed && notificationDataContext.Template != null
                     ? new UserActionActionResult(new UserAction("PREVIEW", new Guid(context.Id)))
                     {
-                        State = ResultState.Done,
+                        State = ResultState.OK,
                         Action =
                         {
                             Data =

@@ -99,7 +99,7 @@ namespace PRIVONOR.Eforms.Statemachine
                 string SessionGuid;
                 SessionGuid = guid;
                 StorageStrategy.Save(SessionGuid, attchName + ".pdf", doc.Data, null, fileInfo);
-                return Task.FromResult<IActionResult>(new UserActionActionResult(new UserAction("PDF", new Guid(guid))) { State = ResultState.Ok });
+                return Task.FromResult<IActionResult>(new UserActionActionResult(new UserAction("PDF", new Guid(guid))) { State = ResultState.OK });
             }
 
             var attachment = new AttachmentDto()

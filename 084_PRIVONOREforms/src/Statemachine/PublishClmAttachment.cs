@@ -54,7 +54,7 @@ namespace PRIVONOR.Eforms.Statemachine
                     }
                     else 
                     {
-                        media.StatusCode = ClmStatus.Published;
+                        media.StatusCode = ClmStatus.PUBLISHED;
                         await this.CLMPresentationDao.SaveAsync(media, ct).ConfigureAwait(false);
                     }
                 }

@@ -132,10 +132,10 @@ namespace PRIVONOR.Eforms.Statemachine
             dom.Supplier = dto.Supplier;
             // The stored supplier type is 10 when there is no provider type and 12 for any other
             // value.
-            dom.SupplierType = dto.SupplierType == ProviderType.None ? 10 : 12;
+            dom.SupplierType = dto.SupplierType == ProviderType.Person ? 10 : 12;
             // Only for a new form without a provider type and without a person: the supplier id is
             // then used as the person id.
-            if (dto.Id == Guid.Empty && dto.SupplierType == ProviderType.None && dto.SupplierId != null && dto.SupplierId != Guid.Empty && (dom.Person == null || dom.Person.Id == Guid.Empty))
+            if (dto.Id == Guid.Empty && dto.SupplierType == ProviderType.Person && dto.SupplierId != null && dto.SupplierId != Guid.Empty && (dom.Person == null || dom.Person.Id == Guid.Empty))
             {
                 dom.Person = new Person { Id = dto.SupplierId.Value };
             }

@@ -76,7 +76,7 @@ namespace PRIVONOR.Eforms.Statemachine
 
             // Fail and Next both set SkipNextAction, so the following action does not run after a
             // failed or deferred set.
-            if (result.State == ResultState.Fail || result.State == ResultState.Next)
+            if (result.State == ResultState.Failed || result.State == ResultState.OK)
             {
                 ctx.SkipNextAction = true;
             }

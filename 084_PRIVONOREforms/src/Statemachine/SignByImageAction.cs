@@ -136,7 +136,7 @@ namespace PRIVONOR.Eforms.Statemachine
 
                 var result = new UserActionActionResult(ua);
                 // Next tells the caller to wait for the user's reply rather than continue.
-                result.State = ResultState.Next;
+                result.State = ResultState.OK;
                 return result;
             }
         }

@@ -67,7 +67,7 @@ namespace PRIVONOR.Eforms.Statemachine
                 // that is not a Guid throws here.
                 return Task.FromResult<IActionResult>(new UserActionActionResult(new UserAction("SMSAUTH", new Guid(context.Id)))
                 {
-                    State = ResultState.PENDING
+                    State = ResultState.Pending
                 });
             }
             return Task.FromResult<IActionResult>(Fail(form));

@@ -68,7 +68,7 @@ namespace PRIVONOR.Eforms.Statemachine
             // so such a process can never finish this action.
             return new UserActionActionResult(new UserAction("NOTE_REQUESTED"))
             {
-                State = ResultState.PENDING
+                State = ResultState.Pending
             };
         }
 

@@ -96,7 +96,7 @@ namespace PRIVONOR.Eforms.Statemachine
 
             // The form passes only when rule validation passes and no field, entry or
             // copied-warning problem was found.
-            if (res.Result == ValidationResult.PASS && !incompleteFields.Any())
+            if (res.Result == ValidationResult.OK && !incompleteFields.Any())
             {
                 return Task.FromResult<IActionResult>(Done(form));
             }
@@ -125,7 +125,7 @@ namespace PRIVONOR.Eforms.Statemachine
             return new ActionResult
             {
                 Messages = res.GetResolvedMessages()?.ToList(),
-                State = ResultState.FAIL
+                State = ResultState.Failed
             };
         }
 
@@ -232,7 +232,7 @@ namespace PRIVONOR.Eforms.Statemachine
                             {
                                 // Lists, comma-joined, the display names of targets that are not
                                 // persons. An empty list means every target is a person.
-                                string personIds = string.Join(",", currentValue.TargetsValue.Where(t => t.TargetType != Contract.Dto.TargetTypeEnum.PERSON).Select(t => t.DisplayName));
+                                string personIds = string.Join(",", currentValue.TargetsValue.Where(t => t.TargetType != Contract.Dto.TargetTypeEnum.Person).Select(t => t.DisplayName));
                                 if (!string.IsNullOrEmpty(personIds))
                                 {
                                     yield return currentField.DisplayName + "|" + string.Format(SR.INVALID_TARGETS_ONLY_PERSON, personIds);
@@ -244,7 +244,7 @@ namespace PRIVONOR.Eforms.Statemachine
                             {
                                 // Same as the person check, but here every target must be an
                                 // institution.
-                                string personIds = string.Join(",", currentValue.TargetsValue.Where(t => t.TargetType != Contract.Dto.TargetTypeEnum.INSTITUTION).Select(t => t.DisplayName));
+                                string personIds = string.Join(",", currentValue.TargetsValue.Where(t => t.TargetType != Contract.Dto.TargetTypeEnum.Institution).Select(t => t.DisplayName));
                                 if (!string.IsNullOrEmpty(personIds))
                                 {
                                     yield return currentField.DisplayName + "|" + string.Format(SR.INVALID_TARGETS_ONLY_INST, personIds);

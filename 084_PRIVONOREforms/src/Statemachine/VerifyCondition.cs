@@ -38,7 +38,7 @@ namespace PRIVONOR.Eforms.Statemachine
 
             var res = _validationService.Validate(context.Form, "EForm", props);
 
-            if (res.Result == Dalnetix.Validation.Service.Contract.Dto.ValidationResult.PASS)
+            if (res.Result == Dalnetix.Validation.Service.Contract.Dto.ValidationResult.OK)
             {
                 return Task.FromResult(true);
             }
@@ -48,7 +48,7 @@ namespace PRIVONOR.Eforms.Statemachine
             context.CurrentActionResult = new ActionResult
             {
                 Messages = res.GetResolvedMessages()?.ToList(),
-                State = ResultState.FAIL
+                State = ResultState.Failed
             };
 
             return Task.FromResult(false);
