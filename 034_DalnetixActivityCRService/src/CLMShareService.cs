@@ -195,10 +195,10 @@ namespace Dalnetix.ActivityCR.Service
             // Email.
             IList<Guid> mediaShareTypes = landingSiteShareType switch
             {
-                "Link" => new List<Guid>() { MediaShareTypes.ToGuid(MediaShareType.Link) },
-                "Email" => new List<Guid>() { MediaShareTypes.ToGuid(MediaShareType.Email) },
+                "Link" => new List<Guid>() { MediaShareTypes.ToGuid(MediaShareType.DOWNLOAD_LINK_CLIP) },
+                "Email" => new List<Guid>() { MediaShareTypes.ToGuid(MediaShareType.DOWNLOAD_LINK_EMAIL) },
                 "Embedded" => null,
-                _ => new List<Guid>() { MediaShareTypes.ToGuid(MediaShareType.Link), MediaShareTypes.ToGuid(MediaShareType.Email) },
+                _ => new List<Guid>() { MediaShareTypes.ToGuid(MediaShareType.DOWNLOAD_LINK_CLIP), MediaShareTypes.ToGuid(MediaShareType.DOWNLOAD_LINK_EMAIL) },
             };
 
             if (mediaShareTypes is null)
@@ -282,7 +282,7 @@ namespace Dalnetix.ActivityCR.Service
             // Only Link and Email shares live on the landing site; other or unknown types are
             // skipped without any call.
             if (!MediaShareTypes.TryGetId(share.MediaShareTypeId, out var shareType) ||
-                (shareType != MediaShareType.Link && shareType != MediaShareType.Email))
+                (shareType != MediaShareType.DOWNLOAD_LINK_CLIP && shareType != MediaShareType.DOWNLOAD_LINK_EMAIL))
             {
                 return;
             }

@@ -203,13 +203,13 @@ namespace Dalnetix.ActivityCR.Service
 
             // CloseDay rules run only after the DayStatus rules pass; an Alert from them is
             // reported and the close-day actions are skipped.
-            if (results.Result == ValidationResult.Ok)
+            if (results.Result == ValidationResult.OK)
             {
                 results = ValidationService.Validate(prms, "CloseDay", parameters);
-                if (results.Result == ValidationResult.Alert)
+                if (results.Result == ValidationResult.Warning)
                 {
                     opresult.ErrorMessages = results.Errors.GetResolvedErrors("error", ContextRegistry.GetContext()).OfType<string>().ToList();
-                    opresult.Result = OperationResultDto.OpResult.AlertMessage;
+                    opresult.Result = OperationResultDto.OpResult.Warning;
                 }
                 else
                 {
@@ -219,7 +219,7 @@ namespace Dalnetix.ActivityCR.Service
             else
             {
                 opresult.ErrorMessages = results.Errors.GetResolvedErrors("error", ContextRegistry.GetContext()).OfType<string>().ToList();
-                opresult.Result = OperationResultDto.OpResult.InvalidOperation;
+                opresult.Result = OperationResultDto.OpResult.Fail;
             }
 
             return opresult;
@@ -250,7 +250,7 @@ namespace Dalnetix.ActivityCR.Service
                     var parms = inp;
                     if (!item.Validate(ref parms))
                     {
-                        res.Result = OperationResultDto.OpResult.AlertMessage;
+                        res.Result = OperationResultDto.OpResult.Warning;
                         foreach (var msg in parms.ErrorMessages)
                         {
                             res.ErrorMessages.Add(msg);

@@ -62,7 +62,7 @@ public class CloseActivityAction : CloseDayAction
                 {
                     // Reports flagged for deletion are neither closed nor checked for
                     // completeness.
-                    if (res.Flag != ObjectState.Delete)
+                    if (res.Flag != ObjectState.Deleted)
                     {
                         if (res.Completed == 0)
                         {
@@ -79,7 +79,7 @@ public class CloseActivityAction : CloseDayAction
                 if (isComplete)
                 {
                     activity.Completed = 1; /* Yes - activity completed*/
-                    activity.ActivityRepStatus = ActivityRepStatus.Uploaded;
+                    activity.ActivityRepStatus = ActivityRepStatus.Completed;
                 }
             }
             else
@@ -91,12 +91,12 @@ public class CloseActivityAction : CloseDayAction
                 if (activityType != null && activityType.CanHaveCr)
                 {
                     /** Mark activity as not uploaded since its type can have CR but none was saved with it **/
-                    activity.ActivityRepStatus = ActivityRepStatus.NotUploaded;
+                    activity.ActivityRepStatus = ActivityRepStatus.NotCompleted;
                 }
                 else
                 {
                     activity.Completed = 1; /* Yes - activity completed*/
-                    activity.ActivityRepStatus = ActivityRepStatus.NA;
+                    activity.ActivityRepStatus = ActivityRepStatus.None;
                 }
             }
 

@@ -104,7 +104,7 @@ namespace Dalnetix.ActivityCR.Service
                 ValidFrom = validFrom,
                 ValidTo = validTo,
                 IsEmbedded = urlonly.GetValueOrDefault(true),
-                IsEmail = mediaShareType == Common.Service.Contract.Dto.MediaShareType.Email
+                IsEmail = mediaShareType == Common.Service.Contract.Dto.MediaShareType.DOWNLOAD_LINK_EMAIL
 
             }, cancellationToken).ConfigureAwait(false);
             // A null urlonly counts as true here and for IsEmbedded, but as false when picking

@@ -98,7 +98,7 @@ public partial class ManageActivityService : IManageActivityService
             data = new PagedDataDto<Activity>(data2.TotalItems + data3.TotalItems + data6.TotalItems);
             // Each branch returns its own page, so the merged list is sorted again by date and
             // start time before the shared page is cut from it.
-            IOrderedEnumerable<Activity> oacts = si.SortDirection == SortDirection.Asc ? acts.OrderBy(x => x.DateFrom).ThenBy(x => x.TimeStart) : acts.OrderByDescending(x => x.DateFrom).ThenByDescending(x => x.TimeStart);
+            IOrderedEnumerable<Activity> oacts = si.SortDirection == SortDirection.Ascending ? acts.OrderBy(x => x.DateFrom).ThenBy(x => x.TimeStart) : acts.OrderByDescending(x => x.DateFrom).ThenByDescending(x => x.TimeStart);
             // A page size of zero or less returns the whole merged list unpaged. For example, page
             // index 2 with page size 20 skips 40 merged rows and takes the next 20.
             data.CurrentData = pi.PageSize > 0 ? oacts.Skip(pi.PageIndex * pi.PageSize).Take(pi.PageSize) : oacts;
@@ -163,7 +163,7 @@ public partial class ManageActivityService : IManageActivityService
                 }
 
 
-                if (act.Type == ActivityType.Several)
+                if (act.Type == ActivityType.MultiTarget)
                 {
                     act.Targets = e.Targets.Where(x => x.Flag == ObjectState.Active).Select(ActivityExt.CreateDto).ToList();
                 }
@@ -185,7 +185,7 @@ public partial class ManageActivityService : IManageActivityService
                         nofpact++;
                         break;                        
                     }
-                    case ActivityType.General:
+                    case ActivityType.User:
                     {
                         nofiact++;
                         break;                        
@@ -226,7 +226,7 @@ public partial class ManageActivityService : IManageActivityService
         // Any close state other than NotClosed blocks deletion. The caller gets a localized error
         // instead of an exception.
         if (item.Closed != CloseType.NotClosed) {
-            result.Result = OperationResultDto.OpResult.Error;
+            result.Result = OperationResultDto.OpResult.Fail;
             result.ErrorMessages = new List<string>();
             result.ErrorMessages.Add(String.Format(Resource.Localize(() => error_activityClosed), item.ActivityType.Name, item.DateFrom.ToShortDateString()));
             return result;
@@ -242,11 +242,11 @@ public partial class ManageActivityService : IManageActivityService
         }
         else
         {
-            vres = new ValidationResultsDto(ValidationResult.Ok);
+            vres = new ValidationResultsDto(ValidationResult.OK);
         }
         // Deletion is soft. Results go through the persistence helper, and targets and the
         // activity are flagged Deleted with the same timestamp.
-        if (vres.Result == ValidationResult.Ok)
+        if (vres.Result == ValidationResult.OK)
         {
             if (item.Results.Count > 0)
             {
@@ -272,7 +272,7 @@ public partial class ManageActivityService : IManageActivityService
             {
                 MessageBusManager.Bus.PublishWhenTransactionCompletes(new ActivityChangedMessage(item.Owner.Id, item.Id, item.DateFrom, item.DateTo));
             }
-            result.Result = OperationResultDto.OpResult.Ok;
+            result.Result = OperationResultDto.OpResult.OK;
         }
         else if (vres.Result == ValidationResult.Warning)
         {
@@ -284,7 +284,7 @@ public partial class ManageActivityService : IManageActivityService
         {
             result.ErrorMessages = new List<string>();
             result.ErrorMessages = vres.Errors.GetResolvedErrors("error", ContextRegistry.GetContext()).OfType<string>().ToList();
-            result.Result = OperationResultDto.OpResult.Error;
+            result.Result = OperationResultDto.OpResult.Fail;
         }
 
         return result;

@@ -87,7 +87,7 @@ namespace Dalnetix.ActivityCR.Service
         {
             var act = ActivityDao.Find(actid);
             if (act is null) throw new ApplicationException(SR.ExActivityNotFound);
-            if (!act.Results.Any(x => x.Flag == ObjectState.Valid)) return null;
+            if (!act.Results.Any(x => x.Flag == ObjectState.Active)) return null;
             if (SecurityService.EnsureRightsAreEvaluated("All.Planner.ViewCR"))
             {
                 var cu = SecurityService.CurrentUser.Id;
@@ -96,7 +96,7 @@ namespace Dalnetix.ActivityCR.Service
                 var b = SecurityService.IsAuthorized(right, o);
                 if (!b) return null;
             }
-            var r = act.Results.First(x => x.Flag == ObjectState.Valid);
+            var r = act.Results.First(x => x.Flag == ObjectState.Active);
             var res = Result.GetResult(act, null, false, false, true, true, lng, resultansweronly);
             var d = r.CreateDto();
             d.Attachments = res.Attachments;
@@ -129,7 +129,7 @@ namespace Dalnetix.ActivityCR.Service
             var typeguid = act.ActivityType == null ? (Guid?)null : (Guid?)act.ActivityType.Id;
             Guid? subjectId = null;
 
-            var type = ActivityType.Subject;
+            var type = ActivityType.Person;
 
             List<ActivityTargetDto> targets = null;
 
@@ -137,23 +137,23 @@ namespace Dalnetix.ActivityCR.Service
             {
                 var person = act as PersonActivity;
                 subjectId = person.Workplace.Id;
-                type = ActivityType.Subject;
+                type = ActivityType.Person;
             }
             else if (act is InstitutionActivity)
             {
                 var institution = act as InstitutionActivity;
                 subjectId = institution.Institution.Id;
-                type = ActivityType.Object;
+                type = ActivityType.Institution;
             }
             else if (act is UserActivity)
             {
                 subjectId = SecurityService.CurrentUser.Id;
-                type = ActivityType.Supervisor;
+                type = ActivityType.User;
             }
             else if (act is MultitargetActivity)
             {
-                type = ActivityType.Multitarget;
-                targets = act.Targets.Where(x => x.Flag == ObjectState.Valid).Select(x => x.CreateDto()).ToList();
+                type = ActivityType.MultiTarget;
+                targets = act.Targets.Where(x => x.Flag == ObjectState.Active).Select(x => x.CreateDto()).ToList();
             }
 
             var newact = ActivityPersistanceHelper.CreateActivity(type, subjectId, targets);
@@ -162,9 +162,9 @@ namespace Dalnetix.ActivityCR.Service
             newact.Adduser = user;
             newact.Closed = 0;
             newact.Completed = 0;
-            newact.Flag = ObjectState.Valid;
+            newact.Flag = ObjectState.Active;
             newact.Owner = new User(SecurityService.CurrentUser.Id);
-            newact.Origin = ObjectOrigin.MobileClient;
+            newact.Origin = ObjectOrigin.PDA;
             newact.RelBe2 = act.RelBe2;
             newact.Relbe2Type = act.Relbe2Type;
             newact.PercentageDuration = act.PercentageDuration;
@@ -197,17 +197,17 @@ namespace Dalnetix.ActivityCR.Service
 
                 var nadto = newact.CreateDto();
                 nadto.SubjectId = subjectId!.Value;
-                nadto.TimeRangeType = ActivityTimeRange.None;
+                nadto.TimeRangeType = ActivityTimeRange.Custom;
 
                 var startAction = (await GetAvailableActionsAsync(nadto, ct).ConfigureAwait(false))[0];
 
                 var res = await PerformActionAsync(startAction.Id, nadto, auditInfo, ct).ConfigureAwait(false);
-                if (res.Result == OperationResultDto.OpResult.Error) return res;
+                if (res.Result == OperationResultDto.OpResult.Fail) return res;
                 nadto = res.Data;
 
                 var saveAction = (await GetAvailableActionsAsync(nadto, ct).ConfigureAwait(false))
                                                     .FirstOrDefault(x => x.Id == "__SAVE__");
-                if (saveAction is null) return new OperationResultDto<ActivityDto> { Result = OperationResultDto.OpResult.Error };
+                if (saveAction is null) return new OperationResultDto<ActivityDto> { Result = OperationResultDto.OpResult.Fail };
 
                 return await PerformActionAsync(saveAction.Id, nadto, auditInfo, ct).ConfigureAwait(false);
             }
@@ -234,7 +234,7 @@ namespace Dalnetix.ActivityCR.Service
                 {
                     if (se.To.Id == actType && se.From.Id != "__START__" && se.From.Id != actType)
                     {
-                        ret.Result = OperationResultDto.OpResult.Error;
+                        ret.Result = OperationResultDto.OpResult.Fail;
                         ret.ErrorMessages = new List<string>();
                         var h = $"{act.ActivityType.Name}-{act.DateFrom.ToShortDateString()}";
                         ret.ErrorMessages.Add($"Activity {h} is not in initial state");
@@ -246,7 +246,7 @@ namespace Dalnetix.ActivityCR.Service
 
             if (act.Closed != 0)
             {
-                ret.Result = OperationResultDto.OpResult.Error;
+                ret.Result = OperationResultDto.OpResult.Fail;
                 ret.ErrorMessages = new List<string>();
                 var g = $"{act.ActivityType.Name}-{act.DateFrom.ToShortDateString()}";
                 ret.ErrorMessages.Add($"Activity {g} is closed");

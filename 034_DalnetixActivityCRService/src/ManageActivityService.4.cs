@@ -65,7 +65,7 @@ namespace Dalnetix.ActivityCR.Service
                 OperationResultDto op = ActivityPersistanceHelper.UpdateActivity(id, datefrom, dateto, timerange, acttype, subjectid, subjecttype,
                     note, plannote, repid, auditinfo, percentage, null, force, targets, forceSystemActivity, contractId);
 
-                if (op.Result == OperationResultDto.OpResult.Success)
+                if (op.Result == OperationResultDto.OpResult.OK)
                 {
                     Guid? activityId = op.Id;
 
@@ -75,9 +75,9 @@ namespace Dalnetix.ActivityCR.Service
                     if (act != null && act.Id!=Guid.Empty)
                         MessageBusManager.Bus.PublishWhenTransactionCompletes(new ActivityChangedMessage(act.OwnerId, act.Id, act.DateFrom, act.DateTo));
 
-                    return new OperationResultDto<ActivityDto>() { Data = act, Id = act.Id, Result = OperationResultDto.OpResult.Success };
+                    return new OperationResultDto<ActivityDto>() { Data = act, Id = act.Id, Result = OperationResultDto.OpResult.OK };
                 }
-                else if (op.Result==OperationResultDto.OpResult.Failure || op.Result==OperationResultDto.OpResult.DataMismatch)
+                else if (op.Result==OperationResultDto.OpResult.Fail || op.Result==OperationResultDto.OpResult.Fail)
                 {
                     // When the failure result carries the activity, its subject name and start
                     // date are appended to the first error message, for example "error
@@ -159,7 +159,7 @@ namespace Dalnetix.ActivityCR.Service
                 ActionDto action = (await GetAvailableActionsAsync(dto, ct).ConfigureAwait(false))[0];
 
                 OperationResultDto<ActivityDto> res = await PerformActionAsync(action.Id, dto, auditinfo, ct).ConfigureAwait(false);
-                if (res.Result == OperationResultDto.OpResult.Failure)
+                if (res.Result == OperationResultDto.OpResult.Fail)
                 {
                     return res;
                 }
@@ -171,7 +171,7 @@ namespace Dalnetix.ActivityCR.Service
                 if (action == null)
                 {
                     // This failure carries no error message and no data.
-                    return new OperationResultDto<ActivityDto>() { Result = OperationResultDto.OpResult.Failure };
+                    return new OperationResultDto<ActivityDto>() { Result = OperationResultDto.OpResult.Fail };
                 }
                 
                     OperationResultDto<ActivityDto> chstate2 = await PerformActionAsync(action.Id, dto, auditinfo, ct).ConfigureAwait(false);
@@ -190,7 +190,7 @@ namespace Dalnetix.ActivityCR.Service
             if (a == null)
                 return new OperationResultDto()
                 {
-                    Result = OperationResultDto.OpResult.Failure,
+                    Result = OperationResultDto.OpResult.Fail,
                     ErrorMessages = new List<string> { $"Activity with id {id} not found!" }
                 };
 
@@ -250,7 +250,7 @@ namespace Dalnetix.ActivityCR.Service
                 UserCacheService.Remove("ActivityDetail_" + id.ToString());
             }
 
-            return new OperationResultDto() { Result = OperationResultDto.OpResult.Success };
+            return new OperationResultDto() { Result = OperationResultDto.OpResult.OK };
         }
 
         /// <summary>

@@ -56,11 +56,11 @@ namespace Dalnetix.ActivityCR.Service
             {
                 var validationResult = ValidationService.IsValidationDefined("CreateCR")
                     ? ValidationService.Validate(act.CreateDto(), "CreateCR")
-                    : new ValidationResultsDto(ValidationResult.Valid);
-                if (validationResult.Result != ValidationResult.Valid)
+                    : new ValidationResultsDto(ValidationResult.OK);
+                if (validationResult.Result != ValidationResult.OK)
                 {
                     returndata.ErrorMessages = validationResult.GetResolvedMessages();
-                    returndata.Result = OperationResultDto.OpResult.Error;
+                    returndata.Result = OperationResultDto.OpResult.Fail;
                     return returndata;
                 }
             }
@@ -138,7 +138,7 @@ namespace Dalnetix.ActivityCR.Service
                 workplaceSpec3 = workplace.Spec3?.Id;
             }
 
-            si ??= new SortingInfoDto("Name", SortDirection.Asc);
+            si ??= new SortingInfoDto("Name", SortDirection.Ascending);
 
             var userCreatorPersonTypeId = UserDao.Find(userId).Person.PersonType.Id;
             var questionaires = QuestionaireDao.FindAvailableQnr(act.ActivityType.Id, workplaceSpec1, workplaceSpec2,
@@ -269,7 +269,7 @@ namespace Dalnetix.ActivityCR.Service
                 }
 
                 info.Filename = attch.Name;
-                if (attch.Status == AttachmentStatus.New || attch.Status == AttachmentStatus.Undefined)
+                if (attch.Status == AttachmentStatus.New || attch.Status == AttachmentStatus.Unknown)
                 {
                     // when uploading a new attachment,
                     // store the provided binary data in the database
@@ -281,13 +281,13 @@ namespace Dalnetix.ActivityCR.Service
 
                     data.Attachments.Add(attch);
                 }
-                else if (attch.Status == AttachmentStatus.Update)
+                else if (attch.Status == AttachmentStatus.Updated)
                 {
                     // when updating an attachment,
                     // update the binary data (if filled in) in the database
                     FileManagerService.Store(attch.Id, attch.Name, attch.Data, info);
                 }
-                else if (attch.Status == AttachmentStatus.Delete)
+                else if (attch.Status == AttachmentStatus.Deleted)
                 {
                     if (string.IsNullOrEmpty(info.Filename))
                     {
@@ -301,7 +301,7 @@ namespace Dalnetix.ActivityCR.Service
                     FileManagerService.DeleteFile(attch.Id, info);
                     data.Attachments.Remove(attch);
                 }
-                else if (attch.Status == AttachmentStatus.Rename)
+                else if (attch.Status == AttachmentStatus.Renamed)
                 {
                     FileManagerService.Rename(attch.Id, attch.Name);
 
@@ -321,13 +321,13 @@ namespace Dalnetix.ActivityCR.Service
                 return new OperationResultDto
                 {
                     Id = attch.Id,
-                    Result = OperationResultDto.OpResult.Success
+                    Result = OperationResultDto.OpResult.OK
                 };
             }
 
             return new OperationResultDto
             {
-                Result = OperationResultDto.OpResult.Error
+                Result = OperationResultDto.OpResult.Fail
             };
         }
 
@@ -358,13 +358,13 @@ namespace Dalnetix.ActivityCR.Service
                 return new OperationResultDto
                 {
                     Id = act.Id,
-                    Result = OperationResultDto.OpResult.Success
+                    Result = OperationResultDto.OpResult.OK
                 };
             }
 
             return new OperationResultDto
             {
-                Result = OperationResultDto.OpResult.Error
+                Result = OperationResultDto.OpResult.Fail
             };
         }
 
@@ -392,7 +392,7 @@ namespace Dalnetix.ActivityCR.Service
             switch (attch.Status)
             {
                 case AttachmentStatus.New:
-                case AttachmentStatus.Undefined:
+                case AttachmentStatus.Unknown:
                     try
                     {
                         var data = new BinaryData() { CompressedData = attch.Data, FileName = attch.FileName };
@@ -409,7 +409,7 @@ namespace Dalnetix.ActivityCR.Service
 
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Success
+                            Result = OperationResultDto.OpResult.OK
                         };
                     }
                     catch (Exception ex)
@@ -417,12 +417,12 @@ namespace Dalnetix.ActivityCR.Service
                         Log.Error("ActivityAttachment ADD error: " + ex.Message);
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Error,
+                            Result = OperationResultDto.OpResult.Fail,
                             ErrorMessages = new List<string>() { ex.Message }
                         };
                     }
 
-                case AttachmentStatus.Update:
+                case AttachmentStatus.Updated:
 
                     var dAttach = ActivityAttachmentDao.Find(attch.Id);
 
@@ -430,7 +430,7 @@ namespace Dalnetix.ActivityCR.Service
                     {
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Error,
+                            Result = OperationResultDto.OpResult.Fail,
                             ErrorMessages = new List<string>() { $"ActivityAttachment with id {attch.Id} not found!" }
                         };
                     }
@@ -439,7 +439,7 @@ namespace Dalnetix.ActivityCR.Service
                     {
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Error,
+                            Result = OperationResultDto.OpResult.Fail,
                             ErrorMessages = new List<string>() { $"ActivityAttachment with id {attch.Id} not found!" }
                         };
                     }
@@ -455,7 +455,7 @@ namespace Dalnetix.ActivityCR.Service
 
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Success
+                            Result = OperationResultDto.OpResult.OK
                         };
                     }
                     catch (Exception ex)
@@ -463,11 +463,11 @@ namespace Dalnetix.ActivityCR.Service
                         Log.Error("ActivityAttachment UPDATE error: " + ex.Message);
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Error,
+                            Result = OperationResultDto.OpResult.Fail,
                             ErrorMessages = new List<string>() { ex.Message }
                         };
                     }
-                case AttachmentStatus.Delete:
+                case AttachmentStatus.Deleted:
 
                     try
                     {
@@ -477,7 +477,7 @@ namespace Dalnetix.ActivityCR.Service
                         {
                             return new OperationResultDto
                             {
-                                Result = OperationResultDto.OpResult.Error,
+                                Result = OperationResultDto.OpResult.Fail,
                                 ErrorMessages = new List<string>() { $"ActivityAttachment with id {attch.Id} not found!" }
                             };
                         }
@@ -487,7 +487,7 @@ namespace Dalnetix.ActivityCR.Service
 
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Success
+                            Result = OperationResultDto.OpResult.OK
                         };
                     }
                     catch (Exception ex)
@@ -495,14 +495,14 @@ namespace Dalnetix.ActivityCR.Service
                         Log.Error("ActivityAttachment DELETE error: " + ex.Message);
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Error,
+                            Result = OperationResultDto.OpResult.Fail,
                             ErrorMessages = new List<string>() { ex.Message }
                         };
                     }
                 default:
                     return new OperationResultDto
                     {
-                        Result = OperationResultDto.OpResult.Error
+                        Result = OperationResultDto.OpResult.Fail
                     };
             }
         }

@@ -29,7 +29,7 @@ namespace Dalnetix.ActivityCR.Service
             switch (actFile.Status)
             {
                 case ActivityFileDto.ActivityFileStatus.New:
-                case ActivityFileDto.ActivityFileStatus.Ok:
+                case ActivityFileDto.ActivityFileStatus.Unknown:
                     {
                         Activity activity = ActivityDao.Find(actFile.ActivityId, false);
                         if (activity == null)
@@ -56,7 +56,7 @@ namespace Dalnetix.ActivityCR.Service
                             });
                             return new OperationResultDto<PresentationDto>
                             {
-                                Result = OperationResultDto.OpResult.Ok,
+                                Result = OperationResultDto.OpResult.OK,
                                 Id = actFileNew.Id,
                                 Data = new PresentationDto
                                 {
@@ -71,12 +71,12 @@ namespace Dalnetix.ActivityCR.Service
                             Log.Error("ActivityFile ADD error: " + ex.Message);
                             return new OperationResultDto<PresentationDto>
                             {
-                                Result = OperationResultDto.OpResult.Error,
+                                Result = OperationResultDto.OpResult.Fail,
                                 ErrorMessages = new List<string> { ex.Message }
                             };
                         }
                     }
-                case ActivityFileDto.ActivityFileStatus.Update:
+                case ActivityFileDto.ActivityFileStatus.Updated:
                     try
                     {
                         ActivityFile actFile2 = ActivityFileDao.Find(actFile.Id, false);
@@ -84,7 +84,7 @@ namespace Dalnetix.ActivityCR.Service
                         {
                             return new OperationResultDto<PresentationDto>
                             {
-                                Result = OperationResultDto.OpResult.Error,
+                                Result = OperationResultDto.OpResult.Fail,
                                 ErrorMessages = new List<string> { $"ActivityFile {actFile.Id} not fount." }
                             };
                         }
@@ -96,7 +96,7 @@ namespace Dalnetix.ActivityCR.Service
                         UserCacheService.Remove("ActivityDetail_" + actFile.ActivityId);
                         return new OperationResultDto<PresentationDto>
                         {
-                            Result = OperationResultDto.OpResult.Ok,
+                            Result = OperationResultDto.OpResult.OK,
                             Id = actFileNew2.Id,
                             Data = new PresentationDto
                             {
@@ -111,18 +111,18 @@ namespace Dalnetix.ActivityCR.Service
                         Log.Error("ActivityFile UPDATE error: " + ex.Message);
                         return new OperationResultDto<PresentationDto>
                         {
-                            Result = OperationResultDto.OpResult.Error,
+                            Result = OperationResultDto.OpResult.Fail,
                             ErrorMessages = new List<string> { ex.Message }
                         };
                     }
 
-                case ActivityFileDto.ActivityFileStatus.Delete:
+                case ActivityFileDto.ActivityFileStatus.Removed:
                     try
                     {
                         ActivityFileDao.Delete(actFile.Id);
                         return new OperationResultDto<PresentationDto>
                         {
-                            Result = OperationResultDto.OpResult.Ok,
+                            Result = OperationResultDto.OpResult.OK,
                         };
                     }
                     catch (Exception ex)
@@ -130,21 +130,21 @@ namespace Dalnetix.ActivityCR.Service
                         Log.Error("ActivityFile DELETE error: " + ex.Message);
                         return new OperationResultDto<PresentationDto>
                         {
-                            Result = OperationResultDto.OpResult.Error,
+                            Result = OperationResultDto.OpResult.Fail,
                             ErrorMessages = new List<string> { ex.Message }
                         };
                     }
                 default:
                     return new OperationResultDto<PresentationDto>
                     {
-                        Result = OperationResultDto.OpResult.Error,
+                        Result = OperationResultDto.OpResult.Fail,
                     };
             }
         }
 
         public OperationResultDto<PresentationDto> UpdateFilePreview(ActivityFileDto actFile)
         {
-            if (actFile.Status == ActivityFileDto.ActivityFileStatus.New || actFile.Status == ActivityFileDto.ActivityFileStatus.Ok)
+            if (actFile.Status == ActivityFileDto.ActivityFileStatus.New || actFile.Status == ActivityFileDto.ActivityFileStatus.Unknown)
             {
                 ClmAppDto CLM = (ClmAppDto)CLMService.GetClm(actFile.ClmPresentationId, false);
                 if (CLM == null)
@@ -158,7 +158,7 @@ namespace Dalnetix.ActivityCR.Service
                 }
                 return new OperationResultDto<PresentationDto>
                 {
-                    Result = OperationResultDto.OpResult.Ok,
+                    Result = OperationResultDto.OpResult.OK,
                     Data = new PresentationDto
                     {
                         Url = clm.Url,
@@ -168,7 +168,7 @@ namespace Dalnetix.ActivityCR.Service
             }
             return new OperationResultDto<PresentationDto>
             {
-                Result = OperationResultDto.OpResult.Error,
+                Result = OperationResultDto.OpResult.Fail,
                 ErrorMessages = { "Only ActivityFileStatus.New is supported." },
             };
         }
@@ -187,7 +187,7 @@ namespace Dalnetix.ActivityCR.Service
                 Id = actFile.Id,
                 ActivityId = actFile.Activity.Id,
                 ClmPresentationId = actFile.ClmPresentation.Id,
-                Status = ActivityFileDto.ActivityFileStatus.Update,
+                Status = ActivityFileDto.ActivityFileStatus.Updated,
                 AccessFirst = actFile.AccessFirst ??= now,
                 AccessLast = now,
                 AccessCount = actFile.AccessCount + 1,

@@ -93,15 +93,15 @@ namespace Dalnetix.ActivityCR.Service {
                 if(ValidationService.IsValidationDefined("UpdateResult")) {
                     vres = ValidationService.Validate(result, "UpdateResult");
                 } else {
-                    vres = new ValidationResultsDto(ValidationResult.Valid);
+                    vres = new ValidationResultsDto(ValidationResult.OK);
                 }
             } catch(NoValidatorFoundException e) {
                 Log.Error(e, e.Message);
-                vres = new ValidationResultsDto(ValidationResult.Valid);
+                vres = new ValidationResultsDto(ValidationResult.OK);
             }
-            if(vres.Result == ValidationResult.Invalid) {
+            if(vres.Result == ValidationResult.Fail) {
                 operationResult.ErrorMessages = vres.GetResolvedMessages();
-                operationResult.Result = OperationResultDto.OpResult.Error;
+                operationResult.Result = OperationResultDto.OpResult.Fail;
                 return operationResult;
             }
 
@@ -159,12 +159,12 @@ namespace Dalnetix.ActivityCR.Service {
                     FileInfoDto inf = new FileInfoDto();
                     inf.RelatedId = activity.Id;
                     inf.Filename = att.Name;
-                    if(att.Status == AttachmentStatus.NewFile) {
+                    if(att.Status == AttachmentStatus.New) {
                         FileDto ne = FileManagerService.Store(null, att.Name, att.Data, inf);
                         att.Id = ne.Id;
-                    } else if(att.Status == AttachmentStatus.DataChanged) {
+                    } else if(att.Status == AttachmentStatus.Updated) {
                         FileManagerService.Store(att.Id, att.Name, att.Data, inf);
-                    } else if(att.Status == AttachmentStatus.FileDeleted) {
+                    } else if(att.Status == AttachmentStatus.Deleted) {
                         FileManagerService.DeleteFile(att.Id, inf);
                     }
                 }
@@ -189,12 +189,12 @@ namespace Dalnetix.ActivityCR.Service {
                 result.Completed = 1;
                 result.DateCompleted = now;
                 activity.Completed = 1;
-                activity.ActivityRepStatus = ActivityRepStatus.Closed;
+                activity.ActivityRepStatus = ActivityRepStatus.Completed;
             } else {
                 result.Completed = 0;
                 result.DateCompleted = null;
                 activity.Completed = 0;
-                activity.ActivityRepStatus = ActivityRepStatus.InProgress;
+                activity.ActivityRepStatus = ActivityRepStatus.NotCompleted;
             }
 
             qnr.Questions = qnr.Questions.Where(QnrHelper.IsQuestionAnsweredOrViewed).ToList();
@@ -206,7 +206,7 @@ namespace Dalnetix.ActivityCR.Service {
 
 
             activity = ActivityDao.Save(activity);
-            if(activity.ActivityRepStatus == ActivityRepStatus.Closed) {
+            if(activity.ActivityRepStatus == ActivityRepStatus.Completed) {
                 UpdateResultNote(note, activity, result);
             }
             if(GeneralSettingsProvider.Settings.UseActivityStateLog) {
@@ -224,7 +224,7 @@ namespace Dalnetix.ActivityCR.Service {
             SaveMetadataAsync(result.Id, resultdata);
 
             operationResult.Id = result.Id;
-            operationResult.Result = OperationResultDto.OpResult.Success;
+            operationResult.Result = OperationResultDto.OpResult.OK;
             if(activity != null && activity.Id != Guid.Empty) {
                 MessageBusManager.Bus.PublishWhenTransactionCompletes(new ActivityChangedMessage(activity.Owner.Id, activity.Id, activity.DateFrom, activity.DateTo));
             }

@@ -284,7 +284,7 @@ namespace Dalnetix.ActivityCR.Service
             ActivityState res = null;
             if (act.States != null && act.States.Count > 0)
             {
-                res = act.States.FirstOrDefault(x => x.Flag == Dalnetix.Core.Domain.ObjectState.Default);
+                res = act.States.FirstOrDefault(x => x.Flag == Dalnetix.Core.Domain.ObjectState.Active);
             }
             return res;
         }
@@ -297,7 +297,7 @@ namespace Dalnetix.ActivityCR.Service
             ActivityState res = null;
             if (act.States != null && act.States.Count > 0)
             {
-                res = act.States.FirstOrDefault(x => x.Flag == Dalnetix.Core.Domain.ObjectState.Default);
+                res = act.States.FirstOrDefault(x => x.Flag == Dalnetix.Core.Domain.ObjectState.Active);
             }
             return res;
         }

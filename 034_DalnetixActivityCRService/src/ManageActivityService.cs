@@ -336,11 +336,11 @@ namespace Dalnetix.ActivityCR.Service
                 // even if its type detail says otherwise or is missing.
                 act.CanHaveCR = att || act.HasContactReport;
 
-                if (act.Type == ActivityType.Meeting)
+                if (act.Type == ActivityType.User)
                 {
                     // Only meetings carry targets, and only targets with the Normal flag are
                     // copied.
-                    act.Targets = item.Targets.Where(x => x.Flag == ObjectState.Normal).Select(x => x.CreateDto()).ToList();
+                    act.Targets = item.Targets.Where(x => x.Flag == ObjectState.Active).Select(x => x.CreateDto()).ToList();
                 }
                 // The workflow state is read only for types used in the state machine. A missing
                 // state leaves FSMState unset.

@@ -909,13 +909,13 @@ namespace Dalnetix.ActivityCR.Service
             switch (mediaShareType)
             {
                 // Link shares return null, so they get no computed deadline.
-                case MediaShareType.LinkDirectory:
-                case MediaShareType.LinkServerEmail:
+                case MediaShareType.DOWNLOAD_LINK_CLIP:
+                case MediaShareType.DOWNLOAD_LINK_EMAIL:
                     return null;
 
-                case MediaShareType.LandingCopyLink:
+                case MediaShareType.LANDING_SITE_CLIP:
                     return ComputeValidityTime(sharingSettings.LandingSiteCopyLink);
-                case MediaShareType.LandingServerEmail:
+                case MediaShareType.LANDING_SITE_EMAIL:
                     return ComputeValidityTime(sharingSettings.LandingSiteServerEmail);
 
                 default:
@@ -1436,7 +1436,7 @@ namespace Dalnetix.ActivityCR.Service
         private static PresentationActionResultDto Fail(string message)
             => new()
             {
-                Result = OperationResultDto.OpResult.Error,
+                Result = OperationResultDto.OpResult.Fail,
                 ErrorMessages = [message],
             };
         #endregion

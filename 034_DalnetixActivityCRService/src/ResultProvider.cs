@@ -54,7 +54,7 @@ namespace Dalnetix.ActivityCR.Service
             QuestionaireDto qnrres2 = null;
             if (act != null)
             {
-                if (act.Results.Any(r => r.Flag == Core.Domain.ObjectState.Normal))
+                if (act.Results.Any(r => r.Flag == Core.Domain.ObjectState.Active))
                 {
                     // Only the first stored result is read, even though the check above accepts
                     // any result in the Normal state; the first one may itself not be Normal.
@@ -115,8 +115,8 @@ namespace Dalnetix.ActivityCR.Service
                 {
                     // Only chosen options are saved for these types, so every stored answer of
                     // theirs counts as selected when read back.
-                    if ((question.Type == QuestionDto.QuestionType.CheckBoxList) ||
-                        (question.Type == QuestionDto.QuestionType.MultiLineText))
+                    if ((question.Type == QuestionDto.QuestionType.CheckList) ||
+                        (question.Type == QuestionDto.QuestionType.Text))
                     {
                         if (question.Answers != null && question.Answers.Count > 0)
                         {
@@ -208,7 +208,7 @@ namespace Dalnetix.ActivityCR.Service
         {
             foreach (var q in qnrdto.Questions)
             {
-                if (q.Type == QuestionDto.QuestionType.CLMPresentation)
+                if (q.Type == QuestionDto.QuestionType.CLM)
                 {
                     if (q.CLMId.HasValue)
                     {
@@ -227,7 +227,7 @@ namespace Dalnetix.ActivityCR.Service
 		{
 			foreach (var q in qnrdto.Questions)
 			{
-				if (q.Type == QuestionDto.QuestionType.CLMPresentation)
+				if (q.Type == QuestionDto.QuestionType.CLM)
 				{
 					if (q.CLMId.HasValue)
 					{

@@ -737,7 +737,7 @@ namespace PRIVONOR.Eforms
             {
                 // try to get EmailTemplateId placeholders
                 databaseQueries = _printTemplateSettingsProvider.Settings.TemplatesToQueryAssignment[contractPlaceholderKey]
-                .Where(i => i.TemplateAssignmentKind == PrintTemplateSettingDto.TemplateAssignmentKind.EmailTemplate
+                .Where(i => i.TemplateAssignmentKind == PrintTemplateSettingDto.TemplateAssignmentKind.Email
                         && (i.TemplateId == null || (emailTemplateId.HasValue && i.TemplateId == emailTemplateId))
                         && i.DatabaseQuery.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.PlaceholderValuesByFormat)
                 .OrderBy(i => i.TemplateId == null)

@@ -80,7 +80,7 @@ namespace Dalnetix.ActivityCR.Service.Bus
                 // Existence check only: any hit in the first page of dependent-type activities
                 // with the same owner, subject and date range stops creation.
                 var paging = new ActivityPagingInfoDto() { PageSize = 10 };
-                var sortInfo = new SortingInfoDto("Date", SortDirection.Asc);
+                var sortInfo = new SortingInfoDto("Date", SortDirection.Ascending);
                 var filter = new ActivitySearchFilterDto()
                 {
                     DateFrom = activity.DateFrom,
@@ -102,7 +102,7 @@ namespace Dalnetix.ActivityCR.Service.Bus
                         null,
                         activity.DateFrom,
                         activity.DateTo,
-                        ActivityTimeRange.Free,
+                        ActivityTimeRange.Custom,
                         typeDep.Id,
                         activity.SubjectId,
                         activity.Type,
@@ -121,7 +121,7 @@ namespace Dalnetix.ActivityCR.Service.Bus
 
                 // A failed creation is only logged; the message still returns true and is not
                 // retried here.
-                if (result.Result != OperationResultDto.OpResult.Ok)
+                if (result.Result != OperationResultDto.OpResult.OK)
                 {
                     Log.Warning("Dependent activity hasn't been created: " + string.Join(",", result.ErrorMessages));
                 }

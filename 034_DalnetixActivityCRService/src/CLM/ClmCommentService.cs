@@ -48,7 +48,7 @@ namespace Dalnetix.ActivityCR.Service.CLM
             // Without View the caller gets an empty list instead of an exception, so a listing
             // never reveals whether comments exist.
             var permissions = Evaluate(scope.ContractId);
-            if (!permissions.HasFlag(CommentPermissions.View))
+            if (!permissions.HasFlag(CommentPermissions.Read))
                 return new List<ClmCommentDto>();
 
             // Null VersionId or SlideId in the scope is passed through to the DAO as is, so a
@@ -80,7 +80,7 @@ namespace Dalnetix.ActivityCR.Service.CLM
             if (!permissions.HasFlag(CommentPermissions.Comment))
                 throw new UnauthorizedAccessException($"Chybi opravneni {CommentPermissions.Comment} pro tuto CLM komentarovou operaci.");
 
-            var dto = CommentService.CreateThread(input, CommentEditorMode.Rich, AuthFor(anchor.ContractId, ClmVersionCommentBinding.RoleComment));
+            var dto = CommentService.CreateThread(input, CommentEditorMode.HtmlOnly, AuthFor(anchor.ContractId, ClmVersionCommentBinding.RoleComment));
             // The thread is bound to its anchor only after the engine has created it; both run in
             // the same transaction, so a failed bind should roll the thread back as well.
             Binding.Bind(dto.Id, anchor);
@@ -97,7 +97,7 @@ namespace Dalnetix.ActivityCR.Service.CLM
             if (parentClm == null)
                 throw new InvalidOperationException($"Komentar {parentId} nema CLM vazbu.");
 
-            var dto = CommentService.Reply(parentId, input, CommentEditorMode.Rich, AuthFor(parentClm.ContractId, ClmVersionCommentBinding.RoleComment));
+            var dto = CommentService.Reply(parentId, input, CommentEditorMode.HtmlOnly, AuthFor(parentClm.ContractId, ClmVersionCommentBinding.RoleComment));
             Audit("COMMENT_REPLY", ToAnchor(parentClm), dto.Id);
             return dto;
         }
@@ -114,7 +114,7 @@ namespace Dalnetix.ActivityCR.Service.CLM
             // comments the engine enforces the EditAny role passed below.
             RequireOwnPermissionIfAuthor(commentId, clm, CommentPermissions.EditOwn, CommentPermissions.EditAny);
 
-            var dto = CommentService.Edit(commentId, input, CommentEditorMode.Rich,
+            var dto = CommentService.Edit(commentId, input, CommentEditorMode.HtmlOnly,
                 AuthFor(clm.ContractId, ClmVersionCommentBinding.RoleEditAny));
             Audit("COMMENT_EDIT", ToAnchor(clm), commentId);
             return dto;
@@ -222,7 +222,7 @@ namespace Dalnetix.ActivityCR.Service.CLM
             // Rows whose comment has no CLM row, or whose contract the user cannot view, are
             // filtered out silently.
             return DispositionDao.ListForVersion(preparedVersionId)
-                .Where(d => HasPermission(ToAnchor(ClmCommentDao.FindByCommentId(d.CommentId)), CommentPermissions.View))
+                .Where(d => HasPermission(ToAnchor(ClmCommentDao.FindByCommentId(d.CommentId)), CommentPermissions.Read))
                 .Select(d => new ClmCommentDispositionDto(
                     d.Id, d.CommentId, d.VersionId, d.Disposition, d.Reason, d.AuthorId,
                     SecurityService.GetUser(d.AuthorId)?.Name, d.Adddate ?? DateTime.MinValue))

@@ -90,7 +90,7 @@ namespace Dalnetix.ActivityCR.Service.CLM
 
         if (result?.ErrorMessages != null && result.ErrorMessages.Count > 0)
         {
-          res.Result = OperationResultDto.OpResult.Error;
+          res.Result = OperationResultDto.OpResult.Fail;
           res.ErrorMessages = new List<string>(result.ErrorMessages);
         }
 
@@ -126,7 +126,7 @@ namespace Dalnetix.ActivityCR.Service.CLM
     {
       return new PresentationActionResultDto()
       {
-        Result = OperationResultDto.OpResult.Error,
+        Result = OperationResultDto.OpResult.Fail,
         ErrorMessages = new List<string>() { message },
       };
     }

@@ -94,7 +94,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
             {
                 return new NotifyShareMediaCommandResult()
                 {
-                    IsOk = false, Result = StateMachineActionResult.REJECTED,
+                    IsOk = false, Result = StateMachineActionResult.Failed,
                     Messages = new List<string> { string.Format(Resource.Localize(() => Err.err_ActOverLimit))}
                 };
             }
@@ -174,7 +174,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                     var selectEmail = new UserAction("SELECTEMAIL", Guid.Empty);
                     return new NotifyShareMediaCommandResult()
                     {
-                        Result = StateMachineActionResult.INCOMPLETE, Emails = emails, Actions = { selectEmail }
+                        Result = StateMachineActionResult.UserActionRequired, Emails = emails, Actions = { selectEmail }
                     };
                 }
             }
@@ -222,7 +222,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                 ((Dictionary<string, object>)confirm.Data)["USER_EMAIL"] = userEmail?.Address;
                 return new NotifyShareMediaCommandResult()
                 {
-                    Result = StateMachineActionResult.INCOMPLETE, Actions = { confirm }
+                    Result = StateMachineActionResult.UserActionRequired, Actions = { confirm }
                 };
             }
 
@@ -270,7 +270,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                         Log.Warning("Find multiple print templates...");
                         var result = new NotifyShareMediaCommandResult
                         {
-                            Result = StateMachineActionResult.INCOMPLETE,
+                            Result = StateMachineActionResult.UserActionRequired,
                             Templates = new List<SelectListItemWithValidDto>()
                         };
                         foreach (var tag in tags)
@@ -356,7 +356,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                     UserAction? a;
                     // Final, and any other non-default type, falls back to the PREVIEW action.
                     if (prctype == ProcessingType.Preview){a=  new UserAction("PREVIEW", Guid.NewGuid());}else if (prctype == ProcessingType.Edit){a=new UserAction("EDIT", Guid.NewGuid());}else{a= new UserAction("PREVIEW", Guid.NewGuid());}
-                    var result = new NotifyShareMediaCommandResult(){IsOk = true, IsEditable = nevent.SupportsEdit, Result = StateMachineActionResult.COMPLETE, Template = dataWrapper.Template};
+                    var result = new NotifyShareMediaCommandResult(){IsOk = true, IsEditable = nevent.SupportsEdit, Result = StateMachineActionResult.Valid, Template = dataWrapper.Template};
                     if (a != null)
                     {
                         result.Actions = (IList<UserAction>)new List<UserAction>(){a};
@@ -437,7 +437,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                             auditInfo: auditInfo,
                             childActivityType: false));
                         Dictionary<string, string>? links = null;
-                        if (res != null && res.Result == OperationResultDto.OpResult.SUCCESS)
+                        if (res != null && res.Result == OperationResultDto.OpResult.OK)
                         {
                             var t1 = _templateManager.GetTemplate(nevent.Template);
                             if (t1 != null)
@@ -459,9 +459,9 @@ namespace Dalnetix.ActivityCR.Service.Commands
                                         {
                                             ActivityId = res.Id.Value,
                                             ClmPresentationId = presentationid,
-                                            Status = ActivityFileDto.ActivityFileStatus.OUTGOING, ResourceId = resolveUrl
+                                            Status = ActivityFileDto.ActivityFileStatus.New, ResourceId = resolveUrl
                                         });
-                                        if (linkFile.Result == OperationResultDto.OpResult.SUCCESS)
+                                        if (linkFile.Result == OperationResultDto.OpResult.OK)
                                         {
                                             links[url] = urlBuilder.GetUrl("GetTrackedUrl", new { id = linkFile.Id.ToString() });
 
@@ -484,11 +484,11 @@ namespace Dalnetix.ActivityCR.Service.Commands
                             {
                                 ActivityId = res.Id.Value,
                                 ClmPresentationId = presentationid,
-                                Status = ActivityFileDto.ActivityFileStatus.OUTGOING,
+                                Status = ActivityFileDto.ActivityFileStatus.New,
                                 ResourceId = landingSite?.Url
                             });
 
-                            if (res2.Result == OperationResultDto.OpResult.SUCCESS)
+                            if (res2.Result == OperationResultDto.OpResult.OK)
                             {
                                 dataWrapper.ActionUrl = urlBuilder.GetUrl("GetLinkedFile",
                                     new { activityId = res.Id, fileName = "" })+ "&redirect=";
@@ -504,13 +504,13 @@ namespace Dalnetix.ActivityCR.Service.Commands
                                     if (links != null && links?.Count>0)
                                     {
                                         await _clmShareService.RegisterShare(target, presentationid,
-                                                curempl.Id, res.Data.SubjectEmail, dataWrapper.Url, DateTime.UtcNow.Date, mediaShareType: MediaShareType.Email, links: links)
+                                                curempl.Id, res.Data.SubjectEmail, dataWrapper.Url, DateTime.UtcNow.Date, mediaShareType: MediaShareType.DOWNLOAD_LINK_EMAIL, links: links)
                                             .ConfigureAwait(false);
                                     }
                                     else
                                     {
                                         await _clmShareService.RegisterShare(target, presentationid,
-                                                curempl.Id, res.Data.SubjectEmail, dataWrapper.Url, DateTime.UtcNow.Date, mediaShareType: MediaShareType.Email)
+                                                curempl.Id, res.Data.SubjectEmail, dataWrapper.Url, DateTime.UtcNow.Date, mediaShareType: MediaShareType.DOWNLOAD_LINK_EMAIL)
                                             .ConfigureAwait(false);
                                     }
                                     
@@ -536,9 +536,9 @@ namespace Dalnetix.ActivityCR.Service.Commands
                         var fileResult = _activityService.UpdateFilePreview(new ActivityFileDto()
                         {
                             ClmPresentationId = presentationid,
-                            Status = ActivityFileDto.ActivityFileStatus.OUTGOING
+                            Status = ActivityFileDto.ActivityFileStatus.New
                         });
-                        if (fileResult.Result == OperationResultDto.OpResult.SUCCESS)
+                        if (fileResult.Result == OperationResultDto.OpResult.OK)
                         {
                             dataWrapper.Url = urlBuilder.GetUrl("GetActivityFile", new {id = fileResult.Id.ToString()});
                             dataWrapper.FileName = fileResult.Data.Url;
@@ -666,7 +666,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                 {
                     var searchFilter = new DFSearchFilterDto()
                     {
-                        Type = GroupType.PersonGroup, DisableRightsCheck = true, ItemKey = key,
+                        Type = GroupType.Person, DisableRightsCheck = true, ItemKey = key,
                         RelatedObjectId = customer.Person.Id
                     };
                     var result = _dfService.SearchItems(searchFilter);

@@ -135,7 +135,7 @@ namespace Dalnetix.ActivityCR.Service.Helpers
                 act.User = usr;
                 result = act;
             }
-            else if (type == ActivityType.Multitarget)
+            else if (type == ActivityType.MultiTarget)
             {
                 result = new MultitargetActivity();
                 PopulateTargets(result, targets);
@@ -260,7 +260,7 @@ namespace Dalnetix.ActivityCR.Service.Helpers
                 act.Completed = 0;
                 act.Flag = Core.Domain.ObjectState.Active;
                 act.Owner = new User(SecurityService.CurrentUser.Id);
-                act.Origin = ObjectOrigin.Manual;
+                act.Origin = ObjectOrigin.Default;
                 if (repid != null)
                 {
                     act.RelBe2 = repid;
@@ -324,7 +324,7 @@ namespace Dalnetix.ActivityCR.Service.Helpers
                         (x.CanHaveCr || x.AllowMultipleCr || x.UsedInStateMachine || x.IsSystemActivity) && x.Id == acttype.Value);
                 if (type == null)
                 {
-                    act.ActivityRepStatus = Contract.Dto.ActivityRepStatus.NoRepRequired;
+                    act.ActivityRepStatus = Contract.Dto.ActivityRepStatus.NotRequired;
                     act.Completed = 1;
                 }
                 else if (type != null && type.UsedInStateMachine && stateid != null)
@@ -354,7 +354,7 @@ namespace Dalnetix.ActivityCR.Service.Helpers
             try
             {
                 dto = act.CreateDto();
-                if (dto.Type == ActivityType.Multitarget && !targets.Any())
+                if (dto.Type == ActivityType.MultiTarget && !targets.Any())
                 {
                     // For a multitarget activity with no targets passed in, the active stored
                     // targets are used, so validation and the target sync below see the current
@@ -402,7 +402,7 @@ namespace Dalnetix.ActivityCR.Service.Helpers
                         DeleteResult(r);
                     }
                     act.Completed = 0;
-                    act.ActivityRepStatus = Contract.Dto.ActivityRepStatus.NoRepRequired;
+                    act.ActivityRepStatus = Contract.Dto.ActivityRepStatus.NotRequired;
                 }
                 List<Dalnetix.Common.Domain.ActivityTarget> oldtargets = new List<ActivityTarget>();
                 if (!isnew)
@@ -474,7 +474,7 @@ namespace Dalnetix.ActivityCR.Service.Helpers
                         else
                         {
                             //pretvaramo ga u aktivnog (ako je neaktivan)
-                            if (old.Flag == ObjectState.Inactive)
+                            if (old.Flag == ObjectState.Deleted)
                             {
                                 old.Flag = ObjectState.Active;
                                 ActivityTargetDao.Save(old);
@@ -520,12 +520,12 @@ namespace Dalnetix.ActivityCR.Service.Helpers
                 result = new OperationResultDto<ActivityDto>(act.CreateDto());
                 result.ErrorMessages = new List<string>();
                 result.ErrorMessages = validationResult.Errors.GetResolvedErrors("warning_stopper", ContextRegistry.GetContext()).OfType<string>().ToList();
-                result.Result = OperationResultDto.OpResult.Error;
+                result.Result = OperationResultDto.OpResult.Fail;
             }
             else
             {
                 result.ErrorMessages = validationResult.Errors.GetResolvedErrors("error", ContextRegistry.GetContext()).OfType<string>().ToList();
-                result.Result = OperationResultDto.OpResult.Error;
+                result.Result = OperationResultDto.OpResult.Fail;
             }
             return result;
         }
@@ -568,7 +568,7 @@ namespace Dalnetix.ActivityCR.Service.Helpers
             // Soft delete: the result is flagged inactive and kept.
             DateTime now = DateTime.Now.ToUtcKind();
             res.Changedate = now;
-            res.Flag = ObjectState.Inactive;
+            res.Flag = ObjectState.Deleted;
             QnrResultDao.Save(res);
             return true;
         }

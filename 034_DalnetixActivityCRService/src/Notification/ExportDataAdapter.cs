@@ -144,9 +144,9 @@ namespace Dalnetix.ActivityCR.Service.Notification
       // Each activity type adds a different set of placeholders, and other types add none of them.
       // A template that uses [TARGET_*] for an EmployeeTask is therefore left without those
       // values.
-      if (Activity.Type == ActivityType.Customer_Institution || Activity.Type == ActivityType.Institution || Activity.Type == ActivityType.EmployeeTask)
+      if (Activity.Type == ActivityType.Institution || Activity.Type == ActivityType.Institution || Activity.Type == ActivityType.User)
       {
-        if (Activity.Type == ActivityType.Customer_Institution)
+        if (Activity.Type == ActivityType.Institution)
         {
 
           // This assumes the contact lookup returns at least one entry and that the person has an
@@ -188,7 +188,7 @@ namespace Dalnetix.ActivityCR.Service.Notification
           string employees = PersonSearch.Search(filter, pagingInfo, sortingInfo, true).CurrentData.Select(x => x.PrintName).Aggregate(string.Empty, (s, name) => s + (s != string.Empty ? ", " : "") + name);
           outputData.Add("[EMPLOYEES]", employees);
         }
-        else if (Activity.Type == ActivityType.EmployeeTask)
+        else if (Activity.Type == ActivityType.User)
         {
           // SubjectId.Value throws if an EmployeeTask has no subject.
           var empSubject = ManageOrgStructureService.GetEmployee(Activity.SubjectId.Value);

@@ -49,7 +49,7 @@ namespace Dalnetix.ActivityCR.Service.StateMachine
             OperationResultDto operationResultDto = ActivityPersistanceHelper.UpdateActivity(dto.Id, dto.DateFrom, dto.DateTo, timeRange, dto.ActivityTypeId, dto.SubjectId, dto.Type, dto.ActivityNote, dto.PlanNote, dto.RepId, audit, dto.PercentageDuration, dto.FSMState.Id, false, dto.Targets);
             // Any result other than success aborts the transition by throwing, so later steps do
             // not run on an unsaved activity.
-            if (operationResultDto.Result == OperationResultDto.OpResult.Succes)
+            if (operationResultDto.Result == OperationResultDto.OpResult.OK)
             {
                 dto.Id = (Guid)operationResultDto.Id;
             }

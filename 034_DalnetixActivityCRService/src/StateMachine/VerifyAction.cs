@@ -27,7 +27,7 @@ namespace Dalnetix.ActivityCR.Service.StateMachine
             // Always validates with the fixed group "ActivityFSMVerify"; ValidatorGroupKey is not
             // consulted.
             ValidationResultsDto validationResultsDto = ValidationService.Validate(context.Activity, "ActivityFSMVerify", new Dictionary<string, object>());
-            if (validationResultsDto.Result == ValidationResult.Success)
+            if (validationResultsDto.Result == ValidationResult.OK)
             {
                 return Task.FromResult(Done(null));
             }
@@ -40,7 +40,7 @@ namespace Dalnetix.ActivityCR.Service.StateMachine
             global::Welvolor.StateMachine.ActionResult obj = new global::Welvolor.StateMachine.ActionResult
             {
                 Messages = res.GetResolvedMessages()?.ToList(),
-                State = global::Welvolor.StateMachine.ResultState.Unauthorized
+                State = global::Welvolor.StateMachine.ResultState.Failed
             };
             return obj;
         }

@@ -48,7 +48,7 @@ namespace Dalnetix.ActivityCR.Service.Validator
                 var institution = InstitutionDao.Find(activity.SubjectId.Value, false);
                 isValid = institution.Address.IsActive;
             }
-            else if(activity.Type == ActivityType.Corporate)
+            else if(activity.Type == ActivityType.User)
             {
                 // A corporate activity with no targets always fails.
                 if(!activity.Targets.Any())
@@ -70,12 +70,12 @@ namespace Dalnetix.ActivityCR.Service.Validator
 
                         // Each target overwrites isValid, so only the last target of a known
                         // subject type decides the result.
-                        isValid = (person.Flag == ObjectState.Normal);
+                        isValid = (person.Flag == ObjectState.Active);
                     }
                     else if(target.SubjectType == (int)ActivityTargetSubject.Institution)
                     {
                         var institution = InstitutionDao.Find(target.SubjectId, false);
-                        isValid = (institution.Flag == ObjectState.Normal) && institution.Address.IsActive;
+                        isValid = (institution.Flag == ObjectState.Active) && institution.Address.IsActive;
                     }
                 }
             }

@@ -38,7 +38,7 @@ namespace Dalnetix.ActivityCR.Service.Validator
                 }, new List<Guid>
                 {
                     act.ActivityTypeId
-                },  new List<String>() { systemActivity.Key} , new PagingInfoDto(0, 0), new SortingInfoDto("DateFrom", SortDirection.ASC )).CurrentData)
+                },  new List<String>() { systemActivity.Key} , new PagingInfoDto(0, 0), new SortingInfoDto("DateFrom", SortDirection.Ascending )).CurrentData)
                 {
                     var entity = activityEntity as PersonActivity;
                     // Skips the activity itself and counts only another one with the same person
@@ -46,7 +46,7 @@ namespace Dalnetix.ActivityCR.Service.Validator
                     if(entity != null && act.Id != entity.Id && act.SubjectId == entity.Person.Id && act.WorkplaceId == entity.Workplace.Id && entity.Results.Count > 0)
                     {
                         // Only results still in the Normal state block a new report.
-                        if(entity.Results.Any(x => x.Flag == Core.Domain.ObjectState.Normal))
+                        if(entity.Results.Any(x => x.Flag == Core.Domain.ObjectState.Active))
                         {
                             canHaveCR = false;
                             break;
@@ -62,14 +62,14 @@ namespace Dalnetix.ActivityCR.Service.Validator
                 }, new List<Guid>
                 {
                     act.ActivityTypeId
-                }, new List<String>() { systemActivity.Key } , new PagingInfoDto(0, 0), new SortingInfoDto("DateFrom", SortDirection.ASC)).CurrentData)
+                }, new List<String>() { systemActivity.Key } , new PagingInfoDto(0, 0), new SortingInfoDto("DateFrom", SortDirection.Ascending)).CurrentData)
                 {
                     var entity = activityEntity as InstitutionActivity;
                     // Institutions are matched by subject alone, since there is no workplace to
                     // compare.
                     if(entity != null && act.Id != entity.Id && act.SubjectId == entity.Institution.Id && entity.Results.Count > 0)
                     {
-                        if(entity.Results.Any(x => x.Flag == Core.Domain.ObjectState.Normal))
+                        if(entity.Results.Any(x => x.Flag == Core.Domain.ObjectState.Active))
                         {
                             canHaveCR = false;
                             break;

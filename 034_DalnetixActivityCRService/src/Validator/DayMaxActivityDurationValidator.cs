@@ -20,7 +20,7 @@ namespace Dalnetix.ActivityCR.Service.Validator
 
             // A page size of 0 is passed for the day search.
             var paging = new ActivityPagingInfoDto() { PageSize = 0 };
-            var sorting = new Core.Dto.SortingInfoDto("Date", Core.Dto.SortDirection.DESC);
+            var sorting = new Core.Dto.SortingInfoDto("Date", Core.Dto.SortDirection.Descending);
 
             var filter = new ActivitySearchFilterDto() { DateFrom = act.DateFrom, DateTo = act.DateTo, Owner = act.OwnerId };
 

@@ -59,7 +59,7 @@ namespace Dalnetix.ActivityCR.Service.Validator
             // The page size of int.MaxValue loads every activity the owner has of the checked
             // types in that year, so the counts are not cut short by paging.
             var result = ActivityService.SearchWithPaging(new DateTime(year, 1, 1), new DateTime(year, 12, 31), dto.OwnerId,
-                    currentValidation.CheckedTypeIds, null, false, new PagingInfoDto(0, int.MaxValue), new SortingInfoDto(null, SortDirection.Asc));
+                    currentValidation.CheckedTypeIds, null, false, new PagingInfoDto(0, int.MaxValue), new SortingInfoDto(null, SortDirection.Ascending));
 
             // Filter activities by accepted states, group them by type and count them
             var dict = result.CurrentData.Where(a => a.Id != dto.Id && a.FSMState != null &&

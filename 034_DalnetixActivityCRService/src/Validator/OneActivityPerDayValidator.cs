@@ -34,14 +34,14 @@ namespace Dalnetix.ActivityCR.Service.Validator
                 // same day. Person activities also have to match the workplace, so the same person
                 // may be visited at different workplaces on one day.
                 return !ActivityDao.SearchPersonActWithPaging(act.SubjectId, null, act.DateFrom, act.DateFrom,
-                        new[] { act.OwnerId }, new[] { act.ActivityTypeId }, null, new PagingInfoDto(0, 0), new SortingInfoDto("DateFrom", SortDirection.Asc))
+                        new[] { act.OwnerId }, new[] { act.ActivityTypeId }, null, new PagingInfoDto(0, 0), new SortingInfoDto("DateFrom", SortDirection.Ascending))
                     .CurrentData.OfType<PersonActivity>()
                     .Any(pa => act.Id != pa.Id && act.SubjectId == pa.Person.Id && act.WorkplaceId == pa.Workplace.Id);
             }
             else if (act.Type == ActivityType.Institution)
             {
                 return !ActivityDao.SearchInstitutionActWithPaging(act.SubjectId, null, act.DateFrom, act.DateFrom,
-                        new[] { act.OwnerId }, new[] { act.ActivityTypeId }, null, new PagingInfoDto(0, 0), new SortingInfoDto("DateFrom", SortDirection.Asc))
+                        new[] { act.OwnerId }, new[] { act.ActivityTypeId }, null, new PagingInfoDto(0, 0), new SortingInfoDto("DateFrom", SortDirection.Ascending))
                     .CurrentData.OfType<InstitutionActivity>()
                     .Any(ia => act.Id != ia.Id && act.SubjectId == ia.Institution.Id);
             }

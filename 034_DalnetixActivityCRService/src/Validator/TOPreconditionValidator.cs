@@ -62,7 +62,7 @@ namespace Dalnetix.ActivityCR.Service.Validator
                 filter.TargetId = actDto.SubjectId;
                 filter.OwnerId = actDto.OwnerId;
                 filter.Templates = TOtemplates.ToList();
-                var sort = new Dalnetix.Core.Dto.SortingInfoDto("Date",SortDirection.Asc);
+                var sort = new Dalnetix.Core.Dto.SortingInfoDto("Date",SortDirection.Ascending);
                 var page = new PagingInfoDto();
                 page.PageIndex = 0;
                 page.PageSize = 0;

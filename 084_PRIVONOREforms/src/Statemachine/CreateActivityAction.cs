@@ -119,12 +119,12 @@ public class CreateActivityAction(IFormValueProcessorFactory valueProcessorFacto
                 await
                     ActivityService.UpdateActivityAsync(activityId: null, activityDate: gmDate.DateValue,
                                                       activityFinishDate: gmDate.DateValue,
-                                                      activityTimeRange: ActivityTimeRange.NotInRange,
+                                                      activityTimeRange: ActivityTimeRange.Custom,
                                                       activityTypeId: activityType.Id,
                                                       activitySubjectId: ownerId, activityType: type,
                                                       activityTypeDescription: "", activityResult: "",
                                                       activityPlaceId: null, geoAuditInfo: null, personbudget: null, modeTag: null, isnotication: false, activityTargets: targets, contractfrommonthly: false, dataOwnerId: dto.Id, token: ct).ConfigureAwait(false);
-            if (result.Result != OperationResultDto.OpResult.Success)
+            if (result.Result != OperationResultDto.OpResult.OK)
             {
                 return Fail(result.ErrorMessages.ToArray());
             }

@@ -112,7 +112,7 @@ namespace PRIVONOR.Eforms.Statemachine
 
             // Blocks on the group call; a failure throws instead of returning Fail, after the user
             // has already been saved.
-            if (SecurityService.AddUserToGroup(userdto, "GDPR.Users").Result == OperationResultDto.OpResult.Failure)
+            if (SecurityService.AddUserToGroup(userdto, "GDPR.Users").Result == OperationResultDto.OpResult.Fail)
             {
                 throw new ApplicationException("AddUserToGroup failed.");
             }

@@ -155,7 +155,7 @@ public static class ActivityExt
                 result.SubjectEmail = pa.Workplace.Address.EmailWork;
             }
 
-            result.Type = ActivityType.PersonActivity;
+            result.Type = ActivityType.Person;
         } else if (type == typeof(Common.Domain.InstitutionActivity)) {
             var ia = Dalnetix.Core.Dao.Hibernate.Utils.InitializeAndUnproxy<Common.Domain.InstitutionActivity>(obj);
             result.SubjectId = ia.Institution.Id;
@@ -165,11 +165,11 @@ public static class ActivityExt
                 result.SubjectEmail = ia.Address.EmailWork;
             }
 
-            result.Type = ActivityType.InstitutionActivity;
+            result.Type = ActivityType.Institution;
         } else if (type == typeof(Common.Domain.UserActivity)) {
-            result.Type = ActivityType.UserActivity;
+            result.Type = ActivityType.User;
         } else if (type == typeof(Common.Domain.MultitargetActivity)) {
-            result.Type = ActivityType.MultitargetActivity;
+            result.Type = ActivityType.MultiTarget;
         }
 
         // The branches above copy DateFrom into Date and never change any of the three dates;
@@ -386,7 +386,7 @@ public static class ActivityExt
                 dto.SubjectAddress = pa.Workplace.Address.PrintName;
                 dto.SubjectEmail = pa.Workplace.Address.EmailWork;
             }
-            dto.Type = ActivityType.PersonActivity;
+            dto.Type = ActivityType.Person;
         } else if (type == typeof(Common.Domain.InstitutionActivity)) {
             var ia = Dalnetix.Core.Dao.Hibernate.Utils.InitializeAndUnproxy<Common.Domain.InstitutionActivity>(obj);
             dto.SubjectId = ia.Institution.Id;
@@ -397,19 +397,19 @@ public static class ActivityExt
                 dto.SubjectAddress = ia.Address.PrintName;
                 dto.SubjectEmail = ia.Address.EmailWork;
             }
-            dto.Type = ActivityType.InstitutionActivity;
+            dto.Type = ActivityType.Institution;
         } else if (type == typeof(Common.Domain.UserActivity)) {
             var ua = Dalnetix.Core.Dao.Hibernate.Utils.InitializeAndUnproxy<Common.Domain.UserActivity>(obj);
             dto.SubjectId = ua.User.Id;
             dto.SubjectName = ua.User.Name;
-            dto.Type = ActivityType.UserActivity;
+            dto.Type = ActivityType.User;
         }
 
         if (type == typeof(Common.Domain.MultitargetActivity)) {
             var ma = Dalnetix.Core.Dao.Hibernate.Utils.InitializeAndUnproxy<Common.Domain.MultitargetActivity>(obj);
             dto.SubjectId = ma.Owner.Id;
             dto.SubjectName = ma.Owner.Name;
-            dto.Type = ActivityType.MultitargetActivity;
+            dto.Type = ActivityType.MultiTarget;
         }
 
         return dto;
@@ -431,7 +431,7 @@ public static class ActivityExt
                 dto.SubjectAddress = pa.Workplace.Address.PrintName;
                 dto.SubjectEmail = pa.Workplace.Address.EmailWork;
             }
-            dto.Type = ActivityType.PersonActivity;
+            dto.Type = ActivityType.Person;
         } else if (type == typeof(CalendarInstitutionActivity)) {
             var ia = Dalnetix.Core.Dao.Hibernate.Utils.InitializeAndUnproxy<CalendarInstitutionActivity>(obj);
             dto.SubjectId = ia.Institution.Id;
@@ -441,19 +441,19 @@ public static class ActivityExt
                 dto.SubjectAddress = ia.Address.PrintName;
                 dto.SubjectEmail = ia.Address.EmailWork;
             }
-            dto.Type = ActivityType.InstitutionActivity;
+            dto.Type = ActivityType.Institution;
         } else if (type == typeof(CalendarUserActivity)) {
             var ua = Dalnetix.Core.Dao.Hibernate.Utils.InitializeAndUnproxy<CalendarUserActivity>(obj);
             dto.SubjectId = ua.User.Id;
             dto.SubjectName = ua.User.Name;
-            dto.Type = ActivityType.UserActivity;
+            dto.Type = ActivityType.User;
         }
 
         if (type == typeof(CalendarMultitargetActivity)) {
             var ma = Dalnetix.Core.Dao.Hibernate.Utils.InitializeAndUnproxy<CalendarMultitargetActivity>(obj);
             dto.SubjectId = ma.Owner.Id;
             dto.SubjectName = ma.Owner.Name;
-            dto.Type = ActivityType.MultitargetActivity;
+            dto.Type = ActivityType.MultiTarget;
         }
 
         return dto;

@@ -21,7 +21,7 @@ namespace Dalnetix.ActivityCR.Service.Validator.ClosingDay
 
             // Page size 0 is passed so that the day's whole schedule is returned in one result.
             ActivityPagingInfoDto pagingInfo = new ActivityPagingInfoDto { PageSize = 0 };
-            SortingInfoDto sortingInfo = new SortingInfoDto("Date", SortDirection.Desc);
+            SortingInfoDto sortingInfo = new SortingInfoDto("Date", SortDirection.Descending);
 
             var filter = new ActivitySearchFilterDto
             {
