@@ -22,10 +22,12 @@ using Dalnetix.ModuleSettings;
 using Dalnetix.Notification;
 using Dalnetix.Resources;
 using Dalnetix.Security.Service.Contract;
+using Dalnetix.StateMachine;
 using Dalnetix.Templates;
 using Serilog;
 using Serilog.Events;
 using Spring.Transaction.Interceptor;
+using Spring.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -100,6 +102,58 @@ namespace Dalnetix.ActivityCR.Service
                 Log.Error(sEx, sEx.Message);
                 throw;
             }
+        }
+
+        /// <summary>
+        /// Runs the transition named by action (the save transition also by its description) on a
+        /// process built from the activity. The reply carries the activity as the actions left it;
+        /// a failed action gives Fail with its messages, an action that waits for the user gives
+        /// Warning with the user actions.
+        /// </summary>
+        [TransactionAttribute]
+        public async Task<OperationResultDto<ActivityDto>> PerformActionAsync(string action, ActivityDto to, GeoAuditInfoDto? audit = null, CancellationToken ct = default)
+        {
+            AssertUtils.ArgumentNotNull(to, "activity");
+            AssertUtils.ArgumentNotNull(action, "action");
+
+            var process = ProcessFactory.CreateProcess(to, audit, StateModel);
+            IList<ITransition> transitions = await this.StateMachine.GetValidTransitionsAsync(StateModel, process, null, "", ct).ConfigureAwait(false);
+            ITransition transition = transitions?.FirstOrDefault(x => x.Id.Equals(action, StringComparison.InvariantCultureIgnoreCase))
+                ?? ("__SAVE__".Equals(action) ? transitions?.FirstOrDefault(x => x.Description == action) : null);
+            if (transition == null)
+            {
+                throw new StateMachineException("Action not found.");
+            }
+
+            await this.StateMachine.ExecuteTransitionAsync(transition, process, ct).ConfigureAwait(false);
+            var ar = process.GetActionResultDto<ActivityDto>();
+
+            var res = new OperationResultDto<ActivityDto>(process.Activity) { Id = process.Activity.Id };
+            if (ar.Result == StateMachineActionResult.Failed)
+            {
+                res.Result = OperationResultDto.OpResult.Fail;
+                res.ErrorMessages = ar.Messages?.ToList() ?? new List<string>();
+            }
+            else if (ar.Result == StateMachineActionResult.UserActionRequired)
+            {
+                res.Result = OperationResultDto.OpResult.Warning;
+                res.UserActions = ar.Actions;
+                res.ErrorMessages = ar.Messages;
+            }
+
+            return res;
+        }
+
+        /// <summary>
+        /// The activities of the owner (the current user when none is given) from the given day
+        /// on, earliest first.
+        /// </summary>
+        [TransactionAttribute]
+        public IList<ActivityDto> GetAssigned(Guid? owner, DateTime? from)
+        {
+            var data = this.ActivityDao.SearchWithPaging(from, null, new List<Guid> { owner ?? this.SecurityService.CurrentUser.Id }, null, null, false,
+                                                         0, int.MaxValue, "DateFrom", SortDirection.Ascending);
+            return data.CurrentData.Select(x => x.CreateDto()).ToList();
         }
 
         [TransactionAttribute]
@@ -180,7 +234,7 @@ namespace Dalnetix.ActivityCR.Service
             IDocument doc = processor.RenderDocument(tmpl, ctx, procInfo);
 			// The file name is built from the activity id, so repeated exports of one activity
 			// share a name.
-			return new AttachmentDto() { Name = $"export_{actid}.pdf", Data = doc.Data };
+			return new AttachmentDto() { Name = $"export_{actid}.pdf", Data = (byte[])doc.Data };
 		}
     
         #region Result

@@ -25,6 +25,7 @@ namespace PRIVONOR.Eforms
 {
 
     using System;
+    using BinaryData = Dalnetix.Common.Domain.BinaryData;
     using System.Collections.Generic;
     using System.Globalization;
     using System.IO;
@@ -269,7 +270,7 @@ namespace PRIVONOR.Eforms
 
                                 foreach ( var iterator in dval.Value.Split(';') )
                                 {
-                                    TargetNameFromDatabaseKeyDto key = new TargetNameFromDatabaseKeyDto(TargetTypeEnum.Person);
+                                    TargetNameFromDatabaseKeyDto key = new TargetNameFromDatabaseKeyDto(TargetTypeEnum.Person, Guid.Empty);
 
                                     Guid targetId = Guid.Empty;
 

@@ -73,7 +73,7 @@ namespace PRIVONOR.Eforms
             DateTime now = DateTime.Now.ToUtcKind();
             // The institution id is the person's id when a person is set and otherwise the
             // supplier id, and only the first currently valid pharmacy-doctor link is used.
-            CatchmentPharmacy catchment = _catchmentPharmacyDao.CatchmentPharmaciesList(institutionId: dto.Person?.Id ?? dto.SupplierId , catchmentType: CatchmentPharmacyTypes.PharmacyDoctor.Key).FirstOrDefault(x=> (!x.ValidFrom.HasValue || x.ValidFrom.Value <= now) && (!x.ValidTo.HasValue || x.ValidTo.Value > now));
+            CatchmentPharmacy catchment = _catchmentPharmacyDao.CatchmentPharmaciesList(institutionId: dto.Person?.Id ?? dto.SupplierId , relTypeKey: CatchmentPharmacyTypes.PharmacyDoctor.Key).FirstOrDefault(x=> (!x.ValidFrom.HasValue || x.ValidFrom.Value <= now) && (!x.ValidTo.HasValue || x.ValidTo.Value > now));
             // The person and its specialization are read without null checks, so a form without a
             // person throws here, before the email check.
             string prefix         = dto.Person.Title1;

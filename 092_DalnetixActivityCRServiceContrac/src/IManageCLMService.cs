@@ -15,7 +15,7 @@ namespace Dalnetix.ActivityCR.Service.Contract
         IList<ClmAppDto> FilteredList(ClmAppSearchFilterDto filter, SortingInfoDto si);
         IList<ClmAppDto> AdminFilteredList(SortingInfoDto si);
         PagedDataDto<ClmAppDto> PaginatedFilteredList(PagingInfoDto paging, SortingInfoDto sorting);
-        ClmAppDto GetClm(Guid id, bool getCRC);
+        ClmAppDto GetClm(Guid id, bool getCRC = false);
         byte[] GetZipData(Guid id);
         /// <summary>
         /// inst reports whether the target resolved to an institution instead of a person.

@@ -31,7 +31,7 @@ public interface IInstitutionSearchService
     /// Both id and wksid are nullable; the flags default to false, so units, custom profile and
     /// ownership are loaded only on request.
     /// </summary>
-    IList<ContactInformationDto> GetInstitutionDetail(Guid? id, Guid? wksid, bool loadunits = false,
+    IList<ContactInformationDto> GetInstitutionDetail(Guid? id, Guid? wksid = null, bool loadunits = false,
         bool loadcustomprofile = false, bool evaluateOwnership=false);
 
     PagedDataDto<InstitutionDto> SearchCoupled(Guid personid, PagingInfoDto pi, SortingInfoDto si);

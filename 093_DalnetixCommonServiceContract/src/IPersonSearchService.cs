@@ -21,7 +21,7 @@ public interface IPersonSearchService
     /// Defaults load only active records and throw when nothing is found; pass throwifnotfound
     /// false to get an empty result instead.
     /// </summary>
-    IList<ContactInformationDto> GetContactDetail(Guid? id, Guid? wksid, bool loadcustomprofile = false,
+    IList<ContactInformationDto> GetContactDetail(Guid? id, Guid? wksid = null, bool loadcustomprofile = false,
         bool primaryonly = false, bool throwifnotfound = true, bool loadInstitutionAddress=false,bool loadActiveOnly=true,bool loadUnits=false, bool evaluateOwnership=false);
 
     PersonSimpleDto GetPersonDetail(Guid id);

@@ -48,7 +48,7 @@ namespace Dalnetix.Security.Service.Contract
 
         bool IsUserInRole(string userName, string roleName);
 
-        bool IsAuthorized(string roleName, Guid ownerId, object context);
+        bool IsAuthorized(string roleName, Guid ownerId, object context = null);
 
         bool IsAuthorized(Guid roleInstanceId, Guid ownerId, object context);
 

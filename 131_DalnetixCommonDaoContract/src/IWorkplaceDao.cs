@@ -53,7 +53,7 @@ namespace Dalnetix.Common.Dao.Contract
 		/// </summary>
 		IList<Workplace> PersonFindWithWorkplace(
 			Guid? personid,
-			Guid? workplaceid,
+			Guid? workplaceid = null,
 			bool activeadronly = true,
 			bool primaryonly = false,
 			Guid? positionId = null,

@@ -112,7 +112,7 @@ namespace PRIVONOR.Eforms.Statemachine
             string docname = FormValueProcessorFactory.Get(dto.TypeId,FormValueProcessor)
                 .GenerateAttchName(dto, type_name);
 
-            StorageStrategy.Save(storage_key, docname + ".pdf", print.Data, null, storageEntry);
+            StorageStrategy.Save(storage_key, docname + ".pdf", (byte[])print.Data, null, storageEntry);
 
 
             var signAction = new UserAction("SIGN", new System.Guid(storage_key));

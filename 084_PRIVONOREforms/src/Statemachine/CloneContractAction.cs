@@ -122,7 +122,7 @@ public class CloneContractAction : DalnetixAction<FormProcess>
         }
 
         // If no action is found at all, a null code is passed on.
-        var actResult = await _machineHelper.PerformActionAsync(form, actionCode, token: ct).ConfigureAwait(false);
+        var actResult = await _machineHelper.PerformActionAsync(form, actionCode, ct: ct).ConfigureAwait(false);
 
         form = actResult.ActionResult.Data;
 
@@ -130,6 +130,6 @@ public class CloneContractAction : DalnetixAction<FormProcess>
         // state, and First throws if no "__SAVE__" action is offered.
         var save = (await _machineHelper.GetAvailableActionsAsync(form, true, ct: ct).ConfigureAwait(false)).First(x => x.Code == "__SAVE__");
 
-        return await _machineHelper.PerformActionAsync(form, save.Id, token: ct).ConfigureAwait(false);
+        return await _machineHelper.PerformActionAsync(form, save.Id, ct: ct).ConfigureAwait(false);
     }
 }

@@ -66,7 +66,7 @@ namespace PRIVONOR.Eforms.Statemachine
             {
                 var missingResult = Fail(form);
                 missingResult.Messages ??= new List<string>();
-                missingResult.Messages.Add(SR.Messages.error_emailMissing);
+                missingResult.Messages.Add(Dalnetix.Resources.SR.Messages.error_emailMissing);
                 return Task.FromResult(missingResult);
             }
 
@@ -74,7 +74,7 @@ namespace PRIVONOR.Eforms.Statemachine
             {
                 var formatResult = Fail(form);
                 formatResult.Messages ??= new List<string>();
-                formatResult.Messages.Add(SR.Messages.error_emailFormat);
+                formatResult.Messages.Add(Dalnetix.Resources.SR.Messages.error_emailFormat);
                 return Task.FromResult(formatResult);
             }
 
@@ -85,7 +85,7 @@ namespace PRIVONOR.Eforms.Statemachine
             {
                 var duplicateResult = Fail(form);
                 duplicateResult.Messages ??= new List<string>();
-                duplicateResult.Messages.Add(SR.Messages.error_emailDuplicate);
+                duplicateResult.Messages.Add(Dalnetix.Resources.SR.Messages.error_emailDuplicate);
                 return Task.FromResult(duplicateResult);
             }
 

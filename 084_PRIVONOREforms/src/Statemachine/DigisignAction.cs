@@ -107,7 +107,7 @@ namespace PRIVONOR.Eforms.Statemachine
             if (digisignApiClient == null)
             {
                 Log.Error("Failed to access Digisign API. Please check settings for Digisign API Server URL and API Token.");
-                return AbstractAction.Fail(SR.Messages.errDigisignAction_DigisignAPI_NotAvailable);
+                return AbstractAction.Fail(Dalnetix.Resources.SR.Messages.errDigisignAction_DigisignAPI_NotAvailable);
             }
 
             // The form id doubles as the contract id for the custom field values and the
@@ -117,7 +117,7 @@ namespace PRIVONOR.Eforms.Statemachine
             if (!DigisignApiSettingProvider.Settings.TemplateSettings.TryGetValue(templateName, out var templateSetting))
             {
                 Log.Error($"Digisign action configuration problem: Settings for Digisign template '{templateName}' not found in '{DigisignApiSettingProvider.SettingsKey}'.");
-                return AbstractAction.Fail(string.Format(SR.Messages.errDigisignAction_DigisignTemplateSettingsNotFound, templateName));
+                return AbstractAction.Fail(string.Format(Dalnetix.Resources.SR.Messages.errDigisignAction_DigisignTemplateSettingsNotFound, templateName));
             }
 
             #region configuration validation
@@ -130,7 +130,7 @@ namespace PRIVONOR.Eforms.Statemachine
             if (!string.IsNullOrEmpty(errorMessage))
             {
                 Log.Error(errorMessage);
-                return AbstractAction.Fail(SR.Messages.errDigisignAction_EnvelopeCFKeyNotconfigured);
+                return AbstractAction.Fail(Dalnetix.Resources.SR.Messages.errDigisignAction_EnvelopeCFKeyNotconfigured);
             }
 
             var envelopeId = envelopeCoValue?.Value;
@@ -157,7 +157,7 @@ namespace PRIVONOR.Eforms.Statemachine
                 if (matchedAttachments != null && matchedAttachments.Count == 0)
                 {
                     Log.Error($"Digisign signing action failed because there are no documents to sign that match regular expression '{templateSetting.SignRegex}'. The documents might have been signed.");
-                    return AbstractAction.Fail(SR.Messages.errDigisignAction_NoMatchingDocumentsToSign);
+                    return AbstractAction.Fail(Dalnetix.Resources.SR.Messages.errDigisignAction_NoMatchingDocumentsToSign);
                 }
 
                 var createEnvelopeQuery = new CreateEnvelopeQuery
@@ -185,13 +185,13 @@ namespace PRIVONOR.Eforms.Statemachine
                 if (emptyMobilePhone.Any())
                 {
                     Log.Error($"Digisign signing action failed because these signers have no mobile phone number: '{string.Join(";", emptyMobilePhone.Select(r => r.Name))}'. Please check the data and recipients settings in '{DigisignApiSettingProvider.SettingsKey}'.");
-                    return AbstractAction.Fail(string.Format(SR.Messages.errDigisignAction_RecipientsWithoutMobile, string.Join(";", emptyMobilePhone.Select(r => r.Name))));
+                    return AbstractAction.Fail(string.Format(Dalnetix.Resources.SR.Messages.errDigisignAction_RecipientsWithoutMobile, string.Join(";", emptyMobilePhone.Select(r => r.Name))));
                 }
                 var emptyEmail = createEnvelopeQuery.Recipients.Where(r => string.IsNullOrEmpty(r.Email));
                 if (emptyEmail.Any())
                 {
                     Log.Error($"Digisign signing action failed because these signers have no email: '{string.Join(";", emptyEmail.Select(r => r.Name))}'. Please check the data and recipients settings in '{DigisignApiSettingProvider.SettingsKey}'.");
-                    return AbstractAction.Fail(string.Format(SR.Messages.errDigisignAction_RecipientsWithoutEmail, string.Join(";", emptyEmail.Select(r => r.Name))));
+                    return AbstractAction.Fail(string.Format(Dalnetix.Resources.SR.Messages.errDigisignAction_RecipientsWithoutEmail, string.Join(";", emptyEmail.Select(r => r.Name))));
                 }
 
 
@@ -201,7 +201,7 @@ namespace PRIVONOR.Eforms.Statemachine
                 if (createEnvelopeResponse == null)
                 {
                     Log.Error($"Failed to send the Digisign envelope: {createEnvelopeResultMessage}.");
-                    return AbstractAction.Fail(string.Format(SR.Messages.errDigisignAction_DigisignEnvelopeFailedToSend, createEnvelopeResultMessage));
+                    return AbstractAction.Fail(string.Format(Dalnetix.Resources.SR.Messages.errDigisignAction_DigisignEnvelopeFailedToSend, createEnvelopeResultMessage));
                 }
 
                 envelopeId = createEnvelopeResponse;
@@ -236,7 +236,7 @@ namespace PRIVONOR.Eforms.Statemachine
                 if (errorMessageSignDate != null)
                 {
                     Log.Error(errorMessageSignDate);
-                    return AbstractAction.Fail(SR.Messages.errDigisignAction_EnvelopeSignDateCFKeyNotconfigured);
+                    return AbstractAction.Fail(Dalnetix.Resources.SR.Messages.errDigisignAction_EnvelopeSignDateCFKeyNotconfigured);
                 }
 
                 #endregion
@@ -291,7 +291,7 @@ namespace PRIVONOR.Eforms.Statemachine
                 if (!templateSetting.FinishSuccesfullyEvenIfNotCompleted)
                 {
                     Log.Warning("All signers have already signed in the Inception CRM but the envelope '{Envelopeid}' has not been yet completed. There might be other signers who sign outside of the Inception CRM or the API server may be busy. Please wait, after completing the envelope, signed documents will be downloaded with data synchronization.", envelopeId);
-                    return AbstractAction.Fail(SR.Messages.errDigisignAction_AllEmbeddedSignersHaveSignedButEnvelopeHasNotBeenYetCompleted);
+                    return AbstractAction.Fail(Dalnetix.Resources.SR.Messages.errDigisignAction_AllEmbeddedSignersHaveSignedButEnvelopeHasNotBeenYetCompleted);
                 }
                 else
                 {

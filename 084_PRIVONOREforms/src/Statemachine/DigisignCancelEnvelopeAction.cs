@@ -83,7 +83,7 @@ namespace PRIVONOR.Eforms.Statemachine
             if (digisignApiClient == null)
             {
                 Log.Error($"Failed to access Digisign API. Please check settings for Digisign API Server URL and API Token.");
-                return Fail(SR.Messages.errDigisignAction_DigisignAPI_NotAvailable);
+                return Fail(Dalnetix.Resources.SR.Messages.errDigisignAction_DigisignAPI_NotAvailable);
             }
 
             var envelopeCoFieldValues = CoValueDao.GetValuesForField(currentForm.Id, null, envelopeIdCoFieldKey);
@@ -112,7 +112,7 @@ namespace PRIVONOR.Eforms.Statemachine
             // parameters is sent as it is.
             if (cancelBodyEmail is null)
             {
-                cancelBodyEmail = string.Format(SR.Messages.msgDigisignCancelEnvelopeEmailBody, envelopeId);
+                cancelBodyEmail = string.Format(Dalnetix.Resources.SR.Messages.msgDigisignCancelEnvelopeEmailBody, envelopeId);
             }
 
             var (success, result) = await digisignApiClient.CancelEnvelope(envelopeId, cancelBodyEmail).ConfigureAwait(false);
@@ -120,7 +120,7 @@ namespace PRIVONOR.Eforms.Statemachine
             if (!success)
             {
                 Log.Error($"Failed to cancel the Digisign envelope: {envelopeId}.");
-                return Fail(string.Format(SR.Messages.errDigisignAction_DigisignEnvelopeFailedToCancel, result));
+                return Fail(string.Format(Dalnetix.Resources.SR.Messages.errDigisignAction_DigisignEnvelopeFailedToCancel, result));
             }
 
             return Done(currentForm);

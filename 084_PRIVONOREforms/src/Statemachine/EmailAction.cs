@@ -129,7 +129,7 @@ public class EmailAction : PrintAction
             var d = Print(context, dto, out var exCtx, out var usedPrintTemplate);
             attname = valueProcessor.GenerateAttchName(dto, usedPrintTemplate);
             att.Name = attname;
-            att.Data = d.Data;
+            att.Data = (byte[])d.Data;
             // If a document with the regenerated name already exists, it is reused instead of
             // saving a duplicate, and the freshly printed data is discarded.
             var att2 = attachments.FirstOrDefault(x => x.Name.StartsWith(attname));
@@ -162,17 +162,17 @@ public class EmailAction : PrintAction
         // out of To.
         if (string.IsNullOrEmpty(to.Address))
         {
-            var failresult = this.Fail(dto);
+            var failresult = Fail(dto);
             failresult.Messages ??= new List<string>();
-            failresult.Messages.Add(SR.Messages.error_emailMissing);
+            failresult.Messages.Add(Dalnetix.Resources.SR.Messages.error_emailMissing);
             return Task.FromResult((IActionResult)failresult);
         }
 
         if (!EmailHelper.IsValidEmail(to.Address))
         {
-            var failresult = this.Fail(dto);
+            var failresult = Fail(dto);
             failresult.Messages ??= new List<string>();
-            failresult.Messages.Add(SR.Messages.error_emailFormat);
+            failresult.Messages.Add(Dalnetix.Resources.SR.Messages.error_emailFormat);
             return Task.FromResult((IActionResult)failresult);
         }
 
@@ -251,7 +251,7 @@ public class EmailAction : PrintAction
             // confirmation exists, the next run sends it.
             if (Preview && !context.HasConfirmationKey("PREVIEWED"))
             {
-                notificationDataContext.SetProcessingType(Welvolor.Templates.ProcessingType.download);
+                notificationDataContext.SetProcessingType(Welvolor.Templates.ProcessingType.Preview);
                 previewed = true;
             }
 

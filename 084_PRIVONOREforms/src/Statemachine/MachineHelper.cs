@@ -72,7 +72,7 @@ public class MachineHelper
     /// order get their list index, so unordered ones keep their given sequence among ordered ones.
     /// </summary>
     public async ValueTask<PerformActionResult> PerformActionAsync(FormDto dto, string actionId,
-        List<string> confirmationkey, Guid? templateid, IList<SignatureDto> signatures, string note, string cacheprefix = "EFD_",
+        List<string> confirmationkey = null, Guid? templateid = null, IList<SignatureDto> signatures = null, string note = null, string cacheprefix = "EFD_",
         Dictionary<string, object> confiramtionkeysdata = null, CancellationToken ct = default)
     {
 
@@ -109,7 +109,7 @@ public class MachineHelper
         }
 
         var transition =
-            await StateMachine.GetValidTransition(StateModel, process, actionId: actionId, ct: ct).ConfigureAwait(false);
+            await StateMachine.GetValidTransition(StateModel, process, null, actionId: actionId, ct: ct).ConfigureAwait(false);
 
         var result = new PerformActionResult();
         // The process is stored on the result even when the transition throws, although the
@@ -162,7 +162,7 @@ public class MachineHelper
         IList<ITransition> trns = new List<ITransition>();
         try
         {
-            trns = await StateMachine.GetValidTransitionsAsync(StateModel, process,ct:ct).ConfigureAwait(false);
+            trns = await StateMachine.GetValidTransitionsAsync(StateModel, process, null, ct:ct).ConfigureAwait(false);
         }
         catch (StateModelException e)
         {
@@ -179,7 +179,7 @@ public class MachineHelper
     /// granted to one of the current user's roles are returned; otherwise every state but the start
     /// state.
     /// </summary>
-    public IList<StateDto> GetAvailableStates(bool evalrights)
+    public IList<StateDto> GetAvailableStates(bool evalrights = false)
     {
         IEnumerable<IState> lst;
         if (evalrights)
@@ -207,7 +207,7 @@ public class MachineHelper
     /// Self-transitions (From equals To) count as virtual and are dropped unless includevirtual is
     /// set.
     /// </summary>
-    public IList<DalnetixTransition> GetAllTransition(bool includevirtual)
+    public IList<DalnetixTransition> GetAllTransition(bool includevirtual = false)
     {
         var l = StateModel.Transitions.Cast<DalnetixTransition>().ToList();
         if (!includevirtual)

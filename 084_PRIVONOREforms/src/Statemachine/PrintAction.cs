@@ -15,6 +15,7 @@ using Dalnetix.Core.Dto;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.StateMachine;
 using Dalnetix.Templates;
+using Welvolor.Templates;
 using Serilog;
 
 
@@ -98,7 +99,7 @@ namespace PRIVONOR.Eforms.Statemachine
                 var fileInfo = new FileInfoDto();
                 string SessionGuid;
                 SessionGuid = guid;
-                StorageStrategy.Save(SessionGuid, attchName + ".pdf", doc.Data, null, fileInfo);
+                StorageStrategy.Save(SessionGuid, attchName + ".pdf", (byte[])doc.Data, null, fileInfo);
                 return Task.FromResult<IActionResult>(new UserActionActionResult(new UserAction("PDF", new Guid(guid))) { State = ResultState.OK });
             }
 
@@ -106,7 +107,7 @@ namespace PRIVONOR.Eforms.Statemachine
             {
                 Name = attchName,
                 FileName = attchName + ".pdf",
-                Data = doc.Data
+                Data = (byte[])doc.Data
             };
 
             // A newly built AttachmentDto has an empty Id, so this branch saves a new attachment

@@ -39,7 +39,7 @@ namespace PRIVONOR.Eforms.Statemachine
             {
                 Name = attchName,
                 FileName = attchName + ".pdf",
-                Data = doc.Data
+                Data = (byte[])doc.Data
             };
 
             // Attachments are reloaded so the duplicate check sees the stored state rather than

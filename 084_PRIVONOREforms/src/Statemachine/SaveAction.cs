@@ -226,7 +226,7 @@ namespace PRIVONOR.Eforms.Statemachine
             var entries = _coEntryDao.GetActive(false).Where(x => x.Contract.Id == dto.Id).ToList();
             // The first currency in the enumeration table is used only when an entry brings no
             // currency of its own.
-            var currency = EnumerationTable<CurrencyTypes, CurrencyDto>.ET.FirstOrDefault();
+            var currency = CurrencyTypes.ET.FirstOrDefault();
             foreach (var entry in dto.Entries)
             {
                 var contractEntry = entries.FirstOrDefault(x => x.CostCenter.Id == entry.CostCenterId);

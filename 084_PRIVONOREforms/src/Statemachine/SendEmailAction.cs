@@ -144,7 +144,7 @@ public class SendEmailAction : PrintAction
                     childContract.StateName, childContract.StateKey, childContract.OwnerName);
                 
                 // Create a new FormProcess for the child contract
-                var childProcess = ProcessFactory.CreateProcess(childContract, machine: MachineHelper.StateModel);
+                var childProcess = ProcessFactory.CreateProcess(childContract, null, MachineHelper.StateModel);
                 
                 // Set the transition and state
                 childProcess.FormState = Dalnetix.Contract.Service.Contract.ET.ContractStates.ET.First(x =>
@@ -156,11 +156,11 @@ public class SendEmailAction : PrintAction
                 childProcess.CurrentTransition = new Dalnetix.StateMachine.DalnetixTransition(
                     Guid.Empty.ToString(),
                     new State("__START__"),
-                    new State(childContract.StateId?.ToString(), false) { Description = childContract.StateName });
+                    new State(childContract.StateId?.ToString(), false) { Description = childContract.StateName }, false);
                 
                 // Execute the email sending for the child contract
                 if ((await SendEmailActionForForm(childProcess, nevent, childContract, ct)
-                        .ConfigureAwait(false)).State == ActionState.Error)
+                        .ConfigureAwait(false)).State == ResultState.Failed)
                 {
                     return Fail(dto);
                 }
@@ -415,7 +415,7 @@ public class SendEmailAction : PrintAction
                 var attdto = new AttachmentDto()
                 {
                     Name = attachmentname,
-                    Data = doc.Data,
+                    Data = (byte[])doc.Data,
                     FileName = Path.ChangeExtension(attachmentname, ".pdf")
                 };
                 var fileattachment = EformService
@@ -427,7 +427,7 @@ public class SendEmailAction : PrintAction
                         Id = fileattachment?.BinaryDataId?.ToString(),
                         ContentType = AttachmentExt.GetMimeTypeForFileExtension(fileattachment.FileName),
                         Name = fileattachment.FileName,
-                        Data = doc.Data
+                        Data = (byte[])doc.Data
                     });
                 }
             }

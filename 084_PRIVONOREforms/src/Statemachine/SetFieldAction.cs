@@ -106,7 +106,7 @@ namespace PRIVONOR.Eforms.Statemachine
             }
             if (thisValue == null)
             {
-                return AbstractAction.Fail(string.Format(SR.Messages.errSetFieldAction_FieldNotFound, expression, fieldKey));
+                return AbstractAction.Fail(string.Format(Dalnetix.Resources.SR.Messages.errSetFieldAction_FieldNotFound, expression, fieldKey));
             }
 
             // The string form and the typed value are both set. A null result clears the field.

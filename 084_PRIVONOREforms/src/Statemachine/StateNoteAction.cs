@@ -66,7 +66,7 @@ namespace PRIVONOR.Eforms.Statemachine
 
             // This is also returned when the context does not implement IUserConfirmationProcess,
             // so such a process can never finish this action.
-            return new UserActionActionResult(new UserAction("NOTE_REQUESTED"))
+            return new UserActionActionResult(new UserAction("NOTE_REQUESTED", Guid.Empty))
             {
                 State = ResultState.Pending
             };

@@ -1,3 +1,4 @@
+using PRIVONOR.Eforms.Contract.Dto;
 using System.Threading;
 using System.Threading.Tasks;
 using Dalnetix.Common.Dao.Contract;

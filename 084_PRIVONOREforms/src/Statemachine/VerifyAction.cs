@@ -1,3 +1,4 @@
+using PRIVONOR.Eforms.Contract.Dto;
 using System;
 using System.Collections.Generic;
 using System.Linq;

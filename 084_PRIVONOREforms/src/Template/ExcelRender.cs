@@ -23,7 +23,7 @@ namespace PRIVONOR.Eforms.Template {
 
       // Nacitame data do knihovny pro praci s Excel dokumentem
       IExcelWorkbook excelWorkbook = ExcelHelper.Open();
-      excelWorkbook.Load(template.Data);
+      excelWorkbook.Load((byte[])template.Data);
 
       // Placeholders are replaced before export, so every output format shows the filled-in
       // values.

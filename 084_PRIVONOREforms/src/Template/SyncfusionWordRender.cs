@@ -30,7 +30,7 @@ namespace PRIVONOR.Eforms.Template
             // Only BaseDalnetixDataAdapter is supported; any other adapter type fails here before
             // the template is loaded.
             AssertUtils.ArgumentNotNull(adapter, "Data adapter");
-            WordDocument document = new WordDocument(new MemoryStream(template.Data), Syncfusion.DocIO.FormatType.Automatic);
+            WordDocument document = new WordDocument(new MemoryStream((byte[])template.Data), Syncfusion.DocIO.FormatType.Automatic);
             document.FontSettings.SubstituteFont += Dalnetix.Tools.Service.Templates.DocIOFontSubstitution.OnSubstituteFont;
 
             var template_data_regex = @"[[]DATA_[0-9a-zA-Z_]*[]]";

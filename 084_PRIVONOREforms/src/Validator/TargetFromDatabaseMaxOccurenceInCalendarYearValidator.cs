@@ -61,7 +61,7 @@ namespace PRIVONOR.Eforms.Validator {
             bool result = !tooFrequentTargetsOnService.Any();
 
             if (!result) {
-                errors.AddError("validationSummary", new ErrorMessage(string.Format(SR.Messages.errTargetFromDatabaseMaxOccurenceInCalendarYearValidator, TargetFromDatabaseHelper.CreateLabelFromTargetFromDatabaseList(tooFrequentTargetsOnService)), Array.Empty<object>()));
+                errors.AddError("validationSummary", new ErrorMessage(string.Format(Dalnetix.Resources.SR.Messages.errTargetFromDatabaseMaxOccurenceInCalendarYearValidator, TargetFromDatabaseHelper.CreateLabelFromTargetFromDatabaseList(tooFrequentTargetsOnService)), Array.Empty<object>()));
             }
 
             ProcessActions(result, validationContext, contextParams, errors);
