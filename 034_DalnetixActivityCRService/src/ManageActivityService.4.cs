@@ -199,7 +199,7 @@ namespace Dalnetix.ActivityCR.Service
             // restored, and only otherwise is a new target created.
             foreach (var item in list)
             {
-                if (item.SubjectType == ActivityType.Person)
+                if (item.SubjectType == ActivityTargetType.Person)
                 {
                     // A person id may also be given as a workplace id; the workplace's person is
                     // used before a direct person lookup.
@@ -222,7 +222,7 @@ namespace Dalnetix.ActivityCR.Service
                         changes = RestoreTarget(oldtargets, changes);
                     }
                 }
-                else if (item.SubjectType == ActivityType.Institution)
+                else if (item.SubjectType == ActivityTargetType.Institution)
                 {
                     Institution inst = InstitutionDao.Find(item.SubjectId, false);
                     AssertUtils.ArgumentNotNull(inst, "Institution");

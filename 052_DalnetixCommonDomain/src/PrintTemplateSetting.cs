@@ -72,7 +72,12 @@ namespace Dalnetix.Common.Domain
             /// Desired SQL returns single value,.., 
             /// value will be accessible with tag ${SqlValue}$  
             /// </summary>
-            Scalar = 2
+            Scalar = 2,
+            /// <summary>
+            /// Desired SQL returns rows of placeholder and value; each value fills the placeholder
+            /// its row names
+            /// </summary>
+            PlaceholderValues = 3
         }
 
         public Dictionary<string, DatabaseQuery> DatabaseQueries

@@ -53,7 +53,7 @@ namespace Dalnetix.Common.Dto.Helper
 		/// leading dot, e.g. "a/b.pdf" gives ".pdf". An unknown extension gives
 		/// "application/octet-stream". A dot inside a folder name counts too: "a.b/c" gives ".b/c".
 		/// </summary>
-		public static string GetMimeTypeForFileExtension(string filePath)
+		public static string GetMimeTypeForFileExtension(this string filePath)
 
 		{
 			if (string.IsNullOrWhiteSpace(filePath)) return null;

@@ -739,7 +739,7 @@ namespace PRIVONOR.Eforms
                 databaseQueries = _printTemplateSettingsProvider.Settings.TemplatesToQueryAssignment[contractPlaceholderKey]
                 .Where(i => i.TemplateAssignmentKind == PrintTemplateSettingDto.TemplateAssignmentKind.Email
                         && (i.TemplateId == null || (emailTemplateId.HasValue && i.TemplateId == emailTemplateId))
-                        && i.DatabaseQuery.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.PlaceholderValuesByFormat)
+                        && i.DatabaseQuery.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.PlaceholderValues)
                 .OrderBy(i => i.TemplateId == null)
                 .Select(i => i.DatabaseQuery).ToList();
 

@@ -430,9 +430,9 @@ namespace Dalnetix.ActivityCR.Service.Bus
                 // first-wins rule below, a placeholder from a query tied to this template beats
                 // the same placeholder from a query with no template.
                 dbQueries = printTemplateSettings.TemplatesToQueryAssignment["PlannerActivity"].Where(i =>
-                                        i.TemplateAssignmentKind == PrintTemplateSettingDto.TemplateAssignmentKind.QN_Notification &&
+                                        i.TemplateAssignmentKind == PrintTemplateSettingDto.TemplateAssignmentKind.Email &&
                                             (i.TemplateId == null || (emailTemplateId != null && i.TemplateId == emailTemplateId)) &&
-                                            i.DatabaseQuery.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.Placeholders
+                                            i.DatabaseQuery.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.PlaceholderValues
                                    ).OrderBy(i => i.TemplateId == null).Select(i => i.DatabaseQuery).ToList();
             }
 

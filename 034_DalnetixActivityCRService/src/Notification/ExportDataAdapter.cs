@@ -66,8 +66,8 @@ namespace Dalnetix.ActivityCR.Service.Notification
         // every template; one with a TemplateId applies only when it equals the current template.
         // With no current template, Guid.Empty is used for the comparison, so only the
         // template-less entries match.
-        specialQueries = Settings.Settings.TemplatesToQueryAssignment["PlannerActivity"].Where(i => (!i.TemplateId.HasValue || i.TemplateId == (templateid ?? Guid.Empty))).Select(i => i.DatabaseQuery).Where(i => i.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.SpecialQuery).ToList();
-        basicQueries = Settings.Settings.TemplatesToQueryAssignment["PlannerActivity"].Where(i => (!i.TemplateId.HasValue || i.TemplateId == (templateid ?? Guid.Empty))).Select(i => i.DatabaseQuery).Where(i => i.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.Basic).ToList();
+        specialQueries = Settings.Settings.TemplatesToQueryAssignment["PlannerActivity"].Where(i => (!i.TemplateId.HasValue || i.TemplateId == (templateid ?? Guid.Empty))).Select(i => i.DatabaseQuery).Where(i => i.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.Dataset).ToList();
+        basicQueries = Settings.Settings.TemplatesToQueryAssignment["PlannerActivity"].Where(i => (!i.TemplateId.HasValue || i.TemplateId == (templateid ?? Guid.Empty))).Select(i => i.DatabaseQuery).Where(i => i.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.PlaceholderValues).ToList();
       }
       // This replaces any earlier OutputData with a new dictionary. Everything below is added with
       // Add, so a key from a profile, a basic query or a special query that repeats an existing

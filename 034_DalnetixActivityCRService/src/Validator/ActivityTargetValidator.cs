@@ -56,7 +56,7 @@ namespace Dalnetix.ActivityCR.Service.Validator
 
                 foreach(var target in activity.Targets)
                 {
-                    if(target.SubjectType == (int)ActivityTargetSubject.Workplace)
+                    if(target.SubjectType == ActivityTargetType.Person)
                     {
                         Common.Domain.Person person = null;
                         var workplace = WorkplaceDao.Find(target.SubjectId, false);
@@ -72,7 +72,7 @@ namespace Dalnetix.ActivityCR.Service.Validator
                         // subject type decides the result.
                         isValid = (person.Flag == ObjectState.Active);
                     }
-                    else if(target.SubjectType == (int)ActivityTargetSubject.Institution)
+                    else if(target.SubjectType == ActivityTargetType.Institution)
                     {
                         var institution = InstitutionDao.Find(target.SubjectId, false);
                         isValid = (institution.Flag == ObjectState.Active) && institution.Address.IsActive;

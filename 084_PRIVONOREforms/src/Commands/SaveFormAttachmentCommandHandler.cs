@@ -20,7 +20,6 @@ using Dalnetix.Common.Helpers;
 using PRIVONOR.Eforms.Contract.Commands;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core;
-using ICommandResult = PRIVONOR.Core.Command.ICommandResult;
 namespace PRIVONOR.Eforms.Commands;
 
 /// <summary>

@@ -102,7 +102,7 @@ namespace PRIVONOR.Eforms.Security
                 {
                     // Only one member per group is added, so each group is probed through a single
                     // user.
-                    foreach (var user in ET.GroupUsers.ET[groupDataOwner.Group.Name].Take(1))
+                    foreach (var user in Dalnetix.Security.Service.Contract.ET.GroupUsers.ET[groupDataOwner.Group.Name].Take(1))
                     {
                         if (!watcherSubordinatesId.Contains(user.Id))
                         {
@@ -164,7 +164,7 @@ namespace PRIVONOR.Eforms.Security
                 // The viewer and their roles do not change between states, yet they are looked up
                 // again on every pass.
                 var watchingUser = _userDao.Find(watcher);
-                var rolesUser = ET.UserRoles.ET[watchingUser.Login];
+                var rolesUser = Dalnetix.Security.Service.Contract.ET.UserRoles.ET[watchingUser.Login];
                 var rolesThatWatchUserHave = rolesUser.Where(x => stateRole.RoleIds.Contains(x.Id)).ToList();
                 if (rolesThatWatchUserHave.Any())
                 {

@@ -92,16 +92,16 @@ public class CreateActivityAction(IFormValueProcessorFactory valueProcessorFacto
         AssertUtils.ArgumentNotNull(gmDate, "Date from Contract");
         AssertUtils.ArgumentNotNull(ownerId, "Supplier from Contract");
 
-        // Multi-target types become catalogue orders, and person-visit types take precedence over
-        // location visits.
-        var type = activityType.IsMultiTarget ? ActivityType.CatalogueOrder : activityType.IsPersonVisit ? ActivityType.PersonVisit : ActivityType.LocationVisit;
+        // Multi-target types become multi-target activities, and person-visit types take
+        // precedence over institution visits.
+        var type = activityType.IsMultiTarget ? ActivityType.MultiTarget : activityType.IsPersonVisit ? ActivityType.Person : ActivityType.Institution;
         var targets = new List<ActivityTargetDto>()
             {
                 new ActivityTargetDto
                 {
-                    // An internal supplier is targeted as an employee, and any other supplier is
-                    // targeted as a company.
-                    SubjectType = dto.SupplierType == ProviderType.Internal ? EntryOriginator.Type.Employee : EntryOriginator.Type.CompanyBusiness,
+                    // A person supplier is targeted as a person, and any other supplier as an
+                    // institution.
+                    SubjectType = dto.SupplierType == ProviderType.Person ? ActivityTargetType.Person : ActivityTargetType.Institution,
                     SubjectId = ownerId.Value
                 }
             };
@@ -114,16 +114,16 @@ public class CreateActivityAction(IFormValueProcessorFactory valueProcessorFacto
         using (BaseUserScopeFactory.Factory.CreateScope(owner))
         {
             // A null activity id creates a new activity, starting and finishing on the same
-            // contract date and linked to the contract through dataOwnerId.
+            // contract date and linked to the contract through contractId.
             var result =
                 await
-                    ActivityService.UpdateActivityAsync(activityId: null, activityDate: gmDate.DateValue,
-                                                      activityFinishDate: gmDate.DateValue,
-                                                      activityTimeRange: ActivityTimeRange.Custom,
-                                                      activityTypeId: activityType.Id,
-                                                      activitySubjectId: ownerId, activityType: type,
-                                                      activityTypeDescription: "", activityResult: "",
-                                                      activityPlaceId: null, geoAuditInfo: null, personbudget: null, modeTag: null, isnotication: false, activityTargets: targets, contractfrommonthly: false, dataOwnerId: dto.Id, token: ct).ConfigureAwait(false);
+                    ActivityService.UpdateActivityAsync(id: null, datefrom: gmDate.DateValue,
+                                                      dateto: gmDate.DateValue,
+                                                      timerange: ActivityTimeRange.Custom,
+                                                      acttype: activityType.Id,
+                                                      subjectid: ownerId, subjecttype: type,
+                                                      note: "", plannote: "",
+                                                      repid: null, auditinfo: null, targets: targets, contractId: dto.Id, ct: ct).ConfigureAwait(false);
             if (result.Result != OperationResultDto.OpResult.OK)
             {
                 return Fail(result.ErrorMessages.ToArray());

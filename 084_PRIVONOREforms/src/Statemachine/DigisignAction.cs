@@ -10,6 +10,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using PRIVONOR.DigisignApi;
 using PRIVONOR.Eforms.Contract.Dto;
+using PRIVONOR.Eforms.Dto;
 using Welvolor.Helper.Compression;
 using Welvolor.StateMachine;
 using Dalnetix.Common.Dao.Contract;
@@ -648,7 +649,7 @@ namespace PRIVONOR.Eforms.Statemachine
             {
                 var result = await digisignApiClient.GetSignURLForAllSigners(envelopeId, returnUrl).ConfigureAwait(false);
                 url = result.url;
-                recipients = result.recipientNames;
+                recipients = result.recipientname;
             }
             else
             {

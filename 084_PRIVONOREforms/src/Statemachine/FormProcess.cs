@@ -123,6 +123,30 @@ namespace PRIVONOR.Eforms.Statemachine
         }
 
         /// <summary>
+        /// The value stored with the key (see AddConfirmationKeysData) as T; a Guid is also read from
+        /// its text. A missing key or a null value gives the default of T.
+        /// </summary>
+        public T GetConfirmationKeyValue<T>(string key)
+        {
+            if (string.IsNullOrEmpty(key) || !UserConfirmationKeys.TryGetValue(key, out object value) || value == null)
+            {
+                return default;
+            }
+
+            if (value is T typed)
+            {
+                return typed;
+            }
+
+            if (typeof(T) == typeof(Guid))
+            {
+                return (T)(object)Guid.Parse(value.ToString());
+            }
+
+            return (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
         /// Add throws when a key is already present, including duplicates within the list.
         /// </summary>
         public void SetConfirmationKey(List<string> confirmationkey)

@@ -60,7 +60,7 @@ namespace PRIVONOR.Eforms.Statemachine
             {
                 return Welvolor.StateMachine.AbstractAction.Done(dto);
             }
-            await _pushNotificationService.Send<UserDto>(_eventName, _templateName, targets, NotificationSubscriptionRoleName,
+            await _pushNotificationService.Send(_eventName, _templateName, targets, NotificationSubscriptionRoleName,
                     (w => FillNotificationWrapper(w, dto)), null).ConfigureAwait(false);
             return Welvolor.StateMachine.AbstractAction.Done(dto);
         }
@@ -71,7 +71,7 @@ namespace PRIVONOR.Eforms.Statemachine
         /// </summary>
         private static void FillNotificationWrapper(PushNotificationWrapper wrapper, FormDto dto)
         {
-            wrapper.RelatedEntityType = EntityType.FormInProcess;
+            wrapper.RelatedEntityType = EntityType.Eforms;
             wrapper.RelatedEntityId = dto.Id;
         }
     }

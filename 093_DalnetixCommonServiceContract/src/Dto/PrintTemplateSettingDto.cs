@@ -34,7 +34,11 @@ namespace Dalnetix.Common.Service.Contract.Dto
         public enum DatabaseQueryReturnValue
         {
             Dataset = 1,
-            Scalar = 2
+            Scalar = 2,
+            /// <summary>
+            /// Rows of placeholder and value, each filling the placeholder it names.
+            /// </summary>
+            PlaceholderValues = 3
         }
 
         public class TemplateAssignment
