@@ -29,9 +29,9 @@ namespace Dalnetix.ActivityCR.Service
             return new OrderedKeyNameWithMetaDto
             {
                 Key = "ACTIVITY_COUNT",
-                Name = Resource.Localize(() => Resource.msgActivityCount),
+                Name = Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgActivityCount),
                 Sorder = 1,
-                Description = Resource.Localize(() => Resource.msgActivityCountDescription)
+                Description = Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgActivityCountDescription)
             };
         }
 
@@ -56,7 +56,7 @@ namespace Dalnetix.ActivityCR.Service
                 var cntItem = new KeyTypedValueDto
                 {
                     Key = "ACTIVITY_COUNT",
-                    Name = Resource.Localize(() => Resource.msgActivityCount),
+                    Name = Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgActivityCount),
                     NumericValue = cnt
                 };
 

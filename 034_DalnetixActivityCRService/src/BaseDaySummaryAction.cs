@@ -114,7 +114,7 @@ namespace Dalnetix.ActivityCR.Service
             data.Result.Add(new KeyTypedValueDto
             {
                 Key = "ACTIVITY_COUNT",
-                Name = Resource.Localize(() => Resource.msgActivityCount),
+                Name = Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgActivityCount),
                 NumericValue = actCnt,
                 TextValue = $"{completedCnt:#,##0.##} / {actCnt:#,##0.##}",
                 Sorder = 10
@@ -123,7 +123,7 @@ namespace Dalnetix.ActivityCR.Service
             data.Result.Add(new KeyTypedValueDto
             {
                 Key = "INST_ACTIVITY_COUNT",
-                Name = Resource.Localize(() => Resource.msgInstitutionActivityCount),
+                Name = Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgInstitutionActivityCount),
                 NumericValue = instVisitCnt,
                 TextValue = $"{completedInstVisitCnt:#,##0.##} / {instVisitCnt:#,##0.##}",
                 Sorder = 11
@@ -132,7 +132,7 @@ namespace Dalnetix.ActivityCR.Service
             data.Result.Add(new KeyTypedValueDto
             {
                 Key = "PERSON_ACTIVITY_COUNT",
-                Name = Resource.Localize(() => Resource.msgPersonActivityCount),
+                Name = Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgPersonActivityCount),
                 TextValue = $"{completedPersonVisitCnt:#,##0.##} / {personVisitCnt:#,##0.##}",
                 NumericValue = personVisitCnt,
                 Sorder = 12
@@ -141,7 +141,7 @@ namespace Dalnetix.ActivityCR.Service
             data.Result.Add(new KeyTypedValueDto
             {
                 Key = "OTHER_ACTIVITY_COUNT",
-                Name = Resource.Localize(() => Resource.msgOtherActivityCount),
+                Name = Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgOtherActivityCount),
                 NumericValue = otherCnt,
                 Sorder = 13
             });

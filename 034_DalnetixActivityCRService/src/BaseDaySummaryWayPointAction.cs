@@ -92,7 +92,7 @@ namespace Dalnetix.ActivityCR.Service
                 if (type == typeof(PersonActivity))
                 {
                     var wp = new WayPointDto();
-                    var personAct = act.InitializeAndUnproxy<PersonActivity>();
+                    var personAct = Dalnetix.Core.Dao.Hibernate.Utils.InitializeAndUnproxy<PersonActivity>(act);
 
                     wp.SubjectName = personAct.Person.PrintName;
                     // An address waypoint is added only when there is an address. Its coordinates
@@ -122,7 +122,7 @@ namespace Dalnetix.ActivityCR.Service
                 }
                 else if (type == typeof(InstitutionActivity))
                 {
-                    var instAct = act.InitializeAndUnproxy<InstitutionActivity>();
+                    var instAct = Dalnetix.Core.Dao.Hibernate.Utils.InitializeAndUnproxy<InstitutionActivity>(act);
                     var wp = new WayPointDto();
 
                     wp.SubjectName = instAct.Institution.PrintName;

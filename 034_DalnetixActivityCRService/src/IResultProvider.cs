@@ -8,7 +8,7 @@ namespace Dalnetix.ActivityCR.Service
     /// </summary>
     public interface IResultProvider
     {
-        public QuestionaireDto DeserializeResult(StdQnrResult qnrres, string lng);
+        public QuestionaireDto DeserializeResult(StdQnrResult qnrres, string lng = "");
         /// <summary>
         /// Every load flag defaults to true, so callers must opt out of the data they do not need.
         /// </summary>
@@ -21,7 +21,7 @@ namespace Dalnetix.ActivityCR.Service
         /// Takes an object rather than an Activity, unlike LoadProfileValues.
         /// </summary>
         public void LoadSpecialQuestionsValues(object act, QuestionaireDto qnrdto);
-        public string SerializeResult(QuestionaireDto qnrres, string lng);
+        public string SerializeResult(QuestionaireDto qnrres, string lng = "");
         void MigrateResultsToGZip();
         /// <summary>
         /// Reports how many results MigrateResultsToGZip still has to process.

@@ -42,7 +42,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-using static Dalnetix.Common.Service.Contract.SR;
 
 namespace Dalnetix.ActivityCR.Service;
 
@@ -228,7 +227,7 @@ public partial class ManageActivityService : IManageActivityService
         if (item.Closed != CloseType.NotClosed) {
             result.Result = OperationResultDto.OpResult.Fail;
             result.ErrorMessages = new List<string>();
-            result.ErrorMessages.Add(String.Format(Resource.Localize(() => error_activityClosed), item.ActivityType.Name, item.DateFrom.ToShortDateString()));
+            result.ErrorMessages.Add(String.Format(Resource.Localize(() => Dalnetix.Resources.SR.Messages.error_activityClosed), item.ActivityType.Name, item.DateFrom.ToShortDateString()));
             return result;
         }
 
@@ -372,7 +371,7 @@ public partial class ManageActivityService : IManageActivityService
             SecurityService.ThrowIfNotAuthenticated();
         }
         
-        Activity act = await ActivityDao.FindAsync(id, ct: ct).ConfigureAwait(false);
+        Activity act = await ActivityDao.FindAsync(id, cancellationToken: ct).ConfigureAwait(false);
         
         // An unknown id returns null rather than throwing, unlike the result lookup above.
         if (act == null)

@@ -12,6 +12,7 @@ using PRIVONOR.Eforms.Contract;
 using Dalnetix.ActivityCR.Service.Contract;
 using Dalnetix.ActivityCR.Service.Contract.Bus;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
+using Dalnetix.ActivityCR.Service.Contract.ET;
 using Dalnetix.ActivityCR.Service.Dto.Helper;
 using Dalnetix.ActivityCR.Service.Helpers;
 using Dalnetix.Common.Dao.Contract;
@@ -48,7 +49,7 @@ namespace Dalnetix.ActivityCR.Service
 
             var act = await ActivityDao.FindAsync(id, false, ct).ConfigureAwait(false);
             var res = act.CreateDto();
-            var c = EnumerationTables.ActivityTypeDetails.FirstOrDefault(x => x.Id == res.ActivityTypeId);
+            var c = ActivityTypeDetails.ET.FirstOrDefault(x => x.Id == res.ActivityTypeId);
             res.ActivityTypeDetail = c;
             res.ContactInformation = act.CreateContactInfo();
 
@@ -123,7 +124,7 @@ namespace Dalnetix.ActivityCR.Service
             var now = DateTime.Now.ToUtcKind();
 
             var act = ActivityDao.Find(id);
-            var actdetail = EnumerationTables.ActivityTypeDetails.Lookup(new ActivityTypeDetailDto(act.ActivityType.Id));
+            var actdetail = ActivityTypeDetails.ET.Lookup(new ActivityTypeDetailDto(act.ActivityType.Id));
             var user = SecurityService.CurrentUser.Login;
             AssertUtils.ArgumentNotNull(act, "Activity");
             var typeguid = act.ActivityType == null ? (Guid?)null : (Guid?)act.ActivityType.Id;
@@ -227,7 +228,7 @@ namespace Dalnetix.ActivityCR.Service
             var user = SecurityService.CurrentUser.Login;
 
             AssertUtils.ArgumentNotNull(act, "Activity");
-            if (EnumerationTables.ActivityTypeDetails.Lookup(new ActivityTypeDetailDto(act.ActivityType.Id)).UsedInStateMachine)
+            if (ActivityTypeDetails.ET.Lookup(new ActivityTypeDetailDto(act.ActivityType.Id)).UsedInStateMachine)
             {
                 var actType = act.States[0].State.Id.ToString();
                 foreach (var se in StateModel.Transitions)

@@ -27,7 +27,6 @@ using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using Util = Welvolor.Helper.Util;
 using Dalnetix.Core;
 using Dalnetix.DirectSales.Contract;
 using StdQuestionaire = Dalnetix.Common.Domain.StdQuestionaire;
@@ -99,7 +98,7 @@ namespace Dalnetix.ActivityCR.Service
                     .Distinct().ToList();
                 if (periods.Count > 1)
                 {
-                    var dfvalue = ManageContactDetailService.GetActiveTg();
+                    var dfvalue = ManageContactDetailService.GetActiveTg(null);
                     if (dfvalue != null && !string.IsNullOrEmpty(dfvalue.PeriodTypeKey))
                     {
                         periods =
@@ -118,7 +117,7 @@ namespace Dalnetix.ActivityCR.Service
                 }
 
                 var visitEnd = DateTime.Today.ToUtcDate();
-                noOfQnr = ActivityDao.GetNoOfFinishedQnr(act.GetActivitySubjectId(), userId, visitStart.Value, visitEnd);
+                noOfQnr = ActivityDao.GetNoOfFinishedQnr(act.GetSubjectId().First(), userId, visitStart.Value, visitEnd);
             }
             else
             {
@@ -255,12 +254,12 @@ namespace Dalnetix.ActivityCR.Service
                 var type = NHibernateUtil.GetClass(act);
                 if (type == typeof(PersonActivity))
                 {
-                    var personAct = act.InitializeAndUnproxy<PersonActivity>();
+                    var personAct = Dalnetix.Core.Dao.Hibernate.Utils.InitializeAndUnproxy<PersonActivity>(act);
                     info.RelatedId = personAct.Person.Id;
                 }
                 else if (type == typeof(InstitutionActivity))
                 {
-                    var instAct = act.InitializeAndUnproxy<InstitutionActivity>();
+                    var instAct = Dalnetix.Core.Dao.Hibernate.Utils.InitializeAndUnproxy<InstitutionActivity>(act);
                     info.RelatedId = instAct.Institution.Id;
                 }
                 else
@@ -273,7 +272,7 @@ namespace Dalnetix.ActivityCR.Service
                 {
                     // when uploading a new attachment,
                     // store the provided binary data in the database
-                    var f = FileManagerService.Store(fileId: null, fileName: attch.Name, data: attch.Data, info: info);
+                    var f = FileManagerService.Store(id: null, pname: attch.Name, data: attch.Data, info: info);
 
                     // the attachment id provided by the caller becomes invalid 
                     // use the id of file returned by the store function instead
@@ -314,7 +313,7 @@ namespace Dalnetix.ActivityCR.Service
                 }
 
                 string json = Result.SerializeResult(data);
-                result.BinaryData = json.CompressString();
+                result.BinaryData = GZipHelper.CompressString(json);
                 result = QnrResultDao.Save(result);
                 SaveMetadataAsync(result.Id, json);
 
@@ -351,7 +350,7 @@ namespace Dalnetix.ActivityCR.Service
                 }
 
                 var json = Result.SerializeResult(data);
-                result.BinaryData = json.CompressString();
+                result.BinaryData = GZipHelper.CompressString(json);
                 result = QnrResultDao.Save(result);
                 SaveMetadataAsync(result.Id, json);
 

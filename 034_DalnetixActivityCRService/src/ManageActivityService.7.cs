@@ -8,6 +8,8 @@ using Dalnetix.Core.Dto;
 using Dalnetix.Core;
 using Dalnetix.ModuleSettings;
 using Dalnetix.Security.Service.Contract;
+using Dalnetix.Security.Service.Contract.DTO;
+using Dalnetix.Core.Domain;
 using Dalnetix.EnumerationTables;
 using Dalnetix.Resources;
 using Serilog;

@@ -24,7 +24,6 @@ using Dalnetix.Core.Dao;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
 using Dalnetix.Core.Server;
-using W = Dalnetix.Common.Service.UGA.VTDVR018.W;
 using Dalnetix.EnumerationTables;
 using Dalnetix.ModuleSettings;
 using Dalnetix.Notification;
@@ -41,6 +40,7 @@ using PRIVONOR.Core.Messaging;
 using Welvolor.StateMachine;
 using Dalnetix.ActivityCR.Service.StateMachine;
 using System.Data;
+using PRIVONOR.Proxy;
 using Spring.Transaction.Interceptor;
 using Spring.Util;
 
@@ -220,7 +220,7 @@ namespace Dalnetix.ActivityCR.Service
                 {
                     foreach (var actitem in sdays[item].Activities)
                     {
-                        actitem.CustomProfileValue = MaintainDynamicValuesService.GetValue(cpid, actitem.SubjectId).FirstOrDefault()?.Value;
+                        actitem.CustomProfileValue = MaintainDynamicValuesService.GetValue(cpid, actitem.SubjectId, null).FirstOrDefault()?.Value;
                     }
                 }
             }

@@ -1104,7 +1104,7 @@ namespace Dalnetix.ActivityCR.Service
                     Version = 1,
                     Icon = icon,
                     Name = clmDto.FileName,
-                    StatusCode = clmDto.IsMlr ? ClmStatus.OriginalApprovedMlr : ClmStatus.Original,
+                    StatusCode = clmDto.IsMlr ? ClmStatus.ACTIVE : ClmStatus.INACTIVE,
                 };
             }
             else

@@ -372,7 +372,7 @@ namespace Dalnetix.ActivityCR.Service
                     {
                         var ia = act as Dalnetix.Common.Domain.Activity;
 
-                        foreach (var emp in OrgStructure.GetSubordinates(ia.Owner.Id, childBelongsToHierarchy: true, activeOnly: true))
+                        foreach (var emp in OrgStructure.GetSubordinates(ia.Owner.Id, activeonly: true))
                         {
                             var ans = q.Answers.FirstOrDefault(x => x.Id == emp.Id);
 
@@ -395,7 +395,7 @@ namespace Dalnetix.ActivityCR.Service
         /// Plain Data takes priority; BinaryData is only decompressed when Data is empty, with the
         /// format detected from the bytes.
         /// </summary>
-        public QuestionaireDto DeserializeResult(StdQnrResult qnrres, string lng)
+        public QuestionaireDto DeserializeResult(StdQnrResult qnrres, string lng = "")
         {
             var data = string.Empty;
 
@@ -410,7 +410,7 @@ namespace Dalnetix.ActivityCR.Service
             return QnrSerializationHelper.DeserializeQuestionaire(data, lng, this.CRQuestionDefaultValues);
         }
 
-        public string SerializeResult(QuestionaireDto qnrres, string lng)
+        public string SerializeResult(QuestionaireDto qnrres, string lng = "")
         {
             return QnrSerializationHelper.SerializeQuestionaire(qnrres, lng);
         }
@@ -463,7 +463,7 @@ namespace Dalnetix.ActivityCR.Service
 						var resultId = Guid.Parse(result[1].ToString()); //ID_0301
 
 						//take string part that is zipped with .Net and zip it with GZip
-						var unzippedString = DataZipHelper.DecompressString(compressedOldData);
+						var unzippedString = DataZipHelper.DecompressString(compressedOldData, DataZipHelper.GetBinaryFormat(compressedOldData));
 						// Recompression stores the new format, which no longer starts with the old
 						// marker, so the row leaves the selection.
 						var zippedGzipCaption = DataZipHelper.CompressString(unzippedString);

@@ -26,7 +26,7 @@ namespace Dalnetix.Validation.Service.Contract
         /// <param name="context">Object that is passed as first parameter to validator's Validate() method</param>
         /// <param name="name">Id of the validation specification</param>
         /// <param name="param">Param parameter to be passed as second parameter to validator's Validate() method</param>
-        ValidationResultsDto Validate(object context, string name, IDictionary<string, object> param);
+        ValidationResultsDto Validate(object context, string name, IDictionary<string, object> param = null);
         
         /// <summary>
         /// Will verify that given validation name is associated with a valid validation resource.

@@ -31,7 +31,7 @@ namespace Dalnetix.ActivityCR.Service.Contract
         /// <summary>
         /// bypasscache skips cached summaries; lastClosedDay may be supplied to spare a lookup.
         /// </summary>
-        DaySummaryDto GetDaySummary(DateTime dateTime, Guid userid, bool detail, bool bypasscache, DateTime? lastClosedDay = null);
+        DaySummaryDto GetDaySummary(DateTime dateTime, Guid userid, bool detail, bool bypasscache = false, DateTime? lastClosedDay = null);
         WayPointCollection GetDaySummaryWaypoints(DateTime dateTime, Guid userid, bool detail, bool bypasscache);
         DateRangeDetailDto GetDateRangeDetail(DateTime from, DateTime to);
         CalendarSettings Settings { get; }

@@ -52,7 +52,7 @@ namespace Dalnetix.ActivityCR.Service.Contract
         PagedDataDto<ActivityDto> SearchWithPaging(DateTime? from, DateTime? to, Guid? owner, IList<Guid>? types, IList<string>? typeskeys, bool openonly, PagingInfoDto? paging, SortingInfoDto? sorting);
         OperationResultDto DeleteActivity(Guid id);
         Task<ActivityStateDto> GetActivityStateAsync(Guid id, CancellationToken ct = default);
-        IList<ActivityTypeDetailDto> GetAvailableActivity(DateTime? now);
+        IList<ActivityTypeDetailDto> GetAvailableActivity(DateTime? now = null);
         AttachmentDto GetAttachmentFile(Guid id, Guid activityid, bool thumnail = false);
         /// <summary>
         /// cropTime trims the activity's time to the target date; CopyActivityAsync takes the same

@@ -16,7 +16,12 @@ public enum ProcessingType
 	/// <summary>
 	/// Renders without sending, for the list of placeholders (Dalnetix.Notification.DalnetixNotification).
 	/// </summary>
-	Placeholders = 5
+	Placeholders = 5,
+	/// <summary>
+	/// Sends a template the user already previewed, without recording an activity or share
+	/// (Dalnetix.ActivityCR.Service NotifyShareCommandHandler).
+	/// </summary>
+	Final = 6
 }
 
 public interface IProcessingTypeAware

@@ -19,7 +19,7 @@ namespace Dalnetix.Common.Dao.Contract
 		/// <summary>
 		/// Executes a query and returns a list of the results
 		/// </summary>
-		IList ExcecuteList(string sql, Dictionary<string, object> parameters);
+		IList ExcecuteList(string sql, Dictionary<string, object> parameters = null);
 		
 		/// <summary>
 		/// Executes a query and returns a list of the results
@@ -35,7 +35,7 @@ namespace Dalnetix.Common.Dao.Contract
 	    /// <summary>
 	    /// Returns the first column of the first row.
 	    /// </summary>
-	    object ExecuteScalar(string sql, Dictionary<string, object> parameters);
+	    object ExecuteScalar(string sql, Dictionary<string, object> parameters = null);
 		/// <summary>
 		/// Each parameter carries its explicit type together with its value.
 		/// </summary>

@@ -154,7 +154,7 @@ public class ClmAuditSummaryService : IClmAuditSummaryService
         {
             Content = bytes,
             FileName = fileName,
-            ContentType = MimeType.GetMimeType(Path.GetExtension(fileName))
+            ContentType = Dalnetix.Common.Dto.Helper.AttachmentExt.GetMimeTypeForFileExtension(fileName)
         };
     }
 

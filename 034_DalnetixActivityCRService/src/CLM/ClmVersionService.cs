@@ -226,7 +226,7 @@ namespace Dalnetix.ActivityCR.Service.CLM
 
       media.PublishedVersion = version;
       media.LatestVersion = version;
-      media.StatusCode = EnumeratorDto.APPROVED;
+      media.StatusCode = ClmStatus.PUBLISHED;
       PresentationDao.Save(media);
 
       var resultDict = new Dictionary<string, object>() { { "JobCode", version.JobCode }, { "DateOfPreparation", version.DateOfPreparation },

@@ -95,7 +95,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                 return new NotifyShareMediaCommandResult()
                 {
                     IsOk = false, Result = StateMachineActionResult.Failed,
-                    Messages = new List<string> { string.Format(Resource.Localize(() => Err.err_ActOverLimit))}
+                    Messages = new List<string> { string.Format(Resource.Localize(() => Dalnetix.Resources.SR.Messages.err_ActOverLimit))}
                 };
             }
             
@@ -226,7 +226,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                 };
             }
 
-            var prctype = ProcessingType.Default;
+            var prctype = ProcessingType.Normal;
             if (cmd.Preview)
             {
                 prctype = ProcessingType.Preview;
@@ -317,7 +317,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
 
                 // Only a real send is audited and gets a result link. nevent.ActivityId is set by
                 // Notify only when the activity was created.
-                if (prctype == ProcessingType.Default)
+                if (prctype == ProcessingType.Normal)
                 {
                     var data = new Dictionary<string, object>
                     {
@@ -413,7 +413,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
             {
                 switch (prctype)
                 {
-                    case ProcessingType.Default:
+                    case ProcessingType.Normal:
                         if (string.IsNullOrEmpty(ne.ActivityType))
                         {
                             break;
@@ -427,15 +427,15 @@ namespace Dalnetix.ActivityCR.Service.Commands
                         }
                         var tar = dataWrapper.Targets.FirstOrDefault();
                         var time = DateTime.Now.ToUtcKindWithConverter();
-                        // A person target gets an Activity and an institution target gets a Call,
-                        // based on the first target added by PrepareForNotification.
-                        var res = AsyncHelpers.RunSync(()=> _activityService.UpdateActivityAsync(null, time, time, ActivityTimeRange.ONEDAY,
-                            typeDetailId: actType.Id,
-                            worklistId: tar.Id,
-                            activityType: tar.Type == Dalnetix.Notification.Target.TargetType.Person ? ActivityType.Activity : ActivityType.Call,
-                            subject: "",
-                            auditInfo: auditInfo,
-                            childActivityType: false));
+                        // A person target gets a person activity and an institution target an
+                        // institution activity, based on the first target added by
+                        // PrepareForNotification.
+                        var res = AsyncHelpers.RunSync(()=> _activityService.UpdateActivityAsync(null, time, time, ActivityTimeRange.Day,
+                            acttype: actType.Id,
+                            subjectid: tar.Id,
+                            subjecttype: tar.Type == Dalnetix.Notification.Target.TargetType.Person ? ActivityType.Person : ActivityType.Institution,
+                            note: "", plannote: null, repid: null,
+                            auditinfo: auditInfo));
                         Dictionary<string, string>? links = null;
                         if (res != null && res.Result == OperationResultDto.OpResult.OK)
                         {
@@ -479,7 +479,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                             // is optional and null when it was not injected.
                             TokenResultDto? landingSite = isLandingSite ? await _landingSiteService.GetLandingSite(presentationid,
                                 crc, _securityService.CurrentUser.Id, target, urlBuilder.GetUrl(""),
-                                urlonly: urlonly, links: links).ConfigureAwait(false): null;
+                                urlonly: urlonly, links: links, mediaShareType: MediaShareType.LANDING_SITE_EMAIL, cancellationToken: CancellationToken.None).ConfigureAwait(false): null;
                             var res2 = _activityService.UpdateFile(new ActivityFileDto()
                             {
                                 ActivityId = res.Id.Value,
@@ -504,13 +504,13 @@ namespace Dalnetix.ActivityCR.Service.Commands
                                     if (links != null && links?.Count>0)
                                     {
                                         await _clmShareService.RegisterShare(target, presentationid,
-                                                curempl.Id, res.Data.SubjectEmail, dataWrapper.Url, DateTime.UtcNow.Date, mediaShareType: MediaShareType.DOWNLOAD_LINK_EMAIL, links: links)
+                                                curempl.Id, res.Data.SubjectEmail, dataWrapper.Url, DateTime.UtcNow.Date, validTo: null, urls: links, mediaShareType: MediaShareType.DOWNLOAD_LINK_EMAIL, cancellationToken: CancellationToken.None)
                                             .ConfigureAwait(false);
                                     }
                                     else
                                     {
                                         await _clmShareService.RegisterShare(target, presentationid,
-                                                curempl.Id, res.Data.SubjectEmail, dataWrapper.Url, DateTime.UtcNow.Date, mediaShareType: MediaShareType.DOWNLOAD_LINK_EMAIL)
+                                                curempl.Id, res.Data.SubjectEmail, dataWrapper.Url, DateTime.UtcNow.Date, validTo: null, mediaShareType: MediaShareType.DOWNLOAD_LINK_EMAIL, cancellationToken: CancellationToken.None)
                                             .ConfigureAwait(false);
                                     }
                                     
@@ -771,7 +771,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                 return true;
             }
 
-            msgs.Add(string.Format(Resource.Localize(() => MessagesAndLookUpValues.msgInvalidEmail), curempl.Name));
+            msgs.Add(string.Format(Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgInvalidEmail), curempl.Name));
 
             return false;
         }
@@ -835,7 +835,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
 
             // The error names the customer's print name, or the raw target id when no name was
             // found.
-            msgs.Add(string.Format(Resource.Localize(() => MessagesAndLookUpValues.msgInvalidEmail), value ?? target.ToString()));
+            msgs.Add(string.Format(Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgInvalidEmail), value ?? target.ToString()));
 
             return false;
         }

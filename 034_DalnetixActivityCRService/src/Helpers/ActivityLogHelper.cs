@@ -22,7 +22,7 @@ public class ActivityLogHelper
     /// <summary>
     /// res is not read here.
     /// </summary>
-    public virtual ActivityStateLogDto CreateLogEntry(Activity act, StdQnrResult res, Guid typeid, DateTime date, decimal? lat, decimal? lon, decimal? acc, Guid? stateid)
+    public virtual ActivityStateLogDto CreateLogEntry(Activity act, StdQnrResult res, Guid typeid, DateTime date, decimal? lat, decimal? lon, decimal? acc, Guid? stateid = null)
     {
         var stateLog = new ActivityStateLog();
         // Adddate, Changedate and, when device time is off, Date all share this one server

@@ -231,7 +231,7 @@ namespace Dalnetix.ActivityCR.Service.Helpers
             var q2 = q.Answers.Where(x => IsAnswered(x));
             foreach (var item in q2)
             {
-                if (dfdto.Type == Common.Service.Contract.Dto.DF.DFValueDto.ValueType.Welvolor)
+                if (dfdto.Type == Common.Service.Contract.Dto.DF.DFValueDto.ValueType.Common)
                 {
                     item.SavedDynFldItemValueId = dfdto.Id;
                 }

@@ -99,7 +99,7 @@ namespace Dalnetix.ActivityCR.Service.Validator
                 // a type whose Key is VISIT. A missing profile or a missing user value fails
                 // validation; it is never read as unlimited.
                 var profileKey = $"MAX_YEAR_{year}_{type.Key}";
-                var profile = UniversalProfilesService.FindByKey(UpGroupType.Woda, profileKey);
+                var profile = UniversalProfilesService.FindByKey(UpGroupType.User, profileKey);
                 if (profile == null)
                 {
                     var msg = $"User profile with key {profileKey} was not found";

@@ -21,7 +21,7 @@ namespace Dalnetix.ActivityCR.Service.Dto.Helper
                 Closed = obj.Closed > 0,
                 Completed = obj.Completed > 0,
                 DateClosed = obj.DateClosed,
-                DateCreated = obj.DateCreated,
+                DateCreated = obj.DateCreated.GetValueOrDefault(),
                 DateCompleted = obj.DateCompleted,
                 NoteText = obj.NoteText,
                 Name = obj.StdQuestionaire?.Name,
