@@ -1,0 +1,80 @@
+using System.Xml.Linq;
+using Dalnetix.ActivityCR.Service.Contract;
+using Dalnetix.ActivityCR.Service.Contract.Dto;
+using Dalnetix.ActivityCR.Service.Helpers;
+using Dalnetix.ActivityCR.Service.Settings;
+using Dalnetix.ActivityCR.Service.Validator.ClosingDay;
+using Dalnetix.Common.Domain;
+using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.Tests.Fakes;
+using Spring.Validation;
+
+namespace Dalnetix.Tests.ActivityService;
+
+public class ActivityServiceRulesTests
+{
+    [Fact]
+    public void Questionnaire_result_survives_the_call_report_xml_round_trip()
+    {
+        var qid = Guid.NewGuid();
+        var next = Guid.NewGuid();
+        var qnr = new QuestionaireDto
+        {
+            AllowNonAnsweredQuestions = true,
+            AllowAttachments = false,
+            Questions = new List<QuestionDto>
+            {
+                new()
+                {
+                    Id = qid, No = 1, Type = QuestionDto.QuestionType.List, IsAnswerRequired = true, NextQuestionId = next,
+                    Text = "Product discussed?", Answers = new List<AnswerDto>
+                    {
+                        new() { Id = Guid.NewGuid(), No = 1, Text = "Yes", Description = "d" },
+                        new() { Id = Guid.NewGuid(), No = 2, Text = "No" },
+                    }
+                }
+            },
+            Links = new List<ResultLinkDto> { new() { Id = "l1", Name = "site", Url = "https://x/?a=1&b=]]>" } }
+        };
+
+        var back = QnrSerializationHelper.DeserializeQuestionaire(QnrSerializationHelper.SerializeQuestionaire(qnr, "en"), "en", new Dictionary<string, string>());
+
+        Assert.True(back.AllowNonAnsweredQuestions);
+        Assert.False(back.AllowAttachments);
+        var q = Assert.Single(back.Questions);
+        Assert.Equal((qid, QuestionDto.QuestionType.List, true, next, "Product discussed?"), (q.Id, q.Type, q.IsAnswerRequired, q.NextQuestionId, q.Text));
+        Assert.Equal(["Yes", "No"], q.Answers.Select(a => a.Text));
+        Assert.Equal("https://x/?a=1&b=]]>", back.Links.Single().Url);
+    }
+
+    [Fact]
+    public void Closing_day_period_fails_from_the_max_day_count_and_interrupts_the_rest()
+    {
+        var calendar = Fake.Of<ICalendarService>(("GetLastClosedDay", _ => new DaySummaryDto { Day = new DateTime(2025, 1, 1) }));
+        var validator = new LongPeriodValidator { CalendarService = calendar, MaxDayCount = 60 };
+        bool Check(DateTime day, DateTime? lastClosed, Dictionary<string, object> ps) =>
+            validator.Validate(new DaySummaryDto { Day = day, LastClosedDate = lastClosed }, ps, new ValidationErrors());
+
+        var ok = new Dictionary<string, object>();
+        Assert.True(Check(new DateTime(2025, 3, 1), new DateTime(2025, 1, 1), ok));   // 59 days
+        Assert.False(ok.ContainsKey("interrupt"));
+        var tooLong = new Dictionary<string, object>();
+        Assert.False(Check(new DateTime(2025, 3, 2), null, tooLong));                   // 60 days from the calendar's last closed day
+        Assert.Equal(true, tooLong["interrupt"]);
+    }
+
+    [Fact]
+    public void TO_precondition_settings_read_templates_and_units_as_guids_and_states_as_text()
+    {
+        var t = Guid.NewGuid();
+        var s = new TOPreconditionValidatorSettingsProvider().ParseSettings(new ModuleSetting
+        {
+            Data = XDocument.Parse($"<s><to-templates><v>{t}</v></to-templates><to-states><v>NEW</v><v>SENT</v></to-states></s>")
+        });
+
+        Assert.Equal([t], s.TO_templates);
+        Assert.Equal(["NEW", "SENT"], s.TO_states);
+        Assert.Empty(s.EnableForOrgUnit);
+        Assert.Throws<FormatException>(() => new TOPreconditionValidatorSettingsProvider().ParseSettings(new ModuleSetting { Data = XDocument.Parse("<s><to-templates><v>x</v></to-templates></s>") }));
+    }
+}
