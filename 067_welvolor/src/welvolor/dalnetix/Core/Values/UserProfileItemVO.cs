@@ -13,6 +13,7 @@ namespace welvolor.dalnetix.Core.Values
         public string Description { get; set; }
         public string Key { get; set; }
         public UserProfileGroupVO UPGroup { get; set; }
+        public UserProfileItemTypeVO Type { get; set; }
         public string ListValues { get; set; }
         public string DefaultValue { get; set; }
         public bool Encrypted { get; set; }
@@ -21,6 +22,7 @@ namespace welvolor.dalnetix.Core.Values
         public UserProfileItemVO Predacessor { get; set; }
         public bool ShowInDetail { get; set; }
         public bool ShowNote { get; set; }
+        public bool ShowHistory { get; set; }
         public bool IsDynamic { get; set; }
         public string DynamicSQL { get; set; }
         public string DependentUserProfiles { get; set; }
