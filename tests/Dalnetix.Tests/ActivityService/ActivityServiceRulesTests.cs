@@ -3,6 +3,7 @@ using Dalnetix.ActivityCR.Service.Contract;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
 using Dalnetix.ActivityCR.Service.Helpers;
 using Dalnetix.ActivityCR.Service.Settings;
+using Dalnetix.ActivityCR.Service.Validator;
 using Dalnetix.ActivityCR.Service.Validator.ClosingDay;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract.Dto;
@@ -76,5 +77,28 @@ public class ActivityServiceRulesTests
         Assert.Equal(["NEW", "SENT"], s.TO_states);
         Assert.Empty(s.EnableForOrgUnit);
         Assert.Throws<FormatException>(() => new TOPreconditionValidatorSettingsProvider().ParseSettings(new ModuleSetting { Data = XDocument.Parse("<s><to-templates><v>x</v></to-templates></s>") }));
+    }
+
+    [Fact]
+    public void Full_day_activity_stands_alone_on_its_day()
+    {
+        var day = new DateTime(2025, 5, 6);
+        List<ActivitySimpleDto> onDay = null;
+        var service = Fake.Of<IManageActivityService>(("SearchActivityByScheduleDay", _ => new ActivityPagedDataDto<ScheduleDaySimpleDto>(
+            onDay == null ? [] : [new ScheduleDaySimpleDto { Day = day, Activities = onDay }], 1)));
+        var validator = new FullDayCheckValidator { ManageActivityService = service };
+        bool Valid(object o) => validator.Validate(o, new Dictionary<string, object>(), new ValidationErrors());
+        ActivitySimpleDto Act(decimal pct) => new() { PercentageDuration = pct };
+
+        Assert.True(Valid(new ActivityDto { DateFrom = day, DateTo = day, PercentageDuration = 100 }));   // empty day
+        onDay = [Act(50)];
+        Assert.False(Valid(new ActivityDto { DateFrom = day, DateTo = day, PercentageDuration = 100 }));  // full day on a busy day
+        Assert.True(Valid(new ActivityDto { DateFrom = day, DateTo = day, PercentageDuration = 50 }));
+        Assert.True(Valid(new DaySummaryDto { Day = day }));
+        onDay = [Act(100)];
+        Assert.False(Valid(new ActivityDto { DateFrom = day, DateTo = day, PercentageDuration = 20 }));   // day already taken
+        Assert.True(Valid(new DaySummaryDto { Day = day }));
+        onDay = [Act(100), Act(30)];
+        Assert.False(Valid(new DaySummaryDto { Day = day }));
     }
 }
