@@ -50,7 +50,7 @@ namespace Dalnetix.Security.Service.Contract
 
         bool IsAuthorized(string roleName, Guid ownerId, object context = null);
 
-        bool IsAuthorized(Guid roleInstanceId, Guid ownerId, object context);
+        bool IsAuthorized(Guid roleInstanceId, Guid ownerId, object context = null);
 
         bool IsUserInRole(string roleName);
         System.Collections.Generic.IList<RoleDto> HasRoles(IEnumerable<string> rolename);

@@ -24,7 +24,7 @@ namespace Dalnetix.Common.Dao.Contract
 		/// <summary>
 		/// Executes a query and returns a list of the results
 		/// </summary>
-		Task<IList> ExcecuteListAsync(string sql, Dictionary<string, object> parameters);
+		Task<IList> ExcecuteListAsync(string sql, Dictionary<string, object> parameters = null);
 		
 		/// <summary>
 		/// Executes a non select type query
