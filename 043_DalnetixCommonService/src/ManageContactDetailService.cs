@@ -248,7 +248,7 @@ namespace Dalnetix.Common.Service
             }
             else if (address.AddressType == null || address.AddressType.Id == Guid.Empty)
             {
-                address.AddressType = new DramerexType(AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.INSTADDR).Id);
+                address.AddressType = new DramerexType(AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Company).Id);
             }
 
             address.EmailHome = dto.EmailHome;
@@ -266,7 +266,7 @@ namespace Dalnetix.Common.Service
             }
             if (dto.Latitude != null && dto.Longitude != null)
             {
-                address.Location = new Point(dto.Longitude.Value, dto.Latitude.Value)
+                address.Location = new Point((double)dto.Longitude.Value, (double)dto.Latitude.Value)
                 {
                     SRID = 4326
                 };
@@ -396,7 +396,7 @@ namespace Dalnetix.Common.Service
         {
             var results = new List<DfValue>();
             var profl = DfItemDao.List(true);
-            var oldProfVal = DfValueDao.FindValue(ownerId: ownerId);
+            var oldProfVal = DfValueDao.FindValue(relatedobject: ownerId);
             foreach (DFValueDto prof in profList)
             {
 
@@ -522,7 +522,7 @@ namespace Dalnetix.Common.Service
 
             if (dto.Position != null)
             {
-                wpl.Position = new Position
+                wpl.Position = new Common.Domain.Position
                 {
                     Id = dto.Position.Id,
                     Sorder = dto.Position.Sorder
@@ -617,7 +617,7 @@ namespace Dalnetix.Common.Service
                 // pokud existuje, nic nechci provádět
                 if (CatchmentPharmacyDao.CatchmentPharmaciesList(personId, institutionId, cooperativePersonId, cooperativeInstitutionId,
                     userId, productGroupId, DateTime.Today, relationTypeKey).Any())
-                    return new OperationResultDto { Result = OperationResultDto.OpResult.Ok };
+                    return new OperationResultDto { Result = OperationResultDto.OpResult.OK };
 
                 if (validate)
                 {
@@ -628,11 +628,11 @@ namespace Dalnetix.Common.Service
 
                     var valRes = ValidationService.Validate(req, "CanCreateRelation", new Dictionary<string, object>());
 
-                    if (valRes.Result != Validation.Service.Contract.Dto.ValidationResult.Valid)
+                    if (valRes.Result != Validation.Service.Contract.Dto.ValidationResult.OK)
                     {
                         var result = new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Error
+                            Result = OperationResultDto.OpResult.Fail
                         };
 
                         foreach (var msg in valRes.GetResolvedMessages())
@@ -685,13 +685,13 @@ namespace Dalnetix.Common.Service
                 return new OperationResultDto
                 {
                     ErrorMessages = new[] { ex.Message },
-                    Result = OperationResultDto.OpResult.Error
+                    Result = OperationResultDto.OpResult.Fail
                 };
             }
 
             return new OperationResultDto
             {
-                Result = OperationResultDto.OpResult.Ok
+                Result = OperationResultDto.OpResult.OK
             };
         }
 
@@ -706,14 +706,14 @@ namespace Dalnetix.Common.Service
                 Log.Error(ex, ex.Message);
                 return new OperationResultDto
                 {
-                    Result = OperationResultDto.OpResult.Error,
+                    Result = OperationResultDto.OpResult.Fail,
                     ErrorMessages = new[] { ex.Message }
                 };
             }
 
             return new OperationResultDto
             {
-                Result = OperationResultDto.OpResult.Ok
+                Result = OperationResultDto.OpResult.OK
             };
         }
 
@@ -742,7 +742,7 @@ namespace Dalnetix.Common.Service
                 person = SaveWorkplace(person, isPrimary);
                 return new OperationResultDto<AddressDto>()
                 {
-                    Result = OperationResultDto.OpResult.Ok,
+                    Result = OperationResultDto.OpResult.OK,
                     Data = person.Address
                 };
             }
@@ -752,7 +752,7 @@ namespace Dalnetix.Common.Service
                 return new OperationResultDto<AddressDto>()
                 {
                     ErrorMessages = new[] { ex.Message },
-                    Result = OperationResultDto.OpResult.Error
+                    Result = OperationResultDto.OpResult.Fail
                 };
             }
         }
@@ -767,8 +767,8 @@ namespace Dalnetix.Common.Service
             {
                 var coop = item.CooperativePerson.CreateDto();
                 coop.Address = item.CooperativePerson.Workplaces != null && item.CooperativePerson.Workplaces.Count > 0 ?
-                    item.CooperativePerson.Workplaces.Any(x => x.Address != null && x.Address.AddressType != null && x.Address.AddressType.Key == Dalnetix.Common.Service.Contract.ET.AddressTypes.MapEnum(Dalnetix.Common.Service.Contract.ET.AddressTypes.AddressTypeEnum.INSTADDR)) ?
-                        item.CooperativePerson.Workplaces.First(x => x.Address != null && x.Address.AddressType != null && x.Address.AddressType.Key == Dalnetix.Common.Service.Contract.ET.AddressTypes.MapEnum(Dalnetix.Common.Service.Contract.ET.AddressTypes.AddressTypeEnum.INSTADDR)).Address.CreateDto() : item.CooperativePerson.Workplaces[0].Address.CreateDto() : null;
+                    item.CooperativePerson.Workplaces.Any(x => x.Address != null && x.Address.AddressType != null && x.Address.AddressType.Key == Dalnetix.Common.Service.Contract.ET.AddressTypes.MapEnum(Dalnetix.Common.Service.Contract.ET.AddressTypes.AddressTypeEnum.Company)) ?
+                        item.CooperativePerson.Workplaces.First(x => x.Address != null && x.Address.AddressType != null && x.Address.AddressType.Key == Dalnetix.Common.Service.Contract.ET.AddressTypes.MapEnum(Dalnetix.Common.Service.Contract.ET.AddressTypes.AddressTypeEnum.Company)).Address.CreateDto() : item.CooperativePerson.Workplaces[0].Address.CreateDto() : null;
                 result.Add(coop);
             }
             return result;
@@ -833,7 +833,7 @@ namespace Dalnetix.Common.Service
         [TransactionAttribute]
         public void DeactivatePerson(Guid personId)
         {
-            var wpls = WorkplaceDao.PersonFindWithWorkplace(personId, isPrimary: true);
+            var wpls = WorkplaceDao.PersonFindWithWorkplace(personId, primaryonly: true);
             var addresIds = wpls.Select(w => w.Address.Id).ToArray();
             AddressDao.Deactivate(addresIds);
             var workplaces = wpls.Select(w => w.Id).ToArray();
@@ -842,7 +842,7 @@ namespace Dalnetix.Common.Service
 
         [TransactionAttribute]
         public AddressDto SaveAddressLocation(Guid addressId, double longitude, double latitude,
-            ManualLocationResolveStatus status = ManualLocationResolveStatus.OkAdministrator)
+            ManualLocationResolveStatus status = ManualLocationResolveStatus.Resolved)
         {
             var add = AddressDao.Find(addressId, false);
             add.ManualLocationResolve = status;
@@ -923,7 +923,7 @@ namespace Dalnetix.Common.Service
         public void DeleteMailAddresses(Guid personId)
         {
             var typeId = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.E_MAIL).Id;
-            foreach (var wpl in PersonSearchService.Search(new PersonSearchFilterDto { PersonId = personId, TargetGroupOnly = false }).CurrentData
+            foreach (var wpl in PersonSearchService.Search(new PersonSearchFilterDto { PersonId = personId, TargetGroupOnly = false }, null, null).CurrentData
                 .Where(wpl => wpl.Address.AddressTypeId == typeId).ToList())
                 {
                     Log.Debug("Deleting workplace ID: " + wpl.Id.ToString());
@@ -953,7 +953,7 @@ namespace Dalnetix.Common.Service
                 var file = FileManagerService.Store(null, attch.Name, attch.Data, info);
                 attch.Id = file.Id;
             }
-            else if (attch.Status == AttachmentStatus.Modified)
+            else if (attch.Status == AttachmentStatus.Updated)
             {
                 FileManagerService.Store(attch.Id, attch.Name, attch.Data, info);
             }
@@ -966,7 +966,7 @@ namespace Dalnetix.Common.Service
                 FileManagerService.Rename(attch.Id, attch.Name);
             }
 
-            return new OperationResultDto { Id = attch.Id, Result = OperationResultDto.OpResult.Ok };
+            return new OperationResultDto { Id = attch.Id, Result = OperationResultDto.OpResult.OK };
         }
     }
 }

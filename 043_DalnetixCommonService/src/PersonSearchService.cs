@@ -67,7 +67,7 @@ public class PersonSearchService : IPersonSearchService
         results = WorkplaceDao.SearchPersonWithPaging(search.Name, geo, types, specs, pi, si,
              SecurityService.CurrentUser.Id, search.TgItemId, props, search.TargetGroupOnly, collate, true,
              search.Phone, search.BirthNumber, search.SearchTextInSpec, search.Ico, search.Gender, search.WithBirthNumberOnly,
-             search.PrimaryOnly, institutionId: search.InstitutionId, personId: search.PersonId);
+             search.PrimaryOnly, institutionid: search.InstitutionId, personId: search.PersonId);
 
         return new PagedDataDto<PersonSimpleDto>(results.CurrentData.Select(x =>
         {
@@ -199,7 +199,7 @@ public class PersonSearchService : IPersonSearchService
         // restricted to one institution, within the current user's geo units and all person types.
         rs = WorkplaceDao.SearchPersonWithPaging("", geo, types, null, pi, si,
             SecurityService.CurrentUser.Id, null, null, false, null,
-            true, null, null, true, null, "", false, true, institutionId: institutionid);
+            true, null, null, true, null, "", false, true, institutionid: institutionid);
 
         return new PagedDataDto<PersonSimpleDto>(rs.CurrentData.Select(x =>
         {
@@ -430,7 +430,7 @@ public class PersonSearchService : IPersonSearchService
             paging = new PagingInfoDto(0, int.MaxValue);
 
         if (sorting == null)
-            sorting = new SortingInfoDto("Login", SortDirection.Asc);
+            sorting = new SortingInfoDto("Login", SortDirection.Ascending);
         #region Sort redirection for Person priperties
         // The UI sorts by flat column names, but these fields live on the user's Person, so the
         // names are rewritten to property paths the DAO can order by. Other names pass through
@@ -483,13 +483,13 @@ public class PersonSearchService : IPersonSearchService
         // empty id list instead.
         var typeIds = personTypeKeys == null ? null : PersonTypes.ET.Where(t => personTypeKeys.Contains(t.Key)).Select(t => t.Id).ToList();
         // Only operational addresses are searched.
-        var operationalType = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Operational).Id;
+        var operationalType = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Acting).Id;
 
         if (paging == null)
             paging = new PagingInfoDto(0, int.MaxValue);
 
         // default as sorting is not used
-        var sorting = new SortingInfoDto("", SortDirection.Asc);
+        var sorting = new SortingInfoDto("", SortDirection.Ascending);
 
 
         var pagedList = WorkplaceDao.GetWorkplacesByParameters(null, parishId, search, operationalType, typeIds, profileKey, profileValue, paging, sorting);
@@ -546,14 +546,14 @@ public class PersonSearchService : IPersonSearchService
                                                                         {"targetid", targetid}
                                                                     });
 
-        if (results.Result == ValidationResult.Success)
+        if (results.Result == ValidationResult.OK)
         {
             this.LinkedPatientProvider.Save(patient, param);
-            rtn.Result = OperationResultDto.OpResult.Success;
+            rtn.Result = OperationResultDto.OpResult.OK;
         }
         else
         {
-            rtn.Result = OperationResultDto.OpResult.Rejected;
+            rtn.Result = OperationResultDto.OpResult.Fail;
             rtn.ErrorMessages = results.Errors.GetResolvedErrors("error", Spring.Context.Support.ContextRegistry.GetContext()).OfType<string>().ToList();
         }
 
@@ -567,7 +567,7 @@ public class PersonSearchService : IPersonSearchService
         var rtn = new OperationResultDto();
         // Success is reported without checking whether the link existed. Any failure would have to
         // come from Delete throwing.
-        rtn.Result = OperationResultDto.OpResult.Success;
+        rtn.Result = OperationResultDto.OpResult.OK;
 
         this.LinkedPatientProvider.Delete(linkid);
 
