@@ -2,12 +2,12 @@ using Dalnetix.ActivityCR.Service.Contract.Dto;
 using Dalnetix.ActivityCR.Service.Contract.Proxy;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core;
-using PRIVONOR.Proxy;
 using Microsoft.Extensions.Logging;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
+using PRIVONOR.Proxy;
 
 namespace Dalnetix.ActivityCR.Service.Proxy
 {
@@ -24,24 +24,24 @@ namespace Dalnetix.ActivityCR.Service.Proxy
 
         public async Task<TokenResultDto> ShareAndGet(TokenDto token, CancellationToken ct = default)
         {
-            // Each call posts its body to the route named after the method, so all four
-            // operations share one transport behaviour.
-            return await base.CallAsync<TokenResultDto>(token, ct, true).ConfigureAwait(false);
+            // Each call passes the same two flags to the base call, so all four operations share
+            // one transport behaviour.
+            return await base.CallAsync<TokenResultDto>(token, ct, true, false).ConfigureAwait(false);
         }
         public async Task<TokenResultDto> CreateActionToken(ActionTokenDto token, CancellationToken ct = default)
         {
-            return await base.CallAsync<TokenResultDto>(token, ct, true).ConfigureAwait(false);
+            return await base.CallAsync<TokenResultDto>(token, ct, true, false).ConfigureAwait(false);
         }
         /// <summary>
         /// Revocation takes the short hash alone, not a token object.
         /// </summary>
         public async Task<TokenResultDto> Revoke(string hash, CancellationToken ct = default)
         {
-            return await base.CallAsync<TokenResultDto>(hash, ct, true).ConfigureAwait(false);
+            return await base.CallAsync<TokenResultDto>(hash, ct, true, false).ConfigureAwait(false);
         }
         public async Task<TokenResultDto> Extend(ExtendTokenDto token, CancellationToken ct = default)
         {
-            return await base.CallAsync<TokenResultDto>(token, ct, true).ConfigureAwait(false);
+            return await base.CallAsync<TokenResultDto>(token, ct, true, false).ConfigureAwait(false);
         }
     }
 }
