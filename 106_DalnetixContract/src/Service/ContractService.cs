@@ -123,7 +123,7 @@ namespace Dalnetix.Contract.Service
             params string[] typeKeys)
         {
             var contracts = MakeList(ContractDao.Search(supplierId, stateIds,
-                types: ContractTypes.ET.Where(t => typeKeys.Any(x => x == t.Key)).Select(x => x.Id).ToArray()).
+                typeIds: ContractTypes.ET.Where(t => typeKeys.Any(x => x == t.Key)).Select(x => x.Id).ToArray()).
                 CurrentData);
           
             if (loadSubContracts)
@@ -372,7 +372,7 @@ namespace Dalnetix.Contract.Service
             }
 
 
-            var doc = ExportService.FillTemplate(template.Data, pdf, values, includeSeed: includeSeed, login: SecurityService.CurrentUser.Login, seedImage: seedImage);
+            var doc = ExportService.FillTemplate(template.Data, pdf, values, includeSeed: includeSeed, createUserLogin: SecurityService.CurrentUser.Login, seedImage: seedImage, useDocX: false);
 
             // The document goes to a random file in the temp folder, and its path is returned.
             // This method never deletes the file, so the caller owns it.
@@ -487,13 +487,13 @@ namespace Dalnetix.Contract.Service
             // The transition is looked up before the try. A failure there leaves the contract's
             // cache entry in place.
             var transition =
-                await StateMachine.GetValidTransition(StateModel, process, actionId: actionId, ct: ct).ConfigureAwait(false);
+                await StateMachine.GetValidTransition(StateModel, process, null, actionId: actionId, ct: ct).ConfigureAwait(false);
             ActionResultDto<ContractDto> result;
 
             try
             {
                 await StateMachine.ExecuteTransitionAsync(transition, process, ct).ConfigureAwait(false);
-                result = process.GetActionResultDto();
+                result = process.GetActionResultDto<ContractDto>();
             }
             finally
             {
@@ -522,7 +522,7 @@ namespace Dalnetix.Contract.Service
             IList<Welvolor.StateMachine.ITransition> trns = new List<Welvolor.StateMachine.ITransition>();
             try
             {
-                trns = await StateMachine.GetValidTransitionsAsync(StateModel, process, ct: ct).ConfigureAwait(false);
+                trns = await StateMachine.GetValidTransitionsAsync(StateModel, process, null, ct: ct).ConfigureAwait(false);
             }
             catch (Welvolor.StateMachine.StateModelException ex)
             {
@@ -544,7 +544,7 @@ namespace Dalnetix.Contract.Service
                 // Marks every state as active so the state machine returns transitions from any
                 // state. The stateFrom filter below can then pick among them.
                 process.ActiveStates = StateModel.States.Select(s => s.Id).ToList();
-                result = (await StateMachine.GetValidTransitionsAsync(StateModel, process, ct: ct).ConfigureAwait(false)).Select(TransitionExt.Create)
+                result = (await StateMachine.GetValidTransitionsAsync(StateModel, process, null, ct: ct).ConfigureAwait(false)).Select(TransitionExt.Create)
                     .ToList();
                 CacheService.Add(result,cacheKey);
             }
@@ -648,7 +648,7 @@ namespace Dalnetix.Contract.Service
             {
                 Id = attachment.Id,
                 Name = attachment.Name,
-                Status = AttachmentStatus.Unassociated,
+                Status = AttachmentStatus.Unknown,
                 Type = binnaryData != null
                     ? AttachmentDto.GetAttachmentType("." + binnaryData.FileName.Split('.').Last())
                     : AttachmentType.Unknown,
@@ -675,11 +675,11 @@ namespace Dalnetix.Contract.Service
                 (person.Workplaces.Any(x => x.Address != null &&
                                                                 x.Address.AddressType != null &&
                                                                 x.Address.AddressType.Key == AddressTypes.MapEnum(AddressTypes
-                                                                    .AddressTypeEnum.Workplace)) ?
+                                                                    .AddressTypeEnum.Company)) ?
                     person.Workplaces.First(x => x.Address != null &&
                                                                 x.Address.AddressType != null &&
                                                                 x.Address.AddressType.Key == AddressTypes.MapEnum(AddressTypes
-                                                                    .AddressTypeEnum.Workplace)).Address.CreateDto() :
+                                                                    .AddressTypeEnum.Company)).Address.CreateDto() :
 
                     person.Workplaces[0].Address.CreateDto()) : null;
             return personDto;
@@ -699,7 +699,7 @@ namespace Dalnetix.Contract.Service
                 {"EMAILHOME", w == null ? string.Empty : w.Address.EmailHome},
                 {"CELLPHONE", w == null ? string.Empty : w.Address.PhoneCell},
                 {"PHONEWORK1", w == null ? string.Empty : w.Address.PhoneWork1},
-                {"COUNTRY", w == null ? string.Empty : w.Address.Country == null ? string.Empty : Resources.ET.Translations.GetLocalizedCountryName(w.Address.Country.Idno1, w.Address.Country.Name)}
+                {"COUNTRY", w == null ? string.Empty : w.Address.Country == null ? string.Empty : Dalnetix.Resources.ET.Translations.GetLocalizedCountryName(w.Address.Country.Idno1, w.Address.Country.Name)}
             };
 
             foreach (var part in addressPrintParts)
@@ -732,7 +732,7 @@ namespace Dalnetix.Contract.Service
                 {"IDNO3", p == null ? string.Empty : p.Idno3 },
                 {"PERSONTYPE", p == null ? string.Empty : p.PersonType == null ? string.Empty : p.PersonType.Name},
                 {"GENDER", p == null ? string.Empty : p.Gender == "M" ? Messages.genderItemMale : p.Gender == "F" ? Messages.genderItemFemale : string.Empty},
-                {"SALUTATION", p == null ? string.Empty : p.Gender == "M" ? Resources.Resource.Localize(() => "SalutationMale") : p.Gender == "F" ? Resources.Resource.Localize(() => "SalutationFemale") : Resources.Resource.Localize(() => "SalutationUnknown")}
+                {"SALUTATION", p == null ? string.Empty : p.Gender == "M" ? Dalnetix.Resources.Resource.Localize(() => "SalutationMale") : p.Gender == "F" ? Dalnetix.Resources.Resource.Localize(() => "SalutationFemale") : Dalnetix.Resources.Resource.Localize(() => "SalutationUnknown")}
             };
 
             foreach (var part in personPrintParts)
@@ -819,7 +819,7 @@ namespace Dalnetix.Contract.Service
 
         public List<ContractTemplateDto> GetTemplatesForUserRightsAndState(IEnumerable<Guid> RoleIds, Guid CoStateId, Guid CoTypeId)
         {
-            return ContractTemplateDao.Find(CoStateId, CoTypeId, roles: RoleIds).Select(i => i.CreateDto()).ToList();
+            return ContractTemplateDao.Find(CoStateId, CoTypeId, null, RoleIds).Select(i => i.CreateDto()).ToList();
         }
 
 
@@ -827,7 +827,7 @@ namespace Dalnetix.Contract.Service
         public IEnumerable<ContractCommissionDto> ListContractCommissionsForContract(Guid contractId,
             List<Guid> commissiontypes = null)
         {
-            var commissionDomains = this.ContractCommissionDao.ListForContract(contractId, commissiontypes: commissiontypes);
+            var commissionDomains = this.ContractCommissionDao.ListForContract(contractId, types: commissiontypes);
             return commissionDomains.Select(ContractExt.CreateDto);
         }
 
@@ -908,7 +908,7 @@ namespace Dalnetix.Contract.Service
             catch (NoSuchObjectDefinitionException)
             {
                 Log.Information("Action {0} doesn't exists, skipping", action);
-                return new Welvolor.StateMachine.ActionResult { State = Welvolor.StateMachine.ResultState.None };
+                return new Welvolor.StateMachine.ActionResult { State = Welvolor.StateMachine.ResultState.OK };
             }
         }
 

@@ -5,7 +5,6 @@ using Dalnetix.Core;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dto.RequestFilter;
 using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.Security.Service.Contract;
 
@@ -20,6 +19,8 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
+
+using Welvolor.StateMachine;
 
 using A = Dalnetix.Common.Domain;
 using C = Dalnetix.Contract.Dao.Contract.Domain;
@@ -153,6 +154,116 @@ namespace Dalnetix.Contract.StateMachine {
                 return date;
 
             return val;
+        }
+
+        /// <summary>
+        /// Recalculates the expected commission of the contract from its product profile and books
+        /// the commission received so far to the owners and their managers.
+        /// </summary>
+        protected override Task<IActionResult> InnerExecuteAsync(ContractProcess context, CancellationToken ct = default) {
+            Guid contractId = context.Contract.Id;
+            var session = _dao.Session;
+
+            AfpContract contract = session.Query<C.ContractDomain>()
+                .Where(c => c.Id == contractId)
+                .Select(c => new AfpContract { OwnerPersonId = c.Owner.Person.Id, ProductIdno = c.Product.Idno1, TypeId = c.Type.Id })
+                .First();
+
+            List<AfpCoValue> coValues = session.Query<C.CoValue>()
+                .Where(v => v.Contract.Id == contractId && v.Flag == ObjectState.Active && LoanContractFieldKeys.Contains(v.Field.Key))
+                .Select(v => new AfpCoValue { Id = v.Id, Key = v.Field.Key, Value = v.Value })
+                .ToList();
+
+            // Without a signature date the positions valid today are used.
+            DateTime signDate = ParseValue(coValues.Find(v => v.Key == SignatureDateFieldKey)?.Value) is DateTime date ? date : DateTime.Today;
+
+            // The first value of each product profile key wins.
+            Dictionary<string, string> productProfile = session.Query<A.UpValue>()
+                .Where(v => v.Product.Idno1 == contract.ProductIdno && v.Flag == ObjectState.Active && ProductProfileKeys.Contains(v.Item.Key))
+                .Select(v => new AfpCoValue { Id = v.Id, Key = v.Item.Key, Value = v.Value })
+                .ToList()
+                .GroupBy(v => v.Key)
+                .ToDictionary(g => g.Key, g => g.First().Value);
+
+            UpdateExpectedCommission(contractId, contract.TypeId, coValues, GetExpectedCommission(contract.TypeId, coValues, productProfile));
+
+            decimal receivedCommission = GetReceivedCommission(coValues);
+
+            Dictionary<Guid, List<AfpCommission>> existingCommissions = session.Query<C.ContractCommission>()
+                .Where(c => c.SourceContract.Id == contractId && c.CommissionType.Id == CommissionTypeId && c.Flag == ObjectState.Active)
+                .Select(c => new { PersonId = c.ProfitingContract.Person.Id, c.Id, c.Amount, StateId = c.ProfitingContract.State.Id, ProfitingContractId = c.ProfitingContract.Id })
+                .ToList()
+                .GroupBy(c => c.PersonId)
+                .ToDictionary(g => g.Key, g => g.Select(c => new AfpCommission {
+                    Id = c.Id,
+                    Amount = c.Amount,
+                    ProfitingContractStateId = c.StateId,
+                    ProfitingContractId = c.ProfitingContractId
+                }).ToList());
+
+            // A manager who stands over several owners gets one sum.
+            var generated = GenerateCommssions(contract, coValues, receivedCommission, signDate)
+                .GroupBy(g => g.Key)
+                .Select(g => new KeyValuePair<Guid, decimal>(g.Key, g.Sum(x => x.Value)))
+                .ToList();
+
+            UpdateOwnersCommissions(contractId, receivedCommission, existingCommissions, generated);
+
+            return Task.FromResult(Done(context.Contract));
+        }
+
+        /// <summary>
+        /// Commission expected from the bank: the loan amount (the target amount for building
+        /// savings) times the product rate in percent, the rate chosen by the fixation length in
+        /// years (3 and more, 2 and more, else base; a missing one falls back to base). The maximum
+        /// from PP_MAX_COMM_EXPR (evaluated over the contract values) or PP_MAX_COMM caps it; the fee
+        /// discount of building savings is taken off.
+        /// </summary>
+        private static decimal GetExpectedCommission(Guid typeId, List<AfpCoValue> coValues, Dictionary<string, string> productProfile) {
+            decimal Value(string key) =>
+                decimal.TryParse(coValues.Find(v => v.Key == key)?.Value, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal d) ? d : 0;
+            decimal? Profile(string key) =>
+                productProfile.TryGetValue(key, out string s) && decimal.TryParse(s, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal d) ? d : null;
+
+            decimal fix = Value(FixFieldKey);
+            decimal rate = (fix >= 3 ? Profile(ProductCommission3YearsAndAboveProfileKey) : null)
+                ?? (fix >= 2 ? Profile(ProductCommission2YearsAndAboveProfileKey) : null)
+                ?? Profile(ProductCommissionProfileKey)
+                ?? 0;
+
+            bool savings = typeId == StavebniSporeniContractTypeId;
+            decimal expected = (savings ? Value(CilovaCastkaFieldKey) : Value(LoanAmountFieldKey)) * rate / 100;
+
+            decimal? max = Profile(CommissionMaxBaseProfileKey);
+            if (productProfile.TryGetValue(CommissionMaxBaseExpressionProfileKey, out string expression) && !string.IsNullOrWhiteSpace(expression)) {
+                var variables = coValues.ToDictionary(v => v.Key, v => ParseValue(v.Value));
+                max = Convert.ToDecimal(Spring.Expressions.ExpressionEvaluator.GetValue(null, expression, variables), CultureInfo.InvariantCulture);
+            }
+            if (max.HasValue && expected > max.Value)
+                expected = max.Value;
+
+            if (savings)
+                expected -= Value(SlevaPoplatekSSFieldKey);
+
+            return expected;
+        }
+
+        /// <summary>
+        /// The person's position in percent for the product at the signature date: the value of
+        /// UP_COMM_{product idno} wins over UP_COMM_BASE; a value outside its period, missing or not a
+        /// whole number gives 0.
+        /// </summary>
+        private int GetOwnerPosition(string productIdno, DateTime signDate, Guid personId) {
+            string productKey = string.Format(UserProductCommissionProfileKeyPattern, productIdno);
+            var values = _dao.Session.Query<A.UpValue>()
+                .Where(v => v.Owner.Person.Id == personId && v.Flag == ObjectState.Active
+                    && (v.Item.Key == productKey || v.Item.Key == UserCommissionBaseProfileKey)
+                    && (v.Period == null || (v.Period.DateFrom <= signDate && v.Period.DateTo >= signDate)))
+                .Select(v => new AfpCoValue { Id = v.Id, Key = v.Item.Key, Value = v.Value })
+                .ToList();
+
+            string value = values.Find(v => v.Key == productKey)?.Value ?? values.Find(v => v.Key == UserCommissionBaseProfileKey)?.Value;
+            return int.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out int position) ? position : 0;
         }
 
         private static decimal GetReceivedCommission(List<AfpCoValue> coValues) {

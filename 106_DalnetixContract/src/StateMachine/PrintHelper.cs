@@ -8,7 +8,6 @@ using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.Dto.UP;
 using Dalnetix.Common.Service.Contract.ET;
-using Dalnetix.Common.Service.Contract.ET.Settings;
 using Dalnetix.Contract.Dao.Contract.Domain;
 using Dalnetix.Contract.Service;
 using Dalnetix.Contract.Service.Contract.Dto;
@@ -79,7 +78,7 @@ namespace Dalnetix.Contract.StateMachine
 				result.Add("[OWNER_TEL]", contract.Owner.Phone ?? "");
 				result.Add("[OWNER_EMAIL]", contract.Owner.Email ?? "");
 
-				// Each profile key must exist for the organization group and have at least one
+				// Each profile key must exist for the user group and have at least one
 				// value for the owner, or the lookup result is dereferenced as null.
 				if (settings.UPKeys.Count > 0)
 				{
@@ -87,7 +86,7 @@ namespace Dalnetix.Contract.StateMachine
 
 					foreach (var upKey in settings.UPKeys)
 					{
-						var upItem = upService.FindByKey(UpGroupType.ORGANIZATION, upKey);
+						var upItem = upService.FindByKey(UpGroupType.User, upKey);
 						var upValue = upService.GetItems(contract.Owner.Id, null, upItem.Id).FirstOrDefault();
 						result.Add("[OWNER_PROFILE_" + upKey + "]", upValue.Value);
 					}
@@ -200,8 +199,8 @@ namespace Dalnetix.Contract.StateMachine
 				Workplace primaryWorkplace = person.Workplaces.OrderByDescending(prac => prac.Primary).FirstOrDefault();
 				AddWorkplacePlaceholders(result, null, primaryWorkplace, "PERSON_CURRENT");
 
-				DramerexTypeDto dramerexPostalAddressType = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.POST);
-				DramerexTypeDto dramerexCompanyAddressType = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.COMPANY);
+				DramerexTypeDto dramerexPostalAddressType = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Postal);
+				DramerexTypeDto dramerexCompanyAddressType = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Company);
 				// A missing address type in the table yields no match rather than an error.
 				Workplace wPostalAddress = person.Workplaces.OrderByDescending(x => x.Primary)
 														.FirstOrDefault(x => (dramerexPostalAddressType != null) && x.Address.AddressType.Id == dramerexPostalAddressType.Id);
@@ -218,7 +217,7 @@ namespace Dalnetix.Contract.StateMachine
 				AddWorkplacePlaceholders(result, null, wPlace, "SUPPLIER_POST_PLACE");
 			}
 
-			List<ContractFieldDto> fields = ContractDao.GetFields(contract.Id).Select(f => f.CreateDto()).ToList();
+			List<ContractFieldDto> fields = ContractDao.GetFields(new[] { contract.Id }).Select(f => f.CreateDto()).ToList();
 
 			List<ContractValueDto> coValues = contract.Values.Select(v => v.CreateDto()).ToList();
 			// Values without a stored entry get one with empty value and label, so that every
@@ -234,7 +233,7 @@ namespace Dalnetix.Contract.StateMachine
 			//set of values of parent Contract
 			if (contract.ParentContract != null)
 			{
-				List<ContractFieldDto> fieldsParent = ContractDao.GetFields(contract.ParentContract.Id).Select(f => f.CreateDto()).ToList();
+				List<ContractFieldDto> fieldsParent = ContractDao.GetFields(new[] { contract.ParentContract.Id }).Select(f => f.CreateDto()).ToList();
 
 				List<ContractValueDto> coValuesParent = contract.ParentContract.Values.Select(v => v.CreateDto()).ToList();
 				// Parent values get "_PARENT" put before the closing bracket, e.g. "[CF_X]"
@@ -536,12 +535,12 @@ namespace Dalnetix.Contract.StateMachine
 
 					// Unlike the postal lookup, the company lookup does not check for a missing
 					// address type.
-					Workplace postalAddress = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.POST) == null
+					Workplace postalAddress = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Postal) == null
 													  ? null
 													  : workplaces.OrderByDescending(x => x.Primary)
-																  .FirstOrDefault(x => x.Address.AddressType.Id == AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.POST).Id);
+																  .FirstOrDefault(x => x.Address.AddressType.Id == AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Postal).Id);
 					Workplace companyAddress = workplaces.OrderByDescending(x => x.Primary)
-														 .FirstOrDefault(x => x.Address.AddressType.Id == AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.COMPANY).Id);
+														 .FirstOrDefault(x => x.Address.AddressType.Id == AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Company).Id);
 					Workplace streetAddress = postalAddress == null ? companyAddress : postalAddress;
 					Workplace place = companyAddress;
 					AddWorkplacePlaceholders(result, coValue, place, "INSTADDRESS");
@@ -652,10 +651,10 @@ namespace Dalnetix.Contract.StateMachine
 							 { "PERSONTYPE", (p == null ? string.Empty : p.PersonType == null ? string.Empty : p.PersonType.Name) },
 							 { "GENDER", (p == null ? string.Empty : p.Gender == "M" ? Resources.Strings.Messages.genderItemMale : (p.Gender == "F" ? Resources.Strings.Messages.genderItemFemale : string.Empty)) },
 							 { "SALUTATION", (p == null ? string.Empty : p.Gender == "M"
-																				? Resources.Resource.Localize(() => Resources.Resource.SalutationMale)
+																				? Resources.Resource.Localize(() => global::dalnetix.Client.Win.SharedStrings.Resources.Strings.SalutationMale)
 																				: (p.Gender == "F"
-																					   ? Resources.Resource.Localize(() => Resources.Resource.SalutationFemale)
-																					   : Resources.Resource.Localize(() => Resources.Resource.SalutationUnknown)))}
+																					   ? Resources.Resource.Localize(() => global::dalnetix.Client.Win.SharedStrings.Resources.Strings.SalutationFemale)
+																					   : Resources.Resource.Localize(() => global::dalnetix.Client.Win.SharedStrings.Resources.Strings.SalutationUnknown)))}
 						 };
 
 			foreach (var i in emails)
@@ -706,7 +705,7 @@ namespace Dalnetix.Contract.StateMachine
 		/// </summary>
 		private void AddProfilePlaceholder(Dictionary<string, object> result, Guid contractSupplierId)
 		{
-			foreach (var item in DfValueDao.FindValue(dfItemId: null, organization: contractSupplierId).Where(v => v.User == null).GroupBy(v => v.DfItem.Id)
+			foreach (var item in DfValueDao.FindValue(null, contractSupplierId, null, null).Where(v => v.User == null).GroupBy(v => v.DfItem.Id)
 											   .ToDictionary(x => x.Key, x => x.Select(e => e.Value).FirstOrDefault()))
 			{
 				result.Add($"[DF_{item.Key}]", !String.IsNullOrEmpty(item.Value) ? item.Value : String.Empty);

@@ -8,7 +8,6 @@ using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Dao;
 using NHibernate;
 using NHibernate.Criterion;
-using PRIVONOR.Core.Membership.Dao;
 using NHibernate.SqlCommand;
 using NHibernate.Transform;
 using Dalnetix.Core;

@@ -7,7 +7,6 @@ using NHibernate.Criterion;
 using NHibernate.Transform;
 using Dalnetix.ModuleSettings;
 using Spring.Transaction.Interceptor;
-using Dalnetix.Common.Util;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Resources;
 using Dalnetix.Common;
@@ -190,7 +189,7 @@ namespace Dalnetix.Contract.Dao.Hibernate
         public static DetachedCriteria GetFullTextValueSubQuery(string searchterms, IList<Guid> fields, string collate)
         {
             DetachedCriteria sub = DetachedCriteria.For<CoValue>("covalue");
-            sub.Add(Restrictions.Eq("Flag", ObjectState.Default));
+            sub.Add(Restrictions.Eq("Flag", ObjectState.Active));
             sub.Add(Restrictions.EqProperty("covalue.Contract.Id", "contract.Id"));
             // A null or empty fields list searches all fields.
             if (fields != null && fields.Any())

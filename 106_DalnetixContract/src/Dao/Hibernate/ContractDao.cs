@@ -23,7 +23,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
-using Dalnetix.Common.Dao.Contract.Domain;
 using Dalnetix.Core;
 using NHibernate.Util;
 using Spring.Transaction.Interceptor;
@@ -100,7 +99,7 @@ namespace Dalnetix.Contract.Dao.Hibernate
 
 				// The text matches any of the listed columns, widened below by field-value
 				// subqueries when the database settings name searchable contract fields.
-				AbstractCriterion likes = m_likeprops.Like(filter.Text);
+				AbstractCriterion likes = m_likeprops.Like(filter.Text, MatchMode.Anywhere);
 
 				DetachedCriteria subQueryValues = null;
 				DetachedCriteria subQueryFullTextValues = null;
@@ -311,7 +310,7 @@ namespace Dalnetix.Contract.Dao.Hibernate
             criteria.CreateAlias("Person", "Person");
             // The inner join on Values leaves out contracts that have no values.
             criteria.CreateAlias("Values", "Values");
-            criteria.Add(new[] { "Supplier", "Person.SortName" }.Like(searchText));
+            criteria.Add(new[] { "Supplier", "Person.SortName" }.Like(searchText, MatchMode.Anywhere));
             criteria.AddOrder(Order.Desc("Adddate"));
             criteria.SetFetchMode("Values", FetchMode.Join);
             criteria.SetFetchMode("Values.Field", FetchMode.Join);
@@ -356,7 +355,7 @@ namespace Dalnetix.Contract.Dao.Hibernate
 				var coCounterKey = coCounterKeyPrefix + DateTime.Now.Year.ToString();
 
 				var costCenterCounter = Session.Query<User>().AddActiveFlag()
-						.Where(u => u.Id == entity.Owner.Id && u.CostCenter.Flag == Flag.A)
+						.Where(u => u.Id == entity.Owner.Id && u.CostCenter.Flag == ObjectState.Active)
 						.Select(u => u.CostCenter)
 						.FirstOrDefault();
 
@@ -465,9 +464,9 @@ namespace Dalnetix.Contract.Dao.Hibernate
 			var list =
 					DoGetSession()
 					.CreateSQLQuery(Select_Latest_Smlouva)
+					.AddEntity(typeof(ContractDomain))
 					.SetParameter("person", person)
 					.SetParameter("coType", coType)
-					.AddEntity(typeof(ContractDomain))
 					.List<ContractDomain>();
 
 			return list.FirstOrDefault();

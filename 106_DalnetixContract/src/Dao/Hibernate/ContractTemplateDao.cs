@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Dalnetix.Contract.Dao.Contract;
 using Dalnetix.Contract.Dao.Contract.Domain;
-using Dalnetix.Contract.Service.Model;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Common.Domain;
 using Dalnetix.StateMachine.Domain;

@@ -1,5 +1,4 @@
 using Dalnetix.Contract.Dao.Contract;
-using Dalnetix.Contract.Dao.Contract.FilterCriteria;
 using Dalnetix.Contract.Dao.Contract.Domain;
 using Dalnetix.Contract.Service.Dto.Helper;
 using System;

@@ -21,7 +21,7 @@ namespace Dalnetix.Contract.Service.StateMachine {
     /// <summary>
     /// Throws when dto is null.
     /// </summary>
-    public ContractProcess CreateContractProcess(ContractDto dto, IStateModel model, bool modelStateIsValid, List<UserInput> userInputs) {
+    public ContractProcess CreateContractProcess(ContractDto dto, IStateModel model, bool modelStateIsValid, List<UserInput> userInputs = null) {
       AssertUtils.ArgumentNotNull(dto, "contract");
 
       ContractDto contract;

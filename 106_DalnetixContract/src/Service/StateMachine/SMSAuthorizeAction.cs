@@ -119,7 +119,7 @@ namespace Dalnetix.Contract.Service.StateMachine
                     string retryConfirmation = userInput.AnonymizedRecipient;
                     return Task.FromResult<IActionResult>(new UserInputActionResult(new UserInput(retryRequiredKey, retryRequiredKeyValue, null, retryAuditId, retryRequiresInputMessage, errorMessage, retrySent, retryValidUntil, retryConfirmation))
                     {
-                        State = ResultState.Pending
+                        State = ResultState.OK
                     });
                 }
             }
@@ -176,7 +176,7 @@ namespace Dalnetix.Contract.Service.StateMachine
             string confirmation = AnonymizePhoneNumber(phoneNumber);
             return Task.FromResult<IActionResult>(new UserInputActionResult(new UserInput(requiredKey, requiredKeyValue, null, auditId, requiresInputMessage, null, sent, validUntil, confirmation))
             {
-                State = ResultState.Pending
+                State = ResultState.OK
             }); ;
         }
 
@@ -188,7 +188,7 @@ namespace Dalnetix.Contract.Service.StateMachine
             var template = TemplateManager.GetTemplate(templateName);
             // Keeps key-value queries assigned to this template, plus those with no TemplateId,
             // which apply to every contract template.
-            databaseQueries = PrintTemplateSettingsProvider.Settings.TemplatesToQueryAssignment["Contract"].Where(i => i.TemplateAssignmentKind == PrintTemplateSettingDto.TemplateAssignmentKind.Template && (!i.TemplateId.HasValue || i.TemplateId == new Guid(template.Id))).Select(i => i.DatabaseQuery).Where(i => i.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.KeyValuePair).ToList();
+            databaseQueries = PrintTemplateSettingsProvider.Settings.TemplatesToQueryAssignment["Contract"].Where(i => i.TemplateAssignmentKind == PrintTemplateSettingDto.TemplateAssignmentKind.Sms && (!i.TemplateId.HasValue || i.TemplateId == new Guid(template.Id))).Select(i => i.DatabaseQuery).Where(i => i.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.Dataset).ToList();
             var parameters = new Dictionary<string, Tuple<Type, object>>() {
                 { "@contractId", new Tuple<Type, object>(typeof(Guid), contractId) },
             };
@@ -201,7 +201,7 @@ namespace Dalnetix.Contract.Service.StateMachine
             {
                 var array = SQLRunnerDao.ToList<PlaceholderValueWithReplace>(item.Sql, parameters).ToList();
                 // ToDictionary throws if one query returns the same placeholder twice.
-                var dictionary = array.ToDictionary(v => v.Placeholder, v => v.FormatedValue());
+                var dictionary = array.ToDictionary(v => v.Placeholder, v => (object)v.FormatedValue());
                 smsObject = new SmsObjectDictionarySerializableWrapper(token, to, dictionary);
             }
 
@@ -238,7 +238,7 @@ namespace Dalnetix.Contract.Service.StateMachine
             }
             // Only the business address type is considered. The first person holding one is used,
             // even if another has a phone.
-            Guid typeId = AddressTypes.ET[AddressTypes.MapEnum(AddressTypes.AddressTypeEnum.Business)].Id;
+            Guid typeId = AddressTypes.ET[AddressTypes.MapEnum(AddressTypes.AddressTypeEnum.Company)].Id;
             var person = persons.CurrentData.FirstOrDefault(w => w.Address.AddressTypeId == typeId);
 
             if (!string.IsNullOrEmpty(person?.Address?.PhoneWork1))

@@ -94,7 +94,7 @@ namespace Dalnetix.Contract.Dao.Contract.Domain
         public virtual string Iban { get; set; }
         public virtual string RelatedContractNo { get; set; }
 
-        public virtual Product Product { get; set; }
+        public virtual Dalnetix.Common.Domain.Product Product { get; set; }
 
         #endregion
 

@@ -57,7 +57,7 @@ namespace Dalnetix.Contract.Service.Dto.Helper
         public static ContractNoteDto CreateDto(this ContractNote obj)
         {
             ContractNoteDto dto = new ContractNoteDto();
-            obj.PopulateBase(dto);
+            NoteExt.PopulateBase(obj, dto);
             dto.Contract = obj.Contract.CreateDto();
             dto.ContractState = obj.State?.CreateDto();
             return dto;
