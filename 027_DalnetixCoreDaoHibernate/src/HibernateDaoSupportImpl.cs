@@ -37,7 +37,7 @@ namespace Dalnetix.Core.Dao.Hibernate
 			return this.Session.Query<T>();
 		}
 
-		public object CreateSQLQuery(string queryString)
+		public ISQLQuery CreateSQLQuery(string queryString)
 		{
 			return this.Session.CreateSQLQuery(queryString);
 		}

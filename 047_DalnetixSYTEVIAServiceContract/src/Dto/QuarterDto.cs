@@ -88,6 +88,10 @@ public class RamcovaSmlouva
     public decimal Vklad { get; set; }
     public decimal PerformanceFee { get; set; }
     public decimal CurrentCommission { get; set; }
+    /// <summary>
+    /// Non-zero marks an entry that UpdateCommissions leaves out.
+    /// </summary>
+    public decimal SYTEVIA { get; set; }
 
     #endregion
 }

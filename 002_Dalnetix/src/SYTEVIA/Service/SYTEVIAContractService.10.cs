@@ -11,6 +11,8 @@ namespace Dalnetix.SYTEVIA.Service
 
         private sealed partial class ContractScope
         {
+            public global::Dalnetix.Contract.Service.Contract.Dto.ContractDto contract;
+
             /// <summary>
             /// Matches only the amount field keyed "CF_M_CASTKA" whose type is the same as the
             /// enclosing contract's type; a null field or type never matches.

@@ -3,11 +3,9 @@ using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Contract.Service.Contract;
 using Dalnetix.Core;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dto.Dynamic;
 using Dalnetix.SYTEVIA.Service.Contract;
 using Dalnetix.SYTEVIA.Service.Contract.Dto;
 using Dalnetix.Templates;
-using Spring.Core.TypeConversion;
 using Syncfusion.DocIO;
 using Syncfusion.DocIO.DLS;
 using System;
@@ -47,7 +45,7 @@ public partial class SYTEVIAContractService : IJOIContractService
         // In onlyInvestments mode a Pay entry dated exactly on the given date counts whatever its
         // state; otherwise its state must be in the required set for its type.
         var subcontracts = contract.Contracts
-            .Where(c => c.Date <= date && (!onlyInvestments || c.Type == SYTEVIASubContractDto.ContractType.Pay)
+            .Where(c => c.Date <= date && (!onlyInvestments || c.Type == SYTEVIASubContractDto.ContractType.Add)
                         && ((onlyInvestments && c.Date == date) || SyteviaConstants.GetRequiredStateKeys(c.Type).Contains(c.State.Key)))
             .ToList();
 
@@ -76,9 +74,9 @@ public partial class SYTEVIAContractService : IJOIContractService
         // 200 on the 12th, Take 50 on the 15th gives 1150.
         subcontracts.RemoveAll(c => c.Date < lastStateContract.Date);
 
-        return lastStateContract.Value + subcontracts.Where(x => x.Type == SYTEVIASubContractDto.ContractType.Pay)
+        return lastStateContract.Value + subcontracts.Where(x => x.Type == SYTEVIASubContractDto.ContractType.Add)
                                                      .Sum(x => x.Value)
-                                       - subcontracts.Where(x => x.Type == SYTEVIASubContractDto.ContractType.Take)
+                                       - subcontracts.Where(x => x.Type == SYTEVIASubContractDto.ContractType.Withdraw)
                                                      .Sum(x => x.Value);
     }
 
@@ -93,13 +91,13 @@ public partial class SYTEVIAContractService : IJOIContractService
             case "GOLD_SMLOUVA":
                 return ContractType.Gold;
             case "BASIC_WEB":
-                return ContractType.BasicWeb;
+                return ContractType.Basic_Public_Documents;
             case "TRADING_WEB":
-                return ContractType.TradingWeb;
+                return ContractType.Trading_Public_Documents;
             case "GOLD_WEB":
-                return ContractType.GoldWeb;
+                return ContractType.Gold_Public_Documents;
             case "PROFIL_WEB":
-                return ContractType.Profil;
+                return ContractType.Profile_Public_Documents;
             default:
                 throw new ArgumentOutOfRangeException();
         }
@@ -132,9 +130,9 @@ public partial class SYTEVIAContractService : IJOIContractService
         switch (type.Key.Replace(parentType.ToString().ToUpper() + "_", ""))
         {
             case "NAVYSENI":
-                return SYTEVIASubContractDto.ContractType.Pay;
+                return SYTEVIASubContractDto.ContractType.Add;
             case "VYBER":
-                return SYTEVIASubContractDto.ContractType.Take;
+                return SYTEVIASubContractDto.ContractType.Withdraw;
             case "STAV":
                 return SYTEVIASubContractDto.ContractType.State;
             default:
@@ -178,11 +176,11 @@ public partial class SYTEVIAContractService : IJOIContractService
             var subcontracts = c.Contracts.Where(x => x.Date <= lastStateContract.Date);
 
             withoutInterest[c] += subcontracts
-                .Where(c => c.Type == SYTEVIASubContractDto.ContractType.Pay && SyteviaConstants.GetRequiredStateKeysEvaluation(c.Type).Contains(c.State.Key))
+                .Where(c => c.Type == SYTEVIASubContractDto.ContractType.Add && SyteviaConstants.GetRequiredStateKeysEvaluation(c.Type).Contains(c.State.Key))
                 .Sum(c => c.Value);
 
             income[c] += subcontracts
-                .Where(c => c.Type == SYTEVIASubContractDto.ContractType.Take && SyteviaConstants.GetRequiredStateKeysEvaluation(c.Type).Contains(c.State.Key))
+                .Where(c => c.Type == SYTEVIASubContractDto.ContractType.Withdraw && SyteviaConstants.GetRequiredStateKeysEvaluation(c.Type).Contains(c.State.Key))
                 .Sum(c => c.Value);
         }
 
@@ -241,12 +239,12 @@ public partial class SYTEVIAContractService : IJOIContractService
             var subcontracts2 = c.Contracts.Where(x => x.Date <= lastStateContract.Date);
 
             withoutInterest[c] += subcontracts2
-                .Where(c => c.Type == SYTEVIASubContractDto.ContractType.Pay && SyteviaConstants.GetRequiredStateKeysEvaluation(c.Type).Contains(c.State.Key) && c.Date >= (lastButOneStateContract?.Date ?? DateTime.MinValue))
+                .Where(c => c.Type == SYTEVIASubContractDto.ContractType.Add && SyteviaConstants.GetRequiredStateKeysEvaluation(c.Type).Contains(c.State.Key) && c.Date >= (lastButOneStateContract?.Date ?? DateTime.MinValue))
                 .Sum(c => c.Value);
 
             // Take entries lower the base here, unlike GetEvaluation where they raise the income.
             withoutInterest[c] -= subcontracts2
-                .Where(c => c.Type == SYTEVIASubContractDto.ContractType.Take && SyteviaConstants.GetRequiredStateKeysEvaluation(c.Type).Contains(c.State.Key) && c.Date >= (lastButOneStateContract?.Date ?? DateTime.MinValue))
+                .Where(c => c.Type == SYTEVIASubContractDto.ContractType.Withdraw && SyteviaConstants.GetRequiredStateKeysEvaluation(c.Type).Contains(c.State.Key) && c.Date >= (lastButOneStateContract?.Date ?? DateTime.MinValue))
                 .Sum(c => c.Value);
         }
         if (withoutInterest.Sum(x => x.Value) == decimal.Zero)
@@ -261,7 +259,7 @@ public partial class SYTEVIAContractService : IJOIContractService
     {
         var result = new List<AbsoluteValueList>();
 
-        var first = this.Filter(contractDto.Contracts);
+        var first = Filter(contractDto.Contracts);
         foreach (var c in first)
         {
             var contractValues = new List<AbsoluteValueDto>();
@@ -273,7 +271,7 @@ public partial class SYTEVIAContractService : IJOIContractService
 
             // Only sub-contracts in a required state, in date order, are used, so each point is a
             // running balance after that entry.
-            var second = this.Filter(c.Contracts
+            var second = Filter(c.Contracts
                 .Where(x => SyteviaConstants.GetRequiredStateKeys(x.Type).Any(y => y == x.State.Key))
                 .OrderBy(x => x.Date).ToList()
             );
@@ -285,10 +283,10 @@ public partial class SYTEVIAContractService : IJOIContractService
                     case SYTEVIASubContractDto.ContractType.State:
                         tmpValue = sc.Value;
                         break;
-                    case SYTEVIASubContractDto.ContractType.Pay:
+                    case SYTEVIASubContractDto.ContractType.Add:
                         tmpValue += sc.Value;
                         break;
-                    case SYTEVIASubContractDto.ContractType.Take:
+                    case SYTEVIASubContractDto.ContractType.Withdraw:
                         tmpValue -= sc.Value;
                         break;
                     default:

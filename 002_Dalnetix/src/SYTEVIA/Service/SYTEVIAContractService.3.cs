@@ -6,8 +6,6 @@ using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Contract.Service.Contract;
 using Dalnetix.Contract.Service.Contract.Dto;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dto.Common;
-using Dalnetix.Core.Security;
 using Dalnetix.SYTEVIA.Service.Contract;
 using Dalnetix.SYTEVIA.Service.Contract.Dto;
 using Dalnetix.Security.Service.Contract;
@@ -31,14 +29,14 @@ namespace Dalnetix.SYTEVIA.Service
         {
             // Each grouped contract yields one EvaluationList. Every BASIC_UCET_VK sub-contract in
             // it is evaluated at its own date against the group's initial value.
-            return contract.Contracts.Select(x => new EvaluationList(x, x.Contracts.Where(c => c.Type == SYTEVIASubContractDto.ContractType.BASIC_UCET_VK).Select(c => new EvaluationDto(c, c.Date, x.InitialValue, x.Contracts)).ToList()));
+            return contract.Contracts.Select(x => new EvaluationList(x, x.Contracts.Where(c => c.Type == SYTEVIASubContractDto.ContractType.State).Select(c => new EvaluationDto(c, c.Date, x.InitialValue, x.Contracts)).ToList()));
         }
 
         public DateTime? GetLastStateDate(SYTEVIAContractDto contract)
         {
             // Only BASIC_UCET_VK sub-contracts are considered. They are sorted ascending by date
             // and the first one is taken.
-            var newestContract = (from x in contract.Contracts where x.Type == SYTEVIASubContractDto.ContractType.BASIC_UCET_VK orderby x.Date select (DateTime?)x.Date).FirstOrDefault();
+            var newestContract = (from x in contract.Contracts where x.Type == SYTEVIASubContractDto.ContractType.State orderby x.Date select (DateTime?)x.Date).FirstOrDefault();
                                     
             if(newestContract != null)
             {
@@ -109,10 +107,10 @@ namespace Dalnetix.SYTEVIA.Service
 			if (allowedParentTypes.Contains(contractTypeKey))
 				return retVal;
 
-            // The totals are built from the parent contract with withdrawal payments left out.
-            // Only the summed sub-contract values and the parent's initial value feed the figures
-            // below.
-            var syteviaContract = CreateSYTEVIAContract(c.ParentContract, isClientLocked:false, includeWithdrawPayments:false);
+            // The totals are built from the parent contract, without attachments or concept
+            // sub-contracts. Only the summed sub-contract values and the parent's initial value feed
+            // the figures below.
+            var syteviaContract = CreateSYTEVIAContract(c.ParentContract, loadAttachments:false, includeConcepts:false);
 
             DateTime currentMonth;
 
@@ -198,7 +196,7 @@ namespace Dalnetix.SYTEVIA.Service
             if (ParentContractExclusionStates.Contains(parentContract.State.Key))
                 return;
 
-            foreach (var c in parentContract.Contracts.Where(c => c.Type == SYTEVIASubContractDto.ContractType.BASIC_VYBER))
+            foreach (var c in parentContract.Contracts.Where(c => c.Type == SYTEVIASubContractDto.ContractType.Withdraw))
             {
                 // Only the date parts are compared. A sub-contract dated later on the statement
                 // day itself is still counted, and later days are skipped.
@@ -226,7 +224,7 @@ namespace Dalnetix.SYTEVIA.Service
             if (ParentContractExclusionStates.Contains(parentContract.State.Key))
                 return;
 
-            foreach (var c in parentContract.Contracts.Where(c => c.Type == SYTEVIASubContractDto.ContractType.BASIC_NAVYSENI))
+            foreach (var c in parentContract.Contracts.Where(c => c.Type == SYTEVIASubContractDto.ContractType.Add))
             {
                 if (c.Date.Date > stavDate.Date)
                     continue;
@@ -259,7 +257,7 @@ namespace Dalnetix.SYTEVIA.Service
 
 			var retVal = new SyteviaContactDetailDto();
 
-			var typeId = AddressTypes.ET[AddressTypes.MapEnum(AddressTypes.AddressTypeEnum.BUSINESS)].Id;
+			var typeId = AddressTypes.ET[AddressTypes.MapEnum(AddressTypes.AddressTypeEnum.Company)].Id;
 			var businessyAddress = personSearchResult.CurrentData.FirstOrDefault(w => w.Address.AddressTypeId == typeId);
 			// A person without a business address yields null even when the search found them. The
 			// detail is built from that address.
@@ -268,7 +266,7 @@ namespace Dalnetix.SYTEVIA.Service
 
 			retVal = SyteviaContactDetailDto.Create(businessyAddress);
 
-			typeId = AddressTypes.ET[AddressTypes.MapEnum(AddressTypes.AddressTypeEnum.CORRESPONDENCE)].Id;
+			typeId = AddressTypes.ET[AddressTypes.MapEnum(AddressTypes.AddressTypeEnum.Postal)].Id;
 			var correspondenceAddress = personSearchResult.CurrentData.FirstOrDefault(w => w.Address.AddressTypeId == typeId);
 			if (correspondenceAddress != null)
 			{
@@ -290,7 +288,7 @@ namespace Dalnetix.SYTEVIA.Service
 				// person's own login passes.
 				if (userWithLogin != null && person.Id != userWithLogin.PersonId)
 				{
-					return new OperationResultDto {Result = OperationResultDto.OpResult.ERROR, ErrorMessages = new[] {"ErrDuplicateLogin"}};
+					return new OperationResultDto {Result = OperationResultDto.OpResult.Fail, ErrorMessages = new[] {"ErrDuplicateLogin"}};
 				}
 
 				// The account is looked up by explicit user id when one is given, otherwise by
@@ -331,7 +329,7 @@ namespace Dalnetix.SYTEVIA.Service
 				// Any failure is logged and returned as an ERROR result carrying the exception
 				// message, instead of being thrown.
 				Log.Error(e, e.Message);
-				return new OperationResultDto {Result = OperationResultDto.OpResult.ERROR, ErrorMessages = new[] {e.Message}};
+				return new OperationResultDto {Result = OperationResultDto.OpResult.Fail, ErrorMessages = new[] {e.Message}};
 			}
 		}
 		#endregion

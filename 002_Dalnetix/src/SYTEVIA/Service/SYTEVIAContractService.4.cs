@@ -44,7 +44,7 @@ namespace Dalnetix.SYTEVIA.Service
 			{
 				dto.Id = personSimpleDto.Id;
 				dto.Address = dto.MailAddress;
-				dto.Address.AddressTypeId = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Mail).Id;
+				dto.Address.AddressTypeId = AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Postal).Id;
 				dto.Address.GeoUnit = geoUnit;
 				dto.Address.Parish = geoUnit.Name;
 				dto.WorkplaceId = dto.MailWorkplaceId;
@@ -161,7 +161,7 @@ namespace Dalnetix.SYTEVIA.Service
 						// The recursive calls pass false so they skip the minimum check. Otherwise
 						// they would re-enter this same branch without end.
 						Action_SYTEVIA_PROVIZE(contr.Id, false);
-						foreach (var c in contr.Contracts.Where(c => c.Type == SYTEVIASubContractDto.ContractType.Patroneg))
+						foreach (var c in contr.Contracts.Where(c => c.Type == SYTEVIASubContractDto.ContractType.Add))
 						{
 							Action_SYTEVIA_PROVIZE(c.Id, false);
 						}

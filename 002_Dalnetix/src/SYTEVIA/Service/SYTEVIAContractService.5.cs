@@ -119,7 +119,7 @@ namespace Dalnetix.SYTEVIA.Service
                     {
                         if (provizniSmlouvy.ContainsKey(com.OZ_Id) == false)
                         {
-                            var ramcova = ramcoveSmlouvy.FirstOrDefault(rs => rs.InvestorZakaznik_Id == com.OZ_Id);
+                            var ramcova = ramcoveSmlouvy.FirstOrDefault(rs => rs.OZ_Id == com.OZ_Id);
                             if (ramcova == null)
                             {
                                 var errorMessage = $"The commission '{com.ContractCommissionId}' should be removed, but supplier '{com.OZ_Name}' ('{com.OZ_Id})' has no valid Ramcova Smlouva";

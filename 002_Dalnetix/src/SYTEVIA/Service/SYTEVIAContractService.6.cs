@@ -6,9 +6,6 @@ using System.Linq.Expressions;
 using System.Reflection;
 using Welvolor.StateMachine;
 using Dalnetix.Common.Business;
-using Dalnetix.Common.Business.Domain.Dao.Contract;
-using Dalnetix.Common.Business.Service.Contract;
-using Dalnetix.Common.Business.Service.Contract.Dto;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Dto.Helper;
@@ -24,7 +21,6 @@ using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
 using Dalnetix.Core.ServiceLocator;
-using Dalnetix.EnumerationTables.DramerexTypes;
 using Dalnetix.SYTEVIA.Service.Contract;
 using Dalnetix.SYTEVIA.Service.Contract.Dto;
 using Dalnetix.OrgStructure.Service.Contract;
@@ -57,8 +53,8 @@ namespace Dalnetix.SYTEVIA.Service
                 SupplierId = supplierId, //kontozds
                 SupplierType = 10, //OZ
                 Supplier = name,
-                Type = new DramerexType(DramerexTypesET.ContractTypes["EXT_COMMISSION"].Id),
-                State = new DramerexType(DramerexTypesET.ContractStates["OTEVRENA"].Id),
+                Type = new DramerexType(ContractTypes.ET["EXT_COMMISSION"].Id),
+                State = new DramerexType(ContractStates.ET["OTEVRENA"].Id),
                 ParentContract = new ContractDomain { Id = parentContractId },
                 Owner = new User(SecurityService.CurrentUser.Id),
             };
@@ -276,12 +272,12 @@ namespace Dalnetix.SYTEVIA.Service
             // contract is the main one, the initial value is left out, so only earlier deposits
             // count.
             var baseline = (contractId == investicni.Id ? 0 : investicni.InitialValue) +
-                           investicni.Contracts.Where(c => c.Type == SYTEVIASubContractDto.ContractType.Vklad
+                           investicni.Contracts.Where(c => c.Type == SYTEVIASubContractDto.ContractType.Add
                                                            && c.Date < contractDate
                                                            && SyteviaConstants
                                                                .GetRequiredStateKeys(SYTEVIASubContractDto
                                                                    .ContractType
-                                                                   .Vklad)
+                                                                   .Add)
                                                                .Contains(c.State.Key))
                                .Sum(c => c.Value); //počáteční částka rámcové smlouvy + všechny dílčí vklady k výročí
             Log.Information($"contractDate (datum pred kterym pocitam navyseni) = {contractDate:yyyy-MM-dd}");

@@ -16,7 +16,6 @@ using Dalnetix.EnumerationTables;
 using Dalnetix.SYTEVIA.Service.Contract;
 using Dalnetix.SYTEVIA.Service.Contract.Dto;
 using Dalnetix.Security.Service.Contract;
-using Dalnetix.StateMachine.Processing;
 using Newtonsoft.Json;
 using Serilog;
 using Dalnetix.Common.Business;
@@ -450,7 +449,7 @@ join T0010_PERSON oz on oz.ID_0010 = d.OZ
 				// The ICO-type address is preferred, and otherwise the first workplace address is
 				// used. If the person has no workplaces, the address is null.
 				dto.Address = ((p[0] as Dalnetix.Common.Domain.Person)).Workplaces.Select(w => w.Address)
-					.OrderBy(x => x.AddressType.Id == AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.ICO).Id ? 0 : 1).FirstOrDefault()?.CreateDto();
+					.OrderBy(x => x.AddressType.Id == AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Company).Id ? 0 : 1).FirstOrDefault()?.CreateDto();
 				dto.Agent = (p[1] as Dalnetix.Common.Domain.Person).CreateDto();
 				return dto;
 			}).ToList();

@@ -2,31 +2,26 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dalnetix.Common.Dao.Contract;
+using Dalnetix.Common.Domain;
 using Dalnetix.Common.Dto.Helper;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Contract.Dao.Contract;
 using Dalnetix.Contract.Dao.Contract.Domain;
 using Dalnetix.Contract.Service.Contract;
 using Dalnetix.Contract.Service.Dto.Helper;
 using Dalnetix.Core.Dao;
-using Dalnetix.Core.Dao.Expression;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
 using Dalnetix.SYTEVIA.Service.Contract;
 using Dalnetix.SYTEVIA.Service.Contract.Dto;
 using Dalnetix.SYTEVIA.Service.Settings;
-using Dalnetix.Notifications.Emails;
-using Dalnetix.Services;
 using NHibernate;
 using NHibernate.Transform;
 using NHibernate.Type;
 using Spring.Data.NHibernate;
 using Spring.Transaction.Interceptor;
-using ContractStateTypeListRequestDto = Dalnetix.Contract.Service.Contract.Dto.ContractStateTypeListRequestDto;
-using ContractTypeListRequestDto = Dalnetix.Contract.Service.Contract.Dto.ContractTypeListRequestDto;
-using PersonSearchRequestDto = Dalnetix.Common.Service.Contract.Dto.PersonSearchRequestDto;
-using SortOrder = Dalnetix.Core.Dao.Expression.SortOrder;
 
 namespace Dalnetix.SYTEVIA.Service
 {
@@ -71,7 +66,7 @@ join T0010_PERSON oz on oz.ID_0010 = d.OZ
                 // Prefers a workplace address of the WORK type and otherwise takes any workplace
                 // address. A client with no workplaces gets a null Address.
                 i.Address = (p[0] as Person).Workplaces.Select(w => w.Address).OrderBy(x =>
-                    x.AddressType.Id == AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.WORK).Id ? 0 : 1).FirstOrDefault()?.CreateDto();
+                    x.AddressType.Id == AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Company).Id ? 0 : 1).FirstOrDefault()?.CreateDto();
                 i.Agent = (p[1] as Person).CreateDto();
                 return i;
             }).ToList();
@@ -170,7 +165,7 @@ where p.FLAG_0010 = 'A' and c.ID_0010_PERSON = :personId
                     // instance for that advisor.
                     var i = p.CreateDto();
                     i.Address = p.Workplaces.Select(w => w.Address).OrderBy(x =>
-                        x.AddressType.Id == AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.WORK).Id ? 0 : 1).FirstOrDefault()?.CreateDto();
+                        x.AddressType.Id == AddressTypes.ET.FindByEnum(AddressTypes.AddressTypeEnum.Company).Id ? 0 : 1).FirstOrDefault()?.CreateDto();
                     return i;
                 }).ToList();
         }
@@ -236,7 +231,7 @@ where p.FLAG_0010 = 'A' and c.ID_0010_PERSON = :personId
             }
 
             emailTemplate = templatesEmail[0].CreateDto();
-            var path = ContractService.Print(contractId, templates[0].Id, true);
+            var path = ContractService.Print(contractId, templates[0].Id, true, false, null);
             // The configured prefix is replaced by today's date. With prefix "EM" and template "EM
             // Offer", the file becomes "20240131 Offer" plus the original extension.
             var newName = templates[0].Name.Replace(ms.EmailTemplateStartsWith, DateTime.Today.ToString("yyyyMMdd")).Trim();
@@ -251,7 +246,7 @@ where p.FLAG_0010 = 'A' and c.ID_0010_PERSON = :personId
 
             // The client's address is used only when SendEmailToClient is set. Among workplaces
             // that have a work email, addresses flagged as mail addresses come first.
-            string agentEmail = !ms.SendEmailToClient ? null : WorkplaceDao.PersonFindWithWorkplace(contractPersonId)
+            string agentEmail = !ms.SendEmailToClient ? null : WorkplaceDao.PersonFindWithWorkplace(contractPersonId, null)
                 .Where(w => !string.IsNullOrEmpty(w.Address.EmailWork))
                 .OrderByDescending(w => w.Address.IsMailAddress)
                 .Select(w => w.Address.EmailWork).FirstOrDefault();
@@ -287,7 +282,7 @@ where p.FLAG_0010 = 'A' and c.ID_0010_PERSON = :personId
 
             emailTemplate = template.CreateDto();
 
-            string agentEmail = !ms.SendEmailToClient ? null : WorkplaceDao.PersonFindWithWorkplace(contractPersonId)
+            string agentEmail = !ms.SendEmailToClient ? null : WorkplaceDao.PersonFindWithWorkplace(contractPersonId, null)
                 .Where(w => !string.IsNullOrEmpty(w.Address.EmailWork))
                 .OrderByDescending(w => w.Address.IsMailAddress)
                 .Select(w => w.Address.EmailWork).FirstOrDefault();

@@ -1,40 +1,26 @@
 using Dalnetix.Contract.Dao.Contract.Domain;
 using Dalnetix.Contract.Service.Contract;
-using Dalnetix.Contract.Service.Contract.Criteria;
 using Dalnetix.Contract.Service.Contract.Dto;
 using Dalnetix.Core.Dao;
-using Dalnetix.Core.Dao.Hibernate.Criteria;
-using Dalnetix.Core.Dao.Hibernate.Extensions;
-using Dalnetix.Core.Dao.Hibernate.Order;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Exceptions;
-using Dalnetix.Core.Reports;
 using Dalnetix.EnumerationTables;
-using Dalnetix.HashNumeric;
 using Dalnetix.SYTEVIA.Service.Contract;
 using Dalnetix.SYTEVIA.Service.Contract.Dto;
 using Dalnetix.SYTEVIA.Service.Settings;
 using Dalnetix.Common.Dao.Contract;
-using Dalnetix.Common.Dao.Contract.Criteria;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Dto.Helper;
 using Dalnetix.Common.Service.Contract;
-using Dalnetix.Common.Service.Contract.Criteria;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.OrgStructure.Service.Contract.Dto;
 using Newtonsoft.Json;
 using Serilog;
 using Spring.Transaction.Interceptor;
-using Dalnetix.Logging.Context;
 
-using Dalnetix.Contract.Domain.ET;
 using Dalnetix.Core.Domain;
 using Dalnetix.Cache.Service.Contract;
-using Dalnetix.AccessRights.Dao.Contract;
 using Dalnetix.ModuleSettings;
-using Dalnetix.Common.Dao.Contract.Criteria.Helpers;
-using Dalnetix.Dto.Helper.Spring;
 
 namespace Dalnetix.SYTEVIA.Service
 {
@@ -82,14 +68,14 @@ namespace Dalnetix.SYTEVIA.Service
             
             string oz_Id = ContractService.GetCoValueWithParent(contractId,
                                                                 "CF_EX_OZ",
-                                                                ref ozGuid);
+                                                                out ozGuid);
 
             // A null value with a non-empty guid means the field was looked up through a parent
             // contract, so the lookup is repeated starting from that guid, which is then
             // overwritten.
             if (oz_Id == null && ozGuid != Guid.Empty)
             {
-                oz_Id = ContractService.GetCoValueWithParent(ozGuid, "CF_EX_OZ", ref ozGuid);
+                oz_Id = ContractService.GetCoValueWithParent(ozGuid, "CF_EX_OZ", out ozGuid);
             }
             
             if (oz_Id == null)
@@ -109,7 +95,7 @@ namespace Dalnetix.SYTEVIA.Service
                 // are skipped, so the result is null if none has one.
                 string clientEmail = 
                         syteviaSettings.SendEmailToClient
-                                ? WorkplaceDao.PersonFindWithWorkplace(agentId)
+                                ? WorkplaceDao.PersonFindWithWorkplace(agentId, null)
                                               .Where(w => !string.IsNullOrEmpty(w.Address.EmailWork))
                                               .OrderByDescending(w => w.Address.IsMailAddress)
                                               .Select(w => w.Address.EmailWork)
@@ -145,7 +131,7 @@ namespace Dalnetix.SYTEVIA.Service
             // required below as the source contract of the fee.
             string dateStr = ContractService.GetCoValueWithParent(contractId,
              "CF_M_DAY",
-                ref ramcovaSmlouvaGuidId);
+                out ramcovaSmlouvaGuidId);
 
             if (dateStr == null)
             {

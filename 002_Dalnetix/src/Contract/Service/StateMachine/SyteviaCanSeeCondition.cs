@@ -1,7 +1,6 @@
 using Dalnetix.Core.Dao;
 using Dalnetix.StateMachine;
 using Welvolor.StateMachine;
-using Dalnetix.Contract.Domain.Enumerations;
 using Dalnetix.Contract.Service.Contract;
 using Dalnetix.Contract.Service.Contract.Dto;
 using Dalnetix.Contract.Service.Dto.Helper;
