@@ -58,7 +58,7 @@ public static class QueryHelper
     /// <summary>
     /// Joins one LIKE per property with OR. An empty property list returns null.
     /// </summary>
-    public static AbstractCriterion Like(this IList<string> properties, string value, MatchMode matchMode, string collate = null)
+    public static AbstractCriterion Like(this IList<string> properties, string value, MatchMode matchMode = null, string collate = null)
     {
         AbstractCriterion res = null;
         foreach (var property in properties)

@@ -99,7 +99,7 @@ namespace Dalnetix.Contract.Dao.Hibernate
 
 				// The text matches any of the listed columns, widened below by field-value
 				// subqueries when the database settings name searchable contract fields.
-				AbstractCriterion likes = m_likeprops.Like(filter.Text, MatchMode.Anywhere);
+				AbstractCriterion likes = m_likeprops.Like(filter.Text);
 
 				DetachedCriteria subQueryValues = null;
 				DetachedCriteria subQueryFullTextValues = null;
@@ -310,7 +310,7 @@ namespace Dalnetix.Contract.Dao.Hibernate
             criteria.CreateAlias("Person", "Person");
             // The inner join on Values leaves out contracts that have no values.
             criteria.CreateAlias("Values", "Values");
-            criteria.Add(new[] { "Supplier", "Person.SortName" }.Like(searchText, MatchMode.Anywhere));
+            criteria.Add(new[] { "Supplier", "Person.SortName" }.Like(searchText));
             criteria.AddOrder(Order.Desc("Adddate"));
             criteria.SetFetchMode("Values", FetchMode.Join);
             criteria.SetFetchMode("Values.Field", FetchMode.Join);
