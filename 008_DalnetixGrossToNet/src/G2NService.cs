@@ -11,8 +11,6 @@ using Welvolor.Notification;
 using Welvolor.StateMachine;
 using Welvolor.Templates;
 using Dalnetix.Cache.Service.Contract;
-using Dalnetix.Common.Business.Extensions;
-using Dalnetix.Common.Dao.Contract.Domain;
 using Dalnetix.Common.Dto.Helper;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;

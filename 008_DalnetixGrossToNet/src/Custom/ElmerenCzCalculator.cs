@@ -12,12 +12,10 @@ using Dalnetix.GrossToNet.Import;
 using Dalnetix.ModuleSettings;
 using Dalnetix.Product.Service.Contract;
 using Dalnetix.Product.Service.Contract.ET;
-using Dalnetix.Product.Service.Contract.Request;
 using Dalnetix.Resources;
 using Dalnetix.Security.Service.Contract.ET;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
-using Dalnetix.TOrder.Service.Contract.Enums;
 using Spring.Data;
 
 namespace Dalnetix.GrossToNet.Custom

@@ -1,12 +1,9 @@
 using Dalnetix.Common.Business;
-using Dalnetix.Common.Contract.Dto;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Dto.Helper;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
-using Dalnetix.Core.Dao.Contract.Specification;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Service.Contract.Dto;
 using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.GrossToNet.Domain;
 using Dalnetix.Product.Service.Contract.Dto;

@@ -3,7 +3,7 @@ using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
 using Dalnetix.EnumerationTables;
-using Dalnetix.GrossToNet.Contract.Dao;
+using Dalnetix.GrossToNet.Dao.Contract;
 using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.GrossToNet.Domain;
 using Dalnetix.Product.Service.Contract.Dto;

@@ -26,7 +26,7 @@ namespace Dalnetix.GrossToNet.Domain
 
         public virtual G2NDiscount Discount { get; set; }
 
-        public virtual Product Product { get; set; }
+        public virtual Dalnetix.Common.Domain.Product Product { get; set; }
 
         public virtual Distributor Distributor { get; set; }
 

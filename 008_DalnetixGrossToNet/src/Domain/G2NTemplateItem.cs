@@ -21,7 +21,7 @@ namespace Dalnetix.GrossToNet.Domain
 
         public virtual G2NTemplate Template { get; set; }
 
-        public virtual Product Product { get; set; }
+        public virtual Dalnetix.Common.Domain.Product Product { get; set; }
 
         public virtual decimal Price { get; set; }
 

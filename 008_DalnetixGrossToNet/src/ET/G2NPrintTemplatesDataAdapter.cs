@@ -9,10 +9,8 @@ using Dalnetix.GrossToNet.Domain;
 using Dalnetix.EnumerationTables;
 using Dalnetix.Security.Service.Contract;
 using Spring.Context;
-using Spring.Context.Event;
 using Spring.Context.Support;
 using Dalnetix.Core;
-using Dalnetix.Server;
 
 namespace Dalnetix.GrossToNet.ET
 {

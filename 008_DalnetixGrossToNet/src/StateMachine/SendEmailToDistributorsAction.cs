@@ -15,7 +15,6 @@ using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.OrgStructure.Service.Contract.Dto;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.StateMachine;
-using Dalnetix.StateMachine.Extensions;
 using Dalnetix.TOrder.Dao.Contract;
 using Serilog;
 using Spring.Transaction.Interceptor;

@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using Welvolor.StateMachine;
-using Dalnetix.StateMachine.Extensions;
 using Spring.Transaction.Interceptor;
 
 namespace Dalnetix.GrossToNet.StateMachine;

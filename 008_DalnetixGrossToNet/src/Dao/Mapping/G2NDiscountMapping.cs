@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using FluentNHibernate.Mapping;
 using NHibernate.Criterion;
-using Dalnetix.Core.Dao.Criteria;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
 using Dalnetix.GrossToNet.Domain;

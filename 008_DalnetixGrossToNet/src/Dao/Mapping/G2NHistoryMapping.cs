@@ -1,6 +1,5 @@
 using FluentNHibernate.Mapping;
 using NHibernate.Criterion;
-using Dalnetix.Core.Dao.Criteria;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
 using Dalnetix.GrossToNet.Domain;
