@@ -201,7 +201,7 @@ namespace Dalnetix.SYTEVIA.Service
 			{
 				Id = attachment.Id,
 				Name = attachment.Name,
-				Status = AttachmentStatus.Saved,
+				Status = AttachmentStatus.Unknown,
 				Type = AttachmentDto.GetAttachmentType("." + binnaryData.FileName.Split('.').Last()),
 				Data = binnaryData.CompressedData,
 				FileName = attachment.Name,

@@ -96,7 +96,7 @@ namespace Dalnetix.Contract.Service.StateMachine
 
                 return Task.FromResult((IActionResult)new ActionResult
                 {
-                    State = ResultState.Error,
+                    State = ResultState.Failed,
                     Messages = messages
                 });
             }
@@ -111,7 +111,7 @@ namespace Dalnetix.Contract.Service.StateMachine
                 messages.Add($"error|{eee.Message}");
                 return Task.FromResult((IActionResult)new ActionResult
                 {
-                    State = ResultState.Error,
+                    State = ResultState.Failed,
                     Messages = messages
                 });
             }
@@ -120,13 +120,13 @@ namespace Dalnetix.Contract.Service.StateMachine
             // The form is compressed before it is stored, so whatever reads the attachment has to
             // decompress it.
             var saveFormRes = ContractService.SaveCoAttachment(context.Contract.Id, Path.GetFileName(formFileFullPath), ZipHelper.Compress(formFileBytes));
-            if (saveFormRes.Result == Core.Dto.OperationResultDto.OpResult.Error)
+            if (saveFormRes.Result == Core.Dto.OperationResultDto.OpResult.Fail)
             {
                 var errorMeassage = string.Join(Environment.NewLine, saveFormRes.ErrorMessages);
                 messages.Add($"error|{errorMeassage}");
                 return Task.FromResult((IActionResult)new ActionResult
                 {
-                    State = ResultState.Error,
+                    State = ResultState.Failed,
                     Messages = messages
                 });
             }
@@ -150,7 +150,7 @@ namespace Dalnetix.Contract.Service.StateMachine
                 messages.Add($"error|{deleteException.Message}");
                 return Task.FromResult((IActionResult)new ActionResult
                 {
-                    State = ResultState.Error,
+                    State = ResultState.Failed,
                     Messages = messages
                 });
             }
@@ -171,7 +171,7 @@ namespace Dalnetix.Contract.Service.StateMachine
             databaseQueries = PrintTemplateSettingsProvider.Settings.TemplatesToQueryAssignment["Contract"].Where(i =>
                     i.TemplateAssignmentKind == PrintTemplateSettingDto.TemplateAssignmentKind.Email && (!i.TemplateId.HasValue || i.TemplateId == emailTemplate.Id))
                 .Select(i => i.DatabaseQuery)
-                .Where(i => i.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.Map)
+                .Where(i => i.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.Dataset)
                 .ToList();
 
             Dictionary<string, Tuple<Type, object>> parameters = new Dictionary<string, Tuple<Type, object>>();
@@ -230,7 +230,7 @@ namespace Dalnetix.Contract.Service.StateMachine
                 messages.Add($"error|{e}");
                 return Task.FromResult((IActionResult)new ActionResult
                 {
-                    State = ResultState.Error,
+                    State = ResultState.Failed,
                     Messages = messages
                 });
             }
