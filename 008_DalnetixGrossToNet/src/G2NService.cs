@@ -133,7 +133,7 @@ namespace Dalnetix.GrossToNet
             {
                 // The whole code table is loaded once and cached under a fixed key with no region,
                 // so changes appear only after the cache entry is evicted.
-                result = DistributorInstitutionCodeDao.GetList().Select(x => x.CreateInstDto()).GroupBy(x => (x.DistributorId, x.Code)).ToDictionary(x => x.Key, x => x.ToList());
+                result = DistributorInstitutionCodeDao.GetList(null, (Guid?)null).Select(x => x.CreateInstDto()).GroupBy(x => (x.DistributorId, x.Code)).ToDictionary(x => x.Key, x => x.ToList());
                 CacheService.Add(result, cacheKey);
             }
 
@@ -827,7 +827,7 @@ namespace Dalnetix.GrossToNet
             DateTime searchDate = dto.RozhodneDatum;
             // A new discount (empty id) that fails CanCreateTransferOrderDiscount gets null, not
             // an empty list.
-            if (dto.Id == Guid.Empty && this.ValidationService.Validate(dto, "CanCreateTransferOrderDiscount", null).Result != ValidationResult.Ok)
+            if (dto.Id == Guid.Empty && this.ValidationService.Validate(dto, "CanCreateTransferOrderDiscount", null).Result != ValidationResult.OK)
             {
                 return null;
             }
@@ -1357,11 +1357,11 @@ namespace Dalnetix.GrossToNet
             var g2ndto = this.GetDetail(g2nId, true, true);
             var templateProccessor = this.G2NServiceResolver.Resolve<ITemplateProcessor>();
             var data = G2NExportContext.Create(g2ndto);
-            IDocument document = templateProccessor.RenderDocument(templateid.ToString(), data);
+            IDocument document = templateProccessor.RenderDocument(templateid.ToString(), data, null);
             // templateid.Value throws when no template id is given; the extension defaults to xls
             // when the store entry is missing.
             var ts = this.TemplateStoreDao.Find(templateid.Value);
-            var result = new AttachmentDto { Name = $"export_{g2nId}.{(ts == null ? "xls" : ts.Extension)}", Data = document.Data };
+            var result = new AttachmentDto { Name = $"export_{g2nId}.{(ts == null ? "xls" : ts.Extension)}", Data = (byte[])document.Data };
             return result;
         }
 
@@ -1369,9 +1369,9 @@ namespace Dalnetix.GrossToNet
         {
             var templateProccessor = this.G2NServiceResolver.Resolve<ITemplateProcessor>();
             var data = G2NExportContext.Create(g2n);
-            IDocument document = templateProccessor.RenderDocument(templateid.ToString(), data);
+            IDocument document = templateProccessor.RenderDocument(templateid.ToString(), data, null);
             var ts = this.TemplateStoreDao.Find(templateid.Value);
-            var result = new AttachmentDto { Name = $"export_{g2n.Id}.{(ts == null ? "xls" : ts.Extension)}", Data = document.Data };
+            var result = new AttachmentDto { Name = $"export_{g2n.Id}.{(ts == null ? "xls" : ts.Extension)}", Data = (byte[])document.Data };
             return result;
         }
 
@@ -1431,27 +1431,27 @@ namespace Dalnetix.GrossToNet
 
             string postFix = String.Empty;
 
-            if (action == BulkAction.Validity)
+            if (action == BulkAction.ConditionValidityChange)
             {
                 postFix = "změna platnosti";
             }
-            else if (action == BulkAction.InstValidity)
+            else if (action == BulkAction.DICValidityChange)
             {
                 postFix = "změna platnosti instituce";
             }
-            else if (action == BulkAction.InstCountChange)
+            else if (action == BulkAction.NewZC)
             {
                 postFix = "změna v počtu institucí";
             }
-            else if (action == BulkAction.DiscountChange)
+            else if (action == BulkAction.ProductDiscountChange)
             {
                 postFix = "změna slevy u produktu";
             }
-            else if (action == BulkAction.ProdValidity)
+            else if (action == BulkAction.ProductValidityChange)
             {
                 postFix = "změna platnosti produktu";
             }
-            else if (action == BulkAction.AddUpdateProduct)
+            else if (action == BulkAction.NewOrEditProduct)
             {
                 postFix = "Přidání/změna produktu";
             }
@@ -1461,13 +1461,13 @@ namespace Dalnetix.GrossToNet
             if (objectList.Count() == 0)
             {
                 Log.Information("SendEmailBulkAction: G2N list all filtered out.");
-                return new OperationResultDto { Result = OperationResultDto.OpResult.Skipped };
+                return new OperationResultDto { Result = OperationResultDto.OpResult.Warning };
             }
 
             objectList = this.FilterConditions(objectList);
             if (objectList.Count() == 0)
             {
-                return new OperationResultDto { Result = OperationResultDto.OpResult.Skipped };
+                return new OperationResultDto { Result = OperationResultDto.OpResult.Warning };
             }
 
             // One email is sent per configured distributor that has at least one matching
@@ -1486,14 +1486,14 @@ namespace Dalnetix.GrossToNet
                         var templateProccessor = this.G2NServiceResolver.Resolve<ITemplateProcessor>();
                         var templateId = this.ModuleSettingsProvider.Settings.DistributorsAttachmentTemplateId;
                         var templateObj = this.TemplateStoreDao.Find(templateId);
-                        IDocument document = templateProccessor.RenderDocument(templateId.ToString(), attachmentData);
+                        IDocument document = templateProccessor.RenderDocument(templateId.ToString(), attachmentData, null);
 
                         eventToSend.Attachments = new[]
                             {
                                 new Welvolor.Notification.Dto.AttachmentDto
                                 {
                                     ContentType = "application/vnd.ms-excel",
-                                    Data = document.Data,
+                                    Data = (byte[])document.Data,
                                     Name = $"export_{Guid.NewGuid()}.{(templateObj == null ? "xls" : templateObj.Extension)}"
                                 },
                             };
@@ -1501,7 +1501,7 @@ namespace Dalnetix.GrossToNet
                     catch (Exception ex)
                     {
                         Log.Error(ex, ex.Message);
-                        return new OperationResultDto { Result = OperationResultDto.OpResult.Error };
+                        return new OperationResultDto { Result = OperationResultDto.OpResult.Fail };
                     }
 
                     // Recipients are the common SendTo list plus the distributor's own addresses;
@@ -1525,7 +1525,7 @@ namespace Dalnetix.GrossToNet
                 }
             }
 
-            return new OperationResultDto { Result = OperationResultDto.OpResult.Success };
+            return new OperationResultDto { Result = OperationResultDto.OpResult.OK };
         }
 
         [Transaction]
@@ -1582,14 +1582,14 @@ namespace Dalnetix.GrossToNet
                     var templateProccessor = this.G2NServiceResolver.Resolve<ITemplateProcessor>();
                     var templateId = this.ModuleSettingsProvider.Settings.DistributorsAttachmentTemplateId;
                     var templateObj = this.TemplateStoreDao.Find(templateId);
-                    IDocument document = templateProccessor.RenderDocument(templateId.ToString(), attachmentData);
+                    IDocument document = templateProccessor.RenderDocument(templateId.ToString(), attachmentData, null);
 
                     eventToSend.Attachments = new[]
                     {
                         new Welvolor.Notification.Dto.AttachmentDto
                         {
                             ContentType = "application/vnd.ms-excel",
-                            Data = document.Data,
+                            Data = (byte[])document.Data,
                             Name = $"export_{Guid.NewGuid()}.{(templateObj == null ? "xls" : templateObj.Extension)}"
                         },
                     };

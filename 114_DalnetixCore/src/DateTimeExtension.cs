@@ -135,7 +135,7 @@ public static class DateTimeExtension
 	/// <param name="pValidFrom2">Interval 2 start (pass null if no start)</param>
 	/// <param name="pValidTo2">Interval 2 end (pass null if no end)</param>
 	/// <returns></returns>
-	public static bool AreDateRangesIntersecting(DateTime? pValidFrom1, DateTime? pValidTo1, DateTime? pValidFrom2, DateTime? pValidTo2)
+	public static bool AreDateRangesIntersecting(this DateTime? pValidFrom1, DateTime? pValidTo1, DateTime? pValidFrom2, DateTime? pValidTo2)
 	{
 		var validFrom1 = pValidFrom1 == null ? DateTime.MinValue : pValidFrom1.Value;
 		var validTo1 = pValidTo1 == null ? DateTime.MaxValue : pValidTo1.Value;

@@ -375,20 +375,20 @@ namespace Dalnetix.GrossToNet.Custom
                     "ACCD_TENDER",
                     "GLENSKD_FIN_BONUS",
                     "GLENSKS_TENDERFB"
-                }, SettingsProvider.Settings.LoadSalesByDistributorForZeroType, drillDownByPriceChange: true);
+                }, SettingsProvider.Settings.LoadSalesByDistributorForZeroType, breakDownByPriceChange: true);
 
             if (map.Summaries.HasFlag(SummaryType.AllGenericSubstitutionWithDrillDownByPriceChange))
                 GrossToNetResultDao.PopulateG2NResultsAndSales(discount, new List<string>
                 {
                     "ACCGS_GENSUB"
-                }, drillDownByPriceChange: true);
+                }, breakDownByPriceChange: true);
 
             if (map.Summaries.HasFlag(SummaryType.AllDNSWithDrillDownByPriceChange))
                 GrossToNetResultDao.PopulateG2NResultsAndSales(discount, new List<string>
                 {
                     "B_SNIZ_CENA",
                     "ACCB_TENDER",
-                }, drillDownByPriceChange: true);
+                }, breakDownByPriceChange: true);
 
             if (map.Summaries.HasFlag(SummaryType.Kompenzace))
                 GrossToNetResultDao.PopulateG2NResultsByKompenzace(discount);
@@ -401,13 +401,13 @@ namespace Dalnetix.GrossToNet.Custom
                 {
                     "5_FB_INDI",
                     "7_FB_HOLD"
-                }, distributorRetie: false);
+                }, loadByDistributor: false);
 
             if (map.Summaries.HasFlag(SummaryType.AllFinancialBonusesChain))
                 GrossToNetResultDao.PopulateG2NResultsAndSales(discount, new List<string>
                 {
                     "6_FB_RET"
-                }, chainProfileId: GetChainProfileId(), distributorRetie: false);
+                }, chainProfileId: GetChainProfileId(), loadByDistributor: false);
 
             cancellationToken.ThrowIfCancellationRequested();
 
@@ -556,9 +556,9 @@ namespace Dalnetix.GrossToNet.Custom
             // Without validity bounds the search uses the discount date on both ends. The discount
             // itself is left out of the results.
             var discounts = DiscountDao.Search(dto.ValidFrom ?? dto.Date, dto.ValidTo ?? dto.Date, SettingsProvider.Settings.StatesForCalculation, dictKeys,
-                distributorInstitutions: dto.DistributorInstitutions == null || dto.DistributorInstitutions.Count == 0 ?
+                distInstCodes: dto.DistributorInstitutions == null || dto.DistributorInstitutions.Count == 0 ?
                     null : dto.DistributorInstitutions.Select(x => new Tuple<Guid, string>(x.DistributorId ?? Guid.Empty, x.DistributorInstitutionCode)).ToList(),
-                products: dto.Items.Select(x => x.Product.Id)).Where(c => c.Items != null && c.Id != dto.Id).SelectMany(d => d.Items).ToList();
+                productIds: dto.Items.Select(x => x.Product.Id)).Where(c => c.Items != null && c.Id != dto.Id).SelectMany(d => d.Items).ToList();
 
             foreach (var item in dto.Items)
             {

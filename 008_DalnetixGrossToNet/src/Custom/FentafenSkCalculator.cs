@@ -179,8 +179,8 @@ public class FentafenSkCalculator : CyroraCzCalculator, ICalculator
         {
             DateFrom = since,
             DateTo = to,
-            Status = new List<TransactionStatus>() { TransactionStatus.Approved },
-            Type = TransactionType.Entry,
+            Status = new List<TransactionStatus>() { TransactionStatus.Finished },
+            Type = TransactionType.StockIn,
             PopulateAmount = true,
         }, new Core.Dto.PagingInfoDto(), new SortingInfoDto()).CurrentData.ToList();
 

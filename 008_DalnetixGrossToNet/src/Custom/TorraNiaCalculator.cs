@@ -46,12 +46,12 @@ namespace Dalnetix.GrossToNet.Custom
 
 		public override Guid? GetChainProfileId() => CHAIN_PROFILE;
 
-		protected override void HandleTransferOrders(List<BaseDiscount> discounts, DateTime since, DateTime? to)
+		protected override void HandleTransferOrders(List<BaseDiscount> discounts, DateTime since, DateTime? dateTo)
 		{
 			var tos = ManageOrderService.SearchOrderWithoutPaging(new TransferOrderSearchFilterDto
 			{
 				DateFrom = since,
-				DateTo = to,
+				DateTo = dateTo,
 				States = ToStateIds ?? new List<Guid>()
 				{
 					new Guid("63A99DA9-AC67-4399-B71D-B47988B288CA"),

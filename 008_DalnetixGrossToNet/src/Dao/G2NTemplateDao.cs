@@ -27,12 +27,12 @@ namespace Dalnetix.GrossToNet.Dao
             var groups = UserGroups.ET[userId]
                 .Select(x => x.Id).ToArray();
 
-            // The privilege validity uses useNow: false, unlike the template filter above, which
+            // The privilege validity uses matchTime: false, unlike the template filter above, which
             // keeps the default.
             var detachedCrit = DetachedCriteria
                 .For<G2NTemplatePrivilege>()
                 .AddActiveFlag()
-                .AddValidityFilter(date.Date, useNow: false)
+                .AddValidityFilter(date.Date, matchTime: false)
                 .Add(Restrictions.In(nameof(G2NTemplatePrivilege.UserGroup) + ".Id", groups))
                 .SetProjection(
                     Projections.Distinct(

@@ -1,4 +1,5 @@
 #nullable disable warnings
+using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;

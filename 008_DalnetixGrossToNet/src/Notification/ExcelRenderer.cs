@@ -22,7 +22,7 @@ namespace Dalnetix.GrossToNet.Notification
             tmpData.PrepareData();
             IExcelWorkbook excel = ExcelHelper.Open();
 
-            excel.Load(template.Data);
+            excel.Load((byte[])template.Data);
 
             // Scalar placeholders are replaced before the grids are expanded.
             excel.ReplacePlaceholders(tmpData.DataContext.OutputData);

@@ -248,25 +248,25 @@ namespace Dalnetix.GrossToNet.Notification
                 // filters below.
                 switch (G2NDiscountList.First().Action)
                 {
-                    case BulkAction.ChangeFinBonus:
+                    case BulkAction.ProductDiscountChange:
                         dict.Add(string.Format("[BULK_ACTIVITY_ACTION]"), "Změna FB%");
                         break;
 
-                    case BulkAction.ChangeDate:
+                    case BulkAction.ProductValidityChange:
                         dict.Add(string.Format("[BULK_ACTIVITY_ACTION]"), "Změna platnosti produktu");
                         break;
 
-                    case BulkAction.ChangeDateCodeInst:
+                    case BulkAction.DICValidityChange:
                         dict.Add(string.Format("[BULK_ACTIVITY_ACTION]"), "Změna platnosti kódu instituce");
                         break;
 
-                    case BulkAction.AddCodeInst:
+                    case BulkAction.NewZC:
                         dict.Add(string.Format("[BULK_ACTIVITY_ACTION]"), "Přidání nového kódu instituce");
                         break;
-                    case BulkAction.ChangeDateHeader:
+                    case BulkAction.ConditionValidityChange:
                         dict.Add(string.Format("[BULK_ACTIVITY_ACTION]"), "Změna platnosti");
                         break;
-                    case BulkAction.ChangeOrAddProduts:
+                    case BulkAction.NewOrEditProduct:
                         dict.Add(string.Format("[BULK_ACTIVITY_ACTION]"), "Změna/přidání produktu");
                         break;
                     default:
@@ -285,15 +285,15 @@ namespace Dalnetix.GrossToNet.Notification
                         foreach (var item in bulk.Items)
                         {
                             //Po prodlouženi musi byt zahrnut i prodlouzeny produkt
-                            if (bulk.Action == BulkAction.ChangeDate && disInst.ValidTo < item.ValidTo)
+                            if (bulk.Action == BulkAction.ProductValidityChange && disInst.ValidTo < item.ValidTo)
                                 continue;
 
                             //Po uneseni
-                            if (bulk.Action == BulkAction.ChangeDateCodeInst && item.ValidTo < disInst.ValidTo)
+                            if (bulk.Action == BulkAction.DICValidityChange && item.ValidTo < disInst.ValidTo)
                                 continue;
 
                             //Nova hlavicka ale neni produkt ani kod instituce
-                            if (bulk.Action == BulkAction.ChangeDateHeader)
+                            if (bulk.Action == BulkAction.ConditionValidityChange)
                             {
                                 if (item.ValidTo < bulk.ValidTo)
                                     continue;

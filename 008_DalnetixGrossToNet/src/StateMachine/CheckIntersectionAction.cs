@@ -262,7 +262,7 @@ namespace Dalnetix.GrossToNet.StateMachine
                 {
                     foreach (var p in persons)
                     {
-                        EmployeeDto e = ManageOrgStructureService.GetEmployee(personId: p);
+                        EmployeeDto e = ManageOrgStructureService.GetEmployee(null, personid: p);
                         evt.To.Add(e.Email.ToEmail());
                     }
                 }

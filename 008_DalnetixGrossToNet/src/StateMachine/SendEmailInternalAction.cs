@@ -62,7 +62,7 @@ namespace Dalnetix.GrossToNet.StateMachine
                     {
                         foreach (var item in sups)
                         {
-                            var u = ManageOrgStructureService.GetEmployee(personId: item);
+                            var u = ManageOrgStructureService.GetEmployee(null, personid: item);
                             // All manager addresses are joined with ';' into one string. A manager
                             // without an e-mail adds an empty segment.
                             supEmail = supEmail + (supEmail == null ? "" : ";") + (u.Email ?? "");

@@ -186,9 +186,9 @@ namespace Dalnetix.GrossToNet.StateMachine
 								discountItem.Note = item.Note;
 								isModified = true;
 							}
-							if (discountItem.Flag != ObjectState.Unchanged)
+							if (discountItem.Flag != ObjectState.Active)
 							{
-								discountItem.Flag = ObjectState.Unchanged;
+								discountItem.Flag = ObjectState.Active;
 								isModified = true;
 							}
 							if ((!discountItem.ValidFrom.HasValue && item.ValidFrom.HasValue) || (discountItem.ValidFrom.HasValue && !item.ValidFrom.HasValue) || (discountItem.ValidFrom.HasValue && item.ValidFrom.HasValue && discountItem.ValidFrom.Value != item.ValidFrom.Value))
@@ -241,7 +241,7 @@ namespace Dalnetix.GrossToNet.StateMachine
 					}
 					if (domain.Items != null)
 					{
-						foreach (G2NDiscountItem domainItem in domain.Items.Where((G2NDiscountItem i) => i.Flag == ObjectState.Unchanged))
+						foreach (G2NDiscountItem domainItem in domain.Items.Where((G2NDiscountItem i) => i.Flag == ObjectState.Active))
 						{
 							G2NDiscountItemDao.Delete(domainItem);
 							string removedItemName = domainItem.Product.Name;
@@ -319,9 +319,9 @@ namespace Dalnetix.GrossToNet.StateMachine
 					domainDist.BillToDistributor = ((!distrib.BillToDistributorId.HasValue) ? null : new Distributor(distrib.BillToDistributorId.Value));
 					isDistModified = true;
 				}
-				if (domainDist.Flag != ObjectState.Unchanged)
+				if (domainDist.Flag != ObjectState.Active)
 				{
-					domainDist.Flag = ObjectState.Unchanged;
+					domainDist.Flag = ObjectState.Active;
 					isDistModified = true;
 				}
 				if ((!domainDist.ValidFrom.HasValue && distrib.ValidFrom.HasValue) || (domainDist.ValidFrom.HasValue && !distrib.ValidFrom.HasValue) || (domainDist.ValidFrom.HasValue && distrib.ValidFrom.HasValue && domainDist.ValidFrom.Value != distrib.ValidFrom.Value))
@@ -348,7 +348,7 @@ namespace Dalnetix.GrossToNet.StateMachine
 			}
 			if (domain.DistributorsAndInstitutions != null)
 			{
-				foreach (G2NDiscountDistribInst removedDist in domain.DistributorsAndInstitutions.Where((G2NDiscountDistribInst d) => d.Flag == ObjectState.Unchanged))
+				foreach (G2NDiscountDistribInst removedDist in domain.DistributorsAndInstitutions.Where((G2NDiscountDistribInst d) => d.Flag == ObjectState.Active))
 				{
 					G2NDiscountDistribInstDao.Delete(removedDist);
 					updates.Add(new ChangeLogColumnDto
@@ -404,7 +404,7 @@ namespace Dalnetix.GrossToNet.StateMachine
 			}
 			if (domain.Boundaries != null)
 			{
-				foreach (G2NDiscountBoundary removedBoundary in domain.Boundaries.Where((G2NDiscountBoundary b) => b.Flag == ObjectState.Unchanged))
+				foreach (G2NDiscountBoundary removedBoundary in domain.Boundaries.Where((G2NDiscountBoundary b) => b.Flag == ObjectState.Active))
 				{
 					G2NDiscountBoundaryDao.Delete(removedBoundary);
 					updates.Add(new ChangeLogColumnDto
@@ -441,7 +441,7 @@ namespace Dalnetix.GrossToNet.StateMachine
 			}
 			if (domain.Comments != null)
 			{
-				foreach (G2NDiscountComment removedComment in domain.Comments.Where((G2NDiscountComment b) => b.Flag == ObjectState.Unchanged))
+				foreach (G2NDiscountComment removedComment in domain.Comments.Where((G2NDiscountComment b) => b.Flag == ObjectState.Active))
 				{
 					G2NDiscountCommentDao.Delete(removedComment);
 					updates.Add(new ChangeLogColumnDto
@@ -498,7 +498,7 @@ namespace Dalnetix.GrossToNet.StateMachine
 				Date = DateTime.Now.ToUtcKind()
 			};
 			G2NDiscountStateLogDao.Save(domainLog);
-			dto = retdisc.CreateDto(manyRelations: false);
+			dto = retdisc.CreateDto(loadItems: false);
 			dto.Items = resItems;
 			dto.DistributorInstitutions = resDists;
 			context.G2NDiscount = new ActionResultDto<G2NDiscountDto>().Data = dto;

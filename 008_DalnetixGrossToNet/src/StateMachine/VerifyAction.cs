@@ -46,7 +46,7 @@ namespace Dalnetix.GrossToNet.StateMachine
             return new ActionResult
             {
                 Messages = res.GetResolvedMessages()?.ToList(),
-                State = ResultState.Message
+                State = ResultState.Failed
             };
         }
     }

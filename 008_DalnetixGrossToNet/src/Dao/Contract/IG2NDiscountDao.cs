@@ -52,11 +52,11 @@ namespace Dalnetix.GrossToNet.Dao.Contract
         /// When parentOnly is set, only parent discounts are returned; the optional filters are
         /// applied only when given.
         /// </summary>
-        IList<G2NDiscount> Search(DateTime? dateFrom, DateTime? dateTo, IEnumerable<Guid> stateIds, IEnumerable<Guid> typeIds, bool parentOnly, IEnumerable<Tuple<Guid, string>> distInstCodes = null, IEnumerable<Tuple<Guid, string>> profileDistributor = null, bool? disableTO = null, IEnumerable<Guid> productIds = null, IEnumerable<Guid> institutions = null);
+        IList<G2NDiscount> Search(DateTime? dateFrom, DateTime? dateTo, IEnumerable<Guid> stateIds, IEnumerable<Guid> typeIds = null, bool parentOnly = false, IEnumerable<Tuple<Guid, string>> distInstCodes = null, IEnumerable<Tuple<Guid, string>> profileDistributor = null, bool? disableTO = null, IEnumerable<Guid> productIds = null, IEnumerable<Guid> institutions = null);
         /// <summary>
         /// Returns the child discounts of a parent that are in the given states.
         /// </summary>
-        IList<G2NDiscount> GetChildDiscounts(Guid parentId, List<Guid> states);
+        IList<G2NDiscount> GetChildDiscounts(Guid parentId, List<Guid> states = null);
         IEnumerable<G2NDiscountDto> FastLoadDto(IList<G2NDiscount> list);
         /// <summary>
         /// Returns the earliest date from which sales data must be generated, along with the change
@@ -74,7 +74,7 @@ namespace Dalnetix.GrossToNet.Dao.Contract
         /// The Get*SalesData methods fill sales figures onto the passed discount instead of
         /// returning them.
         /// </summary>
-        void GetActualSalesData(G2NDiscountDto discount, Guid? chainProfileId, bool breakDownByPriceChange = false);
+        void GetActualSalesData(G2NDiscountDto discount, Guid? chainProfileId = null, bool breakDownByPriceChange = false);
         void GetActualSalesDataByDate(G2NDiscountDto discount, Guid? chainProfileId);
         void GetActualSalesDataByItemOnly(G2NDiscountDto discount);
         List<DistributorCodeAndSalesDto> GetActualSalesPerInsitutionCode(G2NDiscountDto discount, Guid? chainProfileId, bool groupByInstitutionId = false);

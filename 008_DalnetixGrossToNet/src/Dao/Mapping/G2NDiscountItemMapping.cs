@@ -24,7 +24,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
 			// The discount's Items bag is inverse, so the item must set this reference itself for
 			// the row to be linked.
 			References(x => x.Discount).Class(typeof(G2NDiscount)).Column("ID_0680_G2N_DISCOUNT").Fetch.Select();
-			References(x => x.Product).Class(typeof(Product)).Column("ID_0600_PRODUCT").Fetch.Select();
+			References(x => x.Product).Class(typeof(Dalnetix.Common.Domain.Product)).Column("ID_0600_PRODUCT").Fetch.Select();
 			References(x => x.Distributor).Class(typeof(Distributor)).Column("ID_5010_DISTRIBUTOR").Fetch.Select();
 			#endregion
 

@@ -17,7 +17,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
             Schema("dbo");
             
             References(x => x.Template).Class(typeof (G2NTemplate)).Column("ID_0670_TEMPLATE").Fetch.Select();
-            References(x => x.Product).Class(typeof(Product)).Column("ID_0600_PRODUCT").Fetch.Select();
+            References(x => x.Product).Class(typeof(Dalnetix.Common.Domain.Product)).Column("ID_0600_PRODUCT").Fetch.Select();
 
             Map(x => x.Price, 	 	     "PRICE_0671");
             // Precision 10, scale 7 leaves three digits before the point, so a bonus of 1000 or
