@@ -86,7 +86,7 @@ namespace Dalnetix.Contract.Service.StateMachine
                     noteObject.ObjectDictionary.Add("AuditId", TokenAudit.Id.ToString());
 
                     var processingInfo = new DalnetixProcessingInfo();
-                    processingInfo.ApplyRecipientLanguage(NotificationLanguageResolver, null);
+                    processingInfo.ApplyRecipientLanguage(NotificationLanguageResolver);
 
                     var document = TemplateProcessor.RenderDocument(Event.Template + "Note", noteObject, processingInfo);
                     // The renderer may return raw bytes or a string. Bytes are decoded as UTF-8
@@ -162,7 +162,7 @@ namespace Dalnetix.Contract.Service.StateMachine
 
 
             smsObject.ProcessingInfo = new DalnetixProcessingInfo();
-            smsObject.ProcessingInfo.ApplyRecipientLanguage(NotificationLanguageResolver, null);
+            smsObject.ProcessingInfo.ApplyRecipientLanguage(NotificationLanguageResolver);
             Notification.Notify(SMSEvent, smsObject);
 
             string requiredKey = ConfirmKey;
