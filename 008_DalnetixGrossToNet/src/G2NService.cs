@@ -311,7 +311,7 @@ namespace Dalnetix.GrossToNet
                     var t = this.PerformActionInternal(action, dto);
                     if (t.IsFaulted)
                     {
-                        ret.Result = StateMachineActionResult.Error;
+                        ret.Result = StateMachineActionResult.Failed;
                         ret.Messages.ToList().AddRange(t.Result.Messages);
                     }
 
