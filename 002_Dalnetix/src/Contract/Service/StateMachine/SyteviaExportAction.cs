@@ -185,7 +185,7 @@ namespace Dalnetix.Contract.Service.StateMachine
 
                 // ToDictionary throws when a query returns the same placeholder twice.
                 var placeholderValuesDict = placeholderValues.ToDictionary(v => v.Placeholder,
-                    v => v.FormatedValue());
+                    v => (object)v.FormatedValue());
                 var odw = new ObjectDictionarySerializableWrapper()
                 {
                     ObjectDictionary = placeholderValuesDict
@@ -226,7 +226,7 @@ namespace Dalnetix.Contract.Service.StateMachine
                 }
 
                 // Falls back to fixed English text when no translation is configured.
-                var e = ValidationTranslationSettingsProvider.Settings.GetString(nameof(ValidationTranslationSettings.ErrUnableToSendEmail)) ?? "Error sending email";
+                var e = ValidationTranslationSettingsProvider.Settings.GetString("ErrUnableToSendEmail") ?? "Error sending email";
                 messages.Add($"error|{e}");
                 return Task.FromResult((IActionResult)new ActionResult
                 {
