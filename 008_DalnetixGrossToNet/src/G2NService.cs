@@ -60,6 +60,7 @@ using Spring.Util;
 using DramerexState = Dalnetix.GrossToNet.Contract.ET.G2NDiscountStates;
 using G2NPrintTemplates = Dalnetix.GrossToNet.Contract.ET.G2NPrintTemplates;
 using G2NState = Dalnetix.GrossToNet.Contract.ET.G2NDiscountStates;
+using ICalculator = Dalnetix.GrossToNet.Contract.ICalculator;
 
 namespace Dalnetix.GrossToNet
 {

@@ -786,7 +786,7 @@ namespace Dalnetix.GrossToNet.Dao
             ";
 
             // The batch runs through ExecuteScalar, and its result is ignored.
-            QueryHelper.ExecuteScalar(DoGetSession(), sql);
+            QueryHelper.ExecuteScalar(DoGetSession(), sql, null);
         }
     }
 }
