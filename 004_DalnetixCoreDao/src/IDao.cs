@@ -46,7 +46,7 @@ public interface IHibernateDaoSupportImpl
     IQueryable<T> GetActive<T>() where T : BaseObject;
     TResult GetActive<TObject, TResult>(Func<IQueryable<TObject>, TResult> query) where TObject : BaseObject;
     IQueryable<T> GetQuery<T>() where T : BaseObject;
-    ISQLQuery CreateSQLQuery(string queryString);
+    object CreateSQLQuery(string queryString);
     T Save<T>(T entity) where T : BaseObject;
     void Delete<T>(T entity) where T : BaseObject;
     ISession GetSession();

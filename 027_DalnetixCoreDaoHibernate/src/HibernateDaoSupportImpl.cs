@@ -37,7 +37,7 @@ namespace Dalnetix.Core.Dao.Hibernate
 			return this.Session.Query<T>();
 		}
 
-		public ISQLQuery CreateSQLQuery(string queryString)
+		public object CreateSQLQuery(string queryString)
 		{
 			return this.Session.CreateSQLQuery(queryString);
 		}

@@ -419,7 +419,7 @@ Exec proc_T3111_COVALUE_save
 			// The agent id is compared as text against the CF_EX_OZ value, and that value is cast
 			// to uniqueidentifier. Ended contracts (SMLOUVA_UKONCENA, VYRAZENO) are left out. A
 			// person appears once per distinct representative value.
-			IList<object[]> results = Dao.CreateSQLQuery(@"
+			IList<object[]> results = ((NHibernate.ISQLQuery)Dao.CreateSQLQuery(@"
 select {p.*}, {oz.*} from (
 select distinct p.ID_0010,
  cast(cv.VALUE_3111 as uniqueidentifier) OZ
@@ -437,7 +437,7 @@ join T0010_PERSON p on p.ID_0010 = d.ID_0010
 --join T0011_ADDRESS pAddr on pAddr.ID_0011 = pWork.ID_0011_ADDRESS
 join T0010_PERSON oz on oz.ID_0010 = d.OZ
 --join T0017_WORKPLACE ozWork on oz.ID_0010 = ozWork.ID_0010_PERSON
---join T0011_ADDRESS ozAddr on ozAddr.ID_0011 = ozWork.ID_0011_ADDRESS")
+--join T0011_ADDRESS ozAddr on ozAddr.ID_0011 = ozWork.ID_0011_ADDRESS"))
 				.AddEntity("p", typeof(Dalnetix.Common.Domain.Person))
 				.AddEntity("oz", typeof(Dalnetix.Common.Domain.Person))
 				.SetParameter("agentId", agentId.ToString())

@@ -33,7 +33,7 @@ namespace Dalnetix.SYTEVIA.Service
             // is the parent, direct parent or the person itself), then returns each client whose
             // active contract names one of them in the CF_EX_OZ field. Clients with several such
             // contracts come back once per distinct advisor.
-            var q = Dao.CreateSQLQuery(@"declare @struct table (PER uniqueidentifier, DIR_PAR uniqueidentifier, PAR uniqueidentifier)
+            var q = ((ISQLQuery)Dao.CreateSQLQuery(@"declare @struct table (PER uniqueidentifier, DIR_PAR uniqueidentifier, PAR uniqueidentifier)
 insert into @struct select * from vw_T0022_BERELATION_Hierarchy_SYTEVIA where :agentId in (Parent, DirectParent, ID_0010)
 
 select {p.*}, {oz.*} from (
@@ -53,7 +53,7 @@ join T0010_PERSON p on p.ID_0010 = d.ID_0010
 --join T0011_ADDRESS pAddr on pAddr.ID_0011 = pWork.ID_0011_ADDRESS
 join T0010_PERSON oz on oz.ID_0010 = d.OZ
 --join T0017_WORKPLACE ozWork on oz.ID_0010 = ozWork.ID_0010_PERSON
---join T0011_ADDRESS ozAddr on ozAddr.ID_0011 = ozWork.ID_0011_ADDRESS")
+--join T0011_ADDRESS ozAddr on ozAddr.ID_0011 = ozWork.ID_0011_ADDRESS"))
                 .AddEntity("p", typeof(Person))
                 .AddEntity("oz", typeof(Person))
                 .SetParameter("agentId", agentId.ToString());
@@ -78,7 +78,7 @@ join T0010_PERSON oz on oz.ID_0010 = d.OZ
             // advisor and contract number come from the parent, while date and amount come from
             // the child itself. A child is listed only when both it and its parent are in a
             // non-ended state.
-            return Dao.CreateSQLQuery(@"declare @struct table (PER nvarchar(60))
+            return ((ISQLQuery)Dao.CreateSQLQuery(@"declare @struct table (PER nvarchar(60))
 insert into @struct select ID_0010 from vw_T0022_BERELATION_Hierarchy_SYTEVIA
 where :agentId in (Parent, DirectParent, ID_0010)
 
@@ -114,7 +114,7 @@ left join vw_T3111_COVALUE cvDate on cvDate.ID_0023_COTYPE = cc.ID_0023_COTYPE a
 left join vw_T3111_COVALUE cvAmount on cvAmount.ID_0023_COTYPE = cc.ID_0023_COTYPE and cvAmount.ID_3100_CONTRACT = cc.ID_3100 and cvAmount.ID_3108_COFIELD = @cfAmount
 ) c
 join T0010_PERSON oz on oz.ID_0010 = c.VALUE_3111
-")
+"))
                 .AddEntity("c", typeof(ContractDomain))
                 .AddEntity("oz", typeof(Person))
                 .AddScalar("C_DATE", NHibernateUtil.DateTime)
@@ -146,7 +146,7 @@ join T0010_PERSON oz on oz.ID_0010 = c.VALUE_3111
         /// </summary>
         private List<PersonSimpleDto> ListOZForPerson(Guid personId)
         {
-            return Dao
+            return ((ISQLQuery)Dao
                 .CreateSQLQuery(@"
 declare @oz uniqueidentifier = (select ID_3108 from vw_T3108_COFIELD where KEY_3108 = 'CF_EX_OZ')
 
@@ -155,7 +155,7 @@ join vw_T3111_COVALUE cv on cv.ID_0023_COTYPE = c.ID_0023_COTYPE and cv.ID_3100_
 join vw_T0023_BEITYPE cs on cs.ID_0023 = c.ID_0023_COSTATETYPE and cs.KEY_0023 not in ('NAVYSENI_UKONCENO', 'VYBER_UKONCEN', 'SMLOUVA_UKONCENA', 'VYRAZENO')
 join T0010_PERSON p on cast(p.ID_0010 as nvarchar(50)) = cv.VALUE_3111
 where p.FLAG_0010 = 'A' and c.ID_0010_PERSON = :personId
-")
+"))
                 .AddEntity("p", typeof(Person))
                 .SetParameter("personId", personId)
                 .List<Person>().Distinct().Select(p =>
