@@ -1,16 +1,13 @@
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Welvolor.Dalnetix.Common.Utils;
 using Welvolor.SalesDataProcessor.Domain;
 using Welvolor.SalesDataProcessor.Providers.Utils;
-using Welvolor.SalesDataProcessor.Providers.Utils.Product5000;
 using Dalnetix.Common;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.ET;
-using Dalnetix.Common.Utils;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.ServiceLocator;
@@ -77,7 +74,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.ES
             return result[0];
         }
 
-        private static readonly Lazy<Guid> BussinessAddressType = new Lazy<Guid>(() => AbstractEnumerationTable<AddressTypes, DramerexTypeDto>.ET.FindByEnum(AddressTypes.AddressTypeEnum.Bussiness).Id);
+        private static readonly Lazy<Guid> BussinessAddressType = new Lazy<Guid>(() => AbstractEnumerationTable<AddressTypes, DramerexTypeDto>.ET.FindByEnum(AddressTypes.AddressTypeEnum.Company).Id);
 
         private static readonly Lazy<DramerexTypeDto> InstitutionType = new Lazy<DramerexTypeDto>(() => AbstractEnumerationTable<InstitutionTypes, DramerexTypeDto>.ET["FAR"]);
 

@@ -1,0 +1,68 @@
+using System.Data;
+using TelsaVio.Core.Values;
+using TelsaVio.Data.Sql;
+
+namespace Dalnetix.Tests.DataSql;
+
+public class DataSqlTests
+{
+    [Theory]
+    [InlineData("INSTITUTION", TypeVO.TypeGroup.Institutions)]
+    [InlineData("edentry", TypeVO.TypeGroup.ExpenseDiaryEntries)]
+    [InlineData("STATEMACHINE_TRANSFERORDERS", TypeVO.TypeGroup.TOtemplateInstanceStateType)]
+    [InlineData("UP_GROUP_TYPE", TypeVO.TypeGroup.UserProfileGroupType)]
+    [InlineData("NO_SUCH_GROUP", TypeVO.TypeGroup.NotSpecified)]
+    public void Type_group_keys_map_to_groups(string key, TypeVO.TypeGroup group)
+    {
+        Assert.Equal(group, TypeDO.mapTypeGroup(key));
+    }
+
+    [Fact]
+    public void Type_group_keys_round_trip_and_typed_values_carry_their_group()
+    {
+        foreach (var key in new[] { "PERSON", "ADDRESS", "PRODUCT", "COTYPE", "HP_SECTION", "TO_FSM_TYPES", "QUESTION_TYPE", "WAREHOUSE" })
+        {
+            var group = TypeDO.mapTypeGroup(key);
+            Assert.Equal(key, TypeDO.mapTypeGroupEnum(group));
+            Assert.Equal(group, TypeDO.mapTypeGroupVO(group).Group);
+        }
+    }
+
+    [Fact]
+    public void Setting_keys_round_trip_and_unknown_codes_read_as_default()
+    {
+        foreach (var key in new[] { SettingVO.KeyEnum.ContractMaxEntryCount, SettingVO.KeyEnum.RepRatingCallRate, SettingVO.KeyEnum.TrackingSystemLastWarning })
+            Assert.Equal(key, SettingDO.keyFromDb(SettingDO.keyToDb(key)));
+
+        Assert.Equal("CNTRCT_SKIPACCNT", SettingDO.keyToDb(SettingVO.KeyEnum.ContractSkipAccounting));
+        Assert.Equal(SettingVO.KeyEnum.Default, SettingDO.keyFromDb("WHATEVER"));
+    }
+
+    [Theory]
+    [InlineData("d", ActivityVO.ActivityTimeRangeType.Day)]
+    [InlineData("M", ActivityVO.ActivityTimeRangeType.Morning)]
+    [InlineData("A", ActivityVO.ActivityTimeRangeType.Afternoon)]
+    [InlineData("", ActivityVO.ActivityTimeRangeType.Custom)]
+    public void Activity_time_range_keys(string key, ActivityVO.ActivityTimeRangeType type)
+    {
+        Assert.Equal(type, ActivityDO.mapTimeRangeKey(key));
+    }
+
+    [Fact]
+    public void Client_data_dates_are_sent_as_invariant_text_under_the_same_names()
+    {
+        var ds = new DataSet();
+        var t = ds.Tables.Add();
+        t.Columns.Add("ID_0001", typeof(Guid));
+        t.Columns.Add("CHANGEDATE_0001", typeof(DateTime));
+        t.Rows.Add(Guid.NewGuid(), new DateTime(2024, 3, 5, 14, 7, 9, 123));
+        t.Rows.Add(Guid.NewGuid(), DBNull.Value);
+
+        SqlHelper.convertClientDataTS(ds);
+
+        Assert.Equal(typeof(string), t.Columns["CHANGEDATE_0001"].DataType);
+        Assert.Equal("2024-03-05 14:07:09.123", t.Rows[0]["CHANGEDATE_0001"]);
+        Assert.Equal(DBNull.Value, t.Rows[1]["CHANGEDATE_0001"]);
+        Assert.Equal(2, t.Columns.Count);
+    }
+}
