@@ -316,7 +316,7 @@ namespace Dalnetix.CyclePlan
 				{
 					// Items flagged for deletion stay on the plan entity but are left out of the
 					// result.
-					if (item.Flag == ObjectState.Delete)
+					if (item.Flag == ObjectState.Deleted)
 					{
 						continue;
 					}
@@ -358,7 +358,7 @@ namespace Dalnetix.CyclePlan
 
 					// The detail load returns only saved items. Deleted-flagged items are left
 					// out, as in GetPlan.
-					foreach (var item in ucp.Items.Where(x => x.Flag == ObjectState.Save))
+					foreach (var item in ucp.Items.Where(x => x.Flag == ObjectState.Active))
 					{
 						var cpitem = item.CreateDto();
 						item.PopulateTarget(cpitem, taggrpids);
@@ -388,18 +388,18 @@ namespace Dalnetix.CyclePlan
 					Log.Information("New plan item {0}, {1}, {2}", plan, item.Target.Id,item.ItemStatus);
 					loadedite.Add(CyclePlanHelper.CreatePlanItem(plan, item).CreateDto());
 				}
-				else if (item.ItemStatus == PlanItemStatus.Edit ||
+				else if (item.ItemStatus == PlanItemStatus.Updated ||
 				         (item.ItemStatus == PlanItemStatus.New && plandto.Items.Any(x => x.Target.Id == item.Target.Id)))
 				{
 					var uci = CyclePlanHelper.EditPlanItem(plandto.Id, item, item.Status.Id);
-					if (item.ItemStatus != PlanItemStatus.Edit)
+					if (item.ItemStatus != PlanItemStatus.Updated)
 					{
 						Log.Error("Updating plan item {0}, {1}, {2}", plan, item.Target.Id, item.ItemStatus);
 					}
 					Log.Information("Updating plan item {0}, {1}, {2}", plan, item.Target.Id, item.ItemStatus);
 					loadedite.Add(uci.CreateDto());
 				}
-				else if (item.ItemStatus == PlanItemStatus.Deleted)
+				else if (item.ItemStatus == PlanItemStatus.Removed)
 				{
 					// Deleting an item needs its Id. Targets that are not yet saved cannot be
 					// removed this way.
@@ -440,9 +440,9 @@ namespace Dalnetix.CyclePlan
 						fromdb.Items.Add(ucpinew);
 						loadedite.Add(ucpinew.CreateDto());
 					}
-					else if (ucpi.Flag == ObjectState.Delete)
+					else if (ucpi.Flag == ObjectState.Deleted)
 					{
-						ucpi.Flag = ObjectState.Save;
+						ucpi.Flag = ObjectState.Active;
 						UserCyclePlanItemDao.Save(ucpi);
 						// Audit renew item
                         CyclePlanItemDto aucpi = CyclePlanHelper.CreatePlanItem(ucpi);
@@ -459,7 +459,7 @@ namespace Dalnetix.CyclePlan
 					{
 						// Only items flagged Save are deleted here, so an item already flagged for
 						// deletion is not audited twice.
-						if (ucpi.Flag == ObjectState.Save)
+						if (ucpi.Flag == ObjectState.Active)
 						{
 							UserCyclePlanItemDao.Delete(ucpi);
 							// Audit delete item
@@ -511,7 +511,7 @@ namespace Dalnetix.CyclePlan
 			var res = PartialGenerate(plan, items.Select(x => x.Target).ToList());
 			// Target-group profiles are marked with "1" only when every item was generated without
 			// error.
-			if (res.Result==OperationResultDto.OpResult.Success)
+			if (res.Result==OperationResultDto.OpResult.OK)
 			{
 				var data=GetPlan(plan,null);
 				Guid tag=	data.TargetGroupId;
@@ -555,7 +555,7 @@ namespace Dalnetix.CyclePlan
 							RevertUserValues(item);
 						}
 						item.Status = CyclePlanItemStatus.Approved;
-						item.ItemStatus = PlanItemStatus.Edit;
+						item.ItemStatus = PlanItemStatus.Updated;
 					}
 					return PartialItemSubmit(plan, items);
 				}
@@ -567,7 +567,7 @@ namespace Dalnetix.CyclePlan
 						// Rejecting resets the proposed values to the current ones, adds the
 						// auto-rejection note and marks the item Approved.
 						RevertUserValues(item);
-						item.ItemStatus = PlanItemStatus.Edit;
+						item.ItemStatus = PlanItemStatus.Updated;
 					}
 					return PartialItemSubmit(plan, items);
 				}
@@ -578,7 +578,7 @@ namespace Dalnetix.CyclePlan
 					foreach (CyclePlanItemDto item in items)
 					{
 						item.Status = CyclePlanItemStatus.Approved;
-					    item.ItemStatus = PlanItemStatus.Edit;
+					    item.ItemStatus = PlanItemStatus.Updated;
 					}
 					return PartialItemSubmit(plan, items);
 				}
@@ -589,7 +589,7 @@ namespace Dalnetix.CyclePlan
 						item.ProposedFreq = item.CurrentFreq;
 						item.ProposedRating = item.CurrentRating;
 						item.Status = CyclePlanItemStatus.Approved;
-					    item.ItemStatus = PlanItemStatus.Edit;
+					    item.ItemStatus = PlanItemStatus.Updated;
 					}
 					return PartialItemSubmit(plan, items);
 				}
@@ -601,11 +601,11 @@ namespace Dalnetix.CyclePlan
 				{
 					items = items.Select(x =>
 					{
-						x.ItemStatus = PlanItemStatus.Deleted;
+						x.ItemStatus = PlanItemStatus.Removed;
 						return x;
 					}).ToList();
 					var res = PartialItemSubmit(plan, items);
-					if (res.Result == OperationResultDto.OpResult.Success)
+					if (res.Result == OperationResultDto.OpResult.OK)
 					{
 						var data = GetPlan(plan, null);
 						Guid tag = data.TargetGroupId;
@@ -633,7 +633,7 @@ namespace Dalnetix.CyclePlan
 			            {
 			                item.Status = setstate;                        
 			            }
-                        item.ItemStatus = PlanItemStatus.Edit;
+                        item.ItemStatus = PlanItemStatus.Updated;
                     }
                     return PartialItemSubmit(plan, items);
                 }
@@ -842,7 +842,7 @@ namespace Dalnetix.CyclePlan
 			currenttgitem.RatingId = planitem.DfItem.Id;
 			currenttgitem.CurrentRating = planitem.Rating;
 			currenttgitem.CurrentFreq = planitem.TargetFreq;
-			currenttgitem.ItemStatus = PlanItemStatus.None;
+			currenttgitem.ItemStatus = PlanItemStatus.Unknown;
 			currenttgitem.Status = CyclePlanItemStatus.RequiresApproval;
 			currenttgitem.Target = tgitem;
 			currenttgitem.Type = tgitem.Type;
@@ -984,7 +984,7 @@ namespace Dalnetix.CyclePlan
 			OrgUnitDto ou = orgitem[0];
 			// The call rates of the employee's first org unit are summed into a single rate. The
 			// activity type is set to an empty Guid.
-			var filtered = list.Where(x => x.Flag == ObjectState.Save && x.OrgUnit.Id == ou.Id).ToList();
+			var filtered = list.Where(x => x.Flag == ObjectState.Active && x.OrgUnit.Id == ou.Id).ToList();
 			dto.NoOfWorkingDays = datedetail.NoOfWorkingDays;
 			decimal totalrate = filtered.Sum(x => x.Rate);
 			dto.CallRates = new List<CallRateDto>() { new CallRateDto() { Rate = totalrate, ActivityTypeId = Guid.Empty, OrgUnitId = ou.Id } };
@@ -1056,7 +1056,7 @@ namespace Dalnetix.CyclePlan
 		            {
                         foreach (var item in found)
                         {
-                            item.ItemStatus = PlanItemStatus.Deleted;
+                            item.ItemStatus = PlanItemStatus.Removed;
                         }
  
 		                PartialItemSubmit(plan.Id, found);
@@ -1144,7 +1144,7 @@ namespace Dalnetix.CyclePlan
 		        {
 		            foreach (var item in itemsToRemove)
                     {
-                        item.ItemStatus = PlanItemStatus.Deleted;
+                        item.ItemStatus = PlanItemStatus.Removed;
                     }
                  
 		            PartialItemSubmit(plan.Id, itemsToRemove);
@@ -1217,6 +1217,38 @@ namespace Dalnetix.CyclePlan
                 throw;
             }
         }
+		/// <summary>
+		/// Runs the transition with the given id from the plan's current state. A previous period,
+		/// when given, goes with the process so that generating can copy from it. A failed action
+		/// gives a failed result with its messages.
+		/// </summary>
+		[Transaction]
+		public OperationResultDto<CyclePlanDto> PerformAction(string action, CyclePlanDto plan, CyclePlanPeriodDto prev = null)
+		{
+			AssertUtils.ArgumentNotNull(action, "action");
+			AssertUtils.ArgumentNotNull(plan, "plan");
+			CyclePlanProcess process = ProcessFactory.CreateProcess(plan, StateModel, true, prev);
+			var trans = AsyncHelpers.RunSync<IList<ITransition>>(() => StateMachine.GetValidTransitionsAsync(StateModel, process, null, ""));
+			var transition = trans?.FirstOrDefault(x => x.Id == action);
+			if (transition == null)
+			{
+				return new OperationResultDto<CyclePlanDto>("Invalid action");
+			}
+			StateMachine.ExecuteTransitionAsync(transition, process).GetAwaiter().GetResult();
+			Dalnetix.StateMachine.ProcessExt.TryGetCurrentActionResult(process, out var ares);
+			if (ares != null && ares.State == ResultState.Failed)
+			{
+				var failed = new OperationResultDto<CyclePlanDto>(process.CyclePlan) { Result = OperationResultDto.OpResult.Fail };
+				foreach (var msg in ares.Messages ?? new List<string>())
+				{
+					failed.ErrorMessages.Add(msg);
+				}
+				return failed;
+			}
+			var dto = ares?.ResultObject as CyclePlanDto ?? process.CyclePlan;
+			dto.AvailableActions = GetAvailableActions(dto);
+			return new OperationResultDto<CyclePlanDto>(dto);
+		}
 		[Transaction(ReadOnly = true)]
 		public CyclePlanSummaryDto GetPlanSummary(Guid planid)
 		{

@@ -11,16 +11,15 @@ using Welvolor.StateMachine;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Spring.Transaction.Interceptor;
-using Dalnetix.TOrder.Data.Constants;
 using Dalnetix.TOrder.Service.Dto.Helper;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Templates.Service.Contract;
 using Dalnetix.Templates.Service.Contract.Dto;
+using PrintTemplateDto = Dalnetix.Common.Service.Contract.Dto.PrintTemplateDto;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Common.Domain;
-using Dalnetix.EnumerationTables.Cache;
 using Dalnetix.EnumerationTables;
 using Dalnetix.Resources.Strings;
 using Dalnetix.Templates.Dao.Contract;
@@ -32,17 +31,14 @@ using Welvolor.FilterChain;
 using Dalnetix.Common.Business.Settings;
 using Dalnetix.Product.Service.Contract;
 using Dalnetix.Product.Service.Contract.Dto;
-using Dalnetix.EnumerationTables.Describer;
 using Dalnetix.Core.Dto;
 using Dalnetix.TOrder.Service.Contract.BillToInstitution;
 using Dalnetix.Warehouse.Service.Contract.Dto;
 using Dalnetix.TOrder.Dao.Contract.Domain;
 using Dalnetix.Security.Service.Contract.Dto;
-using Dalnetix.Product.Service.Contract.Mapping;
 using Dalnetix.TOrder.Export.Contract;
 using Serilog;
 using Dalnetix.Core.StateMachine;
-using Dalnetix.Core.Helpers;
 
 namespace Dalnetix.TOrder.Service
 {
@@ -229,7 +225,7 @@ namespace Dalnetix.TOrder.Service
         {
             // Resource keys are built as "to_history_" plus the column name; with no resource the
             // raw column name is shown.
-            var translation = Strings.Messages.ResourceManager.GetString("to_history_" + columnName);
+            var translation = Dalnetix.Resources.Strings.Messages.ResourceManager.GetString("to_history_" + columnName);
             return !string.IsNullOrEmpty(translation) ? translation : columnName;
         }
 
