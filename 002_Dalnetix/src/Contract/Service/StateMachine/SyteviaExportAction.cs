@@ -10,17 +10,9 @@ using Dalnetix.Common.Service.Settings;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.Settings;
 using Dalnetix.Contract.Domain;
-using Dalnetix.Contract.Domain.Enumerations;
 using Dalnetix.Contract.Service.Contract;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dao.Hibernate;
-using Dalnetix.Core.Dto.OperationResult;
-using Dalnetix.Core.Dto.Query;
-using Dalnetix.Core.Helper;
-using Dalnetix.Core.Helper.Service;
-using Dalnetix.Core.Helper.Service.Impl;
-using Dalnetix.Core.Service;
-using Dalnetix.Core.Service.Impl;
 using Dalnetix.SYTEVIA.Service.Contract;
 using Dalnetix.SYTEVIA.Service.Contract.Dto;
 using NHibernate;
@@ -104,7 +96,7 @@ namespace Dalnetix.Contract.Service.StateMachine
 
                 return Task.FromResult((IActionResult)new ActionResult
                 {
-                    State = ResultState.Error,
+                    State = ResultState.Failed,
                     Messages = messages
                 });
             }
@@ -119,7 +111,7 @@ namespace Dalnetix.Contract.Service.StateMachine
                 messages.Add($"error|{eee.Message}");
                 return Task.FromResult((IActionResult)new ActionResult
                 {
-                    State = ResultState.Error,
+                    State = ResultState.Failed,
                     Messages = messages
                 });
             }
@@ -128,13 +120,13 @@ namespace Dalnetix.Contract.Service.StateMachine
             // The form is compressed before it is stored, so whatever reads the attachment has to
             // decompress it.
             var saveFormRes = ContractService.SaveCoAttachment(context.Contract.Id, Path.GetFileName(formFileFullPath), ZipHelper.Compress(formFileBytes));
-            if (saveFormRes.Result == Core.Dto.OperationResultDto.OpResult.Error)
+            if (saveFormRes.Result == Core.Dto.OperationResultDto.OpResult.Fail)
             {
                 var errorMeassage = string.Join(Environment.NewLine, saveFormRes.ErrorMessages);
                 messages.Add($"error|{errorMeassage}");
                 return Task.FromResult((IActionResult)new ActionResult
                 {
-                    State = ResultState.Error,
+                    State = ResultState.Failed,
                     Messages = messages
                 });
             }
@@ -158,7 +150,7 @@ namespace Dalnetix.Contract.Service.StateMachine
                 messages.Add($"error|{deleteException.Message}");
                 return Task.FromResult((IActionResult)new ActionResult
                 {
-                    State = ResultState.Error,
+                    State = ResultState.Failed,
                     Messages = messages
                 });
             }
@@ -179,7 +171,7 @@ namespace Dalnetix.Contract.Service.StateMachine
             databaseQueries = PrintTemplateSettingsProvider.Settings.TemplatesToQueryAssignment["Contract"].Where(i =>
                     i.TemplateAssignmentKind == PrintTemplateSettingDto.TemplateAssignmentKind.Email && (!i.TemplateId.HasValue || i.TemplateId == emailTemplate.Id))
                 .Select(i => i.DatabaseQuery)
-                .Where(i => i.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.Map)
+                .Where(i => i.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.Dataset)
                 .ToList();
 
             Dictionary<string, Tuple<Type, object>> parameters = new Dictionary<string, Tuple<Type, object>>();
@@ -193,7 +185,7 @@ namespace Dalnetix.Contract.Service.StateMachine
 
                 // ToDictionary throws when a query returns the same placeholder twice.
                 var placeholderValuesDict = placeholderValues.ToDictionary(v => v.Placeholder,
-                    v => v.FormatedValue());
+                    v => (object)v.FormatedValue());
                 var odw = new ObjectDictionarySerializableWrapper()
                 {
                     ObjectDictionary = placeholderValuesDict
@@ -234,11 +226,11 @@ namespace Dalnetix.Contract.Service.StateMachine
                 }
 
                 // Falls back to fixed English text when no translation is configured.
-                var e = ValidationTranslationSettingsProvider.Settings.GetString(nameof(ValidationTranslationSettings.ErrUnableToSendEmail)) ?? "Error sending email";
+                var e = ValidationTranslationSettingsProvider.Settings.GetString("ErrUnableToSendEmail") ?? "Error sending email";
                 messages.Add($"error|{e}");
                 return Task.FromResult((IActionResult)new ActionResult
                 {
-                    State = ResultState.Error,
+                    State = ResultState.Failed,
                     Messages = messages
                 });
             }
