@@ -8,7 +8,6 @@ using Dalnetix.EnumerationTables;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.ET;
 using Dalnetix.TOrder.Service.Contract.Dto;
-using Dalnetix.TOrder.Service.Contract.Dto.CalcTO;
 using Dalnetix.TOrder.Dao.Contract;
 using Dalnetix.TOrder.Dao.Contract.Domain;
 using Dalnetix.TOrder.Service.Dto.Helper;
@@ -16,44 +15,30 @@ using Dalnetix.TOrder.Export.Contract;
 using Dalnetix.TOrder.Service.Settings;
 using Dalnetix.Validation.Service.Contract;
 using Dalnetix.Validation.Service.Contract.Dto;
-using PRIVONOR.Core.Data;
-using PRIVONOR.Core.Report;
-using PRIVONOR.Template;
 using Dalnetix.Common.Business;
 using Dalnetix.Templates.Dao.Contract;
 using Dalnetix.Templates.Domain;
-using Dalnetix.Dto.Common;
-using Dalnetix.Dto.Common.DF;
 using System.Data.SqlTypes;
-using PRIVONOR.Common;
 using Dalnetix.Common.Dao.Contract;
-using Dalnetix.Common.Dto.Helper.Mapper;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.Dto.DF;
-using Dalnetix.Common.Service.Contract.Service;
 using Dalnetix.Core;
-using Dalnetix.Core.Web.Utils;
-using Dalnetix.Product.Dao.Contract;
-using Dalnetix.Product.Dao.Contract.Domain;
 using Dalnetix.Product.Service.Contract;
 using Dalnetix.Product.Service.Contract.Dto;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.StateMachine;
 using Dalnetix.StateMachine.Dao.Contract;
 using Dalnetix.StateMachine.Domain;
-using Dalnetix.StateMachine.Service.Contract;
 using Newtonsoft.Json;
 using Serilog;
-using Effect = Welvolor.FilterChain.Effect;
 
 using Dalnetix.Core.Dto;
 using Dalnetix.Core.StateMachine;
 using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.OrgStructure.Service.Contract.Dto;
 using Dalnetix.TransferOrder.Common;
-using Dalnetix.Validation.Service.Contract.Helper;
 using Welvolor.StateMachine;
 using Dalnetix.Cache.Service.Contract;
 
@@ -63,7 +48,7 @@ namespace Dalnetix.TOrder.Service
 		{
 			private byte[] GetPrintTemplate(Guid toTemplateId, Guid? printTemplateId)
 			{
-				var templates = ET.ToPrintTemplates.ET[toTemplateId];
+				var templates = Contract.ET.ToPrintTemplates.ET[toTemplateId];
 
 				if (printTemplateId != null && !templates.Contains(printTemplateId.Value))
 				{
@@ -114,7 +99,7 @@ namespace Dalnetix.TOrder.Service
 				}
 				else
 				{
-					start = StateShiftDao.GetStartState(ET.TransferOrderStates.ET.Select(x => x.Id).ToList());
+					start = StateShiftDao.GetStartState(Contract.ET.TransferOrderStates.ET.Select(x => x.Id).ToList());
 				}
 				return start.StateTo;
 			}
@@ -206,7 +191,7 @@ namespace Dalnetix.TOrder.Service
                         dto.OwnerName = processInstance.Owner.Person.PrintName;
 
                         // Nacita sa v manazerskom servise - informatívne
-                        dto.TotalPrice = processInstance.Values.Where(x=>x.Flag == ObjectState.Valid).Sum(x => x.Price*x.Value);
+                        dto.TotalPrice = processInstance.Values.Where(x=>x.Flag == ObjectState.Active).Sum(x => x.Price*x.Value);
 
                         Calculate(dto, "SummaryTOCalculation");
 
@@ -258,7 +243,7 @@ namespace Dalnetix.TOrder.Service
                     dto.OwnerName = processInstance.Owner.Person.PrintName;
 
                     // Nacita sa v manazerskom servise - informatívne
-                    dto.TotalPrice = processInstance.Values.Where(x => x.Flag == ObjectState.Valid).Sum(x => x.Price * x.Value);
+                    dto.TotalPrice = processInstance.Values.Where(x => x.Flag == ObjectState.Active).Sum(x => x.Price * x.Value);
 
                     bool isTemplateLoaded = dto.Template != null;
                     Calculate(dto, "SummaryTOCalculation");
@@ -287,10 +272,10 @@ namespace Dalnetix.TOrder.Service
                 }
                 if(to.InstitutionId != Guid.Empty) 
                 { 
-                    var institutionInformationDto = InstitutionSearchService.GetInstitutionDetail(to.InstitutionId);
+                    var institutionInformationDto = InstitutionSearchService.GetInstitutionDetail(to.InstitutionId, null);
                     to.Institution = institutionInformationDto[0].Institution;
 
-                    to.Institution.SpecialOffersItems = ET.InstitutionSalesDiscountProfiles.ET[to.Institution.Id];
+                    to.Institution.SpecialOffersItems = Contract.ET.InstitutionSalesDiscountProfiles.ET[to.Institution.Id];
 
                     var chain = SettingsProvider.Settings.DistributorChainDfitem;
                     if (chain != null)
@@ -300,7 +285,7 @@ namespace Dalnetix.TOrder.Service
                 }
                 if (to.BillToInstitutionId != null && to.BillToInstitutionId != Guid.Empty)
                 {
-                    var billInstitutionInformationDto = InstitutionSearchService.GetInstitutionDetail(to.BillToInstitutionId);
+                    var billInstitutionInformationDto = InstitutionSearchService.GetInstitutionDetail(to.BillToInstitutionId, null);
                     to.BillToInstitution = billInstitutionInformationDto[0].Institution;
                     to.BillToInstitution.Address = billInstitutionInformationDto[0].Institution.Address;
                 }
@@ -309,10 +294,7 @@ namespace Dalnetix.TOrder.Service
                 {
                     foreach (var i in to.Items)
                     {
-                        var productInformationDto = ProductSearchService.GetProductDetail(i.Product.Id,
-                            overridePackingNoWithStock: false, 
-                            overrideAvailablePackingNoWithStock: false, 
-                            handleDiscount: false);
+                        var productInformationDto = ProductSearchService.GetProductDetail(i.Product.Id);
 
                         i.Product = productInformationDto;
                     }
@@ -338,8 +320,8 @@ namespace Dalnetix.TOrder.Service
 
             private ValidationResultsDto Validate(TransferOrderDto dto)
             {
-                var validator = ValidationService.Validate(dto, "TOOrder");
-                if (validator.Result == ValidationResult.ImportantMessage)
+                var validator = ValidationService.Validate(dto, "TOOrder", null);
+                if (validator.Result == ValidationResult.Warning)
                 {
                     dto.IsValid = true;
                 }
@@ -362,9 +344,7 @@ namespace Dalnetix.TOrder.Service
                 user = SecurityService.CurrentUser.Id; 
                    
                 var subordinates = ManageOrgStructureService.GetSubordinates(user, 
-                                                                                  checkDateValidity: true,
-                                                                                  includeIndirect: true,
-                                                                                  includeAssistants: false);
+                                                                                  activeonly: true);
                 // Add the current user to the dictionary
                 subordinates.Insert(0, new EmployeeDto { Id = user, UserId = user });
 
@@ -375,7 +355,7 @@ namespace Dalnetix.TOrder.Service
                     dummy.Owner = employee.UserId;
                     var actions = new List<TransitionDto>();
                     // for all TO states
-                    foreach (var st in ET.TransferOrderStates.ET)
+                    foreach (var st in Contract.ET.TransferOrderStates.ET)
                     {
                         dummy.State = st;
 

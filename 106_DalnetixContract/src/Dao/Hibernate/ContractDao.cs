@@ -23,7 +23,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
-using Dalnetix.Common.Dao.Contract.Domain;
 using Dalnetix.Core;
 using NHibernate.Util;
 using Spring.Transaction.Interceptor;
@@ -356,7 +355,7 @@ namespace Dalnetix.Contract.Dao.Hibernate
 				var coCounterKey = coCounterKeyPrefix + DateTime.Now.Year.ToString();
 
 				var costCenterCounter = Session.Query<User>().AddActiveFlag()
-						.Where(u => u.Id == entity.Owner.Id && u.CostCenter.Flag == Flag.A)
+						.Where(u => u.Id == entity.Owner.Id && u.CostCenter.Flag == ObjectState.Active)
 						.Select(u => u.CostCenter)
 						.FirstOrDefault();
 
@@ -465,9 +464,9 @@ namespace Dalnetix.Contract.Dao.Hibernate
 			var list =
 					DoGetSession()
 					.CreateSQLQuery(Select_Latest_Smlouva)
+					.AddEntity(typeof(ContractDomain))
 					.SetParameter("person", person)
 					.SetParameter("coType", coType)
-					.AddEntity(typeof(ContractDomain))
 					.List<ContractDomain>();
 
 			return list.FirstOrDefault();
