@@ -24,6 +24,7 @@ using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
+using Dalnetix.Core.Utils;
 using Dalnetix.DirectSales.Contract;
 using Dalnetix.DirectSales.Contract.Dto;
 using Dalnetix.EnumerationTables;
