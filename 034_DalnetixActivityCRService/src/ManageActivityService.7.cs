@@ -8,6 +8,8 @@ using Dalnetix.Core.Dto;
 using Dalnetix.Core;
 using Dalnetix.ModuleSettings;
 using Dalnetix.Security.Service.Contract;
+using Dalnetix.Security.Service.Contract.DTO;
+using Dalnetix.Core.Domain;
 using Dalnetix.EnumerationTables;
 using Dalnetix.Resources;
 using Serilog;
@@ -20,7 +22,6 @@ using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.Dto.DF;
 using Dalnetix.ActivityCR.Service.Contract;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
-using Dalnetix.ActivityCR.Service.Contract.Dto.ValidationParameters;
 using Dalnetix.ActivityCR.Service.Contract.ET;
 using Dalnetix.ActivityCR.Service.Contract.Bus;
 using Dalnetix.Common.Dao.Contract;
@@ -30,25 +31,13 @@ using Dalnetix.ActivityCR.Service.Dto.Helper;
 using Dalnetix.ActivityCR.Service.Helpers;
 using Welvolor.Helper.Compression;
 using Welvolor.Templates;
-using Dalnetix.Templates.Contract;
-using Dalnetix.ActivityCR.Service.CLM.Contract;
 using NHibernate;
 using Spring.Data.NHibernate.Generic;
 using Dalnetix.Core.Localization;
 using Dalnetix.Contract;
-using Dalnetix.Common.Dto.Helper.V2;
 using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.Common.Service;
-using Dalnetix.Validation.Service.Helpers;
-using Dalnetix.ModuleSettings.Exceptions;
-using Dalnetix.ActivityCR.Service.Helpers.TabletPin;
-using Dalnetix.Templates.Contract.Dto.Jobs;
 using PRIVONOR.Core.Messaging;
-using Dalnetix.ActivityCR.Service.Contract.ClmPlus;
-using Dalnetix.ActivityCR.Service.Contract.Exceptions;
-using Dalnetix.ActivityCR.Service.Contract.Nav;
-using Dalnetix.Common.Service.Contract.ComponentSettings;
-using Dalnetix.StateMachine.Contract;
 using PRIVONOR.Core;
 
 namespace Dalnetix.ActivityCR.Service {
@@ -106,15 +95,15 @@ namespace Dalnetix.ActivityCR.Service {
                 if(ValidationService.IsValidationDefined("UpdateResult")) {
                     vres = ValidationService.Validate(result, "UpdateResult");
                 } else {
-                    vres = new ValidationResultsDto(ValidationResult.Valid);
+                    vres = new ValidationResultsDto(ValidationResult.OK);
                 }
             } catch(NoValidatorFoundException e) {
                 Log.Error(e, e.Message);
-                vres = new ValidationResultsDto(ValidationResult.Valid);
+                vres = new ValidationResultsDto(ValidationResult.OK);
             }
-            if(vres.Result == ValidationResult.Invalid) {
+            if(vres.Result == ValidationResult.Fail) {
                 operationResult.ErrorMessages = vres.GetResolvedMessages();
-                operationResult.Result = OperationResultDto.OpResult.Error;
+                operationResult.Result = OperationResultDto.OpResult.Fail;
                 return operationResult;
             }
 
@@ -172,12 +161,12 @@ namespace Dalnetix.ActivityCR.Service {
                     FileInfoDto inf = new FileInfoDto();
                     inf.RelatedId = activity.Id;
                     inf.Filename = att.Name;
-                    if(att.Status == AttachmentStatus.NewFile) {
+                    if(att.Status == AttachmentStatus.New) {
                         FileDto ne = FileManagerService.Store(null, att.Name, att.Data, inf);
                         att.Id = ne.Id;
-                    } else if(att.Status == AttachmentStatus.DataChanged) {
+                    } else if(att.Status == AttachmentStatus.Updated) {
                         FileManagerService.Store(att.Id, att.Name, att.Data, inf);
-                    } else if(att.Status == AttachmentStatus.FileDeleted) {
+                    } else if(att.Status == AttachmentStatus.Deleted) {
                         FileManagerService.DeleteFile(att.Id, inf);
                     }
                 }
@@ -202,12 +191,12 @@ namespace Dalnetix.ActivityCR.Service {
                 result.Completed = 1;
                 result.DateCompleted = now;
                 activity.Completed = 1;
-                activity.ActivityRepStatus = ActivityRepStatus.Closed;
+                activity.ActivityRepStatus = ActivityRepStatus.Completed;
             } else {
                 result.Completed = 0;
                 result.DateCompleted = null;
                 activity.Completed = 0;
-                activity.ActivityRepStatus = ActivityRepStatus.InProgress;
+                activity.ActivityRepStatus = ActivityRepStatus.NotCompleted;
             }
 
             qnr.Questions = qnr.Questions.Where(QnrHelper.IsQuestionAnsweredOrViewed).ToList();
@@ -219,7 +208,7 @@ namespace Dalnetix.ActivityCR.Service {
 
 
             activity = ActivityDao.Save(activity);
-            if(activity.ActivityRepStatus == ActivityRepStatus.Closed) {
+            if(activity.ActivityRepStatus == ActivityRepStatus.Completed) {
                 UpdateResultNote(note, activity, result);
             }
             if(GeneralSettingsProvider.Settings.UseActivityStateLog) {
@@ -237,7 +226,7 @@ namespace Dalnetix.ActivityCR.Service {
             SaveMetadataAsync(result.Id, resultdata);
 
             operationResult.Id = result.Id;
-            operationResult.Result = OperationResultDto.OpResult.Success;
+            operationResult.Result = OperationResultDto.OpResult.OK;
             if(activity != null && activity.Id != Guid.Empty) {
                 MessageBusManager.Bus.PublishWhenTransactionCompletes(new ActivityChangedMessage(activity.Owner.Id, activity.Id, activity.DateFrom, activity.DateTo));
             }

@@ -1,10 +1,8 @@
 using PRIVONOR.Core;
 using Dalnetix.ActivityCR.Service.CLM;
-using Dalnetix.ActivityCR.Service.CLM.Action;
 using Dalnetix.ActivityCR.Service.Contract;
 using Dalnetix.ActivityCR.Service.Contract.Clm;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
-using Dalnetix.ActivityCR.Service.Contract.Exception;
 using Dalnetix.ActivityCR.Service.Dto.Helper;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Dao.Contract;
@@ -911,13 +909,13 @@ namespace Dalnetix.ActivityCR.Service
             switch (mediaShareType)
             {
                 // Link shares return null, so they get no computed deadline.
-                case MediaShareType.LinkDirectory:
-                case MediaShareType.LinkServerEmail:
+                case MediaShareType.DOWNLOAD_LINK_CLIP:
+                case MediaShareType.DOWNLOAD_LINK_EMAIL:
                     return null;
 
-                case MediaShareType.LandingCopyLink:
+                case MediaShareType.LANDING_SITE_CLIP:
                     return ComputeValidityTime(sharingSettings.LandingSiteCopyLink);
-                case MediaShareType.LandingServerEmail:
+                case MediaShareType.LANDING_SITE_EMAIL:
                     return ComputeValidityTime(sharingSettings.LandingSiteServerEmail);
 
                 default:
@@ -1106,7 +1104,7 @@ namespace Dalnetix.ActivityCR.Service
                     Version = 1,
                     Icon = icon,
                     Name = clmDto.FileName,
-                    StatusCode = clmDto.IsMlr ? ClmStatus.OriginalApprovedMlr : ClmStatus.Original,
+                    StatusCode = clmDto.IsMlr ? ClmStatus.ACTIVE : ClmStatus.INACTIVE,
                 };
             }
             else
@@ -1438,7 +1436,7 @@ namespace Dalnetix.ActivityCR.Service
         private static PresentationActionResultDto Fail(string message)
             => new()
             {
-                Result = OperationResultDto.OpResult.Error,
+                Result = OperationResultDto.OpResult.Fail,
                 ErrorMessages = [message],
             };
         #endregion

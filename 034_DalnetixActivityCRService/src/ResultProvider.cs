@@ -11,7 +11,6 @@ using Dalnetix.Common.Service.Contract.Dto.DF;
 using Dalnetix.Core;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
-using Dalnetix.Common.Service.Dto.Helper;
 using Dalnetix.Core.Localization;
 using Dalnetix.Core.Server;
 using Serilog;
@@ -55,7 +54,7 @@ namespace Dalnetix.ActivityCR.Service
             QuestionaireDto qnrres2 = null;
             if (act != null)
             {
-                if (act.Results.Any(r => r.Flag == Core.Domain.ObjectState.Normal))
+                if (act.Results.Any(r => r.Flag == Core.Domain.ObjectState.Active))
                 {
                     // Only the first stored result is read, even though the check above accepts
                     // any result in the Normal state; the first one may itself not be Normal.
@@ -116,8 +115,8 @@ namespace Dalnetix.ActivityCR.Service
                 {
                     // Only chosen options are saved for these types, so every stored answer of
                     // theirs counts as selected when read back.
-                    if ((question.Type == QuestionDto.QuestionType.CheckBoxList) ||
-                        (question.Type == QuestionDto.QuestionType.MultiLineText))
+                    if ((question.Type == QuestionDto.QuestionType.CheckList) ||
+                        (question.Type == QuestionDto.QuestionType.Text))
                     {
                         if (question.Answers != null && question.Answers.Count > 0)
                         {
@@ -209,7 +208,7 @@ namespace Dalnetix.ActivityCR.Service
         {
             foreach (var q in qnrdto.Questions)
             {
-                if (q.Type == QuestionDto.QuestionType.CLMPresentation)
+                if (q.Type == QuestionDto.QuestionType.CLM)
                 {
                     if (q.CLMId.HasValue)
                     {
@@ -228,7 +227,7 @@ namespace Dalnetix.ActivityCR.Service
 		{
 			foreach (var q in qnrdto.Questions)
 			{
-				if (q.Type == QuestionDto.QuestionType.CLMPresentation)
+				if (q.Type == QuestionDto.QuestionType.CLM)
 				{
 					if (q.CLMId.HasValue)
 					{
@@ -373,7 +372,7 @@ namespace Dalnetix.ActivityCR.Service
                     {
                         var ia = act as Dalnetix.Common.Domain.Activity;
 
-                        foreach (var emp in OrgStructure.GetSubordinates(ia.Owner.Id, childBelongsToHierarchy: true, activeOnly: true))
+                        foreach (var emp in OrgStructure.GetSubordinates(ia.Owner.Id, activeonly: true))
                         {
                             var ans = q.Answers.FirstOrDefault(x => x.Id == emp.Id);
 
@@ -396,7 +395,7 @@ namespace Dalnetix.ActivityCR.Service
         /// Plain Data takes priority; BinaryData is only decompressed when Data is empty, with the
         /// format detected from the bytes.
         /// </summary>
-        public QuestionaireDto DeserializeResult(StdQnrResult qnrres, string lng)
+        public QuestionaireDto DeserializeResult(StdQnrResult qnrres, string lng = "")
         {
             var data = string.Empty;
 
@@ -411,7 +410,7 @@ namespace Dalnetix.ActivityCR.Service
             return QnrSerializationHelper.DeserializeQuestionaire(data, lng, this.CRQuestionDefaultValues);
         }
 
-        public string SerializeResult(QuestionaireDto qnrres, string lng)
+        public string SerializeResult(QuestionaireDto qnrres, string lng = "")
         {
             return QnrSerializationHelper.SerializeQuestionaire(qnrres, lng);
         }
@@ -464,7 +463,7 @@ namespace Dalnetix.ActivityCR.Service
 						var resultId = Guid.Parse(result[1].ToString()); //ID_0301
 
 						//take string part that is zipped with .Net and zip it with GZip
-						var unzippedString = DataZipHelper.DecompressString(compressedOldData);
+						var unzippedString = DataZipHelper.DecompressString(compressedOldData, DataZipHelper.GetBinaryFormat(compressedOldData));
 						// Recompression stores the new format, which no longer starts with the old
 						// marker, so the row leaves the selection.
 						var zippedGzipCaption = DataZipHelper.CompressString(unzippedString);

@@ -1,51 +1,32 @@
-using Welvolor.Templates.Service.Contract.Dto;
-using PRIVONOR.Eforms.Business;
 using PRIVONOR.Eforms.Contract;
 using PRIVONOR.Eforms.Contract.Dto;
-using PRIVONOR.Eforms.Contract.Service.Contract;
-using PRIVONOR.Messaging.Email;
 using Dalnetix.Common.Business;
 using Dalnetix.Common.Dao.Contract;
-using Dalnetix.Common.Dao.Contract.ET;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
-using Dalnetix.Common.Service.Contract.Dto.ET;
-using Dalnetix.Common.Service.Contract.Service.Contract;
 using Dalnetix.Common.Service.Settings;
 using Dalnetix.Contract;
-using Dalnetix.Contract.Contract;
 using Dalnetix.Contract.Dao.Contract;
 using Dalnetix.Contract.Dao.Contract.Domain;
 using Dalnetix.Contract.Service.Contract;
 using Dalnetix.Core;
 using Dalnetix.Core.Dto;
 using Dalnetix.EnumerationTables;
-using Dalnetix.Notification.NotificationMessage.Service.Contract.Dto.ET;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Security.Service.Contract.Dto;
 using Dalnetix.StateMachine;
-using Dalnetix.StateMachine.Contract;
-using Dalnetix.StateMachine.Contract.Dto;
-using Dalnetix.StateMachine.Model;
-using Dalnetix.StateMachine.Model.Domain;
-using Dalnetix.StateMachine.Service;
 using Dalnetix.Templates;
 using Dalnetix.Templates.Service.Contract;
 using Dalnetix.Templates.Service.Contract.Dto;
-using Dalnetix.Templates.Service.Contract.ET;
 using Serilog;
-using Spring.Data.Generic;
 using Spring.Expressions;
 using System.Data;
 using System.Globalization;
 using System.Text;
-using Dalnetix.Common.Contract;
 using PRIVONOR.Eforms.ET;
-using Dalnetix.Common.Dao.Contract.Domain;
 using Dalnetix.Common.Service.Contract.ET;
-using Dalnetix.StateMachine.Service.Core.Domain.ET;
 
 namespace PRIVONOR.Eforms
 {
@@ -230,7 +211,7 @@ namespace PRIVONOR.Eforms
         /// </summary>
         public virtual FormFieldValueDto ProcessValue(FormDto dto, FormFieldValueDto valueDto, FormValueProcessorContext context)
         {
-            if (context != null && context.Type == ProviderType.Other)
+            if (context != null && context.Type == ProviderType.CustomField)
             {
                 HandleSpecialFieldType(valueDto);
             }
@@ -756,9 +737,9 @@ namespace PRIVONOR.Eforms
             {
                 // try to get EmailTemplateId placeholders
                 databaseQueries = _printTemplateSettingsProvider.Settings.TemplatesToQueryAssignment[contractPlaceholderKey]
-                .Where(i => i.TemplateAssignmentKind == PrintTemplateSettingDto.TemplateAssignmentKind.EmailTemplate
+                .Where(i => i.TemplateAssignmentKind == PrintTemplateSettingDto.TemplateAssignmentKind.Email
                         && (i.TemplateId == null || (emailTemplateId.HasValue && i.TemplateId == emailTemplateId))
-                        && i.DatabaseQuery.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.PlaceholderValuesByFormat)
+                        && i.DatabaseQuery.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.PlaceholderValues)
                 .OrderBy(i => i.TemplateId == null)
                 .Select(i => i.DatabaseQuery).ToList();
 

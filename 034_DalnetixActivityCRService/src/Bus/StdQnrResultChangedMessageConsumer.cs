@@ -7,11 +7,9 @@ using Dalnetix.ActivityCR.Service.Contract.Bus;
 using Dalnetix.ActivityCR.Service.Settings;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Dao.Contract;
-using Dalnetix.Common.Dao.Contract.Hibernate;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Dto;
 using Dalnetix.Common.Service.Settings;
-using Dalnetix.EnumerationTables.Service;
 using Dalnetix.Notification;
 using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.Security.Service.Contract;
@@ -25,7 +23,6 @@ using System.Linq;
 using PRIVONOR.Configuration;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
 using Dalnetix.ActivityCR.Service.Helpers;
-using Dalnetix.Common.Dto.DataRequirement;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
@@ -433,9 +430,9 @@ namespace Dalnetix.ActivityCR.Service.Bus
                 // first-wins rule below, a placeholder from a query tied to this template beats
                 // the same placeholder from a query with no template.
                 dbQueries = printTemplateSettings.TemplatesToQueryAssignment["PlannerActivity"].Where(i =>
-                                        i.TemplateAssignmentKind == PrintTemplateSettingDto.TemplateAssignmentKind.QN_Notification &&
+                                        i.TemplateAssignmentKind == PrintTemplateSettingDto.TemplateAssignmentKind.Email &&
                                             (i.TemplateId == null || (emailTemplateId != null && i.TemplateId == emailTemplateId)) &&
-                                            i.DatabaseQuery.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.Placeholders
+                                            i.DatabaseQuery.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.PlaceholderValues
                                    ).OrderBy(i => i.TemplateId == null).Select(i => i.DatabaseQuery).ToList();
             }
 

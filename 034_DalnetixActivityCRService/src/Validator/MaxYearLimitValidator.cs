@@ -59,7 +59,7 @@ namespace Dalnetix.ActivityCR.Service.Validator
             // The page size of int.MaxValue loads every activity the owner has of the checked
             // types in that year, so the counts are not cut short by paging.
             var result = ActivityService.SearchWithPaging(new DateTime(year, 1, 1), new DateTime(year, 12, 31), dto.OwnerId,
-                    currentValidation.CheckedTypeIds, null, false, new PagingInfoDto(0, int.MaxValue), new SortingInfoDto(null, SortDirection.Asc));
+                    currentValidation.CheckedTypeIds, null, false, new PagingInfoDto(0, int.MaxValue), new SortingInfoDto(null, SortDirection.Ascending));
 
             // Filter activities by accepted states, group them by type and count them
             var dict = result.CurrentData.Where(a => a.Id != dto.Id && a.FSMState != null &&
@@ -99,7 +99,7 @@ namespace Dalnetix.ActivityCR.Service.Validator
                 // a type whose Key is VISIT. A missing profile or a missing user value fails
                 // validation; it is never read as unlimited.
                 var profileKey = $"MAX_YEAR_{year}_{type.Key}";
-                var profile = UniversalProfilesService.FindByKey(UpGroupType.Woda, profileKey);
+                var profile = UniversalProfilesService.FindByKey(UpGroupType.User, profileKey);
                 if (profile == null)
                 {
                     var msg = $"User profile with key {profileKey} was not found";

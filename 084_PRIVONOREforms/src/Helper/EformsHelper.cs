@@ -1,3 +1,4 @@
+using PRIVONOR.Eforms.Contract.Queries;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +16,6 @@ using Dalnetix.Core.Dto;
 using System.Resources;
 using System.Threading;
 using System.Threading.Tasks;
-using PRIVONOR.Eforms.Contract.Queries;
 using Dalnetix.Common.Dto.Helper;
 using System.ComponentModel.DataAnnotations;
 using PRIVONOR.Eforms.Dto;
