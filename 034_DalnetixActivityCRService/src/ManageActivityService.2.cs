@@ -1,19 +1,12 @@
-using PRIVONOR.Boolean.Dsl;
 
 using PRIVONOR.Core.Messaging;
 
-using Dalnetix.ActivityCR.Service.CachePolicy;
 using Dalnetix.ActivityCR.Service.Contract;
 using Dalnetix.ActivityCR.Service.Contract.Bus;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
 using Dalnetix.ActivityCR.Service.Contract.ET;
-using Dalnetix.ActivityCR.Service.Contract.FSMFactory;
 using Dalnetix.ActivityCR.Service.Dto.Helper;
-using Dalnetix.ActivityCR.Service.FSM.Helpers;
 using Dalnetix.ActivityCR.Service.Helpers;
-using Dalnetix.ActivityCR.Service.Processor.Activity;
-using Dalnetix.audit.Contract;
-using Dalnetix.audit.Contract.ET;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
@@ -25,28 +18,22 @@ using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
 using Dalnetix.Core.Server;
-using Dalnetix.Core.Server.Configuration.Settings;
-using Dalnetix.Core.Server.Messages;
 using Dalnetix.DirectSales.Contract;
 using Dalnetix.EnumerationTables;
 using Dalnetix.ModuleSettings;
 using Dalnetix.OrgStructure.Service;
 using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.OrgStructure.Service.Contract.ET;
-using Dalnetix.OrgStructure.Service.Rights;
 using Dalnetix.Resources;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Security.Service.Contract.Dto;
 using Dalnetix.Security.Service.Contract.DTO;
-using Dalnetix.Security.Service.Rights;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.Validation.Service.Contract;
 using Dalnetix.Validation.Service.Contract.Dto;
-using PRIVONOR.Eforms.Contract.Messages;
 
 using Microsoft.Extensions.Logging;
 
-using Welvolor.FilterChain.Common;
 using Spring.Context.Support;
 using Spring.Transaction.Interceptor;
 using System;
@@ -55,8 +42,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-using static Dalnetix.ActivityCR.Service.Contract.SR;
-using static Dalnetix.Common.Service.Contract.SR;
 
 namespace Dalnetix.ActivityCR.Service;
 
@@ -112,7 +97,7 @@ public partial class ManageActivityService : IManageActivityService
             data = new PagedDataDto<Activity>(data2.TotalItems + data3.TotalItems + data6.TotalItems);
             // Each branch returns its own page, so the merged list is sorted again by date and
             // start time before the shared page is cut from it.
-            IOrderedEnumerable<Activity> oacts = si.SortDirection == SortDirection.Asc ? acts.OrderBy(x => x.DateFrom).ThenBy(x => x.TimeStart) : acts.OrderByDescending(x => x.DateFrom).ThenByDescending(x => x.TimeStart);
+            IOrderedEnumerable<Activity> oacts = si.SortDirection == SortDirection.Ascending ? acts.OrderBy(x => x.DateFrom).ThenBy(x => x.TimeStart) : acts.OrderByDescending(x => x.DateFrom).ThenByDescending(x => x.TimeStart);
             // A page size of zero or less returns the whole merged list unpaged. For example, page
             // index 2 with page size 20 skips 40 merged rows and takes the next 20.
             data.CurrentData = pi.PageSize > 0 ? oacts.Skip(pi.PageIndex * pi.PageSize).Take(pi.PageSize) : oacts;
@@ -177,7 +162,7 @@ public partial class ManageActivityService : IManageActivityService
                 }
 
 
-                if (act.Type == ActivityType.Several)
+                if (act.Type == ActivityType.MultiTarget)
                 {
                     act.Targets = e.Targets.Where(x => x.Flag == ObjectState.Active).Select(ActivityExt.CreateDto).ToList();
                 }
@@ -199,7 +184,7 @@ public partial class ManageActivityService : IManageActivityService
                         nofpact++;
                         break;                        
                     }
-                    case ActivityType.General:
+                    case ActivityType.User:
                     {
                         nofiact++;
                         break;                        
@@ -240,9 +225,9 @@ public partial class ManageActivityService : IManageActivityService
         // Any close state other than NotClosed blocks deletion. The caller gets a localized error
         // instead of an exception.
         if (item.Closed != CloseType.NotClosed) {
-            result.Result = OperationResultDto.OpResult.Error;
+            result.Result = OperationResultDto.OpResult.Fail;
             result.ErrorMessages = new List<string>();
-            result.ErrorMessages.Add(String.Format(Resource.Localize(() => error_activityClosed), item.ActivityType.Name, item.DateFrom.ToShortDateString()));
+            result.ErrorMessages.Add(String.Format(Resource.Localize(() => Dalnetix.Resources.SR.Messages.error_activityClosed), item.ActivityType.Name, item.DateFrom.ToShortDateString()));
             return result;
         }
 
@@ -256,11 +241,11 @@ public partial class ManageActivityService : IManageActivityService
         }
         else
         {
-            vres = new ValidationResultsDto(ValidationResult.Ok);
+            vres = new ValidationResultsDto(ValidationResult.OK);
         }
         // Deletion is soft. Results go through the persistence helper, and targets and the
         // activity are flagged Deleted with the same timestamp.
-        if (vres.Result == ValidationResult.Ok)
+        if (vres.Result == ValidationResult.OK)
         {
             if (item.Results.Count > 0)
             {
@@ -286,7 +271,7 @@ public partial class ManageActivityService : IManageActivityService
             {
                 MessageBusManager.Bus.PublishWhenTransactionCompletes(new ActivityChangedMessage(item.Owner.Id, item.Id, item.DateFrom, item.DateTo));
             }
-            result.Result = OperationResultDto.OpResult.Ok;
+            result.Result = OperationResultDto.OpResult.OK;
         }
         else if (vres.Result == ValidationResult.Warning)
         {
@@ -298,7 +283,7 @@ public partial class ManageActivityService : IManageActivityService
         {
             result.ErrorMessages = new List<string>();
             result.ErrorMessages = vres.Errors.GetResolvedErrors("error", ContextRegistry.GetContext()).OfType<string>().ToList();
-            result.Result = OperationResultDto.OpResult.Error;
+            result.Result = OperationResultDto.OpResult.Fail;
         }
 
         return result;
@@ -386,7 +371,7 @@ public partial class ManageActivityService : IManageActivityService
             SecurityService.ThrowIfNotAuthenticated();
         }
         
-        Activity act = await ActivityDao.FindAsync(id, ct: ct).ConfigureAwait(false);
+        Activity act = await ActivityDao.FindAsync(id, cancellationToken: ct).ConfigureAwait(false);
         
         // An unknown id returns null rather than throwing, unlike the result lookup above.
         if (act == null)

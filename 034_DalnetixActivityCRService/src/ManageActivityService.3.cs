@@ -9,12 +9,10 @@ using PRIVONOR.Core.Messaging;
 using Welvolor.StateMachine;
 using PRIVONOR.Eforms;
 using PRIVONOR.Eforms.Contract;
-using PRIVONOR.Templates;
 using Dalnetix.ActivityCR.Service.Contract;
 using Dalnetix.ActivityCR.Service.Contract.Bus;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
-using Dalnetix.ActivityCR.Service.Contract.Dto.Helpers;
-using Dalnetix.ActivityCR.Service.Contract.Dto.TravelAssistance;
+using Dalnetix.ActivityCR.Service.Contract.ET;
 using Dalnetix.ActivityCR.Service.Dto.Helper;
 using Dalnetix.ActivityCR.Service.Helpers;
 using Dalnetix.Common.Dao.Contract;
@@ -22,28 +20,17 @@ using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
-using Dalnetix.Common.Service.Contract.Reporting;
-using Dalnetix.Compatibility.Service.PRIVONOR.Messaging;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dto.Reports;
-using Dalnetix.Core.Dto.Reports.Conditions;
 using Dalnetix.Core.Utils;
-using Dalnetix.Core.Utils.FilterChain;
-using Dalnetix.Core.Utils.FilterChain.Common;
-using Dalnetix.Core.Utils.FilterChain.Impl;
-using Dalnetix.Core.Utils.FilterChain.Tools;
 using Dalnetix.DirectSales.Contract;
 using Dalnetix.DirectSales.Contract.Dto;
 using Dalnetix.EnumerationTables;
-using Dalnetix.Extra.Service.Contract;
 using Dalnetix.Notification.Domain;
-using Dalnetix.Notification.Service.Contract;
 using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.OrgStructure.Service.Contract.Dto;
-using Dalnetix.ReportGenerator;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -63,7 +50,7 @@ namespace Dalnetix.ActivityCR.Service
 
             var act = await ActivityDao.FindAsync(id, false, ct).ConfigureAwait(false);
             var res = act.CreateDto();
-            var c = EnumerationTables.ActivityTypeDetails.FirstOrDefault(x => x.Id == res.ActivityTypeId);
+            var c = ActivityTypeDetails.ET.FirstOrDefault(x => x.Id == res.ActivityTypeId);
             res.ActivityTypeDetail = c;
             res.ContactInformation = act.CreateContactInfo();
 
@@ -102,7 +89,7 @@ namespace Dalnetix.ActivityCR.Service
         {
             var act = ActivityDao.Find(actid);
             if (act is null) throw new ApplicationException(SR.ExActivityNotFound);
-            if (!act.Results.Any(x => x.Flag == ObjectState.Valid)) return null;
+            if (!act.Results.Any(x => x.Flag == ObjectState.Active)) return null;
             if (SecurityService.EnsureRightsAreEvaluated("All.Planner.ViewCR"))
             {
                 var cu = SecurityService.CurrentUser.Id;
@@ -111,7 +98,7 @@ namespace Dalnetix.ActivityCR.Service
                 var b = SecurityService.IsAuthorized(right, o);
                 if (!b) return null;
             }
-            var r = act.Results.First(x => x.Flag == ObjectState.Valid);
+            var r = act.Results.First(x => x.Flag == ObjectState.Active);
             var res = Result.GetResult(act, null, false, false, true, true, lng, resultansweronly);
             var d = r.CreateDto();
             d.Attachments = res.Attachments;
@@ -138,13 +125,13 @@ namespace Dalnetix.ActivityCR.Service
             var now = DateTime.Now.ToUtcKind();
 
             var act = ActivityDao.Find(id);
-            var actdetail = EnumerationTables.ActivityTypeDetails.Lookup(new ActivityTypeDetailDto(act.ActivityType.Id));
+            var actdetail = ActivityTypeDetails.ET.Lookup(new ActivityTypeDetailDto(act.ActivityType.Id));
             var user = SecurityService.CurrentUser.Login;
             AssertUtils.ArgumentNotNull(act, "Activity");
             var typeguid = act.ActivityType == null ? (Guid?)null : (Guid?)act.ActivityType.Id;
             Guid? subjectId = null;
 
-            var type = ActivityType.Subject;
+            var type = ActivityType.Person;
 
             List<ActivityTargetDto> targets = null;
 
@@ -152,23 +139,23 @@ namespace Dalnetix.ActivityCR.Service
             {
                 var person = act as PersonActivity;
                 subjectId = person.Workplace.Id;
-                type = ActivityType.Subject;
+                type = ActivityType.Person;
             }
             else if (act is InstitutionActivity)
             {
                 var institution = act as InstitutionActivity;
                 subjectId = institution.Institution.Id;
-                type = ActivityType.Object;
+                type = ActivityType.Institution;
             }
             else if (act is UserActivity)
             {
                 subjectId = SecurityService.CurrentUser.Id;
-                type = ActivityType.Supervisor;
+                type = ActivityType.User;
             }
             else if (act is MultitargetActivity)
             {
-                type = ActivityType.Multitarget;
-                targets = act.Targets.Where(x => x.Flag == ObjectState.Valid).Select(x => x.CreateDto()).ToList();
+                type = ActivityType.MultiTarget;
+                targets = act.Targets.Where(x => x.Flag == ObjectState.Active).Select(x => x.CreateDto()).ToList();
             }
 
             var newact = ActivityPersistanceHelper.CreateActivity(type, subjectId, targets);
@@ -177,9 +164,9 @@ namespace Dalnetix.ActivityCR.Service
             newact.Adduser = user;
             newact.Closed = 0;
             newact.Completed = 0;
-            newact.Flag = ObjectState.Valid;
+            newact.Flag = ObjectState.Active;
             newact.Owner = new User(SecurityService.CurrentUser.Id);
-            newact.Origin = ObjectOrigin.MobileClient;
+            newact.Origin = ObjectOrigin.PDA;
             newact.RelBe2 = act.RelBe2;
             newact.Relbe2Type = act.Relbe2Type;
             newact.PercentageDuration = act.PercentageDuration;
@@ -212,17 +199,17 @@ namespace Dalnetix.ActivityCR.Service
 
                 var nadto = newact.CreateDto();
                 nadto.SubjectId = subjectId!.Value;
-                nadto.TimeRangeType = ActivityTimeRange.None;
+                nadto.TimeRangeType = ActivityTimeRange.Custom;
 
                 var startAction = (await GetAvailableActionsAsync(nadto, ct).ConfigureAwait(false))[0];
 
                 var res = await PerformActionAsync(startAction.Id, nadto, auditInfo, ct).ConfigureAwait(false);
-                if (res.Result == OperationResultDto.OpResult.Error) return res;
+                if (res.Result == OperationResultDto.OpResult.Fail) return res;
                 nadto = res.Data;
 
                 var saveAction = (await GetAvailableActionsAsync(nadto, ct).ConfigureAwait(false))
                                                     .FirstOrDefault(x => x.Id == "__SAVE__");
-                if (saveAction is null) return new OperationResultDto<ActivityDto> { Result = OperationResultDto.OpResult.Error };
+                if (saveAction is null) return new OperationResultDto<ActivityDto> { Result = OperationResultDto.OpResult.Fail };
 
                 return await PerformActionAsync(saveAction.Id, nadto, auditInfo, ct).ConfigureAwait(false);
             }
@@ -242,14 +229,14 @@ namespace Dalnetix.ActivityCR.Service
             var user = SecurityService.CurrentUser.Login;
 
             AssertUtils.ArgumentNotNull(act, "Activity");
-            if (EnumerationTables.ActivityTypeDetails.Lookup(new ActivityTypeDetailDto(act.ActivityType.Id)).UsedInStateMachine)
+            if (ActivityTypeDetails.ET.Lookup(new ActivityTypeDetailDto(act.ActivityType.Id)).UsedInStateMachine)
             {
                 var actType = act.States[0].State.Id.ToString();
                 foreach (var se in StateModel.Transitions)
                 {
                     if (se.To.Id == actType && se.From.Id != "__START__" && se.From.Id != actType)
                     {
-                        ret.Result = OperationResultDto.OpResult.Error;
+                        ret.Result = OperationResultDto.OpResult.Fail;
                         ret.ErrorMessages = new List<string>();
                         var h = $"{act.ActivityType.Name}-{act.DateFrom.ToShortDateString()}";
                         ret.ErrorMessages.Add($"Activity {h} is not in initial state");
@@ -261,7 +248,7 @@ namespace Dalnetix.ActivityCR.Service
 
             if (act.Closed != 0)
             {
-                ret.Result = OperationResultDto.OpResult.Error;
+                ret.Result = OperationResultDto.OpResult.Fail;
                 ret.ErrorMessages = new List<string>();
                 var g = $"{act.ActivityType.Name}-{act.DateFrom.ToShortDateString()}";
                 ret.ErrorMessages.Add($"Activity {g} is closed");

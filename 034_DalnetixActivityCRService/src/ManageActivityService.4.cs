@@ -5,8 +5,6 @@ using Dalnetix.ActivityCR.Service.Contract.Dto;
 using Dalnetix.ActivityCR.Service.Contract.ET;
 using Dalnetix.ActivityCR.Service.Dto.Helper;
 using Dalnetix.ActivityCR.Service.Helpers;
-using Dalnetix.ActivityCR.Service.Helpers.SCHelpers;
-using Dalnetix.ActivityCR.Service.Helpers.SC;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
@@ -28,16 +26,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Dalnetix.StateMachine;
-using Spring.Expressions.Parser.antlr;
 using Dalnetix.Common.Service.Contract;
-using Dalnetix.Common.Service.Contract.BO;
 using System.Collections.Concurrent;
-using PRIVONOR.Messaging.Core.Messages;
 using Dalnetix.Core.Domain;
-using Dalnetix.Common.Certificate.DoctorAtWorkCertificate.Message;
-using Dalnetix.Common.Service.Contract.BO.UpsertResults;
-using Dalnetix.Common.Dao.Contract.Dto;
-using Dalnetix.Core.Dao.Contract;
 using Welvolor.StateMachine;
 
 namespace Dalnetix.ActivityCR.Service
@@ -74,7 +65,7 @@ namespace Dalnetix.ActivityCR.Service
                 OperationResultDto op = ActivityPersistanceHelper.UpdateActivity(id, datefrom, dateto, timerange, acttype, subjectid, subjecttype,
                     note, plannote, repid, auditinfo, percentage, null, force, targets, forceSystemActivity, contractId);
 
-                if (op.Result == OperationResultDto.OpResult.Success)
+                if (op.Result == OperationResultDto.OpResult.OK)
                 {
                     Guid? activityId = op.Id;
 
@@ -84,9 +75,9 @@ namespace Dalnetix.ActivityCR.Service
                     if (act != null && act.Id!=Guid.Empty)
                         MessageBusManager.Bus.PublishWhenTransactionCompletes(new ActivityChangedMessage(act.OwnerId, act.Id, act.DateFrom, act.DateTo));
 
-                    return new OperationResultDto<ActivityDto>() { Data = act, Id = act.Id, Result = OperationResultDto.OpResult.Success };
+                    return new OperationResultDto<ActivityDto>() { Data = act, Id = act.Id, Result = OperationResultDto.OpResult.OK };
                 }
-                else if (op.Result==OperationResultDto.OpResult.Failure || op.Result==OperationResultDto.OpResult.DataMismatch)
+                else if (op.Result==OperationResultDto.OpResult.Fail || op.Result==OperationResultDto.OpResult.Fail)
                 {
                     // When the failure result carries the activity, its subject name and start
                     // date are appended to the first error message, for example "error
@@ -168,7 +159,7 @@ namespace Dalnetix.ActivityCR.Service
                 ActionDto action = (await GetAvailableActionsAsync(dto, ct).ConfigureAwait(false))[0];
 
                 OperationResultDto<ActivityDto> res = await PerformActionAsync(action.Id, dto, auditinfo, ct).ConfigureAwait(false);
-                if (res.Result == OperationResultDto.OpResult.Failure)
+                if (res.Result == OperationResultDto.OpResult.Fail)
                 {
                     return res;
                 }
@@ -180,7 +171,7 @@ namespace Dalnetix.ActivityCR.Service
                 if (action == null)
                 {
                     // This failure carries no error message and no data.
-                    return new OperationResultDto<ActivityDto>() { Result = OperationResultDto.OpResult.Failure };
+                    return new OperationResultDto<ActivityDto>() { Result = OperationResultDto.OpResult.Fail };
                 }
                 
                     OperationResultDto<ActivityDto> chstate2 = await PerformActionAsync(action.Id, dto, auditinfo, ct).ConfigureAwait(false);
@@ -199,7 +190,7 @@ namespace Dalnetix.ActivityCR.Service
             if (a == null)
                 return new OperationResultDto()
                 {
-                    Result = OperationResultDto.OpResult.Failure,
+                    Result = OperationResultDto.OpResult.Fail,
                     ErrorMessages = new List<string> { $"Activity with id {id} not found!" }
                 };
 
@@ -208,7 +199,7 @@ namespace Dalnetix.ActivityCR.Service
             // restored, and only otherwise is a new target created.
             foreach (var item in list)
             {
-                if (item.SubjectType == ActivityType.Person)
+                if (item.SubjectType == ActivityTargetType.Person)
                 {
                     // A person id may also be given as a workplace id; the workplace's person is
                     // used before a direct person lookup.
@@ -231,7 +222,7 @@ namespace Dalnetix.ActivityCR.Service
                         changes = RestoreTarget(oldtargets, changes);
                     }
                 }
-                else if (item.SubjectType == ActivityType.Institution)
+                else if (item.SubjectType == ActivityTargetType.Institution)
                 {
                     Institution inst = InstitutionDao.Find(item.SubjectId, false);
                     AssertUtils.ArgumentNotNull(inst, "Institution");
@@ -259,7 +250,7 @@ namespace Dalnetix.ActivityCR.Service
                 UserCacheService.Remove("ActivityDetail_" + id.ToString());
             }
 
-            return new OperationResultDto() { Result = OperationResultDto.OpResult.Success };
+            return new OperationResultDto() { Result = OperationResultDto.OpResult.OK };
         }
 
         /// <summary>

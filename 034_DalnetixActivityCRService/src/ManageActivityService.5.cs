@@ -1,5 +1,4 @@
 using PRIVONOR.Eforms;
-using PRIVONOR.Eforms.Contract.Dao;
 using Welvolor.Helper.Compression;
 using Dalnetix.ActivityCR.Service.Contract;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
@@ -11,10 +10,8 @@ using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.Dto.DF;
 using Dalnetix.Common.Service.Contract.ET;
-using Dalnetix.Contract.Email.Dto;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dao.Extension;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Resources;
 using Dalnetix.Validation.Service.Contract;
@@ -30,11 +27,8 @@ using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using Util = Welvolor.Helper.Util;
 using Dalnetix.Core;
 using Dalnetix.DirectSales.Contract;
-using Dalnetix.DirectSales.Contract.Dao;
-using Dalnetix.DirectSales.Domain;
 using StdQuestionaire = Dalnetix.Common.Domain.StdQuestionaire;
 
 namespace Dalnetix.ActivityCR.Service
@@ -61,11 +55,11 @@ namespace Dalnetix.ActivityCR.Service
             {
                 var validationResult = ValidationService.IsValidationDefined("CreateCR")
                     ? ValidationService.Validate(act.CreateDto(), "CreateCR")
-                    : new ValidationResultsDto(ValidationResult.Valid);
-                if (validationResult.Result != ValidationResult.Valid)
+                    : new ValidationResultsDto(ValidationResult.OK);
+                if (validationResult.Result != ValidationResult.OK)
                 {
                     returndata.ErrorMessages = validationResult.GetResolvedMessages();
-                    returndata.Result = OperationResultDto.OpResult.Error;
+                    returndata.Result = OperationResultDto.OpResult.Fail;
                     return returndata;
                 }
             }
@@ -104,7 +98,7 @@ namespace Dalnetix.ActivityCR.Service
                     .Distinct().ToList();
                 if (periods.Count > 1)
                 {
-                    var dfvalue = ManageContactDetailService.GetActiveTg();
+                    var dfvalue = ManageContactDetailService.GetActiveTg(null);
                     if (dfvalue != null && !string.IsNullOrEmpty(dfvalue.PeriodTypeKey))
                     {
                         periods =
@@ -123,7 +117,7 @@ namespace Dalnetix.ActivityCR.Service
                 }
 
                 var visitEnd = DateTime.Today.ToUtcDate();
-                noOfQnr = ActivityDao.GetNoOfFinishedQnr(act.GetActivitySubjectId(), userId, visitStart.Value, visitEnd);
+                noOfQnr = ActivityDao.GetNoOfFinishedQnr(act.GetSubjectId().First(), userId, visitStart.Value, visitEnd);
             }
             else
             {
@@ -143,7 +137,7 @@ namespace Dalnetix.ActivityCR.Service
                 workplaceSpec3 = workplace.Spec3?.Id;
             }
 
-            si ??= new SortingInfoDto("Name", SortDirection.Asc);
+            si ??= new SortingInfoDto("Name", SortDirection.Ascending);
 
             var userCreatorPersonTypeId = UserDao.Find(userId).Person.PersonType.Id;
             var questionaires = QuestionaireDao.FindAvailableQnr(act.ActivityType.Id, workplaceSpec1, workplaceSpec2,
@@ -260,12 +254,12 @@ namespace Dalnetix.ActivityCR.Service
                 var type = NHibernateUtil.GetClass(act);
                 if (type == typeof(PersonActivity))
                 {
-                    var personAct = act.InitializeAndUnproxy<PersonActivity>();
+                    var personAct = Dalnetix.Core.Dao.Hibernate.Utils.InitializeAndUnproxy<PersonActivity>(act);
                     info.RelatedId = personAct.Person.Id;
                 }
                 else if (type == typeof(InstitutionActivity))
                 {
-                    var instAct = act.InitializeAndUnproxy<InstitutionActivity>();
+                    var instAct = Dalnetix.Core.Dao.Hibernate.Utils.InitializeAndUnproxy<InstitutionActivity>(act);
                     info.RelatedId = instAct.Institution.Id;
                 }
                 else
@@ -274,11 +268,11 @@ namespace Dalnetix.ActivityCR.Service
                 }
 
                 info.Filename = attch.Name;
-                if (attch.Status == AttachmentStatus.New || attch.Status == AttachmentStatus.Undefined)
+                if (attch.Status == AttachmentStatus.New || attch.Status == AttachmentStatus.Unknown)
                 {
                     // when uploading a new attachment,
                     // store the provided binary data in the database
-                    var f = FileManagerService.Store(fileId: null, fileName: attch.Name, data: attch.Data, info: info);
+                    var f = FileManagerService.Store(id: null, pname: attch.Name, data: attch.Data, info: info);
 
                     // the attachment id provided by the caller becomes invalid 
                     // use the id of file returned by the store function instead
@@ -286,13 +280,13 @@ namespace Dalnetix.ActivityCR.Service
 
                     data.Attachments.Add(attch);
                 }
-                else if (attch.Status == AttachmentStatus.Update)
+                else if (attch.Status == AttachmentStatus.Updated)
                 {
                     // when updating an attachment,
                     // update the binary data (if filled in) in the database
                     FileManagerService.Store(attch.Id, attch.Name, attch.Data, info);
                 }
-                else if (attch.Status == AttachmentStatus.Delete)
+                else if (attch.Status == AttachmentStatus.Deleted)
                 {
                     if (string.IsNullOrEmpty(info.Filename))
                     {
@@ -306,7 +300,7 @@ namespace Dalnetix.ActivityCR.Service
                     FileManagerService.DeleteFile(attch.Id, info);
                     data.Attachments.Remove(attch);
                 }
-                else if (attch.Status == AttachmentStatus.Rename)
+                else if (attch.Status == AttachmentStatus.Renamed)
                 {
                     FileManagerService.Rename(attch.Id, attch.Name);
 
@@ -319,20 +313,20 @@ namespace Dalnetix.ActivityCR.Service
                 }
 
                 string json = Result.SerializeResult(data);
-                result.BinaryData = json.CompressString();
+                result.BinaryData = GZipHelper.CompressString(json);
                 result = QnrResultDao.Save(result);
                 SaveMetadataAsync(result.Id, json);
 
                 return new OperationResultDto
                 {
                     Id = attch.Id,
-                    Result = OperationResultDto.OpResult.Success
+                    Result = OperationResultDto.OpResult.OK
                 };
             }
 
             return new OperationResultDto
             {
-                Result = OperationResultDto.OpResult.Error
+                Result = OperationResultDto.OpResult.Fail
             };
         }
 
@@ -356,20 +350,20 @@ namespace Dalnetix.ActivityCR.Service
                 }
 
                 var json = Result.SerializeResult(data);
-                result.BinaryData = json.CompressString();
+                result.BinaryData = GZipHelper.CompressString(json);
                 result = QnrResultDao.Save(result);
                 SaveMetadataAsync(result.Id, json);
 
                 return new OperationResultDto
                 {
                     Id = act.Id,
-                    Result = OperationResultDto.OpResult.Success
+                    Result = OperationResultDto.OpResult.OK
                 };
             }
 
             return new OperationResultDto
             {
-                Result = OperationResultDto.OpResult.Error
+                Result = OperationResultDto.OpResult.Fail
             };
         }
 
@@ -397,7 +391,7 @@ namespace Dalnetix.ActivityCR.Service
             switch (attch.Status)
             {
                 case AttachmentStatus.New:
-                case AttachmentStatus.Undefined:
+                case AttachmentStatus.Unknown:
                     try
                     {
                         var data = new BinaryData() { CompressedData = attch.Data, FileName = attch.FileName };
@@ -414,7 +408,7 @@ namespace Dalnetix.ActivityCR.Service
 
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Success
+                            Result = OperationResultDto.OpResult.OK
                         };
                     }
                     catch (Exception ex)
@@ -422,12 +416,12 @@ namespace Dalnetix.ActivityCR.Service
                         Log.Error("ActivityAttachment ADD error: " + ex.Message);
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Error,
+                            Result = OperationResultDto.OpResult.Fail,
                             ErrorMessages = new List<string>() { ex.Message }
                         };
                     }
 
-                case AttachmentStatus.Update:
+                case AttachmentStatus.Updated:
 
                     var dAttach = ActivityAttachmentDao.Find(attch.Id);
 
@@ -435,7 +429,7 @@ namespace Dalnetix.ActivityCR.Service
                     {
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Error,
+                            Result = OperationResultDto.OpResult.Fail,
                             ErrorMessages = new List<string>() { $"ActivityAttachment with id {attch.Id} not found!" }
                         };
                     }
@@ -444,7 +438,7 @@ namespace Dalnetix.ActivityCR.Service
                     {
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Error,
+                            Result = OperationResultDto.OpResult.Fail,
                             ErrorMessages = new List<string>() { $"ActivityAttachment with id {attch.Id} not found!" }
                         };
                     }
@@ -460,7 +454,7 @@ namespace Dalnetix.ActivityCR.Service
 
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Success
+                            Result = OperationResultDto.OpResult.OK
                         };
                     }
                     catch (Exception ex)
@@ -468,11 +462,11 @@ namespace Dalnetix.ActivityCR.Service
                         Log.Error("ActivityAttachment UPDATE error: " + ex.Message);
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Error,
+                            Result = OperationResultDto.OpResult.Fail,
                             ErrorMessages = new List<string>() { ex.Message }
                         };
                     }
-                case AttachmentStatus.Delete:
+                case AttachmentStatus.Deleted:
 
                     try
                     {
@@ -482,7 +476,7 @@ namespace Dalnetix.ActivityCR.Service
                         {
                             return new OperationResultDto
                             {
-                                Result = OperationResultDto.OpResult.Error,
+                                Result = OperationResultDto.OpResult.Fail,
                                 ErrorMessages = new List<string>() { $"ActivityAttachment with id {attch.Id} not found!" }
                             };
                         }
@@ -492,7 +486,7 @@ namespace Dalnetix.ActivityCR.Service
 
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Success
+                            Result = OperationResultDto.OpResult.OK
                         };
                     }
                     catch (Exception ex)
@@ -500,14 +494,14 @@ namespace Dalnetix.ActivityCR.Service
                         Log.Error("ActivityAttachment DELETE error: " + ex.Message);
                         return new OperationResultDto
                         {
-                            Result = OperationResultDto.OpResult.Error,
+                            Result = OperationResultDto.OpResult.Fail,
                             ErrorMessages = new List<string>() { ex.Message }
                         };
                     }
                 default:
                     return new OperationResultDto
                     {
-                        Result = OperationResultDto.OpResult.Error
+                        Result = OperationResultDto.OpResult.Fail
                     };
             }
         }

@@ -19,41 +19,26 @@ using Dalnetix.Common.Service;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Common.Service.Contract.Settings;
-using Dalnetix.Common.Service.UGA.VTDVR013;
-using Dalnetix.Common.Services.Mapper;
-using Dalnetix.Common.Utility;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dto.Mapper;
 using Dalnetix.Core.Server;
-using W = Dalnetix.Common.Service.UGA.VTDVR018.W;
 using Dalnetix.EnumerationTables;
-using Dalnetix.Events.Security;
-using Dalnetix.Common.Events.Task;
-using Dalnetix.Common.Events.Activity;
-using Dalnetix.Messaging;
 using Dalnetix.ModuleSettings;
 using Dalnetix.Notification;
 using Dalnetix.OrgStructure.Service.Contract;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Security.Service.Contract.DTO;
 using Dalnetix.Validation.Service.Contract;
-using ErrorHandling;
 using NetTopologySuite.Geometries;
 using NetTopologySuite;
 using NHibernate.Proxy;
 using Serilog;
 using Dalnetix.Templates;
-using Dalnetix.Common.Service.UGA.Models;
 using PRIVONOR.Core.Messaging;
 using Welvolor.StateMachine;
-using Dalnetix.ActivityCR.Service.Contract.Dto.StateMachine;
 using Dalnetix.ActivityCR.Service.StateMachine;
-using Dalnetix.Common.Service.Activity;
-using Dalnetix.Templates.NodeRenderers;
-using Dalnetix.Templates.Providers;
 using System.Data;
 using PRIVONOR.Proxy;
 using Spring.Transaction.Interceptor;
@@ -235,7 +220,7 @@ namespace Dalnetix.ActivityCR.Service
                 {
                     foreach (var actitem in sdays[item].Activities)
                     {
-                        actitem.CustomProfileValue = MaintainDynamicValuesService.GetValue(cpid, actitem.SubjectId).FirstOrDefault()?.Value;
+                        actitem.CustomProfileValue = MaintainDynamicValuesService.GetValue(cpid, actitem.SubjectId, null).FirstOrDefault()?.Value;
                     }
                 }
             }
@@ -351,11 +336,11 @@ namespace Dalnetix.ActivityCR.Service
                 // even if its type detail says otherwise or is missing.
                 act.CanHaveCR = att || act.HasContactReport;
 
-                if (act.Type == ActivityType.Meeting)
+                if (act.Type == ActivityType.User)
                 {
                     // Only meetings carry targets, and only targets with the Normal flag are
                     // copied.
-                    act.Targets = item.Targets.Where(x => x.Flag == ObjectState.Normal).Select(x => x.CreateDto()).ToList();
+                    act.Targets = item.Targets.Where(x => x.Flag == ObjectState.Active).Select(x => x.CreateDto()).ToList();
                 }
                 // The workflow state is read only for types used in the state machine. A missing
                 // state leaves FSMState unset.

@@ -12,7 +12,6 @@ using Dalnetix.Contract.Domain;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Server.Helpers;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Security.Service.Contract.DTO;
 
@@ -26,6 +25,7 @@ namespace PRIVONOR.Eforms
 {
 
     using System;
+    using BinaryData = Dalnetix.Common.Domain.BinaryData;
     using System.Collections.Generic;
     using System.Globalization;
     using System.IO;
@@ -270,7 +270,7 @@ namespace PRIVONOR.Eforms
 
                                 foreach ( var iterator in dval.Value.Split(';') )
                                 {
-                                    TargetNameFromDatabaseKeyDto key = new TargetNameFromDatabaseKeyDto(TargetTypeEnum.Person);
+                                    TargetNameFromDatabaseKeyDto key = new TargetNameFromDatabaseKeyDto(TargetTypeEnum.Person, Guid.Empty);
 
                                     Guid targetId = Guid.Empty;
 
@@ -573,10 +573,10 @@ namespace PRIVONOR.Eforms
 
         public AttachmentDto SaveAttachment(Guid? attid, Guid contractid, string name, byte[] indata, 
             string filename = null, bool deleteAttachment = false, 
-            AttachmentStatus status = AttachmentStatus.Undefined)
+            AttachmentStatus status = AttachmentStatus.Unknown)
         {
             AttachmentDto att = null;
-            if (status == AttachmentStatus.ToBeRenamed)
+            if (status == AttachmentStatus.Renamed)
             {
                 FileManagerService.Rename(attid.Value, name);
             }
@@ -591,7 +591,7 @@ namespace PRIVONOR.Eforms
 
         private AttachmentDto SaveAttachmentInt(Guid? attid, Guid contractid, string name, byte[] indata, 
             string filename = null, bool deleteAttachment = false,
-            AttachmentStatus status = AttachmentStatus.Undefined)
+            AttachmentStatus status = AttachmentStatus.Unknown)
         {
             if (filename == null)
             {

@@ -35,7 +35,7 @@ namespace Dalnetix.Common.Dao.Contract
 	    /// <summary>
 	    /// Returns the first column of the first row.
 	    /// </summary>
-	    object ExecuteScalar(string sql, Dictionary<string, object> parameters);
+	    object ExecuteScalar(string sql, Dictionary<string, object> parameters = null);
 		/// <summary>
 		/// Each parameter carries its explicit type together with its value.
 		/// </summary>

@@ -4,10 +4,8 @@ using Dalnetix.Common.Dto.Helper;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Dto;
-using Dalnetix.DAL.DbHelper;
 using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.GrossToNet.Domain;
-using Dalnetix.GrossToNet.Logic;
 using Dalnetix.ModuleSettings;
 using Dalnetix.Product.Service.Contract;
 using Dalnetix.Product.Service.Contract.Dto;
@@ -48,12 +46,12 @@ namespace Dalnetix.GrossToNet.Custom
 
 		public override Guid? GetChainProfileId() => CHAIN_PROFILE;
 
-		protected override void HandleTransferOrders(List<BaseDiscount> discounts, DateTime since, DateTime? to)
+		protected override void HandleTransferOrders(List<BaseDiscount> discounts, DateTime since, DateTime? dateTo)
 		{
 			var tos = ManageOrderService.SearchOrderWithoutPaging(new TransferOrderSearchFilterDto
 			{
 				DateFrom = since,
-				DateTo = to,
+				DateTo = dateTo,
 				States = ToStateIds ?? new List<Guid>()
 				{
 					new Guid("63A99DA9-AC67-4399-B71D-B47988B288CA"),

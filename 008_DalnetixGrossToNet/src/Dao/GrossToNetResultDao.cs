@@ -1,9 +1,10 @@
 #nullable disable warnings
+using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Domain;
 using Dalnetix.EnumerationTables;
-using Dalnetix.GrossToNet.Contract.Dao;
+using Dalnetix.GrossToNet.Dao.Contract;
 using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.GrossToNet.Domain;
 using Dalnetix.Product.Service.Contract.Dto;
@@ -785,7 +786,7 @@ namespace Dalnetix.GrossToNet.Dao
             ";
 
             // The batch runs through ExecuteScalar, and its result is ignored.
-            QueryHelper.ExecuteScalar(DoGetSession(), sql);
+            QueryHelper.ExecuteScalar(DoGetSession(), sql, null);
         }
     }
 }

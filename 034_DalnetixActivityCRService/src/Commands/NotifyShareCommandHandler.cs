@@ -19,7 +19,6 @@ using Dalnetix.Audit.Contract;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.Dto.DF;
-using Dalnetix.Common.Service.Contract.IP.Dto;
 using Dalnetix.Common.Service.Contract.Notification;
 using Dalnetix.Common.Service.Contract.Proxy;
 using Dalnetix.Core;
@@ -95,8 +94,8 @@ namespace Dalnetix.ActivityCR.Service.Commands
             {
                 return new NotifyShareMediaCommandResult()
                 {
-                    IsOk = false, Result = StateMachineActionResult.REJECTED,
-                    Messages = new List<string> { string.Format(Resource.Localize(() => Err.err_ActOverLimit))}
+                    IsOk = false, Result = StateMachineActionResult.Failed,
+                    Messages = new List<string> { string.Format(Resource.Localize(() => Dalnetix.Resources.SR.Messages.err_ActOverLimit))}
                 };
             }
             
@@ -175,7 +174,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                     var selectEmail = new UserAction("SELECTEMAIL", Guid.Empty);
                     return new NotifyShareMediaCommandResult()
                     {
-                        Result = StateMachineActionResult.INCOMPLETE, Emails = emails, Actions = { selectEmail }
+                        Result = StateMachineActionResult.UserActionRequired, Emails = emails, Actions = { selectEmail }
                     };
                 }
             }
@@ -223,11 +222,11 @@ namespace Dalnetix.ActivityCR.Service.Commands
                 ((Dictionary<string, object>)confirm.Data)["USER_EMAIL"] = userEmail?.Address;
                 return new NotifyShareMediaCommandResult()
                 {
-                    Result = StateMachineActionResult.INCOMPLETE, Actions = { confirm }
+                    Result = StateMachineActionResult.UserActionRequired, Actions = { confirm }
                 };
             }
 
-            var prctype = ProcessingType.Default;
+            var prctype = ProcessingType.Normal;
             if (cmd.Preview)
             {
                 prctype = ProcessingType.Preview;
@@ -271,7 +270,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                         Log.Warning("Find multiple print templates...");
                         var result = new NotifyShareMediaCommandResult
                         {
-                            Result = StateMachineActionResult.INCOMPLETE,
+                            Result = StateMachineActionResult.UserActionRequired,
                             Templates = new List<SelectListItemWithValidDto>()
                         };
                         foreach (var tag in tags)
@@ -318,7 +317,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
 
                 // Only a real send is audited and gets a result link. nevent.ActivityId is set by
                 // Notify only when the activity was created.
-                if (prctype == ProcessingType.Default)
+                if (prctype == ProcessingType.Normal)
                 {
                     var data = new Dictionary<string, object>
                     {
@@ -357,7 +356,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                     UserAction? a;
                     // Final, and any other non-default type, falls back to the PREVIEW action.
                     if (prctype == ProcessingType.Preview){a=  new UserAction("PREVIEW", Guid.NewGuid());}else if (prctype == ProcessingType.Edit){a=new UserAction("EDIT", Guid.NewGuid());}else{a= new UserAction("PREVIEW", Guid.NewGuid());}
-                    var result = new NotifyShareMediaCommandResult(){IsOk = true, IsEditable = nevent.SupportsEdit, Result = StateMachineActionResult.COMPLETE, Template = dataWrapper.Template};
+                    var result = new NotifyShareMediaCommandResult(){IsOk = true, IsEditable = nevent.SupportsEdit, Result = StateMachineActionResult.Valid, Template = dataWrapper.Template};
                     if (a != null)
                     {
                         result.Actions = (IList<UserAction>)new List<UserAction>(){a};
@@ -414,7 +413,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
             {
                 switch (prctype)
                 {
-                    case ProcessingType.Default:
+                    case ProcessingType.Normal:
                         if (string.IsNullOrEmpty(ne.ActivityType))
                         {
                             break;
@@ -428,17 +427,17 @@ namespace Dalnetix.ActivityCR.Service.Commands
                         }
                         var tar = dataWrapper.Targets.FirstOrDefault();
                         var time = DateTime.Now.ToUtcKindWithConverter();
-                        // A person target gets an Activity and an institution target gets a Call,
-                        // based on the first target added by PrepareForNotification.
-                        var res = AsyncHelpers.RunSync(()=> _activityService.UpdateActivityAsync(null, time, time, ActivityTimeRange.ONEDAY,
-                            typeDetailId: actType.Id,
-                            worklistId: tar.Id,
-                            activityType: tar.Type == Dalnetix.Notification.Target.TargetType.Person ? ActivityType.Activity : ActivityType.Call,
-                            subject: "",
-                            auditInfo: auditInfo,
-                            childActivityType: false));
+                        // A person target gets a person activity and an institution target an
+                        // institution activity, based on the first target added by
+                        // PrepareForNotification.
+                        var res = AsyncHelpers.RunSync(()=> _activityService.UpdateActivityAsync(null, time, time, ActivityTimeRange.Day,
+                            acttype: actType.Id,
+                            subjectid: tar.Id,
+                            subjecttype: tar.Type == Dalnetix.Notification.Target.TargetType.Person ? ActivityType.Person : ActivityType.Institution,
+                            note: "", plannote: null, repid: null,
+                            auditinfo: auditInfo));
                         Dictionary<string, string>? links = null;
-                        if (res != null && res.Result == OperationResultDto.OpResult.SUCCESS)
+                        if (res != null && res.Result == OperationResultDto.OpResult.OK)
                         {
                             var t1 = _templateManager.GetTemplate(nevent.Template);
                             if (t1 != null)
@@ -460,9 +459,9 @@ namespace Dalnetix.ActivityCR.Service.Commands
                                         {
                                             ActivityId = res.Id.Value,
                                             ClmPresentationId = presentationid,
-                                            Status = ActivityFileDto.ActivityFileStatus.OUTGOING, ResourceId = resolveUrl
+                                            Status = ActivityFileDto.ActivityFileStatus.New, ResourceId = resolveUrl
                                         });
-                                        if (linkFile.Result == OperationResultDto.OpResult.SUCCESS)
+                                        if (linkFile.Result == OperationResultDto.OpResult.OK)
                                         {
                                             links[url] = urlBuilder.GetUrl("GetTrackedUrl", new { id = linkFile.Id.ToString() });
 
@@ -480,16 +479,16 @@ namespace Dalnetix.ActivityCR.Service.Commands
                             // is optional and null when it was not injected.
                             TokenResultDto? landingSite = isLandingSite ? await _landingSiteService.GetLandingSite(presentationid,
                                 crc, _securityService.CurrentUser.Id, target, urlBuilder.GetUrl(""),
-                                urlonly: urlonly, links: links).ConfigureAwait(false): null;
+                                urlonly: urlonly, links: links, mediaShareType: MediaShareType.LANDING_SITE_EMAIL, cancellationToken: CancellationToken.None).ConfigureAwait(false): null;
                             var res2 = _activityService.UpdateFile(new ActivityFileDto()
                             {
                                 ActivityId = res.Id.Value,
                                 ClmPresentationId = presentationid,
-                                Status = ActivityFileDto.ActivityFileStatus.OUTGOING,
+                                Status = ActivityFileDto.ActivityFileStatus.New,
                                 ResourceId = landingSite?.Url
                             });
 
-                            if (res2.Result == OperationResultDto.OpResult.SUCCESS)
+                            if (res2.Result == OperationResultDto.OpResult.OK)
                             {
                                 dataWrapper.ActionUrl = urlBuilder.GetUrl("GetLinkedFile",
                                     new { activityId = res.Id, fileName = "" })+ "&redirect=";
@@ -505,13 +504,13 @@ namespace Dalnetix.ActivityCR.Service.Commands
                                     if (links != null && links?.Count>0)
                                     {
                                         await _clmShareService.RegisterShare(target, presentationid,
-                                                curempl.Id, res.Data.SubjectEmail, dataWrapper.Url, DateTime.UtcNow.Date, mediaShareType: MediaShareType.Email, links: links)
+                                                curempl.Id, res.Data.SubjectEmail, dataWrapper.Url, DateTime.UtcNow.Date, validTo: null, urls: links, mediaShareType: MediaShareType.DOWNLOAD_LINK_EMAIL, cancellationToken: CancellationToken.None)
                                             .ConfigureAwait(false);
                                     }
                                     else
                                     {
                                         await _clmShareService.RegisterShare(target, presentationid,
-                                                curempl.Id, res.Data.SubjectEmail, dataWrapper.Url, DateTime.UtcNow.Date, mediaShareType: MediaShareType.Email)
+                                                curempl.Id, res.Data.SubjectEmail, dataWrapper.Url, DateTime.UtcNow.Date, validTo: null, mediaShareType: MediaShareType.DOWNLOAD_LINK_EMAIL, cancellationToken: CancellationToken.None)
                                             .ConfigureAwait(false);
                                     }
                                     
@@ -537,9 +536,9 @@ namespace Dalnetix.ActivityCR.Service.Commands
                         var fileResult = _activityService.UpdateFilePreview(new ActivityFileDto()
                         {
                             ClmPresentationId = presentationid,
-                            Status = ActivityFileDto.ActivityFileStatus.OUTGOING
+                            Status = ActivityFileDto.ActivityFileStatus.New
                         });
-                        if (fileResult.Result == OperationResultDto.OpResult.SUCCESS)
+                        if (fileResult.Result == OperationResultDto.OpResult.OK)
                         {
                             dataWrapper.Url = urlBuilder.GetUrl("GetActivityFile", new {id = fileResult.Id.ToString()});
                             dataWrapper.FileName = fileResult.Data.Url;
@@ -667,7 +666,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                 {
                     var searchFilter = new DFSearchFilterDto()
                     {
-                        Type = GroupType.PersonGroup, DisableRightsCheck = true, ItemKey = key,
+                        Type = GroupType.Person, DisableRightsCheck = true, ItemKey = key,
                         RelatedObjectId = customer.Person.Id
                     };
                     var result = _dfService.SearchItems(searchFilter);
@@ -772,7 +771,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                 return true;
             }
 
-            msgs.Add(string.Format(Resource.Localize(() => MessagesAndLookUpValues.msgInvalidEmail), curempl.Name));
+            msgs.Add(string.Format(Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgInvalidEmail), curempl.Name));
 
             return false;
         }
@@ -836,7 +835,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
 
             // The error names the customer's print name, or the raw target id when no name was
             // found.
-            msgs.Add(string.Format(Resource.Localize(() => MessagesAndLookUpValues.msgInvalidEmail), value ?? target.ToString()));
+            msgs.Add(string.Format(Resource.Localize(() => Dalnetix.Resources.SR.Messages.msgInvalidEmail), value ?? target.ToString()));
 
             return false;
         }

@@ -1,21 +1,15 @@
-using Welvolor.Compression;
 using Welvolor.Templates;
 using Welvolor.StateMachine;
 using Dalnetix.Contract;
-using Dalnetix.Contract.Client;
 using Dalnetix.Contract.Dao.Contract;
 using Dalnetix.Contract.StateMachine;
 using Dalnetix.Core;
-using Dalnetix.Core.Data.Objects;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dto.Collections;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
-using Dalnetix.Common.Service.Contract.Dto.WorkflowManagement;
 using Dalnetix.Resources;
 using Dalnetix.Security.Service.Contract;
-using Dalnetix.Security.Service.Contract.Attribute;
 using Dalnetix.StateMachine;
 using Dalnetix.Templates;
 using Dalnetix.Templates.Service.Contract.Dto;
@@ -26,23 +20,15 @@ using Spring.Validation;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Spring.Validation.Support;
-using Dalnetix.Templates.CustomFilters;
 using Dalnetix.Resources.SR;
-using Dalnetix.Common.Dto.Helper.Collections;
-using Dalnetix.Common.Service.Contract.Dto.Converter;
 using System.Threading;
 using System.Threading.Tasks;
-using static Dalnetix.Core.Dto.Collections.MailAttchValidator;
 using Dalnetix.Common.Dto.Helper;
-using PRIVONOR.Eforms.Contract.Dao.Contract;
 using Dalnetix.Notification.Sms.Contract;
 using Welvolor.Notification;
-using Dalnetix.Security.Helpers;
 using PRIVONOR.Eforms.Contract.Dto;
 using PRIVONOR.Eforms.Template;
 using PRIVONOR.DigisignApi;
-using Spring.Data.Support;
 using Dalnetix.Tools.Service.Contract;
 
 namespace PRIVONOR.Eforms.Statemachine
@@ -126,7 +112,7 @@ namespace PRIVONOR.Eforms.Statemachine
             string docname = FormValueProcessorFactory.Get(dto.TypeId,FormValueProcessor)
                 .GenerateAttchName(dto, type_name);
 
-            StorageStrategy.Save(storage_key, docname + ".pdf", print.Data, null, storageEntry);
+            StorageStrategy.Save(storage_key, docname + ".pdf", (byte[])print.Data, null, storageEntry);
 
 
             var signAction = new UserAction("SIGN", new System.Guid(storage_key));

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Welvolor.StateMachine;
 using PRIVONOR.Eforms.Contract.Dto;
-using PRIVONOR.Eforms.Contract.Service;
 using PRIVONOR.Eforms.Template;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.FileStorage;
@@ -16,6 +15,7 @@ using Dalnetix.Core.Dto;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.StateMachine;
 using Dalnetix.Templates;
+using Welvolor.Templates;
 using Serilog;
 
 
@@ -99,15 +99,15 @@ namespace PRIVONOR.Eforms.Statemachine
                 var fileInfo = new FileInfoDto();
                 string SessionGuid;
                 SessionGuid = guid;
-                StorageStrategy.Save(SessionGuid, attchName + ".pdf", doc.Data, null, fileInfo);
-                return Task.FromResult<IActionResult>(new UserActionActionResult(new UserAction("PDF", new Guid(guid))) { State = ResultState.Ok });
+                StorageStrategy.Save(SessionGuid, attchName + ".pdf", (byte[])doc.Data, null, fileInfo);
+                return Task.FromResult<IActionResult>(new UserActionActionResult(new UserAction("PDF", new Guid(guid))) { State = ResultState.OK });
             }
 
             var attachment = new AttachmentDto()
             {
                 Name = attchName,
                 FileName = attchName + ".pdf",
-                Data = doc.Data
+                Data = (byte[])doc.Data
             };
 
             // A newly built AttachmentDto has an empty Id, so this branch saves a new attachment

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Welvolor.StateMachine;
-using PRIVONOR.Eforms.Contract.Service;
 using PRIVONOR.Eforms.Template;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.FileStorage;
@@ -40,7 +39,7 @@ namespace PRIVONOR.Eforms.Statemachine
             {
                 Name = attchName,
                 FileName = attchName + ".pdf",
-                Data = doc.Data
+                Data = (byte[])doc.Data
             };
 
             // Attachments are reloaded so the duplicate check sees the stored state rather than

@@ -76,7 +76,7 @@ namespace PRIVONOR.Eforms.Statemachine
 
             // Fail and Next both set SkipNextAction, so the following action does not run after a
             // failed or deferred set.
-            if (result.State == ResultState.Fail || result.State == ResultState.Next)
+            if (result.State == ResultState.Failed || result.State == ResultState.OK)
             {
                 ctx.SkipNextAction = true;
             }
@@ -106,7 +106,7 @@ namespace PRIVONOR.Eforms.Statemachine
             }
             if (thisValue == null)
             {
-                return AbstractAction.Fail(string.Format(SR.Messages.errSetFieldAction_FieldNotFound, expression, fieldKey));
+                return AbstractAction.Fail(string.Format(Dalnetix.Resources.SR.Messages.errSetFieldAction_FieldNotFound, expression, fieldKey));
             }
 
             // The string form and the typed value are both set. A null result clears the field.

@@ -1,6 +1,5 @@
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Dto.Attributes;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.StateMachine;
@@ -137,7 +136,7 @@ namespace PRIVONOR.Eforms.Statemachine
 
                 var result = new UserActionActionResult(ua);
                 // Next tells the caller to wait for the user's reply rather than continue.
-                result.State = ResultState.Next;
+                result.State = ResultState.OK;
                 return result;
             }
         }
