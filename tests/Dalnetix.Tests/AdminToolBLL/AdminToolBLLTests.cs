@@ -1,0 +1,111 @@
+using TelsaVio.Core.Values;
+using Welvolor.Dalnetix.AdminTool.BLHelper;
+using Welvolor.Dalnetix.AdminTool.BLL;
+using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers;
+using Welvolor.Dalnetix.AdminTool.BLL.Factories;
+using Welvolor.Dalnetix.AdminTool.BLL.Managers.FentafenGPS;
+using Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest;
+using welvolor.dalnetix.Core.Values.Finance.Contract;
+using welvolor.dalnetix.Core.Values.StateMachine;
+using CoreCoType = TelsaVio.Core.Values.Finance.Contract.CoTypeVO;
+
+namespace Dalnetix.Tests.AdminToolBLL;
+
+public class AdminToolBLLTests
+{
+    [Fact]
+    public void Contract_type_keeps_its_own_assignments_and_the_first_matching_detail()
+    {
+        var type = new CoreCoType(Guid.NewGuid()) { TypeName = "Rent", TypeKey = "RENT", SortNo = 3 };
+        var own = new CoTypeInGroupVO(Guid.NewGuid())
+        {
+            CoType = type,
+            Group = new welvolor.dalnetix.Core.Values.GroupVO(Guid.NewGuid()),
+            ValidFrom = DateTime.MinValue,
+            ValidTo = new DateTime(2025, 12, 31),
+            EditFrom = new DateTime(2025, 1, 1),
+            EditTo = DateTime.MaxValue
+        };
+        var other = new CoTypeInGroupVO(Guid.NewGuid()) { CoType = new CoreCoType(Guid.NewGuid()), Group = own.Group };
+        var detail = new CoTypeDetailVO(Guid.NewGuid()) { CoType = type.Id, IsForPersons = true, ValidFrom = DateTime.MinValue, ValidTo = DateTime.MaxValue };
+
+        var vo = ContractFactory.CreateCoTypeVO(type, [own, other], [new CoTypeDetailVO(Guid.NewGuid()) { CoType = Guid.NewGuid() }, detail]);
+
+        Assert.Equal(("Rent", "RENT", 3), (vo.Name, vo.Key, vo.Sorder));
+        var assignment = Assert.Single(vo.Assignments);
+        // MinValue and MaxValue mean "not set" for the assignment's validity and edit windows.
+        Assert.Null(assignment.DateValidFrom);
+        Assert.Equal(new DateTime(2025, 12, 31), assignment.DateValidTo);
+        Assert.Equal(new DateTime(2025, 1, 1), assignment.EditFrom);
+        Assert.Null(assignment.EditTo);
+        Assert.Equal(detail.Id, vo.Detail.Id);
+        Assert.True(vo.Detail.ForPerson);
+        Assert.Null(ContractFactory.CreateCoTypeVO(null, null, null));
+    }
+
+    [Fact]
+    public void State_right_is_named_state_dash_role_with_missing_sides_left_empty()
+    {
+        var right = new StateRightVO(Guid.NewGuid()) { Role = new welvolor.dalnetix.Core.Values.RoleVO { Name = "Admin" } };
+
+        Assert.Equal("-Admin", ContractFactory.CreateNamedStateRightVO(right).DisplayName);
+    }
+
+    [Fact]
+    public void Job_file_names_lose_czech_and_slovak_accents()
+    {
+        Assert.Equal("Zlutoucky kun upel DOLE", JobBO.RemoveDiacritic("Žluťoučký kůň úpěl DOLE"));
+    }
+
+    [Fact]
+    public void Column_checks_accept_gender_and_zero_one_flags_only()
+    {
+        Assert.True(ColumnConfigInputProvider<object>.PersonGenderCheck(""));
+        Assert.True(ColumnConfigInputProvider<object>.PersonGenderCheck("F"));
+        Assert.False(ColumnConfigInputProvider<object>.PersonGenderCheck("X"));
+        Assert.True(ColumnConfigInputProvider<object>.O1Check(1));
+        Assert.False(ColumnConfigInputProvider<object>.O1Check("yes"));
+        Assert.True(ColumnConfigInputProvider<object>.IsDateCheck(new DateTime(2024, 5, 1)));
+        Assert.False(ColumnConfigInputProvider<object>.IsDateCheck("not a date"));
+    }
+
+    [Fact]
+    public void Update_request_enums_convert_by_member_name()
+    {
+        var converted = UpdateRequestServiceConverters.ConvertEnum<Welvolor.Dalnetix.AdminTool.VO.UpdateRequest.UpdateRequestAction, UpdateRequestVO.UpdateRequestAction>(UpdateRequestVO.UpdateRequestAction.MERGE_DUPLICIT_PERSON);
+
+        Assert.Equal(Welvolor.Dalnetix.AdminTool.VO.UpdateRequest.UpdateRequestAction.MERGE_DUPLICIT_PERSON, converted);
+        Assert.Throws<ArgumentException>(() => UpdateRequestServiceConverters.ConvertEnum<int, UpdateRequestVO.UpdateRequestAction>(UpdateRequestVO.UpdateRequestAction.Modify));
+    }
+
+    [Fact]
+    public void Staged_spreadsheet_rows_round_trip_and_missing_columns_read_as_null()
+    {
+        var row = new SerializableStringDictionary { ["Id de la Institución"] = "42", ["IBAN"] = "" };
+
+        var back = row.Serialize().Deserialize<SerializableStringDictionary>();
+
+        Assert.Equal("42", back["Id de la Institución"]);
+        Assert.Equal("", back["IBAN"]);
+        Assert.Null(back["NIF"]);
+    }
+
+    [Fact]
+    public void Parking_times_are_hours_and_minutes_with_hours_beyond_a_day()
+    {
+        Assert.Equal("26:10:00", FentafenGPSCommon.parseTF_WAIT_TIME("26:10"));
+        Assert.Equal(string.Empty, FentafenGPSCommon.parseTF_WAIT_TIME(" "));
+        Assert.True(FentafenGPSCommon.Is_TF_WAIT_TIME_Valid("0:05:30"));
+        Assert.False(FentafenGPSCommon.Is_TF_WAIT_TIME_Valid("1:75"));
+        Assert.Throws<FormatException>(() => FentafenGPSCommon.parseTF_WAIT_TIME("abc"));
+    }
+
+    [Fact]
+    public void Inverse_guid_of_a_custom_price_leads_back_to_the_product()
+    {
+        var product = Guid.NewGuid();
+
+        Assert.NotEqual(product, ATCommonHelper.getInverseGuid(product));
+        Assert.Equal(product, ATCommonHelper.getInverseGuid(ATCommonHelper.getInverseGuid(product)));
+    }
+}
