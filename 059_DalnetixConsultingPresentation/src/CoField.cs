@@ -8,14 +8,10 @@ using ReactiveUI;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.Finance.Contract;
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Core.Values.Contact;
 using welvolor.dalnetix.Core.Values.Finance.Contract;
 using dalnetix.Client.Presentation.Shared;
 using dalnetix.Core.Objects;
-using dalnetix.Core.Objects.Shared;
 using dalnetix.Core.Values;
-using dalnetix.Core.Values.Shared;
-using dalnetix.Core.Values.Shared.Criteria;
 using TelsaVio.Client.Win.Base.Services;
 
 namespace Dalnetix.Consulting.Presentation

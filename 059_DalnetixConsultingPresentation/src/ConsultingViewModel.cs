@@ -1,19 +1,14 @@
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.Finance.Contract;
-using welvolor.dalnetix.Core.Values.Partner;
-using welvolor.dalnetix.Core.Values.Shared;
-using welvolor.dalnetix.Core.Values.Shared.Criteria;
 using dalnetix.Client.Presentation.Shared;
 using dalnetix.Core.Objects;
 using dalnetix.Core.Values;
-using dalnetix.Core.Values.Filter;
 using Dalnetix.Consulting.Business;
 using Dalnetix.Consulting.Business.RisksAndPensions;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Household;
 using ReactiveUI;
 using System;
 using System.Collections.ObjectModel;
@@ -112,7 +107,7 @@ namespace Dalnetix.Consulting.Presentation
             this.Parameters = parameters;
 
             var result = this.CheckParams(parameters);
-            if (result.Code != InitializeErrorInfo.ErrorCode.NoError)
+            if (result.Code != InitializeErrorInfo.ErrorCode.Ok)
                 return result;
 
             PersonVO person = null;

@@ -1,4 +1,3 @@
-using Dalnetix.Consulting.Presentation.Views.Contracts;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance.Contract;
 using ReactiveUI;

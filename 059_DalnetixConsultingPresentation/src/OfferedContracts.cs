@@ -9,7 +9,6 @@ using TelsaVio.Client.Win.Base.Services;
 using Dalnetix.Consulting.Business;
 using Dalnetix.Consulting.Presentation.Utilities;
 using TelsaVio.Core.Values.Finance.Contract;
-using welvolor.dalnetix.Client.Win.Base.Core.NavigatorTool;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using dalnetix.Client.Presentation.Shared;
 using ReactiveUI;

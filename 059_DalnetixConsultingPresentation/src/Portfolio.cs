@@ -108,7 +108,7 @@ namespace Dalnetix.Consulting.Presentation
                     return;
                 }
                 this.RaiseAndSetIfChanged(ref _person, value);
-                RaisePropertyChanged(bo.Person);
+                RaisePropertyChanged(nameof(Person));
             }
         }
     }

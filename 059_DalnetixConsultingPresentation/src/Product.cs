@@ -51,7 +51,7 @@ namespace Dalnetix.Consulting.Presentation
                     return;
                 }
                 productVo = value;
-                RaisePropertyChanged(bo.ProductVo);
+                RaisePropertyChanged(nameof(ProductVo));
             }
         }
 
@@ -71,7 +71,7 @@ namespace Dalnetix.Consulting.Presentation
                     return;
                 }
                 id = value;
-                RaisePropertyChanged(bo.Id);
+                RaisePropertyChanged(nameof(Id));
             }
         }
 
@@ -90,7 +90,7 @@ namespace Dalnetix.Consulting.Presentation
                     return;
                 }
                 name = value;
-                RaisePropertyChanged(bo.Name);
+                RaisePropertyChanged(nameof(Name));
             }
         }
         #endregion

@@ -67,7 +67,7 @@ namespace Dalnetix.Consulting.Presentation
                     return;
                 }
                 id = value;
-                RaisePropertyChanged(bo.Id);
+                RaisePropertyChanged(nameof(Id));
             }
         }
 
@@ -84,7 +84,7 @@ namespace Dalnetix.Consulting.Presentation
                     return;
                 }
                 name = value;
-                RaisePropertyChanged(bo.Name);
+                RaisePropertyChanged(nameof(Name));
             }
         }
 
@@ -101,7 +101,7 @@ namespace Dalnetix.Consulting.Presentation
                     return;
                 }
                 description = value;
-                RaisePropertyChanged(bo.Description);
+                RaisePropertyChanged(nameof(Description));
             }
         }
 

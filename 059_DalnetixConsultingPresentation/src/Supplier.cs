@@ -1,6 +1,5 @@
 using System;
 using welvolor.dalnetix.Core.Values;
-using dalnetix.Client.Win.Presentation;
 using Dalnetix.Consulting.Business;
 using TelsaVio.Core.Values;
 
@@ -32,6 +31,10 @@ namespace Dalnetix.Consulting.Presentation
             {
                 return manufacturerVO.Id;
             }
+            set
+            {
+                manufacturerVO.Id = value;
+            }
         }
 
         public ManufacturerVO ManufacturerVO
@@ -52,7 +55,7 @@ namespace Dalnetix.Consulting.Presentation
                     return;
                 }
                 name = value;
-                RaisePropertyChanged(bo.Name);
+                RaisePropertyChanged(nameof(Name));
             }
         }
 

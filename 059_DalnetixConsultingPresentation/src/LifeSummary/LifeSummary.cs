@@ -1,12 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using dalnetix.Client.Presentation.Shared;
 using Dalnetix.Consulting.Business;
-using Dalnetix.Consulting.Business.B2B;
-using Dalnetix.Consulting.Business.FinancePreparation;
-using Dalnetix.Consulting.Business.Portfolio;
-using Dalnetix.Consulting.Business.PortfolioStructure;
 using Dalnetix.Consulting.Business.RisksAndPensions;
-using Dalnetix.Consulting.Presentation.External;
 using Dalnetix.Consulting.Presentation.PensionSummary;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance.Contract;

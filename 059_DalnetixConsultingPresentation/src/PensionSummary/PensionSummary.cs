@@ -1,23 +1,14 @@
 using System;
 using Dalnetix.Consulting.Business;
-using Dalnetix.Consulting.Business.Clients;
-using Dalnetix.Consulting.Business.Contracts;
-using Dalnetix.Consulting.Business.Portfolio.Adapter;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Core.Values.Clients;
 using ReactiveUI;
 using System.Collections.Generic;
 using System.Linq;
 using Dalnetix.Consulting.Presentation.PensionSummary;
 using System.Windows.Input;
 using System.Windows;
-using Dalnetix.Consulting.Business.Officer;
-using TelsaVio.Core.Values.Helpers;
-using Dalnetix.Consulting.Business.Contract;
 using Dalnetix.Consulting.Business.RisksAndPensions;
-using Dalnetix.Consulting.Presentation.Monthly;
 using dalnetix.Client.Presentation.Shared;
-using Dalnetix.Consulting.Business.Portfolio;
 using System.Reactive.Linq;
 
 namespace Dalnetix.Consulting.Presentation.PensionSummary
@@ -361,8 +352,8 @@ namespace Dalnetix.Consulting.Presentation.PensionSummary
                 // Only pension contracts are valued with the Clients investment type; all other
                 // groups use Contracts.
                 var investmentType = productGroupName == "penze"
-                    ? PortfolioService.InvestmentType.Clients
-                    : PortfolioService.InvestmentType.Contracts;
+                    ? PortfolioService.InvestmentType.Pension
+                    : PortfolioService.InvestmentType.Any;
 
                 var capitalValue = PortfolioService.Instance.GetCapitalValue(contract.ContractVO, AppSession.Instance.DataOwnerUser.Roles, investmentType, person.Person);
                 switch (productGroupName)
@@ -431,7 +422,7 @@ namespace Dalnetix.Consulting.Presentation.PensionSummary
             foreach (var contract in offeredContracts)
             {
                 var productGroupName = contract.Group.Name.ToLower();
-                var capitalValue = PortfolioService.Instance.GetCapitalValue(contract.ContractVO, AppSession.Instance.DataOwnerUser.Roles, PortfolioService.InvestmentType.Contracts, person.Person);
+                var capitalValue = PortfolioService.Instance.GetCapitalValue(contract.ContractVO, AppSession.Instance.DataOwnerUser.Roles, PortfolioService.InvestmentType.Any, person.Person);
 
                 // This check uses the Saving selection for offered contracts of every group.
                 if (contract.IsContractCountedInVariant(Saving.SelectedVariant))

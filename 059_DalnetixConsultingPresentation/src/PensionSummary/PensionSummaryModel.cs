@@ -556,7 +556,7 @@ namespace Dalnetix.Consulting.Presentation.PensionSummary
 
                             // Capital value is added to the current total before the skip check,
                             // so a replaced contract still counts as current capital.
-                            var cv = PortfolioService.Instance.GetCapitalValue(contract.ContractVO, AppSession.Instance.DataOwnerUser.Roles, PortfolioService.InvestmentType.Actual, person.PersonVO);
+                            var cv = PortfolioService.Instance.GetCapitalValue(contract.ContractVO, AppSession.Instance.DataOwnerUser.Roles, PortfolioService.InvestmentType.Any, person.PersonVO);
                             this.monthlyPayment.Capital.CurrentPayment += cv;
 
                             // continue skips to the next contract, so the offered sums below are
@@ -601,7 +601,7 @@ namespace Dalnetix.Consulting.Presentation.PensionSummary
                                 c => c.Group.Name.ToLower() == productGroupName && c.PersonId == person.PersonVO.Id
                                 ).ToList();
 
-                            var cvGroup = PortfolioService.Instance.GetCapitalValue(contract.ContractVO, AppSession.Instance.DataOwnerUser.Roles, PortfolioService.InvestmentType.Actual, person.PersonVO);
+                            var cvGroup = PortfolioService.Instance.GetCapitalValue(contract.ContractVO, AppSession.Instance.DataOwnerUser.Roles, PortfolioService.InvestmentType.Any, person.PersonVO);
                             this.monthlyPayment.Capital.CurrentPayment += cvGroup;
 
                             // SelectedVariant stays null here since these items get no variants; a
@@ -637,7 +637,7 @@ namespace Dalnetix.Consulting.Presentation.PensionSummary
                             }
                             paymentItem.OfferedPayment += contract.MonthlyPayment;
                             this.monthlyPayment.TotalPayments.OfferedPayment += contract.MonthlyPayment;
-                            var cv = PortfolioService.Instance.GetCapitalValue(contract.ContractVO, AppSession.Instance.DataOwnerUser.Roles, PortfolioService.InvestmentType.Actual, person.PersonVO);
+                            var cv = PortfolioService.Instance.GetCapitalValue(contract.ContractVO, AppSession.Instance.DataOwnerUser.Roles, PortfolioService.InvestmentType.Any, person.PersonVO);
                             this.monthlyPayment.Capital.OfferedPayment += cv;
                             break;
                         case "úvěr":
@@ -669,7 +669,7 @@ namespace Dalnetix.Consulting.Presentation.PensionSummary
                             }
                             paymentGroupItem.OfferedPayment += contract.MonthlyPayment;
                             this.monthlyPayment.TotalPayments.OfferedPayment += contract.MonthlyPayment;
-                            var cvOffered = PortfolioService.Instance.GetCapitalValue(contract.ContractVO, AppSession.Instance.DataOwnerUser.Roles, PortfolioService.InvestmentType.Actual, person.PersonVO);
+                            var cvOffered = PortfolioService.Instance.GetCapitalValue(contract.ContractVO, AppSession.Instance.DataOwnerUser.Roles, PortfolioService.InvestmentType.Any, person.PersonVO);
                             this.monthlyPayment.Capital.OfferedPayment += cvOffered;
                             break;
                     }

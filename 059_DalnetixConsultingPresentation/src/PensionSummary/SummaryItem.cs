@@ -1,8 +1,5 @@
 namespace Dalnetix.Consulting.Presentation.PensionSummary
 {
-    using Dalnetix.Consulting.Business.Relationships;
-    using Dalnetix.Consulting.Business.Revenues;
-    using Dalnetix.Consulting.Presentation.Monthly;
     using dalnetix.Client.Presentation.Shared;
     using System.Linq;
     using System.Collections.Generic;

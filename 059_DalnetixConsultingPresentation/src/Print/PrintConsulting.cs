@@ -1,5 +1,4 @@
 using Dalnetix.Consulting.Business;
-using Dalnetix.Consulting.Business.Consulting;
 using Dalnetix.Consulting.Business.RisksAndPensions;
 using Dalnetix.Consulting.Presentation.RisksAndPensions;
 using TelsaVio.Core.Objects;

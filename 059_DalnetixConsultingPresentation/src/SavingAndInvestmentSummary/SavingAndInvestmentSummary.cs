@@ -277,7 +277,7 @@ public class SavingAndInvestmentSummary : BaseViewModel
             // CapitalLife.
             PortfolioService.InvestmentType type = productGroupName == "penze"
                 ? PortfolioService.InvestmentType.Pension
-                : PortfolioService.InvestmentType.CapitalLife;
+                : PortfolioService.InvestmentType.Saving;
 
             var value = PortfolioService.Instance.GetCapitalValue(contract.ContractVO,
                 AppSession.Instance.DataOwnerUser.Roles, type, person.Person);
@@ -342,7 +342,7 @@ public class SavingAndInvestmentSummary : BaseViewModel
         {
             var productGroupName = contract.Group.Name.ToLower();
             var value = PortfolioService.Instance.GetCapitalValue(contract.ContractVO,
-                AppSession.Instance.DataOwnerUser.Roles, PortfolioService.InvestmentType.CapitalLife, person.Person);
+                AppSession.Instance.DataOwnerUser.Roles, PortfolioService.InvestmentType.Saving, person.Person);
             if(contract.IsContractCountedInVariant(Saving.SelectedVariant))
                 switch (productGroupName)
                 {
