@@ -1,5 +1,4 @@
 using Dalnetix.Consulting.Presentation.Simulation;
-using Dalnetix.Consulting.Util;
 using System.Windows.Controls;
 using Dalnetix.Consulting.Presentation;
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Dalnetix.Consulting.Presentation.CoFields;
 using Dalnetix.Consulting.Presentation.PensionSummary;
 
 namespace Dalnetix.Consulting.Views
