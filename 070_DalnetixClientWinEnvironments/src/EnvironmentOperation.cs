@@ -55,7 +55,25 @@ public sealed class EnvironmentOperation : INotifyPropertyChanged
     /// </summary>
     public string? Error { get; private set; }
 
+    /// <summary>
+    /// The environment the operation made, once it succeeded; null when it makes none.
+    /// </summary>
+    public EnvironmentInfo? Result { get; private set; }
+
     public event PropertyChangedEventHandler? PropertyChanged;
+
+    /// <summary>
+    /// Runs the steps against the local server and the environment settings, with the host's user
+    /// interactions.
+    /// </summary>
+    public async Task<bool> RunAsync(LocalSqlServer server, EnvironmentSettings settings, IEnvironmentInteraction ui,
+        CancellationToken cancellationToken = default)
+    {
+        var context = new EnvironmentOperationContext(ui, server, settings);
+        bool ok = await RunAsync(context, cancellationToken).ConfigureAwait(false);
+        Result = ok ? context.Result : null;
+        return ok;
+    }
 
     /// <summary>
     /// Runs the steps in order and stops at the first one that fails; true when all succeeded.

@@ -24,5 +24,11 @@ namespace Dalnetix.Client.Win.Environments
         /// An instance exists but its service is not running.
         /// </summary>
         ServiceNotRunning,
+        /// <summary>The instance is registered but its files are gone.</summary>
+        Corrupted,
+        /// <summary>The service is starting or stopping, or the server takes no logins now (script upgrade, single user).</summary>
+        Busy,
+        /// <summary>The service runs (or cannot be asked) but no connection could be made.</summary>
+        Unreachable,
     }
 }

@@ -69,7 +69,7 @@ internal static class HelperVerbs
         SqlServerState state = await server.ConnectAsync();
         // Exit code 2 means the local SQL Server could not be used; 3 below means the destroy
         // itself failed.
-        if (state is SqlServerState.NotInstalled or SqlServerState.Unreachable)
+        if (state is SqlServerState.Install or SqlServerState.Unreachable)
         {
             return 2;
         }

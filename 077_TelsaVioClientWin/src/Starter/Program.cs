@@ -213,8 +213,8 @@ namespace TelsaVio.Client.Win.Starter
             if (lockHandle is null)
             {
                 return outcome == DatabaseLockResult.AlreadyOpen
-                    ? EnvironmentOpenResult.AlreadyOpen
-                    : EnvironmentOpenResult.Failed;
+                    ? EnvironmentOpenResult.ActivatedRunningInstance
+                    : EnvironmentOpenResult.HeldByOther;
             }
 
             // The previous lock is released only after the new one is held, so switching
@@ -253,8 +253,8 @@ namespace TelsaVio.Client.Win.Starter
             if (lockHandle is null)
             {
                 return outcome == DatabaseLockResult.AlreadyOpen
-                    ? EnvironmentOpenResult.AlreadyOpen
-                    : EnvironmentOpenResult.Failed;
+                    ? EnvironmentOpenResult.ActivatedRunningInstance
+                    : EnvironmentOpenResult.HeldByOther;
             }
 
             DatabaseLock?.Dispose();

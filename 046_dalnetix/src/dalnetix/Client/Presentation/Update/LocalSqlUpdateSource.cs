@@ -24,7 +24,7 @@ public sealed class LocalSqlUpdateSource : ISqlUpdateSource
         var server = new LocalSqlServer(".\\DALNETIX");
         switch (await server.ConnectAsync(cancellationToken).ConfigureAwait(false))
         {
-            case SqlServerState.NotInstalled:
+            case SqlServerState.Install:
                 return SqlSetupMode.Install;
             case SqlServerState.Corrupted:
             // A corrupted or busy instance is left alone rather than updated, and the next check
@@ -38,7 +38,7 @@ public sealed class LocalSqlUpdateSource : ISqlUpdateSource
                 // for it; for example, a minimum of 4000 with build 4010 gives Update.
                 var newer = build >= Math.Max(release.MinBuild, 4025)
                             || (build >= 1105 && build < 2000);
-                return newer ? null : SqlSetupMode.Update;
+                return newer ? null : SqlSetupMode.Patch;
         }
     }
 

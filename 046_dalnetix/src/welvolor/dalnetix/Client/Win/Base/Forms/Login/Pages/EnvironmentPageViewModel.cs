@@ -140,7 +140,7 @@ public class EnvironmentPageViewModel : LoginPageViewModel
         OpenLogsCommand = IdleCommand(() => OpenFolder(Shell.LogsFolder), () => AdminMode.IsActive);
         OpenDataFolderCommand = IdleCommand(() => OpenFolder(Shell.EnvironmentSettings.EffectiveDbFolder),
                                   () => AdminMode.IsActive);
-        CheckSqlServerCommand = IdleCommand(() => Shell.Push(new PrerequisitesPageViewModel(Shell, SqlServerState.Outdated)),
+        CheckSqlServerCommand = IdleCommand(() => Shell.Push(new PrerequisitesPageViewModel(Shell, SqlServerState.Patch)),
                                     () => AdminMode.IsActive && IsServerReady);
         SetUpSqlServerCommand = IdleCommand(() => Shell.Push(new PrerequisitesPageViewModel(Shell, _serverState)),
                                     () => !IsLoading && !IsServerReady);
@@ -280,9 +280,9 @@ public class EnvironmentPageViewModel : LoginPageViewModel
         try
         {
             var state = _serverState = await Shell.Server.ConnectAsync();
-            // UpdateAvailable and Outdated still count as usable; an upgrade is only offered
+            // Patch (an update available, or outdated) still counts as usable; an upgrade is only offered
             // below.
-            IsServerReady = state is SqlServerState.Ready or SqlServerState.UpdateAvailable or SqlServerState.Outdated;
+            IsServerReady = state is SqlServerState.Ready or SqlServerState.Patch;
 
             if (!IsServerReady && !IsRemoteAllowed)
             {

@@ -25,7 +25,7 @@ public class PrerequisitesPageViewModel : LoginPageViewModel
     private string _message = null!;
 
     public PrerequisitesPageViewModel(LoginViewModel shell, SqlServerState state,
-        bool required, string prefetched = null)
+        bool required = false, string prefetched = null)
         : base(shell, "prerequisites")
     {
         _state = state;
@@ -70,7 +70,7 @@ public class PrerequisitesPageViewModel : LoginPageViewModel
     /// </summary>
     public bool CanInstall => _state != SqlServerState.ServiceNotRunning;
 
-    public string InstallText => _state == SqlServerState.NotInstalled
+    public string InstallText => _state == SqlServerState.Install
         ? EnvironmentTexts.Install
         : EnvironmentTexts.Upgrade;
 
@@ -88,8 +88,8 @@ public class PrerequisitesPageViewModel : LoginPageViewModel
     {
         string detail = _state switch
         {
-            SqlServerState.NotInstalled => EnvironmentTexts.SqlInstallation,
-            SqlServerState.NeedsMajorUpgrade => EnvironmentTexts.SqlMajorUpgrade,
+            SqlServerState.Install => EnvironmentTexts.SqlInstallation,
+            SqlServerState.MajorUpgrade => EnvironmentTexts.SqlMajorUpgrade,
             SqlServerState.ServiceNotRunning => string.Format(
                 EnvironmentTexts.SqlServiceNotRunning, RetryInterval - _seconds % RetryInterval),
             _ => EnvironmentTexts.SqlMinorUpgrade,

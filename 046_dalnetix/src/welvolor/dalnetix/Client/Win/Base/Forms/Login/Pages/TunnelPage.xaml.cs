@@ -248,7 +248,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms.Login.Pages
             // update the same object.
             _remote = _remote ?? new RemoteEnvironment();
             _remote.EnrollmentCode = discovery.EnrollmentCode;
-            _remote.TenantName = discovery.Name;
+            _remote.TenantName = discovery.TenantName;
             _remote.MobileApiUrl = discovery.MobileApiUrl;
             _remote.BundleId = discovery.BundleId;
             RaisePropertyChanged(nameof(ConnectingText));
