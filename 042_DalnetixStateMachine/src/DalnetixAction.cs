@@ -154,9 +154,9 @@ namespace Dalnetix.StateMachine
                 conf.SkipNextAction = true;
             }
 
-            // When the process cannot take confirmations, this returns a confirm user action without setting
+            // When the process cannot take confirmations, this returns NeedConfirm without setting
             // a skip, so the next action still runs.
-            return Task.FromResult((IActionResult)new UserActionActionResult(new Core.Dto.UserAction { Key = ConfirmKey }) { State = ResultState.OK });
+            return Task.FromResult((IActionResult)new UserActionActionResult(new Core.Dto.UserAction { Key = ConfirmKey }) { State = ResultState.NeedConfirm });
         }
     }
 }

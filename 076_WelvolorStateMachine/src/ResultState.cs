@@ -13,4 +13,5 @@ public enum ResultState
 	/// The action waits for the user or an outside answer; the process stays open until it is run again.
 	/// </summary>
 	Pending = 2,
+	NeedConfirm = 4,
 }
