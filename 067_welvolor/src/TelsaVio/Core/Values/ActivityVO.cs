@@ -27,7 +27,8 @@ namespace TelsaVio.Core.Values
             NotAvailable = 7,
             Standard = 8,
             StandardQuestionnaireCompleted = 9,
-            StandardQuestionnaireInProgress = 10
+            StandardQuestionnaireInProgress = 10,
+            NotPresent = 11
         }
 
         public enum ActivityTimeRangeType : byte

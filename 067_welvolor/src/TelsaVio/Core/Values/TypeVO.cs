@@ -254,7 +254,8 @@ namespace TelsaVio.Core.Values
             DISCIPLINARY_PENALTY,
             LAW_ENFORCEMENT_REASON,
             LAW_ENFORCEMENT_TRAINING_NAME,
-            BANK_ACCOUNTS
+            BANK_ACCOUNTS,
+            Organization
         }
 
         #endregion

@@ -237,6 +237,10 @@ namespace welvolor.dalnetix.Core.Values
         PersonOutOfWork = 227,
         ReadItems = 228,
         Update = 229,
-        Visible = 230
+        Visible = 230,
+        Create = 231,
+        InSearchConfig = 232,
+        ShowNotesInSearchConfig = 233,
+        Change = 234
     }
 }

@@ -10,6 +10,7 @@ namespace welvolor.dalnetix.Core.Values
         Live = 2,
         All = 3,
         Simulation = 4,
-        Server
+        Server,
+        ClientWin
     }
 }

@@ -20,6 +20,8 @@ namespace welvolor.dalnetix.Core.Values
         InceptionCrm = 11,
         OnlineCrm = 12,
         CyclePlanPassenger = 13,
-        contract = 14
+        contract = 14,
+        MobileAgent = 15,
+        dalnetixClient = 16
     }
 }

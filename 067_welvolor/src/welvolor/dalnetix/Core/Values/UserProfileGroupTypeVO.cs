@@ -15,7 +15,9 @@ namespace welvolor.dalnetix.Core.Values
             EventAttendee,
             CAR_USER_PERIOD_PROFILE,
             PEOPLE,
-            SALESGROUPS
+            SALESGROUPS,
+            Reports,
+            Products
         }
 
         public UserProfileGroupTypeVO() : base() { }

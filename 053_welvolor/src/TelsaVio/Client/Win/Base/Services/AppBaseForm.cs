@@ -541,14 +541,14 @@ public class AppBaseForm : Form, IAuditingContainer, IModuleSpecifier, IQuickCus
         // In the designer there is no session, so a fixed value is returned instead of touching
         // AppSession.
         if (IsDesignMode)
-            return ApplicationType.Unknown;
+            return ApplicationType.Other;
 
         return AppSession.Instance.ApplicationType;
     }
 
     public virtual SectionType GetSectionType()
     {
-        return SectionType.Unknown;
+        return SectionType.Other;
     }
 
     #endregion

@@ -298,7 +298,7 @@ namespace TelsaVio.Client.Win.Base.Services
         /// </summary>
         private void Configurelogger()
         {
-            AppInfoProvider provider = null;
+            PRIVONOR.Configuration.ApplicationInfo.AppInfoProvider provider = null;
 
             try
             {
@@ -454,7 +454,7 @@ namespace TelsaVio.Client.Win.Base.Services
             get
             {
                 if(_dynFldGroupsForPersonList == null)
-                    _dynFldGroupsForPersonList = DynFldGroupBO.getGroupsForObject(new PersonVO(), onlyPersonGroups: true);
+                    _dynFldGroupsForPersonList = DynFldGroupBO.getGroupsForObject(new PersonVO(), pLoadItems: true, pLoadValues: false);
                 return _dynFldGroupsForPersonList;
             }
         }
@@ -470,7 +470,7 @@ namespace TelsaVio.Client.Win.Base.Services
                 if (_contractStatesByRight == null)
                 {
                     var StateRoles = StateMachine.StateRights.Where(q =>
-                            q.Value.Any(r => r.Definition.SectionType == SectionType.ContractDetail))
+                            q.Value.Any(r => r.Definition.SectionType == SectionType.Contracts))
                         .ToList();
                     _contractStatesByRight =
                         StateRoles.Select(item => new
@@ -495,7 +495,7 @@ namespace TelsaVio.Client.Win.Base.Services
                 if (_activityStatesByRight == null)
                 {
                     var StateRoles = StateMachine.StateRights.Where(q =>
-                            q.Value.Any(r => r.Definition.SectionType == SectionType.ActivityDetail))
+                            q.Value.Any(r => r.Definition.SectionType == SectionType.Activity))
                         .ToList();
 
                     _activityStatesByRight = StateRoles.Select(item => new
@@ -521,7 +521,7 @@ namespace TelsaVio.Client.Win.Base.Services
                 if (_transferOrderStatesByRight == null)
                 {
                     var StateRoles = StateMachine.StateRights.Where(q =>
-                            q.Value.Any(r => r.Definition.SectionType == SectionType.TransferOrdersDetail))
+                            q.Value.Any(r => r.Definition.SectionType == SectionType.TransferOrders))
                         .ToList();
 
                     this._transferOrderStatesByRight = StateRoles.Select(item => new
@@ -546,7 +546,7 @@ namespace TelsaVio.Client.Win.Base.Services
             get
             {
                 if(_dynFldGroupsForInstitutionList == null)
-                    _dynFldGroupsForInstitutionList = DynFldGroupBO.getGroupsForObject(new InstitutionVO(), onlyPersonGroups: true);
+                    _dynFldGroupsForInstitutionList = DynFldGroupBO.getGroupsForObject(new InstitutionVO(), pLoadItems: true, pLoadValues: false);
                 return _dynFldGroupsForInstitutionList;
             }
         }
@@ -578,7 +578,7 @@ namespace TelsaVio.Client.Win.Base.Services
                 if(_TMGridConfigsInstitution == null)
                 {
                     _TMGridConfigsInstitution = SearchConfigOrgUnitBO.GetGridConfigList(DataOwnerUser.Values,
-                        SearchConfigVO.ConfigKey.SearchByInstitution, DynFldGroupsForInstitutionList,
+                        SearchConfigVO.ConfigKey.Institution, DynFldGroupsForInstitutionList,
                         ClientWinCFG.AppCulture.Substring(0, 2), DistributorSL.Instance.List, SearchConfigBannedFields,DataOwnerUser.Roles.ToList());
                 }
                 return _TMGridConfigsInstitution;
@@ -592,9 +592,9 @@ namespace TelsaVio.Client.Win.Base.Services
                 if(_TMGridConfigsPerson == null)
                 {
                     _TMGridConfigsPerson = SearchConfigOrgUnitBO.GetGridConfigList(DataOwnerUser.Values,
-                        SearchConfigVO.ConfigKey.SearchByPerson, DynFldGroupsForPersonList,
+                        SearchConfigVO.ConfigKey.Person, DynFldGroupsForPersonList,
                         ClientWinCFG.AppCulture.Substring(0, 2), null,
-                        searchConfigBannedFields: SearchConfigBannedFields,roles:DataOwnerUser.Roles.ToList());
+                        bannedFields: SearchConfigBannedFields,roleList:DataOwnerUser.Roles.ToList());
                 }
                 return _TMGridConfigsPerson;
             }
@@ -754,7 +754,7 @@ namespace TelsaVio.Client.Win.Base.Services
         {
             // Ends any client-work progress indicator first, so the UI is not left busy behind the
             // error.
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ClientworkDone);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             ErrorHandler.ShowErrorMessage = Instance.SystemInfo.Values.ShowErrorMessage;
 
             //add additional info to the exception data
@@ -959,7 +959,7 @@ namespace TelsaVio.Client.Win.Base.Services
                         var dynamicProfiles = PersonProfiles.SelectMany(x => x.Items).Union(InstitutionProfiles.SelectMany(x => x.Items))
                             .Where(x => x.IsDynamic).Select(x => x.Id).ToList();
 
-                        var res = DynProfilesRecalculatorBO.Instance.RecalculateAll(DataOwnerUser.Values, dynamicProfiles);
+                        var res = DynProfilesRecalculatorBO.Instance.RecalculateAll(DataOwnerUser.Values, dynamicProfiles, false);
 
                         GlobalEvents.Instance.OnDynamicProfilesRecalculated(this, new DynamicProfilesRecalculatedEventArgs(res));
 
@@ -1169,14 +1169,14 @@ namespace TelsaVio.Client.Win.Base.Services
         /// </summary>
         public bool IsSuperuser()
         {
-            return CurrentUser.IsInRole(ApplicationType.WinClient, SectionType.Login, ActionType.Administrator);
+            return CurrentUser.IsInRole(ApplicationType.WinClient, SectionType.Login, ActionType.Admin);
         }
 
         public bool HasRightsForContracts()
         {
-            return IsUserInRole(SectionType.ContractDetail, ActionType.View) ||
-                   IsUserInRole(SectionType.ContractDetail, ActionType.Create) ||
-                   IsUserInRole(SectionType.ContractDetail, ActionType.Modify);
+            return IsUserInRole(SectionType.Contracts, ActionType.View) ||
+                   IsUserInRole(SectionType.Contracts, ActionType.Create) ||
+                   IsUserInRole(SectionType.Contracts, ActionType.Edit);
         }
 
         #endregion
@@ -1746,7 +1746,7 @@ namespace TelsaVio.Client.Win.Base.Services
             {
                 var dName = new DriveInfo(pDevId);
 
-                return dName.IsReady ? dName.TotalFreeSpace.FormatFileSize() : "N/A";
+                return dName.IsReady ? StringHelper.FormatFileSize(dName.TotalFreeSpace) : "N/A";
             }
             catch (IOException)
             {

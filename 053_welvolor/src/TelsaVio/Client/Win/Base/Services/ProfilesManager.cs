@@ -93,7 +93,7 @@ namespace TelsaVio.Client.Win.Base.Services
 
         public void Show(bool pDialogMode, IValueObject pSelectedOwnerType)
         {
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MultiSetProfiles, pDialogMode, this, pSelectedOwnerType);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ProfilesMultiEditorFRM, pDialogMode, this, pSelectedOwnerType);
         }
 
         public void Show()
@@ -182,7 +182,7 @@ namespace TelsaVio.Client.Win.Base.Services
                                 DynFldItemVO.ItemValue itemValue = DynFldItemBO.findValue(newValue.Id, entry.Owner.Id);
                                 if (itemValue != null)
                                 {
-                                    newValue.Value = itemValue.GetValue();
+                                    newValue.Value = itemValue.GetValue(null);
                                 }
                             }
                         }
@@ -246,7 +246,7 @@ namespace TelsaVio.Client.Win.Base.Services
                         DynFldItemVO.ItemValue itemValue = DynFldItemBO.findValue(MEPVal.Id, ((MultiEditEntry)this[i]).Owner.Id);
                         if (itemValue != null)
                         {
-                            MEPVal.Value = itemValue.GetValue();
+                            MEPVal.Value = itemValue.GetValue(null);
                         }
                     }
                 }
@@ -418,10 +418,10 @@ namespace TelsaVio.Client.Win.Base.Services
                     if (_ownerType.GetType().Equals(typeof(PersonWithDetailsCVO)))
                     {
                         PersonBO person = new PersonBO((PersonWithDetailsCVO)j.Owner);
-                        person.findWithWorkplace();
+                        person.findWithWorkplace(true);
                         // Loads the workplace's address and specialization before they are read
                         // below.
-                        new WorkplaceBO(person.Workplace.Values).ensureLoaded(false, false, true);
+                        new WorkplaceBO(person.Workplace.Values).ensureLoaded(false, false, true, false);
 
                         if (person.Workplace.Values.Address != null)
                         {

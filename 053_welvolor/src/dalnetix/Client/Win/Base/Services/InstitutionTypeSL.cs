@@ -21,7 +21,7 @@ namespace dalnetix.Client.Win.Base.Services
                 switch (ms.InstitutionFilterType)
                 {
                     case welvolor.dalnetix.Core.Values.ModuleSettings.FinderModuleSetting.FilterType.Static:
-                        var userInstitutions2 = welvolor.dalnetix.Core.Objects.TypeAssignmentBO.GetAssignedTypesByUserAndKey( TelsaVio.Client.Win.Base.Services.AppSession.Instance.DataOwnerUser.Values, TelsaVio.Core.Values.TypeVO.TypeGroup.Institution, System.DateTime.Now, System.DateTime.Now);
+                        var userInstitutions2 = welvolor.dalnetix.Core.Objects.TypeAssignmentBO.GetAssignedTypesByUserAndKey( TelsaVio.Client.Win.Base.Services.AppSession.Instance.DataOwnerUser.Values, TelsaVio.Core.Values.TypeVO.TypeGroup.Institutions, System.DateTime.Now, System.DateTime.Now);
                         var staticFilteredList = welvolor.dalnetix.Core.Objects.StaticLists.DramerexTypeSL<TelsaVio.Core.Values.InstitutionTypeVO>.Instance.List.Where(a => ms.InstitutionKeys.Contains(a.TypeKey));
                         
                         // Matches by Id, not TypeKey. The query is lazy, so it runs once for Any
@@ -43,7 +43,7 @@ namespace dalnetix.Client.Win.Base.Services
 
                     default:
                         var alllist = welvolor.dalnetix.Core.Objects.StaticLists.DramerexTypeSL<TelsaVio.Core.Values.InstitutionTypeVO>.Instance.List;
-                        var userInstitutions = welvolor.dalnetix.Core.Objects.TypeAssignmentBO.GetAssignedTypesByUserAndKey( TelsaVio.Client.Win.Base.Services.AppSession.Instance.DataOwnerUser.Values, TelsaVio.Core.Values.TypeVO.TypeGroup.Institution, System.DateTime.Now, System.DateTime.Now);
+                        var userInstitutions = welvolor.dalnetix.Core.Objects.TypeAssignmentBO.GetAssignedTypesByUserAndKey( TelsaVio.Client.Win.Base.Services.AppSession.Instance.DataOwnerUser.Values, TelsaVio.Core.Values.TypeVO.TypeGroup.Institutions, System.DateTime.Now, System.DateTime.Now);
                         // With no assigned institution, the user sees every type.
                         var foundlist = alllist.Where(x => userInstitutions.Any(y => y.Id == x.Id)).ToList();
 

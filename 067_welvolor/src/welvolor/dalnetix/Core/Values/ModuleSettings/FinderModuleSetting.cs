@@ -31,7 +31,12 @@ namespace welvolor.dalnetix.Core.Values.ModuleSettings
             Default = 0,
             NoFilter,
             AllowedKeys,
-            DeniedKeys
+            DeniedKeys,
+            Static,
+            Dynamic,
+            Include,
+            Both,
+            ShowSelected
         }
 
         public override string SettingsKey

@@ -125,7 +125,7 @@ namespace welvolor.dalnetix.Core.Values.SearchObjects
 			return e.Value;
 		}
 
-		public static T Deserialize<T>(XElement element) where T : class, IXmlSerializable, new()
+		public static T Deserialize<T>(this XElement element) where T : class, IXmlSerializable, new()
 		{
 			if (element == null)
 			{
@@ -140,7 +140,7 @@ namespace welvolor.dalnetix.Core.Values.SearchObjects
 			return output;
 		}
 
-		public static void Serialize<T>(XmlWriter writer, string elementName, T obj) where T : class, IXmlSerializable
+		public static void Serialize<T>(this XmlWriter writer, string elementName, T obj) where T : class, IXmlSerializable
 		{
 			writer.WriteStartElement(elementName);
 			obj.WriteXml(writer);

@@ -39,7 +39,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
 
 		public IActionResult Execute(StateShiftVO shift, object bo)
 		{
-			ActionResult result = new ActionResult { State = ResultState.Success };
+			ActionResult result = new ActionResult { State = ResultState.OK };
 			ActivityBO act = bo as ActivityBO;
 			
 			if (act == null)
@@ -68,7 +68,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
 						var results = validationService.Validate(dto, "ActivityFSMVerify", new Dictionary<string, object>());
 						// Error ids are shown to the user with escaped "\n" turned into real line
 						// breaks.
-						ret = ret && results.Result == Dalnetix.Validation.Service.Contract.Dto.ValidationResult.Success;
+						ret = ret && results.Result == Dalnetix.Validation.Service.Contract.Dto.ValidationResult.OK;
 						var errors = results.Errors?.GetErrors("error");
 						if (errors != null && errors.Count > 0)
 							result.ResultObject = String.Join("\n", errors.Select(msg => msg.Id.Replace("\\n", "\n")));
@@ -188,7 +188,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
 				// On failure the result state is downgraded and remaining commands are skipped.
 				if (ret == false)
 				{
-					result.State = ResultState.ResultStateNotDefined;
+					result.State = ResultState.Failed;
 					break;
 				}
 			}

@@ -85,7 +85,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
                 var databaseQueries = AppSession.Instance.PrintTemplateSettingsProvider.Settings.TemplatesToQueryAssignment["Contract"]
                     .Where(i => i.TemplateAssignmentKind == PrintTemplateSettingDto.TemplateAssignmentKind.Email
                                 && (!i.TemplateId.HasValue || i.TemplateId == emailTemplate.Id)
-                                && i.DatabaseQuery.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.PlaceholderValuesWithReplace)
+                                && i.DatabaseQuery.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.PlaceholderValues)
                     .OrderBy(i => !i.TemplateId.HasValue)
                     .Select(i => i.DatabaseQuery).ToList();
                 var queryParameters = new Dictionary<string, Tuple<Type, object>>{

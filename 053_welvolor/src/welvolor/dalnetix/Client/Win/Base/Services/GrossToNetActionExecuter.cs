@@ -47,7 +47,7 @@ public class GrossToNetActionExecuter : IStateMachineAction
             }
         }
 
-        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MNG_G2NDiscountDetail, g2n);
+        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.GrossToNetDetail, g2n);
     }
 
     private void CreateNewG2NDiscountKeepDistInstNum(G2NDiscountBO g2n)
@@ -70,7 +70,7 @@ public class GrossToNetActionExecuter : IStateMachineAction
         g2n.Values.State = DramerexTypeSL<G2NDiscountStateTypeVO>.Instance.GetItemById(pShift.StateTo.Id);
         g2n.Values.Type = pType;
         g2n.RequestedNewChild = true;
-        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MNG_G2NDiscountDetail, g2n);
+        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.GrossToNetDetail, g2n);
     }
 
     private void CloneSelectedG2NDiscount(G2NDiscountBO g2n, StateShiftVO pShift)
@@ -78,7 +78,7 @@ public class GrossToNetActionExecuter : IStateMachineAction
         // Expects a selected discount: Values is used with no null check here.
         g2n.Values.State = DramerexTypeSL<G2NDiscountStateTypeVO>.Instance.GetItemById(pShift.StateTo.Id);
         g2n.RequestedClone = true;
-        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MNG_G2NDiscountDetail, g2n);
+        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.GrossToNetDetail, g2n);
     }
 
     // Metoda, kterou zavolá kontext State Machine v případě, že je nalezen odpovídající přechod

@@ -19,13 +19,13 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
         {
             // The incoming issue is replaced, so the form always opens on a fresh empty issue.
             issue = new IssueDto();
-            TelsaVio.Client.Win.Base.Services.GuiRequestor.Instance.DemandFormDisplay(TelsaVio.Client.Win.Base.Services.GuiRequestor.FormTypes.ActivityIssueDetailsRecord,
+            TelsaVio.Client.Win.Base.Services.GuiRequestor.Instance.DemandFormDisplay(TelsaVio.Client.Win.Base.Services.GuiRequestor.FormTypes.IssueDetail,
                 issue, pShift);
         }
 
         private void Clone(IssueDto issue, StateShiftVO pShift)
         {
-            TelsaVio.Client.Win.Base.Services.GuiRequestor.Instance.DemandFormDisplay(TelsaVio.Client.Win.Base.Services.GuiRequestor.FormTypes.ActivityIssueDetailsRecord, issue, true, pShift);
+            TelsaVio.Client.Win.Base.Services.GuiRequestor.Instance.DemandFormDisplay(TelsaVio.Client.Win.Base.Services.GuiRequestor.FormTypes.IssueDetail, issue, true, pShift);
         }
 
         public IActionResult Execute(StateShiftVO shift, object? iss)
@@ -54,7 +54,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
                     break;
             }
 
-            return new ActionResult {ResultObject = iss, State = ok ? ResultState.ok : ResultState.error};
+            return new ActionResult {ResultObject = iss, State = ok ? ResultState.OK : ResultState.Failed};
         }
 
     }

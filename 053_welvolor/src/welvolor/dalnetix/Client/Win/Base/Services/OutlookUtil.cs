@@ -185,7 +185,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
                     appt.Location = " ";
                     // For an address or an organization the subject becomes the referenced
                     // object's name and the location its city.
-                    if(activityBO.Values.ReferencedObjectTypeGroup == TypeVO.TypeGroup.Address)
+                    if(activityBO.Values.ReferencedObjectTypeGroup == TypeVO.TypeGroup.Addresses)
                     {
                         AddressBO address = new AddressBO(activityBO.Values.ReferencedRelatedObject1 as AddressVO);
                         address.ensureLoaded();

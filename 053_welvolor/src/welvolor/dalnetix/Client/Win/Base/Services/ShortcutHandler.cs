@@ -97,7 +97,7 @@ public class ShortcutHandler
             
         switch( action.Type )
         {
-        case ShortcutModuleSetting.ShortcutActionType.Form:
+        case ShortcutModuleSetting.ShortcutActionType.FormShow:
             FormRequested?.Invoke( null, new FormRequestedEventArgs
             {
                 FormType = action.Target,
@@ -105,7 +105,7 @@ public class ShortcutHandler
                 Method = action.AppCommanderMethod
             } );
             break;
-        case ShortcutModuleSetting.ShortcutActionType.FormModal:
+        case ShortcutModuleSetting.ShortcutActionType.FormShowDialog:
             FormRequested?.Invoke( null, new FormRequestedEventArgs
             {
                 FormType = action.Target,

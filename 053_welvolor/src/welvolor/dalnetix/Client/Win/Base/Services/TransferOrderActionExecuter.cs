@@ -57,7 +57,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
             newTO.Values.Owner = AppSession.Instance.DataOwnerUser.Values.Clone();
             // The new order goes straight into the shift's target state before its form is shown.
             newTO.changeState(TOtemplateInstanceStateTypeSL.Instance.getItemById(pShift.StateTo.Id), AppSession.Instance.DataOwnerUser.Values);
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderEditFixTemplate, newTO, pFilter);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderDetailFRM, newTO, pFilter);
         }
 
         private void CloneSelectedTransferOrder(TOtemplateInstanceBO to, StateShiftVO pShift)
@@ -76,7 +76,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
                 newTransferOrder.Values.Clone();
                 // The copy is dated now, not with the source's date.
                 newTransferOrder.Values.Date = DateTime.Now;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderEditFixTemplate, newTransferOrder);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderDetailFRM, newTransferOrder);
             }
         }
 
