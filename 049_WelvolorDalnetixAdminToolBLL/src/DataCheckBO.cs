@@ -13,6 +13,7 @@ using Dalnetix.WinClient.DataCheck.Data;
 using Dalnetix.WinClient.DataCheck.Business;
 using welvolor.dalnetix.Core.Objects;
 using DataCheckBusinessBO = Dalnetix.WinClient.DataCheck.Business.DataCheckBO;
+using TypeGroupVO = Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeGroupVO;
 
 namespace Welvolor.Dalnetix.AdminTool.BLL{
     /// <summary>
@@ -103,8 +104,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL{
                 var values = DataCheckRunBO.ListWithDetails(dateFrom, dateTo, rangeFrom, rangeTo);
                 // Both type lists are loaded once per call and shared by every run built in the
                 // loop, rather than looked up per item.
-                var dataScopeTypes = CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.DataScope, Guid.Empty, true);
-                var driverTypes = CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.RequestDriverType, Guid.Empty, true);
+                var dataScopeTypes = CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.SectionType, Guid.Empty, true);
+                var driverTypes = CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.DataCheckScheduleType, Guid.Empty, true);
 
                 foreach (var item in values)
                 {

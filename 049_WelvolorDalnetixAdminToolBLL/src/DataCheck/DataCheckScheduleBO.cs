@@ -36,7 +36,7 @@ public class DataCheckScheduleBO : BaseBO
         try
         {
             List<DataCheckScheduleVO> scheduleList = new List<DataCheckScheduleVO>();
-            List<global::Dalnetix.WinClient.DataCheck.Value.DataCheckScheduleVO> klist = welvolor.dalnetix.Core.Objects.BaseBO<global::Dalnetix.WinClient.DataCheck.Value.DataCheckScheduleVO, DataCheckScheduleDO>.List();
+            List<global::Dalnetix.WinClient.DataCheck.Value.DataCheckScheduleVO> klist = welvolor.dalnetix.Core.Objects.BaseBO<global::Dalnetix.WinClient.DataCheck.Value.DataCheckScheduleVO, DataCheckScheduleDO>.List().ToList();
             foreach (global::Dalnetix.WinClient.DataCheck.Value.DataCheckScheduleVO Dalnetix3SDataCheckSchedule in klist)
             {
                 DataCheckScheduleVO info = DataCheckFactory.CreateDataCheckScheduleVO(Dalnetix3SDataCheckSchedule);

@@ -222,7 +222,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
             // Two-step resolution. The key gives a SectionTypeVO, and its Id picks the matching
             // entry from the core data Section list. If no entry has that Id, FirstOrDefault
             // leaves Section null.
-            dataCheck.Section = CoreData.CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.Section).FirstOrDefault(section => section.Id == sectionType.Id);
+            dataCheck.Section = CoreData.CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.SectionType, Guid.Empty, false).FirstOrDefault(section => section.Id == sectionType.Id);
             dataCheck.SQLScript = winClientDataCheck.Script;
             dataCheck.SQLTemplateAK = winClientDataCheck.AlternativeKeySqlTemplate;
         }
@@ -251,11 +251,11 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
             // The user is mapped by UsrManagerFactory; this overload adds no org units.
             dataCheckRun.User = UsrManagerFactory.CreateATUserVO(winClientDataCheckRun.User);
             dataCheckRun.Client = winClientDataCheckRun.SyncClientId;
-            dataCheckRun.Section = CoreData.CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.Section).FirstOrDefault(section => section.Id == sectionType.Id);
+            dataCheckRun.Section = CoreData.CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.SectionType, Guid.Empty, false).FirstOrDefault(section => section.Id == sectionType.Id);
             dataCheckRun.Parameters = winClientDataCheckRun.SerializedParameters;
             // Schedule resolution mirrors the section lookup. The key resolves through TypeBO, and
             // the Id is matched in the DataCheckScheduleType group; no match leaves Schedule null.
-            dataCheckRun.Schedule = CoreData.CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.DataCheckScheduleType).FirstOrDefault(schedule => schedule.Id == scheduleType.Id);
+            dataCheckRun.Schedule = CoreData.CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.DataCheckScheduleType, Guid.Empty, false).FirstOrDefault(schedule => schedule.Id == scheduleType.Id);
             dataCheckRun.CalculatedStatus = winClientDataCheckRun.CalculatedStatus;
         }
 
@@ -408,7 +408,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
             SectionTypeVO sectionType = GetSection(winClientDataCheckRole.Section);
             // First is used here, not FirstOrDefault. An Id missing from the Section list throws
             // InvalidOperationException instead of leaving Section null.
-            role.Section = CoreData.CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.Section).First(section => section.Id == sectionType.Id);
+            role.Section = CoreData.CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.SectionType, Guid.Empty, false).First(section => section.Id == sectionType.Id);
 
             return role;
         }
@@ -423,7 +423,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
             // First throws InvalidOperationException when no schedule type in core data has this
             // Id. A role or schedule with an unknown type therefore fails rather than mapping with
             // an empty Type.
-            schedule.Type = CoreData.CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.DataCheckScheduleType).First(schedule => schedule.Id == winClientScheduleType.Id);
+            schedule.Type = CoreData.CoreDataBO.Instance.ListTypes(TypeGroupVO.TypeGroup.DataCheckScheduleType, Guid.Empty, false).First(schedule => schedule.Id == winClientScheduleType.Id);
             schedule.Schedule = winClientDataCheckSchedule.Schedule;
 
             return schedule;

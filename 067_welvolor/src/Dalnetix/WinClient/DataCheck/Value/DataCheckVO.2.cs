@@ -34,6 +34,7 @@ namespace Dalnetix.WinClient.DataCheck.Value
         Confirmed = 8,
         ConfirmedFailed = 9,
         Running = 10,
+        NoData = 11,
     }
 
     /// <summary>
@@ -44,5 +45,6 @@ namespace Dalnetix.WinClient.DataCheck.Value
         Client = 0,
         Server = 1,
         CheckClient = 2,
+        ServerDifference = 3,
     }
 }

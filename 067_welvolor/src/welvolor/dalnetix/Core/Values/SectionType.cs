@@ -210,6 +210,7 @@ namespace welvolor.dalnetix.Core.Values
         CONT_ASSIGN = 79,
         ELU0053_CALLREPORT = 80,
         ORDER = 81,
-        TropExpense = 82
+        TropExpense = 82,
+        RunHistory = 83
     }
 }
