@@ -16,7 +16,6 @@ using TelsaVio.Core.Values.Finance.Contract;
 using TelsaVio.Core.Values;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 using welvolor.dalnetix.Core.Values.Finance.Contract;
-using welvolor.dalnetix.Core.Objects.StaticLists.HashTables;
 using TelsaVio.Core.Objects.StaticLists;
 using Serilog;
 
@@ -114,7 +113,7 @@ namespace Dalnetix.CustomDataProcessor
             contractBO.Values.Type = new CoTypeVO(setting.ContractParentContractTypeId);
             contractBO.Values.State = new CoStateTypeVO(setting.ContractParentContractStateId);
             contractBO.Values.Owner = user;
-            contractBO.save(ChangeUser);
+            contractBO.save(ChangeUser, true);
             return contractBO.Values;
         }
 
@@ -311,7 +310,7 @@ namespace Dalnetix.CustomDataProcessor
                 }
             }
 
-            contr.save(this.ChangeUser);
+            contr.save(this.ChangeUser, true);
             Log.Debug($"Contract saved with ID: {contr.Values.Id}");
 
             // Saved only after the contract, so the contract ID put on each commission is already

@@ -23,5 +23,10 @@ namespace dalnetix.Core.Values.Trials
 
         public Guid ContractId { get; set; }
         public Guid TrialResultId { get; set; }
+
+        /// <summary>
+        /// Marks the link for removal; the contract processors delete such links instead of saving them.
+        /// </summary>
+        public bool IsForDelete { get; set; }
     }
 }
