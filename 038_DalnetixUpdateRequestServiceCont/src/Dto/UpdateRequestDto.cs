@@ -95,6 +95,7 @@ namespace Dalnetix.UpdateRequest.Service.Contract.Dto
         Institution,
         User,
         CostCenter,
+        Instructions,
     }
 
     /// <summary>
@@ -117,6 +118,10 @@ namespace Dalnetix.UpdateRequest.Service.Contract.Dto
         InfoAdded,
         [System.ComponentModel.Description("SENDFORVERIFICATION")]
         SendForVerification,
+        [System.ComponentModel.Description("NEEDSERVERPROCESSING")]
+        NeedServerProcessing,
+        [System.ComponentModel.Description("FINISHED")]
+        Finished,
     }
 
     /// <summary>
@@ -157,5 +162,15 @@ namespace Dalnetix.UpdateRequest.Service.Contract.Dto
         ModifPersNewInst,
         [System.ComponentModel.Description("DELETEWPL")]
         DeleteWpl,
+        [System.ComponentModel.Description("PERSONREPORT")]
+        PersonReport,
+        [System.ComponentModel.Description("INSTITUTIONREPORT")]
+        InstitutionReport,
+        [System.ComponentModel.Description("SECONDPERSONREPORT")]
+        SecondPersonReport,
+        [System.ComponentModel.Description("ACTIVATION")]
+        Activation,
+        [System.ComponentModel.Description("PERSONNUMBERCHANGE")]
+        Personnumberchange,
     }
 }

@@ -14,7 +14,6 @@ using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core;
 using Dalnetix.Core.Dto;
-using Dalnetix.Helpers;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using Dalnetix.ModuleSettings;
@@ -154,24 +153,24 @@ namespace Dalnetix.UpdateRequest.Service
             // neither list and leaves RefBe as loaded.
             switch (upr.ReqActKey)
             {
-                case ReqActKey.IndividualChange:
-                case ReqActKey.Deactivation:
-                case ReqActKey.NewPersonToInstitution:
-                case ReqActKey.Modification:
+                case ReqActKey.ModifPersParam:
+                case ReqActKey.DeletePers:
+                case ReqActKey.NewPers:
+                case ReqActKey.Modify:
                 case ReqActKey.Activation:
                 case ReqActKey.Personnumberchange:
-                case ReqActKey.PersonAndInstitutionChanges:
-                case ReqActKey.PersonMerge:
+                case ReqActKey.ModifPersNewInst:
+                case ReqActKey.DuplicityPers:
                     upr.RefBe = uprdto.UpdatedPerson.Id;
                     upr.RefBeType = 10;
                     break;
             }
             switch (upr.ReqActKey)
             {
-                case ReqActKey.InstitutionChange:
-                case ReqActKey.InstitutionDeactivation:
-                case ReqActKey.InstitutionCreation:
-                case ReqActKey.InstitutionMerge:
+                case ReqActKey.ModifInstParam:
+                case ReqActKey.DeleteInst:
+                case ReqActKey.NewInst:
+                case ReqActKey.DuplicityInst:
                     upr.RefBe = uprdto.UpdatedInstitution.Id;
                     upr.RefBeType = 12;
                     break;
@@ -234,7 +233,7 @@ namespace Dalnetix.UpdateRequest.Service
             // validator leaves the request as it is instead of failing the submit.
             try
             {
-                if (ValidationService.Validate(dto, "URAutoProcess").Result != Validation.Service.Contract.Dto.ValidationResult.Successfull)
+                if (ValidationService.Validate(dto, "URAutoProcess").Result != Validation.Service.Contract.Dto.ValidationResult.OK)
                 {
                     Serilog.Log.Debug("Update request id: '{0}' didn't qualified to auto processing", dto.Id);
                     return dto;
@@ -265,41 +264,41 @@ namespace Dalnetix.UpdateRequest.Service
             {
                 switch (dto.ReqActKey)
                 {
-                    case ReqActKey.InstitutionDeactivation:
+                    case ReqActKey.DeleteInst:
                         ContactDetailService.DeactivateAddress(dto.OriginalInstitution.Address.Id, dto.OriginalInstitution.Id);
                         break;
-                    case ReqActKey.Deactivation:
+                    case ReqActKey.DeletePers:
                         ContactDetailService.DeactivatePerson(dto.OriginalPerson.Id);
                         break;
-                    case ReqActKey.IndividualChange:
-                    case ReqActKey.Modification:
+                    case ReqActKey.ModifPersParam:
+                    case ReqActKey.Modify:
                     case ReqActKey.Personnumberchange:
                         ContactDetailService.Save(dto.UpdatedPerson, true);
                         break;
-                    case ReqActKey.PersonAndInstitutionChanges:
+                    case ReqActKey.ModifPersNewInst:
                         // The institution is saved first and its returned value replaces the
                         // person's reference, so the person is then saved against the stored
                         // institution.
                         dto.UpdatedPerson.Institution = ContactDetailService.Save(dto.UpdatedPerson.Institution);
                         ContactDetailService.Save(dto.UpdatedPerson, true);
                         break;
-                    case ReqActKey.InstitutionChange:
-                    case ReqActKey.InstitutionCreation:
+                    case ReqActKey.ModifInstParam:
+                    case ReqActKey.NewInst:
                         ContactDetailService.Save(dto.UpdatedInstitution);
                         break;
-                    case ReqActKey.NewPersonToInstitution:
+                    case ReqActKey.NewPers:
                         ContactDetailService.Save(dto.UpdatedPerson, true);
                         break;
-                    case ReqActKey.NewPersonToNewInstitution:
+                    case ReqActKey.NewPersNewInst:
                         // Same ordering as above: the new institution must exist before the
                         // person's workplace can point to it.
                         dto.UpdatedPerson.Workplace.Institution = ContactDetailService.Save(dto.UpdatedInstitution);
                         ContactDetailService.Save(dto.UpdatedPerson, true);
                         break;
-                    case ReqActKey.PersonMerge:
+                    case ReqActKey.DuplicityPers:
                         UpdateRequestDao.MergePersons(dto.UpdatedPerson.Id, dto.OriginalPerson.Id);
                         break;
-                    case ReqActKey.InstitutionMerge:
+                    case ReqActKey.DuplicityInst:
                         Institution upi = InstitutionDao.Find(dto.OriginalInstitution.Id);
                         Institution uoi = InstitutionDao.Find(dto.UpdatedInstitution.Id);
                         // Merges only when both institutions exist and at least one has no Vdl;
@@ -371,12 +370,12 @@ namespace Dalnetix.UpdateRequest.Service
         {
             switch (dto.ReqActKey)
             {
-                case ReqActKey.InstitutionCreation:
+                case ReqActKey.NewInst:
                     dto.UpdatedInstitution.Id = Guid.Empty;
                     dto.UpdatedInstitution.Address.Id = Guid.Empty;
                     break;
-                case ReqActKey.NewPersonToInstitution:
-                case ReqActKey.NewPersonToNewInstitution:
+                case ReqActKey.NewPers:
+                case ReqActKey.NewPersNewInst:
                     dto.UpdatedPerson.Id = Guid.Empty;
                     dto.UpdatedPerson.Workplace.Id = Guid.Empty;
                     if (dto.UpdatedPerson.Workplace.Address != null)
@@ -388,7 +387,7 @@ namespace Dalnetix.UpdateRequest.Service
                         dto.UpdatedPerson.Address.Id = Guid.Empty;
                     }
                     break;
-                case ReqActKey.Modification:
+                case ReqActKey.Modify:
                 case ReqActKey.Personnumberchange:
                     // For these actions only the workplace and the addresses are new; the person's
                     // own id is kept so the existing person is updated.
@@ -422,7 +421,7 @@ namespace Dalnetix.UpdateRequest.Service
             welvolor.dalnetix.Core.Values.ModuleSettings.UpdateRequestModuleSetting moduleSetting = ModuleSettingBO.Load<welvolor.dalnetix.Core.Values.ModuleSettings.UpdateRequestModuleSetting>();
             if (notifyEmail)
             {
-                UpdateRequestServiceConverters.SendEmailNotification(institution, oldValues, null, null, false, AppConfiguration.IsProduction, moduleSetting);
+                UpdateRequestServiceConverters.SendEmailNotification(institution, oldValues, null, null, false, AppConfiguration.IsProduction, moduleSetting, null);
             }
             if (notifyOracle)
             {
@@ -450,8 +449,8 @@ namespace Dalnetix.UpdateRequest.Service
             uprdto.Closed = upr.Closed;
             uprdto.UprType = uprdto.UpdReqType.Id == UpdateRequestTypes.PersonUpr.Id
                              || uprdto.UpdReqType.Id == UpdateRequestTypes.NewPersInstUpr.Id
-                             ? UprType.Persons
-                             : UprType.Institutions;
+                             ? UprType.Person
+                             : UprType.Institution;
         }
 
     }

@@ -5,7 +5,6 @@ using Dalnetix.Common.Dto;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao.Hibernate;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Log;
 
 using Dalnetix.UpdateRequest.Dao.Contract;
 using Dalnetix.UpdateRequest.Dao.Contract.Domain;
@@ -43,7 +42,7 @@ namespace Dalnetix.UpdateRequest.Dao.Hibernate
 
             // Only active rows are listed; records with any other flag never appear, whatever the
             // other filters.
-            criteria.Add(Restrictions.Where<Dalnetix.UpdateRequest.Dao.Contract.Domain.UpdateRequest>(x => x.Flag == Core.Domain.DataFlags.Active));
+            criteria.Add(Restrictions.Where<Dalnetix.UpdateRequest.Dao.Contract.Domain.UpdateRequest>(x => x.Flag == Core.Domain.ObjectState.Active));
 
             if (datefrom != null)
             {

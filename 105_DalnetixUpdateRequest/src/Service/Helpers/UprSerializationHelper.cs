@@ -23,21 +23,21 @@ namespace Dalnetix.UpdateRequest.Service.Helpers
         {
             switch (request.ReqActKey)
             {
-                case ReqActKey.ChangePerson:
-                case ReqActKey.DeleteInstitution:
-                case ReqActKey.NewPerson:
-                case ReqActKey.ChangeInstitution:
-                case ReqActKey.ChangeWorkplace:
-                case ReqActKey.NewWorkplace:
-                case ReqActKey.NewInstitution:
-                case ReqActKey.DuplicityPerson:
-                case ReqActKey.DuplicityInstitution:
+                case ReqActKey.ModifPersParam:
+                case ReqActKey.DeleteInst:
+                case ReqActKey.NewPers:
+                case ReqActKey.ModifInstParam:
+                case ReqActKey.Modify:
+                case ReqActKey.NewWpl:
+                case ReqActKey.NewInst:
+                case ReqActKey.DuplicityPers:
+                case ReqActKey.DuplicityInst:
                 case ReqActKey.PersonReport:
                 case ReqActKey.InstitutionReport:
-                case ReqActKey.DeletePerson:
+                case ReqActKey.DeletePers:
                 case ReqActKey.SecondPersonReport:
                     return DeserializeUprData(request);
-                case ReqActKey.DelWorkplace:
+                case ReqActKey.DeleteWpl:
                     return null;
                 default:
                     throw new NotSupportedException();
@@ -483,25 +483,25 @@ namespace Dalnetix.UpdateRequest.Service.Helpers
         {
             switch (uprdto.ReqActKey)
             {
-                case ReqActKey.ChangeInstitution:
-                case ReqActKey.NewInstitution:
+                case ReqActKey.ModifInstParam:
+                case ReqActKey.NewInst:
                 case ReqActKey.InstitutionReport:
                     return SerializeInstUprData(uprdto);
-                case ReqActKey.ChangePerson:
-                case ReqActKey.NewPerson:
-                case ReqActKey.ChangeWorkplace:
-                case ReqActKey.NewWorkplace:
+                case ReqActKey.ModifPersParam:
+                case ReqActKey.NewPers:
+                case ReqActKey.Modify:
+                case ReqActKey.NewWpl:
                 case ReqActKey.PersonReport:
                 case ReqActKey.SecondPersonReport:
                     return SerializePersUprData(uprdto);
-                case ReqActKey.DeleteInstitution:
-                case ReqActKey.DeletePerson:
+                case ReqActKey.DeleteInst:
+                case ReqActKey.DeletePers:
                     return SerializeUprData(uprdto);
-                case ReqActKey.DuplicityInstitution:
+                case ReqActKey.DuplicityInst:
                     return SerializeDuplicityInstitutionUprData(uprdto);
-                case ReqActKey.DuplicityPerson:
+                case ReqActKey.DuplicityPers:
                     return SerializeDuplicityPersonUprData(uprdto);
-                case ReqActKey.DelWorkplace:
+                case ReqActKey.DeleteWpl:
                     return null;
                 default:
                     throw new NotSupportedException();

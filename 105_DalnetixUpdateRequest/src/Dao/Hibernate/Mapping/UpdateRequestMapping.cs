@@ -5,7 +5,6 @@ using Dalnetix.Core.Dto;
 using Dalnetix.Common.Domain;
 using Dalnetix.UpdateRequest.Dao.Contract;
 using Dalnetix.UpdateRequest.Dao.Contract.Domain;
-using Dalnetix.Common.Values;
 
 
 namespace Dalnetix.UpdateRequest.Dao.Hibernate.Mapping
