@@ -646,6 +646,15 @@ namespace Dalnetix.Consulting.Presentation.Print
             return result;
         }
 
+        /// <summary>
+        /// Money as printed: whole units with thousands grouping in the current culture, e.g.
+        /// 12345.6 gives "12 346" in Czech; no value prints as an empty string.
+        /// </summary>
+        private string GetMoney(double? value)
+        {
+            return value.HasValue ? value.Value.ToString("N0") : string.Empty;
+        }
+
         private void PhoneAndEmail(Dictionary<string, object> result, string prefix, TelsaVio.Core.Values.PersonVO person)
         {
             var pw = new PersonBO(person);
