@@ -248,6 +248,48 @@ namespace Dalnetix.Consulting.Presentation.Print
             result["RPR_NOTE"] = GetString(profiles, "SHRNUTI_POZNAMKA_OCHRANA_MAJETKU");
         }
 
+        /// <summary>
+        /// One row per owned property of the kind (the same "ano" answer FillReality reads), at most
+        /// three rows in all; its value is the property's value, and the address, floor areas,
+        /// household value and insured amounts are read from the kind's OCHRANA_ fields, named like
+        /// the vehicle rows' (OCHRANA_{key}{i}_...). Every value counts toward the total, printed
+        /// row or not.
+        /// </summary>
+        private void FillRealityProtection(Dictionary<string, string> profiles, Dictionary<string, object> result,
+            string key, string type, ref int outIndex, ref double total)
+        {
+            for (int i = 1; i <= 3; i++)
+            {
+                if (this.GetString(profiles, $"BYDLENI_MAM_{key}{i}").Trim().ToLowerInvariant() != "ano")
+                {
+                    continue;
+                }
+
+                var value = this.GetMoney(this.GetString(profiles, $"BYDLENI_MAM_{key}{i}_HODNOTA_NEM"));
+                total += value;
+
+                if (outIndex <= 3)
+                {
+                    result[$"RPR{outIndex}_TYPE"] = type;
+                    result[$"RPR{outIndex}_VALUE"] = this.GetMoney(value);
+                    result[$"RPR{outIndex}_STREET"] = this.GetString(profiles, $"OCHRANA_{key}{i}_ULICE");
+                    result[$"RPR{outIndex}_CITY"] = this.GetString(profiles, $"OCHRANA_{key}{i}_OBEC");
+                    result[$"RPR{outIndex}_OTHER"] = this.GetString(profiles, $"OCHRANA_{key}{i}_OSTATNI");
+                    result[$"RPR{outIndex}_BASEMENT"] = this.GetString(profiles, $"OCHRANA_{key}{i}_SUTEREN");
+                    result[$"RPR{outIndex}_1FLOOR"] = this.GetString(profiles, $"OCHRANA_{key}{i}_1NP");
+                    result[$"RPR{outIndex}_2FLOOR"] = this.GetString(profiles, $"OCHRANA_{key}{i}_2NP");
+                    result[$"RPR{outIndex}_AREA"] = this.GetString(profiles, $"OCHRANA_{key}{i}_PLOCHA");
+                    result[$"RPR{outIndex}_ATTIC"] = this.GetString(profiles, $"OCHRANA_{key}{i}_PODKROVI");
+                    result[$"RPR{outIndex}_HOUSEHOLDVALUE"] = this.GetMoney(this.GetMoney(this.GetString(profiles, $"OCHRANA_{key}{i}_HODNOTA_DOMACNOST")));
+                    result[$"RPR{outIndex}_OTHERVALUE"] = this.GetMoney(this.GetMoney(this.GetString(profiles, $"OCHRANA_{key}{i}_HODNOTA_OSTATNI")));
+                    result[$"RPR{outIndex}_INSURED"] = this.GetString(profiles, $"OCHRANA_{key}{i}_POJISTENO");
+                    result[$"RPR{outIndex}_INSUREDHOUSEHOLD"] = this.GetString(profiles, $"OCHRANA_{key}{i}_POJISTENA_DOMACNOST");
+
+                    outIndex++;
+                }
+            }
+        }
+
         private void FillRealities(Dictionary<string, string> profiles, HouseholdDfProfile hhp, ConsultingViewModel model,
             Dictionary<string, object> result)
         {
