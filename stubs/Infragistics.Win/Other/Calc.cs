@@ -32,6 +32,7 @@ namespace Infragistics.Win.CalcEngine
         public double ToDouble(IFormatProvider provider) => Convert.ToDouble(Value, provider);
         public decimal ToDecimal() => Convert.ToDecimal(Value);
         public DateTime ToDateTime(IFormatProvider provider) => Convert.ToDateTime(Value, provider);
+        public string ToString(IFormatProvider provider) => Convert.ToString(Value, provider);
 
         public UltraCalcErrorValue ToErrorValue() => Value as UltraCalcErrorValue;
     }

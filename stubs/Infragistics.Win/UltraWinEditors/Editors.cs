@@ -258,6 +258,14 @@ namespace Infragistics.Win.UltraWinEditors
         public Appearance CheckedAppearance { get; set; } = new Appearance();
         public Color BackColorInternal { get; set; }
         public GlyphInfoBase GlyphInfo { get; set; }
+        public UIElementButtonStyle ButtonStyle { get; set; }
+
+        /// <summary>Draws the box flat (CheckBox.FlatStyle Flat) while set.</summary>
+        public bool FlatMode
+        {
+            get => FlatStyle == FlatStyle.Flat;
+            set => FlatStyle = value ? FlatStyle.Flat : FlatStyle.Standard;
+        }
     }
 
     public class UltraCheckEditor : UltraToggleEditorBase

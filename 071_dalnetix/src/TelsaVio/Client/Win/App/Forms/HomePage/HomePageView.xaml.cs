@@ -43,7 +43,7 @@ public partial class HomePageView : UserControl
         }
 
         Resources.MergedDictionaries.Add(CustomerBrand.Get(resourceFolders));
-        Resources["Brand.Logo"] = customerLogo.ToImageSource();
+        Resources["Brand.Logo"] = WpfStyleHelper.ToImageSource(customerLogo);
     }
 
     /// <summary>The home page view model.</summary>
@@ -115,7 +115,7 @@ public partial class HomePageView : UserControl
     {
         return size.Unit switch
         {
-            HomeSizeUnit.Pixel => new GridLength(size.Value),
+            HomeSizeUnit.Absolute => new GridLength(size.Value),
             HomeSizeUnit.Percent => new GridLength(Math.Max(size.Value, 0.1), GridUnitType.Star),
             _ => GridLength.Auto
         };

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using ReactiveUI;
 
 namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch;
 

@@ -144,7 +144,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement
             {
                 case FieldType.String: return typeof(string);
                 case FieldType.DateTime: return typeof(System.DateTime);
-                case FieldType.Decimal: return typeof(decimal);
+                case FieldType.Money: return typeof(decimal);
                 case FieldType.Double: return typeof(double);
                 // Any field type not listed, including Int, maps to an int column.
                 default: return typeof(int);

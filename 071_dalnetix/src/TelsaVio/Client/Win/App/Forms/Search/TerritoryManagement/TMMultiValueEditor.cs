@@ -6,6 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
+using Brushes = System.Windows.Media.Brushes;
+using SystemColors = System.Windows.SystemColors;
 namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement;
 /// <summary>
 /// Drop-down editor that stores the ticked items as one string joined with "|", or DBNull when
