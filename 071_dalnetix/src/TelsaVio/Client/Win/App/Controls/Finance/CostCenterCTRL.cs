@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Specialized;
 using TelsaVio.Client.Win.Base.Forms;
 using TelsaVio.Core.Objects.StaticLists;
-using TelsaVio.Client.Win.SharedResources;
 using TelsaVio.Core.Values.Finance;
 
 namespace TelsaVio.Client.Win.App.Controls.Finance

@@ -1,4 +1,3 @@
-using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Config;
 using TelsaVio.Core.Objects;

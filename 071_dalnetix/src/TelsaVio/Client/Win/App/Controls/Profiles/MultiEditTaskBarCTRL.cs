@@ -1,6 +1,5 @@
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.Base.Services.ProfilesManager;
 using Infragistics.Win.Misc;
 using System;
 using System.ComponentModel;

@@ -10,7 +10,6 @@ using System.Drawing;
 using System.Linq;
 using welvolor.dalnetix.Client.Win.Base.Controls;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.Base.Services.Utility;
 using Infragistics.Win.Misc;
 
 namespace TelsaVio.Client.Win.App.Controls.Profiles

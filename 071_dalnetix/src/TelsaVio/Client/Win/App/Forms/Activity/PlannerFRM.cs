@@ -5,30 +5,19 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using welvolor.dalnetix.Client.Win.Base.Services;
-using welvolor.dalnetix.Client.Win.Base.Data;
-using welvolor.dalnetix.Client.Win.Base.Wpf;
 using welvolor.dalnetix.Client.Win.Base.Controls;
 using TelsaVio.Core.Objects;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.App.Forms.Partners;
-using TelsaVio.Client.Win.App.Forms.Employees;
-using TelsaVio.Client.Win.App.Forms.WorkRecord;
-using TelsaVio.Client.Win.App.Objects;
-using TelsaVio.Client.Win.App.Controls.Configurators;
 using TelsaVio.Core.Values;
 using TelsaVio.Client.Win.App.Controls.Activity;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 using dalnetix.Client.Win.Base.Services;
 using welvolor.dalnetix.Core.Objects;
-using TelsaVio.Core.Values.RemoteCall;
-using TelsaVio.Core.Values.Social;
 using TelsaVio.Core.Values.Report;
-using TelsaVio.Client.Win.App.Contracts;
 using dalnetix.Client.Win.Base.Controls.Report;
 using TelsaVio.Client.Win.App.Controls.Planning;
 using Infragistics.Win.UltraWinGrid;
 using System.Threading.Tasks;
-using TelsaVio.Core.Values.Newdata;
 
 #pragma warning disable CS4014
 namespace TelsaVio.Client.Win.App.Forms.Activity

@@ -2,14 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Seltevan.Common.Data.Base;
-using Seltevan.Common.Data.Values;
 using Seltevan.Common.Utils;
-using Seltevan.Economics;
-using TelsaVio.Client.Win.App.Objects;
-using TelsaVio.Client.Win.Presentation.Items;
-using TelsaVio.Client.Win.Presentation.Items.Store.ProgramItems;
-using Seltevan.PresentationObjects;
 using Infragistics.Win;
 using dalnetix.Client.Win.SharedResources;
 

@@ -1,8 +1,6 @@
-using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
-using welvolor.dalnetix.Client.Win.App.Objects;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.SearchConfig;

@@ -9,6 +9,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 using System.Windows.Threading;
 using Dalnetix.Social.Service.Contract;
 using Dalnetix.Social.Service.Contract.Dto;

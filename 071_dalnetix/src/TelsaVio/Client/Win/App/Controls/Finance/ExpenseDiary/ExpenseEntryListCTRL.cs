@@ -30,12 +30,9 @@ using Syncfusion.UI.Xaml.Grid;
 
 using System.Drawing;
 using welvolor.dalnetix.Core.Values;
-using TelsaVio.Client.Win.App.Controls.CostCenters;
 using welvolor.dalnetix.Core.Values.Finance.ExpenseDiary;
 using welvolor.dalnetix.Core.Values.Finance;
-using welvolor.dalnetix.Core.Values.Tracking;
 using dalnetix.Client.Win.SharedResources;
-using dalnetix.Client.Win.SharedResources.Images;
 using TelsaVio.Core.Objects;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using System.IO;
@@ -44,7 +41,6 @@ using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary;
 using welvolor.dalnetix.Data.Sql.Finance.ExpenseDiary;
 using welvolor.dalnetix.Exporter;
-using TelsaVio.Core.Values.Social;
 
 
 

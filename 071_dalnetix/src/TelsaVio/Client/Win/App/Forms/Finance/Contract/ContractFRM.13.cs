@@ -18,12 +18,10 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
     using System.Collections;
     using TelsaVio.Client.Win.Base.Controls;
     using welvolor.dalnetix.Client.Win.App.Controls;
-    using welvolor.dalnetix.Client.Win.App.Controls.TabletCTRL;
     using TelsaVio.Core.Objects.Finance.Contract;
     using welvolor.dalnetix.Core.Values;
     using System.Linq;
     using Infragistics.Win.UltraWinGrid;
-    using Dalnetix.Core.Values.TransferOrders;
     using Dalnetix.Consulting.Business;
     using TelsaVio.Client.Win.Base.Services;
     using TelsaVio.Core.Objects;
@@ -35,7 +33,6 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
     using welvolor.dalnetix.Client.Win.Base.Forms;
     using welvolor.dalnetix.Client.Win.Base.Forms.ViewModel;
     using System.Linq.Expressions;
-    using welvolor.dalnetix.Core.Objects.ARC;
     using welvolor.dalnetix.Core.Objects.Warehouse;
     using Serilog;
     using Dalnetix.Contract.Service.Contract.Dto;

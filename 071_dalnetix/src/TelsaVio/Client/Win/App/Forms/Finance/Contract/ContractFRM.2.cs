@@ -13,9 +13,7 @@ using Infragistics.Win.UltraWinToolbars;
 
 using welvolor.Common.Utils;
 using welvolor.dalnetix.Client.Win.Base.Services;
-using welvolor.dalnetix.Client.Win.Base.Components;
 using welvolor.dalnetix.Client.Win.Base.Forms;
-using welvolor.dalnetix.Client.Win.Common;
 using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.Finance.Contract;
@@ -32,7 +30,6 @@ using TelsaVio.Core.Values.Finance;
 using TelsaVio.Core.Values.Finance.Contract;
 
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.App.Objects.Finance.Contract;
 
 namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 {

@@ -29,7 +29,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using WinClient.Core;
 
 namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 {

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win;
 using System.ComponentModel.Design;
-using Infragistics.Win.Layout;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Shared;
 using Infragistics.Win.UltraWinToolbars;

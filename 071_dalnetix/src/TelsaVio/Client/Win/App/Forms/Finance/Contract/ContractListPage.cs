@@ -7,7 +7,6 @@ using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract;
 using welvolor.dalnetix.Client.Win.App.Controls.Toolbars;
 using welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract;
-using welvolor.dalnetix.Client.Win.App.Objects;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using welvolor.dalnetix.Client.Win.Base.Services;
 using welvolor.dalnetix.Core.Objects.Finance.Contract;

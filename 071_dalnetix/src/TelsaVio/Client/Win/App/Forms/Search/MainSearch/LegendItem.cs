@@ -1,4 +1,5 @@
 using System.Windows.Media;
+using Brush = System.Windows.Media.Brush;
 
 namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch;
 

@@ -1,10 +1,6 @@
 using welvolor.dalnetix.Client.Win.Base.Services;
 using welvolor.dalnetix.Client.Win.Base.Themes;
-using welvolor.dalnetix.Client.Win.Base.Utils;
-using welvolor.dalnetix.Client.Win.SharedResources;
 using dalnetix.Client.Presentation.SalesData;
-using dalnetix.Client.Smart.Plugin;
-using TelsaVio.Client.Win.Base.Forms.Filters;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Config;
 using Dalnetix.WinClient.DataCheck.Value;

@@ -27,7 +27,6 @@ using Dalnetix.CyclePlan.Contract;
 using Dalnetix.CyclePlan.Contract.Dto;
 using Dalnetix.CyclePlan.Contract.ET;
 using Seltevan.Common.Utils;
-using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
@@ -36,7 +35,6 @@ using ReactiveUI;
 using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.UI.Xaml.Grid.Helpers;
 using Syncfusion.UI.Xaml.ScrollAxis;
-using WinClient.Core;
 
 namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement;
 
