@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Reactive.Disposables;
 
 using ReactiveUI;
+using Common = Seltevan.Common;
 using dalnetix.Client.Win.SharedResources;
 #endregion
 

@@ -7,6 +7,7 @@ using System.Reactive.Disposables;
 using Infragistics.Win;
 
 using ReactiveUI;
+using Common = Seltevan.Common;
 using dalnetix.Client.Win.SharedResources;
 #endregion
 
