@@ -6,6 +6,7 @@ using System.Data;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Windows.Forms;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;

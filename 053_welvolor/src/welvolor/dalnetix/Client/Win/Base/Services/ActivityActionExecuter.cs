@@ -165,7 +165,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
 
 								SerializedActivity activity = new SerializedActivity(act);
 									
-								retVal = Shared.AsyncHelper.RunSync(() => EmailSender.SendEmail(
+								retVal = welvolor.dalnetix.Shared.AsyncHelper.RunSync(() => EmailSender.SendEmail(
 									param[1],
 									activity,
 									// DO NOT change this

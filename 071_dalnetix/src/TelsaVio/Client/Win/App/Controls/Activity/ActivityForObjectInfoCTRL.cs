@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Objects;
+using TelsaVio.Client.Win.App.Objects;
 using System.Drawing;
 using Infragistics.Win.Misc;
 

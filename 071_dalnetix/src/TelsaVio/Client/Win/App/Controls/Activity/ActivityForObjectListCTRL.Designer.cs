@@ -14,6 +14,7 @@ using TelsaVio.Client.Win.App.Controls.ActRep;
 using dalnetix.Client.Win.SharedResources;
 using welvolor.Common.Utils;
 using System.Linq;
+using TelsaVio.Client.Win.App.Objects;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.StaticLists;

@@ -13,6 +13,7 @@ using Infragistics.Win.UltraWinGrid;
 using System.Linq;
 using System.Threading.Tasks;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
+using TelsaVio.Client.Win.App.Objects;
 using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.dalnetix.Client.Win.Base.Services;
 using welvolor.dalnetix.Core.Objects.StaticLists;

@@ -11,6 +11,7 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinGrid;
 using Seltevan.Common.Utils;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Config;
 using TelsaVio.Core.Objects;

@@ -11,6 +11,7 @@ using dalnetix.Client.Win.SharedResources;
 using TelsaVio.Config;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
+using TelsaVio.Client.Win.App.Objects;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinToolbars;

@@ -1,3 +1,4 @@
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Config;
 using TelsaVio.Core.Objects;

@@ -14,6 +14,7 @@ using TelsaVio.Core.Values;
 using TelsaVio.Config;
 using TelsaVio.Client.Win.Base.Services;
 
+using TelsaVio.Client.Win.App.Objects;
 
 namespace TelsaVio.Client.Win.App.Controls.Planning
 {

@@ -11,6 +11,7 @@ using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.dalnetix.Client.Win.App.Controls.Toolbars;
 using welvolor.dalnetix.Client.Win.App.Controls.SalesData;
 using welvolor.dalnetix.Client.Win.Base.Controls;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using welvolor.dalnetix.Core.Objects.G2NDiscount;

@@ -14,6 +14,7 @@ using dalnetix.Core.Objects.Warehouse;
 using dalnetix.Core.Values.Warehouse;
 using TelsaVio.Client.Win.App.Controls.Activity;
 using TelsaVio.Client.Win.Base.Services;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using welvolor.Common.Utils;

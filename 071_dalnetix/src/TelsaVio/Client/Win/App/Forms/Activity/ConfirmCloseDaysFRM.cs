@@ -17,6 +17,7 @@ using welvolor.dalnetix.Core.Objects.StaticLists;
 using welvolor.Common.Utils;
 using WinFormStyleHelper = welvolor.Common.Utils.WinFormStyleHelper;
 
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;

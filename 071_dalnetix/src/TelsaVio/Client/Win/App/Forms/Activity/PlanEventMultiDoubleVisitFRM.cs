@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Infragistics.Win;
 using welvolor.Common.Utils;
 using welvolor.dalnetix.Core.Values.ModuleSettings;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;

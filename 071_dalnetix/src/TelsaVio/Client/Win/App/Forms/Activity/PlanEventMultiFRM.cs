@@ -9,6 +9,7 @@ using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.App.Controls;
 using TelsaVio.Client.Win.App.Controls.Planning;
 using TelsaVio.Client.Win.App.Forms.Search;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.StaticLists;

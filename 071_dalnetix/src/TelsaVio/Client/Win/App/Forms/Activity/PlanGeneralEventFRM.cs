@@ -7,6 +7,7 @@ using dalnetix.Client.Win.SharedResources;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
 using TelsaVio.Client.Win.Base.Services;
+using TelsaVio.Client.Win.App.Objects;
 using System;
 using System.Linq;
 using System.Windows.Forms;

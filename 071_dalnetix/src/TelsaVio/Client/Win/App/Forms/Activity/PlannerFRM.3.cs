@@ -6,6 +6,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using TelsaVio.Client.Win.App.Controls.Activity;
 using TelsaVio.Client.Win.App.Controls.Planning;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;

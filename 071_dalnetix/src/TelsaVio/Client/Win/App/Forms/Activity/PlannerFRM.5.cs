@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.App.Controls.Activity;
 using TelsaVio.Client.Win.App.Controls.Planning;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.Finance.Contract;

@@ -13,6 +13,7 @@ using TelsaVio.Client.Win.App.Controls.Activity;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 using dalnetix.Client.Win.Base.Services;
 using welvolor.dalnetix.Core.Objects;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Core.Values.Report;
 using dalnetix.Client.Win.Base.Controls.Report;
 using TelsaVio.Client.Win.App.Controls.Planning;

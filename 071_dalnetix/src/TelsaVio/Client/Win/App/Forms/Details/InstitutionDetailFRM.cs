@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using TelsaVio.Client.Win.App.Objects;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.Misc;
 using System.Drawing;

@@ -9,6 +9,7 @@ using Seltevan.Common.Utils;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Objects;
 using TelsaVio.Client.Win.Base.Services;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.App.Controls;
 using TelsaVio.Client.Win.App.Controls.Listers;
 using TelsaVio.Client.Win.App.Controls.Activity;

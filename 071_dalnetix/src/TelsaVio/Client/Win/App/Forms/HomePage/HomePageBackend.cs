@@ -1,3 +1,4 @@
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;

@@ -12,6 +12,7 @@ using TelsaVio.Client.Win.Base.Services.UserFilter;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
+using TelsaVio.Client.Win.App.Objects;
 using Syncfusion.UI.Xaml.Grid;
 using System;
 using System.Collections.Generic;

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.App.Controls.Planning;
 using TelsaVio.Client.Win.App.Forms.Controls;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Config;
 using TelsaVio.Core.Objects.StaticLists;

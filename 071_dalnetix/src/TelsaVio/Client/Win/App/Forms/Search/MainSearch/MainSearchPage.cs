@@ -3,6 +3,7 @@ using dalnetix.Client.Win.SharedResources;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using dalnetix.Client.Smart.Shared;
 using Seltevan.Common.Utils;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Client.Win.Base.Services.UserFilter;
 using TelsaVio.Core.Objects;

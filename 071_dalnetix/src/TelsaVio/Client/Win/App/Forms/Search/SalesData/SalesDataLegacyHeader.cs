@@ -29,6 +29,7 @@ using TelsaVio.Client.Win.App.Forms.Controls;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Client.Win.Base.Services.UserFilter;
 using TelsaVio.Core.Values;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Core.Objects;
 
 namespace TelsaVio.Client.Win.App.Forms.Search.SalesData;

@@ -27,6 +27,7 @@ using Dalnetix.CyclePlan.Contract;
 using Dalnetix.CyclePlan.Contract.Dto;
 using Dalnetix.CyclePlan.Contract.ET;
 using Seltevan.Common.Utils;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
