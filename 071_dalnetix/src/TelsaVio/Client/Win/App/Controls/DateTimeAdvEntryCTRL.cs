@@ -518,7 +518,7 @@ namespace TelsaVio.Client.Win.App.Controls
             {
                 this.updateTimeDisplay(this.btnCustom);
             }
-            else if (_timeRange.Type.Equals(TimeRangeBO.TimeRangeType.FullDay))
+            else if (_timeRange.Type.Equals(TimeRangeBO.TimeRangeType.Day))
             {
                 this.updateTimeDisplay(this.btnDay);
             }
@@ -579,7 +579,7 @@ namespace TelsaVio.Client.Win.App.Controls
                 }
                 else if (btn == this.btnDay)
                 {
-                    this._timeRange.Type = TimeRangeBO.TimeRangeType.FullDay;
+                    this._timeRange.Type = TimeRangeBO.TimeRangeType.Day;
                     this.TimeStart = this._timeRange.TimeStart;
                     this.TimeEnd = this._timeRange.TimeEnd;
                 }

@@ -527,8 +527,8 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
                 node.Override.ShowExpansionIndicator = Infragistics.Win.UltraWinTree.ShowExpansionIndicator.CheckOnDisplay;
                 
                 // add the temporary icons
-                node.Override.NodeAppearance.Image = GetImage(pGroup.Format.Icon, (pGroup.Right.HasRight(RightVO.Rights.Modify) ? 4 : 2));
-                node.Override.ExpandedNodeAppearance.Image = GetImage(pGroup.Format.Icon, (pGroup.Right.HasRight(RightVO.Rights.Modify) ? 5 : 3));
+                node.Override.NodeAppearance.Image = GetImage(pGroup.Format.Icon, (pGroup.Right.HasRight(RightVO.Rights.Write) ? 4 : 2));
+                node.Override.ExpandedNodeAppearance.Image = GetImage(pGroup.Format.Icon, (pGroup.Right.HasRight(RightVO.Rights.Write) ? 5 : 3));
 
                 if (pGroup.Format.Bold)
                     node.Override.NodeAppearance.FontData.Bold = Infragistics.Win.DefaultableBoolean.True;
@@ -577,7 +577,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
 
                 // Item icon index 7 is used when the owning group grants Modify and 6 otherwise.
                 // The cast requires the item's Group to be an AccessListItem.
-                node.Override.NodeAppearance.Image = GetImage(pItem.Format.Icon, ((DynFldGroupVO.AccessListItem)pItem.Group).Right.HasRight(RightVO.Rights.Modify) ? 7 : 6);
+                node.Override.NodeAppearance.Image = GetImage(pItem.Format.Icon, ((DynFldGroupVO.AccessListItem)pItem.Group).Right.HasRight(RightVO.Rights.Write) ? 7 : 6);
 
                 if (pItem.Format.Bold)
                     node.Override.NodeAppearance.FontData.Bold = Infragistics.Win.DefaultableBoolean.True;
