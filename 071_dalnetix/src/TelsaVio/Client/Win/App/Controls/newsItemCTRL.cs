@@ -3,6 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Dalnetix.Core;
+using TelsaVio.Client.Win.Base.Services;
 
 
 namespace TelsaVio.Client.Win.App.Controls
