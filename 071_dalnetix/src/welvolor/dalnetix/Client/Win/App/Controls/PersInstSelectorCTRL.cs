@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using TelsaVio.Core.Objects;
 
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.Base.Services.GuiRequestor;
+using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
 
 using Infragistics.Win;
 using Infragistics.Win.Misc;
@@ -17,7 +17,6 @@ using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinToolTip;
 
 using TelsaVio.Core.Values;
-using LocaleResources;
 
 #endregion
 

@@ -34,6 +34,7 @@ using static Dalnetix.Common.Service.Contract.Settings.ExportDataSettings;
 using VisualTree = System.Windows.Media.VisualTreeHelper;
 using LogicalTree = System.Windows.LogicalTreeHelper;
 using Color = System.Drawing.Color;
+using Point = System.Windows.Point;
 using Group = Syncfusion.Data.Group;
 using BindingSource = System.Windows.Forms.BindingSource;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;

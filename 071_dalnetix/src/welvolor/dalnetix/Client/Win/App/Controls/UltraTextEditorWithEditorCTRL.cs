@@ -1,5 +1,3 @@
-using Seltevan.Common.WinForms.Interfaces;
-using TelsaVio.Adapters.Moneyed.WinForms;
 using TelsaVio.Client.Win.Base.Services;
 using Infragistics.Win.Misc;
 using System;

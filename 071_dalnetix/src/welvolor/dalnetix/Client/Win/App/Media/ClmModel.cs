@@ -15,7 +15,6 @@ using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Config;
 using ReactiveUI;
 using Serilog;
-using WebClient.Mobile.Queries.Clm;
 using welvolor.Common.Utils;
 
 namespace welvolor.dalnetix.Client.Win.App.Media

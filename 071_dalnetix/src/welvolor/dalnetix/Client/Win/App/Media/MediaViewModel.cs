@@ -8,7 +8,6 @@ using Welvolor.Dalnetix.Common;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
 using ReactiveUI;
 using Serilog;
-using WebClient.Mobile.Queries.Clm;
 
 namespace welvolor.dalnetix.Client.Win.App.Media
 {

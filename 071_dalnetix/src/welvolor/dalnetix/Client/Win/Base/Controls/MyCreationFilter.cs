@@ -14,5 +14,17 @@ namespace welvolor.dalnetix.Client.Win.Base.Controls
         {
             return false;
         }
+
+        /// <summary>
+        /// The toolbars' quick customizer popup is handed to the form, which then closes it and
+        /// reacts when it is disposed.
+        /// </summary>
+        public void AfterCreateChildElements(UIElement parent)
+        {
+            if (FormReference != null && parent?.Control is Infragistics.Win.UltraWinToolbars.PopupControlBase popup)
+            {
+                FormReference.QuickCustomizerControlReference = popup;
+            }
+        }
     }
 }

@@ -1,7 +1,6 @@
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using welvolor.dalnetix.Client.Win.Base.Services;
-using dalnetix.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;

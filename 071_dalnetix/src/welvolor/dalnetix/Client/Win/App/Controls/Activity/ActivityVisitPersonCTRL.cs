@@ -1,5 +1,4 @@
 using System.Data;
-using welvolor.dalnetix.Client.Win.App.Objects;
 using TelsaVio.Client.Win.App.Controls;
 using TelsaVio.Client.Win.App.Forms;
 using TelsaVio.Client.Win.Base.Services;

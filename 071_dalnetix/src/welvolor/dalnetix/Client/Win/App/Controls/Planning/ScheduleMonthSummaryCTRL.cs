@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using WelvoLor.Common.Utils.String;
 using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;

@@ -9,11 +9,7 @@ using Dalnetix.Client.Presentation.Details;
 using System.Linq;
 using System.Threading.Tasks;
 using Dalnetix.Client.Win.GrossToNet;
-using Base.Services;
-using Common.Service.Contract;
-using Common.Service.Contract.Dto.SalesData;
 using Core;
-using Core.Extensions;
 using Core.Objects;
 using Core.Objects.StaticLists;
 using Core.Values;
@@ -26,14 +22,11 @@ using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using Infragistics.Olap;
 using Infragistics.Olap.Data;
-using Infragistics.Olap.Data.Base;
 using Infragistics.Olap.Data.Xmla;
 using Infragistics.Olap.Data.Xmla.SqlAnalysisServices2008;
 using Infragistics.Olap.Xmla;
-using Objects;
 using ReactiveUI;
 using Serilog;
-using Utils.Cryptography;
 
 public class SalesDataViewModel : ReactiveObject
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using welvolor.dalnetix.Client.Win.App.Objects;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.SearchConfig;

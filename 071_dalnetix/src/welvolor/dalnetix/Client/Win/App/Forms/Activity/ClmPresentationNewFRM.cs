@@ -12,7 +12,6 @@ using welvolor.dalnetix.Client.Win.App.Media;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 using welvolor.dalnetix.Core.Values.CLM;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
-using Dalnetix.ActivityCR.Service.Contract.Interfaces;
 using Dalnetix.Common.Clm;
 using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.Base.Services;

@@ -1,13 +1,11 @@
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using welvolor.dalnetix.Client.Win.App.Controls;
-using welvolor.dalnetix.Client.Win.SharedResources;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.SearchConfig;
 using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.App.Controls;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.Base.Services.Forms;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using Infragistics.Win.UltraWinTabControl;

@@ -1,4 +1,3 @@
-using welvolor.dalnetix.Client.Win.App.Objects;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values.ModuleSettings;

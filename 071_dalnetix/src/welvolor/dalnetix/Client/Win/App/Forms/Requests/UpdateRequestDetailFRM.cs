@@ -15,7 +15,7 @@ using Dalnetix.Core.ServiceLocator;
 using Dalnetix.UpdateRequest.Service.Contract.PublicRegistry;
 using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.Base.Services.GuiRequestor;
+using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;

@@ -1,7 +1,4 @@
-using TelsaVio.Core.UI;
 using TelsaVio.Core.Values;
-using TelsaVio.Proxy.Service.Managers;
-using TelsaVio.Shared.Utils;
 using TelsaVio.Client.Win.Base.Services;
 using Seltevan.Common.Utils;
 using welvolor.Common.Utils;
@@ -14,7 +11,6 @@ using System.Windows.Forms;
 using welvolor.dalnetix.Client.Win.Base.Controls;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
-using welvolor.dalnetix.Core.Managers;
 using welvolor.dalnetix.Core.Values;
 using Infragistics.Win.UltraWinEditors;
 using dalnetix.Client.Win.SharedResources;

@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using Dalnetix.Core.Objects.Base;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.Base.Services.GuiRequestor;
+using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
 using dalnetix.Client.Presentation.Shared;
 using System.Windows.Forms;
 

@@ -4,18 +4,11 @@ using System.Linq;
 using System.Windows.Forms;
 using TelsaVio.Core.Objects.Finance.Contract;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.Base.Services.GuiRequestor;
-using TelsaVio.Core.Objects.Base;
-using TelsaVio.Core.Objects.FVO.General;
-using TelsaVio.Core.Objects.Reflection.General;
-using TelsaVio.Core.Value.Branch;
+using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Person;
 using welvolor.dalnetix.Core.Values;
 using Dalnetix.Client.Win.Base.Services;
-using dalnetix.Client.ServiceLocator;
 using Dalnetix.Common.Service.Contract;
-using Dalnetix.Core.Values.Finance;
 using dalnetix.Client.Presentation.Shared;
 
 namespace welvolor.dalnetix.Client.Win.Base.Forms.ViewModel

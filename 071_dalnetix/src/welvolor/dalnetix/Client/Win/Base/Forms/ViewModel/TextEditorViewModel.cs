@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using dalnetix.Client.Presentation.Shared;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.Base.Services.GuiRequestor;
+using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
 
 namespace welvolor.dalnetix.Client.Win.Base.Forms.ViewModel
 {

@@ -7,7 +7,6 @@ using welvolor.dalnetix.Client.Win.Base.Services;
 using TelsaVio.Client.Win.Base.Services;
 using Microsoft.Web.WebView2.Core;
 using Serilog;
-using WebClient.Mobile.Queries.Dashboard;
 
 namespace welvolor.dalnetix.Client.Win.App.Controls.Base.Report
 {

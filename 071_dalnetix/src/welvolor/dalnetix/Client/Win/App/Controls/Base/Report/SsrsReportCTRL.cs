@@ -1,9 +1,7 @@
 using System.ComponentModel;
 using System.Text.RegularExpressions;
 using welvolor.dalnetix.Common.Utils.Cryptography;
-using Welvolor.Dalnetix.Common.WebSync;
 using welvolor.dalnetix.Client.Win.Base.Services;
-using welvolor.dalnetix.Client.Win.Wpf.Services;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.Report;
 using TelsaVio.Client.Win.Base.Services;

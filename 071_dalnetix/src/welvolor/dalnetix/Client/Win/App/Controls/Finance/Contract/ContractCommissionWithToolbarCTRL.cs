@@ -25,7 +25,6 @@ using WinClient.Core;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using welvolor.dalnetix.Client.Win.Base.Services;
 using welvolor.dalnetix.Core;
-using welvolor.dalnetix.Core.Dto;
 using welvolor.dalnetix.Core.Objects.SearchConfig;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.SearchConfig;

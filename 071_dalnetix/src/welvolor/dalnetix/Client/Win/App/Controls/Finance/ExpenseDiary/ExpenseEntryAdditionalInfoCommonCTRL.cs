@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using welvolor.dalnetix.Core.Values.Finance.ExpenseDiary;
 using TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary;
-using welvolor.dalnetix.Client.Win.App.Controls.SharedResources;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance;

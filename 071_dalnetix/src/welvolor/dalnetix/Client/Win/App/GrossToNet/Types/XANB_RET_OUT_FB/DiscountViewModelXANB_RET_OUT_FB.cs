@@ -1,10 +1,6 @@
 using welvolor.dalnetix.Client.Win.App.GrossToNet.Controls;
 using Dalnetix.Client.Win.GrossToNet.Helpers;
-using Dalnetix.Client.Win.GrossToNet.Types.OBIB_Retezec_Letak;
 using Dalnetix.GrossToNet.Contract.Dto;
-using Dalnetix.GrossToNet.Contract.Dto.RealizationEnums;
-using Dalnetix.GrossToNet.Contract.Dto.ValueBoxes;
-using TelsaVio.Core.Dto.Enums;
 using System;
 using System.Collections;
 using System.Collections.Generic;

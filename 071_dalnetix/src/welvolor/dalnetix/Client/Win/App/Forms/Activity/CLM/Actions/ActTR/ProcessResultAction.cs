@@ -1,8 +1,5 @@
 using welvolor.dalnetix.Client.Win.Base.Forms;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
-using welvolor.dalnetix.Client.Win.Base.Services.Extensions;
-using welvolor.dalnetix.Client.Win.Base.Utils;
-using welvolor.dalnetix.Client.Win.Presentation.Persistent;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 using welvolor.dalnetix.Core.Objects.TransferOrders;
