@@ -32,8 +32,21 @@ namespace Infragistics.Win.UltraWinEditors
 
         public event EventHandler ValueChanged;
         public event EditorButtonEventHandler EditorButtonClick;
+        public event BeforeEditorButtonDropDownEventHandler BeforeEditorButtonDropDown;
+        public event EditorButtonEventHandler AfterEditorButtonCloseUp;
 
         protected void OnValueChanged() => ValueChanged?.Invoke(this, EventArgs.Empty);
+
+        /// <summary>Raised before a drop-down button opens; false when a listener cancelled it.</summary>
+        protected bool OnBeforeEditorButtonDropDown(DropDownEditorButton button)
+        {
+            var e = new BeforeEditorButtonDropDownEventArgs(button);
+            BeforeEditorButtonDropDown?.Invoke(this, e);
+            return !e.Cancel;
+        }
+
+        protected void OnAfterEditorButtonCloseUp(EditorButton button) =>
+            AfterEditorButtonCloseUp?.Invoke(this, new EditorButtonEventArgs(button));
 
         public void BeginInit() { }
         public void EndInit() { }

@@ -72,6 +72,41 @@ public class BaseException : Exception
         return message.ToString();
     }
 
+    /// <summary>
+    /// Plain-text details of an exception for an error dialog: type, message and stack trace of the
+    /// exception and of each inner exception, then the values put in its Data.
+    /// </summary>
+    public static string Format(Exception exception)
+    {
+        if (exception == null)
+        {
+            return string.Empty;
+        }
+
+        StringBuilder text = new StringBuilder();
+        for (Exception current = exception; current != null; current = current.InnerException)
+        {
+            if (current != exception)
+            {
+                text.AppendLine().AppendLine("-----------");
+            }
+            text.Append(current.GetType().FullName).Append(": ").AppendLine(current.Message);
+            if (current.StackTrace != null)
+            {
+                text.AppendLine(current.StackTrace);
+            }
+        }
+
+        foreach (DictionaryEntry entry in exception.Data)
+        {
+            string value = entry.Value is IEnumerable values && entry.Value is not string
+                ? string.Join(", ", Enumerate(values))
+                : Convert.ToString(entry.Value);
+            text.AppendLine().Append(entry.Key).Append(": ").Append(value);
+        }
+        return text.ToString();
+    }
+
     private static IEnumerable<string> Enumerate(IEnumerable values)
     {
         foreach (object value in values)

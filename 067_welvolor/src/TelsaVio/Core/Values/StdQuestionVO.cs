@@ -29,7 +29,10 @@ namespace TelsaVio.Core.Values
             OrderedPicklistMultiAnswer = 12,
             PicklistMultiAnswer = 13,
             RankedMultipleChoice = 14,
-            MenuList = 15
+            MenuList = 15,
+            MultiSelection = 16,
+            ManualEntryText = 17,
+            Dropdown = 18
         }
 
         private int _no;

@@ -42,7 +42,12 @@ namespace welvolor.dalnetix.Communication.Messages.Package
             /// <summary>
             /// Status can not be determined.
             /// </summary>
-            Unknown = 0
+            Unknown = 0,
+
+            /// <summary>
+            /// The package's data is no longer current (a newer package replaces it).
+            /// </summary>
+            NotActual = 6
         }
 
         /// <summary> </summary>

@@ -7,7 +7,7 @@ using TelsaVio.Core.Values;
 
 namespace welvolor.dalnetix.Client.Win.App.Controls.Activity
 {
-    public partial class ActivityDoubleVisitNoTargetCTRL : welvolor.Common.Client.Win.Controls.Activity.ActivityTypeBaseCTRL
+    public partial class ActivityDoubleVisitNoTargetCTRL : ActivityTypeBaseCTRL
     {
         public ActivityDoubleVisitNoTargetCTRL()
         {

@@ -7,7 +7,7 @@ using Infragistics.Win.UltraWinGrid;
 
 namespace welvolor.dalnetix.Client.Win.App.Controls.Activity
 {
-    public partial class ActivityDoubleVisitSummaryCTRL : welvolor.Common.Client.Win.Controls.Activity.ActivityTypeBaseCTRL
+    public partial class ActivityDoubleVisitSummaryCTRL : ActivityTypeBaseCTRL
     {
         public ActivityDoubleVisitSummaryCTRL()
         {

@@ -12,7 +12,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms.UserSelector
   /// </summary>
   public sealed class UserSelectorOptions
   {
-    public UserSelectionMode SelectionMode { get; init; } = UserSelectionMode.Multi;
+    public UserSelectionMode SelectionMode { get; init; } = UserSelectionMode.Multiple;
     public int MinSelected { get; init; } = 1;
     public int MaxSelected { get; init; } = int.MaxValue;
 
@@ -54,7 +54,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms.UserSelector
       vm.SetSelection(options.SelectedUsers);
       vm.LoadAsync();
 
-      var subtitle = options.SelectionMode == UserSelectionMode.Multi
+      var subtitle = options.SelectionMode == UserSelectionMode.Multiple
         ? Strings.UserSelector_SubtitleMultiple
         : Strings.UserSelector_Subtitle;
       var window = new UserSelectorWindow(vm, options.Title ?? Strings.UserSelector_Title, subtitle);

@@ -7,7 +7,7 @@ using TelsaVio.Client.Win.Base.Services;
 using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
 using TelsaVio.Core.Values;
 using welvolor.dalnetix.Core.Values;
-using Dalnetix.Client.Win.Base.Services;
+using dalnetix.Client.Win.Base.Services;
 using Dalnetix.Common.Service.Contract;
 using dalnetix.Client.Presentation.Shared;
 

@@ -75,7 +75,7 @@ public partial class StyledDialogWindow : Window
             // default button still gets the danger style.
             var button = new System.Windows.Controls.Button
             {
-                Content = def.Text.ToWpf(),
+                Content = Mnemonic.ToWpf(def.Text),
                 Style = (Style)FindResource(
                     def.IsDestructive ? "App.DangerButton" :
                     def.IsDefault ? "App.PrimaryButton" : "App.SecondaryButton"),

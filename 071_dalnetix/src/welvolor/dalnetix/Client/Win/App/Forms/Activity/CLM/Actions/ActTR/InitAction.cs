@@ -119,7 +119,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Activity.CLM.Actions.ActTR
                 });
             }
 
-            var distibutors = StaticLists.DistributorSL.Instance.GetActiveListForTransferOrders(act.Values.ScheduleDay.Date);
+            var distibutors = DistributorSL.Instance.GetActiveListForTransferOrders(act.Values.ScheduleDay.Date);
 
             var distList= new List<ClmData.ListItem>();
             foreach (var d in distibutors)

@@ -11,7 +11,6 @@ using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using global::dalnetix.Core.Objects;
-using global::dalnetix.Core.Values.VisitOrder;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
