@@ -36,6 +36,14 @@ namespace Welvolor.StateMachine;
             return new ActionResult() { ResultObject = result, State = ResultState.OK };
         }
     
+        /// <summary>
+        /// Success without a result object.
+        /// </summary>
+        public static IActionResult Done()
+        {
+            return Done(null!);
+        }
+    
         public static IActionResult Fail(object result)
         {
             return new ActionResult() { ResultObject = result, State = ResultState.Failed };
