@@ -140,7 +140,8 @@ public class GuiRequestor
         TextEditor = 7,
         ComboBox = 8,
         PersInstSelectorGrid = 9,
-        None = 10
+        None = 10,
+        CCurrPicker = 11
     }
 
     public enum ActionTypes : byte

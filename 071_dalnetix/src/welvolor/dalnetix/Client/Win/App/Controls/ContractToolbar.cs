@@ -233,11 +233,11 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
                     if (obj != null && obj is InstitutionVO)
                     {
-                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ContractGerFrm, args, obj as InstitutionVO, shift);
+                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Finance_Contract_ContractFRM, args, obj as InstitutionVO, shift);
                     }
                     else if (obj != null && obj is PersonVO)
                     {
-                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ContractGerFrm, args, obj as PersonVO, shift);
+                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Finance_Contract_ContractFRM, args, obj as PersonVO, shift);
                     }
                 }
             }
@@ -251,7 +251,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
         {
             try
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ContractsGerListFrm, isModal, null, obj);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Finance_Contract_ContractListFRM, isModal, null, obj);
             }
             catch (Exception ex)
             {

@@ -15,6 +15,7 @@ using TelsaVio.Core.Values;
 using welvolor.dalnetix.Client.Win.Base.Controls;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using welvolor.dalnetix.Client.Win.Base.Services;
+using AppBaseUserControl = TelsaVio.Client.Win.Base.Services.AppBaseUserControl;
 using welvolor.dalnetix.Core.Objects.SearchConfig;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.SearchConfig;

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using welvolor.dalnetix.Client.Win.App.Controls;
+using welvolor.dalnetix.Client.Win.App.Objects;
 using welvolor.dalnetix.Client.Win.Base.Controls;
 using welvolor.dalnetix.Core.Values.StateMachine;
 using Seltevan.Common.Utils;

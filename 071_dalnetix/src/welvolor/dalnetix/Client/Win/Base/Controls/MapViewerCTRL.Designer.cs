@@ -19,6 +19,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using welvolor.Common.Utils;
 using welvolor.dalnetix.Client.Win.Base.Services;
+using AppBaseUserControl = TelsaVio.Client.Win.Base.Services.AppBaseUserControl;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
 

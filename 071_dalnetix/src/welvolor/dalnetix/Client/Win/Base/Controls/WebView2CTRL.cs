@@ -1,6 +1,7 @@
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using welvolor.dalnetix.Client.Win.Base.Services;
+using AppBaseUserControl = TelsaVio.Client.Win.Base.Services.AppBaseUserControl;
 using TelsaVio.Client.Win.Base.Services;
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;

@@ -501,7 +501,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Profiles
 
 		private void btnShowHistory_Click(object sender, EventArgs e)
 		{
-			GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.EntpUserProfileHistory, UPValue);
+			GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UserProfilesHistoryFRM, UPValue);
 		}
 
 		private void teNote_TextChanged(object sender, EventArgs e)

@@ -137,7 +137,7 @@ public class ClmPresentationNewFRM : AppBaseForm, IClmView
 			((Control)(object)progressBar).Visible = true;
 			Uri uri = new Uri(clmServerProxy.GetClmUrl(_pres.Id));
 			_clmZippedFile = Path.Combine(_clmAppsFolder, uri.Segments[uri.Segments.Length - 1]);
-			WebClient webClient = new WebClient();
+			System.Net.WebClient webClient = new System.Net.WebClient();
 			webClient.DownloadFileCompleted += download_Completed;
 			webClient.DownloadProgressChanged += download_ProgressChanged;
 			webClient.DownloadFileAsync(uri, _clmZippedFile);

@@ -2,6 +2,7 @@ using welvolor.Common.Utils;
 using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.dalnetix.Client.Win.Base.Controls;
 using welvolor.dalnetix.Client.Win.Base.Services;
+using AppBaseForm = TelsaVio.Client.Win.Base.Services.AppBaseForm;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.ModuleSettings;
 using dalnetix.Core.Objects;

@@ -3,6 +3,7 @@ using TelsaVio.Client.Win.Base.Services;
 using Seltevan.Common.Utils;
 using welvolor.Common.Utils;
 using welvolor.dalnetix.Client.Win.Base.Services;
+using AppBaseForm = TelsaVio.Client.Win.Base.Services.AppBaseForm;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -188,7 +188,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms.ViewModel
       if (owner != null)
         parameters.Add(owner);
       
-      GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.FrmEditorSelector, parameters.ToArray());
+      GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ListSelector, parameters.ToArray());
     }
 
     void browse_DialogCompletedExt(object? sender, DialogCompletedEventArgs e)

@@ -34,7 +34,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms.ViewModel
         { "enabled", true },
         { "dlgtoken", _browseDL.Token }
       };
-      GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.SHOW_TEXT, new object[]{ parms });
+      GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.TextEditor, new object[]{ parms });
     }
 
     void browse_DialogCompletedExt(object? sender, DialogCompletedEventArgs e)

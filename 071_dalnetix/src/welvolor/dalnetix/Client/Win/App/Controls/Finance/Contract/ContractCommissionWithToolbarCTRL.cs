@@ -24,6 +24,7 @@ using Infragistics.Win.UltraWinToolbars;
 using WinClient.Core;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using welvolor.dalnetix.Client.Win.Base.Services;
+using AppBaseUserControl = TelsaVio.Client.Win.Base.Services.AppBaseUserControl;
 using welvolor.dalnetix.Core;
 using welvolor.dalnetix.Core.Objects.SearchConfig;
 using welvolor.dalnetix.Core.Values;

@@ -10,6 +10,7 @@ using System.Data;
 using System.Windows.Forms;
 using dalnetix.Client.Win.SharedResources;
 using welvolor.dalnetix.Client.Win.Base.Services;
+using AppBaseUserControl = TelsaVio.Client.Win.Base.Services.AppBaseUserControl;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.SearchConfig;

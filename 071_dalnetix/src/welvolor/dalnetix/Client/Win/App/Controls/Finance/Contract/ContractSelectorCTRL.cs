@@ -95,7 +95,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract
 
 				Dictionary<string, object> arg = new Dictionary<string, object>();
 				arg.Add("ShowAsDialog", true);
-				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.CONT003, new object[]
+				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Finance_Contract_ContractFRM, new object[]
 				{
 				Contract.Values,
 				arg

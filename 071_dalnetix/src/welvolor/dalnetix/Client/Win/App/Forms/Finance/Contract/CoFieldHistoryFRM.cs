@@ -531,9 +531,9 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
         private Infragistics.Win.UltraWinGrid.UltraGrid grdMain;
         private Infragistics.Win.DataVisualization.UltraDataChart ChartMain;
         private Infragistics.Win.Misc.UltraButton cmdClose;
-        private Base.Controls.ImprovedPanelCTRL panBottom;
+        private welvolor.dalnetix.Client.Win.Base.Controls.ImprovedPanelCTRL panBottom;
         private Infragistics.Win.Misc.UltraLabel lblCoFieldHistory;
-        private Base.Controls.ImprovedPanelCTRL panTop;
+        private welvolor.dalnetix.Client.Win.Base.Controls.ImprovedPanelCTRL panTop;
         private BindingSource bsHistoryValues;
     }
 }

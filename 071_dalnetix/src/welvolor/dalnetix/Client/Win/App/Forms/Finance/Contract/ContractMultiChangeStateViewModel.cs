@@ -13,6 +13,7 @@ using PRIVONOR.Eforms.Contract.Dto;
 using PRIVONOR.Eforms.Statemachine;
 using Welvolor.Dalnetix.Common;
 using Welvolor.StateMachine;
+using welvolor.dalnetix.Client.Win.App.Objects;
 using welvolor.dalnetix.Client.Win.App.Services;
 using welvolor.dalnetix.Client.Win.Base.Forms;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
