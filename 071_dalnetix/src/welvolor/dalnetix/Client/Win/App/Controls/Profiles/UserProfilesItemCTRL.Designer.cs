@@ -258,19 +258,19 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Profiles
 					}
 				case "CHECKLIST":
 					{
-						valueControl = new Base.Controls.MultiSelectComboCTRL();
-						((Base.Controls.MultiSelectComboCTRL)valueControl).DataSource = UPValue.UPItem.ListValues.Split('|');
+						valueControl = new welvolor.dalnetix.Client.Win.Base.Controls.MultiSelectComboCTRL();
+						((welvolor.dalnetix.Client.Win.Base.Controls.MultiSelectComboCTRL)valueControl).DataSource = UPValue.UPItem.ListValues.Split('|');
 						if (UPValue.Value != null)
 						{
-							((Base.Controls.MultiSelectComboCTRL)valueControl).SelectedValueMembers = UPValue.Value.Split('|');
+							((welvolor.dalnetix.Client.Win.Base.Controls.MultiSelectComboCTRL)valueControl).SelectedValueMembers = UPValue.Value.Split('|');
 						}
 						else if (!string.IsNullOrEmpty(UPValue.UPItem.DefaultValue))
 						{
-							((Base.Controls.MultiSelectComboCTRL)valueControl).SelectedValueMembers = UPValue.UPItem.DefaultValue.Split('|');
+							((welvolor.dalnetix.Client.Win.Base.Controls.MultiSelectComboCTRL)valueControl).SelectedValueMembers = UPValue.UPItem.DefaultValue.Split('|');
 						}
-						((Base.Controls.MultiSelectComboCTRL)valueControl).RefreshData();
-						((Base.Controls.MultiSelectComboCTRL)valueControl).IGStyleSetName = IGStyleSetName;
-						((Base.Controls.MultiSelectComboCTRL)valueControl).SelectionChanged += UserProfilesItemCTRL_CHECKLIST_Validated;
+						((welvolor.dalnetix.Client.Win.Base.Controls.MultiSelectComboCTRL)valueControl).RefreshData();
+						((welvolor.dalnetix.Client.Win.Base.Controls.MultiSelectComboCTRL)valueControl).IGStyleSetName = IGStyleSetName;
+						((welvolor.dalnetix.Client.Win.Base.Controls.MultiSelectComboCTRL)valueControl).SelectionChanged += UserProfilesItemCTRL_CHECKLIST_Validated;
 						break;
 					}
 				case "BINARY":
@@ -381,7 +381,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Profiles
 		private void UserProfilesItemCTRL_CHECKLIST_Validated(object sender, EventArgs e)
 		{
 			string text = "";
-			object[] selectedValueMembers = ((Base.Controls.MultiSelectComboCTRL)valueControl).SelectedValueMembers;
+			object[] selectedValueMembers = ((welvolor.dalnetix.Client.Win.Base.Controls.MultiSelectComboCTRL)valueControl).SelectedValueMembers;
 			foreach (object obj in selectedValueMembers)
 			{
 				text = text + ((text == "") ? "" : "|") + obj.ToString();
@@ -389,7 +389,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Profiles
 			_upValue.Value = text;
 			if (_upValue.IsDirty)
 			{
-				((Base.Controls.MultiSelectComboCTRL)valueControl).IGStyleSetName = RedStyleName;
+				((welvolor.dalnetix.Client.Win.Base.Controls.MultiSelectComboCTRL)valueControl).IGStyleSetName = RedStyleName;
 				letTheTabKnowAboutChange(sender);
 			}
 		}
