@@ -12,7 +12,6 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using TelsaVio.Client.Win.App.Controls;
-using welvolor.dalnetix.Client.Win.App.Properties;
 using welvolor.dalnetix.Client.Win.Base.Controls;
 using TelsaVio.Client.Win.Base.Services;
 using static TelsaVio.Client.Win.Base.Services.GuiRequestor;

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Threading;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.StaticLists;
-using welvolor.dalnetix.Core.Values.Warehouse;
 using Dalnetix.CallCenter.Service.Contract.ET;
 using Dalnetix.CallCenter.Service.Contract.Dto;
 using Dalnetix.CallCenter.Value;
@@ -18,7 +17,6 @@ using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Client.Win.App.Objects;
-using welvolor.dalnetix.Core.Dto.ET;
 using welvolor.dalnetix.Core.Values.StateMachine;
 using welvolor.dalnetix.Core.Objects.TransferOrders;
 

@@ -5,15 +5,11 @@ using System.Linq;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Criteria;
-using TelsaVio.Core.Values.MethodParameters;
 using dalnetix.Client.Presentation.Details.Model;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.Warehouse;
-using welvolor.dalnetix.Core.Values.Criteria;
 using welvolor.dalnetix.Core.Values.SearchConfig;
-using welvolor.dalnetix.Core.Values.Warehouse;
 
 namespace dalnetix.Client.Presentation.Details
 {

@@ -19,7 +19,6 @@ using welvolor.dalnetix.Core.Values.G2NDiscount;
 using welvolor.dalnetix.Core.Values.SearchConfig;
 using welvolor.dalnetix.Shared;
 using dalnetix.Client.Smart.Shared;
-using dalnetix.Client.Win.GrossToNet.ViewModels;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using Dalnetix.Core;
 using Dalnetix.EnumerationTables;

@@ -1,8 +1,4 @@
-using Dalnetix.Client.Presentation.Issues.Presenters;
-using welvolor.dalnetix.Client.Query.Presentation.Shared;
 using Dalnetix.Client.Win.Issues.ViewModels;
-using Dalnetix.Client.Win.Wpf;
-using Dalnetix.Client.Win.Wpf.Helpers;
 
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using dalnetix.Client.Presentation.Shared;
@@ -10,7 +6,6 @@ using dalnetix.Client.Win.SharedResources;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using Dalnetix.Core.Dto;
 using Dalnetix.Core.Values;
-using Dalnetix.Core.Values.Helpers;
 using Dalnetix.Issues.Contract.Dto;
 using Dalnetix.WinClient.Base.Controls;
 using ReactiveUI;

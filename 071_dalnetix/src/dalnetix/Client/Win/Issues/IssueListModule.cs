@@ -1,12 +1,5 @@
-using welvolor.dalnetix.Backoffice.BASE.Constants;
-using welvolor.dalnetix.Businesslogic.BackendClients.Security;
 using welvolor.dalnetix.Client.Win.Base.Shared;
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Environments.Odyssey.IssueManagement;
-using welvolor.dalnetix.Environments.Odyssey.IssueManagement.FilterCriteria;
-using welvolor.dalnetix.Environments.Odyssey.IssueManagement.IssueList;
-using welvolor.dalnetix.Environments.Odyssey.IssueManagement.IssueList.Events;
-using welvolor.dalnetix.Interface.Shared.Entities.Repositories.CommunicationSystem;
 using dalnetix.Client.Smart.Shared;
 using dalnetix.Client.Win.SharedResources;
 using Dalnetix.Issues.Contract.Dto;

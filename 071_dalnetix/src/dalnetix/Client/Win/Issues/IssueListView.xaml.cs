@@ -1,4 +1,3 @@
-using welvolor.Dalnetix.Common;
 using dalnetix.Client.Smart.Shared;
 using dalnetix.Client.Win.SharedResources;
 

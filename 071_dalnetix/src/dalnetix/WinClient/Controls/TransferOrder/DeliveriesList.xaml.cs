@@ -1,5 +1,4 @@
 using welvolor.dalnetix.Client.Win.Base.Services;
-using welvolor.dalnetix.Client.Win.Base.WpfExtensions;
 using dalnetix.Client.Presentation.Shared;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using Dalnetix.WinClient.Controls.TransferOrder.ViewModels;

@@ -10,15 +10,11 @@ using TelsaVio.Core.Values;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 using welvolor.dalnetix.Core.Values;
-using TelsaVio.Client.Win.Controls;
 using welvolor.dalnetix.Core.Values.TransferOrder;
 using Syncfusion.XlsIO;
 using System.Data;
 using Syncfusion.Drawing;
-using TelsaVio.Controls;
-using TelsaVio.Client.Win.Base.Values;
 using System.Globalization;
-using welvolor.dalnetix.Client.Win.Controls.TransferOrder;
 using Color = System.Drawing.Color;
 
 namespace Dalnetix.WinClient.Controls.TransferOrder

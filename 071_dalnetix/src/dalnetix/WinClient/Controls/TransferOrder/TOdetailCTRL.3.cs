@@ -10,7 +10,6 @@ using welvolor.Common.Utils;
 using dalnetix.Client.Smart.Shared;
 using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.dalnetix.Core;
-using welvolor.dalnetix.Core.Dto;
 using welvolor.dalnetix.Core.Objects.TransferOrders;
 using welvolor.dalnetix.Core.Objects.Warehouse;
 using welvolor.dalnetix.Core.Values;

@@ -14,37 +14,25 @@ using Infragistics.Win.UltraWinCalcManager;
 using Serilog;
 
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Core.Values.Objects;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values.TransferOrder;
 using welvolor.dalnetix.Core.Objects.TransferOrders;
 
 using Seltevan.Common.Utils;
-using Seltevan.Server.Utils;
-using TelsaVio.Core.Dao;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Objects;
-using TelsaVio.Cis.Server.Objects;
 using TelsaVio.Client.Win.Base.Services;
 
 using welvolor.dalnetix.Client.Win.Base.Services;
 using welvolor.dalnetix.Client.Win.Base.Forms;
-using welvolor.dalnetix.Client.Win.Base.Forms.Wizards;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using welvolor.dalnetix.Client.Win.Base.Controls;
 using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.dalnetix.Client.Win.App.Forms;
-using welvolor.dalnetix.Client.Win.App.Forms.ActiveX;
-using TelsaVio.Client.Win.Base.Forms.Reports;
-using TelsaVio.Core.Values.Reporting;
-using Dalnetix.Client.Win.Business.Objects;
-using dalnetix.DataCheck.Models;
 using dalnetix.Notifications.Emails;
-using dalnetix.Notifications.ValueObjects;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.WinClient.Controls.TransferOrder;
-using Dalnetix.WinClient.Controls.Extensions;
 using ReactiveUI;
 
 using WinControl = System.Windows.Forms.Control;

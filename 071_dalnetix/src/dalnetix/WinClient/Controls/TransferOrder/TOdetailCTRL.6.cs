@@ -9,33 +9,20 @@ using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.dalnetix.Client.Win.Base.Controls;
-using welvolor.dalnetix.Client.Win.Base.Grids;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.TransferOrder;
-using dalnetix.Client.Win.Services;
-using dalnetix.Client.Win.Services.Customer.TransferOrderService;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
-using TelsaVio.Core.Values.Security;
 using Infragistics.Win.UltraWinDataSource;
-using Infragistics.Win.UltraWinMaskedEdit.Prompt;
 using Welvolor.Dalnetix.Common;
-using Welvolor.Dalnetix.Common.Queries;
 using welvolor.dalnetix.Client.Win.Base.Services;
 using Dalnetix.TOrder.Service.Contract;
 
 using TransferOrder = welvolor.DalnetixCommon.Services.Customer.TransferOrderService.TransferOrder;
 using TransferOrderDistribution = welvolor.Dalnetix.Common.TransferOrderDistribution;
 using Infragistics.Win.UltraWinSchedule;
-using Dalnetix.Common.Service.Contract.Entities;
-using welvolor.dalnetix.Core.Values.DistributorOrder;
-using Dalnetix.Core.Values.TransferOrders;
-using welvolor.dalnetix.Core.Values.Order;
-using TelsaVio.Core.Values.Workflow;
-using welvolor.dalnetix.Core.Values.StockBuyer;
-using Infragistics.Win.UltraWinEditors.Design;
 
 namespace Dalnetix.WinClient.Controls.TransferOrder {
 	public partial class TOdetailCTRL : AppBaseUserControl {

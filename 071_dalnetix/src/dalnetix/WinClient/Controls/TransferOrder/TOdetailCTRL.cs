@@ -19,7 +19,6 @@ using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinToolTip;
-using WinClient.Core;
 using UltraButton = Infragistics.Win.Misc.UltraButton;
 using UltraLabel = Infragistics.Win.Misc.UltraLabel;
 

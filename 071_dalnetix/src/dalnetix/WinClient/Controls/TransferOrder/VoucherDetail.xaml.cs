@@ -8,8 +8,6 @@ using System.Windows.Media.Imaging;
 using dalnetix.Client.Presentation.Shared;
 using dalnetix.Client.Win.SharedResources;
 using dalnetix.Client.Win.SharedStrings.Resources;
-using dalnetix.Client.Win.Wpf;
-using dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.WinClient.Controls.TransferOrder.ViewModels;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Objects.StaticLists;
-using dalnetix.Core.Values.CRM;
 using dalnetix.Core.Values.EventManagement;
 
 namespace dalnetix.Client.Smart.Views.Details;

@@ -11,7 +11,6 @@ using TelsaVio.Client.Win.Base.Services;
 using Infragistics.Controls.Charts;
 using Infragistics.Controls.Grids;
 using Infragistics.Olap;
-using Infragistics.Windows.Editors.Events;
 using Serilog;
 
 namespace dalnetix.Client.Smart.Views.Details;

@@ -5,9 +5,7 @@ using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
 
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
-using Dalnetix.Client.Win.GrossToNet.Extensions;
 using Dalnetix.GrossToNet.Contract;
-using Dalnetix.GrossToNet.Contract.Dto.G2NDiscount;
 
 namespace Dalnetix.Client.Win.GrossToNet.Controls
 {

@@ -13,7 +13,6 @@ using Dalnetix.Core;
 using Dalnetix.Core.Dto;
 using Dalnetix.Core.ServiceLocator;
 using Dalnetix.GrossToNet.Contract;
-using Dalnetix.Core.Presentation;
 using dalnetix.Client.Presentation.Shared;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.ET;

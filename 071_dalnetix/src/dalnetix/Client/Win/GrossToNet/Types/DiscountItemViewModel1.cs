@@ -1,6 +1,5 @@
 using System;
 
-using Dalnetix.Core.Objects;
 using Dalnetix.Core.Values;
 using Dalnetix.GrossToNet.Contract.Dto;
 

@@ -1,14 +1,8 @@
-using Dalnetix.Client.Win.Foundation;
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
-using Dalnetix.Client.Win.GrossToNet.Views;
-using Dalnetix.Client.Win.Wpf;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.Product.Service.Contract.Dto;
-using Dalnetix.Product.Service.Contract.RT;
-using Dalnetix.Product.Service.Contract.Svc;
-using Dalnetix.Shared.Economics.BaseTypes;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using System.ComponentModel.DataAnnotations;

@@ -1,7 +1,6 @@
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
 using Dalnetix.Core.Dto;
 using Dalnetix.GrossToNet.Contract.Dto;
-using dalnetix.Client.Win.GrossToNet.Types.GLENB_ZC_Letak;
 using Dalnetix.Product.Service.Contract.Dto;
 
 namespace Dalnetix.Client.Win.GrossToNet.Types

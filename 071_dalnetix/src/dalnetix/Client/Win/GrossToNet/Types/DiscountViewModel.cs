@@ -14,7 +14,7 @@ using Dalnetix.TOrder.Service.Contract.Dto;
 
 namespace Dalnetix.Client.Win.GrossToNet.Types
 {
-	public class DiscountViewModel : Q_FIN_BONUS_KOREKCE.DiscountViewModelQ, IMultipleCustomersViewModel
+	public class DiscountViewModel0 : Q_FIN_BONUS_KOREKCE.DiscountViewModelQ, IMultipleCustomersViewModel
 	{
 
 		private welvolor.dalnetix.Client.Win.Base.Services.RangeObservableCollection<CustomerCodeViewModel> _DistributorInstitutionViewModels =
@@ -25,9 +25,9 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 
 		private decimal _paid;
 
-		public DiscountViewModel()
+		public DiscountViewModel0()
 		{
-			Summary = new Q_FIN_BONUS_KOREKCE.SummaryViewModel();
+			Summary = new Q_FIN_BONUS_KOREKCE.SummaryViewModel0();
 			DistributorInstitutionViewModels.CollectionChanged += (sender, args) => OnDistributorInstitutionViewModelsChanged();
 			CheckIntersections = true;
 			CheckIntersections_DisableIntersectionOption = true;
@@ -385,7 +385,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 		internal void LoadSales()
 		{
 			var alSales = ServerProxy.Instance.GetActualSales(Parent.Id, ValidFrom, ValidTo);
-			foreach (DiscountItemViewModel item in Items)
+			foreach (DiscountItemViewModel0 item in Items)
 			{
 				// An item with no date limit matches any sales row for its product. An item with a
 				// date must match the row date exactly. Only the first match is used.
@@ -472,7 +472,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 
 		internal override DiscountItemViewModelBase GetItem(G2NDiscountItemDto itemDto)
 		{
-			DiscountItemViewModel item = DiscountItemViewModel.Create(itemDto);
+			DiscountItemViewModel0 item = DiscountItemViewModel0.Create(itemDto);
 			if (item.Id == Guid.Empty || ModifiedByPerformAction)
 			{
 				// The cast to int drops the fractional part of Sales, so 12.7 becomes 12.

@@ -19,7 +19,6 @@ using Dalnetix.EnumerationTables;
 using Dalnetix.GrossToNet.Contract;
 using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.Security.Service.Contract.DTO;
-using Dalnetix.Shared.Contracts;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.ET;
 using Resources = dalnetix.Client.Win.SharedStrings.Resources.Strings;

@@ -1,12 +1,9 @@
-using Dalnetix.Client.Win.GrossToNet.Types.A_SPOL_G2N_PER;
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
-using Dalnetix.Client.Win.SharedResources.Controls.Collections;
 using Dalnetix.Core.Dao;
 using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.Security.Service.Contract.DTO;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
-using dalnetix.Client.Win.Wpf.Collections;
 
 namespace Dalnetix.Client.Win.GrossToNet.Types
 {

@@ -1,6 +1,4 @@
-using Dalnetix.Client.Win.Base.Services;
 using Dalnetix.Client.Win.GrossToNet.Helpers;
-using dalnetix.Client.Win.GrossToNet.Types.LORSARA_Retezec_Letak;
 using Dalnetix.Core.Dto;
 using Dalnetix.GrossToNet.Contract.Dto;
 using System;

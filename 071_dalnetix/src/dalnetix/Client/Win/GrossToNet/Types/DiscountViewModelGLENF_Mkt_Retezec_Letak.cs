@@ -1,4 +1,3 @@
-using dalnetix.Client.Win.GrossToNet.Types.LORSARA_Retezec_Letak;
 using Dalnetix.GrossToNet.Contract.Dto;
 using System;
 using System.Collections.Generic;

@@ -12,7 +12,6 @@ using Dalnetix.Core.Dto;
 using Dalnetix.EnumerationTables;
 using Dalnetix.GrossToNet.Contract;
 using Dalnetix.GrossToNet.Contract.Dto;
-using Dalnetix.GrossToNet.Contract.Enum;
 using Dalnetix.TOrder.Service.Contract;
 
 

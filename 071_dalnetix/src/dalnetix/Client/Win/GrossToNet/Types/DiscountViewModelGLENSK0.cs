@@ -1,17 +1,13 @@
 using System.Data;
 using System.Linq;
 using System.Windows;
-using dalnetix.Client.Win.GrossToNet;
-using dalnetix.Client.Win.GrossToNet.Types;
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Reports;
 using Dalnetix.GrossToNet.Contract;
 using Dalnetix.GrossToNet.Contract.Dto;
-using Dalnetix.GrossToNet.Contract.Enum;
 using Dalnetix.GrossToNet.Contract.ET;
 
 

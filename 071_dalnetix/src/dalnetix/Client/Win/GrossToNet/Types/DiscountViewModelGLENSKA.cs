@@ -1,19 +1,15 @@
 using System.Linq;
 using System.Windows;
-using dalnetix.Client.Win.GrossToNet;
-using dalnetix.Client.Win.GrossToNet.Types;
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Reports;
 using Dalnetix.EnumerationTables;
 using Dalnetix.GrossToNet.Contract;
 using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.GrossToNet.Contract.ET;
-using dalnetix.Client.Win.GrossToNet.Server;
 
 
 namespace Dalnetix.Client.Win.GrossToNet.Types

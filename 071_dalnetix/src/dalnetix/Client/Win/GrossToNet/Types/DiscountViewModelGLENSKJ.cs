@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using dalnetix.Client.Win.Base.Services;
 using dalnetix.Client.Win.Base.UIControls;
-using dalnetix.Client.Win.GrossToNet.Presentation.UI.Windows;
-using dalnetix.Client.Win.GrossToNet.Presentation.UI.Wizzard;
 using Dalnetix.Client.Win.GrossToNet.Types.K_SELLIN_OBRAT_LEK;
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
 using dalnetix.Client.Win.SharedStrings.Resources;

@@ -1,6 +1,4 @@
 using dalnetix.Client.Win.Base.Services;
-using Dalnetix.Client.Win.GrossToNet.CustomObjects;
-using Dalnetix.Client.Win.GrossToNet.Enums;
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
 using Dalnetix.Core.Dto;
 using Dalnetix.TOrder.Service.Contract.Dto;

@@ -1,4 +1,3 @@
-using Dalnetix.Client.Win.GrossToNet.Enums;
 using System.Linq;
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
 using Dalnetix.Client.Win.GrossToNet.Types.Q_FIN_BONUS_KOREKCE;

@@ -1,4 +1,3 @@
-using Welvolor.Linq;
 using dalnetix.Client.Win.Base.UIControls;
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
 using Dalnetix.Core.Dao;

@@ -1,8 +1,5 @@
 using System.Linq;
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
-using Dalnetix.Core.Objects;
-using Dalnetix.Client.Win.GrossToNet.Reports;
-using Dalnetix.Core.Reports;
 
 
 namespace Dalnetix.Client.Win.GrossToNet.Types

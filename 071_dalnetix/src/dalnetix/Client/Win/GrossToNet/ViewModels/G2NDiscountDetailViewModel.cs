@@ -1,6 +1,5 @@
 using Welvolor.Dalnetix.Common;
 using dalnetix.Client.Presentation.Shared;
-using Dalnetix.Client.Win.Base.Services;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.GrossToNet.Contract;

@@ -1,7 +1,5 @@
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Core.Values.G2NDiscounts;
 using Dalnetix.Core.Dto;
-using TelsaVio.Core.Values.Search;
 using System.Data;
 
 namespace Dalnetix.Client.Win.GrossToNet.ViewModels

@@ -1,9 +1,6 @@
 using welvolor.dalnetix.Shared;
 using dalnetix.Client.Presentation.Shared;
-using Dalnetix.Client.Win.Base.Environments.Extensions;
 using Dalnetix.Client.Win.Issues.Helpers;
-using Dalnetix.Client.Win.Presentation;
-using Dalnetix.Client.Win.Wpf.Extensions;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core;
@@ -21,7 +18,6 @@ using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using TelsaVio.Client.Win.Base.Forms;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.SharedResources;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using ReactiveUI;

@@ -1,4 +1,3 @@
-using welvolor.dalnetix.Client.Win.App.Commands;
 using welvolor.dalnetix.Core.Values.StateMachine;
 using dalnetix.Client.Smart.Shared;
 using dalnetix.Core.Objects.EventManagement;
@@ -14,7 +13,6 @@ using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Client.Win.Base.Services.UserFilter;
 using welvolor.dalnetix.Core.Values;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Objects.InformationSubVOs;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 
 namespace dalnetix.Client.Smart.Views.EventManagement.ViewModel;

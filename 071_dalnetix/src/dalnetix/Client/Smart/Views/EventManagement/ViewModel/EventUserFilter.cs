@@ -1,4 +1,3 @@
-using welvolor.dalnetix.Client.Win.App.Utils;
 using dalnetix.Core.Values.EventManagement;
 using TelsaVio.Client.Win.Base.Services.UserFilter;
 using System.ComponentModel;

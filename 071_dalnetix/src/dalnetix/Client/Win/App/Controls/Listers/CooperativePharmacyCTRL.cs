@@ -16,7 +16,6 @@ using welvolor.dalnetix.Core.Objects.SearchConfig;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
-using welvolor.dalnetix.Core.Objects.PivotGrid;
 using Infragistics.Win.UltraWinGrid;
 using welvolor.dalnetix.Client.Win.Base.Controls;
 using welvolor.dalnetix.Client.Win.Base.Services;

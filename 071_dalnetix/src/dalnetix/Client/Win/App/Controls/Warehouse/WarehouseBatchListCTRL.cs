@@ -1,7 +1,6 @@
 using Welvolor.Helper.Utils;
 using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.dalnetix.Client.Win.Base.Forms;
-using welvolor.dalnetix.Client.Win.SharedResources;
 using dalnetix.Client.Win.App.Objects;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.Warehouse;
@@ -9,7 +8,6 @@ using welvolor.dalnetix.Core.Objects.Warehouse.DisplayObjects;
 using dalnetix.Core.Values;
 using dalnetix.Core.Values.Warehouse;
 using dalnetix.Data.Sql.Warehouse;
-using dalnetix.Shared;
 using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.Base.Services;
 using Infragistics.Win;

@@ -2,20 +2,15 @@ using welvolor.Common;
 using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.dalnetix.Client.Win.Base.Controls;
 using welvolor.dalnetix.Core.Objects;
-using welvolor.dalnetix.Core.Objects.ERP;
 using dalnetix.Core.Objects.Tracking;
 using welvolor.dalnetix.Core.Values;
 using dalnetix.Core.Values.Tracking;
-using Dalnetix.Shared.Common.EmailCollection;
 using dalnetix.Client.Win.App.Controls;
-using dalnetix.Client.Win.App.Controls.PrintExport;
 using dalnetix.Client.Win.App.Controls.Tracking;
-using dalnetix.Client.Win.App.Tools;
 using dalnetix.Client.Win.SharedResources;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.CommService;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinCalcManager;
@@ -28,7 +23,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using dalnetix.Client.Win.Base.Components;
 
 namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 {

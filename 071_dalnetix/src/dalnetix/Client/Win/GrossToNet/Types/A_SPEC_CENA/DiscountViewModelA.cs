@@ -11,7 +11,6 @@ using Dalnetix.Client.Win.GrossToNet.ViewModels;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using Dalnetix.Core;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.ExceptionHandling;
 using Dalnetix.Core.ServiceLocator;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;

@@ -1,7 +1,6 @@
 using System.Linq;
 using dalnetix.Client.Win.Base.UIControls;
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
-using Dalnetix.Core.ExceptionHandling;
 using Dalnetix.Core.ServiceLocator;
 
 namespace Dalnetix.Client.Win.GrossToNet.Types.A_SPEC_CENA

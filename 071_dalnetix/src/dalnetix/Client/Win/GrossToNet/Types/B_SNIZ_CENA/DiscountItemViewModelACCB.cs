@@ -1,7 +1,6 @@
 using Dalnetix.Core;
 using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.Product.Service.Contract.Dto;
-using Dalnetix.Reports.Service.Contract.Dto;
 using Dalnetix.Client.Win.GrossToNet.Types;
 
 namespace Dalnetix.Client.Win.GrossToNet.Types.B_SNIZ_CENA

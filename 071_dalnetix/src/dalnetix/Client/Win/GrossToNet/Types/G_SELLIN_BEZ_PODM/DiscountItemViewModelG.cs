@@ -1,6 +1,5 @@
 using Dalnetix.Core;
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Extensions;
 using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.Product.Service.Contract.Dto;
 using Dalnetix.Client.Win.GrossToNet.ViewModels;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Dalnetix.Core;
-using Dalnetix.Core.Extensions;
 using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.Client.Win.GrossToNet.Types.G_SELLIN_BEZ_PODM;
 

@@ -1,5 +1,4 @@
 using Dalnetix.Core.Dto;
-using Dalnetix.Core.Extensions;
 using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.Product.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.Dto;

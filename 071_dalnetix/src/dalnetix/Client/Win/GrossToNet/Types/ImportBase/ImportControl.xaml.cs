@@ -1,4 +1,3 @@
-using Dalnetix.Client.Win.Environments.Dialogs;
 using Microsoft.Win32;
 using Spring.Context;
 using System;
@@ -7,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
-using Dalnetix.Client.Win.Base.Forms;
 
 namespace Dalnetix.Client.Win.GrossToNet.Types.ImportBase
 {

@@ -2,7 +2,6 @@ using System;
 using dalnetix.Client.Win.Base.UIControls;
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
 using Dalnetix.Core;
-using Dalnetix.Core.Extensions;
 using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.Client.Win.GrossToNet.Types.I_ZAVOZ_OBRAT_LEK;
 

@@ -18,7 +18,6 @@ using Dalnetix.Core.Dto;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Resources = dalnetix.Client.Win.SharedStrings.Resources;
-using Dalnetix.GrossToNet.Service.Contract;
 using Dalnetix.Client.Win.Environments;
 
 namespace Dalnetix.Client.Win.GrossToNet.Types.Q_FIN_BONUS_KOREKCE;
