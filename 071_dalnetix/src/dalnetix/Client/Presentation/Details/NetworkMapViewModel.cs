@@ -177,7 +177,7 @@ public class NetworkMapViewModel : BaseViewModel
 		node.Connections.Clear();
 		node.Importance = 0.0;
 		node.Relation = RelationType.All;
-		node.Rating = NodeRating.None;
+		node.Rating = NodeRating.Unknown;
 		lock (_lock)
 		{
 			_treeInternal = node;

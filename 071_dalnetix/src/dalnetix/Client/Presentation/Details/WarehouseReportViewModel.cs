@@ -23,7 +23,7 @@ namespace dalnetix.Client.Presentation.Details
 
             // Report columns come from the ReportConfig search config, ordered by SortOrder; First
             // throws if the session holds no such config.
-            Columns = IAppSession.Instance.SearchConfigs.First(cfg => cfg.CfgKey == SearchConfigVO.ConfigKey.ReportConfig).Fields
+            Columns = IAppSession.Instance.SearchConfigs.First(cfg => cfg.CfgKey == SearchConfigVO.ConfigKey.cfgKeyReport).Fields
                 .OrderBy(f => f.SortOrder).Select(f => new KeyValuePair<string, string>(f.Key, f.Caption)).ToList();
 
             // Users are offered by their sort name and ordered alphabetically by it, so the list
@@ -33,7 +33,7 @@ namespace dalnetix.Client.Presentation.Details
                 Caption = Strings.UserVO,
                 DbParameterName = "@UserIds",
                 DbType = SqlDbType.NVarChar,
-                Type = ReportParameterType.MultipleChoice,
+                Type = ReportParameterType.MultiValueList,
                 PossibleValues = UserBO.ListActive()
                                         .Select(u => new KeyValuePair<object, string>(u.Id, u.Person.SortName))
                                         .OrderBy(kvp => kvp.Value)
@@ -49,7 +49,7 @@ namespace dalnetix.Client.Presentation.Details
                 Caption = Strings.whgrdOperation,
                 DbParameterName = "@TransactionTypes",
                 DbType = SqlDbType.NVarChar,
-                Type = ReportParameterType.MultipleChoice,
+                Type = ReportParameterType.MultiValueList,
                 PossibleValues = WarehouseOperationBO.List().Select(op => new KeyValuePair<object, string>(op.Id, op.Name))
                                                             .OrderBy(kvp => kvp.Value)
                                                             .ToList(),

@@ -270,7 +270,7 @@ namespace Dalnetix.Client.Win.GrossToNet
             {
                 // Reports a missing proxy as an Error result, so the caller sees a failed
                 // operation instead of null.
-                return new OperationResultDto { Result = OperationResultDto.OpResult.Error };
+                return new OperationResultDto { Result = OperationResultDto.OpResult.Fail };
             }
 
             var query = new { ObjectList = objectList, Action = action };

@@ -39,7 +39,7 @@ namespace Dalnetix.Client.Win.GrossToNet
                 {
                     // Opens the maintenance form for the institution behind the selected customer
                     // code.
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ObjectMaintenance, new TelsaVio.Core.Values.InstitutionVO(model.Selected.InstitutionId.Value), true);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, new TelsaVio.Core.Values.InstitutionVO(model.Selected.InstitutionId.Value), true);
                 }
             }
         }

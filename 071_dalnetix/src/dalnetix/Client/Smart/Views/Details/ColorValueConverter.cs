@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 using dalnetix.Core.Values.EventManagement;
+using Brush = System.Windows.Media.Brush;
 
 namespace dalnetix.Client.Smart.Views.Details;
 /// <summary>

@@ -50,7 +50,7 @@ public class DynamicFieldTemplateSelector : DataTemplateSelector
                     return this.WholeNumberTemplate;
                 case DynFldItemVO.DynFldValueType.DecimalNumber:
                     return this.DecimalTemplate;
-                case DynFldItemVO.DynFldValueType.SingleValue:
+                case DynFldItemVO.DynFldValueType.Single:
                     return this.DropDownTemplate;
                 case DynFldItemVO.DynFldValueType.MultiValue:
                     return this.MultiValueTemplate;

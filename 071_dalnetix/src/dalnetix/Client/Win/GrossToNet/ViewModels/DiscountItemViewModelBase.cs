@@ -11,7 +11,6 @@ using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using ReactiveUI;
 using SharedStrings = dalnetix.Client.Win.SharedStrings;
-using ServiceLocator = Dalnetix.Core.ServiceLocator;
 
 namespace Dalnetix.Client.Win.GrossToNet.ViewModels
 {

@@ -8,6 +8,7 @@ using System.Reactive;
 using System.Reactive.Linq;
 using System.Timers;
 using System.Windows.Input;
+using Timer = System.Timers.Timer;
 
 namespace Dalnetix.Client.Win.GrossToNet.ViewModels
 {
