@@ -1,7 +1,6 @@
 using welvolor.dalnetix.Client.Win.App.Objects;
 using welvolor.dalnetix.Client.Win.Base.Services;
 using welvolor.dalnetix.Core.Values.StateMachine;
-using dalnetix.Client.Win.App.Objects;
 using Dalnetix.Core.Dto;
 using Dalnetix.GrossToNet.Contract;
 using Dalnetix.GrossToNet.Contract.Dto;
