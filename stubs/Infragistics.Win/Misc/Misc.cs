@@ -51,11 +51,13 @@ namespace Infragistics.Win.Misc
 
     }
 
-    public class UltraGroupBox : GroupBox, UltraControlBase
+    public class UltraGroupBox : GroupBox, UltraControlBase, ISupportInitialize
     {
         public string StyleSetName { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public Color BackColorInternal { get; set; }
+        public void BeginInit() { }
+        public void EndInit() { }
     }
 
     public class UltraExpandableGroupBox : GroupBox, UltraControlBase

@@ -14,7 +14,7 @@ namespace Infragistics.Win.UltraWinTree
     public enum ShowExpansionIndicator { Default, CheckOnDisplay }
 
     /// <summary>A tree of keyed nodes; selecting a node raises AfterSelect.</summary>
-    public class UltraTree : Control, UltraControlBase
+    public class UltraTree : Control, UltraControlBase, ISupportInitialize
     {
         private UltraTreeNode _activeNode;
         private int _updating;
@@ -29,9 +29,13 @@ namespace Infragistics.Win.UltraWinTree
         public bool HideSelection { get; set; }
         public ImageList ImageList { get; set; }
         public DefaultableBoolean UseFlatMode { get; set; }
+        public bool ShowLines { get; set; } = true;
+        public bool ShowRootLines { get; set; } = true;
 
         public event AfterNodeSelectEventHandler AfterSelect;
         public event BeforeNodeChangedEventHandler BeforeExpand;
+        /// <summary>Raised when a node's check state changes.</summary>
+        public event AfterNodeChangedEventHandler AfterCheck;
 
         public UltraTreeNode ActiveNode
         {
@@ -73,8 +77,16 @@ namespace Infragistics.Win.UltraWinTree
             return !args.Cancel;
         }
 
+        internal void OnAfterCheck(UltraTreeNode node) => AfterCheck?.Invoke(this, new NodeEventArgs(node));
+
         public void BeginUpdate() => _updating++;
         public void EndUpdate() => _updating = Math.Max(0, _updating - 1);
+
+        /// <summary>Orders the nodes of every level by their collection's SortComparer (the root's, when a level has none).</summary>
+        public void RefreshSort() => Nodes.Sort(Nodes.Override.SortComparer);
+
+        public void BeginInit() { }
+        public void EndInit() { }
     }
 
     public class UltraTreeNode
@@ -94,7 +106,17 @@ namespace Infragistics.Win.UltraWinTree
         public object Tag { get; set; }
         public bool Visible { get; set; } = true;
         public bool Selected { get; set; }
-        public CheckState CheckedState { get; set; }
+        private CheckState _checkedState;
+        public CheckState CheckedState
+        {
+            get => _checkedState;
+            set
+            {
+                if (_checkedState == value) return;
+                _checkedState = value;
+                Control?.OnAfterCheck(this);
+            }
+        }
         public UltraTreeNode Parent { get; internal set; }
         public UltraTree Control { get; internal set; }
         public TreeNodesCollection Nodes { get; }
@@ -143,6 +165,14 @@ namespace Infragistics.Win.UltraWinTree
 
         public int Count => _items.Count;
         public UltraTreeNode this[int index] => _items[index];
+        public Override Override { get; } = new Override();
+
+        internal void Sort(IComparer inherited)
+        {
+            var comparer = Override.SortComparer ?? inherited;
+            if (comparer != null) _items.Sort((a, b) => comparer.Compare(a, b));
+            foreach (var node in _items) node.Nodes.Sort(comparer);
+        }
 
         public UltraTreeNode Add(UltraTreeNode node)
         {
@@ -192,4 +222,11 @@ namespace Infragistics.Win.UltraWinTree
     }
     public delegate void AfterNodeSelectEventHandler(object sender, SelectEventArgs e);
     public delegate void BeforeNodeChangedEventHandler(object sender, CancelableNodeEventArgs e);
+
+    public class NodeEventArgs : EventArgs
+    {
+        public NodeEventArgs(UltraTreeNode node) { TreeNode = node; }
+        public UltraTreeNode TreeNode { get; }
+    }
+    public delegate void AfterNodeChangedEventHandler(object sender, NodeEventArgs e);
 }
