@@ -211,6 +211,7 @@ namespace welvolor.dalnetix.Core.Values
         ELU0053_CALLREPORT = 80,
         ORDER = 81,
         TropExpense = 82,
-        RunHistory = 83
+        Distributors = 83,
+        RunHistory = 84
     }
 }
