@@ -11,6 +11,9 @@ using Dalnetix.UpdateRequest.Service.Contract.ET;
 using Dalnetix.UpdateRequest.Service.Dto.Helper;
 using Dalnetix.UpdateRequest.Service.Helpers;
 using Dalnetix.UpdateRequest.Service.PublicRegistry;
+using Dalnetix.UpdateRequest.Service.Settings;
+using Dalnetix.ModuleSettings;
+using System.Xml.Linq;
 using Dalnetix.Validation.Service.Contract;
 using Dalnetix.Validation.Service.Contract.Dto;
 using Dalnetix.Validation.Service.Contract.Exception;
@@ -206,5 +209,23 @@ public class UpdateRequestTests
         var sk = new SkFinstat().GetData(null).Result;
         Assert.Equal((OperationResultDto.OpResult.Fail, "Neplatné IČ"), (cz.Result, cz.ErrorMessages.Single()));
         Assert.Equal((OperationResultDto.OpResult.Fail, "Neplatné IČ"), (sk.Result, sk.ErrorMessages.Single()));
+    }
+
+    private static PublicRegistryFactory Factory(string settingXml) => new(new UrSettingsProvider
+    {
+        Cache = Fake.Of<ISettingsCache>(),
+        ModuleSettingDao = Fake.Of<IModuleSettingDao>(("GetSettingByKey", _ => new ModuleSetting { Data = XDocument.Parse(settingXml) })),
+    });
+
+    [Fact]
+    public void The_registry_named_in_the_settings_is_taken_from_the_locator()
+    {
+        var ares = new CzAres();
+        TestLocator.Register("AresRegistry", ares);
+
+        Assert.Same(ares, Factory("<s><public-registry-object>AresRegistry</public-registry-object></s>").Get());
+        Assert.Null(Factory("<s/>").Get());
+        // a name the locator does not know is logged, not thrown
+        Assert.Null(Factory("<s><public-registry-object>NoSuchRegistry</public-registry-object></s>").Get());
     }
 }
