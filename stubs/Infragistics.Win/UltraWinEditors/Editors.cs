@@ -32,8 +32,21 @@ namespace Infragistics.Win.UltraWinEditors
 
         public event EventHandler ValueChanged;
         public event EditorButtonEventHandler EditorButtonClick;
+        public event BeforeEditorButtonDropDownEventHandler BeforeEditorButtonDropDown;
+        public event EditorButtonEventHandler AfterEditorButtonCloseUp;
 
         protected void OnValueChanged() => ValueChanged?.Invoke(this, EventArgs.Empty);
+
+        /// <summary>Raised before a drop-down button opens; false when a listener cancelled it.</summary>
+        protected bool OnBeforeEditorButtonDropDown(DropDownEditorButton button)
+        {
+            var e = new BeforeEditorButtonDropDownEventArgs(button);
+            BeforeEditorButtonDropDown?.Invoke(this, e);
+            return !e.Cancel;
+        }
+
+        protected void OnAfterEditorButtonCloseUp(EditorButton button) =>
+            AfterEditorButtonCloseUp?.Invoke(this, new EditorButtonEventArgs(button));
 
         public void BeginInit() { }
         public void EndInit() { }
@@ -258,6 +271,14 @@ namespace Infragistics.Win.UltraWinEditors
         public Appearance CheckedAppearance { get; set; } = new Appearance();
         public Color BackColorInternal { get; set; }
         public GlyphInfoBase GlyphInfo { get; set; }
+        public UIElementButtonStyle ButtonStyle { get; set; }
+
+        /// <summary>Draws the box flat (CheckBox.FlatStyle Flat) while set.</summary>
+        public bool FlatMode
+        {
+            get => FlatStyle == FlatStyle.Flat;
+            set => FlatStyle = value ? FlatStyle.Flat : FlatStyle.Standard;
+        }
     }
 
     public class UltraCheckEditor : UltraToggleEditorBase

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using dalnetix.Client.Presentation.Shared;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.Base.Services.GuiRequestor;
+using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
 
 namespace welvolor.dalnetix.Client.Win.Base.Forms.ViewModel
 {
@@ -34,7 +34,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms.ViewModel
         { "enabled", true },
         { "dlgtoken", _browseDL.Token }
       };
-      GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.SHOW_TEXT, new object[]{ parms });
+      GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.TextEditor, new object[]{ parms });
     }
 
     void browse_DialogCompletedExt(object? sender, DialogCompletedEventArgs e)

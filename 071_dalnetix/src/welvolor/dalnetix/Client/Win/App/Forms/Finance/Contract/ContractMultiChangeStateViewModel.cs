@@ -34,10 +34,8 @@ using Dalnetix.Contract.Service.Contract.Dto;
 using Dalnetix.Core.Dto;
 using Dalnetix.SYTEVIA.Service.Contract;
 using dalnetix.Client.Presentation.Synchronization;
-using dalnetix.Client.Win.App.Objects;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using dalnetix.Validation;
-using TelsaVio.Client.Win.App.Controls.Notes;
 using TelsaVio.Client.Win.App.Forms.Finance.Contract;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
@@ -55,10 +53,8 @@ using Spring.Transaction;
 using Spring.Transaction.Support;
 using Spring.Validation;
 using Syncfusion.Data.Extensions;
-using WebClient.Mobile.Queries.Contact;
 using WebClient.Mobile.Queries.Mailkit;
 using static dalnetix.Client.Win.SharedStrings.Resources.Strings;
-using ServiceLocator = Dalnetix.Core.ServiceLocator;
 
 using DateTime = System.DateTime;
 

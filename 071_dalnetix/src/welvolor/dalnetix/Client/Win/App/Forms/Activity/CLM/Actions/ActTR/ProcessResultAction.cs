@@ -1,8 +1,5 @@
 using welvolor.dalnetix.Client.Win.Base.Forms;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
-using welvolor.dalnetix.Client.Win.Base.Services.Extensions;
-using welvolor.dalnetix.Client.Win.Base.Utils;
-using welvolor.dalnetix.Client.Win.Presentation.Persistent;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 using welvolor.dalnetix.Core.Objects.TransferOrders;
@@ -14,7 +11,6 @@ using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using global::dalnetix.Core.Objects;
-using global::dalnetix.Core.Values.VisitOrder;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
