@@ -28,6 +28,9 @@ using Dalnetix.Warehouse.Service.Templates;
 using Spring.Context;
 using Spring.FluentContext;
 using Spring.FluentContext.Definitions;
+using Spring.Objects.Factory.Config;
+using ExportDataAdapter = Dalnetix.Warehouse.Service.Templates.ExportDataAdapter;
+using XSLRender = Dalnetix.Templates.XSLRender;
 
 namespace WebClient.Mobile.Config
 {

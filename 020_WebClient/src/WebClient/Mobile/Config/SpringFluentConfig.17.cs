@@ -1,11 +1,10 @@
 using Spring.FluentContext.BuildingStages.Objects;
 using Spring.FluentContext.Definitions;
-using Ganss.XSS;
+using Ganss.Xss;
 using HtmlAgilityPack;
 using System.Collections.Generic;
 using Dalnetix.Common.Service;
 using Dalnetix.Contract.Service;
-using Dalnetix.GrossToNet.Service;
 using Dalnetix.Templates.Service;
 using Dalnetix.Warehouse.Service;
 using Spring.FluentContext;

@@ -2,7 +2,6 @@ using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.ModuleSettings;
-using Dalnetix.PlaceDescription.Dao.Contract;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.StateMachine;
 using Dalnetix.Templates.Dao.Contract;

@@ -12,7 +12,6 @@ using Dalnetix.ModuleSettings;
 using Dalnetix.TOrder.Service;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Settings;
-using Dalnetix.TOrder.Service.Settings.Export;
 using Dalnetix.TOrder.Service.StateMachine;
 using Dalnetix.TransferOrder.Common.WebClient;
 using Dalnetix.Warehouse.Service.Contract;

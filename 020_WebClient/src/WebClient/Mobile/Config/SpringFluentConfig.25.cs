@@ -1,22 +1,9 @@
 using System.Reactive.Concurrency;
 using Dalnetix.StateMachine;
 using Dalnetix.Templates;
-using Dalnetix.Validation.Contract.Service;
-using dalnetix.Client.Win.Base.Services.GovernanceService;
-using dalnetix.Client.Win.Base.Services.TechnicalProcess;
-using Dalnetix.GrossToNet.PayrollAnalysisModule;
-using Dalnetix.Notification.Service;
-using Dalnetix.Notification.Service.Contract;
 using Dalnetix.TOrder.Service;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.Validation.Service;
-using dalnetix.Client.Win.Base.Transaktionsverzeichnis;
-using dalnetix.Client.Win.Base.Dao.Resource;
-using dalnetix.Client.Win.Base.Dao.Schema;
-using dalnetix.Client.Win.Base.Feasibility;
-using dalnetix.Client.Win.Base.Win.Dao.WMS;
-using dalnetix.Client.Win.Base.Interfaces;
-using dalnetix.Client.Win.Base.Services;
 namespace WebClient.Mobile.Config
 {
     public partial class SpringFluentConfig

@@ -1,38 +1,27 @@
 namespace WebClient.Mobile.Config
 {
-    using dalnetix.Client.Win.App.ParsingLogic;
     using dalnetix.Validation;
     using Dalnetix.Common.Business.Settings;
     using Dalnetix.Common.Dao.Contract;
     using Dalnetix.Common.Helpers;
     using Dalnetix.Common.Service;
     using Dalnetix.Common.Service.Contract;
-    using Dalnetix.Common.Service.ET;
     using Dalnetix.Common.Service.Resolver;
-    using Dalnetix.Common.Service.Resource;
     using Dalnetix.Common.Service.Settings;
     using Dalnetix.Common.Service.Validators;
     using Dalnetix.Contract.Service;
     using Dalnetix.Core.Dao.Hibernate;
-    using Dalnetix.Core.Objects.Hibernate;
-    using Dalnetix.EForms.Service.Settings;
-    using Dalnetix.EForms.Service.TransferOrders;
-    using Dalnetix.Extensions;
-    using Dalnetix.GrossToNet.Service.Contract;
     using Dalnetix.GrossToNet.StateMachine;
-    using Dalnetix.Notification.Service.Configuration;
     using Dalnetix.Social.Service.Contract;
     using Dalnetix.TOrder.Service.Notification;
     using Dalnetix.Validation.Service;
     using Dalnetix.Validation.Service.Contract;
-    using Dalnetix.Validation.Service.Settings;
     using Dalnetix.Warehouse.Service;
     using Dalnetix.Warehouse.Service.ET;
-    using Ganss.XSS;
+    using Ganss.Xss;
     using HtmlAgilityPack;
     using Microsoft.Extensions.ObjectPool;
     using NHibernate.Event;
-    using Spring.Aop.Framework.Attribute;
     using Spring.Context;
     using Spring.FluentContext;
     using Spring.FluentContext.Definitions;
@@ -42,11 +31,7 @@ namespace WebClient.Mobile.Config
     using System.Collections.Generic;
     using System.Linq;
     using System.Linq.Expressions;
-    using WebClient.Mobile.Configuration;
-    using WebClient.Mobile.Extensions;
 
-    using IdsEntry = Dalnetix.EForms.Service.Contract.IdsEntry;
-using IdsTemplate = Dalnetix.EForms.Service.Contract.IdsTemplate;
 
     public partial class SpringFluentConfig
     {

@@ -9,7 +9,6 @@ using Dalnetix.GrossToNet.Contract;
 using Dalnetix.GrossToNet.Setting;
 using Dalnetix.GrossToNet.StateMachine;
 using Dalnetix.ModuleSettings;
-using Dalnetix.Notification.Business;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Templates.Domain;
 using Dalnetix.TOrder.Dao.Contract;
@@ -17,22 +16,11 @@ using Dalnetix.TOrder.Service.Notification;
 using Dalnetix.Tools.Service.Contract;
 using Dalnetix.Validation.Service;
 using System.Collections.Generic;
-using dalnetix.Client.Win.Base;
 using Dalnetix.Common.Service;
 using Dalnetix.Common.Business.Settings;
 using Dalnetix.Common.Domain;
-using Dalnetix.StateMachine.Implementations.Dapper;
-using Dalnetix.StateMachine.Interfaces;
-using dalnetix.Client.Win.App.Dao;
-using dalnetix.Client.Win.Base.Dao;
-using dalnetix.Client.Win.Base.Interfaces;
-using dalnetix.Client.Win.Base.Service;
-using PRIVONOR.Messaging.Core;
-using PRIVONOR.Messaging.Domain;
-using dalnetix.Client.Win.Base.Service.Contract;
 using Dalnetix.Security.Service;
 using Dalnetix.Warehouse.Dao.Contract;
-using Dalnetix.Warehouse.SharedResources;
 using Spring.FluentContext;
 using Spring.FluentContext.BuildingStages.Objects;
 using Spring.FluentContext.Builders;
@@ -107,7 +95,7 @@ namespace WebClient.Mobile.Config
                         .BindProperty(x => x.Resolver).ToInlineDefinition<Resolver>(r => r
                             .BindProperty(x => x.Name).ToValue("WarehouseDependencyResolver")
                             .BindProperty(x => x.Providers).To(Def.List<IConfigurationAdapter>(
-                                Def.Object<Dalnetix.Warehouse.Service.ModuleSettingsResourceAdapter>(a => a
+                                Def.Object<Dalnetix.Common.Service.Resolver.ModuleSettingsResourceAdapter>(a => a
                                     .BindProperty(x => x.Settings).ToInlineDefinition<Dalnetix.Common.Business.Settings.StringSettingsProvider>(p => p
                                         .BindProperty(x => x.ModuleSettingDao).ToRegistered("ModuleSettingDao")
                                         .BindProperty(x => x.SettingsKey).ToValue("VALIDATION")
@@ -116,7 +104,7 @@ namespace WebClient.Mobile.Config
                     // The TOrder validation service reads the "VALIDATION" settings through
                     // ModuleSettingDao and SettingsCache without going through the registered
                     // resolver object.
-                    context.Object<Dalnetix.TOrder.Service.ValidationService>(s => s
+                    context.Object<Dalnetix.Validation.Service.ValidationService>(s => s
                         .BindProperty(x => x.Resolver).ToInlineDefinition<Resolver>(r => r
                             .BindProperty(x => x.Name).ToValue("FedicomDependencyResolver")
                             .BindProperty(x => x.Providers).To(Def.List<IConfigurationAdapter>(
@@ -154,7 +142,7 @@ namespace WebClient.Mobile.Config
                     context.Object<Resolver>(r => r
                         .BindProperty(x => x.Name).ToValue("WarehouseDependencyResolver")
                         .BindProperty(x => x.Providers).To(Spring.FluentContext.Definitions.Def.List<IConfigurationAdapter>(
-                            Def.Object<Dalnetix.Warehouse.Service.ModuleSettingsResourceAdapter>(a => a
+                            Def.Object<Dalnetix.Common.Service.Resolver.ModuleSettingsResourceAdapter>(a => a
                                 .BindProperty(x => x.Settings).ToInlineDefinition<Dalnetix.Common.Business.Settings.StringSettingsProvider>(p => p
                                     .BindProperty(x => x.ModuleSettingDao).ToRegistered("ModuleSettingDao")
                                     .BindProperty(x => x.SettingsKey).ToValue("VALIDATION")
@@ -169,7 +157,7 @@ namespace WebClient.Mobile.Config
                     // The name "ModuleSettingDao" is the one every
                     // ToRegistered("ModuleSettingDao") above and below refers to. Renaming it
                     // breaks all the settings providers.
-                    context.Object<ModuleSettingHibernateDao>("ModuleSettingDao");
+                    context.Object<Dalnetix.Common.Dao.Hibernate.ModuleSettingDao>("ModuleSettingDao");
 
 
                     // Helper settings are read under the key "HELPER_SETTINGS" through the same

@@ -4,6 +4,7 @@ using Dalnetix.Security.Service.Contract;
 using Spring.Context;
 using Spring.FluentContext.BuildingStages;
 using static Spring.FluentContext.ContextRegistrations;
+using Spring.FluentContext;
 using Dalnetix.Common.Dao.Hibernate;
 using Dalnetix.Security.Dao.Hibernate;
 using Dalnetix.Social.Service.Dao;
@@ -19,24 +20,24 @@ namespace WebClient.Mobile.Config
 		/// </summary>
 		public static void Init_dao_security(IConfigurableApplicationContext ctx)
 		{
-			RegisterNamed<AppInstanceDao>(ctx, "AppInstanceDao")
+			ContextRegistrations.RegisterNamed<AppInstanceDao>(ctx, "AppInstanceDao")
 				.BindProperty<NHibernate.ISessionFactory>(x => x.SessionFactory)
 				.ToRegistered("NHibernateSessionFactory");
-			RegisterNamed<AppInstanceDetailsDao>(ctx, "AppInstanceDetailsDao")
+			ContextRegistrations.RegisterNamed<AppInstanceDetailsDao>(ctx, "AppInstanceDetailsDao")
 				.BindProperty<NHibernate.ISessionFactory>(x => x.SessionFactory)
 				.ToRegistered("NHibernateSessionFactory");
-			RegisterNamed<UserAppInstanceDao>(ctx, "UserAppInstanceDao")
+			ContextRegistrations.RegisterNamed<UserAppInstanceDao>(ctx, "UserAppInstanceDao")
 				.BindProperty<NHibernate.ISessionFactory>(x => x.SessionFactory)
 				.ToRegistered("NHibernateSessionFactory");
-			RegisterNamed<LoginHistoryDao>(ctx, "LoginHistoryDao")
-				.BindProperty<NHibernate.ISessionFactory>(x => x.SessionFactory)
-				.ToRegistered("NHibernateSessionFactory");
-
-			RegisterNamed<DataOwnerCacheDao>(ctx, "DataOwnerCacheDao")
+			ContextRegistrations.RegisterNamed<LoginHistoryDao>(ctx, "LoginHistoryDao")
 				.BindProperty<NHibernate.ISessionFactory>(x => x.SessionFactory)
 				.ToRegistered("NHibernateSessionFactory");
 
-			RegisterNamed<DataOwnerDao>(ctx, "DataOwnerDao")
+			ContextRegistrations.RegisterNamed<DataOwnerCacheDao>(ctx, "DataOwnerCacheDao")
+				.BindProperty<NHibernate.ISessionFactory>(x => x.SessionFactory)
+				.ToRegistered("NHibernateSessionFactory");
+
+			ContextRegistrations.RegisterNamed<DataOwnerDao>(ctx, "DataOwnerDao")
 				.BindProperty<NHibernate.ISessionFactory>(x => x.SessionFactory)
 				.ToRegistered("NHibernateSessionFactory");
 		}
@@ -47,19 +48,19 @@ namespace WebClient.Mobile.Config
 		/// </summary>
 		public static void Init_dao_social(IConfigurableApplicationContext ctx)
 		{
-			RegisterNamed<MessageDao>(ctx, "MessageDao")
+			ContextRegistrations.RegisterNamed<MessageDao>(ctx, "MessageDao")
 				.BindProperty<NHibernate.ISessionFactory>(x => x.SessionFactory)
 				.ToRegistered("NHibernateSessionFactory");
 
-			RegisterNamed<MessageResultDao>(ctx, "MessageResultDao")
+			ContextRegistrations.RegisterNamed<MessageResultDao>(ctx, "MessageResultDao")
 				.BindProperty<NHibernate.ISessionFactory>(x => x.SessionFactory)
 				.ToRegistered("NHibernateSessionFactory");
 
-			RegisterNamed<PersonWithMessagesQueryBuilder>(ctx, "PersonWithMessagesQueryBuilder")
+			ContextRegistrations.RegisterNamed<PersonWithMessagesQueryBuilder>(ctx, "PersonWithMessagesQueryBuilder")
 				.BindProperty<ISecurityService>(x => x.SecurityService)
 				.ToRegistered("SecurityService");
 
-			RegisterNamed<InstitutionWithMessagesQueryBuilder>(ctx, "InstitutionWithMessagesQueryBuilder")
+			ContextRegistrations.RegisterNamed<InstitutionWithMessagesQueryBuilder>(ctx, "InstitutionWithMessagesQueryBuilder")
 				.BindProperty<ISecurityService>(x => x.SecurityService)
 				.ToRegistered("SecurityService");
 		}
@@ -71,7 +72,7 @@ namespace WebClient.Mobile.Config
 		/// </summary>
 		public static void Init_dao_tm(IConfigurableApplicationContext ctx)
 		{
-			RegisterNamed<WorkplaceWithCountersDao>(ctx, "WorkplaceWithCountersDao")
+			ContextRegistrations.RegisterNamed<WorkplaceWithCountersDao>(ctx, "WorkplaceWithCountersDao")
 				.BindProperty<NHibernate.ISessionFactory>(x => x.SessionFactory)
 				.ToRegistered("NHibernateSessionFactory")
 				.BindProperty<ISettingsProvider<Dalnetix.Common.Service.Contract.Settings.DBSettings>>(x => x.DBSettings)
@@ -79,7 +80,7 @@ namespace WebClient.Mobile.Config
 				.BindProperty<IDetachedCriteriaBuilder>(x => x.MessagesSubQueryBuilder)
 				.ToRegistered(nameof(PersonWithMessagesQueryBuilder));
 
-			RegisterNamed<InstitutionWithCountersDao>(ctx, "InstitutionWithCountersDao")
+			ContextRegistrations.RegisterNamed<InstitutionWithCountersDao>(ctx, "InstitutionWithCountersDao")
 				.BindProperty<NHibernate.ISessionFactory>(x => x.SessionFactory)
 				.ToRegistered("NHibernateSessionFactory")
 				.BindProperty<ISettingsProvider<Dalnetix.Common.Service.Contract.Settings.DBSettings>>(x => x.DBSettings)
