@@ -16,11 +16,12 @@ namespace Dalnetix.Validation.Service
         public IResolver Resolver { get; set; }
 
         /// <summary>
-        /// Without a name the validator is looked up by the simple type name of the context.
+        /// Without a name the validator is looked up by the full type name of the context (the
+        /// validation groups are named after the validated type).
         /// </summary>
         public ValidationResultsDto Validate(object context, IDictionary<string, object> param)
         {
-            return Validate(context, context?.GetType().Name, param);
+            return Validate(context, context?.GetType().FullName, param);
         }
 
         public ValidationResultsDto Validate(object context, string name, IDictionary<string, object> param = null)

@@ -36,26 +36,14 @@ using Dalnetix.Common.Service.Resolver;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.ActivityCR.Service.Notification;
 using Dalnetix.Common.Service.Contract.Settings;
-using Dalnetix.Tools.Templates;
 using Dalnetix.Templates;
-using PRIVONOR.Core.Expressions;
-using Dalnetix.ModuleSettings.FluentContext;
 using Dalnetix.ActivityCR.Service.Validator;
 using PRIVONOR.Proxy;
 using Dalnetix.Contract.Service.Contract;
-using Dalnetix.Validation.Service.Configuration;
-using PRIVONOR.Core.Templates;
-using Dalnetix.AutorestartService.Contract;
 using Spring.FluentContext.Definitions;
 using Spring.Context.Support;
-using Dalnetix.Core.Values.ExtendedSettings;
-using PRIVONOR.Core.Helpers;
-using Dalnetix.Core.Values.Configuration;
 using Dalnetix.CyclePlan.Providers;
-using Dalnetix.TransferOrder.Jobs;
 using Dalnetix.Common.Service;
-using Dalnetix.ActivityCR.Service.ActivityPlanitsClient;
-using Dalnetix.Core.Values.ExtendedSettings.ActivityPlanits;
 using Dalnetix.Core.Server;
 
 namespace Dalnetix.Config

@@ -1,18 +1,14 @@
 using Dalnetix.Common.Dao.Contract;
-using Dalnetix.Common.Security.Service.Impl;
 using Dalnetix.Common.Service.Contract;
-using Dalnetix.Consulting;
 using Dalnetix.Contract.Dao.Contract;
 using Dalnetix.Contract.Service.Contract;
 using Dalnetix.Core;
 using Dalnetix.Core.Dao;
-using Dalnetix.Core.Diagnostics;
 using Dalnetix.SYTEVIA.Service;
 using Dalnetix.SYTEVIA.Service.Contract;
 using Dalnetix.SYTEVIA.Service.Notifications;
 using Dalnetix.SYTEVIA.Service.Settings;
 using Dalnetix.ModuleSettings;
-using Dalnetix.Person.Service.Contract;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Social.Service.Contract;
 using Dalnetix.Templates.Dao.Contract;
@@ -20,16 +16,11 @@ using Dalnetix.Validation.Service;
 using Spring.Context;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Cache.Service;
-using Dalnetix.Common.Diagnostics;
 using Dalnetix.Common.Service.Resolver;
-using Dalnetix.Common.Service.SL;
-using Dalnetix.Common.Validation;
 using Dalnetix.Common.Business.Settings;
 using Spring.FluentContext;
 using Spring.FluentContext.Definitions;
 using Dalnetix.OrgStructure.Service.Contract;
-using Dalnetix.Common.Language;
-using Dalnetix.Search;
 
 namespace Dalnetix.Config
 {
