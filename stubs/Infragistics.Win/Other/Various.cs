@@ -106,10 +106,42 @@ namespace Infragistics.Win.FormattedLinkLabel
         }
 
         public event LinkClickedEventHandler LinkClicked;
+
+        /// <summary>
+        /// A click on the label follows its first link (&lt;a href="ref"&gt;text&lt;/a&gt;): LinkClicked
+        /// is raised with the link's text and reference and, unless a handler clears OpenLink, the
+        /// reference is opened by the shell.
+        /// </summary>
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            var match = System.Text.RegularExpressions.Regex.Match(Text ?? string.Empty,
+                "<a\\s+[^>]*href\\s*=\\s*[\"']([^\"']*)[\"'][^>]*>(.*?)</a>",
+                System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
+            if (!match.Success) return;
+            var args = new LinkClickedEventArgs(match.Groups[2].Value, match.Groups[1].Value);
+            LinkClicked?.Invoke(this, args);
+            if (args.OpenLink && !string.IsNullOrEmpty(args.LinkRef))
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(args.LinkRef) { UseShellExecute = true });
+        }
     }
 
     public class LinkClickedEventArgs : EventArgs
     {
+        public LinkClickedEventArgs(string linkText, string linkRef)
+        {
+            LinkText = linkText;
+            LinkRef = linkRef;
+        }
+
+        /// <summary>The text of the clicked link.</summary>
+        public string LinkText { get; }
+
+        /// <summary>The link's reference (href).</summary>
+        public string LinkRef { get; }
+
+        /// <summary>Whether the label opens the reference after the event; handlers that open it themselves clear it.</summary>
+        public bool OpenLink { get; set; } = true;
     }
     public delegate void LinkClickedEventHandler(object sender, LinkClickedEventArgs e);
 }

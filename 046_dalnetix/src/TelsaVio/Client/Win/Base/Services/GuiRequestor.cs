@@ -125,6 +125,8 @@ public class GuiRequestor
         StyledMessageBox = 97,
         BIManagement = 98,
         ShowEFormDetails = 99,
+        PersonDataBrowse = 100,
+        DialogBrowseInstitution = 101,
         None = byte.MaxValue
     }
 

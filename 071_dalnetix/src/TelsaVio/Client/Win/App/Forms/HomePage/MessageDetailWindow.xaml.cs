@@ -211,7 +211,7 @@ public partial class MessageDetailWindow : Window
 
     private Button CreateButton(string text, bool isPrimary, RoutedEventHandler click)
     {
-        Button button = new Button { Content = text.ToWpf() };
+        Button button = new Button { Content = Mnemonic.ToWpf(text) };
         button.Style = (Style)FindResource(isPrimary ? "App.PrimaryButton" : "App.SecondaryButton");
         button.Height = 38;
         button.MinWidth = 100;

@@ -20,6 +20,6 @@ public partial class ExpenseDiaryHeaderView : UserControl
     {
         InitializeComponent();
         // frame is created by InitializeComponent, so the icon can only be set after that call.
-        frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.FinancialKpi);
+        frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.ED);
     }
 }

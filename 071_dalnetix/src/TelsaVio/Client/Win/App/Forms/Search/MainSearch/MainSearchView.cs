@@ -11,7 +11,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch {
     public partial class MainSearchView : UserControl {
         public MainSearchView() {
             InitializeComponent();
-            frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.SEARCH);
+            frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.Search);
         }
 
         public void Show(MainSearchPage page) {

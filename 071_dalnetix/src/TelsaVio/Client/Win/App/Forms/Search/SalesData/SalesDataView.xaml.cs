@@ -37,7 +37,7 @@ public partial class SalesDataView : UserControl
         // The branding dictionary is merged after InitializeComponent, so its resources take
         // precedence over those of the same name declared earlier.
         Resources.MergedDictionaries.Add(CustomerBrand.Get(customerFolders));
-        frame.Icon = dalnetix.Client.Smart.Shared.ModuleIcon.Get(ImageListFRM.Icons.SalesData);
+        frame.Icon = dalnetix.Client.Smart.Shared.ModuleIcon.Get(ImageListFRM.Icons.SD);
     }
 
     /// <summary>The page behind the view.</summary>

@@ -14,7 +14,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement
         public TMReportView()
         {
             InitializeComponent();
-            frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.ModuleSearchTMReport);
+            frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.TM);
         }
 
         public void Show(TMReportPage page) => DataContext = page;

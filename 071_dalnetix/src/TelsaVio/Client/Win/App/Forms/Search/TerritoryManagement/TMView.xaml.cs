@@ -13,7 +13,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement
         public TMView()
         {
             InitializeComponent();
-            frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.ModuleSearchTMReport);
+            frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.TM);
         }
 
         /// <summary>The view model of the page being displayed</summary>
