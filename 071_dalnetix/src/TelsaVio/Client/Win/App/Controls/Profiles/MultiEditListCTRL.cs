@@ -11,6 +11,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
     using TelsaVio.Core.Values;
     using TelsaVio.Core.Values.CombinedVOs;
     using TelsaVio.Client.Win.Base.Services;
+    using static TelsaVio.Client.Win.Base.Services.ProfilesManager;
     using dalnetix.Client.Win.SharedResources;
 
     public class MultiEditListCTRL : AppBaseUserControl

@@ -1,5 +1,6 @@
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using TelsaVio.Client.Win.Base.Services;
+using static TelsaVio.Client.Win.Base.Services.ProfilesManager;
 using Infragistics.Win.Misc;
 using System;
 using System.ComponentModel;
