@@ -241,6 +241,10 @@ namespace welvolor.dalnetix.Core.Values
         Create = 231,
         InSearchConfig = 232,
         ShowNotesInSearchConfig = 233,
-        Change = 234
+        Change = 234,
+        MANAGE_ALL_DIARIES = 235,
+        SystemInformation = 236,
+        CS = 237,
+        DefineGridConfigurations = 238
     }
 }

@@ -212,6 +212,8 @@ namespace welvolor.dalnetix.Core.Values
         ORDER = 81,
         TropExpense = 82,
         Distributors = 83,
-        RunHistory = 84
+        RunHistory = 84,
+        USER_ACTIVITY = 85,
+        UserProfileItems = 86
     }
 }

@@ -141,7 +141,8 @@ public class GuiRequestor
         ComboBox = 8,
         PersInstSelectorGrid = 9,
         None = 10,
-        CCurrPicker = 11
+        CCurrPicker = 11,
+        PersonAndInstitutionTextDatabase = 12
     }
 
     public enum ActionTypes : byte

@@ -462,7 +462,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             object grid = (object)_grid ?? _sfGrid;
 
             TelsaVio.Client.Win.Base.Services.GuiRequestor.Instance.DemandFormDisplay(
-                TelsaVio.Client.Win.Base.Services.GuiRequestor.FormTypes.SearchConfigFrm
+                TelsaVio.Client.Win.Base.Services.GuiRequestor.FormTypes.GridConfigFRM
                 , pCreateNew && grid != null
                     ? new object[]
                     {

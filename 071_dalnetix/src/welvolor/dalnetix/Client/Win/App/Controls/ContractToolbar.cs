@@ -108,7 +108,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
         /// </summary>
         internal static List<StateShiftVO> ToolbarShifts(ContractToolbarType contractToolbarType, List<string> hiddenToolbarKeys)
         {
-            List<StateShiftVO> toolbarShifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Contract, null)
+            List<StateShiftVO> toolbarShifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Contracts, null)
                 .Where(p => !p.ShiftActionKey.Contains("CLONEBYRIGHTS"))
                 .Where(s => hiddenToolbarKeys == null || !hiddenToolbarKeys.Contains(s.Key))
                 .Where(s =>

@@ -35,6 +35,7 @@ using VisualTree = System.Windows.Media.VisualTreeHelper;
 using LogicalTree = System.Windows.LogicalTreeHelper;
 using Color = System.Drawing.Color;
 using Point = System.Windows.Point;
+using Brush = System.Windows.Media.Brush;
 using Group = Syncfusion.Data.Group;
 using BindingSource = System.Windows.Forms.BindingSource;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
@@ -1851,7 +1852,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             // column, the last one listed wins, because ToDictionary would throw on a duplicate
             // key.
             var restrictions = Locator.Get<ExportDataSettingsProvider>("ExportDataSettingsProvider").Settings.ExportGridRestrictions
-                    .Where(r => r.RestrictionType == ExportGridRestrictionType.Begin || r.RestrictionType == ExportGridRestrictionType.End)
+                    .Where(r => r.RestrictionType == ExportGridRestrictionType.MaxSizeTakeFirst || r.RestrictionType == ExportGridRestrictionType.MaxSizeTakeLast)
                     .GroupBy(r => r.GridColumnKey)
                     .ToDictionary(g => g.Key, g => g.Last());
             var dateFormat = AppSession.Instance.GetModuleSetting<ApplicationModuleSetting>().DatetFormatString;
@@ -1925,7 +1926,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             int count = Convert.ToInt32(restriction.Value);
             return text == null || text.Length <= count
                     ? value
-                    : restriction.RestrictionType == ExportGridRestrictionType.Begin ? text.Substring(0, count) : text.Substring(text.Length - count, count);
+                    : restriction.RestrictionType == ExportGridRestrictionType.MaxSizeTakeFirst ? text.Substring(0, count) : text.Substring(text.Length - count, count);
         }
 
         private static void WriteCell(IRange cell, object value, string format, string dateFormat)

@@ -54,7 +54,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
 			// Activity shifts that set a type use that type's icons; if the type or its detail is
 			// missing, the button gets no image.
-			if (_section == SectionType.Activities && shift.ShiftActionKey.Contains("SET_TYPE:"))
+			if (_section == SectionType.Activity && shift.ShiftActionKey.Contains("SET_TYPE:"))
 			{
 				var activityType = ActivityType(shift);
 				if (activityType?.ActivityDetail != null)

@@ -83,30 +83,30 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms
 
             // With a single OK button, that button is both the default and the cancel button, so
             // Enter and Escape both return OK.
-            var okButton = new Dialogs.StyledDialogButton(Strings.cmdOk, DialogResult.OK, isDefault: true, isCancel: true);
+            var okButton = new Dialogs.StyledDialogButton(Strings.cmdOk, DialogResult.OK, IsDefault: true, IsCancel: true);
             // In OkRetry, OK is the cancel button and Retry is the default, so Escape returns OK
             // and Enter returns Retry.
             Dialogs.StyledDialogButton[] buttons = pButtons switch
             {
                 StyledMessageBoxButton.OkCancel =>
                     [
-                        new Dialogs.StyledDialogButton(Strings.cmdCancel, DialogResult.Cancel, isCancel: true),
-                        new Dialogs.StyledDialogButton(Strings.cmdOk, DialogResult.OK, isDefault: true)
+                        new Dialogs.StyledDialogButton(Strings.cmdCancel, DialogResult.Cancel, IsCancel: true),
+                        new Dialogs.StyledDialogButton(Strings.cmdOk, DialogResult.OK, IsDefault: true)
                     ],
                 StyledMessageBoxButton.YesNo =>
                     [
-                        new Dialogs.StyledDialogButton(Strings.cmdNo, DialogResult.No, isCancel: true),
-                        new Dialogs.StyledDialogButton(Strings.cmdYes, DialogResult.Yes, isDefault: true)
+                        new Dialogs.StyledDialogButton(Strings.cmdNo, DialogResult.No, IsCancel: true),
+                        new Dialogs.StyledDialogButton(Strings.cmdYes, DialogResult.Yes, IsDefault: true)
                     ],
                 StyledMessageBoxButton.OkPlusCustom =>
                     [
-                        new Dialogs.StyledDialogButton(customButtonLabel, DialogResult.Yes, isDefault: false),
+                        new Dialogs.StyledDialogButton(customButtonLabel, DialogResult.Yes, IsDefault: false),
                         okButton
                     ],
                 StyledMessageBoxButton.OkRetry =>
                     [
-                        new Dialogs.StyledDialogButton(Strings.cmdOk, DialogResult.OK, isDefault: false, isCancel: true),
-                        new Dialogs.StyledDialogButton(Strings.dlgRetry, DialogResult.Retry, isDefault: true)
+                        new Dialogs.StyledDialogButton(Strings.cmdOk, DialogResult.OK, IsDefault: false, IsCancel: true),
+                        new Dialogs.StyledDialogButton(Strings.dlgRetry, DialogResult.Retry, IsDefault: true)
                     ],
                 _ => [okButton],
             };

@@ -254,7 +254,7 @@ public class WpfColumnConfigToolbar
         // The handler is attached only around DemandFormDisplay, which suggests the dialog
         // finishes before the call returns. The token filters out completions from other dialogs.
         GuiRequestor.Instance.OnDialogCompletedMessageHandler += Instance_OnDialogCompletedMessageHandler;
-        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.GridConfigTypes,
+        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.GridConfigFRM,
             createNew && _grid != null
                 ? new object[] { _gridConfigList, _configKey, false, _token, CurrentConfig!, _grid, customizationEventArgs }
                 : new object[] { _gridConfigList, _configKey, false, _token, CurrentConfig!, customizationEventArgs });

@@ -58,7 +58,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms.ViewModel
           {"title", title}
         };
 
-      GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.SELECT_TARGET, new object[] { parameters });
+      GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.PersInstSelectorGrid, new object[] { parameters });
       
       // Read straight after the display request, so a result appears here only if the dialog
       // completes before DemandCtrlDisplay returns; otherwise null is returned.

@@ -225,7 +225,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.ExpenseDiary
             // restart.
             if (!_isAdministrator.HasValue)
             {
-                _isAdministrator = AppSession.Instance.IsUserInRole(SectionType.EXPENSES_DIARY, ActionType.MANAGE_ALL_DIARIES);
+                _isAdministrator = AppSession.Instance.IsUserInRole(SectionType.ExpenseDiary, ActionType.MANAGE_ALL_DIARIES);
             }
             return _isAdministrator.Value;
         }

@@ -253,7 +253,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
           Guid id = new Guid(row["CONTRACT_ID"].ToString());
           // Loads the current value for one contract and whether the selected field may be edited
           // there, checked against the data owner's Contract roles for the WinClient only.
-          CoFieldValueVO valueAndCheckEditability = CoFieldBO.GetValueAndCheckEditability(id, (this.cmbCF.SelectedItem.DataValue as CoFieldVO).Id, AppSession.Instance.DataOwnerUser.Roles.Where<RoleVO>((Func<RoleVO, bool>)(p => p.Definition.SectionType == SectionType.Contract && p.Definition.ApplicationType == ApplicationType.WinClient)).ToList<RoleVO>(), AppSession.Instance.DataOwnerUser.Values.Id);
+          CoFieldValueVO valueAndCheckEditability = CoFieldBO.GetValueAndCheckEditability(id, (this.cmbCF.SelectedItem.DataValue as CoFieldVO).Id, AppSession.Instance.DataOwnerUser.Roles.Where<RoleVO>((Func<RoleVO, bool>)(p => p.Definition.SectionType == SectionType.Contracts && p.Definition.ApplicationType == ApplicationType.WinClient)).ToList<RoleVO>(), AppSession.Instance.DataOwnerUser.Values.Id);
           // The returned value object can lack its contract id; it is set here because the save
           // loop and the row colouring in grdResults_InitializeRow both match on IdContract.
           if (valueAndCheckEditability.IdContract == Guid.Empty)

@@ -185,7 +185,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Activity.CLM.Actions.ActTR
             o.Values.BillToInstitutionStreet = inst.Values.Address?.AddressLine1;
 
             // Sort number 0 is the state marked in the code as NEW.
-            o.Values.State = StaticLists.TOtemplateInstanceStateTypeSL.Instance.getItemBySortNo(0);// NEW
+            o.Values.State = TOtemplateInstanceStateTypeSL.Instance.getItemBySortNo(0);// NEW
 
             o.Values.Distributor = new DistributorVO(order.DistributorId);
             o.Values.Owner = TelsaVio.Client.Win.Base.Services.AppSession.Instance.DataOwnerUser.Values;
