@@ -72,7 +72,8 @@ namespace TelsaVio.Core.Values
             AccountAcceptanceRequest,
             AccountLinkData,
             ChangeInstitutionInactivity,
-            Other
+            Other,
+            exSadExDt
         }
 
         #endregion

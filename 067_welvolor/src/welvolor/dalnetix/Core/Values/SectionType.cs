@@ -214,6 +214,21 @@ namespace welvolor.dalnetix.Core.Values
         Distributors = 83,
         RunHistory = 84,
         USER_ACTIVITY = 85,
-        UserProfileItems = 86
+        UserProfileItems = 86,
+        Contacts = 87,
+        Sales = 88,
+        Automotive = 89,
+        Credits = 90,
+        PowersOfAttorney = 91,
+        Employees = 92,
+        FIN_DE_D = 93,
+        FIN_DC = 94,
+        CONT_CON = 95,
+        WKF1NW_CTN = 96,
+        GEBU_CHRON = 97,
+        ANFR_IM = 98,
+        BEST_AGENT = 99,
+        TO_TOR_N = 100,
+        WKF1NW_BM = 101
     }
 }

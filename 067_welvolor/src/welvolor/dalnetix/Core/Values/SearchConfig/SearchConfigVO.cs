@@ -134,7 +134,10 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
         CONTRACTS_STATES,
         EXPENSES,
         EXPENSES_2,
-        EXPENSES_3 };
+        EXPENSES_3,
+        InstitutionTenderSearchConfigs, InstitutionSalesSearchConfigs, InstitutionAutomotiveSearchConfigs, ContractAutomotiveSearchConfigs,
+        InstitutionCreditSearchConfigs, InstitutionPowerOfAttorneySearchConfigs, InstitutionEmployeeSearchConfigs,
+        Debt, DebtOb, Finance, Task, Cron, Chron, Image, Subscription, BillingMonitor };
 
         static public String mapConfigKeyToStr(ConfigKey pKey)
         {

@@ -215,11 +215,11 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             SectionType sectionType;
             switch (_configKey)
             {
-                case SearchConfigVO.ConfigKey.PersonSearchConfigs:
+                case SearchConfigVO.ConfigKey.Person:
                     OwnerObject = new PersonVO();
                     sectionType = SectionType.Contacts;
                     break;
-                case SearchConfigVO.ConfigKey.InstitutionSearchConfigs:
+                case SearchConfigVO.ConfigKey.Institution:
                     OwnerObject = new InstitutionVO();
                     sectionType = SectionType.Contacts;
                     break;
@@ -235,7 +235,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                     OwnerObject = new InstitutionVO();
                     sectionType = SectionType.Automotive;
                     break;
-                case SearchConfigVO.ConfigKey.ContractSearchConfigs:
+                case SearchConfigVO.ConfigKey.Contract:
                     OwnerObject = new TelsaVio.Core.Values.Finance.Contract.ContractVO();
                     sectionType = SectionType.Contracts;
                     break;
@@ -255,7 +255,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                     OwnerObject = new InstitutionVO();
                     sectionType = SectionType.Employees;
                     break;
-                case SearchConfigVO.ConfigKey.ProductPriceSearchConfigs:
+                case SearchConfigVO.ConfigKey.ProductPrices:
                     OwnerObject = new welvolor.dalnetix.Core.Values.ProductPriceVO();
                     sectionType = SectionType.ProductPrices;
                     break;

@@ -39,7 +39,9 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             /// </summary>
             All = 0x01,
             SearchOnly = 0x02,
-            CreateNewOnly = 0x04
+            CreateNewOnly = 0x04,
+            Invoice = 0x08,
+            Bank = 0x10
         }
 
         private bool m_isContractListModal;

@@ -159,7 +159,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 		/// <summary>
 		/// Caption falls back from the tool key text to the shift key text to the shift name.
 		/// </summary>
-		internal static string Caption(StateShiftVO shift) => ($"{ToolbarName}_{shift.Key}").Text(shift.Key.Text(shift.Name));
+		internal static string Caption(StateShiftVO shift) => SharedStringsHelper.Text($"{ToolbarName}_{shift.Key}", SharedStringsHelper.Text(shift.Key, shift.Name));
 
 		internal static ActivityTypeVO ActivityType(StateShiftVO shift)
 		{

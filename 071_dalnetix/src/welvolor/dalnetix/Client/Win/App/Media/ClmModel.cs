@@ -154,8 +154,8 @@ namespace welvolor.dalnetix.Client.Win.App.Media
                     var proxy = await MobileProxy.Create();
 
                     await proxy.DownloadData(
-                        requestUri: $"Clm/media?id={Id}",
-                        request: null,
+                        url: $"Clm/media?id={Id}",
+                        data: null,
                         filename,
                         HttpMethod.Get,
                         progress =>

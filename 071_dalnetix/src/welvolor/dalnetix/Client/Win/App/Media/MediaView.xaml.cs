@@ -17,7 +17,7 @@ namespace welvolor.dalnetix.Client.Win.App.Media
         public MediaView()
         {
             InitializeComponent();
-            this.ApplyColorTheme();
+            this.ApplyColorTheme("/dalnetix.Client.Win.Wpf;component/Themes/AppTheme");
             // Plain XAML bindings read DataContext, so it tracks ViewModel.
             this.WhenAnyValue(v => v.ViewModel)
                 .Subscribe(vm => DataContext = vm);

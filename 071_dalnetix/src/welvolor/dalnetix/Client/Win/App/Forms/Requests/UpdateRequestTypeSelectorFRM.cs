@@ -150,6 +150,27 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
             }
         }
 
+        /// <summary>
+        /// The boxes act as one choice: checking a type records it and clears the other boxes.
+        /// </summary>
+        private void check_CheckedChanged(object sender, EventArgs e)
+        {
+            var selection = (UltraCheckEditor)sender;
+            if (!selection.Checked)
+            {
+                return;
+            }
+
+            SelectedURType = (UpdateRequestVO.UpdateRequestAction)selection.Tag;
+            foreach (var other in this.tlpMain.Controls.OfType<UltraCheckEditor>())
+            {
+                if (!ReferenceEquals(other, selection))
+                {
+                    other.Checked = false;
+                }
+            }
+        }
+
         private void btnBack_Click(object sender, EventArgs e)
         {
             this.RefreshData();
