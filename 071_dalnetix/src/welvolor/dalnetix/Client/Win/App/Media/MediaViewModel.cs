@@ -8,6 +8,7 @@ using Welvolor.Dalnetix.Common;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
 using ReactiveUI;
 using Serilog;
+using WebClient.Mobile.Queries.Clm;
 
 namespace welvolor.dalnetix.Client.Win.App.Media
 {
