@@ -5,8 +5,8 @@ using System.Windows;
 using System.Windows.Controls;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Objects.StaticLists;
-using dalnetix.Core.Values.CRM;
 using dalnetix.Core.Values.EventManagement;
+using Brush = System.Windows.Media.Brush;
 
 namespace dalnetix.Client.Smart.Views.Details;
 /// <summary>
