@@ -195,7 +195,8 @@ namespace TelsaVio.Core.Values
             Region,
             Team,
             DEPARTMENT,
-            orgUnitWarehouse
+            orgUnitWarehouse,
+            BusinessUnit
         }
 
         #endregion Enum

@@ -381,7 +381,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Profiles
 		private void UserProfilesItemCTRL_CHECKLIST_Validated(object sender, EventArgs e)
 		{
 			string text = "";
-			object[] selectedValueMembers = ((welvolor.dalnetix.Client.Win.Base.Controls.MultiSelectComboCTRL)valueControl).SelectedValueMembers;
+			object[] selectedValueMembers = ((welvolor.dalnetix.Client.Win.Base.Controls.MultiSelectComboCTRL)valueControl).SelectedValueMembers?.Cast<object>().ToArray();
 			foreach (object obj in selectedValueMembers)
 			{
 				text = text + ((text == "") ? "" : "|") + obj.ToString();

@@ -9,6 +9,8 @@ using Dalnetix.Client.Presentation.Details;
 using System.Linq;
 using System.Threading.Tasks;
 using Dalnetix.Client.Win.GrossToNet;
+using Dalnetix.Common.Service.Contract;
+using Dalnetix.Common.Service.Contract.Dto.SalesData;
 using Core;
 using Core.Objects;
 using Core.Objects.StaticLists;

@@ -309,11 +309,11 @@ public partial class RptEdBudgetCTRL : AppBaseUserControl
                 SharedResources.ImageListFRM.Instance.ilstGetIndexFromName("Preview.png"));
             // Print and Export exist only for users with the matching report right; without the
             // tool the click handler never receives those keys.
-            if (AppSession.Instance.IsUserInRole(SectionType.Report, ActionType.Print)) {
+            if (AppSession.Instance.IsUserInRole(SectionType.Reports, ActionType.Print)) {
                 addMenuItem(tbmMain, touMain, "tbMain_Print", "Print",
                     SharedResources.ImageListFRM.Instance.ilstGetIndexFromName("Print.png"));
             }
-            if (AppSession.Instance.IsUserInRole(SectionType.Report, ActionType.Export)) {
+            if (AppSession.Instance.IsUserInRole(SectionType.Reports, ActionType.Export)) {
                 addMenuItem(tbmMain, touMain, "tbMain_Export", "Export",
                     SharedResources.ImageListFRM.Instance.ilstGetIndexFromName("Export.png"));
             }
