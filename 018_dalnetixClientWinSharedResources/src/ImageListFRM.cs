@@ -41,7 +41,10 @@ namespace dalnetix.Client.Win.SharedResources
             G2N,
             Issue,
             Media,
-            Messages
+            Messages,
+            DocumentEdit,
+            Financing,
+            G2NIcon
         }
 
         public ImageListFRM()
