@@ -245,6 +245,7 @@ namespace welvolor.dalnetix.Core.Values
         MANAGE_ALL_DIARIES = 235,
         SystemInformation = 236,
         CS = 237,
-        DefineGridConfigurations = 238
+        DefineGridConfigurations = 238,
+        Open = 239
     }
 }

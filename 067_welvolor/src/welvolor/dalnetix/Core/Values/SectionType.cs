@@ -229,6 +229,7 @@ namespace welvolor.dalnetix.Core.Values
         ANFR_IM = 98,
         BEST_AGENT = 99,
         TO_TOR_N = 100,
-        WKF1NW_BM = 101
+        WKF1NW_BM = 101,
+        TargetGroups = 102
     }
 }
