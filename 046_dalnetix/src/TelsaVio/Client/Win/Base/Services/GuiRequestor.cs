@@ -127,6 +127,7 @@ public class GuiRequestor
         ShowEFormDetails = 99,
         PersonDataBrowse = 100,
         DialogBrowseInstitution = 101,
+        TargetGroups = 102,
         None = byte.MaxValue
     }
 
@@ -143,7 +144,8 @@ public class GuiRequestor
         ComboBox = 8,
         PersInstSelectorGrid = 9,
         None = 10,
-        CCurrPicker = 11
+        CCurrPicker = 11,
+        PersonAndInstitutionTextDatabase = 12
     }
 
     public enum ActionTypes : byte
