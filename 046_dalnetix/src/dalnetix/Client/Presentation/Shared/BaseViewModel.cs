@@ -26,7 +26,8 @@ namespace dalnetix.Client.Presentation.Shared
             public enum ErrorCode
             {
                 Ok,
-                Error
+                Error,
+                NoDataFound
             }
         }
 

@@ -12,6 +12,7 @@ namespace dalnetix.Core.Values.Warehouse
         Open = 1,
         BeforeReview = 2,
         InReview = 3,
-        Closed = 4
+        Closed = 4,
+        Inactive = 5
     }
 }

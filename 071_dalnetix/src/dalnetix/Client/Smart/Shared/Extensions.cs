@@ -44,7 +44,7 @@ namespace dalnetix.Client.Smart.Shared
 				BitmapSizeOptions.FromEmptyOptions());
 		}
 
-		public static Button AddButton(this ToolBar toolbar, string text, System.Drawing.Image image, ICommand clickHandle, object parameter = null)
+		public static Button AddButton(this ToolBar toolbar, string text, System.Drawing.Image image, ICommand clickHandle = null, object parameter = null)
 		{
 			var button = new Button
 			{

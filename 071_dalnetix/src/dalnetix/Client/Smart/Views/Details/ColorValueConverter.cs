@@ -7,6 +7,7 @@ using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 using dalnetix.Core.Values.EventManagement;
 using Brush = System.Windows.Media.Brush;
+using Color = System.Windows.Media.Color;
 
 namespace dalnetix.Client.Smart.Views.Details;
 /// <summary>

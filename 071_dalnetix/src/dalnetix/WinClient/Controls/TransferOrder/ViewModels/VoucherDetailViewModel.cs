@@ -113,7 +113,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
       var workers = OrderService.GetPharmacists(Order.InstitutionId, Order.Date);
       // Adds the institution's persons of the configured pharmacist type to the service's list;
       // duplicate names are not removed.
-      workers.AddRange(PersonSearch.FindPersonForInstituion(Order.InstitutionId, personTypeId: ((AbstractEnumerationTable<PersonTypes, DramerexTypeDto>)AbstractEnumerationTable<PersonTypes, DramerexTypeDto>.ET)[AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>().PharmacistPersonTypeKey].Id).Select(x => x.PrintName));
+      workers.AddRange(PersonSearch.FindPersonForInstituion(Order.InstitutionId, typeid: ((AbstractEnumerationTable<PersonTypes, DramerexTypeDto>)AbstractEnumerationTable<PersonTypes, DramerexTypeDto>.ET)[AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>().PharmacistPersonTypeKey].Id).Select(x => x.PrintName));
       Pharmacists = workers.OrderBy(x => x).ToList();
       var vouchers = Items.Select(i => i.Voucher).Distinct().ToList();
       // Each distinct voucher is verified once, in the background; the result handler maps it back
@@ -147,7 +147,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
           });
       }
 
-      return new InitializeErrorInfo { Code = InitializeErrorInfo.ErrorCode.NoError };
+      return new InitializeErrorInfo { Code = InitializeErrorInfo.ErrorCode.Ok };
     }
 
     public ActionResultDto Save()

@@ -38,7 +38,8 @@ public static class PerfMonAuditor
         OpenDialog,
         Close,
         BgTask,
-        DragDrop
+        DragDrop,
+        ExternalTask
     }
 
     private static readonly ILogger Log = Serilog.Log.ForContext(typeof(PerfMonAuditor));

@@ -49,14 +49,14 @@ public class EventManagementViewModel : ReactiveObject
         // does not matter here.
         if (AppSession.Instance.StateMachine.StateRights.Any(p =>
             p.Value.Any(q => q.Definition.ActionType == ActionType.View &&
-            q.Definition.SectionType == SectionType.Event)))
+            q.Definition.SectionType == SectionType.Events)))
         {
             AvailableActions.Add(EventManagementActions.ViewEvent);
         }
 
         // Shift list is loaded once per view model, so rights changed later in the session are not
         // picked up.
-        StateShifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Event);
+        StateShifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Events);
     }
 
     public EventUserFilter SelectedFilter

@@ -13,6 +13,7 @@ using Microsoft.Reporting.WinForms;
 using static welvolor.dalnetix.Client.Win.Base.Services.PerfMonAuditor;
 using ProcessingMode = TelsaVio.Core.Values.Report.RSReportVO.ReportProcessingMode;
 using IoPath = System.IO.Path;
+using Timer = System.Windows.Forms.Timer;
 using welvolor.dalnetix.Core.Values;
 
 namespace dalnetix.Client.Win.Base.Controls.Report
