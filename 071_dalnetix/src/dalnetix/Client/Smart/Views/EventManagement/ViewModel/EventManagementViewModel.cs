@@ -56,7 +56,7 @@ public class EventManagementViewModel : ReactiveObject
 
         // Shift list is loaded once per view model, so rights changed later in the session are not
         // picked up.
-        StateShifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Events);
+        StateShifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Events, null);
     }
 
     public EventUserFilter SelectedFilter
