@@ -2,13 +2,6 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 {
     public partial class TrackingEntryFRM : TelsaVio.Client.Win.Base.Services.AppBaseForm
     {
-        private System.ComponentModel.IContainer components;
-        private Infragistics.Win.UltraWinTabControl.UltraTabPageControl ultraTabPageControl1;
-        private Infragistics.Win.UltraWinTabControl.UltraTabPageControl ultraTabPageControl2;
-        private Infragistics.Win.UltraWinTabControl.UltraTabPageControl ultraTabPageControl3;
-        private Infragistics.Win.UltraWinTabControl.UltraTabPageControl ultraTabPageControl4;
-        private Infragistics.Win.UltraWinTabControl.UltraTabPageControl ultraTabPageControl6;
-        private Infragistics.Win.UltraWinTabControl.UltraTabPageControl ultraTabPageControl5;
 
         private void InitializeComponent()
         {
