@@ -36,7 +36,6 @@ using ReactiveUI;
 using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.UI.Xaml.Grid.Helpers;
 using Syncfusion.UI.Xaml.ScrollAxis;
-using WinClient.Core;
 
 namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement;
 
