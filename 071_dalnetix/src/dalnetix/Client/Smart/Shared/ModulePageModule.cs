@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using IWin32Window = System.Windows.Forms.IWin32Window;
+using Size = System.Windows.Size;
 using dalnetix.Client.Presentation.Shell;
 using welvolor.dalnetix.Client.Win.Base.Forms;
 using welvolor.dalnetix.Client.Win.Base.Shared;
@@ -50,7 +51,7 @@ public abstract class ModulePageModule : IShellDocument, IDisposable
     object? IShellDocument.View => _view;
     public virtual string RestoreName => GetType().Name;
     public System.Windows.Media.ImageSource? Icon { get; protected set; }
-    public virtual SectionType SectionType => SectionType.Undefined;
+    public virtual SectionType SectionType => SectionType.Other;
     public bool IsDisposed { get; private set; }
 
     protected void Host(FrameworkElement view, ModulePage page)
