@@ -27,7 +27,7 @@ namespace dalnetix.Client.Win.App.Controls.Logistics
                 if (chkGroupByProduct.Checked)
                     return LogisticsSearchVO.ProductGrouping.Product;
 
-                return chkGroupByBrand.Checked ? LogisticsSearchVO.ProductGrouping.Brand : LogisticsSearchVO.ProductGrouping.Nothing;
+                return chkGroupByBrand.Checked ? LogisticsSearchVO.ProductGrouping.Brand : LogisticsSearchVO.ProductGrouping.None;
             }
             set
             {
@@ -126,7 +126,7 @@ namespace dalnetix.Client.Win.App.Controls.Logistics
             // filter lets every type through.
             var brands = ProductBrandSL.Instance.List.Where(b =>
             !b.Type.Equals(type)
-            && (ShowOnlyBrands || StaticLists.ProductSL.Instance.ListProductsForBrand(b).Any(p => !filteredProductTypes.Any() || filteredProductTypes.Contains(p.Type.TypeKey)))
+            && (ShowOnlyBrands || ProductSL.Instance.ListProductsForBrand(b).Any(p => !filteredProductTypes.Any() || filteredProductTypes.Contains(p.Type.TypeKey)))
             ).OrderBy(b => b.ProductBrandName).ToList();
 
             var promoProductList = AppSession.Instance.PromotedProducts;
@@ -185,7 +185,7 @@ namespace dalnetix.Client.Win.App.Controls.Logistics
                     if (ShowOnlyBrands)
                         continue;
 
-                    var products = StaticLists.ProductSL.Instance.ListProductsForBrand(brand);
+                    var products = ProductSL.Instance.ListProductsForBrand(brand);
                     // With ShowOnlyPromoted, products that are not promoted are dropped before the
                     // type filter is applied.
                     if (appSettings.ShowOnlyPromoted)

@@ -22,13 +22,13 @@ namespace dalnetix.Client.Win.App.Controls.Logistics
         {
             // The CheckedChanged handlers keep at most one box checked. With neither checked the
             // result is Default.
-            get => chkGroupByWholesaler.Checked ? SalesDataWarehouseGrouping.Wholesaler
+            get => chkGroupByWholesaler.Checked ? SalesDataWarehouseGrouping.Distributor
                     : chkGroupByWarehouse.Checked ? SalesDataWarehouseGrouping.Warehouse
-                    : SalesDataWarehouseGrouping.Default;
+                    : SalesDataWarehouseGrouping.None;
             set
             {
                 // Default unchecks both boxes.
-                chkGroupByWholesaler.Checked = value == SalesDataWarehouseGrouping.Wholesaler;
+                chkGroupByWholesaler.Checked = value == SalesDataWarehouseGrouping.Distributor;
                 chkGroupByWarehouse.Checked = value == SalesDataWarehouseGrouping.Warehouse;
             }
         }
