@@ -4,6 +4,7 @@ using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using ReactiveUI;
@@ -165,13 +166,19 @@ namespace dalnetix.Client.Presentation.Shared
         public Boolean IsValid => _errorsNo == 0;
 
         public Object ReturnObject { get; set; }
-        protected void UiRaisePropertyChanged(String propertyName)
+        protected void UiRaisePropertyChanged([CallerMemberName] String propertyName = null)
         {
             // Lets background code raise notifications that bindings receive on the UI thread.
             RxApp.MainThreadScheduler.Schedule(() =>
             {
                 RaisePropertyChanged(propertyName);
             });
+        }
+
+        protected void UiRaisePropertyChanged(params String[] propertyNames)
+        {
+            foreach (var propName in propertyNames)
+                UiRaisePropertyChanged(propName);
         }
 
         protected void RaisePropertyChanged(params String[] propertyNames)
