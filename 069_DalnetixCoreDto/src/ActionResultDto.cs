@@ -9,7 +9,8 @@ namespace Dalnetix.Core.Dto
         Valid = 1,
         Failed = 2,
         UserActionRequired = 3,
-        UserAction = 4
+        UserAction = 4,
+        OkWithWarnings = 5
     }
 
     /// <summary>

@@ -97,6 +97,7 @@ namespace Dalnetix.Common.Service.Contract.Dto.UP
             Text,
             TimeSpan,
             Html,
+            StringMulti,
         }
     }
 }

@@ -164,12 +164,21 @@ namespace dalnetix.Client.Presentation.Shared
         public Boolean IsValid => _errorsNo == 0;
 
         public Object ReturnObject { get; set; }
-        protected void UiRaisePropertyChanged(String propertyName)
+        protected void UiRaisePropertyChanged([System.Runtime.CompilerServices.CallerMemberName] String propertyName = null)
         {
             // Lets background code raise notifications that bindings receive on the UI thread.
             RxApp.MainThreadScheduler.Schedule(() =>
             {
                 RaisePropertyChanged(propertyName);
+            });
+        }
+
+        protected void UiRaisePropertyChanged(params String[] propertyNames)
+        {
+            // Several notifications at once, all raised on the UI thread.
+            RxApp.MainThreadScheduler.Schedule(() =>
+            {
+                RaisePropertyChanged(propertyNames);
             });
         }
 

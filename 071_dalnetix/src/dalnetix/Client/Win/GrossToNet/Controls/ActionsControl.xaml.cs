@@ -60,7 +60,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Controls
                 // ret.Data; it never handles collision prompts.
                 ViewModel.PerformLargeAction(action.Action, disc, (ret) =>
                 {
-                    if (ret.Result == Core.Dto.StateMachineActionResult.OK)
+                    if (ret.Result == Core.Dto.StateMachineActionResult.Valid)
                     {
                         AppMessageBox.Show(window, Seltevan.Common.Utils.SharedStringsHelper.Text("msg_ActionCompleted", "Akce provedena"), "Inception", MessageBoxButton.OK, MessageBoxImage.Information);
                     }
@@ -91,7 +91,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Controls
                 // The server asks for a decision by returning OtherError with more than two
                 // messages: the second is the prompt kind and the last is the text shown to the
                 // user.
-                if (ret != null && ret.Result == Core.Dto.StateMachineActionResult.OtherError && ret.Messages.Count > 2)
+                if (ret != null && ret.Result == Core.Dto.StateMachineActionResult.UserActionRequired && ret.Messages.Count > 2)
                 {
                     switch (ret.Messages[1])
                     {
@@ -177,7 +177,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Controls
         private void ShowActionResult(ActionResultDto<G2NDiscountDto> ret)
         {
             var window = Window.GetWindow(this);
-            if (ret != null && ret.Result == Core.Dto.StateMachineActionResult.OK)
+            if (ret != null && ret.Result == Core.Dto.StateMachineActionResult.Valid)
             {
                 AppMessageBox.Show(window, "Akce provedena", "Inception", MessageBoxButton.OK, MessageBoxImage.Information);
             }

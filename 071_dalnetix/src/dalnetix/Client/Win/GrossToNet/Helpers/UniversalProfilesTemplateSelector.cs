@@ -57,16 +57,16 @@ namespace Dalnetix.Client.Win.GrossToNet.Helpers
                     return DateTemplate;
                 case UpItemDto.UpItemEnum.Decimal:
                     return DecimalTemplate;
-                case UpItemDto.UpItemEnum.MultiValue:
+                case UpItemDto.UpItemEnum.CheckList:
                     return MultiValueTemplate;
-                case UpItemDto.UpItemEnum.WholeNumber:
+                case UpItemDto.UpItemEnum.Integer:
                     return WholeNumberTemplate;
-                case UpItemDto.UpItemEnum.DropDown:
+                case UpItemDto.UpItemEnum.List:
                     return DropDownTemplate;
                 // String, multi-line string and unknown types share the plain text editor.
-                case UpItemDto.UpItemEnum.String:
+                case UpItemDto.UpItemEnum.Text:
                 case UpItemDto.UpItemEnum.StringMulti:
-                case UpItemDto.UpItemEnum.Unknown:
+                case UpItemDto.UpItemEnum.Other:
                     return TextTemplate;
             }
 

@@ -23,6 +23,9 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 
 		private bool _dontCallPopulateView;
 
+		/// <summary>Set while the view model is filled from the dto (see FillViewModel).</summary>
+		private bool bnh;
+
 		private decimal _paid;
 
 		public DiscountViewModel0()

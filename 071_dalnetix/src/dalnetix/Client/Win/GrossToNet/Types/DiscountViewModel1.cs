@@ -21,10 +21,11 @@ using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.Security.Service.Contract.DTO;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.ET;
-using Resources = dalnetix.Client.Win.SharedStrings.Resources.Strings;
 
 namespace Dalnetix.Client.Win.GrossToNet.Types
 {    
+    using Resources = dalnetix.Client.Win.SharedStrings.Resources.Strings;
+
     public class DiscountViewModel1 : DiscountViewModelB, IMultipleCustomersViewModel, ICommentsViewModel
     {
         public UserDto CurrentUser => SecurityService.CurrentUser;

@@ -98,8 +98,8 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 
 		public override void FillViewModel(G2NDiscountDto discountDto)
 		{
-			this.IsLoading = true;
-			this.DontLoadTemplateItems = discountDto.DontLoadTemplateItems;
+			this.Initializing = true;
+			this.pDisableTemplateItemLoading = discountDto.DontLoadTemplateItems;
 
 			if (discountDto.OwnerOrgUnits != null)
 				this.UserOrgUnits = String.Join(",", discountDto.OwnerOrgUnits.ToArray());
@@ -152,7 +152,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 
 			// Loading is cleared first, so the validation that follows works on the fully filled
 			// model.
-			this.IsLoading = false;
+			this.Initializing = false;
 			this.RunCriticalPathValidation();
 
 			RunAsync(() =>

@@ -7,6 +7,7 @@ using Dalnetix.Client.Win.GrossToNet.Types.B_SNIZ_CENA;
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using Dalnetix.Core;
+using Dalnetix.EnumerationTables;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dto;
 using Dalnetix.GrossToNet.Contract;

@@ -52,7 +52,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
             nameof(ValidFrom),
             nameof(ValidTo),
             nameof(Items),
-            nameof(ViewModels.BaseViewModel.Name)
+            nameof(ViewModels.DiscountViewModelBase.Name)
         };
         public override string this[string columnName]
         {
@@ -78,7 +78,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
                         // with all zeros fails validation.
                         return Items.All(i => i.BonusAbsolut == 0) ? SharedStrings.Resources.Strings.g2n_Validation_Items_BonusAbsolutAny : string.Empty;
 
-                    case nameof(ViewModels.BaseViewModel.Name):
+                    case nameof(ViewModels.DiscountViewModelBase.Name):
                         return string.IsNullOrEmpty(Name) ? SharedStrings.Resources.Strings.g2n_Validation_Name : string.Empty;
                 
                     default:

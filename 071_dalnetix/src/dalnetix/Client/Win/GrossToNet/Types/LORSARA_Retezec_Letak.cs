@@ -14,6 +14,9 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 {
     public class DiscountViewModelLORSARA_Retezec_Letak : DiscountViewModelG
     {
+        /// <summary>Set while the view model is filled from the dto (see FillViewModel).</summary>
+        protected bool Initializing { get; set; }
+
         public DiscountViewModelLORSARA_Retezec_Letak()
         {
             Summary = new SummaryViewModelLORSARA_Retezec_Letak();

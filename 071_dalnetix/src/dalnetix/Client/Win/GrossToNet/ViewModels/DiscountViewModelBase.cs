@@ -287,7 +287,7 @@ public abstract class DiscountViewModelBase : BaseViewModel, IDataErrorInfo
 			{
 				RequestedNew = false
 			};
-			GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.G2NDiscountEditRAndO, discount);
+			GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.GrossToNetDetail, discount);
 		});
 
 		HideProductIdno = G2NLocal.GetG2NModuleSettings().HideProductIdno;
@@ -1153,7 +1153,7 @@ public abstract class DiscountViewModelBase : BaseViewModel, IDataErrorInfo
 		{
 			// Reloads the detail only on Ok; OkWithWarnings without messages reuses the returned
 			// data, and any other result gives null, which leaves the view as it was.
-			loadedDiscountDto = result.Result == StateMachineActionResult.Ok
+			loadedDiscountDto = result.Result == StateMachineActionResult.Valid
 				? ServerProxy.Instance.GetDetail(result.Data.Id, true, true, true)
 				: result.Result == StateMachineActionResult.OkWithWarnings && result.Messages == null ? result.Data : null;
 		}, () =>
@@ -1223,7 +1223,7 @@ public abstract class DiscountViewModelBase : BaseViewModel, IDataErrorInfo
 	/// <param name="userActionKey">User action key</param>
 	/// 
 	public virtual void PerformAction(string actionKey, G2NDiscountDto discount,
-		Action<ActionResultDto<G2NDiscountDto>> action, string userActionKey)
+		Action<ActionResultDto<G2NDiscountDto>> action, string userActionKey = null)
 	{
 		BusyMessage = "Probíhá odesílání dat na server, čekejte prosím...";
 		ActionResultDto<G2NDiscountDto> actionResult = null;
@@ -1417,8 +1417,8 @@ public abstract class DiscountViewModelBase : BaseViewModel, IDataErrorInfo
 		}
 	}
 
-	public bool CanViewHistory => AppSession.Instance.IsUserInRole(USRSecEntities.G2NDiscount,
-		welvolor.dalnetix.Core.Values.USRSecActionEntities.ViewDetail);
+	public bool CanViewHistory => AppSession.Instance.IsUserInRole(SectionType.GrossToNet,
+		welvolor.dalnetix.Core.Values.ActionType.ViewDetail);
 
 	private void DisplayHistory()
 	{
@@ -1503,7 +1503,7 @@ public abstract class DiscountViewModelBase : BaseViewModel, IDataErrorInfo
 		// Picks the first shift whose key contains CREATE_NEW_CHILD and, when a parent type was
 		// found, its upper-case GUID text; with no match nothing happens.
 		var shift = AppSession.Instance.StateMachine
-			.GetShiftsForSectionAndState(USRSecEntities.G2NDiscount, null)
+			.GetShiftsForSectionAndState(SectionType.GrossToNet, null)
 			.FirstOrDefault(x => x.ShiftActionKey.Contains("CREATE_NEW_CHILD")
 				&& (requestForType == null || x.ShiftActionKey.Contains(requestForType.ToString().ToUpper())));
 		if (shift == null)

@@ -177,7 +177,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.B_SNIZ_CENA
             // When bni is set, the server result is narrowed to products already present in Items,
             // so the template cannot add new rows. The product id list is rebuilt for each server
             // row.
-            if (this.bni)
+            if (this.pDisableTemplateItemLoading)
             {
                 d.Items = d.Items.Where(x => Items.Select(i => i.ProductId).ToList().Contains(x.Product.Id)).ToList();
             }
@@ -275,7 +275,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.B_SNIZ_CENA
         {
             // bqk stays set while the fields are filled from the dto and is cleared just before
             // profiles and comments are loaded.
-            bqk = true;
+            initializing = true;
 
             DistributorInstitutionViewModels.Clear();
             if (discountDto.DistributorInstitutions != null)
@@ -292,7 +292,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.B_SNIZ_CENA
                 }
             }
 
-            this.bni = discountDto.DontLoadTemplateItems;
+            this.pDisableTemplateItemLoading = discountDto.DontLoadTemplateItems;
             if (discountDto.OwnerOrgUnits != null)
             {
                 UserOrgUnits = string.Join(",", discountDto.OwnerOrgUnits.ToArray());
@@ -345,7 +345,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.B_SNIZ_CENA
             // and after bqk has been cleared.
             GetTemplateItemsAsync();
 
-            bqk = false;
+            initializing = false;
 
             FillProfiles(discountDto);
             // Comments are shown newest first; a missing list becomes an empty collection so

@@ -62,7 +62,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.DORRILOR_TENDER
         {
             // Held true while properties are assigned from the DTO and cleared before FillProfiles
             // and the comment load.
-            fillingViewModel = true;
+            initializing = true;
             DistributorInstitutionViewModels.Clear();
             if (discountDto.DistributorInstitutions != null)
             {
@@ -73,7 +73,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.DORRILOR_TENDER
             }
             // When set, a later template reload keeps only items whose product is already on the
             // form.
-            dontLoadTemplateItems = discountDto.DontLoadTemplateItems;
+            pDisableTemplateItemLoading = discountDto.DontLoadTemplateItems;
             if (discountDto.OwnerOrgUnits != null)
             {
                 UserOrgUnits = string.Join(",", discountDto.OwnerOrgUnits.ToArray());
@@ -133,7 +133,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.DORRILOR_TENDER
             // template, Items is reset to an empty collection at once.
             GetTemplateItemsAsync();
 
-            fillingViewModel = false;
+            initializing = false;
 			FillProfiles(discountDto);
 
             // Comments are shown newest first. A missing list becomes an empty collection so
@@ -261,7 +261,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.DORRILOR_TENDER
 
             // The server fills in the items and profiles for the template on the DTO.
             var discountDto = await ServerProxy.Instance.PopulateDetail(dto);
-            if (dontLoadTemplateItems)
+            if (pDisableTemplateItemLoading)
             {
                 // With dontLoadTemplateItems, items the server adds for products not already on
                 // the form are dropped. The product-id list is rebuilt for every server item.

@@ -15,6 +15,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using TelsaVio.Client.Win.Base.Services;
 
 namespace Dalnetix.Client.Win.GrossToNet.Types.ImportBase
 {

@@ -17,10 +17,11 @@ using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dto;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.Dto;
-using Resources = dalnetix.Client.Win.SharedStrings.Resources;
 using Dalnetix.Client.Win.Environments;
 
 namespace Dalnetix.Client.Win.GrossToNet.Types.Q_FIN_BONUS_KOREKCE;
+
+using Resources = dalnetix.Client.Win.SharedStrings.Resources;
 
 public class DiscountViewModelQ : DiscountViewModelBase, IUniversalProfilesViewModel
 {
@@ -75,7 +76,7 @@ public class DiscountViewModelQ : DiscountViewModelBase, IUniversalProfilesViewM
             return;
 
         List<DistributorCodeAndSalesDto> sales = null;
-        RunAsync(() => sales = Proxy.ServerProxy.Instance.GetActualSalesPerInsitutionCodeForDiscount(Parent, ValidFrom, ValidTo, false), () =>
+        RunAsync(() => sales = ServerProxy.Instance.GetActualSalesPerInsitutionCodeForDiscount(Parent, ValidFrom, ValidTo, false), () =>
         {
             foreach (var distrInst in Parent.DistributorInstitutions)
             {
@@ -89,7 +90,7 @@ public class DiscountViewModelQ : DiscountViewModelBase, IUniversalProfilesViewM
             foreach (var l in sales)
             {
                 if (l.DistributorId.HasValue)
-                    l.DisplayText = EnumTables<Distributors, DistributorDto>.ET[l.DistributorId.Value].Name + ": " + l.DistributorCode + " (" + l.Volume.ToString("N2") + "Kč )";
+                    l.DisplayText = AbstractEnumerationTable<Distributors, DistributorDto>.ET[l.DistributorId.Value].Name + ": " + l.DistributorCode + " (" + l.Volume.ToString("N2") + "Kč )";
             }
             // The highest sales volume comes first, and ties are broken by distributor code.
             ParentsInstitutionCodes = sales.OrderByDescending(x => x.Volume).ThenBy(x => x.DistributorCode).ToList();
@@ -269,7 +270,7 @@ public class DiscountViewModelQ : DiscountViewModelBase, IUniversalProfilesViewM
     {
         // This blocks on the server call until the detail is populated, so the base fill works on
         // the complete DTO.
-        discountDto = Proxy.ServerProxy.Instance.PopulateDetail(discountDto).Result;
+        discountDto = ServerProxy.Instance.PopulateDetail(discountDto).Result;
         base.FillViewModel(discountDto);
 
         ValidFrom = discountDto.ValidFrom;
@@ -279,10 +280,10 @@ public class DiscountViewModelQ : DiscountViewModelBase, IUniversalProfilesViewM
 
         if (discountDto.ParentDiscount != null)
         {
-            Parent = Proxy.ServerProxy.Instance.GetDetail(discountDto.ParentDiscount.Value, true);
+            Parent = ServerProxy.Instance.GetDetail(discountDto.ParentDiscount.Value, true);
             // Siblings are the parent's other non-discarded children. Their periods are taken out
             // of the selectable Periods below, so one period is corrected only once per parent.
-            this.Siblings = Proxy.ServerProxy.Instance.GetChildren(Parent.Id).Where(x => x.Id != this.Id && x.State.Key != "G2N_DISCARDED").ToList();
+            this.Siblings = ServerProxy.Instance.GetChildren(Parent.Id).Where(x => x.Id != this.Id && x.State.Key != "G2N_DISCARDED").ToList();
             RaisePropertyChanged(nameof(Siblings));
             Summary.Recalculate(_items, _parent);
 
@@ -304,7 +305,7 @@ public class DiscountViewModelQ : DiscountViewModelBase, IUniversalProfilesViewM
                 // The frequency key without its G2N_FREQ_ prefix selects the period type. Only
                 // periods that overlap the parent's validity and have already ended by today are
                 // offered, ordered by start date.
-                Periods = EnumTables<Periods, PeriodDto>
+                Periods = AbstractEnumerationTable<Periods, PeriodDto>
                             .ET
                             .FindByTypeKey(Parent.Frequency.Key.Replace("G2N_FREQ_", ""))
                             .Where(x => x.DateFrom <= Parent.ValidTo && x.DateTo >= Parent.ValidFrom && x.DateTo <= DateTime.Today)
@@ -367,7 +368,7 @@ public class DiscountViewModelQ : DiscountViewModelBase, IUniversalProfilesViewM
 
             this.SetBusy();
             // Sales are looked up by parent id over the current ValidFrom..ValidTo range.
-            sales = Proxy.ServerProxy.Instance.GetActualSales(Parent.Id, ValidFrom, ValidTo);
+            sales = ServerProxy.Instance.GetActualSales(Parent.Id, ValidFrom, ValidTo);
         }, () =>
         {
             foreach (var item in Items)

@@ -66,7 +66,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.Z_ZSC_IMPORT
         public override void PerformAction(string actionKey, G2NDiscountDto discount, Action<ActionResultDto<G2NDiscountDto>> action, string userActionKey)
         {
             BusyMessage = "Probíhá odesílání dat na server, čekejte prosím...";
-            var  StateMachineWorkflowResult = new ActionResultDto<G2NDiscountDto> { Result = Dalnetix.Core.Dto.StateMachineActionResult.Success };
+            var  StateMachineWorkflowResult = new ActionResultDto<G2NDiscountDto> { Result = Dalnetix.Core.Dto.StateMachineActionResult.Valid };
             // Other actions, or a save with no imported list, do nothing and never call the
             // callback.
             if (actionKey == "__SAVE__" && ImportedDiscounts != null)
