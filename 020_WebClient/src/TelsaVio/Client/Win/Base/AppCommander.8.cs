@@ -43,7 +43,7 @@ using Welvolor.Dalnetix.Common.Contract.Service;
 using TelsaVio.Client.Win.Base.Print.CashierReceiptPrint;
 using TelsaVio.Client.Win.Base.Forms.Payment;
 using TelsaVio.Client.Win.App.Forms.Payment;
-using TelsaVio.Shared.WebServiceException;
+using static TelsaVio.Shared.WebServiceException;
 using Welvolor.Dalnetix.Common.Wpf;
 using TelsaVio.Client.Win.App.Forms.Communication;
 using TelsaVio.Client.Win.Base.Utils;
@@ -106,8 +106,7 @@ namespace TelsaVio.Client.Win.Base;
 
 public partial class AppCommander
 {
-    private LoginWindow _startupWindow;
-    private LoginViewModel _startupVm;
+    // _startupWindow and _startupVm: declared in AppCommander.cs (a repeat here)
 
     private void GuiRequestor_ProgressDemanded(object sender, GuiRequestor.ProgressDemandedEventArgs e)
     {

@@ -68,7 +68,7 @@ namespace TelsaVio.Client.Win.Base
 		{
 			_menu = new ShellMenu(this);
 			var sync = new SyncStatusViewModel(new SyncStatusSource(), _menu.SyncCommands,
-				uptimeSource: new UptimeSource());
+				uptime: new UptimeSource());
 			var notifications = new NotificationCentreViewModel(new NotificationSource());
 			_viewModel = new ShellViewModel(_menu.Navigation, _menu.UserMenu, sync, notifications,
 				new UserSettingsShellStateStore(), AppSession.Instance.CurrentUserName,
@@ -143,7 +143,7 @@ namespace TelsaVio.Client.Win.Base
 				{
 					// The channel is flipped first, and then the check mark is taken back from the
 					// service's IsPreview. This keeps the menu item matching the actual channel.
-					update.SetChannel(update.IsPreview ? UpdateChannel.Release : UpdateChannel.PreRelease);
+					update.SetChannel(update.IsPreview ? UpdateChannel.Stable : UpdateChannel.Preview);
 					item.IsChecked = update.IsPreview;
 				});
 			sync.SetCommandVisible(preRelease, update.ShowChannelSwitch);

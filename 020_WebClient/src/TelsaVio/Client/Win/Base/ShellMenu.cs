@@ -223,8 +223,8 @@ namespace TelsaVio.Client.Win.Base
 			yield return Show("mnuHome_HomePage", "Home Page", GuiRequestor.FormTypes.HomePageFRM, Keys.Control | Keys.Shift | Keys.H);
 
 			yield return NavItemViewModel.Group("grpCustomers", SharedStrings.Resources.Strings.Shell_GroupCustomers,
-				Role(SectionType.MainSearch, ActionType.ViewPanel) ? Show("mnuCatalogs_Search", "Search", GuiRequestor.FormTypes.MainSearchFRM, Keys.F3) : null,
-				Role(SectionType.TM, ActionType.ViewPanel) ? Show("mnuCatalogs_TM", "Territory Management", GuiRequestor.FormTypes.TeritoryManagementFRM) : null,
+				Role(SectionType.Search, ActionType.ViewPanel) ? Show("mnuCatalogs_Search", "Search", GuiRequestor.FormTypes.MainSearchFRM, Keys.F3) : null,
+				Role(SectionType.TerritoryManagement, ActionType.ViewPanel) ? Show("mnuCatalogs_TM", "Territory Management", GuiRequestor.FormTypes.TeritoryManagementFRM) : null,
 				Role(SectionType.OrgStructure, ActionType.ViewPanel) ? Show("mnuCatalogs_OrgStructure", "Organization Structure", GuiRequestor.FormTypes.OrgStructureFRM) : null,
 				Role(SectionType.Media, ActionType.ViewPanel) ? Leaf("mnu_Media", SharedStrings.Resources.Strings.capMedia, () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Media), caption: SharedStrings.Resources.Strings.capMedia) : null);
 
@@ -236,9 +236,9 @@ namespace TelsaVio.Client.Win.Base
 			yield return NavItemViewModel.Group("grpSales", SharedStrings.Resources.Strings.Shell_GroupSales,
 				Role(SectionType.SalesData, ActionType.ViewPanel) ? Show("mnuSalesData", "SalesData", GuiRequestor.FormTypes.SalesData_MainFRM) : null,
 				Role(SectionType.Productprice, ActionType.ViewPanel) ? Show("mnuCatalogs_ProductPrice", "Product Price", GuiRequestor.FormTypes.SalesDataProductPriceListFRM) : null,
-				Role(SectionType.TransferOrder, ActionType.ViewPanel) ? Leaf("mnuTransferOrders", null, () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderListFRM), caption: SharedStringsHelper.Text("TransferOrders", "Transfer Orders")) : null,
+				Role(SectionType.TransferOrders, ActionType.ViewPanel) ? Leaf("mnuTransferOrders", null, () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderListFRM), caption: SharedStringsHelper.Text("TransferOrders", "Transfer Orders")) : null,
 				Role(SectionType.GrossToNet, ActionType.ViewPanel) ? Leaf("mnuGrossToNet", null, () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.GrossToNetListFRM), caption: SharedStringsHelper.Text("GrossToNet", "Gross To Net")) : null,
-				Role(SectionType.Issue, ActionType.ViewPanel) ? Leaf("mnuIssues", null, () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.IssueListFRM), caption: SharedStringsHelper.Text("mnu_Issues", "Issues")) : null);
+				Role(SectionType.Issues, ActionType.ViewPanel) ? Leaf("mnuIssues", null, () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.IssueListFRM), caption: SharedStringsHelper.Text("mnu_Issues", "Issues")) : null);
 
 			yield return NavItemViewModel.Group("grpFinance", SharedStrings.Resources.Strings.Shell_GroupFinance,
 				Role(SectionType.ExpenseDiary, ActionType.ViewPanel) ? Show("mnuFinance_ExpDiary", "Expense Diary", GuiRequestor.FormTypes.Finance_ExpenseDiary_EntryFRM) : null,
@@ -258,11 +258,11 @@ namespace TelsaVio.Client.Win.Base
 			var culture = LocalizationHelper.Instance.Culture;
 			yield return NavItemViewModel.Group("grpReports", SharedStrings.Resources.Strings.Shell_GroupReports,
 				Role(SectionType.Statistics, ActionType.ViewPanel) ? Show("mnuReports_Manager", "Reports Manager", GuiRequestor.FormTypes.RSReportManagerFRM, parameters: new object[] { reportManager, culture }) : null,
-				Role(SectionType.TM, ActionType.ViewReport) ? Show("mnuReports_TM_Report", "Teritory Management Report", GuiRequestor.FormTypes.TeritoryManagementReportFRM) : null,
+				Role(SectionType.TerritoryManagement, ActionType.ViewReport) ? Show("mnuReports_TM_Report", "Teritory Management Report", GuiRequestor.FormTypes.TeritoryManagementReportFRM) : null,
 				Role(SectionType.CallCenter, ActionType.ViewReport) ? Show("mnuReport_CallCenter", "Call Center Dashboard", GuiRequestor.FormTypes.CallCenterDashboard, parameters: new object[] { SharedStringsHelper.Text("mnuReport_CallCenter", "Call Center dashboard") }) : null,
 				Role(SectionType.ExpenseDiary, ActionType.ViewReport) ? Show("mnuReports_ExpenseDiary", "Expense Diary Analysis", GuiRequestor.FormTypes.RSReportManagerFRM, parameters: new object[] { reportManager, culture, "ApplicationType.WinClient,SectionType.ExpenseDiary,ActionType.ViewReport" }) : null,
 				Role(SectionType.Planner, ActionType.ViewReport) ? Show("mnuReports_Planner", "Planner Analysis", GuiRequestor.FormTypes.RSReportManagerFRM, parameters: new object[] { reportManager, culture, "ApplicationType.WinClient,SectionType.Planner,ActionType.ViewReport" }) : null,
-				Role(SectionType.Warehouse, ActionType.ViewReport) ? Show("mnuReports_Warehouse", "Warehouse Analysis", GuiRequestor.FormTypes.CustomReport, parameters: new object[] { CustomReports.WarehouseOverview }) : null);
+				Role(SectionType.Warehouse, ActionType.ViewReport) ? Show("mnuReports_Warehouse", "Warehouse Analysis", GuiRequestor.FormTypes.CustomReport, parameters: new object[] { CustomReports.WarehouseAnalysis }) : null);
 
 			yield return BuildLinks();
 		}
@@ -372,7 +372,7 @@ namespace TelsaVio.Client.Win.Base
 					case UpdateCheckResult.UpToDate:
 						AppMessageBox.Show(_host, string.Format(SharedStrings.Resources.Strings.Update_UpToDate, update.InstalledVersion), caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
 						break;
-					case UpdateCheckResult.CheckFailed:
+					case UpdateCheckResult.Failed:
 						AppMessageBox.Show(_host, SharedStrings.Resources.Strings.syncVersionCheckServerFailure, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 						break;
 				}
