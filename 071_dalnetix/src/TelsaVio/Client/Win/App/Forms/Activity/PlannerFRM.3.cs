@@ -13,26 +13,17 @@ using TelsaVio.Core.Values;
 using dalnetix.Client.Win.Base.Controls;
 using dalnetix.Client.Win.Base.Services;
 using dalnetix.Client.Win.SharedResources;
-using TelsaVio.Client.Win.App.Forms.Activity.Wizard.PlannedVisitWizard.Helpers;
 using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.dalnetix.Client.Win.Base.Services;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Core.Values.Filtering;
 using welvolor.dalnetix.Core.Values.ModuleSettings;
 using welvolor.dalnetix.Core.Values.SearchConfig;
 using Infragistics.Win;
-using Infragistics.Win.SchedulingWeekView;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinToolbars;
-using TelsaVio.Client.Win.Environments.Views;
-using welvolor.dalnetix.Client.Win.App.Controls.Config.Search;
-using welvolor.dalnetix.Client.Win.App.Controls.Filtering;
-using dalnetix.Client.Win.App.Objects;
-using dalnetix.Client.Win.Base.Controls.ViewModels.Map;
-using TelsaVio.Client.Win.App.Controls.Activity.Wizard2;
 
 namespace TelsaVio.Client.Win.App.Forms.Activity;
 

@@ -12,7 +12,6 @@ using welvolor.dalnetix.Client.Win.App.Media;
 using welvolor.dalnetix.Core.Objects.StaticLists;
 using welvolor.dalnetix.Core.Values.CLM;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
-using Dalnetix.ActivityCR.Service.Contract.Interfaces;
 using Dalnetix.Common.Clm;
 using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.Base.Services;
@@ -138,7 +137,7 @@ public class ClmPresentationNewFRM : AppBaseForm, IClmView
 			((Control)(object)progressBar).Visible = true;
 			Uri uri = new Uri(clmServerProxy.GetClmUrl(_pres.Id));
 			_clmZippedFile = Path.Combine(_clmAppsFolder, uri.Segments[uri.Segments.Length - 1]);
-			WebClient webClient = new WebClient();
+			System.Net.WebClient webClient = new System.Net.WebClient();
 			webClient.DownloadFileCompleted += download_Completed;
 			webClient.DownloadProgressChanged += download_ProgressChanged;
 			webClient.DownloadFileAsync(uri, _clmZippedFile);
