@@ -65,7 +65,7 @@ namespace TelsaVio.Client.Win.Base
                 var expected = _mode == LoginWindowMode.ChangeUser ? _expectedLogin : null;
 
                 var signIn = await InceptionIdSignIn.SignInAsync(enrollmentCode, expected,
-                    onBrowserReturned: onBrowserReturned, ct: ct, switchAccount: switchAccount);
+                    onBrowserReturned: onBrowserReturned, cancellationToken: ct, switchAccount: switchAccount);
 
                 if (!signIn.Success)
                 {
