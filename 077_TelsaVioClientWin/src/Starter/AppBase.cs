@@ -26,7 +26,6 @@ using welvolor.dalnetix.Client.Win.Base.Forms;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using welvolor.dalnetix.Client.Win.Base.Services;
 using welvolor.dalnetix.Client.Win.Base.Forms.Login;
-using welvolor.dalnetix.Client.Win.Environments;
 using dalnetix.Client.Win.Base.Interfaces;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
@@ -286,8 +285,8 @@ namespace TelsaVio.Client.Win.Starter
                 // logging still starts.
                 AppConfiguration.EnvironmentName =
                     SystemInfoBO.GetServerConnectionType(
-                        TelsaVio.Config.ClientWinCFG.Settings.SynchronizerUrl) ==
-                    ApplicationInstanceType.Clinic
+                        TelsaVio.Config.ClientWinCFG.Settings.SynchronizerUrl, null) ==
+                    ApplicationInstanceType.Live
                         ? "Production"
                         : "Staging";
             }

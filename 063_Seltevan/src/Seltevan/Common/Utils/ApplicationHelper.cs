@@ -49,6 +49,9 @@ namespace Seltevan.Common.Utils
         /// </summary>
         public static bool IsConfigured(string key) { return getAppConfigSetting(key, null) != null; }
 
+        /// <summary>The setting's value; null when it is defined nowhere.</summary>
+        public static string getAppConfigSetting(string key) { return getAppConfigSetting(key, null); }
+
         public static string getAppConfigSetting(string key, string dfltValue)
         {
             try
