@@ -607,7 +607,7 @@ public partial class AppCommander
             return Task.Run(async () =>
             {
                 var (loginResult, passwordExpiryVo, message) =
-                    await _commander.AuthenticateWithPasswordHashAsync(loginName, UserBO.HashPassword(plainPassword));
+                    await _commander.LoginOnlineOffline(loginName, UserBO.HashPassword(plainPassword));
                 return loginResult == LoginResult.OK
                     ? new LoginAttempt(true, null, loginName, passwordExpiryVo)
                     : LoginAttempt.Failed(message ?? Strings.Login_InvalidCredentials);

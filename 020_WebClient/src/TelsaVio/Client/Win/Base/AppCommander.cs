@@ -531,7 +531,7 @@ namespace TelsaVio.Client.Win.Base
                             goto afterAuthentication;
                         }
 
-                        (loginResult, passwordExpiry, _) = await AuthenticateWithPasswordHashAsync(loginName, pwdHash);
+                        (loginResult, passwordExpiry, _) = await LoginOnlineOffline(loginName, pwdHash);
                     }
 
                     afterAuthentication:
