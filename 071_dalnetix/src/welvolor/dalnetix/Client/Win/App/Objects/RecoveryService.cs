@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Dalnetix.Security.Service.Contract;
-using Dalnetix.Security.Service.Contract.DTO;
+using Dalnetix.Security.Service.Contract.Dto;
 using Serilog;
 using TelsaVio.Client.Win.Base.Services;
 using SqlHelper = TelsaVio.Data.Sql.SqlHelper;
