@@ -5,6 +5,7 @@ using Dalnetix.Common.Service.Resolver;
 using Dalnetix.Core;
 using Dalnetix.Core.ServiceLocator;
 using Dalnetix.Security.Service.Contract;
+using Dalnetix.Security.Service.Contract.DTO;
 using Serilog;
 using Spring.FluentContext;
 
@@ -38,7 +39,7 @@ public static class ApplicationContext
     {
         var user = Security.GetUser(loginName)
                    ?? throw new UnauthorizedAccessException("No active user " + loginName);
-        SetPrincipal(user.Login);
+        SetPrincipal(user);
     }
 
     /// <summary>
@@ -49,32 +50,51 @@ public static class ApplicationContext
     public static void InitSecurity(string loginName, string password, bool isHashed)
     {
         ISecurityService security = Security;
-        bool valid;
+        UserDto user;
         if (isHashed)
         {
-            var user = security.GetUser(loginName);
+            user = security.GetUser(loginName);
             var credentials = user == null ? null : security.GetUserWithCredentials(user.Id);
-            valid = credentials != null && !string.IsNullOrEmpty(password)
-                    && string.Equals(credentials.PasswordHash, password, StringComparison.Ordinal);
+            if (credentials == null || string.IsNullOrEmpty(password)
+                || !string.Equals(credentials.PasswordHash, password, StringComparison.Ordinal))
+            {
+                user = null;
+            }
         }
         else
         {
-            valid = security.Authenticate(loginName, password, new Dictionary<string, string>()).IsAuthenticated;
+            var result = security.Authenticate(loginName, password, new Dictionary<string, string>());
+            user = result.IsAuthenticated ? result.User ?? security.GetUser(loginName) : null;
         }
 
-        if (!valid)
+        if (user == null)
         {
-            SecurityPrincipalHelper.Context.CurrentPrincipal = null;
+            SetPrincipal(null);
             throw new UnauthorizedAccessException("The credentials of " + loginName + " were refused");
         }
-        SetPrincipal(loginName);
+        SetPrincipal(user);
     }
+
+    private const string IdentityStorageName = "IdentityStorage";
 
     private static ISecurityService Security => Locator.Get<ISecurityService>("SecurityService");
 
-    private static void SetPrincipal(string loginName)
+    /// <summary>
+    /// The user becomes the current principal and, where the configuration keeps one, the security
+    /// service's stored identity (its CurrentUser); null clears both.
+    /// </summary>
+    private static void SetPrincipal(UserDto user)
     {
-        SecurityPrincipalHelper.Context.CurrentPrincipal = new GenericPrincipal(new GenericIdentity(loginName), null);
-        Log.Information("Security context set for {Login}", loginName);
+        if (Locator.ContainsObject(IdentityStorageName))
+        {
+            Locator.Get<IIdentityStorage>(IdentityStorageName).Set(user);
+        }
+        SecurityPrincipalHelper.Context.CurrentPrincipal = user == null
+            ? null
+            : new GenericPrincipal(new GenericIdentity(user.Login), null);
+        if (user != null)
+        {
+            Log.Information("Security context set for {Login}", user.Login);
+        }
     }
 }
