@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using Dalnetix.Core.Objects.Base;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.Base.Services.GuiRequestor;
+using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
 using dalnetix.Client.Presentation.Shared;
 using System.Windows.Forms;
 
@@ -189,7 +188,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms.ViewModel
       if (owner != null)
         parameters.Add(owner);
       
-      GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.FrmEditorSelector, parameters.ToArray());
+      GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ListSelector, parameters.ToArray());
     }
 
     void browse_DialogCompletedExt(object? sender, DialogCompletedEventArgs e)
