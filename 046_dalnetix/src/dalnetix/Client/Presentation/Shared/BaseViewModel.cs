@@ -28,6 +28,7 @@ namespace dalnetix.Client.Presentation.Shared
             {
                 Ok,
                 Error,
+                WrongParameter,
                 NoDataFound
             }
         }
