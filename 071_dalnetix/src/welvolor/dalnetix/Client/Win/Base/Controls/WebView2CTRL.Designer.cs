@@ -1,4 +1,5 @@
 using welvolor.dalnetix.Client.Win.Base.Services;
+using dalnetix.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;

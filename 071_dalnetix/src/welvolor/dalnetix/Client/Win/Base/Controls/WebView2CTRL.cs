@@ -1,5 +1,6 @@
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
+using dalnetix.Client.Win.App.Objects;
 using welvolor.dalnetix.Client.Win.Base.Services;
 using AppBaseUserControl = TelsaVio.Client.Win.Base.Services.AppBaseUserControl;
 using TelsaVio.Client.Win.Base.Services;
