@@ -125,7 +125,9 @@ public class GuiRequestor
         StyledMessageBox = 97,
         BIManagement = 98,
         ShowEFormDetails = 99,
-        TargetGroups = 100,
+        PersonDataBrowse = 100,
+        DialogBrowseInstitution = 101,
+        TargetGroups = 102,
         None = byte.MaxValue
     }
 
