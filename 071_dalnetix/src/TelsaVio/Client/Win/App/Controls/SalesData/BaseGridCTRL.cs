@@ -14,6 +14,7 @@ using welvolor.dalnetix.Client.Win.Base.Controls;
 using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
+using static TelsaVio.Client.Win.Base.Services.UserFilterToolbar;
 using welvolor.dalnetix.Core.Objects.G2NDiscount;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using dalnetix.Client.Win.SharedStrings.Resources;

@@ -15,6 +15,7 @@ using TelsaVio.Core.Values;
 using TelsaVio.Client.Win.App.Objects;
 using Syncfusion.UI.Xaml.Grid;
 using System;
+using static TelsaVio.Client.Win.Base.Services.UserFilterToolbar;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;

@@ -32,6 +32,7 @@ using TelsaVio.Core.Values;
 using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Core.Objects;
 
+using static TelsaVio.Client.Win.Base.Services.UserFilterToolbar;
 namespace TelsaVio.Client.Win.App.Forms.Search.SalesData;
 
 public partial class SalesDataLegacyHeader : UserControl
