@@ -54,7 +54,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
 			// Activity shifts that set a type use that type's icons; if the type or its detail is
 			// missing, the button gets no image.
-			if (_section == SectionType.Activities && shift.ShiftActionKey.Contains("SET_TYPE:"))
+			if (_section == SectionType.Activity && shift.ShiftActionKey.Contains("SET_TYPE:"))
 			{
 				var activityType = ActivityType(shift);
 				if (activityType?.ActivityDetail != null)
@@ -159,7 +159,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 		/// <summary>
 		/// Caption falls back from the tool key text to the shift key text to the shift name.
 		/// </summary>
-		internal static string Caption(StateShiftVO shift) => ($"{ToolbarName}_{shift.Key}").Text(shift.Key.Text(shift.Name));
+		internal static string Caption(StateShiftVO shift) => SharedStringsHelper.Text($"{ToolbarName}_{shift.Key}", SharedStringsHelper.Text(shift.Key, shift.Name));
 
 		internal static ActivityTypeVO ActivityType(StateShiftVO shift)
 		{
