@@ -154,9 +154,9 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
 		{
 			// The progress indicator is started before the await and finished after it; an
 			// exception from runSearch skips Finish.
-			GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+			GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
 			bool done = await runSearch();
-			GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Finish);
+			GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
 			if(!done)
 			{
 				AppMessageBox.Show(SharedStringsHelper.Text("msgNoProductsFound", "No data found!"));
