@@ -38,7 +38,8 @@ public static class PerfMonAuditor
         OpenDialog,
         Close,
         BgTask,
-        DragDrop
+        DragDrop,
+        Other
     }
 
     private static readonly ILogger Log = Serilog.Log.ForContext(typeof(PerfMonAuditor));
