@@ -39,6 +39,7 @@ public static class PerfMonAuditor
         Close,
         BgTask,
         DragDrop,
+        ExternalTask,
         Other
     }
 
