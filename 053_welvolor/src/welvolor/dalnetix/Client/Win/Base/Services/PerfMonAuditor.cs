@@ -39,7 +39,8 @@ public static class PerfMonAuditor
         Close,
         BgTask,
         DragDrop,
-        ExternalTask
+        ExternalTask,
+        Other
     }
 
     private static readonly ILogger Log = Serilog.Log.ForContext(typeof(PerfMonAuditor));
