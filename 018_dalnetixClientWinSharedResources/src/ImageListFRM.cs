@@ -41,7 +41,8 @@ namespace dalnetix.Client.Win.SharedResources
             G2N,
             Issue,
             Media,
-            Messages
+            Messages,
+            FinancialKpi
         }
 
         public ImageListFRM()

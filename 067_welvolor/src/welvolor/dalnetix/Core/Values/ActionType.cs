@@ -241,6 +241,10 @@ namespace welvolor.dalnetix.Core.Values
         Create = 231,
         InSearchConfig = 232,
         ShowNotesInSearchConfig = 233,
-        Change = 234
+        Change = 234,
+        Select = 250,
+        DataAccess = 251,
+        PriceAdjust = 252,
+        MobileSalesPlan = 253
     }
 }

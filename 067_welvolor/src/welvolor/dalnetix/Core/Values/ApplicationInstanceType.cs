@@ -11,6 +11,7 @@ namespace welvolor.dalnetix.Core.Values
         All = 3,
         Simulation = 4,
         Server,
-        ClientWin
+        ClientWin,
+        EthicalClient
     }
 }

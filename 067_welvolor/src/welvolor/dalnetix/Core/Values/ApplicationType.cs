@@ -22,6 +22,7 @@ namespace welvolor.dalnetix.Core.Values
         CyclePlanPassenger = 13,
         contract = 14,
         MobileAgent = 15,
-        dalnetixClient = 16
+        dalnetixClient = 16,
+        Memphis = 17
     }
 }

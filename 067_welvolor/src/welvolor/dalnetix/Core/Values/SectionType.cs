@@ -212,6 +212,10 @@ namespace welvolor.dalnetix.Core.Values
         ORDER = 81,
         TropExpense = 82,
         Distributors = 83,
-        RunHistory = 84
+        RunHistory = 84,
+        Reporting = 110,
+        ReportQueries = 111,
+        Institution = 112,
+        SalesPlan = 113
     }
 }

@@ -125,6 +125,7 @@ public class GuiRequestor
         StyledMessageBox = 97,
         BIManagement = 98,
         ShowEFormDetails = 99,
+        DynamicFieldsGroupSelector = 110,
         None = byte.MaxValue
     }
 

@@ -12,4 +12,5 @@ public enum UserTypeEnum
     GrossToNet,
     Issues,
     Messages,
+    Message,
 }

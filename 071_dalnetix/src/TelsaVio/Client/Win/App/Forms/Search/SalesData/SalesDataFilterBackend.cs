@@ -179,7 +179,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.SalesData
         public IReadOnlyList<SalesPeriod> GetPeriods() =>
             PeriodsWithData.Select(p => new SalesPeriod(
                     p.Id, p.Name, ToPeriodType(p.PeriodType), p.DateFrom, p.DateTo))
-                .Where(p => p.Type != SalesPeriodType.None).ToList();
+                .Where(p => p.Type != SalesPeriodType.NotSpecified).ToList();
 
         /// <summary>
         /// Loaded once per backend instance and reused by GetPeriods and GetPeriodTypes; later data
@@ -211,7 +211,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.SalesData
             // Distinct drops a type that is configured twice; keys without a known mapping map to
             // None and are removed.
             types.AddRange(keys.Select(ToPeriodType)
-                .Where(t => t != SalesPeriodType.None).Distinct());
+                .Where(t => t != SalesPeriodType.NotSpecified).Distinct());
             return types;
         }
 
@@ -230,7 +230,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.SalesData
             "QUARTER" => SalesPeriodType.Quarter,
             "CYCLE" => SalesPeriodType.Cycle,
             "YEAR" => SalesPeriodType.Year,
-            _ => SalesPeriodType.None,
+            _ => SalesPeriodType.NotSpecified,
         };
 
         public IReadOnlyList<FilterNodeData> GetInstitutionTypes()
@@ -247,7 +247,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.SalesData
             // The organizational unit's preferred types, else pharmacies, restricted to the
             // institution types that are offered, are preselected.
             var all = InstitutionTypeSLFilteredByModuleSettings.List;
-            var preferred = TypeBO.Filter(AppSession.Instance.OrgUnitPreferredTypes);
+            var preferred = TypeBO.Filter<InstitutionTypeVO>(AppSession.Instance.OrgUnitPreferredTypes);
             // Preferred types that are not offered are dropped, not replaced by the pharmacy
             // default. The pharmacy type is preselected only when no preferred types exist and it
             // is offered.
@@ -305,14 +305,14 @@ namespace TelsaVio.Client.Win.App.Forms.Search.SalesData
             // The "no plan" choice is always first whenever any plan data is available; the others
             // follow in a fixed order.
             var plans = new List<PlanOption> { new(SalesDataPlanType.None, Strings.rbNoPlan) };
-            if (available.Any(p => p.PlanType == SalesDataPlanType.InstitutionPlan))
-                plans.Add(new PlanOption(SalesDataPlanType.InstitutionPlan,
+            if (available.Any(p => p.PlanType == SalesDataPlanType.Institution))
+                plans.Add(new PlanOption(SalesDataPlanType.Institution,
                     SharedStringsHelper.Text("rbInstitutionPlan", "Institution plan")));
-            if (available.Any(p => p.PlanType == SalesDataPlanType.DistrictPlan))
-                plans.Add(new PlanOption(SalesDataPlanType.DistrictPlan,
+            if (available.Any(p => p.PlanType == SalesDataPlanType.District))
+                plans.Add(new PlanOption(SalesDataPlanType.District,
                     SharedStringsHelper.Text("rbDistrictPlan", "District plan")));
-            if (available.Any(p => p.PlanType == SalesDataPlanType.UserPlan))
-                plans.Add(new PlanOption(SalesDataPlanType.UserPlan,
+            if (available.Any(p => p.PlanType == SalesDataPlanType.User))
+                plans.Add(new PlanOption(SalesDataPlanType.User,
                     SharedStringsHelper.Text("rbUserPlan", "User plan")));
             return plans;
         }
