@@ -42,6 +42,9 @@ namespace dalnetix.Client.Win.SharedResources
             Issue,
             Media,
             Messages,
+            DocumentEdit,
+            Financing,
+            G2NIcon,
             FinancialKpi
         }
 

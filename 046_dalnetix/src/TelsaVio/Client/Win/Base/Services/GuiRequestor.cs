@@ -125,6 +125,9 @@ public class GuiRequestor
         StyledMessageBox = 97,
         BIManagement = 98,
         ShowEFormDetails = 99,
+        PersonDataBrowse = 100,
+        DialogBrowseInstitution = 101,
+        TargetGroups = 102,
         DynamicFieldsGroupSelector = 110,
         None = byte.MaxValue
     }
@@ -142,7 +145,8 @@ public class GuiRequestor
         ComboBox = 8,
         PersInstSelectorGrid = 9,
         None = 10,
-        CCurrPicker = 11
+        CCurrPicker = 11,
+        PersonAndInstitutionTextDatabase = 12
     }
 
     public enum ActionTypes : byte

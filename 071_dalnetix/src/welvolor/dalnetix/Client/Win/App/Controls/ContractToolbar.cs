@@ -39,7 +39,9 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             /// </summary>
             All = 0x01,
             SearchOnly = 0x02,
-            CreateNewOnly = 0x04
+            CreateNewOnly = 0x04,
+            Invoice = 0x08,
+            Bank = 0x10
         }
 
         private bool m_isContractListModal;
@@ -108,7 +110,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
         /// </summary>
         internal static List<StateShiftVO> ToolbarShifts(ContractToolbarType contractToolbarType, List<string> hiddenToolbarKeys)
         {
-            List<StateShiftVO> toolbarShifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Contract, null)
+            List<StateShiftVO> toolbarShifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Contracts, null)
                 .Where(p => !p.ShiftActionKey.Contains("CLONEBYRIGHTS"))
                 .Where(s => hiddenToolbarKeys == null || !hiddenToolbarKeys.Contains(s.Key))
                 .Where(s =>
