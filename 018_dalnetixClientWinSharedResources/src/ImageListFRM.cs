@@ -44,8 +44,7 @@ namespace dalnetix.Client.Win.SharedResources
             Messages,
             DocumentEdit,
             Financing,
-            G2NIcon,
-            FinancialKpi
+            G2NIcon
         }
 
         public ImageListFRM()

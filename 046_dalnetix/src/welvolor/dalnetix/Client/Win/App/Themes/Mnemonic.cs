@@ -14,7 +14,7 @@ namespace welvolor.dalnetix.Client.Win.App.Themes
         /// <summary>
         /// "&amp;File" becomes "_File", and "a_b" becomes "a__b".
         /// </summary>
-        public static string ToWpf(this string text)
+        public static string ToWpf(string text)
         {
             return Convert(text, "_");
         }
