@@ -250,6 +250,8 @@ namespace welvolor.dalnetix.Core.Values
         Select = 250,
         DataAccess = 251,
         PriceAdjust = 252,
-        MobileSalesPlan = 253
+        MobileSalesPlan = 253,
+        ConfigureSystemLogonSettings = 254,
+        FilterByUser = 255
     }
 }

@@ -12,6 +12,7 @@ namespace welvolor.dalnetix.Core.Values
         Simulation = 4,
         Server,
         ClientWin,
-        EthicalClient
+        EthicalClient,
+        None
     }
 }

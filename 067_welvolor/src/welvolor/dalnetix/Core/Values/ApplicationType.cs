@@ -23,6 +23,7 @@ namespace welvolor.dalnetix.Core.Values
         contract = 14,
         MobileAgent = 15,
         dalnetixClient = 16,
-        Memphis = 17
+        Memphis = 17,
+        dalneTix = 18
     }
 }

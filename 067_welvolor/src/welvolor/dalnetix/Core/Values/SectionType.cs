@@ -234,6 +234,8 @@ namespace welvolor.dalnetix.Core.Values
         Reporting = 110,
         ReportQueries = 111,
         Institution = 112,
-        SalesPlan = 113
+        SalesPlan = 113,
+        UsersGroups = 114,
+        MessageTool = 115
     }
 }

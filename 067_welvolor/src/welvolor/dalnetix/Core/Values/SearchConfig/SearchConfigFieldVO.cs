@@ -41,7 +41,8 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
 			ProductProfile = 27,
 			SecondaryModuleField = 28,
 			DATE = 29,
-			TOstateDynFld = 30
+			TOstateDynFld = 30,
+			Amount = 31
 		}
 
 		public class FieldSortOrderComparer : IComparer<SearchConfigFieldVO>

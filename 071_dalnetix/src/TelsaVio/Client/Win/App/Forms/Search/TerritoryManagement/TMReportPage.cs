@@ -145,7 +145,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement
             var owned = new List<OrgUnitVO>();
             // Membership of an org unit named "HQ" lifts the area filter entirely and stops the
             // scan; org units that are neither an area nor HQ contribute every area below them.
-            foreach (var ownerOrgUnit in AppSession.Instance.DataOwnerUser.Values.Person.OrgUnits)
+            foreach (BEOrgUnitVO ownerOrgUnit in AppSession.Instance.DataOwnerUser.Values.Person.OrgUnits)
             {
                 if (ownerOrgUnit.OrgUnit.Type == OrgUnitVO.OrgUnitType.Area)
                     owned.Add(ownerOrgUnit.OrgUnit);
@@ -177,7 +177,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement
             // other areas.
             if (orgUnit.Type == OrgUnitVO.OrgUnitType.Area)
                 areas.Add(orgUnit);
-            foreach (var area in new OrgUnitBO(orgUnit).getChildOrgUnits(false))
+            foreach (OrgUnitVO area in new OrgUnitBO(orgUnit).getChildOrgUnits(false))
                 areas.AddRange(AreasWithin(area));
             return areas;
         }
@@ -239,7 +239,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement
 
             // Every Start is paired with Done in the finally block, so a failing report still ends
             // the progress display.
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
             try
             {
                 var result = new SearchConfigBO(config).TMReportSearch(SelectedArea.OrgUnit);
@@ -262,7 +262,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement
             }
             finally
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Done);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
         }
 
