@@ -29,6 +29,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using WinClient.Core;
 
 namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 {

@@ -32,6 +32,7 @@ using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.CombinedVOs;
+using WinClient.Core;
 using ReactiveUI;
 using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.UI.Xaml.Grid.Helpers;
