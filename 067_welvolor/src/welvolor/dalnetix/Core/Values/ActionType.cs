@@ -246,6 +246,12 @@ namespace welvolor.dalnetix.Core.Values
         SystemInformation = 236,
         CS = 237,
         DefineGridConfigurations = 238,
-        Open = 239
+        Open = 239,
+        Select = 250,
+        DataAccess = 251,
+        PriceAdjust = 252,
+        MobileSalesPlan = 253,
+        ConfigureSystemLogonSettings = 254,
+        FilterByUser = 255
     }
 }

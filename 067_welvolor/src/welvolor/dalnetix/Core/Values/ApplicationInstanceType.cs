@@ -11,6 +11,8 @@ namespace welvolor.dalnetix.Core.Values
         All = 3,
         Simulation = 4,
         Server,
-        ClientWin
+        ClientWin,
+        EthicalClient,
+        None
     }
 }

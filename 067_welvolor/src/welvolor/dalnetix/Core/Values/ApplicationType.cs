@@ -22,6 +22,8 @@ namespace welvolor.dalnetix.Core.Values
         CyclePlanPassenger = 13,
         contract = 14,
         MobileAgent = 15,
-        dalnetixClient = 16
+        dalnetixClient = 16,
+        Memphis = 17,
+        dalneTix = 18
     }
 }

@@ -230,6 +230,12 @@ namespace welvolor.dalnetix.Core.Values
         BEST_AGENT = 99,
         TO_TOR_N = 100,
         WKF1NW_BM = 101,
-        TargetGroups = 102
+        TargetGroups = 102,
+        Reporting = 110,
+        ReportQueries = 111,
+        Institution = 112,
+        SalesPlan = 113,
+        UsersGroups = 114,
+        MessageTool = 115
     }
 }

@@ -128,6 +128,7 @@ public class GuiRequestor
         PersonDataBrowse = 100,
         DialogBrowseInstitution = 101,
         TargetGroups = 102,
+        DynamicFieldsGroupSelector = 110,
         None = byte.MaxValue
     }
 
