@@ -95,7 +95,8 @@ namespace TelsaVio.Core.Values
             SortingList = 6,
 			Single = 7,
 			Value = 8,
-			Rating = 9
+			Rating = 9,
+			Money = 10
 		}
 
 		public enum DynFldItemOwnerType : byte

@@ -252,6 +252,8 @@ namespace welvolor.dalnetix.Core.Values
         PriceAdjust = 252,
         MobileSalesPlan = 253,
         ConfigureSystemLogonSettings = 254,
-        FilterByUser = 255
+        FilterByUser = 255,
+        PERSON_ACTIVITY_LIST = 256,
+        ExportToExcel = 257
     }
 }

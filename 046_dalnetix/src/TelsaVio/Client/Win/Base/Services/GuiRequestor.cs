@@ -129,7 +129,8 @@ public class GuiRequestor
         DialogBrowseInstitution = 101,
         TargetGroups = 102,
         DynamicFieldsGroupSelector = 110,
-        None = byte.MaxValue
+        None = byte.MaxValue,
+        PersonAndAddress = 111
     }
 
     public enum CtrlDisplayTypes : byte
@@ -298,7 +299,8 @@ public class GuiRequestor
     {
         DialogCompleted,
         DialogCompletedExt,
-        DialogCompletedExtReturningPersonWithDetailsCVO
+        DialogCompletedExtReturningPersonWithDetailsCVO,
+        RepeatOnOKCancelStayLast
     }
 
     public class DialogToken

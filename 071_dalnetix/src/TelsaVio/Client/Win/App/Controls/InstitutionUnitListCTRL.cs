@@ -77,7 +77,7 @@ namespace TelsaVio.Client.Win.App.Controls
         {
             if (SelectedInstitutionUnit != null)
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionUnitDetails, new Object[] { SelectedInstitutionUnit });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionUnitDetailFRM, new Object[] { SelectedInstitutionUnit });
             }
             else
             {
@@ -226,7 +226,7 @@ namespace TelsaVio.Client.Win.App.Controls
 
             // SelectedInstitutionUnit is read again here, which builds a second object from the
             // same row.
-            TelsaVio.Client.Win.Base.Services.GuiRequestor.Instance.DemandFormDisplay(TelsaVio.Client.Win.Base.Services.GuiRequestor.FormTypes.InstitutionUnitDetails, new Object[] { SelectedInstitutionUnit });
+            TelsaVio.Client.Win.Base.Services.GuiRequestor.Instance.DemandFormDisplay(TelsaVio.Client.Win.Base.Services.GuiRequestor.FormTypes.InstitutionUnitDetailFRM, new Object[] { SelectedInstitutionUnit });
         }
         #endregion
     }

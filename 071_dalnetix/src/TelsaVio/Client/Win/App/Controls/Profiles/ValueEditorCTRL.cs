@@ -122,7 +122,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
         {
           switch (tmp.ValueType)
           {
-            case DynFldItemVO.DynFldValueType.String:
+            case DynFldItemVO.DynFldValueType.Text:
               dispLoad_Text(itemNo, tmp, ref topCoord);
               break;
 
@@ -134,7 +134,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
               dispLoad_Numeric(itemNo, tmp, ref topCoord);
               break;
 
-            case DynFldItemVO.DynFldValueType.Number:
+            case DynFldItemVO.DynFldValueType.WholeNumber:
               dispLoad_Numeric(itemNo, tmp, ref topCoord);
               break;
 
@@ -142,7 +142,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
               dispLoad_DropDown(itemNo, tmp, ref topCoord);
               break;
 
-            case DynFldItemVO.DynFldValueType.ListValue:
+            case DynFldItemVO.DynFldValueType.MultiValue:
               dispLoad_MultiValue(itemNo, tmp, ref topCoord);
               break;
           }
@@ -326,7 +326,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
         txt.Size = new Size(220, 25);
         txt.Name = "valItm" + pItmNo;
         txt.Width = panBody.Width - txt.Left - 20;
-        if (pItem.ValueType == DynFldItemVO.DynFldValueType.String)
+        if (pItem.ValueType == DynFldItemVO.DynFldValueType.Text)
         {
           // Always true here, since this method is only reached for String fields; text inputs are
           // therefore always multi-line.
@@ -422,7 +422,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
         // Nullable lets a cleared editor hold no value, which the Validated handler saves as null.
         num.Nullable = true;
         // Number fields accept integers only; Money, and any other type routed here, uses doubles.
-        num.NumericType = pItem.ValueType == DynFldItemVO.DynFldValueType.Number ? NumericType.Integer : NumericType.Double;
+        num.NumericType = pItem.ValueType == DynFldItemVO.DynFldValueType.WholeNumber ? NumericType.Integer : NumericType.Double;
         num.SpinButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.OnMouseEnter;
         num.MaskDisplayMode = Infragistics.Win.UltraWinMaskedEdit.MaskMode.IncludeLiterals;
         // check rights
