@@ -44,7 +44,8 @@ namespace dalnetix.Client.Win.SharedResources
             Messages,
             DocumentEdit,
             Financing,
-            G2NIcon
+            G2NIcon,
+            coinProduct
         }
 
         public ImageListFRM()

@@ -13,6 +13,7 @@ namespace Dalnetix.Core.Dto
             OK,
             Fail,
             Warning,
+            NoAction,
         }
 
         /// <summary>

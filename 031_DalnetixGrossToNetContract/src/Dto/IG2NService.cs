@@ -23,7 +23,8 @@ namespace Dalnetix.GrossToNet.Contract.Dto
         ProductValidityChange,
         DICValidityChange,
         ConditionValidityChange,
-        NewOrEditProduct
+        NewOrEditProduct,
+        ADD_CODE_TO_CONDITION
     }
 }
 

@@ -105,7 +105,8 @@ namespace TelsaVio.Core.Values
             RepRatingFrequency = 205,
 
             TrackingSystemLastWarning = 300,
-            TargetGroupForUser = 301
+            TargetGroupForUser = 301,
+            TrackingSystemShowKilometersOnNewRecords = 302
         }
     }
 }

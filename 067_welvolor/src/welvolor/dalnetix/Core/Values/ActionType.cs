@@ -254,6 +254,7 @@ namespace welvolor.dalnetix.Core.Values
         ConfigureSystemLogonSettings = 254,
         FilterByUser = 255,
         PERSON_ACTIVITY_LIST = 256,
-        ExportToExcel = 257
+        ExportToExcel = 257,
+        PothsiGlobikouFilm = 258
     }
 }

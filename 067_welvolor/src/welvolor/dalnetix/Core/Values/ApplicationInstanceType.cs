@@ -13,6 +13,7 @@ namespace welvolor.dalnetix.Core.Values
         Server,
         ClientWin,
         EthicalClient,
-        None
+        None,
+        Undefined
     }
 }

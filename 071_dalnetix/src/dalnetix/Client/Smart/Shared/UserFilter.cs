@@ -40,7 +40,7 @@ public sealed class UserFilter : ReactiveObject
     /// </summary>
     public static List<UserVO> AllowedFor(SectionType section) =>
         AppSession.Instance.IsUserInRole(section, ActionType.PothsiGlobikouFilm)
-            ? DataOwnersBO.ListDataOwnerUsersForRole(AppSession.Instance.DataOwnerUser.FindRole(ApplicationType.ClientWindowsApplication, section, ActionType.PothsiGlobikouFilm, ApplicationInstanceType.Undefined), AppSession.Instance.DataOwnerUser.Values)
+            ? DataOwnersBO.ListDataOwnerUsersForRole(AppSession.Instance.DataOwnerUser.FindRole(ApplicationType.WinClient, section, ActionType.PothsiGlobikouFilm, ApplicationInstanceType.Undefined), AppSession.Instance.DataOwnerUser.Values)
             : new List<UserVO>();
 
     private List<UserVO> _users = new();

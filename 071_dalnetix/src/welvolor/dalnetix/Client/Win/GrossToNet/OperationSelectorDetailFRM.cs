@@ -207,7 +207,7 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
             {
                 validToLabel.Text = SharedStringsHelper.Text("g2n_CndValidTo_lbl", "Select date for condition types validity change") + " (" + types.Distinct().Count() + "):";
                 dateToPicker.Visible = true;
-                action = BulkAction.CONDITION_VALIDITY_CHANGE;
+                action = BulkAction.ConditionValidityChange;
             }
             else if (selectedItm.Key == "g2n_DIC_add")
             {
@@ -224,7 +224,7 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
             {
                 validToLabel.Text = SharedStringsHelper.Text("g2n_Product_ValidTo_lbl", "Select date for products validity change") + " (" + items.Distinct().Count() + "):";
                 dateToPicker.Visible = true;
-                action = BulkAction.PRODUCT_VALIDITY_CHANGE;
+                action = BulkAction.ProductValidityChange;
             }
             else if (selectedItm.Key == "g2n_Product_Discount")
             {
@@ -233,20 +233,20 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
                 labelCode.Text = SharedStringsHelper.Text("g2n_DIC_change_price_lbl", "Set new lowered price for selected products") + " (" + items.Distinct().Count() + "):";
                 labelCode.Visible = true;
                 priceEditor.Visible = true;
-                action = BulkAction.PRODUCT_DISCOUNT;
+                action = BulkAction.ProductDiscountChange;
             }
             else if (selectedItm.Key == "g2n_DIC_ValidTo")
             {
                 validToLabel.Text = SharedStringsHelper.Text("g2n_DIC_ValidTo_lbl", "Select date for distributors institution code validity change") + " (" + dic.Distinct().Count() + "):";
                 dateToPicker.Visible = true;
-                action = BulkAction.DIC_VALIDITY_CHANGE;
+                action = BulkAction.DICValidityChange;
             }
             else if (selectedItm.Key == "g2n_Product_Add_or_Edit")
             {
                 comboboxProducts.DataSource = products.OrderBy(a => a.Name).Select(x => x.Name + ", " + x.Sukl).Distinct().ToList();
                 validToLabel.Text = SharedStringsHelper.Text("g2n_Product_Add_or_Edit_lbl", "Choose product for selected conditions") + " (" + types.Distinct().Count() + "):";
                 comboboxProducts.Visible = true;
-                action = BulkAction.PRODUCT_EDIT;
+                action = BulkAction.NewOrEditProduct;
             }
 
 
@@ -260,7 +260,7 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
             // with the failure message.
             OperationResultDto result = new OperationResultDto()
             {
-                Result = OperationResultDto.OpResult.WithError
+                Result = OperationResultDto.OpResult.Fail
             };
 
             // Changes are saved before the user is asked about e-mails, so answering No still
@@ -272,7 +272,7 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
                 Close();
                 if (AppMessageBox.Show(SharedStringsHelper.Text("msg_g2n_confirmation_email_send", "Bulk notifications are ready to be sent to distributors. Do you want to send them?"), SharedStringsHelper.Text("tit_g2n_confirmation_email_send", "E-mail confirmation"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 { 
-                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Positive);
+                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
                     if (dtos.Any())
                         { 
                             result = ServerProxy.Instance.SendEmail(dtos, action);
@@ -291,14 +291,14 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
             {
                 // Runs even when No was chosen or sending failed, so the progress indicator is
                 // always taken down.
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Negative);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
 
-            if (result.Result == OperationResultDto.OpResult.Success)
+            if (result.Result == OperationResultDto.OpResult.OK)
             {
                 AppMessageBox.Show(SharedStringsHelper.Text("msg_g2n_email_send", "Information emails sent."), SharedStringsHelper.Text("tit_g2n_email_send", "Information emails"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
-            else if (result.Result == OperationResultDto.OpResult.WithError)
+            else if (result.Result == OperationResultDto.OpResult.Fail)
             {
                 AppMessageBox.Show(SharedStringsHelper.Text("msg_g2n_email_not_send", "Something went wrong. Information emails was not sent."), SharedStringsHelper.Text("tit_g2n_email_send", "Information emails"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
@@ -370,7 +370,7 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
                 // The date is converted to UTC before it is compared with the stored ValidTo
                 // values and written to them.
                 dateValidTo = dateValidTo.Value.ToUtcDate();
-                if (action == BulkAction.PRODUCT_VALIDITY_CHANGE)
+                if (action == BulkAction.ProductValidityChange)
                 {
                     foreach (G2NDiscountDto dto in dtoList.Where(x => x.Items.Any(y => items.Contains(y.Id))).ToList())
                     {
@@ -392,7 +392,7 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
                     }
 
                 }
-                else if (action == BulkAction.DIC_VALIDITY_CHANGE)
+                else if (action == BulkAction.DICValidityChange)
                 {
                     // Only codes in the selection are changed. Other distributor codes on the same
                     // condition keep their dates.
@@ -410,7 +410,7 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
                         ServerProxy.Instance.PerformAction("__SAVE__", dto, null);
                     }
                 }
-                else if (action == BulkAction.CONDITION_VALIDITY_CHANGE)
+                else if (action == BulkAction.ConditionValidityChange)
                 {
                     foreach (G2NDiscountDto dto in dtoList.Where(x => types.Contains(x.Type.Key)).ToList())
                     {

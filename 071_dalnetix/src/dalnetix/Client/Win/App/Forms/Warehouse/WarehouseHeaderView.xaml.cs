@@ -13,7 +13,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
             InitializeComponent();
             // The icon can only be set after InitializeComponent, because that call creates the
             // named frame.
-            frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.Warehouse);
+            frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.WH);
         }
 
         public ModulePageFrame Frame => frame;
