@@ -45,7 +45,8 @@ namespace dalnetix.Client.Win.SharedResources
             DocumentEdit,
             Financing,
             G2NIcon,
-            coinProduct
+            coinProduct,
+            adOrderByAssortment
         }
 
         public ImageListFRM()

@@ -130,7 +130,11 @@ public class GuiRequestor
         TargetGroups = 102,
         DynamicFieldsGroupSelector = 110,
         None = byte.MaxValue,
-        PersonAndAddress = 111
+        PersonAndAddress = 111,
+        MultiEditProfilesList = 112,
+        PersonDetail1 = 113,
+        InstDetail1 = 114,
+        BrowsePersModal = 115
     }
 
     public enum CtrlDisplayTypes : byte
@@ -300,7 +304,8 @@ public class GuiRequestor
         DialogCompleted,
         DialogCompletedExt,
         DialogCompletedExtReturningPersonWithDetailsCVO,
-        RepeatOnOKCancelStayLast
+        RepeatOnOKCancelStayLast,
+        SingleItem
     }
 
     public class DialogToken

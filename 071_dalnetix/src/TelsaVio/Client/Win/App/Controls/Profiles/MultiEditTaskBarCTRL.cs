@@ -138,9 +138,9 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
                 // Progress is started and ended around the save only on success; if
                 // SaveChangedItems throws, the End request is skipped and the catch below only
                 // shows the error.
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
                 _list.SaveChangedItems(AppSession.Instance.CurrentUser.Values, AppSession.Instance.IsImpersonating);
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.End);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
 
                 // The list is cleared after a successful save, so the counts shown drop to zero
                 // and a repeated save finds nothing to write.
