@@ -24,6 +24,7 @@ namespace welvolor.dalnetix.Core.Values
         MobileAgent = 15,
         dalnetixClient = 16,
         Memphis = 17,
-        dalneTix = 18
+        dalneTix = 18,
+        Admin = 19
     }
 }
