@@ -255,6 +255,8 @@ namespace welvolor.dalnetix.Core.Values
         FilterByUser = 255,
         PERSON_ACTIVITY_LIST = 256,
         ExportToExcel = 257,
-        PothsiGlobikouFilm = 258
+        PothsiGlobikouFilm = 258,
+        AllowToSellItem = 259,
+        GridExport = 260
     }
 }

@@ -134,7 +134,8 @@ public class GuiRequestor
         MultiEditProfilesList = 112,
         PersonDetail1 = 113,
         InstDetail1 = 114,
-        BrowsePersModal = 115
+        BrowsePersModal = 115,
+        FrmCarMaintenance = 116
     }
 
     public enum CtrlDisplayTypes : byte

@@ -137,7 +137,8 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
         EXPENSES_3,
         InstitutionTenderSearchConfigs, InstitutionSalesSearchConfigs, InstitutionAutomotiveSearchConfigs, ContractAutomotiveSearchConfigs,
         InstitutionCreditSearchConfigs, InstitutionPowerOfAttorneySearchConfigs, InstitutionEmployeeSearchConfigs,
-        Debt, DebtOb, Finance, Task, Cron, Chron, Image, Subscription, BillingMonitor };
+        Debt, DebtOb, Finance, Task, Cron, Chron, Image, Subscription, BillingMonitor,
+        SalesProductsConfig };
 
         static public String mapConfigKeyToStr(ConfigKey pKey)
         {
