@@ -257,6 +257,12 @@ namespace welvolor.dalnetix.Core.Values
         ExportToExcel = 257,
         PothsiGlobikouFilm = 258,
         AllowToSellItem = 259,
-        GridExport = 260
+        GridExport = 260,
+        Create_generic = 261,
+        IsAccountResponsible = 262,
+        IsInstitutionOfficer = 263,
+        IsInstitutionOfficerModified = 264,
+        IsOutsourceContact = 265,
+        New = 266
     }
 }

@@ -236,6 +236,11 @@ namespace welvolor.dalnetix.Core.Values
         Institution = 112,
         SalesPlan = 113,
         UsersGroups = 114,
-        MessageTool = 115
+        MessageTool = 115,
+        Browse = 116,
+        ClientPackages = 117,
+        ClientPersons = 118,
+        Clients = 119,
+        Telemarketing = 120
     }
 }

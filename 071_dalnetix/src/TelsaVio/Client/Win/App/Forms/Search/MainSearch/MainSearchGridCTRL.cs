@@ -96,7 +96,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
                 AddButton(dataToolbars, Export, "Export", "Export.png");
             if (AppSession.Instance.SystemInfo.Values.MainSearch_ShowSendEmails)
                 AddButton(dataToolbars, Email, "Send e-mails", "sendEmail.png");
-            if(AppSession.Instance.IsUserInRole(welvolor.dalnetix.Core.Values.SectionType.ConsultingModule, welvolor.dalnetix.Core.Values.ActionType.View))
+            if(AppSession.Instance.IsUserInRole(welvolor.dalnetix.Core.Values.SectionType.Consulting, welvolor.dalnetix.Core.Values.ActionType.View))
                 AddButton(dataToolbars, ConsultingModule, "Consulting Module", "Makler.png");
 
             if (AppSession.Instance.HasRightsForContracts())
