@@ -8,6 +8,7 @@ using TelsaVio.Client.Win.Base.Services;
 using Seltevan.Common.Utils;
 using TelsaVio.Config;
 using TelsaVio.Core.Objects;
+using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
 using Infragistics.Win.UltraWinGrid;
 using System.Linq;
@@ -138,7 +139,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
 						var actType = (Guid) dr["cTypeId"];
 						if (!_actTypesVL.ValueListItems.Cast<ValueListItem>().Any(i => i.DataValue.Equals(actType)))
 						{
-							type = new ActivityTypeBO(LocalActivityTypeSL.Instance.GetItemById(actType));
+							type = new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById(actType));
 							_actTypesVL.ValueListItems.Add(type.Values.Id, type.Values.TypeName);
 						}
 					}
@@ -434,7 +435,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
 			// ApplyGridConfig depend on it being non-null.
 			_actTypesVL = new ValueList();
 
-			foreach (var type in LocalActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser))
+			foreach (var type in ActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser))
 			{
 				// Representatives never get the double-visit types in the cTypeId value list. All
 				// other users get every visible planner type.
@@ -446,7 +447,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
         private void loadActTypes()
         {
             cmbActivityTypes.Items.Clear();
-            var actTypes = LocalActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(
+            var actTypes = ActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(
 	            AppSession.Instance.DataOwnerUser);
             // The null item stands for "All". LoadActivities passes a null activity type when it,
             // or nothing, is selected.

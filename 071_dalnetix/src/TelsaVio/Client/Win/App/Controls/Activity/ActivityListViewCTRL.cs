@@ -15,6 +15,7 @@ using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Config;
 using TelsaVio.Core.Objects;
+using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using welvolor.dalnetix.Client.Win.Base.Services;
@@ -246,7 +247,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                     newRow["cActivityId"] = Guid.Empty;
                     newRow["cBEType"] = -1;
                     newRow["cTimeRange"] = AppSession.Instance.SystemInfo.Values.DefaultActivityTimerange;
-                    newRow["cTypeId"] = LocalActivityTypeSL.Instance.getDefaultActivityType(AppSession.Instance.SystemInfo.Values.DefaultActivityType, AppSession.Instance.DataOwnerUser).Id;
+                    newRow["cTypeId"] = ActivityTypeSL.Instance.getDefaultActivityType(AppSession.Instance.SystemInfo.Values.DefaultActivityType, AppSession.Instance.DataOwnerUser).Id;
                     TimeRangeBO tmpTimeRangeBO = new TimeRangeBO((TimeRangeBO.TimeRangeType)AppSession.Instance.SystemInfo.Values.DefaultActivityTimerange);
                     newRow["cTimeStart"] = tmpTimeRangeBO.TimeStartObj;
                     newRow["cTimeEnd"] = tmpTimeRangeBO.TimeEndObj;
@@ -322,7 +323,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
 
                 if (!ValueListContains(_actTypesVL, typeId))
                 {
-                    ActivityTypeBO activityTypeBO = new ActivityTypeBO(LocalActivityTypeSL.Instance.GetItemById(typeId));
+                    ActivityTypeBO activityTypeBO = new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById(typeId));
                     _actTypesVL.ValueListItems.Add(activityTypeBO.Values.Id, activityTypeBO.Values.TypeName);
                 }
 
@@ -401,7 +402,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                         Guid ldActType = (Guid)item["cTypeId"];
                         if (!ValueListContains(this._actTypesVL, ldActType))
                         {
-                            ActivityTypeBO activityTypeBO = new ActivityTypeBO(LocalActivityTypeSL.Instance.GetItemById(ldActType));
+                            ActivityTypeBO activityTypeBO = new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById(ldActType));
                             this._actTypesVL.ValueListItems.Add(activityTypeBO.Values.Id, activityTypeBO.Values.TypeName);
                         }
                     }
@@ -516,7 +517,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 }
 
                 ActivityBO tmpActivityBO = new ActivityBO(tmpActivity);
-                tmpActivity.Type = LocalActivityTypeSL.Instance.GetItemById((Guid)pRow["cTypeId"]);
+                tmpActivity.Type = ActivityTypeSL.Instance.GetItemById((Guid)pRow["cTypeId"]);
                 int tmpInt;
                 if (!int.TryParse(pRow["cTimeRange"].ToString(), out tmpInt))
                 {
@@ -671,7 +672,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 this._cellActTypesVL = new Infragistics.Win.ValueList();
 
                 //getting types
-                foreach (ActivityTypeVO tmpActTypeVO in LocalActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser))
+                foreach (ActivityTypeVO tmpActTypeVO in ActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser))
                 {
                     // State-machine types never appear in the planner type list. Representatives
                     // also never see double-visit types with assessment or summary.
@@ -746,7 +747,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
         {
             try
             {
-                ActivityTypeBO activityTypeBO = new ActivityTypeBO(LocalActivityTypeSL.Instance.GetItemById((Guid)pRow.Cells["cTypeId"].Value));
+                ActivityTypeBO activityTypeBO = new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById((Guid)pRow.Cells["cTypeId"].Value));
                 Guid activityId = (Guid)pRow.Cells["cActivityId"].Value;
                 // tmpActivityBO wraps the lookup result before the null fallback. For a row with
                 // no stored activity, it still wraps null, while tmpActivityVO becomes a fresh
@@ -948,7 +949,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                         return;
                     }
 
-                    ActivityTypeBO tmpActTypeBO = new ActivityTypeBO(LocalActivityTypeSL.Instance.GetItemById((Guid)grdActivities.ActiveRow.Cells["cTypeId"].Value));
+                    ActivityTypeBO tmpActTypeBO = new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById((Guid)grdActivities.ActiveRow.Cells["cTypeId"].Value));
                     if (tmpActTypeBO.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person
                         || tmpActTypeBO.Values.IsPersonVisit
                         || tmpActTypeBO.Values.IsServiceVisitPerson
@@ -1053,7 +1054,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
             try
             {
                 UltraGridRow row = e.Row;
-                ActivityTypeBO tmpActivityTypeBO = new ActivityTypeBO(LocalActivityTypeSL.Instance.GetItemById((Guid)row.Cells["cTypeId"].Value));
+                ActivityTypeBO tmpActivityTypeBO = new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById((Guid)row.Cells["cTypeId"].Value));
 
                 if (tmpActivityTypeBO.Values.ActivityDetailControl != ActivityTypeVO.ActivityDetailControlType.Target)
                 {
@@ -1255,7 +1256,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                     if (e.Cell.Text.ToString().Length == 1)//perform query only if there is only one letter typed in cePerson row
                     {
                         String tmpStr = e.Cell.Text[0].ToString();
-                        ActivityTypeVO tmpActType = new ActivityTypeBO(LocalActivityTypeSL.Instance.GetItemById((Guid)e.Cell.Row.Cells["cTypeId"].Value)).Values;
+                        ActivityTypeVO tmpActType = new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById((Guid)e.Cell.Row.Cells["cTypeId"].Value)).Values;
                         if (tmpActType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person
                             || tmpActType.IsPersonVisit
                             || tmpActType.IsServiceVisitPerson
@@ -1320,7 +1321,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 {
                     if (e.Cell.Text.ToString().Length == 1)//perform query only if there is only one letter typed in ceRep row
                     {
-                        bindRepNamesDropDown(new ActivityTypeBO(LocalActivityTypeSL.Instance.GetItemById((Guid)e.Cell.Row.Cells["cTypeId"].Value)));
+                        bindRepNamesDropDown(new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById((Guid)e.Cell.Row.Cells["cTypeId"].Value)));
                         CommonGuiServices.localizeDropDown(this, ceRep, ceRep.DisplayLayout.Bands[0]);
                         if (e.Cell.DroppedDown)
                             e.Cell.DroppedDown = false;
@@ -1479,7 +1480,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 if (e.Cell.Text.ToString().Length >= 1)
                 {
                     String tmpStr = e.Cell.Text[0].ToString();
-                    ActivityTypeVO tmpActType = new ActivityTypeBO(LocalActivityTypeSL.Instance.GetItemById((Guid)e.Cell.Row.Cells["cTypeId"].Value)).Values;
+                    ActivityTypeVO tmpActType = new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById((Guid)e.Cell.Row.Cells["cTypeId"].Value)).Values;
 
                     bool tmpVisitMeetingPerson = false;
                     bool tmpVisitMeetingInstitution = false;
@@ -1522,7 +1523,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 }
                 else if (e.Cell.Text.ToString().Length == 0)
                 {
-                    ActivityTypeVO tmpActType = new ActivityTypeBO(LocalActivityTypeSL.Instance.GetItemById((Guid)e.Cell.Row.Cells["cTypeId"].Value)).Values;
+                    ActivityTypeVO tmpActType = new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById((Guid)e.Cell.Row.Cells["cTypeId"].Value)).Values;
  
                     if (tmpActType.IsPersonVisit || tmpActType.IsServiceVisitPerson || tmpActType.IsDoubleVisitWithAssessment || tmpActType.IsPersonVisitAdvertising || tmpActType.IsPersonVisitOther || tmpActType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person)
                     { 
@@ -1542,7 +1543,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 if (e.Cell.DroppedDown)
                     e.Cell.DroppedDown = false;
 
-                bindRepNamesDropDown(new ActivityTypeBO(LocalActivityTypeSL.Instance.GetItemById((Guid)e.Cell.Row.Cells["cTypeId"].Value)));
+                bindRepNamesDropDown(new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById((Guid)e.Cell.Row.Cells["cTypeId"].Value)));
 
                 try
                 {
@@ -2058,7 +2059,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                     { 
                         // This reads by index i, which works because the cTypeId column was just
                         // moved to ordinal i.
-                        row["tmpType"] = LocalActivityTypeSL.Instance.GetItemById((Guid)row[i]).DisplayName(System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName);
+                        row["tmpType"] = ActivityTypeSL.Instance.GetItemById((Guid)row[i]).DisplayName(System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName);
                     }
                     dt.Columns.RemoveAt(i);
                     dt.Columns["tmpType"].SetOrdinal(i);

@@ -10,6 +10,7 @@ using TelsaVio.Client.Win.Base.Services;
 using dalnetix.Client.Win.SharedResources;
 using TelsaVio.Config;
 using TelsaVio.Core.Objects;
+using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
 using TelsaVio.Client.Win.App.Objects;
 using Infragistics.Win;
@@ -49,7 +50,7 @@ namespace TelsaVio.Client.Win.App.Controls.Planning
 
             try
             {
-                _arrActType = LocalActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser).ToArray();
+                _arrActType = ActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser).ToArray();
 
                 tbmMain.ImageListLarge = ImageListFRM.Instance.CommonImageListLarge; 
                 PopulateToolBarWithActivities();

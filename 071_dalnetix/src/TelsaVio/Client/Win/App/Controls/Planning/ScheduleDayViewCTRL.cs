@@ -10,11 +10,13 @@ using dalnetix.Client.Win.Base.Services;
 
 using TelsaVio.Client.Win.App.Controls.Planning;
 using TelsaVio.Core.Objects;
+using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
 using TelsaVio.Config;
 using TelsaVio.Client.Win.Base.Services;
 
 using TelsaVio.Client.Win.App.Objects;
+using Day = Infragistics.Win.UltraWinSchedule.Day;
 
 namespace TelsaVio.Client.Win.App.Controls.Planning
 {
@@ -227,7 +229,7 @@ namespace TelsaVio.Client.Win.App.Controls.Planning
                 Infragistics.Win.UltraWinSchedule.Resources.Customizer.SetCustomizedString("DefaultAppointmentSubject", translatedSubject);
             try
             {
-                IList<ActivityTypeVO> activityTypesVos = LocalActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser);
+                IList<ActivityTypeVO> activityTypesVos = ActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser);
 
                 // Each visible activity type adds its own New submenu entry, with the type stored
                 // in Tag for mnuCreateActivity_Click.

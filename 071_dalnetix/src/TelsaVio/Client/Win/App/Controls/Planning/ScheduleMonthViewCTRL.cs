@@ -10,6 +10,7 @@ using TelsaVio.Core.Values;
 using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinToolTip;
 using Day = Infragistics.Win.UltraWinSchedule.Day;
+using MonthViewMulti = Infragistics.Win.UltraWinSchedule.MonthViewMulti;
 
 namespace TelsaVio.Client.Win.App.Controls.Planning
 {

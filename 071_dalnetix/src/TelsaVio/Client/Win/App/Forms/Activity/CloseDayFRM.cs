@@ -22,6 +22,7 @@ using welvolor.dalnetix.Core.Objects.TransferOrders;
 using welvolor.dalnetix.Core.Values.ModuleSettings;
 using welvolor.dalnetix.Core.Values.TransferOrder;
 using Infragistics.Win.Misc;
+using dalnetix.Client.Win.Base.UIControls;
 
 #endregion
 

@@ -156,11 +156,11 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                 // institution default by whichever was added first.
                 if (_objectsArray[0].GetType().Equals(typeof(PersonBO)))
                 {
-                    defActType = LocalActivityTypeSL.Instance.getDefaultPersonActivityType(AppSession.Instance.SystemInfo.Values.DefaultActivityType, AppSession.Instance.DataOwnerUser);
+                    defActType = ActivityTypeSL.Instance.getDefaultPersonActivityType(AppSession.Instance.SystemInfo.Values.DefaultActivityType, AppSession.Instance.DataOwnerUser);
                 }
                 else if (_objectsArray[0].GetType().Equals(typeof(InstitutionBO)))
                 {
-                    defActType = LocalActivityTypeSL.Instance.getDefaultInstitutionActivityType(AppSession.Instance.SystemInfo.Values.DefaultActivityType, AppSession.Instance.DataOwnerUser);
+                    defActType = ActivityTypeSL.Instance.getDefaultInstitutionActivityType(AppSession.Instance.SystemInfo.Values.DefaultActivityType, AppSession.Instance.DataOwnerUser);
                 }
 
                 // If no combo item has the default's id, the current selection stays as it is.
@@ -759,13 +759,13 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             InitializeToolbarsManagers();
 
             //other initialization
-            Schedule = AppSession.Instance.CurrentSchedule;
-            scheduleMonthViewCTRL1.Schedule = AppSession.Instance.CurrentSchedule;
+            Schedule = (ScheduleGUIO)AppSession.Instance.CurrentSchedule;
+            scheduleMonthViewCTRL1.Schedule = (ScheduleGUIO)AppSession.Instance.CurrentSchedule;
             // The day view is created here rather than in InitializeComponent, so it has no parent
             // until showDayOverview lends it one.
             schDayView = new ScheduleDayViewCTRL();
             schDayView.Dock = DockStyle.Fill;
-            schDayView.Schedule = AppSession.Instance.CurrentSchedule;
+            schDayView.Schedule = (ScheduleGUIO)AppSession.Instance.CurrentSchedule;
 
             //set dateentry
             dteMain.ShowDate = false;
@@ -795,7 +795,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             cmbActivityType.Items.AddRange(ActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser).Where(x => x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Institution ||
                 x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person || x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Group).Select(x => new ValueListItem(x, x.TypeName)).ToArray());
             //Preselect default activity type
-            ActivityTypeVO defActType = LocalActivityTypeSL.Instance.getDefaultActivityType(AppSession.Instance.SystemInfo.Values.DefaultActivityType, AppSession.Instance.DataOwnerUser);
+            ActivityTypeVO defActType = ActivityTypeSL.Instance.getDefaultActivityType(AppSession.Instance.SystemInfo.Values.DefaultActivityType, AppSession.Instance.DataOwnerUser);
             if (defActType != null)
             {
                 foreach (ValueListItem item in cmbActivityType.Items)

@@ -13,7 +13,7 @@ using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Report;
-using TelsaVio.Core.Values.UpdateRequestVO;
+using static TelsaVio.Core.Values.UpdateRequestVO;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinSchedule;

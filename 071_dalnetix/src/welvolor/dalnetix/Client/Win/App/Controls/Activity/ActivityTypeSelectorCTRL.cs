@@ -10,6 +10,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using welvolor.Common.Utils;
+using TelsaVio.Core.Objects.StaticLists;
 
 namespace welvolor.dalnetix.Client.Win.App.Controls.Activity {
     public partial class ActivityTypeSelectorCTRL : AppBaseUserControl {
@@ -69,7 +70,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Activity {
 
             localizeUserControlControls(this);
 
-            _activityType = LocalActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser);
+            _activityType = ActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser);
 
             ImageList usedImageListMedium = ImageListFRM.Instance.CommonImageListSmall;
 
