@@ -40,7 +40,7 @@ namespace Infragistics.Win.UltraWinListView
         public event ItemSelectionChangedEventHandler ItemSelectionChanged;
 
         internal void OnSelectionChanged() =>
-            ItemSelectionChanged?.Invoke(this, new ItemSelectionChangedEventArgs(SelectedItems.ToArray()));
+            ItemSelectionChanged?.Invoke(this, new ItemSelectionChangedEventArgs(SelectedItems));
 
         /// <summary>The item under the point; the stand-in lays out no items.</summary>
         public UltraListViewItem ItemFromPoint(Point point) => null;
@@ -77,6 +77,8 @@ namespace Infragistics.Win.UltraWinListView
 
         public int Count => _items.Count;
         public UltraListViewItem this[int index] => _items[index];
+        /// <summary>The items as an array, in list order.</summary>
+        public object[] All => _items.Cast<object>().ToArray();
         public int IndexOf(UltraListViewItem item) => _items.IndexOf(item);
         public bool Exists(string key) => _items.Any(i => i.Key == key);
 
@@ -125,6 +127,8 @@ namespace Infragistics.Win.UltraWinListView
 
         public int Count => _items.Count;
         public UltraListViewItem this[int index] => _items[index];
+        /// <summary>The first selected item, or null when nothing is selected.</summary>
+        public UltraListViewItem First => _items.Count > 0 ? _items[0] : null;
         public bool Contains(UltraListViewItem item) => _items.Contains(item);
 
         public void Add(UltraListViewItem item)
@@ -192,8 +196,8 @@ namespace Infragistics.Win.UltraWinListView
 
     public class ItemSelectionChangedEventArgs : EventArgs
     {
-        public ItemSelectionChangedEventArgs(UltraListViewItem[] selectedItems) { SelectedItems = selectedItems; }
-        public UltraListViewItem[] SelectedItems { get; }
+        public ItemSelectionChangedEventArgs(UltraListViewSelectedItemsCollection selectedItems) { SelectedItems = selectedItems; }
+        public UltraListViewSelectedItemsCollection SelectedItems { get; }
     }
     public delegate void ItemSelectionChangedEventHandler(object sender, ItemSelectionChangedEventArgs e);
 

@@ -449,7 +449,12 @@ namespace Infragistics.Win.UltraWinSchedule.MonthViewMulti
 
 namespace Infragistics.Win.UltraWinSchedule.MonthViewSingle
 {
-    public class SingleDayAppointmentUIElement : Infragistics.Win.UIElement
+    /// <summary>Element that draws one appointment in the single month view.</summary>
+    public class AppointmentUIElement : Infragistics.Win.UIElement
+    {
+    }
+
+    public class SingleDayAppointmentUIElement : AppointmentUIElement
     {
     }
 }

@@ -314,7 +314,8 @@ public class TimeRangeBO
 		Custom = 0,
 		Morning = 1,
 		Afternoon = 2,
-		Day = 3
+		Day = 3,
+		CURRENT
 
 		#endregion Values
 	}

@@ -28,7 +28,11 @@ namespace TelsaVio.Core.Values
             Standard = 8,
             StandardQuestionnaireCompleted = 9,
             StandardQuestionnaireInProgress = 10,
-            NotPresent = 11
+            NotPresent = 11,
+            REPORT_AMENDED,
+            PendingReview,
+            Resubmitted,
+            Summary
         }
 
         public enum ActivityTimeRangeType : byte
@@ -37,6 +41,7 @@ namespace TelsaVio.Core.Values
             Morning = 1,
             Afternoon = 2,
             Day = 3,
+            CURRENT,
         }
 
         private GeoUnitVO _district;

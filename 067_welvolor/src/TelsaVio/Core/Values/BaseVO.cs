@@ -17,7 +17,8 @@ namespace TelsaVio.Core.Values
             WEB,
             ImportNoAssignment,
             External,
-            UnknownSource // W
+            UnknownSource, // W
+            System
         }
 
         /// <summary>

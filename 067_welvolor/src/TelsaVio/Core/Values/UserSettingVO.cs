@@ -25,7 +25,9 @@ namespace TelsaVio.Core.Values
             Reserved7,
             Sync_USER_LAST_CHECKIN,
             Sync_USER_LAST_SYNC,
-            Planner_UseOnlyTG
+            Planner_UseOnlyTG,
+            APP_USERSETTING_PERSON_SHOWCODENAME,
+            FilterPrivatePersonByTypedText
 		}
 
 		#region Constructors, Destructor

@@ -263,6 +263,14 @@ namespace welvolor.dalnetix.Core.Values
         IsInstitutionOfficer = 263,
         IsInstitutionOfficerModified = 264,
         IsOutsourceContact = 265,
-        New = 266
+        New = 266,
+        ActivityToEveryone = 267,
+        SupervisePlanningActivities = 268,
+        ViewActivityInfo = 269,
+        ProduceExportFile = 270,
+        ActionAssignOtherGP = 271,
+        ViewOthersGP = 272,
+        WORK_ON_MINE = 273,
+        ACT_DETAIL_VIEW = 274
     }
 }

@@ -14,6 +14,7 @@ namespace welvolor.dalnetix.Core.Values
         ClientWin,
         EthicalClient,
         None,
-        Undefined
+        Undefined,
+        dalnetixDefault
     }
 }

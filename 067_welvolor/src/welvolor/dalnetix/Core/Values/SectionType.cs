@@ -241,6 +241,12 @@ namespace welvolor.dalnetix.Core.Values
         ClientPackages = 117,
         ClientPersons = 118,
         Clients = 119,
-        Telemarketing = 120
+        Telemarketing = 120,
+        PlannerEvents = 121,
+        ExportReports = 122,
+        dvInfo = 123,
+        T_PERSON = 124,
+        T_INSTIT = 125,
+        T_ACTIVITY_DETAIL = 126
     }
 }

@@ -244,7 +244,7 @@ namespace TelsaVio.Client.Win.App.Controls.ActRep
             // reuse them.
             if (owningActivity.Targets == null)
                 owningActivity.Targets = ActivityTargetBO.GetTargetForActivity(owningActivity);
-            if (owningActivity.Targets != null && owningActivity.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.TARGET_LIST)
+            if (owningActivity.Targets != null && owningActivity.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.MultiTarget)
             {
                 sb2.Append("<br /><div style=\"font-size: 8pt; font-family: Verdana;\">")
                     .Append("<div style=\"font-size: 10pt; font-weight: bold; color: #878787;\">&#160;&#160;")
@@ -312,7 +312,7 @@ namespace TelsaVio.Client.Win.App.Controls.ActRep
                     .Append("</div>");
             }
 
-            if (owningActivity.ReferencedObjectTypeGroup == TypeVO.TypeGroup.INSTITUTION && TOinstanceList != null && TOinstanceList.Count > 0)
+            if (owningActivity.ReferencedObjectTypeGroup == TypeVO.TypeGroup.Institutions && TOinstanceList != null && TOinstanceList.Count > 0)
             {
                 sb.Append("<br /><div style=\"font-size: 8pt; font-family: Verdana;\">")
                     .Append("<div style=\"font-size: 10pt; font-weight: bold; color: #878787;\">&#160;&#160;")
@@ -323,7 +323,7 @@ namespace TelsaVio.Client.Win.App.Controls.ActRep
                 {
                     // The schedule day's date is used when it is set. Otherwise the activity start
                     // date is used, the same fallback as for the transfer order lookup.
-                    List<TOValueVO> lstTOValue = TOValueBO.GetProductItemsWithValuesForTOinstance(TOinstance, (owningActivity.ScheduleDay.Date != default ? owningActivity.ScheduleDay.Date : owningActivity.DateFrom), false);
+                    List<TOValueVO> lstTOValue = TOValueBO.GetProductItemsWithValuesForTOinstance(TOinstance, (owningActivity.ScheduleDay.Date != default ? owningActivity.ScheduleDay.Date : owningActivity.DateFrom));
                     if (lstTOValue == null || lstTOValue.Count == 0)
                         continue;
 

@@ -205,12 +205,12 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
             _refObjVO = pReferencedObject;
 
             List<UserVO> dataOwners = new List<UserVO>();
-            if (AppSession.Instance.IsUserInRole(SectionType.Activities, ActionType.ActivityToEveryone))
+            if (AppSession.Instance.IsUserInRole(SectionType.Activity, ActionType.ActivityToEveryone))
             {
                 dataOwners = DataOwnersBO.ListDataOwnerUsersForRole(
                     AppSession.Instance.DataOwnerUser.FindRole(
-                        ApplicationType.Dalnetix,
-                        SectionType.Activities,
+                        ApplicationType.dalneTix,
+                        SectionType.Activity,
                         ActionType.ActivityToEveryone,
                         ApplicationInstanceType.dalnetixDefault),
                     AppSession.Instance.DataOwnerUser.Values);
@@ -739,8 +739,8 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
             _vassals = DataOwnersBO.ListDataOwnerUsersForRole(
                 AppSession.Instance.DataOwnerUser.
                 Roles
-                .Where(p => p.Definition.ApplicationType == ApplicationType.Dalnetix &&
-                    p.Definition.SectionType == SectionType.Activities &&
+                .Where(p => p.Definition.ApplicationType == ApplicationType.dalneTix &&
+                    p.Definition.SectionType == SectionType.Activity &&
                     p.Definition.ActionType == ActionType.SupervisePlanningActivities)
                 .ToList(),
                 AppSession.Instance.DataOwnerUser.Values);
@@ -768,7 +768,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 addMenuItem(tbmMain, toolbarMain, "tbMain_ShowActRep", "Show Contact Report", ImageListFRM.Instance.ilstGetIndexFromName("ContactReport.png"));
             }
 
-            if (AppSession.Instance.IsUserInRole(SectionType.ExportReports, ActionType.ExportExcel))
+            if (AppSession.Instance.IsUserInRole(SectionType.ExportReports, ActionType.ExportToExcel))
                 addMenuItem(tbmMain, toolbarMain, "tbMain_Export", "Export", ImageListFRM.Instance.ilstGetIndexFromName("Export.png"));
 
             ((Infragistics.Win.UltraWinToolbars.ToolBase)addMenuItem(tbmMain, toolbarMain, "tbMain_ShowPlanner", "Show planner", ImageListFRM.Instance.ilstGetIndexFromName("Activity_list.png"))).SharedProps.Enabled = false;
@@ -824,7 +824,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
         {            
             if (!AppSession.Instance.IsDataOwnerInRole(
                 SectionType.ExportReports,
-                ActionType.ViewContactReport,
+                ActionType.ViewCR,
                 SelectedActivity.Values.Owner as UserVO))
             {
                 AppMessageBox.Show(Strings.msgCantShowCR, Strings.MSG_Warning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -899,7 +899,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
         {
             if (SelectedActivity != null)
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.VisitPlanner, new object[] { SelectedActivity.Values });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlannerFRM, new object[] { SelectedActivity.Values });
             }
         }
 

@@ -397,7 +397,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
 				var replacementValues = StdQuestionaireBO.BuildDictionaryForReplacements(contactReport, SelectedActivity);
 
 				// The generated document is opened right after it is written.
-				ShellHelper.OpenFile(WordUtil.Print(false, false, replacementValues, contactReport.Values, null, defaultExportPath));
+				ShellHelper.OpenFile(WordUtil.Print(false, false, replacementValues, contactReport.Values, null, defaultExportPath, null, null));
 			}
 			catch (Exception ex)
 			{

@@ -469,7 +469,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                     column.PerformAutoResize(PerformAutoSizeType.VisibleRows);
                 }
 
-                bool useInfo = AppSession.Instance.IsUserInRole(SectionType.dvInfo, ActionType.Read);
+                bool useInfo = AppSession.Instance.IsUserInRole(SectionType.dvInfo, ActionType.View);
 
                 if (grdActivities.DisplayLayout.Bands[0].Columns.Exists("cInfo") && !grdActivities.DisplayLayout.Bands[0].Columns["cInfo"].Hidden)
                     grdActivities.DisplayLayout.Bands[0].Columns["cInfo"].Hidden = !useInfo;
@@ -504,7 +504,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 if (pRow.RowState == DataRowState.Deleted || pRow.RowState == DataRowState.Detached)
                     return;
 
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
 
                 // _newRequested is set by Enter in grdActivities_KeyPress and consumed here
                 // exactly once. It is reset before the null check so a failed lookup does not leak
@@ -561,7 +561,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 // The type branches are checked in this order, and the first match wins. A type
                 // flagged both as institution and person visit is therefore saved as an
                 // institution.
-                if (tmpActivity.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Target)
+                if (tmpActivity.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.MultiTarget)
                 {
                     tmpActivityBO.Values.ReferencedObject = null;
                 }
@@ -576,7 +576,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                         tmpActivityBO.updateActivityValues(tmpPersonBO, new UserVO((Guid)pRow["cRepId"]), ActivityTypeVO.ActivityTypes.DoubleVisit);
                     }
                 }
-                else if ((tmpActivity.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Institution || tmpActivity.Type.IsInstitutionVisit || tmpActivity.Type.IsServiceVisitInstitution))
+                else if ((tmpActivity.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.InstitutionVisit || tmpActivity.Type.IsInstitutionVisit || tmpActivity.Type.IsServiceVisitInstitution))
                 {
                     InstitutionBO currentInstitutionBO = new InstitutionBO();
                     // This assumes cInstitutionId holds a Guid. A DBNull here throws, and the
@@ -585,7 +585,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                     currentInstitutionBO.ensureLoaded();
                     tmpActivityBO.updateActivityValues(currentInstitutionBO);
                 }
-                else if (tmpActivity.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person || tmpActivity.Type.IsPersonVisit || tmpActivity.Type.IsServiceVisitPerson || tmpActivity.Type.IsPersonVisitAdvertising || tmpActivity.Type.IsPersonVisitOther)
+                else if (tmpActivity.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.PersonVisit || tmpActivity.Type.IsPersonVisit || tmpActivity.Type.IsServiceVisitPerson || tmpActivity.Type.IsPersonVisitAdvertising || tmpActivity.Type.IsPersonVisitOther)
                 {
                     PersonBO tmpPersonBO = new PersonBO();
                     tmpPersonBO.findByWorkplace((Guid)pRow["cWorkplaceId"]);
@@ -643,13 +643,13 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
             {
                 // Progress is ended here and again in finally, so DemandProgress(End) runs twice
                 // on error.
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.End);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
                 AppSession.showErrorMessage(ex);
                 return;
             }
             finally
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.End);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
         }
 
@@ -765,7 +765,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 }
                 else
                 {
-                    pRow.Appearance.BackColor = tmpActivityVO.Type.IsPersonVisit || tmpActivityVO.Type.IsPersonVisitAdvertising || tmpActivityVO.Type.IsPersonVisitOther ||tmpActivityVO.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person ? Color.Honeydew : (tmpActivityVO.Type.IsInstitutionVisit || tmpActivityVO.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Institution) ? Color.Ivory : Color.AntiqueWhite;
+                    pRow.Appearance.BackColor = tmpActivityVO.Type.IsPersonVisit || tmpActivityVO.Type.IsPersonVisitAdvertising || tmpActivityVO.Type.IsPersonVisitOther ||tmpActivityVO.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.PersonVisit ? Color.Honeydew : (tmpActivityVO.Type.IsInstitutionVisit || tmpActivityVO.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.InstitutionVisit) ? Color.Ivory : Color.AntiqueWhite;
                 }
 
                 pRow.Cells["cTypeId"].Activation = Infragistics.Win.UltraWinGrid.Activation.ActivateOnly;
@@ -783,8 +783,8 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 if (!this._dayBO.IsReadOnly &&
                     !tmpActivityVO.Closed)
                 {
-                    if (tmpActivityVO.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Institution
-                        || tmpActivityVO.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person
+                    if (tmpActivityVO.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.InstitutionVisit
+                        || tmpActivityVO.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.PersonVisit
                         || tmpActivityVO.Type.IsPersonVisit 
                         || tmpActivityVO.Type.IsDoubleVisitWithAssessment
                         || tmpActivityVO.Type.IsServiceVisitPerson
@@ -795,7 +795,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                     {
                         // Person and institution cells become editable only for open activities on
                         // an editable day whose report is neither in progress nor resubmitted.
-                        if (!(tmpActivityVO.ReportStatus == ActivityVO.ActivityReportStatus.InProgress
+                        if (!(tmpActivityVO.ReportStatus == ActivityVO.ActivityReportStatus.StandardQuestionnaireInProgress
                             || tmpActivityVO.ReportStatus == ActivityVO.ActivityReportStatus.Resubmitted))
 
                             pRow.Cells["cPerson"].Activation = Infragistics.Win.UltraWinGrid.Activation.AllowEdit;
@@ -807,7 +807,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 {
                     if (tmpActivityVO.Type.IsDoubleVisitSummary || tmpActivityVO.Type.IsDoubleVisitWithAssessment || tmpActivityVO.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Representative)
                     {
-                        if (!(tmpActivityVO.ReportStatus == ActivityVO.ActivityReportStatus.InProgress ||
+                        if (!(tmpActivityVO.ReportStatus == ActivityVO.ActivityReportStatus.StandardQuestionnaireInProgress ||
                             tmpActivityVO.ReportStatus == ActivityVO.ActivityReportStatus.Resubmitted))
                             pRow.Cells["cRepName"].Activation = Infragistics.Win.UltraWinGrid.Activation.AllowEdit;
                     }
@@ -818,7 +818,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 pRow.Cells["cDistrict"].Activation = Infragistics.Win.UltraWinGrid.Activation.ActivateOnly;
                 pRow.Cells["cAddress"].Activation = Infragistics.Win.UltraWinGrid.Activation.ActivateOnly;
 
-                if (activityTypeBO.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Target)
+                if (activityTypeBO.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.MultiTarget)
                 {
                     if (tmpActivityBO.Values.Targets == null)
                         tmpActivityBO.Values.Targets = ActivityTargetBO.GetTargetForActivity(tmpActivityBO.Values);
@@ -931,7 +931,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
             {
                 try
                 {
-                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
                     // The cell holds the drop-down's ValueMember. That is Workpl_Id for persons or
                     // Inst_Id for institutions, and free text otherwise, so non-Guid text is
                     // ignored.
@@ -950,7 +950,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                     }
 
                     ActivityTypeBO tmpActTypeBO = new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById((Guid)grdActivities.ActiveRow.Cells["cTypeId"].Value));
-                    if (tmpActTypeBO.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person
+                    if (tmpActTypeBO.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.PersonVisit
                         || tmpActTypeBO.Values.IsPersonVisit
                         || tmpActTypeBO.Values.IsServiceVisitPerson
                         || tmpActTypeBO.Values.IsDoubleVisitWithAssessment
@@ -976,7 +976,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                             this.grdActivities.ActiveRow.Cells["cAddress"].Value = tmpPersonBO.Workplace.getAddressName();
                         }
                     }
-                    else if (tmpActTypeBO.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Institution
+                    else if (tmpActTypeBO.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.InstitutionVisit
                         || tmpActTypeBO.Values.IsServiceVisitInstitution
                         || tmpActTypeBO.Values.IsInstitutionVisit)
                     {
@@ -1006,14 +1006,14 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 }
                 finally
                 {
-                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.End);
+                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
                 }
             }
             if (tmpCell.Column.Key.Equals("cRepName"))
             {
                 try
                 {
-                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
                     GuidConverter tmpConverter = new GuidConverter();
 
                     // A rep value that is empty or not a Guid leaves the row unchanged. Any load
@@ -1034,7 +1034,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 }
                 finally
                 {
-                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.End);
+                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
                 }
             }
         }
@@ -1056,9 +1056,9 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 UltraGridRow row = e.Row;
                 ActivityTypeBO tmpActivityTypeBO = new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById((Guid)row.Cells["cTypeId"].Value));
 
-                if (tmpActivityTypeBO.Values.ActivityDetailControl != ActivityTypeVO.ActivityDetailControlType.Target)
+                if (tmpActivityTypeBO.Values.ActivityDetailControl != ActivityTypeVO.ActivityDetailControlType.MultiTarget)
                 {
-                    if (tmpActivityTypeBO.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person 
+                    if (tmpActivityTypeBO.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.PersonVisit 
                         || tmpActivityTypeBO.IsPersonVisit
                         || tmpActivityTypeBO.Values.IsServiceVisitPerson
                         || tmpActivityTypeBO.Values.IsPersonVisitAdvertising
@@ -1076,7 +1076,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                         }
                     }
 
-                    else if (tmpActivityTypeBO.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Institution 
+                    else if (tmpActivityTypeBO.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.InstitutionVisit 
                         || tmpActivityTypeBO.IsInstitutionVisit
                         || tmpActivityTypeBO.Values.IsServiceVisitInstitution)
                     {
@@ -1257,7 +1257,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                     {
                         String tmpStr = e.Cell.Text[0].ToString();
                         ActivityTypeVO tmpActType = new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById((Guid)e.Cell.Row.Cells["cTypeId"].Value)).Values;
-                        if (tmpActType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person
+                        if (tmpActType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.PersonVisit
                             || tmpActType.IsPersonVisit
                             || tmpActType.IsServiceVisitPerson
                             || tmpActType.IsDoubleVisitWithAssessment
@@ -1286,7 +1286,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                             {
                             }
                         }
-                        else if (tmpActType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Institution 
+                        else if (tmpActType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.InstitutionVisit 
                             || tmpActType.IsServiceVisitInstitution 
                             || tmpActType.IsInstitutionVisit)
                         {
@@ -1498,7 +1498,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                         }
                     }
 
-                    if (((tmpActType.IsPersonVisit || tmpActType.IsServiceVisitPerson) || tmpVisitMeetingPerson) || tmpActType.IsPersonVisitAdvertising || tmpActType.IsPersonVisitOther || tmpActType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person)
+                    if (((tmpActType.IsPersonVisit || tmpActType.IsServiceVisitPerson) || tmpVisitMeetingPerson) || tmpActType.IsPersonVisitAdvertising || tmpActType.IsPersonVisitOther || tmpActType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.PersonVisit)
                     {
                         this.grdActivities.DisplayLayout.Bands[0].Columns["cPerson"].ValueList = cePerson;
                         if (e.Cell.DroppedDown)
@@ -1509,7 +1509,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
 
                         CommonGuiServices.localizeDropDown(this, cePerson, cePerson.DisplayLayout.Bands[0]);
                     }
-                    else if (((tmpActType.IsServiceVisitInstitution || tmpActType.IsInstitutionVisit) || tmpVisitMeetingInstitution) || tmpActType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Institution)
+                    else if (((tmpActType.IsServiceVisitInstitution || tmpActType.IsInstitutionVisit) || tmpVisitMeetingInstitution) || tmpActType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.InstitutionVisit)
                     {
                         this.grdActivities.DisplayLayout.Bands[0].Columns["cPerson"].ValueList = ceInstitution;
                         if (e.Cell.DroppedDown)
@@ -1525,11 +1525,11 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 {
                     ActivityTypeVO tmpActType = new ActivityTypeBO(ActivityTypeSL.Instance.GetItemById((Guid)e.Cell.Row.Cells["cTypeId"].Value)).Values;
  
-                    if (tmpActType.IsPersonVisit || tmpActType.IsServiceVisitPerson || tmpActType.IsDoubleVisitWithAssessment || tmpActType.IsPersonVisitAdvertising || tmpActType.IsPersonVisitOther || tmpActType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person)
+                    if (tmpActType.IsPersonVisit || tmpActType.IsServiceVisitPerson || tmpActType.IsDoubleVisitWithAssessment || tmpActType.IsPersonVisitAdvertising || tmpActType.IsPersonVisitOther || tmpActType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.PersonVisit)
                     { 
                         this.grdActivities.DisplayLayout.Bands[0].Columns["cPerson"].ValueList = cePerson;
                     }
-                    else if (tmpActType.IsServiceVisitInstitution || tmpActType.IsInstitutionVisit || tmpActType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Institution)
+                    else if (tmpActType.IsServiceVisitInstitution || tmpActType.IsInstitutionVisit || tmpActType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.InstitutionVisit)
                     {
                         this.grdActivities.DisplayLayout.Bands[0].Columns["cPerson"].ValueList = ceInstitution;
                     }

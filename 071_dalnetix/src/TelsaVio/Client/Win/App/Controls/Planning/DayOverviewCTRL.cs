@@ -139,7 +139,7 @@ namespace TelsaVio.Client.Win.App.Controls.Planning
         ScheduleDayBO.CantBeClosedReasons reasons = Schedule.getCantCloseReasons(AppSession.Instance.SystemInfo.Values, AppSession.Instance.GetModuleSetting<OouModuleSetting>(), AppSession.Instance.StateMachine, day);
         // Reasons is a flags value; CanBeClosed is tested as the one value with no reason set, and
         // each set flag below adds its own line.
-        if (reasons == ScheduleDayBO.CantBeClosedReasons.CanBeClosed)
+        if (reasons == ScheduleDayBO.CantBeClosedReasons.None)
           lblClosedDescr.Text = LocalizeKey("txtCanBeClosed", "The day is completed and can be closed.");
         else
         {
@@ -147,12 +147,12 @@ namespace TelsaVio.Client.Win.App.Controls.Planning
           // empty line.
           lblClosedDescr.Text = LocalizeKey("txtCBCLine2", "can't be closed because:") + "\n";
 
-          if ((reasons & ScheduleDayBO.CantBeClosedReasons.DateInTheFuture) != 0)
+          if ((reasons & ScheduleDayBO.CantBeClosedReasons.IsInFuture) != 0)
           {
             lblClosedDescr.Text += "  - " + LocalizeKey("txtCBCLine3", "the date is in future") + "\n";
           }
 
-          if ((reasons & ScheduleDayBO.CantBeClosedReasons.MissingRequiredActivity) != 0)
+          if ((reasons & ScheduleDayBO.CantBeClosedReasons.NotEnoughActivities) != 0)
           {
             lblClosedDescr.Text += "  - " + LocalizeKey("txtCBCLine4", "doesn't have enough activities entered") + "\n";
           }
@@ -160,15 +160,15 @@ namespace TelsaVio.Client.Win.App.Controls.Planning
           {
             lblClosedDescr.Text += "  - " + LocalizeKey("txtCBCLine5", "has at least one uncompleted activity") + "\n";
           }
-          if ((reasons & ScheduleDayBO.CantBeClosedReasons.HasMultidayActvity) != 0)
+          if ((reasons & ScheduleDayBO.CantBeClosedReasons.ContainsMultidayActivityOutOfScope) != 0)
           {
             lblClosedDescr.Text += "  - " + LocalizeKey("txtCBCLine8", "contains multiday activity past this day") + "\n";
           }
-          if ((reasons & ScheduleDayBO.CantBeClosedReasons.HasUnfinishedStateActivities) != 0)
+          if ((reasons & ScheduleDayBO.CantBeClosedReasons.FinishStates) != 0)
           {
             lblClosedDescr.Text += "  - " + LocalizeKey("txtCBCLine9", "has unfinished state activities") + "\n";
           }
-          if ((reasons & ScheduleDayBO.CantBeClosedReasons.PreviousDaysCannotBeClosed) != 0)
+          if ((reasons & ScheduleDayBO.CantBeClosedReasons.CheckPreviousDays) != 0)
           {
             lblClosedDescr.Text += "  - " + LocalizeKey("txtCBCLine10", "some of the previous days cannot be closed") + "\n";
           }

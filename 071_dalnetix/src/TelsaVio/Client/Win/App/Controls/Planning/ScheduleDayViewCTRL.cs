@@ -399,19 +399,19 @@ namespace TelsaVio.Client.Win.App.Controls.Planning
             {
                 switch (ActiveActivity.ReportStatus)
                 {
-                    case ActivityVO.ActivityReportStatus.REPORT_NOT_AVAILABLE:
+                    case ActivityVO.ActivityReportStatus.NotAvailable:
                         ctxmnuMain_ContactReport.Enabled = false;
                     ctxmnuMain_ContactReport.Text = LocalizeKey("ctxmnuMain_ContactReportNA", "Contact report not available");
                     break;
                     // On a read-only day the break leaves the item disabled with its generic text
                     // from above.
-                    case ActivityVO.ActivityReportStatus.REPORT_NOT_FILLED:
+                    case ActivityVO.ActivityReportStatus.NotCompleted:
                         if (selectedScheduleDay.IsReadOnly)
                             break;
                         ctxmnuMain_ContactReport.Enabled = true;
                     ctxmnuMain_ContactReport.Text = LocalizeKey("ctxmnuMain_ContactReportNew", "Enter contact report");
                     break;
-                    case ActivityVO.ActivityReportStatus.REPORT_FILLED:
+                    case ActivityVO.ActivityReportStatus.Completed:
                         if (selectedScheduleDay.IsReadOnly)
                             break;
                         ctxmnuMain_ContactReport.Enabled = true;
@@ -480,9 +480,9 @@ namespace TelsaVio.Client.Win.App.Controls.Planning
                     // A moved activity loses any time-range type it had. It is saved only when
                     // that type actually changed, and activities already at TIMERANGE_NONE are not
                     // saved again here.
-                    if (activity.TimeRange != ActivityVO.ActivityTimeRangeType.TIMERANGE_NONE)
+                    if (activity.TimeRange != ActivityVO.ActivityTimeRangeType.Custom)
                     {
-                        activity.TimeRange = ActivityVO.ActivityTimeRangeType.TIMERANGE_NONE;
+                        activity.TimeRange = ActivityVO.ActivityTimeRangeType.Custom;
                         appointment.Tag = activity;
                         _schedule.updateActivityFromAppointmentAndSave(appointment);
                     }
@@ -497,8 +497,8 @@ namespace TelsaVio.Client.Win.App.Controls.Planning
                 ActivityVO activity = (ActivityVO)e.Appointment.Tag;
                 // The time-range type is cleared before the resize. dvwDay_AfterAppointmentResized
                 // then copies the new times into the activity and saves it.
-                if (activity.TimeRange != ActivityVO.ActivityTimeRangeType.TIMERANGE_NONE)
-                    activity.TimeRange = ActivityVO.ActivityTimeRangeType.TIMERANGE_NONE;
+                if (activity.TimeRange != ActivityVO.ActivityTimeRangeType.Custom)
+                    activity.TimeRange = ActivityVO.ActivityTimeRangeType.Custom;
             }
 
         }

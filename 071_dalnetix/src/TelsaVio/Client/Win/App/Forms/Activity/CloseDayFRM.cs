@@ -266,7 +266,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
         {
             List<ActivityVO> list =
                 current.Values.Activities.Cast<ActivityVO>().Where(
-                    x => x.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person).ToList();
+                    x => x.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.PersonVisit).ToList();
             if (list.Count == 0)
                 return;
 
@@ -281,7 +281,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
         {
             List<ActivityVO> list =
                 current.Values.Activities.Cast<ActivityVO>().Where(
-                    x => x.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Institution).ToList();
+                    x => x.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.InstitutionVisit).ToList();
             if (list.Count == 0)
                 return;
 

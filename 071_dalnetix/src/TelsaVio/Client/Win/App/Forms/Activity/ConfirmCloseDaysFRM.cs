@@ -143,7 +143,7 @@ public class ConfirmCloseDaysFRM: AppBaseForm
 				// The visit counts stay zero in this branch.
 				var activitiesToCloseVisitInstitution = 0;
 				var activitiesToCloseVisitPerson = 0;
-				var activitiesToCreate = day.getActivitiesByGroupType(TypeGeneral).Count;
+				var activitiesToCreate = day.getActivitiesByGroupType(Other).Count;
 				
 				if (willCreateActivities)
 				{
@@ -170,7 +170,7 @@ public class ConfirmCloseDaysFRM: AppBaseForm
 				
 				var activitiesToCloseVisitInstitution = day.getActivitiesByType(DramerexTypeSL<ActivityTypeVO, ActivityTypeSL>.Instance.getInstitutionVisit()).Count;
 
-				var activitiesToCreate = day.getActivitiesByGroupType(TypeGeneral).Count;
+				var activitiesToCreate = day.getActivitiesByGroupType(Other).Count;
 				
 				if (willCreateActivities)
 				{
@@ -348,7 +348,7 @@ public class ConfirmCloseDaysFRM: AppBaseForm
 
 		WinFormStyleHelper.Instance.LoadResources(this);
 
-		Icon = ImageListFRM.GetIcon(CloseUnclosedSchedualFRM);
+		Icon = ImageListFRM.GetIcon(Planner);
 	}
 
 	private void cmdDontCloseDays_Click(object sender, EventArgs e)

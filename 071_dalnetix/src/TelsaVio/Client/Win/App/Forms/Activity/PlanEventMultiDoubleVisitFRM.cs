@@ -345,7 +345,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
         {
             try
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.frmSelectQuestionnaire);
+                GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.StdQnrSelector);
             }
             catch (Exception ex)
             {

@@ -226,7 +226,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                 // only when the chosen type uses the Person detail control. Otherwise it falls
                 // through to the group branch, and if the type is not Group the target is silently
                 // skipped.
-                if (item.GetType().Equals(typeof(PersonBO)) && actType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person)
+                if (item.GetType().Equals(typeof(PersonBO)) && actType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.PersonVisit)
                 {
                     // Each individual target gets its own activity with a fresh Guid. For example,
                     // three persons with a Person type produce three activities, and act ends up
@@ -237,7 +237,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                     _schedule.updateActivity(newAct);
                     act = newAct;
                 }
-                else if (item.GetType().Equals(typeof(InstitutionBO)) && actType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Institution)
+                else if (item.GetType().Equals(typeof(InstitutionBO)) && actType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.InstitutionVisit)
                 {
                     ActivityVO newAct = currentDay.getActivity(Guid.NewGuid(), true);
                     new ActivityBO(newAct).updateActivityValues((InstitutionBO)item, dteMain.ActivityTimeRange, start, end);
@@ -246,7 +246,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                     act = newAct;
                 }
                 // Groep activiteit aanmaken
-                else if (actType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Group)
+                else if (actType.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.MultiTarget)
                 {
                     var target = new ActivityTargetVO();
                     if (item.GetType().Equals(typeof(InstitutionBO)))
@@ -295,7 +295,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             _schedule.SelectedActivities.Clear();
             _schedule.SelectedActivities.Add(act);
             _schedule.RaiseDayChanged();
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes._06ActivityDayViewFRM);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlannerFRM);
             this.DialogResult = DialogResult.OK;
         }
 
@@ -786,14 +786,14 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             //Configure desing of the form
             WinFormStyleHelper.Instance.LoadResources(this);
 
-            this.Icon = ImageListFRM.GetIcon(ImageListFRM.Icons.Activity);
+            this.Icon = ImageListFRM.GetIcon(ImageListFRM.Icons.Planner);
 
             //cardListerMain event hookup
             cardListerMain.ObjectsArrayChangedEvent += new CardListerCTRL.ObjectsArrayChangedEventHandler(cardListerMain_ObjectsArrayChangedEvent);
 
             //Get the list of activity types, fill the dropdown box
-            cmbActivityType.Items.AddRange(ActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser).Where(x => x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Institution ||
-                x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person || x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Group).Select(x => new ValueListItem(x, x.TypeName)).ToArray());
+            cmbActivityType.Items.AddRange(ActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser).Where(x => x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.InstitutionVisit ||
+                x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.PersonVisit || x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.MultiTarget).Select(x => new ValueListItem(x, x.TypeName)).ToArray());
             //Preselect default activity type
             ActivityTypeVO defActType = ActivityTypeSL.Instance.getDefaultActivityType(AppSession.Instance.SystemInfo.Values.DefaultActivityType, AppSession.Instance.DataOwnerUser);
             if (defActType != null)
@@ -810,8 +810,8 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             }
 
             //Tools button mode setting
-            tbmMain.Tools["tbMain_AddPersons"].SharedProps.Enabled = ActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser).Any(x => x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Person || x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Group);
-            tbmMain.Tools["tbMain_AddInstitutions"].SharedProps.Enabled = ActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser).Any(x => x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Institution || x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Group);
+            tbmMain.Tools["tbMain_AddPersons"].SharedProps.Enabled = ActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser).Any(x => x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.PersonVisit || x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.MultiTarget);
+            tbmMain.Tools["tbMain_AddInstitutions"].SharedProps.Enabled = ActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser).Any(x => x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.InstitutionVisit || x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.MultiTarget);
             }
 
 

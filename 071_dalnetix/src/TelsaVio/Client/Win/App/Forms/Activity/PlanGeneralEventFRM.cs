@@ -85,7 +85,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
         /// Editing needs all four: the activity is open, its report is neither Filled nor Summary,
         /// and the role allows updates.
         /// </summary>
-        private bool IsEditable => !_activity.IsClosed && _reportStatus != ActivityVO.ActivityReportStatus.Filled
+        private bool IsEditable => !_activity.IsClosed && _reportStatus != ActivityVO.ActivityReportStatus.Completed
             && _reportStatus != ActivityVO.ActivityReportStatus.Summary && _canEditByRole;
 
         #endregion
@@ -112,7 +112,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             localizeFormControls(this);
             WinFormStyleHelper.Instance.LoadResources(this);
             Icon = ImageListFRM.GetIcon(
-                ImageListFRM.Icons.img_16x16_nav_Activity);
+                ImageListFRM.Icons.Planner);
 
             // When the selector is hidden, the header is shrunk to 60 pixels so the body panel
             // gets the freed space.
@@ -169,22 +169,22 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
 
             switch (_activity.Values.Type.ActivityDetailControl)
             {
-                case ActivityTypeVO.ActivityDetailControlType.VisitPerson:
+                case ActivityTypeVO.ActivityDetailControlType.PersonVisit:
                     _actControl = new ActivityVisitPersonCTRL();
                     break;
-                case ActivityTypeVO.ActivityDetailControlType.VisitInstitution:
+                case ActivityTypeVO.ActivityDetailControlType.InstitutionVisit:
                     _actControl = new ActivityVisitInstitutionCTRL();
                     break;
-                case ActivityTypeVO.ActivityDetailControlType.VisitRepresentativeSummary:
+                case ActivityTypeVO.ActivityDetailControlType.DoubleVisitSummary:
                     _actControl = new ActivityDoubleVisitSummaryCTRL();
                     break;
-                case ActivityTypeVO.ActivityDetailControlType.VisitRepresentativeAssesment:
+                case ActivityTypeVO.ActivityDetailControlType.DoubleVisitWithAssessment:
                     _actControl = new ActivityDoubleVisitAssesmentCTRL();
                     break;
                 case ActivityTypeVO.ActivityDetailControlType.MultiTarget:
                     _actControl = new ActivityMultiTargetCTRL();
                     break;
-                case ActivityTypeVO.ActivityDetailControlType.VisitRepresentativeSummaryNoTarget:
+                case ActivityTypeVO.ActivityDetailControlType.DoubleVisitNoTarget:
                     _actControl = new ActivityDoubleVisitNoTargetCTRL();
                     break;
                 default:
@@ -344,7 +344,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
 
             if (resRoles == null || resRoles.Count == 0 || !resRoles.Any(p =>
                     p.Definition.ActionType == ActionType.View || p.Definition.ActionType == ActionType.Update ||
-                    p.Definition.ActionType == ActionType.UpdateDate))
+                    p.Definition.ActionType == ActionType.ChangeDate))
             {
                 StyledMessageBoxFRM.Show(LocalizeKey("MSG_Warning", "Warning"),
                     LocalizeKey("MSG_NoRights", "You don't have enough rights for viewing this Activity."), 
@@ -361,7 +361,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                 {
                     _canEditByRole = true;
                     if (resRoles.Any(p =>
-                        p.Definition.ActionType == ActionType.UpdateDate))
+                        p.Definition.ActionType == ActionType.ChangeDate))
                     {
                         _canChangeDateByRole = true;
                     }
@@ -387,7 +387,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             var res = AppSession.Instance.StateMachine.ExecuteStateShift(new ActivityBO(this.Activity),
                 e.Shift);
 
-            if (res != null && res.State == Welvolor.StateMachine.ResultState.Success)
+            if (res != null && res.State == Welvolor.StateMachine.ResultState.OK)
             {
                 // Reloads so the new state, the toolbar and the rights are shown.
                 this.refreshData();
@@ -419,7 +419,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             if (_activity.Values.Type.IsPersonVisit | _activity.Values.Type.IsPersonVisitAdvertising |
                 _activity.Values.Type.IsPersonVisitOther | _activity.Values.Type.IsServiceVisitPerson |
                 _activity.Values.Type.ActivityDetailControl ==
-                ActivityTypeVO.ActivityDetailControlType.VisitPerson)
+                ActivityTypeVO.ActivityDetailControlType.PersonVisit)
             {
                 if (!_activity.HasReferencedObject)
                 {
@@ -431,7 +431,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             }
             if (_activity.Values.Type.IsInstitutionVisit | _activity.Values.Type.IsServiceVisitInstitution
                 | _activity.Values.Type.ActivityDetailControl ==
-                ActivityTypeVO.ActivityDetailControlType.VisitInstitution)
+                ActivityTypeVO.ActivityDetailControlType.InstitutionVisit)
             {
                 if (!_activity.HasReferencedObject)
                 {
@@ -443,7 +443,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             }
             if (_activity.Values.Type.IsDoubleVisitWithAssessment
                 | _activity.Values.Type.ActivityDetailControl ==
-                ActivityTypeVO.ActivityDetailControlType.VisitRepresentativeAssesment)
+                ActivityTypeVO.ActivityDetailControlType.DoubleVisitWithAssessment)
             {
                 if (!_activity.HasReferencedObject)
                 {
@@ -456,7 +456,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             }
             if (_activity.Values.Type.IsDoubleVisitSummary
                 || _activity.Values.Type.ActivityDetailControl ==
-                ActivityTypeVO.ActivityDetailControlType.VisitRepresentativeSummaryNoTarget)
+                ActivityTypeVO.ActivityDetailControlType.DoubleVisitNoTarget)
             {
                 if (!_activity.HasReferencedObject)
                 {

@@ -86,7 +86,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Activity {
             // 
             // ActivityTiming
             // 
-            this.ActivityTiming.ActivityTimeRange = TelsaVio.Core.Values.ActivityVO.ActivityTimeRangeType.EXACT_TIME;
+            this.ActivityTiming.ActivityTimeRange = TelsaVio.Core.Values.ActivityVO.ActivityTimeRangeType.Custom;
             this.ActivityTiming.AllowNoEntry = false;
             this.ActivityTiming.Date = new System.DateTime(2003, 9, 16, 0, 0, 0, 0);
             this.ActivityTiming.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -97,7 +97,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Activity {
             this.ActivityTiming.Size = new System.Drawing.Size(213, 210);
             this.ActivityTiming.TabIndex = 0;
             this.ActivityTiming.TimeEnd = ((object)(new System.DateTime(((long)(0)))));
-            this.ActivityTiming.TimeRange = TelsaVio.Core.Objects.TimeRangeBO.TimeRangeType.EXACT;
+            this.ActivityTiming.TimeRange = TelsaVio.Core.Objects.TimeRangeBO.TimeRangeType.Custom;
             this.ActivityTiming.TimeStart = ((object)(new System.DateTime(((long)(0)))));
             // 
             // grpPlannedNote

@@ -5,6 +5,7 @@ using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinSchedule;
+using MonthViewSingle = Infragistics.Win.UltraWinSchedule.MonthViewSingle;
 using Infragistics.Win.UltraWinToolTip;
 using dalnetix.Client.Win.SharedResources;
 
@@ -76,16 +77,16 @@ public partial class ScheduleMonthSummaryCTRL : AppBaseUserControl
             var created = 0;
             var completedPerson = 0;
             var completedInstitution = 0;
-            foreach (var activityVO in scheduleDayBo.Activities)
+            foreach (ActivityVO activityVO in scheduleDayBo.Activities)
             {
-                if (activityVO.ReportStatus == ActivityVO.ActivityReportStatus.NotCreated)
+                if (activityVO.ReportStatus == ActivityVO.ActivityReportStatus.NotCompleted)
                 {
                     notCreated++;
                 }
 
                 // Only created reports count as complete; other report statuses appear in neither
                 // total.
-                if (activityVO.ReportStatus == ActivityVO.ActivityReportStatus.Created)
+                if (activityVO.ReportStatus == ActivityVO.ActivityReportStatus.Completed)
                 {
                     created++;
                     // Exact type match, so subclasses of UserVO or InstitutionVO are counted as
