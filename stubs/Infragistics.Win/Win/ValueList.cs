@@ -63,8 +63,24 @@ namespace Infragistics.Win
         public void Clear() => _items.Clear();
         public int IndexOf(ValueListItem item) => _items.IndexOf(item);
         public bool Contains(ValueListItem item) => _items.Contains(item);
-        public IEnumerator<ValueListItem> GetEnumerator() => _items.GetEnumerator();
+        public ValueListItemEnumerator GetEnumerator() => new ValueListItemEnumerator(_items);
+        IEnumerator<ValueListItem> IEnumerable<ValueListItem>.GetEnumerator() => GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>Walks the items of a value list in order.</summary>
+    public sealed class ValueListItemEnumerator : IEnumerator<ValueListItem>
+    {
+        private readonly List<ValueListItem> _items;
+        private int _index = -1;
+
+        internal ValueListItemEnumerator(List<ValueListItem> items) { _items = items; }
+
+        public ValueListItem Current => _index >= 0 && _index < _items.Count ? _items[_index] : null;
+        object IEnumerator.Current => Current;
+        public bool MoveNext() => ++_index < _items.Count;
+        public void Reset() => _index = -1;
+        public void Dispose() { }
     }
 
     /// <summary>What a grid column or cell picks its values from (a value list or a drop-down grid).</summary>

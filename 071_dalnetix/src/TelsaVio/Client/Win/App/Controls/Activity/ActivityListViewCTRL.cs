@@ -24,6 +24,7 @@ using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.SearchConfig;
 using dalnetix.Client.Win.Base.Services;
 using dalnetix.Client.Win.SharedStrings.Resources;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace TelsaVio.Client.Win.App.Controls.Activity
 {
@@ -392,7 +393,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 DataSet activitiesPlanner = await this._dayBO.LoadActivitiesPlannerAsync(CurrentConfig, AppSession.Instance.SelectedTargetGroup != null ? AppSession.Instance.SelectedTargetGroup.Id : Guid.Empty);
                 this._ds = activitiesPlanner;
 
-                if (!GridConfig_new.ChangeColumnTypes(this._ds.Tables[0], null))
+                if (!GridConfig_new.ChangeColumnTypes(this._ds.Tables[0], (List<welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO>)null))
                     AppMessageBox.Show(LocalizeKey("grdWrongValues", "Profile columns contain wrong values. They will be replaced by default value (-1 or 1.1.1970 for dates)."), this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                 foreach (DataRow item in this._ds.Tables[0].Rows)
@@ -615,7 +616,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                         return;
                     }
                 }
-                else if (tmpActivity.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Representative)
+                else if (tmpActivity.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.DoubleVisitNoTarget)
                 {
                     if (pRow["cRepId"] != DBNull.Value)
                     {
@@ -805,7 +806,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 if (!this._dayBO.IsReadOnly &&
                     !tmpActivityVO.Closed)
                 {
-                    if (tmpActivityVO.Type.IsDoubleVisitSummary || tmpActivityVO.Type.IsDoubleVisitWithAssessment || tmpActivityVO.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Representative)
+                    if (tmpActivityVO.Type.IsDoubleVisitSummary || tmpActivityVO.Type.IsDoubleVisitWithAssessment || tmpActivityVO.Type.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.DoubleVisitNoTarget)
                     {
                         if (!(tmpActivityVO.ReportStatus == ActivityVO.ActivityReportStatus.StandardQuestionnaireInProgress ||
                             tmpActivityVO.ReportStatus == ActivityVO.ActivityReportStatus.Resubmitted))
@@ -1097,7 +1098,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                             return;
                         }
                     }
-                    else if (tmpActivityTypeBO.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Representative)
+                    else if (tmpActivityTypeBO.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.DoubleVisitNoTarget)
                     {
                         if (row.Cells["cRepId"].Value == DBNull.Value || ((Guid)row.Cells["cRepId"].Value).Equals(Guid.Empty))
                         {
@@ -1432,9 +1433,9 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
             {
                 _repsDS = AppSession.Instance.DataOwnerUser.listRepsForAM(AppSession.Instance.DataOwnerUser.Values, _dayBO.Values.ArtificialId);
             }
-            else if (pCurrentActivityType.Values.ActivityDetailControl != ActivityTypeVO.ActivityDetailControlType.Representative)
+            else if (pCurrentActivityType.Values.ActivityDetailControl != ActivityTypeVO.ActivityDetailControlType.DoubleVisitNoTarget)
             {
-                _repsDS = AppSession.Instance.DataOwnerUser.listRepsForAM(AppSession.Instance.DataOwnerUser.Values);
+                _repsDS = AppSession.Instance.DataOwnerUser.listRepsForAM(AppSession.Instance.DataOwnerUser.Values, null);
             }
             if (_repsDS != null && _repsDS.Tables.Count > 0 && _repsDS.Tables[0].Columns.Contains("Rep_Id"))
             {
@@ -1451,7 +1452,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                 this.ceRep.DataSource = this.ultraDataSource1;
             }
 
-            if (pCurrentActivityType.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.Representative)
+            if (pCurrentActivityType.Values.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.DoubleVisitNoTarget)
             {
                 List<UserVO> users = UserBO.listSubordinatesInHistory(AppSession.Instance.DataOwnerUser.Values, Schedule.SelectedDate, Schedule.SelectedDate);
                 if (users != null)
@@ -1928,7 +1929,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
             // afterwards.
             CurrentConfig.Fields.First(x => x.Key == "OWNER_NAME").Hidden = false;
             DataSet ds = await ScheduleDayBO.LoadActivitiesPlannerAsync(CurrentConfig,users, dateFrom, dateTo ,AppSession.Instance.SelectedTargetGroup != null ? AppSession.Instance.SelectedTargetGroup.Id : Guid.Empty);
-            GridConfig_new.ChangeColumnTypes(ds.Tables[0], null);
+            GridConfig_new.ChangeColumnTypes(ds.Tables[0], (List<welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO>)null);
             PrepareTableForExport(ds.Tables[0], columns);
 
             CommonGuiServices.ExportToExcel(ds);
@@ -1967,7 +1968,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                         }
                     }
                     dt.TableName = tableName;
-                    if (!GridConfig_new.ChangeColumnTypes(data.Tables[0], null))
+                    if (!GridConfig_new.ChangeColumnTypes(data.Tables[0], (List<welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO>)null))
                         ChangeColumnTypesSuccess = false;
                   
                     PrepareTableForExport(data.Tables[0], columns);
