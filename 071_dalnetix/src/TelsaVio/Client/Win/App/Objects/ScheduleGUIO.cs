@@ -175,6 +175,12 @@ namespace TelsaVio.Client.Win.App.Objects
 
         public ActivityVO ActiveActivity => _activeActivity;
 
+        /// <summary>The loaded activity update requests of the owner (see ReloadActivityURs).</summary>
+        public List<ActivityUpdateRequestBO> ActivityURs => _activityURs;
+
+        /// <summary>Appointments show the activities as their open update requests would change them.</summary>
+        public bool DisplayURsChanges { get; set; }
+
         public List<ActivityVO> SelectedActivities { get; } = new List<ActivityVO>();
 
         public DateTime SelectedDate
@@ -621,6 +627,52 @@ namespace TelsaVio.Client.Win.App.Objects
             return displayGeneralActivityDialog(newActivityFor(pReferencedObject, SelectedDate));
         }
 
+        /// <summary>A new visit of the default activity type on the selected day, in the activity dialog.</summary>
+        public bool createNewVisit()
+        {
+            if (IsReadOnly || SelectedScheduleDay.IsReadOnly)
+                return false;
+            ActivityTypeVO type = ActivityTypeSL.Instance.getDefaultActivityType(AppSession.Instance.SystemInfo.Values.DefaultActivityType, AppSession.Instance.DataOwnerUser)
+                ?? ActivityTypeSL.Instance.getPersonVisit();
+            return displayGeneralActivityDialog(new Appointment(SelectedDate, SelectedDate) { AllDayEvent = true }, type);
+        }
+
+        /// <summary>
+        /// Asks for representatives and regions (multi double visit dialog) and plans one double
+        /// visit for each pair on pDay. True when at least one was planned.
+        /// </summary>
+        public bool AddMultipleDoubleVisit(ScheduleDayBO pDay)
+        {
+            if (IsReadOnly || pDay == null || pDay.IsReadOnly)
+                return false;
+
+            DialogResult result = showDialog(GuiRequestor.FormTypes.PlanEventMultiDoubleVisitFRM, out object[] returned, pDay, new UserBO(_owner));
+            if (result != DialogResult.OK)
+                return false;
+
+            List<PlanEventMultiDoubleVisitData> plans = returned?.OfType<List<PlanEventMultiDoubleVisitData>>().FirstOrDefault();
+            if (plans == null || plans.Count == 0)
+                return false;
+
+            ActivityTypeVO type = ActivityTypeSL.Instance.getDoubleVisit();
+            bool planned = false;
+            foreach (PlanEventMultiDoubleVisitData plan in plans)
+            {
+                ActivityVO activity = ActivityBO.createActivity(type);
+                activity.Owner = _owner;
+                activity.DateFrom = pDay.Values.Date;
+                activity.DateTo = pDay.Values.Date;
+                activity.ScheduleDay = pDay.Values;
+                activity.ReferencedObject = new UserVO(plan.RepId);
+                activity.District = new GeoUnitVO(plan.RegionId);
+                if (saveActivity(activity))
+                    planned = true;
+            }
+            if (planned)
+                RaiseDayChanged();
+            return planned;
+        }
+
         private ActivityVO newActivityFor(IBusinessObject pReferencedObject, DateTime pDate)
         {
             ActivityTypeVO type = pReferencedObject is PersonBO
@@ -671,6 +723,9 @@ namespace TelsaVio.Client.Win.App.Objects
             RaiseActiveActivityChanged(activity);
             return true;
         }
+
+        /// <summary>Someone else's activity (from the states list): shown without note editing or saving.</summary>
+        public bool displayGeneralActivityDialogForNotOwningActivity(ActivityVO pActivity) => displayGeneralActivityDialog(pActivity, true);
 
         /// <summary>A new activity of pType at the time of pAppointment, in the activity dialog.</summary>
         public bool displayGeneralActivityDialog(Appointment pAppointment, ActivityTypeVO pType)
@@ -903,7 +958,17 @@ namespace TelsaVio.Client.Win.App.Objects
                          .ToList())
                 CalendarInfo.Appointments.Remove(appointment);
             foreach (ActivityVO activity in pDay.Activities)
-                putAppointment(activity);
+                putAppointment(shownVersion(activity));
+        }
+
+        /// <summary>The requested version of the activity while update request changes are displayed.</summary>
+        private ActivityVO shownVersion(ActivityVO pActivity)
+        {
+            if (!DisplayURsChanges)
+                return pActivity;
+            ActivityUpdateRequestBO request = _activityURs.FirstOrDefault(r => r.UpdatedBO != null && r.UpdatedBO.Values.Id == pActivity.Id
+                && r.Values.Status == UpdateRequestVO.UpdateRequestStatus.New);
+            return request?.UpdatedBO.Values ?? pActivity;
         }
 
         private Appointment findAppointment(ActivityVO pActivity)
