@@ -533,11 +533,11 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             if (_originalType.Id != _activity.Values.Type.Id)
             {
                 StdQnrResultVO actQnrResult = null;
-                _activity.getReportStatus(out actQnrResult);
+                _activity.getReportStatus(ref actQnrResult);
 
                 if (actQnrResult != null && !actQnrResult.IsNew)
                 {
-                    new StdQnrResultBO(actQnrResult).delete(AppSession.Instance.DataOwnerUser.Values);
+                    new StdQnrResultBO(actQnrResult).delete(AppSession.Instance.DataOwnerUser.Values, AppSession.Instance.IsImpersonating);
                 }
             }
 
