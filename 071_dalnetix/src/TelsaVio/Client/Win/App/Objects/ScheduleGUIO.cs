@@ -227,9 +227,13 @@ namespace TelsaVio.Client.Win.App.Objects
                 .ToDictionary(vo => vo.Date.Date);
             for (DateTime date = pFrom.Date; date <= pTo.Date; date = date.AddDays(1))
             {
-                ScheduleDayBO day = found.TryGetValue(date, out ScheduleDayVO vo)
-                    ? new ScheduleDayBO(vo)
-                    : GetScheduleDay(date);
+                // A date the period query did not return has no record yet: an empty day of the
+                // owner, unless it is loaded already.
+                ScheduleDayBO day;
+                if (found.TryGetValue(date, out ScheduleDayVO vo))
+                    day = new ScheduleDayBO(vo);
+                else if (!_days.TryGetValue(date, out day))
+                    day = new ScheduleDayBO(date, _owner);
                 putDay(day);
                 result.Add(day);
             }
