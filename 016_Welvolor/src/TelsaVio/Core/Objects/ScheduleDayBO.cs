@@ -84,6 +84,9 @@ namespace TelsaVio.Core.Objects
             _vo = new ScheduleDayVO(pDate, pOwner);
         }
 
+        /// <summary>The context the day was opened in (the activity dialog hands its own on); kept with the day.</summary>
+        public object ContextData { get; set; }
+
         public ScheduleDayVO Values
         {
             get

@@ -81,6 +81,11 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
            System.ComponentModel.DesignerSerializationVisibility.Hidden)]
         public ActivityDisplayOptions ActivityDisplayOptions { get; set; }
 
+        /// <summary>Context the dialog was opened in; handed on to the schedule days it reads.</summary>
+        [System.ComponentModel.DesignerSerializationVisibility(
+           System.ComponentModel.DesignerSerializationVisibility.Hidden)]
+        public object ContextData { get; set; }
+
         /// <summary>
         /// Editing needs all four: the activity is open, its report is neither Filled nor Summary,
         /// and the role allows updates.
