@@ -52,11 +52,20 @@ namespace Infragistics.Win.UltraWinSchedule
         public Month GetMonth(int month, int year) => new Month(year, month, this);
     }
 
-    public class DaysOfWeekCollection
+    public class DaysOfWeekCollection : IEnumerable<DayOfWeek>
     {
         private readonly Dictionary<DayOfWeekEnum, DayOfWeek> _days = new Dictionary<DayOfWeekEnum, DayOfWeek>();
 
         public DayOfWeek this[DayOfWeekEnum day] => _days.TryGetValue(day, out var d) ? d : _days[day] = new DayOfWeek(day);
+
+        /// <summary>All seven days, Sunday first.</summary>
+        public IEnumerator<DayOfWeek> GetEnumerator()
+        {
+            foreach (DayOfWeekEnum day in Enum.GetValues(typeof(DayOfWeekEnum)))
+                yield return this[day];
+        }
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class DayOfWeek

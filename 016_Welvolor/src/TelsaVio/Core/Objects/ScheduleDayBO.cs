@@ -66,6 +66,7 @@ namespace TelsaVio.Core.Objects
             FinishStates,
             ContainsMultidayActivityOutOfScope,
             InFuture,
+            holiday,
         }
 
         private ScheduleDayVO _vo = new ScheduleDayVO();

@@ -99,7 +99,9 @@ namespace TelsaVio.Core.Values
             MasterForm,
             MultiSelect,
             OutreachWithAssessment,
-            OutreachWithTargetAssessment
+            OutreachWithTargetAssessment,
+            None,
+            PlannedVisit
         }
 
         #endregion

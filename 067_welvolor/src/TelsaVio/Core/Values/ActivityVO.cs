@@ -32,7 +32,8 @@ namespace TelsaVio.Core.Values
             REPORT_AMENDED,
             PendingReview,
             Resubmitted,
-            Summary
+            Summary,
+            Open
         }
 
         public enum ActivityTimeRangeType : byte

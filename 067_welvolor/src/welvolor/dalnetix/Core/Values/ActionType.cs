@@ -271,6 +271,10 @@ namespace welvolor.dalnetix.Core.Values
         ActionAssignOtherGP = 271,
         ViewOthersGP = 272,
         WORK_ON_MINE = 273,
-        ACT_DETAIL_VIEW = 274
+        ACT_DETAIL_VIEW = 274,
+        PlannerDetails = 275,
+        AssignToDataOwner = 276,
+        PlannerForOther = 277,
+        AcceptUpdateRequest = 278
     }
 }

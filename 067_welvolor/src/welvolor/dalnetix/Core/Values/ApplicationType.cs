@@ -26,6 +26,9 @@ namespace welvolor.dalnetix.Core.Values
         Memphis = 17,
         dalneTix = 18,
         Admin = 19,
-        DMS = 20
+        DMS = 20,
+        HSManager = 21,
+        Stener = 22,
+        MotionalityService = 23
     }
 }

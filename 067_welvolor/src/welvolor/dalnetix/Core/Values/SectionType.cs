@@ -247,6 +247,7 @@ namespace welvolor.dalnetix.Core.Values
         dvInfo = 123,
         T_PERSON = 124,
         T_INSTIT = 125,
-        T_ACTIVITY_DETAIL = 126
+        T_ACTIVITY_DETAIL = 126,
+        Common = 127
     }
 }

@@ -138,7 +138,7 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
         InstitutionTenderSearchConfigs, InstitutionSalesSearchConfigs, InstitutionAutomotiveSearchConfigs, ContractAutomotiveSearchConfigs,
         InstitutionCreditSearchConfigs, InstitutionPowerOfAttorneySearchConfigs, InstitutionEmployeeSearchConfigs,
         Debt, DebtOb, Finance, Task, Cron, Chron, Image, Subscription, BillingMonitor,
-        SalesProductsConfig, MainSearchInstitution, MainSearchPerson, Reports2Grids };
+        SalesProductsConfig, MainSearchInstitution, MainSearchPerson, Reports2Grids, ActivityList };
 
         static public String mapConfigKeyToStr(ConfigKey pKey)
         {

@@ -57,7 +57,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             lblPlanner.Text = LocalizationHelper.Instance.getResString(this, "lblPlanner", lblPlanner.Text);
             // Without the overview-map role, the map tab is hidden instead of being given a
             // caption.
-            if (AppSession.Instance.IsUserInRole(SectionType.Planner, ActionType.OverviewMap))
+            if (AppSession.Instance.IsUserInRole(SectionType.Planner, ActionType.ViewMap))
             {
                 tabsMain.Tabs["tabMap"].Text = SharedStringsHelper.Text("tabMap", "Map");
             }
@@ -109,13 +109,13 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             }
             // The setting is read only when it exists; if it is absent, OnlyFromTG keeps its
             // current value. A stored "1" turns the filter on, and any other value turns it off.
-            if (AppSession.Instance.DataOwnerUser.UserSetting(UserSettingVO.KeyEnum.PlannerShowActivitiesFromTGOnly))
+            if (AppSession.Instance.DataOwnerUser.UserSetting(UserSettingVO.KeyEnum.Planner_UseOnlyTG))
             {
-                OnlyFromTG = AppSession.Instance.DataOwnerUser.GetUserSetting(UserSettingVO.KeyEnum.PlannerShowActivitiesFromTGOnly).Value == "1";
+                OnlyFromTG = AppSession.Instance.DataOwnerUser.GetUserSetting(UserSettingVO.KeyEnum.Planner_UseOnlyTG).Value == "1";
                 this.actlistMain.FilterOnlyInTG = this.OnlyFromTG;
             }
             InitializeControl(this);
-            this.Icon = ImageListFRM.GetIcon(ImageListFRM.Icons.Icon15);
+            this.Icon = ImageListFRM.GetIcon(ImageListFRM.Icons.Planner);
 
             // Only when the planner module setting asks for it are the change-request filters
             // filled and the tab shown; otherwise the tab stays hidden.
@@ -209,7 +209,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                 await this.dashBoardPanelCtrl.SetReport(report);               
             }
             else
-                GuiRequestor.Instance.DemandFormDisplay(TelsaVio.Client.Win.Base.Services.GuiRequestor.FormTypes.ReportWin, new object[] { report, LocalizationHelper.Instance.Culture });
+                GuiRequestor.Instance.DemandFormDisplay(TelsaVio.Client.Win.Base.Services.GuiRequestor.FormTypes.RSReportFRM, new object[] { report, LocalizationHelper.Instance.Culture });
         }
 
         /// <summary>

@@ -38,12 +38,12 @@ public partial class PlannerFRM : AppBaseForm, IObjectSelector
 
             // Close day is added only for users holding the CloseDay role in planning, so every
             // later access to this tool goes through Tools.Exists first.
-            if (AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.HSManager, SectionType.Planning, ActionType.CloseDay))
+            if (AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.HSManager, SectionType.Planner, ActionType.CloseDay))
                 addMenuItem(tbmMain, tb, "tbMain_CloseDay", "Close day", ImageListFRM.Instance.ilstGetIndexFromName("Close_day.png"));
 
             addMenuItem(tbmMain, tb, "tbMain_NewVisit", "New Visit", ImageListFRM.Instance.ilstGetIndexFromName("Visit_new.png"));
             //To avoid to show blank toolbar button when there is no visibile ActivityType with ActivityDetailControlType None
-            if (StaticLists.DramerexTypeSL<ActivityTypeVO, StaticLists.ActivityTypeSL>.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser).Any(x =>
+            if (TelsaVio.Core.Objects.StaticLists.ActivityTypeSL.Instance.ListOfVisibleActivityTypesInPlanner(AppSession.Instance.DataOwnerUser).Any(x =>
                     x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.None ||
                     x.ActivityDetailControl == ActivityTypeVO.ActivityDetailControlType.PlannedVisit))
                 addMenuItem(tbmMain, tb, "tbMain_NewMultiVisit", "Multi-Visit", ImageListFRM.Instance.ilstGetIndexFromName("Activity_multi.png"));
@@ -63,12 +63,12 @@ public partial class PlannerFRM : AppBaseForm, IObjectSelector
             addMenuItem(tbmMain, tb, "tbMain_ContactReport", "Contact Report", ImageListFRM.Instance.ilstGetIndexFromName("ContactReport.png"));
             addMenuItem(tbmMain, tb, "tbMain_PersonDetail", "Person Details", ImageListFRM.Instance.ilstGetIndexFromName("User.png"));
             addMenuItem(tbmMain, tb, "tbMain_InstDetail", "Institution Details", ImageListFRM.Instance.ilstGetIndexFromName("Institution.png"));
-            if (AppSession.Instance.IsUserInRole(SectionType.Planning, ActionType.Export))
+            if (AppSession.Instance.IsUserInRole(SectionType.Planner, ActionType.Export))
                 addMenuItem(tbmMain, tb, "tbMain_Export", "Export", ImageListFRM.Instance.ilstGetIndexFromName("Export.png"));
-            if (AppSession.Instance.IsUserInRole(SectionType.Planning, ActionType.ExportSingleSheet))
+            if (AppSession.Instance.IsUserInRole(SectionType.Planner, ActionType.ExportToSingleSheet))
                 addMenuItem(tbmMain, tb, "tbMain_ExportSingleSheet", "Export All", ImageListFRM.Instance.ilstGetIndexFromName("Export.png"));
 
-            if (AppSession.Instance.IsUserInRole(SectionType.Planning, ActionType.Print) &&
+            if (AppSession.Instance.IsUserInRole(SectionType.Planner, ActionType.Print) &&
                 AppSession.Instance.SystemInfo.Values.Planner_ShowOnToolBar_Print)
                 addMenuItem(tbmMain, tb, "tbMain_Print", "Print", ImageListFRM.Instance.ilstGetIndexFromName("print.png"));
 
@@ -103,7 +103,7 @@ public partial class PlannerFRM : AppBaseForm, IObjectSelector
                 }
             }
 
-            if (AppSession.Instance.IsUserInRole(SectionType.TM, ActionType.PlannerDetails))
+            if (AppSession.Instance.IsUserInRole(SectionType.TerritoryManagement, ActionType.PlannerDetails))
                 addMenuItem(tbmMain, tb, "tbData_TMDetail", "TM Detail",
                     ImageListFRM.Instance.ilstGetIndexFromName("TM_detail.png"));
 
@@ -113,14 +113,14 @@ public partial class PlannerFRM : AppBaseForm, IObjectSelector
             // checks it.
             var stb = CommonGuiServices.addStateButton(tbmMain, tb, "tbSettings_OnlyTG", "Only TG",
                 ImageListFRM.Instance.ilstGetIndexFromName("Filter.png"));
-            if (AppSession.Instance.DataOwnerUser.UserSetting(UserSettingVO.KeyEnum.GuiOnlyTgPlanner))
+            if (AppSession.Instance.DataOwnerUser.UserSetting(UserSettingVO.KeyEnum.Planner_UseOnlyTG))
             {
-                stb.Checked = AppSession.Instance.DataOwnerUser.GetUserSetting(UserSettingVO.KeyEnum.GuiOnlyTgPlanner).Value == "1";
+                stb.Checked = AppSession.Instance.DataOwnerUser.GetUserSetting(UserSettingVO.KeyEnum.Planner_UseOnlyTG).Value == "1";
             }
             // The Outlook export tool needs both the system setting and the planning export role,
             // and is placed on the settings toolbar because tb was reassigned above.
             if (AppSession.Instance.SystemInfo.Values.Planner_OutlookExport &&
-                AppSession.Instance.IsUserInRole(SectionType.Planning, ActionType.Export))
+                AppSession.Instance.IsUserInRole(SectionType.Planner, ActionType.Export))
                 addMenuItem(tbmMain, tb, "tbMain_OutlookExport", "Export to Outlook",
                     ImageListFRM.Instance.ilstGetIndexFromName("Export.png"));
         }

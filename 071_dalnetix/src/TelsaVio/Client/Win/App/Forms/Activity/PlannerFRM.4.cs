@@ -19,6 +19,7 @@ using welvolor.dalnetix.Client.Win.Base.Services;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.ModuleSettings;
+using PlannerModuleSetting = welvolor.dalnetix.Core.Values.ModuleSettings.PlannerModuleSetting;
 using welvolor.dalnetix.Shared;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
@@ -171,9 +172,9 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             if (settings.TemplatesToQueryAssignment.ContainsKey("PlannerActivity"))
             {
                 queriesForPlannerActivity =
-                    settings.TemplatesToQueryAssignment["PlannerActivity"].Where(i => !i.TemplateId.HasValue || i.TemplateId == template.Id).Select(i => i.DatabaseQuery).Where(i => i.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.SingleValue).ToList();
+                    settings.TemplatesToQueryAssignment["PlannerActivity"].Where(i => !i.TemplateId.HasValue || i.TemplateId == template.Id).Select(i => i.DatabaseQuery).Where(i => i.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.Scalar).ToList();
                 queriesForActivity =
-                    settings.TemplatesToQueryAssignment["PlannerActivity"].Where(i => !i.TemplateId.HasValue || i.TemplateId == template.Id).Select(i => i.DatabaseQuery).Where(i => i.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.Datatable).ToList();
+                    settings.TemplatesToQueryAssignment["PlannerActivity"].Where(i => !i.TemplateId.HasValue || i.TemplateId == template.Id).Select(i => i.DatabaseQuery).Where(i => i.DatabaseQueryReturnValue == PrintTemplateSettingDto.DatabaseQueryReturnValue.Dataset).ToList();
             }
             
 
@@ -293,7 +294,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             AsyncHelper.RunAsync(() =>
                                  {
                                      var assignableDataOwners = DataOwnersBO.ListDataOwnerUsersForRole(AppSession.Instance.DataOwnerUser.Roles.Where(p =>
-                                             p.Definition.ApplicationType == ApplicationType.Client &&
+                                             p.Definition.ApplicationType == ApplicationType.WinClient &&
                                              p.Definition.SectionType == SectionType.Common &&
                                              p.Definition.ActionType == ActionType.AssignToDataOwner).ToList(),
                                                      AppSession.Instance.DataOwnerUser.Values);
@@ -404,17 +405,17 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
         {
             try
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Full);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
 
                 // The schedule only reloads when the double visit was actually added. The progress
                 // is closed in both cases, but not when an exception occurs.
                 if (_schedule.AddMultipleDoubleVisit(_schedule.SelectedScheduleDay))
                 {
-                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Full);
+                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
 
                     reloadVisibleDays();
                 }
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Close);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
 
             }
             catch (Exception ex)

@@ -75,12 +75,12 @@ namespace TelsaVio.Client.Win.App.Forms.Activity {
 
                         // The workplace and institution are reloaded from the repository so the
                         // person form opens with current data.
-                        personToShow.findWithWorkplace(loadFromRepository: true, reloadInstitution: true);
+                        personToShow.findWithWorkplace(true);
                     }
                 }
 
                 if (personToShow != null) {
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonFRM, personToShow);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, personToShow);
                 }
             } catch (Exception ex) {
                 AppSession.showErrorMessage(ex);
@@ -99,7 +99,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity {
                     institutionToShow = selectedActivityBO.getInstitutionValues();
                 } else if (selectedActivityBO.IsPersonVisit || selectedActivityBO.Values.Type.IsServiceVisitPerson) {
                     var workedWithPerson = selectedActivityBO.getPersonValues();
-                    workedWithPerson.findWithWorkplace(loadFromRepository: true);
+                    workedWithPerson.findWithWorkplace(true);
                     institutionToShow = new InstitutionBO(workedWithPerson.Workplace.Values.Institution);
                     institutionToShow.ensureLoaded();
                 } else if (selectedActivityBO.Values.Targets != null) {
@@ -128,7 +128,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity {
                 }
 
                 if (institutionToShow != null) {
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionFRM, institutionToShow);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, institutionToShow);
                 }
             } catch (Exception ex) {
                 AppSession.showErrorMessage(ex);
@@ -146,12 +146,12 @@ namespace TelsaVio.Client.Win.App.Forms.Activity {
             selectedActivityBO.ensureLoaded();
             if (selectedActivityBO.IsPersonVisit || selectedActivityBO.Values.Type.IsDoubleVisitWithAssessment ||
                 selectedActivityBO.Values.Type.IsServiceVisitPerson) {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.CreateActivityURFRM,
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonChangeRequestFRM,
                     selectedActivityBO.getPersonValues().Values);
             }
 
             if (selectedActivityBO.IsInstitutionVisit || selectedActivityBO.Values.Type.IsServiceVisitInstitution) {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.CreateActivityURFRM,
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionChangeRequestFRM,
                     selectedActivityBO.getInstitutionValues().Values);
             }
         }
@@ -178,7 +178,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity {
             var closestDaybefore = Schedule.GetScheduleDay(Schedule.GetFirstOpen().Values.Date);
             while (closestDaybefore.Values.Date <= _schedule.SelectedScheduleDay.Values.Date) {
                 if (!ScheduleGUIO.VerifyScheduleDay(closestDaybefore, true, ref validationMsg)) {
-                    AppMessageBox.Show(validationMsg, Strings.Validation_error);
+                    AppMessageBox.Show(validationMsg, Strings.msgValidationFailed);
                     return;
                 }
 
@@ -314,7 +314,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity {
                     // moves on to the next one, so one bad template doesn't stop the rest. Only a
                     // non-empty returned path counts as exported.
                     path = WordUtil.Print(
-                        false, false, replacements, stdQnr.Values, null, exportFolder, null);
+                        false, false, replacements, stdQnr.Values, null, exportFolder, null, null);
                     if (!string.IsNullOrEmpty(path)) exportedStdQnrCount++;
                 } catch (Exception ex) {
                     AppSession.showErrorMessage(ex);
@@ -512,17 +512,17 @@ namespace TelsaVio.Client.Win.App.Forms.Activity {
         private void OnlyFromTG_CheckedChanged(bool isChecked) {
             if (actlistMain != null) {
                 actlistMain.FilterOnlyInTG = isChecked;
-                if (AppSession.Instance.DataOwnerUser.UserSetting(UserSettingVO.KeyEnum.ActivityPlanner_OnlyTG)) {
+                if (AppSession.Instance.DataOwnerUser.UserSetting(UserSettingVO.KeyEnum.Planner_UseOnlyTG)) {
                     var tgSetting =
                         AppSession.Instance.DataOwnerUser.GetUserSetting(
-                            UserSettingVO.KeyEnum.ActivityPlanner_OnlyTG);
+                            UserSettingVO.KeyEnum.Planner_UseOnlyTG);
                     tgSetting.Value = isChecked ? "1" : "0";
                     AppSession.Instance.DataOwnerUser.saveUserSetting(tgSetting,
                         AppSession.Instance.DataOwnerUser.Values);
                 } else {
                     var userSetting = new UserSettingVO();
                     userSetting.Value = isChecked ? "1" : "0";
-                    userSetting.Key = UserSettingVO.KeyEnum.ActivityPlanner_OnlyTG;
+                    userSetting.Key = UserSettingVO.KeyEnum.Planner_UseOnlyTG;
                     userSetting.OwnerId = AppSession.Instance.DataOwnerUser.Values.Id;
                     AppSession.Instance.DataOwnerUser.saveUserSetting(userSetting,
                         AppSession.Instance.DataOwnerUser.Values);

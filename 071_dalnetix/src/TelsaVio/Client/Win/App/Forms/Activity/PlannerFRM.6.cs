@@ -129,7 +129,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
 
         private void ExportToOutlook()
         {
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowProgress);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
             // An unknown tab exports nothing, but the progress indicator is still shown and
             // hidden.
             switch (tabsMain.SelectedTab.Key)
@@ -146,7 +146,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                     monthOverviewMain.exportToOutLook();
                     break;
             }
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideProgress);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
         }
 
         public object ObjectSelectorValue
@@ -196,9 +196,9 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             // individually.
             foreach (var ur in Schedule.ActivityURs)
             {
-                if (ur.Values.Status == UpdateRequestVO.UpdateRequestStatus.NEW)
+                if (ur.Values.Status == UpdateRequestVO.UpdateRequestStatus.New)
                 {
-                    ur.Values.Status = UpdateRequestVO.UpdateRequestStatus.ACCEPTED;
+                    ur.Values.Status = UpdateRequestVO.UpdateRequestStatus.Accepted;
                     ur.saveStatus(AppSession.Instance.CurrentUser.Values, false);
                 }
             }
@@ -209,9 +209,9 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             // Only NEW requests are rejected. Requests in any other status are left untouched.
             foreach (var ur in Schedule.ActivityURs)
             {
-                if (ur.Values.Status == UpdateRequestVO.UpdateRequestStatus.NEW)
+                if (ur.Values.Status == UpdateRequestVO.UpdateRequestStatus.New)
                 {
-                    ur.Values.Status = UpdateRequestVO.UpdateRequestStatus.REJECTED;
+                    ur.Values.Status = UpdateRequestVO.UpdateRequestStatus.Rejected;
                     ur.saveStatus(AppSession.Instance.CurrentUser.Values, false);
                 }
             }
@@ -275,8 +275,8 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                 // The request's owner sees accept and reject only while the request is NEW.
                 if (urObject.Values.Owner.Id.Equals(AppSession.Instance.DataOwnerUser.Values.Id))
                 {
-                    btnURAccept.Visible = (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.NEW);
-                    btnURReject.Visible = (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.NEW);
+                    btnURAccept.Visible = (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.New);
+                    btnURReject.Visible = (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.New);
                 }
 
                 var urRoleVO = AppSession.Instance.DataOwnerUser.Roles.FirstOrDefault(p =>
@@ -298,9 +298,9 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                                 RoleBO.IsUserADataOwnerForRole(urRoleVO.Definition, urObject.Values.ReferencedRelatedObject1 as UserVO, AppSession.Instance.DataOwnerUser.Values))
                             {
                                 btnURAccept.Visible =
-                                    (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.ACCEPTED);
+                                    (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.Accepted);
                                 btnURReject.Visible =
-                                    (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.ACCEPTED);
+                                    (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.Accepted);
                             }
                         }
                     }
@@ -321,11 +321,11 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                 var urObject = urDisplay.UR;
                 // Accept moves NEW to ACCEPTED and ACCEPTED to COMPLETED. Any other status is
                 // saved again unchanged.
-                if (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.NEW)
+                if (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.New)
                 {
-                    urObject.Values.Status = UpdateRequestVO.UpdateRequestStatus.ACCEPTED;
+                    urObject.Values.Status = UpdateRequestVO.UpdateRequestStatus.Accepted;
                 }
-                else if (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.ACCEPTED)
+                else if (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.Accepted)
                 {
                     urObject.Values.Status = UpdateRequestVO.UpdateRequestStatus.COMPLETED;
                 }
@@ -351,10 +351,10 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                 var urObject = urDisplay.UR;
                 // Only NEW or ACCEPTED requests become REJECTED. Other statuses are saved as they
                 // are.
-                if (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.NEW ||
-                    urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.ACCEPTED)
+                if (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.New ||
+                    urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.Accepted)
                 {
-                    urObject.Values.Status = UpdateRequestVO.UpdateRequestStatus.REJECTED;
+                    urObject.Values.Status = UpdateRequestVO.UpdateRequestStatus.Rejected;
                 }
                 urObject.saveStatus(AppSession.Instance.CurrentUser.Values, false);
             }
@@ -379,7 +379,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                 urObject.UpdatedBO.Values.UpdateRequest = urObject;
 
                 // The activity dialog is opened only for requests that are still NEW.
-                if (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.NEW)
+                if (urObject.Values.Status == UpdateRequestVO.UpdateRequestStatus.New)
                 {
                     Schedule.displayGeneralActivityDialog(urObject.UpdatedBO.Values);
                 }

@@ -269,35 +269,35 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
 
       // Each remaining suggestion enables the toolbar. A value not handled here keeps the previous
       // text and toolbar state, and only the resizing below is applied.
-      if (nextSuggestedAction == ScheduleDayBO.SuggestedNextAction.future)
+      if (nextSuggestedAction == ScheduleDayBO.SuggestedNextAction.InFuture)
       {
         lblNextActionValue.Text = LocalizeKey("naFuture", "Plan the activities.");
         activityToolBar.Enabled = true;
       }
-      else if (nextSuggestedAction == ScheduleDayBO.SuggestedNextAction.closeDay)
+      else if (nextSuggestedAction == ScheduleDayBO.SuggestedNextAction.CloseDay)
       {
         lblNextActionValue.Text = LocalizeKey("naCloseDayCap", "Close the day.");
         activityToolBar.Enabled = true;
       }
-      else if (nextSuggestedAction == ScheduleDayBO.SuggestedNextAction.enterActivities)
+      else if (nextSuggestedAction == ScheduleDayBO.SuggestedNextAction.AddActivity)
       {
         lblNextActionValue.Text = LocalizeKey("naEntActCap",
           "Enter activities for this day. You can also specily all-day activity here.");
         activityToolBar.Enabled = true;
       }
-      else if (nextSuggestedAction == ScheduleDayBO.SuggestedNextAction.continueReport)
+      else if (nextSuggestedAction == ScheduleDayBO.SuggestedNextAction.CompleteVisitReview)
       {
         lblNextActionValue.Text = LocalizeKey("naContRepCap",
           "Complete the review report on the visits where you haven't done it yet.");
         activityToolBar.Enabled = true;
       }
-      else if (nextSuggestedAction == ScheduleDayBO.SuggestedNextAction.continueReportFinishStates)
+      else if (nextSuggestedAction == ScheduleDayBO.SuggestedNextAction.FinishStates)
       {
         lblNextActionValue.Text = LocalizeKey("naContRepFinishStates",
           "Check the states of activities. Some are not yet in final one.");
         activityToolBar.Enabled = true;
       }
-      else if (nextSuggestedAction == ScheduleDayBO.SuggestedNextAction.multiDayOutOfScope)
+      else if (nextSuggestedAction == ScheduleDayBO.SuggestedNextAction.ContainsMultidayActivityOutOfScope)
       {
         lblNextActionValue.Text = LocalizeKey("naMultiOutOfScope",
           "This day contains Multiday activity, which ends past this day");
