@@ -122,8 +122,9 @@ namespace Infragistics.Win.UltraWinTabControl
 
         public int Count => _items.Count;
         public UltraTab this[int index] => _items[index];
-        public UltraTab this[string key] => _items.FirstOrDefault(t => t.Key == key) ?? throw new ArgumentException("Key not found: " + key, nameof(key));
-        public bool Exists(string key) => _items.Any(t => t.Key == key);
+        /// <summary>Keys are matched without regard to case, as the tab control does.</summary>
+        public UltraTab this[string key] => _items.FirstOrDefault(t => string.Equals(t.Key, key, StringComparison.OrdinalIgnoreCase)) ?? throw new ArgumentException("Key not found: " + key, nameof(key));
+        public bool Exists(string key) => _items.Any(t => string.Equals(t.Key, key, StringComparison.OrdinalIgnoreCase));
 
         public UltraTab Add(UltraTab tab)
         {
