@@ -214,6 +214,9 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         public void PerformAutoResize(PerformAutoSizeType type) => Width = CalculateAutoResizeWidth(type, true);
+
+        /// <summary>Fits the width to the header and the cells of the visible rows.</summary>
+        public void PerformAutoResize() => PerformAutoResize(PerformAutoSizeType.VisibleRows);
     }
 
     public class ColumnsCollection : IEnumerable<UltraGridColumn>
@@ -479,6 +482,10 @@ namespace Infragistics.Win.UltraWinGrid
             _items.Add(summary);
             return summary;
         }
+
+        /// <summary>A built-in summary of the source column, shown at the given position.</summary>
+        public SummarySettings Add(string key, SummaryType type, UltraGridColumn sourceColumn, SummaryPosition position) =>
+            Add(key, type, null, sourceColumn, position, null);
 
         public IEnumerator<SummarySettings> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -257,7 +257,7 @@ namespace dalnetix.Client.Win.App.Controls.Logistics
 			// data. "Range" in the list adds From - To.
 			if(PeriodTypes.Count == 0)
 			{
-				cmbPeriodType.Items.Add(SalesPeriodType.AllTime, LocalizeKey("txtFromTo", "From - To"));
+				cmbPeriodType.Items.Add(SalesPeriodType.Range, LocalizeKey("txtFromTo", "From - To"));
 
 				typeKeys.AddRange(DramerexTypeSL<PeriodTypeVO>.Instance.List
 					.Where(type => PeriodsWithData.Exists(p => p.PeriodType.Id == type.Id))
@@ -267,7 +267,7 @@ namespace dalnetix.Client.Win.App.Controls.Logistics
 			{
 				if(PeriodTypes.Contains("Range"))
 				{
-					cmbPeriodType.Items.Add(SalesPeriodType.AllTime, LocalizeKey("txtFromTo", "From - To"));
+					cmbPeriodType.Items.Add(SalesPeriodType.Range, LocalizeKey("txtFromTo", "From - To"));
 				}
 
 				typeKeys.AddRange(PeriodTypes.Select(type => new
@@ -327,7 +327,7 @@ namespace dalnetix.Client.Win.App.Controls.Logistics
 
 			// In range mode the tree is hidden and no change is raised here. The date control
 			// announces it through DateSet.
-			if(cmbPeriodType.SelectedItem.DataValue.Equals(SalesPeriodType.AllTime))
+			if(cmbPeriodType.SelectedItem.DataValue.Equals(SalesPeriodType.Range))
 			{
 				treeMain.Visible = false;
 				searchDateControl.Visible = true;

@@ -106,8 +106,8 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance
                 addMenuItem(tbmMain, tbarMain, "tbData_Export", "Export", ImageListFRM.Instance.ilstGetIndexFromName("Export.png"));
             }
 
-            addStateButton(tbmMain, tbarMain, "tbTools_Filters", "Filters", ImageListFRM.Instance.ilstGetIndexFromName("Filter.png"), false);
-            addStateButton(tbmMain, tbarMain, "tbTools_Groupping", "Group by", ImageListFRM.Instance.ilstGetIndexFromName("Group.png"), false);
+            CommonGuiServices.addStateButton(tbmMain, tbarMain, "tbTools_Filters", "Filters", ImageListFRM.Instance.ilstGetIndexFromName("Filter.png"));
+            CommonGuiServices.addStateButton(tbmMain, tbarMain, "tbTools_Groupping", "Group by", ImageListFRM.Instance.ilstGetIndexFromName("Group.png"));
 
             WinFormStyleHelper.Instance.LoadResources(this);
         }
@@ -132,7 +132,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance
                 // supplier and re-check the rights below.
                 if (grdData.Tag == null || !((bool)grdData.Tag))
                 {
-                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.LOAD);
+                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
                     cmdRunSearch.Text = SharedStringsHelper.Text("cmdRunSearch", cmdRunSearch.Text);
 
                     DataSet ds = new DataSet("Activities");
@@ -154,21 +154,21 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance
 
                     applyGridConfig();
 
-                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HIDE);
+                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
 
                     grdData.Tag = true;
                 }
             }
             catch (Exception ex)
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HIDE);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
                 AppSession.showErrorMessage(ex);
             }
 
             // These rights checks run on every call, after the try block, so they still apply when
             // grid setup failed. A hidden option is also unchecked, so it can never feed the
             // search.
-            if (!AppSession.Instance.IsUserInRole(SectionType.Diary, ActionType.ViewDiary))
+            if (!AppSession.Instance.IsUserInRole(SectionType.ExpenseDiary, ActionType.ViewExpenseDiary))
             {
                 chkIncludeExpDiary.Checked = false;
                 chkIncludeExpDiary.Visible = false;
@@ -291,7 +291,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance
 
             try
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.LOAD);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
                 this.Cursor = Cursors.WaitCursor;
 
                 if (ControlType == FinanceSearchCTRLType.PersonInstitution)
@@ -331,7 +331,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance
             finally
             {
                 this.Cursor = Cursors.Default;
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HIDE);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
 
             // Person/institution results use the contract column layout. User results come back
@@ -435,7 +435,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance
                     // list taken from system info.
                     dictionary.Add("IsDataOwnerManager", false);
                     dictionary.Add("ExpenseTypesForManagersIdList", AppSession.Instance.SystemInfo.Values.ExpenseTypesForManagersIdList);
-                    GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.ContractExpenseDiaryEntryEditCTRL,
+                    GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.EDExpenseDetail,
                         dList.Token,
                         ee,
                         null,
@@ -452,7 +452,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance
             {
                 ContractVO contract = getCurrentContract();
                 if (contract == null) return;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ContractEdit, contract);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Finance_Contract_ContractFRM, contract);
             }
             catch (Exception ex)
             {
