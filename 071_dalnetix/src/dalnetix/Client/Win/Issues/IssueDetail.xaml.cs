@@ -35,7 +35,7 @@ namespace Dalnetix.Client.Win.Issues
             this.Title = Strings.IssueDetail;
             // Converts the WinForms icon bitmap into a WPF image source through a GDI bitmap
             // handle.
-            this.Icon = Imaging.CreateBitmapSourceFromHBitmap(ImageListFRM.GetIcon(ImageListFRM.Icons.Issues).ToBitmap().GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            this.Icon = Imaging.CreateBitmapSourceFromHBitmap(ImageListFRM.GetIcon(ImageListFRM.Icons.Issue).ToBitmap().GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
 
             // Focus is set on Loaded, because a control cannot take focus before it is in the
             // visual tree.

@@ -25,7 +25,7 @@ namespace Dalnetix.Client.Win.Issues
             // Only the size is fixed here; whether it is applied when the dialog opens depends on
             // the host.
             DialogSize = new System.Windows.Size(1200, 600);
-            Icon = IconImaging.ToImageSource(ImageListFRM.GetIcon(ImageListFRM.Icons.Warning));
+            Icon = ModuleIcon.Get(ImageListFRM.Icons.Issue);
             // The page is built before the view, because Show and Host both need it. Owner is read
             // while the constructor is still running, so it holds whatever the base class has set
             // by then.
@@ -51,7 +51,7 @@ namespace Dalnetix.Client.Win.Issues
         
         public IssueDto? SelectedIssue => _page.SelectedIssue;
 
-        public override SectionType SectionType => SectionType.Issueg;
+        public override SectionType SectionType => SectionType.Issues;
 
         #endregion
 

@@ -17,6 +17,7 @@ using Dalnetix.Core;
 using Dalnetix.EnumerationTables;
 using Dalnetix.Issues.Contract;
 using Dalnetix.Issues.Contract.Dto;
+using ET = Dalnetix.Issues.Contract.ET;
 using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Client.Win.Base.Services.UserFilter;
@@ -51,19 +52,19 @@ public sealed class IssueListPage : ModulePage {
         Grid.AddButton(tbCommands, ShowIssueDetail, "Show Issue detail", "Preview.png");
         Grid.AddButton(tbCommands, ShowInstitutionDetail, "Show Institution detail", "institution.png");
         Grid.AddButton(tbCommands, Refresh, "Refresh", "Refresh.png");
-        if (AppSession.Instance.IsUserInRole(SectionType.Issue, ActionType.IssueDataExport)) {
+        if (AppSession.Instance.IsUserInRole(SectionType.Issues, ActionType.Export)) {
             Grid.AddButton(tbCommands, ExportGrid, "Export Grid", "Export.png");
             var combo = Grid.AddCombo(tbCommands, TemplateCombo, 150);
-            PrintTemplateBO.FindTemplatesForRoles(AppSession.Instance.DataOwnerUser.Roles.Where(r => r.Definition.SectionType == SectionType.Issue && r.Definition.ActionType == ActionType.IssueDataExport).ToList()).ForEach(t => combo.ComboItems.Add(new ToolbarComboItem(t, t.Name, false)));
+            PrintTemplateBO.FindTemplatesForRoles(AppSession.Instance.DataOwnerUser.Roles.Where(r => r.Definition.SectionType == SectionType.Issues && r.Definition.ActionType == ActionType.Export).ToList()).ForEach(t => combo.ComboItems.Add(new ToolbarComboItem(t, t.Name, false)));
             Grid.AddButton(tbCommands, ExportToTemplate, "Export to Template", "Export.png");
         }
-        _stateMachine = new WpfStateMachineToolbar(SectionType.Issue, Grid.Toolbars);
+        _stateMachine = new WpfStateMachineToolbar(SectionType.Issues, Grid.Toolbars);
         _stateMachine.StateShiftRequested += (_, e) => AppSession.Instance.StateMachine.ExecuteStateShift(SelectedIssue, e.Shift);
-        _configToolbar = new WpfColumnConfigToolbar(Grid.Toolbars, SearchConfigVO.ConfigKey.WorkIssues, false, true, Grid.Grid);
+        _configToolbar = new WpfColumnConfigToolbar(Grid.Toolbars, SearchConfigVO.ConfigKey.Issues, false, true, Grid.Grid);
         _configToolbar.SelectedConfigChanged += (_, e) => { if (e.RunSearch) Search(); };
         Grid.Toolbars.LoadPositions(nameof(IssueListPage), false);
         CreatedDate = new DateRangeFilter(SharedStringsHelper.Text("Issue_CreatedDate", "Created Date"));
-        AssignedTo = new UserFilter(SharedStringsHelper.Text("Issues_AssignedTo", "Assigned to"), owner, UserFilter.AllowedFor(SectionType.Issue));
+        AssignedTo = new UserFilter(SharedStringsHelper.Text("Issues_AssignedTo", "Assigned to"), owner, UserFilter.AllowedFor(SectionType.Issues));
         States = new ChecklistFilter(SharedStringsHelper.Text("Issues_States", "Issue States"));
         States.Load(AbstractEnumerationTable<ET.IssueStates, Dalnetix.Common.Service.Contract.Dto.DramerexTypeDto>.ET.Data.Select(s => new IssueTypeItem(s.Id, s.Name)), s => s.Id, s => s.Name);
         Types = new ChecklistFilter(SharedStringsHelper.Text("Issues_Types", "Issue Types"));
@@ -257,12 +258,12 @@ public sealed class IssueListPage : ModulePage {
             search.Columns = [.. config.Fields.Where(f => f.Group.Key == "ISSUE" && !f.Hidden).Select(f => f.Key)];
             search.InstitutionColumns = [.. config.Fields.Where(f => f.Group.Key == "INSTITUTION" && !f.Hidden).Select(f => f.Key)];
             // Profile field keys are sent without their "DF_" prefix.
-            search.ProfileColumns = [.. config.Fields.Where(f => f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.InstitutionProfile && !f.Hidden).Select(f => f.Key.Replace("DF_", ""))];
+            search.ProfileColumns = [.. config.Fields.Where(f => f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.DynField && !f.Hidden).Select(f => f.Key.Replace("DF_", ""))];
         }
         return search;
     }
     public void Search() {
-        GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+        GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
         try {
             var search = BuildSearch();
             search.GeoUnits = AppSession.Instance.CurrentUser.Values.Person.GeoUnits.Cast<BEGeoUnitVO>().Select(g => g.GeoUnit.Id).ToList();
@@ -281,7 +282,7 @@ public sealed class IssueListPage : ModulePage {
             // Runs even when the search fails, so the counter labels update and the progress
             // indicator is always stopped.
             Grid.Counter.RefreshLabels();
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Stop);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
         }
     }
     /// <summary>
@@ -328,7 +329,7 @@ public sealed class IssueListPage : ModulePage {
                     break;
                 case ShowInstitutionDetail: {
                         if (IdOf(Grid.Grid.ActiveRow, "ID_0012") is not { } institution) break;
-                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Institution, new InstitutionVO(institution));
+                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, new InstitutionVO(institution));
                         break;
                     }
                 case ExportGrid:

@@ -15,7 +15,7 @@ namespace Dalnetix.Client.Win.Issues
             InitializeComponent();
             // InitializeComponent must run first; it creates the frame field from the XAML, which
             // is null before that call.
-            this.frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.frmDSInstall);
+            this.frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.Issue);
         }
         public void Show(IssueListPage page)
         {

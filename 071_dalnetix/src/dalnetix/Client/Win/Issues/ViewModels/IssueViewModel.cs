@@ -42,7 +42,7 @@ public class IssueViewModel : BaseViewModel, ISuggestionProvider
     public virtual IManageOrderService OrderService { get; set; }
 
     private static readonly PagingInfoDto Paging = new PagingInfoDto { PageIndex = 0, PageSize = 200 };
-    private static readonly SortingInfoDto Sorting = new SortingInfoDto("Changedate", SortDirection.Desc);
+    private static readonly SortingInfoDto Sorting = new SortingInfoDto("Changedate", SortDirection.Descending);
 
     IList<EmployeeDto> _Owners;
     public IList<EmployeeDto> Owners
@@ -534,7 +534,7 @@ public class IssueViewModel : BaseViewModel, ISuggestionProvider
         IssueId = issue.Id;
         // Uses the actions that came with the issue and asks the service only when there are none.
         // The setter also refreshes Editable, Printable and PrintablePdf.
-        AvailableActions = issue.AvailableActions ?? AsyncHelper.RunSync(() => IssueService.GetAvailableActions(issue));
+        AvailableActions = issue.AvailableActions ?? AsyncHelper.RunSync(() => IssueService.GetAvailableActions(issue, default));
         Channels = IssueChannels.ET.Data.OrderBy(x => x.Sorder).ToList();
         IssueTypes = Dalnetix.Issues.Contract.ET.IssueTypes.ET.Data.OrderBy(x => x.Sorder).ToList();
         Priorities = IssuePriorities.ET.Data.OrderBy(x => x.Sorder).ToList();
@@ -614,7 +614,7 @@ public class IssueViewModel : BaseViewModel, ISuggestionProvider
 
         Comments = new ObservableCollection<IssueCommentViewModel>(tmpComments);
 
-        return new InitializeErrorInfo { Code = InitializeErrorInfo.ErrorCode.Success };
+        return new InitializeErrorInfo { Code = InitializeErrorInfo.ErrorCode.Ok };
     }
 
     /// <summary>
@@ -661,8 +661,8 @@ public class IssueViewModel : BaseViewModel, ISuggestionProvider
 
         // The name carries a timestamp to the second, for example Issue_20240131142530.docx, so
         // two prints in the same second write to the same file.
-        string fullName = Path.Combine(AppSession.Instance.SystemInfo.Values.ExportFolder ?? "D:\\", "Issue_" + DateTime.Now.ToString("yyyyMMddHHmmss") + (pdf ? ".pdf" : ".docx"));
-        File.WriteAllBytes(fullName, file);
+        string fullName = System.IO.Path.Combine(AppSession.Instance.SystemInfo.Values.ExportFolder ?? "D:\\", "Issue_" + DateTime.Now.ToString("yyyyMMddHHmmss") + (pdf ? ".pdf" : ".docx"));
+        System.IO.File.WriteAllBytes(fullName, file);
 
         CommonGuiServices.SaveToHiddenFolder(fullName);
 
@@ -677,7 +677,7 @@ public class IssueViewModel : BaseViewModel, ISuggestionProvider
             // The handler is attached for each browse and removed only when a completion with this
             // listener's token arrives.
             GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browseItemsDL.EventExtHandler;
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.FormInstitutions, true, _browseItemsDL.Token, "Institution", DialogCompletedNotifyType.DialogCompletedSelectItems);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DialogBrowseInstitution, true, _browseItemsDL.Token, "Institution", DialogCompletedNotifyType.DialogCompletedExt);
         }
         catch (Exception ex)
         {

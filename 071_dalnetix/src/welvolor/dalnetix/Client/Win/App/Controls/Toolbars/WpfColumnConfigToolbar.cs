@@ -54,6 +54,14 @@ public class WpfColumnConfigToolbar
     {
     }
 
+    /// <summary>
+    /// Adds the group to the host's first band, after the groups the host already has.
+    /// </summary>
+    public WpfColumnConfigToolbar(WpfToolbarHost host, SearchConfigVO.ConfigKey configKey, bool allowGroupping, bool allowFilter, SfMultiSortGrid grid, string? moduleKey = null) :
+        this(host, configKey, allowGroupping, allowFilter, grid, 0, host.Groups.Count, moduleKey)
+    {
+    }
+
     public WpfColumnConfigToolbar(SearchConfigVO.ConfigKey configKey, bool allowGroupping, bool allowFilter, SfMultiSortGrid grid, string? moduleKey = null) :
         this(new ToolbarGroup(Key, SharedStringsHelper.Text(Key, "Columns")), configKey, allowGroupping, allowFilter, grid, moduleKey)
     {

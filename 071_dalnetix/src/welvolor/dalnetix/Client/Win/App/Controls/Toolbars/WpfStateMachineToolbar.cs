@@ -38,6 +38,13 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Toolbars
                 StateShiftRequested?.Invoke(this, new StateShiftRequestedEventArgs { Shift = (StateShiftVO)e.Item.Tag });
             };
         }
+        /// <summary>
+        /// Places the group on the first band, after the groups the host already has.
+        /// </summary>
+        public WpfStateMachineToolbar(SectionType section, WpfToolbarHost host)
+            : this(section, host, 0, host.Groups.Count)
+        {
+        }
         public ToolbarGroup Group { get; }
         /// <summary>
         /// Raised when the user clicks a state shift button, carrying the clicked <see cref="StateShiftVO"/>.
