@@ -108,13 +108,13 @@ public sealed class MainSearchFilters : ReactiveObject
         VisitDate = new DateRangeFilter(SharedStringsHelper.Text("grpVisitDate", "Visit Date"),
             SharedStringsHelper.Text("chkShowLastVisit", "Show last visit date"));
         VisitedBy = new UserFilter(SharedStringsHelper.Text("VisitedBy", "Visited by"), owner,
-            UserFilter.AllowedFor(SectionType.ActivityReporting),
+            UserFilter.AllowedFor(SectionType.Activity),
             SharedStringsHelper.Text("chkShowVisitors", "Show visitor names"));
         MessageDate = new DateRangeFilter(
             SharedStringsHelper.Text("MessageValidityDate", "Message Validity Date"), null);
         MessageUsers = new UserFilter(
             SharedStringsHelper.Text("lblMessageResultRep", "Message confirmed by"), owner,
-            UserFilter.AllowedFor(SectionType.ActivityReporting), null);
+            UserFilter.AllowedFor(SectionType.Activity), null);
         Districts = new ChecklistFilter(
             SharedStringsHelper.Text("grpGeoLocation", "Geographic Location"), false);
         Types = new ChecklistFilter(TypesLabel, false);
@@ -185,7 +185,7 @@ public sealed class MainSearchFilters : ReactiveObject
         // the awaiting context, under _loading, so the load does not count as a user change.
         var loaded = await Task.Run(() =>
         {
-            var bu = OrgUnitBO.getList(OrgUnitVO.OrgUnitType.BUSINESS_UNIT);
+            var bu = OrgUnitBO.getList(OrgUnitVO.OrgUnitType.BusinessUnit);
             bu.Sort(new OrgUnitVO.DisplayNameSortComparer());
             return (
                 Districts: ReadDistricts(),
@@ -290,7 +290,7 @@ public sealed class MainSearchFilters : ReactiveObject
             IsPerson = isPerson;
             LoadTypes(selectedTypes);
             // IsVisitType reads IsPerson, so this must follow the assignment above.
-            var visitTypes = LocalActivityTypeSL.Instance.List.Where(IsVisitType).ToList();
+            var visitTypes = ActivityTypeSL.Instance.List.Where(IsVisitType).ToList();
             ActivityTypes.Load(visitTypes, a => a.Id, a => a.TypeName, Array.Empty<ActivityTypeVO>());
             // Messages are cleared here and read again by LoadTypeDataAsync, which needs a worker
             // thread.
@@ -313,7 +313,7 @@ public sealed class MainSearchFilters : ReactiveObject
     /// </summary>
     private bool IsVisitType(ActivityTypeVO type) =>
         type.CanHaveContactReport && type.ActivityDetailControl ==
-        (IsPerson ? ActivityTypeVO.ActDetailType.Person : ActivityTypeVO.ActDetailType.Institution);
+        (IsPerson ? ActivityTypeVO.ActivityDetailControlType.PersonVisit : ActivityTypeVO.ActivityDetailControlType.InstitutionVisit);
 
     private void LoadTypes(IEnumerable<TypeVO> selected)
     {
@@ -430,10 +430,10 @@ public sealed class MainSearchFilters : ReactiveObject
     /// The visits group is shown when the user does not hold the activity reporting read role, as
     /// this expression states.
     /// </summary>
-    public bool ShowVisits => !AppSession.Instance.IsUserInRole(SectionType.ActivityReporting, ActionType.Read);
+    public bool ShowVisits => !AppSession.Instance.IsUserInRole(SectionType.Activity, ActionType.View);
 
     public bool ShowNotes => AppSession.Instance.IsUserInRole(
-        IsPerson ? SectionType.Person : SectionType.Institution, ActionType.ReadInstituionNotes);
+        IsPerson ? SectionType.Person : SectionType.Institution, ActionType.ViewNotes);
 
     /// <summary>Field caption from the search configuration; the English text is the fallback.</summary>
     private string ConfigCaption(string key, string fallback)
@@ -444,7 +444,7 @@ public sealed class MainSearchFilters : ReactiveObject
         {
             // AppCulture[..2] takes the two-letter language code, for example "en" from "en-US"; a
             // culture name shorter than two characters would throw and fall back.
-            _personConfig ??= SearchConfigBO.GetMSConfig(SearchConfigVO.ConfigKey.I_P,
+            _personConfig ??= SearchConfigBO.GetMSConfig(SearchConfigVO.ConfigKey.Person,
                 ClientWinCFG.AppCulture[..2]);
             return _personConfig.getFieldByKey(key)?.Caption ?? fallback;
         }
@@ -638,7 +638,7 @@ public sealed class MainSearchFilters : ReactiveObject
             // A district is added once even if several related geo units belong to it; on any
             // failure the districts collected so far are returned sorted or not, and the error is
             // logged.
-            foreach (var geoUnit in GeoUnitBO.getListForRelatedItem(AppSession.Instance.DataOwnerUser.Values.Person.Id))
+            foreach (BEGeoUnitVO geoUnit in GeoUnitBO.getListForRelatedItem(AppSession.Instance.DataOwnerUser.Values.Person.Id))
             {
                 var district = GeoUnitSL.Instance.getDistrictById(geoUnit.GeoUnit.Id);
                 if (district != null && !districts.Contains(district))
@@ -889,8 +889,8 @@ public sealed class MainSearchFilters : ReactiveObject
         // The handler is added per dialog and removed when the matching token comes back, so a
         // handler is not left attached after its dialog completes.
         GuiRequestor.Instance.OnDialogCompletedMessageHandler += _profileSelector.EventHandler;
-        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.AddSearchCondition,
-            true, IsPerson ? new PersonVO() : new InstitutionVO(),
+        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ProfileSelectorFRM,
+            true, IsPerson ? (object)new PersonVO() : new InstitutionVO(),
             true, true, true,
             _profileSelector.Token);
     }
