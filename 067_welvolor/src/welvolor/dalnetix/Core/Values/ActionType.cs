@@ -264,6 +264,7 @@ namespace welvolor.dalnetix.Core.Values
         IsInstitutionOfficerModified = 264,
         IsOutsourceContact = 265,
         New = 266,
-        ViewExportReport = 500
+        ViewExportReport = 500,
+        ConfigRules = 501
     }
 }

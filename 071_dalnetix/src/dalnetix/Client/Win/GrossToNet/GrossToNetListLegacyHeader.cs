@@ -112,7 +112,7 @@ public class GrossToNetListLegacyHeader : UserControl
 
         // The column-configuration toolbar group hosts the user-filter presets.
         _userFilter = new WpfUserFilterToolbar(_page.Grid.Toolbars.Group("tbColumnConfig"),
-            UserFilterToolbar.FilterType.GrossToNetListFRM);
+            UserFilterToolbar.FilterType.UserFilterGrossToNet);
         _userFilter.OnFilterChangedMessageHandler += UserFilter_FilterChanged;
         _userFilter.OnSaveRequestMessageHandler += UserFilter_SaveRequest;
     }

@@ -19,7 +19,7 @@ public class GrossToNetListModule : ModulePageModule
     public GrossToNetListModule()
     {
         DialogSize = new(1200, 600);
-        Icon = IconImaging.ToImageSource(ImageListFRM.GetIcon(ImageListFRM.Icons.GetGrossToNetDiscounts));
+        Icon = ModuleIcon.Get(ImageListFRM.Icons.G2N);
         // The page is created before the view shows it, so it must exist first.
         _page = new(Owner);
         GrossToNetListView view = new();
@@ -46,7 +46,7 @@ public class GrossToNetListModule : ModulePageModule
 
     public List<G2NDiscountVO> SelectedDiscounts => _page.SelectedDiscounts;
 
-    public override SectionType SectionType => SectionType.GrossToNetDiscounts;
+    public override SectionType SectionType => SectionType.GrossToNet;
 
     /// <summary>
     /// The parameters are ignored; all setup is delegated to the page.

@@ -25,6 +25,7 @@ using Dalnetix.EnumerationTables;
 using Dalnetix.GrossToNet.Contract;
 using Dalnetix.GrossToNet.Contract.Dto;
 using Dalnetix.GrossToNet.Import;
+using Dalnetix.Client.Win.GrossToNet.ViewModels;
 using Dalnetix.Product.Service.Contract.Dto;
 using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.App.Forms.Search.SalesData;
@@ -79,27 +80,27 @@ public sealed class GrossToNetListPage : ModulePage
 
         Grid.ToolClicked += (_, key) => AsyncHelper.LogExceptions(OnToolAsync(key));
 
-        _stateMachine = new WpfStateMachineToolbar(SectionType.G2NDiscount, Grid.Toolbars);
+        _stateMachine = new WpfStateMachineToolbar(SectionType.GrossToNet, Grid.Toolbars);
         _stateMachine.StateShiftRequested += (_, e) => ShiftState(e.Shift);
 
         var tb = Grid.AddToolbar("tlb_Commands", 1, 0);
         Grid.AddButton(tb, ShowDetail, "Show G2N Discount Detail", "Preview.png");
         Grid.AddButton(tb, ShowInstitutionDetail, "Show institution detail", "institution.png");
         Grid.AddButton(tb, Refresh, "Refresh", "Refresh.png");
-        if (AppSession.Instance.IsUserInRole(SectionType.G2NDiscount, ActionType.Export))
+        if (AppSession.Instance.IsUserInRole(SectionType.GrossToNet, ActionType.Export))
         {
             Grid.AddButton(tb, ExportGrid, "Export Grid", "Export.png");
         }
         Grid.AddButton(tb, SwitchStates, "Switch states", "Ok.png");
-        if (AppSession.Instance.IsUserInRole(SectionType.G2NDiscount, ActionType.ChangeState))
+        if (AppSession.Instance.IsUserInRole(SectionType.GrossToNet, ActionType.ShiftState))
         {
             Grid.AddButton(tb, Operations, "Operations", "Ok.png");
         }
-        if (AppSession.Instance.IsUserInRole(SectionType.G2NDiscount, ActionType.ConfigRules))
+        if (AppSession.Instance.IsUserInRole(SectionType.GrossToNet, ActionType.ConfigRules))
         {
             Grid.AddButton(tb, MultiAssessment, "Multi assessment", "Ok.png");
         }
-        if (AppSession.Instance.IsUserInRole(SectionType.G2NDiscount, ActionType.ImportFile))
+        if (AppSession.Instance.IsUserInRole(SectionType.GrossToNet, ActionType.Import))
         {
             Grid.AddButton(tb, Import, "Import", "Odeslat.png");
         }
@@ -121,7 +122,7 @@ public sealed class GrossToNetListPage : ModulePage
         Grid.Toolbars.LoadPositions("GrossToNetListFRM");
 
         CreatedDate = new DateRangeFilter(SharedStringsHelper.Text("date", "Date"));
-        Owners = new UserFilter(SharedStringsHelper.Text("lblCreatedBy", "Created by").Trim().TrimEnd(':').Trim(), owner, UserFilter.AllowedFor(SectionType.G2NDiscount));
+        Owners = new UserFilter(SharedStringsHelper.Text("lblCreatedBy", "Created by").Trim().TrimEnd(':').Trim(), owner, UserFilter.AllowedFor(SectionType.GrossToNet));
         States = new ChecklistFilter(SharedStringsHelper.Text("G2N_States", "G2N States"), false);
         States.Load(DramerexTypeSL<G2NDiscountStateTypeVO>.Instance.List, t => t.Id, t => t.TypeName);
         Types = new ChecklistFilter(SharedStringsHelper.Text("G2N_Types", "G2N Types"), false);
@@ -419,12 +420,12 @@ public sealed class GrossToNetListPage : ModulePage
             search.Columns = config.Fields.Where(f => f.Group.Key == "GROSSTONET" && !f.Hidden).Select(f => f.Key).ToList();
             // State columns carry the state id in the key after the "G2NSTATE_" prefix; a key that
             // does not parse as a Guid throws here.
-            search.StateColumns = config.Fields.Where(f => f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.G2NDiscountStateType && !f.Hidden).Select(f => new Guid(f.Key.Replace("G2NSTATE_", ""))).ToList();
+            search.StateColumns = config.Fields.Where(f => f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.G2NState && !f.Hidden).Select(f => new Guid(f.Key.Replace("G2NSTATE_", ""))).ToList();
             search.InstitutionColumns = config.Fields.Where(f => f.Group.Key == "INSTITUTION" && !f.Hidden).Select(f => f.Key).ToList();
             // Profile and discount type columns are sent with their "DF_" and "UPP_" prefixes
             // stripped.
-            search.ProfileColumns = config.Fields.Where(f => f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.Institution && !f.Hidden).Select(f => f.Key.Replace("DF_", "")).ToList();
-            search.G2NProfileColumns = config.Fields.Where(f => f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.G2NDiscountType && !f.Hidden).Select(f => f.Key.Replace("UPP_", "")).ToList();
+            search.ProfileColumns = config.Fields.Where(f => f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.DynField && !f.Hidden).Select(f => f.Key.Replace("DF_", "")).ToList();
+            search.G2NProfileColumns = config.Fields.Where(f => f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.G2NType && !f.Hidden).Select(f => f.Key.Replace("UPP_", "")).ToList();
             search.ItemColumns = config.Fields.Where(f => f.Group.Key == "GROSSTONET_ITEM" && !f.Hidden).Select(f => f.Key).ToList();
         }
 
@@ -441,7 +442,7 @@ public sealed class GrossToNetListPage : ModulePage
             Page = 1;
         }
 
-        GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Show);
+        GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
         try
         {
             var vm = await ServerProxy.Instance.Search(BuildSearch());
@@ -492,7 +493,7 @@ public sealed class GrossToNetListPage : ModulePage
         finally
         {
             Grid.Counter.RefreshLabels();
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Close);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
         }
     }
 
@@ -523,7 +524,7 @@ public sealed class GrossToNetListPage : ModulePage
             return;
         }
 
-        grid.ApplyConfig(_configToolbar.CurrentConfig);
+        SfGridConfig.ApplyConfig(grid, _configToolbar.CurrentConfig);
 
         if (grid.DataSource is DataSet ds && ds.Tables?.Count > 0)
         {
@@ -607,7 +608,7 @@ public sealed class GrossToNetListPage : ModulePage
                     if (dr == null || !dr.Table.Columns.Contains("ID_0012") || !Guid.TryParse(Convert.ToString(dr["ID_0012"]), out var id))
                         break;
 
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Institution, new InstitutionVO(id));
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, new InstitutionVO(id));
                     break;
                 case SwitchStates:
                     SwitchStateMulti();
@@ -619,7 +620,7 @@ public sealed class GrossToNetListPage : ModulePage
                     await ShowOperationsAsync();
                     break;
                 case MultiAssessment:
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.G2NMultiAssessment);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.G2NDiscountMultiAssessment);
                     break;
                 case Import:
                     ImportDiscounts();
@@ -640,7 +641,7 @@ public sealed class GrossToNetListPage : ModulePage
         }
 
         var context = new G2NDiscountBO(SelectedDiscount) { RequestedNew = false };
-        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.G2NDiscountDetail, context);
+        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.GrossToNetDetail, context);
     }
 
     /// <summary>
@@ -661,19 +662,19 @@ public sealed class GrossToNetListPage : ModulePage
             PassedDataSet = (DataSet)Grid.Grid.DataSource
         };
 
-        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.G2NMultiChangeState, wrapper);
+        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ChangeMultiStatesFRM, wrapper);
     }
 
     private async Task ShowOperationsAsync()
     {
-        GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Show);
+        GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
         try
         {
             await new OperationSelectorFRM().PopulateView(Grid.Grid.SelectedDataRows);
         }
         finally
         {
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Close);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
         }
     }
 

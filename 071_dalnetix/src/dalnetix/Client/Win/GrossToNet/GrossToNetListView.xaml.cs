@@ -16,7 +16,7 @@ namespace Dalnetix.Client.Win.GrossToNet
         public GrossToNetListView()
         {
             InitializeComponent();
-            frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.G2NConditions);
+            frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.G2N);
         }
 
         /// <inheritdoc />
