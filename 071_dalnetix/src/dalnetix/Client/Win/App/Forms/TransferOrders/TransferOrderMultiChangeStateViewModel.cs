@@ -52,7 +52,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
             var to = new TOtemplateInstanceBO(new TOtemplateInstanceVO(id));
             to.EnsureLoaded();
 
-            var shifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState((SectionType)SectionEnum.TOinstance,
+            var shifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.TransferOrders,
                 to.Values.State, to.Values.Owner, AppSession.Instance.DataOwnerUser.Values);
 
             return shifts;
@@ -102,7 +102,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
                             // A plain VERIFY runs with no shift parameter.
                             to.StateShiftParameter = "";
                             string verErrorMsg = null;
-                            result.Success = to.Verify(ref verErrorMsg);
+                            result.Success = to.Verify(out verErrorMsg);
                             result.Message = verErrorMsg;
                             break;
 
@@ -182,7 +182,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
                             {
                                 case "VERIFY":
                                     string ierErrorMsg = null;
-                                    result.Success &= to.Verify(ref ierErrorMsg);
+                                    result.Success &= to.Verify(out ierErrorMsg);
                                     break;
 
                                 case "SPLIT":
@@ -235,7 +235,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
 
             var executeResult = await action.ExecuteAsync(process);
 
-            return executeResult.State == ResultState.Success;
+            return executeResult.State == ResultState.OK;
         }
 
         /// <summary>
@@ -257,7 +257,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
             var order = Convert(to);
             var result = await action.ExecuteAsync(new TOProcess { TO = order }, null, ct);
 
-            if (result.State == ResultState.Error || result.ResultObject is not TransferOrderDto dto)
+            if (result.State == ResultState.Failed || result.ResultObject is not TransferOrderDto dto)
             {
                 return false;
             }
