@@ -147,15 +147,8 @@ namespace TelsaVio.Client.Win.App.Forms.Controls
         {
             if (_updating > 0) return;
             // ItemCheck comes before the check state changes, so the state is read after it.
-            BeginInvokeIfCreated(FireLocationSet);
-        }
-
-        private void BeginInvokeIfCreated(Action action)
-        {
             if (IsHandleCreated)
-                BeginInvoke(action);
-            else
-                action();
+                BeginInvoke(new Action(FireLocationSet));
         }
     }
 }
