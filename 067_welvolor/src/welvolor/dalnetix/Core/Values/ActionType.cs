@@ -275,6 +275,8 @@ namespace welvolor.dalnetix.Core.Values
         PlannerDetails = 275,
         AssignToDataOwner = 276,
         PlannerForOther = 277,
-        AcceptUpdateRequest = 278
+        AcceptUpdateRequest = 278,
+        ViewExportReport = 500,
+        ConfigRules = 501,
     }
 }

@@ -248,6 +248,8 @@ namespace welvolor.dalnetix.Core.Values
         T_PERSON = 124,
         T_INSTIT = 125,
         T_ACTIVITY_DETAIL = 126,
-        Common = 127
+        Common = 127,
+        ExpensesReports = 160,
+        Person = 161,
     }
 }
