@@ -95,11 +95,11 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract
 			var tbBase = tbmMain.Toolbars["tbBase"];
 
 			//choices of print template, existence of any print template
-			bool print = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.PRINT_LIST) ||
-						 AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.EXPORT);
+			bool print = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.Print) ||
+						 AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.Export);
 
-			var pdfVisible = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.EXPORT);
-			var printVisible = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.PRINT_LIST);
+			var pdfVisible = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.Export);
+			var printVisible = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.Print);
 
 			if (print)
 			{
@@ -125,7 +125,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract
 			//data operations
 
 			addMenuItem(tbmMain, tbBase, "tbData_ShowContractDetail", "Show Contract Detail...", global::dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstGetIndexFromName("Preview.png"));
-			bool contractCommissionOperationsPossible = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.CHANGE_CONTRACT_DETAIL);
+			bool contractCommissionOperationsPossible = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.Edit);
 
 			if (contractCommissionOperationsPossible)
 			{
@@ -139,7 +139,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract
 
 			addMenuItem(tbmMain, tbBase, "tbData_Search", "Search", global::dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstGetIndexFromName("Refresh.png"));
 
-			_contractConfigToolbar = new ColumnConfigToolbar(tbmMain, SearchConfigVO.ConfigKey.Contracts, true, true, null, null, "ContractCommissionWithToolbarCTRL");
+			_contractConfigToolbar = new ColumnConfigToolbar(tbmMain, SearchConfigVO.ConfigKey.Contract, true, true, null, null, "ContractCommissionWithToolbarCTRL");
 			_contractConfigToolbar.SelectedConfigChanged += ContractConfigToolbarOnSelectedConfigChanged;
 			_contractConfigToolbar.FilteringChanged += ContractConfigToolbarOnFilteringChanged;
 			_contractConfigToolbar.GrouppingChanged += ContractConfigToolbarOnGrouppingChanged;
@@ -376,7 +376,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract
 				contractListCTRL1.SecCur = CurrencyBO.getSecondaryCurrencyForDate(DateTime.Today);
 				//--- presentation parameters
 
-				GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+				GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
 				Cursor = Cursors.WaitCursor;
 
 				try
@@ -452,7 +452,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract
 				}
 				catch (InvalidArgumentException ian)
 				{
-					AppMessageBox.Show(LocalizationHelper.Instance.getResString(this, ian.ArgumentName, "Argument too long!"), ian.ArgumentName);
+					AppMessageBox.Show(LocalizationHelper.Instance.getResString(this, ian.ParamName, "Argument too long!"), ian.ParamName);
 				}
 
 				contractListCTRL1.GridCounter.RefreshLabels();
@@ -464,7 +464,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract
 			finally
 			{
 				Cursor = Cursors.Default;
-				GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Stop);
+				GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
 			}
 		}
 
@@ -492,7 +492,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract
 			{
 				foreach (var template in ContractService.GetTemplatesForUserRightsAndState(AppSession.Instance.DataOwnerUser.Roles.Where(role =>
 						         role.Definition.SectionType == SectionType.Contracts &&
-						         (role.Definition.ActionType == ActionType.LIST || role.Definition.ActionType == ActionType.CHANGE_CONTRACT_DETAIL)).Select(r => r.Id),
+						         (role.Definition.ActionType == ActionType.View || role.Definition.ActionType == ActionType.Edit)).Select(r => r.Id),
 					         ThisContract.State.Id, ThisContract.Type.Id))
 				{
 					cbPrintTemplateList.ValueListItems.Add(template, template.Name);

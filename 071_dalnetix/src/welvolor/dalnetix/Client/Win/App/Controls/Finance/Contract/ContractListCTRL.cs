@@ -314,7 +314,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract
         {
             // Only the first table of the DataSet is used, both here and by the formatting and
             // summaries.
-            GridConfig_new.ChangeColumnTypes(ds.Tables[0], null);
+            GridConfig_new.ChangeColumnTypes(ds.Tables[0], (List<welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigFieldVO>)null);
             grdData.DataSource = ds;
             applyGridConfig(grdData, config);
             ApplyAditionalFormating(grdData);
@@ -420,7 +420,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract
                     {"ShowAsDialog", true }
                 };
 
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ContractDetails, cVO, ccParameters);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Finance_Contract_ContractFRM, cVO, ccParameters);
             }
             catch (Exception ex)
             {
@@ -439,7 +439,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract
 
                 Dictionary<string, object> ccParameters = new Dictionary<string, object>();
                 ccParameters.Add("ShowAsDialog", true);
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ContractDetails, cVO, ccParameters);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Finance_Contract_ContractFRM, cVO, ccParameters);
             }
             catch (Exception ex)
             {
@@ -476,7 +476,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract
                 ccParameters.Add("ClonnedContract", cVO);
                 ccParameters.Add("CloneByRights", cloneByRights);
 
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ContractDetails, cCopy, ccParameters);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Finance_Contract_ContractFRM, cCopy, ccParameters);
                 
             }
             catch (Exception ex)
@@ -563,7 +563,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract
                 // With no shift given, the first shift the state machine offers from a null
                 // (initial) state becomes the clone's start state. If no such shift exists, there
                 // is no clone.
-                var shifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(welvolor.dalnetix.Core.Values.SectionType.CONTRACT, null);
+                var shifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(welvolor.dalnetix.Core.Values.SectionType.Contracts, null);
                 if (shifts != null && shifts.Count > 0)
                 {
                     boContract.changeState(shifts[0].StateTo, AppSession.Instance.CurrentUser.Values);

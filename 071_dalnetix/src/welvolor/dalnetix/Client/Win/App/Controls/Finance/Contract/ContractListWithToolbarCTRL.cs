@@ -107,14 +107,14 @@ public partial class ContractListWithToolbarCTRL : AppBaseUserControl
         {
             addMenuItem(this.tbmMain, tlbBase, "tbData_Clone", "Clone", ImageListFRM.Instance.ilstGetIndexFromName("Clone.png"));
         }
-        if (AppSession.Instance.IsUserInRole(SectionType.FIN_Contract, ActionType.Contract_ExportDetailGridToExcelButton))
+        if (AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.ExportToExcel))
         {
             addMenuItem(this.tbmMain, tlbBase, "tbData_ExportGridToExcel", "Export", ImageListFRM.Instance.ilstGetIndexFromName("Export.png"));
         }
         addMenuItem(this.tbmMain, tlbBase, "tbData_Search", "Search", ImageListFRM.Instance.ilstGetIndexFromName("Refresh.png"));
         // The config toolbar shares tbmMain and adds its own tools there. Its CurrentConfig later
         // decides which columns RefreshData requests.
-        this._contractConfigToolbar = new ColumnConfigToolbar(this.tbmMain, SearchConfigVO.ConfigKey.ContractSearch, true, true, null, null, _moduleKey);
+        this._contractConfigToolbar = new ColumnConfigToolbar(this.tbmMain, SearchConfigVO.ConfigKey.Contract, true, true, null, null, _moduleKey);
         this._contractConfigToolbar.SelectedConfigChanged += ContractConfigToolbarOnSelectedConfigChanged;
         this._contractConfigToolbar.FilteringChanged += ContractConfigToolbarOnFilteringChanged;
         this._contractConfigToolbar.GrouppingChanged += ContractConfigToolbarOnGrouppingChanged;
@@ -126,7 +126,7 @@ public partial class ContractListWithToolbarCTRL : AppBaseUserControl
         {
             // Passing a null state asks for the shifts that apply to contracts with no current
             // state, so these buttons start new contracts rather than acting on a selected one.
-            foreach (StateShiftVO shift in AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.FIN_Contract, null))
+            foreach (StateShiftVO shift in AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Contracts, null))
             {
                 // Each workflow button is added to the manager's Tools collection first and then
                 // to the toolbar. Tool keys must be unique within the manager, so two shifts with
@@ -230,7 +230,7 @@ public partial class ContractListWithToolbarCTRL : AppBaseUserControl
             // show amounts in primary and secondary currency.
             contractListCTRL1.PriCur = CurrencyBO.getPrimaryCurrencyForDate(DateTime.Today);
             contractListCTRL1.SecCur = CurrencyBO.getSecondaryCurrencyForDate(DateTime.Today);
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Show);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
             this.Cursor = Cursors.WaitCursor;
             try
             {
@@ -255,8 +255,8 @@ public partial class ContractListWithToolbarCTRL : AppBaseUserControl
                 else
                 {
                     List<RoleVO> roles = AppSession.Instance.DataOwnerUser.FindRole(
-                        ApplicationType.THRESHOLD_WIN_Client, SectionType.FIN_Contract,
-                        ActionType.Contract_Search_ForOwnerUsersDataScope, ApplicationInstanceType.None);
+                        ApplicationType.WinClient, SectionType.Contracts,
+                        ActionType.ViewDataOwnerData, ApplicationInstanceType.None);
                     coSearch.Owners = DataOwnersBO.ListDataOwnerUsersForRole(roles,
                         AppSession.Instance.DataOwnerUser.Values);
                 }
@@ -297,7 +297,7 @@ public partial class ContractListWithToolbarCTRL : AppBaseUserControl
             }
             catch (InvalidArgumentException ex)
             {
-                AppMessageBox.Show(Seltevan.Common.Utils.LocalizationHelper.Instance.getResString(this, ex.ArgumentName, "Argument too long!"), ex.ArgumentName);
+                AppMessageBox.Show(Seltevan.Common.Utils.LocalizationHelper.Instance.getResString(this, ex.ParamName, "Argument too long!"), ex.ParamName);
             }
             contractListCTRL1.GridCounter.RefreshLabels();
         }
@@ -308,7 +308,7 @@ public partial class ContractListWithToolbarCTRL : AppBaseUserControl
         finally
         {
             this.Cursor = Cursors.Default;
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Hide);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
         }
     }
 
@@ -327,7 +327,7 @@ public partial class ContractListWithToolbarCTRL : AppBaseUserControl
                     // The new-contract form opens as a dialog and receives the supplier filter and
                     // the shift that started it.
                     Dictionary<string, object> parameters = new Dictionary<string, object> { { "ShowAsDialog", true } };
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ContractNew, parameters, FilterSupplier,shift);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Finance_Contract_ContractFRM, parameters, FilterSupplier,shift);
                     break;
                 case "CLONEBYRIGHTS":
                     // Passing true here, unlike the plain Clone button, clones under the rights
