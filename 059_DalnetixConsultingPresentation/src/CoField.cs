@@ -315,7 +315,7 @@ namespace Dalnetix.Consulting.Presentation
 
         private static void NotifyCalculationRefresh()
         {
-            EventManager.Instance.PublishRecalculate();
+            EventManager.Instance.PublishRecalculate(null);
         }
 
         private bool isSelected;

@@ -706,7 +706,7 @@ namespace Dalnetix.Consulting.Presentation
         /// </summary>
         static StateShiftVO GetStateShiftCloneByRights(string key)
         {
-            StateShiftVO stateShift = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.FK3, null).Where(s => s.ShiftActionKey == "CLONEBYRIGHTS" && s.Key == key).FirstOrDefault();
+            StateShiftVO stateShift = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Contracts, null).Where(s => s.ShiftActionKey == "CLONEBYRIGHTS" && s.Key == key).FirstOrDefault();
             if (stateShift == null)
             {
                 throw new ApplicationException(string.Format("CLONEBYRIGHTS state shift for contracts with key '{0}' is not defined", key));
@@ -720,7 +720,7 @@ namespace Dalnetix.Consulting.Presentation
         /// </summary>
         StateShiftVO GetStateShift(string key)
         {
-            StateShiftVO stateShift = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.FK3, contractVo.State).Where(s => s.Key == key).FirstOrDefault();
+            StateShiftVO stateShift = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Contracts, contractVo.State).Where(s => s.Key == key).FirstOrDefault();
             if (stateShift == null)
             {
                 throw new ApplicationException(string.Format("state shift for contracts with key '{0}' is not defined", key));

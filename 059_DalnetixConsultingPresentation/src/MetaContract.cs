@@ -79,7 +79,7 @@ namespace Dalnetix.Consulting.Presentation
                                 // the constructor.
                                 if ((this.countAlways || contract.IsContractCounted) == true)
                                 {
-                                    if (cofieldToSum.Type == CoField.FieldType.Double || cofieldToSum.Type == CoField.FieldType.Unknown)
+                                    if (cofieldToSum.Type == CoField.FieldType.Double || cofieldToSum.Type == CoField.FieldType.MissingCoValue)
                                     {
                                         // A matching Double or Unknown field turns the sum into 0
                                         // even when it has no value, so the result reads "0"

@@ -706,7 +706,7 @@ namespace Dalnetix.Consulting.Presentation.PensionSummary
                 var variants = this.GetVariants(offeredContracts, productGroupName);
                 // Reapplies the variant the adviser chose earlier for this person and group,
                 // matched by group name.
-                var spi = PensionSummary.MonthlySummary.Instance.SelectedVariants.Where(
+                var spi = MonthlySummary.Instance.SelectedVariants.Where(
                     pi => 
                     pi.PersonId == person.PersonVO.Id
                     && pi.ProductGroup.Name.ToLower() == productGroupName).FirstOrDefault();
@@ -799,7 +799,7 @@ namespace Dalnetix.Consulting.Presentation.PensionSummary
                     return;
                 }
                 this._productGroup = value;
-                this.RaisePropertyChanged(() => this.ProductGroup);
+                this.RaisePropertyChanged(nameof(ProductGroup));
             }
         }
 
@@ -817,7 +817,7 @@ namespace Dalnetix.Consulting.Presentation.PensionSummary
                     return;
                 }
                 this._personId = value;
-                this.RaisePropertyChanged(() => this.PersonId);
+                this.RaisePropertyChanged(nameof(PersonId));
             }
         }
     }
