@@ -39,7 +39,9 @@ namespace Dalnetix.Consulting.Presentation
         {
             Exisiting,
             New,
-            Virtual
+            Virtual,
+            Real,
+            Plan
         }
 
         ContractVO contractVo;

@@ -101,7 +101,7 @@ namespace Dalnetix.Consulting.Views
             // would schedule another reload.
             this.model.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(this.model_PropertyChanged);
             var initResult = this.model.InitializeData(this.model.Parameters!);
-            if (initResult.Code != dalnetix.Client.Presentation.Shared.BaseViewModel.InitializeErrorInfo.ErrorCode.None)
+            if (initResult.Code != dalnetix.Client.Presentation.Shared.BaseViewModel.InitializeErrorInfo.ErrorCode.Ok)
             {
                // Fails loudly when initialization does not report success; nothing further can be
                // shown without valid parameters.
@@ -247,11 +247,11 @@ namespace Dalnetix.Consulting.Views
          var opt = new PrintModel();
          // Word printing is allowed by roles granting Print for the full consultation section in
          // the Windows client.
-         var ptps = PrintTemplateBO.FindTemplatesForRoles(TelsaVio.Client.Win.Base.Services.AppSession.Instance.DataOwnerUser.Roles.Where(p => p.Definition.ActionType == welvolor.dalnetix.Core.Values.ActionType.Print && p.Definition.SectionType == welvolor.dalnetix.Core.Values.SectionType.CQFull && p.Definition.ApplicationType == welvolor.dalnetix.Core.Values.ApplicationType.WinClientApp).ToList());
+         var ptps = PrintTemplateBO.FindTemplatesForRoles(TelsaVio.Client.Win.Base.Services.AppSession.Instance.DataOwnerUser.Roles.Where(p => p.Definition.ActionType == welvolor.dalnetix.Core.Values.ActionType.Print && p.Definition.SectionType == welvolor.dalnetix.Core.Values.SectionType.Consulting && p.Definition.ApplicationType == welvolor.dalnetix.Core.Values.ApplicationType.WinClient).ToList());
          opt.Templates = ptps.Select(p => new PrintTemplateModel(p) { CanPrintDoc = true }).ToList();
          // PDF rights are merged by template Id: an existing entry gains PDF, otherwise a PDF-only
          // entry is added.
-         foreach (var ptp in PrintTemplateBO.FindTemplatesForRoles(TelsaVio.Client.Win.Base.Services.AppSession.Instance.DataOwnerUser.Roles.Where(p => p.Definition.ActionType == welvolor.dalnetix.Core.Values.ActionType.PrintPdf && p.Definition.SectionType == welvolor.dalnetix.Core.Values.SectionType.CQFull && p.Definition.ApplicationType == welvolor.dalnetix.Core.Values.ApplicationType.WinClientApp).ToList()))
+         foreach (var ptp in PrintTemplateBO.FindTemplatesForRoles(TelsaVio.Client.Win.Base.Services.AppSession.Instance.DataOwnerUser.Roles.Where(p => p.Definition.ActionType == welvolor.dalnetix.Core.Values.ActionType.PrintPDF && p.Definition.SectionType == welvolor.dalnetix.Core.Values.SectionType.Consulting && p.Definition.ApplicationType == welvolor.dalnetix.Core.Values.ApplicationType.WinClient).ToList()))
          {
             var found = opt.Templates.Where(m => m.Id == ptp.Id).SingleOrDefault();
             if (found != null)

@@ -15,7 +15,7 @@ namespace Dalnetix.Consulting.Views
 		/// Contract is never assigned in this file, so the reset handler relies on it being set
 		/// elsewhere before use.
 		/// </summary>
-		private Contract Contract { get; set; }
+		private Presentation.Contract Contract { get; set; }
 
 		public ModifyContractControl()
 		{
@@ -30,7 +30,7 @@ namespace Dalnetix.Consulting.Views
 			// The stored contract keeps its identity; only its value object is replaced by a fresh
 			// clone of the source, and the fields are reloaded from the source afterwards so they
 			// match it.
-			var newContract = Contract.CloneContract(contract.SourceContract, contract.Person, contract.ProductGroup, contract.VariantKey, contract.Household);
+			var newContract = Presentation.Contract.CloneContract(contract.SourceContract, contract.Person, contract.ProductGroup, contract.VariantKey, contract.Household);
 			contract.ContractVo = newContract.ContractVo;
 			contract.LoadCoFieldsFromContract(contract.SourceContract);
 		}

@@ -39,7 +39,7 @@ namespace Dalnetix.Consulting.Views
         /// Holds the products shown in the product combo. It stays null until a supplier is picked,
         /// and while it is null or empty the drop-down is kept closed.
         /// </summary>
-        private List<Product> productsInCombo;
+        private List<Presentation.Product> productsInCombo;
         
         public SelectProductControl()
         {
@@ -63,9 +63,9 @@ namespace Dalnetix.Consulting.Views
             }
         }
 
-        private Contract Contract
+        private Presentation.Contract Contract
         {
-            get { return DataContext as Contract; }
+            get { return DataContext as Presentation.Contract; }
         }
 
         /// <summary>
@@ -159,17 +159,17 @@ namespace Dalnetix.Consulting.Views
                     parameters.Add("ClonnedContract", Contract.ContractVo.ParentContract);
                     parameters.Add("CloneByRights", true);
                     Contract.ContractVo.State = TelsaVio.Core.Objects.StaticLists.CoStateTypeSL.Instance.getItemById(createState.StateTo.Id);
-                    GuiRequestor.Instance.DemandFormDisplay(FormTypes.ContractProductSelector, listener.Token, Contract.ContractVo, parameters);
+                    GuiRequestor.Instance.DemandFormDisplay(FormTypes.Finance_Contract_ContractFRM, listener.Token, Contract.ContractVo, parameters);
                     return;
                 }
 
-                GuiRequestor.Instance.DemandFormDisplay(FormTypes.ContractProductSelector, listener.Token, Contract.ContractVo, parameters);
+                GuiRequestor.Instance.DemandFormDisplay(FormTypes.Finance_Contract_ContractFRM, listener.Token, Contract.ContractVo, parameters);
             }
             else
             {
                 // With no contract value object yet, the form gets the parts it needs to build
                 // one.
-                GuiRequestor.Instance.DemandFormDisplay(FormTypes.ContractProductSelector, listener.Token,
+                GuiRequestor.Instance.DemandFormDisplay(FormTypes.Finance_Contract_ContractFRM, listener.Token,
                                                         createState,
                                                         supplier,
                                                         contractType,
@@ -271,7 +271,7 @@ namespace Dalnetix.Consulting.Views
                 // The product is loaded before being wrapped, so the new Product is built from the
                 // loaded data.
                 PortfolioService.Instance.LoadProduct(contract.Product);
-                Contract.Product = new Product(contract.Product);
+                Contract.Product = new Presentation.Product(contract.Product);
                 Contract.RaiseProductChange();
                 Contract.LoadCoFields();
                 Contract.SaveProductName();
@@ -294,7 +294,7 @@ namespace Dalnetix.Consulting.Views
         /// </summary>
         private static StateShiftVO GetStateShift(string key)
         {
-            var shift = AppSession.Instance.StateMachine.GetShiftsForSectionAndState((SectionType)TelsaVio.Core.Objects.SectionTypes.Contract, null)
+            var shift = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Contracts, null)
                                     .Where(s => s.ShiftActionKey == "CREATE_NEW" && s.Key == key)
                                     .SingleOrDefault();
             if (shift == null)
@@ -339,7 +339,7 @@ namespace Dalnetix.Consulting.Views
                     var products = PortfolioService.Instance.GetProductsOfSupplier(selectedItem.Id, Contract.ProductGroup.Id);
                     ProductVO defaultProdcut =
                         products.Where(p => p.Type.TypeKey == DefaultProductType).FirstOrDefault();
-                    productsInCombo = products.Where(p => p.Type.TypeKey != DefaultProductType).Select(p => new Product(p)).ToList();
+                    productsInCombo = products.Where(p => p.Type.TypeKey != DefaultProductType).Select(p => new Presentation.Product(p)).ToList();
                     ProductsCombo.ItemsSource = productsInCombo;
                     // Enabling counts the default product too. A supplier offering only that
                     // product gives an enabled, editable combo with an empty list.
@@ -348,7 +348,7 @@ namespace Dalnetix.Consulting.Views
 
                     if (defaultProdcut != null)
                     {
-                        Contract.DefaultProduct = new Product(defaultProdcut);
+                        Contract.DefaultProduct = new Presentation.Product(defaultProdcut);
 
                         // When the contract's product is the default one, the typed name is shown
                         // instead of a selection.

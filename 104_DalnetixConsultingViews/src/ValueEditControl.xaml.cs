@@ -92,17 +92,17 @@ public partial class ValueEditControl : UserControl
                     TextDisplay.AcceptsReturn = true;
                 }
                 break;
-            case CoField.FieldType.Date:
+            case CoField.FieldType.DateTime:
                 DateDisplay.Visibility = Visibility.Visible;
                 break;
-            case CoField.FieldType.Float:
+            case CoField.FieldType.Double:
                 DoubleDisplay.Visibility = Visibility.Visible;
                 break;
-            case CoField.FieldType.Integer:
+            case CoField.FieldType.Interger:
                 IntDisplay.Visibility = Visibility.Visible;
                 break;
             // A type not listed here leaves every editor hidden.
-            case CoField.FieldType.Missing:
+            case CoField.FieldType.MissingCoValue:
                 MissingDisplay.Visibility = Visibility.Visible;
                 break;
         }
