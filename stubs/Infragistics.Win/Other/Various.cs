@@ -234,6 +234,8 @@ namespace Infragistics.Win.DataVisualization
     public class UltraDataChart : Control, UltraControlBase
     {
         public string StyleSetName { get; set; }
+        public AxisCollection Axes { get; } = new AxisCollection();
+        public SeriesCollection Series { get; } = new SeriesCollection();
     }
 }
 

@@ -124,14 +124,14 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                 {
                     // Only the chart points come from parsed values; a list that parses to no
                     // points still goes to ConfigureChart, and the chart is not hidden.
-                    List<Controls.HistoryChart> listPointValues = listHistoryValues.Select(i =>
+                    List<App.Controls.HistoryChart> listPointValues = listHistoryValues.Select(i =>
                     {
                         decimal val;
                         // Comma becomes dot before an invariant-culture parse, so "1234,5" reads
                         // as 1234.5. A value with both separators, such as "1.234,5", fails to
                         // parse, and its row is dropped from the chart but stays in the grid.
                         if (!decimal.TryParse(i.Value.Replace(',', '.'), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out val)) return null;
-                        return new Controls.HistoryChart
+                        return new App.Controls.HistoryChart
                         {
                             Date = i.ChangedDate,
                             Value = val
