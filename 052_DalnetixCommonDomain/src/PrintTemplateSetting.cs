@@ -126,7 +126,7 @@ namespace Dalnetix.Common.Domain
 
         public enum TemplateAssignmentKind
         {
-            Print = 1, Email = 2, Sms = 3
+            Print = 1, Email = 2, Sms = 3, DatabaseQueryForAllTemplates = 4
         }
 
         /// <summary>

@@ -55,7 +55,8 @@ namespace Dalnetix.Common.Service.Contract.Dto
         {
             Print = 1,
             Email = 2,
-            Sms = 3
+            Sms = 3,
+            DatabaseQueryForAllTemplates = 4
         }
     }
 }

@@ -21,6 +21,27 @@ public class BaseException : Exception
     public BaseException(string message, Exception innerException) : base(message, innerException) { }
 
     /// <summary>
+    /// An error raised by <paramref name="sender"/> while <paramref name="userName"/> was logged
+    /// in; both are named in the message after the given text.
+    /// </summary>
+    public BaseException(object sender, string message, Exception innerException, string userName)
+        : base(ComposeMessage(sender, message, userName), innerException) { }
+
+    private static string ComposeMessage(object sender, string message, string userName)
+    {
+        var text = new StringBuilder(message ?? "");
+        if (sender != null)
+        {
+            text.Append(" [").Append(sender.GetType().FullName).Append(']');
+        }
+        if (!string.IsNullOrEmpty(userName))
+        {
+            text.Append(" [user: ").Append(userName).Append(']');
+        }
+        return text.ToString();
+    }
+
+    /// <summary>
     /// Logs this exception, with its inner exception, as an error.
     /// </summary>
     public void Log()

@@ -9,7 +9,6 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
     using Infragistics.Win;
     using Infragistics.Win.UltraWinToolbars;
     using dalnetix.Client.Win.SharedStrings.Resources;
-    using ComboBoxItem = TelsaVio.Client.Win.Base.Services.ComboBoxItem;
     using System.Collections.Generic;
     using welvolor.dalnetix.Core.Objects.Finance.Contract;
     using welvolor.dalnetix.Core.Values.Finance.Contract;
@@ -96,6 +95,9 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
         }
 
+#if CONTRACTFRM_13_CONTROLCOFIELD_REPEAT
+        // A repeat of ControlCoField in ContractFRM.14.cs (the fuller copy, which is built): the
+        // same fields and the Ctrl property; left out of the build.
         /// <summary>
         /// control a jeho field value
         /// </summary>
@@ -111,6 +113,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
             public Control Ctrl { get => _ctrl; set => _ctrl = value; }
         }
+#endif
 
         private void cmbParent_Leave(object sender, EventArgs e)
         {

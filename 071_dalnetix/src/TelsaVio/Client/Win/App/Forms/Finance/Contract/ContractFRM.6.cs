@@ -16,7 +16,7 @@ using System.Drawing;
 using System.Linq;
 using System.ServiceModel;
 using System.Windows.Forms;
-using TelsaVio.Client.Win.Base.Services.GuiRequestor;
+using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Client.Win.App;
 using TelsaVio.Client.Win.App.Controls.Listers;

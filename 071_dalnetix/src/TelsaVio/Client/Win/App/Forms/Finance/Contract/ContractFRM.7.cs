@@ -41,7 +41,6 @@ using ReactiveUI;
 using ExcelEngine = Syncfusion.XlsIO.ExcelEngine;
 using IWorksheet = Syncfusion.XlsIO.IWorksheet;
 using ExcelExportDataTableOptions = Syncfusion.XlsIO.ExcelExportDataTableOptions;
-using ActionInvocation = Seltevan.GeneratedReportService.ActionInvocation;
 using IPictureShape = Syncfusion.XlsIO.IPictureShape;
 using System.Windows.Controls;
 using ExcelDataTable = Syncfusion.XlsIO.ExcelExportDataTableOptions;

@@ -11,7 +11,7 @@ using TelsaVio.Client.Win.App.Controls;
 using TelsaVio.Client.Win.App.Controls.Finance.Contract;
 using TelsaVio.Client.Win.App.Controls.Listers;
 using TelsaVio.Client.Win.Base.Services;
-using TelsaVio.Client.Win.Base.Services.GuiRequestor;
+using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.Finance;
 using TelsaVio.Core.Objects.Finance.Contract;

@@ -37,6 +37,7 @@ using dalnetix.Client.Presentation.Synchronization;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using dalnetix.Validation;
 using TelsaVio.Client.Win.App.Forms.Finance.Contract;
+using TelsaVio.Client.Win.App.Controls.Notes;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.Finance.Contract;
@@ -85,7 +86,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
 
             var x = AppSession.Instance.StateMachine
                 .GetShiftsForSectionAndState(
-                    SectionType.CONTRACT,
+                    SectionType.Contracts,
                     contr.Values.State,
                     contr.Values.Owner,
                     AppSession.Instance.DataOwnerUser.Values);
@@ -142,7 +143,8 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                                 gb.CoGroupbox.CoFields, 
                                 contr.CustomFields, 
                                 AppSession.Instance.SystemInfo.Values.DataTeritory, 
-                                AppSession.Instance.GetModuleSettingDto<ContractModuleSettingDto>());
+                                AppSession.Instance.GetModuleSettingDto<ContractModuleSettingDto>(),
+                                contr.PotentialSignDate);
                         }
                         // The shift is valid only when the Spring validation passes and the
                         // field-completeness checks above added no message. Error and warning
@@ -514,7 +516,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                     Parameters = parameters
                 };
                 var result = await proxy.CallRestServiceAsync<ActionResult>("eform/CreateActivityWithParameter", command);
-                if (result.State == ResultState.Success)
+                if (result.State == ResultState.OK)
                 {
                     return true;
                 }
@@ -567,7 +569,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                     Form = formDto
                 };
                 var result = await proxy.CallRestServiceAsync<ActionResult>("eform/CreateChildContract", command);
-                if (result.State == ResultState.Success)
+                if (result.State == ResultState.OK)
                 {
                     return true;
                 }
@@ -651,7 +653,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                 command.PlaceholderValues = LoadPlaceholdersFromPrintTemplateSettings(local);
 
                 var result = await proxy.CallRestServiceAsync<ActionResult>("eform/SendEmail", command);
-                if (result.State == ResultState.Success)
+                if (result.State == ResultState.OK)
                 {
                     return true;
                 }
@@ -696,7 +698,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
             var dlgResult = NoteEditorCTRL.ShowDialog(ref note);
             // The progress indicator is started after the dialog closes and is always stopped in
             // the finally block, also on the cancel path and when the call fails.
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Default);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
             try
             {
                 if (dlgResult != DialogResult.OK)
@@ -757,7 +759,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                 command.PlaceholderValues = LoadPlaceholdersFromPrintTemplateSettings(contract);
 
                 var result = await proxy.CallRestServiceAsync<ActionResult>("eform/NoteSendEmail", command);
-                if (result.State == ResultState.Success)
+                if (result.State == ResultState.OK)
                 {
                     return true;
                 }
@@ -772,7 +774,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
             }
             finally
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Complete);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
 
             return false;
@@ -826,14 +828,14 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
 
                 // Keep calling the server while it reports that the signing is still waiting.
                 ActionResult actionResult = new();
-                actionResult.State = ResultState.Waiting;
-                while (actionResult.State == ResultState.Waiting)
+                actionResult.State = ResultState.Pending;
+                while (actionResult.State == ResultState.Pending)
                 {
                     // The same command is sent on every pass; the server decides whether more
                     // recipients are left. A Waiting answer without a URL ends the loop, and the
                     // method still returns true.
                     actionResult = await proxy.CallRestServiceAsync<ActionResult>("eform/Digisign", command);
-                    if (actionResult.State == ResultState.Error)
+                    if (actionResult.State == ResultState.Failed)
                     {
                         AppMessageBox.Show(string.Join(',', actionResult.Messages));
                         Log.Error(string.Join(',', actionResult.Messages));
@@ -841,7 +843,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                     }
 
                     // When a document has more than one recipient, a URL is returned for each recipient in turn.
-                    if (actionResult.State == ResultState.Waiting)
+                    if (actionResult.State == ResultState.Pending)
                     {
                         var action = JsonConvert.DeserializeObject<UserAction>(actionResult.ResultObject.ToString());
                         var key = action.Key;
@@ -866,7 +868,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                     }
 
                     // Signing finished: store the returned form values and attachments locally.
-                    if (actionResult.State == ResultState.Success)
+                    if (actionResult.State == ResultState.OK)
                     {
                         var currentForm = JsonConvert.DeserializeObject<FormDto>(actionResult.ResultObject.ToString());
                         CoFieldValueVO coFieldVal = null;
@@ -969,7 +971,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                 }
 
                 var result = await proxy.CallRestServiceAsync<ActionResult>("eform/DigisignCancelEnvelope", command);
-                if (result.State == ResultState.Error)
+                if (result.State == ResultState.Failed)
                 {
                     AppMessageBox.Show(string.Join(',', result.Messages));
                     Log.Error(string.Join(',', result.Messages));
@@ -1016,12 +1018,12 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                 };
 
                 ActionResult actionResult = new();
-                actionResult.State = ResultState.Waiting;
-                while (actionResult.State == ResultState.Waiting)
+                actionResult.State = ResultState.Pending;
+                while (actionResult.State == ResultState.Pending)
                 {
                     actionResult = await proxy.CallRestServiceAsync<ActionResult>("eform/ChangeOwner", command);
 
-                    if (actionResult.State == ResultState.Error)
+                    if (actionResult.State == ResultState.Failed)
                     {
                         AppMessageBox.Show(string.Join(',', actionResult.Messages));
                         Log.Error(string.Join(',', actionResult.Messages));
@@ -1029,7 +1031,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                         return false;
                     }
 
-                    if (actionResult.State == ResultState.Waiting)
+                    if (actionResult.State == ResultState.Pending)
                     {
                         var action = JsonConvert.DeserializeObject<UserAction>(actionResult.ResultObject.ToString());
                         var key = action.Key;
@@ -1060,7 +1062,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                         }
                     }
 
-                    if (actionResult.State == ResultState.Success)
+                    if (actionResult.State == ResultState.OK)
                     {
                         var retDto = JsonConvert.DeserializeObject<FormDto>(actionResult.ResultObject.ToString());
                         // Only the owner id coming back from the server is copied, and the
@@ -1134,7 +1136,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                 var result = await proxy.CallRestServiceAsync<ActionResult>("eform/StateNote", command);
                 // A result other than Success returns false without a message; only an exception
                 // shows one.
-                if (result.State == ResultState.Success)
+                if (result.State == ResultState.OK)
                 {
                     return true;
                 }               
@@ -1308,7 +1310,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                 }
                 
                 // Every state other than Error, Waiting included, counts as success here.
-                var success = result.State != ResultState.Error;
+                var success = result.State != ResultState.Failed;
                 if (result.Messages?.Count > 0)
                 {
                     var message = string.Join(Environment.NewLine, result.Messages);
@@ -1386,7 +1388,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
         {
             var validationManager = ServiceLocator.Locator.Get<ValidationManager>();
             contract.StateShiftParameter = actionKey;
-            var isValid = validationManager.Validate(contract, out ValidationErrors execVal);
+            var isValid = validationManager.Validate(contract, out ValidationErrors execVal, null, null);
             contract.StateShiftParameter = null;
             if (execVal != null)
             {
@@ -1769,7 +1771,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                         var df = DynFldItemBO.findByKey(cf.COField.Key);
                         if (df != null)
                         {
-                            DynFldItemBO.saveValue(conNr, df.Id, cf.Value, AppSession.Instance.CurrentUser.Values);
+                            DynFldItemBO.saveValue(conNr, df.Id, cf.Value, AppSession.Instance.CurrentUser.Values, true);
                         }
                     }
                 }
@@ -2070,7 +2072,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                 {
                     Form = form
                 });
-            if (tmp.State != ResultState.Success)
+            if (tmp.State != ResultState.OK)
             {
                 return string.Join(Environment.NewLine, tmp.Messages);
             }
@@ -2189,7 +2191,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                 var result = proxy.CallRestService<ActionResult>("eform/SetField",
                     new SetFieldActionCommand {Form = formDto, FieldKey = FieldKey, Expression = Expression});
 
-                if (result.State == ResultState.Error)
+                if (result.State == ResultState.Failed)
                 {
                     AppMessageBox.Show(
                         string.Format(global::Dalnetix.Resources.SR.Messages.errSetFieldAction_ExpressionCalculationFailed, Expression, FieldKey),
@@ -2262,12 +2264,12 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                 };
 
                 ActionResult actionResult = new();
-                actionResult.State = ResultState.Waiting;
-                while (actionResult.State == ResultState.Waiting)
+                actionResult.State = ResultState.Pending;
+                while (actionResult.State == ResultState.Pending)
                 {
                     actionResult = proxy.CallRestService<ActionResult>("eform/SignByImage", command);
 
-                    if (actionResult.State == ResultState.Error)
+                    if (actionResult.State == ResultState.Failed)
                     {
                         AppMessageBox.Show(string.Format(ErrSignByImageCallFailed, actionResult.Messages?.Aggregate(string.Empty, (current, message) => current + message + ";")), Strings.Problem_lblCaption,
                             System.Windows.Forms.MessageBoxButtons.OK,
@@ -2276,7 +2278,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                         return false;
                     }
 
-                    if (actionResult.State == ResultState.Waiting)
+                    if (actionResult.State == ResultState.Pending)
                     {
                         var action = JsonConvert.DeserializeObject<UserAction>(actionResult.ResultObject.ToString());
                         var key = action.Key;
@@ -2305,7 +2307,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                         }
                     }
 
-                    if (actionResult.State == ResultState.Success)
+                    if (actionResult.State == ResultState.OK)
                     {
                         var retDto = JsonConvert.DeserializeObject<FormDto>(actionResult.ResultObject.ToString());
                         foreach (var attachment in retDto.Attachments.Where(x => x.FileName.Contains("(s)")).Select(x => ContractExt.CreateVO(x, retDto)).ToList())
@@ -2349,7 +2351,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                 var result = proxy.CallRestService<ActionResult>("eform/CloneContract",
                     new SetFieldActionCommand {Form = formDto});
 
-                if (result.State == ResultState.Error)
+                if (result.State == ResultState.Failed)
                 {
                     var message = result.Messages?.Aggregate(
                         string.Empty,
@@ -2368,7 +2370,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
 
                 var attachments = new List<CoAttachmentVO>();
 
-                var localClonedContract = ContractToFormConverter.Convert(clonedFormDto, ref attachments);
+                var localClonedContract = ContractToFormConverter.Convert(clonedFormDto, out attachments);
 
                 localClonedContract.Values.SetDirty();
 
