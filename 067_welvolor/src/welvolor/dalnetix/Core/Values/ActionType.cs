@@ -263,6 +263,10 @@ namespace welvolor.dalnetix.Core.Values
         IsInstitutionOfficer = 263,
         IsInstitutionOfficerModified = 264,
         IsOutsourceContact = 265,
-        New = 266
+        New = 266,
+        LinkCustomFieldsObjects = 700,
+        TRIAL_INTERVIEW = 701,
+        Finance = 702,
+        FinanceWithVat = 703
     }
 }

@@ -74,7 +74,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                     Idno1 = bo.Values.Person.IdNo1,
                     Idno2 = bo.Values.Person.IdNo2,
                     Idno3 = bo.Values.Person.IdNo3,
-                    Gender = bo.Values.Person.Gender == PersonVO.PersonGender.None ? null : bo.Values.Person.Gender == PersonVO.PersonGender.Male ? "M" : bo.Values.Person.Gender == PersonVO.PersonGender.Female ? "F" : null,
+                    Gender = bo.Values.Person.Gender == PersonVO.PersonGender.Unknown ? null : bo.Values.Person.Gender == PersonVO.PersonGender.Male ? "M" : bo.Values.Person.Gender == PersonVO.PersonGender.Female ? "F" : null,
                     Ico = bo.Values.Person.Ico,
                     PersonTypeName = bo.Values.Person.Type?.TypeName,
                     PersonTypeKey = bo.Values.Person.Type?.TypeKey,
@@ -207,7 +207,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 ContractBO parentBO = new ContractBO(bo.Values.ParentContract);
                 // The parent is loaded and its references linked before conversion, because the
                 // recursive call reads its values, custom fields and entries.
-                parentBO.ensureLoaded(true, false, false, false, false, true);
+                parentBO.ensureLoaded();
                 parentBO.linkReferencedObjects();
                 // When the parent has no custom fields, they are rebuilt from the groupboxes
                 // visible to the data owner user's roles. The groupbox list is queried with this

@@ -508,7 +508,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
         /// </summary>
         private void btnHistory_Click(object sender, EventArgs e)
         {
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.COField_COFieldValueHistory,
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.CoFieldHistoryFRM,
                 ((Infragistics.Win.UltraWinEditors.UltraPictureBox)sender).Tag as welvolor.dalnetix.Core.Values.Finance.Contract.CoFieldValueVO);
         }
 

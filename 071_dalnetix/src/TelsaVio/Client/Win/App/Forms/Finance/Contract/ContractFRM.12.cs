@@ -264,7 +264,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
             for (int i = 0; i <= maxCol; i++)
             {
-                tlpGeneral.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 1f / (maxCol + 1)));
+                tlpGeneral.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(SizeType.Percent, 1f / (maxCol + 1)));
             }
 
             for (int i = 0; i <= maxRow; i++)
@@ -282,7 +282,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 ugb.BeginUpdate();
                 ugb.Text = tmpGV.CoGroupbox.Name;
                 ugb.Dock = DockStyle.Fill;
-                ugb.StyleSetName = AppBaseForm.IGStyleSetName;
+                ugb.StyleSetName = IGStyleSetName;
 
                 ImprovedTableLayoutPanelCTRL tlpInner = new ImprovedTableLayoutPanelCTRL();
                 tlpInner.SuspendDrawing();
@@ -295,20 +295,20 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 // A fixed label width of 0 means the label column sizes itself.
                 if (tmpGV.FirstColAbsWidth != 0)
                 {
-                    tlpInner.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, tmpGV.FirstColAbsWidth));
+                    tlpInner.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(SizeType.Absolute, tmpGV.FirstColAbsWidth));
                 }
                 else
                 {
-                    tlpInner.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
+                    tlpInner.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(SizeType.AutoSize));
                 }
 
-                tlpInner.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f));
+                tlpInner.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(SizeType.Percent, 100f));
 
                 // The third column is added only when some field logs history, so groupboxes
                 // without history keep two columns.
                 if (shouldDisplayHistoryColumn(tmpGV.CoGroupbox.CoFields))
                 {
-                    tlpInner.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
+                    tlpInner.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(SizeType.AutoSize));
                 }
 
                 #endregion
@@ -598,7 +598,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                     tmpContractBO.ensureLoaded();
                     var dict = new Dictionary<string, object>();
                     dict.Add("ShowAsDialog", true);
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ContractFRM, _contract.Values.ParentContract, dict);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Finance_Contract_ContractFRM, _contract.Values.ParentContract, dict);
                 }
             }
             else

@@ -132,7 +132,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                     // message. Either way the parent is not assigned.
                     if (ContractBO.checkParentContractSupplierForThisContract(_contract.Values, selected, MS, AppSession.Instance.DataOwnerUser.Roles, out fieldKeysWithTargetsFromDatabase, out targetsFromDatabase) == false)
                     {
-                        var fieldsToTargetCommaText = string.Join(';', StaticLists.COFieldSL.Instance.List.Where(f => fieldKeysWithTargetsFromDatabase.Any(k => k == f.Key)).Select(f => f.DisplayName));
+                        var fieldsToTargetCommaText = string.Join(';', welvolor.dalnetix.Core.Objects.Finance.Contract.StaticLists.COFieldSL.Instance.List.Where(f => fieldKeysWithTargetsFromDatabase.Any(k => k == f.Key)).Select(f => f.DisplayName));
                         var targetsCommaText = ContractBO.CreateLabelFromTargetFromDatabaseList(targetsFromDatabase);
                         if (string.IsNullOrEmpty(targetsCommaText))
                         {
@@ -171,7 +171,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 cmbParent.DataSource = ContractBO.ListParentContracts(_contract
                     , MS
                     , userText
-                    , ref displayMember);
+                    , out displayMember);
                 cmbParent.DisplayMember = displayMember;
                 timParentContract.Enabled = false;
             }
@@ -408,7 +408,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             _loadingAttachments = true;
             var attachments = CoAttachmentBO.ListForContract(this.Contract).Select((a) => a.ToAttachmentRow()).ToList();
             // Delete rights follow edit rights; there is no separate delete right.
-            var canEdit = availableRights.Find((r) => r.Definition.ActionType == ActionType.CONTRACT_ATTACHMENT_EDIT) != null;
+            var canEdit = availableRights.Find((r) => r.Definition.ActionType == ActionType.EditAttachments) != null;
             attachmentCTRL1.CanEdit = canEdit;
             attachmentCTRL1.CanDelete = canEdit;
             attachmentCTRL1.Attachments = attachments;
@@ -486,7 +486,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             if (attachment.Changes.Count > 0)
             {
                 ChangeLogVO chng = new ChangeLogVO();
-                chng.ChangeType = ChangeLogVO.ChngType.UPDATE;
+                chng.ChangeType = ChangeLogVO.ChngType.Update;
                 chng.RecordId = attBo.Values.Id;
                 chng.TableId = 3131;
                 chng.ChangeDate = System.DateTime.Now;
@@ -496,7 +496,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 {
                     ChangeLogColumnVO col = new ChangeLogColumnVO();
                     col.ChangeLogVO = chng;
-                    col.ChangeType = ChangeLogVO.ChngType.UPDATE;
+                    col.ChangeType = ChangeLogVO.ChngType.Update;
                     col.CurrentValue = p;
                     col.ColumnName = "CONTRACT_ATTACHMENT";
                     col.ChangeDate = System.DateTime.Now;

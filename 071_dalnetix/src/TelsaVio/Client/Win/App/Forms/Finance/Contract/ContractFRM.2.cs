@@ -131,7 +131,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             // Rights depend on the contract's current state and owner as well as the logged-in
             // data owner, so they must be fetched again whenever the state changes.
             return AppSession.Instance.StateMachine.GetRightsForSectionAndState(
-                SectionType.SectionContract, _contract.Values.State, _contract.Values.Owner, AppSession.Instance.DataOwnerUser.Values);
+                SectionType.Contracts, _contract.Values.State, _contract.Values.Owner, AppSession.Instance.DataOwnerUser.Values);
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             // warned, the form is flagged to abort, and the same list is returned so the caller
             // can still inspect it. Nothing below runs in that case, so every toolbar keeps its
             // previous state.
-            if (_rights == null || _rights.Count == 0 || !_rights.Any(r => r.Definition.ActionType == ActionType.READ))
+            if (_rights == null || _rights.Count == 0 || !_rights.Any(r => r.Definition.ActionType == ActionType.View))
             {
                 StyledMessageBoxFRM.Show(LocalizeKey("MSG_Warning", "Warning"),
                                          LocalizeKey("MSG_NoRights", "You don't have enough rights for viewing this contract."),
@@ -160,7 +160,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 return _rights;
             }
 
-            RoleVO role = _rights.Find(r => r.Definition.ActionType == ActionType.EDIT);
+            RoleVO role = _rights.Find(r => r.Definition.ActionType == ActionType.Edit);
             if (role != null)
             {
                 _canEditByRole = true;
@@ -180,7 +180,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             else
             {
                 _canEditByRole = false;
-                RoleVO roleRead = _rights.Find(r => r.Definition.ActionType == ActionType.READ);
+                RoleVO roleRead = _rights.Find(r => r.Definition.ActionType == ActionType.View);
                 // Because of the READ check above, this branch always finds a READ right, so a
                 // user without EDIT always gets a read-only form.
                 if (roleRead != null) { enableControl(false); }
@@ -201,15 +201,15 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             // Importing custom fields needs both the global section role and an EDIT right for the
             // current state. The two Excel tools below need only the global role.
             if (tbmMain.Tools.Exists("tbMain_ImportCustomFields"))
-                tbmMain.Tools["tbMain_ImportCustomFields"].SharedProps.Visible = AppSession.Instance.IsUserInRole(SectionType.SectionContract, ActionType.ImportCustomFields) && _rights.Find(r => r.Definition.ActionType == ActionType.EDIT) != null;
+                tbmMain.Tools["tbMain_ImportCustomFields"].SharedProps.Visible = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.Import) && _rights.Find(r => r.Definition.ActionType == ActionType.Edit) != null;
 
             if (tbmMain.Tools.Exists("tbMain_ImportCustomFieldsFromExcel"))
-                tbmMain.Tools["tbMain_ImportCustomFieldsFromExcel"].SharedProps.Visible = AppSession.Instance.IsUserInRole(SectionType.SectionContract, ActionType.ImportCustomFieldsFromExcel);
+                tbmMain.Tools["tbMain_ImportCustomFieldsFromExcel"].SharedProps.Visible = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.ImportFieldsFromXLS);
 
             if (tbmMain.Tools.Exists("tbMain_ExportCustomFieldsToExcel"))
-                tbmMain.Tools["tbMain_ExportCustomFieldsToExcel"].SharedProps.Visible = AppSession.Instance.IsUserInRole(SectionType.SectionContract, ActionType.ExportCustomFieldsToExcel);
+                tbmMain.Tools["tbMain_ExportCustomFieldsToExcel"].SharedProps.Visible = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.ExportFieldsToXLS);
 
-            if (_rights.Find(r => r.Definition.ActionType == ActionType.Add) != null)
+            if (_rights.Find(r => r.Definition.ActionType == ActionType.Create) != null)
             {
                 if (tbmAttachment.Tools.Exists("tbData_AddAttachment")) { tbmAttachment.Tools["tbData_AddAttachment"].SharedProps.Enabled = true; }
             }
@@ -217,7 +217,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
             if (tbmAttachment.Tools.Exists("tbData_SignAttachment"))
             {
-                if (_rights.Find(r => r.Definition.ActionType == ActionType.AttachmentSign) != null)
+                if (_rights.Find(r => r.Definition.ActionType == ActionType.SignAttachment) != null)
                 {
                     tbmAttachment.Tools["tbData_SignAttachment"].SharedProps.Enabled = true;
                 }

@@ -144,21 +144,21 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browseInstDL.EventExtHandler;
                 // The handler is attached before the form is requested so the AfterSelect
                 // notification cannot arrive without a listener.
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.NavigatorBrowserFrm, new object[] { 
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MainSearchFRM, new object[] { 
                     true, 
                     _browseInstDL.Token, 
                     "institution",
-                    GuiRequestor.DialogCompletedNotifyType.AfterSelect
+                    GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt
                 });
             }
             catch (Exception exc)
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Hide);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
                 AppSession.showErrorMessage(exc);
             }
             finally
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Hide);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
         }
 
@@ -213,21 +213,21 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
                 // otvorit browser a pockat na vratenie vysledku
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browsePersonDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.NavigatorBrowserFrm, new object[] { 
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MainSearchFRM, new object[] { 
                     true, 
                     _browsePersonDL.Token, 
                     "person",
-                    GuiRequestor.DialogCompletedNotifyType.AfterSelect
+                    GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt
                 });
             }
             catch (Exception exc)
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Hide);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
                 AppSession.showErrorMessage(exc);
             }
             finally
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Hide);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
         }
 
@@ -241,19 +241,19 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
         {
             if (_temporaryClone)
             {
-                _contract.ValuesVO.Street = string.Empty;
-                _contract.ValuesVO.City = string.Empty;
-                _contract.ValuesVO.Zip = string.Empty;
-                _contract.ValuesVO.Rc = string.Empty;
-                _contract.ValuesVO.Ico = string.Empty;
-                _contract.ValuesVO.Dic = string.Empty;
-                _contract.ValuesVO.AccountNumber = string.Empty;
-                _contract.ValuesVO.Bank = string.Empty;
-                _contract.ValuesVO.SpecSymbol = string.Empty;
-                _contract.ValuesVO.ConstSymbol = string.Empty;
-                _contract.ValuesVO.Iban = string.Empty;
-                _contract.ValuesVO.SpecialistDeputy = string.Empty;
-                _contract.ValuesVO.Negotiator = string.Empty;
+                _contract.Values.Street = string.Empty;
+                _contract.Values.City = string.Empty;
+                _contract.Values.Zip = string.Empty;
+                _contract.Values.Rc = string.Empty;
+                _contract.Values.Ico = string.Empty;
+                _contract.Values.Dic = string.Empty;
+                _contract.Values.AccountNumber = string.Empty;
+                _contract.Values.Bank = string.Empty;
+                _contract.Values.SpecSymbol = string.Empty;
+                _contract.Values.ConstSymbol = string.Empty;
+                _contract.Values.Iban = string.Empty;
+                _contract.Values.SpecialistDeputy = string.Empty;
+                _contract.Values.Negotiator = string.Empty;
             }
 
             // The clone blanking runs only once; later supplier changes on the same form keep what
@@ -263,9 +263,9 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             // The lookup of the latest contract is skipped when all eleven fields already hold
             // text. SpecialistDeputy and Negotiator are blanked above but are not part of this
             // check or the copy below.
-            if (_contract.ValuesVO.Street.Equals(string.Empty) || _contract.ValuesVO.City.Equals(string.Empty) || _contract.ValuesVO.Zip.Equals(string.Empty) || _contract.ValuesVO.Rc.Equals(string.Empty) 
-                || _contract.ValuesVO.Ico.Equals(string.Empty) || _contract.ValuesVO.Dic.Equals(string.Empty) || _contract.ValuesVO.AccountNumber.Equals(string.Empty)
-                || _contract.ValuesVO.Bank.Equals(string.Empty) || _contract.ValuesVO.SpecSymbol.Equals(string.Empty) || _contract.ValuesVO.ConstSymbol.Equals(string.Empty) || _contract.ValuesVO.Iban.Equals(string.Empty))
+            if (_contract.Values.Street.Equals(string.Empty) || _contract.Values.City.Equals(string.Empty) || _contract.Values.Zip.Equals(string.Empty) || _contract.Values.Rc.Equals(string.Empty) 
+                || _contract.Values.Ico.Equals(string.Empty) || _contract.Values.Dic.Equals(string.Empty) || _contract.Values.AccountNumber.Equals(string.Empty)
+                || _contract.Values.Bank.Equals(string.Empty) || _contract.Values.SpecSymbol.Equals(string.Empty) || _contract.Values.ConstSymbol.Equals(string.Empty) || _contract.Values.Iban.Equals(string.Empty))
             {
                 // This is a scratch object used only to load the supplier's latest contract; it is
                 // never shown or saved. The contract type is copied onto it before getLatest is
@@ -278,30 +278,30 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 // Custom fields are prefilled only when a latest contract was found. If the
                 // supplier has no earlier contract, both the plain fields and the custom fields
                 // stay as they are.
-                if (cont.getLatest(_contract.ValuesVO.BeSupplier.Id))
+                if (cont.getLatest(_contract.Values.BeSupplier.Id))
                 {
-                    if (_contract.ValuesVO.Street.Equals(string.Empty))
-                        _contract.ValuesVO.Street = cont.ValuesVO.Street;
-                    if (_contract.ValuesVO.City.Equals(string.Empty))
-                        _contract.ValuesVO.City = cont.ValuesVO.City;
-                    if (_contract.ValuesVO.Zip.Equals(string.Empty))
-                        _contract.ValuesVO.Zip = cont.ValuesVO.Zip;
-                    if (_contract.ValuesVO.Rc.Equals(string.Empty))
-                        _contract.ValuesVO.Rc = cont.ValuesVO.Rc;
-                    if (_contract.ValuesVO.Ico.Equals(string.Empty))
-                        _contract.ValuesVO.Ico = cont.ValuesVO.Ico;
-                    if (_contract.ValuesVO.Dic.Equals(string.Empty))
-                        _contract.ValuesVO.Dic = cont.ValuesVO.Dic;
-                    if (_contract.ValuesVO.AccountNumber.Equals(string.Empty))
-                        _contract.ValuesVO.AccountNumber = cont.ValuesVO.AccountNumber;
-                    if (_contract.ValuesVO.Bank.Equals(string.Empty))
-                        _contract.ValuesVO.Bank = cont.ValuesVO.Bank;
-                    if (_contract.ValuesVO.SpecSymbol.Equals(string.Empty))
-                        _contract.ValuesVO.SpecSymbol = cont.ValuesVO.SpecSymbol;
-                    if (_contract.ValuesVO.ConstSymbol.Equals(string.Empty))
-                        _contract.ValuesVO.ConstSymbol = cont.ValuesVO.ConstSymbol;
-                    if (_contract.ValuesVO.Iban.Equals(string.Empty))
-                        _contract.ValuesVO.Iban = cont.ValuesVO.Iban;
+                    if (_contract.Values.Street.Equals(string.Empty))
+                        _contract.Values.Street = cont.Values.Street;
+                    if (_contract.Values.City.Equals(string.Empty))
+                        _contract.Values.City = cont.Values.City;
+                    if (_contract.Values.Zip.Equals(string.Empty))
+                        _contract.Values.Zip = cont.Values.Zip;
+                    if (_contract.Values.Rc.Equals(string.Empty))
+                        _contract.Values.Rc = cont.Values.Rc;
+                    if (_contract.Values.Ico.Equals(string.Empty))
+                        _contract.Values.Ico = cont.Values.Ico;
+                    if (_contract.Values.Dic.Equals(string.Empty))
+                        _contract.Values.Dic = cont.Values.Dic;
+                    if (_contract.Values.AccountNumber.Equals(string.Empty))
+                        _contract.Values.AccountNumber = cont.Values.AccountNumber;
+                    if (_contract.Values.Bank.Equals(string.Empty))
+                        _contract.Values.Bank = cont.Values.Bank;
+                    if (_contract.Values.SpecSymbol.Equals(string.Empty))
+                        _contract.Values.SpecSymbol = cont.Values.SpecSymbol;
+                    if (_contract.Values.ConstSymbol.Equals(string.Empty))
+                        _contract.Values.ConstSymbol = cont.Values.ConstSymbol;
+                    if (_contract.Values.Iban.Equals(string.Empty))
+                        _contract.Values.Iban = cont.Values.Iban;
                     changeContractValuesCF();
                 }
             }
@@ -315,10 +315,10 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
         /// </summary>
         private void changeContractValuesCF()
         {
-            if (!_canEditByRole || _contract.ValuesVO.BeSupplier == null)
+            if (!_canEditByRole || _contract.Values.BeSupplier == null)
                 return;
 
-            List<CoFieldValueVO> olderFields = CoFieldBO.ListLastValuesForSupplier(_contract.ValuesVO.BeSupplier.Id);
+            List<CoFieldValueVO> olderFields = CoFieldBO.ListLastValuesForSupplier(_contract.Values.BeSupplier.Id);
             foreach (var cf in _addedControls)
             {
                 if (cf.FieldValue.COField.LoadFromPrevious)

@@ -409,7 +409,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 				DataRow dr = dt.NewRow();
 				var person = new PersonBO(new PersonVO(target.Id));
 				// The workplace is loaded because its id is stored next to each person.
-				person.findWithWorkplace();
+				person.findWithWorkplace(true);
 				dr["Pers_Id"] = person.Values.Id;
 				dr["Workpl_Id"] = person.Workplace.Values.Id;
 				dr["Pers_SortName"] = target.DisplayName;

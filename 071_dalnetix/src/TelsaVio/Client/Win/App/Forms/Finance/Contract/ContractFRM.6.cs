@@ -52,8 +52,8 @@ public partial class ContractFRM : AppBaseForm, welvolor.dalnetix.Client.Win.Bas
 			addMenuItem(tbmMain, tbrMain, "tbMain_ImportCustomFields", "Import Custom Fields", ImageListFRM.Instance.ilstGetIndexFromName("import-custom-fields.gif"), hiddenButtons);
 			addMenuItem(tbmMain, tbrMain, "tbMain_ImportCustomFieldsFromExcel", "Import From Excel", ImageListFRM.Instance.ilstGetIndexFromName("Excel.png"), hiddenButtons);
 			addMenuItem(tbmMain, tbrMain, "tbMain_ExportCustomFieldsToExcel", "Export To Excel", ImageListFRM.Instance.ilstGetIndexFromName("Export.png"), hiddenButtons);
-			bool flag = AppSession.Instance.IsUserInRole(SectionType.CONTRACT, ActionType.WRITE);
-			bool flag2 = AppSession.Instance.IsUserInRole(SectionType.CONTRACT, ActionType.PRINT);
+			bool flag = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.Edit);
+			bool flag2 = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.Print);
 			// The print template combo appears for users with either the write or the print right.
 			// The Print button needs write and Export PDF needs print. Both buttons start
 			// disabled, so something else has to enable them.
@@ -77,11 +77,11 @@ public partial class ContractFRM : AppBaseForm, welvolor.dalnetix.Client.Win.Bas
 			addMenuItem(tbmModuleLinks, tbrMain, "tbmModuleLinks_UpdateRequestPerson", "Update request", ImageListFRM.Instance.ilstGetIndexFromName("User_updateRequest.png"), hiddenButtons);
 			addMenuItem(tbmModuleLinks, tbrMain, "tbmModuleLinks_PersonDetail", "Person detail", ImageListFRM.Instance.ilstGetIndexFromName("User.png"), hiddenButtons);
 			addMenuItem(tbmModuleLinks, tbrMain, "tbmModuleLinks_PersonProfiles", "Person profiles", ImageListFRM.Instance.ilstGetIndexFromName("User_profil.png"), hiddenButtons);
-			if (AppSession.Instance.IsUserInRole(SectionType.PERSON, ActionType.TRIAL_INTERVIEW))
+			if (AppSession.Instance.IsUserInRole(SectionType.PersonDetail, ActionType.TRIAL_INTERVIEW))
 			{
 				addMenuItem(tbmModuleLinks, tbrMain, "tbData_TMDetail", "TM Detail", ImageListFRM.Instance.ilstGetIndexFromName("TM_detail.png"));
 			}
-			if (AppSession.Instance.IsUserInRole(SectionType.CONTRACT_LIST, ActionType.READ))
+			if (AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.View))
 			{
 				addMenuItem(tbmModuleLinks, tbrMain, "tbData_ShowOrders", "Show orders", ImageListFRM.Instance.ilstGetIndexFromName("Contract.png"));
 			}
@@ -92,7 +92,7 @@ public partial class ContractFRM : AppBaseForm, welvolor.dalnetix.Client.Win.Bas
 			// DockedColumn uses the tool count at this point, so the state machine toolbar docks
 			// after every tool added above. Any tool added later in this method would come after
 			// it.
-			_stateMachineToolbar = new welvolor.dalnetix.Client.Win.App.Controls.StateMachineToolbar(SectionType.CONTRACT, tbmMain, this)
+			_stateMachineToolbar = new welvolor.dalnetix.Client.Win.App.Controls.StateMachineToolbar(SectionType.Contracts, tbmMain, this)
 			{
 				DockedColumn = tbmMain.Tools.Count,
 				DockedRow = 0
@@ -142,7 +142,7 @@ public partial class ContractFRM : AppBaseForm, welvolor.dalnetix.Client.Win.Bas
 			// the form setup continues.
 			if (tbmMain.Tools.Exists("tbMain_ExportPDF"))
 			{
-				((ToolsCollectionBase)tbmMain.Tools)["tbMain_ExportPDF"].SharedProps.Visible = MS.ShowPrintToPDF || AppSession.Instance.IsUserInRole(SectionType.CONTRACT, ActionType.PRINT);
+				((ToolsCollectionBase)tbmMain.Tools)["tbMain_ExportPDF"].SharedProps.Visible = MS.ShowPrintToPDF || AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.Print);
 			}
 		}
 		catch
@@ -150,7 +150,7 @@ public partial class ContractFRM : AppBaseForm, welvolor.dalnetix.Client.Win.Bas
 		}
 		((Control)(object)lblSignerPosition).Text = "";
 		welvolor.Common.Utils.WinFormStyleHelper.Instance.LoadResources(this);
-		((Form)this).Icon = ImageListFRM.GetIcon(ImageListFRM.Icons.CO);
+		((Form)this).Icon = ImageListFRM.GetIcon(ImageListFRM.Icons.Contract);
 		// In grid-only mode the amount control and its bottom panel give way to a toolbar with
 		// filter, grouping and export tools. Otherwise that toolbar is hidden entirely.
 		if (MS.DisplayGridOnlyInAmounts)
@@ -209,10 +209,10 @@ public partial class ContractFRM : AppBaseForm, welvolor.dalnetix.Client.Win.Bas
 		}
 		// Notes editing depends on its own right, separate from the READ_NOTE right that controls
 		// whether the tab shows.
-		noteLister.CanEditNotes = AppSession.Instance.IsUserInRole(SectionType.CONTRACT, ActionType.WRITE_NOTE);
+		noteLister.CanEditNotes = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.EditNotes);
 		noteLister.NotesCountChanged += NoteListerOnNotesCountChanged;
-		((UltraTabControlBase)tabMain).Tabs["tabNotes"].Visible = AppSession.Instance.IsUserInRole(SectionType.CONTRACT, ActionType.READ_NOTE);
-		((UltraTabControlBase)tabMain).Tabs["tabHistory"].Visible = AppSession.Instance.IsUserInRole(SectionType.CONTRACT, ActionType.READ_HISTORY);
+		((UltraTabControlBase)tabMain).Tabs["tabNotes"].Visible = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.ViewNotes);
+		((UltraTabControlBase)tabMain).Tabs["tabHistory"].Visible = AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.ViewHistory);
 		// This must run after the tab texts are localized, because it reads the current
 		// commissions tab text as the fallback.
 		showTabCommissions();
@@ -225,7 +225,7 @@ public partial class ContractFRM : AppBaseForm, welvolor.dalnetix.Client.Win.Bas
 	public void showTabCommissions()
 	{
 		// Without either commissioning right the tab is hidden before any service call is made.
-		if (!AppSession.Instance.IsUserInRole(SectionType.CONTRACT, ActionType.WRITE_COMMISSIONING) && !AppSession.Instance.IsUserInRole(SectionType.CONTRACT, ActionType.PRINT_COMMISSIONING))
+		if (!AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.EditCommissions) && !AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.ViewCommissions))
 		{
 			((UltraTabControlBase)tabMain).Tabs["tabCommissions"].Visible = false;
 			return;
@@ -330,10 +330,10 @@ public partial class ContractFRM : AppBaseForm, welvolor.dalnetix.Client.Win.Bas
 				break;
 			// Print and Export PDF share one path and differ only in the exportToPDF flag.
 			case "tbMain_Print":
-				Print(exportToPDF: false);
+				Print(pdf: false);
 				break;
 			case "tbMain_ExportPDF":
-				Print(exportToPDF: true);
+				Print(pdf: true);
 				break;
 			case "tbMain_Discard":
 				discardContract();
@@ -342,7 +342,7 @@ public partial class ContractFRM : AppBaseForm, welvolor.dalnetix.Client.Win.Bas
 				refreshData();
 				break;
 			case "tbMain_Validate":
-				checkDataComplete(forceShowMessage: true);
+				checkDataComplete(pShowSuccess: true);
 				break;
 			case "tbMain_ImportCustomFields":
 				CopyCustomFieldsFromPersonToContract();

@@ -235,7 +235,7 @@ public partial class ContractFRM : AppBaseForm, IObjectSelector
                 // A "getmore-att" field with no Label in the sheet is treated as failed. Its value
                 // has already been assigned to FieldValue at this point but is not marked dirty.
                 if ((importRow.Type == "getmore-att" && String.IsNullOrEmpty(importRow.Label)) ||
-                    !UpdateControlValue(coFieldControl.Ctrl, coFieldControl.FieldValue))
+                    !UpdateControlValue(coFieldControl.Ctrl, coFieldControl.FieldValue, null, false, coFieldControl.GetEnabled()))
                 {
                     failedRows.Add(pair);
                 }
@@ -435,6 +435,27 @@ public partial class ContractFRM : AppBaseForm, IObjectSelector
         this.refreshData();
     }
 
+    /// <summary>
+    /// Opens the update request type selector for the contract's supplier (a person with its first
+    /// workplace preselected, or an institution); the selector offers the request types.
+    /// </summary>
+    private void ShowUpdateRequest()
+    {
+        switch (_contract.Values.BeSupplier)
+        {
+            case PersonVO person:
+                var personBO = new PersonBO(person);
+                var workplaces = personBO.ListAllWorkplaces(false);
+                if (workplaces is { Count: > 0 })
+                    personBO.Workplace = new WorkplaceBO(workplaces[0]);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequestTypeSelectorFRM, new List<PersonBO> { personBO });
+                break;
+            case InstitutionVO institution:
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequestTypeSelectorFRM, new List<InstitutionBO> { new InstitutionBO(institution) });
+                break;
+        }
+    }
+
     private void tbmModuleLinks_ToolClick(object sender, Infragistics.Win.UltraWinToolbars.ToolClickEventArgs e)
     {
         try
@@ -480,14 +501,14 @@ public partial class ContractFRM : AppBaseForm, IObjectSelector
             {
                 var person = new PersonBO((PersonVO)this._contract.Values.BeSupplier);
                 person.ensureLoaded(false, false, false);
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonProfilesFRM, person);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, person);
             }
             else
             {
                 // Both supplier kinds open the same profiles form.
                 var institution = new InstitutionBO(this._contract.Values.BeSupplier as InstitutionVO);
                 institution.ensureLoaded();
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonProfilesFRM, institution);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, institution);
             }
         }
     }
@@ -499,12 +520,12 @@ public partial class ContractFRM : AppBaseForm, IObjectSelector
         {
             if (beSupplier is PersonVO personVo)
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonFRM,
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM,
                     new PersonBO(personVo), true);
             }
             else
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionFRM,
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM,
                     new InstitutionBO(this._contract.Values.BeSupplier as InstitutionVO), true);
             }
 
@@ -518,12 +539,12 @@ public partial class ContractFRM : AppBaseForm, IObjectSelector
         {
             if (beSupplier is PersonVO personVo)
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMScanFRM,
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetailFRM,
                     personVo, true);
             }
             else
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMScanFRM,
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetailFRM,
                     this._contract.Values.BeSupplier as InstitutionVO, true);
             }
         }
@@ -536,7 +557,7 @@ public partial class ContractFRM : AppBaseForm, IObjectSelector
         // nothing.
         if(this._contract?.Values?.BeSupplier is InstitutionVO beSupplier)
         {
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.OrderListFRM,
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderListFRM,
                     true, beSupplier);
         }
     }

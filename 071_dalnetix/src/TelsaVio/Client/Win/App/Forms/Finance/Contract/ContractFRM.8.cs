@@ -296,7 +296,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             foreach (var childContractBo in children)
             {
                 var shift = AppSession.Instance.StateMachine
-                    .GetShiftsForSectionAndState(SectionType.CONTRACT, childContractBo.Values.State, childContractBo.Values.Owner,
+                    .GetShiftsForSectionAndState(SectionType.Contracts, childContractBo.Values.State, childContractBo.Values.Owner,
                         AppSession.Instance.DataOwnerUser.Values, null,null).FirstOrDefault(x => x.ShiftActionKey.Split('|').Contains(desiredChildShiftKey));
                 if (shift != null)
                 {
@@ -320,7 +320,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
                     ValidationManager vali = Dalnetix.Core.ServiceLocator.Locator.Get<ValidationManager>();
                     ValidationErrors errors;
-                    success &= vali.Validate(childContractBo, out errors) && typeErrors == "";
+                    success &= vali.Validate(childContractBo, out errors, null, null) && typeErrors == "";
                     // A validation summary entry fails the child even when Validate itself
                     // returned true.
                     success &= !(errors.GetErrors("validationSummary").Any());

@@ -139,8 +139,8 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             {
                 // Users with either finance role get the deep log; everyone else gets the shallow
                 // one.
-                var showDeep = AppSession.Instance.IsUserInRole(SectionType.Contract, ActionType.Finance) ||
-                               AppSession.Instance.IsUserInRole(SectionType.Contract, ActionType.FinanceWithVat);
+                var showDeep = AppSession.Instance.IsUserInRole(welvolor.dalnetix.Core.Values.SectionType.Contracts, welvolor.dalnetix.Core.Values.ActionType.Finance) ||
+                               AppSession.Instance.IsUserInRole(welvolor.dalnetix.Core.Values.SectionType.Contracts, welvolor.dalnetix.Core.Values.ActionType.FinanceWithVat);
                 var deepLog = _contract.getLogDeep(showDeep);
                 // Column names are localized before binding, so the grid shows translated names,
                 // with the raw name as the fallback.
@@ -362,7 +362,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             else
             {
                 CoEntryVO vOld = null;
-                foreach (var entry in _contract.Values.DisplayEntries)
+                foreach (CoEntryVO entry in _contract.Values.DisplayEntries)
                 {
                     if (entry.Id.Equals(_coEntry.Id))
                     {
@@ -426,7 +426,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             switch (pCoFieldValue.COField.Type)
             {
                 case "string":
-                    ctrl = new UltraTextEditorWithEditorCTRL(GuiRequestor.CtrlDisplayTypes.CoString) { LabelControl = lbl };
+                    ctrl = new UltraTextEditorWithEditorCTRL(GuiRequestor.CtrlDisplayTypes.TextEditor) { LabelControl = lbl };
                     break;
                 case "person_from_database":
                 case "institution_from_database":
@@ -434,7 +434,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                     ((PersInstSelectorCTRL)ctrl).ItemSelected += newControl_TextChanged;
                     break;
                 case "targets_from_database":
-                    ctrl = new UltraTextEditorWithEditorCTRL(GuiRequestor.CtrlDisplayTypes.CoTargets) { LabelControl = lbl };
+                    ctrl = new UltraTextEditorWithEditorCTRL(GuiRequestor.CtrlDisplayTypes.PersInstSelectorGrid) { LabelControl = lbl };
                     break;
                 case "combo_workplaces":
                     // For a supplier that is not a person no combo is made, and the field falls
@@ -527,7 +527,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 var picBoxCnr = new UltraPictureBox
                                     {
                                         Margin = new Padding(0, 2, 0, 0),
-                                        Padding = new Size(0, 0),
+                                        Padding = new Padding(0),
                                         Image = dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstLargeGetImageFromName("history.png"),
                                         Size = new Size(25, 25),
                                         Tag = pCoFieldValue,

@@ -549,7 +549,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             // the data owner's org units. The owner comes first and is preselected, and usrList
             // keeps duplicates out across units. Others see only the owner, with the combo
             // disabled.
-            if (AppSession.Instance.IsUserInRole(SectionType.Contract, ActionType.SetOwnerForContract))
+            if (AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.SetOwner))
             {
                 cmbRep.Enabled = true;
                 var usrList = new List<UserVO> { };
