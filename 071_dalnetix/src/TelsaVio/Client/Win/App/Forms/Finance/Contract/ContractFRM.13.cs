@@ -433,6 +433,92 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             _attachmentSaveDemanded = true;
         }
 
+        /// <summary>
+        /// Signs the selected PDF attachment with a certificate the user picks in the certificate
+        /// selector (from the certificate store, or a certificate file and its password). The signed
+        /// copy, under the same file name, replaces the attachment's data and is uploaded with the
+        /// next attachment save.
+        /// </summary>
+        private async System.Threading.Tasks.Task SignAttachment()
+        {
+            var row = attachmentCTRL1.SelectedAttachmentRow;
+            if (row == null)
+            {
+                return;
+            }
+            if (!string.Equals(System.IO.Path.GetExtension(row.FileName), ".pdf", StringComparison.OrdinalIgnoreCase))
+            {
+                AppMessageBox.Show(LocalizeKey("msgSignOnlyPdf", "Only PDF attachments can be signed."), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+
+            try
+            {
+                // A new or changed attachment is still a local file; a stored one is downloaded first.
+                string sourcePath = row.FilePath;
+                if (!(row.IsNew || row.DataChanged) || string.IsNullOrEmpty(sourcePath) || !System.IO.File.Exists(sourcePath))
+                {
+                    sourcePath = await new welvolor.dalnetix.Client.Win.App.Services.UserProfileServices().DownloadBinaryDataAsync(
+                        row.BinaryDataId, System.IO.Path.Combine(System.IO.Path.GetTempPath(), row.FileName));
+                    if (sourcePath == null)
+                    {
+                        return;
+                    }
+                }
+
+                var selector = new CertificateSelectorViewModel();
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.CertificateSelector, selector);
+                System.Security.Cryptography.X509Certificates.X509Certificate2 certificate = null;
+                if (selector.IsFileSource)
+                {
+                    if (string.IsNullOrEmpty(selector.CertificateFilePath))
+                    {
+                        return;
+                    }
+                    var passwordModel = new CertificatePasswordViewModel(selector.CertificateFilePath);
+                    passwordModel.DisplayDialog(this);
+                    if (passwordModel.ReturnObject is not string password)
+                    {
+                        return;
+                    }
+                    certificate = Dalnetix.Tools.Service.CertificateHelper.GetCertificateByFilePath(selector.CertificateFilePath, password);
+                }
+                else if (selector.SelectedCertificate != null)
+                {
+                    certificate = Dalnetix.Tools.Service.CertificateHelper.GetCertificateByThumbprint(selector.SelectedCertificate.Thumbprint);
+                }
+                if (certificate == null)
+                {
+                    return;
+                }
+
+                string signedFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                System.IO.Directory.CreateDirectory(signedFolder);
+                string signedPath = System.IO.Path.Combine(signedFolder, row.FileName);
+                using (var document = new Syncfusion.Pdf.Parsing.PdfLoadedDocument(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(sourcePath))))
+                {
+                    var signature = new Syncfusion.Pdf.Security.PdfSignature(document, document.Pages[0],
+                        new Syncfusion.Pdf.Security.PdfCertificate(certificate), "DigitalSignature");
+                    signature.Settings.CryptographicStandard = Syncfusion.Pdf.Security.CryptographicStandard.CADES;
+                    signature.Settings.DigestAlgorithm = Syncfusion.Pdf.Security.DigestAlgorithm.SHA512;
+                    using (var output = System.IO.File.Create(signedPath))
+                    {
+                        document.Save(output);
+                    }
+                    document.Close(true);
+                }
+
+                row.FilePath = signedPath;
+                row.DataChanged = true;
+                _attachmentSaveDemanded = true;
+                attachmentCTRL1.RefreshData();
+            }
+            catch (Exception ex)
+            {
+                AppSession.showErrorMessage(ex);
+            }
+        }
+
         private async void tbmAttachment_ToolClick(object sender, ToolClickEventArgs e)
         {
             switch (e.Tool.Key)
