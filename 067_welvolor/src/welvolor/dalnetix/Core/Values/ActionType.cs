@@ -278,5 +278,9 @@ namespace welvolor.dalnetix.Core.Values
         AcceptUpdateRequest = 278,
         ViewExportReport = 500,
         ConfigRules = 501,
+        LinkCustomFieldsObjects = 700,
+        TRIAL_INTERVIEW = 701,
+        Finance = 702,
+        FinanceWithVat = 703,
     }
 }

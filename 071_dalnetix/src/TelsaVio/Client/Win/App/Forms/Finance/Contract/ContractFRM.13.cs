@@ -9,7 +9,6 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
     using Infragistics.Win;
     using Infragistics.Win.UltraWinToolbars;
     using dalnetix.Client.Win.SharedStrings.Resources;
-    using ComboBoxItem = TelsaVio.Client.Win.Base.Services.ComboBoxItem;
     using System.Collections.Generic;
     using welvolor.dalnetix.Core.Objects.Finance.Contract;
     using welvolor.dalnetix.Core.Values.Finance.Contract;
@@ -96,6 +95,9 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
         }
 
+#if CONTRACTFRM_13_CONTROLCOFIELD_REPEAT
+        // A repeat of ControlCoField in ContractFRM.14.cs (the fuller copy, which is built): the
+        // same fields and the Ctrl property; left out of the build.
         /// <summary>
         /// control a jeho field value
         /// </summary>
@@ -111,6 +113,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
             public Control Ctrl { get => _ctrl; set => _ctrl = value; }
         }
+#endif
 
         private void cmbParent_Leave(object sender, EventArgs e)
         {
@@ -129,7 +132,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                     // message. Either way the parent is not assigned.
                     if (ContractBO.checkParentContractSupplierForThisContract(_contract.Values, selected, MS, AppSession.Instance.DataOwnerUser.Roles, out fieldKeysWithTargetsFromDatabase, out targetsFromDatabase) == false)
                     {
-                        var fieldsToTargetCommaText = string.Join(';', StaticLists.COFieldSL.Instance.List.Where(f => fieldKeysWithTargetsFromDatabase.Any(k => k == f.Key)).Select(f => f.DisplayName));
+                        var fieldsToTargetCommaText = string.Join(';', welvolor.dalnetix.Core.Objects.Finance.Contract.StaticLists.COFieldSL.Instance.List.Where(f => fieldKeysWithTargetsFromDatabase.Any(k => k == f.Key)).Select(f => f.DisplayName));
                         var targetsCommaText = ContractBO.CreateLabelFromTargetFromDatabaseList(targetsFromDatabase);
                         if (string.IsNullOrEmpty(targetsCommaText))
                         {
@@ -168,7 +171,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 cmbParent.DataSource = ContractBO.ListParentContracts(_contract
                     , MS
                     , userText
-                    , ref displayMember);
+                    , out displayMember);
                 cmbParent.DisplayMember = displayMember;
                 timParentContract.Enabled = false;
             }
@@ -405,7 +408,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             _loadingAttachments = true;
             var attachments = CoAttachmentBO.ListForContract(this.Contract).Select((a) => a.ToAttachmentRow()).ToList();
             // Delete rights follow edit rights; there is no separate delete right.
-            var canEdit = availableRights.Find((r) => r.Definition.ActionType == ActionType.CONTRACT_ATTACHMENT_EDIT) != null;
+            var canEdit = availableRights.Find((r) => r.Definition.ActionType == ActionType.EditAttachments) != null;
             attachmentCTRL1.CanEdit = canEdit;
             attachmentCTRL1.CanDelete = canEdit;
             attachmentCTRL1.Attachments = attachments;
@@ -428,6 +431,92 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
         private void AttachmentCTRL1_DeleteRequired(object sender, AttachmentCTRL.AttachmentEventArgs e)
         {
             _attachmentSaveDemanded = true;
+        }
+
+        /// <summary>
+        /// Signs the selected PDF attachment with a certificate the user picks in the certificate
+        /// selector (from the certificate store, or a certificate file and its password). The signed
+        /// copy, under the same file name, replaces the attachment's data and is uploaded with the
+        /// next attachment save.
+        /// </summary>
+        private async System.Threading.Tasks.Task SignAttachment()
+        {
+            var row = attachmentCTRL1.SelectedAttachmentRow;
+            if (row == null)
+            {
+                return;
+            }
+            if (!string.Equals(System.IO.Path.GetExtension(row.FileName), ".pdf", StringComparison.OrdinalIgnoreCase))
+            {
+                AppMessageBox.Show(LocalizeKey("msgSignOnlyPdf", "Only PDF attachments can be signed."), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+
+            try
+            {
+                // A new or changed attachment is still a local file; a stored one is downloaded first.
+                string sourcePath = row.FilePath;
+                if (!(row.IsNew || row.DataChanged) || string.IsNullOrEmpty(sourcePath) || !System.IO.File.Exists(sourcePath))
+                {
+                    sourcePath = await new welvolor.dalnetix.Client.Win.App.Services.UserProfileServices().DownloadBinaryDataAsync(
+                        row.BinaryDataId, System.IO.Path.Combine(System.IO.Path.GetTempPath(), row.FileName));
+                    if (sourcePath == null)
+                    {
+                        return;
+                    }
+                }
+
+                var selector = new CertificateSelectorViewModel();
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.CertificateSelector, selector);
+                System.Security.Cryptography.X509Certificates.X509Certificate2 certificate = null;
+                if (selector.IsFileSource)
+                {
+                    if (string.IsNullOrEmpty(selector.CertificateFilePath))
+                    {
+                        return;
+                    }
+                    var passwordModel = new CertificatePasswordViewModel(selector.CertificateFilePath);
+                    passwordModel.DisplayDialog(this);
+                    if (passwordModel.ReturnObject is not string password)
+                    {
+                        return;
+                    }
+                    certificate = Dalnetix.Tools.Service.CertificateHelper.GetCertificateByFilePath(selector.CertificateFilePath, password);
+                }
+                else if (selector.SelectedCertificate != null)
+                {
+                    certificate = Dalnetix.Tools.Service.CertificateHelper.GetCertificateByThumbprint(selector.SelectedCertificate.Thumbprint);
+                }
+                if (certificate == null)
+                {
+                    return;
+                }
+
+                string signedFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                System.IO.Directory.CreateDirectory(signedFolder);
+                string signedPath = System.IO.Path.Combine(signedFolder, row.FileName);
+                using (var document = new Syncfusion.Pdf.Parsing.PdfLoadedDocument(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(sourcePath))))
+                {
+                    var signature = new Syncfusion.Pdf.Security.PdfSignature(document, document.Pages[0],
+                        new Syncfusion.Pdf.Security.PdfCertificate(certificate), "DigitalSignature");
+                    signature.Settings.CryptographicStandard = Syncfusion.Pdf.Security.CryptographicStandard.CADES;
+                    signature.Settings.DigestAlgorithm = Syncfusion.Pdf.Security.DigestAlgorithm.SHA512;
+                    using (var output = System.IO.File.Create(signedPath))
+                    {
+                        document.Save(output);
+                    }
+                    document.Close(true);
+                }
+
+                row.FilePath = signedPath;
+                row.DataChanged = true;
+                _attachmentSaveDemanded = true;
+                attachmentCTRL1.RefreshData();
+            }
+            catch (Exception ex)
+            {
+                AppSession.showErrorMessage(ex);
+            }
         }
 
         private async void tbmAttachment_ToolClick(object sender, ToolClickEventArgs e)
@@ -483,7 +572,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             if (attachment.Changes.Count > 0)
             {
                 ChangeLogVO chng = new ChangeLogVO();
-                chng.ChangeType = ChangeLogVO.ChngType.UPDATE;
+                chng.ChangeType = ChangeLogVO.ChngType.Update;
                 chng.RecordId = attBo.Values.Id;
                 chng.TableId = 3131;
                 chng.ChangeDate = System.DateTime.Now;
@@ -493,7 +582,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 {
                     ChangeLogColumnVO col = new ChangeLogColumnVO();
                     col.ChangeLogVO = chng;
-                    col.ChangeType = ChangeLogVO.ChngType.UPDATE;
+                    col.ChangeType = ChangeLogVO.ChngType.Update;
                     col.CurrentValue = p;
                     col.ColumnName = "CONTRACT_ATTACHMENT";
                     col.ChangeDate = System.DateTime.Now;
