@@ -104,6 +104,34 @@ namespace Infragistics.Win.Misc
         public string StyleSetName { get; set; }
         public int ButtonExtent { get; set; }
         public int RestoreExtent { get; set; }
+
+        private bool _collapsed;
+        /// <summary>
+        /// Collapsing hides the control the splitter sizes (the one docked on the same side just
+        /// behind it, as for a WinForms Splitter); expanding shows it again.
+        /// </summary>
+        public bool Collapsed
+        {
+            get => _collapsed;
+            set
+            {
+                _collapsed = value;
+                var target = SizedControl();
+                if (target != null) target.Visible = !value;
+            }
+        }
+
+        private Control SizedControl()
+        {
+            if (Parent == null) return null;
+            int index = Parent.Controls.GetChildIndex(this);
+            for (int i = index + 1; i < Parent.Controls.Count; i++)
+            {
+                var c = Parent.Controls[i];
+                if (c.Dock == Dock) return c;
+            }
+            return null;
+        }
     }
 
     /// <summary>Shows a control as a drop-down under another control.</summary>

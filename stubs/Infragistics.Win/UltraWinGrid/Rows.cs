@@ -36,6 +36,8 @@ namespace Infragistics.Win.UltraWinGrid
         public bool Expanded { get; set; }
         public bool Selected { get; set; }
         public object Tag { get; set; }
+        /// <summary>Whether the row shows the plus/minus sign that expands its child rows.</summary>
+        public ShowExpansionIndicator ExpansionIndicator { get; set; }
         public virtual bool IsGroupByRow => false;
         public bool IsDataRow => !IsGroupByRow;
         public Appearance Appearance { get => _appearance ??= new Appearance(); set => _appearance = value; }
@@ -126,6 +128,8 @@ namespace Infragistics.Win.UltraWinGrid
             get => Column.PropertyDescriptor != null && Row.ListObject != null ? Column.PropertyDescriptor.GetValue(Row.ListObject) : _value;
             set
             {
+                // The grid's BeforeCellUpdate may cancel the change.
+                if (Row.Band?.Layout?.Grid is UltraGrid grid && !grid.OnBeforeCellUpdate(this, value)) return;
                 if (Column.PropertyDescriptor != null && Row.ListObject != null && !Column.PropertyDescriptor.IsReadOnly)
                     Column.PropertyDescriptor.SetValue(Row.ListObject, value);
                 else
@@ -215,6 +219,14 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         public void Refresh(RefreshRow action) { }
+
+        /// <summary>Refreshes these rows and, when recursive, the rows of their group-by rows.</summary>
+        public void Refresh(RefreshRow action, bool recursive)
+        {
+            Refresh(action);
+            if (!recursive) return;
+            foreach (var row in _items.OfType<UltraGridGroupByRow>()) row.Rows.Refresh(action, true);
+        }
 
         public void ExpandAll(bool recursive)
         {

@@ -94,7 +94,12 @@ namespace Infragistics.Win.UltraWinTabControl
             get => TabControl != null && ReferenceEquals(TabControl.SelectedTab, this);
             set { if (value && TabControl != null) TabControl.SelectedTab = this; }
         }
-        public bool Active => Selected;
+        /// <summary>Setting true makes this the active tab of its control.</summary>
+        public bool Active
+        {
+            get => Selected;
+            set { if (value && TabControl != null) TabControl.ActiveTab = this; }
+        }
         /// <summary>The position among the visible tabs; setting it moves the tab there.</summary>
         public int VisibleIndex
         {

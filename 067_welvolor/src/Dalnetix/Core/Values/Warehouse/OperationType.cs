@@ -12,6 +12,7 @@ namespace dalnetix.Core.Values.Warehouse
         StockOut,
         Inventory,
         ClosingTransfer,
-        StockIn
+        StockIn,
+        Unspecified
     }
 }

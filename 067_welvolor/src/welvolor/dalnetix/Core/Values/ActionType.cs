@@ -263,6 +263,23 @@ namespace welvolor.dalnetix.Core.Values
         IsInstitutionOfficer = 263,
         IsInstitutionOfficerModified = 264,
         IsOutsourceContact = 265,
-        New = 266
+        New = 266,
+        WarehouseViewAll = 400,
+        WarehouseViewOnlyMy = 401,
+        WarehouseViewOnlyRelated = 402,
+        ModifyWarehouseReceiptNote = 403,
+        AddWarehouseReceiptNote = 404,
+        CanSetInventoryZeroBalance = 405,
+        TransferWithoutRefCode = 406,
+        TransferDescriptionVisibility = 407,
+        TransferDescriptionEdit = 408,
+        WH_TR_ADD_CUSTODE_FOR_STOCK_OUT = 409,
+        WH_TR_REMOVE_CUSTODE_FOR_STOCK_OUT = 410,
+        WH_TR_US_BYPASS_ON_CHECKIN = 411,
+        ConfirmReceipt = 412,
+        CheckTransaction = 413,
+        ShowDescription = 414,
+        AddUpdateRequestNote = 415,
+        APPROVE_ACTIVITY_NOT_ASSIGNED_TO_DISTRIBUTOR = 416
     }
 }

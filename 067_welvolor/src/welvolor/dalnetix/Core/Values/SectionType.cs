@@ -241,6 +241,10 @@ namespace welvolor.dalnetix.Core.Values
         ClientPackages = 117,
         ClientPersons = 118,
         Clients = 119,
-        Telemarketing = 120
+        Telemarketing = 120,
+        WarehouseTransaction = 130,
+        PersonTransaction = 131,
+        ProductsDashboard = 132,
+        TrainingMatrix = 133
     }
 }

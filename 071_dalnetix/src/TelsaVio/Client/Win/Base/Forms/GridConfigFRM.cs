@@ -31,6 +31,7 @@ using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTree;
+using dalnetix.Client.Win.Base.UIControls;
 using TelsaVio.Client.Win.App.Controls.Profiles;
 
 namespace TelsaVio.Client.Win.Base.Forms

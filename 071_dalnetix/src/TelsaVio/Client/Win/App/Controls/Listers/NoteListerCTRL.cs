@@ -19,7 +19,7 @@ namespace TelsaVio.Client.Win.App.Controls.Listers;
 
 public class NoteListerCTRL : AppBaseUserControl
 {
-    private static readonly SortingInfoDto Sorting = new("Changedate", SortDirection.Asc);
+    private static readonly SortingInfoDto Sorting = new("Changedate", SortDirection.Ascending);
 
     private UltraToolbarsManager tbmMain;
     private UltraToolbarsDockArea dockArea_Top;
@@ -103,9 +103,9 @@ public class NoteListerCTRL : AppBaseUserControl
         // than failing. Any other object type throws.
         IEnumerable<NoteDto> allNotes = referencedObject switch
         {
-            PersonVO => _noteService.GetNoteList(referencedObject.Id, PagingInfoDto.NoPaging, Sorting, NoteType.Person)?.CurrentData,
-            InstitutionVO => _noteService.GetNoteList(referencedObject.Id, PagingInfoDto.NoPaging, Sorting, NoteType.Institution)?.CurrentData,
-            ContractVO => _contractNoteService.ListNotesForContract(referencedObject.Id),
+            PersonVO => _noteService.GetNoteList(referencedObject.Id, PagingInfoDto.NoPaging, Sorting, NoteType.ToPerson)?.CurrentData,
+            InstitutionVO => _noteService.GetNoteList(referencedObject.Id, PagingInfoDto.NoPaging, Sorting, NoteType.ToInstitution)?.CurrentData,
+            ContractVO => _contractNoteService.ListNotesForContract(referencedObject.Id, null),
             _ => throw new ArgumentOutOfRangeException("referencedObject", referencedObject.GetType(), "Not supported type")
         } ?? Array.Empty<NoteDto>();
 
@@ -200,7 +200,7 @@ public class NoteListerCTRL : AppBaseUserControl
         // store DialogResult before it is read on the next line. This relies on the modal display
         // returning only after completion.
         GuiRequestor.Instance.OnDialogCompletedMessageHandler += _noteEditorDL.EventHandler;
-        GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.ModalDialog, _noteEditorDL.Token, pNote);
+        GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.NoteEditor, _noteEditorDL.Token, pNote);
         if (_noteEditorDL.DialogResult == DialogResult.OK)
             changed = true;
         RefreshData();

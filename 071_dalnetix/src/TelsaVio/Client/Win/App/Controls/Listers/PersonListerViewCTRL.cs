@@ -318,7 +318,7 @@ namespace TelsaVio.Client.Win.App.Controls.Listers
             this.panAddressSelector = new welvolor.dalnetix.Client.Win.Base.Controls.ImprovedPanelCTRL(this.components);
             this.lblAddressSelector = new Infragistics.Win.Misc.UltraLabel();
             this.scrollbarAddressSelector = new Infragistics.Win.UltraWinScrollBar.UltraScrollBar();
-            this.continfoMain = new TelsaVio.Client.Win.App.Controls.Listers.ContactInfoViewCTRL();
+            this.continfoMain = new TelsaVio.Client.Win.App.Controls.ContactInfoViewCTRL();
             this.lblDistrict = new Infragistics.Win.Misc.UltraLabel();
             this.lblSpec1 = new Infragistics.Win.Misc.UltraLabel();
             this.lblSpec2 = new Infragistics.Win.Misc.UltraLabel();
@@ -661,7 +661,7 @@ namespace TelsaVio.Client.Win.App.Controls.Listers
 
             // Both the counter and its group box are hidden when the user may not view warehouse
             // transactions.
-            _whTransactionCounterVisibility = AppSession.Instance.IsUserInRole(welvolor.dalnetix.Core.Values.SectionType.WarehouseTransactions, welvolor.dalnetix.Core.Values.ActionType.View);
+            _whTransactionCounterVisibility = AppSession.Instance.IsUserInRole(welvolor.dalnetix.Core.Values.SectionType.WarehouseTransaction, welvolor.dalnetix.Core.Values.ActionType.View);
             this.warehouseTransactionCountsForRefObjDisplayCTRL.Visible = _whTransactionCounterVisibility;
             this.grpWarehouseCounter.Visible = _whTransactionCounterVisibility;
 

@@ -47,7 +47,7 @@ namespace dalnetix.Client.Win.App.Controls.Warehouse
             var mainToolbar = utlmMain.Toolbars["utlbMain"];
             // The export button is added only for users allowed to export warehouses, so ToolClick
             // never sees "tbData_Export" for others.
-            if (AppSession.Instance.IsUserInRole(SectionType.Warehouses, ActionType.Export))
+            if (AppSession.Instance.IsUserInRole(SectionType.Warehouse, ActionType.Export))
             {
                 addMenuItem(utlmMain, mainToolbar, "tbData_Export", "Export", ImageListFRM.Instance.ilstGetIndexFromName("Export.png"));
                 utlmMain.Tools["tbData_Export"].SharedProps.DisplayStyle = ToolDisplayStyle.ImageAndText;

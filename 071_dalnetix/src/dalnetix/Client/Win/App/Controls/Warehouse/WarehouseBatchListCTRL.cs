@@ -1,4 +1,5 @@
 using Welvolor.Helper.Utils;
+using dalnetix.Client.Win.SharedResources;
 using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.dalnetix.Client.Win.Base.Forms;
 using dalnetix.Client.Win.App.Objects;

@@ -110,7 +110,7 @@ public class WarehouseTransactionListCTRL : TelsaVio.Client.Win.Base.Services.Ap
 
         // The export tools are added only for users with the export right, which is why their
         // display style is set behind Exists checks further down.
-        if(AppSession.Instance.IsUserInRole(SectionType.WarehouseTransaction, ActionType.ExportData))
+        if(AppSession.Instance.IsUserInRole(SectionType.WarehouseTransaction, ActionType.Export))
         {
             addMenuItem(utlmMain, utlbMain, "tbData_Export", "Export", ImageListFRM.Instance.ilstGetIndexFromName("Export.png"));
             addMenuItem(utlmMain, utlbMain, "tbData_ExportItems", "Export items", ImageListFRM.Instance.ilstGetIndexFromName("export_items.png"));
@@ -182,13 +182,13 @@ public class WarehouseTransactionListCTRL : TelsaVio.Client.Win.Base.Services.Ap
 
         // Operation type is checked before status, so a Remove or Move row keeps its gray or khaki
         // colour even when it is Rejected or Paused.
-        if(row.Transaction.Operation.Type == OperationType.Remove)
+        if(row.Transaction.Operation.Type == OperationType.StockOut)
         {
             e.BackColor = Color.LightGray;
             return;
         }
 
-        if(row.Transaction.Operation.Type == OperationType.Move)
+        if(row.Transaction.Operation.Type == OperationType.ClosingTransfer)
         {
             e.BackColor = Color.Khaki;
             return;
@@ -201,7 +201,7 @@ public class WarehouseTransactionListCTRL : TelsaVio.Client.Win.Base.Services.Ap
         }
 
         // Rows of other operation types and states keep the grid's default colour.
-        if(row.Transaction.Status == TransactionStatus.Paused)
+        if(row.Transaction.Status == TransactionStatus.WaitingForConfirmation)
         {
             e.BackColor = Color.YellowGreen;
         }
@@ -377,17 +377,17 @@ public class WarehouseTransactionListCTRL : TelsaVio.Client.Win.Base.Services.Ap
         {
             // Accept and Reject are offered only for a Paused movement whose destination is the
             // warehouse currently shown.
-            showAccept = (Current.Values.Status == TransactionStatus.Paused)
+            showAccept = (Current.Values.Status == TransactionStatus.WaitingForConfirmation)
                 && _warehouse!.Equals(Current.Values.DestWarehouse);
 
-            if(Current.Values.Operation.Type == OperationType.Issue)
+            if(Current.Values.Operation.Type == OperationType.Transfer)
             {
                 // For an Issue, the warehouse owner may always accept. Others may accept when
                 // transfers need no confirm role, or when they hold the ConfirmTransfer right.
                 showAccept &= _warehouse!.Owner.Equals(AppSession.Instance.DataOwnerUser.Values)
                               ||
                               (!AppSession.Instance.GetModuleSetting<WarehouseModuleSetting>().TransferUseConfirmRole
-                               || AppSession.Instance.IsUserInRole(SectionType.WarehouseTransaction, ActionType.ConfirmTransfer));
+                               || AppSession.Instance.IsUserInRole(SectionType.WarehouseTransaction, ActionType.TransferApprove));
             }
             else
             {
@@ -400,18 +400,18 @@ public class WarehouseTransactionListCTRL : TelsaVio.Client.Win.Base.Services.Ap
 
             // Edit, Delete and Confirm apply only to a waiting movement that leaves this warehouse
             // and belongs to the current data owner.
-            showEdit = (Current.Values.Status == TransactionStatus.Wait)
+            showEdit = (Current.Values.Status == TransactionStatus.New)
                        && Current.Values.SourceWarehouse.Equals(_warehouse)
                        && _warehouse!.Owner.Equals(AppSession.Instance.DataOwnerUser.Values);
 
-            if(Current.Values.Operation.Type == OperationType.Move)
+            if(Current.Values.Operation.Type == OperationType.ClosingTransfer)
             {
                 // For a Move the owner check is replaced by a view check: the My warehouses and My
                 // institutions views never allow editing a Move.
-                showEdit = (Current.Values.Status == TransactionStatus.Wait)
+                showEdit = (Current.Values.Status == TransactionStatus.New)
                            && Current.Values.SourceWarehouse.Equals(_warehouse)
-                           && ViewType != WarehouseViewType.MyWarehouses
-                           && ViewType != WarehouseViewType.MyInstitutions;
+                           && ViewType != WarehouseViewType.User
+                           && ViewType != WarehouseViewType.Detail;
 
                 // A Move can never be accepted or rejected from this list.
                 showAccept = false;
@@ -519,15 +519,15 @@ public class WarehouseTransactionListCTRL : TelsaVio.Client.Win.Base.Services.Ap
         // warehouse owner's person; this is the same order ObjectSelectorValue uses.
         if(Current.Values.DestPerson != null)
         {
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonFRM, Current.Values.DestPerson);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, Current.Values.DestPerson);
         }
         else if(Current.Values.DestInstitution != null)
         {
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonFRM, Current.Values.DestInstitution);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, Current.Values.DestInstitution);
         }
         else if(Current.Values.DestWarehouse != null)
         {
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonFRM, Current.Values.DestWarehouse.Owner.Person);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, Current.Values.DestWarehouse.Owner.Person);
         }
     }
 
@@ -563,7 +563,7 @@ public class WarehouseTransactionListCTRL : TelsaVio.Client.Win.Base.Services.Ap
 
             var allValues = BuildDictionaryForReplacements(transaction, printTemplate);
             // tisk
-            WordUtil.Print(true, toPdf, allValues, printTemplate);
+            WordUtil.Print(true, toPdf, allValues, printTemplate, null, null, null, null, false, null);
         }
     }
 
@@ -861,7 +861,7 @@ public class WarehouseTransactionListCTRL : TelsaVio.Client.Win.Base.Services.Ap
 
             // The movement is moved to the next state only after validation passes; failures are
             // listed one per line in a dialog.
-            if(!Locator.Get<ValidationManager>().Validate(Current, out validationResults))
+            if(!Locator.Get<ValidationManager>().Validate(Current, out validationResults, null))
             {
                 Log.Debug("Not validated");
 
@@ -991,7 +991,7 @@ public class WarehouseTransactionListCTRL : TelsaVio.Client.Win.Base.Services.Ap
         }
         var transaction = row.Transaction;
 
-        if(transaction.Status != TransactionStatus.Active)
+        if(transaction.Status != TransactionStatus.Finished)
         {
             return;
         }

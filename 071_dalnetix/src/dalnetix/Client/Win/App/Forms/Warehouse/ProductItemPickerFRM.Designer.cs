@@ -75,7 +75,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
             this.pnlAddProduct.SuspendLayout();
             (this.cbProducts2)
                 .BeginInit();
-            (this.productDisplayBindingSource)
+            ((System.ComponentModel.ISupportInitialize)this.productDisplayBindingSource)
                 .BeginInit();
             (this.calCheckpointDate)
                 .BeginInit();
@@ -87,7 +87,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
                 .BeginInit();
             (this.cbBatch)
                 .BeginInit();
-            (this.productVOBindingSource)
+            ((System.ComponentModel.ISupportInitialize)this.productVOBindingSource)
                 .BeginInit();
             this.SuspendLayout();
             // 
@@ -385,7 +385,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
             this.pnlAddProduct.PerformLayout();
             (this.cbProducts2)
                 .EndInit();
-            (this.productDisplayBindingSource)
+            ((System.ComponentModel.ISupportInitialize)this.productDisplayBindingSource)
                 .EndInit();
             (this.calCheckpointDate)
                 .EndInit();
@@ -397,7 +397,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
                 .EndInit();
             (this.cbBatch)
                 .EndInit();
-            (this.productVOBindingSource)
+            ((System.ComponentModel.ISupportInitialize)this.productVOBindingSource)
                 .EndInit();
             this.ResumeLayout(false);
         }

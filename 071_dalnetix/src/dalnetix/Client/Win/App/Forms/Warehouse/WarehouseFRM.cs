@@ -115,12 +115,12 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
 
       // Roles are checked from the widest to the narrowest view, and the first match wins. A user
       // with none of these roles cannot choose a warehouse.
-      if (AppSession.Instance.IsUserInRole(SectionType.Warehouse, ActionType.WarehouseViewAll)) _viewType = WarehouseViewType.CentralView;
-      else if (AppSession.Instance.IsUserInRole(SectionType.Warehouse, ActionType.WarehouseViewOnlyMy)) _viewType = WarehouseViewType.MyView;
-      else if (AppSession.Instance.IsUserInRole(SectionType.Warehouse, ActionType.WarehouseViewOnlyRelated)) _viewType = WarehouseViewType.MyDirectoriesView;
-      else _viewType = WarehouseViewType.NoSpecificView;
+      if (AppSession.Instance.IsUserInRole(SectionType.Warehouse, ActionType.WarehouseViewAll)) _viewType = WarehouseViewType.Admin;
+      else if (AppSession.Instance.IsUserInRole(SectionType.Warehouse, ActionType.WarehouseViewOnlyMy)) _viewType = WarehouseViewType.Supervisor;
+      else if (AppSession.Instance.IsUserInRole(SectionType.Warehouse, ActionType.WarehouseViewOnlyRelated)) _viewType = WarehouseViewType.SupervisorReadOnly;
+      else _viewType = WarehouseViewType.User;
 
-      _header.CanChooseWarehouse = _viewType != WarehouseViewType.NoSpecificView;
+      _header.CanChooseWarehouse = _viewType != WarehouseViewType.User;
       warehouseTransactionListCTRL.ViewType = _viewType;
       warehouseTransactionListCTRL.RowChanged += TransListRowChanged;
       warehouseTransactionListCTRL.ExportItemsRequired += warehouseTransactionListCTRL_ExportItemsRequired;
@@ -136,7 +136,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
       utabMain.Tabs["whctSummary"].Text = SharedStringsHelper.Text("tabAnnualOverview", "Annual overview");
       utabMain.Tabs["whctBatch"].Text = SharedStringsHelper.Text("whctBatch", "Batch");
 
-      if (!AppSession.Instance.IsUserInRole(SectionType.Warehouse, ActionType.WarehouseBatchView))
+      if (!AppSession.Instance.IsUserInRole(SectionType.Warehouse, ActionType.ViewWhBatch))
       {
         utabMain.Tabs["whctBatch"].Visible = false;
       }
@@ -218,7 +218,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
       };
     }
 
-    private WarehouseViewType _viewType = WarehouseViewType.NoSpecificView;
+    private WarehouseViewType _viewType = WarehouseViewType.User;
 
     /// <summary>
     /// Turns the header filters into a view. With "Only my" checked the narrowest view is used.
@@ -227,9 +227,9 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
     private void RefreshWarehouseList()
     {
       // For example, with OnlyMy false and _viewType MyDirectoriesView, the query uses MyView.
-      WarehouseViewType view = _header.OnlyMy ? WarehouseViewType.NoSpecificView
-                               : _viewType == WarehouseViewType.MyDirectoriesView
-                               ? WarehouseViewType.MyView
+      WarehouseViewType view = _header.OnlyMy ? WarehouseViewType.User
+                               : _viewType == WarehouseViewType.SupervisorReadOnly
+                               ? WarehouseViewType.Supervisor
                                : _viewType;
       var whs = WarehouseBO.GetAssignedWarehouses(AppSession.Instance.DataOwnerUser.Values, view, _header.ShowClosed);
       whs.Sort(WarehouseBO.CompareWarehouses);
@@ -240,10 +240,10 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
         // A user with no view role and no warehouse has nothing to see, so the form closes. The
         // progress indicator is released before the modal message box so it does not stay on
         // screen behind it.
-        if (_viewType == WarehouseViewType.NoSpecificView)
+        if (_viewType == WarehouseViewType.User)
         {
           Close();
-          GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Release);
+          GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
           StyledMessageBoxFRM.Show(LocalizeKey("MSG_Warning", "Warning"), LocalizeKey("whMsgNotExist", "You don't have any warehouse in database."), StyledMessageBoxFRM.StyledMessageBoxButton.Ok, StyledMessageBoxFRM.StyledMessageBoxImage.Exclamation);
         }
         else
@@ -270,8 +270,8 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
         canTransfer = _warehouse.Values.Owner.Id == AppSession.Instance.DataOwnerUser.ValuesVO.Id;
         // Multi-transfer requires a central warehouse. Under MyDirectoriesView the user must also
         // own it.
-        canMultiTransfer = _warehouse.IsCentral() && (_warehouse.Values.Owner.Id == AppSession.Instance.DataOwnerUser.ValuesVO.Id || !(_viewType == WarehouseViewType.MyDirectoriesView));
-        if (_viewType != WarehouseViewType.NoSpecificView && _viewType != WarehouseViewType.MyDirectoriesView)
+        canMultiTransfer = _warehouse.IsCentral() && (_warehouse.Values.Owner.Id == AppSession.Instance.DataOwnerUser.ValuesVO.Id || !(_viewType == WarehouseViewType.SupervisorReadOnly));
+        if (_viewType != WarehouseViewType.User && _viewType != WarehouseViewType.SupervisorReadOnly)
         {
           canInventory = true;
           // Closing is offered only for warehouses owned by someone else, and only in the central
@@ -306,7 +306,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
     {
       try
       {
-        ClosingTransferFRM frm = new ClosingTransferFRM() { Warehouse = _warehouse.Values, IsAdmin = _viewType == WarehouseViewType.CentralView };
+        ClosingTransferFRM frm = new ClosingTransferFRM() { Warehouse = _warehouse.Values, IsAdmin = _viewType == WarehouseViewType.Admin };
         frm.ShowDialog();
         frm.BringToFront();
         // The warehouse list is rebuilt only when the closing was confirmed, because a closed
@@ -320,7 +320,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
     {
       try
       {
-        WarehouseTransferFRM frm = new WarehouseTransferFRM() { AllowStockIn = (_viewType == WarehouseViewType.CentralView || _viewType == WarehouseViewType.MyView), Warehouse = _warehouse.Values };
+        WarehouseTransferFRM frm = new WarehouseTransferFRM() { AllowStockIn = (_viewType == WarehouseViewType.Admin || _viewType == WarehouseViewType.Supervisor), Warehouse = _warehouse.Values };
         frm.PopulateTransaction(transaction);
         frm.ShowDialog();
         frm.BringToFront();
@@ -337,7 +337,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
         {
           ProductList = warehouseProductListCTRL2.DataSource,
           Warehouse = _warehouse.Values,
-          IsAdmin = _viewType == WarehouseViewType.CentralView
+          IsAdmin = _viewType == WarehouseViewType.Admin
         };
         frm.ShowDialog();
         frm.BringToFront();
@@ -364,7 +364,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
         }, (data) =>
         {
           this.warehouseProductListCTRL2.DataSource = data;
-        }, threadLock: _threadLock);
+        }, null, _threadLock);
       }
     }
 
@@ -380,7 +380,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
         }, (data) =>
         {
           this.warehouseTransactionListCTRL.DataSource = data;
-        }, threadLock: _threadLock);
+        }, null, _threadLock);
       }
 
       // These notification checks run on every call, even when the transaction list itself is not
@@ -425,7 +425,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
 
     private void WarehouseFRM_Load(object sender, EventArgs e)
     {
-      GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Release);
+      GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
     }
 
     protected override void OnActivated(EventArgs e)

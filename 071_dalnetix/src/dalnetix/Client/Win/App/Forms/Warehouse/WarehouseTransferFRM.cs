@@ -116,8 +116,8 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
 
             // Two roles control the Info group. One decides whether it is shown at all, the other
             // whether it can be edited.
-            whgrpSummary.Visible = AppSession.Instance.IsUserInRole(welvolor.dalnetix.Core.Values.SectionType.WAREHOUSE, welvolor.dalnetix.Core.Values.ActionType.WH_TR_ADD_CUSTODE_FOR_STOCK_OUT);
-            whgrpSummary.Enabled = AppSession.Instance.IsUserInRole(welvolor.dalnetix.Core.Values.SectionType.WAREHOUSE, welvolor.dalnetix.Core.Values.ActionType.WH_TR_REMOVE_CUSTODE_FOR_STOCK_OUT);
+            whgrpSummary.Visible = AppSession.Instance.IsUserInRole(welvolor.dalnetix.Core.Values.SectionType.Warehouse, welvolor.dalnetix.Core.Values.ActionType.WH_TR_ADD_CUSTODE_FOR_STOCK_OUT);
+            whgrpSummary.Enabled = AppSession.Instance.IsUserInRole(welvolor.dalnetix.Core.Values.SectionType.Warehouse, welvolor.dalnetix.Core.Values.ActionType.WH_TR_REMOVE_CUSTODE_FOR_STOCK_OUT);
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -488,7 +488,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
                 {
                     // The last argument lets users with the bypass role skip a check-in step
                     // inside SaveTransfer.
-                    MaintainWarehouseTransactionBO.SaveTransfer(transaction, AppSession.Instance.CurrentUser.Values, AppSession.Instance.IsUserInRole(welvolor.dalnetix.Core.Values.SectionType.WAREHOUSE, welvolor.dalnetix.Core.Values.ActionType.WH_TR_US_BYPASS_ON_CHECKIN));
+                    MaintainWarehouseTransactionBO.SaveTransfer(transaction, AppSession.Instance.CurrentUser.Values, AppSession.Instance.IsUserInRole(welvolor.dalnetix.Core.Values.SectionType.Warehouse, welvolor.dalnetix.Core.Values.ActionType.WH_TR_US_BYPASS_ON_CHECKIN));
                 }
                 else
                 {
@@ -598,7 +598,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
 
             // The number is shown only for stock out when the setting is on, and before the save
             // runs.
-            if (AppSession.Instance.GetModuleSetting<WarehouseModuleSetting>().ShowTransactionID && transaction.Values.Operation.Type == OperationType.Stock_Out)
+            if (AppSession.Instance.GetModuleSetting<WarehouseModuleSetting>().ShowTransactionID && transaction.Values.Operation.Type == OperationType.StockOut)
             {
                 AppMessageBox.Show(string.Format(SharedStringsHelper.Text("whMsgTrnNoCreated", "You have created transaction with number: '{0}'"), transaction.Values.TrnNo), string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
@@ -745,10 +745,10 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
             TransferDate = (DateTime)transaction.TransferDate;
             LoadTarget(transaction.Target.Target);
             tbDescription.Text = transaction.Description;
-            cbStockIn.Checked = transaction.Operation.Type == OperationType.Stock_In_Adjusted;
+            cbStockIn.Checked = transaction.Operation.Type == OperationType.StockIn;
             whlblTrnNoValue.Text = transaction.TrnNo;
 
-            if (transaction.Operation.Type == OperationType.Stock_In_Adjusted)
+            if (transaction.Operation.Type == OperationType.StockIn)
             {
                 foreach (var item in transaction.Items)
                 {
@@ -763,7 +763,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
             // A pending stock out has already taken its items off stock. Adding them back lets the
             // on-hand check allow re-saving the same amounts. Single throws if a batch is missing
             // from the list or appears twice.
-            if (transaction.Status == TransactionStatus.Pending && transaction.Operation.Type != OperationType.Stock_In_Adjusted)
+            if (transaction.Status == TransactionStatus.New && transaction.Operation.Type != OperationType.StockIn)
             {
                 foreach (var item in transaction.Items)
                 {

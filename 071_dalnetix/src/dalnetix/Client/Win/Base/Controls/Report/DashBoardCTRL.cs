@@ -28,7 +28,7 @@ namespace dalnetix.Client.Win.Base.Controls.Report
         {
             InitializeComponent();
 
-            reportViewer1.ShowPrintButton = AppSession.Instance.IsUserInRole(SectionType.ProductsDashboard, ActionType.Button_PrintPreview);
+            reportViewer1.ShowPrintButton = AppSession.Instance.IsUserInRole(SectionType.ProductsDashboard, ActionType.Print);
             reportViewer1.ShowExportButton = AppSession.Instance.IsUserInRole(SectionType.ProductsDashboard, ActionType.Export);
         }
 
@@ -52,7 +52,7 @@ namespace dalnetix.Client.Win.Base.Controls.Report
 
         public void RefreshData()
         {
-            if (Report is not { ProcessingMode: ProcessingMode.eLocal } || ReportManager == null)
+            if (Report is not { ProcessingMode: ProcessingMode.Local } || ReportManager == null)
             {
                 return;
             }
@@ -129,7 +129,7 @@ namespace dalnetix.Client.Win.Base.Controls.Report
                 _isRefreshing = true;
             }
 
-            return StartMeasure(AuditActionType.ReportRun, Report.ReportKey);
+            return StartMeasure(AuditActionType.Report, Report.ReportKey);
         }
 
         private void RefreshReport(Guid durationToken)
@@ -415,7 +415,7 @@ namespace dalnetix.Client.Win.Base.Controls.Report
 
         private void reportViewer1_ReportError(object sender, ReportErrorEventArgs e)
         {
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Stop);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             Log.Error(e.Exception, "Report error");
         }
 
@@ -429,11 +429,11 @@ namespace dalnetix.Client.Win.Base.Controls.Report
                 return;
             }
 
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
 
             var subReportVO = new RSReportVO
             {
-                ProcessingMode = ProcessingMode.eLocal,
+                ProcessingMode = ProcessingMode.Local,
                 LocalReport = new RSLocalReportVO
                 {
                     ReportPath = IoPath.ChangeExtension(subReport.ReportPath, "rdl")
@@ -461,7 +461,7 @@ namespace dalnetix.Client.Win.Base.Controls.Report
                 subReport.DataSources.Add(new ReportDataSource(dataSet.Key, dt.Tables[0]));
             }
 
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Stop);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
         }
 
         private Dictionary<string, RSReportParameterVO> GetUpdatedSubReportParameters(RSReportVO subReportVO, LocalReport subReport)

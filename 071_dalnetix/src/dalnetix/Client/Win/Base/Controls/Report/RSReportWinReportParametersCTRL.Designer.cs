@@ -76,7 +76,7 @@ namespace dalnetix.Client.Win.Base.Controls.Report
                             }
                             else
                             {
-                                rpc = new RSReportWinSingleParameterWithValidValuesCTRL();
+                                rpc = new RSReportWinParameterCTRL();
                             }
                         }
                         else
