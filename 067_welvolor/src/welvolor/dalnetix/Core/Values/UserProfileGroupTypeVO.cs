@@ -17,7 +17,10 @@ namespace welvolor.dalnetix.Core.Values
             PEOPLE,
             SALESGROUPS,
             Reports,
-            Products
+            Products,
+            Car,
+            G2NDiscount,
+            TRANSFER_ORDERS
         }
 
         public UserProfileGroupTypeVO() : base() { }

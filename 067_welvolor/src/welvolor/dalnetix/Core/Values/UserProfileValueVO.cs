@@ -40,6 +40,37 @@ namespace welvolor.dalnetix.Core.Values
         public Guid? ActivityDetailId { get; set; }
         public Guid? ReportId { get; set; }
 
+        /// <summary>
+        /// Set when a new file was picked for a binary item, so its data is uploaded on save.
+        /// </summary>
+        public bool DataChanged { get; set; }
+
+        /// <summary>
+        /// Marks a value its owner is to delete on the next save instead of storing it.
+        /// </summary>
+        public bool IsForDelete { get; set; }
+
+        /// <summary>
+        /// The value as a person reads it: checklist choices joined by commas, the file name of a
+        /// binary item, otherwise the stored value.
+        /// </summary>
+        public string DisplayValue
+        {
+            get
+            {
+                var value = Value ?? "";
+                switch (UPItem?.Type?.TypeKey)
+                {
+                    case "CHECKLIST":
+                        return string.Join(", ", value.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries));
+                    case "BINARY":
+                        return System.IO.Path.GetFileName(value);
+                    default:
+                        return value;
+                }
+            }
+        }
+
         public UserProfileValueVO() : base() { }
         public UserProfileValueVO(Guid pId) : base(pId) { }
     }

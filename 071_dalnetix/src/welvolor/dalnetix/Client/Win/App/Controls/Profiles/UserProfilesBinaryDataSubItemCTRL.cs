@@ -226,7 +226,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Profiles
             this.UPValue.Data = new UserProfileValueBinaryDataVO(Guid.Empty);
           // Value and Data.FileName both take the full local path.
           this._upValue.Value = openFileDialog.FileName;
-          this._upValue.Data.FileName = openFileDialog.FileName;
+          this._upValue.Data.Name = openFileDialog.FileName;
           this._upValue.SetDirty();
           this._upValue.DataChanged = true;
           ((Control) this.btnShow).Enabled = true;

@@ -87,7 +87,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Profiles
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public PeriodVO Period { get; set; }
 
-        private UserProfileGroupTypeVO.GroupTypeEnum _groupType = UserProfileGroupTypeVO.GroupTypeEnum.Person;
+        private UserProfileGroupTypeVO.GroupTypeEnum _groupType = UserProfileGroupTypeVO.GroupTypeEnum.PEOPLE;
 
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -385,7 +385,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Profiles
                         value.Data.Id = Guid.NewGuid();
                         string src = value.Value;
                         value.Value = Path.GetFileName(value.Value);
-                        value.Data.FileName = Path.GetFileName(value.Value);
+                        value.Data.Name = Path.GetFileName(value.Value);
                         // When the upload fails, the record is not saved and stays dirty, and the
                         // loop moves on to the next value.
                         if (!new UserProfileServices().UploadBinaryData(value.Data.Id, src))
@@ -415,12 +415,12 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Profiles
                                 value.CarId = this.Car.Id;
                                 value.Owner = null;
                             }
-                            else if (GroupType == UserProfileGroupTypeVO.GroupTypeEnum.Person)
+                            else if (GroupType == UserProfileGroupTypeVO.GroupTypeEnum.PEOPLE)
                             {
                                 value.Owner = this.User;
                                 value.CarId = Guid.Empty;
                             }
-                            else if (GroupType == UserProfileGroupTypeVO.GroupTypeEnum.Appointment)
+                            else if (GroupType == UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE)
                             {
                                 value.Owner = this.User;
                                 value.CarId = this.Car.Id;
@@ -446,18 +446,18 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Profiles
                             value.CarId = this.Car.Id;
                             value.Owner = null;
                         }
-                        else if (GroupType == UserProfileGroupTypeVO.GroupTypeEnum.Person)
+                        else if (GroupType == UserProfileGroupTypeVO.GroupTypeEnum.PEOPLE)
                         {
                             value.Owner = this.User;
                             value.CarId = Guid.Empty;
                         }
-                        else if (GroupType == UserProfileGroupTypeVO.GroupTypeEnum.Appointment)
+                        else if (GroupType == UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE)
                         {
                             value.Owner = this.User;
                             value.CarId = this.Car.Id;
                             value.Period = this.Period;
                         }
-                        else if (GroupType == UserProfileGroupTypeVO.GroupTypeEnum.ED)
+                        else if (GroupType == UserProfileGroupTypeVO.GroupTypeEnum.ExpenseDiaryEntry)
                         {
                             value.Owner = this.User;
                             value.EDEntryId = this.EDEntry.Id;
@@ -534,7 +534,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Profiles
                 {
                     Dictionary<string, object> userProfileForwords = BuildDictionaryForReplacements(this.UPValues, this.User);
 
-                    WordUtil.Print(true, false, userProfileForwords, templateDocument);
+                    WordUtil.Print(true, false, userProfileForwords, templateDocument, null, null, null, null, false, null);
                 }
                 catch (Exception ex)
                 {
