@@ -21,7 +21,7 @@ namespace Infragistics.Win.UltraWinGrid
     public enum CardScrollbars { Default, None }
     public enum CellClickAction { Default, CellSelect, Edit, EditAndSelectText, RowSelect }
     public enum ColumnAutoSizeMode { Default, AllRowsInBand }
-    public enum ColumnStyle { Default, Button, CheckBox, Date, Double, DoublePositive, DropDown, DropDownList, DropDownValidate, Edit, Integer, IntegerNonNegative, Time, URL }
+    public enum ColumnStyle { Default, Button, CheckBox, Date, Double, DoublePositive, DropDown, DropDownList, DropDownValidate, Edit, Integer, IntegerNonNegative, Time, URL, DateTime, Image, IntegerWithSpin }
     public enum DataErrorSource { Unknown, CellUpdate }
     public enum ErrorType { Generic, Data }
     public enum GroupBySummaryDisplayStyle { Default, SummaryCellsAlwaysBelowDescription }
@@ -29,6 +29,7 @@ namespace Infragistics.Win.UltraWinGrid
     public enum MergedCellStyle { Default, Always }
     public enum Nullable { Automatic, Nothing }
     public enum RefreshRow { None, FireInitializeRow, RefreshDisplay }
+    public enum AllowCardPrinting { Never, RootOnly }
     public enum RowConnectorStyle { Default, Dashed }
     public enum RowFilterAction { Default, AppearancesOnly }
     public enum RowLayoutStyle { None, ColumnLayout, GroupLayout }

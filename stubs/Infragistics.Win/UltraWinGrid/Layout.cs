@@ -15,6 +15,10 @@ namespace Infragistics.Win.UltraWinGrid
     public class UltraGridLayout
     {
         public bool AutoFitColumns { get; set; }
+        /// <summary>Whether card-view bands print as cards (root band only) or as rows.</summary>
+        public AllowCardPrinting AllowCardPrinting { get; set; }
+        /// <summary>Image of a filter drop-down button whose column has an active filter.</summary>
+        public System.Drawing.Image FilterDropDownButtonImageActive { get; set; }
         public UIElementBorderStyle BorderStyle { get; set; }
         public DefaultableBoolean CaptionVisible { get; set; }
         public int InterBandSpacing { get; set; }
@@ -408,6 +412,7 @@ namespace Infragistics.Win.UltraWinGrid
         public ValueList this[string key] => _items.First(v => v.Key == key);
         public bool Exists(string key) => _items.Any(v => v.Key == key);
         public ValueList Add(string key) { var list = new ValueList { Key = key }; _items.Add(list); return list; }
+        public void Remove(string key) => _items.RemoveAll(v => v.Key == key);
         public IEnumerator<ValueList> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

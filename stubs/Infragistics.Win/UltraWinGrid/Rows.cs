@@ -193,6 +193,8 @@ namespace Infragistics.Win.UltraWinGrid
 
         public UltraGridBand Band { get; }
         internal IList SourceList { get; set; }
+        /// <summary>The filters of these rows; they are kept on the rows' band.</summary>
+        public ColumnFiltersCollection ColumnFilters => Band?.ColumnFilters;
         public int Count => _items.Count;
         public UltraGridRow this[int index] => _items[index];
 

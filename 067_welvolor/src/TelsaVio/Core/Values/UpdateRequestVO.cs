@@ -95,7 +95,8 @@ namespace TelsaVio.Core.Values
             NeedMoreInfo,
             InfoAdded,
             UREStatusAll,
-            NotProcessed
+            NotProcessed,
+            Closed
         }
 
         /// <summary>

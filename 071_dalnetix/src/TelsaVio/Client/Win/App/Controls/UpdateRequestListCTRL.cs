@@ -327,7 +327,7 @@ namespace TelsaVio.Client.Win.App.Controls
 
                 // The Note column is shown only to users allowed to add update request notes; this
                 // is read once at construction, so a role change needs a new control.
-                bool canAdd = AppSession.Instance.IsUserInRole(SectionType.UpdateRequests, ActionType.AddUpdateRequestNote);
+                bool canAdd = AppSession.Instance.IsUserInRole(SectionType.UpdateRequest, ActionType.AddUpdateRequestNote);
                 band.Columns["cNote"].Hidden = !canAdd;
             }
             catch (Exception e)
@@ -564,18 +564,18 @@ namespace TelsaVio.Client.Win.App.Controls
                 // Statuses not listed keep the default row selector colour.
                 switch (bo.Values.Status)
                 {
-                    case UpdateRequestVO.UpdateRequestStatus.Approved:
+                    case UpdateRequestVO.UpdateRequestStatus.Accepted:
                         pRow.RowSelectorAppearance.BackColor = Color.Green;
                         break;
-                    case UpdateRequestVO.UpdateRequestStatus.Denied:
+                    case UpdateRequestVO.UpdateRequestStatus.Rejected:
                         pRow.RowSelectorAppearance.BackColor = Color.Red;
                         break;
-                    case UpdateRequestVO.UpdateRequestStatus.Requested:
-                    case UpdateRequestVO.UpdateRequestStatus.AwaitingAction:
+                    case UpdateRequestVO.UpdateRequestStatus.Submitted:
+                    case UpdateRequestVO.UpdateRequestStatus.NeedMoreInfo:
                         pRow.RowSelectorAppearance.BackColor = Color.Yellow;
                         break;
                     case UpdateRequestVO.UpdateRequestStatus.Unknown:
-                    case UpdateRequestVO.UpdateRequestStatus.None:
+                    case UpdateRequestVO.UpdateRequestStatus.New:
                         pRow.RowSelectorAppearance.BackColor = Color.Blue;
                         break;
                     case UpdateRequestVO.UpdateRequestStatus.Closed:

@@ -188,13 +188,13 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             switch (SelectorType)
             {
                 case QuickSelectorType.Person:
-                    items = PersonBO.FullSearch(text, filterByLastModificationUser:filterByTg)
+                    items = PersonBO.FullSearch(text, showPrimaryWorkplace:true, showactivedWorkplace:true, resultCount:0, owner:AppSession.Instance.DataOwnerUser.Values, tgOnly:false, filterByTag:filterByTg)
                                     .Select(p => new {p, label = $"{p.Values.SortName}, {p.Workplace.Values.Institution.CompanyName}, {p.Workplace.Values.Address.PrintName}"})
                                     .Select((a) => new ValueListItem(a.p.Values, a.label))
                                     .ToArray();
                     break;
                 case QuickSelectorType.Institution:
-                    items = InstitutionBO.FullSearch(text, dataOwner:AppSession.Instance.DataOwnerUser.Values, onlyActive:!SearchAlsoInactive, filterByLastModificationUser:filterByTg)
+                    items = InstitutionBO.FullSearch(text, resultCount:0, owner:AppSession.Instance.DataOwnerUser.Values, tgOnly:false, onlyActive:!SearchAlsoInactive, filterByTag:filterByTg)
                                          .Select(i => new {i, label = $"{i.CompanyName}, {i.Address.PrintName}"})
                                          .Select((a) => new ValueListItem(a.i, a.label))
                                          .ToArray();
@@ -250,11 +250,11 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                 // dialogs raised through the shared GuiRequestor.
                 _browseItemsDL.NewToken();
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browseItemsDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.BrowsePI
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonAndAddress
                                                        ,true
                                                        ,_browseItemsDL.Token
                                                        ,SelectorType.ToString()
-                                                       ,GuiRequestor.DialogCompletedNotifyType.Ext);
+                                                       ,GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt);
             }
             catch (Exception ex)
             {

@@ -213,10 +213,10 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                 return;
             }
 
-            btnSelectInstitution.Appearance.Image = dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstGetImageFromName(@"SmallInstitution.png");
-            btnSelectPerson.Appearance.Image = dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstLargeGetImageFromName(@"NewPerson");
-            btnDetail.Appearance.Image = dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstGetImageFromName("User.png");
-            btnDelete.Appearance.Image = dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstGetImageFromName(@"Delete.png");
+            btnSelectInstitution.Appearance.Image = global::dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstGetImageFromName(@"SmallInstitution.png");
+            btnSelectPerson.Appearance.Image = global::dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstLargeGetImageFromName(@"NewPerson");
+            btnDetail.Appearance.Image = global::dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstGetImageFromName("User.png");
+            btnDelete.Appearance.Image = global::dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstGetImageFromName(@"Delete.png");
 
             ttManager.SetUltraToolTip(btnSelectInstitution, new UltraToolTipInfo(LocalizeKey("btnBrowseInstitutions", "Browse Institutions"), ToolTipImage.Info, String.Empty, DefaultableBoolean.True));
             ttManager.SetUltraToolTip(btnSelectPerson, new UltraToolTipInfo(LocalizeKey("btnBrowsePersons", "Browse Persons"), ToolTipImage.Info, String.Empty, DefaultableBoolean.True));
@@ -240,11 +240,11 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
         {
             if (SelectedItem is PersonVO)
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonShadow, new object[] { new PersonBO(SelectedItem as PersonVO), true });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, new object[] { new PersonBO(SelectedItem as PersonVO), true });
             }
             else if (SelectedItem is InstitutionVO)
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Institution, new object[] { new InstitutionBO(SelectedItem as InstitutionVO), true });   
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, new object[] { new InstitutionBO(SelectedItem as InstitutionVO), true });   
             }
         }
 
@@ -272,8 +272,8 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                 // Subscribe only for the duration of one dialog; the handler removes itself once a
                 // result carrying this control's token arrives, whether OK or cancelled.
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browseItemsDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.BrowseInstitutionAndPerson, 
-                                                        new object[] { true, _browseItemsDL.Token, SelectorType.ToString(), GuiRequestor.DialogCompletedNotifyType.NotifySenderWhenClosed});
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonAndAddress, 
+                                                        new object[] { true, _browseItemsDL.Token, SelectorType.ToString(), GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt});
             }
             catch (Exception ex)
             {

@@ -128,7 +128,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                 // or foreign dialogs.
                 _browsePersonDL.NewToken();
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browsePersonDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.GridSelector, new object[] { true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.ExtMessage });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonAndAddress, new object[] { true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt });
                 // This reads the result already stored on the listener, which is only current if
                 // the completion event was raised before DemandFormDisplay returned.
                 return _browsePersonDL.DialogResult.Equals(DialogResult.OK);
@@ -145,7 +145,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             {
                 _browseInstDL.NewToken();
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browseInstDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.GridSelector, new object[] { true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.ExtMessage });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonAndAddress, new object[] { true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt });
                 return _browseInstDL.DialogResult.Equals(DialogResult.OK);
             }
             catch (Exception exc)
@@ -252,7 +252,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             // the display name at position 3, to show the type icon.
             var colImage = e.Layout.Bands[0].Columns.Add("My Image Column");
             colImage.DataType = typeof(Image);
-            colImage.Style = ColumnStyle.Image;
+            colImage.Style = WinGrid.ColumnStyle.Image;
             colImage.Header.VisiblePosition = 2;
             colImage.Width = 24;
         }
@@ -286,11 +286,11 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             var id = ((Guid)cell.Row.Cells["Id"].Value);
             if (targetType == ContractBO.TargetFromDatabaseInfo.TargetTypeEnum.Person)
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Person, new object[] { new PersonBO(new PersonVO(id)), modal });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, new object[] { new PersonBO(new PersonVO(id)), modal });
             }
             else if (targetType == ContractBO.TargetFromDatabaseInfo.TargetTypeEnum.Institution)
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Institution, new object[] { new InstitutionBO(new InstitutionVO(id)), modal });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, new object[] { new InstitutionBO(new InstitutionVO(id)), modal });
             }
         }
         private void GrdTargetsOnValidating(object sender, CancelEventArgs e)
@@ -303,8 +303,8 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                 {
                     if (grdTargets.ActiveRow == null)
                     {
-                        welvolor.dalnetix.Client.Win.Base.Forms.StyledMessageBoxFRM.Show(Resources.Strings.capWarning,
-                                                                  Resources.Strings.msgSelectAnItemFromList,
+                        welvolor.dalnetix.Client.Win.Base.Forms.StyledMessageBoxFRM.Show(global::dalnetix.Client.Win.SharedStrings.Resources.Strings.capWarning,
+                                                                  global::dalnetix.Client.Win.SharedStrings.Resources.Strings.msgSelectAnItemFromList,
                                                                   welvolor.dalnetix.Client.Win.Base.Forms.StyledMessageBoxFRM.StyledMessageBoxButton.Ok,
                                                                   welvolor.dalnetix.Client.Win.Base.Forms.StyledMessageBoxFRM.StyledMessageBoxImage.Exclamation);
                         e.Cancel = true;

@@ -23,6 +23,7 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using WinClient.Core;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace welvolor.dalnetix.Client.Win.App.Controls
 {
@@ -104,7 +105,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
         {
             try
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Busy);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
                 Cursor = Cursors.WaitCursor;
                 ApplyPrintConfig();
             }
@@ -115,7 +116,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             finally
             {
                 Cursor = Cursors.Default;
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Normal);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
 
             // The preview is shown even if ApplyPrintConfig failed, and ApplyConfig then restores
@@ -204,7 +205,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             finally
             {
                 Cursor = Cursors.Default;
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Normal);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
         }
 
@@ -434,26 +435,26 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                 if (tmCfgTypeId.TypeKey == "PERSON" &&
                     AppSession.Instance.TMGridConfigsPerson.Count > 0)
                 {
-                    return SearchConfigVO.ConfigKey.TM_PERSON;
+                    return SearchConfigVO.ConfigKey.Person;
                 }
                 else if (tmCfgTypeId.TypeKey == "INSTITUTION" &&
                          AppSession.Instance.TMGridConfigsInstitution.Count > 0)
                 {
-                    return SearchConfigVO.ConfigKey.TM_INSTITUTION;
+                    return SearchConfigVO.ConfigKey.Institution;
                 }
                 else if (tmCfgTypeId.TypeKey == "DISTRICT")
                 {
-                    return SearchConfigVO.ConfigKey.TM_DISTRICT;
+                    return SearchConfigVO.ConfigKey.TERRITORIES;
                 }
             }
 
             if (AppSession.Instance.TMGridConfigsPerson.Count > AppSession.Instance.TMGridConfigsInstitution.Count)
             {
-                return SearchConfigVO.ConfigKey.TM_PERSON;
+                return SearchConfigVO.ConfigKey.Person;
             }
             else
             {
-                return SearchConfigVO.ConfigKey.TM_INSTITUTION;
+                return SearchConfigVO.ConfigKey.Institution;
             }
         }
 
@@ -493,13 +494,13 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                         case FieldType.DateTime:
                             col.DataType = typeof (DateTime);
                             break;
-                        case FieldType.Decimal:
+                        case FieldType.Money:
                             col.DataType = typeof (decimal);
                             break;
                         case FieldType.Double:
                             col.DataType = typeof (double);
                             break;
-                        case FieldType.Int:
+                        case FieldType.Integer:
                             col.DataType = typeof (int);
                             break;
                     }
@@ -663,7 +664,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             // becomes one item in the drop-down.
             string[] cpItemStatusKeys = (row.Cells["CPI_ITEM_STATUS_KEYS"].Value == DBNull.Value ? "" : row.Cells["CPI_ITEM_STATUS_KEYS"].Value.ToString()).Split('|');
 
-            bool canApproveCyclePlan = AppSession.Instance.IsUserInRole(SectionType.TM_CyclePlan, ActionType.Approve);
+            bool canApproveCyclePlan = AppSession.Instance.IsUserInRole(SectionType.CyclePlan, ActionType.Approve);
             // Only users allowed to approve cycle plans get the proposed rating, frequency, note
             // and status columns editable.
             foreach (SearchConfigFieldVO i in cpFieldsDict.Values.Where(i => (
@@ -728,7 +729,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
         {
             switch (profile.ValueType)
             {
-                case DynFldItemVO.DynFldValueType.List:
+                case DynFldItemVO.DynFldValueType.DropDown:
                 {
                     if (!isReport)
                     {
@@ -747,7 +748,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                     }
                 }
                     break;
-                case DynFldItemVO.DynFldValueType.MultipleSelection:
+                case DynFldItemVO.DynFldValueType.MultiValue:
                 {
                     if (!isReport)
                     {
@@ -762,13 +763,13 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                     }
                     break;
                 }
-                case DynFldItemVO.DynFldValueType.Int:
+                case DynFldItemVO.DynFldValueType.WholeNumber:
                 {
                     band.Columns[fld.Key].Style = ColumnStyle.Integer;
                     band.Columns[fld.Key].Format = "###,###,##0.#";
                     break;
                 }
-                case DynFldItemVO.DynFldValueType.Decimal:
+                case DynFldItemVO.DynFldValueType.DecimalNumber:
                 {
                     band.Columns[fld.Key].Style = ColumnStyle.Double;
                     band.Columns[fld.Key].Format = "###,###,##0.00";
@@ -821,7 +822,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                         case FieldType.DateTime:
                             newCol.DataType = typeof (DateTime);
                             break;
-                        case FieldType.Decimal:
+                        case FieldType.Money:
                             newCol.DataType = typeof (decimal);
                             newCol.Format = "###,###,##0.00";
                             newCol.FormulaValueConverter = new CustomFormulaValueConverter();
@@ -832,7 +833,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                             newCol.FormulaValueConverter = new CustomFormulaValueConverter();
                             break;
                         // Unknown field types are handled as integers.
-                        case FieldType.Int:
+                        case FieldType.Integer:
                         default:
                             newCol.DataType = typeof (int);
                             newCol.Format = "###,###,###";
@@ -840,7 +841,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                             break;
                     }
 
-                    newCol.Formula = new SearchConfigBO(config).ReplaceColumnNumbers(fld.Equation);
+                    newCol.Formula = new SearchConfigBO(config).ReplaceColumnNumbers(fld.Equation, false);
                 }
                 catch (Exception ex)
                 {

@@ -57,15 +57,15 @@ namespace welvolor.dalnetix.Client.Win.Base.Controls
         return;
       WinFormStyleHelper.Instance.LoadResources((Control) this);
       UltraToolbar toolbar = this.tbmMain.Toolbars["tbData"];
-      MenuTool menuTool1 = this.addMenuItem((object) this.tbmMain, (object) toolbar, "tbData_Popup", "Popup");
+      ButtonTool menuTool1 = this.addMenuItem(this.tbmMain, (object) toolbar, "tbData_Popup", "Popup");
       ToolPropsBase sharedProps1 = ((ToolBase) menuTool1).SharedProps;
       ToolDisplayStyle toolDisplayStyle1 = ToolDisplayStyle.TextOnlyAlways;
       sharedProps1.DisplayStyle = toolDisplayStyle1;
-      MenuTool menuTool2 = this.addMenuItem((object) this.tbmMain, (object) toolbar, "tbData_RoutePlan", "Route plan");
+      ButtonTool menuTool2 = this.addMenuItem(this.tbmMain, (object) toolbar, "tbData_RoutePlan", "Route plan");
       ToolPropsBase sharedProps2 = ((ToolBase) menuTool2).SharedProps;
       ToolDisplayStyle toolDisplayStyle2 = ToolDisplayStyle.TextOnlyAlways;
       sharedProps2.DisplayStyle = toolDisplayStyle2;
-      MenuTool menuTool3 = this.addMenuItem((object) this.tbmMain, (object) toolbar, "tbData_Activities", "Activities");
+      ButtonTool menuTool3 = this.addMenuItem(this.tbmMain, (object) toolbar, "tbData_Activities", "Activities");
       ToolPropsBase sharedProps3 = ((ToolBase) menuTool3).SharedProps;
       ToolDisplayStyle toolDisplayStyle3 = ToolDisplayStyle.TextOnlyAlways;
       sharedProps3.DisplayStyle = toolDisplayStyle3;
@@ -282,7 +282,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Controls
       this.webBrowser = new WebView2();
       this.tbmMain.BeginInit();
       this.AppBaseUserControl_Fill_Panel.SuspendLayout();
-      this.webBrowser.BeginInit();
+      ((ISupportInitialize) this.webBrowser).BeginInit();
       this.SuspendLayout();
       this.tbmMain.DesignerFlags = 1;
       this.tbmMain.DockWithinContainer = (ContainerControl) this;
@@ -363,7 +363,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Controls
       this.Size = new Size(817, 500);
       this.tbmMain.EndInit();
       this.AppBaseUserControl_Fill_Panel.ResumeLayout(false);
-      this.webBrowser.EndInit();
+      ((ISupportInitialize) this.webBrowser).EndInit();
       this.ResumeLayout(false);
     }
 
@@ -379,13 +379,13 @@ namespace welvolor.dalnetix.Client.Win.Base.Controls
         return;
       if (activityMapData1.Type == MapViewerCTRL.ActivityMapDataClientType.Person)
       {
-        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PERSON_DETAILS_CR, (object) new PersonVO(activityMapData1.Id));
+        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, (object) new PersonVO(activityMapData1.Id));
       }
       else
       {
         if (activityMapData1.Type != MapViewerCTRL.ActivityMapDataClientType.Institution)
           return;
-        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.INSTITUTION_DETAILS_CR, (object) new InstitutionVO(activityMapData1.Id));
+        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, (object) new InstitutionVO(activityMapData1.Id));
       }
     }
 
@@ -409,13 +409,13 @@ namespace welvolor.dalnetix.Client.Win.Base.Controls
           return;
         if (activityMapData1.Type == MapViewerCTRL.ActivityMapDataClientType.Person)
         {
-          GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PERSON_DETAILS_CR, (object) new PersonVO(activityMapData1.Id));
+          GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, (object) new PersonVO(activityMapData1.Id));
         }
         else
         {
           if (activityMapData1.Type != MapViewerCTRL.ActivityMapDataClientType.Institution)
             return;
-          GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.INSTITUTION_DETAILS_CR, (object) new InstitutionVO(activityMapData1.Id));
+          GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, (object) new InstitutionVO(activityMapData1.Id));
         }
       }
     }

@@ -501,11 +501,11 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Details
             {
                 if (this.ValueObject is PersonVO)
                 {
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.fmPerson, this.ValueObject, true);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, this.ValueObject, true);
                 }
                 else if (this.ValueObject is InstitutionVO)
                 {
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.fmInstitution, this.ValueObject, true);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, this.ValueObject, true);
                 }
             }
             catch (Exception x)
@@ -520,13 +520,13 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Details
                 PersonBO per = new PersonBO(this.Person);
                 // The record is fully loaded before the profile form is opened on it.
                 per.ensureLoaded();
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.fmDynamicFieldValues, per);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, per);
             }
             else if (this.ValueObject is InstitutionVO)
             {
                 InstitutionBO per = new InstitutionBO(this.Institution);
                 per.ensureLoaded();
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.fmDynamicFieldValues, per);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, per);
             }
         }
         private void ToolActionSaveClose()
@@ -564,7 +564,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Details
                 {
                     return;
                 }
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.fmDynamicFieldProfileHistory, item);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldHistoryFRM, item);
             }
         }
         private void ToolActionPrint()

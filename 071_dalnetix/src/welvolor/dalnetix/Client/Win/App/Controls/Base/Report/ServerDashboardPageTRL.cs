@@ -49,7 +49,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Base.Report
         {
             await InitializeWebBrowser();
 
-            PerfMonAuditor.StartMeasure(PerfMonAuditor.AuditActionType.GetData, Report.Key);
+            PerfMonAuditor.StartMeasure(PerfMonAuditor.AuditActionType.Report, Report.Key);
 
             // The lock pairs with the one in OnResize so that exactly one of the two paths calls
             // LoadData for the first load.
@@ -130,7 +130,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Base.Report
                 {
                     ReportKey = Report.Key,
                     Parameters = externalParameters
-                }, tmpFile, HttpMethod.Post
+                }, tmpFile, System.Net.Http.HttpMethod.Post
                 );
 
                 CoreWebView2.Navigate($"https://{Report.Key}/index.html");
@@ -174,7 +174,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Base.Report
         private void InitializeInternal()
         {
             // Holding Shift while initializing keeps accelerator keys and context menus enabled.
-            if (ModifierKeys != Keys.Shift) // for testing
+            if (ModifierKeys != System.Windows.Forms.Keys.Shift) // for testing
             {
                 CoreWebView2.Settings.AreBrowserAcceleratorKeysEnabled = false;
                 CoreWebView2.Settings.AreDefaultContextMenusEnabled = false;

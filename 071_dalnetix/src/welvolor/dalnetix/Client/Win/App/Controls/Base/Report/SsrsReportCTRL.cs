@@ -64,11 +64,11 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Base.Report
             await InitializeWebBrowser();
 
             _showPrintButton =
-                AppSession.Instance.IsUserInRole(SectionType.Reports, ActionType.PrintReport);
+                AppSession.Instance.IsUserInRole(SectionType.Reports, ActionType.Print);
             _showExportButton =
-                AppSession.Instance.IsUserInRole(SectionType.Reports, ActionType.ExportReport);
+                AppSession.Instance.IsUserInRole(SectionType.Reports, ActionType.Export);
             
-            PerfMonAuditor.StartMeasure(PerfMonAuditor.AuditActionType.GetData, Report.Key);
+            PerfMonAuditor.StartMeasure(PerfMonAuditor.AuditActionType.Report, Report.Key);
 
             // Same handshake as OnResize: whichever of the first resize and this call comes second
             // starts the load.
@@ -221,7 +221,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Base.Report
             // each challenge.
             CoreWebView2.BasicAuthenticationRequested += CoreWebView2OnBasicAuthenticationRequested;
 
-            if (ModifierKeys != Keys.Shift) // for testing
+            if (ModifierKeys != System.Windows.Forms.Keys.Shift) // for testing
             {
                 CoreWebView2.Settings.AreBrowserAcceleratorKeysEnabled = false;
                 CoreWebView2.Settings.AreDefaultContextMenusEnabled = false;
@@ -254,7 +254,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Base.Report
 
             // Collapse and zoom options are added only for View reports; they are appended with
             // '&', so the built URL must already have a query string.
-            if (Report.Type.ReportType == ReportTypes.View)
+            if (Report.Type.ReportType == ReportTypes.Paginated)
             {
                 if (CollapsedParameters)
                 {
@@ -273,7 +273,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Base.Report
 
         private void AutoRefreshTimer_Tick(object? sender, EventArgs e)
         {
-            Form? f = this.FindForm();
+            System.Windows.Forms.Form? f = this.FindForm();
             DocumentHost.IsActiveDocument(f);
         }
     }
