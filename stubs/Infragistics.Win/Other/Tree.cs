@@ -10,7 +10,7 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinTree
 {
-    public enum SelectType { Default, Single }
+    public enum SelectType { Default, Single, Extended }
     public enum ShowExpansionIndicator { Default, CheckOnDisplay }
 
     /// <summary>A tree of keyed nodes; selecting a node raises AfterSelect.</summary>

@@ -32,6 +32,7 @@ using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTree;
 using dalnetix.Client.Win.Base.UIControls;
+using SelectType = Infragistics.Win.UltraWinTree.SelectType;
 using TelsaVio.Client.Win.App.Controls.Profiles;
 
 namespace TelsaVio.Client.Win.Base.Forms
@@ -1548,7 +1549,7 @@ namespace TelsaVio.Client.Win.Base.Forms
                     {                        
                         // Only users with that right get the distributor list for institution
                         // layouts. Others pass null.
-                        List<DistributorVO> distributors = AppSession.Instance.IsUserInRole(SectionType.ACTIVITY, ActionType.APPROVE_ACTIVITY_NOT_ASSIGNED_TO_DISTRIBUTOR)
+                        List<DistributorVO> distributors = AppSession.Instance.IsUserInRole(SectionType.Activity, ActionType.APPROVE_ACTIVITY_NOT_ASSIGNED_TO_DISTRIBUTOR)
                             ? DistributorSL.Instance.List
                             : null;
                         // Each key needs its own set of field sources for CreateNewConfig. A new
@@ -1561,7 +1562,7 @@ namespace TelsaVio.Client.Win.Base.Forms
                                         AppSession.Instance.DynFldGroupsForPersonList,
                                         ClientWinCFG.AppCulture.Substring(0, 2));
                                 break;
-                            case SearchConfigVO.ConfigKey.INSTITUTION:
+                            case SearchConfigVO.ConfigKey.Institution:
                                 pConfig =
                                     SearchConfigBO.CreateNewConfig(_cfgKey,
                                         AppSession.Instance.DynFldGroupsForInstitutionList,
@@ -2177,7 +2178,7 @@ namespace TelsaVio.Client.Win.Base.Forms
                     case SearchConfigVO.ConfigKey.HOUSEHOLD:
                         _ownerType = new PersonVO();
                         break;
-                    case SearchConfigVO.ConfigKey.INSTITUTION:
+                    case SearchConfigVO.ConfigKey.Institution:
                     case SearchConfigVO.ConfigKey.VISIT_REPORT_ADVANCED_SEARCH:
                     case SearchConfigVO.ConfigKey.ACTIVITY_DETAILS:
                     case SearchConfigVO.ConfigKey.STOCK_LIST:
