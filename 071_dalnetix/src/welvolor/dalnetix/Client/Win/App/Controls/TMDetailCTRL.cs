@@ -173,6 +173,31 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             Search();
         }
 
+        /// <summary>
+        /// Empties the selected profile cell. The change is recorded like a typed one and stored
+        /// by Save. Nothing happens while profiles may not be edited or no profile cell is selected.
+        /// </summary>
+        public bool ClearSelectedValue()
+        {
+            if (!AllowProfileEdit || SelectedCellDynamicField == Guid.Empty)
+                return false;
+            UltraGridCell cell = grdData.Selected.Cells.Count > 0 ? grdData.Selected.Cells[0] : grdData.ActiveCell;
+            cell.Value = DBNull.Value;
+            grdData_AfterCellUpdate(grdData, new CellEventArgs(cell));
+            return true;
+        }
+
+        /// <summary>
+        /// Switches the grid between its card view and the row view.
+        /// </summary>
+        public void ToggleCardView()
+        {
+            if (grdData.DisplayLayout.Bands.Count == 0)
+                return;
+            UltraGridBand band = grdData.DisplayLayout.Bands[0];
+            band.CardView = !band.CardView;
+        }
+
         public bool IsGridModified()
         {
             try

@@ -544,6 +544,22 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Details
         {
             this.RefreshData();
         }
+        private void ToolActionDelete()
+        {
+            TMDetailCTRL detail = this.GetSelectedDetail();
+            if (detail == null)
+            {
+                return;
+            }
+            if (AppMessageBox.Show(this.LocalizeKey("confirmDeleteValue", "Do you want to delete the selected value?"), string.Empty, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            {
+                detail.ClearSelectedValue();
+            }
+        }
+        private void ToolActionChartView()
+        {
+            this.GetSelectedDetail()?.ToggleCardView();
+        }
         private void ToolActionProfileHistory()
         {
             TMDetailCTRL detail = this.GetSelectedDetail();
