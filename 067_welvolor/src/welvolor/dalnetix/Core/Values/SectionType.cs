@@ -242,9 +242,9 @@ namespace welvolor.dalnetix.Core.Values
         ClientPersons = 118,
         Clients = 119,
         Telemarketing = 120,
-        WarehouseTransaction = 130,
-        PersonTransaction = 131,
-        ProductsDashboard = 132,
-        TrainingMatrix = 133
+        WarehouseTransaction = 170,
+        PersonTransaction = 171,
+        ProductsDashboard = 172,
+        TrainingMatrix = 173
     }
 }
