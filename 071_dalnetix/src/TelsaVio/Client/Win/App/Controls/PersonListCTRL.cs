@@ -142,7 +142,7 @@ namespace TelsaVio.Client.Win.App.Controls
             // When the profile columns cannot be converted to their configured types, the user is
             // told, and the message says wrong values become -1, or 1.1.1970 for dates. The list
             // is still returned and shown.
-            if (!GridConfig_new.ChangeColumnTypes(persons.Tables[0]))
+            if (!GridConfig_new.ChangeColumnTypes(persons.Tables[0], _configToolbar.CurrentConfig))
             {
                 AppMessageBox.Show(LocalizeKey("grdWrongValues", "Profile columns contain wrong values. They will be replaced by default value (-1 or 1.1.1970 for dates)."),
                                    Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -233,7 +233,7 @@ namespace TelsaVio.Client.Win.App.Controls
             if (SelectedPerson != null)
             {
                 // Create a new information detail form instance
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonPopup, SelectedPerson);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, SelectedPerson);
             }
             else
             {
@@ -711,7 +711,7 @@ namespace TelsaVio.Client.Win.App.Controls
             }
             else
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonPopup, SelectedPerson);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, SelectedPerson);
             }
         }
 
