@@ -280,6 +280,23 @@ namespace welvolor.dalnetix.Core.Values
         CheckTransaction = 613,
         ShowDescription = 614,
         AddUpdateRequestNote = 615,
-        APPROVE_ACTIVITY_NOT_ASSIGNED_TO_DISTRIBUTOR = 616
+        APPROVE_ACTIVITY_NOT_ASSIGNED_TO_DISTRIBUTOR = 616,
+        ListFinance = 617,
+        PlanContacts = 618,
+        StartModule = 619,
+        ShowMapCrResponsMap = 620,
+        CrEdMapRelations = 621,
+        CrEdContactInfo = 622,
+        CrEdOnlineJoinedPerson = 623,
+        ListNotesGoal = 624,
+        WinAddGoalNote = 625,
+        TMDetailPharmacyBtn = 626,
+        ConfigChain = 627,
+        CreateTMDetailFromUM = 628,
+        withoutVisitSchedule = 629,
+        ViewContactFinance = 630,
+        DeleteAttachment = 631,
+        AddAttachment = 632,
+        CollegueActivityPlaning = 633
     }
 }

@@ -245,6 +245,10 @@ namespace welvolor.dalnetix.Core.Values
         WarehouseTransaction = 170,
         PersonTransaction = 171,
         ProductsDashboard = 172,
-        TrainingMatrix = 173
+        TrainingMatrix = 173,
+        Attachment = 174,
+        Makler = 175,
+        SChainLogin = 176,
+        Address = 177
     }
 }

@@ -250,7 +250,7 @@ namespace TelsaVio.Client.Win.App.Controls
                 PersonBO curPersonBO = SelectedPerson;
                 curPersonBO.ensureLoaded();
                 // Create a new dynamic fields list form instance
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonExtData, curPersonBO);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, curPersonBO);
             }
             else
             {
@@ -274,7 +274,7 @@ namespace TelsaVio.Client.Win.App.Controls
                 if (personsBO.Count > 0)
                 {
                     // Create a new schedule activity plan form instance
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SchedulePlanActivity, personsBO);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlanEventMultiFRM, personsBO);
                 }
                 else
                 {
@@ -317,7 +317,7 @@ namespace TelsaVio.Client.Win.App.Controls
 
                 if (AppMessageBox.Show(LocalizeKey("msgShowPlan", "Do you want to view the Planner now?"), "Question", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ScheduleDefaultView);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlannerFRM);
                 }
 
             }
@@ -567,7 +567,7 @@ namespace TelsaVio.Client.Win.App.Controls
             //Initialize the toolbars managers
             InitializeToolbarsManagers();
             localizeUserControlControls(this);
-            SearchConfigVO.ConfigKey configKey = SearchConfigVO.ConfigKey.SearchPersonsInstitutionUnit;
+            SearchConfigVO.ConfigKey configKey = SearchConfigVO.ConfigKey.Person;
 
             _configToolbar = new ColumnConfigToolbar(tbmMain, configKey, true, true, grdData, gridCounterCTRL1);
             // With this set, choosing a layout in the combo raises SelectedConfigChanged with
@@ -623,12 +623,12 @@ namespace TelsaVio.Client.Win.App.Controls
                 addMenuItem(tbmMain, TB_Create, "tbMain_Refresh", "Refresh", ImageListFRM.Instance.ilstGetIndexFromName("Refresh.png"));
                 addMenuItem(tbmMain, TB_Create, "tbMain_ShowDetail", "Show detail...", ImageListFRM.Instance.ilstGetIndexFromName("User.png"));
                 addMenuItem(tbmMain, TB_Create, "tbMain_ShowDynFields", "Person Profile", ImageListFRM.Instance.ilstGetIndexFromName("User_profil.png"));
-                if (!AppSession.Instance.IsUserInRole(SectionType.Care_Person, ActionType.CollegueActivityPlaning))
+                if (!AppSession.Instance.IsUserInRole(SectionType.PersonSearch, ActionType.CollegueActivityPlaning))
                 {
                     addMenuItem(tbmMain, TB_Create, "tbMain_PlanActivity", "Plan Activity", ImageListFRM.Instance.ilstGetIndexFromName("Visit_new.png"));
                     addMenuItem(tbmMain, TB_Create, "tbMain_NewContactReport", "Contact Report", ImageListFRM.Instance.ilstGetIndexFromName("ContactReport.png"));
                 }
-                if (AppSession.Instance.IsUserInRole(SectionType.Person_Export, ActionType.Export))
+                if (AppSession.Instance.IsUserInRole(SectionType.PersonSearch, ActionType.Export))
                 {
                     addMenuItem(tbmMain, TB_Create, "tbMain_Export", "Export", ImageListFRM.Instance.ilstGetIndexFromName("Export.png"));
                 }

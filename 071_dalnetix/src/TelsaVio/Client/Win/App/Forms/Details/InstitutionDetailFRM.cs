@@ -197,9 +197,9 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 				refreshPersons();
 				refreshRatings();
 				if (tabData.Tabs["tabNotes"].Visible)
-					noteLister.CanEditNotes = AppSession.Instance.IsUserInRole(SectionType.SPointOfNoDetail, ActionType.EditNote);
+					noteLister.CanEditNotes = AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.EditNotes);
 				if (tabData.Tabs["tabGoals"].Visible)
-					goalLister.CanEditNotes = AppSession.Instance.IsUserInRole(SectionType.SPointOfNoDetail, ActionType.WinAddGoalNote);
+					goalLister.CanEditNotes = AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.WinAddGoalNote);
 				if (tabData.Tabs["tabSchedule"].Visible)
 					refreshContactHours();
 				if (tabData.Tabs["tabCatchmentDoctor"].Visible)
@@ -214,7 +214,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 				// The sales discount tab needs both a VDL value on the institution and the sales
 				// data view right.
 				tabData.Tabs["tabSalesDiscount"].Visible = Institution.Values.VDL.HasValue 
-					&& AppSession.Instance.IsUserInRole(SectionType.SSalesData, ActionType.ViewList);
+					&& AppSession.Instance.IsUserInRole(SectionType.SalesData, ActionType.View);
 				if (tabData.Tabs["tabSalesDiscount"].Visible)
 				{
 					dalnetix.Client.Smart.Views.SalesData.InstitutionDiscountListControl discontList = new dalnetix.Client.Smart.Views.SalesData.InstitutionDiscountListControl();
@@ -348,17 +348,17 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 				rsReportWinDropDownCTRL1.RefreshData();
 				// The customer dashboard tab appears only when the user may view reports and at
 				// least one report is available after RefreshData.
-				tabData.Tabs["tabCustomerDashboard"].Visible = AppSession.Instance.IsUserInRole(SectionType.SPointOfNoDetail,
+				tabData.Tabs["tabCustomerDashboard"].Visible = AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail,
 					ActionType.ViewReport) && rsReportWinDropDownCTRL1.HasAnyReport;
 
 				// These modules exist only when the user had the matching right in
 				// InitializeComponents, so the same role check guards each access.
-				if (AppSession.Instance.IsUserInRole(SectionType.SGrossToNet, ActionType.ViewList))
+				if (AppSession.Instance.IsUserInRole(SectionType.GrossToNet, ActionType.View))
 				{
 					_GrossToNetSearchForm.FilterByInstitution = Institution.Values;
                 }
 
-                if (AppSession.Instance.IsUserInRole(SectionType.SIssues, ActionType.ViewList))
+                if (AppSession.Instance.IsUserInRole(SectionType.Issues, ActionType.View))
                 {
                     _IssueSearchForm.FilterByInstitution = Institution.Values.Id;
                 }
@@ -384,7 +384,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 		void InitializeActivities()
 		{
 			bool showActivities =
-				AppSession.Instance.IsUserInRole(SectionType.SPointOfNoDetail, ActionType.ListActivities);
+				AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.ViewActivity);
 			this.tabData.Tabs["tabActivities"].Visible =  showActivities;
 
 			if (!showActivities)
@@ -482,10 +482,10 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 
 				if (!bRefreshSalesData.Equals(this.institutionSalesDataFRM1?.Tag))
 				{
-					GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.On);
+					GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
 					institutionSalesDataFRM1.refreshControl(Institution.Values);
 					this.institutionSalesDataFRM1.Tag = true;
-					GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Off);
+					GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
 				}
 			}
 			catch (Exception ex)
@@ -537,7 +537,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 				if (!bRefreshActivities.Equals(this.activitiesList?.Tag))
 				{
 					this.activitiesList.CanViewNotes =
-						AppSession.Instance.IsUserInRole(SectionType.SPointOfNoDetail, ActionType.ViewNote);
+						AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.ViewNotes);
 					this.activitiesList.loadActivities(_instBO);
 					this.activitiesList.Tag = true;
 				}
@@ -606,13 +606,13 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 					.Select(a => a.ToAttachmentRow()).ToList();
 				var attachList = new List<AttachmentRow>();
 				attachmentCTRL1.CanEdit = true;
-				attachmentCTRL1.CanDelete = AppSession.Instance.IsUserInRole(SectionType.SAttachment,
+				attachmentCTRL1.CanDelete = AppSession.Instance.IsUserInRole(SectionType.Attachment,
 					ActionType.DeleteAttachment);
 				foreach (var item in fileList)
 				{
 					if (item.UserId == Guid.Empty
-					    || AppSession.Instance.IsDataOwnerInRole(SectionType.SPointOfNoDetail,
-						    ActionType.DeleteInsitutionAttachment, new UserVO(item.UserId)))
+					    || AppSession.Instance.IsDataOwnerInRole(SectionType.InstitutionDetail,
+						    ActionType.DeleteAttachment, new UserVO(item.UserId)))
 					{
 						// When the control allows deletion, a null CanDelete leaves the decision
 						// to the control. Otherwise a file may be deleted only if it is not tied
@@ -713,7 +713,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 						if (actBO.ensureLoaded())
 						{
 							catBO.saveToResult(true, questBO.Values.Owner, AppSession.Instance.DataOwnerUser.Values,
-								out bool saved03);
+								out bool saved03, true);
 						}
 					}
 				}
@@ -748,7 +748,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 		{
 			try
 			{
-				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.dmEditInstitutionProfile, _instBO);
+				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, _instBO);
 			}
 			catch (Exception ex)
 			{
@@ -766,7 +766,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 			{
 				var specList = new System.Collections.ArrayList();
 				specList.Add(Institution);
-				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.dmPlanningFormPlanner, specList);
+				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlannerFRM, specList);
 			}
 			catch (Exception ex)
 			{
@@ -794,7 +794,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 				if (AppMessageBox.Show(base.LocalizeKey("msgShowPlanner", "Do you want to view the Planner now?"),
 					"Question", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 				{
-					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.dmPlanner);
+					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlannerFRM);
 				}
 
 				// refreshActivities only reloads while the activities Tag is not true, so an
@@ -812,7 +812,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 			try
 			{
 				this.Cursor = Cursors.WaitCursor;
-				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.dmTMDetail, Institution.Values);
+				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetailFRM, Institution.Values);
 				this.Cursor = Cursors.Default;
 			}
 			catch (Exception ex)
@@ -1941,11 +1941,11 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 				dalnetix.Client.Win.SharedResources.ImageListFRM.Instance
 					.ilstGetIndexFromName("Institution_updateRequest.png"),
 				hiddenButtons);
-			if (AppSession.Instance.IsUserInRole(SectionType.SInstitutions, ActionType.InstitutionDetailEdit))
+			if (AppSession.Instance.IsUserInRole(SectionType.Institution, ActionType.EditInstitutionInfo))
 				addMenuItem(this.tbmMain, tMain, "tbData_ContactInfoEdit", "Edit Contact Info",
 					dalnetix.Client.Win.SharedResources.ImageListFRM.Instance
 						.ilstGetIndexFromName("Institution_updateRequest.png"));
-			if (AppSession.Instance.IsUserInRole(SectionType.SInstitutions, ActionType.EditPersonOnline))
+			if (AppSession.Instance.IsUserInRole(SectionType.Institution, ActionType.PersonOnlineEdit))
 				addMenuItem(this.tbmMain, tMain, "tbData_PersonOnlineEdit", "Edit Person Online",
 					dalnetix.Client.Win.SharedResources.ImageListFRM.Instance
 						.ilstGetIndexFromName("User_add.png"));
@@ -1955,7 +1955,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 				hiddenButtons);
 			// The contact report and plan buttons appear only for users who do not have the plan
 			// contacts right.
-			if (!AppSession.Instance.IsUserInRole(SectionType.SSchedule, ActionType.PlanContacts))
+			if (!AppSession.Instance.IsUserInRole(SectionType.Planner, ActionType.PlanContacts))
 			{
 				addMenuItem(this.tbmMain, tMain, "tbMain_NewContact", "Contact Report",
 					dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstGetIndexFromName(
@@ -1965,7 +1965,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 						"Visit_new.png"), hiddenButtons);
 			}
 
-			if (AppSession.Instance.IsUserInRole(SectionType.STargetGroup, ActionType.TMDetailPharmacyBtn))
+			if (AppSession.Instance.IsUserInRole(SectionType.TargetGroup, ActionType.TMDetailPharmacyBtn))
 			{
 				CommonGuiServices.addMenuItem(this.tbmMain, tMain, "tbData_TMDetail", "TM Detail",
 					dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstGetIndexFromName("TM_detail.png"));
@@ -1978,20 +1978,20 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 				var contractToolbar = new welvolor.dalnetix.Client.Win.App.Controls.ContractToolbar(this.tbmMain, this,
 					welvolor.dalnetix.Client.Win.App.Controls.ContractToolbar.ContractToolbarType.All, this.Modal,
 					AppSession.Instance.GetModuleSettingDto<Dalnetix.Contract.Service.Contract.Dto.ContractModuleSettingDto>()
-						.HiddenContractToolbarButtons);
+						.HiddenContractToolbarButtons, true);
 
 				this.Shown += contractToolbar.ParentForm_Shown;
 				this.tbmMain.Toolbars.Add(contractToolbar);
 			}
-            if (AppSession.Instance.IsUserInRole(SectionType.SMakler, ActionType.ViewList))
+            if (AppSession.Instance.IsUserInRole(SectionType.Makler, ActionType.View))
             {
                 addMenuItem(this.tbmMain, tMain, "tbData_ConsultingModule",
                     "Consulting Module", dalnetix.Client.Win.SharedResources.ImageListFRM.Instance
                         .ilstGetIndexFromName("Makler.png"));
                 tbmMain.Tools["tbData_ConsultingModule"].SharedProps.DisplayStyle = ToolDisplayStyle.ImageAndText; 
             }
-			if (AppSession.Instance.IsUserInRole(SectionType.SPointOfNoDetail, ActionType.PrintDocument) ||
-			    AppSession.Instance.IsUserInRole(SectionType.SPointOfNoDetail, ActionType.ExportToPdf))
+			if (AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.Print) ||
+			    AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.PrintPDF))
 			{
 				// The template combo is added before SetPrintTemplates fills it, because
 				// SetPrintTemplates does nothing when the tool does not exist.
@@ -2003,12 +2003,12 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 				// are offered. Print and Export stay disabled when the list is empty.
 				var undefinedTempl = welvolor.dalnetix.Core.Objects.PrintTemplateBO.FindTemplatesForRoles(
 					AppSession.Instance.DataOwnerUser.Roles
-						.Where(p => (p.Definition.ActionType == ActionType.PrintDocument ||
-						             p.Definition.ActionType == ActionType.ExportToPdf)
-						            && p.Definition.SectionType == SectionType.SPointOfNoDetail
+						.Where(p => (p.Definition.ActionType == ActionType.Print ||
+						             p.Definition.ActionType == ActionType.PrintPDF)
+						            && p.Definition.SectionType == SectionType.InstitutionDetail
 						            && p.Definition.ApplicationType == ApplicationType.WinClient).ToList());
 				this.SetPrintTemplates(undefinedTempl);
-				if (AppSession.Instance.IsUserInRole(SectionType.SPointOfNoDetail, ActionType.PrintDocument))
+				if (AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.Print))
 				{
 					addMenuItem(this.tbmMain, tMain, "tbMain_Print", "Print",
 						dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstGetIndexFromName(
@@ -2017,7 +2017,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 					tbmMain.Tools["tbMain_Print"].SharedProps.DisplayStyle = ToolDisplayStyle.ImageAndText;
 				}
 
-				if (AppSession.Instance.IsUserInRole(SectionType.SPointOfNoDetail, ActionType.ExportToPdf))
+				if (AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.PrintPDF))
 				{
 					addMenuItem(this.tbmMain, tMain, "tbMain_ExportPDF", "Export PDF",
 						dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstGetIndexFromName(
@@ -2035,7 +2035,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 					.ilstGetIndexFromName("AddRound.png"));
 			// Whether the add button is enabled follows the delete attachment right of this
 			// section.
-			if (AppSession.Instance.IsUserInRole(SectionType.SPointOfNoDetail, ActionType.DeleteAttachment))
+			if (AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.DeleteAttachment))
 			{
 				if (this.tbmAttachment.Tools.Exists("tbData_AddAttachment"))
 				{
@@ -2097,7 +2097,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
             
 			tabData.Tabs["tabHistory"].Text = SharedStringsHelper.Text("tabHistory", tabData.Tabs["tabHistory"].Text);
 
-			if (AppSession.Instance.IsUserInRole(SectionType.SPointOfNoDetail, ActionType.ListFinance))
+			if (AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.ListFinance))
 				tabData.Tabs["tabFinance"].Text = SharedStringsHelper.Text("tabFinance", tabData.Tabs["tabFinance"].Text);
 			else tabData.Tabs["tabFinance"].Visible = false;
 
@@ -2110,7 +2110,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 				() => dalnetix.Core.Objects.Warehouse.WarehouseTransactionBO
 					.SummaryForRefBe(Institution.Values).OrderByDescending(s => s.TransferDate).ToList();
 
-			if (!(AppSession.Instance.IsUserInRole(SectionType.SDistribStock, ActionType.ViewList)))
+			if (!(AppSession.Instance.IsUserInRole(SectionType.Warehouse, ActionType.View)))
 			{
 				tabData.Tabs["tabWarehouse"].Visible = false;
 			}
@@ -2124,7 +2124,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 
 			this.InitializeToolbarsManagers();
 			this.tabData.Tabs["tabNotes"].Visible =
-				AppSession.Instance.IsUserInRole(SectionType.SPointOfNoDetail, ActionType.ViewNote);
+				AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.ViewNotes);
 			tabData.Tabs["tabCatchmentDoctor"].Visible = AppSession.Instance
 				.GetModuleSetting<DetailsCardsModuleSetting>().ShowCatchmentPharmacies;
 
@@ -2135,7 +2135,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 			WinFormStyleHelper.Instance.LoadResources(this);
 
 			this.Icon = dalnetix.Client.Win.SharedResources.ImageListFRM.GetIcon(dalnetix.Client.Win.SharedResources
-				.ImageListFRM.Icons.DialogInstitutionDetail);
+				.ImageListFRM.Icons.Institution);
 
 			tabData.Tabs["tabCatchmentDoctor"].Text =
 				SharedStringsHelper.Text("tabCatchmentDoctor", tabData.Tabs["tabCatchmentDoctor"].Text);
@@ -2146,7 +2146,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 			// The transfer orders tab, its grid handlers and the profile recalculation
 			// subscription all depend on the transfer order view right. The subscription is
 			// removed in the FormClosing handler.
-			bool hasRights = AppSession.Instance.IsUserInRole(SectionType.SToDetail, ActionType.ViewList);
+			bool hasRights = AppSession.Instance.IsUserInRole(SectionType.TransferOrders, ActionType.View);
 			if (hasRights)
 			{
 				if (AppSession.Instance.GetModuleSetting<ProfilesModuleSetting>().UseDynamicCalculatedProfiles)
@@ -2164,7 +2164,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 			tabData.Tabs["tabTO"].Text = SharedStringsHelper.Text("mnuTransferOrders", "Transfer Orders");
 
 			// institution map
-			if (AppSession.Instance.IsUserInRole(SectionType.StPharmacyDetail, ActionType.TabMap))
+			if (AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.ViewMap))
 			{
 				tabData.Tabs["tabMap"].Text = SharedStringsHelper.Text("tabMap", "Map");
 			}
@@ -2174,7 +2174,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 			}
 
 			// relations
-			if (AppSession.Instance.IsUserInRole(SectionType.StPharmacyDetail, ActionType.TabRelations))
+			if (AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.ViewRelations))
 			{
 				tabData.Tabs["tabRelations"].Text = SharedStringsHelper.Text("tabRelations", "Relations");
 			}
@@ -2184,7 +2184,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 			}
 
 			//goals tab
-			if (AppSession.Instance.IsUserInRole(SectionType.StPharmacyDetail, ActionType.ListNotesGoal))
+			if (AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.ListNotesGoal))
 			{
 				tabData.Tabs["tabGoals"].Text = SharedStringsHelper.Text("tabGoals", "Goals");
 				// When a goal note type exists, goals and notes split the note types: the goal
@@ -2202,7 +2202,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 			}
 
 			//history
-			tabData.Tabs["tabHistory"].Visible = AppSession.Instance.IsUserInRole(SectionType.StPharmacyDetail, ActionType.TabHistory);
+			tabData.Tabs["tabHistory"].Visible = AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.ViewHistory);
 
 			//attachment
 			tabData.Tabs["tabAttachment"].Visible = AppSession.Instance
@@ -2212,7 +2212,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 				this.tabData.Tabs["tabAttachment"].Text);
 
 			// Gross To Net
-			if (AppSession.Instance.IsUserInRole(SectionType.SGrossToNet, ActionType.ViewList))
+			if (AppSession.Instance.IsUserInRole(SectionType.GrossToNet, ActionType.View))
 			{
 				tabData.Tabs["tabG2N"].Text = SharedStringsHelper.Text("tabG2N", "Gross To Net");
 				// These modules are created only with their right. refreshData and Dispose use
@@ -2230,7 +2230,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 			}
 
 			// Issues
-			if (AppSession.Instance.IsUserInRole(SectionType.SIssues, ActionType.ViewList))
+			if (AppSession.Instance.IsUserInRole(SectionType.Issues, ActionType.View))
 			{
 				tabData.Tabs["tabIssues"].Text = SharedStringsHelper.Text("tabIssues", "Issues");
 				_IssueSearchForm = new Dalnetix.Client.Win.Issues.IssueListModule();
@@ -2269,7 +2269,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 			this.enableReportWinControl(false);
 
 			//Contracts
-			if (AppSession.Instance.IsUserInRole(SectionType.SPointOfNoDetail, ActionType.ListContracts))
+			if (AppSession.Instance.IsUserInRole(SectionType.InstitutionDetail, ActionType.ViewContracts))
 			{
 				tabData.Tabs["tabContracts"].Text =
 					LocalizationHelper.Instance.getResString(this, "tabContracts", tabData.Tabs["tabContracts"].Text);
@@ -2359,14 +2359,14 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 					ShowTMDetail();
 					break;
 				case "tbData_ContactInfoEdit":
-					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.dmInstitutionContactInfoEdit,
+					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ContactInfoEdit,
 						this.Institution.Values);
 					// Reloads the institution after the edit dialog returns so that the header
 					// shows the saved contact data.
 					refreshInstitutionDetail(true);
 					break;
 				case "tbData_PersonOnlineEdit":
-					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.dmEditPersonOnline);
+					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonOnlineEdit);
 					break;
 				case "tbMain_Print":
 					Print(false);
@@ -2380,7 +2380,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
                 default:
 					if (e.Tool.Key.StartsWith("tbMain_Link"))
 					{
-						Dalnetix.Core.ShellHelper.OpenFile(tbmMain.Tools[e.Tool.Key].Tag as string);
+						TelsaVio.Client.Win.Base.Services.ShellHelper.OpenFile(tbmMain.Tools[e.Tool.Key].Tag as string);
 					}
 
 					break;
@@ -2406,9 +2406,9 @@ namespace TelsaVio.Client.Win.App.Forms.Details
         {
 			InstitutionBO inst = Institution;
 			inst.ensureLoaded();
-			GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.dmConsultingForm
+			GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ConsultingModule
 				, base.LocalizeKey("mnuConsulting_RiskAndPensions", "Makléř"), inst, 
-                dalnetix.Client.Win.SharedResources.ImageListFRM.GetIcon(dalnetix.Client.Win.SharedResources.ImageListFRM.Icons.DialogMakler));
+                dalnetix.Client.Win.SharedResources.ImageListFRM.GetIcon(dalnetix.Client.Win.SharedResources.ImageListFRM.Icons.Makler));
 		}
 
 		/// <summary>
@@ -2485,7 +2485,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 				if (!bo.Values.ChainLoaded)
 					bo.loadChain(); // lazy loading
 
-				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.dmInstitutionDetail, bo);
+				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, bo);
 			}
 		}
 
@@ -2543,15 +2543,25 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 		}
 
 		/// <summary>
+		/// Opens the update request type selector for this institution.
+		/// </summary>
+		private void showUpdateRequest()
+		{
+			if (Institution == null)
+				return;
+			GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequestTypeSelectorFRM, new List<InstitutionBO> { Institution });
+		}
+
+		/// <summary>
 		/// Searches transfer orders for this institution across all dates, for data owners allowed
 		/// by the view transfer orders role and for states and templates permitted by the user's
 		/// rights.
 		/// </summary>
 		void refreshTO()
 		{
-			grdTO.ShowConfigToolBar(welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigVO.ConfigKey.Center);
+			grdTO.ShowConfigToolBar(welvolor.dalnetix.Core.Values.SearchConfig.SearchConfigVO.ConfigKey.TransferOrder);
 
-			var owners = welvolor.dalnetix.Core.Objects.DataOwnersBO.ListDataOwnerUsersForRole(AppSession.Instance.DataOwnerUser.FindRole(welvolor.dalnetix.Core.Values.ApplicationType.WinClient, SectionType.SToDetail, ActionType.ViewTransferOrders, default(ApplicationInstanceType)),
+			var owners = welvolor.dalnetix.Core.Objects.DataOwnersBO.ListDataOwnerUsersForRole(AppSession.Instance.DataOwnerUser.FindRole(welvolor.dalnetix.Core.Values.ApplicationType.WinClient, SectionType.TransferOrders, ActionType.TransferView, default(ApplicationInstanceType)),
 				AppSession.Instance.DataOwnerUser.Values);
 			List<welvolor.dalnetix.Core.Values.TransferOrder.TOtemplateInstanceStateTypeVO> states = AppSession.Instance.TransferOrderStatesByRight;
 			List<welvolor.dalnetix.Core.Values.TransferOrder.TOtemplateVO> templates = AppSession.Instance.TransferOrderTemplates;
@@ -2638,7 +2648,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 			}
 			else
 			{
-				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.dmViewRSReportModal, reportToLoad,
+				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.RSReportFRM, reportToLoad,
 					LocalizationHelper.Instance.Culture);
 			}
 		}

@@ -165,7 +165,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
         {
             try
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonProfile, new object[] { _personBO });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, new object[] { _personBO });
             }
             catch (Exception excp)
             {
@@ -182,7 +182,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
             {
                 Cursor = Cursors.WaitCursor;
                 _personBO.Workplace.ensureLoaded(false, true, false, false);
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetail, new object[] { new InstitutionBO(_personBO.Workplace.Values.Institution) });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, new object[] { new InstitutionBO(_personBO.Workplace.Values.Institution) });
                 Cursor = Cursors.Default;
             }
             catch (Exception excp)
@@ -200,7 +200,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
             {
                 Cursor = Cursors.WaitCursor;
                 _personBO.Workplace.ensureLoaded(false, false, false, true);
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitionUnitDetail, new object[] { new InstitutionUnitBO(_personBO.Workplace.Values.InstitutionUnit) });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionUnitDetailFRM, new object[] { new InstitutionUnitBO(_personBO.Workplace.Values.InstitutionUnit) });
                 Cursor = Cursors.Default;
             }
             catch (Exception excp)
@@ -214,7 +214,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
             try
             {
                 Cursor = Cursors.WaitCursor;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonTMDetail, new object[] { Person.Values });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetailFRM, new object[] { Person.Values });
                 Cursor = Cursors.Default;
             }
             catch (Exception excp)
@@ -255,9 +255,9 @@ namespace TelsaVio.Client.Win.App.Forms.Details
                 // Edit rights are only pushed to listers whose tab is shown; hidden listers keep
                 // their default.
                 if (tabData.Tabs["tabNotes"].Visible)
-                    noteLister.CanEditNotes = AppSession.Instance.IsUserInRole(SectionType.Person, ActionType.EditPersonNote);
+                    noteLister.CanEditNotes = AppSession.Instance.IsUserInRole(SectionType.PersonDetail, ActionType.EditNotes);
                 if (tabData.Tabs["tabGoals"].Visible)
-                    goalLister.CanEditNotes = AppSession.Instance.IsUserInRole(SectionType.Person, ActionType.EditPersonGoals);
+                    goalLister.CanEditNotes = AppSession.Instance.IsUserInRole(SectionType.PersonDetail, ActionType.EditGoals);
                 
                 refreshContactHours();
                 refreshColleagues();
@@ -435,7 +435,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
             try
             {
                 personActivities.CanViewNotes =
-                    AppSession.Instance.IsUserInRole(SectionType.Person, ActionType.ViewPersonNote);
+                    AppSession.Instance.IsUserInRole(SectionType.PersonDetail, ActionType.ViewNotes);
                 personActivities.loadActivities(_personBO);
                 // Marks the list as loaded, following the same Tag convention used for notes and
                 // contact hours.
@@ -485,8 +485,8 @@ namespace TelsaVio.Client.Win.App.Forms.Details
                     a.CanDelete = attachmentCTRL1.CanDelete ? (bool?) null : a.StdQnrResultId == Guid.Empty;
                     // Rows without an uploading user are always shown; others only if the data
                     // owner may view attachments of that user.
-                    if (a.UserId == Guid.Empty || AppSession.Instance.IsDataOwnerInRole(SectionType.Person,
-                        ActionType.ViewAttachment, new UserVO(a.UserId)))
+                    if (a.UserId == Guid.Empty || AppSession.Instance.IsDataOwnerInRole(SectionType.PersonDetail,
+                        ActionType.ViewAttachments, new UserVO(a.UserId)))
                     {
                         if (a.StdQnrResultId != Guid.Empty)
                         {
@@ -615,6 +615,16 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 
         #region GUI Events
 
+        /// <summary>
+        /// Opens the update request type selector for this person.
+        /// </summary>
+        private void showUpdateRequest()
+        {
+            if (Person == null)
+                return;
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequestTypeSelectorFRM, new List<PersonBO> { Person });
+        }
+
         private void planContact()
         {
             try
@@ -622,7 +632,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
                 // The planner form takes a list of filter objects; here it holds only this person.
                 ArrayList alFilters = new ArrayList();
                 alFilters.Add(Person);
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.NewEditVisitSchedule, new object[] { alFilters });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlanEventMultiFRM, new object[] { alFilters });
             }
             catch (Exception excp)
             {
@@ -648,7 +658,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
                 if (AppMessageBox.Show(this.LocalizeKey("msgShowPlanner", "Do you want to view the Planner now?"), "Question",
                                         MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.CallReport);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ActivityReportFRM);
                 }
                 refreshActivities();
             }
@@ -686,10 +696,10 @@ namespace TelsaVio.Client.Win.App.Forms.Details
                 {
                     // If refreshData throws, EndProgress is never sent and the progress indicator
                     // stays on.
-                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.BeginProgress);
+                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
                     personContactHoursMain.refreshData(_personBO.Workplace.Values);
                     personContactHoursMain.Tag = true;
-                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.EndProgress);
+                    GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
                 }
             }
             catch (Exception excp)
@@ -1574,15 +1584,15 @@ namespace TelsaVio.Client.Win.App.Forms.Details
             List<String> hiddenButtonkeys = AppSession.Instance.GetModuleSetting<DetailsCardsModuleSetting>().PersonDetailHiddenToolbarButtons;
             this.addMenuItem(tbmMain, toolbar, "tbMain_UpdateRequest", "Request Update", ImageListFRM.Instance.ilstGetIndexFromName("User_updateRequest.png"), hiddenButtonkeys);
 
-            if (AppSession.Instance.IsUserInRole(SectionType.Person, ActionType.CrEdContactInfo))
+            if (AppSession.Instance.IsUserInRole(SectionType.PersonDetail, ActionType.CrEdContactInfo))
             {
                 this.addMenuItem(tbmMain, toolbar, "tbData_ContactInfoEdit", "Edit Contact Info", ImageListFRM.Instance.ilstGetIndexFromName("Edit_contact.png"));
             }
-            if (AppSession.Instance.IsUserInRole(SectionType.Person, ActionType.CrEdOnlinePerson))
+            if (AppSession.Instance.IsUserInRole(SectionType.PersonDetail, ActionType.PersonOnlineEdit))
             {
                 this.addMenuItem(tbmMain, toolbar, "tbData_PersonOnlineEdit", "Edit Person Online", ImageListFRM.Instance.ilstGetIndexFromName("User_add.png"));
             }
-            if (AppSession.Instance.IsUserInRole(SectionType.Person, ActionType.CrEdOnlineJoinedPerson))
+            if (AppSession.Instance.IsUserInRole(SectionType.PersonDetail, ActionType.CrEdOnlineJoinedPerson))
             {
                 // Shares its caption with the person online-edit button, so a user with both
                 // rights sees two identical captions.
@@ -1609,14 +1619,14 @@ namespace TelsaVio.Client.Win.App.Forms.Details
                 tbmMain.Tools["tbData_ConsultingModule"].SharedProps.DisplayStyle = ToolDisplayStyle.ImageAndText;
             }
 
-            if (AppSession.Instance.IsUserInRole(SectionType.TM, ActionType.CreateTMDetailFromUM))
+            if (AppSession.Instance.IsUserInRole(SectionType.TerritoryManagement, ActionType.CreateTMDetailFromUM))
             {
                 CommonGuiServices.addMenuItem(this.tbmMain, toolbar, "tbData_TMDetail", "TM Detail", ImageListFRM.Instance.ilstGetIndexFromName("TM_detail.png"));
             }
 
             if (AppSession.Instance.HasRightsForContracts())
             {
-                var contractToolbar = new ContractToolbar(tbmMain, this, ContractToolbar.ContractToolbarType.All, Modal, AppSession.Instance.GetModuleSettingDto<ContractModuleSettingDto>().HiddenContractToolbarButtons);
+                var contractToolbar = new ContractToolbar(tbmMain, this, ContractToolbar.ContractToolbarType.All, Modal, AppSession.Instance.GetModuleSettingDto<ContractModuleSettingDto>().HiddenContractToolbarButtons, true);
                 // The contract toolbar needs the form to be shown before it can finish setting up,
                 // so it listens to Shown.
                 Shown += contractToolbar.ParentForm_Shown;
@@ -1626,7 +1636,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
             tbmAttachment.ImageListSmall = ImageListFRM.Instance.CommonImageListSmall;
             // The button is always added, and the role check below only enables or disables it.
             CommonGuiServices.addMenuItem(tbmAttachment, tbmAttachment.Toolbars["tbAttachment"], "tbData_AddAttachment", "Add Attachments", ImageListFRM.Instance.ilstGetIndexFromName("AddRound.png"));
-            if (AppSession.Instance.IsUserInRole(SectionType.Person, ActionType.AddAttachment))
+            if (AppSession.Instance.IsUserInRole(SectionType.PersonDetail, ActionType.AddAttachment))
             {
                 if (tbmAttachment.Tools.Exists("tbData_AddAttachment"))
                 {
@@ -1653,7 +1663,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
             tabData.Tabs["tabSchedule"].Visible = AppSession.Instance.SystemInfo.Values.Show_ContactHours;
             tabData.Tabs["tabNotes"].Text = LocalizationHelper.Instance.getResString(this, "tabNotes", tabData.Tabs["tabNotes"].Text);
             tabData.Tabs["tabColleagues"].Text = LocalizationHelper.Instance.getResString(this, "tabColleagues", tabData.Tabs["tabColleagues"].Text);
-            if (AppSession.Instance.IsUserInRole(SectionType.Person, ActionType.ViewContactFinance))
+            if (AppSession.Instance.IsUserInRole(SectionType.PersonDetail, ActionType.ViewContactFinance))
                 tabData.Tabs["tabFinance"].Text = LocalizationHelper.Instance.getResString(this, "tabFinance", tabData.Tabs["tabFinance"].Text);
             else
                 tabData.Tabs["tabFinance"].Visible = false;
@@ -1676,11 +1686,11 @@ namespace TelsaVio.Client.Win.App.Forms.Details
             personListerMain.OnWorkplaceChangeRequestedMessageHandler += personListerMain_OnWorkplaceChangeRequested;
             // Set after InitializeToolbarsManagers; refreshData reads this flag when granting note
             // edit rights.
-            tabData.Tabs["tabNotes"].Visible = AppSession.Instance.IsUserInRole(SectionType.Person, ActionType.ViewPersonNote);
+            tabData.Tabs["tabNotes"].Visible = AppSession.Instance.IsUserInRole(SectionType.PersonDetail, ActionType.ViewNotes);
             tabData.Tabs["tabCatchmentPharmacy"].Visible = AppSession.Instance.GetModuleSetting<DetailsCardsModuleSetting>().ShowCatchmentPharmacies;
             tabData.Tabs["tabCooperativeDoctor"].Visible = AppSession.Instance.GetModuleSetting<DetailsCardsModuleSetting>().ShowCooperativeDoctor;
             WinFormStyleHelper.Instance.LoadResources(this);
-            Icon = ImageListFRM.GetIcon(ImageListFRM.Icons.PersonDetail);
+            Icon = ImageListFRM.GetIcon(ImageListFRM.Icons.User);
             tabData.Tabs["tabCatchmentPharmacy"].Text = LocalizationHelper.Instance.getResString(this, "tabCatchmentPharmacy", tabData.Tabs["tabCatchmentPharmacy"].Text);
             tabData.Tabs["tabCooperativeDoctor"].Text = LocalizationHelper.Instance.getResString(this, "tabCooperativeDoctor", tabData.Tabs["tabCooperativeDoctor"].Text);
 
@@ -1713,7 +1723,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
             #endregion NetworkMap
 
             #region goals
-            if (AppSession.Instance.IsUserInRole(SectionType.Address, ActionType.Goals))
+            if (AppSession.Instance.IsUserInRole(SectionType.Address, ActionType.ViewGoals))
             {
                 tabData.Tabs["tabGoals"].Text = SharedStringsHelper.Text("tabGoals", "Goals");
                 // When a note type with this key exists, goals show only that type and the notes
@@ -1777,7 +1787,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
             enableReportWinControl(false);
 
             //Tenderi
-            if (AppSession.Instance.IsUserInRole(SectionType.Person, ActionType.ViewContractsOnPersonCard))
+            if (AppSession.Instance.IsUserInRole(SectionType.PersonDetail, ActionType.ViewContracts))
             {
                 tabData.Tabs["tabContracts"].Text = LocalizationHelper.Instance.getResString(this, "tabContracts", tabData.Tabs["tabContracts"].Text);
                 // Created only when the user holds the right, which is why later code checks for
@@ -1799,7 +1809,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
         private void InitializeActivities()
         {
             bool isActivityCaption =
-                (AppSession.Instance.IsUserInRole(SectionType.Person, ActionType.ViewActivity));
+                (AppSession.Instance.IsUserInRole(SectionType.PersonDetail, ActionType.ViewActivity));
             // The tab's visibility follows the role even when the list was created earlier.
             tabData.Tabs["tabActivities"].Visible = isActivityCaption;
 
@@ -1891,7 +1901,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
         {
             var person = Person;
             person.ensureLoaded(true, false, false);
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Consulting, LocalizeKey("mnuConsulting_RiskAndPensions", "Makléř"), person, ImageListFRM.GetIcon(ImageListFRM.Icons.ConsultingIcon));
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ConsultingModule, LocalizeKey("mnuConsulting_RiskAndPensions", "Makléř"), person, ImageListFRM.GetIcon(ImageListFRM.Icons.Makler));
         }
 
         private void personListerMain_OnWorkplaceChangeRequested(object sender, PersonListerViewCTRL.WorkplaceChangeRequestedEventArgs e)
@@ -1937,7 +1947,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
                 await dashBoardPanelCtrl.SetReport(reportVO);
             else
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.RsReportViewer, reportVO, LocalizationHelper.Instance.Culture);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.RSReportFRM, reportVO, LocalizationHelper.Instance.Culture);
             }
         }
 
