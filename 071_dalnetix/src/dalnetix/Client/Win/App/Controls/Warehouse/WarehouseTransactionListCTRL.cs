@@ -411,7 +411,7 @@ public class WarehouseTransactionListCTRL : TelsaVio.Client.Win.Base.Services.Ap
                 showEdit = (Current.Values.Status == TransactionStatus.New)
                            && Current.Values.SourceWarehouse.Equals(_warehouse)
                            && ViewType != WarehouseViewType.User
-                           && ViewType != WarehouseViewType.Detail;
+                           && ViewType != WarehouseViewType.SupervisorReadOnly;
 
                 // A Move can never be accepted or rejected from this list.
                 showAccept = false;
