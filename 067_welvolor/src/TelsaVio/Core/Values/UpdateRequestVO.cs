@@ -96,7 +96,8 @@ namespace TelsaVio.Core.Values
             InfoAdded,
             UREStatusAll,
             NotProcessed,
-            COMPLETED
+            COMPLETED,
+            Closed,
         }
 
         /// <summary>

@@ -251,5 +251,13 @@ namespace welvolor.dalnetix.Core.Values
         Common = 127,
         ExpensesReports = 160,
         Person = 161,
+        WarehouseTransaction = 170,
+        PersonTransaction = 171,
+        ProductsDashboard = 172,
+        TrainingMatrix = 173,
+        Attachment = 174,
+        Makler = 175,
+        SChainLogin = 176,
+        Address = 177,
     }
 }

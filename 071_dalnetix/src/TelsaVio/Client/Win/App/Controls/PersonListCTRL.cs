@@ -142,7 +142,7 @@ namespace TelsaVio.Client.Win.App.Controls
             // When the profile columns cannot be converted to their configured types, the user is
             // told, and the message says wrong values become -1, or 1.1.1970 for dates. The list
             // is still returned and shown.
-            if (!GridConfig_new.ChangeColumnTypes(persons.Tables[0]))
+            if (!GridConfig_new.ChangeColumnTypes(persons.Tables[0], _configToolbar.CurrentConfig))
             {
                 AppMessageBox.Show(LocalizeKey("grdWrongValues", "Profile columns contain wrong values. They will be replaced by default value (-1 or 1.1.1970 for dates)."),
                                    Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -233,7 +233,7 @@ namespace TelsaVio.Client.Win.App.Controls
             if (SelectedPerson != null)
             {
                 // Create a new information detail form instance
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonPopup, SelectedPerson);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, SelectedPerson);
             }
             else
             {
@@ -250,7 +250,7 @@ namespace TelsaVio.Client.Win.App.Controls
                 PersonBO curPersonBO = SelectedPerson;
                 curPersonBO.ensureLoaded();
                 // Create a new dynamic fields list form instance
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonExtData, curPersonBO);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, curPersonBO);
             }
             else
             {
@@ -274,7 +274,7 @@ namespace TelsaVio.Client.Win.App.Controls
                 if (personsBO.Count > 0)
                 {
                     // Create a new schedule activity plan form instance
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SchedulePlanActivity, personsBO);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlanEventMultiFRM, personsBO);
                 }
                 else
                 {
@@ -317,7 +317,7 @@ namespace TelsaVio.Client.Win.App.Controls
 
                 if (AppMessageBox.Show(LocalizeKey("msgShowPlan", "Do you want to view the Planner now?"), "Question", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ScheduleDefaultView);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlannerFRM);
                 }
 
             }
@@ -567,7 +567,7 @@ namespace TelsaVio.Client.Win.App.Controls
             //Initialize the toolbars managers
             InitializeToolbarsManagers();
             localizeUserControlControls(this);
-            SearchConfigVO.ConfigKey configKey = SearchConfigVO.ConfigKey.SearchPersonsInstitutionUnit;
+            SearchConfigVO.ConfigKey configKey = SearchConfigVO.ConfigKey.Person;
 
             _configToolbar = new ColumnConfigToolbar(tbmMain, configKey, true, true, grdData, gridCounterCTRL1);
             // With this set, choosing a layout in the combo raises SelectedConfigChanged with
@@ -623,12 +623,12 @@ namespace TelsaVio.Client.Win.App.Controls
                 addMenuItem(tbmMain, TB_Create, "tbMain_Refresh", "Refresh", ImageListFRM.Instance.ilstGetIndexFromName("Refresh.png"));
                 addMenuItem(tbmMain, TB_Create, "tbMain_ShowDetail", "Show detail...", ImageListFRM.Instance.ilstGetIndexFromName("User.png"));
                 addMenuItem(tbmMain, TB_Create, "tbMain_ShowDynFields", "Person Profile", ImageListFRM.Instance.ilstGetIndexFromName("User_profil.png"));
-                if (!AppSession.Instance.IsUserInRole(SectionType.Care_Person, ActionType.CollegueActivityPlaning))
+                if (!AppSession.Instance.IsUserInRole(SectionType.PersonSearch, ActionType.CollegueActivityPlaning))
                 {
                     addMenuItem(tbmMain, TB_Create, "tbMain_PlanActivity", "Plan Activity", ImageListFRM.Instance.ilstGetIndexFromName("Visit_new.png"));
                     addMenuItem(tbmMain, TB_Create, "tbMain_NewContactReport", "Contact Report", ImageListFRM.Instance.ilstGetIndexFromName("ContactReport.png"));
                 }
-                if (AppSession.Instance.IsUserInRole(SectionType.Person_Export, ActionType.Export))
+                if (AppSession.Instance.IsUserInRole(SectionType.PersonSearch, ActionType.Export))
                 {
                     addMenuItem(tbmMain, TB_Create, "tbMain_Export", "Export", ImageListFRM.Instance.ilstGetIndexFromName("Export.png"));
                 }
@@ -711,7 +711,7 @@ namespace TelsaVio.Client.Win.App.Controls
             }
             else
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonPopup, SelectedPerson);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, SelectedPerson);
             }
         }
 
