@@ -10,7 +10,11 @@ namespace Dalnetix.Core.Dto
         Failed = 2,
         UserActionRequired = 3,
         UserAction = 4,
-        OkWithWarnings = 5
+        OkWithWarnings = 5,
+        Validating = 6,
+        Processing = 7,
+        Confirm = 8,
+        ConfirmSelectPath = 9
     }
 
     /// <summary>

@@ -480,6 +480,13 @@ namespace Infragistics.Win.UltraWinGrid
             return summary;
         }
 
+        public SummarySettings Add(SummaryType type, UltraGridColumn sourceColumn)
+        {
+            var summary = new SummarySettings(sourceColumn?.Key, type, null, sourceColumn);
+            _items.Add(summary);
+            return summary;
+        }
+
         public IEnumerator<SummarySettings> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -8,5 +8,7 @@ public enum SalesDataPlanType
     None=0,
     Institution=1,
     District=2,
-    User=3
+    User=3,
+    Monthly=4,
+    Product=5
 }

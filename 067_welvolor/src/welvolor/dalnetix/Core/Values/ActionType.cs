@@ -263,6 +263,12 @@ namespace welvolor.dalnetix.Core.Values
         IsInstitutionOfficer = 263,
         IsInstitutionOfficerModified = 264,
         IsOutsourceContact = 265,
-        New = 266
+        New = 266,
+        ExportMonthlyBilling = 280,
+        ImportItems = 281,
+        ItemImportExport = 282,
+        EditAmount = 283,
+        GetInstitutionAssortment = 284,
+        ControlSalesPerfomance = 285
     }
 }

@@ -135,7 +135,8 @@ public class GuiRequestor
         PersonDetail1 = 113,
         InstDetail1 = 114,
         BrowsePersModal = 115,
-        FrmCarMaintenance = 116
+        FrmCarMaintenance = 116,
+        OrderSearchContracts = 140
     }
 
     public enum CtrlDisplayTypes : byte

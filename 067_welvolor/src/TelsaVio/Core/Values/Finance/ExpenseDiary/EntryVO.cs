@@ -605,7 +605,15 @@ namespace TelsaVio.Core.Values.Finance.ExpenseDiary
             ProcesedInAX = 10,
             Rejected = 11,
             Reviewed = 12,
-            Unprocessed = 13
+            Unprocessed = 13,
+            Approved = 14,
+            Returned = 15,
+            Closed = 16,
+            Submitted = 17,
+            WaitingReview = 18,
+            NeedMoreInfo = 19,
+            NotYetPayed = 20,
+            SavedToDocs = 21
         }
 
         /// <summary>

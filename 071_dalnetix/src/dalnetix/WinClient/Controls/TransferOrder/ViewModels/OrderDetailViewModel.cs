@@ -200,7 +200,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
 
         public bool ProductSearchStringSet => _productSearchString != string.Empty;
 
-        public bool HasProfitabilityRole => AppSession.Instance.IsUserInRole(SectionType.Order, ActionType.Profitability);
+        public bool HasProfitabilityRole => AppSession.Instance.IsUserInRole(SectionType.ORDER, ActionType.ViewProfitability);
 
         /// <summary>
         /// The setter ignores null and the institution already selected. It stores a copy of the
@@ -431,7 +431,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
                 ReloadStocks();
                 ReloadG2NDetails();
                 // Order.Items takes the view-model rows here, and PreCalculate works on them.
-                Order.Items = Items.ToList();
+                Order.Items = Items.ToList<TransferOrderItemDto>();
                 var template = OrderService.GetTemplate(Order.TemplateId);
                 var stateStr = template?.FSMType?.Id;
                 var runPreCalculate = template?.FSMType?.UiSettings.RunPreCalculateOnProductList;
@@ -658,7 +658,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
                     {
                         // Uses the first production price when one exists. This writes the price
                         // into the shared product object taken from Products.ET.
-                        var prices = ProductSearchService.GetProductPrice(prod.Id, ProductPriceTypes.ProductionPrice.Id);
+                        var prices = ProductSearchService.GetProductPrice(prod.Id, ProductPriceTypes.ProductionPrice.Id, false, null);
                         if (prices != null && prices.Count > 0)
                             prod.Price = prices[0].Price;
                         var newItem = new TransferOrderItemDto
@@ -1315,7 +1315,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
         internal void ReloadOrderStatesLog()
         {
             List<TransferOrderStateExDto> states = null;
-            RunAsync(() => { states = OrderService.GetTransferOrderStates(Order.Id); }, () => { TransferOrderStates = states; });
+            RunAsync(() => { states = OrderService.GetTransferOrderStates(Order.Id, null); }, () => { TransferOrderStates = states; });
         }
 
         /// <summary>
@@ -1646,7 +1646,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
             {
                 _browseItemsDL.NewToken();
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browseItemsDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDialog, true, _browseItemsDL.Token, "Institution", GuiRequestor.DialogCompletedNotifyType.NotifyData);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DialogBrowseInstitution, true, _browseItemsDL.Token, "Institution", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt);
             }
             catch (Exception e)
             {
@@ -1753,7 +1753,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
                     _calcPaused = true;
                     // The calculators work on the DTO, so the current view-model items are pushed
                     // into Order before calculating. This reads Items from the background thread.
-                    Order.Items = Items.ToList();
+                    Order.Items = Items.ToList<TransferOrderItemDto>();
                     Order.SendingFromWinClient = true;
                     try
                     {
@@ -1874,7 +1874,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
                 {
                     if (Order.Owner != Guid.Empty && !string.IsNullOrEmpty(AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>().ImportItemsProvider) && AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>().ImportItemsFsmTypes.Contains(Order.Template.FSMType.Id))
                     {
-                        return AppSession.Instance.StateMachine.GetRightsForSectionAndState(SectionType.Order, new TypeVO(Order.State.Id), new UserVO(Order.Owner), AppSession.Instance.DataOwnerUser.Values).Any(r => (int)r.Definition.ActionType == (int)ActionType.ImportItems);
+                        return AppSession.Instance.StateMachine.GetRightsForSectionAndState(SectionType.ORDER, new TypeVO(Order.State.Id), new UserVO(Order.Owner), AppSession.Instance.DataOwnerUser.Values).Any(r => (int)r.Definition.ActionType == (int)ActionType.ImportItems);
                     }
                 }
                 return false;
@@ -1889,7 +1889,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
                 {
                     if (Order.Owner != Guid.Empty && !string.IsNullOrEmpty(AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>().ImportItemsProvider) && AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>().ImportItemsFsmTypes.Contains(Order.Template.FSMType.Id))
                     {
-                        return AppSession.Instance.StateMachine.GetRightsForSectionAndState(SectionType.Order, new TypeVO(Order.State.Id), new UserVO(Order.Owner), AppSession.Instance.DataOwnerUser.Values).Any(r => (int)r.Definition.ActionType == (int)ActionType.ItemImportExport);
+                        return AppSession.Instance.StateMachine.GetRightsForSectionAndState(SectionType.ORDER, new TypeVO(Order.State.Id), new UserVO(Order.Owner), AppSession.Instance.DataOwnerUser.Values).Any(r => (int)r.Definition.ActionType == (int)ActionType.ItemImportExport);
                     }
                 }
                 return false;
@@ -1911,7 +1911,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
         public string ImportItems(string filename)
         {
             var importProvider = Dalnetix.Core.ServiceLocator.Locator.Get<IItemsImportProvider>(AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>().ImportItemsProvider);
-            Order.Items = Items.ToList();
+            Order.Items = Items.ToList<TransferOrderItemDto>();
             var importResult = importProvider.Import(Order, filename);
             if (!importResult.IsValid)
             {
@@ -1930,7 +1930,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
                     if (Order.Owner != Guid.Empty)
                     {
 
-                        return AppSession.Instance.StateMachine.GetRightsForSectionAndState(SectionType.Order, new TypeVO(Order.State.Id), new UserVO(Order.Owner), AppSession.Instance.DataOwnerUser.Values).Any(r => (int)r.Definition.ActionType == (int)ActionType.EditAmount);
+                        return AppSession.Instance.StateMachine.GetRightsForSectionAndState(SectionType.ORDER, new TypeVO(Order.State.Id), new UserVO(Order.Owner), AppSession.Instance.DataOwnerUser.Values).Any(r => (int)r.Definition.ActionType == (int)ActionType.EditAmount);
                     }
                 }
 

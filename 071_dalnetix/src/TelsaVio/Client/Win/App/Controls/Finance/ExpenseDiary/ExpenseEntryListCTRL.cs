@@ -202,7 +202,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
                 addMenuItem(tbmMain, toolBar, "tbMain_Delete", "Delete", ImageListFRM.Instance.ilstGetIndexFromName("Delete.png"));
                 addMenuItem(tbmMain, toolBar, "tbMain_Refresh", "Refresh", ImageListFRM.Instance.ilstGetIndexFromName("Refresh.png"));
 
-                if (AppSession.Instance.IsUserInRole(welvolor.dalnetix.Core.Values.SectionType.ExpenseDiary, welvolor.dalnetix.Core.Values.ActionType.MonthlyExport))
+                if (AppSession.Instance.IsUserInRole(welvolor.dalnetix.Core.Values.SectionType.ExpenseDiary, welvolor.dalnetix.Core.Values.ActionType.MonthExport))
                 {
                     ComboBoxTool cmbMonthExport = new ComboBoxTool("tbMain_cmbMonthExport");
                     cmbMonthExport.SharedProps.Width = 150;
@@ -255,7 +255,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
                 // Print templates are fetched once for the user's client print roles.
                 // SetPrintTemplates later narrows them down per entry type.
                 _printTemplates = PrintTemplateBO.FindTemplatesForRoles(AppSession.Instance.DataOwnerUser.Roles.Where(p =>
-                    p.Definition.ActionType == welvolor.dalnetix.Core.Values.ActionType.Print && p.Definition.SectionType == welvolor.dalnetix.Core.Values.SectionType.ExpenseDiary && p.Definition.ApplicationType == welvolor.dalnetix.Core.Values.ApplicationType.Client).ToList());
+                    p.Definition.ActionType == welvolor.dalnetix.Core.Values.ActionType.Print && p.Definition.SectionType == welvolor.dalnetix.Core.Values.SectionType.ExpenseDiary && p.Definition.ApplicationType == welvolor.dalnetix.Core.Values.ApplicationType.WinClient).ToList());
                 _edPrintTemplates = BaseBO<EDPrintTemplateVO, EDPrintTemplateDO>.List().ToList();
             }
             catch (Exception ex)
@@ -326,7 +326,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
                 return;
 
             Dictionary<string, object> replacements = BuildDictionaryForReplacements(SelectedEntry);
-            WordUtil.Print(true, printToPDF, replacements, template);
+            WordUtil.Print(true, printToPDF, replacements, template, null, null, null, null);
         }
 
         /// <summary>
@@ -541,7 +541,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
         {
             ValueList valuesMonthExportTemplates = new ValueList();
             foreach (PrintTemplateVO prinTemplate in this.ExpenseDiary.GetMonthlyPrintTemplates(AppSession.Instance.DataOwnerUser.Roles.Where(p =>
-               p.Definition.ActionType == welvolor.dalnetix.Core.Values.ActionType.ExportMonthlyBilling && p.Definition.SectionType == welvolor.dalnetix.Core.Values.SectionType.ExpenseDiary && p.Definition.ApplicationType == welvolor.dalnetix.Core.Values.ApplicationType.Client).ToList()))
+               p.Definition.ActionType == welvolor.dalnetix.Core.Values.ActionType.ExportMonthlyBilling && p.Definition.SectionType == welvolor.dalnetix.Core.Values.SectionType.ExpenseDiary && p.Definition.ApplicationType == welvolor.dalnetix.Core.Values.ApplicationType.WinClient).ToList()))
                 valuesMonthExportTemplates.ValueListItems.Add(prinTemplate, prinTemplate.Name);
 
 
@@ -936,8 +936,8 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
                     r["cInvoiceNo"] = mvo.InvoiceNo;
                     r["cZIPCode"] = mvo.ZIPCode;
                     r["cActivityType"] = mvo.EdField_PL_ActType != null
-                            && StaticLists.EDFieldSL.Instance.getItemById(mvo.EdField_PL_ActType.Id) != null
-                        ? StaticLists.EDFieldSL.Instance.getItemById(mvo.EdField_PL_ActType.Id).Value
+                            && welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.StaticLists.EDFieldSL.Instance.getItemById(mvo.EdField_PL_ActType.Id) != null
+                        ? welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.StaticLists.EDFieldSL.Instance.getItemById(mvo.EdField_PL_ActType.Id).Value
                         : String.Empty;
                     // Linked Car
                     if (AppSession.Instance.GetModuleSetting<dalnetix.Core.Values.Tracking.TrackingDiaryModuleSetting>().CarExpensesList.Any())

@@ -228,7 +228,7 @@ using System;
                 }
 
                 this._date = this._diary.Values.Period.DateStart;
-                this._priCur = Memphis.Core.Objects.Finance.CurrencyBO.getPrimaryCurrencyForDate(this._date);
+                this._priCur = TelsaVio.Core.Objects.Finance.CurrencyBO.getPrimaryCurrencyForDate(this._date);
                 if (!this.currencyLocalized)
                                 {
                     this.lblAmount.Text = this.lblAmount.Text.TrimEnd(':');
@@ -270,7 +270,7 @@ using System;
                 }
 
                 // Validate IsDateInPeriodRange
-                if (this.valDate.Value == null || this.valDate.Value == System.DBNull.Value || !new Memphis.Core.Objects.Finance.ExpenseDiary.PeriodBO(this._diary.Values.Period).IsDateInPeriodRangeOrOlder((DateTime)this.valDate.Value) || (DateTime)this.valDate.Value < new System.DateTime(this._diary.Values.Period.DateStart.Year, 1,1))
+                if (this.valDate.Value == null || this.valDate.Value == System.DBNull.Value || !new TelsaVio.Core.Objects.Finance.ExpenseDiary.PeriodBO(this._diary.Values.Period).IsDateInPeriodRangeOrOlder((DateTime)this.valDate.Value) || (DateTime)this.valDate.Value < new System.DateTime(this._diary.Values.Period.DateStart.Year, 1,1))
                 {
 					welvolor.dalnetix.Client.Win.Base.Forms.Dialogs.AppMessageBox.Show(string.Format(this.LocalizeKey("valmsgDate", "The date doesn't fall into the diary period '{0}'!"), this._diary.Values.Period.DisplayName), "Validation", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
@@ -305,7 +305,7 @@ using System;
 
                 // Add to diary also
                 this._date = this._diary.Values.Period.DateStart;
-                this._priCur = Memphis.Core.Objects.Finance.CurrencyBO.getPrimaryCurrencyForDate(this._date);
+                this._priCur = TelsaVio.Core.Objects.Finance.CurrencyBO.getPrimaryCurrencyForDate(this._date);
                 this._entry.Values.Currency = this._priCur.Code;
                 this._diary.addEntry(_entry.Values);
 
@@ -338,7 +338,7 @@ using System;
                 this.lstType.Items.Add(null, this.LocalizeKey("valNoType", "(none)"));
                 // List Only incomes for diary period
                 foreach (Core.Values.Finance.ExpenseDiary.EntryTypeVO entryType in
-                    Memphis.Core.Objects.StaticLists.ExpenseDiaryEntryTypeSL.Instance.ListIncomesForPerson(
+                    TelsaVio.Core.Objects.StaticLists.ExpenseDiaryEntryTypeSL.Instance.ListIncomesForPerson(
                         AppSession.Instance.DataOwnerUser.Values, this.ExpenseDiary.Values.Period.DateStart,
                         this.ExpenseDiary.Values.Period.DateEnd))
                 {
@@ -368,7 +368,7 @@ using System;
 		private void refreshDescriptionDropDown(bool pUserDefaultDescription)
 		{
             this.lstDescription.Items.Clear();
-            foreach (Core.Values.Finance.ExpenseDiary.EntryDescriptionVO es in Memphis.Core.Objects.StaticLists.ExpenseDiaryEntryDescriptionSL.Instance.getListForEntryType((Core.Values.Finance.ExpenseDiary.EntryTypeVO)this.lstType.SelectedItem.Tag))
+            foreach (Core.Values.Finance.ExpenseDiary.EntryDescriptionVO es in TelsaVio.Core.Objects.StaticLists.ExpenseDiaryEntryDescriptionSL.Instance.getListForEntryType((Core.Values.Finance.ExpenseDiary.EntryTypeVO)this.lstType.SelectedItem.Tag))
             {
                 this.lstDescription.Items.Add(es.Id, es.Description).Tag = es;
             }

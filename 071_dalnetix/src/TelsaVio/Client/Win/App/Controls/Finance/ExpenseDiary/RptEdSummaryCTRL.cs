@@ -68,7 +68,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
                 // added.
                 if (!IsDesignMode)
                 {
-                    _isCurrUserEdAdmin = AppSession.Instance.IsUserInRole(SectionType.ED_Diary, DiaryVO.ED_ActionType.Administer);
+                    _isCurrUserEdAdmin = AppSession.Instance.IsUserInRole(SectionType.ExpenseDiary, ActionType.Admin);
                 }
 
                 // This returns early in design mode, so the toolbar, localization and grid events
@@ -483,12 +483,12 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
 
                 // Print and Export buttons are only added for users in those roles. ToolClick only
                 // reacts to keys that exist on the toolbar.
-                if (AppSession.Instance.IsUserInRole(SectionType.ED_Diary, DiaryVO.ED_ActionType.Print))
+                if (AppSession.Instance.IsUserInRole(SectionType.ExpenseDiary, ActionType.Print))
                 {
                     addMenuItem(tbmMain, tMain, "tbMain_Print", "Print", ImageListFRM.Instance.ilstGetIndexFromName("Print.png"));
                 }
 
-                if (AppSession.Instance.IsUserInRole(SectionType.ED_Diary, DiaryVO.ED_ActionType.Export))
+                if (AppSession.Instance.IsUserInRole(SectionType.ExpenseDiary, ActionType.Export))
                 {
                     addMenuItem(tbmMain, tMain, "tbMain_Export", "Export", ImageListFRM.Instance.ilstGetIndexFromName("Export.png"));
                 }

@@ -233,8 +233,8 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary {
 				grid1Band.Columns["cExtId"].Width = 160;
 
 				grid1Band.Columns["cName"].CellActivation = Activation.AllowEdit;
-				grid1Band.Columns["cName"].AutoCompleteMode = AutoCompleteMode.SuggestAppend;
-				grid1Band.Columns["cName"].Style = ColumnStyle.DropDown;
+				grid1Band.Columns["cName"].AutoCompleteMode = Infragistics.Win.AutoCompleteMode.SuggestAppend;
+				grid1Band.Columns["cName"].Style = Infragistics.Win.UltraWinGrid.ColumnStyle.DropDown;
 				grid1Band.Columns["cName"].Editor = cboTargets;
 				grid1Band.Columns["cExtId"].CellActivation = Activation.Disabled;
 
@@ -277,7 +277,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary {
 			try {
 				_browsePersonDL.NewToken();
 				GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browsePersonDL.EventExtHandler;
-				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonBrowser, new object[] { true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.NotifyAll });
+				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDataBrowse, new object[] { true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt });
 				// Reads the result stored by browsePerson_DialogCompletedExt, so it reflects this
 				// dialog only when the form is shown modally and completes before
 				// DemandFormDisplay returns.
@@ -294,7 +294,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary {
 				GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browseInstDL.EventExtHandler;
 				// The institution browser uses the same form type as the person browser; only the
 				// "institution" mode argument tells them apart.
-				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonBrowser, new object[] { true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.NotifyAll });
+				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDataBrowse, new object[] { true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt });
 				return ((DialogResult)_browseInstDL.DialogResult).Equals(DialogResult.OK);
 			} catch (Exception ex) {
 				AppSession.showErrorMessage(ex);

@@ -45,7 +45,7 @@ public class SalesDataViewModel : ReactiveObject
     /// <summary>
     /// Pivot is off on the institution tab and when grouping by institution.
     /// </summary>
-    public bool PivotEnabled => ModuleSetting.PivotEnable && !IsInstitutionTab && (SearchVO is null || SearchVO.GroupByTerritory != SalesDataTerritoryType.Instituion);
+    public bool PivotEnabled => ModuleSetting.PivotEnable && !IsInstitutionTab && (SearchVO is null || SearchVO.GroupByTerritory != SalesDataTerritoryType.Institution);
 
     public bool IsInstitutionTab => Institution is not null;
 
@@ -126,7 +126,7 @@ public class SalesDataViewModel : ReactiveObject
                 Database = new Database(ModuleSetting.OlapDatabaseName!, ModuleSetting.OlapDatabaseName!, ModuleSetting.OlapDatabaseName!, ModuleSetting.OlapDatabaseName!),
                 Cube = new Cube(ModuleSetting.OlapCubeName!, ModuleSetting.OlapCubeName!, ModuleSetting.OlapCubeName!, ModuleSetting.OlapCubeName!),
                 MeasureGroup = new MeasureGroup(ModuleSetting.OlapMeasureGroup!, ModuleSetting.OlapMeasureGroup!, ModuleSetting.OlapMeasureGroup!),
-                Credentials = new XmlaNetworkCredential(ModuleSetting.OlapUsername!, Cipher.DecodeText(ModuleSetting.OlapPassword!))
+                Credentials = new XmlaNetworkCredential(ModuleSetting.OlapUsername!, welvolor.dalnetix.Common.Utils.Cryptography.Cipher.DecodeText(ModuleSetting.OlapPassword!))
             };
             _olapOnlineDataSource = onlineDataSource;
         }
@@ -149,7 +149,7 @@ public class SalesDataViewModel : ReactiveObject
     {
         switch (SearchVO.GroupByTerritory)
         {
-            case SalesDataTerritoryType.Instituion:
+            case SalesDataTerritoryType.Institution:
                 Data = Client.SearchForInstitution(Institution!.Id, SearchVO);
                 break;
             case SalesDataTerritoryType.GeoUnit:
@@ -170,7 +170,7 @@ public class SalesDataViewModel : ReactiveObject
                 // hidden for users without it.
                 if (fieldInstitutionStock is not null
                     && !fieldInstitutionStock.Hidden
-                    && !AppSession.Instance.IsUserInRole(SectionType.SlsData, ActionType.GetInstitutionAssortment)
+                    && !AppSession.Instance.IsUserInRole(SectionType.SalesData, ActionType.GetInstitutionAssortment)
                    )
                 {
                     fieldInstitutionStock.Hidden = true;
@@ -186,7 +186,7 @@ public class SalesDataViewModel : ReactiveObject
                 // conversion.
                 if (g2nFields.Any())
                 {
-                    Data = await ServerProxy.Instance.SalesDataSearch(SearchVO, fields);
+                    Data = await ServerProxy.Instance.SalesDataSearch(SearchVO, fields, System.Threading.CancellationToken.None);
                     foreach (var column in Data.Columns.Cast<DataColumn>().ToList().Where(column => column.DataType != typeof(double) && column.ColumnName != "NAME_0680"))
                     {
                         if (DoubleColumns.Contains(column.ColumnName) || column.ColumnName.StartsWith("TOSTATE_") || g2nFields.Contains(column.ColumnName))
@@ -217,7 +217,7 @@ public class SalesDataViewModel : ReactiveObject
                 throw new ArgumentOutOfRangeException();
         }
 
-        GridConfig_new.ChangeColumnTypes(Data);
+        GridConfig_new.ChangeColumnTypes(Data, (List<SearchConfigFieldVO>)null);
 
         // Percent columns are converted after the general type pass, so they already have their
         // final type.
@@ -435,7 +435,7 @@ public class SalesDataViewModel : ReactiveObject
     {
         // Plans are loaded only for users who may control sales performance. Otherwise
         // AvailablePlan stays null.
-        if (!AppSession.Instance.IsUserInRole(SectionType.SlsData, ActionType.ControlSalesPerfomance))
+        if (!AppSession.Instance.IsUserInRole(SectionType.SalesData, ActionType.ControlSalesPerfomance))
         {
             return;
         }
@@ -492,7 +492,7 @@ public class SalesDataViewModel : ReactiveObject
             var filename = CommonGuiServices.GetFilename("xlsx");
             // The file is written first, then moved to the hidden folder, then opened. A null
             // export writes nothing.
-            File.WriteAllBytes(filename, exportFile);
+            System.IO.File.WriteAllBytes(filename, exportFile);
             CommonGuiServices.SaveToHiddenFolder(filename);
             CommonGuiServices.OpenFile(filename);
         }

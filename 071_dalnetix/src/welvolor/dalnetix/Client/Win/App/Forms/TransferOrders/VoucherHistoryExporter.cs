@@ -71,7 +71,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.TransferOrders
                        continue;
                    }
                    order.TOvaluesProducts = TOValueBO.GetProductItemsWithValuesForTOinstance(order.Values
-                       , order.Values.Date, false,0);
+                       , order.Values.Date, false,0, null);
                    // Only product lines with a non-empty voucher are exported; an order with none
                    // adds no rows.
                    var vouchers = order.TOvaluesProducts.Where(p => !string.IsNullOrEmpty(p.Voucher)).ToList();
