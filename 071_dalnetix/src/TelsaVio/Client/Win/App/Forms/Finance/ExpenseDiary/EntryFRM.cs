@@ -38,6 +38,7 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using System.Threading;
 using System.Windows.Forms;
+using PeriodVO = TelsaVio.Core.Values.Finance.ExpenseDiary.PeriodVO;
 
 
 namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary

@@ -222,7 +222,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.ExpenseDiary
 
                     switch (configField.ValueType)
                     {
-                        case TrackingConfigFieldVO.ValueTypeEnum.Integer:
+                        case TrackingConfigFieldVO.ValueTypeEnum.WholeNumber:
                             TrackControl = new UltraNumericEditor();
                             ((UltraNumericEditor)TrackControl).NumericType = NumericType.Integer;
                             ((UltraNumericEditor)TrackControl).Nullable = true;
@@ -230,8 +230,8 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.ExpenseDiary
                             ((UltraNumericEditor)TrackControl).Value = (valAmount.Value != "") ? int.Parse(valAmount.Value) : 0;
                             ((UltraNumericEditor)TrackControl).StyleSetName = IGStyleSetName;
                             break;
-                        case TrackingConfigFieldVO.ValueTypeEnum.Float:
-                        case TrackingConfigFieldVO.ValueTypeEnum.Amount:
+                        case TrackingConfigFieldVO.ValueTypeEnum.DecimalNumber:
+                        case TrackingConfigFieldVO.ValueTypeEnum.Double:
                             TrackControl = new UltraNumericEditor();
                             ((UltraNumericEditor)TrackControl).NumericType = NumericType.Double;
                             ((UltraNumericEditor)TrackControl).Nullable = true;
@@ -409,9 +409,9 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.ExpenseDiary
                     continue;
                 switch (gtBo.ConfigField.ValueType)
                 {
-                    case TrackingConfigFieldVO.ValueTypeEnum.Integer:
-                    case TrackingConfigFieldVO.ValueTypeEnum.Float:
-                    case TrackingConfigFieldVO.ValueTypeEnum.Amount:
+                    case TrackingConfigFieldVO.ValueTypeEnum.WholeNumber:
+                    case TrackingConfigFieldVO.ValueTypeEnum.DecimalNumber:
+                    case TrackingConfigFieldVO.ValueTypeEnum.Double:
                         // The number is stored with a dot decimal separator, which is the form the
                         // loading code parses back.
                         gtBo.TrackValue.Value = ((UltraNumericEditor)gtBo.Ctrl).Value.ToString().Replace(',', '.');
@@ -513,9 +513,9 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.ExpenseDiary
         {
             switch ((sender as Control).Tag as TrackingConfigFieldVO)
             {
-                case var vt when vt.ValueType.Equals(TrackingConfigFieldVO.ValueTypeEnum.Integer) ||
-                               vt.ValueType.Equals(TrackingConfigFieldVO.ValueTypeEnum.Float) ||
-                               vt.ValueType.Equals(TrackingConfigFieldVO.ValueTypeEnum.Amount):
+                case var vt when vt.ValueType.Equals(TrackingConfigFieldVO.ValueTypeEnum.WholeNumber) ||
+                               vt.ValueType.Equals(TrackingConfigFieldVO.ValueTypeEnum.DecimalNumber) ||
+                               vt.ValueType.Equals(TrackingConfigFieldVO.ValueTypeEnum.Double):
                     (sender as UltraNumericEditor).SelectAll();
                     break;
                 case var vt when vt.ValueType.Equals(TrackingConfigFieldVO.ValueTypeEnum.Date) ||
