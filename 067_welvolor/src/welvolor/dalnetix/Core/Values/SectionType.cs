@@ -242,6 +242,7 @@ namespace welvolor.dalnetix.Core.Values
         ClientPersons = 118,
         Clients = 119,
         Telemarketing = 120,
-        ITGSS = 130
+        ITGSS = 130,
+        XlsConfirmedPrices = 131
     }
 }

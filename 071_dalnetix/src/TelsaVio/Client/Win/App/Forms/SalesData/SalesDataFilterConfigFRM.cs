@@ -117,7 +117,7 @@ namespace TelsaVio.Client.Win.App.Forms.SalesData
             // When no search object is set, a new one is built so callers always receive a
             // non-null result; otherwise the existing object is changed in place.
             search = salesDataCompactCTRL1.SearchVO ?? new SalesDataSearchDto();
-            search.GroupByForm = salesDataCompactCTRL1.BrandsGrouping ? SalesDataFormType.GroupByBrands : SalesDataFormType.GroupByProducts;
+            search.GroupByForm = salesDataCompactCTRL1.BrandsGrouping ? SalesDataFormType.Brand : SalesDataFormType.Product;
 
             search.Products = salesDataCompactCTRL1.Products;
             search.Brands = salesDataCompactCTRL1.Brands.Select(b => b.Id).ToList();

@@ -43,23 +43,23 @@ namespace dalnetix.Client.Win.App.Controls.Tracking {
 						// These unboxing casts need the exact stored type, so a mismatch throws
 						// and is caught below. A ValueType not listed here leaves the text empty.
 						switch (field.ValueType) {
-							case TrackingConfigFieldVO.ValueTypeEnum.INT: {
+							case TrackingConfigFieldVO.ValueTypeEnum.WholeNumber: {
 									_text = ((int)_value).ToString(field.ColumnFormat);
 									break;
 								}
-							case TrackingConfigFieldVO.ValueTypeEnum.DOUBLE: {
+							case TrackingConfigFieldVO.ValueTypeEnum.Double: {
 									_text = ((double)_value).ToString(field.ColumnFormat);
 									break;
 								}
-							case TrackingConfigFieldVO.ValueTypeEnum.DECIMAL: {
+							case TrackingConfigFieldVO.ValueTypeEnum.DecimalNumber: {
 									_text = ((decimal)_value).ToString(field.ColumnFormat);
 									break;
 								}
-							case TrackingConfigFieldVO.ValueTypeEnum.DATE: {
+							case TrackingConfigFieldVO.ValueTypeEnum.Date: {
 									_text = ((System.DateTime)_value).ToString(field.ColumnFormat);
 									break;
 								}
-							case TrackingConfigFieldVO.ValueTypeEnum.TIME: {
+							case TrackingConfigFieldVO.ValueTypeEnum.Time: {
 									_text = ((System.DateTime)_value).ToString(field.ColumnFormat);
 									break;
 								}

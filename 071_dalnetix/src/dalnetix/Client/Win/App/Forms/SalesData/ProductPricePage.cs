@@ -59,7 +59,7 @@ public sealed class ProductPricePage : ReactiveObject, IDisposable
 	/// <summary>
 	/// Whether the current user may export the product list to Excel.
 	/// </summary>
-	public static bool CanExport => AppSession.Instance.IsUserInRole(SectionType.XlsConfirmedPrices, ActionType.SalesProductsExportToExcel);
+	public static bool CanExport => AppSession.Instance.IsUserInRole(SectionType.XlsConfirmedPrices, ActionType.ExportToExcel);
 
 	public string? SearchText
 	{
