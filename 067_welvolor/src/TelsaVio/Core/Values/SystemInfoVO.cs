@@ -215,7 +215,8 @@ public class SystemInfoVO : BaseVO
        Russia,
        Hungary,
        
-        Uknown = 0
+        Uknown = 0,
+        Domestic = 7
     }
 
     public int DatabaseVersion { get; set; }

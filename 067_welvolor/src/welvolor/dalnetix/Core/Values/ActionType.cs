@@ -269,6 +269,7 @@ namespace welvolor.dalnetix.Core.Values
         ItemImportExport = 282,
         EditAmount = 283,
         GetInstitutionAssortment = 284,
-        ControlSalesPerfomance = 285
+        ControlSalesPerfomance = 285,
+        CloseDiary = 286
     }
 }

@@ -42,5 +42,36 @@ namespace welvolor.dalnetix.Core.Values
 
         public UserProfileValueVO() : base() { }
         public UserProfileValueVO(Guid pId) : base(pId) { }
+
+        /// <summary>
+        /// Copy of the value; with pNewId it gets a new id, so it can be saved beside the
+        /// original. The profile item is an id-only object, so loading it does not touch the
+        /// original's item.
+        /// </summary>
+        public UserProfileValueVO Clone(bool pNewId)
+        {
+            UserProfileValueVO vo = new UserProfileValueVO();
+            Clone(vo);
+            if (pNewId)
+            {
+                vo.Id = Guid.NewGuid();
+            }
+            vo.UPItem = UPItem == null ? null : new UserProfileItemVO(UPItem.Id) { Type = UPItem.Type };
+            vo.UPGroup = UPGroup;
+            vo.Owner = Owner;
+            vo.Value = Value;
+            vo.Note = Note;
+            vo.Data = Data;
+            vo.Period = Period;
+            vo.Product = Product;
+            vo.CarId = CarId;
+            vo.EventId = EventId;
+            vo.EventAttendeeId = EventAttendeeId;
+            vo.EDEntryId = EDEntryId;
+            vo.G2NDiscountId = G2NDiscountId;
+            vo.ActivityDetailId = ActivityDetailId;
+            vo.ReportId = ReportId;
+            return vo;
+        }
     }
 }

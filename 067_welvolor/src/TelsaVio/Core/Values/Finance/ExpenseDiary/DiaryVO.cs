@@ -123,7 +123,9 @@ namespace TelsaVio.Core.Values.Finance.ExpenseDiary
             Submitted = 8,
             Upload = 9,
             CLOSED_NO_SUCCESSOR,
-            RESERVED
+            RESERVED,
+            NEW,
+            DIRTY
         }
         public enum DiaryMoneyTransferStatus : byte
         {

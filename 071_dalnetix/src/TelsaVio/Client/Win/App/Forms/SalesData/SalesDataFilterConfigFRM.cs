@@ -41,7 +41,7 @@ namespace TelsaVio.Client.Win.App.Forms.SalesData
                 // A null value still clears the compact control but leaves the distributor
                 // checkbox as it was.
                 if (value != null)
-                    this.chkGroupByWarehouse.Checked = value.DistributorGrouping==SalesDataWarehouseGrouping.DistributorWarehouse;
+                    this.chkGroupByWarehouse.Checked = value.DistributorGrouping==SalesDataWarehouseGrouping.Warehouse;
             }
         }
 
@@ -121,7 +121,7 @@ namespace TelsaVio.Client.Win.App.Forms.SalesData
 
             search.Products = salesDataCompactCTRL1.Products;
             search.Brands = salesDataCompactCTRL1.Brands.Select(b => b.Id).ToList();
-            search.DistributorGrouping = this.chkGroupByWarehouse.Checked ? SalesDataWarehouseGrouping.DistributorWarehouse : SalesDataWarehouseGrouping.Commercial;
+            search.DistributorGrouping = this.chkGroupByWarehouse.Checked ? SalesDataWarehouseGrouping.Warehouse : SalesDataWarehouseGrouping.Distributor;
         }
 
         public void setDefaults()

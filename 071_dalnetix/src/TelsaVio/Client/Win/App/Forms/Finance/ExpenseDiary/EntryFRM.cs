@@ -39,6 +39,7 @@ using System.Reactive.Threading.Tasks;
 using System.Threading;
 using System.Windows.Forms;
 using PeriodVO = TelsaVio.Core.Values.Finance.ExpenseDiary.PeriodVO;
+using PeriodBO = TelsaVio.Core.Objects.Finance.ExpenseDiary.PeriodBO;
 
 
 namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary
@@ -162,7 +163,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary
 
             // These subscriptions sit outside the try block, so they are made even when loading
             // fails.
-            _entryDetailDL.EventHandler = new DialogCompletedEventHandler(entryDetail_DialogCompleted);
+            _entryDetailDL.EventHandler = new GuiRequestor.DialogCompletedEventHandler(entryDetail_DialogCompleted);
             ExpenseEvents.Instance.OnExpenseEntryActionHandler += OnExpenseEntryActionEventHandler;
             ExpenseDiaryAppStartupChecker.Instance.DiariesRechecked += OnDiariesRechecked;
             
@@ -206,8 +207,8 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary
 
                 // Closing needs an OPEN diary and either administrator rights or the CloseDiary
                 // role. Opening depends only on administrator rights.
-                var canClose = diaryBO != null && diaryBO.Values.Status == TelsaVio.Core.Values.Finance.ExpenseDiary.DiaryVO.DiaryStatus.OPEN
-                    && (ExpenseDiaryHelper.IsAdministrator() || AppSession.Instance.IsUserInRole(SectionType.ED, ActionType.CloseDiary));
+                var canClose = diaryBO != null && diaryBO.Values.Status == TelsaVio.Core.Values.Finance.ExpenseDiary.DiaryVO.DiaryStatus.Open
+                    && (ExpenseDiaryHelper.IsAdministrator() || AppSession.Instance.IsUserInRole(SectionType.ExpenseDiary, ActionType.CloseDiary));
                 _header.CanCloseDiary = canClose;
                 _header.CanOpenDiary = ExpenseDiaryHelper.IsAdministrator();
 
@@ -323,7 +324,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary
                         viewPeriods.Add(viewPeriod);
                         // The first OPEN diary in list order is the fallback selection, used only
                         // when no period was remembered.
-                        if (diary.Status == DiaryVO.DiaryStatus.OPEN && _selectedPeriod == null && lastOpenedPeriod == null)
+                        if (diary.Status == DiaryVO.DiaryStatus.Open && _selectedPeriod == null && lastOpenedPeriod == null)
                             lastOpenedPeriod = viewPeriod;
                         if (_selectedPeriod != null)
                         {
@@ -910,7 +911,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary
             GlobalEvents.Instance.ExpenseDiaryContentChanged += Instance_ExpenseDiaryContentChanged;
             WinFormStyleHelper.Instance.LoadResources(this);
 
-            Icon = ImageListFRM.GetIcon(ImageListFRM.Icons.expense_diary);
+            Icon = ImageListFRM.GetIcon(ImageListFRM.Icons.ED);
             rptEdBudgetCTRL.Territory = AppSession.Instance.SystemInfo.Values.Teritory;
         }
 
@@ -945,8 +946,8 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary
                     it.Tag = p;
                     it.Appearance.ForeColor = p.Status switch
                     {
-                        DiaryVO.DiaryStatus.LOCKED => Color.Red,
-                        DiaryVO.DiaryStatus.OPEN => Color.Green,
+                        DiaryVO.DiaryStatus.Closed => Color.Red,
+                        DiaryVO.DiaryStatus.Open => Color.Green,
                         DiaryVO.DiaryStatus.NEW => Color.LightGreen,
                         DiaryVO.DiaryStatus.DIRTY => Color.Black,
                         _ => Color.Gray,
@@ -1012,7 +1013,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary
                         var trackingEntryBO = EDEntryTrackingEntryBO.FindForEDEntry(cloneExpenseEntry);
                         var clonedTrackingList = new List<EDEntryTrackingEntryVO>();
 
-                        var upValueBO = UserProfileValueBO.ListValuesFiltered(null, null, null, null, new List<Guid> { cloneExpenseEntry.Id });
+                        var upValueBO = UserProfileValueBO.ListValuesFiltered(null, null, null, null, new List<Guid> { cloneExpenseEntry.Id }, null, null);
                         List<UserProfileValueVO> upValueList = new List<UserProfileValueVO>();
                         if (trackingEntryBO != null)
                         {
@@ -1038,8 +1039,8 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary
 
                                 // The profile item type is loaded into a fresh value object and
                                 // reattached, so that the cloned value carries a loaded type.
-                                var upTypeVO = new UserProfileTypeVO(newupval.UPItem.Type.Id);
-                                var typeBO = new TypeBO<UserProfileTypeVO>(upTypeVO);
+                                var upTypeVO = new UserProfileItemTypeVO(newupval.UPItem.Type.Id);
+                                var typeBO = new TypeBO<UserProfileItemTypeVO>(upTypeVO);
                                 typeBO.ensureLoaded();
 
                                 newupval.UPItem.Type = upTypeVO;
@@ -1085,7 +1086,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary
                 parameters.Add("IsEntryClonned", true);
                 parameters.Add("edTrackingEntry", clonnedTrackingEntryList);
             }
-            GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.CtrlAsForm, _entryDetailDL.Token, entry, parameters);
+            GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.EDExpenseDetail, _entryDetailDL.Token, entry, parameters);
 
             if (_entryDetailDL.DialogResult == DialogResult.OK)
             {
@@ -1163,7 +1164,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary
 
             Dictionary<string, object> parameters = new Dictionary<string, object>();
             parameters.Add("IsExpense", false);
-            GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.CtrlAsForm, _entryDetailDL.Token, income, parameters);
+            GuiRequestor.Instance.DemandCtrlDisplay(GuiRequestor.CtrlDisplayTypes.EDExpenseDetail, _entryDetailDL.Token, income, parameters);
 
             if (_entryDetailDL.DialogResult == DialogResult.OK)
             {
@@ -1250,7 +1251,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary
                     return;
 
                 var missingPeriods = PeriodBO.getPeriodsForMissingDiaries(selectedUser, DateTime.Today);
-                var diariesToSet = DiaryBO.getDiariesToSetToNewStatus(DiaryVO.DiaryStatus.OPEN, selectedUser, DateTime.Today,
+                var diariesToSet = DiaryBO.getDiariesToSetToNewStatus(DiaryVO.DiaryStatus.Open, selectedUser, DateTime.Today,
                     AppSession.Instance.DataOwnerUser.Values, true);
 
                 foreach (DiaryVO dbo in diariesToSet)
@@ -1300,7 +1301,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary
                         if (diaryBO.Period.Id.Equals(periodVO.Id))
                         {
                             DiaryBO diaryBOObj = new DiaryBO(diaryBO);
-                            diaryBOObj.updateStatus(DiaryVO.DiaryStatus.OPEN, AppSession.Instance.CurrentUser.Values, AppSession.Instance.IsImpersonating);
+                            diaryBOObj.updateStatus(DiaryVO.DiaryStatus.Open, AppSession.Instance.CurrentUser.Values, AppSession.Instance.IsImpersonating);
                         }
                     }
                 }
@@ -1366,17 +1367,17 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary
             //Close diary
             try
             {
-                diary.updateStatus(DiaryVO.DiaryStatus.LOCKED, AppSession.Instance.CurrentUser.Values, AppSession.Instance.IsImpersonating);
+                diary.updateStatus(DiaryVO.DiaryStatus.Closed, AppSession.Instance.CurrentUser.Values, AppSession.Instance.IsImpersonating);
                 // Loads the owner so that the audit and email below can read UserName and Email.
                 new UserBO(diary.Values.Owner).ensureLoaded();
 
                 await new AuditBO(new AuditVO
                 {
-                    Application = ApplicationType.Desktop,
-                    Section = SectionType.ED,
+                    Application = ApplicationType.WinClient,
+                    Section = SectionType.ExpenseDiary,
                     Action = ActionType.CloseDiary,
                     Date = DateTime.Now,
-                    Status = AuditStatusType.OK,
+                    Status = AuditStatusType.Completed,
                     User = AppSession.Instance.DataOwnerUser.Values,
                     Items = new Dictionary<string, string>()
                     {

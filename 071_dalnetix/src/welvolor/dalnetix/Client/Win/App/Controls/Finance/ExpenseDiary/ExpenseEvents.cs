@@ -77,7 +77,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.ExpenseDiary
             /// <summary>
             /// None is the default value of an EntryAction.
             /// </summary>
-            None, ExpenseEntryWithPaidVisaUpdated, ExpenseEntryWithPaidVisaDeleted
+            None, ExpenseEntryWithPaidVisaUpdated, ExpenseEntryWithPaidVisaDeleted, Added, Changed
         }
 
     }
