@@ -27,7 +27,6 @@ using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Communication = dalnetix.Client.Win.SharedResources.Resources.Communication;
 using Welvolor.Dalnetix.Common;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using welvolor.dalnetix.Core.Objects.TransferOrder;

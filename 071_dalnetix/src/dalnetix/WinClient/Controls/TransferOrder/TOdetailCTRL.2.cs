@@ -1,4 +1,4 @@
-using welvolor.dalnetix.Client.Win.App.Forms.FX; using System.Collections.Generic;
+using System.Collections.Generic;
 using dalnetix.Client.Smart.Shared;
 using Infragistics.Win.UltraWinGrid;
 using System;

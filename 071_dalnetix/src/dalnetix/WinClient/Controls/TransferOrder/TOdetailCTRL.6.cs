@@ -20,8 +20,6 @@ using Welvolor.Dalnetix.Common;
 using welvolor.dalnetix.Client.Win.Base.Services;
 using Dalnetix.TOrder.Service.Contract;
 
-using TransferOrder = welvolor.DalnetixCommon.Services.Customer.TransferOrderService.TransferOrder;
-using TransferOrderDistribution = welvolor.Dalnetix.Common.TransferOrderDistribution;
 using Infragistics.Win.UltraWinSchedule;
 
 namespace Dalnetix.WinClient.Controls.TransferOrder {

@@ -18,7 +18,6 @@ using welvolor.dalnetix.Core.Objects.TransferOrders;
 using welvolor.dalnetix.Client.Win.Base.Controls;
 using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.Common.Utils;
-using static welvolor.dalnetix.Core.Utils.CommonUtils;
 
 
 

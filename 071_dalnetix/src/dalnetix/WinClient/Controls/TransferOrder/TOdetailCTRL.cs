@@ -21,6 +21,7 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinToolTip;
 using UltraButton = Infragistics.Win.Misc.UltraButton;
 using UltraLabel = Infragistics.Win.Misc.UltraLabel;
+using WinClient.Core;
 
 
 namespace Dalnetix.WinClient.Controls.TransferOrder;
