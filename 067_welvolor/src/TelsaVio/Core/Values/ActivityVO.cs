@@ -37,6 +37,7 @@ namespace TelsaVio.Core.Values
             Morning = 1,
             Afternoon = 2,
             Day = 3,
+            Anytime = 4,
         }
 
         private GeoUnitVO _district;

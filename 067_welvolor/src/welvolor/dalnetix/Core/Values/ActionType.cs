@@ -270,6 +270,7 @@ namespace welvolor.dalnetix.Core.Values
         EditAmount = 283,
         GetInstitutionAssortment = 284,
         ControlSalesPerfomance = 285,
-        CloseDiary = 286
+        CloseDiary = 286,
+        DisplayTemplateForInstitutionDetail = 287
     }
 }

@@ -243,6 +243,9 @@ namespace welvolor.dalnetix.Core.Values
         Clients = 119,
         Telemarketing = 120,
         ITGSS = 130,
-        XlsConfirmedPrices = 131
+        XlsConfirmedPrices = 131,
+        InstitutionBaseMapTop = 132,
+        ToolbarRibbonMenu_UsrBtnDiscountOverride = 133,
+        PrintTemplate = 134
     }
 }

@@ -24,6 +24,7 @@ using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.G2NDiscount;
 using welvolor.dalnetix.Core.Values.SearchConfig;
 using System.Threading.Tasks;
+using TelsaVio.Client.Win.App.Controls.SalesData.Grid;
 
 namespace TelsaVio.Client.Win.App.Controls.SalesData
 {
@@ -352,7 +353,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
                 RowCount = grdSalesData.RowCount;
                 Enabled = RowCount > 0;
                 changeViewTo(GridCTRLView.Grid);
-                SetToolVisible("ExcelExport", Enabled && AppSession.Instance.IsUserInRole(SectionType.Analysis, ActionType.e_exportToExcel));
+                SetToolVisible("ExcelExport", Enabled && AppSession.Instance.IsUserInRole(SectionType.SalesData, ActionType.ExportToExcel));
                 GridCounterCTRL1.RefreshLabels();
             }
             catch (Exception ex)
@@ -449,7 +450,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
             if (string.IsNullOrEmpty(e.LinkRef))
                 return;
             var discount = new G2NDiscountBO(new G2NDiscountVO(new System.Guid(e.LinkRef))) { RequestedNew = false };
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.G2NDiscountBO, discount);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.GrossToNetDetail, discount);
         }
 
         private void CreateSummary(string column, string format)
@@ -512,7 +513,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
                     ViewModel.EnsurePivotTablePrepared();
                     pivotContainer.Visible = true;
                     SetToolVisible("TableView", true);
-                    SetToolVisible("pivotOnline", !string.IsNullOrWhiteSpace(ViewModel.ModuleSetting.OlapSource) && AppSession.Instance.IsUserInRole(SectionType.Analysis, ActionType.UseOnlineOLAP));
+                    SetToolVisible("pivotOnline", !string.IsNullOrWhiteSpace(ViewModel.ModuleSetting.OlapSource) && AppSession.Instance.IsUserInRole(SectionType.SalesData, ActionType.OnlineOlap));
                     SetToolVisible("PivotTableView", false);
 					UpdateExportTools();
                     cfgToolbar.GrouppingVisible = false;
@@ -631,7 +632,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
                 AddButton(tbarInstitution, "tbData_UpdateRequest", "Request Update", "Institution_updateRequest.png");
                 if (AppSession.Instance.IsUserInRole(SectionType.InstitutionBaseMapTop, ActionType.View))
                     AddButton(tbarInstitution, "TG_Editor", LocalizeKey("tbKPD_MarkAsTop1", "Target group editor"), "TargetGroup.png");
-				if (AppSession.Instance.IsUserInRole(SectionType.TM_Territory, ActionType.e_edit))
+				if (AppSession.Instance.IsUserInRole(SectionType.TerritoryManagement, ActionType.Edit))
 					AddButton(tbarInstitution, "tbData_TMDetail", "TM Detail", "TM_detail.png");
             }
 
@@ -645,7 +646,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
 				AddButton(tbarPerson, "tbData_ShowDynFieldsPers", "Person Profile", "User_profil.png").IsEnabled = false;
 			}
 
-			if (AppSession.Instance.SystemInfo.Values.EnableExport && AppSession.Instance.IsUserInRole(SectionType.Analysis, ActionType.e_exportToExcel))
+			if (AppSession.Instance.SystemInfo.Values.EnableExport && AppSession.Instance.IsUserInRole(SectionType.SalesData, ActionType.ExportToExcel))
 			{
 				// The export combo and the export button exist only when export is enabled for the
 				// system and the user has the export role.
@@ -656,10 +657,10 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
 			}
 
 			cfgToolbar = new WpfColumnConfigToolbar(
-                Toolbars, SearchConfigVO.ConfigKey.AnalysisData, true, true, grdSalesData, 1, 0, null);
+                Toolbars, SearchConfigVO.ConfigKey.SalesData, true, true, grdSalesData, 1, 0, null);
 
             var tbarFilter = Toolbars.AddGroup("tbarFilter", LocalizeKey("tbarFilter", "Filter"), 1, 1);
-            _filterToolbar = new WpfUserFilterToolbar(tbarFilter, FilterType.StatsFilter);
+            _filterToolbar = new WpfUserFilterToolbar(tbarFilter, FilterType.UserFilterSalesData);
         }
 
         protected void SetToolVisible(string key, bool visible)
@@ -722,7 +723,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
         {
             if (SelectedInstitution != null)
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionBO, SelectedInstitution, ViewModel.SearchVO);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, SelectedInstitution, ViewModel.SearchVO);
             }
         }
 
@@ -732,14 +733,14 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
             {
                 var lInst = SelectedInstitution;
                 lInst.ensureLoaded();
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynFldsTabbedForm, lInst);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, lInst);
             }
         }
 		private void ShowPersonDetails()
 		{
 			if (SelectedPerson != null)
 			{
-				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetail, SelectedPerson);
+				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, SelectedPerson);
 			}
 		}
 
@@ -749,7 +750,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
 			if (lPerson != null)
 			{
 				lPerson.ensureLoaded(false, false, false);
-				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynFldsTabbedForm, lPerson);
+				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, lPerson);
 			}
 		}
 
@@ -762,7 +763,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
                     AppMessageBox.Show(Strings.msgSelInstFromList, Strings.Problem_lblCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.NewPlanActivity, SelectedInstitutions);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlanEventMultiFRM, SelectedInstitutions);
             }
             catch (Exception ex)
             {
@@ -793,7 +794,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
                 if (AppMessageBox.Show(Strings.msgShowPlanner, Strings.capQuestion, MessageBoxButtons.YesNo,
                                         MessageBoxIcon.Question) == DialogResult.Yes)
                 {
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Schedule);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlannerFRM);
                 }
             }
             catch (Exception ex)
@@ -802,15 +803,26 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
             }
         }
 
+        /// <summary>
+        /// Opens the update request type selector for the selected institutions.
+        /// </summary>
+        private void showUpdateRequest()
+        {
+            var institutions = SelectedInstitutions;
+            if (institutions.Count == 0)
+                return;
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequestTypeSelectorFRM, institutions);
+        }
+
         private void showTerritoryManagement()
         {
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TerritoryManagementBO);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TeritoryManagementFRM);
         }
 
         private void ShowTMDetail()
         {
             if (SelectedInstitution != null)
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TerritoryAccountManager, SelectedInstitution.Values);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetailFRM, SelectedInstitution.Values);
         }
 
         private void showMultiProfileEdit()
@@ -829,7 +841,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
                     if (result.Equals(DialogResult.No))
                         return;
                 }
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
                 var profilesVOArray = new ValueObjectList();
                 foreach (var item in SelectedInstitutions)
                 {
@@ -837,7 +849,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
                     profilesVOArray.Add(item.Values);
                 }
                 ProfilesManager.Instance.InstitutionsProfiles.Add(profilesVOArray);
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Show);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
                 ProfilesManager.Instance.Show(false, new InstitutionVO());
             }
             catch (Exception ex)
@@ -856,7 +868,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
 
             // Listeners are notified straight after the form request, whether or not any target
             // group was changed.
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MarkTopClients, _MarkTopClientsDL.Token, lInst, lUsers);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MarkTopClientsFRM, _MarkTopClientsDL.Token, lInst, lUsers);
             if (TopClientsChanged != null)
                 TopClientsChanged(this, new EventArgs());
         }
@@ -921,7 +933,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
 
         public void AllowExport(bool allow)
         {
-            var visible = allow && AppSession.Instance.IsUserInRole(SectionType.Analysis, ActionType.e_exportToExcel);
+            var visible = allow && AppSession.Instance.IsUserInRole(SectionType.SalesData, ActionType.ExportToExcel);
             SetToolVisible("ExcelExport", visible);
         }
 

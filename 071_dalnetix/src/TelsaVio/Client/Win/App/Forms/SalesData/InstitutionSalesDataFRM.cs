@@ -2,6 +2,7 @@ using Dalnetix.Common.Service.Contract.Dto.SalesData;
 using TelsaVio.Core.Values;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Client.Win.App.Controls.SalesData;
+using TelsaVio.Client.Win.App.Controls.SalesData.Grid;
 using TelsaVio.Core.Values.Finance.Contract;
 using System;
 using System.ComponentModel;

@@ -12,7 +12,6 @@ using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using Syncfusion.UI.Xaml.Grid;
-using static TelsaVio.Client.Win.Base.Services.EntityStatistic_SectionCapacityChecking;
 using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
 
 namespace TelsaVio.Client.Win.App.Controls.SalesData.Grid
@@ -46,7 +45,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData.Grid
 			// Discount is shown when the module forces it on, or when the user's role may display
 			// the discount override button.
 			_showDiscount = AppSession.Instance.GetModuleSetting<SalesDataModuleSetting>().DiscountAllwaysOn || AppSession
-								.Instance.IsUserInRole(SectionType.ToolbarRibbonMenu_UsrBtnDiscountOverride, ActionType.Display);
+								.Instance.IsUserInRole(SectionType.ToolbarRibbonMenu_UsrBtnDiscountOverride, ActionType.View);
 		}
 
 		protected override void Dispose( bool disposing )
@@ -88,7 +87,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData.Grid
 			// SearchVO.
 			ViewModel.SearchVO.ShowDiscount = _showDiscount;
             TimeDevelopment = false;
-			_brandsGrouping = ViewModel.SearchVO.GroupByForm == Dalnetix.Common.Service.Contract.Dto.SalesData.SalesDataFormType.Brands;
+			_brandsGrouping = ViewModel.SearchVO.GroupByForm == Dalnetix.Common.Service.Contract.Dto.SalesData.SalesDataFormType.Brand;
 			
             await base.refreshData();
 

@@ -22,7 +22,6 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using static TelsaVio.Client.Win.Base.Services.EntityStatistic_SectionCapacityChecking;
 using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
 
 namespace TelsaVio.Client.Win.App.Controls.SalesData.Grid
@@ -75,14 +74,14 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData.Grid
             }
             if (AppSession.Instance.HasRightsForContracts())
             {
-                _contractToolbar = new WpfContractToolbar(Toolbars, this, welvolor.dalnetix.Client.Win.App.Controls.ContractToolbar.ContractToolbarType.All, false, new List<string>());
+                _contractToolbar = new WpfContractToolbar(Toolbars, this, welvolor.dalnetix.Client.Win.App.Controls.ContractToolbar.ContractToolbarType.All, false, new List<string>(), 0, 1);
                 // CTLR zatial nie je v SalesData
                 _contractToolbar.Group.IsHiddenByUser = true;
             }
 
             if(AppSession.Instance.GetModuleSetting<SalesDataModuleSetting>().CanCreateTransferOrder)
             {
-                _transferOrderToolbar = new WpfStateMachineToolbar(SectionType.DataTransferOrder, Toolbars);
+                _transferOrderToolbar = new WpfStateMachineToolbar(SectionType.TransferOrders, Toolbars, 0, 0);
                 _transferOrderToolbar.RefreshAsync(null, null, null, null, null);
                 _transferOrderToolbar.StateShiftRequested += _transferOrderToolbar_StateShiftRequested;
             }
@@ -238,7 +237,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData.Grid
         public override async System.Threading.Tasks.Task refreshData()
         {
             cfgToolbar.GrouppingEnabled = false;
-            _brandsGrouping = ViewModel.SearchVO.GroupByForm == Dalnetix.Common.Service.Contract.Dto.SalesData.SalesDataFormType.Brands;
+            _brandsGrouping = ViewModel.SearchVO.GroupByForm == Dalnetix.Common.Service.Contract.Dto.SalesData.SalesDataFormType.Brand;
             await base.refreshData();
 
             //Set first active row
@@ -282,7 +281,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData.Grid
                 if (institution == null) return;
 
                 // Passes the current search so the detail form can show the same criteria.
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetail, new object[] { institution.Values, ViewModel.SearchVO });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, new object[] { institution.Values, ViewModel.SearchVO });
             }
             catch (Exception) { }
         }
