@@ -242,10 +242,10 @@ namespace welvolor.dalnetix.Core.Values
         ClientPersons = 118,
         Clients = 119,
         Telemarketing = 120,
-        ITGSS = 130,
-        XlsConfirmedPrices = 131,
-        InstitutionBaseMapTop = 132,
-        ToolbarRibbonMenu_UsrBtnDiscountOverride = 133,
-        PrintTemplate = 134
+        ITGSS = 170,
+        XlsConfirmedPrices = 171,
+        InstitutionBaseMapTop = 172,
+        ToolbarRibbonMenu_UsrBtnDiscountOverride = 173,
+        PrintTemplate = 174
     }
 }

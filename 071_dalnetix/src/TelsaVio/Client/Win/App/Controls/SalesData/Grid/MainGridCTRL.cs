@@ -81,7 +81,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData.Grid
 
             if(AppSession.Instance.GetModuleSetting<SalesDataModuleSetting>().CanCreateTransferOrder)
             {
-                _transferOrderToolbar = new WpfStateMachineToolbar(SectionType.TransferOrders, Toolbars, 0, 0);
+                _transferOrderToolbar = new WpfStateMachineToolbar(SectionType.TransferOrders, Toolbars);
                 _transferOrderToolbar.RefreshAsync(null, null, null, null, null);
                 _transferOrderToolbar.StateShiftRequested += _transferOrderToolbar_StateShiftRequested;
             }
