@@ -37,7 +37,11 @@ namespace dalnetix.Core.Values.Tracking
             KMInCity = 0x40000,
             BECAUSEOF_CONSUMPTION_OVER_AVERAGE = 524288,
             BECAUSEOF_CONSUMPTION_OVER_AVERAGE_2 = 1048576,
-            PRICE = 2097152
+            PRICE = 2097152,
+            CalculatableMastableByUser = 0x400000,
+            AlwaysVisibleInAllExports = 0x800000,
+            CheckAsOneInExport = 0x1000000,
+            NavigationSortKey = 0x2000000
         }
 
         public enum TrackingFieldTypeEnum
@@ -47,7 +51,8 @@ namespace dalnetix.Core.Values.Tracking
             CALC,
             UNKNOWN,
             TT_String,
-            TT_Value
+            TT_Value,
+            Statistics
         }
 
         /// <summary>
@@ -58,6 +63,7 @@ namespace dalnetix.Core.Values.Tracking
             Default = 1,
             NonNullCount = 2,
             TrueCount = 4,
+            Sum = 8,
         }
 
         public enum GroupEnum
@@ -66,7 +72,8 @@ namespace dalnetix.Core.Values.Tracking
             stat,
             unknown,
             DAYS,
-            TF_Header
+            TF_Header,
+            main
         }
 
         public enum ValueTypeEnum

@@ -21,7 +21,7 @@ namespace dalnetix.Core.Values.Tracking
 		/// <summary>
 		/// Values are bit-like (1, 2, 4), though Status holds a single value.
 		/// </summary>
-		public enum DiaryStatus : byte { Unknown = 0x0, Open = 0x1, Completed = 0x2, Reviewed = 0x4 }
+		public enum DiaryStatus : byte { Unknown = 0x0, Open = 0x1, Completed = 0x2, Reviewed = 0x4, Present = 0x8, WhiteSpace = 0x10, ApprovedAsWaiting = 0x20 }
 
 		private Dictionary<Guid, TrackingEntryVO> _entryDictionary = new Dictionary<Guid, TrackingEntryVO>();
 

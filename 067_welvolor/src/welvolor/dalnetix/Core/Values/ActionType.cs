@@ -271,6 +271,13 @@ namespace welvolor.dalnetix.Core.Values
         GetInstitutionAssortment = 284,
         ControlSalesPerfomance = 285,
         CloseDiary = 286,
-        DisplayTemplateForInstitutionDetail = 287
+        DisplayTemplateForInstitutionDetail = 287,
+        atEditStartVolume = 288,
+        atEditEndVolume = 289,
+        atSupervisor = 290,
+        EditManager = 291,
+        EditManagerSpecial = 292,
+        PrintStatisticsReport = 293,
+        NsrInserted = 294
     }
 }

@@ -188,7 +188,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
             // 
             this.carProfilesListerView.Car = null;
             this.carProfilesListerView.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.carProfilesListerView.GroupType = welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.UserProfileCar;
+            this.carProfilesListerView.GroupType = welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.Car;
             this.carProfilesListerView.IGStyleSetName = "";
             this.carProfilesListerView.Location = new System.Drawing.Point(0, 0);
             this.carProfilesListerView.Name = "carProfilesListerView";
@@ -211,7 +211,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
             // 
             this.userCarPeriodProfListView.Car = null;
             this.userCarPeriodProfListView.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.userCarPeriodProfListView.GroupType = welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.UserProfileCar;
+            this.userCarPeriodProfListView.GroupType = welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.Car;
             this.userCarPeriodProfListView.IGStyleSetName = "";
             this.userCarPeriodProfListView.Location = new System.Drawing.Point(0, 0);
             this.userCarPeriodProfListView.Name = "userCarPeriodProfListView";

@@ -41,7 +41,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 
             ValueListItem vilCar = null;
             SortedList<string, CarAndDriverVO> slUserInRole = new SortedList<string, CarAndDriverVO>();
-            if (DataOwnerUserBO.IsInRole(ApplicationType.Page, SectionType.TrackingSystemEntry, ActionType.EditManager))
+            if (DataOwnerUserBO.IsInRole(ApplicationType.WinClient, SectionType.TrackingSystem, ActionType.EditManager))
             {
                 foreach (CarAndDriverVO cdVO in CarBO.listForManager(DataOwnerUserBO.Values, SelectedPeriod?.Period.DateFrom, SelectedPeriod?.Period.DateTo))
                 {
@@ -56,7 +56,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                 }
             }
 
-            List<RoleVO> lstRoles = AppSession.Instance.DataOwnerUser.FindRole(ApplicationType.Page, SectionType.TrackingSystemEntry, ActionType.EditManagerSpecial);
+            List<RoleVO> lstRoles = AppSession.Instance.DataOwnerUser.FindRole(ApplicationType.WinClient, SectionType.TrackingSystem, ActionType.EditManagerSpecial);
             if (lstRoles is not null && lstRoles.Count > 0)
             {
                 List<UserVO> lstUsers = DataOwnersBO.ListDataOwnerUsersForRole(lstRoles, this.DataOwnerUserBO.Values);
@@ -241,7 +241,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                 // set up.
                 refreshPeriodInfo(this.SelectedDiary, this.SelectedPeriod);
                 updateTRACKValuesInConfig();
-                trackingStatisticsControlsCTRL1.Fields = _trackingConfig.getFieldsByGroup(TrackingConfigFieldVO.GroupEnum.Statistics);
+                trackingStatisticsControlsCTRL1.Fields = _trackingConfig.getFieldsByGroup(TrackingConfigFieldVO.GroupEnum.stat);
                 trackingStatisticsControlsCTRL1.CalcManager = ultraCalcManager1;
                 trackingStatisticsControlsCTRL1.RefreshData();
                 // Rows are editable for an owner with an open diary, for a supervisor with a
@@ -263,7 +263,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                     DataSet ds = createDropDownDataset(entry.Value);
                     dropDown.DataSource = ds;
                     applyDropDownColumnConfig(dropDown, grdData);
-                    updateDropDownDataset(ref ds, null, _trackingConfig.getTrackingFieldsByValueType(TrackingConfigFieldVO.ValueTypeEnum.Selectable));
+                    updateDropDownDataset(ref ds, null, _trackingConfig.getTrackingFieldsByValueType(TrackingConfigFieldVO.ValueTypeEnum.List));
 
                     // This assumes the bound table has a column for every dropdown field key; a
                     // missing key fails here and is reported by the catch below.
@@ -281,9 +281,9 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 
                 this.userCarPeriodProfListView.User = SelectedCarAndDriver.User;
                 this.userCarPeriodProfListView.Car = SelectedCarAndDriver.Car;
-                this.userCarPeriodProfListView.GroupType = welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CarUserPeriod;
+                this.userCarPeriodProfListView.GroupType = welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE;
                 this.userCarPeriodProfListView.Period = SelectedPeriod.Period;
-                this.userCarPeriodProfListView.UPRights = welvolor.dalnetix.Core.Objects.UserProfileRightBO.ListForOwnerAndUserWithUPGroups(AppSession.Instance.DataOwnerUser, SelectedCarAndDriver.User, welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CarUserPeriod);
+                this.userCarPeriodProfListView.UPRights = welvolor.dalnetix.Core.Objects.UserProfileRightBO.ListForOwnerAndUserWithUPGroups(AppSession.Instance.DataOwnerUser, SelectedCarAndDriver.User, welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE);
                 this.ultraTabControl1.Tabs["CarUserPeriodProfiles"].Visible = this.userCarPeriodProfListView.UPRights.Count > 0;
                 #endregion User profiles
                 refreshToolbars();
@@ -353,7 +353,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
             cmdReviewDiary.Visible = bIsNotNull;
 
             // The close button requires the Close role and an open diary.
-            bool bCloseNotNull = diary is not null && AppSession.Instance.IsUserInRole(SectionType.TrackingSystemEntry, ActionType.Close) && diary.Status == TrackingDiaryVO.DiaryStatus.Open;
+            bool bCloseNotNull = diary is not null && AppSession.Instance.IsUserInRole(SectionType.TrackingSystem, ActionType.Close) && diary.Status == TrackingDiaryVO.DiaryStatus.Open;
             cmdCloseDiary.Enabled = bCloseNotNull;
             cmdCloseDiary.Visible = bCloseNotNull;
         }
@@ -370,7 +370,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                 // rewritten twice.
                 field.RuntimeEquation = field.Equation;
 
-                foreach (TrackingConfigFieldVO statisticField in _trackingConfig.getFieldsByGroup(TrackingConfigFieldVO.GroupEnum.Tracking))
+                foreach (TrackingConfigFieldVO statisticField in _trackingConfig.getFieldsByGroup(TrackingConfigFieldVO.GroupEnum.entry))
                     field.RuntimeEquation = field.RuntimeEquation.Replace($"[{statisticField.Key}]", $"[//{grdData.Name}/{_ds.Tables[0].TableName}/{statisticField.Key}]");
             }
         }
@@ -379,7 +379,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 
         private void updateTRACKValuesInConfig()
         {
-            foreach (TrackingConfigFieldVO field in _trackingConfig.getFieldsByType(TrackingConfigFieldVO.TrackingFieldTypeEnum.Tracking))
+            foreach (TrackingConfigFieldVO field in _trackingConfig.getFieldsByType(TrackingConfigFieldVO.TrackingFieldTypeEnum.TRACK))
             {
                 // A field whose value cannot be computed is skipped silently and keeps whatever
                 // TRACKValue it already had. The other fields are still processed.

@@ -92,7 +92,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                     column.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
                 }
 
-                if (field.TrackingFieldType == TrackingConfigFieldVO.TrackingFieldTypeEnum.Calculation)
+                if (field.TrackingFieldType == TrackingConfigFieldVO.TrackingFieldTypeEnum.CALC)
                 {
                     try
                     {
@@ -118,7 +118,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                         case TrackingConfigFieldVO.CustomSummaryEnum.Sum:
                             // Sum on Int32 uses whole-number formatting, on Decimal18_3 or Double
                             // two decimals; on any other type it falls back to a non-null count.
-                            if (field.ValueType == TrackingConfigFieldVO.ValueTypeEnum.Int32)
+                            if (field.ValueType == TrackingConfigFieldVO.ValueTypeEnum.WholeNumber)
                             {
                                 band.Summaries.Add(column.Key,
                                     SummaryType.Custom,
@@ -128,7 +128,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                                     null).DisplayFormat =
                                     LocalizeKey("grdSummarySum", "Sum") + "={0:###,###,##0}";
                             }
-                            else if (field.ValueType == TrackingConfigFieldVO.ValueTypeEnum.Decimal18_3 ||
+                            else if (field.ValueType == TrackingConfigFieldVO.ValueTypeEnum.DecimalNumber ||
                                 field.ValueType == TrackingConfigFieldVO.ValueTypeEnum.Double)
                             {
                                 band.Summaries.Add(column.Key,
@@ -152,7 +152,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 
                             }
                             break;
-                        case TrackingConfigFieldVO.CustomSummaryEnum.Count:
+                        case TrackingConfigFieldVO.CustomSummaryEnum.NonNullCount:
                             band.Summaries.Add(column.Key,
                                 SummaryType.Custom,
                                 new NonNullCountSummary(),
@@ -181,7 +181,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                 }
                 switch (field.ValueType)
                 {
-                    case TrackingConfigFieldVO.ValueTypeEnum.Int32:
+                    case TrackingConfigFieldVO.ValueTypeEnum.WholeNumber:
                         band.Columns[field.Key].Style =
                                 ColumnStyle.Integer;
                         if (field.ColumnFormat != "")
@@ -197,7 +197,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                             ColumnStyle.Double;
                         break;
 
-                    case TrackingConfigFieldVO.ValueTypeEnum.Decimal18_3:
+                    case TrackingConfigFieldVO.ValueTypeEnum.DecimalNumber:
                         band.Columns[field.Key].Style =
                             ColumnStyle.Double;
                         if (field.ColumnFormat != "")
@@ -214,7 +214,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                         break;
 
 
-                    case TrackingConfigFieldVO.ValueTypeEnum.DateTime:
+                    case TrackingConfigFieldVO.ValueTypeEnum.Time:
                         band.Columns[field.Key].Style =
                             ColumnStyle.Time;
                         if (field.ColumnFormat != "")
@@ -227,7 +227,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                         band.Columns[field.Key].Style =
                             ColumnStyle.CheckBox;
                         break;
-                    case TrackingConfigFieldVO.ValueTypeEnum.Text:
+                    case TrackingConfigFieldVO.ValueTypeEnum.List:
                         band.Columns[field.Key].Style =
                             ColumnStyle.DropDownList;
                         // Text fields become drop-down lists backed by a value list named after
@@ -266,10 +266,10 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
             grd.DisplayLayout.Bands[0].Columns.ClearUnbound();
 
             // Fields come from the form's own config, not from the flds argument.
-            foreach (TrackingConfigFieldVO field in _trackingConfig.getFieldsByGroupAndType(TrackingConfigFieldVO.GroupEnum.Tracking,
-                TrackingConfigFieldVO.TrackingFieldTypeEnum.Calculation))
+            foreach (TrackingConfigFieldVO field in _trackingConfig.getFieldsByGroupAndType(TrackingConfigFieldVO.GroupEnum.entry,
+                TrackingConfigFieldVO.TrackingFieldTypeEnum.CALC))
             {
-                if (field.TrackingFieldType == TrackingConfigFieldVO.TrackingFieldTypeEnum.Calculation
+                if (field.TrackingFieldType == TrackingConfigFieldVO.TrackingFieldTypeEnum.CALC
                     && field.Equation != null)
                 {
                     try
@@ -285,21 +285,21 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                             case TrackingConfigFieldVO.ValueTypeEnum.Date:
                                 column.DataType = typeof(DateTime);
                                 break;
-                            case TrackingConfigFieldVO.ValueTypeEnum.DateTime:
+                            case TrackingConfigFieldVO.ValueTypeEnum.Time:
                                 column.DataType = typeof(DateTime);
                                 column.Style = ColumnStyle.Time;
                                 break;
-                            case TrackingConfigFieldVO.ValueTypeEnum.Decimal18_3:
+                            case TrackingConfigFieldVO.ValueTypeEnum.DecimalNumber:
                                 column.DataType = typeof(Decimal);
                                 break;
-                            case TrackingConfigFieldVO.ValueTypeEnum.Int32:
+                            case TrackingConfigFieldVO.ValueTypeEnum.WholeNumber:
                                 column.DataType = typeof(Int32);
                                 break;
                             case TrackingConfigFieldVO.ValueTypeEnum.Double:
                                 column.DataType = typeof(Double);
                                 column.Style = ColumnStyle.Double;
                                 break;
-                            case TrackingConfigFieldVO.ValueTypeEnum.Text:
+                            case TrackingConfigFieldVO.ValueTypeEnum.List:
                                 column.DataType = typeof(String);
                                 break;
                         }
@@ -442,7 +442,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                     headerStart.Row,
                     headerStart.Column + i,
                     visibleColumns[i].Header.Caption,
-                    false, CommonExcelServices.ExcelDataFormat.String);
+                    false, CommonExcelServices.ExcelDataFormat.AsString);
             }
 
             return visibleColumns;
@@ -493,7 +493,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                     CommonExcelServices.CellSetValue(outputSheet,
                         gridStart.Row + row,gridStart.Column + col,
                         value,
-                        false, CommonExcelServices.ExcelDataFormat.String);
+                        false, CommonExcelServices.ExcelDataFormat.AsString);
                     // Unlike the lookup above, this one is not null-checked, so a visible column
                     // with no config field (such as an unbound one) throws here.
                     String format = getExportNumberFormatForField(_trackingConfig.getFieldByKey(column.Key).ValueType);
@@ -576,7 +576,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 
         private void BuildDictionaryForReplacements(Dictionary<string, object> pDictItems)
         {
-            foreach (var field in _trackingConfig.getFieldsByType(TrackingConfigFieldVO.TrackingFieldTypeEnum.Data))
+            foreach (var field in _trackingConfig.getFieldsByType(TrackingConfigFieldVO.TrackingFieldTypeEnum.TRACK))
             {
                 try
                 {

@@ -262,7 +262,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
             var field = e.Cell.Column.Tag as TrackingConfigFieldVO;
             if (field == null)
                 return;
-            if (field.TrackingFieldType == TrackingConfigFieldVO.TrackingFieldTypeEnum.Formula && !field.SaveCalcValue)
+            if (field.TrackingFieldType == TrackingConfigFieldVO.TrackingFieldTypeEnum.CALC && !field.SaveCalcValue)
                 return;
 
             //if user doesn't have permissions to change return
@@ -272,7 +272,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
             // diary is in Editing, or as a supervisor while it is ApprovedAsWaiting.
             if (!IsInRoleTrackingSystemEdit)
             {
-                if (!(EditingOwnCar && currentDiary.Status == TrackingDiaryVO.DiaryStatus.Editing))
+                if (!(EditingOwnCar && currentDiary.Status == TrackingDiaryVO.DiaryStatus.Open))
                 {
                     if (!(IsInRoleTrackingSystemSupervisor && currentDiary.Status == TrackingDiaryVO.DiaryStatus.ApprovedAsWaiting))
                     {
@@ -285,7 +285,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 
             if (trackEntryVO != null && trackValueVO != null)
             {
-                if (field.ValueType == TrackingConfigFieldVO.ValueTypeEnum.time)
+                if (field.ValueType == TrackingConfigFieldVO.ValueTypeEnum.Time)
                 {
                     // A time value keeps only its hour, minute and second. The date is reset to
                     // the entry's date, so the stored time belongs to that day. The flag keeps
@@ -310,7 +310,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                 // _nonCalculatedValueHasChanged is never reset in the shown code. Once any
                 // non-formula cell has changed, formula values are saved for every user. Until
                 // then, they are saved only when the selected driver is the data owner.
-                if (field.TrackingFieldType != TrackingConfigFieldVO.TrackingFieldTypeEnum.Formula)
+                if (field.TrackingFieldType != TrackingConfigFieldVO.TrackingFieldTypeEnum.CALC)
                     _nonCalculatedValueHasChanged = true;
 
                 if (!_nonCalculatedValueHasChanged)
@@ -340,7 +340,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                         if (item.Value.DataSource is DataSet)
                             valueList = (DataSet)item.Value.DataSource;
 
-                        updateDropDownDataset(ref valueList, fieldKey, _trackingConfig.getTrackingFieldsByValueType(TrackingConfigFieldVO.ValueTypeEnum.time));
+                        updateDropDownDataset(ref valueList, fieldKey, _trackingConfig.getTrackingFieldsByValueType(TrackingConfigFieldVO.ValueTypeEnum.Time));
                     }
                 }
 
@@ -361,7 +361,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                         var cellColumnTrackValueVO = TrackingDiaryBO.getTrackingValueVO(currentDiary, trackEntryVO, cell.Column.Key);
 
                         //ako je ovo process promjena bez spremanja, ali podatak i dalje treba spremiti
-                        if (cellColumnTrackValueVO != null && cellColumnTrackValueVO.IsNew && cellColumnTrackValueVO.Value != null && cellColumnField.TrackingFieldType == TrackingConfigFieldVO.TrackingFieldTypeEnum.Formula && cellColumnField.SaveCalcValue)
+                        if (cellColumnTrackValueVO != null && cellColumnTrackValueVO.IsNew && cellColumnTrackValueVO.Value != null && cellColumnField.TrackingFieldType == TrackingConfigFieldVO.TrackingFieldTypeEnum.CALC && cellColumnField.SaveCalcValue)
                         {
                             TrackingDiaryBO.saveTrackingValueVO(cellColumnTrackValueVO, AppSession.Instance.CurrentUser.Values);
                             cell.Appearance.BackColor = System.Drawing.Color.Wheat;
@@ -567,30 +567,30 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
             {
                 DataColumn dataColumn = dt.Columns[i];
                 TrackingConfigFieldVO field = trackingConfig.getFieldByKey(dataColumn.ColumnName);
-                if (field != null && field.TrackingFieldType != TrackingConfigFieldVO.TrackingFieldTypeEnum.Formula)
+                if (field != null && field.TrackingFieldType != TrackingConfigFieldVO.TrackingFieldTypeEnum.CALC)
                 {
                     bool tmpSuccess = true;
                     switch (field.ValueType)
                     {
-                        case TrackingConfigFieldVO.ValueTypeEnum.integer:
+                        case TrackingConfigFieldVO.ValueTypeEnum.WholeNumber:
                             tmpSuccess = changeColumnType(dataColumn, typeof(int));
                             break;
-                        case TrackingConfigFieldVO.ValueTypeEnum.price:
+                        case TrackingConfigFieldVO.ValueTypeEnum.Double:
                             tmpSuccess = changeColumnType(dataColumn, typeof(decimal));
                             break;
-                        case TrackingConfigFieldVO.ValueTypeEnum.date:
+                        case TrackingConfigFieldVO.ValueTypeEnum.Date:
                             tmpSuccess = changeColumnType(dataColumn, typeof(DateTime));
                             break;
-                        case TrackingConfigFieldVO.ValueTypeEnum.number:
+                        case TrackingConfigFieldVO.ValueTypeEnum.DecimalNumber:
                             tmpSuccess = changeColumnType(dataColumn, typeof(double));
                             break;
-                        case TrackingConfigFieldVO.ValueTypeEnum.time:
+                        case TrackingConfigFieldVO.ValueTypeEnum.Time:
                             tmpSuccess = changeColumnType(dataColumn, typeof(DateTime));
                             break;
-                        case TrackingConfigFieldVO.ValueTypeEnum.checkbox:
+                        case TrackingConfigFieldVO.ValueTypeEnum.Bool:
                             tmpSuccess = changeColumnType(dataColumn, typeof(bool));
                             break;
-                        case TrackingConfigFieldVO.ValueTypeEnum.list:
+                        case TrackingConfigFieldVO.ValueTypeEnum.List:
                             tmpSuccess = changeColumnType(dataColumn, typeof(string));
                             break;
                         default:
@@ -743,7 +743,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
             string strValue = pTrackingValue.ToString();
             switch (pValueType)
             {
-                case TrackingConfigFieldVO.ValueTypeEnum.time:
+                case TrackingConfigFieldVO.ValueTypeEnum.Time:
                     if (pTrackingValue is DateTime)
                     {
                         strValue = ((DateTime)pTrackingValue).ToString("HH:mm", CultureInfo.InvariantCulture);
@@ -763,15 +763,15 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                     }
                     break;
 
-                case TrackingConfigFieldVO.ValueTypeEnum.date:
+                case TrackingConfigFieldVO.ValueTypeEnum.Date:
                     strValue = ((DateTime)pTrackingValue).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                     break;
 
-                case TrackingConfigFieldVO.ValueTypeEnum.number:
+                case TrackingConfigFieldVO.ValueTypeEnum.DecimalNumber:
                     strValue = ((double)pTrackingValue).ToString(CultureInfo.InvariantCulture);
                     break;
 
-                case TrackingConfigFieldVO.ValueTypeEnum.price:
+                case TrackingConfigFieldVO.ValueTypeEnum.Double:
                     strValue = ((decimal)pTrackingValue).ToString(CultureInfo.InvariantCulture);
                     break;
             }
@@ -781,7 +781,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
         private string getExportNumberFormatForField(TrackingConfigFieldVO.ValueTypeEnum pValueType)
         {
             string result = "";
-            if (pValueType == TrackingConfigFieldVO.ValueTypeEnum.time)
+            if (pValueType == TrackingConfigFieldVO.ValueTypeEnum.Time)
                 result = "HH:mm";
             return result;
         }

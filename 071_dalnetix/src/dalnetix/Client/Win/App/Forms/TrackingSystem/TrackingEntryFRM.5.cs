@@ -329,7 +329,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                 foreach (var dictEntry in this._dropdownDict)
                 {
                     var dataSet = dictEntry.Value.DataSource as DataSet;
-                    updateDropDownDataset(ref dataSet, e.Cell.Column.Key, _trackingConfig.getTrackingFieldsByValueType(dalnetix.Core.Values.Tracking.TrackingConfigFieldVO.ValueTypeEnum.TIME));
+                    updateDropDownDataset(ref dataSet, e.Cell.Column.Key, _trackingConfig.getTrackingFieldsByValueType(dalnetix.Core.Values.Tracking.TrackingConfigFieldVO.ValueTypeEnum.Time));
                 }
                 this._usingDropDownDataSet = false;
             }
@@ -370,8 +370,8 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
         {
             var diaryBO = new dalnetix.Core.Objects.Tracking.TrackingDiaryBO(this.SelectedDiary);
             diaryBO.loadEntries(true);
-            diaryBO.copyBalancesToNextDiary(_trackingConfig, CurrentUserVO, true);
-            diaryBO.updateStatus(dalnetix.Core.Values.Tracking.TrackingDiaryVO.DiaryStatus.NEW, CurrentUserVO, oaui.AppSession.Instance.IsImpersonating);
+            diaryBO.copyBalancesToNextDiary(_trackingConfig, CurrentUserVO, true, false);
+            diaryBO.updateStatus(dalnetix.Core.Values.Tracking.TrackingDiaryVO.DiaryStatus.Open, CurrentUserVO, oaui.AppSession.Instance.IsImpersonating);
             loadPeriods();
         }
 
@@ -393,16 +393,16 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                                 MessageBoxIcon.Warning).Equals(DialogResult.Yes))
                     return;
                 diaryBO.loadEntries(true);
-                diaryBO.copyBalancesToNextDiary(_trackingConfig, CurrentUserVO, true);
-                diaryBO.updateStatus(dalnetix.Core.Values.Tracking.TrackingDiaryVO.DiaryStatus.CLOSED, CurrentUserVO, oaui.AppSession.Instance.IsImpersonating);
+                diaryBO.copyBalancesToNextDiary(_trackingConfig, CurrentUserVO, true, false);
+                diaryBO.updateStatus(dalnetix.Core.Values.Tracking.TrackingDiaryVO.DiaryStatus.Completed, CurrentUserVO, oaui.AppSession.Instance.IsImpersonating);
 
                 var audit = new welvolor.dalnetix.Core.Values.AuditVO
                 {
-                    Application = welvolor.dalnetix.Core.Values.ApplicationType.CRM,
-                    Section = welvolor.dalnetix.Core.Values.SectionType.TrackingDiary_Details,
+                    Application = welvolor.dalnetix.Core.Values.ApplicationType.WinClient,
+                    Section = welvolor.dalnetix.Core.Values.SectionType.TrackingDiary,
                     Action = welvolor.dalnetix.Core.Values.ActionType.NsrInserted,
                     Date = DateTime.Now,
-                    Status = welvolor.dalnetix.Core.Values.AuditStatusType.Successful,
+                    Status = welvolor.dalnetix.Core.Values.AuditStatusType.Completed,
                     User = CurrentUserVO,
                     Items = new Dictionary<string, string>
                     {
@@ -496,7 +496,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                 return;
             var navigation = ((TelsaVio.Client.Win.App.Objects.ScheduleGUIO)(oaui.AppSession.Instance.CurrentSchedule)).getNavigationByActivities(date);
             if (navigation == string.Empty) return;
-            foreach (var col in _trackingConfig.getAttributedFields(dalnetix.Core.Values.Tracking.TrackingConfigFieldVO.AttributesEnum.ADD_RELATED_PLANNER_NAVIGATION))
+            foreach (var col in _trackingConfig.getAttributedFields(dalnetix.Core.Values.Tracking.TrackingConfigFieldVO.AttributesEnum.NavigationByPlanner))
             {
                 if (_dropdownDict.ContainsKey(col.Key))
                 {

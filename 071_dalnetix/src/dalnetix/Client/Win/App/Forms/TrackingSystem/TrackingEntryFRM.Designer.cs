@@ -8,13 +8,13 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
         {
             Infragistics.Win.ValueList valueList = new Infragistics.Win.ValueList();
             if (TelsaVio.Client.Win.Base.Services.AppSession.Instance.DataOwnerUser.Roles.Any(p => p.Definition.ActionType == welvolor.dalnetix.Core.Values.ActionType.PrintStatisticsReport &&
-                                            p.Definition.SectionType == welvolor.dalnetix.Core.Values.SectionType.Tracking &&
-                p.Definition.ApplicationType == welvolor.dalnetix.Core.Values.ApplicationType.Management))
+                                            p.Definition.SectionType == welvolor.dalnetix.Core.Values.SectionType.TrackingSystem &&
+                p.Definition.ApplicationType == welvolor.dalnetix.Core.Values.ApplicationType.WinClient))
             {
                 foreach (var template in welvolor.dalnetix.Core.Objects.PrintTemplateBO.FindTemplatesForRolesAndDates(
                     TelsaVio.Client.Win.Base.Services.AppSession.Instance.DataOwnerUser.Roles.Where(p => p.Definition.ActionType == welvolor.dalnetix.Core.Values.ActionType.PrintStatisticsReport &&
-                                            p.Definition.SectionType == welvolor.dalnetix.Core.Values.SectionType.Tracking &&
-                            p.Definition.ApplicationType == welvolor.dalnetix.Core.Values.ApplicationType.Management).ToList(),
+                                            p.Definition.SectionType == welvolor.dalnetix.Core.Values.SectionType.TrackingSystem &&
+                            p.Definition.ApplicationType == welvolor.dalnetix.Core.Values.ApplicationType.WinClient).ToList(),
                     this.SelectedPeriod.DateStart,
                     this.SelectedPeriod.DateEnd))
                 {

@@ -120,7 +120,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 				// of throwing.
 				if (DataOwnerUserBO == null)
 					return false;
-				return DataOwnerUserBO.IsInRole(ApplicationType.apWinClient, SectionType.xsTrackingSystem, ActionType.atEditStartVolume, ApplicationInstanceType.aitNone);
+				return DataOwnerUserBO.IsInRole(ApplicationType.WinClient, SectionType.TrackingSystem, ActionType.atEditStartVolume, ApplicationInstanceType.None);
 			}
 		}
 		public bool IsInRoleEditEndVolume
@@ -129,7 +129,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 			{
 				if (DataOwnerUserBO == null)
 					return false;
-				return DataOwnerUserBO.IsInRole(ApplicationType.apWinClient, SectionType.xsTrackingSystem, ActionType.atEditEndVolume, ApplicationInstanceType.aitNone);
+				return DataOwnerUserBO.IsInRole(ApplicationType.WinClient, SectionType.TrackingSystem, ActionType.atEditEndVolume, ApplicationInstanceType.None);
 			}
 		}
 
@@ -137,14 +137,14 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 		{
 			get
 			{
-				return DataOwnersBO.ListDataOwnerUsersForRole(AppSession.Instance.DataOwnerUser.FindRole(ApplicationType.apWinClient, SectionType.xsTrackingSystem, ActionType.atEditEndVolume, ApplicationInstanceType.aitNone), AppSession.Instance.DataOwnerUser.Values).Any(r => r.Id == SelectedCarAndDriver.User.Id);
+				return DataOwnersBO.ListDataOwnerUsersForRole(AppSession.Instance.DataOwnerUser.FindRole(ApplicationType.WinClient, SectionType.TrackingSystem, ActionType.atEditEndVolume, ApplicationInstanceType.None), AppSession.Instance.DataOwnerUser.Values).Any(r => r.Id == SelectedCarAndDriver.User.Id);
 			}
 		}
 		public bool IAmEditStartVolumeDataOwner
 		{
 			get
 			{
-				return DataOwnersBO.ListDataOwnerUsersForRole(AppSession.Instance.DataOwnerUser.FindRole(ApplicationType.apWinClient, SectionType.xsTrackingSystem, ActionType.atEditStartVolume, ApplicationInstanceType.aitNone), AppSession.Instance.DataOwnerUser.Values).Any(r => r.Id == SelectedCarAndDriver.User.Id);
+				return DataOwnersBO.ListDataOwnerUsersForRole(AppSession.Instance.DataOwnerUser.FindRole(ApplicationType.WinClient, SectionType.TrackingSystem, ActionType.atEditStartVolume, ApplicationInstanceType.None), AppSession.Instance.DataOwnerUser.Values).Any(r => r.Id == SelectedCarAndDriver.User.Id);
 			}
 		}
 
@@ -154,7 +154,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 			{
 				if (DataOwnerUserBO == null)
 					return false;
-				return DataOwnerUserBO.IsInRole(ApplicationType.apWinClient, SectionType.xsTrackingSystem, ActionType.atEdit, ApplicationInstanceType.aitNone);
+				return DataOwnerUserBO.IsInRole(ApplicationType.WinClient, SectionType.TrackingSystem, ActionType.Edit, ApplicationInstanceType.None);
 			}
 		}
 
@@ -165,7 +165,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 			{
 				if (DataOwnerUserBO == null)
 					return false;
-				return DataOwnerUserBO.IsInRole(ApplicationType.apWinClient, SectionType.xsTrackingSystem, ActionType.atSupervisor, ApplicationInstanceType.aitNone);
+				return DataOwnerUserBO.IsInRole(ApplicationType.WinClient, SectionType.TrackingSystem, ActionType.atSupervisor, ApplicationInstanceType.None);
 			}
 		}
 
@@ -329,7 +329,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 			cboPeriod.ValueChanged += new EventHandler(cboPeriod_ValueChanged);
 			GlobalEvents.Instance.OnTrackingDiaryChangedMessageHandler += GlobalEvents_Instance_OnTrackingDiaryChangedMessageHandler;
 			GlobalEvents.Instance.DiaryReopened += Instance_DiaryReopened;
-			Icon = dalnetix.Client.Win.SharedResources.ImageListFRM.GetIcon(dalnetix.Client.Win.SharedResources.ImageListFRM.Icons.ctAssist32);
+			Icon = dalnetix.Client.Win.SharedResources.ImageListFRM.GetIcon(dalnetix.Client.Win.SharedResources.ImageListFRM.Icons.TD);
 			loadToolbarPositions(tbmData);
 			// Tab state is refreshed before the default tab is chosen, so the check below skips
 			// tabs that were just disabled.
@@ -399,14 +399,14 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 			tbmData.Toolbars.AddToolbar("tbarData");
 			addMenuItem(tbmData, tbmData.Toolbars["tbarData"], "tbData_Refresh", "Refresh", dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstGetIndexFromName("refresh.png"));
 
-			if (AppSession.Instance.IsUserInRole(SectionType.xsTrackingSystem, ActionType.atExport))
+			if (AppSession.Instance.IsUserInRole(SectionType.TrackingSystem, ActionType.Export))
 			{
 				ComboBoxTool cmbMonthExport = new ComboBoxTool("tbMain_cmbMonthExport");
 				cmbMonthExport.SharedProps.Width = 150;
 				tbmData.Tools.Add(cmbMonthExport);
 				tbmData.Toolbars["tbarData"].Tools.AddTool("tbMain_cmbMonthExport");
 			}
-			if (AppSession.Instance.IsUserInRole(SectionType.xsTrackingSystem, ActionType.atExport))
+			if (AppSession.Instance.IsUserInRole(SectionType.TrackingSystem, ActionType.Export))
 			{
 				addMenuItem(tbmData, tbmData.Toolbars["tbarData"], "tbData_Export", "Export", dalnetix.Client.Win.SharedResources.ImageListFRM.Instance.ilstGetIndexFromName("Export.png"));
 
