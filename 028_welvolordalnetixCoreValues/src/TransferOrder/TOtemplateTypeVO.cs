@@ -67,7 +67,8 @@ namespace welvolor.dalnetix.Core.Values.TransferOrder
         {
             Locked,
             Unlocked,
-            DynamicAllProducts
+            DynamicAllProducts,
+            CLOSED_ORDER
         }
     }
 }

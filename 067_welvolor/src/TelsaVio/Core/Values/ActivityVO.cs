@@ -37,7 +37,7 @@ namespace TelsaVio.Core.Values
             Morning = 1,
             Afternoon = 2,
             Day = 3,
-            Anytime = 4,
+            Anytime = 10,
         }
 
         private GeoUnitVO _district;

@@ -278,6 +278,18 @@ namespace welvolor.dalnetix.Core.Values
         EditManager = 291,
         EditManagerSpecial = 292,
         PrintStatisticsReport = 293,
-        NsrInserted = 294
+        NsrInserted = 294,
+        ChangeDistributorCode = 600,
+        OpenProduct = 601,
+        AutoProposeProducts = 602,
+        ShowVoucher = 603,
+        TO_VisiblePermissionForAddingPDVs = 604,
+        inqTransferOrdersDC = 605,
+        TOShipDateEdit = 606,
+        TO_RestricitedDefferedCheckBox = 607,
+        TO_PriorityEdit = 608,
+        TO_VoucherEd = 609,
+        Commercialists_FixDisabledFidelityDiscount = 610,
+        OpenInstitutionTransferOrder = 611
     }
 }

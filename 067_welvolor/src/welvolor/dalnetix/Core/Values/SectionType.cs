@@ -246,6 +246,10 @@ namespace welvolor.dalnetix.Core.Values
         XlsConfirmedPrices = 171,
         InstitutionBaseMapTop = 172,
         ToolbarRibbonMenu_UsrBtnDiscountOverride = 173,
-        PrintTemplate = 174
+        PrintTemplate = 174,
+        TOShipDoc = 175,
+        TO_TURNOVER = 176,
+        TO_VOUCHER = 177,
+        TransferOrderDetailsView = 178
     }
 }

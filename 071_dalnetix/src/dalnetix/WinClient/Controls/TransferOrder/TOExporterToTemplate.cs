@@ -45,7 +45,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             TOtemplateInstanceBO instance = new TOtemplateInstanceBO(selectedTO);
             instance.EnsureLoaded(true, true, true);
 
-            instance.TOvaluesProducts = TOValueBO.GetProductItemsWithValuesForTOinstance(instance.Values, instance.Values.Date, false);
+            instance.TOvaluesProducts = TOValueBO.GetProductItemsWithValuesForTOinstance(instance.Values, instance.Values.Date, false, 0, null);
 
             TOtemplateVO selectedTemplate = instance.Values.TOtemplate;
 
@@ -236,7 +236,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                 filename = temp.TONumber;
             }
 
-            return WordUtil.Print(openFile, true, pDictItems, printTemp, null, filename);
+            return WordUtil.Print(openFile, true, pDictItems, printTemp, null, filename, null, null);
         }
 
         public static string ExportSyncfusionExcel(TOtemplateInstanceVO temp, List<TOdetailCTRL.TOValueForGrid> displayListProducts,
@@ -581,12 +581,12 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                     // opening institution orders are skipped silently. If the user has no such
                     // role, indexing [0] throws, the outer catch reports it, and the remaining
                     // orders are not sent.
-                    if (!RoleBO.IsUserADataOwnerForRole(AppSession.Instance.DataOwnerUser.FindRole(ApplicationType.Dalnetix, SectionType.TransferOrders, ActionType.OpenInstitutionTransferOrder)[0].Definition, instance.Values.Owner, AppSession.Instance.DataOwnerUser.Values))
+                    if (!RoleBO.IsUserADataOwnerForRole(AppSession.Instance.DataOwnerUser.FindRole(ApplicationType.WinClient, SectionType.TransferOrders, ActionType.OpenInstitutionTransferOrder)[0].Definition, instance.Values.Owner, AppSession.Instance.DataOwnerUser.Values))
                     {
                         continue;
                     }
 
-                    instance.TOvaluesProducts = TOValueBO.GetProductItemsWithValuesForTOinstance(instance.Values, instance.Values.Date, false);
+                    instance.TOvaluesProducts = TOValueBO.GetProductItemsWithValuesForTOinstance(instance.Values, instance.Values.Date, false, 0, null);
 
                     List<TOdetailCTRL.TOValueForGrid> listToSave = new List<TOdetailCTRL.TOValueForGrid>();
                     if (instance.TOvaluesProducts != null)

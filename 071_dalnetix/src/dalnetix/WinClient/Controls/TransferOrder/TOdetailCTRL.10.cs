@@ -130,7 +130,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             teDistributorCode.Items.AddRange(basic.Select(x => new ValueListItem(x, x.CustomerCode)).ToArray());
             // Free typing of a code is allowed only for users with the change-distributor-code
             // right and only while the field is enabled.
-            teDistributorCode.DropDownStyle = AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.Home, SectionType.TransferOrder, ActionType.ChangeDistributorCode) && teDistributorCode.Enabled
+            teDistributorCode.DropDownStyle = AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.WinClient, SectionType.TransferOrders, ActionType.ChangeDistributorCode) && teDistributorCode.Enabled
                 ? DropDownStyle.DropDown
                 : DropDownStyle.DropDownList;
 

@@ -173,7 +173,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                 if (first != null)
                 {
                     lblDistributorOCValue.Text =
-                        ET<Distributors, DistributorDto>.ET[first.DistributorId]?.Name ?? "";
+                        Distributors.ET[first.DistributorId]?.Name ?? "";
                     lblStockInfoDateValue.Text = first.Date.ToString("dd.MM. yyyy HH:mm");
                 }
 

@@ -29,6 +29,7 @@ using SharedResources = dalnetix.Client.Win.SharedResources;
 using StyledMessageBoxButton = welvolor.dalnetix.Client.Win.Base.Forms.StyledMessageBoxFRM.StyledMessageBoxButton;
 using StyledMessageBoxImage = welvolor.dalnetix.Client.Win.Base.Forms.StyledMessageBoxFRM.StyledMessageBoxImage;
 
+using StateMachineToolbar = welvolor.dalnetix.Client.Win.App.Controls.StateMachineToolbar;
 namespace Dalnetix.WinClient.Controls.TransferOrder
 {
     public partial class TOdetailCTRL : AppBaseUserControl
@@ -59,7 +60,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                     this.cmbWarehouse.Items.Add(item);
                 }
 
-            foreach (var motype in TOTemplateInstanceMotivationTypeSL.Instance.List)
+            foreach (TypeVO motype in TOTemplateInstanceMotivationTypeSL.Instance.List)
             {
                 var item = new ValueListItem { DisplayText = motype.TypeName, DataValue = motype };
                 this.cmbMotivation.Items.Add(item);
@@ -73,7 +74,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                 this.cmbIncident.Items.Add(item);
             }
 
-            foreach (var paType in TOTemplateInstancePaymentTypeSL.Instance.List)
+            foreach (TypeVO paType in TOTemplateInstancePaymentTypeSL.Instance.List)
             {
                 var item = new ValueListItem { DisplayText = paType.TypeName, DataValue = paType };
                 this.cmbPaymentType.Items.Add(item);
@@ -99,12 +100,12 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                 }
             }
 
-            foreach (var c in TOTemplateInstanceChannelTypeSL.Instance.List)
+            foreach (TypeVO c in TOTemplateInstanceChannelTypeSL.Instance.List)
             {
                 var item = new ValueListItem { DisplayText = c.TypeName, DataValue = c };
                 this.cmbChannelType.Items.Add(item);
             }
-            foreach (var type in TypeBO.List(TypeVO.TypeGroup.PlatformTypes))
+            foreach (var type in TypeBO.List(TypeVO.TypeGroup.TOTemplateInstancePlatformType))
             {
                 var item = new ValueListItem { DisplayText = type.TypeName, DataValue = type };
                 this.cmbPlatformType.Items.Add(item);
@@ -155,7 +156,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
 
             // The state-machine toolbar sits beside the data toolbar, in docked row 0 and column
             // 1. Its shift requests are run as state-machine commands.
-            _stateMachineToolbar = new StateMachineToolbar(SectionType.TransferOrder, tbmMain, null) { DockedColumn = 1, DockedRow = 0 };
+            _stateMachineToolbar = new StateMachineToolbar(SectionType.TransferOrders, tbmMain, null) { DockedColumn = 1, DockedRow = 0 };
             _stateMachineToolbar.StateShiftRequested += _stateMachineToolbar_StateShiftRequested;
 
             UltraToolbar tbrData = tbmMain.Toolbars["tlb_Data"];
@@ -165,10 +166,10 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
 
             // Buttons are added only when the user holds the matching role. Code that uses
             // _OpenItemButton must allow it to be null.
-            if (AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.Validity, SectionType.TransferOrder, ActionType.OpenProduct))
+            if (AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.WinClient, SectionType.TransferOrders, ActionType.OpenProduct))
                 _OpenItemButton = this.addMenuItem(tbmMain, tbrData, "tbData_OpenProduct", "Open product", SharedResources.ImageListFRM.Instance.ilstGetIndexFromName("automatic_select.png"));
 
-            if (AppSession.Instance.IsUserInRole(SectionType.TransferOrder, ActionType.ExportReport) && MS.ExportItems)
+            if (AppSession.Instance.IsUserInRole(SectionType.TransferOrders, ActionType.Export) && MS.ExportItems)
             {
                 // we need comboBox for reporting instead of just button
                 var cmb = new ComboBoxTool("tbMain_cmbExportTemplate");
@@ -187,11 +188,11 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                     );
             }
 
-            if (AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.Validity, SectionType.TransferOrder, ActionType.AutoProposeAmounts))
+            if (AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.WinClient, SectionType.TransferOrders, ActionType.AutoProposeAmounts))
                 this.addMenuItem(tbmMain, tbrData, "tbData_AutoProposeAmounts", "Auto propose", SharedResources.ImageListFRM.Instance.ilstGetIndexFromName("Sum.png"));
 
             // --- implicit products mix
-            if (AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.Validity, SectionType.TransferOrder, ActionType.AutoProposeProducts))
+            if (AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.WinClient, SectionType.TransferOrders, ActionType.AutoProposeProducts))
             {
                 // we need comboBox containing available mixes
                 var cmb = new ComboBoxTool("tbMain_cmbDefinedMix");
@@ -227,7 +228,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             }
 
 
-            if (AppSession.Instance.IsUserInRole(SectionType.TransferOrder, ActionType.ShowVoucher))
+            if (AppSession.Instance.IsUserInRole(SectionType.TransferOrders, ActionType.ShowVoucher))
             {
                 this.addMenuItem(tbmMain, tbrData, "tbData_ShowVoucherDetail", "Show Voucher Detail", SharedResources.ImageListFRM.Instance.ilstGetIndexFromName("Preview.png"));
                 this.addMenuItem(tbmMain, tbrData, "tbData_SendIncidentEmail", "Incident Email", SharedResources.ImageListFRM.Instance.ilstGetIndexFromName("sendEmail.png"));
@@ -271,12 +272,12 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
         bool LoadRights()
         {
 
-            var roles = AppSession.Instance.StateMachine.GetRightsForSectionAndState(SectionType.TransferOrder, TOinstance.Values.State, TOinstance.Values.Owner, AppSession.Instance.DataOwnerUser.Values);
+            var roles = AppSession.Instance.StateMachine.GetRightsForSectionAndState(SectionType.TransferOrders, TOinstance.Values.State, TOinstance.Values.Owner, AppSession.Instance.DataOwnerUser.Values);
 
             // A user needs at least Read or Write on the order in its current state and owner.
             // Otherwise the host form is closed with Abort and the caller gets false, so it can
             // stop loading.
-            if (roles == null || roles.Count == 0 || !roles.Any(p => p.Definition.ActionType == ActionType.Read || p.Definition.ActionType == ActionType.Write))
+            if (roles == null || roles.Count == 0 || !roles.Any(p => p.Definition.ActionType == ActionType.View || p.Definition.ActionType == ActionType.Edit))
             {
                 StyledMessageBoxFRM.Show(LocalizeKey("MSG_Warning", "Warning"), LocalizeKey("MSG_NoRights_TO", "You don't have enough rights for viewing this Transfer order."),
                     StyledMessageBoxButton.Ok, StyledMessageBoxImage.Denied);
@@ -285,18 +286,18 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             }
 
             // Changing the template is a separate right and is checked apart from Write.
-            _canChangeTemplate = roles.Any(p => p.Definition.ActionType == ActionType.TO_ChangeTemplate);
+            _canChangeTemplate = roles.Any(p => p.Definition.ActionType == ActionType.ChangeTemplate);
 
             // Write takes precedence over Read. A user holding both gets editable fields and the
             // full, unfiltered product list.
-            if (roles.Any(p => p.Definition.ActionType == ActionType.Write))
+            if (roles.Any(p => p.Definition.ActionType == ActionType.Edit))
             {
                 _canEdit = true;
                 this.EnableEditors(true);
                 filterOnlyFilledRows(false);
                 // Only users with the adding-PDVs permission may type a free distributor code. All
                 // others must pick from the list.
-                this.teDistributorCode.DropDownStyle = AppSession.Instance.IsUserInRole(SectionType.TransferOrder, ActionType.TO_VisiblePermissionForAddingPDVs) ? Infragistics.Win.DropDownStyle.DropDown : Infragistics.Win.DropDownStyle.DropDownList;
+                this.teDistributorCode.DropDownStyle = AppSession.Instance.IsUserInRole(SectionType.TransferOrders, ActionType.TO_VisiblePermissionForAddingPDVs) ? Infragistics.Win.DropDownStyle.DropDown : Infragistics.Win.DropDownStyle.DropDownList;
                 this.RefreshDistributorCode(false);
             }
             else
@@ -305,7 +306,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                 _stateMachineToolbar.Enable(false);
 
 
-                if (roles.Any(p => p.Definition.ActionType == ActionType.Read))
+                if (roles.Any(p => p.Definition.ActionType == ActionType.View))
                 {
                     this.EnableEditors(false);
                     filterOnlyFilledRows(true);

@@ -169,7 +169,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
 				// the restricted list or the user holds the inqTransferOrdersDC role for transfer
 				// orders. Otherwise it stays disabled even while editing. If the template is
 				// unset, the lookup throws and the box keeps its previous state.
-				chkDeffered.Enabled = pEnable && (!MS.DefferedCheckboxRestrectedByRoleForTemplates.Contains(TOinstance.Values.TOtemplate.Id) || AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.Undefined, SectionType.TransferOrders, ActionType.inqTransferOrdersDC));
+				chkDeffered.Enabled = pEnable && (!MS.DefferedCheckboxRestrectedByRoleForTemplates.Contains(TOinstance.Values.TOtemplate.Id) || AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.WinClient, SectionType.TransferOrders, ActionType.inqTransferOrdersDC));
 			}
 			catch(Exception ex)
 			{

@@ -168,7 +168,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             // by priority at all.
             if (MS.Priority_ValuesEnablingShippingDate.Count > 0 )
             {
-                dteShipping.Enabled = _canEdit && MS.Priority_ValuesEnablingShippingDate.Contains(SelectedPriority) && AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.TO, SectionType.TOShipDoc, ActionType.TOShipDateEdit);
+                dteShipping.Enabled = _canEdit && MS.Priority_ValuesEnablingShippingDate.Contains(SelectedPriority) && AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.WinClient, SectionType.TOShipDoc, ActionType.TOShipDateEdit);
 
                 // When the priority does not allow a shipping date, any existing date is cleared;
                 // DateTime.MinValue stands for no date in the order values.
@@ -412,7 +412,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
 
         private void ShowTransferOrderVouchers()
         {
-            GuiRequestor.Instance.DemandFormDisplay(FormTypes.TransferOrderVouchers, TOinstance.Values.Id);
+            GuiRequestor.Instance.DemandFormDisplay(FormTypes.TransferOrderVoucherDetail, TOinstance.Values.Id);
         }
 
         private void ShowDeliveriesDialog()
@@ -437,7 +437,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                                   BoxNumber = del.BoxNumber
                               }).ToList();
 
-            GuiRequestor.Instance.DemandFormDisplay(FormTypes.Deliveries, delss, TOinstance.Values.Id);
+            GuiRequestor.Instance.DemandFormDisplay(FormTypes.DeliveriesList, delss, TOinstance.Values.Id);
         }
 
         private void ApplyDefinedMix()
@@ -633,9 +633,9 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             }
             // The progress stripe is hidden only when Export returns; an exception from Export
             // leaves it shown.
-            GuiRequestor.Instance.DemandProgress(ProgressTypes.ShowProgressStripe);
+            GuiRequestor.Instance.DemandProgress(ProgressTypes.ShowBusy);
             exporter.Export(orders,printTemp);
-            GuiRequestor.Instance.DemandProgress(ProgressTypes.HideProgressStripe);
+            GuiRequestor.Instance.DemandProgress(ProgressTypes.HideBusy);
         }
     }
 }

@@ -269,7 +269,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
 
         /// <summary>
         /// Builds a minimal process whose order carries only the Id, and reports success only for
-        /// ResultState.Success.
+        /// ResultState.OK.
         /// </summary>
         public static async ValueTask<bool> CheckOnlineAsync(Guid orderId, CancellationToken ct = default)
         {
@@ -280,7 +280,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
 
             var rs = await command.ExecuteAsync(process, null, ct);
 
-            return rs.State == ResultState.Success;
+            return rs.State == ResultState.OK;
         }
 
         private void DeleteTO()
@@ -554,7 +554,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
         /// </summary>
         private void RefreshDisplayLayout()
         {
-            if (DisplayType == DisplayTypes.Detail)
+            if (DisplayType == DisplayTypes.MainTODetail)
             {
                 tbmMain.Visible = true;
 

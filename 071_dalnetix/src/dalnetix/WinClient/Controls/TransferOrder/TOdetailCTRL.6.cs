@@ -154,7 +154,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder {
 			TOinstance.Values.SetDirty();
 
 			// Which distributors are active depends on the order date.
-			var activeDistributors = StaticLists.DistributorSL.Instance.GetActiveListForTransferOrders(dteDate.DateTime);
+			var activeDistributors = welvolor.dalnetix.Core.Objects.StaticLists.DistributorSL.Instance.GetActiveListForTransferOrders(dteDate.DateTime);
 
             if (activeDistributors == null)
                 return;

@@ -237,7 +237,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             if (!isCollapsed)
             {
                 int ctrlsCount = 0;
-                ctrlsCount = tlpEditors.Controls.Count - this.MS.HiddenControlsByFSMType.Count(p => p.FSMTypeKey == TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey);
+                ctrlsCount = tlpEditors.Controls.Count - MS.HiddenControlsByFSMType.Count(p => p.FSMTypeKey == TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey);
                 //if our Values are in separated group boxes number of controls is less than 14
                 ctrlsCount = ctrlsCount > 14 ? ctrlsCount : 14;
                 panHeaderBody.Height = Math.Min(450, Math.Max((ctrlsCount + (ctrlsCount % 2 == 0 ? 2 : 3)) / 2 * 25, this.institutionViewCTRL1.RequiredHeight + 24) + newHeight + panHeader.Height);
@@ -337,7 +337,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             else if (e.Cell.Band == grdMain.DisplayLayout.Bands["Products"] && e.Cell == e.Cell.Row.Cells["Discount"] && e.NewValue != null && !(e.NewValue is DBNull))
             {
                 TOValueVO toValue = (TOValueVO)e.Cell.Row.Cells["ToValue"].Value;
-                if (this.MS.UseMaxDiscountForDiscountForFSMTypes.Contains(this.TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey))
+                if (MS.UseMaxDiscountForDiscountForFSMTypes.Contains(this.TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey))
                 {
                     if (toValue.TOitem.MaximalDiscount.HasValue)
                     {
@@ -355,12 +355,12 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
 
                 // This check compares against the row's MaximalDiscount cell. The earlier check
                 // used the item's MaximalDiscount on the value object.
-                if (this.MS.ValidateDiscountByMaximalDiscount && Convert.ToDecimal(e.NewValue) > Convert.ToDecimal(e.Cell.Row.Cells["MaximalDiscount"].Value))
+                if (MS.ValidateDiscountByMaximalDiscount && Convert.ToDecimal(e.NewValue) > Convert.ToDecimal(e.Cell.Row.Cells["MaximalDiscount"].Value))
                 {
                     revertActionOnGrid(e);
                     valuesChanged = true;
                 }
-                if (this.MS.UseDefaultDiscountAsMaxForFSMTypes.Contains(this.TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey))
+                if (MS.UseDefaultDiscountAsMaxForFSMTypes.Contains(this.TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey))
                 {
 
                     if (e.Cell.Row.Cells["MaximalDiscountFromDefault"].Value != null && Convert.ToDecimal(e.NewValue) > Convert.ToDecimal(e.Cell.Row.Cells["MaximalDiscountFromDefault"].Value))
@@ -373,7 +373,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             else if (e.Cell.Band == grdMain.DisplayLayout.Bands["Products"] && e.Cell == e.Cell.Row.Cells["FidelDiscount"] && e.NewValue != null && !(e.NewValue is DBNull))
             {
 
-                if (this.MS.ValidateDiscount2ByMaximalDiscount2 && e.Cell.Row.Cells["MaximalDiscount2"].Value != null && Convert.ToDecimal(e.NewValue) > Convert.ToDecimal(e.Cell.Row.Cells["MaximalDiscount2"].Value))
+                if (MS.ValidateDiscount2ByMaximalDiscount2 && e.Cell.Row.Cells["MaximalDiscount2"].Value != null && Convert.ToDecimal(e.NewValue) > Convert.ToDecimal(e.Cell.Row.Cells["MaximalDiscount2"].Value))
                 {
                     revertActionOnGrid(e);
                     valuesChanged = true;
@@ -392,11 +392,11 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                         confirmActionOnGrid(e);
                     }
                 }
-                else if (this.MS.MaximalItemFidelityDiscountForProductType.Exists(p => p.Key == toValue.Product.Type.TypeKey))
+                else if (MS.MaximalItemFidelityDiscountForProductType.Exists(p => p.Key == toValue.Product.Type.TypeKey))
                 {
                     // The per-type limit is stored as a string and parsed with the invariant
                     // culture, so it must use "." as the decimal separator.
-                    if (Convert.ToDecimal(e.NewValue) > decimal.Parse(this.MS.MaximalItemFidelityDiscountForProductType.First(p => p.Key == toValue.Product.Type.TypeKey).Value, CultureInfo.InvariantCulture))
+                    if (Convert.ToDecimal(e.NewValue) > decimal.Parse(MS.MaximalItemFidelityDiscountForProductType.First(p => p.Key == toValue.Product.Type.TypeKey).Value, CultureInfo.InvariantCulture))
                     {
                         revertActionOnGrid(e);
                         valuesChanged = true;

@@ -229,7 +229,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                 lastPrices.ValueListItems.AddRange(
                     ProductPriceSL.Instance
                         .GetPricesForProductAndType(toValue.TOitem.Product,
-                            ProductPriceTypeVO.Types.AverageSalesPrice)
+                            ProductPriceTypeVO.Types.AveragePrice)
                         .OrderByDescending(p => p.ValidFrom)
                         .Take(MS.LastNProductPricesOnDetail)
                         .Select(p => new ValueListItem(p.Price, p.Price.ToString("N2"))).ToArray());

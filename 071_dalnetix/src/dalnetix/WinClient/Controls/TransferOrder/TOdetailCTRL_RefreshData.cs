@@ -240,7 +240,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                 if (MS.UseVirtualWarehouse && TOinstance.Values.Institution != null)
                 {
                     // provide virtual distributor if exists; if null - virtual warehouse approach is inactive in DB
-                    var stockDistrId = DistributorService.GetStockDistributorId(Guid.Empty, TOinstance.Values.Institution.Id);
+                    var stockDistrId = DistributorService.GetStockDistributorId(Guid.Empty, TOinstance.Values.Institution.Id, null);
                     // No id means the virtual warehouse approach is off. The stock distributor is
                     // only used when the order itself has no distributor.
                     if (stockDistrId.HasValue) { virtualStockDistributor = new DistributorVO(stockDistrId.Value); }
@@ -435,7 +435,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
 
                 if (MS.DefferedCheckboxRestrectedByRoleForTemplates.Contains(TOinstance.Values.TOtemplate.Id))
                 {
-                    var canEditDeffered = AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.OPERATIONAL, SectionType.TO_TURNOVER, ActionType.TO_RestricitedDefferedCheckBox);
+                    var canEditDeffered = AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.WinClient, SectionType.TO_TURNOVER, ActionType.TO_RestricitedDefferedCheckBox);
 
                     // A user without the role cannot keep a deferred flag set on an editable
                     // order; it is cleared here.
@@ -465,7 +465,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                     }
                 }
                 // AND-ing keeps the combo disabled when something earlier already disabled it.
-                cmbPriority.Enabled = cmbPriority.Enabled && AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.OPERATIONAL, SectionType.TO_TURNOVER, ActionType.TO_PriorityEdit);
+                cmbPriority.Enabled = cmbPriority.Enabled && AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.WinClient, SectionType.TO_TURNOVER, ActionType.TO_PriorityEdit);
 
                 // Same rule as the due date: a stored priority is kept unless the institution
                 // changed, and a new one is preloaded only when editable.
