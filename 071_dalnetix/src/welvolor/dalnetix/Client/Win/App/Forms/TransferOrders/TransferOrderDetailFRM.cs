@@ -32,10 +32,10 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.TransferOrders
 
         private void InitializeComponents()
         {
-            Welvolor.Common.Utils.WinFormStyleHelper.Instance.LoadResources((Control)this);
+            welvolor.Common.Utils.WinFormStyleHelper.Instance.LoadResources((Control)this);
             this.localizeFormControls((Form)this);
             this.Text = SharedStringsHelper.Text("TO_Detail", "Transfer order detail");
-            this.Icon = global::dalnetix.Client.Win.SharedResources.ImageListFRM.GetIcon(global::dalnetix.Client.Win.SharedResources.ImageListFRM.Icons.TransferOrders);
+            this.Icon = global::dalnetix.Client.Win.SharedResources.ImageListFRM.GetIcon(global::dalnetix.Client.Win.SharedResources.ImageListFRM.Icons.TO);
             this.tOdetailCTRL1.CloseFormHandler += (sender, e) => this.Close();
         }
         public override void InitializeForm(params object[] parameters)
