@@ -491,6 +491,12 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>A built-in summary of the source column, shown at the given position.</summary>
         public SummarySettings Add(string key, SummaryType type, UltraGridColumn sourceColumn, SummaryPosition position) =>
             Add(key, type, null, sourceColumn, position, null);
+        public SummarySettings Add(SummaryType type, UltraGridColumn sourceColumn)
+        {
+            var summary = new SummarySettings(sourceColumn?.Key, type, null, sourceColumn);
+            _items.Add(summary);
+            return summary;
+        }
 
         public IEnumerator<SummarySettings> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -43,6 +43,7 @@ namespace TelsaVio.Core.Values
             Afternoon = 2,
             Day = 3,
             CURRENT,
+            Anytime = 10,
         }
 
         private GeoUnitVO _district;

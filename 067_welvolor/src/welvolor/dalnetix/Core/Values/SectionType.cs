@@ -259,5 +259,14 @@ namespace welvolor.dalnetix.Core.Values
         Makler = 175,
         SChainLogin = 176,
         Address = 177,
+        ITGSS = 170,
+        XlsConfirmedPrices = 171,
+        InstitutionBaseMapTop = 172,
+        ToolbarRibbonMenu_UsrBtnDiscountOverride = 173,
+        PrintTemplate = 174,
+        TOShipDoc = 175,
+        TO_TURNOVER = 176,
+        TO_VOUCHER = 177,
+        TransferOrderDetailsView = 178,
     }
 }

@@ -20,8 +20,6 @@ using Welvolor.Dalnetix.Common;
 using welvolor.dalnetix.Client.Win.Base.Services;
 using Dalnetix.TOrder.Service.Contract;
 
-using TransferOrder = welvolor.DalnetixCommon.Services.Customer.TransferOrderService.TransferOrder;
-using TransferOrderDistribution = welvolor.Dalnetix.Common.TransferOrderDistribution;
 using Infragistics.Win.UltraWinSchedule;
 
 namespace Dalnetix.WinClient.Controls.TransferOrder {
@@ -156,7 +154,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder {
 			TOinstance.Values.SetDirty();
 
 			// Which distributors are active depends on the order date.
-			var activeDistributors = StaticLists.DistributorSL.Instance.GetActiveListForTransferOrders(dteDate.DateTime);
+			var activeDistributors = welvolor.dalnetix.Core.Objects.StaticLists.DistributorSL.Instance.GetActiveListForTransferOrders(dteDate.DateTime);
 
             if (activeDistributors == null)
                 return;

@@ -41,7 +41,7 @@ namespace TelsaVio.Client.Win.App.Forms.SalesData
                 // A null value still clears the compact control but leaves the distributor
                 // checkbox as it was.
                 if (value != null)
-                    this.chkGroupByWarehouse.Checked = value.DistributorGrouping==SalesDataWarehouseGrouping.DistributorWarehouse;
+                    this.chkGroupByWarehouse.Checked = value.DistributorGrouping==SalesDataWarehouseGrouping.Warehouse;
             }
         }
 
@@ -117,11 +117,11 @@ namespace TelsaVio.Client.Win.App.Forms.SalesData
             // When no search object is set, a new one is built so callers always receive a
             // non-null result; otherwise the existing object is changed in place.
             search = salesDataCompactCTRL1.SearchVO ?? new SalesDataSearchDto();
-            search.GroupByForm = salesDataCompactCTRL1.BrandsGrouping ? SalesDataFormType.GroupByBrands : SalesDataFormType.GroupByProducts;
+            search.GroupByForm = salesDataCompactCTRL1.BrandsGrouping ? SalesDataFormType.Brand : SalesDataFormType.Product;
 
             search.Products = salesDataCompactCTRL1.Products;
             search.Brands = salesDataCompactCTRL1.Brands.Select(b => b.Id).ToList();
-            search.DistributorGrouping = this.chkGroupByWarehouse.Checked ? SalesDataWarehouseGrouping.DistributorWarehouse : SalesDataWarehouseGrouping.Commercial;
+            search.DistributorGrouping = this.chkGroupByWarehouse.Checked ? SalesDataWarehouseGrouping.Warehouse : SalesDataWarehouseGrouping.Distributor;
         }
 
         public void setDefaults()
