@@ -46,3 +46,7 @@ public class SelectedItemsChangedEventArgs : EventArgs
     {
     }
 }
+
+public class RecordsDeletedEventArgs : EventArgs
+{
+}

@@ -10,8 +10,10 @@ using System.Windows.Controls;
 namespace Infragistics.Windows.DataPresenter;
 
 /// <summary>A column of a field layout: the item property Name shown under Label.</summary>
-public class Field
+public class Field : INotifyPropertyChanged
 {
+    private System.Windows.Visibility _visibility = System.Windows.Visibility.Visible;
+
     public Field()
     {
     }
@@ -26,10 +28,22 @@ public class Field
     public object? Label { get; set; }
     public int ColumnSpan { get; set; } = 1;
     public int RowSpan { get; set; } = 1;
+
+    /// <summary>Whether the field's column is shown.</summary>
+    public System.Windows.Visibility Visibility
+    {
+        get => _visibility;
+        set { _visibility = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Visibility))); }
+    }
+
+    public event PropertyChangedEventHandler? PropertyChanged;
 }
 
 public class FieldCollection : ObservableCollection<Field>
 {
+    /// <summary>The field of the given name.</summary>
+    public Field this[string name] =>
+        this.FirstOrDefault(f => f.Name == name) ?? throw new ArgumentException($"No field '{name}'.", nameof(name));
 }
 
 public class FieldLayout
@@ -185,4 +199,12 @@ public class RecordCollection : ReadOnlyCollection<Record>
 /// <summary>The row element of a XamDataGrid.</summary>
 public class DataRecordPresenter : DataGridRow
 {
+}
+
+/// <summary>What the grid does with an edited record: commit it, or cancel keeping or dropping the edits.</summary>
+public enum RecordUpdatingAction
+{
+    AcceptChanges,
+    CancelUpdateRetainChanges,
+    CancelUpdateDiscardChanges
 }

@@ -36,11 +36,14 @@ public class XamDataGrid : DataGrid
         _fieldSettings.PropertyChanged += Settings_PropertyChanged;
         ApplySettings();
         CommandManager.AddPreviewExecutedHandler(this, PreviewCommandExecuted);
+        AddHandler(CommandManager.ExecutedEvent, new ExecutedRoutedEventHandler(CommandExecuted), true);
     }
 
     public event EventHandler<RecordAddedEventArgs>? RecordAdded;
     public event EventHandler<RecordUpdatedEventArgs>? RecordUpdated;
     public event EventHandler<RecordsDeletingEventArgs>? RecordsDeleting;
+    public event EventHandler<RecordsDeletedEventArgs>? RecordsDeleted;
+    public event EventHandler<RecordUpdatingEventArgs>? RecordUpdating;
     public event EventHandler<RecordActivatedEventArgs>? RecordActivated;
     public event EventHandler<SelectedItemsChangedEventArgs>? SelectedItemsChanged;
 
@@ -138,6 +141,24 @@ public class XamDataGrid : DataGrid
 
         var record = new DataRecord(this, e.Row.Item);
         var added = _addingNew;
+
+        if (!added && RecordUpdating != null)
+        {
+            // An edit of an existing record may be refused: kept in the row, or thrown away.
+            var updating = new RecordUpdatingEventArgs(record);
+            RecordUpdating(this, updating);
+            if (updating.Action != RecordUpdatingAction.AcceptChanges)
+            {
+                e.Cancel = true;
+                if (updating.Action == RecordUpdatingAction.CancelUpdateDiscardChanges)
+                {
+                    Dispatcher.BeginInvoke(new Action(() => CancelEdit(DataGridEditingUnit.Row)));
+                }
+
+                return;
+            }
+        }
+
         _addingNew = false;
 
         // The item is committed to the source only after this event, so the record events follow
@@ -174,6 +195,14 @@ public class XamDataGrid : DataGrid
         }
     }
 
+    private void CommandExecuted(object sender, ExecutedRoutedEventArgs e)
+    {
+        if (e.Command == DeleteCommand)
+        {
+            RecordsDeleted?.Invoke(this, new RecordsDeletedEventArgs());
+        }
+    }
+
     private void HookFields()
     {
         foreach (var layout in FieldLayouts)
@@ -197,11 +226,13 @@ public class XamDataGrid : DataGrid
 
         foreach (var field in FieldLayouts[0].Fields)
         {
-            Columns.Add(new DataGridTextColumn
+            var column = new DataGridTextColumn
             {
                 Header = field.Label ?? field.Name,
                 Binding = new Binding(ItemsSource is DataView ? $"[{field.Name}]" : field.Name),
-            });
+            };
+            BindingOperations.SetBinding(column, DataGridColumn.VisibilityProperty, new Binding(nameof(Field.Visibility)) { Source = field });
+            Columns.Add(column);
         }
     }
 

@@ -263,6 +263,7 @@ namespace welvolor.dalnetix.Core.Values
         IsInstitutionOfficer = 263,
         IsInstitutionOfficerModified = 264,
         IsOutsourceContact = 265,
-        New = 266
+        New = 266,
+        ProductDMIAdmin = 300
     }
 }

@@ -241,6 +241,7 @@ namespace welvolor.dalnetix.Core.Values
         ClientPackages = 117,
         ClientPersons = 118,
         Clients = 119,
-        Telemarketing = 120
+        Telemarketing = 120,
+        SDP_Products = 150
     }
 }

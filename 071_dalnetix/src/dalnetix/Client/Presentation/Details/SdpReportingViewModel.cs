@@ -94,7 +94,7 @@ public class SdpReportingViewModel : BaseViewModel
 		DateTime? date = (!ShowHistory ? new DateTime?(DateTime.Today) : null);
 		try
 		{
-			PharmacyConversions = (from x in DistributorInstitutionCodeBO.List(null, Institution, date, todayDeactivated: false, today: true)
+			PharmacyConversions = (from x in DistributorInstitutionCodeBO.List(null, Institution, date, onlyApproved: false)
 				select new DistributorInstitutionViewModel(x)).ToList();
 		}
 		catch (EndpointNotFoundException ex)
@@ -150,7 +150,7 @@ public class SdpReportingViewModel : BaseViewModel
 
 	private bool validate(DistributorInstitutionCodeVO vo, out string errors)
 	{
-		bool result = Locator.Get<ValidationManager>().Validate(vo, out var validationErrors);
+		bool result = Locator.Get<ValidationManager>().Validate(vo, out var validationErrors, null, null);
 		if (validationErrors != null)
 		{
 			errors = string.Join(Environment.NewLine, validationErrors.GetErrors("validationSummary").Select((Spring.Validation.ErrorMessage m) => m.Id));

@@ -6,6 +6,8 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Forms.Integration;
 using System.Windows.Media;
+using Brush = System.Windows.Media.Brush;
+using Brushes = System.Windows.Media.Brushes;
 using TelsaVio.Core.Objects; 
 using dalnetix.Client.Presentation.Details;
 using dalnetix.Client.Presentation.Details.Model;
