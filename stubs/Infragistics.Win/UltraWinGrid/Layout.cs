@@ -12,7 +12,7 @@ using Infragistics.Win.CalcEngine;
 
 namespace Infragistics.Win.UltraWinGrid
 {
-    public class UltraGridLayout
+    public partial class UltraGridLayout
     {
         public bool AutoFitColumns { get; set; }
         public UIElementBorderStyle BorderStyle { get; set; }

@@ -128,8 +128,8 @@ namespace dalnetix.Client.Presentation.Details
             {
                 List<SqlParameter> parameters = new List<SqlParameter>();
                 parameters.Add(SqlHelper.createSqlParameter("@Preview", SqlDbType.Bit, Preview));
-                parameters.Add(SqlHelper.createSqlParameter("@From", SqlDbType.Date, From.getParameterValue()));
-                parameters.Add(SqlHelper.createSqlParameter("@To", SqlDbType.Date, To.getParameterValue()));
+                parameters.Add(SqlHelper.createSqlParameter("@From", SqlDbType.Date, BaseDO.getParameterValue(From)));
+                parameters.Add(SqlHelper.createSqlParameter("@To", SqlDbType.Date, BaseDO.getParameterValue(To)));
                 // Each selected key becomes "table.column as [key]", with '@' in the key standing
                 // for the dot. For example "p@Name" becomes "p.Name as [p@Name]". The alias keeps
                 // the raw key so the result columns can be matched back to Columns below.
@@ -147,11 +147,11 @@ namespace dalnetix.Client.Presentation.Details
                     {
                         // List parameters are packed into a single value by BuildList. Every other
                         // type sends only the first selected value.
-                        value = ((List<object>)customParam.Values!).BuildList();
+                        value = BaseDO.BuildList((List<object>)customParam.Values!);
                     }
                     else
                     {
-                        value = ((List<object>)customParam.Values!)[0].getParameterValue();
+                        value = BaseDO.getParameterValue(((List<object>)customParam.Values!)[0]);
                     }
 
                     parameters.Add(SqlHelper.createSqlParameter(customParam.DbParameterName, customParam.DbType, value));

@@ -9,6 +9,7 @@ using dalnetix.Client.Presentation.Details.Model;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.Warehouse;
+using dalnetix.Core.Objects.Warehouse;
 using welvolor.dalnetix.Core.Values.SearchConfig;
 
 namespace dalnetix.Client.Presentation.Details

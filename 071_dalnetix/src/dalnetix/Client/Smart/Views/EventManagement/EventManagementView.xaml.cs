@@ -71,6 +71,12 @@ namespace dalnetix.Client.Smart.Views.EventManagement
         private ICommand ExportToExcelCmd { get; set; }
         private ICommand ExecuteFSMCmd { get; set; }
 
+        /// <summary>Exports the rows the grid shows to an Excel file the user picks.</summary>
+        private void ExportToExcel()
+        {
+            welvolor.dalnetix.Client.Win.Base.Services.CommonExcelServices.ExportToExcel(this.grdData);
+        }
+
         private void ExecuteFSM(object param)
         {
             if (param == null || !(param is welvolor.dalnetix.Core.Values.StateMachine.StateShiftVO))

@@ -80,7 +80,7 @@ public class ClmPresentationFRM : AppBaseForm
 		{
 			try
 			{
-				if (!tOtemplateInstanceBO.SaveWithItems(allowMinusValues: false, null, AppSession.Instance.DataOwnerUser.Values, out var errorMessages) && errorMessages != null)
+				if (!tOtemplateInstanceBO.SaveWithItems(useWh: false, null, AppSession.Instance.DataOwnerUser.Values, out var errorMessages) && errorMessages != null)
 				{
 					AppMessageBox.Show(errorMessages.Aggregate(string.Empty, (string agg, string next) => agg + next + "\n"), SharedStringsHelper.Text("TO_Validation_Errors", "Errors"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				}
@@ -112,7 +112,7 @@ public class ClmPresentationFRM : AppBaseForm
 			tOtemplateInstanceBO.Values.Owner = AppSession.Instance.DataOwnerUser.Values;
 			tOtemplateInstanceBO.Values.Date = _act.Values.ScheduleDay.Date;
 			tOtemplateInstanceBO.Values.Pharmacist = order.PharmacistName;
-			tOtemplateInstanceBO.TOvaluesProducts = TOValueBO.GetProductItemsWithValuesForTOinstance(tOtemplateInstanceBO.Values, _act.Values.ScheduleDay.Date, forCurrentUser: false, 0, tOtemplateInstanceBO.Values.Institution, 0, null, tOtemplateInstanceBO.Values.Promoted, tOtemplateInstanceBO.Values.Distributor, null, null, true);
+			tOtemplateInstanceBO.TOvaluesProducts = TOValueBO.GetProductItemsWithValuesForTOinstance(tOtemplateInstanceBO.Values, _act.Values.ScheduleDay.Date, pHighlightTopProducts: false, 0, tOtemplateInstanceBO.Values.Institution, 0, null, tOtemplateInstanceBO.Values.Promoted, tOtemplateInstanceBO.Values.Distributor, null, null, true);
 			tOtemplateInstanceBO.TOvaluesPresents = new List<TOValueVO>();
 			tOtemplateInstanceBO.TOvaluesDiscounts = new List<TOValueVO>();
 			foreach (ClmDataDemo.ProductInfo product in order.Products)
@@ -153,7 +153,7 @@ public class ClmPresentationFRM : AppBaseForm
 				}
 				if (question.Values.Type == StdQuestionVO.StdQuestionType.Dropdown)
 				{
-					StdAnswerVO[] array = question.Values.Answers.ToArray(typeof(StdAnswerVO));
+					StdAnswerVO[] array = (StdAnswerVO[])question.Values.Answers.ToArray(typeof(StdAnswerVO));
 					for (int i = 0; i < array.Length; i++)
 					{
 						if (array[i].Text.Equals(item.Value.ToString(), StringComparison.OrdinalIgnoreCase))
