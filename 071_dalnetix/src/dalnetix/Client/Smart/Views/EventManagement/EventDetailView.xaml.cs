@@ -90,19 +90,19 @@ namespace dalnetix.Client.Smart.Views.EventManagement
         {
             if (e.Record.DataItem is EventBudgetVO)
             {
-                this.ViewModel.Budgets.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventBudgetVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventBudgetVO>.EntityChangedEventArgs.EntityChangeType.ADDED, e.Record.DataItem as EventBudgetVO));
+                this.ViewModel.Budgets.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventBudgetVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventBudgetVO>.EntityActions.EntityAdded, e.Record.DataItem as EventBudgetVO));
             }
             else if (e.Record.DataItem is EventExpenseVO)
             {
-                this.ViewModel.Expenses.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventExpenseVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventExpenseVO>.EntityChangedEventArgs.EntityChangeType.ADDED, e.Record.DataItem as EventExpenseVO));
+                this.ViewModel.Expenses.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventExpenseVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventExpenseVO>.EntityActions.EntityAdded, e.Record.DataItem as EventExpenseVO));
             }
             else if (e.Record.DataItem is dalnetix.Transport.EventManagement.AttendeeExpenseDTO)
             {
-                this.ViewModel.AttendeeExpenses.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<dalnetix.Transport.EventManagement.AttendeeExpenseDTO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<dalnetix.Transport.EventManagement.AttendeeExpenseDTO>.EntityChangedEventArgs.EntityChangeType.ADDED, e.Record.DataItem as dalnetix.Transport.EventManagement.AttendeeExpenseDTO));
+                this.ViewModel.AttendeeExpenses.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<dalnetix.Transport.EventManagement.AttendeeExpenseDTO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<dalnetix.Transport.EventManagement.AttendeeExpenseDTO>.EntityActions.EntityAdded, e.Record.DataItem as dalnetix.Transport.EventManagement.AttendeeExpenseDTO));
             }
             else if (e.Record.DataItem is EventUserGroupAssignmentVO)
             {
-                this.ViewModel.UserGroups.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventUserGroupAssignmentVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventUserGroupAssignmentVO>.EntityChangedEventArgs.EntityChangeType.ADDED, e.Record.DataItem as EventUserGroupAssignmentVO));
+                this.ViewModel.UserGroups.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventUserGroupAssignmentVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventUserGroupAssignmentVO>.EntityActions.EntityAdded, e.Record.DataItem as EventUserGroupAssignmentVO));
             }
         }
 
@@ -113,19 +113,19 @@ namespace dalnetix.Client.Smart.Views.EventManagement
         {
             if (e.Record.DataItem is EventBudgetVO)
             {
-                this.ViewModel.Budgets.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventBudgetVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventBudgetVO>.EntityChangedEventArgs.EntityChangeType.UPDATED, e.Record.DataItem as EventBudgetVO));
+                this.ViewModel.Budgets.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventBudgetVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventBudgetVO>.EntityActions.EntityChanged, e.Record.DataItem as EventBudgetVO));
             }
             else if (e.Record.DataItem is EventExpenseVO)
             {
-                this.ViewModel.Expenses.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventExpenseVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventExpenseVO>.EntityChangedEventArgs.EntityChangeType.UPDATED, e.Record.DataItem as EventExpenseVO));
+                this.ViewModel.Expenses.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventExpenseVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventExpenseVO>.EntityActions.EntityChanged, e.Record.DataItem as EventExpenseVO));
             }
             else if (e.Record.DataItem is dalnetix.Transport.EventManagement.AttendeeExpenseDTO)
             {
-                this.ViewModel.AttendeeExpenses.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<dalnetix.Transport.EventManagement.AttendeeExpenseDTO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<dalnetix.Transport.EventManagement.AttendeeExpenseDTO>.EntityChangedEventArgs.EntityChangeType.UPDATED, e.Record.DataItem as dalnetix.Transport.EventManagement.AttendeeExpenseDTO));
+                this.ViewModel.AttendeeExpenses.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<dalnetix.Transport.EventManagement.AttendeeExpenseDTO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<dalnetix.Transport.EventManagement.AttendeeExpenseDTO>.EntityActions.EntityChanged, e.Record.DataItem as dalnetix.Transport.EventManagement.AttendeeExpenseDTO));
             }
             else if (e.Record.DataItem is EventUserGroupAssignmentVO)
             {
-                this.ViewModel.UserGroups.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventUserGroupAssignmentVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventUserGroupAssignmentVO>.EntityChangedEventArgs.EntityChangeType.UPDATED, e.Record.DataItem as EventUserGroupAssignmentVO));
+                this.ViewModel.UserGroups.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventUserGroupAssignmentVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventUserGroupAssignmentVO>.EntityActions.EntityChanged, e.Record.DataItem as EventUserGroupAssignmentVO));
             }
         }
 
@@ -158,19 +158,19 @@ namespace dalnetix.Client.Smart.Views.EventManagement
             // assumed to be the same row, since exactly one record is being removed.
             if (e.Records[0].DataPresenter.ActiveDataItem is EventBudgetVO)
             {
-                this.ViewModel.Budgets.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventBudgetVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventBudgetVO>.EntityChangedEventArgs.EntityChangeType.DELETED, e.Records[0].DataPresenter.ActiveDataItem as EventBudgetVO));
+                this.ViewModel.Budgets.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventBudgetVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventBudgetVO>.EntityActions.EntityDeleted, e.Records[0].DataPresenter.ActiveDataItem as EventBudgetVO));
             }
             else if (e.Records[0].DataPresenter.ActiveDataItem is EventExpenseVO)
             {
-                this.ViewModel.Expenses.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventExpenseVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventExpenseVO>.EntityChangedEventArgs.EntityChangeType.DELETED, e.Records[0].DataPresenter.ActiveDataItem as EventExpenseVO));
+                this.ViewModel.Expenses.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventExpenseVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventExpenseVO>.EntityActions.EntityDeleted, e.Records[0].DataPresenter.ActiveDataItem as EventExpenseVO));
             }
             else if (e.Records[0].DataPresenter.ActiveDataItem is dalnetix.Transport.EventManagement.AttendeeExpenseDTO)
             {
-                this.ViewModel.AttendeeExpenses.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<dalnetix.Transport.EventManagement.AttendeeExpenseDTO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<dalnetix.Transport.EventManagement.AttendeeExpenseDTO>.EntityChangedEventArgs.EntityChangeType.DELETED, e.Records[0].DataPresenter.ActiveDataItem as dalnetix.Transport.EventManagement.AttendeeExpenseDTO));
+                this.ViewModel.AttendeeExpenses.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<dalnetix.Transport.EventManagement.AttendeeExpenseDTO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<dalnetix.Transport.EventManagement.AttendeeExpenseDTO>.EntityActions.EntityDeleted, e.Records[0].DataPresenter.ActiveDataItem as dalnetix.Transport.EventManagement.AttendeeExpenseDTO));
             }
             else if (e.Records[0].DataPresenter.ActiveDataItem is EventUserGroupAssignmentVO)
             {
-                this.ViewModel.UserGroups.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventUserGroupAssignmentVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventUserGroupAssignmentVO>.EntityChangedEventArgs.EntityChangeType.DELETED, e.Records[0].DataPresenter.ActiveDataItem as EventUserGroupAssignmentVO));
+                this.ViewModel.UserGroups.OnEntityChanged(sender, new Welvolor.Common.Utils.EnhancedBindingList<EventUserGroupAssignmentVO>.EntityChangedEventArgs(Welvolor.Common.Utils.EnhancedBindingList<EventUserGroupAssignmentVO>.EntityActions.EntityDeleted, e.Records[0].DataPresenter.ActiveDataItem as EventUserGroupAssignmentVO));
             }
         }
     }

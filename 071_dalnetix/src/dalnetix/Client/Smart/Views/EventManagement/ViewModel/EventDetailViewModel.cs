@@ -309,8 +309,8 @@ namespace dalnetix.Client.Smart.Views.EventManagement.ViewModel
                 // browsePerson_DialogCompletedExt once the matching reply arrives, so each lookup
                 // gets one subscription.
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browsePersonDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.BrowsePerson,
-                    new object[] { true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.Ext });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDataBrowse,
+                    new object[] { true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt });
             }
             catch (Exception ex)
             {
@@ -447,15 +447,128 @@ namespace dalnetix.Client.Smart.Views.EventManagement.ViewModel
         {
             // Attendee shifts change SelectedAttendee; every other shift changes Event.
             if (sender is AttendeeBO)
-                return sender.ChangeState(SelectedAttendee, shift, AppSession.Instance.DataOwnerUser, AppSession.Instance.StateMachine).Result == StateShiftResult.ShiftResult.OK;
-            return sender.ChangeState(Event, shift, AppSession.Instance.DataOwnerUser, AppSession.Instance.StateMachine).Result == StateShiftResult.ShiftResult.OK;
+                return sender.ChangeState(SelectedAttendee, shift, AppSession.Instance.DataOwnerUser, AppSession.Instance.StateMachine).Result == StateShiftResult.ShiftResult.Ok;
+            return sender.ChangeState(Event, shift, AppSession.Instance.DataOwnerUser, AppSession.Instance.StateMachine).Result == StateShiftResult.ShiftResult.Ok;
         }
 
         private bool Verify(IStateMachine sender, StateShiftVO shift)
         {
-            return sender.Validate().Result == StateShiftResult.ShiftResult.OK;
+            return sender.Validate().Result == StateShiftResult.ShiftResult.Ok;
         }
         #endregion Input functions
+
+        #region Entity changes
+        /// <summary>
+        /// Prints the event into the first print template the user's roles assign to events
+        /// (print right of the Events section); the filled document is shown.
+        /// </summary>
+        private void PrintToTemplate()
+        {
+            try
+            {
+                var template = PrintTemplateBO.FindTemplatesForRoles(AppSession.Instance.DataOwnerUser.Roles
+                    .Where(p => p.Definition.ActionType == ActionType.Print && p.Definition.SectionType == SectionType.Events).ToList())
+                    ?.FirstOrDefault();
+                if (template == null)
+                {
+                    AppMessageBox.Show(LocalizationHelper.Instance.getResString(this, "msgNoPrintTemplate", "No print template is assigned to events."),
+                        string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return;
+                }
+
+                welvolor.dalnetix.Client.Win.Base.Services.WordUtil.Print(true, false, BuildDictionaryForReplacements(), template, null, null, null, null, false, Event.Id);
+            }
+            catch (Exception ex)
+            {
+                AppSession.showErrorMessage(ex);
+            }
+        }
+
+        /// <summary>Placeholder-to-text map of the event and its attendees for the print template.</summary>
+        private Dictionary<string, object> BuildDictionaryForReplacements()
+        {
+            return new Dictionary<string, object>
+            {
+                { "[CURRENT_USER]", AppSession.Instance.CurrentUserName },
+                { "[PRINT_DATETIME]", DateTime.Now.ToString("F") },
+                { "[PRINT_ONLYDATE]", DateTime.Today.ToShortDateString() },
+                { "[EVENT_NAME]", Event.Name ?? string.Empty },
+                { "[EVENT_DESCRIPTION]", Event.Description ?? string.Empty },
+                { "[EVENT_TYPE]", Event.TypeName ?? string.Empty },
+                { "[EVENT_STATE]", Event.StateName ?? string.Empty },
+                { "[EVENT_LOCATION]", Event.Location ?? string.Empty },
+                { "[EVENT_DATESTART]", Event.DateStart.ToShortDateString() },
+                { "[EVENT_DATEEND]", Event.DateEnd.ToShortDateString() },
+                { "[EVENT_HEADCOUNT]", Event.HeadCount.ToString() },
+                { "[EVENT_PLANNEDPRICE]", Event.PlannedPrice.ToString("N2") },
+                { "[EVENT_ATTENDEES]", string.Join(Environment.NewLine, Attendees.Select(a => a.PersonSortName)) }
+            };
+        }
+
+        /// <summary>
+        /// Writes a budget the grid added, changed or deleted; new ones are tied to this event.
+        /// </summary>
+        private void Budgets_OnEntityChangedMessageHandler(object sender, EnhancedBindingList<EventBudgetVO>.EntityChangedEventArgs e)
+        {
+            if (e.Entity == null) return;
+            bool delete = e.Action == EnhancedBindingList<EventBudgetVO>.EntityActions.EntityDeleted;
+            e.Entity.Event ??= EventValueObject;
+            var bo = new EventBudgetBO(e.Entity);
+            ApplyEntityChange(delete ? bo.Delete : bo.Save);
+        }
+
+        /// <summary>
+        /// Writes an event expense the grid added, changed or deleted; new ones are tied to this
+        /// event and owned by the data owner.
+        /// </summary>
+        private void Expenses_OnEntityChangedMessageHandler(object sender, EnhancedBindingList<EventExpenseVO>.EntityChangedEventArgs e)
+        {
+            if (e.Entity == null) return;
+            bool delete = e.Action == EnhancedBindingList<EventExpenseVO>.EntityActions.EntityDeleted;
+            e.Entity.Event ??= EventValueObject;
+            e.Entity.Owner ??= AppSession.Instance.DataOwnerUser.Values;
+            var bo = new EventExpenseBO(e.Entity);
+            ApplyEntityChange(delete ? bo.Delete : bo.Save);
+        }
+
+        /// <summary>Writes a user group assignment the grid added, changed or deleted.</summary>
+        private void UserGroups_OnEntityChangedMessageHandler(object sender, EnhancedBindingList<EventUserGroupAssignmentVO>.EntityChangedEventArgs e)
+        {
+            if (e.Entity == null) return;
+            bool delete = e.Action == EnhancedBindingList<EventUserGroupAssignmentVO>.EntityActions.EntityDeleted;
+            e.Entity.Event ??= EventValueObject;
+            var bo = new EventUserGroupAssignmentBO(e.Entity);
+            ApplyEntityChange(delete ? bo.Delete : bo.Save);
+        }
+
+        /// <summary>
+        /// Writes an expense of the selected attendee; new ones are tied to this event, the attendee
+        /// and the data owner.
+        /// </summary>
+        private void AttendeeExpenses_OnEntityChangedMessageHandler(object sender, EnhancedBindingList<AttendeeExpenseDTO>.EntityChangedEventArgs e)
+        {
+            if (e.Entity == null) return;
+            bool delete = e.Action == EnhancedBindingList<AttendeeExpenseDTO>.EntityActions.EntityDeleted;
+            if (e.Entity.EventId == Guid.Empty) e.Entity.EventId = Event.Id;
+            if (e.Entity.TargetId == Guid.Empty && SelectedAttendee != null) e.Entity.TargetId = SelectedAttendee.Id;
+            if (e.Entity.OwnerId == Guid.Empty) e.Entity.OwnerId = AppSession.Instance.DataOwnerUser.Values.Id;
+            var bo = new EventExpenseBO(e.Entity);
+            ApplyEntityChange(delete ? bo.Delete : bo.Save);
+        }
+
+        /// <summary>Runs the save or delete of a business object; a failure is shown, not thrown.</summary>
+        private static void ApplyEntityChange(Func<UserVO, bool> write)
+        {
+            try
+            {
+                write(AppSession.Instance.CurrentUser.Values);
+            }
+            catch (Exception ex)
+            {
+                AppSession.showErrorMessage(ex);
+            }
+        }
+        #endregion Entity changes
 
         #region Helper functions
         private void ReloadEventDetail()
@@ -480,7 +593,7 @@ namespace dalnetix.Client.Smart.Views.EventManagement.ViewModel
 
         private void LoadEventNextStates()
         {
-            EventNextStates = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.EVENT,
+            EventNextStates = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Events,
                 new TypeVO(Event.StateId), new UserVO(Event.OwnerId),
                 AppSession.Instance.DataOwnerUser.Values);
         }
@@ -489,7 +602,7 @@ namespace dalnetix.Client.Smart.Views.EventManagement.ViewModel
         {
             // A null state asks for the shifts available to a new attendee, used to start
             // creation.
-            AttendeeInitialStates = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.EVENT_ATTENDEE, null);
+            AttendeeInitialStates = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.EventAttendee, null);
         }
 
         private void LoadAttendeeNextStates()
@@ -497,7 +610,7 @@ namespace dalnetix.Client.Smart.Views.EventManagement.ViewModel
             // Without a selection the previous AttendeeNextStates stay as they are.
             if (SelectedAttendee == null) return;
 
-            AttendeeNextStates = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.EVENT_ATTENDEE,
+            AttendeeNextStates = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.EventAttendee,
                 new TypeVO(SelectedAttendee.StateId), new UserVO(Event.OwnerId),
                 AppSession.Instance.DataOwnerUser.Values);
         }
