@@ -22,7 +22,8 @@ namespace TelsaVio.Core.Values
 			Province = 5,
 			ReportGeoUnitType = 6,
 			Brick,
-			ProductGeoUnit
+			ProductGeoUnit,
+			PMZ
 		}
 		#endregion 
 

@@ -196,7 +196,9 @@ namespace TelsaVio.Core.Values
             Team,
             DEPARTMENT,
             orgUnitWarehouse,
-            BusinessUnit
+            BusinessUnit,
+            OTHER_3,
+            OTHER_4
         }
 
         #endregion Enum

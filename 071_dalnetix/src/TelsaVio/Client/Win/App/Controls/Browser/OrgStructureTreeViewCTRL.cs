@@ -3,6 +3,7 @@ using welvolor.dalnetix.Client.Win.Base.Services;
 using dalnetix.Client.Win.SharedResources;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
+using StaticLists = TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.SearchObjects;
 using Infragistics.Win;
@@ -271,7 +272,7 @@ namespace TelsaVio.Client.Win.App.Controls.Browser
 
                 // Nodes of units the current user belongs to are collected so refreshData can
                 // scroll the first of them into view.
-                foreach(var bou in AppSession.Instance.DataOwnerUser.getOrgUnits()) {
+                foreach(BEOrgUnitVO bou in AppSession.Instance.DataOwnerUser.getOrgUnits()) {
                     if(bou.OrgUnit != null && bou.OrgUnit.Id == bevo.Id) {
                         myOrgNodes.Add(new_node);
                     }
