@@ -201,7 +201,7 @@ namespace dalnetix.Client.Presentation.Details
                     message = Strings.msgSavingContactInfoFailed;
                 }
 
-                if (result.Result == OperationResultDto.OpResult.Ok)
+                if (result.Result == OperationResultDto.OpResult.OK)
                 {
                     // After a successful server save, the same phone and e-mail fields are written
                     // to the local record as well. Only these fields are copied, not the whole
