@@ -1,4 +1,5 @@
 using welvolor.dalnetix.Core.Values;
+using RelationMap = welvolor.dalnetix.Core.Values.RelationMap;
 using welvolor.dalnetix.Shared;
 using dalnetix.Client.Presentation.Details;
 using Infragistics.Controls.Maps;
