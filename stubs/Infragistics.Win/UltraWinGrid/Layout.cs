@@ -408,6 +408,15 @@ namespace Infragistics.Win.UltraWinGrid
         public ValueList this[string key] => _items.First(v => v.Key == key);
         public bool Exists(string key) => _items.Any(v => v.Key == key);
         public ValueList Add(string key) { var list = new ValueList { Key = key }; _items.Add(list); return list; }
+        /// <summary>Adds a list under a generated key ("ValueList1", "ValueList2", ...).</summary>
+        public ValueList Add()
+        {
+            int n = _items.Count + 1;
+            while (Exists("ValueList" + n)) n++;
+            return Add("ValueList" + n);
+        }
+        /// <summary>Removes the list of that key; no list of that key, no change.</summary>
+        public void Remove(string key) => _items.RemoveAll(v => v.Key == key);
         public IEnumerator<ValueList> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

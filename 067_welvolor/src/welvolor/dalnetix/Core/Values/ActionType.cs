@@ -264,6 +264,9 @@ namespace welvolor.dalnetix.Core.Values
         IsInstitutionOfficerModified = 264,
         IsOutsourceContact = 265,
         New = 266,
-        ProductDMIAdmin = 300
+        ProductDMIAdmin = 300,
+        Delete = 301,
+        EditOtherUsersCatchments = 302,
+        ChangeOtherResponsiblePersons = 303
     }
 }

@@ -242,6 +242,13 @@ namespace welvolor.dalnetix.Core.Values
         ClientPersons = 118,
         Clients = 119,
         Telemarketing = 120,
-        SDP_Products = 150
+        SDP_Products = 150,
+        MDOrgUnit = 151,
+        ResponsiblePerson = 152,
+        ObjectHandling = 153,
+        MedCatchmentPharmacies = 154,
+        FlmInstitution = 155,
+        Export = 156,
+        AppRootFolderPharmacyGroup = 157
     }
 }

@@ -138,7 +138,8 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
         InstitutionTenderSearchConfigs, InstitutionSalesSearchConfigs, InstitutionAutomotiveSearchConfigs, ContractAutomotiveSearchConfigs,
         InstitutionCreditSearchConfigs, InstitutionPowerOfAttorneySearchConfigs, InstitutionEmployeeSearchConfigs,
         Debt, DebtOb, Finance, Task, Cron, Chron, Image, Subscription, BillingMonitor,
-        SalesProductsConfig, MainSearchInstitution, MainSearchPerson };
+        SalesProductsConfig, MainSearchInstitution, MainSearchPerson,
+            RecommendedDoctors, ConfigForRelations, CatchmentPharmacyPersons, CatchmentPharmacyInstitutions, CatchmentPharmacyCooperativePersons };
 
         static public String mapConfigKeyToStr(ConfigKey pKey)
         {

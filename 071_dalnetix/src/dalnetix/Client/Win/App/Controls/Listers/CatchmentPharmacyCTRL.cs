@@ -14,6 +14,7 @@ using TelsaVio.Core.Values;
 using dalnetix.Client.Win.SharedResources;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 using Infragistics.Win.UltraWinToolbars;
 using System;
 using System.Collections;
@@ -224,7 +225,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers {
                     }
                     // When the type conversion reports false, the user sees a message and the grid
                     // still gets the data with default values in the bad cells.
-                    if (!GridConfig_new.ChangeColumnTypes(result.Tables[0], null)) {
+                    if (!GridConfig_new.ChangeColumnTypes(result.Tables[0], (SearchConfigVO)null)) {
                         AppMessageBox.Show(LocalizeKey("grdWrongValues", "Profile columns contain wrong values. They will be replaced by default value (-1 or 1.1.1970 for dates)."),
                                            Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
@@ -504,12 +505,12 @@ namespace dalnetix.Client.Win.App.Controls.Listers {
             if (IsPersonFRM && SelectedPersons.Count > 0) {
                 PersonBO person = new PersonBO(SelectedPersons[0]);
                 person.ensureLoaded(false, false, false);
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PropertyEditor, person);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, person);
             }
             if (!IsPersonFRM && SelectedInstitutions.Count > 0) {
                 InstitutionBO institution = new InstitutionBO(SelectedInstitutions[0]);
                 institution.ensureLoaded();
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PropertyEditor, institution);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, institution);
             }
         }
 
@@ -521,12 +522,12 @@ namespace dalnetix.Client.Win.App.Controls.Listers {
             if (!IsPersonFRM && SelectedPersons != null && SelectedPersons.Count > 0) {
                 PersonBO person = new PersonBO(SelectedPersons[0]);
                 person.ensureLoaded(false, false, false);
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailsCards, person);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, person);
             }
             if (IsPersonFRM && SelectedInstitutions != null && SelectedInstitutions.Count > 0) {
                 InstitutionBO institution = new InstitutionBO(SelectedInstitutions[0]);
                 institution.ensureLoaded();
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailsCards, institution);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, institution);
             }
         }
 
@@ -539,7 +540,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers {
             try {
                 _browsePersonDL.NewToken();
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browsePersonDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Browser, true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.Source);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDataBrowse, true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt);
                 DialogResult d = _browsePersonDL.DialogResult;
                 return d.Equals(DialogResult.OK);
             } catch (Exception ex) {
@@ -589,7 +590,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers {
             try {
                 _browseInstDL.NewToken();
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browseInstDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Browser, true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.Source);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DialogBrowseInstitution, true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt);
                 DialogResult d = _browseInstDL.DialogResult;
                 return d.Equals(DialogResult.OK);
             } catch (Exception ex) {

@@ -15,6 +15,7 @@ using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.SearchConfig;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 using Infragistics.Win.UltraWinToolbars;
 using Seltevan.Common.Utils;
 
@@ -155,7 +156,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
     {
         // The toolbars are enabled at every search, before the data arrives.
         enableToolbarItems(true);
-        GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+        GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
 
         try
         {
@@ -173,7 +174,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
 
             // Bad profile values are replaced by defaults, and the user is warned once per search;
             // the grid still loads.
-            if (!TelsaVio.Client.Win.Base.Services.GridConfig_new.ChangeColumnTypes(searchResult.Tables[0], null))
+            if (!TelsaVio.Client.Win.Base.Services.GridConfig_new.ChangeColumnTypes(searchResult.Tables[0], (SearchConfigVO)null))
                 AppMessageBox.Show(LocalizeKey("grdWrongValues",
                     "Profile columns contain wrong values. They will be replaced by default value (-1 or 1.1.1970 for dates)."), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
@@ -197,7 +198,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
         }
         finally
         {
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.End);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
         }
     }
 
@@ -402,7 +403,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                         band.Summaries.Add(ultraGridColumn.Key, SummaryType.Custom, new NonNullCountSummary(),
                                            ultraGridColumn, SummaryPosition.UseSummaryPositionColumn, null).DisplayFormat = SharedStringsHelper.Text("grdSummaryCount", "Count") + "={0:##,##0}";
                         break;
-                    case FieldType.Date:
+                    case FieldType.DateTime:
                         ultraGridColumn.DataType = typeof (DateTime);
                         if (showSummaries)
                             band.Summaries.Add(ultraGridColumn.Key, SummaryType.Custom, new NonNullCountSummary(),
@@ -415,7 +416,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                                            ultraGridColumn, SummaryPosition.UseSummaryPositionColumn, null).DisplayFormat = SharedStringsHelper.Text("grdSummarySum", "Sum") + "={0:###,###,##0.00}";
                         ultraGridColumn.Format = "###,###,##0.00";
                         break;
-                    case FieldType.Float:
+                    case FieldType.Double:
                         ultraGridColumn.DataType = typeof (double);
                         if (showSummaries)
                         band.Summaries.Add(ultraGridColumn.Key, SummaryType.Custom, new DoubleSummary(),
@@ -459,13 +460,13 @@ namespace dalnetix.Client.Win.App.Controls.Listers
             // the summaries and styles here are added on top of the TM ones.
             if (field != null && field.DynFldItem != null)  // placement of this if must ensure that dynfld summaries/style is not overriden by calcField/TMField 
             {
-                if (field.DynFldItem.ValueType == DynFldItemVO.DynFldValueType.Integer)
+                if (field.DynFldItem.ValueType == DynFldItemVO.DynFldValueType.WholeNumber)
                 {
                     if (showSummaries)
                     band.Summaries.Add(ultraGridColumn.Key, SummaryType.Custom, new DoubleSummary(),
                                        ultraGridColumn, SummaryPosition.UseSummaryPositionColumn, null).DisplayFormat = SharedStringsHelper.Text("grdSummarySum", "Sum") + "={0:###,###,##0}";
                 }
-                else if (field.DynFldItem.ValueType == DynFldItemVO.DynFldValueType.Double)
+                else if (field.DynFldItem.ValueType == DynFldItemVO.DynFldValueType.DecimalNumber)
                 {
                     if (showSummaries)
                     band.Summaries.Add(ultraGridColumn.Key, SummaryType.Custom, new DoubleSummary(),
@@ -507,7 +508,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                 {
                     switch (field.DynFldItem.ValueType)
                     {
-                        case DynFldItemVO.DynFldValueType.SingleSelectText:
+                        case DynFldItemVO.DynFldValueType.Single:
                             if (isReport)
                                 break;
 
@@ -525,7 +526,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                             band.Columns[field.Key].Style = ColumnStyle.DropDownList;
 
                             break;
-                        case DynFldItemVO.DynFldValueType.MultiSelectText:
+                        case DynFldItemVO.DynFldValueType.MultiValue:
                             if (isReport)
                                 break;
 
@@ -536,11 +537,11 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                             band.Columns[field.Key].EditorControl = aMultiSelectTextEditorRefObject;
 
                             break;
-                        case DynFldItemVO.DynFldValueType.Integer:
+                        case DynFldItemVO.DynFldValueType.WholeNumber:
                             band.Columns[field.Key].Style = ColumnStyle.Integer;
                             band.Columns[field.Key].Format = "###,###,##0.#";
                             break;
-                        case DynFldItemVO.DynFldValueType.Double:
+                        case DynFldItemVO.DynFldValueType.DecimalNumber:
                             band.Columns[field.Key].Style = ColumnStyle.Double;
                             band.Columns[field.Key].Format = "###,###,##0.00";
                             break;
@@ -617,7 +618,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                 PersonBO aPersonBO = new PersonBO(SelectedPersons[0]);
                 aPersonBO.ensureLoaded();
 
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.AppObjectDynFldFolder, aPersonBO);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, aPersonBO);
             }
         }
     }
@@ -631,7 +632,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                 PersonBO aPersonBO = new PersonBO(SelectedPersons[0]);
                 aPersonBO.ensureLoaded();
 
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.AppRootFolderPerson, aPersonBO);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, aPersonBO);
             }
         }
     }
@@ -645,7 +646,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
             _browsePersonDL.NewToken();
             GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += this._browsePersonDL.EventExtHandler;
 
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MedNelokBrowseAssignedMedDocCard, true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.ext);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDataBrowse, true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt);
 
             // The result is read right after the display request, so it reflects this dialog only
             // if the completion event has already run by then; otherwise it holds whatever the

@@ -190,7 +190,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
         {
             enableToolbarItems(true);
 
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.PROGRESS_START);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
 
             try
             {
@@ -210,7 +210,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
 
                 // Conversion problems are only reported. The data is still bound and shown
                 // afterwards.
-                if ( !GridConfig_new.ChangeColumnTypes(ds.Tables[0], null) )
+                if ( !GridConfig_new.ChangeColumnTypes(ds.Tables[0], (SearchConfigVO)null) )
                 {
                     AppMessageBox.Show(this.LocalizeKey("grdWrongValues", "Profile columns contain wrong values. They will be replaced by default value (-1 or 1.1.1970 for dates)."), this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
@@ -236,7 +236,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
             }
             finally
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.PROGRESS_STOP);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
         }
 
@@ -443,20 +443,20 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                         SearchConfigCalcFieldVO calcField = (SearchConfigCalcFieldVO) field;
                         switch ( calcField.Type )
                         {
-                            case FieldType.TEXT:
+                            case FieldType.String:
                                 column.DataType = typeof(string);
                                 if ( showSummaries ) band.Summaries.Add(column.Key, SummaryType.Custom, new NonNullCountSummary(), column, SummaryPosition.UseSummaryPositionColumn, null).DisplayFormat = SharedStringsHelper.Text("grdSummaryCount", "Count") + "={0:##,##0}";
                                 break;
-                            case FieldType.DATETIME:
+                            case FieldType.DateTime:
                                 column.DataType = typeof(DateTime);
                                 if ( showSummaries ) band.Summaries.Add(column.Key, SummaryType.Custom, new NonNullCountSummary(), column, SummaryPosition.UseSummaryPositionColumn, null).DisplayFormat = SharedStringsHelper.Text("grdSummaryCount", "Count") + "={0:##,##0}";
                                 break;
-                            case FieldType.DECIMAL:
+                            case FieldType.Money:
                                 column.DataType = typeof(decimal);
                                 if ( showSummaries ) band.Summaries.Add(column.Key, SummaryType.Custom, new DoubleSummary(), column, SummaryPosition.UseSummaryPositionColumn, null).DisplayFormat = SharedStringsHelper.Text("grdSummarySum", "Sum") + "={0:###,###,##0.00}";
                                 column.Format = "###,###,##0.00";
                                 break;
-                            case FieldType.DOUBLE:
+                            case FieldType.Double:
                                 column.DataType = typeof(double);
                                 if ( showSummaries ) band.Summaries.Add(column.Key, SummaryType.Custom, new DoubleSummary(), column, SummaryPosition.UseSummaryPositionColumn, null).DisplayFormat = SharedStringsHelper.Text("grdSummarySum", "Sum") + "={0:###,###,##0.00}";
                                 column.Format = "###,###,##0.00";
@@ -494,11 +494,11 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                     if ( field != null && field.DynFldItem != null )
                     {
 
-                        if ( field.DynFldItem.ValueType == DynFldItemVO.DynFldValueType.DECIMAL )
+                        if ( field.DynFldItem.ValueType == DynFldItemVO.DynFldValueType.WholeNumber )
                         {
                             if ( showSummaries ) band.Summaries.Add(column.Key, SummaryType.Custom, new DoubleSummary(), column, SummaryPosition.UseSummaryPositionColumn, null).DisplayFormat = SharedStringsHelper.Text("grdSummarySum", "Sum") + "={0:###,###,##0}";
                         }
-                        else if ( field.DynFldItem.ValueType == DynFldItemVO.DynFldValueType.BIGDECIMAL )
+                        else if ( field.DynFldItem.ValueType == DynFldItemVO.DynFldValueType.DecimalNumber )
                         {
                             if ( showSummaries ) band.Summaries.Add(column.Key, SummaryType.Custom, new DoubleSummary(), column, SummaryPosition.UseSummaryPositionColumn, null).DisplayFormat = SharedStringsHelper.Text("grdSummarySum", "Sum") + "={0:###,###,##0.00}";
                         }
@@ -529,7 +529,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                         {
                             switch ( field.DynFldItem.ValueType )
                             {
-                                case DynFldItemVO.DynFldValueType.LIST:
+                                case DynFldItemVO.DynFldValueType.DropDown:
                                     if ( isReport )
                                     {
                                         break;
@@ -551,7 +551,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                                     band.Columns[field.Key].ValueList = grd.DisplayLayout.ValueLists[field.Key];
                                     band.Columns[field.Key].Style = ColumnStyle.DropDownList;
                                     break;
-                                case DynFldItemVO.DynFldValueType.LISTMULTISELECT:
+                                case DynFldItemVO.DynFldValueType.MultiValue:
                                     if ( isReport )
                                     {
                                         break;
@@ -562,15 +562,15 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                                     editMulti.RefreshData();
                                     band.Columns[field.Key].EditorControl = editMulti;
                                     break;
-                                case DynFldItemVO.DynFldValueType.DECIMAL:
+                                case DynFldItemVO.DynFldValueType.WholeNumber:
                                     band.Columns[field.Key].Style = ColumnStyle.Integer;
                                     band.Columns[field.Key].Format = "###,###,##0.#";
                                     break;
-                                case DynFldItemVO.DynFldValueType.BIGDECIMAL:
+                                case DynFldItemVO.DynFldValueType.DecimalNumber:
                                     band.Columns[field.Key].Style = ColumnStyle.Double;
                                     band.Columns[field.Key].Format = "###,###,##0.00";
                                     break;
-                                case DynFldItemVO.DynFldValueType.DATE:
+                                case DynFldItemVO.DynFldValueType.Date:
                                     if ( !isReport )
                                     {
                                         band.Columns[field.Key].Format = null;
@@ -649,7 +649,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                 {
                     InstitutionBO institution = new InstitutionBO(SelectedInstitutions[0]);
                     institution.ensureLoaded();
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DYNFIELD, institution);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, institution);
                 }
             }
         }
@@ -662,7 +662,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                 {
                     InstitutionBO institution = new InstitutionBO(SelectedInstitutions[0]);
                     institution.ensureLoaded();
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.FRMDETAIL, institution);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, institution);
                 }
             }
         }
@@ -678,7 +678,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
             {
                 _browseInstDL.NewToken();
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browseInstDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TREEBROWSER, true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.ALL);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DialogBrowseInstitution, true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt);
                 DialogResult result = _browseInstDL.DialogResult;
                 return result.Equals(DialogResult.OK);
             }

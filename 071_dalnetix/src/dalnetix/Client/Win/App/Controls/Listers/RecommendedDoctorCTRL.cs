@@ -26,6 +26,7 @@ using welvolor.dalnetix.Core.Values.SearchConfig;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 using Infragistics.Win.UltraWinToolbars;
 
 namespace dalnetix.Client.Win.App.Controls.Listers
@@ -213,7 +214,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
         private void runSearch()
         {
             enableToolbarItems(true);
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.WaitCursor);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
             try
             {
                 var columnList = getColumnList();
@@ -241,7 +242,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
 
                 // A false result only shows a message; loading continues with the replaced default
                 // values.
-                if (!GridConfig_new.ChangeColumnTypes(ds.Tables[0], null))
+                if (!GridConfig_new.ChangeColumnTypes(ds.Tables[0], (SearchConfigVO)null))
                 {
                     AppMessageBox.Show(
                         LocalizeKey("grdWrongValues",
@@ -289,7 +290,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
             }
             finally
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ResetCursor);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
         }
 
@@ -574,7 +575,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
 
                     switch (csFld.Type)
                     {
-                        case FieldType.ftTEXT:
+                        case FieldType.String:
                             column.DataType = typeof(String);
 
                             if (showSummaries)
@@ -585,7 +586,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
 
                             break;
 
-                        case FieldType.ftDATETIME:
+                        case FieldType.DateTime:
                             column.DataType = typeof(DateTime);
 
                             if (showSummaries)
@@ -595,7 +596,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                             }
 
                             break;
-                        case FieldType.ftMONEY:
+                        case FieldType.Money:
                             column.DataType = typeof(Decimal);
 
                             if (showSummaries)
@@ -607,7 +608,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                             column.Format = "###,###,##0.00";
 
                             break;
-                        case FieldType.ftFLOAT:
+                        case FieldType.Double:
                             column.DataType = typeof(Double);
 
                             if (showSummaries)
@@ -664,7 +665,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                 // dynamicke pole
                 if (fld != null && fld.DynFldItem != null)
                 {
-                    if (fld.DynFldItem.ValueType == DynFldItemVO.DynFldValueType.Integer)
+                    if (fld.DynFldItem.ValueType == DynFldItemVO.DynFldValueType.WholeNumber)
                     {
                         if (showSummaries)
                         {
@@ -672,7 +673,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                             summary.DisplayFormat = $"{SharedStringsHelper.Text("grdSummarySum", "Sum")}={{0:###,###,##0}}";
                         }
                     }
-                    else if (fld.DynFldItem.ValueType == DynFldItemVO.DynFldValueType.Float)
+                    else if (fld.DynFldItem.ValueType == DynFldItemVO.DynFldValueType.DecimalNumber)
                     {
                         if (showSummaries)
                         {
@@ -719,7 +720,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                     if (fld != null)
                         switch (fld.DynFldItem.ValueType)
                         {
-                            case DynFldItemVO.DynFldValueType.List:
+                            case DynFldItemVO.DynFldValueType.DropDown:
                                 if (isReport) break;
 
                                 // An old value list with the same key is removed first, because
@@ -735,7 +736,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                                 band.Columns[fld.Key].ValueList = grd.DisplayLayout.ValueLists[fld.Key];
                                 band.Columns[fld.Key].Style = ColumnStyle.DropDownValidate;
                                 break;
-                            case DynFldItemVO.DynFldValueType.ListText:
+                            case DynFldItemVO.DynFldValueType.MultiValue:
                                 {
                                     if (isReport) break;
 
@@ -745,15 +746,15 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                                     band.Columns[fld.Key].EditorControl = cte;
                                     break;
                                 }
-                            case DynFldItemVO.DynFldValueType.Integer:
+                            case DynFldItemVO.DynFldValueType.WholeNumber:
                                 band.Columns[fld.Key].Style = ColumnStyle.Integer;
                                 band.Columns[fld.Key].Format = "###,###,##0.#";
                                 break;
-                            case DynFldItemVO.DynFldValueType.Float:
+                            case DynFldItemVO.DynFldValueType.DecimalNumber:
                                 band.Columns[fld.Key].Style = ColumnStyle.Double;
                                 band.Columns[fld.Key].Format = "###,###,##0.00";
                                 break;
-                            case DynFldItemVO.DynFldValueType.DateTime:
+                            case DynFldItemVO.DynFldValueType.Date:
 
                                 if (!isReport)
                                 {
@@ -822,7 +823,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                 var person = new PersonBO(SelectedPersons[0]);
                 person.ensureLoaded();
 
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDynFldDetail, person);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, person);
             }
         }
 
@@ -833,7 +834,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                 var person = new PersonBO(SelectedPersons[0]);
                 person.ensureLoaded();
 
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonAdministration, person);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, person);
             }
         }
 
@@ -853,8 +854,8 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                 _browsePersonDL.NewToken();
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browsePersonDL.EventExtHandler;
 
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DoctorSelectionFrm, 
-                    true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.WithParameters);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDataBrowse, 
+                    true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt);
 
                 var dialogResult = _browsePersonDL.DialogResult;
 
