@@ -26,6 +26,25 @@ namespace dalnetix.Validation
         /// <summary>
         /// The resolved error messages (warnings left out) come back in errors.
         /// </summary>
+        public bool Validate(object context, out IEnumerable<string> errors)
+        {
+            return Validate(context, out errors, null);
+        }
+
+        /// <summary>
+        /// The resolved error messages (warnings left out) come back as one text, a message a line;
+        /// empty when there are none.
+        /// </summary>
+        public bool Validate(object context, out string errors)
+        {
+            bool result = Validate(context, out IEnumerable<string> messages, null);
+            errors = messages == null ? string.Empty : string.Join(System.Environment.NewLine, messages);
+            return result;
+        }
+
+        /// <summary>
+        /// The resolved error messages (warnings left out) come back in errors.
+        /// </summary>
         public bool Validate(object context, out IEnumerable<string> errors, IDictionary<string, object> contextParams)
         {
             ValidationResultsDto result = Run(context, null, contextParams);

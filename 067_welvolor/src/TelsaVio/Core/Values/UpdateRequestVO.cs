@@ -73,7 +73,32 @@ namespace TelsaVio.Core.Values
             AccountLinkData,
             ChangeInstitutionInactivity,
             Other,
-            exSadExDt
+            exSadExDt,
+            Mistake_Gender,
+            InternChangeRequest,
+            Upgrade_Distribution_Network,
+            SwitchPersonCompany,
+            ResolveDuplicity,
+            RenewExpireDistributionNetwork,
+            NonRegularEvents,
+            NewClone,
+            NewBranch,
+            MarkForDeletionPerson,
+            InternAccountRequest,
+            ExtendNRPeriod,
+            Edit_Workplace__Unit_Selected,
+            Edit_Workplace__Type_Selected,
+            Duplicity_Person_NewInstitution,
+            Do_Not_Renew_Distribution_Network,
+            ClosePerson,
+            CloseInstitutionBranch,
+            CloseInstitution,
+            ChangeStatus,
+            Add_Inst_Unit_Workplace,
+            AccountRequest,
+            AccountChangeRequest,
+            ThirdGroupAccountRequest,
+            ModifyPayment
         }
 
         #endregion
@@ -95,7 +120,10 @@ namespace TelsaVio.Core.Values
             NeedMoreInfo,
             InfoAdded,
             UREStatusAll,
-            NotProcessed
+            NotProcessed,
+            InProcess,
+            ExternalProcess,
+            ExternalProcessDone
         }
 
         /// <summary>

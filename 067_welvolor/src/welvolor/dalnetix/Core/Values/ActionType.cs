@@ -267,6 +267,9 @@ namespace welvolor.dalnetix.Core.Values
         ProductDMIAdmin = 300,
         Delete = 301,
         EditOtherUsersCatchments = 302,
-        ChangeOtherResponsiblePersons = 303
+        ChangeOtherResponsiblePersons = 303,
+        INSTITUTION_TYPE_CR = 304,
+        UpdateRequestView = 305,
+        UpdateRequestEdit = 306
     }
 }

@@ -249,6 +249,8 @@ namespace welvolor.dalnetix.Core.Values
         MedCatchmentPharmacies = 154,
         FlmInstitution = 155,
         Export = 156,
-        AppRootFolderPharmacyGroup = 157
+        AppRootFolderPharmacyGroup = 157,
+        UPDATE_UPPER_USE = 158,
+        ProfileCustomCopy = 159
     }
 }

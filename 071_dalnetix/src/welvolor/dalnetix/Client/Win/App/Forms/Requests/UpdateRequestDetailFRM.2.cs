@@ -34,7 +34,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
             {
                 switch (SelectedURType)
                 {
-                    case UpdateRequestVO.UpdateRequestAction.Delete_Institution:
+                    case UpdateRequestVO.UpdateRequestAction.DeleteInstitution:
                         // Institutions[0] throws if the list is empty. Delete and Missing_Sales
                         // assume the caller passed at least one institution, while the other
                         // institution cases check Count first.
@@ -43,14 +43,14 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                         refreshDataInstitution();
                         return;
 
-                    case UpdateRequestVO.UpdateRequestAction.Duplicity_Institution:
+                    case UpdateRequestVO.UpdateRequestAction.ReportDuplicityInstitution:
                         UpdateRequest = new DuplicityInstitutionUpdateRequestBO();
                         if (Institutions.Count > 0)
                             UpdateRequest.InitializeUpdateRequest(new List<IBusinessObject>(Institutions.ToArray()));
                         RefreshDuplicityMerging();
                         return;
 
-                    case UpdateRequestVO.UpdateRequestAction.Missing_Sales:
+                    case UpdateRequestVO.UpdateRequestAction.ReportMissingSales:
                         UpdateRequest = new MissingSalesUpdateRequestBO();
                         UpdateRequest.InitializeUpdateRequest(Institutions[0]);
                         RefreshMissingSales();
@@ -67,7 +67,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                         _instUpd.InstitutionUnit = _instUnitUpd;
                         return;
 
-                    case UpdateRequestVO.UpdateRequestAction.Add_Inst_Unit:
+                    case UpdateRequestVO.UpdateRequestAction.NewInstitutionUnit:
                         UpdateRequest = new InstitutionUpdateRequestBO();
                         if (Institutions.Count > 0)
                             UpdateRequest.InitializeUpdateRequest(Institutions[0]);
@@ -98,17 +98,17 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
 
                         return;
 
-                    case UpdateRequestVO.UpdateRequestAction.Delete_Person:
+                    case UpdateRequestVO.UpdateRequestAction.DeletePerson:
                     case UpdateRequestVO.UpdateRequestAction.MarkForDeletionPerson:
                         UpdateRequest = new DeletePersonUpdateRequestBO();
                         UpdateRequest.InitializeUpdateRequest(Persons[0]);
                         refreshDataPerson();
                         return;
 
-                    case UpdateRequestVO.UpdateRequestAction.Edit_Person:
+                    case UpdateRequestVO.UpdateRequestAction.ModifyPerson:
                     case UpdateRequestVO.UpdateRequestAction.Mistake_Gender:
 
-                    case UpdateRequestVO.UpdateRequestAction.Edit_Workplace:
+                    case UpdateRequestVO.UpdateRequestAction.ChangeWorkplace:
                     case UpdateRequestVO.UpdateRequestAction.Edit_Workplace__Type_Selected:
                     case UpdateRequestVO.UpdateRequestAction.Edit_Workplace__Unit_Selected:
                         // For Edit_Person a blank PersonBO is always used, even when persons are
@@ -116,7 +116,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                         // Persons[0] when there is one.
                         UpdateRequest = new PersonUpdateRequestBO();
                         // person has to be selected
-                        if (SelectedURType != UpdateRequestVO.UpdateRequestAction.Edit_Person
+                        if (SelectedURType != UpdateRequestVO.UpdateRequestAction.ModifyPerson
                             && Persons.Any())
                             UpdateRequest.InitializeUpdateRequest(Persons[0]);
                         else
@@ -124,12 +124,12 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                         refreshDataPerson();
                         return;
 
-                    case UpdateRequestVO.UpdateRequestAction.Delete_Workplace:
-                    case UpdateRequestVO.UpdateRequestAction.Edit_Institution:
+                    case UpdateRequestVO.UpdateRequestAction.DeleteWorkplace:
+                    case UpdateRequestVO.UpdateRequestAction.ModifyInstitutionParametres:
                         // Delete_Workplace always starts from a blank InstitutionBO.
                         // Edit_Institution uses the first institution when there is one.
                         UpdateRequest = new InstitutionUpdateRequestBO();
-                        if (SelectedURType != UpdateRequestVO.UpdateRequestAction.Delete_Workplace
+                        if (SelectedURType != UpdateRequestVO.UpdateRequestAction.DeleteWorkplace
                             && Institutions.Any())
                             UpdateRequest.InitializeUpdateRequest(Institutions[0]);
                         else
@@ -137,7 +137,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                         refreshDataInstitution();
                         return;
 
-                    case UpdateRequestVO.UpdateRequestAction.Duplicity_Person:
+                    case UpdateRequestVO.UpdateRequestAction.ReportDuplicityPerson:
                         UpdateRequest = new DuplicityPersonUpdateRequestBO();
                         if (Persons.Count > 0)
                             UpdateRequest.InitializeUpdateRequest(new List<IBusinessObject>(Persons.ToArray()));
@@ -159,7 +159,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                 _persUpd = ((PersonUpdateRequestBO)UpdateRequest).UpdatedBO;
                 tlpWorkplace.Enabled = true;
                 refreshDataPerson();
-                if (UpdateRequest.Values.Action == UpdateRequestVO.UpdateRequestAction.Edit_Workplace ||
+                if (UpdateRequest.Values.Action == UpdateRequestVO.UpdateRequestAction.ChangeWorkplace ||
                     UpdateRequest.Values.Action == UpdateRequestVO.UpdateRequestAction.Mistake_Gender)
                 {
                     if (((PersonUpdateRequestBO)UpdateRequest).UpdatedBO.Workplace != null)
@@ -240,7 +240,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
         {
             switch (SelectedURType)
             {
-                case UpdateRequestVO.UpdateRequestAction.Add_Inst_Unit:
+                case UpdateRequestVO.UpdateRequestAction.NewInstitutionUnit:
                 case UpdateRequestVO.UpdateRequestAction.Add_Inst_Unit_Workplace:
                     //institution unit
                     tabMain.Tabs["tabPerson"].Enabled = false;
@@ -257,8 +257,8 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
 
                     break;
 
-                case UpdateRequestVO.UpdateRequestAction.Delete_Institution:
-                case UpdateRequestVO.UpdateRequestAction.Delete_Person:
+                case UpdateRequestVO.UpdateRequestAction.DeleteInstitution:
+                case UpdateRequestVO.UpdateRequestAction.DeletePerson:
                 case UpdateRequestVO.UpdateRequestAction.MarkForDeletionPerson:
                     //person
                     tabMain.Tabs["tabPerson"].Enabled = false;
@@ -269,7 +269,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                     tabMain.Tabs["tabMissingSales"].Enabled = false;
                     break;
 
-                case UpdateRequestVO.UpdateRequestAction.Add_Workplace:
+                case UpdateRequestVO.UpdateRequestAction.ModifyPersonAddWorkplace:
                     //duplicity
                     tabMain.Tabs["tabDuplicity"].Enabled = false;
                     tabMain.Tabs["tabMissingSales"].Enabled = false;
@@ -278,7 +278,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                     tlpWorkplaceOptions.Visible = false;
                     break;
 
-                case UpdateRequestVO.UpdateRequestAction.Edit_Institution:
+                case UpdateRequestVO.UpdateRequestAction.ModifyInstitutionParametres:
                     //person 
                     tabMain.Tabs["tabPerson"].Enabled = false;
                     tabMain.Tabs["tabWorkplace"].Enabled = false;
@@ -286,7 +286,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                     tabMain.Tabs["tabMissingSales"].Enabled = false;
                     break;
 
-                case UpdateRequestVO.UpdateRequestAction.Edit_Person:
+                case UpdateRequestVO.UpdateRequestAction.ModifyPerson:
                     //institution
                     tabMain.Tabs["tabInstitution"].Enabled = false;
                     tabMain.Tabs["tabDuplicity"].Enabled = false;
@@ -306,7 +306,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                     tlpWorkplaceOptions.Visible = false;
                     break;
 
-                case UpdateRequestVO.UpdateRequestAction.Edit_Workplace:
+                case UpdateRequestVO.UpdateRequestAction.ChangeWorkplace:
                 case UpdateRequestVO.UpdateRequestAction.Mistake_Gender:
                     //person
                     tabMain.Tabs["tabPerson"].Enabled = false;
@@ -316,7 +316,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                     tabMain.Tabs["tabMissingSales"].Enabled = false;
                     break;
 
-                case UpdateRequestVO.UpdateRequestAction.Delete_Workplace:
+                case UpdateRequestVO.UpdateRequestAction.DeleteWorkplace:
                     //person 
                     tabMain.Tabs["tabPerson"].Enabled = false;
                     tabMain.Tabs["tabWorkplace"].Enabled = false;
@@ -324,8 +324,8 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                     tabMain.Tabs["tabMissingSales"].Enabled = false;
                     break;
 
-                case UpdateRequestVO.UpdateRequestAction.Duplicity_Institution:
-                case UpdateRequestVO.UpdateRequestAction.Duplicity_Person:
+                case UpdateRequestVO.UpdateRequestAction.ReportDuplicityInstitution:
+                case UpdateRequestVO.UpdateRequestAction.ReportDuplicityPerson:
                     //person
                     tabMain.Tabs["tabPerson"].Enabled = false;
                     tabMain.Tabs["tabWorkplace"].Enabled = false;
@@ -334,7 +334,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                     tabMain.Tabs["tabMissingSales"].Enabled = false;
                     break;
 
-                case UpdateRequestVO.UpdateRequestAction.Missing_Sales:
+                case UpdateRequestVO.UpdateRequestAction.ReportMissingSales:
                     //person
                     tabMain.Tabs["tabPerson"].Enabled = false;
                     tabMain.Tabs["tabWorkplace"].Enabled = false;

@@ -382,7 +382,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
 
         private void RefreshMissingSales()
         {
-            if (SelectedURType == UpdateRequestVO.UpdateRequestAction.MissingSales)
+            if (SelectedURType == UpdateRequestVO.UpdateRequestAction.ReportMissingSales)
             {
                 Text = SharedStringsHelper.Text("tabMissingSales", "Missing Sales");
             }

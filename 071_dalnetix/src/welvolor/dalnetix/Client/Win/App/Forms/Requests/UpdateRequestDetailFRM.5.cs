@@ -43,7 +43,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests {
                     if (_persUpd == null || _persUpd.Values == null || _persUpd.Values.Type == null)
                         errorList.AppendLine(actionOwner + SharedStringsHelper.Text(lblPersonType.Name, "Person Type"));
                     //check if the gender is not set
-                    if (_persUpd == null || _persUpd.Values == null || _persUpd.Values.Gender == PersonVO.PersonGender.Undefined)
+                    if (_persUpd == null || _persUpd.Values == null || _persUpd.Values.Gender == PersonVO.PersonGender.Unknown)
                         errorList.AppendLine(actionOwner + SharedStringsHelper.Text(lblGender.Name, "Gender"));
 
                     //check if it is an advisor profile with a carnet id

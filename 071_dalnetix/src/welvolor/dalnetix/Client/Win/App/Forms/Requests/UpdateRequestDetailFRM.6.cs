@@ -130,8 +130,8 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                 _browseInstDL.EventHandler = new DialogCompletedEventHandler(browseInstWorkplace_DialogCompleted);
                 _browseInstDL.NewToken();
                 GuiRequestor.Instance.OnDialogCompletedMessageHandler += _browseInstDL.EventHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.BrowseInstitution,
-                    new object[] { true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.FormWide });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DialogBrowseInstitution,
+                    new object[] { true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.DialogCompleted });
             }
             catch (Exception exc)
             {
@@ -188,7 +188,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
             // For a person duplicity the existing request is kept and only its action changes. Any
             // other type replaces UpdateRequest with a new-person-new-institution request built
             // from a fresh institution.
-            if (SelectedURType == UpdateRequestVO.UpdateRequestAction.Duplicity_Person)
+            if (SelectedURType == UpdateRequestVO.UpdateRequestAction.ReportDuplicityPerson)
             {
                 _availableSteps = 4;
                 _actualStep = 2;
@@ -254,8 +254,8 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                     _browseInstDL.EventExtHandler = new DialogCompletedEventHandler(browseInstDuplicity_DialogCompleted);
                     _browseInstDL.NewToken();
                     GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browseInstDL.EventExtHandler;
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.BrowseInstitution,
-                        new object[] { true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.Ext });
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DialogBrowseInstitution,
+                        new object[] { true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt });
                 }
                 catch (Exception exc)
                 {
@@ -271,8 +271,8 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                     GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browsePersonDL.EventExtHandler;
                     // The person browse also goes through the BrowseInstitution form type. The
                     // "person" argument selects what is browsed.
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.BrowseInstitution,
-                        new object[] { true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.Ext });
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDataBrowse,
+                        new object[] { true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt });
                 }
                 catch (Exception exc)
                 {
@@ -531,7 +531,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
         {
             lstGender.Tag = null;
             // An empty selection maps to Undefined rather than null.
-            _persUpd.Values.Gender = lstGender.SelectedItem == null ? PersonVO.PersonGender.Undefined :
+            _persUpd.Values.Gender = lstGender.SelectedItem == null ? PersonVO.PersonGender.Unknown :
                 (PersonVO.PersonGender)lstGender.SelectedItem.DataValue;
         }
 

@@ -11,6 +11,7 @@ using TelsaVio.Client.Win.Base.Services;
 using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.StaticLists;
+using StaticLists = TelsaVio.Core.Objects.StaticLists;
 using TelsaVio.Core.Values;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
@@ -185,7 +186,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                 _browseInstDL.EventHandler = browseInstChain_DialogCompleted;
                 _browseInstDL.NewToken();
                 GuiRequestor.Instance.OnDialogCompletedMessageHandler += _browseInstDL.EventHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstBrowseFRM, new object[] { true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.OnSelectionOnly });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DialogBrowseInstitution, new object[] { true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.DialogCompleted });
             }
             catch (Exception ex)
             {
@@ -345,7 +346,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
         {
             var buff = await _publicRegistry.GetData(txtICO.Text);
             // Any result other than Ok shows a not-found warning and leaves _instUpd unchanged.
-            if (buff.Result != OperationResultDto.OpResult.Ok)
+            if (buff.Result != OperationResultDto.OpResult.OK)
             {
                 StyledMessageBoxFRM.Show(Strings.MSG_Warning, Strings.MsgRecordNotFound, StyledMessageBoxFRM.StyledMessageBoxButton.Ok,
                     StyledMessageBoxFRM.StyledMessageBoxImage.Denied);

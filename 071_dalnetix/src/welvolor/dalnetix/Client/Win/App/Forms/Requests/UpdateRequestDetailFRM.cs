@@ -42,18 +42,18 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
         /// </summary>
         private readonly Dalnetix.UpdateRequest.Service.Contract.PublicRegistry.IPublicRegistry _publicRegistry;
         PersonBO _persUpd = new PersonBO();
-        readonly InstitutionBO _instBO = new InstitutionBO();
+        InstitutionBO _instBO = new InstitutionBO();
         InstitutionBO _instUpd = new InstitutionBO();
-        readonly InstitutionUnitBO _instUnitUpd = new InstitutionUnitBO();
-        readonly ArrayList _instUnitList = new ArrayList();
+        InstitutionUnitBO _instUnitUpd = new InstitutionUnitBO();
+        ArrayList _instUnitList = new ArrayList();
         /// <summary>
         /// Holds the localized placeholder shown in the new-note box, so later code can tell an
         /// untouched placeholder from a real note by comparing against this value.
         /// </summary>
         string _emptyNote = "";
         bool _instUnitWasAdded, _skipValidation, _newInstitutionClicked;
-        readonly DialogListener _browsePersonDL = new DialogListener();
-        readonly DialogListener _browseInstDL = new DialogListener();
+        DialogListener _browsePersonDL = new DialogListener();
+        DialogListener _browseInstDL = new DialogListener();
         #endregion
 
         #region Controls
