@@ -35,6 +35,8 @@ namespace Dalnetix.WinClient.DataCheck.Value
         ConfirmedFailed = 9,
         Running = 10,
         NoData = 11,
+        Accepted = 12,
+        AcceptedTimeDependent = 13,
     }
 
     /// <summary>

@@ -270,6 +270,7 @@ namespace welvolor.dalnetix.Core.Values
         ChangeOtherResponsiblePersons = 303,
         INSTITUTION_TYPE_CR = 304,
         UpdateRequestView = 305,
-        UpdateRequestEdit = 306
+        UpdateRequestEdit = 306,
+        DataSync = 307
     }
 }

@@ -251,6 +251,7 @@ namespace welvolor.dalnetix.Core.Values
         Export = 156,
         AppRootFolderPharmacyGroup = 157,
         UPDATE_UPPER_USE = 158,
-        ProfileCustomCopy = 159
+        ProfileCustomCopy = 159,
+        DataSynchronization = 160
     }
 }

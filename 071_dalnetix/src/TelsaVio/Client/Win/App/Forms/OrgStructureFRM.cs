@@ -11,7 +11,7 @@ namespace TelsaVio.Client.Win.App.Forms {
             this.Text = Seltevan.Common.Utils.LocalizationHelper.Instance.getResString( this, "OrgStructure_frmCaption", this.Text );
             this.localizeFormControls( this );
             strucviewMain.OnSelectionChangedMessageHandler += strucviewMain_SelectionChanged;
-            this.Icon = ImageListFRM.GetIcon( ImageListFRM.Icons.Hierarchy );
+            this.Icon = ImageListFRM.GetIcon( ImageListFRM.Icons.OrgStructure );
             WinFormStyleHelper.Instance.LoadResources( this );
         }
         /// <summary>

@@ -80,12 +80,12 @@ public class DataCheckTask : BaseTask
             }
             if (SyncViewModel.Instance.Statistics.DownloadedSalesData > 0)
             {
-                var sections = DataCheckRoleBO.GetAvailableSections(role, DataCheckScheduleType.AfterSyncSalesData);
+                var sections = DataCheckRoleBO.GetAvailableSections(role, DataCheckScheduleType.AfterSDsync);
                 anySent |= sections.Any();
                 foreach (var section in sections)
                 {
                     Log.Information("Creating datacheck for section '{0}' and role '{1}' after SD sync", section, role.Id);
-                    DataCheckService.RunClientCheck(DataCheckService.CreateRun(AppSession.Instance.DataOwnerUser.Values, AppSession.Instance.SystemInfo.Values.ClientId, null, role, section, DataCheckScheduleType.AfterSyncSalesData, AppSession.Instance.CurrentUser.Values), AppSession.Instance.CurrentUser.Values);
+                    DataCheckService.RunClientCheck(DataCheckService.CreateRun(AppSession.Instance.DataOwnerUser.Values, AppSession.Instance.SystemInfo.Values.ClientId, null, role, section, DataCheckScheduleType.AfterSDsync, AppSession.Instance.CurrentUser.Values), AppSession.Instance.CurrentUser.Values);
                 }
             }
 
