@@ -252,6 +252,6 @@ namespace welvolor.dalnetix.Core.Values
         AppRootFolderPharmacyGroup = 157,
         UPDATE_UPPER_USE = 158,
         ProfileCustomCopy = 159,
-        DataSynchronization = 160
+        DataSynchronization = 165
     }
 }
