@@ -343,5 +343,13 @@ namespace welvolor.dalnetix.Core.Values
         TO_VoucherEd = 609,
         Commercialists_FixDisabledFidelityDiscount = 610,
         OpenInstitutionTransferOrder = 611,
+        ProductDMIAdmin = 300,
+        Delete = 301,
+        EditOtherUsersCatchments = 302,
+        ChangeOtherResponsiblePersons = 303,
+        INSTITUTION_TYPE_CR = 304,
+        UpdateRequestView = 305,
+        UpdateRequestEdit = 306,
+        DataSync = 307,
     }
 }

@@ -29,6 +29,7 @@ namespace welvolor.dalnetix.Core.Values
         DMS = 20,
         HSManager = 21,
         Stener = 22,
-        MotionalityService = 23
+        MotionalityService = 23,
+        PkgMis = 30,
     }
 }

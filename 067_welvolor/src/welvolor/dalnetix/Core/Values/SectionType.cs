@@ -268,5 +268,16 @@ namespace welvolor.dalnetix.Core.Values
         TO_TURNOVER = 176,
         TO_VOUCHER = 177,
         TransferOrderDetailsView = 178,
+        SDP_Products = 150,
+        MDOrgUnit = 151,
+        ResponsiblePerson = 152,
+        ObjectHandling = 153,
+        MedCatchmentPharmacies = 154,
+        FlmInstitution = 155,
+        Export = 156,
+        AppRootFolderPharmacyGroup = 157,
+        UPDATE_UPPER_USE = 158,
+        ProfileCustomCopy = 159,
+        DataSynchronization = 165,
     }
 }
