@@ -1,12 +1,10 @@
 using TelsaVio.Client.Win.App.Forms;
 using TelsaVio.Client.Win.App.Forms.Finance.Contract;
 using TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary;
-using TelsaVio.Client.Win.App.Forms.Profiles;
 using TelsaVio.Client.Win.App.Forms.Requests;
 using TelsaVio.Client.Win.App.Forms.Search;
 using TelsaVio.Client.Win.Base.Services;
 using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
-using TelsaVio.Client.Win.Reports.Forms;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance.Contract;

@@ -1,4 +1,3 @@
-using welvolor.dalnetix.Client.Win.App.Forms.Profiles;
 using welvolor.dalnetix.Client.Win.AutoRestart;
 using welvolor.dalnetix.Client.Win.Base;
 using welvolor.dalnetix.Client.Win.Base.Forms;

@@ -1,29 +1,12 @@
 using Welvolor.Dalnetix.Common;
 using welvolor.dalnetix.Client.Win.App.Objects;
-using welvolor.dalnetix.Client.Win.Base.Forms.ErrorBrowse;
 using welvolor.dalnetix.Client.Win.Base.Forms.Login;
-using welvolor.dalnetix.Client.Win.Base.Forms.PasswordChanging;
-using welvolor.dalnetix.Client.Win.Base.Objects;
 using welvolor.dalnetix.Client.Win.Base.Services;
-using welvolor.dalnetix.Client.Win.Presentation;
-using dalnetix.Client.Smart.Services;
 using dalnetix.Client.Smart.Synchronization;
-using dalnetix.Client.Smart.Utils;
-using dalnetix.Client.Smart.WaitView;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
-using TelsaVio.Core.Objects.Helpers;
 using TelsaVio.Core.Objects.StaticLists;
-using TelsaVio.Core.Presentation;
-using TelsaVio.Core.Service.Contract.ApplicationClass;
-using TelsaVio.Core.Service.Contract.BusinessClass.StatusLog;
-using TelsaVio.Core.Service.Contract.FileServices;
-using TelsaVio.Core.Service.Contract.NotificationClass;
-using TelsaVio.Core.Shared.Log.Objects;
-using TelsaVio.Core.Shared.Presentation;
-using TelsaVio.Core.Shared.Presentation.ObjectsAndClasses;
-using TelsaVio.Core.Shared.SessionManager.Objects;
 using TelsaVio.Core.Values;
 using System;
 using System.Linq;
@@ -31,16 +14,9 @@ using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using dalnetix.Client.Win.Base.Interfaces.Systems.Queues;
-using dalnetix.Client.Win.App.Objects.Systems.Queues;
-using TelsaVio.Client.Win.Base.Models;
-using TelsaVio.Core.Service.Contract.ApplicationSettings;
-using TelsaVio.Core.Service.Contract.BusinessClass.UserProfileClass;
 using Serilog;
 using PRIVONOR.Core;
 using dalnetix.Client.Win.Base.Services;
-using dalnetix.Shared.Systems.Events;
-using WebClient.Mobile.Queries.Queries;
 
 namespace TelsaVio.Client.Win.Base
 {

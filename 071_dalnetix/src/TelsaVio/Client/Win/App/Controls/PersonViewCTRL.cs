@@ -130,7 +130,7 @@ namespace TelsaVio.Client.Win.App.Controls
 		{
 			_browsePersonDL.NewToken();
 			GuiRequestor.Instance.OnDialogCompletedMessageHandler += _browsePersonDL.EventHandler;
-			GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDataBrowse, true, _browsePersonDL.Token, "person");
+			GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MainSearchFRM, true, _browsePersonDL.Token, "person");
 			// Reports whatever DialogResult the listener holds once DemandFormDisplay returns,
 			// which is the value stored by browsePerson_DialogCompleted.
 			return _browsePersonDL.DialogResult.Equals(DialogResult.OK);

@@ -163,7 +163,7 @@ namespace TelsaVio.Client.Win.App.Controls
             // This subscribes again on every browse. The completion handler unsubscribes, so each
             // call must be matched by one completion, or handlers pile up.
             GuiRequestor.Instance.OnDialogCompletedMessageHandler += _browsePersonDL.EventHandler;
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDataBrowse, true, _browsePersonDL.Token, "person");
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MainSearchFRM, true, _browsePersonDL.Token, "person");
             // This reads the result that browsePerson_DialogCompleted stores. It is only the new
             // answer if the completion event for this token has already arrived by the time
             // DemandFormDisplay returns. Otherwise it still holds the previous result.

@@ -159,7 +159,7 @@ namespace TelsaVio.Client.Win.App.Controls
 			_browseInstDL.NewToken();
 			Services.GuiRequestor.Instance.OnDialogCompletedMessageHandler += _browseInstDL.EventHandler;
 			Services.GuiRequestor.Instance.DemandFormDisplay(
-				Services.GuiRequestor.FormTypes.DialogBrowseInstitution, 
+				Services.GuiRequestor.FormTypes.MainSearchFRM, 
 				new object[] { true, _browseInstDL.Token, "institution" }
 				);
 			return (_browseInstDL.DialogResult.Equals(DialogResult.OK));

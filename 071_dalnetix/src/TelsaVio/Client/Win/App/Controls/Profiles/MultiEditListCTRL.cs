@@ -212,7 +212,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
                 // use the extended event; the handler set in InitializeComponents must match the
                 // event chosen here.
                 GuiRequestor.Instance.OnDialogCompletedMessageHandler += new GuiRequestor.DialogCompletedEventHandler(this._profileSelectorDL.EventHandler);
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MultiEditProfilesList, new object[]
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ProfileSelectorFRM, new object[]
 				{
 					true, 
 					this._list.OwnerType, 
@@ -605,7 +605,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
                         {
                             if (this._list.OwnerType.GetType().Equals(typeof(PersonWithDetailsCVO)))
                             {
-                                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetail1, new object[]
+                                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, new object[]
 								{
 									(PersonWithDetailsCVO)this.SelectedOwners[0]
 								});
@@ -613,7 +613,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
                             }
                             if (this._list.OwnerType.GetType().Equals(typeof(InstitutionVO)))
                             {
-                                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstDetail1, new object[]
+                                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, new object[]
 								{
 									(InstitutionVO)this.SelectedOwners[0]
 								});
@@ -724,7 +724,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
                 // over from a previous browse is not taken as this one.
                 this._browsePersonDL.NewToken();
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += new GuiRequestor.DialogCompletedEventHandler(this._browsePersonDL.EventExtHandler);
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.BrowsePersModal, new object[]
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MainSearchFRM, new object[]
 				{
 					true, 
 					this._browsePersonDL.Token, 
@@ -783,7 +783,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += new GuiRequestor.DialogCompletedEventHandler(this._browseInstDL.EventExtHandler);
                 // The same modal browse form serves persons and institutions; the "institution"
                 // string argument is what selects the mode.
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.BrowsePersModal, new object[]
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MainSearchFRM, new object[]
 				{
 					true, 
 					this._browseInstDL.Token, 

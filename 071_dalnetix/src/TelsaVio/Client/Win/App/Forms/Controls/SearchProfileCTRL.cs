@@ -230,7 +230,7 @@ namespace TelsaVio.Client.Win.App.Forms.Controls
 				_profileSelectorDL.NewToken();
 				GuiRequestor.Instance.OnDialogCompletedMessageHandler += _profileSelectorDL.EventHandler;
 				GuiRequestor.Instance.DemandFormDisplay(
-					GuiRequestor.FormTypes.DynamicFieldsGroupSelector, 
+					GuiRequestor.FormTypes.ProfileSelectorFRM, 
 					new object[]{true, _ownerType, true, true, true, _profileSelectorDL.Token});
 			}
 			catch( Exception ex )

@@ -309,8 +309,8 @@ namespace dalnetix.Client.Smart.Views.EventManagement.ViewModel
                 // browsePerson_DialogCompletedExt once the matching reply arrives, so each lookup
                 // gets one subscription.
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browsePersonDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.BrowsePerson,
-                    new object[] { true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.Ext });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MainSearchFRM,
+                    new object[] { true, _browsePersonDL.Token, "person", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt });
             }
             catch (Exception ex)
             {

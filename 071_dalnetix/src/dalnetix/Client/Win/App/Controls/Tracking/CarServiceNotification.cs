@@ -49,7 +49,7 @@ namespace dalnetix.Client.Win.App.Controls.Tracking
         public override void Action()
         {
             NotificationManager.Instance.RemoveNotification(this);
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.FrmCarMaintenance, AppSession.Instance.DataOwnerUser, AppSession.Instance.CurrentUser.Values);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TrackingEntryFRM, AppSession.Instance.DataOwnerUser, AppSession.Instance.CurrentUser.Values);
         }
 
     }

@@ -114,7 +114,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                 // Subscribe before the dialog is demanded so its completion message cannot be
                 // missed.
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browsePersonDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonAndAddress, true, _browsePersonDL.Token, "person",
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MainSearchFRM, true, _browsePersonDL.Token, "person",
                 GuiRequestor.DialogCompletedNotifyType.RepeatOnOKCancelStayLast);
                 // This reads the result the completion handler stored on the listener by the time
                 // DemandFormDisplay returns.
@@ -133,7 +133,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             {
                 _browseInstDL.NewToken();
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browseInstDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonAndAddress, true, _browseInstDL.Token, "institution",
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MainSearchFRM, true, _browseInstDL.Token, "institution",
                 GuiRequestor.DialogCompletedNotifyType.RepeatOnOKCancelStayLast);
                 return (_browseInstDL.DialogResult.Equals(DialogResult.OK));
             }

@@ -142,7 +142,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
             // The TargetGroups form reads its parameters by position: token, then the customer
             // list, then the user list.
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TargetGroups,
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MarkTopClientsFRM,
                new object[] {
                     _MarkTopClientsDL.Token, //Needs token in 1st param
                     lstCommonRolesUlszVOList,//Array in 2nd param
