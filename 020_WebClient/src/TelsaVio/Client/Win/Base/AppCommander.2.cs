@@ -37,7 +37,7 @@ namespace TelsaVio.Client.Win.Base
             loginName = user.LoginName;
             passwordExpiry = PasswordPolicyBO.CurrentPasswordPolicy.GetPasswordExpiryForLogin(
                                                                                                  loginName
-                                                                                               , StaticLists.PasswordExpiryTypeSL.Server
+                                                                                               , TelsaVio.Core.Objects.StaticLists.PasswordExpiryTypeSL.Server
                                                                                              );
             PasswordPolicyBO.CurrentPasswordPolicy.ResetPasswordExpiryAfterSuccessfulLogin(passwordExpiry);
             PasswordPolicyBO.CurrentPasswordPolicy.savePasswordExpiry(passwordExpiry, user);
@@ -83,7 +83,7 @@ namespace TelsaVio.Client.Win.Base
             // true even when they are not Success, so only Success runs the post-login steps.
             if (errorInfo is { } info)
             {
-                StyledMessageBoxFRM.Show(info.header, info.text, StyledMessageBoxFRM.StyledMessageBoxButton.OK,
+                StyledMessageBoxFRM.Show(info.header, info.text, StyledMessageBoxFRM.StyledMessageBoxButton.Ok,
                     StyledMessageBoxFRM.StyledMessageBoxImage.Exclamation);
                 return false;
             }
@@ -746,13 +746,13 @@ namespace TelsaVio.Client.Win.Base
         private void fdispPlanSpecialCampaign(object[] pParams)
         {
             StyledMessageBoxFRM.Show(
-                custText: SharedStringsHelper.Text("CampaignPlanningReplacement_text",
+                pText: SharedStringsHelper.Text("CampaignPlanningReplacement_text",
                     "Za planiranje e-poste uporabite modul AKCIJE (Planer Akcij).\n" +
                     "Vam in vašim komercialistom kontaktiramo s klicem vnaprej, da se dogovorimo kdaj, kaj, koliko in kako tudi tele marketinška akcija.\n" +
                     "V kolikor klica ni - javite!"),
-                custCaption: SharedStringsHelper.Text("CampaignPlanningReplacement_frmCaption", "Opozorilo : Telemarketinške akcije"),
-                buttons: StyledMessageBoxFRM.StyledMessageBoxButton.OK,
-                image: StyledMessageBoxFRM.StyledMessageBoxImage.Warning);
+                pHeader: SharedStringsHelper.Text("CampaignPlanningReplacement_frmCaption", "Opozorilo : Telemarketinške akcije"),
+                pButtons: StyledMessageBoxFRM.StyledMessageBoxButton.Ok,
+                pImage: StyledMessageBoxFRM.StyledMessageBoxImage.Exclamation);
         }
 
         #endregion

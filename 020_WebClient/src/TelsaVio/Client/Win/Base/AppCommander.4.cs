@@ -1,6 +1,7 @@
 using TelsaVio.Client.Win.App.Forms;
 using TelsaVio.Client.Win.App.Forms.Finance.Contract;
 using TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary;
+using TelsaVio.Client.Win.App.Forms.Profiles;
 using TelsaVio.Client.Win.App.Forms.Requests;
 using TelsaVio.Client.Win.App.Forms.Search;
 using TelsaVio.Client.Win.Base.Services;
@@ -873,7 +874,7 @@ namespace TelsaVio.Client.Win.Base
             {
                 // Measures only construction and initialization; the time the dialog stays open is
                 // not included.
-                Guid appAction = welvolor.dalnetix.Client.Win.Base.Services.PerfMonAuditor.StartMeasure(welvolor.dalnetix.Client.Win.Base.Services.PerfMonAuditor.AuditActionType.Form, typeof(T).Name, false);
+                Guid appAction = welvolor.dalnetix.Client.Win.Base.Services.PerfMonAuditor.StartMeasure(welvolor.dalnetix.Client.Win.Base.Services.PerfMonAuditor.AuditActionType.OpenDialog, typeof(T).Name, false);
 
                 pdispDefault(true);
 

@@ -1,3 +1,4 @@
+using welvolor.dalnetix.Client.Win.App.Forms.Profiles;
 using welvolor.dalnetix.Client.Win.AutoRestart;
 using welvolor.dalnetix.Client.Win.Base;
 using welvolor.dalnetix.Client.Win.Base.Forms;
@@ -59,7 +60,7 @@ namespace TelsaVio.Client.Win.Base
                     var err = dataViewModel.InitializeData(parameters);
                     // Any outcome other than Success stops the dialog from opening. A message is
                     // shown only when the view model supplied one.
-                    if (err.Code != BaseViewModel.InitializeErrorInfo.ErrorCode.Success)
+                    if (err.Code != BaseViewModel.InitializeErrorInfo.ErrorCode.Ok)
                     {
                         if (!string.IsNullOrEmpty(err.Message))
                         {
@@ -396,7 +397,7 @@ namespace TelsaVio.Client.Win.Base
                         AppSession.Instance.GetModuleSetting<ApplicationModuleSetting>().VersionUpdate_DisableSkipOption || UpdateService.Current?.IsRequired == true
                         ? LocalizeKey("MSG_AutoRestart_ok_only", "The new version has been downloaded. To complete the update process the application will now restart itself.")
                         : LocalizeKey("MSG_AutoRestart", "CAUTION:  Automatic Update of the system is done. To complete the update process, press OK."),
-                        AppSession.Instance.GetModuleSetting<ApplicationModuleSetting>().VersionUpdate_DisableSkipOption || UpdateService.Current?.IsRequired == true ? StyledMessageBoxFRM.StyledMessageBoxButton.OK : StyledMessageBoxFRM.StyledMessageBoxButton.OKCancel,
+                        AppSession.Instance.GetModuleSetting<ApplicationModuleSetting>().VersionUpdate_DisableSkipOption || UpdateService.Current?.IsRequired == true ? StyledMessageBoxFRM.StyledMessageBoxButton.Ok : StyledMessageBoxFRM.StyledMessageBoxButton.OkCancel,
                         StyledMessageBoxFRM.StyledMessageBoxImage.Exclamation, MainWindow);
 
                     if (result == DialogResult.OK || result == DialogResult.Yes)
@@ -592,7 +593,7 @@ namespace TelsaVio.Client.Win.Base
                 if (dataViewModel != null)
                 {
                     var err = dataViewModel.InitializeData(parameters);
-                    if (err.Code != BaseViewModel.InitializeErrorInfo.ErrorCode.Success)
+                    if (err.Code != BaseViewModel.InitializeErrorInfo.ErrorCode.Ok)
                     {
                         if (!string.IsNullOrEmpty(err.Message))
                         {

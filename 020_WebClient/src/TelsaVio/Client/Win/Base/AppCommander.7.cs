@@ -211,7 +211,7 @@ namespace TelsaVio.Client.Win.Base
                         // WarehouseTransfer is the only report kind that gets its own view model
                         // here. Every other kind leaves repVm null, and the parameters go on
                         // untouched.
-                        if(clkToo.Value== CustomReports.WarehouseTransfer)
+                        if(clkToo.Value== CustomReports.WarehouseAnalysis)
                             repVm = new WarehouseReportViewModel();
 
                         // The view model is placed first in the array. Union also drops duplicate
@@ -608,7 +608,7 @@ namespace TelsaVio.Client.Win.Base
                 // If re-initialization fails, the existing document is neither recalculated nor
                 // brought forward. A message appears only when the error carries text.
                 var initResult = vm.InitializeData(parameters);
-                if (initResult.Code != BaseViewModel.InitializeErrorInfo.ErrorCode.No)
+                if (initResult.Code != BaseViewModel.InitializeErrorInfo.ErrorCode.Ok)
                 {
                     if(!string.IsNullOrEmpty(initResult.Message))
                         AppMessageBox.Show(initResult.Message);

@@ -26,7 +26,6 @@ using welvolor.dalnetix.Core.Values;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using static TelsaVio.Shared.WebServiceException;
 using Dalnetix.Common.Dao.Hibernate;
-using BalanceReportPage = TelsaVio.Client.Win.App.Forms.Accounting.BalanceReportPage;
 using Serilog;
 using Dalnetix.Warehouse.Service;
 using System.Net.Http;
@@ -227,7 +226,7 @@ public partial class AppCommander
             vm.ServerUrl = AppSession.Instance.MobileWebUrl;
             // The first customer org unit with a non-blank trimmed name is shown. The result is
             // null when none has one.
-            vm.CustomerName = OrgUnitDO.Instance.List(OrgUnitVO.OrgUnitType.Customer)
+            vm.CustomerName = OrgUnitDO.Instance.List(OrgUnitVO.OrgUnitType.Company)
                 .Select(o => o.OrgUnitName?.Trim())
                 .FirstOrDefault(n => !string.IsNullOrEmpty(n));
         }
@@ -413,7 +412,7 @@ public partial class AppCommander
         {
             result ??= new ChangePasswordResult
             {
-                ErrorType = (int)ExceptionType.ChangeIsNotNecessary,
+                ErrorType = (int)ExceptionType.Other,
                 Message = Strings.msgWsExceptionChangePasswordEmpyResponse
             };
 
@@ -464,7 +463,7 @@ public partial class AppCommander
         // wrap around before the switch.
         switch ((ExceptionType)(byte)result.ErrorType)
         {
-            case ExceptionType.InvalidCredentials:
+            case ExceptionType.UserNotAuthorized:
                 return Strings.Login_InvalidCredentials;
             case ExceptionType.PasswordNotComplexEnough:
                 var pUnMetList = new List<PolicyCharGroupVO>();
@@ -494,7 +493,7 @@ public partial class AppCommander
                 return Strings.msgWsExceptionPasswordNotComplexEnough + Environment.NewLine + buildDesc(pUnMetList);
             case ExceptionType.ForbiddenPassword:
                 return Strings.msgForbiddenPassword;
-            case ExceptionType.PasswordHistory:
+            case ExceptionType.PasswordExistsInHistory:
                 return Strings.msgWsExceptionPasswordExistsInHistoryDescription;
             case ExceptionType.TooMuchLoginAttempts:
                 return Strings.msgWsExceptionTooMuchLoginAttemptsDescription;

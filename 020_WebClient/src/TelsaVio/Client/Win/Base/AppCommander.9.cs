@@ -48,7 +48,7 @@ namespace TelsaVio.Client.Win.Base
                     // A cancelled sign-in is reported separately so the form can stay quiet
                     // instead of showing an error.
                     if (signIn.Cancelled)
-                        return new LoginAttempt(false, null, null, null, cancelled: true);
+                        return new LoginAttempt(false, null, null, null, Cancelled: true);
 
                     Log.ForContext<AppCommander>().Warning("Inception ID sign-in failed: {Error}", signIn.Error);
                     return LoginAttempt.Failed(Strings.Login_SsoFailed);
@@ -68,7 +68,7 @@ namespace TelsaVio.Client.Win.Base
                     // user is unknown; when switching to a specific user it is reported as a plain
                     // failure.
                     return expected == null
-                        ? new LoginAttempt(false, Strings.Login_SsoNoUser, null, null, unknownUser: true)
+                        ? new LoginAttempt(false, Strings.Login_SsoNoUser, null, null, WrongAccount: true)
                         : LoginAttempt.Failed(Strings.Login_SsoFailed);
                 }
 
@@ -96,7 +96,7 @@ namespace TelsaVio.Client.Win.Base
                         /* Signed in with Inception ID, but there is no local account for this user.
                          * SsoNoUser makes the form say that instead of leaving the user with a dead login. */
                         Log.ForContext<AppCommander>().Warning("Inception ID user {Login} is not in the local DB", login);
-                        return new LoginAttempt(false, Strings.Login_SsoNoUser, null, null, unknownUser: true);
+                        return new LoginAttempt(false, Strings.Login_SsoNoUser, null, null, WrongAccount: true);
                     }
 
                     AppSession.Instance.CurrentUser.ensureLoaded(true, true);
@@ -125,7 +125,7 @@ namespace TelsaVio.Client.Win.Base
                         {
                             AppSession.Instance.CurrentUser.ensureLoaded(true, true);
                             return new LoginAttempt(true, null, imp.Login, null,
-                                impersonationUser: savedSnapshot);
+                                ImpersonatedUser: savedSnapshot);
                         }
 
                         Log.ForContext<AppCommander>().Information(

@@ -21,6 +21,7 @@ using welvolor.dalnetix.Core.Values.TransferOrders;
 using Welvolor.Dalnetix.Common;
 using welvolor.dalnetix.Core.Values.TransferOrder;
 using Seltevan.Common.Utils;
+using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using Dalnetix.Core.ServiceLocator;
 using Dalnetix.Security.Service.Contract;
@@ -385,7 +386,7 @@ namespace TelsaVio.Client.Win.Base
                                 viaRememberedSso = true;
                                 passwordExpiry =
                                     PasswordPolicyBO.CurrentPasswordPolicy.GetPasswordExpiryForLogin(loginName,
-                                        StaticLists.PasswordExpiryTypeSL.Server);
+                                        TelsaVio.Core.Objects.StaticLists.PasswordExpiryTypeSL.Server);
                                 loginResult = LoginResult.Success;
                                 // The jump skips the password hash check, since the remembered
                                 // session already proves the user.
@@ -536,7 +537,7 @@ namespace TelsaVio.Client.Win.Base
                                             ActionType.DisableLogin,
                                             ApplicationType.WebClient))
                                     {
-                                        StyledMessageBoxFRM.Show(Strings.MSG_Warning, Strings.msgWinClientLoginDisabled);
+                                        StyledMessageBoxFRM.Show(Strings.MSG_Warning, Strings.msgWinClientLoginDisabled, StyledMessageBoxFRM.StyledMessageBoxButton.Ok, StyledMessageBoxFRM.StyledMessageBoxImage.Exclamation);
                                         return false;
                                     }
                                     else
@@ -551,7 +552,7 @@ namespace TelsaVio.Client.Win.Base
                                     Serilog.Log.Error(ex,
                                         "Proxy.IsUserInRole({Login},WinClient,Login,DisableLogin) failed",
                                         AppSession.Instance.DataOwnerUser.Values.LoginName);
-                                    StyledMessageBoxFRM.Show(Strings.MSG_Warning, Strings.msgWinClientLoginDisabledOnlineCheckFailed);
+                                    StyledMessageBoxFRM.Show(Strings.MSG_Warning, Strings.msgWinClientLoginDisabledOnlineCheckFailed, StyledMessageBoxFRM.StyledMessageBoxButton.Ok, StyledMessageBoxFRM.StyledMessageBoxImage.Exclamation);
                                     return false;
                                 }
                             }

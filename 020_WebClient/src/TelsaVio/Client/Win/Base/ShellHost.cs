@@ -236,7 +236,11 @@ namespace TelsaVio.Client.Win.Base
 
 			private static NotificationInfo? ToInfo(Notification? n) => n == null
 				? null
-				: new NotificationInfo(n, n.Text, n.Importance, n.DateTime, n.Action);
+				: new NotificationInfo(n, n.Text, ToLevel(n.Importance), n.DateTime, n.Action);
+
+			// High importance asks the user to act (open the form named by the notice); the rest informs.
+			private static NotificationLevel ToLevel(NotificationImportance importance) =>
+				importance == NotificationImportance.High ? NotificationLevel.ActionRequired : NotificationLevel.Information;
 		}
 
 		/// <summary>
@@ -789,7 +793,7 @@ namespace TelsaVio.Client.Win.Base
 			// the window is closing.
 			System.Windows.Interop.ComponentDispatcher.ThreadPreprocessMessage -= ThreadPreprocessMessage;
 
-			Guid measure = PerfMonAuditor.StartMeasure(PerfMonAuditor.AuditActionType.FormClose, "AppContainerFRM");
+			Guid measure = PerfMonAuditor.StartMeasure(PerfMonAuditor.AuditActionType.Close, "AppContainerFRM");
 			SaveWindowPlacement();
 			PerfMonAuditor.EndMeasure(measure, false);
 		}
@@ -801,8 +805,8 @@ namespace TelsaVio.Client.Win.Base
 			if (SystemInfoDO.Instance.findValue("WIN_CONFIRM_CLOSE", false) == "0")
 				return true;
 			if (StyledDialog.ShowWithCheckbox(this, _viewModel.Title, dalnetix.Client.Win.SharedStrings.Resources.Strings.msgConfirmClose, StyledDialogImage.Question, dalnetix.Client.Win.SharedStrings.Resources.Strings.cbDontAskAgain, out bool dontAskAgain,
-				    new StyledDialogButton(dalnetix.Client.Win.SharedStrings.Resources.Strings.btnCancel, System.Windows.Forms.DialogResult.Cancel, isDefault: false, isCancel: true),
-				    new StyledDialogButton(dalnetix.Client.Win.SharedStrings.Resources.Strings.btnClose, System.Windows.Forms.DialogResult.OK, isDefault: true))
+				    new StyledDialogButton(dalnetix.Client.Win.SharedStrings.Resources.Strings.btnCancel, System.Windows.Forms.DialogResult.Cancel, IsDefault: false, IsCancel: true),
+				    new StyledDialogButton(dalnetix.Client.Win.SharedStrings.Resources.Strings.btnClose, System.Windows.Forms.DialogResult.OK, IsDefault: true))
 			    != System.Windows.Forms.DialogResult.OK)
 				return false;
 			// The opt-out is stored only after the user confirmed with Close; cancelling never

@@ -230,7 +230,7 @@ namespace TelsaVio.Client.Win.Base
 
 			yield return NavItemViewModel.Group("grpPlanning", SharedStrings.Resources.Strings.Shell_GroupPlanning,
 				Role(SectionType.Planner, ActionType.ViewPanel) ? Show("mnuPlanning", "Planning", GuiRequestor.FormTypes.PlannerFRM, Keys.Control | Keys.P) : null,
-				Role(SectionType.EventManagement, ActionType.ViewPanel) ? Leaf("mnuEventManagement", "Event Management", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.EventManagement, ImageListFRM.GetIcon(ImageListFRM.Icons.EventManagement), SharedStringsHelper.Text("EventManagement", "Event Management"))) : null,
+				Role(SectionType.EventManagement, ActionType.ViewPanel) ? Leaf("mnuEventManagement", "Event Management", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.EventManagement, ImageListFRM.GetIcon(ImageListFRM.Icons.event_management), SharedStringsHelper.Text("EventManagement", "Event Management"))) : null,
 				Role(SectionType.CallCenter, ActionType.ViewPanel) ? Leaf("mnuCallCenter", "Call Center", _host.ToggleCallCenterDesk, caption: SharedStringsHelper.Text("CallCenter", "Call Center")) : null);
 
 			yield return NavItemViewModel.Group("grpSales", SharedStrings.Resources.Strings.Shell_GroupSales,
@@ -350,16 +350,16 @@ namespace TelsaVio.Client.Win.Base
 			if (!AppSession.RunAgainstServerDb)
 				yield return Leaf("mnuSync_ServerDataRun", "Synchronize database with server", () =>
 				{
-					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SynchronizatorFRM, SyncWindowActions.SyncAgainstServer);
+					GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SynchronizatorFRM, SyncWindowActions.RunFullSync);
 					SyncAppStartupChecker.OnAppStartupCheckEvent(null);
 				}, Keys.Control | Keys.Shift | Keys.S);
 			var update = UpdateService.Current;
 			if (update != null)
 				yield return Leaf("mnuSync_ServerApp", "Check for updates", () => CheckForUpdates(update));
 			else if (!AppSession.RunAgainstServerDb)
-				yield return Leaf("mnuSync_ServerApp", "Check for updates", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SynchronizatorFRM, SyncWindowActions.CheckVersion));
+				yield return Leaf("mnuSync_ServerApp", "Check for updates", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SynchronizatorFRM, SyncWindowActions.UpdateOnly));
 			if (!AppSession.RunAgainstServerDb)
-				yield return Leaf("mnuSync_Maintenance", "Maintenance", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SynchronizatorFRM, SyncWindowActions.ClientMaintenance));
+				yield return Leaf("mnuSync_Maintenance", "Maintenance", () => GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SynchronizatorFRM, SyncWindowActions.Maintenance));
 		}
 
 		private async void CheckForUpdates(UpdateService update)

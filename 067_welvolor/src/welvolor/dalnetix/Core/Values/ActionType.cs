@@ -263,6 +263,14 @@ namespace welvolor.dalnetix.Core.Values
         IsInstitutionOfficer = 263,
         IsInstitutionOfficerModified = 264,
         IsOutsourceContact = 265,
-        New = 266
+        New = 266,
+        ViewPanel = 400,
+        UpdatePropertiesOnline = 401,
+        UpdateSYTEVIAPropertiesOnline = 402,
+        BaseCatalogUse = 403,
+        UpdateOwn = 404,
+        UseAdministratorTools = 405,
+        UsePassword = 406,
+        SuperUser = 407
     }
 }

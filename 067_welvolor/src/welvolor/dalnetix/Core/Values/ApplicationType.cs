@@ -25,6 +25,7 @@ namespace welvolor.dalnetix.Core.Values
         dalnetixClient = 16,
         Memphis = 17,
         dalneTix = 18,
-        Admin = 19
+        Admin = 19,
+        Cashier = 40
     }
 }

@@ -12,6 +12,7 @@ namespace welvolor.dalnetix.Core.Values
         // Audit completed successfully
         Completed = 2,
         //Audit cancelled because of failed
-        Failed = 3
+        Failed = 3,
+        Information = 4
     }
 }

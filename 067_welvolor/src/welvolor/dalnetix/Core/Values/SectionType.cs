@@ -241,6 +241,13 @@ namespace welvolor.dalnetix.Core.Values
         ClientPackages = 117,
         ClientPersons = 118,
         Clients = 119,
-        Telemarketing = 120
+        Telemarketing = 120,
+        None = 200,
+        Productprice = 201,
+        PersonProperties = 202,
+        Statistics = 203,
+        HPLinks = 204,
+        GlobalTools = 205,
+        RemoteSupport = 206
     }
 }

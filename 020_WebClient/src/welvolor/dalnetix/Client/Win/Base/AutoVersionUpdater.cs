@@ -24,7 +24,7 @@ namespace welvolor.dalnetix.Client.Win.Base
 				return;
 
 			// Opens the sync window, which performs the update and then closes.
-			GuiRequestor.Instance.DemandFormDisplay( GuiRequestor.FormTypes.SynchronizatorFRM, SyncWindowActions.AutoUpdateAndClose );
+			GuiRequestor.Instance.DemandFormDisplay( GuiRequestor.FormTypes.SynchronizatorFRM, SyncWindowActions.UpdateOnly );
 		}
 
 		/// <summary>

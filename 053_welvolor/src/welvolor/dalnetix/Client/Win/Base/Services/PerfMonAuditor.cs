@@ -40,7 +40,9 @@ public static class PerfMonAuditor
         BgTask,
         DragDrop,
         ExternalTask,
-        Other
+        Other,
+        Open,
+        FormDisplay
     }
 
     private static readonly ILogger Log = Serilog.Log.ForContext(typeof(PerfMonAuditor));
