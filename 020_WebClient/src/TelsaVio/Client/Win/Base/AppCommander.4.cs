@@ -6,7 +6,6 @@ using TelsaVio.Client.Win.App.Forms.Requests;
 using TelsaVio.Client.Win.App.Forms.Search;
 using TelsaVio.Client.Win.Base.Services;
 using static TelsaVio.Client.Win.Base.Services.GuiRequestor;
-using TelsaVio.Client.Win.Reports.Forms;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance.Contract;
@@ -875,7 +874,7 @@ namespace TelsaVio.Client.Win.Base
             {
                 // Measures only construction and initialization; the time the dialog stays open is
                 // not included.
-                Guid appAction = welvolor.dalnetix.Client.Win.Base.Services.PerfMonAuditor.StartMeasure(welvolor.dalnetix.Client.Win.Base.Services.PerfMonAuditor.AuditActionType.Form, typeof(T).Name, false);
+                Guid appAction = welvolor.dalnetix.Client.Win.Base.Services.PerfMonAuditor.StartMeasure(welvolor.dalnetix.Client.Win.Base.Services.PerfMonAuditor.AuditActionType.OpenDialog, typeof(T).Name, false);
 
                 pdispDefault(true);
 

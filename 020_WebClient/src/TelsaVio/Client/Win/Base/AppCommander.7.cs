@@ -1,21 +1,15 @@
-using PRIVONOR.Eforms.Contract.Common.Values.Resultset;
 using PRIVONOR.Messaging;
-using welvolor.dalnetix.Client.Smart.Views.Details;
 using welvolor.dalnetix.Client.Win.App;
 using welvolor.dalnetix.Client.Win.App.Forms;
 using welvolor.dalnetix.Client.Win.App.Forms.Activity;
 using welvolor.dalnetix.Client.Win.App.Forms.Base;
-using welvolor.dalnetix.Client.Win.App.Forms.ConsultingReports;
 using welvolor.dalnetix.Client.Win.App.Forms.Details;
 using welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract;
-using welvolor.dalnetix.Client.Win.App.Forms.Reports;
 using welvolor.dalnetix.Client.Win.App.Forms.TransferOrders;
-using welvolor.dalnetix.Client.Win.App.Forms.Updates;
 using dalnetix.Client.Win.App.Forms.Warehouse;
 using dalnetix.Client.Win.App.Forms.TrackingSystem;
 using welvolor.dalnetix.Client.Win.App.Media;
 using welvolor.dalnetix.Client.Win.App.Objects;
-using welvolor.dalnetix.Client.Win.App.Reports;
 using dalnetix.Client.Presentation.Details;
 using dalnetix.Client.Presentation.Shared;
 using dalnetix.Client.Win.Base.Interfaces;
@@ -26,9 +20,6 @@ using Dalnetix.Client.Win.GrossToNet;
 using Dalnetix.Client.Win.Issues;
 using Dalnetix.Consulting.Views;
 using Dalnetix.Core.ServiceLocator;
-using Dalnetix.Core.Values.TransferOrders;
-using WinClient.Mobile.Queries;
-using dalnetix.Core.Values.TransferOrders;
 using Dalnetix.WinClient.Controls.TransferOrder;
 using welvolor.dalnetix.Core.Objects.TransferOrders;
 using welvolor.dalnetix.Core.Values.TransferOrder;
@@ -36,7 +27,6 @@ using welvolor.dalnetix.Client.Win.App.Forms.Finance.Expense;
 using TelsaVio.Client.Win.Base.Forms;
 using TelsaVio.Client.Win.Base.Services;
 using dalnetix.Client.Win.SharedStrings.Resources;
-using TelsaVio.Core.Contracts.Service.BusinessObjects;
 using TelsaVio.Core.Values;
 using System;
 using System.Collections.Generic;
@@ -46,49 +36,26 @@ using System.Linq;
 using System.Reactive.Disposables;
 using System.Windows;
 using System.Windows.Forms;
-using dalnetix.Client.Smart.Views.Details.DynamicFields;
 using dalnetix.Client.Smart.Views.EventManagement;
 using dalnetix.Client.Win.Base.Services;
-using welvolor.dalnetix.Client.Win.App.Forms.Surveys;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using welvolor.dalnetix.Client.Win.Base.Services;
-using dalnetix.Client.Objects.Base;
-using dalnetix.Client.Presentation.Main;
 using dalnetix.Client.Win.Base;
-using welvolor.dalnetix.Client.Win.App.Forms.Flyers;
-using dalnetix.Client.Win.GrossToNet;
-using dalnetix.Client.Presentation.TransferOrders;
-using dalnetix.Client.Smart.Views.TransferOrders;
 using Infragistics.Win;
 using ReactiveUI;
 using dalnetix.Client.Smart.Views.Details;
-using Welvolor.Dalnetix.Common.Business;
-using Welvolor.Dalnetix.Common.Service.Contract.Values.EntityContainer;
 using Dalnetix.Consulting.Views;
-using Welvolor.Dalnetix.Common.Business.Modules;
 using System.Security.Cryptography.X509Certificates;
-using welvolor.dalnetix.Client.Win.App.Forms.Cure;
 using System.Data.SqlClient;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
-using Dalnetix.Client.Presentation.Main;
 using System.Security.Cryptography;
 using System.Text.Json;
-using WinClient.Mobile.Agent.ModelsV2;
-using PRIVONOR.Core.Environment;
-using PRIVONOR.Messaging.Model.Objects.ProfileEntries;
-using dalnetix.Communication.Messages;
-using dalnetix.Shared;
 using Dalnetix.Templates;
 using Dalnetix.TOrder.Service;
-using WinClient.Mobile.Queries.Options;
-using WinClient.Mobile.Queries.Queries;
-using Eforms.Print.Output.Models.TransferOrders;
-using Dalnetix.Finance.Api.Refitters.Models;
 using Dalnetix.Resources;
 using Infragistics.Win.UltraWinEditors;
-using Dalnetix.Finance;
 
 namespace TelsaVio.Client.Win.Base
 {
@@ -244,7 +211,7 @@ namespace TelsaVio.Client.Win.Base
                         // WarehouseTransfer is the only report kind that gets its own view model
                         // here. Every other kind leaves repVm null, and the parameters go on
                         // untouched.
-                        if(clkToo.Value== CustomReports.WarehouseTransfer)
+                        if(clkToo.Value== CustomReports.WarehouseAnalysis)
                             repVm = new WarehouseReportViewModel();
 
                         // The view model is placed first in the array. Union also drops duplicate
@@ -641,7 +608,7 @@ namespace TelsaVio.Client.Win.Base
                 // If re-initialization fails, the existing document is neither recalculated nor
                 // brought forward. A message appears only when the error carries text.
                 var initResult = vm.InitializeData(parameters);
-                if (initResult.Code != BaseViewModel.InitializeErrorInfo.ErrorCode.No)
+                if (initResult.Code != BaseViewModel.InitializeErrorInfo.ErrorCode.Ok)
                 {
                     if(!string.IsNullOrEmpty(initResult.Message))
                         AppMessageBox.Show(initResult.Message);

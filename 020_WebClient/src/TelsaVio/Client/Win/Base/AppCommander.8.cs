@@ -9,98 +9,33 @@ using System.Reflection;
 using System.Security.Authentication;
 using dalnetix.Client.Win.SharedStrings;
 using TelsaVio.Client.Win.App.Forms.Activity;
-using TelsaVio.Client.Win.App.Forms.Module;
-using TelsaVio.Client.Win.App.Forms.ConsultingUpload;
 using TelsaVio.Client.Win.Base.Services;
 using privonorMsg = PRIVONOR.Messaging;
 using TelsaVio.Shared;
-using welvolor.dalnetix.Common.Objects;
-using welvolor.dalnetix.Common.Service.Contract;
 using Welvolor.Dalnetix.Common;
 using TelsaVio.Config;
 using TelsaVio.Core.Objects;
-using TelsaVio.Client.Win.Base.Print;
 using welvolor.dalnetix.Client.Win.Base;
 using welvolor.dalnetix.Client.Win.Base.Services;
 using TelsaVio.Data.Sql;
 using TelsaVio.Core;
 using TelsaVio.Core.Values;
-using TelsaVio.Client.Win.App.Forms.Template;
-using welvolor.dalnetix.Client.App.List;
-using TelsaVio.Client.Win.Base.Forms.Module;
-using TelsaVio.Client.Win.Base.Forms.Shared;
 using Infragistics.Win;
-using TelsaVio.Client.Win.Base.Forms.QuickSearch;
-using welvolor.dalnetix.Common.Web.Comm;
-using TelsaVio.Client.Win.App.NetworkStats;
 using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Common.Utils.UpdateChecker;
-using welvolor.dalnetix.Common.Forms.Integration;
-using TelsaVio.Data.Sql.TransferOrder;
 using dalnetix.Client.Win.SharedStrings.Resources;
-using Welvolor.Dalnetix.Common.Contract.Service;
-using TelsaVio.Client.Win.Base.Print.CashierReceiptPrint;
-using TelsaVio.Client.Win.Base.Forms.Payment;
-using TelsaVio.Client.Win.App.Forms.Payment;
 using static TelsaVio.Shared.WebServiceException;
-using Welvolor.Dalnetix.Common.Wpf;
-using TelsaVio.Client.Win.App.Forms.Communication;
-using TelsaVio.Client.Win.Base.Utils;
-using welvolor.dalnetix.Services.RestApi.Domain.DTOs;
-using TelsaVio.Client.Win.App.Forms.Accounting;
 using Dalnetix.Common.Dao.Hibernate;
-using TelsaVio.Client.Win.App.Services;
-using BalanceReportPage = TelsaVio.Client.Win.App.Forms.Accounting.BalanceReportPage;
-using Dalnetix.Web.Client.Queries;
-using TelsaVio.Core.Values.MPD.CurrentAccount;
-using TelsaVio.Data.Sql.MPD.CurrentAccount;
-using Dalnetix.Client.Win.Base.Core.Objects.Fund;
-using Welvolor.Dalnetix.Common.Messaging;
-using welvolor.dalnetix.Common.Services;
-using TelsaVio.Client.Win.App.Forms.GiftCard;
-using TelsaVio.Core.Values.GiftCards;
-using TelsaVio.Core.Values.FundTypes;
-using TelsaVio.Core.Objects.GiftCards;
-using TelsaVio.Data.Sql.GiftCard;
-using TelsaVio.Values.Members;
 using Serilog;
-using welvolor.dalnetix.Client.Win.Base.Helpers;
-using welvolor.dalnetix.Common.Cache;
-using welvolor.dalnetix.Common.Utils.Extensions;
-using Dalnetix.Client.Win.Core.Exceptions;
-using Dalnetix.Core.Values.FundTypes;
-using Dalnetix.Core.Values.GiftCards;
-using Dalnetix.Common.Service.Client;
-using Dalnetix.Reports.Service.Client;
 using Dalnetix.Warehouse.Service;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using Welvolor.Dalnetix.Common.HttpCommunication;
 using welvolor.dalnetix.Client.Win.Base.Forms.Login;
 using Dalnetix.Shared;
-using Dalnetix.Shared.Web.ApiErrors;
-using Welvolor.Core.Objects.Models.ActionResults;
-using welvolor.client.win.lib.WinForms;
-using welvolor.dalnetix.Client.Win.Base.Forms.SubscriptionMembers;
 using welvolor.dalnetix.Common.Utils.Cryptography;
-using welvolor.dalnetix.Common.Utils.Validation;
-using dalnetix.Client.Win.Base.Frontoffice;
-using dalnetix.Client.Win.Base.Frontoffice.Orders;
-using dalnetix.Client.Win.Base.Messages.Responses.User;
-using dalnetix.Client.Win.Base.Requests;
-using Dalnetix.Client.Win.Base;
 using Dalnetix.Core.Values;
-using dalnetix.Core.Values.LoyaltyCard;
-using Dalnetix.Common.Core.Values;
-using Dalnetix.InventoryManagement.Models.Core;
 using welvolor.dalnetix.Communication.Messages;
 using welvolor.dalnetix.Communication.Messages.Server.Web;
-using Dalnetix.Common.VO;
-using Dalnetix.Signature.Objects;
-using dalnetix.Client.Win.Base.Objects;
-using dalnetix.Client.Win.Presentation.Views.POS.CashierCloseReport;
-using dalnetix.Client.Win.Presentation.Views.POS.MembershipPOS;
 
 namespace TelsaVio.Client.Win.Base;
 
@@ -291,7 +226,7 @@ public partial class AppCommander
             vm.ServerUrl = AppSession.Instance.MobileWebUrl;
             // The first customer org unit with a non-blank trimmed name is shown. The result is
             // null when none has one.
-            vm.CustomerName = OrgUnitDO.Instance.List(OrgUnitVO.OrgUnitType.Customer)
+            vm.CustomerName = OrgUnitDO.Instance.List(OrgUnitVO.OrgUnitType.Company)
                 .Select(o => o.OrgUnitName?.Trim())
                 .FirstOrDefault(n => !string.IsNullOrEmpty(n));
         }
@@ -477,7 +412,7 @@ public partial class AppCommander
         {
             result ??= new ChangePasswordResult
             {
-                ErrorType = (int)ExceptionType.ChangeIsNotNecessary,
+                ErrorType = (int)ExceptionType.Other,
                 Message = Strings.msgWsExceptionChangePasswordEmpyResponse
             };
 
@@ -528,7 +463,7 @@ public partial class AppCommander
         // wrap around before the switch.
         switch ((ExceptionType)(byte)result.ErrorType)
         {
-            case ExceptionType.InvalidCredentials:
+            case ExceptionType.UserNotAuthorized:
                 return Strings.Login_InvalidCredentials;
             case ExceptionType.PasswordNotComplexEnough:
                 var pUnMetList = new List<PolicyCharGroupVO>();
@@ -558,7 +493,7 @@ public partial class AppCommander
                 return Strings.msgWsExceptionPasswordNotComplexEnough + Environment.NewLine + buildDesc(pUnMetList);
             case ExceptionType.ForbiddenPassword:
                 return Strings.msgForbiddenPassword;
-            case ExceptionType.PasswordHistory:
+            case ExceptionType.PasswordExistsInHistory:
                 return Strings.msgWsExceptionPasswordExistsInHistoryDescription;
             case ExceptionType.TooMuchLoginAttempts:
                 return Strings.msgWsExceptionTooMuchLoginAttemptsDescription;

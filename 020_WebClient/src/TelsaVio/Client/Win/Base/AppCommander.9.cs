@@ -1,29 +1,12 @@
 using Welvolor.Dalnetix.Common;
 using welvolor.dalnetix.Client.Win.App.Objects;
-using welvolor.dalnetix.Client.Win.Base.Forms.ErrorBrowse;
 using welvolor.dalnetix.Client.Win.Base.Forms.Login;
-using welvolor.dalnetix.Client.Win.Base.Forms.PasswordChanging;
-using welvolor.dalnetix.Client.Win.Base.Objects;
 using welvolor.dalnetix.Client.Win.Base.Services;
-using welvolor.dalnetix.Client.Win.Presentation;
-using dalnetix.Client.Smart.Services;
 using dalnetix.Client.Smart.Synchronization;
-using dalnetix.Client.Smart.Utils;
-using dalnetix.Client.Smart.WaitView;
 using dalnetix.Client.Win.SharedStrings.Resources;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Core.Objects;
-using TelsaVio.Core.Objects.Helpers;
 using TelsaVio.Core.Objects.StaticLists;
-using TelsaVio.Core.Presentation;
-using TelsaVio.Core.Service.Contract.ApplicationClass;
-using TelsaVio.Core.Service.Contract.BusinessClass.StatusLog;
-using TelsaVio.Core.Service.Contract.FileServices;
-using TelsaVio.Core.Service.Contract.NotificationClass;
-using TelsaVio.Core.Shared.Log.Objects;
-using TelsaVio.Core.Shared.Presentation;
-using TelsaVio.Core.Shared.Presentation.ObjectsAndClasses;
-using TelsaVio.Core.Shared.SessionManager.Objects;
 using TelsaVio.Core.Values;
 using System;
 using System.Linq;
@@ -31,16 +14,9 @@ using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using dalnetix.Client.Win.Base.Interfaces.Systems.Queues;
-using dalnetix.Client.Win.App.Objects.Systems.Queues;
-using TelsaVio.Client.Win.Base.Models;
-using TelsaVio.Core.Service.Contract.ApplicationSettings;
-using TelsaVio.Core.Service.Contract.BusinessClass.UserProfileClass;
 using Serilog;
 using PRIVONOR.Core;
 using dalnetix.Client.Win.Base.Services;
-using dalnetix.Shared.Systems.Events;
-using WebClient.Mobile.Queries.Queries;
 
 namespace TelsaVio.Client.Win.Base
 {
@@ -72,7 +48,7 @@ namespace TelsaVio.Client.Win.Base
                     // A cancelled sign-in is reported separately so the form can stay quiet
                     // instead of showing an error.
                     if (signIn.Cancelled)
-                        return new LoginAttempt(false, null, null, null, cancelled: true);
+                        return new LoginAttempt(false, null, null, null, Cancelled: true);
 
                     Log.ForContext<AppCommander>().Warning("Inception ID sign-in failed: {Error}", signIn.Error);
                     return LoginAttempt.Failed(Strings.Login_SsoFailed);
@@ -92,7 +68,7 @@ namespace TelsaVio.Client.Win.Base
                     // user is unknown; when switching to a specific user it is reported as a plain
                     // failure.
                     return expected == null
-                        ? new LoginAttempt(false, Strings.Login_SsoNoUser, null, null, unknownUser: true)
+                        ? new LoginAttempt(false, Strings.Login_SsoNoUser, null, null, WrongAccount: true)
                         : LoginAttempt.Failed(Strings.Login_SsoFailed);
                 }
 
@@ -120,7 +96,7 @@ namespace TelsaVio.Client.Win.Base
                         /* Signed in with Inception ID, but there is no local account for this user.
                          * SsoNoUser makes the form say that instead of leaving the user with a dead login. */
                         Log.ForContext<AppCommander>().Warning("Inception ID user {Login} is not in the local DB", login);
-                        return new LoginAttempt(false, Strings.Login_SsoNoUser, null, null, unknownUser: true);
+                        return new LoginAttempt(false, Strings.Login_SsoNoUser, null, null, WrongAccount: true);
                     }
 
                     AppSession.Instance.CurrentUser.ensureLoaded(true, true);
@@ -149,7 +125,7 @@ namespace TelsaVio.Client.Win.Base
                         {
                             AppSession.Instance.CurrentUser.ensureLoaded(true, true);
                             return new LoginAttempt(true, null, imp.Login, null,
-                                impersonationUser: savedSnapshot);
+                                ImpersonatedUser: savedSnapshot);
                         }
 
                         Log.ForContext<AppCommander>().Information(

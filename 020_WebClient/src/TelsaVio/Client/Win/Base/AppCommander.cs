@@ -19,88 +19,28 @@ using welvolor.dalnetix.Core.Objects;
 using welvolor.dalnetix.Core.Objects.TransferOrders;
 using welvolor.dalnetix.Core.Values.TransferOrders;
 using Welvolor.Dalnetix.Common;
-using Welvolor.Dalnetix.Common.Exceptions;
-using welvolor.dalnetix.Core.Values.WarehouseModule.VO;
 using welvolor.dalnetix.Core.Values.TransferOrder;
 using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Client.Win.Base.Services;
 using Dalnetix.Core.ServiceLocator;
 using Dalnetix.Security.Service.Contract;
-using TelsaVio.Client.Win.Base.Forms.Chat;
-using TelsaVio.Client.Win.Base.Services.WebBrowser;
-using TelsaVio.Core.Objects.TransferOrders;
 using TelsaVio.Core.Values.Finance.Contract;
-using TelsaVio.Core.Values.TransferOrders;
 using TelsaVio.Config;
-using TelsaVio.Controls;
 using TelsaVio.Core.Objects;
-using TelsaVio.Core.Objects.Contract;
-using TelsaVio.Core.Objects.Contract.BookingModel;
 using TelsaVio.Core.Objects.Finance.Contract;
-using TelsaVio.Core.Objects.WarehouseModule;
 using TelsaVio.Core.Values;
-using TelsaVio.Core.Values.Contracts;
 using welvolor.dalnetix.Client.Win.Base.Forms.Login;
-using welvolor.dalnetix.Client.Win.Base.Forms.Reports;
-using welvolor.dalnetix.Client.Win.Base.Forms.StockMovements;
-using welvolor.dalnetix.Client.Win.Base.Forms.StockMovements.StockLevel;
-using welvolor.dalnetix.Client.Win.Base.Forms.TOrders;
-using welvolor.dalnetix.Client.Win.Base.Forms.Tracking;
-using welvolor.dalnetix.Client.Win.Base.Interfaces;
-using welvolor.dalnetix.Client.Win.Base.Presenters;
-using welvolor.dalnetix.Client.Win.Base.Services.UserDataObject;
-using Welvolor.Internal.UserInterface.WindowsHook;
 using dalnetix.Client.Presentation.Shared;
 using dalnetix.Client.Presentation.Synchronization;
 using dalnetix.Client.Win.App.Objects;
 using dalnetix.Client.Win.SharedStrings.Resources;
-using Welvolor.Common.Services.Json;
 using Dalnetix;
-using TelsaVio.Client.Win.Base.Commands;
 using welvolor.dalnetix.Client.Win.Base.Forms;
-using welvolor.dalnetix.Client.Win.Base.Forms.ConnectWizard;
-using welvolor.dalnetix.Client.Win.Base.Services.FormManager;
-using dalnetix.Client.Win.Presentation.Services;
-using Seltevan.Dalnetix.Helpers.WinForms;
-using TelsaVio.Client.Win.App.Objects.Reports;
-using TelsaVio.Client.Win.App.Reports.FDE;
-using TelsaVio.Client.Win.Base.Forms.Contract;
-using TelsaVio.Client.Win.Base.Forms.EForms;
-using TelsaVio.Client.Win.Base.Forms.Finance.Contract;
-using TelsaVio.Client.Win.Base.Forms.PaymentOrders;
-using TelsaVio.Client.Win.Base.Forms.Search;
-using TelsaVio.Client.Win.Base.Forms.StandOrder;
-using TelsaVio.Client.Win.Base.Forms.StatisticModule;
-using TelsaVio.Client.Win.Base.Forms.TransferOrder;
-using TelsaVio.Client.Win.Base.Forms.TransferOrder.Wizards;
-using TelsaVio.Client.Win.Base.Forms.WarehouseModule;
-using TelsaVio.Client.Win.App.Reports.HistoryReport;
-using TelsaVio.Client.Win.App.Reports.TransferOrders;
-using TelsaVio.Client.Win.App.Reports.HumanResource;
-using TelsaVio.Client.Win.App.Reports.Payroll;
-using TelsaVio.Client.Win.App.Reports.StockMovements;
-using TelsaVio.Client.Win.App.Reports.WarehouseModule;
-using TelsaVio.Client.Win.App.Reports.Security;
-using TelsaVio.Client.Win.App.Reports.Finance.Invoices;
-using TelsaVio.Client.Win.App.Reports.StandOrder;
-using welvolor.dalnetix.Client.Win.Base.Forms.PaymentOrders;
-using welvolor.dalnetix.Client.Win.Base.Forms.PaymentOrders.Wizards;
-using TelsaVio.Controls.OutlookControl;
-using welvolor.dalnetix.Core.Objects.Utils;
-using welvolor.dalnetix.Core.Objects.WarehouseModule;
 using welvolor.dalnetix.Core.Values;
-using welvolor.dalnetix.Core.Values.CashDesk;
-using welvolor.dalnetix.Core.Values.TransferOrder.States;
-using welvolor.dalnetix.Core.Values.WarehouseModule;
-using Dalnetix.Client.WebServices.Common;
 using WinClient.Core;
-using WinClient.Core.Business;
 using Welvolor.Spring;
 using Spring.Context;
-using welvolor.dalnetix.Client.Win.Base.Wizards.Time;
-using welvolor.dalnetix.Client.Win.Forms.ProductionDocuments;
-using TelsaVio.Controls.Window;
 
 namespace TelsaVio.Client.Win.Base
 {
@@ -446,7 +386,7 @@ namespace TelsaVio.Client.Win.Base
                                 viaRememberedSso = true;
                                 passwordExpiry =
                                     PasswordPolicyBO.CurrentPasswordPolicy.GetPasswordExpiryForLogin(loginName,
-                                        StaticLists.PasswordExpiryTypeSL.Server);
+                                        TelsaVio.Core.Objects.StaticLists.PasswordExpiryTypeSL.Server);
                                 loginResult = LoginResult.Success;
                                 // The jump skips the password hash check, since the remembered
                                 // session already proves the user.
@@ -597,7 +537,7 @@ namespace TelsaVio.Client.Win.Base
                                             ActionType.DisableLogin,
                                             ApplicationType.WebClient))
                                     {
-                                        StyledMessageBoxFRM.Show(Strings.MSG_Warning, Strings.msgWinClientLoginDisabled);
+                                        StyledMessageBoxFRM.Show(Strings.MSG_Warning, Strings.msgWinClientLoginDisabled, StyledMessageBoxFRM.StyledMessageBoxButton.Ok, StyledMessageBoxFRM.StyledMessageBoxImage.Exclamation);
                                         return false;
                                     }
                                     else
@@ -612,7 +552,7 @@ namespace TelsaVio.Client.Win.Base
                                     Serilog.Log.Error(ex,
                                         "Proxy.IsUserInRole({Login},WinClient,Login,DisableLogin) failed",
                                         AppSession.Instance.DataOwnerUser.Values.LoginName);
-                                    StyledMessageBoxFRM.Show(Strings.MSG_Warning, Strings.msgWinClientLoginDisabledOnlineCheckFailed);
+                                    StyledMessageBoxFRM.Show(Strings.MSG_Warning, Strings.msgWinClientLoginDisabledOnlineCheckFailed, StyledMessageBoxFRM.StyledMessageBoxButton.Ok, StyledMessageBoxFRM.StyledMessageBoxImage.Exclamation);
                                     return false;
                                 }
                             }

@@ -351,5 +351,13 @@ namespace welvolor.dalnetix.Core.Values
         UpdateRequestView = 305,
         UpdateRequestEdit = 306,
         DataSync = 307,
+        ViewPanel = 400,
+        UpdatePropertiesOnline = 401,
+        UpdateSYTEVIAPropertiesOnline = 402,
+        BaseCatalogUse = 403,
+        UpdateOwn = 404,
+        UseAdministratorTools = 405,
+        UsePassword = 406,
+        SuperUser = 407,
     }
 }

@@ -31,5 +31,6 @@ namespace welvolor.dalnetix.Core.Values
         Stener = 22,
         MotionalityService = 23,
         PkgMis = 30,
+        Cashier = 40,
     }
 }

@@ -279,5 +279,12 @@ namespace welvolor.dalnetix.Core.Values
         UPDATE_UPPER_USE = 158,
         ProfileCustomCopy = 159,
         DataSynchronization = 165,
+        None = 200,
+        Productprice = 201,
+        PersonProperties = 202,
+        Statistics = 203,
+        HPLinks = 204,
+        GlobalTools = 205,
+        RemoteSupport = 206,
     }
 }
