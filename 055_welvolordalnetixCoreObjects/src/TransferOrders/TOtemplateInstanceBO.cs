@@ -677,6 +677,15 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrders
         	return false;
 		}
 
+        /// <summary>
+        /// Loads the order with its template when asked; the template's FSM type hangs on the
+        /// template, so asking for it loads the template too (and takes it from the shared list).
+        /// </summary>
+        public bool EnsureLoaded(bool ensureLoadedTOtemplate = false, bool ensureLoadedTOtemplateFSMType = false)
+        {
+            return EnsureLoaded(false, false, ensureLoadedTOtemplate || ensureLoadedTOtemplateFSMType);
+        }
+
         public static TOtemplateInstanceVO Find(TOtemplateInstanceVO pTOtemplateInstance) 
         {
             return TOtemplateInstanceDO.Instance.Find(pTOtemplateInstance);

@@ -10,6 +10,8 @@ namespace TelsaVio.Core.Values
         PasswordExpired,
         TooMuchAttempts,
         UnknownDomainName,
-        AccountLockedOut
+        AccountLockedOut,
+        ErrorOnline,
+        ErrorOnlineSql
     }
 }

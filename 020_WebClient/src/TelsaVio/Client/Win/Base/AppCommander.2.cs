@@ -88,7 +88,7 @@ namespace TelsaVio.Client.Win.Base
                 return false;
             }
 
-            if (loginResult == LoginResult.Success)
+            if (loginResult == LoginResult.LoggedSuccessfully)
             {
                 await OnLoginSucceededAsync(loginName, passwordExpiry);
             }
@@ -100,7 +100,7 @@ namespace TelsaVio.Client.Win.Base
         {
             switch (loginResult)
             {
-                case LoginResult.InvalidUserNameOrPassword:
+                case LoginResult.BadPassword:
                     return (SharedStringsHelper.Text("InvalidUserNameOrPassword_frmCaption", "Invalid username or password"),
                         SharedStringsHelper.Text("txtInvalidUserNameOrPassword", "Username or password you've entered is not valid"));
                 case LoginResult.PasswordExpired:
@@ -109,7 +109,7 @@ namespace TelsaVio.Client.Win.Base
                 case LoginResult.TooMuchAttempts:
                     return (SharedStringsHelper.Text("TooMuchLoginAttempts_frmCaption", "Too much attempts"),
                         SharedStringsHelper.Text("txtTooMuchLoginAttempts", "Too much login attempts"));
-                case LoginResult.UserLockedOut:
+                case LoginResult.AccountLockedOut:
                     return (SharedStringsHelper.Text("captionAccountLockedOut", "Account locked out"),
                         SharedStringsHelper.Text("txtAccountLockedOut", "Valid period of your account is over, your account has been locked out."));
                 default:

@@ -446,7 +446,7 @@ namespace TelsaVio.Client.Win.Base
             {
                 // Failures here are only logged, so the logout restart goes ahead even when
                 // clearing the session fails.
-                SsoLocalSession.Clear(clearServiceAccount: true);
+                SsoLocalSession.Clear(waitForRevoke: true);
                 Welvolor.Dalnetix.Common.MobileProxy.ClearSsoSession();
             }
             catch (Exception ex)

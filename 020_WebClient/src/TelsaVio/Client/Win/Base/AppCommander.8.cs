@@ -607,7 +607,7 @@ public partial class AppCommander
             {
                 var (loginResult, passwordExpiryVo, message) =
                     await _commander.LoginOnlineOffline(loginName, UserBO.HashPassword(plainPassword));
-                return loginResult == LoginResult.OK
+                return loginResult == LoginResult.LoggedSuccessfully
                     ? new LoginAttempt(true, null, loginName, passwordExpiryVo)
                     : LoginAttempt.Failed(message ?? Strings.Login_InvalidCredentials);
             }, cancellationToken);

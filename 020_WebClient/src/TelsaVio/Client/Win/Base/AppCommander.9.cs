@@ -200,7 +200,7 @@ namespace TelsaVio.Client.Win.Base
                 // the login by resolving the local user and logging them in.
                 AppSession.Instance.CurrentUser.findByLogin(loginName);
                 AppSession.Instance.CurrentUser.ensureLoaded(true, true);
-                return (LoginResult.Success, passwordExpiry, null);
+                return (LoginResult.LoggedSuccessfully, passwordExpiry, null);
             }
 
             var result = AppSession.Instance.CurrentUser.loginHash(loginName, pwdHash, passwordExpiry);
@@ -218,7 +218,7 @@ namespace TelsaVio.Client.Win.Base
                     case OnlineLoginOutcome.Success:
                         /* The server authenticated the user; reload the password expiry. */
                         passwordExpiry = PasswordPolicyBO.CurrentPasswordPolicy.GetPasswordExpiryForLogin(loginName, PasswordExpiryTypeSL.Server);
-                        result = LoginResult.Success;
+                        result = LoginResult.LoggedSuccessfully;
                         break;
 
                     // The local failure result is kept, so the message below comes from that
@@ -237,7 +237,7 @@ namespace TelsaVio.Client.Win.Base
             }
 
             /* If there was a successful login, fill in the whole current user info, including person. */
-            if (result == LoginResult.Success)
+            if (result == LoginResult.LoggedSuccessfully)
             {
                 // Person is loaded only when it or its Type is missing, avoiding another load when
                 // the login already filled it in.

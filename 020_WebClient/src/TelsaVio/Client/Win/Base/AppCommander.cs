@@ -424,7 +424,7 @@ namespace TelsaVio.Client.Win.Base
                             continue;
 
                         AppSession.Instance.CurrentUserLoggedByDomain = true;
-                        loginResult = LoginResult.Success;
+                        loginResult = LoginResult.LoggedSuccessfully;
                     }
                     else
                     {
@@ -447,7 +447,7 @@ namespace TelsaVio.Client.Win.Base
                                 passwordExpiry =
                                     PasswordPolicyBO.CurrentPasswordPolicy.GetPasswordExpiryForLogin(loginName,
                                         StaticLists.PasswordExpiryTypeSL.Server);
-                                loginResult = LoginResult.Success;
+                                loginResult = LoginResult.LoggedSuccessfully;
                                 // The jump skips the password hash check, since the remembered
                                 // session already proves the user.
                                 goto afterAuthentication;
@@ -525,7 +525,7 @@ namespace TelsaVio.Client.Win.Base
                             if (!loginResult1.HasValue)
                                 return false;
                             (loginName, impersonatedUserId, viaSso, passwordExpiry) = loginResult1.Value;
-                            loginResult = LoginResult.Success;
+                            loginResult = LoginResult.LoggedSuccessfully;
                             // The login form has already authenticated the user, so the password
                             // hash check is skipped.
                             goto afterAuthentication;

@@ -6,5 +6,5 @@ namespace dalnetix.Client.Presentation.Shell
     /// Result of a synchronization status query: up to when data is synchronized (UTC) and
     /// whether the own cashier has pending work.
     /// </summary>
-    public sealed record SyncStatusSnapshot(DateTime? SyncedToUtc, bool OwnPending);
+    public sealed record SyncStatusSnapshot(DateTime? SyncedToUtc, bool OwnPending = false);
 }
