@@ -97,7 +97,7 @@ public class SyncViewModel : ReactiveObject
                                              if (_instance.IsRunning) return;
                                              _instance.RaiseSynchronizationStopped();
                                          };
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SyncWindow, SyncWindowActions.IsClosing);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SynchronizatorFRM, SyncWindowActions.IsClosing);
             return true;
         }
 
@@ -124,7 +124,7 @@ public class SyncViewModel : ReactiveObject
                 Instance.RaiseSynchronizationStopped();
             });
 
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SyncWindow, SyncWindowActions.SyncOnExit);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SynchronizatorFRM, SyncWindowActions.SyncOnExit);
         }
 
         return true;
