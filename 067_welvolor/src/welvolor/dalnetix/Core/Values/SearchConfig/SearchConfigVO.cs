@@ -138,9 +138,9 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
         InstitutionTenderSearchConfigs, InstitutionSalesSearchConfigs, InstitutionAutomotiveSearchConfigs, ContractAutomotiveSearchConfigs,
         InstitutionCreditSearchConfigs, InstitutionPowerOfAttorneySearchConfigs, InstitutionEmployeeSearchConfigs,
         Debt, DebtOb, Finance, Task, Cron, Chron, Image, Subscription, BillingMonitor,
-        SalesProductsConfig, MainSearchInstitution, MainSearchPerson, Reports2Grids, ActivityList };
+        SalesProductsConfig, MainSearchInstitution, MainSearchPerson, Reports2Grids, ActivityList,
         HOUSEHOLD, SALELIST, SALELISTEX, VISIT_REPORT_ADVANCED_SEARCH, ACTIVITY_DETAILS, STOCK_LIST,
-        G2N_DISCOUNT_FILTER, DRAMEREX_BASE, ACTIVITY_LIST_INSTITUTION, INSTITUTION_SALE_TOP5_BY_DST, HOUSEHOLD_SALE_TOP5_BY_DST };
+        G2N_DISCOUNT_FILTER, DRAMEREX_BASE, ACTIVITY_LIST_INSTITUTION, INSTITUTION_SALE_TOP5_BY_DST, HOUSEHOLD_SALE_TOP5_BY_DST,
             RecommendedDoctors, ConfigForRelations, CatchmentPharmacyPersons, CatchmentPharmacyInstitutions, CatchmentPharmacyCooperativePersons };
 
         static public String mapConfigKeyToStr(ConfigKey pKey)

@@ -1776,7 +1776,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
                 }
                 catch (Exception exc)
                 {
-                    Scheduler.Schedule(RxApp.MainThreadScheduler, () =>
+                    System.Reactive.Concurrency.Scheduler.Schedule(RxApp.MainThreadScheduler, () =>
                     {
                         AppSession.showErrorMessage(exc);
                     });
@@ -1789,7 +1789,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
                     // the next pass.
                     if (Order.Items.Any(x => x.IsAddedByCalculator))
                     {
-                        Scheduler.Schedule(RxApp.MainThreadScheduler, () =>
+                        System.Reactive.Concurrency.Scheduler.Schedule(RxApp.MainThreadScheduler, () =>
                         {
                             foreach (var item in Order.Items.Where(x => x.IsAddedByCalculator))
                             {
@@ -1813,7 +1813,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
                     // Scheduled after the merge, so the main-thread scheduler runs it afterwards.
                     // Only here are _uiRefreshed set and the pause lifted, which keeps a new pass
                     // from reading Items before the merged rows are visible.
-                    Scheduler.Schedule(RxApp.MainThreadScheduler, () =>
+                    System.Reactive.Concurrency.Scheduler.Schedule(RxApp.MainThreadScheduler, () =>
                     {
                         RaisePropertyChanged(nameof(Items));
                         _uiRefreshed.Set();
