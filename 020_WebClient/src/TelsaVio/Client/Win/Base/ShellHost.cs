@@ -28,6 +28,7 @@ using dalnetix.Client.Presentation.Shell;
 using dalnetix.Client.Presentation.Synchronization;
 using dalnetix.Client.Presentation.Update;
 using dalnetix.Client.Win.SharedStrings.Resources;
+using dalnetix.Client.Win.Wpf.Shell;
 using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Config;
