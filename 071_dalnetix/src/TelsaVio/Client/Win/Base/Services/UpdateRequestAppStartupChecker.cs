@@ -1,14 +1,11 @@
-using System.Linq;
-using Seltevan.Common.Utils;
-using TelsaVio.Core.Objects;
-using TelsaVio.Core.Values;
-using welvolor.dalnetix.Client.Win.App.Objects;
+using welvolor.dalnetix.Client.Win.App.Forms.Requests;
 
 namespace TelsaVio.Client.Win.Base.Services
 {
     /// <summary>
     /// At startup, looks for the data owner's update requests that the back office sent back
-    /// asking for more information, and lists how many there are as a notice.
+    /// asking for more information and shows how many there are as a notice (the same notice the
+    /// update request detail raises after an external process).
     /// </summary>
     public class UpdateRequestAppStartupChecker
     {
@@ -20,17 +17,7 @@ namespace TelsaVio.Client.Win.Base.Services
 
         public void OnAppStartupCheckEvent(AppStartupChecker.AppStartupCheckEventArgs e)
         {
-            int waiting = UpdateRequestManagerBO.getListForOwner(AppSession.Instance.DataOwnerUser.Values)
-                .OfType<UpdateRequestBO>()
-                .Count(request => request.Values.Status == UpdateRequestVO.UpdateRequestStatus.NeedMoreInfo);
-            if (waiting == 0)
-            {
-                NotificationManager.Instance.RemoveNotifications(typeof(UpdateRequestsNotification));
-                return;
-            }
-
-            string text = SharedStringsHelper.Text("UR_NeedMoreInfoNotification", "Update requests need more information") + " (" + waiting + ")";
-            NotificationManager.Instance.AddNotification(new UpdateRequestsNotification(text));
+            UpdateRequestNeedMoreInfoNotification.CheckNeedMoreInfoUR();
         }
     }
 }
