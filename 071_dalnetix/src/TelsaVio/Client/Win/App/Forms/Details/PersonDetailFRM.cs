@@ -1792,7 +1792,7 @@ namespace TelsaVio.Client.Win.App.Forms.Details
                 tabData.Tabs["tabContracts"].Text = LocalizationHelper.Instance.getResString(this, "tabContracts", tabData.Tabs["tabContracts"].Text);
                 // Created only when the user holds the right, which is why later code checks for
                 // null before using it.
-                contractListWithToolbarCTRL1 = new welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract.ContractListWithToolbarCTRL(isModal:false, forDataOwnerRR:true, ownerFormName: "PersonDetailFRM");
+                contractListWithToolbarCTRL1 = new welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract.ContractListWithToolbarCTRL(false, true, "PersonDetailFRM");
                 panContracts.Controls.Add(contractListWithToolbarCTRL1);
                 contractListWithToolbarCTRL1.Dock = DockStyle.Fill;
                 contractListWithToolbarCTRL1.IGStyleSetName = IGStyleSetName;
