@@ -15,6 +15,7 @@ using ReactiveUI;
 using DataObject = System.Windows.Forms.DataObject;
 using DragEventArgs = System.Windows.DragEventArgs;
 using Border = System.Windows.Controls.Border;
+using Brushes = System.Windows.Media.Brushes;
 using Calendar = System.Windows.Controls.Calendar;
 using Control = System.Windows.Controls.Control;
 using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventArgs;
@@ -279,7 +280,7 @@ public sealed class PlanVisitsModel : ReactiveObject
     /// </summary>
     public void OpenPlanner()
     {
-        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlanVisits);
+        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlannerFRM);
     }
 
     #endregion

@@ -253,7 +253,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement
         private void InitializeCalendar()
         {
             schMonthViewMain.RegisterDoubleClickEvent((_, _) =>
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Planning, Array.Empty<object>()));
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlannerFRM, Array.Empty<object>()));
             // The double cast forces the conversion through object, so a session schedule of
             // another type fails here at run time.
             schMonthViewMain.Schedule = (ScheduleGUIO)(object)AppSession.Instance.CurrentSchedule;
