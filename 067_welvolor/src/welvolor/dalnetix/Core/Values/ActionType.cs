@@ -278,6 +278,7 @@ namespace welvolor.dalnetix.Core.Values
         AcceptUpdateRequest = 278,
         ViewExportReport = 500,
         ConfigRules = 501,
+        NoActivityPlanning = 502,
         LinkCustomFieldsObjects = 700,
         TRIAL_INTERVIEW = 701,
         Finance = 702,

@@ -251,6 +251,7 @@ namespace welvolor.dalnetix.Core.Values
         Common = 127,
         ExpensesReports = 160,
         Person = 161,
+        KPD = 162,
         WarehouseTransaction = 170,
         PersonTransaction = 171,
         ProductsDashboard = 172,

@@ -191,7 +191,7 @@ public sealed class TMPage : ModulePage, IObjectSelector
     {
         TMMode.Person => SearchConfigVO.ConfigKey.Person,
         TMMode.Institution => SearchConfigVO.ConfigKey.Institution,
-        _ => SelectedConfig?.Value.Config.CfgKey ?? SearchConfigVO.ConfigKey.None
+        _ => SelectedConfig?.Value.Config.CfgKey ?? SearchConfigVO.ConfigKey.Unknown
     };
 
     private static TMMode ModeOf(SearchConfigVO.ConfigKey key) => key switch
@@ -439,7 +439,7 @@ public sealed class TMPage : ModulePage, IObjectSelector
         Grid.SetToolVisible("Print", AppSession.Instance.IsUserInRole(SectionType.TerritoryManagement, ActionType.Print));
         Grid.SetToolVisible("tbKPD_MarkAsTop1", AppSession.Instance.IsUserInRole(SectionType.KPD, ActionType.Edit));
         Grid.SetToolVisible("tbData_Export", AppSession.Instance.IsUserInRole(SectionType.TerritoryManagement, ActionType.Export));
-        Grid.SetToolVisible("tbData_Report", AppSession.Instance.IsUserInRole(SectionType.TerritoryManagement, ActionType.Report));
+        Grid.SetToolVisible("tbData_Report", AppSession.Instance.IsUserInRole(SectionType.TerritoryManagement, ActionType.ViewReport));
 
         bool canApprove = AppSession.Instance.IsUserInRole(SectionType.TerritoryManagement, ActionType.ApproveCyclePlan);
         foreach (string tool in new[] { "tbCyclePlan_ShowOnlyProposedItems", "tbCyclePlan_ApproveCyclePlan" })
@@ -459,7 +459,7 @@ public sealed class TMPage : ModulePage, IObjectSelector
         {
             Grid.SetToolVisible(tool, notDistrict);
         }
-        Grid.SetToolVisible("tbData_PlanActivity", notDistrict && !AppSession.Instance.IsUserInRole(SectionType.Activities, ActionType.NoActivityPlanning));
+        Grid.SetToolVisible("tbData_PlanActivity", notDistrict && !AppSession.Instance.IsUserInRole(SectionType.Activity, ActionType.NoActivityPlanning));
     }
 
     private void Grid_ToolClicked(object sender, string key)
@@ -474,11 +474,11 @@ public sealed class TMPage : ModulePage, IObjectSelector
                 case "tbData_ShowDetail":
                     if (SelectedPerson is not null)
                     {
-                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetail, new object[] { SelectedPerson });
+                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, new object[] { SelectedPerson });
                     }
                     else if (SelectedInstitution is not null)
                     {
-                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetail, new object[] { SelectedInstitution });
+                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, new object[] { SelectedInstitution });
                     }
                     break;
                 case "tbData_ShowDynFields":
@@ -503,7 +503,7 @@ public sealed class TMPage : ModulePage, IObjectSelector
                     Grid.Grid.ExportToExcel(null);
                     break;
                 case "tbData_Report":
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMReport);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TeritoryManagementReportFRM);
                     break;
                 case "tbTools_Grouping":
                     Grid.Grid.ShowGroupDropArea = Grid.IsChecked("tbTools_Grouping");
@@ -648,7 +648,7 @@ public sealed class TMPage : ModulePage, IObjectSelector
     {
         SearchConfigVO config = SelectedConfig.Value.Config;
         EndEdit();
-        GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+        GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
         try
         {
             // CreateDataSet runs before the search so that the "Modified" and "Config" tables and
@@ -727,7 +727,7 @@ public sealed class TMPage : ModulePage, IObjectSelector
         }
         finally
         {
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Stop);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
         }
     }
 
@@ -926,10 +926,10 @@ public sealed class TMPage : ModulePage, IObjectSelector
         {
             switch (profile.ValueType)
             {
-                case DynFldItemVO.DynFldValueType.Number:
+                case DynFldItemVO.DynFldValueType.WholeNumber:
                     Grid.Grid.SetColumnFormat(key, "#,##0.#");
                     break;
-                case DynFldItemVO.DynFldValueType.Decimal:
+                case DynFldItemVO.DynFldValueType.DecimalNumber:
                     Grid.Grid.SetColumnFormat(key, "N2");
                     break;
                 case DynFldItemVO.DynFldValueType.Date:
@@ -942,20 +942,20 @@ public sealed class TMPage : ModulePage, IObjectSelector
         Grid.Grid.SetColumnFormat(key, null);
         switch (profile.ValueType)
         {
-            case DynFldItemVO.DynFldValueType.List:
+            case DynFldItemVO.DynFldValueType.DropDown:
                 ReplaceColumn(key, new GridComboBoxColumn
                 {
                     ItemsSource = profile.getListValues().Cast<object>().ToList(),
                     StaysOpenOnEdit = true
                 });
                 break;
-            case DynFldItemVO.DynFldValueType.MultiList:
+            case DynFldItemVO.DynFldValueType.MultiValue:
                 ReplaceColumn(key, MultiValueColumn(key, profile.getListValues().Cast<object>().Select(v => v?.ToString()).ToList()));
                 break;
-            case DynFldItemVO.DynFldValueType.Number:
+            case DynFldItemVO.DynFldValueType.WholeNumber:
                 ReplaceColumn(key, new GridNumericColumn { NumberDecimalDigits = 0 });
                 break;
-            case DynFldItemVO.DynFldValueType.Decimal:
+            case DynFldItemVO.DynFldValueType.DecimalNumber:
                 ReplaceColumn(key, new GridNumericColumn { NumberDecimalDigits = 2 });
                 break;
             case DynFldItemVO.DynFldValueType.Date:
@@ -1469,7 +1469,7 @@ public sealed class TMPage : ModulePage, IObjectSelector
                         string status = row["CPI_ITEM_STATUS_NAME"].ToString();
                         var item = new CyclePlanItemDto
                         {
-                            ItemStatus = PlanItemStatus.Edited,
+                            ItemStatus = PlanItemStatus.Updated,
                             Id = itemId,
                             ProposedFreq = row["CPI_PROPOSED_FREQ"] is DBNull ? null : (decimal?)Convert.ToDecimal(row["CPI_PROPOSED_FREQ"]),
                             ProposedRating = row["CPI_PROPOSED_RATING"] is DBNull ? null : (string)row["CPI_PROPOSED_RATING"],
@@ -1624,14 +1624,14 @@ public sealed class TMPage : ModulePage, IObjectSelector
         {
             var person = new PersonBO(SelectedPerson);
             person.ensureLoaded(false, false, false);
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicProfiles, new object[] { person });
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, new object[] { person });
             return;
         }
         if (SelectedInstitution is not null)
         {
             var institution = new InstitutionBO(SelectedInstitution);
             institution.ensureLoaded();
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicProfiles, new object[] { institution });
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, new object[] { institution });
         }
     }
 
@@ -1641,14 +1641,14 @@ public sealed class TMPage : ModulePage, IObjectSelector
         {
             var person = new PersonBO(SelectedPerson);
             person.ensureLoaded(false, false, false);
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetail, new object[] { person.Values });
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetailFRM, new object[] { person.Values });
             return;
         }
         if (SelectedInstitution is not null)
         {
             var institution = new InstitutionBO(SelectedInstitution);
             institution.ensureLoaded();
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetail, new object[] { institution.Values });
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetailFRM, new object[] { institution.Values });
         }
     }
 
@@ -1673,13 +1673,13 @@ public sealed class TMPage : ModulePage, IObjectSelector
             }
             selected = new ArrayList(SelectedInstitutions);
         }
-        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlanActivity, new object[] { selected });
+        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlanEventMultiFRM, new object[] { selected });
     }
 
     private void ShowMarkTopClients()
     {
         ICollection selected = ConfigKey != SearchConfigVO.ConfigKey.Person ? (ICollection)SelectedInstitutions : SelectedPersons;
-        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MarkTopClients,
+        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.MarkTopClientsFRM,
             new object[] { selected == null ? new ArrayList() : new ArrayList(selected), SearchedUsers() });
     }
 
@@ -1694,7 +1694,7 @@ public sealed class TMPage : ModulePage, IObjectSelector
             return;
         }
 
-        GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+        GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
         try
         {
             var profiles = new ValueObjectList();
@@ -1709,7 +1709,7 @@ public sealed class TMPage : ModulePage, IObjectSelector
                 // Progress is stopped before the dialog opens. The finally block stops it again on
                 // every path.
                 ProfilesManager.Instance.InstitutionsProfiles.Add(profiles);
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Stop);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
                 ProfilesManager.Instance.Show(false, new InstitutionVO());
                 return;
             }
@@ -1726,13 +1726,13 @@ public sealed class TMPage : ModulePage, IObjectSelector
                     profiles.Add(details);
                 }
                 ProfilesManager.Instance.PersonsProfiles.Add(profiles);
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Stop);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
                 ProfilesManager.Instance.Show(false, new PersonVO());
             }
         }
         finally
         {
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Stop);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
         }
     }
 
@@ -1844,12 +1844,12 @@ public sealed class TMPage : ModulePage, IObjectSelector
             BaseVO target;
             if (ConfigKey == SearchConfigVO.ConfigKey.Person)
             {
-                activity.Type = dalnetix.Client.Win.Base.Services.LocalActivityTypeSL.Instance.getDefaultActivityType(AppSession.Instance.SystemInfo.Values.DefaultActivityType, AppSession.Instance.DataOwnerUser);
+                activity.Type = TelsaVio.Core.Objects.StaticLists.ActivityTypeSL.Instance.getDefaultActivityType(AppSession.Instance.SystemInfo.Values.DefaultActivityType, AppSession.Instance.DataOwnerUser);
                 target = new PersonVO(IdOf(row).Value);
             }
             else
             {
-                activity.Type = dalnetix.Client.Win.Base.Services.LocalActivityTypeSL.Instance.getInstitutionVisit();
+                activity.Type = TelsaVio.Core.Objects.StaticLists.ActivityTypeSL.Instance.getInstitutionVisit();
                 target = new InstitutionVO(IdOf(row).Value);
             }
             activity.ReferencedObject = (IValueObject)target;
