@@ -138,7 +138,7 @@ public class MainSearchLegacyHeader : UserControl
 
         // The Visit tab is hidden for users who hold this role. InitializeCalendar checks the same
         // role to hide the calendar.
-        tabManager.Tabs["Visit"].Visible = !AppSession.Instance.IsUserInRole(SectionType.SHEDULED_CALLS, ActionType.READ);
+        tabManager.Tabs["Visit"].Visible = !AppSession.Instance.IsUserInRole(SectionType.Activity, ActionType.View);
         tabManager.TabLayoutStyle = TabLayoutStyle.SingleRowSizeToFit;
         tabManager.SelectedTab = tabManager.Tabs["Basic Search"];
 
@@ -148,7 +148,7 @@ public class MainSearchLegacyHeader : UserControl
 
         // Only the two-letter language prefix of the culture is passed, for example "en-US"
         // becomes "en". When the config has no caption for a key, the designer text is kept.
-        var config = SearchConfigBO.GetMSConfig(SearchConfigVO.ConfigKey.Institution_CONFIG, ClientWinCFG.AppCulture[..2]);
+        var config = SearchConfigBO.GetMSConfig(SearchConfigVO.ConfigKey.Institution, ClientWinCFG.AppCulture[..2]);
 
         lblIdno1_0012.Text = config.getFieldByKey("INSTITUTION_IDNO1")?.Caption ?? lblIdno1_0012.Text;
         lblIdno2_0012.Text = config.getFieldByKey("INSTITUTION_IDNO2")?.Caption ?? lblIdno2_0012.Text;
@@ -184,8 +184,8 @@ public class MainSearchLegacyHeader : UserControl
         // Note search is shown and enabled only when the user holds this role for the current
         // kind.
         bool showNotesInCard =
-            AppSession.Instance.IsUserInRole(IsPerson ? SectionType.PERSON : SectionType.INSTITUTION,
-                ActionType.READ_ONLY);
+            AppSession.Instance.IsUserInRole(IsPerson ? SectionType.Person : SectionType.Institution,
+                ActionType.ViewNotes);
 
         searchVisitNoteCTRL.Enabled = searchVisitNoteCTRL.Visible = showNotesInCard;
         searchProfileNoteCTRL.Enabled = searchProfileNoteCTRL.Visible = showNotesInCard;
@@ -342,8 +342,8 @@ public class MainSearchLegacyHeader : UserControl
         // institution kind changes.
         _userFilter = new WpfUserFilterToolbar(_page.Grid.Toolbars.Group("tbColumnConfig"),
             IsPerson
-                ? UserFilterToolbar.FilterType.SearchPerson
-                : UserFilterToolbar.FilterType.SearchInstitution);
+                ? UserFilterToolbar.FilterType.UserFilterPerson
+                : UserFilterToolbar.FilterType.UserFilterInstitution);
         _userFilter.OnFilterChangedMessageHandler += UserFilter_FilterChanged;
         _userFilter.OnSaveRequestMessageHandler += UserFilter_SaveRequest;
     }
@@ -441,7 +441,7 @@ public class MainSearchLegacyHeader : UserControl
 
     private void InitializeCalendar()
     {
-        if (AppSession.Instance.IsUserInRole(SectionType.SHEDULED_CALLS, ActionType.READ))
+        if (AppSession.Instance.IsUserInRole(SectionType.Activity, ActionType.View))
         {
             schMonthViewMain.Visible = schMonthViewMain.Enabled = false;
             return;
@@ -450,7 +450,7 @@ public class MainSearchLegacyHeader : UserControl
         // Double-click on calendar form appointment -> Go to the planning tab to see details
         schMonthViewMain.RegisterDoubleClickEvent((_, _) =>
         {
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlanningMain);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlannerFRM);
         });
         schMonthViewMain.Schedule = (ScheduleGUIO)AppSession.Instance.CurrentSchedule;
         schMonthViewMain.refreshData();
@@ -672,8 +672,8 @@ public class MainSearchLegacyHeader : UserControl
     {
         // Offers only activity types that can have a contact report and whose detail control
         // matches the current kind.
-        return LocalActivityTypeSL.Instance.List.Where(x =>
-                x.CanHaveContactReport && x.ActivityDetailControl == (IsInstitution ? ActivityDetailControl.INSTITUTION : ActivityDetailControl.PERSON))
+        return ActivityTypeSL.Instance.List.Where(x =>
+                x.CanHaveContactReport && x.ActivityDetailControl == (IsInstitution ? ActivityTypeVO.ActivityDetailControlType.InstitutionVisit : ActivityTypeVO.ActivityDetailControlType.PersonVisit))
             .ToList();
     }
 

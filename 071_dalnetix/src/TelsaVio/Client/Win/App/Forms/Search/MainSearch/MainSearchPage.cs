@@ -262,7 +262,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
         /// <summary>Choosing the owners needs the right to set the data owner in the search.</summary>
         public bool CanChooseOwners =>
             HasTargetGroups
-            && AppSession.Instance.IsUserInRole(SectionType.SearchSSCO, ActionType.SetDataOwner);
+            && AppSession.Instance.IsUserInRole(SectionType.Search, ActionType.SetOwner);
 
         public TargetGroupOption SelectedTargetGroup
         {
@@ -321,7 +321,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
 
         private void ChooseOwners()
         {
-            var roles = AppSession.Instance.DataOwnerUser.FindRole(ApplicationType.DalnetixClientWin, SectionType.SearchSSCO, ActionType.SetDataOwner);
+            var roles = AppSession.Instance.DataOwnerUser.FindRole(ApplicationType.WinClient, SectionType.Search, ActionType.SetOwner);
             var result = UserSelectorDialog.Show(
                 Owner,
                 new UserSelectorOptions
@@ -418,7 +418,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
             // fails.
             Grid.EnableRowTools(true);
 
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
 
             try
             {
@@ -443,7 +443,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
 
                     // When profile columns hold values of the wrong type they are replaced, and
                     // the user is told so; the result is shown all the same.
-                    if (!GridConfig_new.ChangeColumnTypes(searchData.Tables[0], null))
+                    if (!GridConfig_new.ChangeColumnTypes(searchData.Tables[0], (SearchConfigVO)null))
                         AppMessageBox.Show(
                             SharedStringsHelper.Text(
                                 "grdWrongValues",
@@ -457,7 +457,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
                 }
                 catch (InvalidArgumentException ex)
                 {
-                    AppMessageBox.Show(SharedStringsHelper.Text(ex.ArgumentName, "Argument too long!"), ex.ArgumentName);
+                    AppMessageBox.Show(SharedStringsHelper.Text(ex.ParamName, "Argument too long!"), ex.ParamName);
                 }
 
                 // The configuration is applied after the new data source is set, so it acts on the
@@ -475,7 +475,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
             }
             finally
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Stop);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
         }
 
@@ -945,17 +945,17 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
                     break;
                 case "tbData_ConsultingModule": StartConsultingModule(); break;
                 case "tbData_ContactInfoEdit": ShowContactInfoEdit(); break;
-                case "tbData_PersonOnlineEdit": ShowPersonOnlineEdit(GuiRequestor.FormTypes.ModQma); break;
-                case "tbData_SyteviaPersonOnlineEdit": ShowPersonOnlineEdit(GuiRequestor.FormTypes.ModQmaSytevia); break;
+                case "tbData_PersonOnlineEdit": ShowPersonOnlineEdit(GuiRequestor.FormTypes.PersonOnlineEdit); break;
+                case "tbData_SyteviaPersonOnlineEdit": ShowPersonOnlineEdit(GuiRequestor.FormTypes.SyteviaPersonOnlineEdit); break;
             }
         }
 
         private void ShowDetail()
         {
             if (IsPerson && SelectedPerson is { } person)
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ModPerson, person);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, person);
             else if (IsInstitution && SelectedInstitution is { } institution)
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ModInstitution, institution);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, institution);
         }
 
         private void ShowDynFields()
@@ -963,12 +963,12 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
             if (IsPerson && SelectedPerson is { } person)
             {
                 person.ensureLoaded(false, false);
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ModExtInfo, person);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, person);
             }
             else if (IsInstitution && SelectedInstitution is { } institution)
             {
                 institution.ensureLoaded();
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ModExtInfo, institution);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, institution);
             }
         }
 
@@ -1016,15 +1016,32 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
                 return;
 
             if (AppMessageBox.Show(SharedStringsHelper.Text("msgShowPlanner", "Do you want to view the Planner now?"), SharedStringsHelper.Text("capQuestion", "Question"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ModSchedule);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlannerFRM);
+        }
+
+        /// <summary>Opens the update request type selector for the selected persons or institutions.</summary>
+        private void ShowUpdateRequest()
+        {
+            if (IsPerson)
+            {
+                var persons = SelectedPersons.Cast<PersonBO>().ToList();
+                if (persons.Count > 0)
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequestTypeSelectorFRM, persons);
+            }
+            else
+            {
+                var institutions = SelectedInstitutions.Cast<InstitutionBO>().ToList();
+                if (institutions.Count > 0)
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequestTypeSelectorFRM, institutions);
+            }
         }
 
         private void ShowTMDetail()
         {
             if (IsPerson && SelectedPerson is { } person)
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ModTmDetail, person.Values);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetailFRM, person.Values);
             else if (IsInstitution && SelectedInstitution is { } institution)
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ModTmDetail, institution.Values);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetailFRM, institution.Values);
         }
 
         // More than 300 selected records need a confirmation first.
@@ -1036,7 +1053,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
                 return false;
 
             // finally stops the progress even when collecting the selection fails.
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
             IValueObject record;
             try
             {
@@ -1054,7 +1071,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
             }
             finally
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Stop);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
 
             ProfilesManager.Instance.Show(false, record);
@@ -1067,7 +1084,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
             // openings; Dispose removes it too if the page closes first.
             GuiRequestor.Instance.OnDialogCompletedMessageHandler += MarkTopClients_DialogCompleted;
             GuiRequestor.Instance.DemandFormDisplay(
-                GuiRequestor.FormTypes.ModQmaTopClients,
+                GuiRequestor.FormTypes.MarkTopClientsFRM,
                 IsPerson ? SelectedPersons : SelectedInstitutions,
                 _owners.Distinct().ToList());
         }
@@ -1094,13 +1111,13 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
             if (report == null)
                 AppMessageBox.Show(string.Format(SharedStringsHelper.Text("msgReportNotFound", "Report {0} not found."), rdl), SharedStringsHelper.Text("capError", "Error"));
             else
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ModCriteria, AppSession.Instance.ReportManager, report, LocalizationHelper.Instance.Culture);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.RSReportFRM, AppSession.Instance.ReportManager, report, LocalizationHelper.Instance.Culture);
         }
 
         private void StartConsultingModule()
         {
             var retirementCaption = SharedStringsHelper.Text("mnuConsulting_RiskAndPensions", "Makléř");
-            var retirementIcon = ImageListFRM.GetIcon(ImageListFRM.Icons.Recommend);
+            var retirementIcon = ImageListFRM.GetIcon(ImageListFRM.Icons.Makler);
             object customer;
             if (IsPerson && SelectedPerson is { } person)
             {
@@ -1117,7 +1134,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
                 return;
             }
 
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ModConsult, retirementCaption, customer, retirementIcon);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ConsultingModule, retirementCaption, customer, retirementIcon);
         }
 
         private void ShowContactInfoEdit()
@@ -1125,12 +1142,12 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
             if (IsPerson && SelectedPerson is { } person)
             {
                 person.ensureLoaded(true, true);
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ModSimpleUpdate, person);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ContactInfoEdit, person);
             }
             else if (IsInstitution && SelectedInstitution is { } institution)
             {
                 institution.ensureLoaded();
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ModSimpleUpdate, institution.Values);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ContactInfoEdit, institution.Values);
             }
         }
 
@@ -1166,7 +1183,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
             {
                 ActivityVO activityData = new()
                 {
-                    Type = selected is PersonBO ? LocalActivityTypeSL.Instance.getDefaultActivityType(AppSession.Instance.SystemInfo.Values.DefaultActivityType, AppSession.Instance.DataOwnerUser) : LocalActivityTypeSL.Instance.getInstitutionVisit(),
+                    Type = selected is PersonBO ? ActivityTypeSL.Instance.getDefaultActivityType(AppSession.Instance.SystemInfo.Values.DefaultActivityType, AppSession.Instance.DataOwnerUser) : ActivityTypeSL.Instance.getInstitutionVisit(),
                     ScheduleDay = Schedule.SelectedScheduleDay.Values,
                     DateFrom = Schedule.SelectedScheduleDay.Values.Date,
                     Owner = AppSession.Instance.DataOwnerUser.Values,
