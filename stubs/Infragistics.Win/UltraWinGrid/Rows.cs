@@ -97,6 +97,8 @@ namespace Infragistics.Win.UltraWinGrid
         public object EditorComponent { get; set; }
         public bool Selected { get; set; }
         public string ToolTipText { get; set; }
+        /// <summary>Set while the grid edits this cell (PerformAction EnterEditMode until ExitEditMode).</summary>
+        public bool IsInEditMode { get; internal set; }
         private Appearance _appearance;
         private object _value;
 

@@ -80,6 +80,9 @@ namespace Infragistics.Win.UltraWinTabControl
 
         public UltraTab() { }
         public UltraTab(string key, string text) { Key = key; Text = text; }
+        /// <summary>The designer's form; the flag only marks the tab as made by the designer.</summary>
+        public UltraTab(bool designTimeInstance) { DesignTimeInstance = designTimeInstance; }
+        public bool DesignTimeInstance { get; }
 
         public string Key { get; set; }
         public string Text { get; set; }

@@ -6,5 +6,6 @@ namespace Dalnetix.Common.Service.Contract.Dto.SalesData;
 public enum SalesDataFormType
 {
     Product,
-    Brand
+    Brand,
+    None
 }

@@ -7,5 +7,6 @@ public enum SalesDataTerritoryType
 {
     Institution,
     District,
-    GeoUnit
+    GeoUnit,
+    None
 }

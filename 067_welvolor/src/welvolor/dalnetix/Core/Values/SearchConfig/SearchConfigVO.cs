@@ -141,7 +141,8 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
         SalesProductsConfig, MainSearchInstitution, MainSearchPerson, Reports2Grids, ActivityList,
         HOUSEHOLD, SALELIST, SALELISTEX, VISIT_REPORT_ADVANCED_SEARCH, ACTIVITY_DETAILS, STOCK_LIST,
         G2N_DISCOUNT_FILTER, DRAMEREX_BASE, ACTIVITY_LIST_INSTITUTION, INSTITUTION_SALE_TOP5_BY_DST, HOUSEHOLD_SALE_TOP5_BY_DST,
-        RecommendedDoctors, ConfigForRelations, CatchmentPharmacyPersons, CatchmentPharmacyInstitutions, CatchmentPharmacyCooperativePersons };
+        RecommendedDoctors, ConfigForRelations, CatchmentPharmacyPersons, CatchmentPharmacyInstitutions, CatchmentPharmacyCooperativePersons,
+            InstForSalesData_ConfigKey };
 
         static public String mapConfigKeyToStr(ConfigKey pKey)
         {

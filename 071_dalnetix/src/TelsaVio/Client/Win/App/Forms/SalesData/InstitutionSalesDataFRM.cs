@@ -192,7 +192,7 @@ namespace TelsaVio.Client.Win.App.Forms.SalesData
             // With no products there is nothing to query. Without selected periods the search only
             // proceeds for FREE_RANGE.
             if (search.Products.Count == 0) return false;
-            if (search.SelectedPeriods.Count == 0 && search.GroupPeriod != SalesPeriodType.FREE_RANGE) return false;
+            if (search.SelectedPeriods.Count == 0 && search.GroupPeriod != SalesPeriodType.Range) return false;
 
             // Territory grouping is always cleared for the institution panel.
             search.GroupByTerritory = SalesDataTerritoryType.None;

@@ -293,7 +293,7 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData.Grid
             foreach(var instBO in SelectedInstitutions)
             {
                 var activityBO = new ActivityBO(new ActivityVO() {
-                    Type = LocalActivityTypeSL.Instance.getInstitutionVisit(),
+                    Type = TelsaVio.Core.Objects.StaticLists.ActivityTypeSL.Instance.getInstitutionVisit(),
                     ScheduleDay = ((ScheduleGUIO)(AppSession.Instance.CurrentSchedule)).SelectedScheduleDay.Values,
                     TimeRange = ActivityVO.ActivityTimeRangeType.Anytime,
                     DateFrom = ((ScheduleGUIO)(AppSession.Instance.CurrentSchedule)).SelectedScheduleDay.Values.Date,
