@@ -94,6 +94,7 @@ namespace Infragistics.Win.UltraWinGrid
         public int Count => _items.Count;
         public UltraGridBand this[int index] => _items[index];
         public UltraGridBand this[string key] => _items.First(b => b.Key == key);
+        public bool Exists(string key) => _items.Any(b => b.Key == key);
 
         public UltraGridBand Add(UltraGridBand band)
         {
@@ -150,6 +151,8 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class ChildBandsCollection : List<UltraGridChildBand>
     {
+        public UltraGridChildBand this[string key] => Find(c => c.Band != null && c.Band.Key == key)
+            ?? throw new ArgumentException("No child band " + key, nameof(key));
     }
 
     public class UltraGridColumn
@@ -545,6 +548,9 @@ namespace Infragistics.Win.UltraWinGrid
         private readonly UltraGridBand _band;
 
         internal ColumnFiltersCollection(UltraGridBand band) { _band = band; }
+
+        /// <summary>How the filters of the different columns combine.</summary>
+        public FilterLogicalOperator LogicalOperator { get; set; }
 
         public ColumnFilter this[string key]
         {

@@ -99,6 +99,9 @@ namespace Infragistics.Win.UltraWinGrid
         public string ToolTipText { get; set; }
         /// <summary>Set while the grid edits this cell (PerformAction EnterEditMode until ExitEditMode).</summary>
         public bool IsInEditMode { get; internal set; }
+        private EmbeddableEditorBase _editor;
+        /// <summary>The column's editor, or the cell's own masked editor when the column has none.</summary>
+        public EmbeddableEditorBase EditorResolved => Column.Editor ?? (_editor ??= new EditorWithMask());
         private Appearance _appearance;
         private object _value;
 

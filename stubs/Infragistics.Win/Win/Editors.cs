@@ -27,6 +27,21 @@ namespace Infragistics.Win
 
     public class EditorWithMask : EditorWithText
     {
+        /// <summary>Resets the edited text or selects all of it; returns whether the action was done.</summary>
+        public bool PerformAction(Infragistics.Win.UltraWinMaskedEdit.MaskedEditAction action, bool shift, bool control)
+        {
+            switch (action)
+            {
+                case Infragistics.Win.UltraWinMaskedEdit.MaskedEditAction.ResetControl:
+                    TextBox.ResetText();
+                    return true;
+                case Infragistics.Win.UltraWinMaskedEdit.MaskedEditAction.SelectAllText:
+                    TextBox.SelectAll();
+                    return true;
+                default:
+                    return false;
+            }
+        }
     }
 
     public class BeforeExitEditModeEventArgs : CancelEventArgs
