@@ -10,6 +10,7 @@ using Seltevan.Common.Utils;
 using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.dalnetix.Client.Win.Base.Controls;
 using dalnetix.Client.Win.Base.Interfaces;
+using dalnetix.Client.Win.Base.UIControls;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using TelsaVio.Client.Win.Base.Services;
 using dalnetix.Client.Win.SharedResources;
