@@ -20,6 +20,7 @@ using Control = System.Windows.Controls.Control;
 using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventArgs;
 using TextBlock = System.Windows.Controls.TextBlock;
 using UserControl = System.Windows.Controls.UserControl;
+using Brushes = System.Windows.Media.Brushes;
 using WinFormsControl = System.Windows.Forms.Control;
 
 namespace dalnetix.Client.Smart.Shared;
@@ -279,7 +280,7 @@ public sealed class PlanVisitsModel : ReactiveObject
     /// </summary>
     public void OpenPlanner()
     {
-        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlanVisits);
+        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlannerFRM);
     }
 
     #endregion

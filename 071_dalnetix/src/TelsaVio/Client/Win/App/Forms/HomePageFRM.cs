@@ -26,13 +26,13 @@ namespace TelsaVio.Client.Win.App.Forms {
 
             // The measurement ends at the end of the constructor, so it covers only construction,
             // not the async load.
-            Guid ident = PerfMonAuditor.StartMeasure( PerfMonAuditor.AuditActionType.Control, "HomePageFRM" );
+            Guid ident = PerfMonAuditor.StartMeasure( PerfMonAuditor.AuditActionType.FormDisplay, "HomePageFRM" );
 
             Name = "HomePageFRM";
             Text = dalnetix.Client.Win.SharedStrings.Resources.Strings.HomePage_frmCaption;
             ClientSize = new Size( 1147, 692 );
             if( !IDEutils.IsDesignMode ) {
-                Icon = ImageListFRM.GetIcon( ImageListFRM.Icons.BuildingBlock );
+                Icon = ImageListFRM.GetIcon( ImageListFRM.Icons.Home );
             }
 
             _view = new HomePageView();

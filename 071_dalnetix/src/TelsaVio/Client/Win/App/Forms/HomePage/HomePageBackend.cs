@@ -1,4 +1,5 @@
 using TelsaVio.Client.Win.App.Objects;
+using welvolor.dalnetix.Client.Win.App.Objects;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
@@ -127,7 +128,7 @@ public sealed class HomePageBackend : dalnetix.Client.Presentation.HomePage.IHom
     }
 
     private static HomeSize Size(HPlayoutVO.Layout.SizeTypeEnum sizeType, double value)
-        => sizeType == HPlayoutVO.Layout.SizeTypeEnum.Absolute
+        => sizeType == HPlayoutVO.Layout.SizeTypeEnum.absolute
             ? HomeSize.Absolute(value)
             : HomeSize.Percent(value);
 
@@ -192,7 +193,7 @@ public sealed class HomePageBackend : dalnetix.Client.Presentation.HomePage.IHom
     {
         // The highest-priority visit activity search configuration supplies the columns.
         var config = AppSession.Instance.SearchConfigs
-            .Where(c => c.CfgKey == SearchConfigVO.ConfigKey.VisitActivity)
+            .Where(c => c.CfgKey == SearchConfigVO.ConfigKey.PlannerHomePage)
             .OrderByDescending(c => c.Priority)
             .ThenBy(c => c.Caption)
             .FirstOrDefault();
@@ -329,7 +330,7 @@ public sealed class HomePageBackend : dalnetix.Client.Presentation.HomePage.IHom
     {
         try
         {
-            MessageDetailWindow.Show(_owner, messages, DataOwner.Id, canEdit: canEdit);
+            MessageDetailWindow.Show(_owner, messages, DataOwner.Id, institutionId: null, personId: null, canEdit: canEdit);
 
             await Task.CompletedTask;
         }
@@ -377,7 +378,7 @@ public sealed class HomePageBackend : dalnetix.Client.Presentation.HomePage.IHom
                 return;
             }
 
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.StandardReport,
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.RSReportFRM,
                 report, LocalizationHelper.Instance.Culture);
         }
         else
@@ -426,7 +427,7 @@ public sealed class HomePageBackend : dalnetix.Client.Presentation.HomePage.IHom
         if (personId is null || workplaceId is null) return false;
 
         GuiRequestor.Instance.DemandFormDisplay(
-            GuiRequestor.FormTypes.PersonCard, new PersonBO(personId.Value, workplaceId.Value));
+            GuiRequestor.FormTypes.PersonDetailFRM, new PersonBO(personId.Value, workplaceId.Value));
 
         return true;
     }
@@ -436,7 +437,7 @@ public sealed class HomePageBackend : dalnetix.Client.Presentation.HomePage.IHom
         if (institutionId is null) return false;
 
         GuiRequestor.Instance.DemandFormDisplay(
-            GuiRequestor.FormTypes.InstitutionCard,
+            GuiRequestor.FormTypes.InstitutionDetailFRM,
             new InstitutionBO(new InstitutionVO(institutionId.Value)));
 
         return true;
@@ -457,7 +458,7 @@ public sealed class HomePageBackend : dalnetix.Client.Presentation.HomePage.IHom
                     new ScheduleDayBO(Convert.ToDateTime(day).AddDays(-1), null));
             }
 
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Planner);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlannerFRM);
         }
         catch (Exception ex)
         {
