@@ -359,5 +359,7 @@ namespace welvolor.dalnetix.Core.Values
         UseAdministratorTools = 405,
         UsePassword = 406,
         SuperUser = 407,
+        UpdateMoney = 308,
+        MultipleWalletAdministrator2 = 309,
     }
 }

@@ -120,7 +120,7 @@ namespace TelsaVio.Client.Win.App.Forms.Requests
             // Load the WinFormStyle
             WinFormStyleHelper.Instance.LoadResources(this);
 
-            Icon = ImageListFRM.GetIcon(ImageListFRM.Icons.History);
+            Icon = ImageListFRM.GetIcon(ImageListFRM.Icons.URList);
         }
 
         protected override void Dispose( bool disposing )
@@ -461,7 +461,7 @@ namespace TelsaVio.Client.Win.App.Forms.Requests
 
         private void Edit(UpdateRequestBO updateRequestBO)
         {
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequest, updateRequestBO);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequestDetailFRM, updateRequestBO);
             refreshData();
         }
 
@@ -482,7 +482,7 @@ namespace TelsaVio.Client.Win.App.Forms.Requests
             if (updateRequestBO.Values.Type.IsInstitutionUpdateRequest)
             {
                 InstitutionUpdateRequestBO instUpdateRequestBO = (InstitutionUpdateRequestBO)updateRequestBO;
-                if (updateRequestBO.Values.Action == UpdateRequestVO.UpdateRequestAction.InstitutionUpdate)
+                if (updateRequestBO.Values.Action == UpdateRequestVO.UpdateRequestAction.ModifyInstitutionParametres)
                 {
                     instUpdateRequestBO.UpdatedBO.ensureLoaded();
                 }
@@ -491,13 +491,13 @@ namespace TelsaVio.Client.Win.App.Forms.Requests
                     instUpdateRequestBO.OriginalBO.ensureLoaded();
                 }
 
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Institution,
-                    (updateRequestBO.Values.Action == UpdateRequestVO.UpdateRequestAction.InstitutionUpdate ? (object)instUpdateRequestBO.UpdatedBO : instUpdateRequestBO.OriginalBO));
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM,
+                    (updateRequestBO.Values.Action == UpdateRequestVO.UpdateRequestAction.ModifyInstitutionParametres ? (object)instUpdateRequestBO.UpdatedBO : instUpdateRequestBO.OriginalBO));
             }
             else if (updateRequestBO.Values.Type.IsPersonUpdateRequest)
             {
                 PersonUpdateRequestBO personUpdateRequestBO = (PersonUpdateRequestBO)updateRequestBO;
-                if (updateRequestBO.Values.Action == UpdateRequestVO.UpdateRequestAction.PersonCreate)
+                if (updateRequestBO.Values.Action == UpdateRequestVO.UpdateRequestAction.NewPerson)
                 {
                     personUpdateRequestBO.UpdatedBO.ensureLoaded(true, true, false);
                 }
@@ -506,15 +506,15 @@ namespace TelsaVio.Client.Win.App.Forms.Requests
                     personUpdateRequestBO.OriginalBO.ensureLoaded(true, true, false);
                 }
 
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Person,
-                    (updateRequestBO.Values.Action == UpdateRequestVO.UpdateRequestAction.PersonCreate ? (object)personUpdateRequestBO.UpdatedBO : personUpdateRequestBO.OriginalBO));
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM,
+                    (updateRequestBO.Values.Action == UpdateRequestVO.UpdateRequestAction.NewPerson ? (object)personUpdateRequestBO.UpdatedBO : personUpdateRequestBO.OriginalBO));
             }
         }
 
         private void updateToolbarState(UpdateRequestBO selUpdReq)
         {
             tbmData.Toolbars["tBarData"].Tools["tbData_Edit"].SharedProps.Enabled	= selUpdReq.Values.Status == UpdateRequestVO.UpdateRequestStatus.New ||
-                                                                                        selUpdReq.Values.Status == UpdateRequestVO.UpdateRequestStatus.Declined;
+                                                                                        selUpdReq.Values.Status == UpdateRequestVO.UpdateRequestStatus.Rejected;
             tbmData.Toolbars["tBarData"].Tools["tbData_ShowDetail"].SharedProps.Enabled = (selUpdReq.Values.ReferencedObject != null);
         }
 
