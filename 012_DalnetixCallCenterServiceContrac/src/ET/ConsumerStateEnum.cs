@@ -12,7 +12,8 @@ namespace Dalnetix.CallCenter.Service.Contract.ET
         Available,
         Waiting,
         Away,
-        Busy
+        Busy,
+        InCall
 
     }
 }

@@ -41,7 +41,7 @@ namespace Dalnetix.CallCenter.Views.Presentation
             Description = AppSession.Instance.DataOwnerUser.Values.UserName,
             Number = Guid.NewGuid().ToString()
         };
-        private ConsumerStateEnum _operatorStatus = ConsumerStateEnum.UnAvailable;
+        private ConsumerStateEnum _operatorStatus = ConsumerStateEnum.Unavailable;
 
         private IValueObject _displayedCaller;
         private CallerDto _actualCall;
@@ -245,7 +245,7 @@ namespace Dalnetix.CallCenter.Views.Presentation
                 if (notification != null)
                 {
                     // Only a caught number is passed on. Other end reasons are dropped.
-                    if (notification.NotificationEndReason == NotificationEndReason.NumberCatched)
+                    if (notification.NotificationEndReason == NotificationEndReason.Call)
                     {
                         // ReportProgress hands the caller to _subscriptionWorker_ProgressChanged
                         // on the thread that started the worker.
@@ -380,9 +380,9 @@ namespace Dalnetix.CallCenter.Views.Presentation
                     }
                     break;
 
-                case ConsumerStateEnum.UnAvailable:
+                case ConsumerStateEnum.Unavailable:
                     {
-                        text = string.Format("Today's unavailable time: {0}", SpentTimeInState[ConsumerStateEnum.UnAvailable].ToString("hh\\:mm\\:ss\\.ff"));
+                        text = string.Format("Today's unavailable time: {0}", SpentTimeInState[ConsumerStateEnum.Unavailable].ToString("hh\\:mm\\:ss\\.ff"));
                     }
                     break;
 
@@ -442,7 +442,7 @@ namespace Dalnetix.CallCenter.Views.Presentation
             {
                 //set end time
                 CreatedActivity.Values.TimeEnd = ActualCall.FinishTime;
-                CreatedActivity.save(AppSession.Instance.CurrentUser.Values);
+                CreatedActivity.save(AppSession.Instance.CurrentUser.Values, true);
                 ReloadFutureActivitiesAsync();
             }
         }
@@ -534,14 +534,14 @@ namespace Dalnetix.CallCenter.Views.Presentation
             {
                 // The first workplace is used, so a person caller needs at least one workplace.
                 act.updateActivityValues(new PersonBO(DisplayedCaller as PersonVO, (DisplayedCaller as PersonVO).Workplaces[0]),
-                                        ActivityVO.ActivityTimeRangeType.Specified,
+                                        ActivityVO.ActivityTimeRangeType.Custom,
                                         DateTime.Now,
                                         DateTime.Now);
             }
             else if (DisplayedCaller is InstitutionVO)
             {
                 act.updateActivityValues(new InstitutionBO(DisplayedCaller as InstitutionVO),
-                                        ActivityVO.ActivityTimeRangeType.Specified,
+                                        ActivityVO.ActivityTimeRangeType.Custom,
                                         DateTime.Now,
                                         DateTime.Now);
             }
@@ -549,7 +549,7 @@ namespace Dalnetix.CallCenter.Views.Presentation
             {
                 // With no identified caller, only the phone number in the notes ties the activity
                 // to the call.
-                act.updateActivityValues(ActivityVO.ActivityTimeRangeType.Specified, DateTime.Now, DateTime.Now);
+                act.updateActivityValues(ActivityVO.ActivityTimeRangeType.Custom, DateTime.Now, DateTime.Now);
                 // This needs an active call. ActualCall is read without a null check.
                 act.Values.Notes += ActualCall.Number;
             }
@@ -585,7 +585,7 @@ namespace Dalnetix.CallCenter.Views.Presentation
             Dictionary<string, object> addInfo = new Dictionary<string, object>();
             addInfo.Add("ShowAsDialog", true);
 
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UserContractGUIO,
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Finance_Contract_ContractFRM,
                                     DisplayedCaller, _selectedContractStateShift, addInfo);
         }
 
@@ -658,7 +658,7 @@ namespace Dalnetix.CallCenter.Views.Presentation
         /// and the rest are ordered by start time. Throws if FutureActivities was never loaded.
         /// </summary>
         public List<KeyValuePair<ActivityVO, string>> FutureActivitiesDisplay => FutureActivities.Select(p => new KeyValuePair<ActivityVO, string>(p, p.DisplayName))
-                                           .Where(p => p.Key.ReportStatus != ActivityVO.ActivityReportStatus.NotNeeded)
+                                           .Where(p => p.Key.ReportStatus != ActivityVO.ActivityReportStatus.NotRequired)
                                            .OrderBy(p => p.Key.TimeStart).ToList();
 
         public void DisplayActivityDetail(ActivityVO activityVO)
