@@ -21,7 +21,6 @@ using Control = System.Windows.Controls.Control;
 using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventArgs;
 using TextBlock = System.Windows.Controls.TextBlock;
 using UserControl = System.Windows.Controls.UserControl;
-using Brushes = System.Windows.Media.Brushes;
 using WinFormsControl = System.Windows.Forms.Control;
 
 namespace dalnetix.Client.Smart.Shared;
