@@ -120,7 +120,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
             btnSearchTopClients.StyleSetName = RedStyle;
             panConditions.BackgroundImage = panExtended.BackgroundImage;
             // With no period type, the date range drives both the search and the template filter.
-            periodSelector.PeriodType = SalesPeriodType.None;
+            periodSelector.PeriodType = SalesPeriodType.NotSpecified;
             periodSelector.SetDefaultDates();
             LoadOrgUnits();
 
@@ -128,7 +128,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
             // The page asks for the filters just before it runs a search, so the search always
             // reflects the controls at that moment.
             _page.ReadingFilters += (_, _) => WriteToPage();
-            _userFilter = new WpfUserFilterToolbar(_page.Grid.Toolbars.Group("tbColumnConfig"), UserFilterToolbar.FilterType.TransferOrders);
+            _userFilter = new WpfUserFilterToolbar(_page.Grid.Toolbars.Group("tbColumnConfig"), UserFilterToolbar.FilterType.UserFilterTransferOrders);
             // Picking a saved filter replaces every condition; a filter of another type, or none,
             // clears the header.
             _userFilter.OnFilterChangedMessageHandler += (_, _) => LoadSearch((_userFilter.CurrentFilter as TransferOrdersUserFilter)?.TOSearch);
@@ -211,7 +211,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
 
             // Selected periods are stored only when a period type is chosen; with no type, the
             // search relies on the free date range alone.
-            if (periodSelector.PeriodType != SalesPeriodType.None)
+            if (periodSelector.PeriodType != SalesPeriodType.NotSpecified)
                 search.SelectedPeriods = periodSelector.Selected;
             return search;
         }
@@ -321,7 +321,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
             RepopulateFSMTypes();
             // Turning this on also rebuilds the template list through its change handler.
             chkOnlyActiveTemplates.Checked = true;
-            periodSelector.PeriodType = SalesPeriodType.None;
+            periodSelector.PeriodType = SalesPeriodType.NotSpecified;
             periodSelector.SetDefaultDates();
             chkbShowAllProducts.Checked = false;
             chboxShowAreasRelations.Checked = false;
@@ -349,7 +349,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
             // must overlap the free date range; otherwise it must overlap at least one selected
             // period. Both checks are inclusive at each end, so a template valid only on the last
             // day still matches.
-            return periodSelector.PeriodType == SalesPeriodType.None &&
+            return periodSelector.PeriodType == SalesPeriodType.NotSpecified &&
                    template.ValidFrom <= periodSelector.DateTo.Date &&
                    periodSelector.DateFrom.Date <= template.ValidTo ||
                    periodSelector.Selected.Any(x => template.ValidFrom <= x.DateTo.Date && template.ValidTo >= x.DateFrom.Date);
@@ -391,7 +391,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
                 var assignedTypes =
                     TypeAssignmentBO.GetAssignedTypesByUserAndKey(
                         AppSession.Instance.DataOwnerUser.Values,
-                        TelsaVio.Core.Values.TypeVO.TypeGroup.TOtemplateFSMTypeGroup,
+                        TelsaVio.Core.Values.TypeVO.TypeGroup.TOTemplateFSMType,
                         DateTime.Today, DateTime.Today);
                 multiFSMTypes.SelectedValueMembers = assignedTypes.Cast<welvolor.dalnetix.Core.Values.TransferOrder.TOtemplateFSMTypeVO>()
                     .Where(t => multiFSMTypes.DataSource.Contains(t)).ToList();

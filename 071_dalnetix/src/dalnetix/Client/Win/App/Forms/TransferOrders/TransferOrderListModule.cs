@@ -23,7 +23,7 @@ public class TransferOrderListModule : ModulePageModule, IObjectSelector
     public TransferOrderListModule()
     {
         DialogSize = new System.Windows.Size(1300, 700);
-        Icon = ImageListFRM.GetIcon(ImageListFRM.Icons.barcode).ToImageSource();
+        Icon = ModuleIcon.Get(ImageListFRM.Icons.TO);
         // The page must exist before the view, legacy header and hosting below, which all take it.
         _page = new TransferOrderListPage(Owner);
 
@@ -51,7 +51,7 @@ public class TransferOrderListModule : ModulePageModule, IObjectSelector
 
     public object? ObjectSelectorValue => _page.ObjectSelectorValue;
 
-    public override SectionType SectionType { get; } = SectionType.TransferOrderSection;
+    public override SectionType SectionType { get; } = SectionType.TransferOrders;
 
     public override void Initialize(params object[] parameters)
     {

@@ -127,7 +127,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
 
             InitializeToolbar();
 
-            _configToolbar = new WpfColumnConfigToolbar(Grid.Toolbars, SearchConfigVO.ConfigKey.TransferOrders, true, true, Grid.Grid, 1, 3, null)
+            _configToolbar = new WpfColumnConfigToolbar(Grid.Toolbars, SearchConfigVO.ConfigKey.TransferOrder, true, true, Grid.Grid, 1, 3, null)
             {
                 FilteringEnabled = true,
                 FilteringVisible = false
@@ -258,13 +258,13 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
             {
                 Grid.AddButton(group, ExportJde, "Export JDE", "Export.png", null);
             }
-            if (_ms.ShowSwitchStateOnList && AppSession.Instance.IsUserInRole(SectionType.TransferOrders, ActionType.SwitchStateMulti))
+            if (_ms.ShowSwitchStateOnList && AppSession.Instance.IsUserInRole(SectionType.TransferOrders, ActionType.MultiStateSwitch))
             {
                 Grid.AddButton(group, SwitchStates, "Switch states", "Ok.png", null);
             }
             if (canExport)
             {
-                if (AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.WinClient, SectionType.TransferOrders, ActionType.ExportToInstitution))
+                if (AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.WinClient, SectionType.TransferOrders, ActionType.ExportToClient))
                 {
                     Grid.AddButton(group, ExportClient, "Export to Institution", "Export2.png", null);
                 }
@@ -273,7 +273,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
                     Grid.AddButton(group, ExportDistributor, "Export to Distributor", "Export.png", null);
                 }
             }
-            if (AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.WinClient, SectionType.TransferOrders, ActionType.ImportFromDistributor))
+            if (AppSession.Instance.DataOwnerUser.IsInRole(ApplicationType.WinClient, SectionType.TransferOrders, ActionType.ImportFromDistrib))
             {
                 Grid.AddButton(group, ImportDistributor, "Import from Distributor", "Upload.png", null);
                 Grid.AddButton(group, ExportOracle, "Export ORACLE", "Export.png", null);
@@ -287,7 +287,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
                 Grid.AddButton(group, GridView, "Grid", "Table.png", null).IsVisible = false;
                 Grid.AddButton(group, PivotView, "Pivot table", "pivot_table.png", null);
             }
-            if (AppSession.Instance.IsUserInRole(SectionType.TransferOrders, ActionType.Vouchers))
+            if (AppSession.Instance.IsUserInRole(SectionType.TransferOrders, ActionType.CanSeeVouchers))
             {
                 Grid.AddButton(group, ShowVouchers, "Show Vouchr Detail", "Preview.png", null);
                 Grid.AddButton(group, VoucherHistory, "Voucher History Export", "Export.png", null);
@@ -476,7 +476,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
             // This applies on first load and after a reset.
             if (checkedIds.Count == 0)
             {
-                checkedIds = TypeAssignmentBO.GetAssignedTypesByUserAndKey(AppSession.Instance.DataOwnerUser.Values, TypeVO.TypeGroup.TOtemplateFSMType, DateTime.Today, DateTime.Today)
+                checkedIds = TypeAssignmentBO.GetAssignedTypesByUserAndKey(AppSession.Instance.DataOwnerUser.Values, TypeVO.TypeGroup.TOTemplateFSMType, DateTime.Today, DateTime.Today)
                     .Select(t => t.Id)
                     .ToList();
             }
@@ -748,7 +748,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
         public void Search(bool topClients)
         {
             ReadingFilters?.Invoke(this, EventArgs.Empty);
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
             try
             {
                 // For a top-clients search, the column config reserved for target-group search is
@@ -756,7 +756,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
                 if (topClients)
                 {
                     SearchConfigVO config = AppSession.Instance.SearchConfigs
-                        .FirstOrDefault(c => c.IsForTGSearchOnly && c.CfgKey == SearchConfigVO.ConfigKey.TransferOrders);
+                        .FirstOrDefault(c => c.IsForTGSearchOnly && c.CfgKey == SearchConfigVO.ConfigKey.TransferOrder);
                     if (config != null)
                     {
                         _configToolbar.CurrentConfig = config;
@@ -823,7 +823,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
             finally
             {
                 Grid.Counter.RefreshLabels();
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Stop);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
         }
 
@@ -1041,7 +1041,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
             // right.
             if (grid.GetColumn("PROFITABILITY_0651")?.IsHidden == false)
             {
-                if (!_ms.ProfitabilityHideNumberInSearch || AppSession.Instance.IsUserInRole(SectionType.TransferOrders, ActionType.ShowProfitability))
+                if (!_ms.ProfitabilityHideNumberInSearch || AppSession.Instance.IsUserInRole(SectionType.TransferOrders, ActionType.ViewProfitability))
                 {
                     grid.SetColumnVisible("PROFITABILITY_VALUES_0651", true);
                     grid.SetColumnVisible("PROFIT_0653", true);
@@ -1199,7 +1199,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
                             {
                                 break;
                             }
-                            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetail, new object[] { institution });
+                            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, new object[] { institution });
                             break;
                         }
                     case ExportGrid:
@@ -1262,7 +1262,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
                             {
                                 break;
                             }
-                            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.VoucherDetail, new object[] { order.Id });
+                            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderVoucherDetail, new object[] { order.Id });
                             break;
                         }
                     case VoucherHistory:
@@ -1297,7 +1297,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
                     _ms.HighlightTopProductsCount,
                     order.ParentInstanceBO.Values.Institution);
             }
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderDetail, new object[] { order });
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderDetailFRM, new object[] { order });
         }
 
         /// <summary>
@@ -1521,7 +1521,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
                 return;
             }
 
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
             try
             {
                 await provider.SaveOrders(result.Orders, new Progress<int>());
@@ -1533,7 +1533,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
             }
             finally
             {
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Stop);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
         }
 
@@ -1566,7 +1566,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
                 PassedColumns = Grid.Grid.GetVisibleColumns(),
                 PassedDataSet = (DataSet)Grid.Grid.DataSource
             };
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderMultiChangeState, new object[] { viewModel });
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ChangeMultiStatesFRM, new object[] { viewModel });
         }
 
         private void ShowMultiProfileEdit()

@@ -13,7 +13,7 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
         public TransferOrderListView()
         {
             InitializeComponent();
-            frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.TcStatus);
+            frame.Icon = ModuleIcon.Get(ImageListFRM.Icons.TO);
         }
 
         public void Show(TransferOrderListPage page)
