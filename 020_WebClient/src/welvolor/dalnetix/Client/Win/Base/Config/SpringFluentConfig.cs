@@ -80,6 +80,10 @@ using Dalnetix.Client.Win.GrossToNet;
 using Dalnetix.Client.Win.GrossToNet.ViewModels;
 using TelsaVio.Client.Win.Base;
 using WebClient.Mobile.Queries.GrossToNet;
+using PRIVONOR.Messaging.Bus;
+using Dalnetix.Common.Service.Settings;
+using Dalnetix.Social.Service.Contract;
+using Dalnetix.ActivityCR.Service.Contract;
 
 #endregion
 
