@@ -12,6 +12,7 @@ using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Communication.Messages.Server.Web.Synchronizer;
 using TelsaVio.Communication.Synchronization;
+using TelsaVio.Core.Objects;
 using TelsaVio.Core.Values;
 using TelsaVio.Data.Sql;
 using welvolor.dalnetix.Communication.Messages.Package;
@@ -42,22 +43,6 @@ public class DataSyncTask : BaseTask
     /// Largest upload chunk (bytes of zipped data) sent in one SubmitDataQuery.
     /// </summary>
     private const int ChunkSize = 512 * 1024;
-
-    /// <summary>
-    /// Entities the client edits and sends back (their BeType numbers come from BaseDO.getBeTypeId).
-    /// </summary>
-    private static readonly Func<BaseVO>[] UploadedEntities =
-    {
-        () => new ExtraDataVO(),
-        () => new BinaryDataVO(),
-        () => new PersonVO(),
-        () => new AddressVO(),
-        () => new InstitutionVO(),
-        () => new InstitutionUnitVO(),
-        () => new PositionVO(),
-        () => new WorkplaceVO(),
-        () => new NoteVO()
-    };
 
     public override TaskType TaskType => TaskType.DataSync;
 
@@ -225,21 +210,38 @@ public class DataSyncTask : BaseTask
     }
 
     /// <summary>
-    /// Sends the items changed on this client, one entity type after another, as zipped
-    /// DataSet XML in chunks of one SyncId.
+    /// Sends the items changed on this client (the sync items up to the current max sync id,
+    /// one entity type after another) in a send session, each type as zipped DataSet XML in
+    /// chunks of one SyncId.
     /// </summary>
     private async Task UploadPending(MobileProxy proxy, UserVO owner, Guid? impersonatedUserId)
     {
-        for (int i = 0; i < UploadedEntities.Length; i++)
+        int maxSyncId = SyncSessionDetailDO.Instance.GetMaxSyncItemId(out List<int> usedBeTypes);
+        if (usedBeTypes == null || usedBeTypes.Count == 0)
         {
-            BaseVO vo = UploadedEntities[i]();
-            DataSet ds = SyncSessionDO.Instance.syncGenerateItems(vo, owner, int.MaxValue);
-            if (ds != null)
+            Log.Information("No local changes to send");
+            return;
+        }
+
+        var syncSession = new SyncSessionBO();
+        syncSession.StartSend(owner);
+
+        for (int i = 0; i < usedBeTypes.Count; i++)
+        {
+            BaseVO vo = SyncSessionDO.Instance.getValueObject(usedBeTypes[i], Guid.Empty);
+            if (vo == null)
+            {
+                Log.Warning("No value object for BeType {BeType}, its changes are not sent", usedBeTypes[i]);
+                continue;
+            }
+
+            SyncSessionDetailVO detail = syncSession.PrepareClientData(vo, maxSyncId);
+            if (detail != null)
             {
                 byte[] data;
                 using (var writer = new StringWriter())
                 {
-                    ds.WriteXml(writer, XmlWriteMode.WriteSchema);
+                    detail.ClientData.WriteXml(writer, XmlWriteMode.WriteSchema);
                     data = GZipHelper.CompressString(writer.ToString());
                 }
 
@@ -251,7 +253,7 @@ public class DataSyncTask : BaseTask
                     byte[] part = data.Skip(offset).Take(Math.Min(ChunkSize, data.Length - offset)).ToArray();
                     await proxy.CallRestServiceAsync<bool>("Sync/SubmitData", new SubmitDataQuery
                     {
-                        BeType = vo.BeTypeNumber.ToString(),
+                        BeType = detail.BeTypeNumber.ToString(),
                         ChunkNo = chunk + 1,
                         ChunkTotal = chunkTotal,
                         SyncId = syncId,
@@ -259,9 +261,14 @@ public class DataSyncTask : BaseTask
                         ImpersonatedUserId = impersonatedUserId
                     }).ConfigureAwait(false);
                 }
+
+                detail.Status = SyncSessionDetailVO.SyncSessionDetailStatus.Completed;
+                syncSession.saveDetail(detail);
             }
 
-            Progress = (byte)(20 * (i + 1) / UploadedEntities.Length);
+            Progress = (byte)(20 * (i + 1) / usedBeTypes.Count);
         }
+
+        syncSession.UpdateStatusCompleted();
     }
 }
