@@ -7,5 +7,7 @@ public enum SalesDataTargetGroupViewType
 {
     None=0,
     View=1,
-    Filter=2
+    Filter=2,
+    Institutions=302,
+    Firms=303
 }

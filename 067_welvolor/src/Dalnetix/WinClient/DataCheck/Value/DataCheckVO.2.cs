@@ -37,6 +37,13 @@ namespace Dalnetix.WinClient.DataCheck.Value
         NoData = 11,
         Accepted = 12,
         AcceptedTimeDependent = 13,
+        Loading = 314,
+        Cancelling = 315,
+        Enabled = 316,
+        EnabledWarning = 317,
+        Cancelled = 318,
+        Closed = 319,
+        ConnectionError = 320,
     }
 
     /// <summary>

@@ -362,5 +362,7 @@ namespace welvolor.dalnetix.Core.Values
         SuperUser = 407,
         UpdateMoney = 308,
         MultipleWalletAdministrator2 = 309,
+        SalesDiscountInSearch = 1016,
+        SearchSalesDiscount = 1017,
     }
 }

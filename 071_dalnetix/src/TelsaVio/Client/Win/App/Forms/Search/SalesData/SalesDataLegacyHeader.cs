@@ -32,6 +32,7 @@ using TelsaVio.Core.Values;
 using TelsaVio.Client.Win.App.Objects;
 using TelsaVio.Core.Objects;
 
+using StaticLists = TelsaVio.Core.Objects.StaticLists;
 using static TelsaVio.Client.Win.Base.Services.UserFilterToolbar;
 namespace TelsaVio.Client.Win.App.Forms.Search.SalesData;
 
@@ -93,14 +94,13 @@ public partial class SalesDataLegacyHeader : UserControl
         // sets control properties.
         if (ViewModel.ModuleSetting.PreselectedDistributor.Any())
         {
-            task
+            AsyncHelper.LogExceptions(task
                 .ContinueWith(_ =>
                 {
                     wholesalerSelectorCTRL.Selected = DistributorBO.List()
                         .FindAll(p => ViewModel.ModuleSetting.PreselectedDistributor.Contains(p.Key));
                     wholesalerSelectorCTRL.Grouping = SalesDataWarehouseGrouping.Distributor;
-                }, TaskScheduler.FromCurrentSynchronizationContext())
-                .LogExceptions();
+                }, TaskScheduler.FromCurrentSynchronizationContext()));
         }
 
         productSelectorCTRL.RefreshData(false);
@@ -120,7 +120,7 @@ public partial class SalesDataLegacyHeader : UserControl
         {
             schMonthViewMain.RegisterDoubleClickEvent((_, _) =>
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SchedulePlanningRestore);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PlannerFRM);
             });
             schMonthViewMain.Schedule = (ScheduleGUIO)AppSession.Instance.CurrentSchedule;
             schMonthViewMain.refreshData();
@@ -342,7 +342,7 @@ public partial class SalesDataLegacyHeader : UserControl
         // cmdRunSearch_Click.
         if (_onlyTopClients)
         {
-            search.TargetGroupView = SalesDataTargetGroupViewType.SelectedTargetGroup;
+            search.TargetGroupView = SalesDataTargetGroupViewType.Filter;
         }
 
         search.Distributors = wholesalerSelectorCTRL.Selected.Select(d => d.Id).ToList();
@@ -400,7 +400,7 @@ public partial class SalesDataLegacyHeader : UserControl
 
         productSelectorCTRL.Grouping = search.GroupByForm == SalesDataFormType.Brand
             ? LogisticsSearchVO.ProductGrouping.Brand
-            : LogisticsSearchVO.ProductGrouping.ProductIndex;
+            : LogisticsSearchVO.ProductGrouping.Product;
         productSelectorCTRL.Selected = search.Products;
 
         wholesalerSelectorCTRL.Selected = search.Distributors.Select(id => new DistributorVO(id)).ToList();
@@ -512,7 +512,7 @@ public partial class SalesDataLegacyHeader : UserControl
         AsyncHelper.RunAsync(() =>
         {
             var orgUnits = new List<OrgUnitVO>();
-            foreach (var ou in AppSession.Instance.DataOwnerUser.Values.Person.OrgUnits)
+            foreach (BEOrgUnitVO ou in AppSession.Instance.DataOwnerUser.Values.Person.OrgUnits)
             {
                 orgUnits.Add(ou.OrgUnit);
                 orgUnits.AddRange(AddChildUnits(ou.OrgUnit));

@@ -14,6 +14,7 @@ using dalnetix.Client.Win.SharedStrings.Resources;
 using Dalnetix.Common.Service.Contract.Dto.SalesData;
 using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.App.Controls.SalesData;
+using TelsaVio.Client.Win.App.Controls.SalesData.Grid;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Config;
 using TelsaVio.Core.Objects;
@@ -201,14 +202,14 @@ public sealed class SalesDataPage : dalnetix.Client.Smart.Shared.ModulePage
         }
         catch (Exception exception)
         {
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Hide);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             Log.Error(exception, "Sales data search failed");
             AppSession.showErrorMessage(exception);
             return;
         }
 
         // Export needs both rows and the export role, so an empty result turns export back off.
-        Grid.AllowExport(hasData && AppSession.Instance.IsUserInRole(SectionType.SalesData, ActionType.ExportInSalesData));
+        Grid.AllowExport(hasData && AppSession.Instance.IsUserInRole(SectionType.SalesData, ActionType.ExportToExcel));
         if (!hasData)
         {
             ShowNoData();
@@ -252,12 +253,12 @@ public sealed class SalesDataPage : dalnetix.Client.Smart.Shared.ModulePage
             // The row estimate multiplies products by territories by periods; 50 products, 30
             // territories and 16 periods make 24000, which is above 22500 and prompts the user.
             var expectedRows = search.Products.Count;
-            if (search.GroupByTerritory == SalesDataTerritoryType.Territories)
+            if (search.GroupByTerritory == SalesDataTerritoryType.GeoUnit)
             {
                 expectedRows *= search.GeoUnits.Count;
             }
 
-            if (search.GroupPeriod == SalesPeriodType.Custom)
+            if (search.GroupPeriod == SalesPeriodType.Range)
             {
                 // A custom range counts whole weeks, so 20 days gives 2 and a range under 7 days
                 // gives 0, which zeroes the estimate and skips the warning.
@@ -280,7 +281,7 @@ public sealed class SalesDataPage : dalnetix.Client.Smart.Shared.ModulePage
             }
         }
 
-        GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowWithCancel);
+        GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
         try
         {
             await Grid.refreshData();
@@ -289,7 +290,7 @@ public sealed class SalesDataPage : dalnetix.Client.Smart.Shared.ModulePage
         {
             // The progress indicator is hidden on success and on failure alike; the catch in
             // SearchAsync hides it again for errors thrown before it was shown.
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Hide);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
         }
 
         // Plan visits are enabled only for an institution detail search with institution related
@@ -318,7 +319,7 @@ public sealed class SalesDataPage : dalnetix.Client.Smart.Shared.ModulePage
 
         DateTime dateFrom;
         DateTime dateTo;
-        if (search.GroupPeriod == SalesPeriodType.Custom)
+        if (search.GroupPeriod == SalesPeriodType.Range)
         {
             dateFrom = search.DateFrom;
             dateTo = search.DateTo;
@@ -342,7 +343,7 @@ public sealed class SalesDataPage : dalnetix.Client.Smart.Shared.ModulePage
         // the visible id fields pass their ids: the field key without its prefixes
         var profileList = GridViewModel.Config == null ? null :
             GridViewModel.Config.Fields
-                .Where(f => !f.Hidden && f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.Id)
+                .Where(f => !f.Hidden && f.MainFieldType == SearchConfigFieldVO.AsociatedFieldType.DynField)
                 .Select(f => new { field = f, name = f.Key.Replace("DF_", "").Replace("HIST_", "") })
                 .Select(p => new Guid(p.name))
                 .Distinct()

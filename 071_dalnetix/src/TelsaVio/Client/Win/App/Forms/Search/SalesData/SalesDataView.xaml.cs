@@ -1,6 +1,7 @@
 using welvolor.dalnetix.Client.Win.Base.Services;
 using welvolor.dalnetix.Client.Win.Base.Themes;
 using dalnetix.Client.Presentation.SalesData;
+using dalnetix.Client.Win.SharedResources;
 using TelsaVio.Client.Win.Base.Services;
 using TelsaVio.Config;
 using Dalnetix.WinClient.DataCheck.Value;
