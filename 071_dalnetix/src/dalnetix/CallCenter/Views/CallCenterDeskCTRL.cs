@@ -155,11 +155,11 @@ public class CallCenterDeskCTRL : AppBaseUserControl
 
             // The enum value is each item's DataValue. displayOperatorStatus matches on it, and
             // cmbStatus_ValueChanged casts it back.
-            cmbStatus.Items.Add(ConsumerStateEnum.ACTIVE, LocalizeKey("call_active", "Active"));
-            cmbStatus.Items.Add(ConsumerStateEnum.INACTIVE, LocalizeKey("call_inactive", "Inactive"));
-            cmbStatus.Items.Add(ConsumerStateEnum.WAITING, LocalizeKey("call_waiting", "Waiting"));
-            cmbStatus.Items.Add(ConsumerStateEnum.IDLE, LocalizeKey("call_idle", "Idle"));
-            cmbStatus.Items.Add(ConsumerStateEnum.BUSY, LocalizeKey("call_busy", "Busy"));
+            cmbStatus.Items.Add(ConsumerStateEnum.Available, LocalizeKey("call_active", "Active"));
+            cmbStatus.Items.Add(ConsumerStateEnum.Unavailable, LocalizeKey("call_inactive", "Inactive"));
+            cmbStatus.Items.Add(ConsumerStateEnum.Waiting, LocalizeKey("call_waiting", "Waiting"));
+            cmbStatus.Items.Add(ConsumerStateEnum.Away, LocalizeKey("call_idle", "Idle"));
+            cmbStatus.Items.Add(ConsumerStateEnum.Busy, LocalizeKey("call_busy", "Busy"));
 
             btnCall.Enabled = false;
             btnHang.Enabled = false;
@@ -381,9 +381,9 @@ public class CallCenterDeskCTRL : AppBaseUserControl
         {
             switch (operatorStatus)
             {
-                case ConsumerStateEnum.ACTIVE:
+                case ConsumerStateEnum.Available:
                     picStatusIcon.Image = ImageListFRM.Instance.ilstGetImageFromName("green_dot.png");
-                    btnCall.Appearance.ImageBackground = Resources.call;
+                    btnCall.Appearance.ImageBackground = ImageListFRM.Instance.ilstLargeGetImageFromName("CUSTOMER_CALL");
                     btnCall.Enabled = true;
                     btnHang.Enabled = false;
                     timBlinker.Stop();
@@ -391,14 +391,14 @@ public class CallCenterDeskCTRL : AppBaseUserControl
                     lblCallingNumberValue.Appearance.BackColor = Color.Transparent;
                     break;
                         
-                case ConsumerStateEnum.INACTIVE:
+                case ConsumerStateEnum.Unavailable:
                     picStatusIcon.Image = ImageListFRM.Instance.ilstGetImageFromName("red_dot.png");
                     btnCall.Enabled = false;
                     btnHang.Enabled = false;
                     timBlinker.Stop();
                     lblCallingNumberValue.Appearance.BackColor = Color.Transparent;
                     break;
-                case ConsumerStateEnum.WAITING:
+                case ConsumerStateEnum.Waiting:
                     picStatusIcon.Image = ImageListFRM.Instance.ilstGetImageFromName("orange_dot.png");
                     btnCall.Enabled = true;
                     btnHang.Enabled = true;
@@ -408,7 +408,7 @@ public class CallCenterDeskCTRL : AppBaseUserControl
                     timBlinker.Start();
                     break;
 
-                case ConsumerStateEnum.IDLE:
+                case ConsumerStateEnum.Away:
                     picStatusIcon.Image = ImageListFRM.Instance.ilstGetImageFromName("orange_dot.png");
                     btnCall.Enabled = false;
                     btnHang.Enabled = false;
@@ -416,11 +416,11 @@ public class CallCenterDeskCTRL : AppBaseUserControl
                     lblCallingNumberValue.Appearance.BackColor = Color.Transparent;
                     break;
 
-                case ConsumerStateEnum.BUSY:
+                case ConsumerStateEnum.Busy:
                     picStatusIcon.Image = ImageListFRM.Instance.ilstGetImageFromName("orange_dot.png");
                     // In BUSY the call button means redirect. btnCall_Click opens the operator
                     // list instead of dialling.
-                    btnCall.Appearance.ImageBackground = Resources.call_redirect;
+                    btnCall.Appearance.ImageBackground = ImageListFRM.Instance.ilstLargeGetImageFromName("Transfer");
                     btnHang.Enabled = true;
                     timBlinker.Stop();
                     lblCallingNumberValue.Appearance.BackColor = Color.Transparent;
@@ -440,7 +440,7 @@ public class CallCenterDeskCTRL : AppBaseUserControl
         /// </summary>
         private void btnCall_Click(object sender, EventArgs e)
         {
-            if (ViewModel.OperatorStatus == ConsumerStateEnum.BUSY)
+            if (ViewModel.OperatorStatus == ConsumerStateEnum.Busy)
             {
                 displaySwitchOperators();
                 return;
@@ -494,9 +494,9 @@ public class CallCenterDeskCTRL : AppBaseUserControl
         private void btnShowDetail_Click(object sender, EventArgs e)
         {
             if (ViewModel.DisplayedCaller is PersonVO)
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PERSON_PROFILE, new PersonBO(ViewModel.DisplayedCaller as PersonVO));
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, new PersonBO(ViewModel.DisplayedCaller as PersonVO));
             else if (ViewModel.DisplayedCaller is InstitutionVO)
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.INSTITUTION_PROFILE, new InstitutionBO(ViewModel.DisplayedCaller as InstitutionVO));
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, new InstitutionBO(ViewModel.DisplayedCaller as InstitutionVO));
         }
 
         private void btnShowContracts_Click(object sender, EventArgs e)
@@ -504,13 +504,13 @@ public class CallCenterDeskCTRL : AppBaseUserControl
             // Shifts whose action key contains CLONE are excluded. With several shifts the
             // operator picks one in a dialog; with one it is used directly; with none nothing
             // happens.
-            var shifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.IMPRM_CONTRACT).Where(p => p.ShiftActionKey.Contains("CLONE") == false).ToList();
+            var shifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Contracts, null).Where(p => p.ShiftActionKey.Contains("CLONE") == false).ToList();
             if (shifts is { Count: > 1 })
             {
                 _browseContractPickerDL.NewToken();
                 // Subscribed per opening. The completion handler unsubscribes after a token match.
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browseContractPickerDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SELECTION_LIST, shifts, _browseContractPickerDL.Token, "IconName");
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ListSelector, shifts, _browseContractPickerDL.Token, "IconName");
             }
             else if (shifts is { Count: 1 })
                 _selectedContractStateShift = shifts[0];
@@ -527,12 +527,12 @@ public class CallCenterDeskCTRL : AppBaseUserControl
         {
             // Same selection rule as for contracts, but the shift list is scoped to the data owner
             // user.
-            var shifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.TO, null, AppSession.Instance.DataOwnerUser.Values, AppSession.Instance.DataOwnerUser.Values).Where(p => p.ShiftActionKey.Contains("CLONE") == false).ToList();
+            var shifts = AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.TransferOrders, null, AppSession.Instance.DataOwnerUser.Values, AppSession.Instance.DataOwnerUser.Values).Where(p => p.ShiftActionKey.Contains("CLONE") == false).ToList();
             if (shifts != null && shifts.Count > 1)
             {
                 _browseTOPickerDL.NewToken();
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _browseTOPickerDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SELECTION_LIST, shifts, _browseTOPickerDL.Token, "IconName");
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ListSelector, shifts, _browseTOPickerDL.Token, "IconName");
             }
             else if (shifts != null && shifts.Count > 0)
                 _selectedTOStateShift = shifts[0];
@@ -664,17 +664,17 @@ public class CallCenterDeskCTRL : AppBaseUserControl
         private void btnHang_EnabledChanged(object sender, EventArgs e)
         {
             if (btnHang.Enabled)
-                btnHang.Appearance.ImageBackground = Resources.call_end;
+                btnHang.Appearance.ImageBackground = ImageListFRM.Instance.ilstGetImageFromName("Forbidden.png");
             else
-                btnHang.Appearance.ImageBackground = Resources.call_end_disabled;
+                btnHang.Appearance.ImageBackground = ImageListFRM.Instance.ilstGetImageFromName("Forbidden.png");
         }
 
         private void btnCall_EnabledChanged(object sender, EventArgs e)
         {
             if (btnCall.Enabled)
-                btnCall.Appearance.ImageBackground = Resources.call;
+                btnCall.Appearance.ImageBackground = ImageListFRM.Instance.ilstLargeGetImageFromName("CUSTOMER_CALL");
             else
-                btnCall.Appearance.ImageBackground = Resources.call_disabled;
+                btnCall.Appearance.ImageBackground = ImageListFRM.Instance.ilstLargeGetImageFromName("CUSTOMER_CALL");
         }
 
         /// <summary>
@@ -716,7 +716,7 @@ public class CallCenterDeskCTRL : AppBaseUserControl
                 // A fresh token ties the create-person completion to this request.
                 _createPersonDL.NewToken();
                 GuiRequestor.Instance.OnDialogCompletedExtMessageHandler += _createPersonDL.EventExtHandler;
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.CREATE_PERSON, _createPersonDL.Token);
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonOnlineEditCallCenter, _createPersonDL.Token);
             }
         }
 
@@ -923,7 +923,7 @@ public class CallCenterDeskCTRL : AppBaseUserControl
             // 
             // btnHang
             // 
-            appearance3.ImageBackground = Resources.call_end;
+            appearance3.ImageBackground = ImageListFRM.Instance.ilstGetImageFromName("Forbidden.png");
             btnHang.Appearance = appearance3;
             btnHang.Cursor = System.Windows.Forms.Cursors.Hand;
             btnHang.Location = new System.Drawing.Point(132, 348);
@@ -1300,7 +1300,7 @@ public class CallCenterDeskCTRL : AppBaseUserControl
             // btnCall
             // 
             btnCall.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-            appearance33.ImageBackground = Resources.call;
+            appearance33.ImageBackground = ImageListFRM.Instance.ilstLargeGetImageFromName("CUSTOMER_CALL");
             btnCall.Appearance = appearance33;
             btnCall.Cursor = System.Windows.Forms.Cursors.Hand;
             btnCall.Location = new System.Drawing.Point(25, 348);
