@@ -98,7 +98,15 @@ namespace TelsaVio.Core.Values
             AccountRequest,
             AccountChangeRequest,
             ThirdGroupAccountRequest,
-            ModifyPayment
+            ModifyPayment,
+            PersonFunction,
+            PersonDynFlds,
+            InstitutionChamberLegalStatus,
+            InstitutionLegalCommitteeData,
+            InstitutionRelatedPersons,
+            InstitutionBankMap,
+            InstitutionDynFlds,
+            InstitutionEmailAddress
         }
 
         #endregion

@@ -364,5 +364,8 @@ namespace welvolor.dalnetix.Core.Values
         MultipleWalletAdministrator2 = 309,
         SalesDiscountInSearch = 1016,
         SearchSalesDiscount = 1017,
+        TEMPORARY = 1018,
+        SHOW_ALL_USERS = 1019,
+        AllowPreselectingOfCurrentUserOnly = 1020,
     }
 }

@@ -32,5 +32,6 @@ namespace welvolor.dalnetix.Core.Values
         MotionalityService = 23,
         PkgMis = 30,
         Cashier = 40,
+        InSTORE = 341,
     }
 }

@@ -287,5 +287,7 @@ namespace welvolor.dalnetix.Core.Values
         HPLinks = 204,
         GlobalTools = 205,
         RemoteSupport = 206,
+        BasicData = 515,
+        AdminModel = 516,
     }
 }

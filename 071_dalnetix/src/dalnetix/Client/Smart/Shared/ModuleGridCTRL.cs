@@ -73,7 +73,7 @@ public class ModuleGridCTRL : AppBaseUserControl
     /// </summary>
     private static readonly string[] OwnHandledToolbars = { "tbColumnConfig", "tbContracts", "tbData_FSM" };
 
-    public ToolbarItem AddButton(ToolbarGroup toolbar, string key, string caption, string image, List<string>? hidden = null)
+    public ToolbarItem AddButton(ToolbarGroup toolbar, string key, string caption, string? image = null, List<string>? hidden = null)
     {
         var button = toolbar.AddButton(key, SharedStringsHelper.Text(key, caption), image, ToolbarDisplay.ImageAndText);
         // A hidden button is also disabled, so it cannot be triggered while invisible.

@@ -66,7 +66,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             // must be mapped in FillSearch to take effect.
             _page.LegacySearch = FillSearch;
             
-            _userFilter = new WpfUserFilterToolbar(_page.Grid.Toolbars.Group("tbColumnConfig"), UserFilterToolbar.FilterType.Contract);
+            _userFilter = new WpfUserFilterToolbar(_page.Grid.Toolbars.Group("tbColumnConfig"), UserFilterToolbar.FilterType.UserFilterContract);
             _userFilter.OnFilterChangedMessageHandler += UserFilterOnFilterChangedMessageHandler;
             _userFilter.OnSaveRequestMessageHandler += UserFilter_SaveRequest;
         }

@@ -17,8 +17,8 @@ public class ContractListModule : ModulePageModule
 
     public ContractListModule()
     {
-        DialogSize = new Size(1200, 640);
-        Icon = IconImaging.ToImageSource(ImageListFRM.GetIcon(ImageListFRM.Icons.Cash_Register));
+        DialogSize = new System.Windows.Size(1200, 640);
+        Icon = ModuleIcon.Get(ImageListFRM.Icons.Contract);
 
         _page = new ContractListPage(Owner);
         var view = new ContractListView();
@@ -38,7 +38,7 @@ public class ContractListModule : ModulePageModule
 
     public List<ContractVO> SelectedContracts => _page.SelectedContracts;
 
-    public override SectionType SectionType => SectionType.advFinance;
+    public override SectionType SectionType => SectionType.Contracts;
 
     public override void Initialize(params object[] parameters)
     {

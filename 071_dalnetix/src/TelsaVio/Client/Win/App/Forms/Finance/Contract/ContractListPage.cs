@@ -7,6 +7,7 @@ using welvolor.dalnetix.Client.Win.App.Controls;
 using welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract;
 using welvolor.dalnetix.Client.Win.App.Controls.Toolbars;
 using welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract;
+using welvolor.dalnetix.Client.Win.App.Objects;
 using welvolor.dalnetix.Client.Win.Base.Forms.Dialogs;
 using welvolor.dalnetix.Client.Win.Base.Services;
 using welvolor.dalnetix.Core.Objects.Finance.Contract;
@@ -98,7 +99,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             var hiddenShifts = _setting.HiddenContractToolbarButtons;
             // Shifts whose key is in HiddenContractToolbarButtons get no button. The create and
             // clone shifts added below are not filtered by this list.
-            foreach (var shift in AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.CreditAgr)
+            foreach (var shift in AppSession.Instance.StateMachine.GetShiftsForSectionAndState(SectionType.Contracts, null)
                                             .Where(s => !hiddenShifts.Contains(s.Key)))
                 AddShiftButton(data, shift);
 
@@ -106,16 +107,16 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
             foreach (var shift in
                      AppSession.Instance.StateMachine.GetShiftsForRoleDefinition(
-                         ApplicationType.InSTORE, ActionType.CONTRACT_CREATE, SectionType.CreditAgr)
+                         ApplicationType.InSTORE, ActionType.Create, SectionType.Contracts)
                      .Concat(AppSession.Instance.StateMachine.GetShiftsForRoleDefinition(
-                         ApplicationType.InSTORE, ActionType.CONTRACT_CLONE, SectionType.CreditAgr)))
+                         ApplicationType.InSTORE, ActionType.Clone, SectionType.Contracts)))
                 AddShiftButton(data, shift);
 
             // The supplier tools start disabled. They are enabled only by a selection change that
             // finds a contract.
             EnableSupplierTools(false);
 
-            _configToolbar = new WpfColumnConfigToolbar(Grid.Toolbars, SearchConfigVO.ConfigKey.CONTRACT, true, true, _list.GrdData,
+            _configToolbar = new WpfColumnConfigToolbar(Grid.Toolbars, SearchConfigVO.ConfigKey.Contract, true, true, _list.GrdData,
                                                         1, 1, "ContractListFRM")
                 {
                     FilteringEnabled = true,
@@ -138,7 +139,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
             // Reactive search filters.
             Owners = new UserFilter(SharedStringsHelper.Text("Submitter", "Submitter"), owner,
-                                    UserFilter.AllowedFor(SectionType.CreditAgr));
+                                    UserFilter.AllowedFor(SectionType.Contracts));
             SignatureDate = new DateRangeFilter(SharedStringsHelper.Text("txtSigned", "Signed"));
 
             States = new ChecklistFilter(SharedStringsHelper.Text("grpBox.TextState",
@@ -169,7 +170,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
             // Custom field conditions.
             AddConditionCommand = ReactiveCommand.Create(
-                AddCondition, this.WhenAnyValue(p => p.NewConditionField, f => f is not null));
+                AddCondition, this.WhenAnyValue(p => p.NewConditionField).Select(f => f is not null));
             RemoveConditionCommand = ReactiveCommand.Create<CustomFieldCondition>(c => Conditions.Remove(c));
             // This sets the initial defaults under the _loading guard, before the subscription
             // below exists.
@@ -213,7 +214,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
             // 3/4) Export grid + export contract report, with the year
             //      combo its criteria use.
-            if (AppSession.Instance.IsUserInRole(SectionType.CreditAgr, ActionType.EXPORT))
+            if (AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.Export))
             {
                 Grid.AddButton(data, ExportGrid, "Export", "Export.png");
 
@@ -230,7 +231,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             }
 
             // 5) Export to accountant.
-            if (AppSession.Instance.IsUserInRole(SectionType.CreditAgr, ActionType.CONTRACT_CREATE))
+            if (AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.Create))
                 Grid.AddButton(data, ExportToAccountant, "Export to Accountant", "export_acc_NS.png");
 
             // 6) Refresh.
@@ -258,12 +259,12 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 Grid.AddButton(data, SwitchStates, "Switch states", "Bulk_States.png");
 
             // 12) Change checked custom fields of multiple contracts.
-            if (AppSession.Instance.IsUserInRole(SectionType.CreditAgr, ActionType.CF_BULKEDIT))
+            if (AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.ChangeMultipleCF))
                 Grid.AddButton(data, CustomFieldBulkChange, "Change Multi CF", "Bulk_CustomFields.png");
 
             // 13) Order list of the supplier (institutions only, enabled
             //     when an institution's contract is selected).
-            if (AppSession.Instance.IsUserInRole(SectionType.Order, ActionType.VIEW_LIST))
+            if (AppSession.Instance.IsUserInRole(SectionType.ORDER, ActionType.View))
             {
                 Grid.AddButton(data, ShowOrders, "Show Orders", "Contract.png");
                 // Show Orders starts disabled. ContractChanged enables it only for an institution
@@ -484,7 +485,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 Owners.Reset();
                 // The current user is preselected only for users without the show-all right, only
                 // when that default is not turned off, and only when no supplier is fixed.
-                if (!AppSession.Instance.IsUserInRole(SectionType.CreditAgr, ActionType.SHOW_ALL_USERS)
+                if (!AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.SHOW_ALL_USERS)
                     && !_service.GetSetting().DoNotPreselectCurrentUserAsSearchUser
                     && _supplier is null)
                     Owners.SetUsers(new[] { AppSession.Instance.DataOwnerUser.Values });
@@ -717,7 +718,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             // The date is captured once per search. The currencies, the search and a later report
             // export all use this same day.
             _date = DateTime.Today;
-            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Start);
+            GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
             try
             {
                 _priCur = CurrencyBO.getPrimaryCurrencyForDate(_date);
@@ -766,7 +767,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 }
                 catch (InvalidArgumentException ex)
                 {
-                    AppMessageBox.Show(SharedStringsHelper.Text(ex.ArgumentName, "Argument too long!"), ex.ArgumentName);
+                    AppMessageBox.Show(SharedStringsHelper.Text(ex.ParamName, "Argument too long!"), ex.ParamName);
                 }
 
                 _list.GridCounter.RefreshLabels();
@@ -781,7 +782,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 // The picture is hidden and progress stopped even when the search failed, so the
                 // page never stays in its busy state.
                 Grid.HidePicture();
-                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.Stop);
+                GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
             }
 
             return result;
@@ -793,7 +794,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
         /// (null without selection).</summary>
         private ContractBO? CurrentContract()
         {
-            var vo = _list.getCurrentContract();
+            var vo = _list.getCurrentContract(false);
             if (vo is null)
                 return null;
 
@@ -865,7 +866,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                         _list.ShowCurrentContract();
                         break;
                     case Clone:
-                        _list.CloneContract();
+                        _list.CloneContract(null, false);
                         break;
                     case ExportGrid:
                         _list.ExportGridToExcel();
@@ -903,7 +904,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                     case ShowOrders when CurrentContract()?.Values.BeSupplier is InstitutionVO institution:
                         var instBO = new InstitutionBO(institution);
                         instBO.ensureLoaded();
-                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.OrderList, false, instBO.Values);
+                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderListFRM, false, instBO.Values);
                         break;
                     default:
                         // Shift buttons carry their StateShiftVO in Tag. A prefixed key whose tool
@@ -926,10 +927,10 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             switch (CurrentContract()?.Values.BeSupplier)
             {
                 case PersonVO person:
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetails, person);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDetailFRM, person);
                     break;
                 case InstitutionVO institution:
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetails, institution);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, institution);
                     break;
             }
         }
@@ -940,10 +941,10 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             switch (CurrentContract()?.Values.BeSupplier)
             {
                 case PersonVO person:
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetail, person);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetailFRM, person);
                     break;
                 case InstitutionVO institution:
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetail, institution);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TMDetailFRM, institution);
                     break;
             }
         }
@@ -957,12 +958,12 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 case PersonVO person:
                     var personBO = new PersonBO(person);
                     personBO.ensureLoaded(false, false, false);
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DFC, personBO);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, personBO);
                     break;
                 case InstitutionVO institution:
                     var instBO = new InstitutionBO(institution);
                     instBO.ensureLoaded();
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DFC, instBO);
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.DynamicFieldsFRM, instBO);
                     break;
             }
         }
@@ -979,18 +980,18 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                     var workplaces = personBO.ListAllWorkplaces(false);
                     if (workplaces is { Count: > 0 })
                         personBO.Workplace = new WorkplaceBO(workplaces[0]);
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequest, new List<PersonBO> { personBO }, new List<UpdateRequestVO.UpdateRequestAction>
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequestTypeSelectorFRM, new List<PersonBO> { personBO }, new List<UpdateRequestVO.UpdateRequestAction>
                                                                                                                {
-                                                                                                                   UpdateRequestVO.UpdateRequestAction.PersonPhysicalPerson,
+                                                                                                                   UpdateRequestVO.UpdateRequestAction.ModifyPersonParametres,
                                                                                                                    UpdateRequestVO.UpdateRequestAction.PersonFunction,
-                                                                                                                   UpdateRequestVO.UpdateRequestAction.PersonWorkplace,
+                                                                                                                   UpdateRequestVO.UpdateRequestAction.ChangeWorkplace,
                                                                                                                    UpdateRequestVO.UpdateRequestAction.PersonDynFlds,
                                                                                                                });
                     break;
                 case InstitutionVO institution:
-                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequest, new List<InstitutionBO> { new InstitutionBO(institution) }, new List<UpdateRequestVO.UpdateRequestAction>
+                    GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.UpdateRequestTypeSelectorFRM, new List<InstitutionBO> { new InstitutionBO(institution) }, new List<UpdateRequestVO.UpdateRequestAction>
                                                                                                                      {
-                                                                                                                         UpdateRequestVO.UpdateRequestAction.InstitutionPhysicalInstitution,
+                                                                                                                         UpdateRequestVO.UpdateRequestAction.ModifyInstitutionParametres,
                                                                                                                          UpdateRequestVO.UpdateRequestAction.InstitutionChamberLegalStatus,
                                                                                                                          UpdateRequestVO.UpdateRequestAction.InstitutionLegalCommitteeData,
                                                                                                                          UpdateRequestVO.UpdateRequestAction.InstitutionRelatedPersons,
@@ -1018,7 +1019,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                                  PassedColumns = _list.GrdData.GetVisibleColumns(),
                                  PassedDataSet = (DataSet)_list.GrdData.DataSource,
                              };
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ContractMultiChangeState, parameters);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ChangeMultiStatesFRM, parameters);
         }
 
         /// <summary>Opens the multi-contract custom field change page.</summary>
@@ -1030,7 +1031,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 AppMessageBox.Show(SharedStringsHelper.Text("msgNoContractsSelected", "You have to select some contracts first."), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.ContractMultiChangeCFVals, ids.Select(c => c.Id).ToList(), _list.GrdData.GetVisibleColumns(), (DataSet)_list.GrdData.DataSource);
+            GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.CustomFieldMultiChangeFRM, ids.Select(c => c.Id).ToList(), _list.GrdData.GetVisibleColumns(), (DataSet)_list.GrdData.DataSource);
         }
 
         /// <summary>The exporter's own failed-export text.</summary>
@@ -1120,7 +1121,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             // dialog.
             if (_supplier is not null)
             {
-                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Contract, _supplier, shift, new Dictionary<string, object?> { ["ShowAsDialog"] = true });
+                GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.Finance_Contract_ContractFRM, _supplier, shift, new Dictionary<string, object?> { ["ShowAsDialog"] = true });
                 return;
             }
             var form = new ContractFRM((ContractVO?)null, shift);

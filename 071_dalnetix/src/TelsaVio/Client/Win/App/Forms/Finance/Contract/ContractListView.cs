@@ -9,7 +9,7 @@ public partial class ContractListView : UserControl
 	    // InitializeComponent must run first; it creates the frame field that the icon assignment
 	    // uses.
 	    InitializeComponent();
-	    this.frame.Icon = dalnetix.Client.Smart.Shared.ModuleIcon.Get(dalnetix.Client.Win.SharedResources.ImageListFRM.Icons.TemplateStore);
+	    this.frame.Icon = dalnetix.Client.Smart.Shared.ModuleIcon.Get(dalnetix.Client.Win.SharedResources.ImageListFRM.Icons.Contract);
     }
 
     public void Show(ContractListPage page)
