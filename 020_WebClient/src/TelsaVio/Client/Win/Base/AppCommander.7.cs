@@ -23,7 +23,6 @@ using Dalnetix.Core.ServiceLocator;
 using Dalnetix.WinClient.Controls.TransferOrder;
 using welvolor.dalnetix.Core.Objects.TransferOrders;
 using welvolor.dalnetix.Core.Values.TransferOrder;
-using welvolor.dalnetix.Client.Win.App.Forms.Finance.Expense;
 using TelsaVio.Client.Win.Base.Forms;
 using TelsaVio.Client.Win.Base.Services;
 using dalnetix.Client.Win.SharedStrings.Resources;

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using TelsaVio.Client.Win.Base;
 using Infragistics.Win.UltraWinToolbars;
+using dalnetix.Client.Win.Base.UIControls;
 using Serilog;
 
 namespace welvolor.dalnetix.Client.Win.Base
