@@ -364,5 +364,7 @@ namespace welvolor.dalnetix.Core.Values
         MultipleWalletAdministrator2 = 309,
         SalesDiscountInSearch = 1016,
         SearchSalesDiscount = 1017,
+        ShowInstitutionDetail = 815,
+        ExportJDE = 816,
     }
 }
