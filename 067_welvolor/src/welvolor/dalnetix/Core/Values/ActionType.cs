@@ -366,8 +366,6 @@ namespace welvolor.dalnetix.Core.Values
         ExportJDE = 816,
         SalesDiscountInSearch = 1016,
         SearchSalesDiscount = 1017,
-        ShowInstitutionDetail = 815,
-        ExportJDE = 816,
         TEMPORARY = 1018,
         SHOW_ALL_USERS = 1019,
         AllowPreselectingOfCurrentUserOnly = 1020,
