@@ -22,6 +22,13 @@ namespace Dalnetix.Common.Helpers
 
     public class HelperSettingsProvider : BaseSettingsProvider<HelperSettingsDto>
     {
+        /// <summary>
+        /// Key prefixes the web configuration (SpringFluentConfig.13) hands in; nothing reads them yet.
+        /// </summary>
+        public IList<string> CustomPrefixes { get; set; }
+
+        public HelperDao HelperDao { get; set; }
+
         public override HelperSettingsDto ParseSettings(ModuleSetting ms)
         {
             // Each entry needs both "expression" and "context" values.

@@ -68,6 +68,11 @@ namespace WebClient.Mobile.Config
 
                     def.BindProperty(x => x.HelperDao).ToInlineDefinition<HelperDao>(daoDef =>
                         daoDef.BindConstructorArg<string>().ToValue("default"));
+
+                    // Read and cached like .32's HelperSettingsProvider: the settings reach SpringHelper only so.
+                    def.BindProperty(x => x.SettingsKey).ToValue("HELPER_SETTINGS");
+                    def.BindProperty(x => x.ModuleSettingDao).ToRegistered("ModuleSettingDao");
+                    def.BindProperty(x => x.Cache).ToRegistered("SettingsCache");
                 });
         }
     }

@@ -24,7 +24,7 @@ namespace WebClient.Mobile.Config
             // GroupKey is bound after adapterSetting runs, so a caller's own GroupKey binding does
             // not replace dramerexTypeGroupKey.
             return ctx
-                .RegisterNamed<T>("T")
+                .RegisterNamed<T>(typeof(T).Name)
                 .BindProperty(x => x.DataAdapter)
                     .ToInlineDefinition<DramerexTypeEnumDataAdapter>(d => adapterSetting(d).BindProperty(a => a.GroupKey).ToValue(dramerexTypeGroupKey))
                 .BindProperty(x => x.Cache).ToRegistered("IEnumerationTableCache");
