@@ -4,6 +4,7 @@
 // built by NHibernate itself.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NHibernate;
 using NHibernate.Cfg;
 using NHibernate.Event;
@@ -73,7 +74,13 @@ namespace Spring.Data.NHibernate
         private ISessionFactory BuildSessionFactory()
         {
             var config = new Configuration();
-            config.AddProperties(new Dictionary<string, string>(HibernateProperties ?? new Dictionary<string, string>()));
+            var properties = new Dictionary<string, string>(HibernateProperties ?? new Dictionary<string, string>());
+            // Spring's assemblies are this one here: a type named in one of them ("..., Spring.Data.NHibernate5") is taken from it.
+            foreach (var (key, value) in properties.ToList())
+                if (value?.Split(',') is [var typeName, var assembly] && assembly.Trim().StartsWith("Spring.")
+                    && typeof(LocalSessionFactoryObject).Assembly.GetType(typeName.Trim()) is { } type)
+                    properties[key] = type.AssemblyQualifiedName;
+            config.AddProperties(properties);
             if (DbProvider != null)
                 config.SetProperty(global::NHibernate.Cfg.Environment.ConnectionString, DbProvider.ConnectionString);
             if (ExposeTransactionAwareSessionFactory)

@@ -228,13 +228,19 @@ namespace Spring.Objects.Factory.Support
             return (best.Ctor, best.Raw.Select((r, i) => Resolve(r, parms[i].ParameterType, name)).ToArray());
         }
 
+        private static bool IsOrHas(Type type, Type genericInterface) =>
+            type.IsGenericType && type.GetGenericTypeDefinition() == genericInterface
+            || type.GetInterfaces().Any(t => t.IsGenericType && t.GetGenericTypeDefinition() == genericInterface);
+
         /// <summary>How well a bound value fits a parameter: -1 not at all, 2 as it is, 1 after conversion or resolution.</summary>
         private static int Fit(object raw, Type parameterType)
         {
             switch (raw)
             {
                 case null: return 1;
-                case ObjectReference or ObjectDefinition or ManagedList or ManagedDictionary or TypedString: return 1;
+                case ManagedDictionary: return IsOrHas(parameterType, typeof(IDictionary<,>)) || typeof(System.Collections.IDictionary).IsAssignableFrom(parameterType) || parameterType == typeof(object) ? 1 : -1;
+                case ManagedList: return parameterType != typeof(string) && typeof(System.Collections.IEnumerable).IsAssignableFrom(parameterType) || parameterType == typeof(object) ? 1 : -1;
+                case ObjectReference or ObjectDefinition or TypedString: return 1;
             }
             if (parameterType.IsInstanceOfType(raw)) return 2;
             var target = Nullable.GetUnderlyingType(parameterType) ?? parameterType;

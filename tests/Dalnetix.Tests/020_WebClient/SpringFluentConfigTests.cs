@@ -97,4 +97,16 @@ public class SpringFluentConfigTests
 
         Assert.Equal(6, Convert.ToInt32(helper.GetValueByExpressionEvaluator("abc", "twice")));
     }
+
+    [Fact]
+    public void Init_dao_hands_the_session_factory_its_four_event_listeners()
+    {
+        var ctx = new TestContext();
+        SpringFluentConfig.Init_dao(ctx);
+
+        var listeners = (IDictionary<string, object>)ctx.GetObject("NHibernateEventListeners");
+
+        Assert.Equal(["PostLoad", "Save", "Update", "Merge"], listeners.Keys);
+        Assert.Same(ctx.GetObject("MergeEventListener"), listeners["Merge"]);
+    }
 }
