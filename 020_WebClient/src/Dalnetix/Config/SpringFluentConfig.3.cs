@@ -171,6 +171,39 @@ public static partial class SpringFluentConfig
                 .BindProperty(x => x.TemplateProcessor).ToRegistered("DalnetixTemplateProcessor")
                 .BindProperty(x => x.NotificationLanguageResolver).ToRegistered("NotificationLanguageResolver");
 
+        // The SYTEVIA steps the aliases above name: export (XML, PDF), calculation, electronic number.
+        ContextRegistrations
+            .RegisterNamed<Dalnetix.Contract.Service.StateMachine.SyteviaExportAction>(ctx, "ContractSyteviaExportAction").AsPrototype()
+                .BindProperty(x => x.SYTEVIAContractService).ToRegistered("SYTEVIAContractService")
+                .BindProperty(x => x.SyteviaSettingsProvider).ToRegistered("SyteviaSettingsProvider")
+                .BindProperty(x => x.ValidationTranslationSettingsProvider).ToRegistered("ValidationTranslationSettingsProvider")
+                .BindProperty(x => x.ContractService).ToRegistered("ContractService")
+                .BindProperty(x => x.PrintTemplateSettingsProvider).ToRegistered("PrintTemplateSettingsProvider")
+                .BindProperty(x => x.SQLRunnerDao).ToRegistered("SQLRunnerDao")
+                .BindProperty(x => x.SecurityService).ToRegistered("SecurityService")
+                .BindProperty(x => x.BinaryDataDao).ToRegistered("BinaryDataDao");
+        ContextRegistrations
+            .RegisterNamed<Dalnetix.Contract.Service.StateMachine.SyteviaExportPdfAction>(ctx, "ContractSyteviaExportPdfAction").AsPrototype()
+                .BindProperty(x => x.SYTEVIAContractService).ToRegistered("SYTEVIAContractService")
+                .BindProperty(x => x.SyteviaSettingsProvider).ToRegistered("SyteviaSettingsProvider")
+                .BindProperty(x => x.ValidationTranslationSettingsProvider).ToRegistered("ValidationTranslationSettingsProvider")
+                .BindProperty(x => x.ContractService).ToRegistered("ContractService")
+                .BindProperty(x => x.PrintTemplateSettingsProvider).ToRegistered("PrintTemplateSettingsProvider")
+                .BindProperty(x => x.SQLRunnerDao).ToRegistered("SQLRunnerDao")
+                .BindProperty(x => x.SecurityService).ToRegistered("SecurityService")
+                .BindProperty(x => x.BinaryDataDao).ToRegistered("BinaryDataDao");
+        ContextRegistrations
+            .RegisterNamed<Dalnetix.Contract.Service.StateMachine.CalcAction>(ctx, "ContractCalcAction").AsPrototype()
+                .BindProperty(x => x.CoValueDao).ToRegistered("CoValueDao")
+                .BindProperty(x => x.SYTEVIAContractService).ToRegistered("SYTEVIAContractService");
+        ContextRegistrations
+            .RegisterNamed<Dalnetix.Contract.Service.StateMachine.FillElectronicNumberAction>(ctx, "FillElectronicNumberAction").AsPrototype()
+                .BindProperty(x => x.Dao).ToRegistered("HibernateDaoSupportImpl");
+        ContextRegistrations
+            .RegisterNamed<Dalnetix.Contract.Service.StateMachine.SyteviaCanSeeCondition>(ctx, "SyteviaCanSeeCondition").AsPrototype()
+                .BindProperty(x => x.ContractService).ToRegistered("ContractService")
+                .BindProperty(x => x.SecurityService).ToRegistered("SecurityService");
+
         // Screen permissions: most screens use SyteviaCanSeeCondition, while ChangeType is always
         // allowed through Contract.NoCondition. Pair each _Condition key with its _Action key
         // below.

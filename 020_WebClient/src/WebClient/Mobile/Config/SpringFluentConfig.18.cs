@@ -131,6 +131,14 @@ namespace WebClient.Mobile.Config
                 .BindProperty(x => x.PersonDao).ToRegistered("PersonDao")
                 .BindProperty(x => x.TargetGroupHelper).ToRegistered("TargetGroupSettings");
 
+            // The user's current target group (DF service, person and institution helpers); no piece shows its settings key.
+            ctx.RegisterNamed<Dalnetix.Common.Service.Settings.TargetGroupSettings>("TargetGroupSettings")
+                .BindProperty(x => x.SecurityService).ToRegistered("SecurityService")
+                .BindProperty(x => x.Cache).ToRegistered("SettingsCache");
+
+            // The user a background job or message runs as (BaseUserScopeFactory.Factory is set from it).
+            ctx.RegisterNamed<WebClient.Core.Security.UserScopeFactory>("UserScopeFactory");
+
             #endregion
 
             #region Validations
