@@ -172,26 +172,8 @@ public static partial class SpringFluentConfig
                 .BindProperty(x => x.NotificationLanguageResolver).ToRegistered("NotificationLanguageResolver");
 
         // The SYTEVIA steps the aliases above name: export (XML, PDF), calculation, electronic number.
-        ContextRegistrations
-            .RegisterNamed<Dalnetix.Contract.Service.StateMachine.SyteviaExportAction>(ctx, "ContractSyteviaExportAction").AsPrototype()
-                .BindProperty(x => x.SYTEVIAContractService).ToRegistered("SYTEVIAContractService")
-                .BindProperty(x => x.SyteviaSettingsProvider).ToRegistered("SyteviaSettingsProvider")
-                .BindProperty(x => x.ValidationTranslationSettingsProvider).ToRegistered("ValidationTranslationSettingsProvider")
-                .BindProperty(x => x.ContractService).ToRegistered("ContractService")
-                .BindProperty(x => x.PrintTemplateSettingsProvider).ToRegistered("PrintTemplateSettingsProvider")
-                .BindProperty(x => x.SQLRunnerDao).ToRegistered("SQLRunnerDao")
-                .BindProperty(x => x.SecurityService).ToRegistered("SecurityService")
-                .BindProperty(x => x.BinaryDataDao).ToRegistered("BinaryDataDao");
-        ContextRegistrations
-            .RegisterNamed<Dalnetix.Contract.Service.StateMachine.SyteviaExportPdfAction>(ctx, "ContractSyteviaExportPdfAction").AsPrototype()
-                .BindProperty(x => x.SYTEVIAContractService).ToRegistered("SYTEVIAContractService")
-                .BindProperty(x => x.SyteviaSettingsProvider).ToRegistered("SyteviaSettingsProvider")
-                .BindProperty(x => x.ValidationTranslationSettingsProvider).ToRegistered("ValidationTranslationSettingsProvider")
-                .BindProperty(x => x.ContractService).ToRegistered("ContractService")
-                .BindProperty(x => x.PrintTemplateSettingsProvider).ToRegistered("PrintTemplateSettingsProvider")
-                .BindProperty(x => x.SQLRunnerDao).ToRegistered("SQLRunnerDao")
-                .BindProperty(x => x.SecurityService).ToRegistered("SecurityService")
-                .BindProperty(x => x.BinaryDataDao).ToRegistered("BinaryDataDao");
+        RegisterSyteviaExport<SyteviaExportAction>(ctx, "ContractSyteviaExportAction");
+        RegisterSyteviaExport<SyteviaExportPdfAction>(ctx, "ContractSyteviaExportPdfAction");
         ContextRegistrations
             .RegisterNamed<Dalnetix.Contract.Service.StateMachine.CalcAction>(ctx, "ContractCalcAction").AsPrototype()
                 .BindProperty(x => x.CoValueDao).ToRegistered("CoValueDao")
@@ -309,6 +291,21 @@ public static partial class SpringFluentConfig
                 .BindConstructorArg<Dalnetix.OrgStructure.Service.Contract.IManageOrgStructureService>(4).ToRegistered("ManageOrgStructureService")
                 .BindConstructorArg<Dalnetix.Core.Dao.IHibernateDaoSupportImpl>(5).ToRegistered("HibernateDaoSupportImpl");
         #endregion
+    }
+
+    /// <summary>The SYTEVIA export steps (XML and PDF) take the same services.</summary>
+    private static void RegisterSyteviaExport<T>(AbstractApplicationContext ctx, string name) where T : SyteviaExportAction
+    {
+        ContextRegistrations
+            .RegisterNamed<T>(ctx, name).AsPrototype()
+                .BindProperty(x => x.SYTEVIAContractService).ToRegistered("SYTEVIAContractService")
+                .BindProperty(x => x.SyteviaSettingsProvider).ToRegistered("SyteviaSettingsProvider")
+                .BindProperty(x => x.ValidationTranslationSettingsProvider).ToRegistered("ValidationTranslationSettingsProvider")
+                .BindProperty(x => x.ContractService).ToRegistered("ContractService")
+                .BindProperty(x => x.PrintTemplateSettingsProvider).ToRegistered("PrintTemplateSettingsProvider")
+                .BindProperty(x => x.SQLRunnerDao).ToRegistered("SQLRunnerDao")
+                .BindProperty(x => x.SecurityService).ToRegistered("SecurityService")
+                .BindProperty(x => x.BinaryDataDao).ToRegistered("BinaryDataDao");
     }
     #endregion
 }
