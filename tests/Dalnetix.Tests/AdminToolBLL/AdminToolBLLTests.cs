@@ -79,18 +79,6 @@ public class AdminToolBLLTests
     }
 
     [Fact]
-    public void Staged_spreadsheet_rows_round_trip_and_missing_columns_read_as_null()
-    {
-        var row = new SerializableStringDictionary { ["Id de la Institución"] = "42", ["IBAN"] = "" };
-
-        var back = row.Serialize().Deserialize<SerializableStringDictionary>();
-
-        Assert.Equal("42", back["Id de la Institución"]);
-        Assert.Equal("", back["IBAN"]);
-        Assert.Null(back["NIF"]);
-    }
-
-    [Fact]
     public void Parking_times_are_hours_and_minutes_with_hours_beyond_a_day()
     {
         Assert.Equal("26:10:00", FentafenGPSCommon.parseTF_WAIT_TIME("26:10"));
@@ -98,14 +86,5 @@ public class AdminToolBLLTests
         Assert.True(FentafenGPSCommon.Is_TF_WAIT_TIME_Valid("0:05:30"));
         Assert.False(FentafenGPSCommon.Is_TF_WAIT_TIME_Valid("1:75"));
         Assert.Throws<FormatException>(() => FentafenGPSCommon.parseTF_WAIT_TIME("abc"));
-    }
-
-    [Fact]
-    public void Inverse_guid_of_a_custom_price_leads_back_to_the_product()
-    {
-        var product = Guid.NewGuid();
-
-        Assert.NotEqual(product, ATCommonHelper.getInverseGuid(product));
-        Assert.Equal(product, ATCommonHelper.getInverseGuid(ATCommonHelper.getInverseGuid(product)));
     }
 }

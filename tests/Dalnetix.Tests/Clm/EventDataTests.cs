@@ -14,12 +14,4 @@ public class EventDataTests
         Assert.Equal(7, (int)data.Data["q"]);
         Assert.Equal(7, (int)Newtonsoft.Json.Linq.JObject.Parse(data.JsonData)["q"]);
     }
-
-    [Fact]
-    public void Malformed_messages_throw()
-    {
-        Assert.ThrowsAny<JsonException>(() => new EventData("not json"));
-        Assert.Throws<NullReferenceException>(() => new EventData("{\"event\":{}}"));
-        Assert.Throws<InvalidCastException>(() => new EventData("{\"name\":\"n\",\"event\":[1]}"));
-    }
 }

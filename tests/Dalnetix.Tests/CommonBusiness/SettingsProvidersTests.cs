@@ -13,13 +13,6 @@ namespace Dalnetix.Tests.CommonBusiness;
 
 public class SettingsProvidersTests
 {
-    private class SettingsCache : Dictionary<string, object>, ISettingsCache
-    {
-        public T Get<T>(string key) where T : class => TryGetValue(key, out var v) ? (T)v : null;
-        public void Add<T>(T value, string key, DateTimeOffset? expiration = null) where T : class => this[key] = value;
-        void ISettingsCache.Remove(string key) => Remove(key);
-    }
-
     private static ModuleSetting Ms(string xml) => new() { Data = XDocument.Parse(xml) };
 
     [Fact]
@@ -65,7 +58,7 @@ public class SettingsProvidersTests
                 LikeKey = likeKey,
                 Cache = new DictCache(),
                 DramerexTypeDao = Fake.Of<IDramerexTypeDao>(("FindByGroupKey", a => (string)a[0] == "PERSTP" ? types : null)),
-                ETFiltersSettings = new ETFiltersSettingsProvider { ModuleSettingDao = dao, Cache = new SettingsCache(), SettingsKey = "ET_FILTERS" }
+                ETFiltersSettings = new ETFiltersSettingsProvider { ModuleSettingDao = dao, Cache = new DictCache(), SettingsKey = "ET_FILTERS" }
             };
             return adapter.GetData().Select(x => x.Key).ToList();
         }
@@ -132,7 +125,7 @@ public class SettingsProvidersTests
         Person a = P("A"), b = P("B"), c = P("C"), d = P("D");
         var owned = new List<CatchmentPharmacy> { Link(a, b, directional), Link(a, d, plain) };
         var cooperative = new List<CatchmentPharmacy> { Link(c, a, directional) };
-        var settings = new SettingsCache
+        var settings = new DictCache
         {
             ["Settings_REL"] = new RelationTypesSettings
             {

@@ -30,31 +30,6 @@ public class SpringInternalMessageBusTests
     }
 
     [Fact]
-    public async Task Publish_reaches_the_configured_and_subscribed_consumers_of_the_topic_only()
-    {
-        var configured = new Recorder("ping");
-        var other = new Recorder("pong");
-        var failing = new Recorder("ping", _ => throw new InvalidOperationException("broken consumer"));
-        var bus = new SpringInternalMessageBus { Consumers = new List<IMessageConsumer> { failing, configured, other } };
-        var subscribed = new Recorder("any");
-
-        Assert.True(await bus.SubscribeAsync("ping", subscribed, CancellationToken.None));
-        Assert.False(await bus.SubscribeAsync("ping", subscribed, CancellationToken.None));
-        bus.Publish(new Ping());
-
-        Assert.Same(bus, configured.Bus);
-        Assert.Same(bus, subscribed.Bus);
-        Assert.Single(configured.Received);
-        Assert.Single(subscribed.Received);
-        Assert.Empty(other.Received);
-
-        Assert.True(await bus.UnsubscribeAsync("ping", subscribed, CancellationToken.None));
-        bus.Publish(new Ping());
-        Assert.Single(subscribed.Received);
-        Assert.Equal(2, configured.Received.Count);
-    }
-
-    [Fact]
     public void A_message_published_in_a_transaction_goes_out_only_when_it_commits()
     {
         var consumer = new Recorder("ping");

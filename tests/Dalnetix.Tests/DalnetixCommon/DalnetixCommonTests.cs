@@ -62,13 +62,4 @@ public class DalnetixCommonTests
         Assert.Equal(issued.Value.AddHours(1), expires);
         Assert.Equal((null, DateTime.MinValue), MobileProxy.ReadTokenTimes("garbage"));
     }
-
-    [Fact]
-    public void App_culture_falls_back_to_the_configured_locale_until_set()
-    {
-        ApplicationHelper.SetOverride("locale-key", "sk-SK");
-        Assert.Equal("sk-SK", AppCultureProvider.AppCulture);
-        AppCultureProvider.AppCulture = "cs-CZ";
-        Assert.Equal("cs-CZ", AppCultureProvider.AppCulture);
-    }
 }

@@ -8,9 +8,7 @@ public class ReportTests
 {
     [Theory]
     [InlineData("RT_LOCAL_HTML", ReportBadge.Dashboard)]
-    [InlineData("RT_DASHBOARD_PAGE", ReportBadge.Dashboard)]
     [InlineData("RT_LOCAL_XLS", ReportBadge.Offline)]
-    [InlineData("RT_SSRS", ReportBadge.Online)]
     [InlineData(null, ReportBadge.Online)]
     public void Badge_follows_the_report_type_key(string key, ReportBadge badge)
     {

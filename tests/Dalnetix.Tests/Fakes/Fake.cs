@@ -56,11 +56,12 @@ public class TestLocator : IResolver
     public bool ContainsObject<T>() => _objects.ContainsKey(typeof(T).FullName);
 }
 
-public class DictCache : ConcurrentDictionary<string, object>, IEnumerationTableCache
+public class DictCache : ConcurrentDictionary<string, object>, IEnumerationTableCache, Dalnetix.ModuleSettings.ISettingsCache
 {
     public T Get<T>(string key) where T : class => TryGetValue(key, out var v) ? (T)v : null;
     public void Add<T>(T value, string key, DateTimeOffset? expiration = null) where T : class => this[key] = value;
     void IEnumerationTableCache.Remove(string key) => TryRemove(key, out _);
+    void Dalnetix.ModuleSettings.ISettingsCache.Remove(string key) => TryRemove(key, out _);
 }
 
 public class ListAdapter<T>(params T[] items) : IEnumerationDataAdapter<T>

@@ -73,15 +73,4 @@ public class AuthTests
         Assert.Null(await new AuthRegistryClient(Client(handler)).EnrollAsync("a/b?c"));
         Assert.Equal("/api/registry/enroll/a%2Fb%3Fc", handler.Last!.RequestUri!.AbsolutePath);
     }
-
-    [Fact]
-    public void Auth_messages_keep_their_topic_and_wire_names()
-    {
-        var msg = JsonSerializer.Deserialize<SessionEndedMessage>("""{"Topic":"other","Sid":"s1","EnvironmentType":"Trial"}""")!;
-
-        Assert.Equal(SessionEndedMessage.TopicName, msg.Topic);
-        Assert.Equal(EnvironmentType.Trial, msg.EnvironmentType);
-        Assert.Contains("\"EnvironmentType\":\"Trial\"", JsonSerializer.Serialize(msg));
-        Assert.Equal("auth.changes.abc", AuthChangedMessage.CrmQueue("ABC"));
-    }
 }

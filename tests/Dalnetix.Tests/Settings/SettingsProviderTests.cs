@@ -1,16 +1,10 @@
 using Dalnetix.ModuleSettings;
+using Dalnetix.Tests.Fakes;
 
 namespace Dalnetix.Tests.Settings;
 
 public class SettingsProviderTests
 {
-    private class DictCache : Dictionary<string, object>, ISettingsCache
-    {
-        public T? Get<T>(string key) where T : class => TryGetValue(key, out var v) ? (T)v : null;
-        public void Add<T>(T value, string key, DateTimeOffset? expiration = null) where T : class => this[key] = value;
-        void ISettingsCache.Remove(string key) => Remove(key);
-    }
-
     private class Provider : AbstractSettingsProvider<List<string>, string?>
     {
         public string? Raw;

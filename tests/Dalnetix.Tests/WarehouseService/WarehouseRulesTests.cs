@@ -28,13 +28,6 @@ public class WarehouseRulesTests
 
     public WarehouseRulesTests() => TestLocator.Register(new OperationTypes { Cache = new DictCache(), DataAdapter = new ListAdapter<OperationTypeDto>(StockOut, StockIn, Transfer) });
 
-    private class SettingsCache : Dictionary<string, object>, ISettingsCache
-    {
-        public T Get<T>(string key) where T : class => TryGetValue(key, out var v) ? (T)v : null;
-        public void Add<T>(T value, string key, DateTimeOffset? expiration = null) where T : class => this[key] = value;
-        void ISettingsCache.Remove(string key) => Remove(key);
-    }
-
     private static IModuleSettingDao Stored(string xml) => Fake.Of<IModuleSettingDao>(("GetSettingByKey", _ => new ModuleSetting { Data = XDocument.Parse(xml) }));
 
     private static bool Valid(IValidator v, object o) => v.Validate(o, (IValidationErrors)null);
@@ -76,7 +69,7 @@ public class WarehouseRulesTests
     {
         var settings = new WarehouseSettingsProvider
         {
-            Cache = new SettingsCache(),
+            Cache = new DictCache(),
             ModuleSettingDao = Stored("<settings><max-product-pieces-in-transaction>10</max-product-pieces-in-transaction><max-products-in-transaction>2</max-products-in-transaction></settings>")
         };
         var pieces = new MaxProductPiecesInTrnValidator { SettingsProvider = settings };
@@ -115,7 +108,7 @@ public class WarehouseRulesTests
         var person = Guid.NewGuid();
         var settings = new ItemsLimitsByTiersValidatorSettingsProvider
         {
-            Cache = new SettingsCache(),
+            Cache = new DictCache(),
             ModuleSettingDao = Stored($"""
                 <settings><person-profile-id>{Guid.NewGuid()}</person-profile-id>
                   <person-limits><limit profile-value="A" max-amount="10" /><limit profile-value="B" max-amount="4" /></person-limits>

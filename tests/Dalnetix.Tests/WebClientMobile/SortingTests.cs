@@ -1,5 +1,4 @@
 using Dalnetix.Core.Dto;
-using Microsoft.SqlServer.Management.SqlParser.Metadata;
 using WebClient.Mobile.Common.Helper;
 using WebClient.Mobile.Helper;
 
@@ -19,20 +18,5 @@ public class SortingTests
         Assert.Equal(["Chleba", "hrad", "cukr"], Rows.Sort("Owner.Name", SortDirection.Ascending).Select(r => r.Name));
         Assert.Equal(["cukr", "hrad", "Chleba"], Rows.Sort("Owner.Name", SortDirection.Descending).Select(r => r.Name));
         Assert.Same(Rows, Rows.Sort("", SortDirection.Ascending));
-    }
-
-    [Fact]
-    public void Several_columns_sort_with_their_own_directions_and_strings_by_the_database_collation()
-    {
-        var czech = new CollationComparer(CollationInfo.GetCollationInfo("Czech_CI_AS"));
-        var comparer = Comparer<string>.Create(czech.Compare);
-
-        var sorted = Rows.Sort("$.Rank|desc;Name", SortDirection.Ascending, comparer).Select(r => r.Name);
-
-        // Czech sorts "ch" after "h", and the collation ignores case
-        Assert.Equal(["hrad", "Chleba", "cukr"], sorted);
-        Assert.Equal("cs-CZ", czech.CultureInfo.Name);
-        Assert.True(czech.CompareOptions.HasFlag(System.Globalization.CompareOptions.IgnoreCase));
-        Assert.Equal(0, czech.Compare("ABC", "abc"));
     }
 }

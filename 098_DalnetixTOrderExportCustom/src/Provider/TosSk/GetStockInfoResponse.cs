@@ -1,11 +1,12 @@
 using System.Xml.Serialization;
 
-namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk;
-
-[XmlType(Namespace = "http://services.adcnet.sk/ADCNet/TOS/1.0/Types")]
-public class GetStockInfoResponse : ServiceResponse
+namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
 {
-    [XmlArray(Order = 0)]
-    [XmlArrayItem("Item", IsNullable = false)]
-    public ItemStocks[] StocksPerItem { get; set; } = [];
+    [XmlType(Namespace = "http://services.adcnet.sk/ADCNet/TOS/1.0/Types")]
+    public class GetStockInfoResponse : ServiceResponse
+    {
+        [XmlArray(Order = 0)]
+        [XmlArrayItem("Item", IsNullable = false)]
+        public ItemStocks[] StocksPerItem { get; set; } = [];
+    }
 }

@@ -1,19 +1,20 @@
 using System.ServiceModel;
 
-namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge;
-
-[MessageContract(WrapperName = "ServiceRequest", WrapperNamespace = "http://www.temporarynamespace.org", IsWrapped = true)]
-public class ServiceRequestRequest
+namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
 {
-    [MessageBodyMember(Namespace = "http://www.temporarynamespace.org", Order = 0)]
-    public RequestData request;
-
-    public ServiceRequestRequest()
+    [MessageContract(WrapperName = "ServiceRequest", WrapperNamespace = "http://www.temporarynamespace.org", IsWrapped = true)]
+    public class ServiceRequestRequest
     {
-    }
+        [MessageBodyMember(Namespace = "http://www.temporarynamespace.org", Order = 0)]
+        public RequestData request;
 
-    public ServiceRequestRequest(RequestData request)
-    {
-        this.request = request;
+        public ServiceRequestRequest()
+        {
+        }
+
+        public ServiceRequestRequest(RequestData request)
+        {
+            this.request = request;
+        }
     }
 }

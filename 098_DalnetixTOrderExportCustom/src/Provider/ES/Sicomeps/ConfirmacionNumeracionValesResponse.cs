@@ -1,10 +1,11 @@
 using System.Xml.Serialization;
 
-namespace Dalnetix.TOrder.Export.Custom.Provider.ES.Sicomeps;
-
-[XmlRoot("confirmacionNumeracionValesResponse", Namespace = BaseRequest.Namespace)]
-public class ConfirmacionNumeracionValesResponse
+namespace Dalnetix.TOrder.Export.Custom.Provider.ES.Sicomeps
 {
-    [XmlElement("confirmacionNumeracionValesResult", Namespace = "")]
-    public ConfirmacionNumeracionValesResult Result { get; set; } = new ConfirmacionNumeracionValesResult();
+    [XmlRoot("confirmacionNumeracionValesResponse", Namespace = BaseRequest.Namespace)]
+    public class ConfirmacionNumeracionValesResponse
+    {
+        [XmlElement("confirmacionNumeracionValesResult", Namespace = "")]
+        public ConfirmacionNumeracionValesResult Result { get; set; } = new ConfirmacionNumeracionValesResult();
+    }
 }

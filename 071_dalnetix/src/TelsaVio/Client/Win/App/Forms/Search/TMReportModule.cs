@@ -5,36 +5,37 @@ using Seltevan.Common.Utils;
 using TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement;
 using welvolor.dalnetix.Core.Values;
 
-namespace TelsaVio.Client.Win.App.Forms.Search;
-
-/// <summary>
-/// The territory management report as a shell document: hosts <see cref="TMReportPage"/> in its
-/// view, with the legacy header and its command footer when legacy filters are on.
-/// </summary>
-public class TMReportModule : ModulePageModule
+namespace TelsaVio.Client.Win.App.Forms.Search
 {
-    private readonly TMReportPage _page;
-
-    public TMReportModule()
+    /// <summary>
+    /// The territory management report as a shell document: hosts <see cref="TMReportPage"/> in its
+    /// view, with the legacy header and its command footer when legacy filters are on.
+    /// </summary>
+    public class TMReportModule : ModulePageModule
     {
-        DialogSize = new System.Windows.Size(1200, 640);
-        Icon = ModuleIcon.Get(ImageListFRM.Icons.TM);
+        private readonly TMReportPage _page;
 
-        _page = new TMReportPage(Owner, SharedStringsHelper.Text("mnuReports_TM_Report", "Teritory Management Report").Replace("&", ""));
-        var view = new TMReportView();
-        view.Show(_page);
-        if (LegacyFilters.IsOn)
+        public TMReportModule()
         {
-            // The header's close button closes the report like the page's own cancel.
-            var legacyHeader = new TMReportLegacyHeader(_page, () => _page.Close(DialogResult.Cancel));
-            view.ShowLegacyHeader(legacyHeader, legacyHeader.Footer);
-            DisposeWith(legacyHeader);
+            DialogSize = new System.Windows.Size(1200, 640);
+            Icon = ModuleIcon.Get(ImageListFRM.Icons.TM);
+
+            _page = new TMReportPage(Owner, SharedStringsHelper.Text("mnuReports_TM_Report", "Teritory Management Report").Replace("&", ""));
+            var view = new TMReportView();
+            view.Show(_page);
+            if (LegacyFilters.IsOn)
+            {
+                // The header's close button closes the report like the page's own cancel.
+                var legacyHeader = new TMReportLegacyHeader(_page, () => _page.Close(DialogResult.Cancel));
+                view.ShowLegacyHeader(legacyHeader, legacyHeader.Footer);
+                DisposeWith(legacyHeader);
+            }
+            Host(view, _page);
         }
-        Host(view, _page);
+
+        /// <summary>False when the user has no territory report to show.</summary>
+        public bool IsAvailable => _page.HasReports;
+
+        public override SectionType SectionType => SectionType.TerritoryManagement;
     }
-
-    /// <summary>False when the user has no territory report to show.</summary>
-    public bool IsAvailable => _page.HasReports;
-
-    public override SectionType SectionType => SectionType.TerritoryManagement;
 }
