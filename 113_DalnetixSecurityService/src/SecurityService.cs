@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Dalnetix.Common.Business;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
+using Dalnetix.Core.Dao;
 using Dalnetix.Core.Dto;
 using Dalnetix.ModuleSettings;
 using Dalnetix.Security.Service.Contract;
@@ -21,7 +22,7 @@ namespace Dalnetix.Security.Service
     /// Signs users in through the authentication filters, keeps the signed-in user in the identity
     /// storage and answers who the users are, which roles they hold and whose data they may see
     /// (data owners). Members that no caller uses and that need more than the entitlements give
-    /// (password change and reset, user saving, OAuth, data restriction date) are not supported.
+    /// (password change and reset, user saving, OAuth) are not supported.
     /// </summary>
     public class SecurityService : ISecurityService
     {
@@ -34,6 +35,7 @@ namespace Dalnetix.Security.Service
         public IRightsCache RightsCache { get; set; }
         public DataOwnersCacheManager DataOwnersCacheManager { get; set; }
         public ISettingsProvider<EmergencyModuleSettingDto> EmergencySettingsProvider { get; set; }
+        public IDao<ChainOwner> ChainOwnerDao { get; set; }
 
         /// <summary>
         /// Run in order by Authenticate; the first one that refuses ends the sign-in.
@@ -267,9 +269,25 @@ namespace Dalnetix.Security.Service
 
         public AuthenticationResult ChangePasswordAdvanced(string username, string oldPassword, string newPassword, IDictionary<string, string> details = null, bool oauth = false) => throw new NotSupportedException();
 
-        public bool IsChainOwner(string roleName, IEnumerable<string> chains) => throw new NotSupportedException();
+        /// <summary>
+        /// True when the current user owns one of the chains through his roles of that name: a
+        /// chain-owner row of such a role names the chain and no such row denies it.
+        /// </summary>
+        public bool IsChainOwner(string roleName, IEnumerable<string> chains)
+        {
+            ThrowIfNotAuthenticated();
+            var roles = GetUserRoles(CurrentUser.Login).Where(x => x.Code.Equals(roleName)).Select(x => x.Id).ToList();
+            if (roles.Count == 0)
+                return false;
+            var owners = ChainOwnerDao.Query().Where(x => roles.Contains(x.RoleId)).ToList();
+            return chains.Any(c => owners.Any(o => o.Chain == c) && !owners.Any(o => o.Chain == c && o.Deny));
+        }
 
-        public DateTime? GetDataRestrictionDate(Guid userid) => throw new NotSupportedException();
+        /// <summary>
+        /// No data restriction date is kept for any user (no setting names one), so searches are
+        /// never restricted.
+        /// </summary>
+        public DateTime? GetDataRestrictionDate(Guid userid) => null;
 
         public Task<int> HaveIBeenPwned(string password) => throw new NotSupportedException();
 

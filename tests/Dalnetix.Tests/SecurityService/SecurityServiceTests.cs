@@ -149,4 +149,46 @@ public class SecurityServiceClassTests
         Assert.False(service.IsAuthorized("No.Such.Role", owner, null));
         Assert.Equal(2, Fake.Get(users).Calls.Count);
     }
+
+    [Fact]
+    public void A_chain_is_owned_through_a_chain_owner_row_of_the_users_role_that_no_row_denies()
+    {
+        var rows = new List<ChainOwner>
+        {
+            new() { RoleId = ViewNotes.Id, Chain = "A" },
+            new() { RoleId = ViewNotes.Id, Chain = "B" },
+            new() { RoleId = ViewNotes.Id, Chain = "B", Deny = true },
+            new() { RoleId = Guid.NewGuid(), Chain = "C" }
+        };
+        var service = new Dalnetix.Security.Service.SecurityService
+        {
+            IdentityStorage = _storage,
+            ChainOwnerDao = Fake.Of<Dalnetix.Core.Dao.IDao<ChainOwner>>(("Query", _ => rows.AsQueryable()))
+        };
+
+        Assert.True(service.IsChainOwner("All.Notes.View", ["X", "A"]));
+        Assert.False(service.IsChainOwner("All.Notes.View", ["B", "C"]));
+        Assert.False(service.IsChainOwner("All.Notes.Edit", ["A"]));
+    }
+
+    [Fact]
+    public void Expense_diary_search_through_the_security_service_keeps_its_dates()
+    {
+        var args = new List<object[]>();
+        var entries = Fake.Of<Dalnetix.ExpenseDiary.Dao.Contract.IEdEntryDao>(("SearchWithPaging", a =>
+        {
+            args.Add(a);
+            return new Dalnetix.Core.Dto.PagedDataDto<Dalnetix.ExpenseDiary.Dao.Contract.Domain.EdEntry>(new List<Dalnetix.ExpenseDiary.Dao.Contract.Domain.EdEntry>(), 0);
+        }));
+        var search = new Dalnetix.ExpenseDiary.Service.ManageExpenseDiaryService
+        {
+            SecurityService = new Dalnetix.Security.Service.SecurityService { IdentityStorage = _storage },
+            EdEntryDao = entries
+        };
+
+        var found = search.SearchEntry(new Dalnetix.ExpenseDiary.Service.Contract.Dto.ExpenseDiarySearchFilterDto(), new Dalnetix.Core.Dto.PagingInfoDto(), new Dalnetix.Core.Dto.SortingInfoDto());
+
+        Assert.Equal(0, found.TotalItems);
+        Assert.Null(Assert.Single(args)[3]);
+    }
 }

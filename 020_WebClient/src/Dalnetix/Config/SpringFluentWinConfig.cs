@@ -65,6 +65,7 @@ namespace Dalnetix.Config
 				.BindProperty(x => x.UserGroupDao).ToRegistered("UserGroupDao")
 				.BindProperty(x => x.RightsCache).ToRegistered("RightsCache")
 				.BindProperty(x => x.EmergencySettingsProvider).ToRegistered("EmergencySettingsProvider")
+				.BindProperty(x => x.ChainOwnerDao).ToRegistered("ChainOwnerDao")
 				.BindProperty(x => x.ApplicationName).ToValue("WinClient")
 				.BindProperty(x => x.AuthenticationFilters).ToList(
 					Def.Reference<IAuthenticationFilter>("AccountExpiredOrLockedOutCheck"),

@@ -155,10 +155,12 @@ namespace TelsaVio.Client.Win.Base
                     break;
 
                 case GuiRequestor.FormTypes.Finance_Contract_ContractListFRM:
+                case GuiRequestor.FormTypes.OrderSearchContracts:
                     fdispFinance_Contract_ContractListFRM((object[])e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.Finance_Contract_ContractFRM:
+                case GuiRequestor.FormTypes.ShowEFormDetails:
                     await fdispFinance_Contract_ContractFRM((object[])e.Parameters);
                     break;
 
@@ -227,6 +229,10 @@ namespace TelsaVio.Client.Win.Base
                     break;
 
                 case GuiRequestor.FormTypes.MainSearchFRM:
+                // The browse requests are the main search shown as a dialog of the kind they name.
+                case GuiRequestor.FormTypes.DialogBrowseInstitution:
+                case GuiRequestor.FormTypes.PersonDataBrowse:
+                case GuiRequestor.FormTypes.PersonAndAddress:
                     fdispMainSearch((object[])e.Parameters);
                     break;
 
@@ -281,6 +287,8 @@ namespace TelsaVio.Client.Win.Base
                     this.fdispDialog<welvolor.dalnetix.Client.Win.App.Forms.ChangeMultiStatesFRM>((object[])e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.TMDetailFRM:
+                case GuiRequestor.FormTypes.PersonChangeRequestFRM:
+                case GuiRequestor.FormTypes.InstitutionChangeRequestFRM:
                     this.fdispDialog<TMDetailFRM>((object[])e.Parameters);
                     break;
 
