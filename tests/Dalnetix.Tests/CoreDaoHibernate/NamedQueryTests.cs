@@ -36,10 +36,27 @@ public class NamedQueryTests
         // Building the factory compiles the HQL queries against the mappings.
         using var factory = config.BuildSessionFactory();
 
-        // The names the DAOs and event listeners call (GetNamedQuery); README names those no mapping defines yet.
-        string[] called = ["RefreshForSync", "RolesForUser", "UsersForRole", "GroupsForUser", "UsersInGroup", "DataOwners",
-            "DataOwnersByRoleInstance", "DataOwnersListUsersForRole", "ChainProvider", "ListContractTemplatesByRolesAndStates",
-            "ListAllCoFieldsForContractList", "ListCoGroupBoxForStateAndRights", "MergePersons", "MergeInstitutions", "proc_rep_ope_StockInfo"];
-        Assert.Empty(called.Where(n => !config.NamedQueries.ContainsKey(n) && !config.NamedSQLQueries.ContainsKey(n)));
+        // Each name the DAOs and event listeners call (GetNamedQuery) with the parameters they set; README names
+        // those no mapping defines yet.
+        var called = new Dictionary<string, string[]>
+        {
+            ["RefreshForSync"] = ["id", "idtab", "user", "sync", "flag"],
+            ["RolesForUser"] = ["id"],
+            ["UsersForRole"] = ["id"],
+            ["GroupsForUser"] = ["id"],
+            ["UsersInGroup"] = ["id"],
+            ["DataOwners"] = ["roledefinitionid", "ownerid", "watcherid", "referencedid"],
+            ["DataOwnersByRoleInstance"] = ["roleid", "ownerid", "watcherid", "referencedid"],
+            ["DataOwnersListUsersForRole"] = ["rolesIdList", "watcherid"],
+            ["ChainProvider"] = ["institutionid"],
+            ["ListContractTemplatesByRolesAndStates"] = ["stateId", "typeId", "manufacturerId", "roleList"],
+            ["ListAllCoFieldsForContractList"] = ["contractList"],
+            ["ListCoGroupBoxForStateAndRights"] = ["contract", "roles", "costate", "cotype"],
+            ["MergePersons"] = ["personToLive", "personToDie"],
+            ["MergeInstitutions"] = ["institutionToLive", "institutionToDie"],
+            ["proc_rep_ope_StockInfo"] = ["institutionId"]
+        };
+        using var session = factory.OpenSession();
+        Assert.All(called, c => Assert.Equal(c.Value.Order(), session.GetNamedQuery(c.Key).NamedParameters.Order()));
     }
 }
