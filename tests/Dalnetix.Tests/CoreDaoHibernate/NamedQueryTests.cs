@@ -16,7 +16,7 @@ public class NamedQueryTests
     }
 
     [Fact]
-    public void Client_mappings_define_every_named_query_the_daos_call()
+    public void Client_mappings_define_the_named_queries_the_daos_call_with_their_parameters()
     {
         // Mapping assemblies and settings of the client's Spring configuration (SpringFluentConfig,
         // Init_dao); the dialect's keywords are not read from a database.
