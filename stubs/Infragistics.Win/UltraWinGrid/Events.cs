@@ -109,9 +109,8 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class InitializeRowEventArgs : EventArgs
     {
-        public InitializeRowEventArgs(UltraGridRow row, bool reInitialize) { Row = row; ReInitialize = reInitialize; }
+        public InitializeRowEventArgs(UltraGridRow row) { Row = row; }
         public UltraGridRow Row { get; }
-        public bool ReInitialize { get; }
     }
     public delegate void InitializeRowEventHandler(object sender, InitializeRowEventArgs e);
 

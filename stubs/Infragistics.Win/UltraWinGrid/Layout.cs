@@ -49,8 +49,9 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>Where the designer adds the bands it creates.</summary>
         public BandsCollection BandsSerializer => Bands;
         public AddNewBox AddNewBox { get; } = new AddNewBox();
-        /// <summary>The grid's element tree; the stand-in draws nothing, so it holds no child elements.</summary>
-        public UIElement UIElement { get; } = new UIElement();
+        /// <summary>The grid's element; its point lookup answers the row and cell the grid shows there.</summary>
+        public UIElement UIElement => _uiElement ??= new UIElement { Control = Grid as Control, HitTest = Grid is UltraGridBase grid ? grid.ElementAt : null };
+        private UIElement _uiElement;
         public RowsCollection Rows { get; private set; }
         public UltraGridOverride Override => _override ??= new UltraGridOverride();
         public Appearance Appearance { get => _appearance ??= new Appearance(); set => _appearance = value; }

@@ -123,8 +123,8 @@ namespace Infragistics.Win.UltraWinGrid
         public IValueList ValueListResolved => ValueList ?? Column.ValueList;
         public ColumnStyle Style { get; set; }
 
-        /// <summary>The element showing the cell; the stand-in draws nothing, so there is none.</summary>
-        public UIElement GetUIElement() => null;
+        /// <summary>The element showing the cell in its grid; null when the cell is not on screen.</summary>
+        public UIElement GetUIElement() => (Row.Band?.Layout?.Grid as UltraGridBase)?.ElementOf(this);
         public Appearance Appearance { get => _appearance ??= new Appearance(); set => _appearance = value; }
 
         /// <summary>The bound item's property for this column, or the value last set when unbound.</summary>
@@ -139,6 +139,7 @@ namespace Infragistics.Win.UltraWinGrid
                     Column.PropertyDescriptor.SetValue(Row.ListObject, value);
                 else
                     _value = value;
+                (Row.Band?.Layout?.Grid as Control)?.Invalidate();
             }
         }
 
@@ -238,11 +239,6 @@ namespace Infragistics.Win.UltraWinGrid
         public void ExpandAll(bool recursive)
         {
             foreach (var row in _items) row.Expanded = true;
-        }
-
-        public void CollapseAll(bool recursive)
-        {
-            foreach (var row in _items) row.Expanded = false;
         }
 
         public IEnumerable<UltraGridRow> GetRowEnumerator(GridRowType rowType, UltraGridBand band, UltraGridBand lowestBand) =>

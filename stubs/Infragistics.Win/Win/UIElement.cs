@@ -1,6 +1,6 @@
 // Stand-in for the UI element tree of the Infragistics Windows Forms core library
-// (UIElement, creation/draw filters, tooltip items): the elements a screen inspects; nothing is
-// painted, so no element tree is built by the stand-in controls.
+// (UIElement, creation/draw filters, tooltip items): the elements a screen inspects; a stand-in
+// control answers point lookups from the Windows Forms control that shows it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,8 +23,11 @@ namespace Infragistics.Win
 
         public UIElement LastElementEntered { get; set; }
 
-        /// <summary>The deepest child element under the point; the stand-in builds no children, so only this element can match.</summary>
-        public UIElement ElementFromPoint(Point point) => Rect.Contains(point) ? this : null;
+        /// <summary>The control's own lookup of what it shows under a point (a cell in its row, a tool...).</summary>
+        internal Func<Point, UIElement> HitTest { get; set; }
+
+        /// <summary>The deepest element under the point, as the control that shows this element answers it.</summary>
+        public UIElement ElementFromPoint(Point point) => HitTest != null ? HitTest(point) : Rect.Contains(point) ? this : null;
 
         public UIElement GetAncestor(Type type)
         {
