@@ -1,6 +1,8 @@
 // Stand-in for Infragistics.Win.UltraWinTabControl (Infragistics Windows Forms tab control): tabs
 // with their page panels; selecting a tab shows its page, hides the others and raises the
-// SelectedTabChanging / SelectedTabChanged / ActiveTabChanged events.
+// SelectedTabChanging / SelectedTabChanged / ActiveTabChanged events. The visible tabs' headers are
+// a TabControl strip above the pages; clicking one selects its tab; the shared controls move onto
+// the page shown.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,8 +18,22 @@ namespace Infragistics.Win.UltraWinTabControl
     public abstract class UltraTabControlBase : Control, UltraControlBase
     {
         private UltraTab _selectedTab;
+        /// <summary>The headers: a TabControl of empty pages, one a visible tab, above the tab pages.</summary>
+        private readonly TabControl _headers = new TabControl();
+        private readonly List<Control> _shared = new List<Control>();
+        private bool _syncing;
 
-        protected UltraTabControlBase() { Tabs = new UltraTabsCollection(this); }
+        protected UltraTabControlBase()
+        {
+            Tabs = new UltraTabsCollection(this);
+            _headers.Selecting += (s, e) =>
+            {
+                if (_syncing || !(e.TabPage?.Tag is UltraTab tab)) return;
+                if (tab.Enabled) SelectedTab = tab;
+                e.Cancel = !ReferenceEquals(_selectedTab, tab);
+            };
+            Controls.Add(_headers);
+        }
 
         public string StyleSetName { get; set; }
         public UltraTabsCollection Tabs { get; }
@@ -45,13 +61,76 @@ namespace Infragistics.Win.UltraWinTabControl
                 var changing = new SelectedTabChangingEventArgs(value);
                 SelectedTabChanging?.Invoke(this, changing);
                 if (changing.Cancel) return;
-                var previous = _selectedTab;
                 _selectedTab = value;
-                foreach (var tab in Tabs)
-                    if (tab.TabPage != null) tab.TabPage.Visible = ReferenceEquals(tab, value);
-                SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(value, previous));
+                ShowTabs();
+                SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(value));
                 ActiveTabChanged?.Invoke(this, new ActiveTabChangedEventArgs(value));
             }
+        }
+
+        /// <summary>
+        /// Gives the header strip one header a visible tab, marks the selected one, shows the selected
+        /// tab's page under the strip (with the shared controls on it) and hides the other pages.
+        /// Run again whenever the application is idle, so tabs shown, hidden or renamed follow.
+        /// </summary>
+        private void ShowTabs()
+        {
+            var visible = Tabs.Where(t => t.Visible).ToList();
+            _syncing = true;
+            try
+            {
+                if (!_headers.TabPages.Cast<TabPage>().Select(p => p.Tag).SequenceEqual(visible))
+                {
+                    _headers.TabPages.Clear();
+                    foreach (var tab in visible) _headers.TabPages.Add(new TabPage { Tag = tab });
+                }
+                foreach (TabPage header in _headers.TabPages)
+                {
+                    var tab = (UltraTab)header.Tag;
+                    if (header.Text != (tab.Text ?? string.Empty)) header.Text = tab.Text ?? string.Empty;
+                    if (header.ToolTipText != (tab.ToolTipText ?? string.Empty)) header.ToolTipText = tab.ToolTipText ?? string.Empty;
+                }
+                int selected = visible.IndexOf(_selectedTab);
+                if (selected >= 0 && _headers.SelectedIndex != selected) _headers.SelectedIndex = selected;
+            }
+            finally { _syncing = false; }
+
+            int top = _headers.TabCount == 0 ? 0
+                : _headers.IsHandleCreated ? Enumerable.Range(0, _headers.TabCount).Max(i => _headers.GetTabRect(i).Bottom) + 2 : Font.Height + 9;
+            if (_headers.Bounds != new Rectangle(0, 0, Width, top)) _headers.Bounds = new Rectangle(0, 0, Width, top);
+            var page = _selectedTab?.TabPage;
+            if (page != null && page.Bounds != new Rectangle(0, top, Width, Math.Max(0, Height - top))) page.Bounds = new Rectangle(0, top, Width, Math.Max(0, Height - top));
+            // While this control is hidden its pages read as hidden too, so they are shown or hidden once it shows.
+            if (!Visible) return;
+            foreach (var tab in Tabs)
+                if (tab.TabPage != null && tab.TabPage.Visible != ReferenceEquals(tab.TabPage, page)) tab.TabPage.Visible = ReferenceEquals(tab.TabPage, page);
+            if (this is UltraTabControl control && control.SharedControlsPage != null)
+            {
+                if (control.SharedControlsPage.Visible) control.SharedControlsPage.Visible = false;
+                _shared.AddRange(control.SharedControlsPage.Controls.Cast<Control>());
+                if (page != null)
+                    foreach (var shared in _shared.Where(c => c.Parent != page).ToList()) shared.Parent = page;
+            }
+        }
+
+        protected override void OnLayout(LayoutEventArgs e)
+        {
+            base.OnLayout(e);
+            ShowTabs();
+        }
+
+        private void OnIdle(object sender, EventArgs e) => ShowTabs();
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            Application.Idle += OnIdle;
+        }
+
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            Application.Idle -= OnIdle;
+            base.OnHandleDestroyed(e);
         }
 
         /// <summary>Moves the selection to the next or previous visible, enabled tab; false when there is none.</summary>
@@ -81,8 +160,7 @@ namespace Infragistics.Win.UltraWinTabControl
         public UltraTab() { }
         public UltraTab(string key, string text) { Key = key; Text = text; }
         /// <summary>The designer's form; the flag only marks the tab as made by the designer.</summary>
-        public UltraTab(bool designTimeInstance) { DesignTimeInstance = designTimeInstance; }
-        public bool DesignTimeInstance { get; }
+        public UltraTab(bool designTimeInstance) { }
 
         public string Key { get; set; }
         public string Text { get; set; }
@@ -181,9 +259,8 @@ namespace Infragistics.Win.UltraWinTabControl
 
     public class SelectedTabChangedEventArgs : EventArgs
     {
-        public SelectedTabChangedEventArgs(UltraTab tab, UltraTab previousSelectedTab) { Tab = tab; PreviousSelectedTab = previousSelectedTab; }
+        public SelectedTabChangedEventArgs(UltraTab tab) { Tab = tab; }
         public UltraTab Tab { get; }
-        public UltraTab PreviousSelectedTab { get; }
     }
     public delegate void SelectedTabChangedEventHandler(object sender, SelectedTabChangedEventArgs e);
 

@@ -1,6 +1,7 @@
 // Stand-in for Infragistics.Win.UltraWinToolbars (Infragistics Windows Forms toolbars and menus):
 // the toolbars manager (a Component), its dock areas, toolbars and tools, keeping the tools,
-// captions and states a screen gives.
+// captions and states a screen gives. Each dock area is a ToolStrip showing the tools of the
+// toolbars docked on its side; clicking a tool raises the manager's ToolClick.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -62,8 +63,42 @@ namespace Infragistics.Win.UltraWinToolbars
         public event ToolEventHandler ToolValueChanged;
         public event ToolbarModifiedEventHandler ToolbarModified;
 
-        /// <summary>The element under the point; the stand-in draws no elements.</summary>
-        public UIElement UIElementFromPoint(Point point) => null;
+        internal List<UltraToolbarsDockArea> DockAreas { get; } = new List<UltraToolbarsDockArea>();
+
+        /// <summary>
+        /// The element under a screen point: on a tool shown by one of the manager's dock areas, an
+        /// element inside the tool's ButtonToolUIElement (pressed while the mouse is down on it).
+        /// </summary>
+        public UIElement UIElementFromPoint(Point point)
+        {
+            foreach (var area in DockAreas)
+            {
+                if (!area.Visible || !area.IsHandleCreated) continue;
+                var local = area.PointToClient(point);
+                if (!area.ClientRectangle.Contains(local)) continue;
+                var areaElement = new UIElement { Control = area, Rect = area.ClientRectangle };
+                var item = area.GetItemAt(local);
+                if (!(item?.Tag is ToolBase tool)) return areaElement;
+                var toolElement = new ButtonToolUIElement { Parent = areaElement, Control = area, Rect = item.Bounds, Tool = area.Root(tool), IsMouseDown = item.Pressed, Context = tool };
+                return new UIElement { Parent = toolElement, Control = area, Rect = item.Bounds };
+            }
+            return null;
+        }
+
+        internal void OnToolClick(ToolBase tool)
+        {
+            if (tool is StateButtonTool state)
+            {
+                if (string.IsNullOrEmpty(state.OptionSetKey)) state.Checked = !state.Checked;
+                else
+                {
+                    foreach (var other in Tools.OfType<StateButtonTool>().Where(t => t.OptionSetKey == state.OptionSetKey)) other.Checked = false;
+                    state.Checked = true;
+                }
+            }
+            tool.OnToolClick();
+            ToolClick?.Invoke(this, new ToolClickEventArgs(tool));
+        }
 
         internal void OnToolbarModified(UltraToolbar toolbar, ToolbarChangeType change) =>
             ToolbarModified?.Invoke(this, new ToolbarModifiedEventArgs(toolbar, change));
@@ -90,12 +125,178 @@ namespace Infragistics.Win.UltraWinToolbars
         internal bool IsEnabled(string name) => !_disabled.Contains(name);
     }
 
-    public class UltraToolbarsDockArea : Control, UltraControlBase
+    /// <summary>
+    /// A ToolStrip showing the tools of the manager's visible toolbars docked on its side (toolbars
+    /// and tool groups apart by separators, popup menus as drop-downs); whenever the application is
+    /// idle it follows the tools, captions, images and states the screens set.
+    /// </summary>
+    public class UltraToolbarsDockArea : ToolStrip, UltraControlBase
     {
+        private DockedPosition _dockedPosition;
+        private UltraToolbarsManager _manager;
+        private bool _syncing;
+        private bool? _hasTools;
+
+        public UltraToolbarsDockArea() { GripStyle = ToolStripGripStyle.Hidden; }
+
         public string StyleSetName { get; set; }
-        public DockedPosition DockedPosition { get; set; }
-        public UltraToolbarsManager ToolbarsManager { get; set; }
         public bool UseAppStyling { get; set; } = true;
+
+        public DockedPosition DockedPosition
+        {
+            get => _dockedPosition;
+            set
+            {
+                _dockedPosition = value;
+                Dock = value == DockedPosition.Top ? DockStyle.Top : value == DockedPosition.Bottom ? DockStyle.Bottom
+                    : value == DockedPosition.Left ? DockStyle.Left : value == DockedPosition.Right ? DockStyle.Right : DockStyle.None;
+            }
+        }
+
+        public UltraToolbarsManager ToolbarsManager
+        {
+            get => _manager;
+            set
+            {
+                _manager?.DockAreas.Remove(this);
+                _manager = value;
+                _manager?.DockAreas.Add(this);
+            }
+        }
+
+        /// <summary>The manager's own tool of the instance's key: it holds the shared caption, state and image.</summary>
+        internal ToolBase Root(ToolBase tool) => _manager != null && _manager.Tools.Exists(tool.Key) ? _manager.Tools[tool.Key] : tool;
+
+        internal void ShowTools()
+        {
+            var tools = new List<ToolBase>();
+            if (_manager != null && _manager.Visible)
+                foreach (var toolbar in _manager.Toolbars.Where(t => t.Visible && t.DockedPosition == _dockedPosition).OrderBy(t => t.DockedRow).ThenBy(t => t.DockedColumn))
+                    foreach (var tool in toolbar.Tools)
+                    {
+                        if (tools.Count > 0 && tools[tools.Count - 1] != null && (tool.InstanceProps.IsFirstInGroup || tool == toolbar.Tools[0])) tools.Add(null);
+                        tools.Add(tool);
+                    }
+            _syncing = true;
+            try
+            {
+                if (!Items.Cast<ToolStripItem>().Select(i => i.Tag).SequenceEqual(tools))
+                {
+                    Items.Clear();
+                    foreach (var tool in tools) Items.Add(tool == null ? new ToolStripSeparator() : ItemFor(tool, false));
+                }
+                if (_hasTools != tools.Count > 0) Visible = (_hasTools = tools.Count > 0).Value;
+                foreach (ToolStripItem item in Items) Update(item);
+            }
+            finally { _syncing = false; }
+        }
+
+        private ToolStripItem ItemFor(ToolBase tool, bool inMenu)
+        {
+            var root = Root(tool);
+            ToolStripItem item;
+            switch (root)
+            {
+                case PopupMenuTool popup:
+                    var menu = inMenu ? (ToolStripDropDownItem)new ToolStripMenuItem() : new ToolStripDropDownButton();
+                    menu.DropDownItems.Add(new ToolStripSeparator());
+                    menu.DropDownOpening += (s, e) =>
+                    {
+                        menu.DropDownItems.Clear();
+                        foreach (var sub in popup.Tools)
+                        {
+                            if (sub.InstanceProps.IsFirstInGroup && menu.DropDownItems.Count > 0) menu.DropDownItems.Add(new ToolStripSeparator());
+                            var subItem = ItemFor(sub, true);
+                            menu.DropDownItems.Add(subItem);
+                            Update(subItem);
+                        }
+                    };
+                    item = menu;
+                    break;
+                case ComboBoxTool combo:
+                    var box = new ToolStripComboBox { DropDownStyle = combo.DropDownStyle == DropDownStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown };
+                    box.SelectedIndexChanged += (s, e) => { if (!_syncing) combo.SelectedIndex = box.SelectedIndex; };
+                    item = box;
+                    break;
+                case TextBoxTool text:
+                    var textBox = new ToolStripTextBox();
+                    textBox.TextChanged += (s, e) =>
+                    {
+                        if (_syncing) return;
+                        text.Text = textBox.Text;
+                        _manager?.OnToolValueChanged(text);
+                    };
+                    item = textBox;
+                    break;
+                case LabelTool _:
+                    item = new ToolStripLabel();
+                    break;
+                default:
+                    item = inMenu ? new ToolStripMenuItem() : new ToolStripButton();
+                    item.Click += (s, e) => _manager?.OnToolClick(root);
+                    break;
+            }
+            item.Tag = tool;
+            return item;
+        }
+
+        /// <summary>Gives the item its tool's caption, image, enabled/visible and checked state, and a combo its items.</summary>
+        private void Update(ToolStripItem item)
+        {
+            if (!(item.Tag is ToolBase tool)) return;
+            var root = Root(tool);
+            var props = root.SharedProps;
+            string text = tool.InstanceProps.Caption ?? props.Caption ?? root.Key;
+            var image = ImageOf(props.AppearancesSmall.Appearance.Image ?? props.AppearancesLarge.Appearance.Image);
+            if (item is ToolStripComboBox box)
+            {
+                var values = ((ComboBoxTool)root).ValueList.ValueListItems;
+                if (box.Items.Count != values.Count || !box.Items.Cast<object>().SequenceEqual(values)) { box.Items.Clear(); box.Items.AddRange(values.Cast<object>().ToArray()); }
+                if (box.SelectedIndex != ((ComboBoxTool)root).SelectedIndex) box.SelectedIndex = ((ComboBoxTool)root).SelectedIndex;
+            }
+            else if (item is ToolStripTextBox textBox)
+            {
+                if (textBox.Text != (((TextBoxTool)root).Text ?? string.Empty)) textBox.Text = ((TextBoxTool)root).Text ?? string.Empty;
+            }
+            else
+            {
+                if (item.Text != text) item.Text = text;
+                if (item.Image != image) item.Image = image;
+                var style = image == null || props.DisplayStyle == ToolDisplayStyle.TextOnlyAlways ? ToolStripItemDisplayStyle.Text
+                    : props.DisplayStyle == ToolDisplayStyle.ImageOnly || props.DisplayStyle == ToolDisplayStyle.ImageOnlyOnToolbars ? ToolStripItemDisplayStyle.Image
+                    : ToolStripItemDisplayStyle.ImageAndText;
+                if (item.DisplayStyle != style) item.DisplayStyle = style;
+            }
+            if (item.ToolTipText != text) item.ToolTipText = text;
+            if (item.Enabled != props.Enabled) item.Enabled = props.Enabled;
+            if (item.Available != root.VisibleResolved) item.Available = root.VisibleResolved;
+            bool isChecked = root is StateButtonTool state && state.Checked;
+            if (item is ToolStripButton button && button.Checked != isChecked) button.Checked = isChecked;
+            if (item is ToolStripMenuItem menuItem && menuItem.Checked != isChecked) menuItem.Checked = isChecked;
+        }
+
+        /// <summary>A tool's image: an Image, or an index or key into the manager's small image list.</summary>
+        private Image ImageOf(object image)
+        {
+            var list = _manager?.ImageListSmall;
+            return image as Image
+                ?? (image is int index && list != null && index >= 0 && index < list.Images.Count ? list.Images[index]
+                : image is string key && list != null && list.Images.ContainsKey(key) ? list.Images[key] : null);
+        }
+
+        private void OnIdle(object sender, EventArgs e) => ShowTools();
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            Application.Idle += OnIdle;
+        }
+
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            Application.Idle -= OnIdle;
+            base.OnHandleDestroyed(e);
+        }
     }
 
     public abstract class UltraToolbarBase
@@ -244,6 +445,8 @@ namespace Infragistics.Win.UltraWinToolbars
         public bool VisibleResolved => SharedProps.Visible && CustomizedVisible != DefaultableBoolean.False;
 
         public event ToolClickEventHandler ToolClick;
+
+        internal void OnToolClick() => ToolClick?.Invoke(this, new ToolClickEventArgs(this));
     }
 
     public class ButtonTool : ToolBase
