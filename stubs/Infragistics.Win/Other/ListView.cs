@@ -1,5 +1,5 @@
 // Stand-in for Infragistics.Win.UltraWinListView (Infragistics Windows Forms list view): items
-// with values, sub-item columns, the selection and its events.
+// with values, sub-item columns, the selection and its events, shown and picked in a ListView.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,18 +14,29 @@ namespace Infragistics.Win.UltraWinListView
     public enum SelectionType { Single }
     public enum CheckBoxStyle { None, CheckBox }
 
-    /// <summary>A list of items with optional sub-item columns; the selection raises ItemSelectionChanged.</summary>
-    public class UltraListView : Control, UltraControlBase
+    /// <summary>
+    /// A list of items with optional sub-item columns, shown by the ListView it is (the main
+    /// column's header in details view); the user's selection raises ItemSelectionChanged, a
+    /// double-click on an item ItemDoubleClick.
+    /// </summary>
+    public class UltraListView : ListView, UltraControlBase
     {
+        private UltraListViewStyle _view;
+        /// <summary>Set while the stand-in itself selects ListView items, so no event is raised twice.</summary>
+        internal bool Syncing;
+
         public UltraListView()
         {
             Items = new UltraListViewItemsCollection(this);
             SelectedItems = new UltraListViewSelectedItemsCollection(this);
+            base.View = System.Windows.Forms.View.Details;
+            FullRowSelect = true;
+            HideSelection = false;
         }
 
         public string StyleSetName { get; set; }
-        public UltraListViewItemsCollection Items { get; }
-        public UltraListViewSelectedItemsCollection SelectedItems { get; }
+        public new UltraListViewItemsCollection Items { get; }
+        public new UltraListViewSelectedItemsCollection SelectedItems { get; }
         public List<UltraListViewSubItemColumn> SubItemColumns { get; } = new List<UltraListViewSubItemColumn>();
         public UltraListViewMainColumn MainColumn { get; } = new UltraListViewMainColumn();
         public UltraListViewItemSettings ItemSettings { get; } = new UltraListViewItemSettings();
@@ -33,34 +44,81 @@ namespace Infragistics.Win.UltraWinListView
         public UltraListViewListSettings ViewSettingsList { get; } = new UltraListViewListSettings();
         public UltraListViewItem ActiveItem { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
-        public UltraListViewStyle View { get; set; }
+
+        public new UltraListViewStyle View
+        {
+            get => _view;
+            set
+            {
+                _view = value;
+                base.View = value == UltraListViewStyle.Details ? System.Windows.Forms.View.Details : System.Windows.Forms.View.LargeIcon;
+            }
+        }
 
         public event ColumnResizedEventHandler ColumnResized;
         public event ItemDoubleClickEventHandler ItemDoubleClick;
-        public event ItemSelectionChangedEventHandler ItemSelectionChanged;
+        public new event ItemSelectionChangedEventHandler ItemSelectionChanged;
 
         internal void OnSelectionChanged() =>
             ItemSelectionChanged?.Invoke(this, new ItemSelectionChangedEventArgs(SelectedItems));
 
-        /// <summary>The item under the point; the stand-in lays out no items.</summary>
-        public UltraListViewItem ItemFromPoint(Point point) => null;
-        public UltraListViewItem ItemFromPoint(int x, int y, bool selectableAreaOnly) => null;
+        /// <summary>The item shown under the point, or null.</summary>
+        public UltraListViewItem ItemFromPoint(Point point) => GetItemAt(point.X, point.Y)?.Tag as UltraListViewItem;
+        public UltraListViewItem ItemFromPoint(int x, int y, bool selectableAreaOnly) => GetItemAt(x, y)?.Tag as UltraListViewItem;
+
+        /// <summary>Details view shows one column, the main column's header.</summary>
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            if (Columns.Count == 0) Columns.Add(MainColumn.Text ?? string.Empty, MainColumn.Width > 0 ? MainColumn.Width : Math.Max(ClientSize.Width - 4, 60));
+        }
+
+        protected override void OnColumnWidthChanged(ColumnWidthChangedEventArgs e)
+        {
+            base.OnColumnWidthChanged(e);
+            if (e.ColumnIndex == 0) MainColumn.Width = Columns[0].Width;
+            ColumnResized?.Invoke(this, new ColumnResizedEventArgs());
+        }
+
+        /// <summary>The user's selection becomes the items' selection.</summary>
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            base.OnSelectedIndexChanged(e);
+            if (Syncing) return;
+            ActiveItem = FocusedItem?.Tag as UltraListViewItem;
+            SelectedItems.Set(base.SelectedItems.Cast<ListViewItem>().Select(i => (UltraListViewItem)i.Tag));
+        }
+
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            if (ItemFromPoint(e.Location) is UltraListViewItem item) ItemDoubleClick?.Invoke(this, new ItemDoubleClickEventArgs(item));
+        }
     }
 
     public class UltraListViewItem
     {
+        private object _value;
+
         public UltraListViewItem(object value) : this(value, null, null) { }
 
         public UltraListViewItem(object value, object[] subItemValues, object tag)
         {
+            Shown = new ListViewItem { Tag = this };
             Value = value;
-            SubItemValues = subItemValues;
             Tag = tag;
         }
 
+        /// <summary>The ListViewItem that shows this item.</summary>
+        internal ListViewItem Shown { get; }
         public string Key { get; set; }
-        public object Value { get; set; }
-        public object[] SubItemValues { get; }
+
+        public object Value
+        {
+            get => _value;
+            set { _value = value; Shown.Text = value?.ToString() ?? string.Empty; }
+        }
+
         public object Tag { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public UltraListView Control { get; internal set; }
@@ -82,10 +140,13 @@ namespace Infragistics.Win.UltraWinListView
         public int IndexOf(UltraListViewItem item) => _items.IndexOf(item);
         public bool Exists(string key) => _items.Any(i => i.Key == key);
 
+        private ListView.ListViewItemCollection Shown => ((ListView)_owner).Items;
+
         public UltraListViewItem Add(UltraListViewItem item)
         {
             item.Control = _owner;
             _items.Add(item);
+            Shown.Add(item.Shown);
             return item;
         }
 
@@ -100,17 +161,20 @@ namespace Infragistics.Win.UltraWinListView
         {
             item.Control = _owner;
             _items.Insert(index, item);
+            Shown.Insert(index, item.Shown);
         }
 
         public void Remove(UltraListViewItem item)
         {
             _items.Remove(item);
+            Shown.Remove(item.Shown);
             if (_owner.SelectedItems.Contains(item)) _owner.SelectedItems.Remove(item);
         }
 
         public void Clear()
         {
             _items.Clear();
+            Shown.Clear();
             _owner.SelectedItems.Clear();
         }
 
@@ -135,19 +199,44 @@ namespace Infragistics.Win.UltraWinListView
         {
             if (_items.Contains(item)) return;
             _items.Add(item);
+            Show();
             _owner.OnSelectionChanged();
         }
 
         public void Remove(UltraListViewItem item)
         {
-            if (_items.Remove(item)) _owner.OnSelectionChanged();
+            if (!_items.Remove(item)) return;
+            Show();
+            _owner.OnSelectionChanged();
         }
 
         public void Clear()
         {
             if (_items.Count == 0) return;
             _items.Clear();
+            Show();
             _owner.OnSelectionChanged();
+        }
+
+        /// <summary>Takes the selection the user made in the ListView.</summary>
+        internal void Set(IEnumerable<UltraListViewItem> items)
+        {
+            var selected = items.ToList();
+            if (selected.SequenceEqual(_items)) return;
+            _items.Clear();
+            _items.AddRange(selected);
+            _owner.OnSelectionChanged();
+        }
+
+        /// <summary>Marks the selected items, and only them, selected in the ListView.</summary>
+        private void Show()
+        {
+            _owner.Syncing = true;
+            try
+            {
+                foreach (var item in _owner.Items) item.Shown.Selected = _items.Contains(item);
+            }
+            finally { _owner.Syncing = false; }
         }
 
         public IEnumerator<UltraListViewItem> GetEnumerator() => _items.GetEnumerator();

@@ -1,6 +1,6 @@
 // Stand-in for Infragistics.Win.UltraWinEditors (Infragistics Windows Forms editors): text, combo,
-// date, numeric, check, option set, picture and track-bar editors on the nearest Windows Forms
-// control. Each keeps the value and items a screen gives, shows the value as its text and raises
+// date, numeric, check, option set (radio buttons), picture and track-bar editors on the nearest
+// Windows Forms control. Each keeps the value and items a screen gives, shows the value as its text and raises
 // ValueChanged / SelectionChanged when they change.
 using System;
 using System.Collections;
@@ -285,10 +285,56 @@ namespace Infragistics.Win.UltraWinEditors
     {
     }
 
-    /// <summary>A set of options of which one is checked.</summary>
+    /// <summary>
+    /// A set of options of which one is checked, shown as a radio button an item (one under the
+    /// other from ItemOrigin); checking a button checks its item. Whenever the application is idle
+    /// the buttons follow the items and the checked one.
+    /// </summary>
     public class UltraOptionSet : Control, UltraControlBase, ISupportInitialize
     {
         private int _checkedIndex = -1;
+        private bool _syncing;
+
+        private void ShowItems()
+        {
+            _syncing = true;
+            try
+            {
+                if (!Controls.Cast<Control>().Select(c => c.Tag).SequenceEqual(Items))
+                {
+                    foreach (var old in Controls.Cast<Control>().ToList()) old.Dispose();
+                    int y = ItemOrigin.Y;
+                    foreach (var item in Items)
+                    {
+                        var button = new RadioButton { Tag = item, AutoSize = true, Location = new Point(ItemOrigin.X, y), Text = item.ToString() };
+                        button.CheckedChanged += (s, e) => { if (!_syncing && button.Checked) CheckedItem = item; };
+                        Controls.Add(button);
+                        y += button.PreferredSize.Height + ItemSpacingVertical;
+                    }
+                }
+                foreach (RadioButton button in Controls)
+                {
+                    if (button.Text != button.Tag.ToString()) button.Text = button.Tag.ToString();
+                    if (button.Checked != (button.Tag == CheckedItem)) button.Checked = button.Tag == CheckedItem;
+                }
+            }
+            finally { _syncing = false; }
+        }
+
+        private void OnIdle(object sender, EventArgs e) => ShowItems();
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            ShowItems();
+            Application.Idle += OnIdle;
+        }
+
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            Application.Idle -= OnIdle;
+            base.OnHandleDestroyed(e);
+        }
 
         public string StyleSetName { get; set; }
         public ValueListItemsCollection Items { get; } = new ValueListItemsCollection();
