@@ -1,6 +1,8 @@
 // Stand-in for Infragistics.Win.UltraWinSchedule (Infragistics Windows Forms scheduling): the
 // calendar info component holding appointments, the look component, and the day, month and
-// calendar-combo views with their events. Nothing is drawn.
+// calendar-combo views with their events. Each view shows in the nearest Windows Forms control
+// filling it (a DataGridView of time slots or of the month's days with their appointments, a
+// MonthCalendar, a DateTimePicker), whose mouse, key and drag events are the view's.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -100,17 +102,137 @@ namespace Infragistics.Win.UltraWinSchedule
 
     public abstract class UltraScheduleControlBase : Control, UltraControlBase
     {
+        /// <summary>Set while the view itself changes the control showing it, so its events are not taken as the user's.</summary>
+        private protected bool Syncing;
+
         public string StyleSetName { get; set; }
         public UltraCalendarInfo CalendarInfo { get; set; }
         public UltraCalendarLook CalendarLook { get; set; }
         public DefaultableBoolean UseFlatMode { get; set; }
         public DefaultableBoolean UseOsThemes { get; set; }
+
+        /// <summary>Fills the view with the control that shows it; that control's mouse, key and drag events are raised as the view's.</summary>
+        private protected void Show(Control view)
+        {
+            view.Dock = DockStyle.Fill;
+            view.AllowDrop = true;
+            view.MouseDown += (s, e) => OnMouseDown(e);
+            view.MouseUp += (s, e) => OnMouseUp(e);
+            view.MouseMove += (s, e) => OnMouseMove(e);
+            view.Click += (s, e) => OnClick(e);
+            view.DoubleClick += (s, e) => OnDoubleClick(e);
+            view.KeyDown += (s, e) => OnKeyDown(e);
+            view.DragEnter += (s, e) => OnDragEnter(e);
+            view.DragOver += (s, e) => OnDragOver(e);
+            view.DragDrop += (s, e) => OnDragDrop(e);
+            view.DragLeave += (s, e) => OnDragLeave(e);
+            Controls.Add(view);
+        }
+
+        /// <summary>Brings the shown control up to date with the calendar; run whenever the application is idle.</summary>
+        private protected virtual void ShowCalendar() { }
+
+        private void OnIdle(object sender, EventArgs e)
+        {
+            Syncing = true;
+            try { ShowCalendar(); }
+            finally { Syncing = false; }
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            Application.Idle += OnIdle;
+        }
+
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            Application.Idle -= OnIdle;
+            base.OnHandleDestroyed(e);
+        }
+
+        private protected DateTime ActiveDate => CalendarInfo?.ActiveDay?.Date ?? DateTime.Today;
+
+        /// <summary>The calendar's appointments that overlap [from, to), by start.</summary>
+        private protected List<Appointment> AppointmentsIn(DateTime from, DateTime to) =>
+            CalendarInfo?.Appointments.Where(a => a.StartDateTime < to && (a.EndDateTime > from || a.StartDateTime >= from)).OrderBy(a => a.StartDateTime).ToList()
+            ?? new List<Appointment>();
+
+        /// <summary>The user picked days or time slots: the first becomes the active day, their appointments the selected ones.</summary>
+        private protected void Select(DateTime from, DateTime to)
+        {
+            if (CalendarInfo == null) return;
+            if (CalendarInfo.ActiveDay?.Date != from.Date) CalendarInfo.ActiveDay = CalendarInfo.GetDay(from, true);
+            CalendarInfo.SelectedAppointments.Clear();
+            CalendarInfo.SelectedAppointments.AddRange(AppointmentsIn(from, to));
+        }
+
+        /// <summary>A grid of read-only, wrapping text cells, each tagged with its date or time, selected a cell at a time.</summary>
+        private protected static DataGridView NewGrid() => new DataGridView
+        {
+            ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, AllowUserToResizeRows = false,
+            RowHeadersVisible = false, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill,
+            AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells,
+            DefaultCellStyle = { WrapMode = DataGridViewTriState.True, Alignment = DataGridViewContentAlignment.TopLeft },
+        };
+
+        /// <summary>Fills the grid with rows of (tag, text) cells under the headers, unless it already shows exactly these.</summary>
+        private protected static void Fill(DataGridView grid, string[] headers, List<(DateTime Tag, string Text)[]> rows)
+        {
+            if (grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText).SequenceEqual(headers)
+                && grid.Rows.Count == rows.Count
+                && rows.Select((r, i) => r.Select((c, j) => Equals(grid[j, i].Tag, c.Tag) && Equals(grid[j, i].Value, c.Text)).All(b => b)).All(b => b))
+                return;
+            grid.Rows.Clear();
+            grid.Columns.Clear();
+            foreach (var header in headers) grid.Columns.Add(header, header);
+            foreach (var column in grid.Columns.Cast<DataGridViewColumn>()) column.SortMode = DataGridViewColumnSortMode.NotSortable;
+            foreach (var row in rows)
+            {
+                int index = grid.Rows.Add(row.Select(c => (object)c.Text).ToArray());
+                for (int i = 0; i < row.Length; i++) grid[i, index].Tag = row[i].Tag;
+            }
+        }
+
+        private protected static string Line(Appointment a) => a.AllDayEvent ? a.Subject : a.StartDateTime.ToShortTimeString() + " " + a.Subject;
     }
 
+    /// <summary>
+    /// The active day's time slots, a grid row each with the appointments that fall in it; selecting
+    /// slots selects their appointments, the Delete key deletes those.
+    /// </summary>
     public class UltraDayView : UltraScheduleControlBase
     {
+        /// <summary>Minutes a slot, by TimeSlotInterval (Default: 30).</summary>
+        private static readonly int[] Minutes = { 30, 15, 5, 4, 1, 6, 60, 10, 30, 3, 12, 20, 2 };
+        private readonly DataGridView _slots = NewGrid();
+
+        public UltraDayView()
+        {
+            _slots.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            _slots.SelectionChanged += (s, e) =>
+            {
+                var rows = _slots.SelectedRows.Cast<DataGridViewRow>().Select(r => (DateTime)r.Cells[0].Tag).OrderBy(d => d).ToList();
+                if (Syncing || rows.Count == 0) return;
+                SelectedTimeSlotRange.StartDateTime = rows[0];
+                SelectedTimeSlotRange.EndDateTime = rows[rows.Count - 1].AddMinutes(Minutes[(int)TimeSlotInterval]);
+                Select(SelectedTimeSlotRange.StartDateTime, SelectedTimeSlotRange.EndDateTime);
+            };
+            _slots.KeyDown += (s, e) => { if (e.KeyCode == Keys.Delete) PerformAction(UltraDayViewAction.DeleteSelectedAppointments); };
+            Show(_slots);
+        }
+
         public TimeSlotInterval TimeSlotInterval { get; set; }
         public TimeSlotRange SelectedTimeSlotRange { get; } = new TimeSlotRange();
+
+        private protected override void ShowCalendar()
+        {
+            int minutes = Minutes[(int)TimeSlotInterval];
+            var rows = new List<(DateTime, string)[]>();
+            for (var slot = ActiveDate.Date; slot < ActiveDate.Date.AddDays(1); slot = slot.AddMinutes(minutes))
+                rows.Add(new[] { (slot, slot.ToShortTimeString()), (slot, string.Join(Environment.NewLine, AppointmentsIn(slot, slot.AddMinutes(minutes)).Select(Line))) });
+            Fill(_slots, new[] { ActiveDate.ToShortDateString(), string.Empty }, rows);
+        }
 
         public event AfterAppointmentResizedEventHandler AfterAppointmentResized;
         public event AfterAppointmentsMovedEventHandler AfterAppointmentsMoved;
@@ -119,8 +241,12 @@ namespace Infragistics.Win.UltraWinSchedule
         public event BeforeAppointmentsDeletedEventHandler BeforeAppointmentsDeleted;
         public event BeforeAppointmentsMovedEventHandler BeforeAppointmentsMoved;
 
-        /// <summary>The time slot under the point; the stand-in lays out no slots.</summary>
-        public TimeSlot GetTimeSlotFromPoint(Point point) => null;
+        /// <summary>The time slot shown under the point, or null.</summary>
+        public TimeSlot GetTimeSlotFromPoint(Point point)
+        {
+            var hit = _slots.HitTest(point.X, point.Y);
+            return hit.RowIndex >= 0 ? new TimeSlot { StartTime = (DateTime)_slots[0, hit.RowIndex].Tag } : null;
+        }
 
         /// <summary>Deleting asks BeforeAppointmentsDeleted first, then removes the selected appointments.</summary>
         public void PerformAction(UltraDayViewAction action)
@@ -145,8 +271,57 @@ namespace Infragistics.Win.UltraWinSchedule
         public DateTime EndDateTime { get; set; }
     }
 
+    /// <summary>
+    /// The active day's month, a grid cell a day (a row a week, weekend columns left out when hidden)
+    /// listing the day's appointments; picking a day makes it active and selects its appointments,
+    /// the Delete key deletes those after BeforeActivitiesDeleted.
+    /// </summary>
     public class UltraMonthViewSingle : UltraScheduleControlBase
     {
+        private readonly DataGridView _days = NewGrid();
+
+        public UltraMonthViewSingle()
+        {
+            _days.MultiSelect = false;
+            _days.CurrentCellChanged += (s, e) =>
+            {
+                if (!Syncing && _days.CurrentCell?.Tag is DateTime date) Select(date, date.AddDays(1));
+            };
+            _days.KeyDown += (s, e) =>
+            {
+                if (e.KeyCode != Keys.Delete || CalendarInfo == null || CalendarInfo.SelectedAppointments.Count == 0) return;
+                var args = new BeforeActivitiesDeletedEventArgs();
+                BeforeActivitiesDeleted?.Invoke(this, args);
+                if (args.Cancel) return;
+                foreach (var appointment in CalendarInfo.SelectedAppointments) CalendarInfo.Appointments.Remove(appointment);
+                CalendarInfo.SelectedAppointments.Clear();
+            };
+            Show(_days);
+        }
+
+        private protected override void ShowCalendar()
+        {
+            var first = new DateTime(ActiveDate.Year, ActiveDate.Month, 1);
+            var firstDay = CalendarInfo?.FirstDayOfWeek switch
+            {
+                FirstDayOfWeek.Monday => System.DayOfWeek.Monday,
+                FirstDayOfWeek.Saturday => System.DayOfWeek.Saturday,
+                FirstDayOfWeek.Sunday => System.DayOfWeek.Sunday,
+                _ => System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek,
+            };
+            var start = first.AddDays(-(((int)first.DayOfWeek - (int)firstDay + 7) % 7));
+            bool Shown(DateTime d) => WeekendDisplayStyle != WeekendDisplayStyleEnum.Hidden || (d.DayOfWeek != System.DayOfWeek.Saturday && d.DayOfWeek != System.DayOfWeek.Sunday);
+            var headers = Enumerable.Range(0, 7).Select(i => start.AddDays(i)).Where(Shown).Select(d => d.ToString("ddd")).ToArray();
+            var rows = new List<(DateTime, string)[]>();
+            for (var week = start; week <= first.AddMonths(1).AddDays(-1); week = week.AddDays(7))
+                rows.Add(Enumerable.Range(0, 7).Select(i => week.AddDays(i)).Where(Shown)
+                    .Select(d => (d, string.Join(Environment.NewLine, new[] { d.Day.ToString() }.Concat(AppointmentsIn(d, d.AddDays(1)).Select(Line))))).ToArray());
+            Fill(_days, headers, rows);
+            if (_days.CurrentCell?.Tag is DateTime current && current == ActiveDate.Date) return;
+            var active = _days.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>()).FirstOrDefault(c => Equals(c.Tag, ActiveDate.Date));
+            if (active != null) _days.CurrentCell = active;
+        }
+
         public IUIElementDrawFilter DrawFilter { get; set; }
         public TipStyleActivity TipStyleActivity { get; set; }
         public WeekendDisplayStyleEnum WeekendDisplayStyle { get; set; }
@@ -157,15 +332,44 @@ namespace Infragistics.Win.UltraWinSchedule
         public event MoreActivityIndicatorClickedEventHandler MoreActivityIndicatorClicked;
         public event UIElementEventHandler MouseEnterElement;
 
-        /// <summary>The day under the point; the stand-in lays out no days.</summary>
-        public Day GetDayFromPoint(Point point) => null;
+        /// <summary>The day shown under the point, or null.</summary>
+        public Day GetDayFromPoint(Point point)
+        {
+            var hit = _days.HitTest(point.X, point.Y);
+            return hit.RowIndex >= 0 && hit.ColumnIndex >= 0 && _days[hit.ColumnIndex, hit.RowIndex].Tag is DateTime date ? new Day(date, CalendarInfo) : null;
+        }
     }
 
+    /// <summary>A MonthCalendar showing the visible months; days with appointments are bold, picking a day makes it active.</summary>
     public class UltraMonthViewMulti : UltraScheduleControlBase
     {
         private readonly List<VisibleMonth> _visibleMonths = new List<VisibleMonth>();
 
-        public UltraMonthViewMulti() { EnsureVisible(new Month(DateTime.Today.Year, DateTime.Today.Month)); }
+        private readonly MonthCalendar _calendar = new MonthCalendar { MaxSelectionCount = 1 };
+
+        public UltraMonthViewMulti()
+        {
+            EnsureVisible(new Month(DateTime.Today.Year, DateTime.Today.Month));
+            _calendar.DateSelected += (s, e) => { if (!Syncing) Select(e.Start.Date, e.Start.Date.AddDays(1)); };
+            _calendar.DateChanged += (s, e) =>
+            {
+                // The user scrolled: the first month shown becomes the first visible one (BeforeMonthScroll may refuse it).
+                var shown = _calendar.GetDisplayRange(true).Start;
+                if (!Syncing) EnsureVisible(new Month(shown.Year, shown.Month, CalendarInfo));
+            };
+            Show(_calendar);
+        }
+
+        private protected override void ShowCalendar()
+        {
+            var dimensions = new Size(Math.Max(1, _monthDimensions.Width), Math.Max(1, _monthDimensions.Height));
+            if (_calendar.CalendarDimensions != dimensions) _calendar.CalendarDimensions = dimensions;
+            var first = new DateTime(_visibleMonths[0].Month.Year.YearNumber, _visibleMonths[0].Month.MonthNumber, 1);
+            var shown = _calendar.GetDisplayRange(true).Start;
+            if (shown.Year != first.Year || shown.Month != first.Month) _calendar.SetDate(ActiveDate >= first && ActiveDate < first.AddMonths(_visibleMonths.Count) ? ActiveDate : first);
+            var bolded = CalendarInfo?.Appointments.Select(a => a.StartDateTime.Date).Distinct().OrderBy(d => d).ToArray() ?? new DateTime[0];
+            if (!_calendar.BoldedDates.SequenceEqual(bolded)) _calendar.BoldedDates = bolded;
+        }
 
         public bool AllowWeekSelection { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
@@ -210,14 +414,25 @@ namespace Infragistics.Win.UltraWinSchedule
             }
         }
 
-        /// <summary>The day under the point; the stand-in lays out no days.</summary>
-        public Day GetDayFromPoint(Point point) => null;
+        /// <summary>The day shown under the point, or null.</summary>
+        public Day GetDayFromPoint(Point point)
+        {
+            var hit = _calendar.HitTest(point);
+            return hit.HitArea == MonthCalendar.HitArea.Date ? new Day(hit.Time.Date, CalendarInfo) : null;
+        }
     }
 
-    /// <summary>A date editor with a drop-down calendar; the value is a DateTime or null.</summary>
+    /// <summary>A date editor with a drop-down calendar, a DateTimePicker (unticked: no date); the value is a DateTime or null.</summary>
     public class UltraCalendarCombo : UltraScheduleControlBase, ISupportInitialize
     {
         private object _value;
+        private readonly DateTimePicker _picker = new DateTimePicker { Format = DateTimePickerFormat.Short, ShowCheckBox = true, Checked = false };
+
+        public UltraCalendarCombo()
+        {
+            _picker.ValueChanged += (s, e) => { if (!Syncing) Value = _picker.Checked ? _picker.Value.Date : (object)null; };
+            Show(_picker);
+        }
 
         public Appearance Appearance { get; set; } = new Appearance();
         public List<Infragistics.Win.UltraWinSchedule.CalendarCombo.DateButton> DateButtons { get; } = new List<Infragistics.Win.UltraWinSchedule.CalendarCombo.DateButton>();
@@ -236,6 +451,13 @@ namespace Infragistics.Win.UltraWinSchedule
                 if (Equals(_value, value)) return;
                 _value = value;
                 Text = value is DateTime d ? d.ToShortDateString() : string.Empty;
+                Syncing = true;
+                try
+                {
+                    if (value is DateTime date && date >= DateTimePicker.MinimumDateTime && date <= DateTimePicker.MaximumDateTime) _picker.Value = date;
+                    _picker.Checked = value is DateTime;
+                }
+                finally { Syncing = false; }
                 ValueChanged?.Invoke(this, EventArgs.Empty);
             }
         }
