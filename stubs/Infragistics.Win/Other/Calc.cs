@@ -111,14 +111,12 @@ namespace Infragistics.Win.UltraWinCalcManager
             Name = name;
             Formula = formula;
             PropertyName = propertyName;
-            ErrorIconAlignment = errorIconAlignment;
             DataType = dataType;
         }
 
         public string Name { get; }
         public string Formula { get; set; }
         public string PropertyName { get; }
-        public CalcErrorIconAlignment ErrorIconAlignment { get; }
         public Type DataType { get; }
     }
 

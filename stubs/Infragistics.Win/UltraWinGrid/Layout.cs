@@ -464,17 +464,15 @@ namespace Infragistics.Win.UltraWinGrid
     {
         private Appearance _appearance;
 
-        public SummarySettings(string key, SummaryType type, ICustomSummaryCalculator calculator, UltraGridColumn sourceColumn)
+        public SummarySettings(string key, SummaryType type, UltraGridColumn sourceColumn)
         {
             Key = key;
             SummaryType = type;
-            CustomSummaryCalculator = calculator;
             SourceColumn = sourceColumn;
         }
 
         public string Key { get; }
         public SummaryType SummaryType { get; }
-        public ICustomSummaryCalculator CustomSummaryCalculator { get; }
         public UltraGridColumn SourceColumn { get; }
         public string DisplayFormat { get; set; }
         public Appearance Appearance => _appearance ??= new Appearance();
@@ -495,7 +493,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         public SummarySettings Add(string key, SummaryType type, ICustomSummaryCalculator calculator, UltraGridColumn sourceColumn, SummaryPosition position, UltraGridColumn summaryPositionColumn)
         {
-            var summary = new SummarySettings(key, type, calculator, sourceColumn);
+            var summary = new SummarySettings(key, type, sourceColumn);
             _items.Add(summary);
             return summary;
         }
@@ -505,7 +503,7 @@ namespace Infragistics.Win.UltraWinGrid
             Add(key, type, null, sourceColumn, position, null);
         public SummarySettings Add(SummaryType type, UltraGridColumn sourceColumn)
         {
-            var summary = new SummarySettings(sourceColumn?.Key, type, null, sourceColumn);
+            var summary = new SummarySettings(sourceColumn?.Key, type, sourceColumn);
             _items.Add(summary);
             return summary;
         }

@@ -28,7 +28,7 @@ namespace Infragistics.Win.UltraWinGrid
         public UltraGridBand Band { get; }
         public object ListObject { get; }
         public int Index { get; internal set; }
-        public RowsCollection ParentCollection { get; internal set; }
+        internal RowsCollection ParentCollection { get; set; }
         public CellsCollection Cells => _cells ??= new CellsCollection(this);
         public ChildBandsCollection ChildBands { get; } = new ChildBandsCollection();
         public Activation Activation { get; set; }
