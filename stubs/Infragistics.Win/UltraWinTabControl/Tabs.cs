@@ -61,9 +61,10 @@ namespace Infragistics.Win.UltraWinTabControl
                 var changing = new SelectedTabChangingEventArgs(value);
                 SelectedTabChanging?.Invoke(this, changing);
                 if (changing.Cancel) return;
+                var previous = _selectedTab;
                 _selectedTab = value;
                 ShowTabs();
-                SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(value));
+                SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(value, previous));
                 ActiveTabChanged?.Invoke(this, new ActiveTabChangedEventArgs(value));
             }
         }
@@ -259,7 +260,7 @@ namespace Infragistics.Win.UltraWinTabControl
 
     public class SelectedTabChangedEventArgs : EventArgs
     {
-        public SelectedTabChangedEventArgs(UltraTab tab) { Tab = tab; }
+        public SelectedTabChangedEventArgs(UltraTab tab, UltraTab previousSelectedTab) { Tab = tab; }
         public UltraTab Tab { get; }
     }
     public delegate void SelectedTabChangedEventHandler(object sender, SelectedTabChangedEventArgs e);
