@@ -213,7 +213,23 @@ namespace Infragistics.Win.UltraWinToolbars
                     };
                     item = menu;
                     break;
+                case PopupColorPickerTool picker:
+                    // The button applies the colour picked; its drop-down picks another (ToolValueChanged).
+                    var split = new ToolStripSplitButton();
+                    split.ButtonClick += (s, e) => _manager?.OnToolClick(root);
+                    split.DropDownItems.Add("...", null, (s, e) =>
+                    {
+                        using var dialog = new ColorDialog { Color = picker.SelectedColor };
+                        if (dialog.ShowDialog(FindForm()) != DialogResult.OK) return;
+                        picker.SelectedColor = dialog.Color;
+                        _manager?.OnToolValueChanged(picker);
+                    });
+                    item = split;
+                    break;
                 case ComboBoxTool combo:
+                    // A font list offers the installed fonts.
+                    if (combo is FontListTool && combo.ValueList.ValueListItems.Count == 0)
+                        foreach (var family in FontFamily.Families) combo.ValueList.ValueListItems.Add(family.Name, family.Name);
                     var box = new ToolStripComboBox { DropDownStyle = combo.DropDownStyle == DropDownStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown };
                     box.SelectedIndexChanged += (s, e) => { if (!_syncing) combo.SelectedIndex = box.SelectedIndex; };
                     item = box;
