@@ -108,9 +108,9 @@ namespace Infragistics.Win.UltraWinTabControl
             if (this is UltraTabControl control && control.SharedControlsPage != null)
             {
                 if (control.SharedControlsPage.Visible) control.SharedControlsPage.Visible = false;
-                _shared.AddRange(control.SharedControlsPage.Controls.Cast<Control>());
+                _shared.AddRange(control.SharedControlsPage.Controls.Cast<Control>().Where(c => !_shared.Contains(c)));
                 if (page != null)
-                    foreach (var shared in _shared.Where(c => c.Parent != page).ToList()) shared.Parent = page;
+                    foreach (var shared in _shared.Where(c => c.Parent != page && !c.IsDisposed).ToList()) shared.Parent = page;
             }
         }
 
