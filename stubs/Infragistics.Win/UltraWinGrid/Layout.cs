@@ -49,8 +49,9 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>Where the designer adds the bands it creates.</summary>
         public BandsCollection BandsSerializer => Bands;
         public AddNewBox AddNewBox { get; } = new AddNewBox();
-        /// <summary>The grid's element tree; the stand-in draws nothing, so it holds no child elements.</summary>
-        public UIElement UIElement { get; } = new UIElement();
+        /// <summary>The grid's element; its point lookup answers the row and cell the grid shows there.</summary>
+        public UIElement UIElement => _uiElement ??= new UIElement { Control = Grid as Control, HitTest = Grid is UltraGridBase grid ? grid.ElementAt : null };
+        private UIElement _uiElement;
         public RowsCollection Rows { get; private set; }
         public UltraGridOverride Override => _override ??= new UltraGridOverride();
         public Appearance Appearance { get => _appearance ??= new Appearance(); set => _appearance = value; }
@@ -463,17 +464,15 @@ namespace Infragistics.Win.UltraWinGrid
     {
         private Appearance _appearance;
 
-        public SummarySettings(string key, SummaryType type, ICustomSummaryCalculator calculator, UltraGridColumn sourceColumn)
+        public SummarySettings(string key, SummaryType type, UltraGridColumn sourceColumn)
         {
             Key = key;
             SummaryType = type;
-            CustomSummaryCalculator = calculator;
             SourceColumn = sourceColumn;
         }
 
         public string Key { get; }
         public SummaryType SummaryType { get; }
-        public ICustomSummaryCalculator CustomSummaryCalculator { get; }
         public UltraGridColumn SourceColumn { get; }
         public string DisplayFormat { get; set; }
         public Appearance Appearance => _appearance ??= new Appearance();
@@ -494,7 +493,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         public SummarySettings Add(string key, SummaryType type, ICustomSummaryCalculator calculator, UltraGridColumn sourceColumn, SummaryPosition position, UltraGridColumn summaryPositionColumn)
         {
-            var summary = new SummarySettings(key, type, calculator, sourceColumn);
+            var summary = new SummarySettings(key, type, sourceColumn);
             _items.Add(summary);
             return summary;
         }
@@ -504,7 +503,7 @@ namespace Infragistics.Win.UltraWinGrid
             Add(key, type, null, sourceColumn, position, null);
         public SummarySettings Add(SummaryType type, UltraGridColumn sourceColumn)
         {
-            var summary = new SummarySettings(sourceColumn?.Key, type, null, sourceColumn);
+            var summary = new SummarySettings(sourceColumn?.Key, type, sourceColumn);
             _items.Add(summary);
             return summary;
         }
