@@ -39,6 +39,7 @@ public static class Program
     {
         InitSpring<SpringFluentWebConfig>();
         var builder = WebApplication.CreateBuilder(args);
+        builder.Services.Configure<HostOptions>(o => o.ShutdownTimeout = AppConfiguration.ShutdownTimeout);
         AddServices(builder.Services);
         var app = builder.Build();
         UsePipeline(app);
