@@ -1,9 +1,11 @@
 using System.Text;
 using Welvolor.SalesDataProcessor.Domain;
 using Welvolor.SalesDataProcessor.Providers.Providers;
+using Welvolor.SalesDataProcessor.Providers.Providers.ES;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
 using Welvolor.SalesDataProcessor.Service;
 using Welvolor.SalesDataProcessor.Service.Providers.Providers.CZ;
+using Dalnetix.Tests.Fakes;
 using UkAlliance = Welvolor.SalesDataProcessor.Providers.Providers.UK.Alliance;
 
 namespace Dalnetix.Tests.SalesDataProcessor;
@@ -82,5 +84,31 @@ public class SalesDataProcessorTests
     private sealed class Probe : InputFileConverterProvider
     {
         public static bool Valid(PeriodType period, DateTime file, DateTime sale) => IsDateValid(period, file, sale);
+    }
+
+    [Fact]
+    public void A_fedicom_header_with_a_time_keeps_its_rows_within_the_files_day()
+    {
+        var file = string.Join("\n", "010120240304093000", "1010" + "B12345678".PadRight(16) + "P1".PadRight(40), "1020000000847000100050000", "10500001000005", "0199");
+        var info = Open(typeof(CentroFarmaceutico), "pedidos20240304.txt", file);
+        info.ReportFile.DateOfSale = info.ReportFile.LastDateOfSale = new DateTime(2024, 3, 4);
+
+        var row = info.Read().Cast<SalesInputRow>().Single();
+        info.Converter.CheckLine(info, row);
+
+        Assert.Equal((new DateTime(2024, 3, 4), "B12345678", "847000", 5), (row.Date, row.Pharmacy.PlaceCode, row.ProductCode, row.Quantity));
+    }
+
+    [Fact]
+    public void A_file_level_error_keeps_its_message()
+    {
+        var report = new ReportFile { FileType = TypeOfFile.Sales, OriginalFilename = "sales.pdf", Content = [1], DistributorBranch = new DistributorBranch { ProviderClass = typeof(UkAlliance).AssemblyQualifiedName, Distributor = Distributor } };
+        var info = new InputFileInfo(report, new Welvolor.SalesDataProcessor.Service.CommonDao(Fake.Of<NHibernate.ISession>()), null, null);
+
+        var e = Assert.Throws<ApplicationException>(() => info.Read().ToList());
+        info.AppendError(e, null);
+
+        Assert.StartsWith("Došlo k chybě při konvertování souboru", e.Message);
+        Assert.Equal("Vstupní soubor obsahuje chyby (1).", Assert.Throws<ApplicationException>(info.ThrowIfAnyError).Message);
     }
 }

@@ -111,10 +111,7 @@ namespace WebClient.Mobile.Config
                 .BindProperty(x => x.TemplateManager).ToRegistered("BinaryTemplateManager")
                 .BindProperty(x => x.RenderContext).ToRegistered("TemplateRenderContext");
 
-            // Each value names another registered object. "DalnetixEmailDataAdapter",
-            // "DalnetixEmailDataAdapter-ShareMediaNofiticationWrapper" and
-            // "RealXmlSerializerCombinedDataAdapter" are not registered in this method, so they
-            // must come from elsewhere in the context.
+            // Each value names another registered object.
             ContextRegistrations.RegisterNamed<DalnetixDataAdapterFactory>(ctx, "DalnetixDataAdapterFactory")
                 .BindProperty(x => x.Mapping).ToValue(
                     new Dictionary<string, string>
@@ -177,9 +174,19 @@ namespace WebClient.Mobile.Config
             // resolves "SmsNotificationWrapper" to this object.
             ContextRegistrations.RegisterNamed<ChannelMessageDataAdapter>(ctx, "ChannelMessageDataAdapter").AsPrototype();
 
+            // The adapters and the strategy the mappings below name; adapters keep each call's data, so they are prototypes.
+            ContextRegistrations.RegisterNamed<DalnetixEmailDataAdapter>(ctx, "DalnetixEmailDataAdapter").AsPrototype();
+            ContextRegistrations.RegisterNamed<GenericDalnetixEmailDataAdapter<Dalnetix.ActivityCR.Service.Notification.ShareMediaNofiticationWrapper>>(ctx, "DalnetixEmailDataAdapter-ShareMediaNofiticationWrapper").AsPrototype();
+            ContextRegistrations.RegisterNamed<GenericDalnetixEmailDataAdapter<Dalnetix.TOrder.Service.Notification.AttEmailOrderWrapper>>(ctx, "DalnetixEmailDataAdapter-AttEmailOrderWrapper").AsPrototype();
+            ContextRegistrations.RegisterNamed<RealXmlSerializerCombinedDataAdapter>(ctx, "RealXmlSerializerCombinedDataAdapter").AsPrototype()
+                .BindProperty(x => x.RealXmlSerializerDataAdapter).ToInlineDefinition<RealXmlSerializerDataAdapter>()
+                .BindProperty(x => x.XmlSerializerDataAdapterV2).ToRegistered("XmlSerializerDataAdapterV2");
+            ContextRegistrations.RegisterNamed<Dalnetix.Notification.Push.PushMessageDataAdapter>(ctx, "PushMessageDataAdapter").AsPrototype();
+            ContextRegistrations.RegisterNamed<HtmlEmailStrategy>(ctx, "HtmlEmailStrategy")
+                .BindProperty(x => x.TemplateManager).ToRegistered("BinaryTemplateManager");
+
             // Values in Mapping are names of registered objects, for example
-            // "ChannelMessageDataAdapter" and "PushMessageDataAdapter". "PushMessageDataAdapter"
-            // is not registered in this method.
+            // "ChannelMessageDataAdapter" and "PushMessageDataAdapter".
             ContextRegistrations.RegisterNamed<SpringDataAdapterFactory>(ctx, "SpringDataAdapterFactory")
 
                 .BindProperty(x => x.Mapping).ToValue(

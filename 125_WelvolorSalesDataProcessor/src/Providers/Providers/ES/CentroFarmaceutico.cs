@@ -37,7 +37,7 @@ public class CentroFarmaceutico : BaseSpanishProvider
             {
                 var row = new SalesInputRow
                 {
-                    Date = msg.Date,
+                    Date = msg.Date.Date,
                 };
                 row.Pharmacy.PlaceIco = row.Pharmacy.PlaceCode = order.Nif;
                 if (!String.IsNullOrWhiteSpace(order.OrderNumber))
