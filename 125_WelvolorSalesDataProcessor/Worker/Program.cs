@@ -48,7 +48,10 @@ public static class Program
     {
         ContextRegistry.RegisterContext(ctx =>
         {
-            SpringFluentConfig.FluentMapping = ["Dalnetix.Common.Dao.Hibernate", "Dalnetix.TOrder.Dao.Hibernate", "Dalnetix.Security.Dao.Hibernate"];
+            // the client's mapping list: the order mappings refer to entities of the other assemblies
+            SpringFluentConfig.FluentMapping = ["Dalnetix.Common.Dao.Hibernate", "Dalnetix.StateMachine", "Dalnetix.Notification", "Dalnetix.Templates", "Dalnetix.Audit",
+                "Dalnetix.Contract", "Dalnetix.TOrder.Dao.Hibernate", "Dalnetix.Security.Dao.Hibernate", "Dalnetix.UpdateRequest.Service", "Dalnetix.Warehouse.Dao.Hibernate", "Dalnetix.GrossToNet", "Dalnetix.CyclePlan", "Dalnetix.Issues",
+                "Dalnetix.Resources", "Dalnetix.Social.Service"];
             SpringFluentConfig.Init_dao(ctx);
             SpringFluentConfig.Init_dao_torder(ctx);
             ctx.RegisterNamed<MaintainDistributorService>("MaintainDistributorService")
