@@ -67,7 +67,7 @@ public class SdpProcessConsumer : BaseMessageLoopConsumer<SdpProcessRequestMessa
         try
         {
             fileInfo = new InputFileInfo(file, commonDao, conversionDao, reportFileDao);
-            var rows = fileInfo.Read().Trim().CheckLine(fileInfo).ConvertToOutputFileRow(fileInfo).SaveParsed(reportFileDao, fileInfo);
+            var rows = Parse(fileInfo).SaveParsed(reportFileDao, fileInfo);
             fileInfo.ThrowIfAnyError();
             reportFileDao.UpdateStatistics(file);
             Log.Information("File {Id} processed, {Rows} rows", file.Id, rows);
@@ -93,6 +93,13 @@ public class SdpProcessConsumer : BaseMessageLoopConsumer<SdpProcessRequestMessa
             SetState(file, ProcessStateType.Failed, session);
         }
     }
+
+    /// <summary>
+    /// The parse step: the file's rows read, trimmed, checked and converted; rows that fail are
+    /// recorded on the file and left out.
+    /// </summary>
+    public static IEnumerable<ParsedData> Parse(InputFileInfo fileInfo) =>
+        fileInfo.Read().Trim().CheckLine(fileInfo).ConvertToOutputFileRow(fileInfo);
 
     private static void SetState(ReportFile file, ProcessStateType state, ISession session)
     {
