@@ -253,7 +253,9 @@ namespace Spring.Objects.Factory.Support
         {
             var type = instance.GetType();
             const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance;
-            var property = type.GetProperty(propName, flags) ?? type.GetProperty(propName, flags | BindingFlags.IgnoreCase);
+            // Spring also sets non-public properties (the export providers and workers take their services that way).
+            var property = type.GetProperty(propName, flags) ?? type.GetProperty(propName, flags | BindingFlags.IgnoreCase)
+                           ?? type.GetProperty(propName, BindingFlags.NonPublic | BindingFlags.Instance);
             if (property != null && property.CanWrite)
             {
                 property.SetValue(instance, Resolve(raw, property.PropertyType, objectName));
