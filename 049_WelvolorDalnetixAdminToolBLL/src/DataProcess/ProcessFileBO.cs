@@ -20,7 +20,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess
 FROM dbo.T9301_PROCESSFILE f
 join dbo.T9303_PROCESSFILETYPE t on t.ID_9303 = f.ID_9303_TYPE
 where ADDDATE_9301 >= @ADDDATE_9301 or @ADDDATE_9301 is null
-order by ADDDATE_9301 desc", parameters)
+order by ADDDATE_9301 desc", parameters, CommandType.Text)
                         .Tables[0];
 
             var l = new List<ProcessFile>();
@@ -39,7 +39,7 @@ order by ADDDATE_9301 desc", parameters)
 FROM dbo.T9301_PROCESSFILE f
 join dbo.T9303_PROCESSFILETYPE t on t.ID_9303 = f.ID_9303_TYPE
 where (STATUS_9301 = 'Imported' or STATUS_9301 = 'Processed') and t.INPUTCLASS_9303 is not null
-order by t.ID_9303");
+order by t.ID_9303", null, CommandType.Text);
 
             var l = new List<ProcessFile>();
             // An empty result set or one without tables gives an empty list here, while the other
@@ -61,7 +61,7 @@ order by t.ID_9303");
                         @"SELECT ID_9301,FILENAME_9301,STATUS_9301,DATESTART_9301,DATEEND_9301,MESSAGE_9301,ROWCOUNT_9301,ADDDATE_9301,ADDUSER_9301,CHANGEDATE_9301,CHANGEUSER_9301, t.*
 FROM dbo.T9301_PROCESSFILE f
 join dbo.T9303_PROCESSFILETYPE t on t.ID_9303 = f.ID_9303_TYPE
-where STATUS_9301 = 'ProcessFailed'")
+where STATUS_9301 = 'ProcessFailed'", null, CommandType.Text)
                         .Tables[0];
 
             var l = new List<ProcessFile>();
@@ -106,7 +106,7 @@ where ID_9301 = @ID_9301";
             // A size of -1 maps to nvarchar(max), so messages are not cut to a fixed length.
             parameters.Add(SqlHelper.createSqlParameter("@MESSAGE_9301", SqlDbType.NVarChar, -1, message));
             parameters.Add(SqlHelper.createSqlParameter("@ROWCOUNT_9301", SqlDbType.Int, rowCount));
-            SqlHelper.ExecuteNonQuery(sql, parameters);
+            SqlHelper.ExecuteNonQuery(sql, parameters, CommandType.Text);
         }
 
         public static ProcessStatus GetStatus(ProcessFile file)
@@ -122,7 +122,7 @@ where ID_9301 = @ID_9301";
             parameters.Add(SqlHelper.createSqlParameter("@ID_9301", SqlDbType.Int, file.Id));
             // A missing row or a null status gives a null string here, which fails the parse below
             // and ends in the default status.
-            var s = SqlHelper.ExecuteScalar("select STATUS_9301 from T9301_PROCESSFILE where ID_9301 = @ID_9301", parameters) as  string;
+            var s = SqlHelper.ExecuteScalar("select STATUS_9301 from T9301_PROCESSFILE where ID_9301 = @ID_9301", parameters, CommandType.Text) as  string;
             ProcessStatus fileStatus;
             if (!Enum.TryParse(s, true, out fileStatus))
             {
@@ -138,7 +138,7 @@ where ID_9301 = @ID_9301";
             // The content column is selected only here and in FindWithContent, so list queries
             // never load file bodies.
             var s = (byte[])SqlHelper.ExecuteScalar(
-                        "select CONTENT_9301 from T9301_PROCESSFILE where ID_9301 = @ID_9301", new[] { param })
+                        "select CONTENT_9301 from T9301_PROCESSFILE where ID_9301 = @ID_9301", new[] { param }, CommandType.Text)
                     ;
             System.IO.File.WriteAllBytes(path, s);
         }
@@ -160,7 +160,7 @@ where ID_9301 = @ID_9301";
                      VALUES
                            (@ID_9303_TYPE, @FILENAME_9301, @STATUS_9301, @DATESTART_9301, @DATEEND_9301, @CONTENT_9301, @ADDUSER_9301, @ADDUSER_9301)
                     select @ID_9301 = @@IDENTITY",
-                        parameters);
+                        parameters, CommandType.Text);
 
             return new ProcessFile
             {
@@ -181,7 +181,27 @@ where ID_9301 = @ID_9301";
         {
             var param = SqlHelper.createSqlParameter("@ID_9301", SqlDbType.Int, fileId);
             SqlHelper.ExecuteNonQuery("delete from T9302_EXPORTRECORD where ID_9301_FILE = @ID_9301",
-                        new[] { param });
+                        new[] { param }, CommandType.Text);
+        }
+
+        /// <summary>
+        /// Stores one converted record of a file in T9302_EXPORTRECORD, where the exporters and
+        /// GetFailedExportRecords read it back; the status is stored as the enum name.
+        /// </summary>
+        public static void InsertExportRecord(ExportRecord record)
+        {
+            var parameters = new List<Microsoft.Data.SqlClient.SqlParameter>();
+            parameters.Add(SqlHelper.createSqlParameter("@ID_9301_FILE", SqlDbType.Int, record.ProcessFileId));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0001_BE", SqlDbType.UniqueIdentifier, record.DalnetixId));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0002_BETYPE", SqlDbType.Int, record.BeType));
+            parameters.Add(SqlHelper.createSqlParameter("@EXTERNALID_9302", SqlDbType.NVarChar, -1, record.ExternalId));
+            parameters.Add(SqlHelper.createSqlParameter("@DATA_9302", SqlDbType.NVarChar, -1, record.Data?.ToString()));
+            parameters.Add(SqlHelper.createSqlParameter("@STATUS_9302", SqlDbType.NVarChar, 50, record.Status.ToString()));
+            parameters.Add(SqlHelper.createSqlParameter("@MESSAGE_9302", SqlDbType.NVarChar, -1, record.Message));
+            SqlHelper.ExecuteNonQuery(
+                        @"INSERT dbo.T9302_EXPORTRECORD (ID_9301_FILE,ID_0001_BE,ID_0002_BETYPE,EXTERNALID_9302,DATA_9302,STATUS_9302,MESSAGE_9302)
+                    VALUES (@ID_9301_FILE, @ID_0001_BE, @ID_0002_BETYPE, @EXTERNALID_9302, @DATA_9302, @STATUS_9302, @MESSAGE_9302)",
+                        parameters, CommandType.Text);
         }
 
         /// <summary>
@@ -192,7 +212,7 @@ where ID_9301 = @ID_9301";
         {
             var param = SqlHelper.createSqlParameter("@ID_9301", SqlDbType.Int, fileId);
             SqlHelper.ExecuteNonQuery("delete from T9301_PROCESSFILE where ID_9301 = @ID_9301",
-                        new[] { param });
+                        new[] { param }, CommandType.Text);
         }
 
         private static ProcessFile Populate(DataRow row)
@@ -267,7 +287,7 @@ where ID_9301 = @ID_9301";
         {
             var s = SqlHelper.ExecuteDataset(
                         @"SELECT [ID_9303],[NAME_9303],[KEY_9303],[TYPE_9303],[INPUTCLASS_9303],[EXPORTCLASS_9303],[MAPPING1_9303],[MAPPING2_9303],[MAPPING3_9303]
-                        FROM [dbo].[T9303_PROCESSFILETYPE]")
+                        FROM [dbo].[T9303_PROCESSFILETYPE]", null, CommandType.Text)
                         .Tables[0];
 
             var l = new List<ProcessFileType>();
@@ -338,7 +358,7 @@ where ID_9301 = @ID_9301";
                         @"SELECT top 1 ID_9301,FILENAME_9301,STATUS_9301,DATESTART_9301,DATEEND_9301,MESSAGE_9301,ROWCOUNT_9301,ADDDATE_9301,ADDUSER_9301,CHANGEDATE_9301,CHANGEUSER_9301, t.*
 FROM dbo.T9301_PROCESSFILE f
 join dbo.T9303_PROCESSFILETYPE t on t.ID_9303 = f.ID_9303_TYPE
-where ID_9301 = @ID_9301", parameters)
+where ID_9301 = @ID_9301", parameters, CommandType.Text)
                         .Tables[0];
 
             if (s.Rows.Count == 0)
@@ -358,7 +378,7 @@ where ID_9301 = @ID_9301", parameters)
                         @"SELECT top 1 ID_9301,FILENAME_9301,STATUS_9301, CONTENT_9301,DATESTART_9301,DATEEND_9301,MESSAGE_9301,ROWCOUNT_9301,ADDDATE_9301,ADDUSER_9301,CHANGEDATE_9301,CHANGEUSER_9301, t.*
 FROM dbo.T9301_PROCESSFILE f
 join dbo.T9303_PROCESSFILETYPE t on t.ID_9303 = f.ID_9303_TYPE
-where ID_9301 = @ID_9301", parameters)
+where ID_9301 = @ID_9301", parameters, CommandType.Text)
                         .Tables[0];
 
             if (s.Rows.Count == 0)
@@ -378,7 +398,7 @@ where ID_9301 = @ID_9301", parameters)
                 @"SELECT DATA_9302, MESSAGE_9302
 FROM dbo.T9302_EXPORTRECORD
 WHERE ID_9301_FILE = @ID_9301_FILE AND STATUS_9302 = 'Failed'",
-                parameters)
+                parameters, CommandType.Text)
             .Tables[0];
 
             return dataTable.Rows.Cast<DataRow>().Select(r => new ErrorRowResult

@@ -7,6 +7,7 @@ using welvolor.dalnetix.Common.Utils.Cryptography;
 
 namespace Dalnetix.Tests.DalnetixCommon;
 
+[Collection("ConnectionProviderManager")]
 public class DalnetixCommonTests
 {
     [Fact]
