@@ -15,7 +15,7 @@ namespace Microsoft.Office.Interop.Outlook
 
     public enum OlImportance
     {
-        olImportanceNormal,
+        olImportanceNormal = 1,
     }
 
     public enum OlSaveAsType
