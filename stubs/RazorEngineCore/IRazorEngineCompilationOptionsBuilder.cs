@@ -1,5 +1,5 @@
 // Stands in for RazorEngineCore's IRazorEngineCompilationOptionsBuilder (package not served):
-// the assemblies and namespaces a template's type names are looked up in.
+// the assemblies a template is compiled against and the namespaces it uses.
 using System.Reflection;
 
 namespace RazorEngineCore;

@@ -1,4 +1,4 @@
-// Stands in for RazorEngineCore's IRazorEngineCompiledTemplate (package not served): a parsed
+// Stands in for RazorEngineCore's IRazorEngineCompiledTemplate (package not served): a compiled
 // template that can be run any number of times, from any thread.
 namespace RazorEngineCore;
 

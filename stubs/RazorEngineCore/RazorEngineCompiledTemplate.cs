@@ -1,26 +1,23 @@
-// Stands in for RazorEngineCore's compiled template (package not served): runs the parsed
-// template tree against a model.
-using System.Collections.Generic;
-using System.Text;
+// Stands in for RazorEngineCore's compiled template (package not served): a new instance of the
+// compiled template class for each run, with the given object as its Model.
+using System;
 
 namespace RazorEngineCore;
 
 internal sealed class RazorEngineCompiledTemplate : IRazorEngineCompiledTemplate
 {
-    private readonly List<Node> _nodes;
-    private readonly TypeResolver _types;
+    private readonly Type _templateType;
 
-    public RazorEngineCompiledTemplate(List<Node> nodes, TypeResolver types)
+    public RazorEngineCompiledTemplate(Type templateType)
     {
-        _nodes = nodes;
-        _types = types;
+        _templateType = templateType;
     }
 
     public string Run(object model = null)
     {
-        var scope = new Scope(_types, new StringBuilder());
-        scope.Declare("Model", model);
-        Node.RunAll(_nodes, scope);
-        return scope.Output.ToString();
+        var instance = (RazorEngineTemplateBase)Activator.CreateInstance(_templateType);
+        instance.Model = model;
+        instance.ExecuteAsync().GetAwaiter().GetResult();
+        return instance.Result();
     }
 }
