@@ -22,7 +22,7 @@ namespace Syncfusion.DocIO.DLS
 
         public string GroupName { get; }
 
-        public IEnumerable SourceData { get; }
+        internal IEnumerable SourceData { get; }
     }
 
     public class MailMerge

@@ -37,10 +37,9 @@ public class XamGrid : DataGrid
     protected override void OnSelectionChanged(SelectionChangedEventArgs e)
     {
         base.OnSelectionChanged(e);
-        var previous = _selectionSettings.SelectedRows;
         var current = new SelectedRowsCollection(SelectedItems.Cast<object>().Where(i => i != System.Windows.Data.CollectionView.NewItemPlaceholder).Select(i => new Row(i)));
         _selectionSettings.SelectedRows = current;
-        SelectedRowsCollectionChanged?.Invoke(this, new SelectionCollectionChangedEventArgs<SelectedRowsCollection>(previous, current));
+        SelectedRowsCollectionChanged?.Invoke(this, new SelectionCollectionChangedEventArgs<SelectedRowsCollection>());
     }
 
     protected override void OnMouseDoubleClick(MouseButtonEventArgs e)

@@ -43,14 +43,9 @@ public class SelectedRowsCollection : ReadOnlyCollection<Row>
 
 public class SelectionCollectionChangedEventArgs<T> : EventArgs
 {
-    public SelectionCollectionChangedEventArgs(T previouslySelectedItems, T newSelectedItems)
+    internal SelectionCollectionChangedEventArgs()
     {
-        PreviouslySelectedItems = previouslySelectedItems;
-        NewSelectedItems = newSelectedItems;
     }
-
-    public T PreviouslySelectedItems { get; }
-    public T NewSelectedItems { get; }
 }
 
 /// <summary>A row of the grid: the data item it shows.</summary>

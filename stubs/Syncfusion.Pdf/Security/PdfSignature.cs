@@ -70,16 +70,15 @@ namespace Syncfusion.Pdf.Security
         private readonly PdfLoadedDocument _document;
         private readonly PdfPageBase _page;
 
+        /// <summary>The signature field's name is not kept: PDFsharp names the field itself.</summary>
         public PdfSignature(PdfLoadedDocument document, PdfPageBase page, PdfCertificate certificate, string signatureName)
         {
             _document = document;
             _page = page;
             Certificate = certificate;
-            SignatureName = signatureName;
             document.Signatures.Add(this);
         }
 
-        public string SignatureName { get; }
         public PdfCertificate Certificate { get; }
         public PdfSignatureSettings Settings { get; } = new PdfSignatureSettings();
         public TimeStampServer TimeStampServer { get; set; }

@@ -45,8 +45,6 @@ public abstract class CollectionViewAdv
     /// <summary>The group tree while the view is grouped, otherwise null.</summary>
     public Group TopLevelGroup { get; private set; }
 
-    public bool IsInDeferRefresh => _deferLevel > 0;
-
     /// <summary>Sort columns in priority order, handed in by the grid.</summary>
     internal Func<IEnumerable<(string Column, ListSortDirection Direction)>> SortColumns { get; set; }
 

@@ -111,7 +111,7 @@ public class GridCell : DataGridCell
         }
         var tip = ToolTip as ToolTip ?? new ToolTip();
         tip.Content = grid.GetCellText(DataContext, column);
-        var args = new GridCellToolTipOpeningEventArgs(tip, column, DataContext, new RowColumnIndex(grid.ResolveToRowIndex(DataContext), grid.Columns.IndexOf(column)), this);
+        var args = new GridCellToolTipOpeningEventArgs(tip, column, DataContext, new RowColumnIndex(grid.ResolveToRowIndex(DataContext), grid.Columns.IndexOf(column)));
         grid.RaiseCellToolTipOpening(args);
         if (tip.Visibility != Visibility.Visible || tip.Content == null || tip.Content as string == string.Empty)
         {
@@ -147,7 +147,7 @@ public class GridHeaderCellControl : DataGridColumnHeader
         // a double click on the header's edge fits the column to its content
         if (e.ClickCount == 2 && FindThumb(e.OriginalSource as DependencyObject) && Column is GridColumn column && column.Owner != null)
         {
-            column.Owner.RaiseResizingColumns(new ResizingColumnsEventArgs(column.Owner.Columns.IndexOf(column), column.ActualWidth, ColumnResizingReason.DoubleClick, this));
+            column.Owner.RaiseResizingColumns(new ResizingColumnsEventArgs(column.Owner.Columns.IndexOf(column), column.ActualWidth, ColumnResizingReason.DoubleClick));
         }
         base.OnPreviewMouseLeftButtonDown(e);
     }
@@ -175,7 +175,7 @@ public class GridHeaderCellControl : DataGridColumnHeader
         }
         var tip = ToolTip as ToolTip ?? new ToolTip();
         tip.Content = column.HeaderText ?? column.MappingName;
-        grid.RaiseCellToolTipOpening(new GridCellToolTipOpeningEventArgs(tip, column, null, new RowColumnIndex(grid.GetHeaderIndex(), grid.Columns.IndexOf(column)), this));
+        grid.RaiseCellToolTipOpening(new GridCellToolTipOpeningEventArgs(tip, column, null, new RowColumnIndex(grid.GetHeaderIndex(), grid.Columns.IndexOf(column))));
         if (tip.Visibility != Visibility.Visible || tip.Content == null || tip.Content as string == string.Empty)
         {
             e.Handled = true;

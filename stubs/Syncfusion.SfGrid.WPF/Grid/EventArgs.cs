@@ -12,39 +12,22 @@ namespace Syncfusion.UI.Xaml.Grid;
 
 public class GridEventArgs : EventArgs
 {
-    public GridEventArgs(object originalSender)
-    {
-        OriginalSender = originalSender;
-    }
-
-    public object OriginalSender { get; }
 }
 
 public class GridHandledEventArgs : GridEventArgs
 {
-    public GridHandledEventArgs(object originalSender)
-        : base(originalSender)
-    {
-    }
-
     public bool Handled { get; set; }
 }
 
 public class GridCancelEventArgs : GridEventArgs
 {
-    public GridCancelEventArgs(object originalSender)
-        : base(originalSender)
-    {
-    }
-
     public bool Cancel { get; set; }
 }
 
 /// <summary>A column is generated for a value of the items; the handler may replace it or cancel it.</summary>
 public class AutoGeneratingColumnArgs : GridCancelEventArgs
 {
-    public AutoGeneratingColumnArgs(GridColumn column, object originalSender)
-        : base(originalSender)
+    public AutoGeneratingColumnArgs(GridColumn column)
     {
         Column = column;
     }
@@ -54,29 +37,12 @@ public class AutoGeneratingColumnArgs : GridCancelEventArgs
 
 public class GridItemsSourceChangedEventArgs : GridEventArgs
 {
-    public GridItemsSourceChangedEventArgs(object originalSender, object oldItemsSource, object newItemsSource, CollectionViewAdv oldView, CollectionViewAdv newView)
-        : base(originalSender)
-    {
-        OldItemsSource = oldItemsSource;
-        NewItemsSource = newItemsSource;
-        OldView = oldView;
-        NewView = newView;
-    }
-
-    public object OldItemsSource { get; }
-
-    public object NewItemsSource { get; }
-
-    public CollectionViewAdv OldView { get; }
-
-    public CollectionViewAdv NewView { get; }
 }
 
 /// <summary>The sort columns are about to change by a header click; the handler may cancel it.</summary>
 public class GridSortColumnsChangingEventArgs : GridCancelEventArgs
 {
-    public GridSortColumnsChangingEventArgs(IList<SortColumnDescription> addedItems, IList<SortColumnDescription> removedItems, object originalSender)
-        : base(originalSender)
+    public GridSortColumnsChangingEventArgs(IList<SortColumnDescription> addedItems, IList<SortColumnDescription> removedItems)
     {
         AddedItems = addedItems;
         RemovedItems = removedItems;
@@ -89,8 +55,7 @@ public class GridSortColumnsChangingEventArgs : GridCancelEventArgs
 
 public class GridSortColumnsChangedEventArgs : GridEventArgs
 {
-    public GridSortColumnsChangedEventArgs(IList<SortColumnDescription> addedItems, IList<SortColumnDescription> removedItems, object originalSender)
-        : base(originalSender)
+    public GridSortColumnsChangedEventArgs(IList<SortColumnDescription> addedItems, IList<SortColumnDescription> removedItems)
     {
         AddedItems = addedItems;
         RemovedItems = removedItems;
@@ -103,8 +68,7 @@ public class GridSortColumnsChangedEventArgs : GridEventArgs
 
 public class GridFilterEventArgs : GridEventArgs
 {
-    public GridFilterEventArgs(GridColumn column, IList<FilterPredicate> filterPredicates, object originalSender)
-        : base(originalSender)
+    public GridFilterEventArgs(GridColumn column, IList<FilterPredicate> filterPredicates)
     {
         Column = column;
         FilterPredicates = filterPredicates;
@@ -117,8 +81,7 @@ public class GridFilterEventArgs : GridEventArgs
 
 public class GridSelectionChangedEventArgs : GridEventArgs
 {
-    public GridSelectionChangedEventArgs(IList<object> addedItems, IList<object> removedItems, object originalSender)
-        : base(originalSender)
+    public GridSelectionChangedEventArgs(IList<object> addedItems, IList<object> removedItems)
     {
         AddedItems = addedItems;
         RemovedItems = removedItems;
@@ -132,8 +95,7 @@ public class GridSelectionChangedEventArgs : GridEventArgs
 /// <summary>A cell was clicked.</summary>
 public class GridCellTappedEventArgs : GridEventArgs
 {
-    public GridCellTappedEventArgs(GridColumn column, object record, RowColumnIndex rowColumnIndex, MouseButton changedButton, object originalSender)
-        : base(originalSender)
+    public GridCellTappedEventArgs(GridColumn column, object record, RowColumnIndex rowColumnIndex, MouseButton changedButton)
     {
         Column = column;
         Record = record;
@@ -153,8 +115,8 @@ public class GridCellTappedEventArgs : GridEventArgs
 /// <summary>A cell was double-clicked.</summary>
 public class GridCellDoubleTappedEventArgs : GridCellTappedEventArgs
 {
-    public GridCellDoubleTappedEventArgs(GridColumn column, object record, RowColumnIndex rowColumnIndex, MouseButton changedButton, object originalSender)
-        : base(column, record, rowColumnIndex, changedButton, originalSender)
+    public GridCellDoubleTappedEventArgs(GridColumn column, object record, RowColumnIndex rowColumnIndex, MouseButton changedButton)
+        : base(column, record, rowColumnIndex, changedButton)
     {
     }
 }
@@ -162,8 +124,7 @@ public class GridCellDoubleTappedEventArgs : GridCellTappedEventArgs
 /// <summary>The tooltip of a cell or header is about to open; the handler may change or hide it.</summary>
 public class GridCellToolTipOpeningEventArgs : GridEventArgs
 {
-    public GridCellToolTipOpeningEventArgs(ToolTip toolTip, GridColumn column, object record, RowColumnIndex rowColumnIndex, object originalSender)
-        : base(originalSender)
+    public GridCellToolTipOpeningEventArgs(ToolTip toolTip, GridColumn column, object record, RowColumnIndex rowColumnIndex)
     {
         ToolTip = toolTip;
         Column = column;
@@ -182,8 +143,7 @@ public class GridCellToolTipOpeningEventArgs : GridEventArgs
 
 public class QueryColumnDraggingEventArgs : GridCancelEventArgs
 {
-    public QueryColumnDraggingEventArgs(int from, int to, QueryColumnDraggingReason reason, object originalSender)
-        : base(originalSender)
+    public QueryColumnDraggingEventArgs(int from, int to, QueryColumnDraggingReason reason)
     {
         From = from;
         To = to;
@@ -200,8 +160,7 @@ public class QueryColumnDraggingEventArgs : GridCancelEventArgs
 /// <summary>A link cell was clicked; unless handled, the grid opens NavigateText with the shell.</summary>
 public class CurrentCellRequestNavigateEventArgs : GridHandledEventArgs
 {
-    public CurrentCellRequestNavigateEventArgs(string navigateText, object rowData, RowColumnIndex rowColumnIndex, object originalSender)
-        : base(originalSender)
+    public CurrentCellRequestNavigateEventArgs(string navigateText, object rowData, RowColumnIndex rowColumnIndex)
     {
         NavigateText = navigateText;
         RowData = rowData;
@@ -217,8 +176,7 @@ public class CurrentCellRequestNavigateEventArgs : GridHandledEventArgs
 
 public class ResizingColumnsEventArgs : GridCancelEventArgs
 {
-    public ResizingColumnsEventArgs(int columnIndex, double width, ColumnResizingReason reason, object originalSender)
-        : base(originalSender)
+    public ResizingColumnsEventArgs(int columnIndex, double width, ColumnResizingReason reason)
     {
         ColumnIndex = columnIndex;
         Width = width;
@@ -235,8 +193,7 @@ public class ResizingColumnsEventArgs : GridCancelEventArgs
 /// <summary>Editing of the current cell is about to start; the handler may cancel it.</summary>
 public class CurrentCellBeginEditEventArgs : GridCancelEventArgs
 {
-    public CurrentCellBeginEditEventArgs(RowColumnIndex rowColumnIndex, GridColumn column, object originalSender)
-        : base(originalSender)
+    public CurrentCellBeginEditEventArgs(RowColumnIndex rowColumnIndex, GridColumn column)
     {
         RowColumnIndex = rowColumnIndex;
         Column = column;
@@ -250,8 +207,7 @@ public class CurrentCellBeginEditEventArgs : GridCancelEventArgs
 /// <summary>Editing of the current cell has ended.</summary>
 public class CurrentCellEndEditEventArgs : GridEventArgs
 {
-    public CurrentCellEndEditEventArgs(RowColumnIndex rowColumnIndex, object originalSender)
-        : base(originalSender)
+    public CurrentCellEndEditEventArgs(RowColumnIndex rowColumnIndex)
     {
         RowColumnIndex = rowColumnIndex;
     }
@@ -265,8 +221,7 @@ public class CurrentCellEndEditEventArgs : GridEventArgs
 /// </summary>
 public class CurrentCellValidatingEventArgs : GridEventArgs
 {
-    public CurrentCellValidatingEventArgs(object oldValue, object newValue, GridColumn column, object rowData, object originalSender)
-        : base(originalSender)
+    public CurrentCellValidatingEventArgs(object oldValue, object newValue, GridColumn column, object rowData)
     {
         OldValue = oldValue;
         NewValue = newValue;

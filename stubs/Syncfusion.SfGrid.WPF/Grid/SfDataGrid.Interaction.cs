@@ -82,7 +82,7 @@ public partial class SfDataGrid
         }
         if (added.Count > 0 || removed.Count > 0)
         {
-            SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(added, removed, this));
+            SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(added, removed));
         }
     }
 
@@ -247,7 +247,7 @@ public partial class SfDataGrid
             return;
         }
         var record = cell.DataContext;
-        CellDoubleTapped?.Invoke(this, new GridCellDoubleTappedEventArgs(cell.GridColumn, record, new RowColumnIndex(ResolveToRowIndex(record), Columns.IndexOf(cell.GridColumn)), e.ChangedButton, this));
+        CellDoubleTapped?.Invoke(this, new GridCellDoubleTappedEventArgs(cell.GridColumn, record, new RowColumnIndex(ResolveToRowIndex(record), Columns.IndexOf(cell.GridColumn)), e.ChangedButton));
     }
 
     private void Inner_MouseUp(object sender, MouseButtonEventArgs e)
@@ -257,7 +257,7 @@ public partial class SfDataGrid
             return;
         }
         var record = cell.DataContext;
-        CellTapped?.Invoke(this, new GridCellTappedEventArgs(cell.GridColumn, record, new RowColumnIndex(ResolveToRowIndex(record), Columns.IndexOf(cell.GridColumn)), e.ChangedButton, this));
+        CellTapped?.Invoke(this, new GridCellTappedEventArgs(cell.GridColumn, record, new RowColumnIndex(ResolveToRowIndex(record), Columns.IndexOf(cell.GridColumn)), e.ChangedButton));
         // with editing on tap, a click on an editable cell opens its editor
         if (e.ChangedButton == MouseButton.Left && EditTrigger == EditTrigger.OnTap && !cell.IsEditing && !cell.IsReadOnly && AllowEditing)
         {
@@ -290,7 +290,7 @@ public partial class SfDataGrid
     /// <summary>A link cell was clicked: listeners may handle it, otherwise the shell opens the link.</summary>
     internal void RequestNavigate(GridColumn column, object record, string text)
     {
-        var args = new CurrentCellRequestNavigateEventArgs(text, record, new RowColumnIndex(ResolveToRowIndex(record), Columns.IndexOf(column)), this);
+        var args = new CurrentCellRequestNavigateEventArgs(text, record, new RowColumnIndex(ResolveToRowIndex(record), Columns.IndexOf(column)));
         CurrentCellRequestNavigate?.Invoke(this, args);
         if (args.Handled || string.IsNullOrWhiteSpace(text))
         {
@@ -338,7 +338,7 @@ public partial class SfDataGrid
         {
             _syncingColumns = false;
         }
-        QueryColumnDragging?.Invoke(this, new QueryColumnDraggingEventArgs(from, moved == null ? -1 : Columns.IndexOf(moved), QueryColumnDraggingReason.Dropped, this));
+        QueryColumnDragging?.Invoke(this, new QueryColumnDraggingEventArgs(from, moved == null ? -1 : Columns.IndexOf(moved), QueryColumnDraggingReason.Dropped));
         UpdateSummaries();
     }
 
@@ -358,7 +358,7 @@ public partial class SfDataGrid
     private void Inner_BeginningEdit(object sender, DataGridBeginningEditEventArgs e)
     {
         var column = (e.Column as ColumnAdapter)?.Column;
-        var args = new CurrentCellBeginEditEventArgs(new RowColumnIndex(ResolveToRowIndex(e.Row.Item), column == null ? -1 : Columns.IndexOf(column)), column, this);
+        var args = new CurrentCellBeginEditEventArgs(new RowColumnIndex(ResolveToRowIndex(e.Row.Item), column == null ? -1 : Columns.IndexOf(column)), column);
         CurrentCellBeginEdit?.Invoke(this, args);
         e.Cancel = args.Cancel;
     }
@@ -372,7 +372,7 @@ public partial class SfDataGrid
         {
             if (!e.Cancel)
             {
-                CurrentCellEndEdit?.Invoke(this, new CurrentCellEndEditEventArgs(index, this));
+                CurrentCellEndEdit?.Invoke(this, new CurrentCellEndEditEventArgs(index));
             }
         }));
     }
@@ -389,7 +389,7 @@ public partial class SfDataGrid
             return true;
         }
         var oldValue = PropertyAccessProvider.Default.GetValue(record, column.MappingName);
-        var args = new CurrentCellValidatingEventArgs(oldValue, column.GetEditorValue(editor), column, record, this);
+        var args = new CurrentCellValidatingEventArgs(oldValue, column.GetEditorValue(editor), column, record);
         CurrentCellValidating?.Invoke(this, args);
         if (!args.IsValid)
         {

@@ -419,7 +419,7 @@ public partial class SfDataGrid : Control
             _displayItems.ResetTo(Enumerable.Empty<object>());
             UpdateSummaries();
         }
-        ItemsSourceChanged?.Invoke(this, new GridItemsSourceChangedEventArgs(this, oldValue, newValue, oldView, View));
+        ItemsSourceChanged?.Invoke(this, new GridItemsSourceChangedEventArgs());
     }
 
     private void View_Refreshed(object sender, EventArgs e)
@@ -476,7 +476,7 @@ public partial class SfDataGrid : Control
             {
                 continue;
             }
-            var args = new AutoGeneratingColumnArgs(CreateColumn(name, type), this);
+            var args = new AutoGeneratingColumnArgs(CreateColumn(name, type));
             AutoGeneratingColumn?.Invoke(this, args);
             if (!args.Cancel && args.Column != null)
             {
@@ -666,7 +666,7 @@ public partial class SfDataGrid : Control
     internal void OnFilterPredicatesChanged(GridColumn column)
     {
         RefreshView();
-        FilterChanged?.Invoke(this, new GridFilterEventArgs(column, column.FilterPredicates, this));
+        FilterChanged?.Invoke(this, new GridFilterEventArgs(column, column.FilterPredicates));
     }
 
     private void ApplyColumnSizer()
@@ -750,7 +750,7 @@ public partial class SfDataGrid : Control
         }
         var removed = SortColumnDescriptions.Where(s => !result.Contains(s)).ToList();
 
-        var changing = new GridSortColumnsChangingEventArgs(added, removed, this);
+        var changing = new GridSortColumnsChangingEventArgs(added, removed);
         SortColumnsChanging?.Invoke(this, changing);
         if (changing.Cancel)
         {
@@ -764,7 +764,7 @@ public partial class SfDataGrid : Control
                 SortColumnDescriptions.Add(description);
             }
         }
-        SortColumnsChanged?.Invoke(this, new GridSortColumnsChangedEventArgs(added, removed, this));
+        SortColumnsChanged?.Invoke(this, new GridSortColumnsChangedEventArgs(added, removed));
     }
 
     private void GroupColumnDescriptions_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
