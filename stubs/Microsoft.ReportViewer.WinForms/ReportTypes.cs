@@ -78,7 +78,4 @@ public class DrillthroughEventArgs : EventArgs
 
 public class BackEventArgs : EventArgs
 {
-    public BackEventArgs(Report parentReport) => ParentReport = parentReport;
-
-    public Report ParentReport { get; }
 }

@@ -152,7 +152,7 @@ public class XamComboEditor : ComboBox
             SelectedItems.Add(data);
         }
 
-        RaiseEvent(new SelectionChangedEventArgs(SelectionChangedEvent, removed, added));
+        RaiseEvent(new SelectionChangedEventArgs(SelectionChangedEvent, added));
     }
 
     private void RebuildItems()
@@ -242,12 +242,10 @@ public class ComboEditorItemControl : ComboBoxItem
 
 public class SelectionChangedEventArgs : RoutedEventArgs
 {
-    public SelectionChangedEventArgs(RoutedEvent routedEvent, IList removedItems, IList addedItems) : base(routedEvent)
+    public SelectionChangedEventArgs(RoutedEvent routedEvent, IList addedItems) : base(routedEvent)
     {
-        RemovedItems = removedItems;
         AddedItems = addedItems;
     }
 
-    public IList RemovedItems { get; }
     public IList AddedItems { get; }
 }

@@ -154,7 +154,7 @@ public class FilterPredicate
     /// Folds the conditions of one column from left to right, each joined to those before it by its
     /// own PredicateType. No conditions pass every value.
     /// </summary>
-    public static bool MatchesAll(IList<FilterPredicate> predicates, object value)
+    internal static bool MatchesAll(IList<FilterPredicate> predicates, object value)
     {
         if (predicates == null || predicates.Count == 0)
         {

@@ -42,28 +42,24 @@ public class GridItemsSourceChangedEventArgs : GridEventArgs
 /// <summary>The sort columns are about to change by a header click; the handler may cancel it.</summary>
 public class GridSortColumnsChangingEventArgs : GridCancelEventArgs
 {
-    public GridSortColumnsChangingEventArgs(IList<SortColumnDescription> addedItems, IList<SortColumnDescription> removedItems)
+    public GridSortColumnsChangingEventArgs(IList<SortColumnDescription> addedItems)
     {
         AddedItems = addedItems;
-        RemovedItems = removedItems;
     }
 
     public IList<SortColumnDescription> AddedItems { get; }
 
-    public IList<SortColumnDescription> RemovedItems { get; }
 }
 
 public class GridSortColumnsChangedEventArgs : GridEventArgs
 {
-    public GridSortColumnsChangedEventArgs(IList<SortColumnDescription> addedItems, IList<SortColumnDescription> removedItems)
+    public GridSortColumnsChangedEventArgs(IList<SortColumnDescription> addedItems)
     {
         AddedItems = addedItems;
-        RemovedItems = removedItems;
     }
 
     public IList<SortColumnDescription> AddedItems { get; }
 
-    public IList<SortColumnDescription> RemovedItems { get; }
 }
 
 public class GridFilterEventArgs : GridEventArgs
@@ -81,15 +77,13 @@ public class GridFilterEventArgs : GridEventArgs
 
 public class GridSelectionChangedEventArgs : GridEventArgs
 {
-    public GridSelectionChangedEventArgs(IList<object> addedItems, IList<object> removedItems)
+    public GridSelectionChangedEventArgs(IList<object> addedItems)
     {
         AddedItems = addedItems;
-        RemovedItems = removedItems;
     }
 
     public IList<object> AddedItems { get; }
 
-    public IList<object> RemovedItems { get; }
 }
 
 /// <summary>A cell was clicked.</summary>

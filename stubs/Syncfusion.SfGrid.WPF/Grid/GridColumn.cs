@@ -322,12 +322,10 @@ public class GridDateTimeColumn : GridColumn
 {
     public Syncfusion.Windows.Shared.DateTimePattern Pattern { get; set; } = Syncfusion.Windows.Shared.DateTimePattern.ShortDate;
 
-    public string CustomPattern { get; set; }
-
     /// <summary>Whether clearing the editor stores a blank instead of keeping the date.</summary>
     public bool AllowNullValue { get; set; }
 
-    protected override string DisplayFormat => Syncfusion.Windows.Shared.DateTimePatterns.Format(Pattern, CustomPattern);
+    protected override string DisplayFormat => Syncfusion.Windows.Shared.DateTimePatterns.Format(Pattern);
 
     internal override FrameworkElement CreateEditElement(object dataItem)
     {

@@ -82,7 +82,7 @@ public partial class SfDataGrid
         }
         if (added.Count > 0 || removed.Count > 0)
         {
-            SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(added, removed));
+            SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(added));
         }
     }
 

@@ -748,9 +748,8 @@ public partial class SfDataGrid : Control
             result.Insert(Math.Min(index, result.Count), description);
             added.Add(description);
         }
-        var removed = SortColumnDescriptions.Where(s => !result.Contains(s)).ToList();
 
-        var changing = new GridSortColumnsChangingEventArgs(added, removed);
+        var changing = new GridSortColumnsChangingEventArgs(added);
         SortColumnsChanging?.Invoke(this, changing);
         if (changing.Cancel)
         {
@@ -764,7 +763,7 @@ public partial class SfDataGrid : Control
                 SortColumnDescriptions.Add(description);
             }
         }
-        SortColumnsChanged?.Invoke(this, new GridSortColumnsChangedEventArgs(added, removed));
+        SortColumnsChanged?.Invoke(this, new GridSortColumnsChangedEventArgs(added));
     }
 
     private void GroupColumnDescriptions_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

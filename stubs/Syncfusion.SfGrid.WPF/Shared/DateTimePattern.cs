@@ -12,14 +12,13 @@ public enum DateTimePattern
     MonthDay,
     YearMonth,
     SortableDateTime,
-    UniversalSortableDateTime,
-    CustomPattern
+    UniversalSortableDateTime
 }
 
 internal static class DateTimePatterns
 {
     /// <summary>The .NET format string of a pattern.</summary>
-    public static string Format(DateTimePattern pattern, string custom)
+    public static string Format(DateTimePattern pattern)
     {
         return pattern switch
         {
@@ -31,7 +30,6 @@ internal static class DateTimePatterns
             DateTimePattern.YearMonth => "Y",
             DateTimePattern.SortableDateTime => "s",
             DateTimePattern.UniversalSortableDateTime => "u",
-            DateTimePattern.CustomPattern => string.IsNullOrEmpty(custom) ? "d" : custom,
             _ => "d"
         };
     }
