@@ -1,6 +1,6 @@
 // Stands in for RazorEngineCore's compilation options (package not served): collects the
-// assemblies a template is compiled against and the namespaces it uses, starting from the same
-// defaults as the real library.
+// assemblies a template is compiled against and the namespaces it uses, starting from the real
+// library's defaults, with System besides.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -22,7 +22,7 @@ internal sealed class RazorEngineCompilationOptionsBuilder : IRazorEngineCompila
         Assembly.Load(new AssemblyName("netstandard"))
     };
 
-    public List<string> Usings { get; } = new() { "System.Linq", "System.Collections", "System.Collections.Generic" };
+    public List<string> Usings { get; } = new() { "System", "System.Linq", "System.Collections", "System.Collections.Generic" };
 
     public void AddAssemblyReference(Assembly assembly)
     {
