@@ -419,7 +419,7 @@ public partial class SfDataGrid : Control
             _displayItems.ResetTo(Enumerable.Empty<object>());
             UpdateSummaries();
         }
-        ItemsSourceChanged?.Invoke(this, new GridItemsSourceChangedEventArgs(this, oldValue, newValue, oldView, View));
+        ItemsSourceChanged?.Invoke(this, new GridItemsSourceChangedEventArgs());
     }
 
     private void View_Refreshed(object sender, EventArgs e)
@@ -476,7 +476,7 @@ public partial class SfDataGrid : Control
             {
                 continue;
             }
-            var args = new AutoGeneratingColumnArgs(CreateColumn(name, type), this);
+            var args = new AutoGeneratingColumnArgs(CreateColumn(name, type));
             AutoGeneratingColumn?.Invoke(this, args);
             if (!args.Cancel && args.Column != null)
             {
@@ -666,7 +666,7 @@ public partial class SfDataGrid : Control
     internal void OnFilterPredicatesChanged(GridColumn column)
     {
         RefreshView();
-        FilterChanged?.Invoke(this, new GridFilterEventArgs(column, column.FilterPredicates, this));
+        FilterChanged?.Invoke(this, new GridFilterEventArgs(column, column.FilterPredicates));
     }
 
     private void ApplyColumnSizer()
@@ -748,9 +748,8 @@ public partial class SfDataGrid : Control
             result.Insert(Math.Min(index, result.Count), description);
             added.Add(description);
         }
-        var removed = SortColumnDescriptions.Where(s => !result.Contains(s)).ToList();
 
-        var changing = new GridSortColumnsChangingEventArgs(added, removed, this);
+        var changing = new GridSortColumnsChangingEventArgs(added);
         SortColumnsChanging?.Invoke(this, changing);
         if (changing.Cancel)
         {
@@ -764,7 +763,7 @@ public partial class SfDataGrid : Control
                 SortColumnDescriptions.Add(description);
             }
         }
-        SortColumnsChanged?.Invoke(this, new GridSortColumnsChangedEventArgs(added, removed, this));
+        SortColumnsChanged?.Invoke(this, new GridSortColumnsChangedEventArgs(added));
     }
 
     private void GroupColumnDescriptions_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
