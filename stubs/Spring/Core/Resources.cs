@@ -1,7 +1,9 @@
 // Stand-in for Spring.Core.IO.IResource / StringResource and Spring.Core.TypeResolution.TypeRegistry (Spring.Core).
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 namespace Spring.Core.IO
@@ -59,6 +61,9 @@ namespace Spring.Core.TypeResolution
         internal static Type ResolveType(string name)
         {
             if (Aliases.TryGetValue(name, out var t)) return t;
+            if (name.IndexOf('<') is var open and > 0) return ResolveGeneric(name, open);
+            // "Type ,Assembly": each part of an assembly-qualified name is read without its spaces
+            if (name.Contains(',') && !name.Contains('[')) name = string.Join(", ", name.Split(',').Select(p => p.Trim()));
             t = Type.GetType(name, false);
             if (t != null) return t;
             if (name.Contains(',')) return null;
@@ -68,6 +73,27 @@ namespace Spring.Core.TypeResolution
                 if (t != null) return t;
             }
             return null;
+        }
+
+        /// <summary>Spring's generic form: "List&lt;Arg&gt;", "Dictionary&lt;[Key, Asm], Value&gt;, Asm".</summary>
+        private static Type ResolveGeneric(string name, int open)
+        {
+            var close = name.LastIndexOf('>');
+            if (close < open) return null;
+            var args = new List<string>();
+            int depth = 0, start = open + 1;
+            for (var i = start; i < close; i++)
+            {
+                if (name[i] is '<' or '[') depth++;
+                else if (name[i] is '>' or ']') depth--;
+                else if (name[i] == ',' && depth == 0) { args.Add(name[start..i]); start = i + 1; }
+            }
+            args.Add(name[start..close]);
+            var types = args.Select(a => a.Trim()).Select(a => a.StartsWith('[') && a.EndsWith(']') ? a[1..^1].Trim() : a)
+                .Select(ResolveType).ToArray();
+            if (types.Any(a => a == null)) return null;
+            var definition = ResolveType(name[..open].Trim() + "`" + types.Length + name[(close + 1)..]);
+            return definition?.MakeGenericType(types);
         }
     }
 }

@@ -253,7 +253,11 @@ namespace Spring.Objects.Factory.Support
         {
             var type = instance.GetType();
             const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance;
-            var property = type.GetProperty(propName, flags) ?? type.GetProperty(propName, flags | BindingFlags.IgnoreCase);
+            // Spring sets non-public properties too, also those a base class declares (e.g. behind a proxy subclass).
+            const BindingFlags declared = flags | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            PropertyInfo property = null;
+            for (var t = type; t != null && property == null; t = t.BaseType)
+                property = t.GetProperty(propName, declared) ?? t.GetProperty(propName, declared | BindingFlags.IgnoreCase);
             if (property != null && property.CanWrite)
             {
                 property.SetValue(instance, Resolve(raw, property.PropertyType, objectName));

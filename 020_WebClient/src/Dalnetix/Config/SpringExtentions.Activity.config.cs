@@ -23,6 +23,7 @@ using Welvolor.StateMachine;
 using Dalnetix.Audit.Contract;
 using Dalnetix.ActivityCR.Service.Settings;
 using Dalnetix.ActivityCR.Service.CLM;
+using Microsoft.Extensions.DependencyInjection;
 using Dalnetix.Common.Service.Clm;
 using Dalnetix.Common.Service.FileStorage;
 using Dalnetix.ActivityCR.Service.ET;
@@ -638,6 +639,18 @@ namespace Dalnetix.Config
 			// names "CallFilter" and "DummyHeaderProvider" resolve.
 			Spring.FluentContext.ContextRegistrations.RegisterNamed<PRIVONOR.Proxy.DummyCallFilter>(ctx, "CallFilter");
 			Spring.FluentContext.ContextRegistrations.RegisterNamed<PRIVONOR.Proxy.DummyHeaderProvider>(ctx, "DummyHeaderProvider");
+
+			// The landing-site client of the CLM shares and the order link e-mails, with the two
+			// above; its address is the one of the factory's "dalnetix-api" client.
+			Spring.FluentContext.ContextRegistrations.RegisterNamed<Dalnetix.ActivityCR.Service.Proxy.LandingSiteProxy>(ctx, "LandingSiteProxy")
+				.BindConstructorArg<Microsoft.Extensions.Logging.ILogger<Dalnetix.ActivityCR.Service.Proxy.LandingSiteProxy>>()
+					.ToValue(Microsoft.Extensions.Logging.Abstractions.NullLogger<Dalnetix.ActivityCR.Service.Proxy.LandingSiteProxy>.Instance)
+				.BindConstructorArg<IEnumerable<PRIVONOR.Proxy.IHeaderProvider>>()
+					.ToList(Spring.FluentContext.Definitions.Def.Reference<PRIVONOR.Proxy.IHeaderProvider>("DummyHeaderProvider"))
+				.BindConstructorArg<System.Net.Http.IHttpClientFactory>()
+					.ToValue(new ServiceCollection().AddHttpClient().BuildServiceProvider().GetRequiredService<System.Net.Http.IHttpClientFactory>())
+				.BindConstructorArg<PRIVONOR.Proxy.ICallFilter>().ToRegistered("CallFilter")
+				.BindConstructorArg<PRIVONOR.Proxy.IBaseUrlProvider>().ToInlineDefinition<PRIVONOR.Proxy.EmptyUrlProvider>();
 
 
 			// Default token server points at localhost on port 33371; a stored VREP_SETTINGS value

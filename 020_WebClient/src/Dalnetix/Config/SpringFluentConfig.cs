@@ -27,6 +27,8 @@ namespace Dalnetix.Config
 						Def.Reference<IResourceProvider>("ResxResourceProviderWinClient"),
 						Def.Reference<IResourceProvider>("ResourceExpProvider")
 					);
+			// Locator.GetMessage resolves the manager by its interface's name
+			ContextRegistrations.RegisterNamedAlias<IResourceManager>(ctx, @"IResourceManager").ToRegistered<IResourceManager>(@"ResourceManager");
 
 			// DBResourceProvider Settings
 			ContextRegistrations.RegisterNamed<DBResourceProvider>(ctx, @"ResourceDBProvider")

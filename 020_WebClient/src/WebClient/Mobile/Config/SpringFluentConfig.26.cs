@@ -86,6 +86,10 @@ public partial class SpringFluentConfig
             .BindProperty(x => x.ActivityDao).ToRegistered("ActivityDao")
             .BindProperty(x => x.ActivityLogHelper).ToRegistered("ActivityLogHelper");
 
+        // A prototype: each step keeps the activity type of its own parameter.
+        ContextRegistrations.RegisterNamed<SetTypeAction>(ctx, "ACTSetTypeAction")
+            .AsPrototype();
+
         // Prototype scope gives each resolution of this definition its own EmailAction object.
         ContextRegistrations.RegisterNamed<EmailAction>(ctx, "ACTEmailAction")
             .AsPrototype()

@@ -33,6 +33,13 @@ namespace WebClient.Mobile.Config
 
             RegisterDramerexTypeET<PersonTypes>(fluentCtx, "PERSON", DramerexTypeAdapter);
             RegisterDramerexTypeET<InstitutionTypes>(fluentCtx, "INSTITUTION", DramerexTypeAdapter);
+            // Tables over the same groups, each cached under the name its filter entry
+            // (MOBILE_ET_FILTERS) carries.
+            RegisterDramerexTypeET<PersonBaseTypes>(fluentCtx, "PERSON", DramerexTypeAdapter);
+            RegisterDramerexTypeET<OrgStructPersonTypes>(fluentCtx, "PERSON", a => DramerexTypeAdapter(a).BindProperty(x => x.CacheName).ToValue("PERSON_ORGSTRUCT"));
+            RegisterDramerexTypeET<CLMPersonTypes>(fluentCtx, "PERSON", a => DramerexTypeAdapter(a).BindProperty(x => x.CacheName).ToValue("PERSON_CLM"));
+            RegisterDramerexTypeET<UprPersonTypes>(fluentCtx, "PERSON", a => DramerexTypeAdapter(a).BindProperty(x => x.CacheName).ToValue("PERSON_UPR"));
+            RegisterDramerexTypeET<UprInstitutionTypes>(fluentCtx, "INSTITUTION", a => DramerexTypeAdapter(a).BindProperty(x => x.CacheName).ToValue("INSTITUTION_UPR"));
             RegisterDramerexTypeET<NoteTypes>(fluentCtx, "NOTE", DramerexTypeAdapter);
             RegisterDramerexTypeET<TitleBeforeTypes>(fluentCtx, "TITLE_BEFORE_NAME", DramerexTypeAdapter);
             RegisterDramerexTypeET<TitleAfterTypes>(fluentCtx, "TITLE_AFTER_NAME", DramerexTypeAdapter);
@@ -125,6 +132,17 @@ namespace WebClient.Mobile.Config
             ctx.RegisterNamed<Periods>("Periods")
                 .BindProperty(x => x.DataAdapter).ToInlineDefinition<PeriodsEnumDataAdapter>(a => a
                     .BindProperty(x => x.PeriodDao).ToRegistered("PeriodDao"))
+                .BindProperty(x => x.Cache).ToRegistered("IEnumerationTableCache");
+            ctx.RegisterNamed<Cycles>("Cycles")
+                .BindProperty(x => x.DataAdapter).ToInlineDefinition<PeriodsEnumDataAdapter>(a => a
+                    .BindProperty(x => x.PeriodDao).ToRegistered("PeriodDao")
+                    .BindProperty(x => x.PeriodTypeKey).ToValue("CYCLE"))
+                .BindProperty(x => x.Cache).ToRegistered("IEnumerationTableCache");
+            ctx.RegisterNamed<SecurityET.PasswordExpirationTypes>("PasswordExpirationTypes")
+                .BindProperty(x => x.DataAdapter).ToInlineDefinition<BaseDramerexTypeEnumDataAdapter>(a => a
+                    .BindProperty(x => x.GroupKey).ToValue("PASSWORDEXPIRY")
+                    .BindProperty(x => x.DramerexTypeDao).ToRegistered("DramerexTypeDao")
+                    .BindProperty(x => x.Cache).ToRegistered("IEnumerationTableCache"))
                 .BindProperty(x => x.Cache).ToRegistered("IEnumerationTableCache");
             ctx.RegisterNamed<PositionTypes>("PositionTypes")
                 .BindProperty(x => x.DataAdapter).ToInlineDefinition<PositionEnumDataAdapter>(a => a

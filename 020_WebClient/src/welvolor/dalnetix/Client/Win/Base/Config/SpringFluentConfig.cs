@@ -179,6 +179,9 @@ namespace welvolor.dalnetix.Client.Win.Base.Config
             WebClient.Mobile.Config.SpringFluentConfig.Init_enums_torder(appCtx);
             WebClient.Mobile.Config.SpringFluentConfig.Init_enums_warehouse(appCtx);
             WebClient.Mobile.Config.SpringFluentConfig.Init_notification(appCtx, true);
+            // "MailSender" of the e-mail helpers, from the "Mail" section where the deployment gives one.
+            if (PRIVONOR.Configuration.AppConfiguration.Configuration.GetSection("Mail").Exists())
+                WebClient.Mobile.Config.SpringFluentConfig.ConfigureMailSettings(appCtx);
             WebClient.Mobile.Config.SpringFluentConfig.Init_services(appCtx);
             WebClient.Mobile.Config.SpringFluentConfig.Init_services_comment(appCtx);
             // This call takes ctx rather than appCtx. Both hold the same object, cast to a
