@@ -113,7 +113,10 @@ namespace WebClient.Mobile.Config
                 .BindProperty(x => x.ContractCommissionDao).ToRegistered("ContractCommissionDao")
                 .BindProperty(x => x.PrintHelper).ToRegistered("ContractPrintHelper")
                 .BindProperty(x => x.CustomReplacersResolver)
-                .To(Def.Object<Resolver>(x => { }));
+                .To(Def.Object<Resolver>(x => x
+                    .BindProperty(r => r.Name).ToValue("ContractCustomReplacersResolver")
+                    .BindProperty(r => r.Providers).ToList<Dalnetix.Core.IConfigurationAdapter>(Def.Object<ModuleSettingsResourceAdapter>(a => a
+                        .BindProperty(m => m.Settings).ToRegistered("ContractCustomReplacersSettings")))));
 
             // Registered after ContractService, which refers to it by name. Binding by name lets
             // the order of these registrations stay as it is.
