@@ -641,7 +641,8 @@ namespace Dalnetix.Config
 			Spring.FluentContext.ContextRegistrations.RegisterNamed<PRIVONOR.Proxy.DummyHeaderProvider>(ctx, "DummyHeaderProvider");
 
 			// The landing-site client of the CLM shares and the order link e-mails, with the two
-			// above; its address is the one of the factory's "dalnetix-api" client.
+			// above. Its address would come from the factory's "dalnetix-api" client, which no code
+			// here gives one (EmptyUrlProvider adds none).
 			Spring.FluentContext.ContextRegistrations.RegisterNamed<Dalnetix.ActivityCR.Service.Proxy.LandingSiteProxy>(ctx, "LandingSiteProxy")
 				.BindConstructorArg<Microsoft.Extensions.Logging.ILogger<Dalnetix.ActivityCR.Service.Proxy.LandingSiteProxy>>()
 					.ToValue(Microsoft.Extensions.Logging.Abstractions.NullLogger<Dalnetix.ActivityCR.Service.Proxy.LandingSiteProxy>.Instance)
