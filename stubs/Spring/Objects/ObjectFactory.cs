@@ -253,9 +253,11 @@ namespace Spring.Objects.Factory.Support
         {
             var type = instance.GetType();
             const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance;
-            // Spring also sets non-public properties (the export providers and workers take their services that way).
-            var property = type.GetProperty(propName, flags) ?? type.GetProperty(propName, flags | BindingFlags.IgnoreCase)
-                           ?? type.GetProperty(propName, BindingFlags.NonPublic | BindingFlags.Instance);
+            // Spring sets non-public properties too, also those a base class declares (e.g. behind a proxy subclass).
+            const BindingFlags declared = flags | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            PropertyInfo property = null;
+            for (var t = type; t != null && property == null; t = t.BaseType)
+                property = t.GetProperty(propName, declared) ?? t.GetProperty(propName, declared | BindingFlags.IgnoreCase);
             if (property != null && property.CanWrite)
             {
                 property.SetValue(instance, Resolve(raw, property.PropertyType, objectName));
