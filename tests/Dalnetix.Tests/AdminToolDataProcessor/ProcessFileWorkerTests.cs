@@ -12,8 +12,10 @@ public class ProcessFileWorkerTests
     [Fact]
     public void Each_file_goes_to_its_first_database_step_and_a_failing_file_does_not_stop_the_others()
     {
-        // As the program starts: SqlHelper on ConnectionStrings:Default, where no SQL Server listens, so every
-        // database step of the loop fails when it opens its connection.
+        // As the program starts (no Spring context): SqlHelper on ConnectionStrings:Default, where no SQL Server
+        // listens, so every database step of the loop fails when it opens its connection.
+        var saved = (AppConfiguration.AppName, AppConfiguration.Company, AppConfiguration.Country, Dalnetix.Core.ServiceLocator.Locator.Resolver);
+        Dalnetix.Core.ServiceLocator.Locator.Resolver = null;
         Environment.SetEnvironmentVariable("ConnectionStrings__Default", "Server=127.0.0.1,1;Database=crm;User Id=app;Password=x;Connect Timeout=2");
         AppConfiguration.Init();
         ConnectionProviderManager.Initialize(new ConfigurationConnectionProvider());
@@ -50,6 +52,7 @@ public class ProcessFileWorkerTests
             SqlConnector.ConnectionFailed -= onFailed;
             Environment.SetEnvironmentVariable("ConnectionStrings__Default", null);
             AppConfiguration.Init();
+            (AppConfiguration.AppName, AppConfiguration.Company, AppConfiguration.Country, Dalnetix.Core.ServiceLocator.Locator.Resolver) = saved;
         }
     }
 }

@@ -45,6 +45,9 @@ public class TestLocator : IResolver
     {
         Instance._objects[name] = o;
         Locator.Resolver = Instance;
+        // an enumeration table keeps the first instance it was resolved as (ET): the one registered now is read next
+        for (var t = o.GetType(); t != null; t = t.BaseType)
+            t.GetField("_tet", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
     }
 
     public static void Register<T>(T o) => Register(typeof(T).FullName, o);

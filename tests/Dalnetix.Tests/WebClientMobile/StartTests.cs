@@ -33,9 +33,9 @@ public class StartTests
             SecurityPrincipalHelper.Context, BaseUserScopeFactory.Factory, BaseLocalizationScopeFactory.Factory, BaseTimeZoneConverterFactory.Factory);
         try
         {
-            // the application's own appsettings.json (copied beside the tests) without the database's connection string;
+            // the application's own appsettings.json (copied to WebClientMobile/ beside the tests) without the database's connection string;
             // Development: no Data Protection key needed
-            var settings = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "appsettings.json"))).AsObject();
+            var settings = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "WebClientMobile", "appsettings.json"))).AsObject();
             settings.Remove("ConnectionStrings");
             var dir = Directory.CreateTempSubdirectory().FullName;
             File.WriteAllText(Path.Combine(dir, "appsettings.json"), settings.ToJsonString());
