@@ -30,6 +30,7 @@ public class SpringFluentWebConfig : IContextConfigurator
 
         MobileConfig.Init_aspects_logging(appCtx);
         MobileConfig.Init_dao(appCtx);
+        MobileConfig.Init_bus(appCtx);
         MobileConfig.Init_dao_contract(appCtx);
         MobileConfig.Init_dao_cycleplan(appCtx);
         MobileConfig.Init_dao_g2n(appCtx);
@@ -50,11 +51,13 @@ public class SpringFluentWebConfig : IContextConfigurator
         MobileConfig.Init_notification(appCtx, true);
         MobileConfig.Init_services(appCtx);
         MobileConfig.Init_services_comment(appCtx);
+        Dalnetix.Config.SpringFluentConfig.Init_services_activity(ctx);
         MobileConfig.Init_services_core(appCtx);
         MobileConfig.Init_services_contract(appCtx);
         MobileConfig.Init_services_cycleplan(appCtx);
         MobileConfig.Init_services_g2n(appCtx);
         MobileConfig.Init_services_issues(appCtx);
+        Dalnetix.Config.SpringFluentConfig.Init_services_sytevia(appCtx);
         MobileConfig.Init_services_social(appCtx);
         MobileConfig.Init_services_tm(appCtx);
         MobileConfig.Init_services_tools(appCtx);
@@ -68,9 +71,13 @@ public class SpringFluentWebConfig : IContextConfigurator
         MobileConfig.Init_statemachine_cycleplan(appCtx);
         MobileConfig.Init_statemachine_g2n(appCtx);
         MobileConfig.Init_statemachine_issues(appCtx);
+        Dalnetix.Config.SpringFluentConfig.Init_statemachine_contract(appCtx);
         MobileConfig.Init_statemachine_torder(appCtx);
         MobileConfig.Init_validation(appCtx);
         MobileConfig.Init_helpers(appCtx);
+        Dalnetix.Config.SpringFluentWinConfig.Init_security(appCtx);
+        Dalnetix.Config.SpringFluentConfig.Init_managers(appCtx);
+        MobileConfig.Init_services_torder_manage(appCtx, "TOSettingsProvider");
         Init_web(appCtx);
 
         MobileConfig.ConfigureDatabase(appCtx, AppConfiguration.GetConnectionString(), null);

@@ -288,6 +288,9 @@ namespace WebClient.Mobile.Config
                 .BindProperty(x => x.DefaultSettings).ToRegistered("NotificationDefaultSetting")
                 .BindProperty(x => x.Cache).ToRegistered("SettingsCache");
 
+            // Registered as an empty list, so no notification events are set by default.
+            ctx.RegisterNamed<List<INotificationEvent>>("NotificationDefaultSetting");
+
             ContextRegistrations.RegisterNamed<NotificationLanguageResolver>(ctx, "NotificationLanguageResolver")
                 .BindProperty(x => x.UserCultureHelper).ToRegistered("UserCultureHelper");
 

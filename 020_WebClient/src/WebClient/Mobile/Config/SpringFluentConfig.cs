@@ -127,6 +127,16 @@ namespace WebClient.Mobile.Config
             ContextRegistrations.RegisterUniquelyNamed<InheritanceBasedAopConfigurer>(ctx)
                 .BindPropertyNamed<IList>("ObjectNames").ToValue(new[] { "STATEMACHINE_TRANSFERORDERS_SPLIT" })
                 .BindPropertyNamed<string[]>("InterceptorNames").ToValue(new[] { "txPointcut" });
+
+            // The transaction advice applies only to methods that carry Spring's
+            // TransactionAttribute. Order 1 sets where this advisor ranks against other advisors.
+            ctx.RegisterNamed<AttributeMatchMethodPointcutAdvisor>("txPointcut")
+                .BindProperty(x => x.Order)
+                .ToValue(1)
+                .BindProperty(x => x.Advice)
+                .ToRegistered<AopAlliance.Aop.IAdvice>("transactionAdvice")
+                .BindProperty(x => x.Attribute)
+                .ToValue(typeof(Spring.Transaction.Interceptor.TransactionAttribute));
         }
 
         public static void ConfigureDatabase(IConfigurableApplicationContext ctx, string connectionString, string provider = null)

@@ -6,6 +6,7 @@ using Dalnetix.Common.Business.ET;
 using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Service;
 using Dalnetix.Common.Service.Contract;
+using Dalnetix.Common.Service.Contract.Settings;
 using Dalnetix.Common.Service.Settings;
 using Dalnetix.Contract.Dao.Contract;
 using Dalnetix.Contract.Dao.Contract.Domain;
@@ -13,6 +14,7 @@ using Dalnetix.Core;
 using Dalnetix.Core.Dao;
 using Dalnetix.EnumerationTables;
 using Dalnetix.Security.Service.Contract;
+using Dalnetix.Social.Service.Contract;
 using PRIVONOR.Eforms;
 using PRIVONOR.Eforms.ET;
 using PRIVONOR.Eforms.FileStorage;
@@ -29,12 +31,57 @@ namespace WebClient.Mobile.Config
         /// <summary>
         /// Registers the eforms objects the client resolves: "EformService", the "FORMS_CALC"
         /// action and the eforms lookup tables with their adapters. The DAOs, "SecurityService",
-        /// "CacheService", "SettingsCache", "IEnumerationTableCache" and the helpers are registered
-        /// by the other Init_ methods. "EformsCalculator", which FORMS_CALC resolves on every run,
+        /// "CacheService", "SettingsCache" and "IEnumerationTableCache" are registered by the other
+        /// Init_ methods. "EformsCalculator", which FORMS_CALC resolves on every run,
         /// is not registered here: no class computes a form's values.
         /// </summary>
         public static void Init_eforms(IConfigurableApplicationContext ctx)
         {
+            // This is a prototype that depends on the prototype ContactHourHelper, so each
+            // PersonHelper gets its own ContactHourHelper.
+            ctx.RegisterNamed<PersonHelper>("PersonHelper")
+                .AsPrototype()
+                .BindProperty(x => x.CacheService)
+                .ToRegistered<ICacheService>("CacheService")
+                .BindProperty(x => x.SecurityService)
+                .ToRegistered<ISecurityService>("SecurityService")
+                .BindProperty(x => x.PersonSearch)
+                .ToRegistered<IPersonSearchService>("PersonSearchExtService")
+                .BindProperty(x => x.DFService)
+                .ToRegistered<IMaintainDynamicValuesService>("MaintainDynamicValuesService")
+                .BindProperty(x => x.ManageContactDetailService)
+                .ToRegistered<IManageContactDetailService>("ManageContactDetailService")
+                .BindProperty(x => x.TargetGroupHelper)
+                .ToRegistered<ITargetGroupSettings>("TargetGroupSettings")
+                .BindProperty(x => x.ContactHourHelper)
+                .ToRegistered<ContactHourHelper>("ContactHourHelper")
+                .BindProperty(x => x.AnnouncementService)
+                .ToRegistered<IAnnouncementService>("AnnouncementService");
+            ctx.RegisterNamed<ContactHourHelper>("ContactHourHelper")
+                .AsPrototype()
+                .BindProperty(x => x.CalendarService)
+                .ToRegistered<ICalendarService>("CalendarService");
+            // Mirrors PersonHelper, with institution search going through
+            // "InstitutionSearchExtService".
+            ctx.RegisterNamed<InstitutionHelper>("InstitutionHelper")
+                .AsPrototype()
+                .BindProperty(x => x.CacheService)
+                .ToRegistered<ICacheService>("CacheService")
+                .BindProperty(x => x.SecurityService)
+                .ToRegistered<ISecurityService>("SecurityService")
+                .BindProperty(x => x.DFService)
+                .ToRegistered<IMaintainDynamicValuesService>("MaintainDynamicValuesService")
+                .BindProperty(x => x.ManageContactDetailService)
+                .ToRegistered<IManageContactDetailService>("ManageContactDetailService")
+                .BindProperty(x => x.InstitutionSearch)
+                .ToRegistered<IInstitutionSearchService>("InstitutionSearchExtService")
+                .BindProperty(x => x.TargetGroupHelper)
+                .ToRegistered<ITargetGroupSettings>("TargetGroupSettings")
+                .BindProperty(x => x.ContactHourHelper)
+                .ToRegistered<ContactHourHelper>("ContactHourHelper")
+                .BindProperty(x => x.AnnouncementService)
+                .ToRegistered<IAnnouncementService>("AnnouncementService");
+
             // The constructor arguments are matched by type, so each one must keep its own
             // interface; two arguments bound to the same type would be handed out in order.
             ContextRegistrations.RegisterNamed<EformService>(ctx, "EformService")

@@ -96,47 +96,6 @@ namespace welvolor.dalnetix.Client.Win.Base.Config
     public class SpringFluentConfig : IContextConfigurator
     {
         /// <summary>
-        /// Sets up the message bus. The manager resolves its bus through a named resolver, and that
-        /// resolver builds objects from an embedded XML resource.
-        /// </summary>
-        private static void Init_bus(IConfigurableApplicationContext ctx)
-        {
-            // "BusDependencyResolver" is a name reference. It must match the resolver registration
-            // below exactly.
-            ctx.RegisterNamed<MessageBusManager>("BusManager")
-                .BindProperty(x => x.Resolver)
-                .ToRegistered("BusDependencyResolver");
-
-            // The resolver's Name is set to its own object name, so keep the two strings
-            // identical.
-            ctx.RegisterNamed<Resolver>("BusDependencyResolver")
-                .BindProperty(x => x.Name)
-                .ToValue("BusDependencyResolver")
-                .BindProperty(x => x.Providers)
-                .ToList(Def.Reference<IConfigurationAdapter>("BusResourceAdapter"));
-
-            // The embedded XML refers to "ObjectChangedConsumer" by id. That id must match the
-            // name registered below, or the bus gets no consumer. Type strings take the form
-            // "type, assembly" and have to name loadable types.
-            ctx.RegisterNamed<StringResourceAdapter>("BusResourceAdapter")
-                .BindProperty(x => x.Resources)
-                .ToValue(
-                    @"<?xml version=""1.0"" encoding=""utf-8"" ?><objects xmlns=""http://www.springframework.net"">
-                  <object id=""MessageBus"" type=""Dalnetix.Core.Server.SpringInternalMessageBus, Dalnetix.Core.Server"">
-                    <property name=""Consumers"">
-                      <list element-type=""PRIVONOR.Core.Messaging.IMessageConsumer, PRIVONOR.Messaging"">
-                        <ref object=""ObjectChangedConsumer"" />
-                      </list>
-                    </property>
-                  </object>
-                </objects>");
-            // The consumer is given the shared CacheService, so bus messages reach the same cache
-            // instance that the services use.
-            ctx.RegisterNamed<ObjectChangedMessageConsumer>("ObjectChangedConsumer")
-                .BindProperty(x => x.CacheService)
-                .ToRegistered("CacheService");
-        }
-        /// <summary>
         /// Entry point called by the container. The order of the shared calls matters only where
         /// one of them reads state set earlier, such as the static fields above or definitions that
         /// are later overridden.
@@ -158,9 +117,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Config
 
             WebClient.Mobile.Config.SpringFluentConfig.Init_aspects_logging(appCtx);
             WebClient.Mobile.Config.SpringFluentConfig.Init_dao(appCtx);
-            // The bus is registered right after the DAO layer. It is not placed among the shared
-            // calls because this client supplies its own bus definitions.
-            Init_bus(appCtx);
+            WebClient.Mobile.Config.SpringFluentConfig.Init_bus(appCtx);
             WebClient.Mobile.Config.SpringFluentConfig.Init_dao_contract(appCtx);
             WebClient.Mobile.Config.SpringFluentConfig.Init_dao_cycleplan(appCtx);
             WebClient.Mobile.Config.SpringFluentConfig.Init_dao_g2n(appCtx);
@@ -248,77 +205,12 @@ namespace welvolor.dalnetix.Client.Win.Base.Config
                 .ToRegistered<IExtraDataDao>("ExtraDataDao");
         }
         /// <summary>
-        /// Registers the transfer-order service and its helpers for the desktop client: settings,
-        /// the price-list and bill-to resolvers, file storage, import and distributor maintenance.
+        /// Registers the transfer-order service (the shared piece, reading the client's order settings) and the
+        /// desktop client's helpers: settings, file storage, import and distributor maintenance.
         /// </summary>
         private static void Init_services_torder_win(IConfigurableApplicationContext ctx)
         {
-            // CacheService and UserCacheService are bound to the same "CacheService" object, so
-            // user-level and general caching share one instance. SettingsProvider points at the
-            // Windows-specific "TOSettingsProviderWin", not a shared provider.
-            ctx.RegisterNamed<ManageOrderService>("ManageOrderService")
-                .BindProperty(x => x.DistributorDao)
-                .ToRegistered<IDistributorDao>("DistributorDao")
-                .BindProperty(x => x.ToTemplateDao)
-                .ToRegistered<IToTemplateDao>("ToTemplateDao")
-                .BindProperty(x => x.ToTemplatePrivilegeDao)
-                .ToRegistered<IToTemplatePrivilegeDao>("ToTemplatePrivilegeDao")
-                .BindProperty(x => x.ToInstanceDao)
-                .ToRegistered<IToInstanceDao>("ToInstanceDao")
-                .BindProperty(x => x.StateShiftDao)
-                .ToRegistered<IStateShiftDao>("StateShiftDao")
-                .BindProperty(x => x.ModuleSettingDao)
-                .ToRegistered<IModuleSettingDao>("ModuleSettingDao")
-                .BindProperty(x => x.ToValueDao)
-                .ToRegistered<IDao<ToValue>>("ToValueDao")
-                .BindProperty(x => x.ProductSearchService)
-                .ToRegistered<IProductSearchService>("ProductSearchService")
-                .BindProperty(x => x.SecurityService)
-                .ToRegistered<ISecurityService>("SecurityService")
-                .BindProperty(x => x.ValidationService)
-                .ToRegistered<IValidationService>("TOValidationService")
-                .BindProperty(x => x.InstitutionSearchService)
-                .ToRegistered<IInstitutionSearchService>("InstitutionSearchService")
-                .BindProperty(x => x.MaintainDynamicValuesService)
-                .ToRegistered<IMaintainDynamicValuesService>("MaintainDynamicValuesService")
-                .BindProperty(x => x.CacheService)
-                .ToRegistered<ICacheService>("CacheService")
-                .BindProperty(x => x.UserCacheService)
-                .ToRegistered<ICacheService>("CacheService")
-                .BindProperty(x => x.ModelPersistence)
-                .ToRegistered<IStateModelPersistenceSupport>("TOModelPersistence")
-                .BindProperty(x => x.StateMachine)
-                .ToRegistered<IStateMachine>("DalnetixStateMachine")
-                .BindProperty(x => x.CalculationManager)
-                .ToRegistered<ICalculationManager>("CalculationManager")
-                .BindProperty(x => x.TemplateStoreDao)
-                .ToRegistered<ITemplateStoreDao>("TemplateStoreDao")
-                .BindProperty(x => x.SettingsProvider)
-                .ToRegistered<TransferOrderSettingsProvider>("TOSettingsProviderWin")
-                .BindProperty(x => x.ImportSettingsProvider)
-                .ToRegistered<TransferOrderImportSettingsProvider>("TOImportSettingsProvider")
-                .BindProperty(x => x.SaveAction)
-                .ToRegistered<IAction>("SaveAction")
-                .BindProperty(x => x.ProcessFactory)
-                .ToRegistered<IProcessFactory>("ProcessFactory")
-                .BindProperty(x => x.CreateOrderDtoHelper)
-                .ToRegistered<CreateOrderDtoHelper>("CreateOrderDtoHelper")
-                .BindProperty(x => x.MessageBusManager)
-                .ToRegistered<IMessageBusManager>("BusManager")
-                .BindProperty(x => x.ManageOrgStructureService)
-                .ToRegistered<IManageOrgStructureService>("ManageOrgStructureService")
-                .BindProperty(x => x.ToValueDeliveryDao)
-                .ToRegistered<IToValueDeliveryDao>("ToValueDeliveryDao")
-                .BindProperty(x => x.ManageContactDetailService)
-                .ToRegistered<IManageContactDetailService>("ManageContactDetailService")
-                .BindProperty(x => x.GeneralSettingsProvider)
-                .ToRegistered<GeneralSettingsProvider>("GeneralSettingsProvider")
-                .BindProperty(x => x.Resolver)
-                .ToRegistered<IResolver>("OrderServiceResolver")
-                .BindProperty(x => x.ToInstanceStateDao)
-                .ToRegistered<IDao<ToInstanceState>>("ToInstanceStateDao")
-                .BindProperty(x => x.FileManagerService)
-                .ToRegistered<IFileManagerService>("OrderFileManagerService");
+            WebClient.Mobile.Config.SpringFluentConfig.Init_services_torder_manage(ctx, "TOSettingsProviderWin");
 
             // Settings are read under "WIN_TO_SETTINGS", so the desktop client keeps its own
             // stored order settings. "TODefaultSettings" is supplied as the default settings
@@ -337,64 +229,6 @@ namespace welvolor.dalnetix.Client.Win.Base.Config
             // names do not share an instance.
             ctx.RegisterNamed<WinClient_G2NDiscountDtoProvider>("WinClient_G2NDiscountDtoProvider");
             ctx.RegisterNamed<WinClient_G2NDiscountDtoProvider>("G2NDiscountDtoProvider");
-
-            // Providers are listed in order: the price-list adapter, then the bill-to-institution
-            // adapter. Both feed the one resolver that ManageOrderService uses.
-            ctx.RegisterNamed<Resolver>("OrderServiceResolver")
-                .BindProperty(x => x.Name)
-                .ToValue("OrderServiceResolver")
-                .BindProperty(x => x.Providers)
-                .ToList(Def.Reference<IConfigurationAdapter>("PriceListProviderSettingsAdapter"), Def.Reference<IConfigurationAdapter>("BillToInstitutionProviderSettingsAdapter"));
-
-            // The adapter exposes the XML string held by the settings provider below as object
-            // definitions.
-            ctx.RegisterNamed<ModuleSettingsResourceAdapter>("PriceListProviderSettingsAdapter")
-                .BindProperty(x => x.Settings)
-                .ToRegistered<BaseSettingsProvider<string>>("PriceListProviderSettings");
-            // DefaultSettings holds the XML used as this provider's default. It wires the
-            // price-list factory to ProductionPriceListProvider. Any replacement stored under
-            // "PRICELIST_SETTINGS" has to define an object with the same id so that callers can
-            // still find "PriceListProviderFactory".
-            ctx.RegisterNamed<StringSettingsProvider>("PriceListProviderSettings")
-                .BindProperty(x => x.SettingsKey)
-                .ToValue("PRICELIST_SETTINGS")
-                .BindProperty(x => x.ModuleSettingDao)
-                .ToRegistered<IModuleSettingDao>("ModuleSettingDao")
-                .BindProperty(x => x.Cache)
-                .ToRegistered<ISettingsCache>("SettingsCache")
-                .BindProperty(x => x.DefaultSettings)
-                .ToValue(
-                    @"<?xml version=""1.0"" encoding=""utf-8"" ?>
-                <objects xmlns=""http://www.springframework.net"">
-                <object id=""PriceListProviderFactory"" type=""Dalnetix.TOrder.Service.PriceList.SimplePriceListProviderFactory, Dalnetix.TOrder.Service"" >
-                  <property name=""Provider"" ref=""ProductionPriceListProvider"" />
-                </object>
-                <object id=""ProductionPriceListProvider"" type=""Dalnetix.TOrder.Service.PriceList.ProductionPriceListProvider, Dalnetix.TOrder.Service"" />
-                </objects>");
-
-            // Same pattern as the price-list adapter, but for choosing the bill-to institution.
-            ctx.RegisterNamed<ModuleSettingsResourceAdapter>("BillToInstitutionProviderSettingsAdapter")
-                .BindProperty(x => x.Settings)
-                .ToRegistered<BaseSettingsProvider<string>>("BillToInstitutionProviderSettings");
-            // The default XML wires the factory to ChainBillToInstitutionProvider. Stored settings
-            // under "BILLTOINSTITUTION_SETTINGS" have to keep the
-            // "BillToInstitutionProviderFactory" id.
-            ctx.RegisterNamed<StringSettingsProvider>("BillToInstitutionProviderSettings")
-                .BindProperty(x => x.SettingsKey)
-                .ToValue("BILLTOINSTITUTION_SETTINGS")
-                .BindProperty(x => x.ModuleSettingDao)
-                .ToRegistered<IModuleSettingDao>("ModuleSettingDao")
-                .BindProperty(x => x.Cache)
-                .ToRegistered<ISettingsCache>("SettingsCache")
-                .BindProperty(x => x.DefaultSettings)
-                .ToValue(
-                    @"<?xml version=""1.0"" encoding=""utf-8"" ?>
-                <objects xmlns=""http://www.springframework.net"">
-                <object id=""BillToInstitutionProviderFactory"" type=""Dalnetix.TOrder.Service.BillToInstitution.SimpleBillToInstitutionProviderFactory, Dalnetix.TOrder.Service"" >
-                  <property name=""Provider"" ref=""ChainBillToInstitutionProvider"" />
-                </object>
-                <object id=""ChainBillToInstitutionProvider"" type=""Dalnetix.TOrder.Service.BillToInstitution.ChainBillToInstitutionProvider, Dalnetix.TOrder.Service"" />
-                </objects>");
 
             // Files whose type has no entry in MimeTypeMapping fall back to
             // "application/octet-stream".
@@ -564,15 +398,6 @@ namespace welvolor.dalnetix.Client.Win.Base.Config
                 .BindProperty(x => x.Conditions)
                 .ToList(Def.Reference<ICondition>("TrueCondition"), Def.Reference<ICondition>("CanEditTOCondition"));
 
-            // The transaction advice applies only to methods that carry Spring's
-            // TransactionAttribute. Order 1 sets where this advisor ranks against other advisors.
-            ctx.RegisterNamed<AttributeMatchMethodPointcutAdvisor>("txPointcut")
-                .BindProperty(x => x.Order)
-                .ToValue(1)
-                .BindProperty(x => x.Advice)
-                .ToRegistered<AopAlliance.Aop.IAdvice>("transactionAdvice")
-                .BindProperty(x => x.Attribute)
-                .ToValue(typeof(Spring.Transaction.Interceptor.TransactionAttribute));
             ctx.RegisterNamed<ResourceSetLocalizer>("localizer");
             // UseCodeAsDefaultMessage makes a missing key return the key text itself instead of
             // failing. A missing translation therefore shows up in the UI as its code. Each entry
@@ -595,8 +420,6 @@ namespace welvolor.dalnetix.Client.Win.Base.Config
                 .BindProperty(x => x.Assembly)
                 .ToValue("dalnetix.Client.Win.SharedStrings");
 
-            // Registered as an empty list, so no notification events are set by default.
-            ctx.RegisterNamed<List<INotificationEvent>>("NotificationDefaultSetting");
             ctx.RegisterNamed<WinClient_G2NDiscountDtoProvider>("WinClient_G2NDiscountDtoProvider");
             ctx.RegisterNamed<DeliveriesList>("DeliveriesList")
                 .AsPrototype()
@@ -637,50 +460,6 @@ namespace welvolor.dalnetix.Client.Win.Base.Config
             ctx.RegisterNamed<EmailConfiguration>("EmailConfiguration");
 
             ctx.RegisterNamed<LocalizationHelper>("LocalizationHelper");
-            // This is a prototype that depends on the prototype ContactHourHelper, so each
-            // PersonHelper gets its own ContactHourHelper.
-            ctx.RegisterNamed<PersonHelper>("PersonHelper")
-                .AsPrototype()
-                .BindProperty(x => x.CacheService)
-                .ToRegistered<ICacheService>("CacheService")
-                .BindProperty(x => x.SecurityService)
-                .ToRegistered<ISecurityService>("SecurityService")
-                .BindProperty(x => x.PersonSearch)
-                .ToRegistered<IPersonSearchService>("PersonSearchExtService")
-                .BindProperty(x => x.DFService)
-                .ToRegistered<IMaintainDynamicValuesService>("MaintainDynamicValuesService")
-                .BindProperty(x => x.ManageContactDetailService)
-                .ToRegistered<IManageContactDetailService>("ManageContactDetailService")
-                .BindProperty(x => x.TargetGroupHelper)
-                .ToRegistered<ITargetGroupSettings>("TargetGroupSettings")
-                .BindProperty(x => x.ContactHourHelper)
-                .ToRegistered<ContactHourHelper>("ContactHourHelper")
-                .BindProperty(x => x.AnnouncementService)
-                .ToRegistered<IAnnouncementService>("AnnouncementService");
-            ctx.RegisterNamed<ContactHourHelper>("ContactHourHelper")
-                .AsPrototype()
-                .BindProperty(x => x.CalendarService)
-                .ToRegistered<ICalendarService>("CalendarService");
-            // Mirrors PersonHelper, with institution search going through
-            // "InstitutionSearchExtService".
-            ctx.RegisterNamed<InstitutionHelper>("InstitutionHelper")
-                .AsPrototype()
-                .BindProperty(x => x.CacheService)
-                .ToRegistered<ICacheService>("CacheService")
-                .BindProperty(x => x.SecurityService)
-                .ToRegistered<ISecurityService>("SecurityService")
-                .BindProperty(x => x.DFService)
-                .ToRegistered<IMaintainDynamicValuesService>("MaintainDynamicValuesService")
-                .BindProperty(x => x.ManageContactDetailService)
-                .ToRegistered<IManageContactDetailService>("ManageContactDetailService")
-                .BindProperty(x => x.InstitutionSearch)
-                .ToRegistered<IInstitutionSearchService>("InstitutionSearchExtService")
-                .BindProperty(x => x.TargetGroupHelper)
-                .ToRegistered<ITargetGroupSettings>("TargetGroupSettings")
-                .BindProperty(x => x.ContactHourHelper)
-                .ToRegistered<ContactHourHelper>("ContactHourHelper")
-                .BindProperty(x => x.AnnouncementService)
-                .ToRegistered<IAnnouncementService>("AnnouncementService");
             // The culture setting is read under "MOBILE_CULTURE", the same key the mobile settings
             // use. "en" is the default.
             ctx.RegisterNamed<UserCultureHelper>("UserCultureHelper")
