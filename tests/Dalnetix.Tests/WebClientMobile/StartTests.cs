@@ -1,4 +1,5 @@
 using System.Net;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.ET;
@@ -18,6 +19,10 @@ using NHibernate.Dialect;
 using NHibernate.Driver;
 using PRIVONOR.Configuration;
 using PRIVONOR.Configuration.Monitoring;
+using Spring.Context.Support;
+using Spring.Data.NHibernate;
+using Spring.FluentContext;
+using Spring.Objects.Factory.Support;
 using WebClient.Core.AppInfo;
 using WebClient.Mobile;
 
@@ -25,6 +30,35 @@ namespace Dalnetix.Tests.WebClientMobile;
 
 public class StartTests
 {
+    private sealed class RootContext() : AbstractApplicationContext("web-root-test", true, null), IFluentApplicationContext;
+
+    [Fact]
+    public void The_web_root_context_creates_every_object_it_defines()
+    {
+        var configuration = typeof(AppConfiguration).GetProperty(nameof(AppConfiguration.Configuration));
+        var saved = (configuration.GetValue(null), AppConfiguration.EnvironmentName);
+        try
+        {
+            // the application's own appsettings.json (copied under the tests)
+            AppConfiguration.Init(basePath: Path.Combine(AppContext.BaseDirectory, "WebClient.Mobile"));
+            var ctx = new RootContext();
+            new SpringFluentWebConfig().LoadObjectDefinitions(ctx);
+            // In place of the database: the session factory does not read the database's keywords.
+            var sessionFactory = (LocalSessionFactoryObject)ctx.GetObject("&NHibernateSessionFactory");
+            sessionFactory.HibernateProperties = new Dictionary<string, string>(sessionFactory.HibernateProperties) { ["hbm2ddl.keywords"] = "none" };
+            ctx.Refresh();
+
+            var names = (List<string>)typeof(DefaultListableObjectFactory).GetField("_names", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ctx.ObjectFactory);
+            var failed = names.Where(n => { try { ctx.GetObject(n); return false; } catch (Exception) { return true; } }).ToList();
+            Assert.Empty(failed);
+        }
+        finally
+        {
+            configuration.SetValue(null, saved.Item1);
+            AppConfiguration.EnvironmentName = saved.Item2;
+        }
+    }
+
     [Fact]
     public async Task The_start_gates_requests_on_the_app_version_and_is_ready_once_started()
     {
@@ -33,9 +67,9 @@ public class StartTests
             SecurityPrincipalHelper.Context, BaseUserScopeFactory.Factory, BaseLocalizationScopeFactory.Factory, BaseTimeZoneConverterFactory.Factory);
         try
         {
-            // the application's own appsettings.json (copied beside the tests) without the database's connection string;
+            // the application's own appsettings.json (copied under the tests) without the database's connection string;
             // Development: no Data Protection key needed
-            var settings = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "appsettings.json"))).AsObject();
+            var settings = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "WebClient.Mobile", "appsettings.json"))).AsObject();
             settings.Remove("ConnectionStrings");
             var dir = Directory.CreateTempSubdirectory().FullName;
             File.WriteAllText(Path.Combine(dir, "appsettings.json"), settings.ToJsonString());
