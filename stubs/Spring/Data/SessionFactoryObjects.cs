@@ -80,7 +80,9 @@ namespace Spring.Data.NHibernate
                 if (value?.Split(',') is [var typeName, var assembly] && assembly.Trim().StartsWith("Spring.")
                     && typeof(LocalSessionFactoryObject).Assembly.GetType(typeName.Trim()) is { } type)
                     properties[key] = type.AssemblyQualifiedName;
-            config.AddProperties(properties);
+            // set one by one: a key already in NHibernate's global properties (027 puts proxyfactory.factory_class there) is replaced
+            foreach (var (key, value) in properties)
+                config.SetProperty(key, value);
             if (DbProvider != null)
                 config.SetProperty(global::NHibernate.Cfg.Environment.ConnectionString, DbProvider.ConnectionString);
             if (ExposeTransactionAwareSessionFactory)

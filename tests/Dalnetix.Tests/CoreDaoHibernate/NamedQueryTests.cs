@@ -25,7 +25,7 @@ public class NamedQueryTests
             FluentNhibernateMappingAssemblies = ["Dalnetix.Common.Dao.Hibernate", "Dalnetix.StateMachine", "Dalnetix.Notification", "Dalnetix.Templates", "Dalnetix.Audit",
                 "Dalnetix.Contract", "Dalnetix.TOrder.Dao.Hibernate", "Dalnetix.Security.Dao.Hibernate", "Dalnetix.UpdateRequest.Service", "Dalnetix.Warehouse.Dao.Hibernate",
                 "Dalnetix.GrossToNet", "Dalnetix.CyclePlan", "Dalnetix.Issues", "Dalnetix.Resources", "Dalnetix.Social.Service"]
-        }.Configure(new Configuration().AddProperties(new Dictionary<string, string>
+        }.Configure(new Configuration().SetProperties(new Dictionary<string, string>
         {
             {"dialect", "NHibernate.Spatial.Dialect.MsSql2012GeographyDialect,NHibernate.Spatial.MsSql"},
             {"connection.driver_class", "NHibernate.Driver.MicrosoftDataSqlClientDriver"},

@@ -36,7 +36,7 @@ public class StartTests
     public void The_web_root_context_creates_every_object_it_defines()
     {
         var configuration = typeof(AppConfiguration).GetProperty(nameof(AppConfiguration.Configuration));
-        var saved = (configuration.GetValue(null), AppConfiguration.EnvironmentName);
+        var saved = (configuration.GetValue(null), AppConfiguration.EnvironmentName, AppConfiguration.AppName, AppConfiguration.Company, AppConfiguration.Country);
         try
         {
             // the application's own appsettings.json (copied under the tests)
@@ -55,7 +55,7 @@ public class StartTests
         finally
         {
             configuration.SetValue(null, saved.Item1);
-            AppConfiguration.EnvironmentName = saved.Item2;
+            (AppConfiguration.EnvironmentName, AppConfiguration.AppName, AppConfiguration.Company, AppConfiguration.Country) = (saved.Item2, saved.Item3, saved.Item4, saved.Item5);
         }
     }
 
