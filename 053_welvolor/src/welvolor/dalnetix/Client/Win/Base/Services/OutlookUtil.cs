@@ -86,9 +86,8 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
                     if(!string.IsNullOrEmpty(attachmentFilePath))
                         olMailItem.Attachments.Add(attachmentFilePath, System.Type.Missing, System.Type.Missing, System.Type.Missing);
 
-                    // With no export folder a temp file name is used as the base; Combine then
-                    // places the random name below it.
-                    msgPath = AppSession.Instance.SystemInfo.Values.ExportFolder ?? System.IO.Path.GetTempFileName();
+                    // With no export folder the random name is placed in the temp folder.
+                    msgPath = AppSession.Instance.SystemInfo.Values.ExportFolder ?? System.IO.Path.GetTempPath();
                     msgPath = Path.Combine(msgPath, Path.GetRandomFileName());
                     // For example "abc123.xyz" becomes "abc123.msg", so the shell opens it with
                     // the program registered for .msg.
