@@ -27,6 +27,7 @@ using Dalnetix.Validation.Service.Contract;
 using PRIVONOR.Core.Messaging;
 using PRIVONOR.Messaging.Bus;
 using Spring.Context;
+using Spring.Context.Support;
 using Spring.FluentContext;
 using Spring.FluentContext.Definitions;
 using Welvolor.StateMachine;
@@ -39,6 +40,69 @@ namespace WebClient.Mobile.Config
     /// </summary>
     public partial class SpringFluentConfig
     {
+        /// <summary>
+        /// The shared pieces a server-side host (the web application, the workers) loads, in the order the desktop
+        /// client's configuration calls them, with the fluent mapping assemblies of this build (the built-in list names
+        /// host assemblies that are not part of it) and the order service reading the mobile order settings.
+        /// </summary>
+        public static void Init_server(AbstractApplicationContext appCtx)
+        {
+            FluentMapping = ["Dalnetix.Common.Dao.Hibernate", "Dalnetix.StateMachine", "Dalnetix.Notification", "Dalnetix.Templates", "Dalnetix.Audit",
+                "Dalnetix.Contract", "Dalnetix.TOrder.Dao.Hibernate", "Dalnetix.Security.Dao.Hibernate", "Dalnetix.UpdateRequest.Service", "Dalnetix.Warehouse.Dao.Hibernate", "Dalnetix.GrossToNet", "Dalnetix.CyclePlan", "Dalnetix.Issues",
+                "Dalnetix.Resources", "Dalnetix.Social.Service"];
+
+            Init_aspects_logging(appCtx);
+            Init_dao(appCtx);
+            Init_bus(appCtx);
+            Init_dao_contract(appCtx);
+            Init_dao_cycleplan(appCtx);
+            Init_dao_g2n(appCtx);
+            Init_dao_issues(appCtx);
+            Init_dao_security(appCtx);
+            Init_dao_social(appCtx);
+            Init_dao_tm(appCtx);
+            Init_dao_torder(appCtx);
+            Init_dao_updateRequest(appCtx);
+            Init_dao_warehouse(appCtx);
+            Init_enums(appCtx);
+            Init_enums_contract(appCtx);
+            Init_enums_cycleplan(appCtx);
+            Init_enums_g2n(appCtx);
+            Init_enums_issues(appCtx);
+            Init_enums_torder(appCtx);
+            Init_enums_warehouse(appCtx);
+            Init_notification(appCtx, true);
+            Init_services(appCtx);
+            Init_services_comment(appCtx);
+            Dalnetix.Config.SpringFluentConfig.Init_services_activity(appCtx);
+            Init_services_core(appCtx);
+            Init_services_contract(appCtx);
+            Init_services_cycleplan(appCtx);
+            Init_services_g2n(appCtx);
+            Init_services_issues(appCtx);
+            Dalnetix.Config.SpringFluentConfig.Init_services_sytevia(appCtx);
+            Init_services_social(appCtx);
+            Init_services_tm(appCtx);
+            Init_services_tools(appCtx);
+            Init_services_torder(appCtx);
+            Init_services_torder_stockinfo(appCtx);
+            Init_services_updateRequest(appCtx);
+            Init_services_warehouse(appCtx);
+            Init_eforms(appCtx);
+            Init_statemachine(appCtx);
+            Init_statemachine_activity(appCtx);
+            Init_statemachine_cycleplan(appCtx);
+            Init_statemachine_g2n(appCtx);
+            Init_statemachine_issues(appCtx);
+            Dalnetix.Config.SpringFluentConfig.Init_statemachine_contract(appCtx);
+            Init_statemachine_torder(appCtx);
+            Init_validation(appCtx);
+            Init_helpers(appCtx);
+            Dalnetix.Config.SpringFluentWinConfig.Init_security(appCtx);
+            Dalnetix.Config.SpringFluentConfig.Init_managers(appCtx);
+            Init_services_torder_manage(appCtx, "TOSettingsProvider");
+        }
+
         /// <summary>
         /// Sets up the message bus. The manager resolves its bus through a named resolver, and that
         /// resolver builds objects from an embedded XML resource.
