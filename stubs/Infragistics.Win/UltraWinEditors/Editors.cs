@@ -321,19 +321,12 @@ namespace Infragistics.Win.UltraWinEditors
             finally { _syncing = false; }
         }
 
-        private void OnIdle(object sender, EventArgs e) => ShowItems();
+        public UltraOptionSet() { IdleRefresh.Follow(this, ShowItems); }
 
         protected override void OnHandleCreated(EventArgs e)
         {
             base.OnHandleCreated(e);
             ShowItems();
-            Application.Idle += OnIdle;
-        }
-
-        protected override void OnHandleDestroyed(EventArgs e)
-        {
-            Application.Idle -= OnIdle;
-            base.OnHandleDestroyed(e);
         }
 
         public string StyleSetName { get; set; }

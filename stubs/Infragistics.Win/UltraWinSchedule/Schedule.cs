@@ -105,6 +105,8 @@ namespace Infragistics.Win.UltraWinSchedule
         /// <summary>Set while the view itself changes the control showing it, so its events are not taken as the user's.</summary>
         private protected bool Syncing;
 
+        protected UltraScheduleControlBase() { IdleRefresh.Follow(this, OnIdle); }
+
         public string StyleSetName { get; set; }
         public UltraCalendarInfo CalendarInfo { get; set; }
         public UltraCalendarLook CalendarLook { get; set; }
@@ -132,23 +134,11 @@ namespace Infragistics.Win.UltraWinSchedule
         /// <summary>Brings the shown control up to date with the calendar; run whenever the application is idle.</summary>
         private protected virtual void ShowCalendar() { }
 
-        private void OnIdle(object sender, EventArgs e)
+        private void OnIdle()
         {
             Syncing = true;
             try { ShowCalendar(); }
             finally { Syncing = false; }
-        }
-
-        protected override void OnHandleCreated(EventArgs e)
-        {
-            base.OnHandleCreated(e);
-            Application.Idle += OnIdle;
-        }
-
-        protected override void OnHandleDestroyed(EventArgs e)
-        {
-            Application.Idle -= OnIdle;
-            base.OnHandleDestroyed(e);
         }
 
         private protected DateTime ActiveDate => CalendarInfo?.ActiveDay?.Date ?? DateTime.Today;

@@ -26,6 +26,7 @@ namespace Infragistics.Win.UltraWinTabControl
         protected UltraTabControlBase()
         {
             Tabs = new UltraTabsCollection(this);
+            IdleRefresh.Follow(this, ShowTabs);
             _headers.Selecting += (s, e) =>
             {
                 if (_syncing || !(e.TabPage?.Tag is UltraTab tab)) return;
@@ -120,19 +121,6 @@ namespace Infragistics.Win.UltraWinTabControl
             ShowTabs();
         }
 
-        private void OnIdle(object sender, EventArgs e) => ShowTabs();
-
-        protected override void OnHandleCreated(EventArgs e)
-        {
-            base.OnHandleCreated(e);
-            Application.Idle += OnIdle;
-        }
-
-        protected override void OnHandleDestroyed(EventArgs e)
-        {
-            Application.Idle -= OnIdle;
-            base.OnHandleDestroyed(e);
-        }
 
         /// <summary>Moves the selection to the next or previous visible, enabled tab; false when there is none.</summary>
         public bool PerformAction(UltraTabControlAction action)

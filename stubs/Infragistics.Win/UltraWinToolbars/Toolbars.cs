@@ -137,7 +137,7 @@ namespace Infragistics.Win.UltraWinToolbars
         private bool _syncing;
         private bool? _hasTools;
 
-        public UltraToolbarsDockArea() { GripStyle = ToolStripGripStyle.Hidden; }
+        public UltraToolbarsDockArea() { GripStyle = ToolStripGripStyle.Hidden; IdleRefresh.Follow(this, ShowTools); }
 
         public string StyleSetName { get; set; }
         public bool UseAppStyling { get; set; } = true;
@@ -300,19 +300,6 @@ namespace Infragistics.Win.UltraWinToolbars
                 : image is string key && list != null && list.Images.ContainsKey(key) ? list.Images[key] : null);
         }
 
-        private void OnIdle(object sender, EventArgs e) => ShowTools();
-
-        protected override void OnHandleCreated(EventArgs e)
-        {
-            base.OnHandleCreated(e);
-            Application.Idle += OnIdle;
-        }
-
-        protected override void OnHandleDestroyed(EventArgs e)
-        {
-            Application.Idle -= OnIdle;
-            base.OnHandleDestroyed(e);
-        }
     }
 
     public abstract class UltraToolbarBase

@@ -15,4 +15,15 @@ namespace Infragistics.Win
     {
         string StyleSetName { get; set; }
     }
+
+    /// <summary>Brings a stand-in control's Windows Forms control up to date whenever the application is idle, while it has a window.</summary>
+    internal static class IdleRefresh
+    {
+        public static void Follow(Control control, Action refresh)
+        {
+            EventHandler idle = (sender, e) => refresh();
+            control.HandleCreated += (sender, e) => Application.Idle += idle;
+            control.HandleDestroyed += (sender, e) => Application.Idle -= idle;
+        }
+    }
 }
