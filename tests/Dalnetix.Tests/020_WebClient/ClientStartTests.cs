@@ -9,7 +9,6 @@ using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Core;
 using Dalnetix.ModuleSettings;
-using Dalnetix.Security.Service.Contract.ET;
 using Dalnetix.Tests.Fakes;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
@@ -27,12 +26,6 @@ namespace Dalnetix.Tests.WebClientConfig;
 public class ClientStartTests
 {
     private sealed class TestContext() : AbstractApplicationContext("client-start-test", true, null), IFluentApplicationContext;
-
-    private sealed class TypeDao : DramerexTypeDao, IDramerexTypeDao
-    {
-        public new IList<DramerexType> FindByGroupKey(string key) =>
-            [new DramerexType { Id = Guid.NewGuid(), Key = key == "PERSON" ? "REPRESENTATIVE" : "SERVERPASSWORDEXPIRY", DramerexTypeGroup = new DramerexTypeGroup { Key = key } }];
-    }
 
     private sealed class NoSettingsDao : ModuleSettingDao, IModuleSettingDao
     {
@@ -66,22 +59,6 @@ public class ClientStartTests
         Assert.Same(first, filter.GetDistributorsForTransferOrders(Guid.NewGuid()));
         Assert.Single(Fake.Get(distributors).Calls);
         Assert.NotNull(resolver.Resolve("TOrderSummary"));
-    }
-
-    [Fact]
-    public void Sign_in_and_org_structure_tables_read_their_groups_under_their_own_cache_names()
-    {
-        var ctx = new TestContext();
-        ctx.RegisterNamed<MemoryCache>("CacheService");
-        ctx.RegisterNamed<TypeDao>("DramerexTypeDao");
-        SpringFluentConfig.Init_enums(ctx);
-
-        var expiry = (PasswordExpirationTypes)ctx.GetObject("PasswordExpirationTypes");
-        var orgStruct = (OrgStructPersonTypes)ctx.GetObject("OrgStructPersonTypes");
-
-        Assert.Equal("SERVERPASSWORDEXPIRY", expiry["SERVERPASSWORDEXPIRY"].Key);
-        Assert.Equal("REPRESENTATIVE", orgStruct["REPRESENTATIVE"].Key);
-        Assert.NotNull(((MemoryCache)ctx.GetObject("CacheService")).Get<List<DramerexTypeDto>>("PERSON_ORGSTRUCT"));
     }
 
     [Fact]

@@ -82,6 +82,10 @@ public class SpringFluentConfigTests
         Assert.NotNull(persons["PERSON_1"]);
         Assert.Equal(["PERSON", "INSTITUTION"], ((TypeDao)ctx.GetObject("DramerexTypeDao")).Asked);
         Assert.Same(ctx.GetObject("CacheService"), ctx.GetObject("IEnumerationTableCache"));
+        // sign-in and org-structure tables: their own groups, and cache names of their own where the code names them
+        Assert.Equal("PASSWORDEXPIRY_1", ((Dalnetix.Security.Service.Contract.ET.PasswordExpirationTypes)ctx.GetObject("PasswordExpirationTypes"))["PASSWORDEXPIRY_1"].Key);
+        Assert.Equal("PERSON_1", ((OrgStructPersonTypes)ctx.GetObject("OrgStructPersonTypes"))["PERSON_1"].Key);
+        Assert.NotNull(((MemoryCache)ctx.GetObject("CacheService")).Get<List<Dalnetix.Common.Service.Contract.Dto.DramerexTypeDto>>("PERSON_ORGSTRUCT"));
     }
 
     [Fact]
