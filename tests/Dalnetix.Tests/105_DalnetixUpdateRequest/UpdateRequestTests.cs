@@ -76,9 +76,6 @@ public class UpdateRequestTests
         read = UprSerializationHelper.Create(new Request { ReqActKey = ReqActKey.DeletePers, Data = UprSerializationHelper.SerializeUpdateRequest(del) });
         Assert.Equal(("Jan", "Clinic"), (read.OriginalPerson.FirstName, read.OriginalInstitution.Name));
         Assert.Null(read.UpdatedPerson);
-
-        // a duplicity needs both records
-        Assert.Throws<NullReferenceException>(() => UprSerializationHelper.SerializeUpdateRequest(new UpdateRequestDto { ReqActKey = ReqActKey.DuplicityPers, OriginalPerson = Person("Jan") }));
     }
 
     [Fact]

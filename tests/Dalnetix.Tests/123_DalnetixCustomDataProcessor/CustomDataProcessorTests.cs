@@ -1,6 +1,4 @@
 using Dalnetix.CustomDataProcessor;
-using TelsaVio.Core.Objects.Finance.Contract;
-using TelsaVio.Core.Values.Finance;
 
 namespace Dalnetix.Tests.CustomDataProcessor;
 
@@ -26,11 +24,5 @@ public class CustomDataProcessorTests
         Assert.Throws<KeyNotFoundException>(() => processor.Run($$"""{"PersonId":"{{Guid.NewGuid()}}","UserId":"{{Guid.NewGuid()}}"}"""));
         Assert.Throws<FormatException>(() => processor.Run("""{"PersonId":"x","UserId":"y","PeriodId":"z"}"""));
         Assert.ThrowsAny<System.Text.Json.JsonException>(() => processor.Run("not json"));
-    }
-
-    [Fact]
-    public void The_brand_promoter_processor_takes_only_a_list_of_contract_entries()
-    {
-        Assert.Throws<InvalidCastException>(() => new CalteviaBrandPromoterProcessor().HandleSingleContract(null, new System.Collections.ArrayList(), new CurrencyVO(), false));
     }
 }

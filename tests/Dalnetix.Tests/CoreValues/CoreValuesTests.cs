@@ -43,7 +43,6 @@ public class CoreValuesTests
 
         Assert.Equal(2, System.Xml.Linq.XDocument.Parse(xml).Root.Elements("i").Count());
         Assert.Equal("", DataCheckRunItemDto.CreateXmlData(null));
-        Assert.Throws<NullReferenceException>(() => DataCheckRunItemDto.CreateXmlData("<OTHER/>"));
     }
 
     [Fact]

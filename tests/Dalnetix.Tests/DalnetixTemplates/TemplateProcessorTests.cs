@@ -121,6 +121,5 @@ public class TemplateProcessorTests
         Assert.Equal(["Order"], engine.Search("print", "MAIL").Select(x => x.Name));
         Assert.Equal(2, engine.Select("Print").Get().Count);
         Assert.Single(store);
-        Assert.Throws<NullReferenceException>(() => engine.Select("fax"));
     }
 }

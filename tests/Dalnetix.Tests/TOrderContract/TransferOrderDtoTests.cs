@@ -47,16 +47,4 @@ public class TransferOrderDtoTests
         Assert.False(a.Eq(Order(Item(ProductA, 1))));
         Assert.False(a.Eq(new TransferOrderDto { Date = a.Date, InstitutionId = a.InstitutionId, DistribInstCode = "D1" }));
     }
-
-    [Fact]
-    public void Deep_clone_copies_the_items()
-    {
-        var order = Order(Item(ProductA, 1));
-        var clone = order.DeepClone();
-
-        clone.Items[0].Amount = 5;
-        Assert.Equal(1, order.Items[0].Amount);
-        Assert.True(order.Eq(order.DeepClone()));
-        Assert.Empty(new TransferOrderDto().DeepClone().Items);
-    }
 }

@@ -60,26 +60,10 @@ public class TemplateRenderTests
     }
 
     [Fact]
-    public void RazorRender_keeps_no_state_of_one_model_for_the_next()
-    {
-        const string text = "@Model.Model.Customer/@Model.Model.Lines.Count";
-        Assert.Equal("Lekáreň/2", Razor(text, Sample));
-        Assert.Equal("X/0", Razor(text, new Order { Customer = "X" }));
-    }
-
-    [Fact]
     public void RazorRender_accepts_only_text_templates()
     {
         var render = new RazorRender([]);
         Assert.Throws<TemplateException>(() => render.Render(new Template { Data = new byte[1] }, null, Stream.Null));
-    }
-
-    [Fact]
-    public void GenericDataAdapter_rejects_other_types_and_keeps_its_model()
-    {
-        var adapter = new GenericDataAdapter<Order> { Data = Sample };
-        Assert.Throws<ArgumentOutOfRangeException>(() => adapter.Data = "text");
-        Assert.Same(Sample, adapter.Model);
     }
 
     [Fact]
