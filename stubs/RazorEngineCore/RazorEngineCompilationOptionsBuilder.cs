@@ -17,6 +17,7 @@ internal sealed class RazorEngineCompilationOptionsBuilder : IRazorEngineCompila
         Assembly.Load(new AssemblyName("System.Runtime")),
         typeof(System.Collections.IList).Assembly,
         typeof(IEnumerable<>).Assembly,
+        Assembly.Load(new AssemblyName("System.Collections")),
         typeof(Enumerable).Assembly,
         Assembly.Load(new AssemblyName("System.Linq.Expressions")),
         Assembly.Load(new AssemblyName("netstandard"))

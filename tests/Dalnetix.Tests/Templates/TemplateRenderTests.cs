@@ -106,4 +106,12 @@ public class TemplateRenderTests
         processor.Render = null;
         Assert.Throws<ArgumentNullException>(() => processor.RenderDocument("t", Sample, null));
     }
+
+    [Fact]
+    public void RazorRender_compiles_templates_that_use_the_models_lists()
+    {
+        var html = Razor("@{ var lines = ((Dalnetix.Tests.Templates.TemplateRenderTests.Order)Model.Model).Lines.Where(l => l.Qty > 0).ToList(); }@lines.Count @lines[0].Name", Sample);
+
+        Assert.Equal("1 A", html);
+    }
 }
