@@ -76,6 +76,7 @@ public static class Program
         services.AddControllers(o => o.ModelBinderProviders.Insert(0, new NoCancellationTokenModelBinderProvider()));
         services.AddSingleton<IControllerActivator, SpringControllerActivator>();
         services.AddAuthorization(o => o.AddAppInfoPolicy());
+        services.AddSingleton<IAuthorizationHandler, AppInfoHandler>();
         services.AddSingleton<IAuthorizationPolicyProvider, ERolesAuthorizationPolicyProvider>();
         services.AddSingleton<IAuthorizationHandler, ERolesHandler>();
         services.AddDbHealthCheck<DbHealthCheck>();

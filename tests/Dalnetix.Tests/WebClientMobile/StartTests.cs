@@ -1,6 +1,7 @@
 using System.Net;
 using System.Reflection;
 using System.Text.Json.Nodes;
+using Dalnetix.AspNetCore.Attributes;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Core;
@@ -81,6 +82,7 @@ public class StartTests
             // with an empty system settings table and a session factory with no mappings that never opens a connection.
             TestLocator.Register(typeof(IAppInfoManager).FullName, new WebAppInfoManager { Strategy = new WebAppManagerStrategy() });
             TestLocator.Register("HttpContextAccessor", new HttpContextAccessor());
+            TestLocator.Register("SecurityService", Fake.Of<ISecurityService>());
             TestLocator.Register(new SysInfoTable { Cache = new DictCache(), DataAdapter = new ListAdapter<SysInfoDto>() });
             TestLocator.Register("NHibernateSessionFactory", new Configuration().DataBaseIntegration(db =>
             {
@@ -96,6 +98,7 @@ public class StartTests
             Program.AddServices(builder.Services);
             await using var app = builder.Build();
             Program.UsePipeline(app);
+            app.MapGet("/app-info", [AuthorizeAppInfo] () => "ok");
             ReadyHealthCheck.IsReady = false;
             await app.StartAsync();
             var client = app.GetTestClient();
@@ -107,6 +110,7 @@ public class StartTests
             client.DefaultRequestHeaders.Add("app-id", "WebClient.Mobile");
             client.DefaultRequestHeaders.Add("version", "1.0.0.0");
             Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/ready")).StatusCode);
+            Assert.Equal("ok", await client.GetStringAsync("/app-info"));
             await app.StopAsync();
         }
         finally
