@@ -128,7 +128,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
 
         private static void SafeReleaseComObject(object pObject)
         {
-            if(pObject == null)
+            if(pObject == null || !Marshal.IsComObject(pObject))
                 return;
 
             // ReleaseComObject returns the remaining reference count; the loop repeats until it
