@@ -10,37 +10,38 @@ using WebClient.Core.Core.TimeZone;
 using WebClient.Core.Security;
 using MobileConfig = WebClient.Mobile.Config.SpringFluentConfig;
 
-namespace WebClient.Mobile;
-
-/// <summary>
-/// The web application's Spring root context: the shared web pieces (020's Init_*), what only a web host
-/// registers, and the database last, with the connection string from the configuration.
-/// </summary>
-public class SpringFluentWebConfig : IContextConfigurator
+namespace WebClient.Mobile
 {
-    public void LoadObjectDefinitions(IConfigurableApplicationContext ctx)
-    {
-        var appCtx = (AbstractApplicationContext)ctx;
-
-        MobileConfig.Init_server(appCtx);
-        Init_web(appCtx);
-
-        MobileConfig.ConfigureDatabase(appCtx, AppConfiguration.GetConnectionString(), null);
-    }
-
     /// <summary>
-    /// What only a web host registers: the request accessor, the application id and version check, the
-    /// request's time zone and the signed-in user kept per request.
+    /// The web application's Spring root context: the shared web pieces (020's Init_*), what only a web host
+    /// registers, and the database last, with the connection string from the configuration.
     /// </summary>
-    public static void Init_web(IConfigurableApplicationContext ctx)
+    public class SpringFluentWebConfig : IContextConfigurator
     {
-        ctx.RegisterNamed<HttpContextAccessor>("HttpContextAccessor");
-        ctx.RegisterNamed<WebAppInfoManager>("IAppInfoManager")
-            .BindProperty(x => x.Strategy).ToInlineDefinition<WebAppManagerStrategy>();
-        ctx.RegisterNamed<WebTimeZoneConverter>("ITimeZoneConverter")
-            .BindConstructorArg<IHttpContextAccessor>().ToRegistered("HttpContextAccessor");
-        ctx.RegisterNamed<AspNetCoreIdentityStorage>("IdentityStorage")
-            .BindConstructorArg<Entitlements>().ToRegistered("Entitlements")
-            .BindConstructorArg<IHttpContextAccessor>().ToRegistered("HttpContextAccessor");
+        public void LoadObjectDefinitions(IConfigurableApplicationContext ctx)
+        {
+            var appCtx = (AbstractApplicationContext)ctx;
+
+            MobileConfig.Init_server(appCtx);
+            Init_web(appCtx);
+
+            MobileConfig.ConfigureDatabase(appCtx, AppConfiguration.GetConnectionString(), null);
+        }
+
+        /// <summary>
+        /// What only a web host registers: the request accessor, the application id and version check, the
+        /// request's time zone and the signed-in user kept per request.
+        /// </summary>
+        public static void Init_web(IConfigurableApplicationContext ctx)
+        {
+            ctx.RegisterNamed<HttpContextAccessor>("HttpContextAccessor");
+            ctx.RegisterNamed<WebAppInfoManager>("IAppInfoManager")
+                .BindProperty(x => x.Strategy).ToInlineDefinition<WebAppManagerStrategy>();
+            ctx.RegisterNamed<WebTimeZoneConverter>("ITimeZoneConverter")
+                .BindConstructorArg<IHttpContextAccessor>().ToRegistered("HttpContextAccessor");
+            ctx.RegisterNamed<AspNetCoreIdentityStorage>("IdentityStorage")
+                .BindConstructorArg<Entitlements>().ToRegistered("Entitlements")
+                .BindConstructorArg<IHttpContextAccessor>().ToRegistered("HttpContextAccessor");
+        }
     }
 }
