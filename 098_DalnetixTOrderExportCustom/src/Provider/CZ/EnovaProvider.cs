@@ -35,9 +35,12 @@ public class EnovaProvider : BaseExportProvider, ISingleExportProvider
 
     public override void Export(List<TransferOrderDto> orders)
     {
-        // The connection is opened once for the batch, so the per-order Export below sees it open
-        // and leaves it connected.
-        _sftp.ConnectAsync(CancellationToken.None).Wait();
+        // The connection is opened unless an earlier batch left it open; the per-order Export below
+        // then sees it open and leaves it connected for the next batch.
+        if (!_sftp.IsConnected)
+        {
+            _sftp.ConnectAsync(CancellationToken.None).Wait();
+        }
         foreach (var order in orders)
         {
             try
