@@ -101,13 +101,22 @@ namespace Spring.Transaction.Interceptor
         ITransactionDefinition ReturnTransactionAttribute(MethodInfo method, Type targetType);
     }
 
-    /// <summary>Reads [Transaction] from the method, else from its class.</summary>
+    /// <summary>Reads [Transaction] from the method, else from its class, else (as Spring.NET) from the interface method it implements, else from that interface.</summary>
     public class AttributesTransactionAttributeSource : ITransactionAttributeSource
     {
         public ITransactionDefinition ReturnTransactionAttribute(MethodInfo method, Type targetType)
         {
-            return method.GetCustomAttribute<TransactionAttribute>(true)
-                   ?? (targetType ?? method.DeclaringType)?.GetCustomAttribute<TransactionAttribute>(true);
+            var type = targetType ?? method.DeclaringType;
+            var attribute = method.GetCustomAttribute<TransactionAttribute>(true) ?? type?.GetCustomAttribute<TransactionAttribute>(true);
+            if (attribute != null || type == null || type.IsInterface) return attribute;
+            foreach (var face in type.GetInterfaces())
+            {
+                var map = type.GetInterfaceMap(face);
+                var index = Array.FindIndex(map.TargetMethods, m => m.MethodHandle == method.MethodHandle);
+                if (index >= 0 && (map.InterfaceMethods[index].GetCustomAttribute<TransactionAttribute>() ?? face.GetCustomAttribute<TransactionAttribute>()) is { } found)
+                    return found;
+            }
+            return null;
         }
     }
 

@@ -10,6 +10,13 @@ using Dalnetix.TOrder.Export.Custom.Provider;
 using Dalnetix.TOrder.Export.Worker;
 using Dalnetix.TOrder.Service.Contract;
 using Dalnetix.TOrder.Service.Contract.Dto;
+using Spring.Aop.Framework.AutoProxy;
+using Spring.Aop.Support;
+using Spring.Context.Support;
+using Spring.FluentContext;
+using Spring.Transaction;
+using Spring.Transaction.Interceptor;
+using WebClient.Mobile.Config;
 
 namespace Dalnetix.Tests.TOrderExportWorker;
 
@@ -62,5 +69,30 @@ public class OrderExportWorkerTests
         Assert.Single(Fake.Get(service).Calls, c => c.Name == "SearchOrder");
         worker.RunCycle(now.AddMinutes(30));
         Assert.Equal(2, Fake.Get(service).Calls.Count(c => c.Name == "SearchOrder"));
+    }
+
+    private sealed class Context() : AbstractApplicationContext("OrderExportWorkerTests", true, null);
+
+    [Fact]
+    public void A_worker_proxied_with_the_transaction_advice_works_in_a_transaction_its_interface_asks_for()
+    {
+        var manager = Fake.Of<IPlatformTransactionManager>();
+        var handler = new GenericOrderHandler(Fake.Of<IManageOrderService>(("GetValidTransitions", _ => new List<TransitionDto>())));
+        var ctx = new Context();
+        SpringFluentConfig.AddTransactionAdvice(ctx);
+        ctx.RegisterNamed<IPlatformTransactionManager>("transactionManager").UseStaticFactoryMethod(() => manager);
+        ctx.RegisterNamed<AttributeMatchMethodPointcutAdvisor>("txPointcut")
+            .BindProperty(x => x.Advice).ToRegistered<AopAlliance.Aop.IAdvice>("transactionAdvice")
+            .BindProperty(x => x.Attribute).ToValue(typeof(TransactionAttribute));
+        ctx.RegisterNamed<ObjectNameAutoProxyCreator>("proxyCreator")
+            .BindProperty(x => x.ObjectNames).ToValue(new[] { "Load" })
+            .BindPropertyNamed<string[]>("InterceptorNames").ToValue(new[] { "txPointcut" });
+        ctx.RegisterNamed<IOrderWorker>("Load").UseStaticFactoryMethod(() => new Load(handler));
+        ctx.Refresh();
+
+        new OrderExportWorker { Workers = [(IOrderWorker)ctx.GetObject("Load")], Mapper = new Map { Mapping = [] } }.RunCycle(DateTime.Now);
+
+        // [Transaction] is on IOrderWorker.DoWork, not on Load.
+        Assert.Equal(["GetTransaction", "Commit"], Fake.Get(manager).Calls.Select(c => c.Name));
     }
 }
