@@ -28,11 +28,11 @@ public class ReportFileDao
 
     public IQueryable<ReportFile> GetAvaliableFiles()
     {
-        // Only Uploaded Track, TrackStock and Discount files are returned, oldest sale date first,
+        // Only Uploaded Sales, Stock and Discount files are returned, oldest sale date first,
         // so waiting files are processed in date order.
         var q = from f in _session.Query<ReportFile>()
             where f.ProcessState == ProcessStateType.Uploaded
-                  && (f.FileType == TypeOfFile.Track || f.FileType == TypeOfFile.TrackStock || f.FileType == TypeOfFile.Discount)
+                  && (f.FileType == TypeOfFile.Sales || f.FileType == TypeOfFile.Stock || f.FileType == TypeOfFile.Discount)
             orderby f.DateOfSale, f.DistributorBranch.Distributor
             select f;
 
@@ -90,12 +90,12 @@ public class ReportFileDao
 
     public Task<List<string>> GetFailedBranchesAsync(DateTime from, DateTime to, CancellationToken cancellationToken)
     {
-        // Any Track file in the range that is not Successful counts, including one that is only
+        // Any Sales file in the range that is not Successful counts, including one that is only
         // Uploaded or Processing.
         return _session.Query<ReportFile>()
             .Where(f => f.DateOfSale >= from
                         && f.DateOfSale <= to
-                        && f.FileType == TypeOfFile.Track
+                        && f.FileType == TypeOfFile.Sales
                         && f.ProcessState != ProcessStateType.Successful)
             .Select(f => f.DistributorBranch.Name + " - failed")
             .Distinct()
@@ -107,7 +107,7 @@ public class ReportFileDao
         var existingBranches = await _session.Query<ReportFile>()
             .Where(f => f.DateOfSale >= dateFrom
                         && f.DateOfSale <= dateTo
-                        && f.FileType == TypeOfFile.Track)
+                        && f.FileType == TypeOfFile.Sales)
             .Select(f => f.DistributorBranch.Id)
             .Distinct()
             .ToListAsync(cancellationToken);
@@ -117,7 +117,7 @@ public class ReportFileDao
             .Select(b => b.Id)
             .ToListAsync(cancellationToken);
         
-        // Branches with any Track file in the range are removed. The rest are then looked up by id
+        // Branches with any Sales file in the range are removed. The rest are then looked up by id
         // to return their names.
         allBranches.RemoveAll(existingBranches.Contains);
         return await _session.Query<DistributorBranch>().Where(b => allBranches.Contains(b.Id)).Select(b => b.Name)
@@ -195,7 +195,7 @@ public class ReportFileDao
         string q;
         switch (file.FileType)
         {
-            case TypeOfFile.Track:
+            case TypeOfFile.Sales:
                 q = @"update ReportFile
                         set RowsProcessed = f.RowsProcessed,
                             UnitsProcessed = f.UnitsProcessed
@@ -219,7 +219,7 @@ public class ReportFileDao
                         where ReportFileId = :fileId";
 
                 break;
-            case TypeOfFile.TrackStock:
+            case TypeOfFile.Stock:
                 q = @"update ReportFile
                         set RowsProcessed = f.RowsProcessed,
                             UnitsProcessed = f.UnitsProcessed
@@ -232,7 +232,7 @@ public class ReportFileDao
 
                 break;
             default:
-                // Only Track, Discount and TrackStock files have parsed rows to count. Other types
+                // Only Sales, Discount and Stock files have parsed rows to count. Other types
                 // leave their statistics unchanged.
                 Log.Information("Requesting statistics for non data file type: {0}. Skipped", file.FileType.ToString());
                 return;
@@ -246,7 +246,7 @@ public class ReportFileDao
 
     /// <summary>
     /// Returns ids of all files for which we want to calculate (reset) ParsedData
-    /// Excludes sales and stock files
+    /// Excludes Track and TrackStock files (the sales and stock files are Sales and Stock, as everywhere else)
     /// </summary>
     /// <param name="dateOfSale">
     /// Reset only since this date
@@ -260,7 +260,7 @@ public class ReportFileDao
         CancellationToken cancellationToken = default)
     {
         var q = _session.Query<ReportFile>()
-            .Where(f => f.FileType != TypeOfFile.Sales && f.FileType != TypeOfFile.Stock);
+            .Where(f => f.FileType != TypeOfFile.Track && f.FileType != TypeOfFile.TrackStock);
 
         if (dateOfSale != null)
             q = q.Where(f => f.DateOfSale >= dateOfSale.Value.Date);
@@ -328,7 +328,7 @@ public class ReportFileDao
     public async Task MarkForReset(DateTime since, CancellationToken cancellationToken)
     {
         var rfIds = await GetFilesForResetAsync(since, cancellationToken: cancellationToken);
-        // Marks every file from the given date on, of any state except Sales and Stock, as
+        // Marks every file from the given date on, of any state and any type but Track and TrackStock, as
         // Resetting. ClearResetingParsedAsync later removes their parsed rows.
         await ResetFilesAsync(rfIds, ProcessStateType.Resetting, "AT_resetAll", cancellationToken);
     }
@@ -393,9 +393,9 @@ public class ReportFileDao
         // the same key twice.
         var rawStockSums = new Dictionary<int, long>(); //per report file
         
-        if (rawIds.ContainsKey(TypeOfFile.Track))
+        if (rawIds.ContainsKey(TypeOfFile.Sales))
         {
-            var ids = rawIds[TypeOfFile.Track];
+            var ids = rawIds[TypeOfFile.Sales];
             var summs = await _session
                 .Query<ParsedSales>()
                 .Where(d => ids.Contains(d.ReportFile.Id) && d.PharmacyVdl > 0 // exclude unmappable vdl
@@ -429,9 +429,9 @@ public class ReportFileDao
             }
         }
 
-        if (rawIds.ContainsKey(TypeOfFile.TrackStock))
+        if (rawIds.ContainsKey(TypeOfFile.Stock))
         {
-            var ids = rawIds[TypeOfFile.TrackStock];
+            var ids = rawIds[TypeOfFile.Stock];
             // Stock rows are filtered only by product, not by PharmacyVdl, and a null Stock counts
             // as 0.
             var summs = await _session
@@ -564,9 +564,9 @@ public class ReportFileDao
     
     public async Task<Dictionary<int, List<DateTime>>> GetMaxPeriodLengthsAsync(Period period, CancellationToken cancellationToken)
     {
-        // Only the distinct first and last dates of overlapping Track files are loaded, and the
+        // Only the distinct first and last dates of overlapping Sales files are loaded, and the
         // scan below runs in memory.
-        var ranges = await _session.Query<ReportFile>().Where(f => f.LastDateOfSale >= period.DateFrom && f.DateOfSale <= period.DateTo && f.FileType == TypeOfFile.Track).Select(f => new { f.DateOfSale, f.LastDateOfSale }).Distinct().ToListAsync(cancellationToken);
+        var ranges = await _session.Query<ReportFile>().Where(f => f.LastDateOfSale >= period.DateFrom && f.DateOfSale <= period.DateTo && f.FileType == TypeOfFile.Sales).Select(f => new { f.DateOfSale, f.LastDateOfSale }).Distinct().ToListAsync(cancellationToken);
 
 
         var result = new Dictionary<int, List<DateTime>>();
@@ -650,8 +650,8 @@ public class ReportFileDao
                     CreatedDate = DateTime.Now
                 };
             }
-            else if (typeOfFile == TypeOfFile.Track || typeOfFile == TypeOfFile.Discount ||
-                     typeOfFile == TypeOfFile.TrackStock)
+            else if (typeOfFile == TypeOfFile.Sales || typeOfFile == TypeOfFile.Discount ||
+                     typeOfFile == TypeOfFile.Stock)
             {
                 // Clears the old parsed rows before the new content is stored, so a re-upload
                 // never sums both the old and new rows for the same file. Temp institutions and

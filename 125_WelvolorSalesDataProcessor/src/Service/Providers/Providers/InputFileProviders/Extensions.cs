@@ -38,7 +38,7 @@ namespace Welvolor.SalesDataProcessor.Service.Providers.Providers.InputFileProvi
                         case TypeOfFile.Stock:
                             fileInfo.Converter.CheckLine(fileInfo, (StockInputRow)parsed);
                             break;
-                        case TypeOfFile.Direct:
+                        case TypeOfFile.Discount:
                             fileInfo.Converter.CheckLine(fileInfo, (DiscountInputRow)parsed);
                             break;
                         default:
