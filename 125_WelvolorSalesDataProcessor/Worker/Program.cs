@@ -1,7 +1,5 @@
 using Dalnetix.Core.Server;
 using Dalnetix.Core.ServiceLocator;
-using Dalnetix.TOrder.Dao.Contract;
-using Dalnetix.TOrder.Service;
 using Microsoft.Extensions.Configuration;
 using PRIVONOR.Configuration;
 using PRIVONOR.Configuration.Monitoring;
@@ -41,26 +39,17 @@ public static class Program
     }
 
     /// <summary>
-    /// The objects 125 looks up by name (NHibernateSessionFactory, UserDao, MaintainDistributorService),
-    /// from the web configuration's Init_dao and Init_dao_torder, the way the client registers them.
+    /// The objects 125 looks up by name (NHibernateSessionFactory, UserDao, MaintainDistributorService,
+    /// ManageContactDetailService, the Products, InstitutionTypes, AddressTypes and GeoUnits tables), from 020's
+    /// shared server pieces and the database, as the order export worker builds its context.
     /// </summary>
     public static void InitSpring(string connectionString)
     {
         ContextRegistry.RegisterContext(ctx =>
         {
-            // the client's mapping list: the order mappings refer to entities of the other assemblies
-            SpringFluentConfig.FluentMapping = ["Dalnetix.Common.Dao.Hibernate", "Dalnetix.StateMachine", "Dalnetix.Notification", "Dalnetix.Templates", "Dalnetix.Audit",
-                "Dalnetix.Contract", "Dalnetix.TOrder.Dao.Hibernate", "Dalnetix.Security.Dao.Hibernate", "Dalnetix.UpdateRequest.Service", "Dalnetix.Warehouse.Dao.Hibernate", "Dalnetix.GrossToNet", "Dalnetix.CyclePlan", "Dalnetix.Issues",
-                "Dalnetix.Resources", "Dalnetix.Social.Service"];
-            SpringFluentConfig.Init_dao(ctx);
-            SpringFluentConfig.Init_dao_torder(ctx);
-            ctx.RegisterNamed<MaintainDistributorService>("MaintainDistributorService")
-                .BindProperty(x => x.DistributorDao).ToRegistered<IDistributorDao>("DistributorDao")
-                .BindProperty(x => x.DistributorInstitutionCodeDao).ToRegistered<IDistributorInstitutionCodeDao>("DistributorInstitutionCodeDao")
-                .BindProperty(x => x.DistributorInstitutionCodeChainDao).ToRegistered<IDistributorInstitutionCodeChainDao>("DistributorInstitutionCodeChainDao")
-                .BindProperty(x => x.StockInfoDao).ToRegistered<IStockInfoDao>("StockInfoDao")
-                .BindProperty(x => x.StockInfoMinimumDao).ToRegistered<IStockInfoMinimumDao>("StockInfoMinimumDao");
-            SpringFluentConfig.ConfigureDatabase(ctx, connectionString, null);
+            var appCtx = (global::Spring.Context.Support.AbstractApplicationContext)ctx;
+            SpringFluentConfig.Init_server(appCtx);
+            SpringFluentConfig.ConfigureDatabase(appCtx, connectionString, null);
         });
         Locator.Resolver = new global::Dalnetix.Common.Service.Resolver.Resolver { ApplicationContext = global::Spring.Context.Support.ContextRegistry.GetContext() };
     }
