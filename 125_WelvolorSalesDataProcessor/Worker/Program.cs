@@ -6,6 +6,7 @@ using PRIVONOR.Configuration.Monitoring;
 using Spring.FluentContext;
 using Welvolor.Dalnetix.Common.Providers.ConnectionStringProvider;
 using Welvolor.SalesDataProcessor.Service;
+using WebClient.Core.AppInfo;
 using WebClient.Mobile.Config;
 
 namespace Welvolor.SalesDataProcessor.Worker;
@@ -41,7 +42,7 @@ public static class Program
     /// <summary>
     /// The objects 125 looks up by name (NHibernateSessionFactory, UserDao, MaintainDistributorService,
     /// ManageContactDetailService, the Products, InstitutionTypes, AddressTypes and GeoUnits tables), from 020's
-    /// shared server pieces and the database, as the order export worker builds its context.
+    /// shared server pieces, the application info and the database, as the order export worker builds its context.
     /// </summary>
     public static void InitSpring(string connectionString)
     {
@@ -49,6 +50,7 @@ public static class Program
         {
             var appCtx = (global::Spring.Context.Support.AbstractApplicationContext)ctx;
             SpringFluentConfig.Init_server(appCtx);
+            ctx.RegisterNamed<WebAppInfoManager>("IAppInfoManager");
             SpringFluentConfig.ConfigureDatabase(appCtx, connectionString, null);
         });
         Locator.Resolver = new global::Dalnetix.Common.Service.Resolver.Resolver { ApplicationContext = global::Spring.Context.Support.ContextRegistry.GetContext() };
