@@ -70,6 +70,7 @@ public class SdpProcessConsumer : BaseMessageLoopConsumer<SdpProcessRequestMessa
             var rows = Parse(fileInfo).SaveParsed(reportFileDao, fileInfo);
             fileInfo.ThrowIfAnyError();
             reportFileDao.UpdateStatistics(file);
+            session.Refresh(file);
             Log.Information("File {Id} processed, {Rows} rows", file.Id, rows);
             SetState(file, fileInfo.HasMissing ? ProcessStateType.MissingPairing : ProcessStateType.Successful, session);
         }
