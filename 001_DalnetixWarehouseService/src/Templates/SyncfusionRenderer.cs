@@ -103,6 +103,8 @@ namespace Dalnetix.Warehouse.Service.Templates {
                 }
                 toPDF.Save(stream);
                 toPDF.Close();
+            } else {
+                document.Save(stream, adapter.UseDocX ? FormatType.Docx : FormatType.Doc);
             }
         }
 
