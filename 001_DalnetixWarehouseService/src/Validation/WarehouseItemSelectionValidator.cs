@@ -69,10 +69,12 @@ namespace Dalnetix.Warehouse.Service.Validation
             decimal itemAmount = 0;
             foreach (var wt in wts)
             {
-                var p = wt.Items.FirstOrDefault(x => x.Product.Id == to.Item.Product.ProductId);
-                if (!(itemdto != null && p.Id == itemdto.Id))
+                foreach (var p in wt.Items.Where(x => x.Product.Id == to.Item.Product.ProductId))
                 {
-                    itemAmount += p.Amount.Value;
+                    if (!(itemdto != null && p.Id == itemdto.Id))
+                    {
+                        itemAmount += p.Amount.GetValueOrDefault();
+                    }
                 }
             }
             
