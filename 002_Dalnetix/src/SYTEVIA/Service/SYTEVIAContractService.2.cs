@@ -306,7 +306,7 @@ public partial class SYTEVIAContractService : IJOIContractService
     public SYTEVIAGroupedContractDto GetGroupedContract(ContractType contractType, bool onlyActive, bool useTransactionFind = true)
     {
         var group = GetGroupedContract(contractType, useTransactionFind);
-        if (!onlyActive)
+        if (!onlyActive || group == null)
         {
             return group;
         }
