@@ -75,11 +75,9 @@ namespace Dalnetix.SYTEVIA.Service
                     {
                         provizni = CreateCommissionContract(commissions[i].RamcovaSmlouvaOZ_Id, commissions[i].OZ_Id);
                     }
-                    // existing already holds only closed-contract entries, so this filter changes
-                    // nothing and suma covers all suppliers' closed entries, not only this one's.
-                    // With the example above and 600 from this supplier only, 400 - 600 = -200 is
-                    // booked.
-                    existing = existing.Where(c => c.IsProfitingContractOpened == false).ToList();
+                    // suma covers only this supplier's commissions already booked on open
+                    // contracts, so only the rest of the amount still owed is booked.
+                    existing = exisitingCommissions.Where(c => c.OZ_Id == commissions[i].OZ_Id && c.IsProfitingContractOpened == true).ToList();
                     decimal suma = existing.Sum(c => c.Amount);
                     Log.Information($"Suma provizi na provizni smlouve {suma:g0}");
                     remainingAmount = remainingAmount - suma;
