@@ -350,10 +350,10 @@ Exec proc_T3111_COVALUE_save
 
 		public List<SyteviaPersonDto> GetClientsForAgent(Guid? agentId = null, bool ownClientOnly = false)
 		{
-			// The cache keys do not include agentId, so whatever list was cached first for the
-			// user is returned for any agentId until it expires after 15 minutes or the Refresh
-			// methods remove it.
-			var personsForAgent = ownClientOnly ?
+			// The cache keys do not include agentId, so only the current user's own list is
+			// cached. It expires after 15 minutes or when the Refresh methods remove it.
+			var useCache = agentId == null || agentId == SecurityService.CurrentUser.PersonId;
+			var personsForAgent = !useCache ? null : ownClientOnly ?
 				UserCacheService.Get<List<SyteviaPersonDto>>("OwnClientsOnlyForAgent")
 				: UserCacheService.Get<List<SyteviaPersonDto>>("ClientsForAgent");
 			if (personsForAgent == null)
@@ -364,11 +364,11 @@ Exec proc_T3111_COVALUE_save
 				}
 
 				personsForAgent = (ownClientOnly ? ListOwnPersonsForAgent(agentId.Value) : ListPersonsForAgent(agentId.Value)).ToList();
-				if (ownClientOnly)
+				if (useCache && ownClientOnly)
 				{
 					UserCacheService.Add(personsForAgent, "OwnClientsOnlyForAgent", DateTime.Now.AddMinutes(15));
 				}
-				else
+				else if (useCache)
 				{
 					UserCacheService.Add(personsForAgent, "ClientsForAgent", DateTime.Now.AddMinutes(15));
 				}
@@ -379,7 +379,8 @@ Exec proc_T3111_COVALUE_save
 
 		public List<SyteviaAgentContractDto> GetContractsForAgent(Guid? agentId = null)
 		{
-			var uzivateleProforma = UserCacheService.Get<List<SyteviaAgentContractDto>>("ContractsForAgent");
+			var useCache = agentId == null || agentId == SecurityService.CurrentUser.PersonId;
+			var uzivateleProforma = useCache ? UserCacheService.Get<List<SyteviaAgentContractDto>>("ContractsForAgent") : null;
 
 			if (uzivateleProforma == null)
 			{
@@ -389,7 +390,10 @@ Exec proc_T3111_COVALUE_save
 				}
 				
 				uzivateleProforma = ListContractsForAgent(agentId.Value).ToList();
-				UserCacheService.Add(uzivateleProforma, "ContractsForAgent", DateTime.Now.AddMinutes(15));
+				if (useCache)
+				{
+					UserCacheService.Add(uzivateleProforma, "ContractsForAgent", DateTime.Now.AddMinutes(15));
+				}
 			}
 
 			return uzivateleProforma;
@@ -397,8 +401,10 @@ Exec proc_T3111_COVALUE_save
 
 		public List<PersonSimpleDto> GetOZForPerson(Guid? personId = null)
 		{
-			// The cache key does not include personId either. This list expires after 5 minutes.
-			var ozForPerson = UserCacheService.Get<List<PersonSimpleDto>>("OZForPerson");
+			// The cache key does not include personId either, so only the current user's list is
+			// cached. This list expires after 5 minutes.
+			var useCache = personId == null || personId == SecurityService.CurrentUser.PersonId;
+			var ozForPerson = useCache ? UserCacheService.Get<List<PersonSimpleDto>>("OZForPerson") : null;
 
 			if (ozForPerson == null)
 			{
@@ -408,7 +414,10 @@ Exec proc_T3111_COVALUE_save
 				}
 
 				ozForPerson = ListOZForPerson(personId.Value).ToList();
-				UserCacheService.Add(ozForPerson, "OZForPerson", DateTime.Now.AddMinutes(5));
+				if (useCache)
+				{
+					UserCacheService.Add(ozForPerson, "OZForPerson", DateTime.Now.AddMinutes(5));
+				}
 			}
 
 			return ozForPerson;
