@@ -35,11 +35,14 @@ namespace Welvolor.Notification
         }
 
         /// <summary>
-        /// Messages deferred until the ambient transaction completes. The list is per thread, so
-        /// completion is expected on the thread that queued them.
+        /// Messages deferred until the ambient transaction completes. The list is per thread and is
+        /// handed to the completion handler, which may run on another thread.
         /// </summary>
         [ThreadStatic]
         private static List<MimeMessage>? _transactionMessages;
+
+        [ThreadStatic]
+        private static Transaction? _transactionMessagesOwner;
 
 
         public void Send(object? data, INotificationEvent ne, IDataAdapter da)
@@ -120,7 +123,7 @@ namespace Welvolor.Notification
             {
                 // Only the first deferred message hooks TransactionCompleted; later ones join that
                 // list so all go out in one batch.
-                if (_transactionMessages != null)
+                if (_transactionMessages != null && _transactionMessagesOwner == Transaction.Current)
                 {
                     Log.Information("Adding email to transaction");
                     _transactionMessages.Add(message);
@@ -128,11 +131,19 @@ namespace Welvolor.Notification
                 else
                 {
                     Log.Information("Hooking sending emails to TransactionScope completion");
-                    // An unreachable server rolls back the transaction here, before the message is
+                    var messages = new List<MimeMessage> { message };
+                    _transactionMessages = messages;
+                    _transactionMessagesOwner = Transaction.Current;
+                    Transaction.Current.TransactionCompleted += (s, e) =>
+                    {
+                        var own = _transactionMessages;
+                        _transactionMessages = messages;
+                        OnTransactionCompleted(s, e);
+                        _transactionMessages = ReferenceEquals(own, messages) ? null : own;
+                    };
+                    // An unreachable server rolls back the transaction here, after the message is
                     // queued.
                     CheckConnection();
-                    Transaction.Current.TransactionCompleted += OnTransactionCompleted;
-                    _transactionMessages = new List<MimeMessage> { message };
                 }
             }
         }
@@ -160,8 +171,8 @@ namespace Welvolor.Notification
         {
             var email = xdoc.Element("email") ?? throw new InvalidDataException("Missing email element");
 
-            // Returns the element's own XML markup including the tag, not just its text.
-            return email.Element("emailPlainBody")?.ToString(SaveOptions.None);
+            // Returns the element's text content.
+            return email.Element("emailPlainBody")?.Value;
         }
 
         protected virtual String? GetEmailBody(XDocument xdoc)
@@ -269,7 +280,7 @@ namespace Welvolor.Notification
         }
 
         /// <summary>
-        /// Runs on commit and on rollback alike, and sends the queued messages either way. The list
+        /// Runs on commit and on rollback alike, and sends the queued messages only on commit. The list
         /// is cleared before sending so a failure never resends it, and errors are logged instead
         /// of thrown because completion handlers must not throw.
         /// </summary>
@@ -284,6 +295,11 @@ namespace Welvolor.Notification
                 }
                 var messages = _transactionMessages;
                 _transactionMessages = null;
+                if (e.Transaction?.TransactionInformation.Status != TransactionStatus.Committed)
+                {
+                    Log.Information("Transaction not committed, emails discarded");
+                    return;
+                }
                 SendEmails(messages);
             }
             catch (Exception exc)
