@@ -136,9 +136,11 @@ namespace Welvolor.Notification
             }
             else
             {
-                // A fresh ID is generated on every call, so an image referenced twice keeps only
-                // the last ID and the earlier cid link no longer resolves.
-                lur.Id = MimeKit.Utils.MimeUtils.GenerateMessageId();
+                // An ID is generated only once, so an image referenced twice shares the same cid link.
+                if (string.IsNullOrEmpty(lur.Id))
+                {
+                    lur.Id = MimeKit.Utils.MimeUtils.GenerateMessageId();
+                }
                 return $"cid:{lur.Id}";
             }
         }
