@@ -70,8 +70,10 @@ public class ImapClient : IAsyncDisposable, IDisposable
     {
         if (_inbox != null) return;
 
-        await _client.ConnectAsync(_host, _port, true, ct).ConfigureAwait(false);
-        await _client.AuthenticateAsync(_username, _password, ct).ConfigureAwait(false);
+        if (!_client.IsConnected)
+            await _client.ConnectAsync(_host, _port, true, ct).ConfigureAwait(false);
+        if (!_client.IsAuthenticated)
+            await _client.AuthenticateAsync(_username, _password, ct).ConfigureAwait(false);
         _inbox = _client.Inbox ?? throw new InvalidOperationException("Inbox not found");
         await _inbox.OpenAsync(FolderAccess.ReadWrite, ct).ConfigureAwait(false);
     }
