@@ -34,7 +34,7 @@ namespace Welvolor.PharmInfoSk.Model
 
 		public static string ToJsonFormat(this DateTime date)
 		{
-			return date.ToString(DateTimeFormat);
+			return date.ToString(DateTimeFormat, CultureInfo.InvariantCulture);
 		}
 
 		public static DateTime FromJsonDateTime(this string value)
