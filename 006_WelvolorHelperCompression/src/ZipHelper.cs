@@ -175,10 +175,9 @@ namespace Welvolor.Helper.Compression
             byte[] serializedDataset = new byte[dest.Length];
             dest.Read(serializedDataset, 0, serializedDataset.Length);
 
-            // If the data begins with the UTF-8 preamble EF BB BF it is decoded as UTF-8, and the
-            // preamble stays as a leading U+FEFF character. Otherwise it is decoded as ASCII, so
-            // bytes above 0x7F become '?'.
-            return System.Text.Encoding.UTF8.GetPreamble().SequenceEqual(serializedDataset.Take(3)) ? System.Text.Encoding.UTF8.GetString(serializedDataset) : System.Text.Encoding.ASCII.GetString(serializedDataset);
+            // The data is decoded as UTF-8; a leading UTF-8 preamble EF BB BF stays as a leading
+            // U+FEFF character.
+            return System.Text.Encoding.UTF8.GetString(serializedDataset);
         }
         /// <summary>
         /// 解压缩(字节)
@@ -275,9 +274,8 @@ namespace Welvolor.Helper.Compression
         /// <param name="zipInStream">压缩包的二进制流.</param>
         public static void DecompressToFile(string destinationFilePath, Stream zipInStream)
         {
-            using FileStream streamWriter = new FileStream(destinationFilePath, FileMode.OpenOrCreate, FileAccess.Write);
-            // OpenOrCreate does not truncate, so if an existing file is longer than the output,
-            // its trailing bytes remain after the written data.
+            using FileStream streamWriter = new FileStream(destinationFilePath, FileMode.Create, FileAccess.Write);
+            // Create truncates an existing file, so only the written data remains.
             BZip2.Decompress(zipInStream, streamWriter, true);
         }
 
@@ -419,6 +417,10 @@ namespace Welvolor.Helper.Compression
                         ? new ZipEntry(Path.GetFileName(filetoCompss))
                         : new ZipEntry(filetoCompss.Replace(baseDirectoryPath, ""));
                     zipStream.PutNextEntry(zipEntry);
+                    if (filetoCompss.EndsWith("\\"))//空目录，无数据
+                    {
+                        continue;
+                    }
 
                     using FileStream streamToLoad = File.Open(filetoCompss, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                     int buffersize = 1000000;
