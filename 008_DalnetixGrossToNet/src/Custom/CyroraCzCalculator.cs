@@ -155,10 +155,11 @@ namespace Dalnetix.GrossToNet.Custom
 
             cancellationToken.ThrowIfCancellationRequested();
 
-            // The lazy parallel query is consumed by BulkInsert. Cancellation is checked only
-            // before this step.
-            var results = salesData.AsParallel().Select(sd => GetWrapper(sd, discounts)).Where(w => w != null)
-                .SelectMany(w => w.ProcessSales());
+            // All wrappers are built first, so applicability checks finish before any
+            // calculation. The lazy parallel query is consumed by BulkInsert. Cancellation is
+            // checked only before this step.
+            var results = salesData.AsParallel().Select(sd => GetWrapper(sd, discounts)).Where(w => w != null).ToList()
+                .AsParallel().SelectMany(w => w.ProcessSales());
 
             GrossToNetResultDao.BulkInsert(since, results);
 
@@ -220,8 +221,8 @@ namespace Dalnetix.GrossToNet.Custom
 
             // Only per-discount rows count here. Total rows carry no DiscountItem, so they are
             // filtered out.
-            return salesData.AsParallel().Select(sd => GetWrapper(sd, discounts)).Where(w => w != null)
-                .SelectMany(w => w.ProcessSales()).Where(x => x.DiscountItem != null)
+            return salesData.AsParallel().Select(sd => GetWrapper(sd, discounts)).Where(w => w != null).ToList()
+                .AsParallel().SelectMany(w => w.ProcessSales()).Where(x => x.DiscountItem != null)
                 .Sum(x => x.Discount);
         }
 
@@ -1577,7 +1578,7 @@ namespace Dalnetix.GrossToNet.Custom
                     {
                         if (_obrat == null)
                         {
-                            _obrat = new Dictionary<DistributorInstitution, decimal>();
+                            var obratMap = new Dictionary<DistributorInstitution, decimal>();
                             foreach (var child in ChildItems.Values.SelectMany(c => c)
                                          .GroupBy(i => new DistributorInstitution(i.DistributorInstitutionCode, i.Distributor.Id)))
                             {
@@ -1593,8 +1594,9 @@ namespace Dalnetix.GrossToNet.Custom
                                 // Institutions with zero turnover are left out, so a lookup for
                                 // them returns 0.
                                 if (obrat != 0)
-                                    _obrat.Add(child.Key, obrat);
+                                    obratMap.Add(child.Key, obrat);
                             }
+                            _obrat = obratMap;
                         }
                     }
                 }
@@ -1729,7 +1731,7 @@ namespace Dalnetix.GrossToNet.Custom
             }
 
             /// <summary>
-            /// Subclasses must make sure all institutions have a distributor before this runs.
+            /// An institution without a distributor widens the turnover search to all distributors.
             /// </summary>
             protected virtual decimal GetObrat(DistributorInstitution? di)
             {
@@ -1739,9 +1741,9 @@ namespace Dalnetix.GrossToNet.Custom
                     {
                         if (_obrat == null)
                         {
-                            // Every institution must carry a DistributorId here, because .Value
-                            // throws on null.
-                            var dis = Data.DistributorInstitutions.Select(d => d.DistributorId.Value).ToList();
+                            // An institution without a DistributorId matches any distributor, so
+                            // the search is then not limited by distributor.
+                            var dis = Data.DistributorInstitutions.Any(d => d.DistributorId == null) ? null : Data.DistributorInstitutions.Select(d => d.DistributorId.Value).ToList();
                             var items = Data.Items.Select(i => i.Product.Id).ToList();
                             // Turnover is loaded once per discount for the whole validity range.
                             // It is limited to chain members and summed as volume per institution
@@ -1801,13 +1803,16 @@ namespace Dalnetix.GrossToNet.Custom
             {
                 // This walks the validity range from ValidFrom, jumping to the day after the
                 // latest range that starts on or before the current day. It fails if no range
-                // starts before it. Gaps inside a range cover are not detected.
+                // starts on or before it, or if that range ends before it.
                 for (var start = Data.ValidFrom.Value; start <= Data.ValidTo.Value;)
                 {
                     if (!ChildItems.Keys.Any(k => k.From <= start))
                         return false;
 
                     var key = ChildItems.Keys.OrderByDescending(k => k.From).First(k => k.From <= start);
+
+                    if (key.To < start)
+                        return false;
 
                     start = key.To.AddDays(1);
                 }
@@ -1823,7 +1828,7 @@ namespace Dalnetix.GrossToNet.Custom
                 {
                     if (_childItems != null)
                         return;
-                    _childItems = new Dictionary<DateRange, List<G2NDiscountItem>>();
+                    var childItems = new Dictionary<DateRange, List<G2NDiscountItem>>();
 
                     foreach (var childDiscount in Calculator.DiscountDao.GetChildDiscounts(Data.Id, Calculator.SettingsProvider.Settings.StatesForCalculation))
                     {
@@ -1843,11 +1848,12 @@ namespace Dalnetix.GrossToNet.Custom
                             range.To = Data.Date;
 
                         // Children with the same range share one list of items.
-                        if (!_childItems.ContainsKey(range))
-                            _childItems.Add(range, new List<G2NDiscountItem>());
+                        if (!childItems.ContainsKey(range))
+                            childItems.Add(range, new List<G2NDiscountItem>());
 
-                        _childItems[range].AddRange(childDiscount.Items);
+                        childItems[range].AddRange(childDiscount.Items);
                     }
+                    _childItems = childItems;
                 }
             }
 
@@ -2081,7 +2087,7 @@ namespace Dalnetix.GrossToNet.Custom
                             var sales = new List<SalesData>();
                             var dis = Data.DistributorInstitutions.Select(d => d.DistributorId.Value).ToList();
                             var items = Data.Items.Select(i => i.Product.Id).ToList();
-                            _obrat = new Dictionary<DistributorInstitution, decimal>();
+                            var obratMap = new Dictionary<DistributorInstitution, decimal>();
                             // Turnover joins sell-in sales for gaps between imports with imported
                             // child pieces valued at the range-start price. Sell-in is filtered to
                             // chain members further down, but imports are not.
@@ -2093,11 +2099,11 @@ namespace Dalnetix.GrossToNet.Custom
                                 foreach (var child in ChildItems[range])
                                 {
                                     var key = new DistributorInstitution(child.DistributorInstitutionCode, child.Distributor.Id);
-                                    if (!_obrat.ContainsKey(key))
-                                        _obrat.Add(key, 0);
+                                    if (!obratMap.ContainsKey(key))
+                                        obratMap.Add(key, 0);
 
                                     var cena = CenaVyrobce(child.Product.Id, range.From);
-                                    _obrat[key] += cena * child.Amount;
+                                    obratMap[key] += cena * child.Amount;
                                 }
 
                                 start = range.To.AddDays(1);
@@ -2113,11 +2119,12 @@ namespace Dalnetix.GrossToNet.Custom
 
                             foreach (var group in sales.Where(sd => Calculator.IsInChain(sd, _chains, _chainProfileId)).GroupBy(sd => new DistributorInstitution(sd, Calculator)))
                             {
-                                if (!_obrat.ContainsKey(group.Key))
-                                    _obrat.Add(group.Key, 0);
+                                if (!obratMap.ContainsKey(group.Key))
+                                    obratMap.Add(group.Key, 0);
 
-                                _obrat[group.Key] += group.Sum(sd => sd.Volume);
+                                obratMap[group.Key] += group.Sum(sd => sd.Volume);
                             }
+                            _obrat = obratMap;
                         }
                     }
                 }
