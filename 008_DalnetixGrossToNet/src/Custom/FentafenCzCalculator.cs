@@ -397,8 +397,11 @@ namespace Dalnetix.GrossToNet.Custom
                 GenerateMissingSales = new Guid[] { data.Id };
                 AllowMultipleApplication = true;
                 // The correction always measures the parent's distributor institutions,
-                // overwriting any on its own data. The constructor assumes ParentDiscount is set.
-                data.DistributorInstitutions = ParentDiscount.DistributorInstitutions;
+                // overwriting any on its own data, when ParentDiscount is set.
+                if (ParentDiscount != null)
+                {
+                    data.DistributorInstitutions = ParentDiscount.DistributorInstitutions;
+                }
 
                 calculator.DiscountDao.GetActualSalesDataByDate(data, null);
             }
@@ -407,7 +410,10 @@ namespace Dalnetix.GrossToNet.Custom
             {
                 GenerateMissingSales = new Guid[] { data.Id };
                 AllowMultipleApplication = true;
-                data.DistributorInstitutions = ParentDiscount.DistributorInstitutions;
+                if (ParentDiscount != null)
+                {
+                    data.DistributorInstitutions = ParentDiscount.DistributorInstitutions;
+                }
                 if (loadSales)
                 {
                     calculator.DiscountDao.GetActualSalesDataByDate(data, null);
