@@ -1050,7 +1050,7 @@ public class FentafenSkCalculator : CyroraCzCalculator, ICalculator
         {
             // Only sales of the listed distributors and products that belong to the discount's
             // chains are counted.
-            List<Guid> distribInst = Data.DistributorInstitutions.Select(d => d.DistributorId.Value).ToList();
+            List<Guid> distribInst = Data.DistributorInstitutions.Any(d => d.DistributorId == null) ? null : Data.DistributorInstitutions.Select(d => d.DistributorId.Value).ToList();
             List<Guid> products = Data.Items.Select(i => i.Product.Id).ToList();
 
             return Calculator.SalesDataDao.Search(null, distribInst, products, null, Data.ValidFrom, Data.ValidTo, null)
