@@ -213,7 +213,7 @@ namespace Dalnetix.GrossToNet.Custom
 				var price = result.GetRealPrice(item.Product.Id);
 				return new GrossToNetResult
 				{
-					Discount = -1m * price * item.FinancialBonus / 100,
+					Discount = -1m * result.SalesData.Count * price * item.FinancialBonus / 100,
 					Amount = result.SalesData.Count,
 				};
 			}
