@@ -105,7 +105,7 @@ namespace Dalnetix.GrossToNet.Custom
                                 Product = new ProductDto(x.ProductId),
                                 Amount = Convert.ToInt32(x.Amount),
                                 TransferOrderValueId = x.Id,
-                                BonusAbsolut = order.Template.Id == otcZa0Id ? x.Amount * x.UnitPrice : x.StoredDiscount.Value
+                                BonusAbsolut = order.Template.Id == otcZa0Id ? x.Amount * x.UnitPrice : x.StoredDiscount.GetValueOrDefault()
                             }).ToList();
 
                     }
