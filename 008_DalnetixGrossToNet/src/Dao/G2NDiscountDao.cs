@@ -319,7 +319,7 @@ namespace Dalnetix.GrossToNet.Dao
 		                from
 		                (select RANK() OVER (PARTITION BY ID_0001_OWNER ORDER BY CHANGEDATE_0064 DESC) AS RR, hh.ID_0001_OWNER FROM vw_T0065_DFVALUEHISTORY hh WHERE
 				                inst.DFITEM_VALUE_0064 = hh.VALUE_0064
-				                AND ID_0061_DFITEM = '{6}'
+				                AND ID_0061_DFITEM = {6}
 				                AND CAST(hh.CHANGEDATE_0001 as date) < ISNULL(inst.VALIDTO_0681, dis.VALIDTO_0680)
 		                ) hh
 		                 JOIN vw_T5011_DISTRIB_INST_CODE dis ON dis.ID_0012_INSTITUTION = hh.ID_0001_OWNER
@@ -339,7 +339,7 @@ namespace Dalnetix.GrossToNet.Dao
             var institutionsStr = "";
             if (discount.DistributorInstitutions.Any(x => x.Institution != null))
             {
-                institutionsStr = "d.ID_0012_INSTITUTION IN (" + string.Join(",", discount.DistributorInstitutions.Select(i => string.Format("'{0}'", i.Institution.Id))) + ")";
+                institutionsStr = "d.ID_0012_INSTITUTION IN (" + string.Join(",", discount.DistributorInstitutions.Where(i => i.Institution != null).Select(i => string.Format("'{0}'", i.Institution.Id))) + ")";
             }
             else
             {
@@ -357,7 +357,7 @@ namespace Dalnetix.GrossToNet.Dao
                 discount.ValidTo.HasValue ? ("'" + discount.ValidTo.Value.ToString("yyyy-MM-dd") + "'") : "NULL",
                 string.Join(",", discount.Items.Select(i => $"'{i.Product.Id}'")),
                 institutionsStr,
-                chainProfileId.ToString());
+                chainProfileId.HasValue ? $"'{chainProfileId.Value}'" : "NULL");
 
             DataSet result = QueryHelper.ExecuteNativeQuery(this.DoGetSession(true), query);
 
@@ -715,8 +715,8 @@ group by p.ID_0600";
                     group by " + (!groupByInstitutionId ? "sd.INFO1_5000, ISNULL(parentd.ID_5010, d.ID_5010)" : "i.ID_0012");
 
             var query = string.Format(sqlTemplate,
-                discount.ValidFrom.Value.ToString("yyyy-MM-dd"),
-                discount.ValidTo.Value.ToString("yyyy-MM-dd"),
+                discount.ValidFrom.HasValue ? discount.ValidFrom.Value.ToString("yyyy-MM-dd") : "2000-01-01",
+                discount.ValidTo.HasValue ? discount.ValidTo.Value.ToString("yyyy-MM-dd") : "2070-01-01",
                 string.Join(" or ", discount.Items.Select(i => "(" + string.Format(" p.ID_0600 = '{0}'", i.Product.Id) + (i.ValidFrom.HasValue ? " and  sd.DATE_5000 >= '" + i.ValidFrom.Value.ToString("yyyy-MM-dd") + "'" : "") + (i.ValidTo.HasValue ? " and  sd.DATE_5000 <= '" + i.ValidTo.Value.ToString("yyyy-MM-dd") + "'" : "") + ")")),
                 GrossToNetDaoHelper.BuildDistributorInstitutionWhereCondition(discount, chainProfileId));
 
@@ -1004,6 +1004,11 @@ VDL_0012, h.CHANGEDATE_0064
             {
                 while (reader.Read())
                 {
+                    if (reader["ID_0600"] is DBNull)
+                    {
+                        continue;
+                    }
+
                     SalesDataAmount sales = new SalesDataAmount();
                     sales.IdDistributor = (Guid)reader["ID_5010_DISTRIBUTOR"];
                     sales.CustomerCode = (string)reader["CUSTOMER_CODE_5011"];
