@@ -48,8 +48,7 @@ namespace Dalnetix.GrossToNet.Dao
                     institutionOrder++;
 
                     // Each group ANDs its filled criteria; the " and " pieces are only emitted
-                    // when both neighbours exist, so mixed combinations can leave criteria merely
-                    // space-separated.
+                    // when both neighbours exist.
                     sbInstitutionWhere.Append(string.Concat(new[]
                     {
                         institutionOrder > 1 ? " or " : " ",
@@ -66,12 +65,13 @@ namespace Dalnetix.GrossToNet.Dao
                             ? "sd.INFO1_5000 = '" + distributorInstitution.DistributorInstitutionCode.Replace("'", "''") + "'"
                             : "",
                         distributorInstitution.Institution != null
-                            ? "  ID_0012 = '" + distributorInstitution.Institution.Id + "'"
+                            ? (!string.IsNullOrEmpty(distributorInstitution.DistributorInstitutionCode) ? " and " : "  ") + "ID_0012 = '" + distributorInstitution.Institution.Id + "'"
                             : "",
                         !string.IsNullOrEmpty(distributorInstitution.DynFieldValue) &&
                         (distributorInstitution.DynFieldId != null || chainProfileId != null) &&
                         (distributorInstitution.DistributorId != null ||
-                         !string.IsNullOrEmpty(distributorInstitution.DistributorInstitutionCode))
+                         !string.IsNullOrEmpty(distributorInstitution.DistributorInstitutionCode) ||
+                         distributorInstitution.Institution != null)
                             ? " and "
                             : " ",
                         (!string.IsNullOrEmpty(distributorInstitution.DynFieldValue) &&
