@@ -339,11 +339,11 @@ namespace Dalnetix.GrossToNet.Dao
         /// <summary>
         /// This fills items per pharmacy and product from compensation reports (first result set)
         /// and from sales with G2N (second result set). It adds items for pairs not yet present. It
-        /// returns early only for an empty distributor institution list.
+        /// returns early only for a missing or empty distributor institution list.
         /// </summary>
         public void PopulateG2NResultsByKompenzace(G2NDiscountDto discount)
         {
-            if (discount.DistributorInstitutions?.Count == 0)
+            if (discount.DistributorInstitutions == null || discount.DistributorInstitutions.Count == 0)
             {
                 return;
             }
@@ -503,8 +503,8 @@ namespace Dalnetix.GrossToNet.Dao
                 return null;
             }
 
-            // Unlike the other queries, the G2N subquery here is not grouped per sales row, so a
-            // sales row with several G2N rows adds its count and volume once per G2N row. The
+            // As in the other queries, the G2N subquery sums G2N per sales row before the join, so
+            // a sales row with several G2N rows still counts its count and volume once. The
             // inner join to T0012_INSTITUTION drops sales without a matching institution.
             var query = @"select
                           ISNULL(parentd.NAME_5010, d.NAME_5010)
@@ -520,13 +520,14 @@ namespace Dalnetix.GrossToNet.Dao
                         , -sum(ISNULL(g2n.DISCOUNT_0690,0)) as Bonus
                 from T5000_SALESDATA sd
                 {5} join
-                ( select * from
+                ( select SUM(ISNULL(g2n.DISCOUNT_0690,0)) as DISCOUNT_0690, ID_5000_SALESDATA from
                     T0690_GROSSTONET g2n
                     join T0685_G2N_DISCOUNT_ITEM it ON it.ID_0685 = g2n.ID_0685_G2N_DISCOUNT_ITEM
                     join T0680_G2N_DISCOUNT disc ON disc.ID_0680 = it.ID_0680_G2N_DISCOUNT
                     join T0023_BEITYPE typ ON typ.ID_0023 = disc.ID_0023_TYPE
                     WHERE
                     typ.KEY_0023 in ({4})
+					GROUP BY ID_5000_SALESDATA
                 ) g2n ON sd.ID_5000 = ID_5000_SALESDATA
                 join T0600_PRODUCT p on p.ID_5000_PRODUCT = sd.SUKL_0600_PRODUCT
                 join T5010_DISTRIBUTOR d on d.ID_5000_DISTRIB = sd.DISTRIB_5000
