@@ -73,9 +73,11 @@ namespace Dalnetix.GrossToNet.ET
                                 g2nTemplates.All(t => t.Type.Id != x.TemplateType.Id))
                     .ToList())
                 {
-                    // Add throws on a duplicate key, so two such print templates sharing the same
-                    // type would make building the mapping fail.
-                    result.Add(bonusTemplate.TemplateType.Id, new List<Guid> { bonusTemplate.PrintTemplateId });
+                    // Print templates sharing the same type are collected into one list.
+                    if (result.TryGetValue(bonusTemplate.TemplateType.Id, out var existing))
+                        existing.Add(bonusTemplate.PrintTemplateId);
+                    else
+                        result.Add(bonusTemplate.TemplateType.Id, new List<Guid> { bonusTemplate.PrintTemplateId });
                 }
 
                 CacheService.Add(result, $"{CachePrefix}All", null);
