@@ -558,8 +558,8 @@ namespace Dalnetix.GrossToNet
                                     // The bill-to code is resolved for the discount's decisive
                                     // date (RozhodneDatum), not for the row's validity.
                                     DistributorInstitutionCode resultBillTo = this.DistributorInstitutionCodeDao.GetDistribInstitution(dtoDi.BillToDistributorId.Value, dtoDi.BillToDistributorInstitutionCode, dto.RozhodneDatum);
-                                    dtoDi.BillToCodeDto = resultBillTo.CreateDto();
-                                    if (resultBillTo.Institution != null)
+                                    dtoDi.BillToCodeDto = resultBillTo?.CreateDto();
+                                    if (resultBillTo?.Institution != null)
                                     {
                                         dtoDi.BillToCodeDto.Institution = resultBillTo.Institution.CreateDto();
                                         dtoDi.BillToCodeDto.Institution.Address = resultBillTo.Institution.Address.CreateDto();
@@ -1256,7 +1256,7 @@ namespace Dalnetix.GrossToNet
 
             // The first pass keeps items whose own validity covers the requested bounds. A null
             // bound on either side counts as covering.
-            discDto.Items = discDto.Items.Where(x => (x.ValidFrom != null ? x.ValidFrom <= validFrom : true) && (x.ValidTo != null ? x.ValidTo >= validTo : true)).ToList();
+            discDto.Items = discDto.Items.Where(x => (x.ValidFrom != null ? x.ValidFrom <= discDto.ValidFrom : true) && (x.ValidTo != null ? x.ValidTo >= discDto.ValidTo : true)).ToList();
             this.G2NDiscountDao.GetActualSalesData(discDto, this.Calculator.GetChainProfileId(), false);
 
             var validFromDis = discDto.ValidFrom;
