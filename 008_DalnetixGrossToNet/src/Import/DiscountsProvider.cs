@@ -46,9 +46,9 @@ namespace Dalnetix.GrossToNet.Import
                     throw new ArgumentException($"Nelze najít list s názvem '{WorksheetName}'");
 
 
-                // The row count is reduced by the start row. The column count runs from the start
-                // column to the last used column.
-                DataTable DT = sheet.ExportDataTable(Start.Item1, Start.Item2, sheet.Rows.Length - Start.Item1, sheet.Columns.Length - Start.Item2 + 1, ExcelExportDataTableOptions.ColumnNames | ExcelExportDataTableOptions.ComputedFormulaValues);
+                // The row and column counts run from the start cell to the last used row and
+                // column.
+                DataTable DT = sheet.ExportDataTable(Start.Item1, Start.Item2, sheet.Rows.Length - Start.Item1 + 1, sheet.Columns.Length - Start.Item2 + 1, ExcelExportDataTableOptions.ColumnNames | ExcelExportDataTableOptions.ComputedFormulaValues);
 
                 int i = 0;
                 foreach (DataRow row in DT.Rows)
