@@ -48,7 +48,7 @@ namespace Dalnetix.GrossToNet.Import
                     throw new ArgumentException($"Nelze najít list s názvem '{WorksheetName}'");
 
 
-                DataTable DT = sheet.ExportDataTable(Start.Item1, Start.Item2, sheet.Rows.Length - Start.Item1, sheet.Columns.Length - Start.Item2 + 1, ExcelExportDataTableOptions.ColumnNames | ExcelExportDataTableOptions.ComputedFormulaValues);
+                DataTable DT = sheet.ExportDataTable(Start.Item1, Start.Item2, sheet.Rows.Length - Start.Item1 + 1, sheet.Columns.Length - Start.Item2 + 1, ExcelExportDataTableOptions.ColumnNames | ExcelExportDataTableOptions.ComputedFormulaValues);
 
                 // The list is created only when missing, so new items are appended to any that are
                 // already there.
