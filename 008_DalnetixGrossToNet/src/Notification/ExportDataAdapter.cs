@@ -50,9 +50,10 @@ namespace Dalnetix.GrossToNet.Notification
 
         public override void PrepareData()
         {
-            // The result is stored on DataContext. The OutputData property that GetXmlData reads
-            // is not assigned in this class.
-            DataContext.OutputData = BuildDictionaryForReplacements();
+            // The result is stored on DataContext and on the OutputData property that GetXmlData
+            // reads.
+            OutputData = BuildDictionaryForReplacements();
+            DataContext.OutputData = OutputData;
         }
 
         public override System.Xml.XPath.IXPathNavigable GetXmlData()
