@@ -135,10 +135,12 @@ namespace Dalnetix.GrossToNet.StateMachine
             }
 
             G2NDiscountDistribInstDto currentDistributorInstitution = discount.DistributorInstitutions[0];
-            // Dereferences DistributorId.Value, so with a forbidden type the single assignment
-            // must carry a distributor.
-            var chainCode = this.DistributorInstitutionCodeChainDao.GetChainForDistInst(currentDistributorInstitution.DistributorId.Value, 
-                currentDistributorInstitution.DistributorInstitutionCode, discount.RozhodneDatum);
+            // The chain code is looked up only when the single assignment carries a distributor;
+            // otherwise no chain is checked.
+            var chainCode = currentDistributorInstitution.DistributorId.HasValue
+                ? this.DistributorInstitutionCodeChainDao.GetChainForDistInst(currentDistributorInstitution.DistributorId.Value, 
+                    currentDistributorInstitution.DistributorInstitutionCode, discount.RozhodneDatum)
+                : null;
 
             foreach (var row in dataTable.Rows.Cast<System.Data.DataRow>())
             {
