@@ -74,9 +74,9 @@ namespace Dalnetix.GrossToNet.StateMachine
             var promotedProducts = ProductSearchService.PromotedProductGroupList(participantList, discount.ApplianceDate);
                      
             var products = promotedProducts.SelectMany(x => x.Items).Select(x => x.Product.Id);
-            // True only if every item in the line's promoted groups exceeds MaxBonus2. When none
-            // of the discount's items are promoted, All returns true.
-            return discount.Items.Where(x => products.Contains(x.Product.Id)).All(x => x.FinancialBonus > x.MaxBonus2);
+            // True if any item in the line's promoted groups exceeds MaxBonus2. When none
+            // of the discount's items are promoted, Any returns false.
+            return discount.Items.Where(x => products.Contains(x.Product.Id)).Any(x => x.FinancialBonus > x.MaxBonus2);
         }
         #endregion
     }
