@@ -97,7 +97,7 @@ namespace Dalnetix.GrossToNet.StateMachine
                     }
 
                 }
-                else if (m_params == "OTHER")
+                else if (m_params == "OTHERS" || m_params == "OTHER")
                 {
                     if (!RequiresBUMApprovement(discount, "TRADE")
                         && RequiresBUMApprovement(discount, "BIOS"))
