@@ -87,7 +87,8 @@ namespace Dalnetix.GrossToNet.StateMachine
             {
                 if (!string.IsNullOrEmpty(supEmail))
                 {
-                    ev.To.Add(supEmail.ToEmail());
+                    foreach (var s in supEmail.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                        ev.To.Add(s.ToEmail());
                 }
             }
             // When there is no parameter, the mail goes to the owner.
@@ -106,7 +107,8 @@ namespace Dalnetix.GrossToNet.StateMachine
             {
                 if (!string.IsNullOrEmpty(supEmail))
                 {
-                    ev.To.Add(supEmail.ToEmail());
+                    foreach (var s in supEmail.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                        ev.To.Add(s.ToEmail());
                 }
 
                 if (gd != null)
@@ -154,7 +156,7 @@ namespace Dalnetix.GrossToNet.StateMachine
                 Institutions = gd != null
                     ? string.Join(", ", gd.DistributorInstitutions.Select(x => x.CodeDto?.Institution?.Name).Distinct().ToList())
                     : "",
-                State = gd?.State.Name,
+                State = gd?.State?.Name,
                 AppTypeName = gd?.Type.Name,
                 AppName = gd?.Name,
                 AppNumber = gd?.Number
