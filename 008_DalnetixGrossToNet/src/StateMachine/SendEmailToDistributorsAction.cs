@@ -154,7 +154,7 @@ public class SendEmailToDistributorsAction : DalnetixAction<G2NProcess>
                         Name = attachment.Name
                     }
                 };
-                notificationEvent.To = new List<EmailAddress>(ModuleSettingsProvider.Settings.SendTo?.Select(x => EmailAddress.Create(x)));
+                notificationEvent.To = new List<EmailAddress>(ModuleSettingsProvider.Settings.SendTo?.Select(x => EmailAddress.Create(x)) ?? Enumerable.Empty<EmailAddress>());
                 // The manager string is added only when it does not exactly match an address
                 // already in SendTo. With several managers, the joined string is compared as a
                 // single value.
@@ -204,7 +204,7 @@ public class SendEmailToDistributorsAction : DalnetixAction<G2NProcess>
                 {
                     var notificationEvent = (EmailNotificationEvent)Notification.GetEvent("G2N_SendEmailToNonUsedDistributorsAction");
 
-                    notificationEvent.To = new List<EmailAddress>(ModuleSettingsProvider.Settings.SendTo?.Select(x => EmailAddress.Create(x)));
+                    notificationEvent.To = new List<EmailAddress>(ModuleSettingsProvider.Settings.SendTo?.Select(x => EmailAddress.Create(x)) ?? Enumerable.Empty<EmailAddress>());
                     if (!notificationEvent.To.Any(x => x.Address.Equals(manEmails)) && !string.IsNullOrEmpty(manEmails))
                     {
                         notificationEvent.To.Add(manEmails.ToEmail());
