@@ -461,7 +461,7 @@ namespace Dalnetix.GrossToNet.StateMachine
 				upValue.G2NDiscountId = retdisc.Id;
 				UPService.SaveValue(upValue);
 			}
-			IList<G2NDiscountCollision> checkedCols = G2NDiscountCollisionDao.ListForItems(dto.Items.Select((G2NDiscountItemDto x) => x.Id).ToList());
+			IList<G2NDiscountCollision> checkedCols = ((dto.Items != null) ? G2NDiscountCollisionDao.ListForItems(dto.Items.Select((G2NDiscountItemDto x) => x.Id).ToList()) : new List<G2NDiscountCollision>());
 			if (dto.Collisions != null)
 			{
 				foreach (CheckCollisionResult c in dto.Collisions.Where((CheckCollisionResult x) => x.IsChecked) ?? new CheckCollisionResult[0])
