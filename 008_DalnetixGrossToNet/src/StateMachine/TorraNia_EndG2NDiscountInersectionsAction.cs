@@ -60,9 +60,9 @@ namespace Dalnetix.GrossToNet.StateMachine
             Dictionary<Guid,List<Guid>> intersections = new Dictionary<Guid, List<Guid>>();
             foreach (var collision in collisions)
             {
-                // An empty filter list lets every collision through. Otherwise only collisions
-                // whose victim item is listed as dead are processed.
-                if (logcollisions.Any() && !logcollisions.Any(x => x.DiscountItemIdDead == collision.VictimDiscountItemId))
+                // An empty stored log lets every collision through. Otherwise only collisions
+                // whose victim item is listed as dead (or checked by the user) are processed.
+                if ((logcollisions.Any() || (dto.Collisions != null && dto.Collisions.Any())) && !logcollisions.Any(x => x.DiscountItemIdDead == collision.VictimDiscountItemId))
                 {
                     continue;
                 }
@@ -121,10 +121,10 @@ namespace Dalnetix.GrossToNet.StateMachine
                     collision = G2NService.GetDetail(discount.Key, true, true, true);
                     if (collision.DistributorInstitutions.All(x => x.ValidTo != null))
                     {
-                        if (collision.ValidTo > collision.Items.Max(x => x.ValidTo))
+                        if (collision.ValidTo > collision.DistributorInstitutions.Max(x => x.ValidTo))
                         {
                             Log.Information("Intersection processing: All distribInst has ValidTo set and the G2N Discount has a bigger ValidTo - setting G2N.ValidTo = {0} on G2N.Id = {1}", collision.ValidTo, collision.Id);
-                            collision.ValidTo = collision.Items.Max(x => x.ValidTo);
+                            collision.ValidTo = collision.DistributorInstitutions.Max(x => x.ValidTo);
                             await saveact.ExecuteAsync(new G2NProcess() { G2NDiscount = collision }, null, ct).ConfigureAwait(false);
                         }
                     }
