@@ -47,6 +47,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Activities
             {
                 Id = this.Id,
                 ChangeUser = this.ChangeUser,
+                ChangeUserLogin = this.ChangeUserLogin,
                 DateClosed = this.DateClosed,
                 Closed = this.Closed,
                 Completed = this.Completed
