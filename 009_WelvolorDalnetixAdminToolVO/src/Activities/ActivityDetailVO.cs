@@ -205,6 +205,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Activities
             c.Shortcut = this.Shortcut;
             c.ActivityGroupKey = this.ActivityGroupKey;
             c.CanHaveCR = this.CanHaveCR;
+            c.CanHaveCLM = this.CanHaveCLM;
             c.AllowMultipleCR = this.AllowMultipleCR;
             // Icon byte arrays are shared by reference and not duplicated.
             c.SmallIcon = this.SmallIcon;
