@@ -28,11 +28,11 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Activities
         public Guid OwnerId { get; set; }
 
         /// <summary>
-        /// The first non-empty Id wins, in the order person, user, institution. The result is
+        /// The first non-empty Id wins, in the order person, institution, user. The result is
         /// Guid.Empty if none is set.
         /// </summary>
         [Synchronization]
-        public Guid RefBEId => this.RefBEPersonId != Guid.Empty ? this.RefBEPersonId : this.RefBEUserId != Guid.Empty ? this.RefBEUserId : (this.RefBEInstId != Guid.Empty ? this.RefBEInstId : Guid.Empty);
+        public Guid RefBEId => this.RefBEPersonId != Guid.Empty ? this.RefBEPersonId : this.RefBEInstId != Guid.Empty ? this.RefBEInstId : (this.RefBEUserId != Guid.Empty ? this.RefBEUserId : Guid.Empty);
 
         [Synchronization]
         public int? RefBENo
