@@ -68,9 +68,9 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Budget
                 clone.Id = Id;
             }
             clone.BudgetId = pBudgetId;
-            // Throws when BudgetItem is null. When pCloneId is false, the item gets a new Id, and
+            // A null BudgetItem stays null. When pCloneId is false, the item gets a new Id, and
             // BudgetItemId follows it.
-            clone.BudgetItem = (BudgetItemVO)this.BudgetItem.Clone(pCloneId);
+            clone.BudgetItem = this.BudgetItem != null ? (BudgetItemVO)this.BudgetItem.Clone(pCloneId) : null;
             return clone;
         }
 
