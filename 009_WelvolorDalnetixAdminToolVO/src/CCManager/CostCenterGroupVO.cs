@@ -70,10 +70,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.CCManager
         public override AtVO Clone(bool pCloneId)
         {
             CostCenterGroupVO clone = new CostCenterGroupVO();
-            // GroupId aliases Id and is copied just below regardless of pCloneId, so the clone
-            // always keeps the source Id.
+            // GroupId aliases Id, so it follows Id and is kept only when pCloneId is set.
             if (pCloneId) { clone.Id = Id; }
-            clone.GroupId = GroupId;
             clone.GroupName = GroupName;
             clone.GroupNumber = GroupNumber;
             return clone;
