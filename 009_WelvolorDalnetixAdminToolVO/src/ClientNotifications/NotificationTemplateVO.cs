@@ -56,8 +56,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.ClientNotifications
                 int i = value.IndexOf("\n", StringComparison.Ordinal);
                 if (i == -1)
                 {
-                    // With no newline, Subject is left unchanged, not cleared, so an older subject
-                    // can survive this assignment.
+                    // With no newline, there is no subject, so Subject is cleared.
+                    Subject = null;
                     Body = value;
                 }
                 else
