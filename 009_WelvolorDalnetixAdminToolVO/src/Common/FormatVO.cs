@@ -144,8 +144,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Common
         #endregion
 
         /// <summary>
-        /// The copy leaves out FontUnderline, IconMimeType and NativeDashboardIconName. Those three
-        /// come back with their defaults, not the source values.
+        /// The copy carries FontUnderline, IconMimeType and NativeDashboardIconName over as well,
+        /// with the source values.
         /// </summary>
         public object Clone()
         {
@@ -155,6 +155,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Common
                 FontColorArgb = this.FontColorArgb,
                 FontBold = this.FontBold,
                 FontItalic = this.FontItalic,
+                FontUnderline = this.FontUnderline,
+                NativeDashboardIconName = this.NativeDashboardIconName,
                 FontSize = this.FontSize,
                 Value = this.Value,
                 Zoom = this.Zoom,
@@ -164,6 +166,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Common
             // A null icon stays null instead of becoming the empty array that the Icon getter
             // returns.
             fvo.icon = this.icon?.ToArray();
+            fvo.iconMimeType = this.iconMimeType;
             return fvo;
         }
     }
