@@ -123,8 +123,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.CyclePlan
 
 		public override string ToString()
 		{
-			// Throws when Period is null, unlike RpeName.
-			return Period.Name;
+			// Empty when Period is null, like RpeName.
+			return null != Period ? Period.Name : "";
 		}
 
 		#region [ Data Members ]
