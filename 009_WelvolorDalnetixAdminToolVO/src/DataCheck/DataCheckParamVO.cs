@@ -68,9 +68,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.DataCheck
 				clone.Id = this.Id;
 			}
 			// The DataCheck is always cloned with its Id kept, so it still points to the same
-			// check. This throws when DataCheck is null, which can happen after the Guid
-			// constructor.
-			clone.DataCheck = (DataCheckVO)this.DataCheck.Clone(true);
+			// check. A null DataCheck, which can happen after the Guid constructor, stays null.
+			clone.DataCheck = this.DataCheck != null ? (DataCheckVO)this.DataCheck.Clone(true) : null;
 			clone.Name = this.Name;
 			clone.DataType = this.DataType;
 			clone.DefaultSQL = this.DefaultSQL;
