@@ -142,13 +142,13 @@ namespace Welvolor.Dalnetix.AdminTool.VO.DataCheck
 			clone.SQLScript = this.SQLScript;
 			clone.SQLTemplateAK = this.SQLTemplateAK;
 			clone.Active = this.Active;
-			// This reads the backing fields directly, so a list set to null makes the loop throw.
-			// The getter's lazy creation is bypassed.
-			foreach (DataCheckParamVO param in this.parameters)
+			// This reads through the properties, so a list set to null is rebuilt empty.
+			// The getter's lazy creation is used.
+			foreach (DataCheckParamVO param in this.Parameters)
 			{
 				clone.Parameters.Add((DataCheckParamVO)param.Clone(pCloneId));
 			}
-			foreach (DataCheckTranslationVO trans in this.translations)
+			foreach (DataCheckTranslationVO trans in this.Translations)
 			{
 				clone.Translations.Add((DataCheckTranslationVO)trans.Clone(pCloneId));
 			}
