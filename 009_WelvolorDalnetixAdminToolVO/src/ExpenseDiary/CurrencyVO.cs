@@ -119,7 +119,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.ExpenseDiary
 
         public void SetPrimarySecondaryNoValidities()
         {
-            this.PrimaryFrom = this.PrimaryTo = this.SecondaryFrom = this.SecondaryTo = null;
+            this.PrimaryFrom = this.PrimaryTo = this.SecondaryFrom = this.SecondaryTo = (DateTime)System.Data.SqlTypes.SqlDateTime.MinValue;
         }
 
         public void SetPrimarySecondaryInfiniteValidities()
