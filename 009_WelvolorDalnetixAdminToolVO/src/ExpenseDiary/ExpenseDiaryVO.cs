@@ -129,8 +129,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.ExpenseDiary
             Item.OrgUnitsDisplayName = this.OrgUnitsDisplayName;
             Item.PersonType = this.PersonType;
 
-            // The reopen record is cloned with this diary's Id, not with the clone's Id.
-            if (Reopen != null) { Item.Reopen = Reopen.Clone(pCloneId, Id, System.Guid.Empty); }
+            // The reopen record is cloned with the clone's Id, like the balance.
+            if (Reopen != null) { Item.Reopen = Reopen.Clone(pCloneId, Item.Id, System.Guid.Empty); }
             // The balance is attached to the clone's Id, which is fresh unless pCloneId is true.
             if (Balance != null) { Item.Balance = Balance.Clone(Item.Id, pCloneId); }
             return Item;
