@@ -140,16 +140,17 @@ namespace Welvolor.Dalnetix.AdminTool.VO.G2N
             G2NTemplateVO Item = new G2NTemplateVO();
             if (pCloneId) { Item.Id = this.Id; } // Clone with the same Id
 
-            // A copy without identity starts over in the created state; a copy with identity keeps
-            // the source state.
+            // A copy without identity starts over in the created state with an empty note; a copy
+            // with identity keeps the source state and note.
             if (!pCloneId)
             {
                 Item.ID_STATE = G2NTemplateVO.stateCreated;
-                this.Note = string.Empty;
+                Item.Note = string.Empty;
             }
             else
             {
                 Item.ID_STATE = this.ID_STATE;
+                Item.Note = this.Note;
             }
 
             Item.TypeId = this.TypeId;
@@ -157,7 +158,6 @@ namespace Welvolor.Dalnetix.AdminTool.VO.G2N
             Item.IsDynamic = this.IsDynamic;
             Item.ValidFrom = this.ValidFrom;
             Item.ValidTo = this.ValidTo;
-            Item.Note = this.Note;
 
             // This uses Item.Id, which is the source Id only when pCloneId is true and a fresh Id
             // otherwise.
