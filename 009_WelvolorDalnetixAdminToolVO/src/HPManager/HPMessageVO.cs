@@ -246,6 +246,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.HPManager
 			hPMessageVO.DateValidFrom = DateValidFrom;
 			hPMessageVO.DateValidTo = DateValidTo;
 			hPMessageVO.Priority = Priority;
+			hPMessageVO.Delay = Delay;
 			foreach (HPMessageRelationVO user in Users)
 			{
 				hPMessageVO.Users.Add(user.Clone(pCloneId, hPMessageVO.Id));
