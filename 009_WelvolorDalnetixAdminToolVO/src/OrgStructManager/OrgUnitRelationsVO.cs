@@ -47,8 +47,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.OrgStructManager
         #region IHaveClone implementation
 
         /// <summary>
-        /// RelationId is always copied, even when pCloneId is false, so the copy always keeps the
-        /// source identity and the earlier Id step changes nothing.
+        /// RelationId shares storage with Id, so the copy keeps the source identity only when
+        /// pCloneId is true.
         /// </summary>
         public override AtVO Clone(bool pCloneId)
         {
@@ -58,7 +58,6 @@ namespace Welvolor.Dalnetix.AdminTool.VO.OrgStructManager
                 obj.Id = Id;
             }
 
-            obj.RelationId = RelationId;
             obj.RootOrgUnitId = RootOrgUnitId;	        
             obj.ChildOrgUnitId = ChildOrgUnitId;         
             obj.ParentOrgUnitId = ParentOrgUnitId;   

@@ -70,7 +70,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.OrgStructManager
 
         /// <summary>
         /// OrgUnitPeriods are not copied, so the copy starts with null there. The relation copy
-        /// always keeps RelationId, whatever pCloneId says.
+        /// keeps RelationId only when pCloneId is true.
         /// </summary>
         public override AtVO Clone(bool pCloneId)
         {
