@@ -38,7 +38,6 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Periods
         #endregion
         #region Properties
 
-        public string Name { get; set; }
         [ChildSynchronization()]
         public List<PeriodAssignmentVO> Assignments
         {
@@ -71,6 +70,9 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Periods
                 retVal.OrgUnitId = OrgUnitId;
             }
             retVal.Name = Name;
+            retVal.TypeId = TypeId;
+            if (OrgUnitRelations != null)
+                retVal.OrgUnitRelations = (OrgUnitRelationsVO)OrgUnitRelations.Clone(pCloneId);
 
             foreach (PeriodAssignmentVO pa in this.Assignments)
             {
