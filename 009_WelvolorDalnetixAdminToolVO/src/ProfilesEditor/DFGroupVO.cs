@@ -654,9 +654,9 @@ namespace Welvolor.Dalnetix.AdminTool.VO.ProfilesEditor
                     continue;
                 }
 
-                // A group with no matching items and no attached child groups at this point is not
+                // A group with no matching items in itself or in any group below it is not
                 // attached to its parent.
-                if (group.ChildItems.Count == 0 && group.ChildGroups.Count == 0)
+                if (!hasMatchingItems(group, groups))
                 {
                     continue;
                 }
@@ -672,6 +672,12 @@ namespace Welvolor.Dalnetix.AdminTool.VO.ProfilesEditor
 
 
             return groups;
+        }
+
+        private static bool hasMatchingItems(DFGroupVO group, List<DFGroupVO> groups)
+        {
+            return group.ChildItems.Count > 0 ||
+                   groups.Any(vo => vo.ParentId == group.Id && hasMatchingItems(vo, groups));
         }
 
         private static int CompareSortOrder(DFGroupVO x, DFGroupVO y)
