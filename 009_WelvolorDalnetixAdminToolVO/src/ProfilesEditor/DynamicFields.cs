@@ -459,6 +459,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.ProfilesEditor
             retVal.LastRunStatus = LastRunStatus;
             retVal.NextRun = NextRun;
             retVal.ServerIsDynamic = ServerIsDynamic;
+            retVal.ConvertToStatic = ConvertToStatic;
             retVal.StaticRun = StaticRun;
 
             return retVal;
