@@ -184,6 +184,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.QuestionaireCreator
                 newQuestion.RelDFGroup = RelDFGroup.Clone(true, RelDFGroup.ParentId);
             }
             newQuestion.SpecKey = SpecKey;
+            newQuestion.QuestionNumber = QuestionNumber;
             newQuestion.Type = Type;
             newQuestion.CLMId = CLMId;
             newQuestion.CLMQuestionKey = CLMQuestionKey;
