@@ -480,6 +480,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.QuestionaireCreator
             newQuestionaire.VisitFrequencyList = new List<string>(VisitFrequencyList);
             newQuestionaire.IsActive = IsActive;
             newQuestionaire.IsMandatory = IsMandatory;
+            newQuestionaire.XmlData = XmlData;
             newQuestionaire.AllowAttachments = AllowAttachments;
             newQuestionaire.Key = Key;
             // Pick lists are shared by reference; editing an ATListVO in the copy changes the
