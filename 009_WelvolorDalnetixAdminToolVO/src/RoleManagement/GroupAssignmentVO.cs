@@ -86,8 +86,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.RoleManagement
 
         public override AtVO Clone(bool pCloneId)
         {
-            // Role must not be null here, because Role.Id is read without a check.
-            return Clone(pCloneId, Role.Id);
+            // Role may be null here; the overload then leaves the copy's Role unset.
+            return Clone(pCloneId, Role != null ? Role.Id : Guid.Empty);
         }
 
         #region ICloneable Members
