@@ -94,6 +94,7 @@ public class ProductAssignmentVO : BEVO
         clone.Weight = Weight;
         clone.ValidFrom = ValidFrom;
         clone.ValidTo = ValidTo;
+        clone.Date = Date;
         clone.GroupTypeId = GroupTypeId;
         return clone;
     }
