@@ -73,12 +73,12 @@ namespace Welvolor.Dalnetix.AdminTool.VO.SalesData
         /// <returns>Clone of the Object</returns>
         public override AtVO Clone(bool pCloneId)
         {
-            // pCloneId is ignored here. The Id is always copied, so the copy keeps the original's
-            // Id and all of its values.
+            // Id and Identity are copied only when pCloneId is set; otherwise the copy gets a fresh
+            // Id and no Identity, so saving it inserts a new row. All other values are copied.
             return new SDUploadVO
             {
-                Id = this.Id,
-                Identity = this.Identity,
+                Id = pCloneId ? this.Id : Guid.NewGuid(),
+                Identity = pCloneId ? this.Identity : null,
                 PeriodId = this.PeriodId,
                 UploadDate = this.UploadDate,
                 GenerateDate = this.GenerateDate,
