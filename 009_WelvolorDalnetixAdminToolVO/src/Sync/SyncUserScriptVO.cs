@@ -238,8 +238,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Sync
         }
 
         /// <summary>
-        /// Joins the part IPs with ", ", for example "a, b"; an empty part list makes Aggregate
-        /// throw InvalidOperationException.
+        /// Joins the part IPs with ", ", for example "a, b"; an empty part list gives an empty
+        /// string.
         /// </summary>
         public String DownloadIp
         {
@@ -247,7 +247,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Sync
             {
                 if (SyncPackageParts != null)
                 {
-                    return SyncPackageParts.Select(x => x.DownloadIp).Aggregate((i, j) => i + ", " + j);
+                    return String.Join(", ", SyncPackageParts.Select(x => x.DownloadIp));
                 }
                 else
                 {
@@ -258,7 +258,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Sync
 
         /// <summary>
         /// Each part is decompressed and decoded as UTF-8, then joined with ", " in list order;
-        /// this happens again on every read, and an empty list throws InvalidOperationException.
+        /// this happens again on every read, and an empty list gives an empty string.
         /// </summary>
         public String Script
         {
@@ -266,11 +266,10 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Sync
             {
                 if (SyncPackageParts != null)
                 {                    
-                    return SyncPackageParts
+                    return String.Join(", ", SyncPackageParts
                     .Select(x =>
                         System.Text.Encoding.UTF8.GetString(Helper.Compression.ZipHelper.Decompress(x.Script))
-                    )
-                    .Aggregate((i, j) => i + ", " + j);
+                    ));
                 }
                 else
                 {
