@@ -19,9 +19,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Tasks
         /// </summary>
         public TaskRoleAssignmentVO()
         {
-            // new Guid() is the all-zero GUID, not a random one, so every new assignment shares
-            // the same Id until one is set.
-            Id = new Guid();
+            // Guid.NewGuid() gives every new assignment its own Id.
+            Id = Guid.NewGuid();
         }
 
         #endregion
@@ -58,7 +57,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Tasks
 
         /// <summary>
         /// Copies the assignment onto the given task id, keeping the role and validity dates. The
-        /// Id is copied only when asked, otherwise it stays the all-zero value. CloneDefault is not
+        /// Id is copied only when asked, otherwise the copy gets a new Id. CloneDefault is not
         /// read.
         /// </summary>
         public TaskRoleAssignmentVO Clone(bool pCloneId, Guid pTaskId, bool CloneDefault = false)
