@@ -343,6 +343,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.TerritoryManager
             clone.OldVersionId = this.OldVersionId;
             clone.IsForTGSearchOnly = this.IsForTGSearchOnly;
             clone.ItemsCount = this.ItemsCount;
+            clone.XmlData = this.XmlData;
 
             return clone;
         }
