@@ -124,9 +124,9 @@ public class DriverVO : BEVO
 
         // CarId is kept. CarVO.Clone changes it afterwards for a new-car copy.
         clone.CarId = CarId;
-        // The user is copied with the same pCloneId, so a new-Id copy of a driver also gets a new
-        // user Id. A null user stays null.
-        clone.User = (UsrManager.User2VO)User?.Clone(pCloneId);
+        // The user is copied with its own Id, so a new-Id copy of a driver still refers to the
+        // same user. A null user stays null.
+        clone.User = (UsrManager.User2VO)User?.Clone(true);
         clone.Sorder = Sorder;
         clone.DateValidFrom = DateValidFrom;
         clone.DateValidTo = DateValidTo;
