@@ -60,8 +60,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Tracking
 
 		#region Methods
 		/// <summary>
-		/// DriverString is not copied. The reopening is rebuilt around this diary's Id even when
-		/// the copy gets a new Id.
+		/// DriverString is not copied. The reopening is rebuilt around the copy's Id, which is
+		/// new unless the Id is cloned.
 		/// </summary>
 		public override AtVO Clone(bool pCloneId)
 		{
@@ -75,7 +75,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Tracking
 			retVal.Status = this.Status;
 			if (this.Reopen != null)
 			{
-				retVal.Reopen = this.Reopen.Clone(pCloneId, Guid.Empty, this.Id);
+				retVal.Reopen = this.Reopen.Clone(pCloneId, Guid.Empty, retVal.Id);
 			}
 			return retVal;
 		}
