@@ -49,6 +49,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService
                 // Parsing is deferred; StreetName and HouseNo are recomputed on their next read,
                 // so listeners are told that all three changed.
                 _line = value;
+                _houseNo = null;
                 _lineDirty = true;
                 RaisePropertyChanged("Line");
                 RaisePropertyChanged("HouseNo");
@@ -121,11 +122,11 @@ namespace Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService
             }
             set
             {
-                if (_streetName == value)
+                if (StreetName == value)
                     return;
 
-                // UpdateAddressLine reads HouseNo, which may parse the old Line first if it is
-                // still dirty.
+                // UpdateAddressLine reads HouseNo; a dirty Line has already been parsed by the
+                // check above.
                 _streetName = value;
                 RaisePropertyChanged("StreetName");
                 UpdateAddressLine();
@@ -383,9 +384,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService
                     const string HOUSENO_RE = ".*([\\d]+).*";
                     if (Regex.Match(words[words.Length - 1], HOUSENO_RE).Success)
                     {
-                        // Replace removes every occurrence of that word in the line, not only the
-                        // last one.
-                        street = street.Replace(words[words.Length - 1], "").TrimEnd(' ');
+                        // Only the trailing word is cut off the line.
+                        street = street.Substring(0, street.Length - words[words.Length - 1].Length).TrimEnd(' ');
                         houseNo = words[words.Length - 1];
                     }
                 }
