@@ -177,8 +177,11 @@ namespace Welvolor.Dalnetix.AdminTool.VO.UserProfiles
 			clone.PeriodId = this.PeriodId;
 			clone.CarId = this.CarId;
 			clone.ProductId = this.ProductId;
-			// Copied, but with no explicit this. The copy skips EventId, EventAtendeeId, EDEntryId
-			// and G2NDiscountId, which stay at Guid.Empty.
+			clone.EventId = this.EventId;
+			clone.EventAtendeeId = this.EventAtendeeId;
+			clone.EDEntryId = this.EDEntryId;
+			clone.G2NDiscountId = this.G2NDiscountId;
+			// Copied, but with no explicit this.
 			clone.BrandId = BrandId;
 			clone.IdNo1 = this.IdNo1;
 			clone.IdNo2 = this.IdNo2;
