@@ -41,6 +41,9 @@ public class WarehouseVO : BEVO
         // The copy keeps the source Id and owner when Ids are kept. Otherwise it gets a fresh Id
         // and the owner passed in, so a duplicated user owns its own warehouse.
         WarehouseVO lNew = new WarehouseVO();
+        lNew.TypeId = TypeId;
+        lNew.ValidFrom = ValidFrom;
+        lNew.ValidTo = ValidTo;
         if (pCloneId)
         {
             lNew.Id = Id;
