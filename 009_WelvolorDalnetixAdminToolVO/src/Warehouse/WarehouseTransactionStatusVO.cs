@@ -48,6 +48,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Warehouse
             status.Target = this.Target;
             status.Status = this.Status;
             status.No = this.No;
+            status.TransferDate = this.TransferDate;
             return status;
         }
     }
