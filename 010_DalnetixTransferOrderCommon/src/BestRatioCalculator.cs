@@ -232,7 +232,7 @@ namespace Dalnetix.TransferOrder.Common
                 if (offer != null) {
 
                     if ((item.Amount >= offer.Paid)) {
-                        int free = (int) (item.Amount/offer.Paid)*(int) offer.Free;
+                        int free = (int) (item.Amount/Math.Max(offer.Paid.Value, 1))*(int) offer.Free;
                         ApplyDiscountOnItem(item, offer, free);
                     }
                     else {//иначе ставим чистый prefferedRatio без акционной составляющей
