@@ -72,7 +72,7 @@ namespace Dalnetix.TransferOrder.Common
             };
 
             // Offers are always reloaded and filtered here, replacing any already on the item.
-            item.SpecialOffers = this.PostfilterSpecialOffers(this.GetSpecialOffers(filter, templateItem.SpecialOffers), order);
+            item.SpecialOffers = this.PostfilterSpecialOffers(this.GetSpecialOffers(filter, templateItem != null ? templateItem.SpecialOffers : new List<SpecialOfferDetailDto>()), order);
 
             bestOffer = this.CalculateItem(item, item.SpecialOffers, calculateBestRatio);
                 
