@@ -91,7 +91,7 @@ namespace Dalnetix.TransferOrder.Common
                 if (productBonusDiscount != null)
                 {
                     var discountItem = AppendDiscount(order, productBonusDiscount.FreeProductId, productBonusDiscount.FreeAmount * ((int)item.Amount / productBonusDiscount.PaidAmount), false);
-                    if (discountItem != null)
+                    if (discountItem != null && !newItems.Contains(discountItem))
                     {
                         discountItem.IsAddedByCalculator = true;
                         newItems.Add(discountItem);
