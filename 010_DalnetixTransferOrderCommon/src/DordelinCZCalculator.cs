@@ -87,9 +87,9 @@ namespace Dalnetix.TransferOrder.Common
 
                 if (SettingsProvider.Settings.FSMtypes != null)
                 {
-                    if (SettingsProvider.Settings.FSMtypes.Any(x => x.Id == order.Template.FSMType.Id))
+                    if (SettingsProvider.Settings.FSMtypes.Any(x => x.Id == order.Template?.FSMType.Id))
                     {
-                        var fsmType = SettingsProvider.Settings.FSMtypes.First(x => x.Id == order.Template.FSMType.Id);
+                        var fsmType = SettingsProvider.Settings.FSMtypes.First(x => x.Id == order.Template?.FSMType.Id);
                         CalculateRatio(oi, order, fsmType.CalculateBestRatio);
                     }
                 }
