@@ -119,6 +119,7 @@ namespace Dalnetix.TransferOrder.Common
                         orderItem.Price = orderItem.UnitPrice * (1 - (orderItem.Discount / 100 + orderItem.DiscountNoleg / 100));
                         orderItem.TotalPieces = orderItem.Amount + orderItem.FreePieces;
                         orderItem.BruttoPrice = orderItem.UnitPrice * orderItem.Amount;
+                        orderItem.NettoPrice = orderItem.Price * orderItem.Amount;
                     }
 
                     // The level discount is written to items, so no order-wide maximal discount is
