@@ -124,6 +124,7 @@ namespace Dalnetix.TransferOrder.Common
             item.DistributorActionCode = "";
             item.Discount = 0;
             decimal bestOffer = 0;
+            var unitPrice = item.UnitPrice;
             // Free pieces that came from a file import or an earlier preferred-ratio result
             // survive when KeepFreePieces is set.
             if (!KeepFreePieces)
@@ -178,6 +179,7 @@ namespace Dalnetix.TransferOrder.Common
                 item.DistributorActionCode = "";
                 item.FreePieces = freePieces.Value;
                 item.Discount = 0;
+                item.UnitPrice = unitPrice;
             }
             else
             {
@@ -196,6 +198,7 @@ namespace Dalnetix.TransferOrder.Common
                 item.DistributorActionCode = "";
                 item.FreePieces = freePieces;
                 item.Discount = 0;
+                item.UnitPrice = unitPrice;
             }
         }
 
@@ -207,6 +210,7 @@ namespace Dalnetix.TransferOrder.Common
         {
             const int hundred = 100;
             var best = 0.0M;
+            var unitPrice = item.UnitPrice;
 
             if (item.PrefferedRatio == null)
             {
@@ -223,6 +227,7 @@ namespace Dalnetix.TransferOrder.Common
                     if (tmpDiscount < best) continue;
 
                     best = tmpDiscount;
+                    item.UnitPrice = unitPrice;
                     ApplyDiscountOnItem(item, sd, freePieces);
                 }
             }
@@ -238,7 +243,7 @@ namespace Dalnetix.TransferOrder.Common
                 {
                     if (item.Amount >= sd.Paid)
                     {
-                        var freePieces = (int)(item.Amount / sd.Paid) * (int)sd.Free;
+                        var freePieces = (int)(item.Amount / Math.Max((int)sd.Paid, 1)) * (int)sd.Free;
                         ApplyDiscountOnItem(item, sd, freePieces);
                     }
                     else
