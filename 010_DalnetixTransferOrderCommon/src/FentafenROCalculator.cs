@@ -121,7 +121,7 @@ namespace Dalnetix.TransferOrder.Common
 
                 item.SalesDiscountId2 = specialofferdto.Id;
                 item.DistributorActionCode2 = specialofferdto.DistributorCode;
-                item.DiscountNoleg = specialofferdto.Percentage.Value;
+                item.DiscountNoleg = Math.Min(specialofferdto.Percentage.Value, 100 - item.Discount);
                 item.DefaultDiscount = specialofferdto.Percentage.Value;
                 // Uses the standard Discount already set, e.g. Discount 10 gives MaxDiscount 90.
                 item.MaxDiscount = (100 - item.Discount);
