@@ -107,6 +107,7 @@ namespace Dalnetix.TransferOrder.Common
 						item.Price = item.UnitPrice * (1 - (item.Discount / 100) - (item.DiscountNoleg / 100));
 						item.TotalPieces = item.Amount + item.FreePieces;
 						item.BruttoPrice = item.UnitPrice * item.Amount;
+						item.NettoPrice = item.Price * item.Amount;
 					}
 					// Here the level discount is carried by the item prices, so the order-level
 					// maximum is cleared.
