@@ -100,7 +100,7 @@ namespace Dalnetix.TransferOrder.Common
             }
 
             SpecialOfferDetailDto chosenOffer = item.SpecialOffers
-                .FirstOrDefault(x => x.Id == item.SalesDiscountId.Value);
+                ?.FirstOrDefault(x => x.Id == item.SalesDiscountId.Value);
 
             
             if (chosenOffer != null)
