@@ -99,6 +99,7 @@ namespace Dalnetix.TransferOrder.Common.Validators
                 sumWithoutDisc += itm.Amount * itm.UnitPrice;
             }
 
+            if (sumWithoutDisc == 0) return true;
             return (sumWithDisc / sumWithoutDisc) <= grp.Discount + DiscountPercentLimit;
         }
 
