@@ -30,7 +30,7 @@ namespace Dalnetix.TransferOrder.Common.Validators
                         // A missing ValidFrom or ValidTo leaves that side open, both bounds are
                         // inclusive, and an offer with no distributor applies to every
                         // distributor.
-                        specialOffersList = specialOffersList.Where(x => 
+                        specialOffersList = specialOffersList?.Where(x => 
                             x.ProductId == item.ProductId 
                             && (x.ValidFrom == null || x.ValidFrom <= date) 
                             && (x.ValidTo == null || x.ValidTo >= date) 
