@@ -309,10 +309,10 @@ namespace Dalnetix.TransferOrder.Common
                 // Only the ",0)" form is rewritten, and the argument may hold no commas or spaces;
                 // spaces were stripped above. Other digit counts stay as rounddown( and later fail
                 // to parse.
-                formula = Regex.Replace(formula, @"rounddown\(([\w\d/*+-\[\]\(\)]+),0\)", "Math.Truncate($1)",
+                formula = Regex.Replace(formula, @"rounddown\(([\w\d/*+\-.<=>\[\]\(\)]+),0\)", "Math.Truncate($1)",
                     RegexOptions.IgnoreCase);
 
-                formula = Regex.Replace(formula, @"round\(([\w\d/*+-\[\]\(\)]+),0,0\)", "Math.Round($1)",
+                formula = Regex.Replace(formula, @"round\(([\w\d/*+\-.<=>\[\]\(\)]+),0,0\)", "Math.Round($1)",
                     RegexOptions.IgnoreCase);
 
                 // sum([Qty]) becomes Items.!{[Qty]}.sum(), a projection over all items summed; the
@@ -400,9 +400,9 @@ namespace Dalnetix.TransferOrder.Common
                     }
                 }
 
-                // Reached when the call's closing parenthesis never appears, so the formula is
-                // rejected by the parse check in AddExpression.
-                throw new ArgumentOutOfRangeException(nameof(formula), formula, "Unclosed parenthesis");
+                // Reached when the call's closing parenthesis never appears; the formula is returned
+                // unbalanced, so it is rejected by the parse check in AddExpression.
+                return formula;
             }
 
             /// <summary>
