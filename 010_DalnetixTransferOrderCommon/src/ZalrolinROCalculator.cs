@@ -58,8 +58,8 @@ namespace Dalnetix.TransferOrder.Common
             var offers = GetAllSpecialOffers(filter, SpecialOffers.ET[key]);
 
             // Clears results from any earlier calculation so stale offer ids and codes do not
-            // survive. Manually edited no-leg discounts are kept. FreePieces is not reset here, so
-            // the promotion pass still sees free pieces from a previous run.
+            // survive. Manually edited no-leg discounts are kept. FreePieces is reset too, so the
+            // promotion pass does not see free pieces from a previous run.
             foreach (var orderItem in order.Items)
             {
                 orderItem.Discount = 0;
@@ -73,6 +73,7 @@ namespace Dalnetix.TransferOrder.Common
                 orderItem.DistributorActionCode2 = "";
                 orderItem.SalesDiscountId = null;
                 orderItem.SalesDiscountId2 = null;
+                orderItem.FreePieces = 0;
             }
 
             // Campaign runs first. Promotion then clears SalesDiscountId on items it touches, and
