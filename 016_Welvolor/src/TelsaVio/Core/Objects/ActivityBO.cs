@@ -44,9 +44,8 @@ namespace TelsaVio.Core.Objects
         {
             this._vo = pVO == null ? new ActivityVO() : pVO;
             this.ensureTypeAssigned();
-            // Populates pVO, not _vo. When pVO is null, _vo is a fresh ActivityVO that this row
-            // never reaches, and the call gets a null VO.
-            ActivityDO.Instance.populateVO(pVO, pDr, false);
+            // Populates _vo, which is pVO or, when pVO is null, a fresh ActivityVO.
+            ActivityDO.Instance.populateVO(this._vo, pDr, false);
         }
 
         public ActivityVO Values
