@@ -25,13 +25,13 @@ namespace TelsaVio.Core.Objects
         public CalendarBO(CalendarVO pVO) { _vo = (pVO == null) ? new CalendarVO() : pVO; }
 
         /// <summary>
-        /// Fills the passed pVO from the row. When pVO is null, _vo becomes a new object but
-        /// populateVO still receives null, not _vo.
+        /// Fills the passed pVO from the row. When pVO is null, _vo becomes a new object and
+        /// populateVO fills _vo.
         /// </summary>
         public CalendarBO(CalendarVO pVO, System.Data.DataRow pDr) 
         {
             _vo = (pVO == null) ? new CalendarVO() : pVO;
-            CalendarDO.Instance.populateVO(pVO, pDr);
+            CalendarDO.Instance.populateVO(_vo, pDr);
         }
         #endregion
 
