@@ -181,8 +181,14 @@ namespace TelsaVio.Core.Objects
             foreach ( BEOrgUnitVO oui in orgUnits )
             {
                 List<DynFldGroupVO.AccessListItem> curList = listSubGroups(oui.OrgUnit, pObjectVO, pParentGroup, pWithItemsOnly);
-                if (curList.Count > 0)
-                    list.AddRange(curList);
+                foreach (DynFldGroupVO.AccessListItem aliCur in curList)
+                {
+                    int idx = list.FindIndex(a => aliCur.Equals(a));
+                    if (idx < 0)
+                        list.Add(aliCur);
+                    else if (aliCur.Right.Right > list[idx].Right.Right)
+                        list[idx] = aliCur;
+                }
             }
 
             return list;
