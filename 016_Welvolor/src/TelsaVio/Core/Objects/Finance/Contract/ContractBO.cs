@@ -882,7 +882,7 @@ namespace TelsaVio.Core.Objects.Finance.Contract
                             if (targets == null || targets.Count <= 0)
                                 break;
 
-                            var namesOfNonPersons = string.Join(",", targets.Where(t => t.TargetType != ContractBO.TargetFromDatabaseInfo.TargetTypeEnum.Person).Select(t => t.DisplayName));
+                            var namesOfNonPersons = string.Join(",", targets.Where(t => t.TargetType != ContractBO.TargetFromDatabaseInfo.TargetTypeEnum.Person).Select(t => ContractBO.CreateTargetFromDatabaseInfoDisplayName(t.TargetType, t.Id, MS.PersonFromDatabaseDisplayNameQuery, MS.InstitutionFromDatabaseDisplayNameQuery)));
 
                             if (string.IsNullOrEmpty(namesOfNonPersons))
                                 break;
@@ -903,7 +903,7 @@ namespace TelsaVio.Core.Objects.Finance.Contract
                             if (targetsInst == null || targetsInst.Count <= 0)
                                 break;
 
-                            var namesOfNonInst = string.Join(",", targetsInst.Where(t => t.TargetType != ContractBO.TargetFromDatabaseInfo.TargetTypeEnum.Institution).Select(t => t.DisplayName));
+                            var namesOfNonInst = string.Join(",", targetsInst.Where(t => t.TargetType != ContractBO.TargetFromDatabaseInfo.TargetTypeEnum.Institution).Select(t => ContractBO.CreateTargetFromDatabaseInfoDisplayName(t.TargetType, t.Id, MS.PersonFromDatabaseDisplayNameQuery, MS.InstitutionFromDatabaseDisplayNameQuery)));
 
                             if (string.IsNullOrEmpty(namesOfNonInst))
                                 break;
@@ -1054,8 +1054,11 @@ namespace TelsaVio.Core.Objects.Finance.Contract
                 }
 
                 // The mandatory check runs for every field, whether or not a validation type is
-                // set.
-                if (CoFieldValue.COField.IsMandatory && CoFieldValue.Value == "")
+                // set. Fields mandatory only for a person or an institution supplier are checked
+                // here too, since the switch above skips empty values.
+                if ((CoFieldValue.COField.IsMandatory
+                    || (this.Values.BeSupplier is PersonVO && CoFieldValue.COField.ValidationType?.TypeKey == "MANDATORY_FOR_PERSON")
+                    || (this.Values.BeSupplier is InstitutionVO && CoFieldValue.COField.ValidationType?.TypeKey == "MANDATORY_FOR_INST_O")) && CoFieldValue.Value == "")
                     ToReturn += SharedStringsHelper.Text(CoFieldValue.COField.Key, CoFieldValue.COField.DisplayName) + "\r\n";
             }
 
