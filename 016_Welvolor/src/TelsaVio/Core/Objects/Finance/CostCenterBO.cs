@@ -255,7 +255,7 @@ namespace TelsaVio.Core.Objects.Finance
 			return 
 				listAllocatedForRefObj(pRefObj)
 				.Cast<BERelationCCALLOCVO>()
-				.Where(cc => cc.CostCenter.Group.IsIdEqual(pGroup))
+				.Where(cc => cc.CostCenter.Group != null && cc.CostCenter.Group.IsIdEqual(pGroup))
 				.Select(cc => cc.CostCenter)
 				.Distinct()
 				.ToList();
