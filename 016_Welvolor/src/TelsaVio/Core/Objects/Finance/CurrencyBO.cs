@@ -102,11 +102,11 @@ namespace TelsaVio.Core.Objects.Finance
         {
             foreach (CurrencyVO cur in CurrencySL.Instance.List)
             {
-                // Stops at the first currency that has no secondary window at all, so list order
-                // decides whether later currencies are considered.
+                // Skips any currency that has no secondary window at all, so later currencies
+                // are still considered.
                 if (!cur.SecondaryFrom.HasValue && !cur.SecondaryTo.HasValue)
                 {
-                    return null;
+                    continue;
                 }
                 if (
                     (!cur.SecondaryFrom.HasValue || cur.SecondaryFrom <= date) &&
