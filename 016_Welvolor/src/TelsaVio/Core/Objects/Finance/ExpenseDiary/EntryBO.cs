@@ -528,8 +528,9 @@ namespace TelsaVio.Core.Objects.Finance.ExpenseDiary
                 if (vo.PaymentType != null)
                     vo.PaymentType = EDPaymentTypeSL.Instance.getItemById(vo.PaymentType.Id);
 
-                // Grouped by payment type key; a row with no payment type throws here despite the
-                // null check above.
+                // Grouped by payment type key; a row with no payment type is skipped.
+                if (vo.PaymentType == null)
+                    continue;
                 if (!result.ContainsKey(vo.PaymentType.TypeKey))
                 {
                     result.Add(vo.PaymentType.TypeKey, new List<PaymentTypeExpenseVO>());
@@ -633,11 +634,15 @@ namespace TelsaVio.Core.Objects.Finance.ExpenseDiary
                 {
                     ecc.IsForDelete = true;
                 }
+                else
+                {
+                    ecc.IsForDelete = false;
+                }
             }
 
             foreach (var cc in list)
             {
-                // A flagged row whose cost centre is chosen again keeps IsForDelete set and no new
+                // A flagged row whose cost centre is chosen again was unflagged above and no new
                 // row is added.
                 if (!this.Values.CostCentersList.Any(p => p.CostCenter.Id.Equals(cc.Id)))
                 {
