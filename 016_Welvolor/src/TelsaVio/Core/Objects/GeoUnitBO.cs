@@ -66,9 +66,11 @@ namespace TelsaVio.Core.Objects
   
         public static Tuple<PersonVO, UserVO> GetGeoUnitOwner(Guid idGeoUnit)
         {
-            // FirstOrDefault yields null when the unit has no owner relation, and the next line
-            // then reads owner.Item1, so an ownerless unit throws instead of returning null.
+            // FirstOrDefault yields null when the unit has no owner relation; an ownerless unit
+            // then gives a pair of nulls, which callers can still deconstruct.
             var owner = TelsaVio.Data.Sql.GeoUnitDO.Instance.getItemsWithRelationKey(idGeoUnit, "GEOUNITOWNER").FirstOrDefault();
+            if (owner == null)
+                return new Tuple<PersonVO, UserVO>(null, null);
             PersonBO personOwner = new PersonBO(owner.Item1);
             // The person is loaded before its values are returned, so callers get the full owner
             // and not only the data held in the relation row.
