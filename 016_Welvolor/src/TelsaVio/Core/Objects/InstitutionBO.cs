@@ -248,8 +248,8 @@ namespace TelsaVio.Core.Objects
             {
                 // Only the first workplace of each person is checked, and the loop stops at the
                 // first match, so at most one person is moved to the front. A person whose
-                // Workplaces list is empty would throw here.
-                if (p.Workplaces != null && p.Workplaces[0].Specialization1 != null && p.Workplaces[0].Specialization1.Id == docId)
+                // Workplaces list is empty is skipped here.
+                if (p.Workplaces != null && p.Workplaces.Count > 0 && p.Workplaces[0].Specialization1 != null && p.Workplaces[0].Specialization1.Id == docId)
                 {
                     ordList.Add(p);
                     break;
@@ -728,9 +728,9 @@ namespace TelsaVio.Core.Objects
                 {
                     var tableName = ds.Tables[1].Rows[i][0].ToString();
                     // ked vraciaju v subdottazoch count 0, tak DS nevrati tabulku, preto overujeme
-                    if (ds.Tables.Count > 2 + i)
+                    if (ds.Tables.Count > 2)
                     {
-                        var dt = ds.Tables[2 + i];
+                        var dt = ds.Tables[2];
                         // The table is detached first, because a DataTable can belong to only one
                         // DataSet.
                         ds.Tables.Remove(dt);
