@@ -658,7 +658,7 @@ namespace TelsaVio.Core.Objects
 	        // The server policy replaces the cached value object first, so the save that follows
 	        // writes the server values. The policy is audited under the fixed login, while history
 	        // and expiry entries are audited under localUser.
-	        CurrentPasswordPolicy.Values = result.CurrentPolicy;
+	        CurrentPasswordPolicyOrCreateNew.Values = result.CurrentPolicy;
 	        CurrentPasswordPolicy.save();
 	        CurrentPasswordPolicy.savePasswordHistory(result.History, localUser);
 	        // Each expiry entry is saved one at a time. A failure partway through leaves the
