@@ -101,12 +101,12 @@ namespace TelsaVio.Core.Objects
 			try
 			{
 				result = Int32.Parse(extraData.Values.Data);
-				// The counter is increased before saving. If the save throws, the increased number
-				// is still returned. A parse failure returns 0.
-				extraData.Values.Data = (++result).ToString();
-				extraData.save(pChangeUser, true);
 			}
-			catch (Exception) { }
+			catch (Exception) { return result; }
+			// The counter is increased before saving. If the save throws, the exception is passed
+			// on to the caller. A parse failure returns 0.
+			extraData.Values.Data = (++result).ToString();
+			extraData.save(pChangeUser, true);
 
 			return result;
 		}
