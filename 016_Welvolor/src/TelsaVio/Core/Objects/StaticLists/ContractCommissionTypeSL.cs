@@ -62,7 +62,7 @@ namespace TelsaVio.Core.Objects.StaticLists
         public List<TypeVO> reload()
         {
             List = TypeBO.List("CONTRACT_COMMISSION");
-            return List;
+            return list;
         }
     }
 }
