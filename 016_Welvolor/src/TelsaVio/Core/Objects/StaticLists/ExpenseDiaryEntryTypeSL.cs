@@ -30,6 +30,7 @@ namespace TelsaVio.Core.Objects.StaticLists
         private List<EntryTypeVO> _UserFilteredListIncomes;
         private DateTime _UserFilteredLoadedFrom = DateTime.MinValue;
         private DateTime _UserFilteredLoadedTo = DateTime.MaxValue;
+        private UserVO _UserFilteredLoadedUser;
 
         public static ExpenseDiaryEntryTypeSL Instance
         {
@@ -281,9 +282,9 @@ namespace TelsaVio.Core.Objects.StaticLists
 
         public List<EntryTypeVO> ListExpensesForPerson(EDPaymentTypeVO pPaymentType, bool? pUseInWin, bool? pUseInWeb, UserVO pUser, DateTime pValidFrom, DateTime pValidTo)
         {
-            // The cache is keyed only by the date range, not by the user, so a call for a
-            // different user with the same range gets the earlier user's list.
-            if (_UserFilteredListExpenses == null || _UserFilteredLoadedFrom != pValidFrom || _UserFilteredLoadedTo != pValidTo)
+            // The cache is keyed by the date range and the user, so a call for a different user
+            // rebuilds the list.
+            if (_UserFilteredListExpenses == null || _UserFilteredLoadedFrom != pValidFrom || _UserFilteredLoadedTo != pValidTo || !Equals(_UserFilteredLoadedUser, pUser))
                 ReloadUserFiltered(pUser, pValidFrom, pValidTo);
 
             // With no payment type, the cached list itself is returned, not a copy.
@@ -312,7 +313,7 @@ namespace TelsaVio.Core.Objects.StaticLists
 
         public List<EntryTypeVO> ListIncomesForPerson(UserVO pUser, DateTime pValidFrom, DateTime pValidTo)
         {
-            if (_UserFilteredListIncomes == null || _UserFilteredLoadedFrom != pValidFrom || _UserFilteredLoadedTo != pValidTo)
+            if (_UserFilteredListIncomes == null || _UserFilteredLoadedFrom != pValidFrom || _UserFilteredLoadedTo != pValidTo || !Equals(_UserFilteredLoadedUser, pUser))
                 ReloadUserFiltered(pUser, pValidFrom, pValidTo);
 
             return _UserFilteredListIncomes;
@@ -322,9 +323,10 @@ namespace TelsaVio.Core.Objects.StaticLists
         {
             _UserFilteredListExpenses = new List<EntryTypeVO>();
             _UserFilteredListIncomes = new List<EntryTypeVO>();
-            // Saving the range here makes later calls with the same dates skip the rebuild.
+            // Saving the range and user here makes later calls with the same dates and user skip the rebuild.
             _UserFilteredLoadedFrom = pValidFrom;
             _UserFilteredLoadedTo = pValidTo;
+            _UserFilteredLoadedUser = pUser;
 
             ExpenseDiaryModuleSetting moduleSetting = new ExpenseDiaryModuleSetting();
             welvolor.dalnetix.Core.Objects.ModuleSettingBO moduleSettingBO = new welvolor.dalnetix.Core.Objects.ModuleSettingBO(moduleSetting);
