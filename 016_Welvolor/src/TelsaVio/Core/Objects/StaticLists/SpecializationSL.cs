@@ -44,7 +44,7 @@ namespace TelsaVio.Core.Objects.StaticLists
         }
 
         /// <summary>
-        /// Filled once and never cleared, so reload leaves it holding the old items. With the
+        /// Filled on first read and cleared by reload, so the next read filters again. With the
         /// switch on, it still filters one fresh read and keeps it.
         /// </summary>
         public List<SpecializationVO> ListWithoutHidden
@@ -92,6 +92,8 @@ namespace TelsaVio.Core.Objects.StaticLists
         /// </summary>
         public void reload()
         {
+            _listWithoutHidden = null;
+
             if (BaseVO.DisableStaticLists)
                 return;
 
