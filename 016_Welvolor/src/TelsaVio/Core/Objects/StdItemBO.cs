@@ -189,6 +189,17 @@ namespace TelsaVio.Core.Objects
 			// as false.
 			_attr.Value = _vo.ShowNote ? "yes" : "no";
 			pItemNode.Attributes.Append(_attr);
+			// IsAnswerRequired 
+			_attr = _doc.CreateAttribute("reqanswer");
+			_attr.Value = _vo.IsAnswerRequired ? "yes" : "no";
+			pItemNode.Attributes.Append(_attr);
+			// Type 
+			if(_vo.Type!=StdItemVO.StdItemType.NotSpecified)
+			{
+				_attr = _doc.CreateAttribute("type");
+				_attr.Value = _vo.Type == StdItemVO.StdItemType.Numeric ? "numeric" : (_vo.Type == StdItemVO.StdItemType.Text ? "text" : "boolean");
+				pItemNode.Attributes.Append(_attr);
+			}
 			if(!_vo.RelatedDynFldItem.Equals(Guid.Empty))
 			{
 				_attr = _doc.CreateAttribute("reldynflditemid");
