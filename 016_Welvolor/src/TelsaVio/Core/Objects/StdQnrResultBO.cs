@@ -106,6 +106,13 @@ namespace TelsaVio.Core.Objects
                 AuditCallReportAction(_vo.Id, welvolor.dalnetix.Core.Values.ActionType.ELU00143_COMPLETE, pChangeUser);
             }
 
+            // The owner activity is loaded first, so that ReferencedObject, Targets and DateFrom
+            // are populated before the note is saved and the people and institutions are collected.
+            if (!this.Values.Owner.IsLoaded)
+            {
+                ActivityDO.Instance.find(this.Values.Owner);
+            }
+
             if (_vo.IsCompleted && result)
             {
                 var note = GetNote();
@@ -122,13 +129,6 @@ namespace TelsaVio.Core.Objects
                     note.Values.TextRTF = _vo.NoteRtf;
                     note.save(pChangeUser, pChangeLog);
                 }
-            }
-
-            // The owner activity is loaded here so that ReferencedObject and Targets are populated
-            // before the people and institutions are collected.
-            if (!this.Values.Owner.IsLoaded)
-            {
-                ActivityDO.Instance.find(this.Values.Owner);
             }
 
             var personsList = new List<PersonVO>();
@@ -167,11 +167,11 @@ namespace TelsaVio.Core.Objects
                 foreach (var att in this.Values.Attachments)
                 {
                     // An attachment already linked to either a person or an institution is treated
-                    // as kept: RemoveAll takes it off the stale list, and the && short-circuit
-                    // means the institution list is only searched when no person link matched.
+                    // as kept: RemoveAll takes it off the stale lists, and the non-short-circuit &
+                    // means both the person and the institution lists are always searched.
                     // Only attachments linked to nobody get new link rows.
                     if (personExistingAttachments.RemoveAll(a => a.BinaryDataId == att.Id) <= 0
-                        && institutionExistingAttachments.RemoveAll(a => a.BinaryDataId == att.Id) <= 0)
+                        & institutionExistingAttachments.RemoveAll(a => a.BinaryDataId == att.Id) <= 0)
                     {
                         foreach (var employee in personsList)
                         {
