@@ -615,6 +615,9 @@ namespace TelsaVio.Core.Objects
           XmlNode niq;
           niq = xml.CreateNode(XmlNodeType.Element, "questionaire", "");
           n1.AppendChild(niq);
+          var noa = xml.CreateAttribute("overrideanswerrequired");
+          noa.Value = _vo.AllowNonAnsweredQuestions ? "yes" : "no";
+          niq.Attributes.Append(noa);
           var nia = xml.CreateAttribute("allow-adding-attachments");
           nia.Value = _vo.AllowAddingAttachments ? "yes" : "no";
           niq.Attributes.Append(nia);
@@ -625,7 +628,7 @@ namespace TelsaVio.Core.Objects
             question.Values.Owner = this.Values;
             // This writes every answer through saveToXmlWithAllAnswers and keeps the storage order
             // of _questions. GenerateXML instead writes only chain order through saveToXml. This
-            // output has no overrideanswerrequired attribute and no attachments.
+            // output has no attachments.
             question.saveToXmlWithAllAnswers(ni);
             niq.AppendChild(ni);
           }
@@ -836,9 +839,9 @@ namespace TelsaVio.Core.Objects
               }
             }
 
-            // This is an if, not an else-if, so the else-branch below also runs after the
-            // MultipleChoice branch. It then clones the single SelectedAnswer as well.
-            if (qr.Values.Type == StdQuestionVO.StdQuestionType.RankedMultipleChoice)
+            // This is an else-if, so the branches below do not run after the MultipleChoice
+            // branch.
+            else if (qr.Values.Type == StdQuestionVO.StdQuestionType.RankedMultipleChoice)
             {
               foreach (StdAnswerVO ans in qr.SelectedAnswers)
               {
@@ -1071,11 +1074,11 @@ namespace TelsaVio.Core.Objects
         dict.Add(string.Format("[QUESTION{0}]", q.Values.No.ToString()), q.Values.Text);
         dict.Add(string.Format("[ANSWER{0}]", q.Values.No.ToString()), q.Values.SelectedAnswer != null ? q.Values.SelectedAnswer.Text : "");
         dict.Add(string.Format("[NOTE{0}]", q.Values.No.ToString()), q.Values.SelectedAnswer?.NoteText != null ? q.Values.SelectedAnswer?.NoteText : "");
-        if (q.HasSpecKey && q.Values.SpecKey.Equals("RepsForManager"))
+        if (q.HasSpecKey && q.Values.SpecKey.Equals("RepsForManager") && q.SelectedAnswer != null)
         {
           // Only the last question with this key that has an answer sets [REP_ORGUNIT]; a second
-          // such question makes dict.Add throw because the key already exists. q.SelectedAnswer is
-          // dereferenced with no null check, so an unanswered question of this kind fails here.
+          // such question makes dict.Add throw because the key already exists. An unanswered
+          // question of this kind is skipped.
           var eMan = new PersonBO(q.SelectedAnswer.Values.Id);
           eMan.loadOrgUnits();
           dict.Add("[REP_ORGUNIT]", eMan.Values.OrgUnits_DisplayName);
