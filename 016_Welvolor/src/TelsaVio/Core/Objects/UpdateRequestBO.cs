@@ -215,9 +215,11 @@ namespace TelsaVio.Core.Objects
         {
             bool retVal = UpdateRequestDO.Instance.find(_vo);
 
-            // Related objects are loaded even when the lookup fails; LoadData then parses whatever
-            // Data holds and can throw if it is empty or not XML.
-            loadRelatedObjects();
+            // Related objects are loaded only when the lookup succeeds.
+            if (retVal)
+            {
+                loadRelatedObjects();
+            }
 
             return retVal;
         }
