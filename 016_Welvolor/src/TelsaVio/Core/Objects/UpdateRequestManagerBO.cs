@@ -174,13 +174,14 @@ namespace TelsaVio.Core.Objects
                         return new PersonUpdateRequestBO(vo);
 
                     case UpdateRequestVO.UpdateRequestAction.Delete:
+                    case UpdateRequestVO.UpdateRequestAction.DeleteWorkplace:
                         return new DeletePersonUpdateRequestBO(vo);
 
                     case UpdateRequestVO.UpdateRequestAction.Duplicity:
                         return new DuplicityPersonUpdateRequestBO(vo);
 
                     default:
-                        // Person actions not listed, such as DeleteWorkplace, yield null here even
+                        // Person actions not listed yield null here even
                         // though CreateListOfBO maps them.
                         return null;
                 }
