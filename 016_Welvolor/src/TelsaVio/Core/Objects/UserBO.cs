@@ -327,6 +327,7 @@ namespace TelsaVio.Core.Objects
             // The values are reset first, so a failed login leaves no data from an earlier user on
             // this object.
             _vo = new UserVO();
+            IsLoggedIn = false;
             _vo.LoginName = pLoginName;
             _vo.PasswordHash = pPasswordHash;
 
@@ -360,8 +361,8 @@ namespace TelsaVio.Core.Objects
             // attempt; other results leave them unchanged, though the record is still saved below.
             if (login == LoginResult.LoggedSuccessfully)
             {
-                // IsLoggedIn is set only on these two results; for any other result it keeps its
-                // earlier value.
+                // IsLoggedIn is cleared at the start of each attempt, so it is true only after
+                // Success.
                 IsLoggedIn = true;
                 PasswordPolicyBO.CurrentPasswordPolicy.ResetPasswordExpiryAfterSuccessfulLogin(pPasswordExpiry);
             }
