@@ -1397,7 +1397,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
                 "",
                 "",
                 DateTime.Now.ToString("ddMMyy"),
-                "-" + (expenses.Sum(p => p.Amount) - advance).ToString().Replace(',', '.'),
+                (advance - expenses.Sum(p => p.Amount)).ToString().Replace(',', '.'),
                 diary.Values.Owner.UserName,
                 diary.Values.Owner.Details.PersonalNo,
                 diary.Values.Period.DateEnd.ToString("yyyyMM"));
@@ -1435,7 +1435,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
                 ExportDiaryToSCALA_Ucto_AddRow(ret,
                     Scala_GetUniqueInvoiceNum(diary),
                     entry.SapAccount,
-                    diary.Values.Owner.CostCenter.No,
+                    diary.Values.Owner.CostCenter?.No ?? "",
                     entry.CostCenter != null && entry.CostCenter.Group.No == "LEK01" ? entry.CostCenter.No == "OME_OTC" ? "OME" : entry.CostCenter.No : "",
                     DateTime.Now.ToString("ddMMyy"),
                     entry.AmountNet.ToString().Replace(',', '.'),
