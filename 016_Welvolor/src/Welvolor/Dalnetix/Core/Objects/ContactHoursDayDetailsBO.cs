@@ -118,8 +118,8 @@ namespace welvolor.dalnetix.Core.Objects
         }
 
         /// <summary>
-        /// Day numbers 1 to 6 map to Monday to Saturday; any other number, including 0 and 7, also
-        /// yields Saturday. For example, 3 gives Wednesday and 0 gives Saturday.
+        /// Day numbers 1 to 6 map to Monday to Saturday and 0 maps to Sunday; any other number,
+        /// including 7, yields Saturday. For example, 3 gives Wednesday and 0 gives Sunday.
         /// </summary>
         public static DayOfWeek MapToDayOfWeek(int i)
         {
@@ -131,13 +131,13 @@ namespace welvolor.dalnetix.Core.Objects
                 case 4: { return DayOfWeek.Thursday; }
                 case 5: { return DayOfWeek.Friday; }
                 case 6: { return DayOfWeek.Saturday; }
+                case 0: { return DayOfWeek.Sunday; }
             }
             return DayOfWeek.Saturday;
         }
 
         /// <summary>
-        /// Sunday maps to 0, so MapToDayOfWeek(MapToDayNo(Sunday)) returns Saturday instead of
-        /// Sunday.
+        /// Sunday maps to 0, so MapToDayOfWeek(MapToDayNo(Sunday)) returns Sunday.
         /// </summary>
         public static int MapToDayNo(DayOfWeek pDay)
         {
