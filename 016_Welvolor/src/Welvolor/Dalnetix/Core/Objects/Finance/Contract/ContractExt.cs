@@ -22,8 +22,7 @@ namespace welvolor.dalnetix.Core.Objects.Finance.Contract
             vo.Label = formFieldValueDto.Label;
 
             vo.IdContract = formDto.Id;
-            // The type comes from formDto.TypeId here, while CreateVO resolves it from the field's
-            // Type key.
+            // The type comes from formDto.TypeId here, as it does in CreateVO.
             vo.IdCoType = formDto.TypeId;
 
             vo.COField = new CoFieldVO(formFieldValueDto.Id)
@@ -51,7 +50,7 @@ namespace welvolor.dalnetix.Core.Objects.Finance.Contract
                 Value = formFieldValueDto.Value,
                 Label = formFieldValueDto.Label,
                 IdContract = formDto.Id,
-                IdCoType = global::TelsaVio.Core.Objects.StaticLists.CoTypeSL.Instance.getItemByKey(formFieldValueDto.Type)?.Id ?? Guid.Empty,
+                IdCoType = formDto.TypeId,
                 COField = new CoFieldVO(formFieldValueDto.Id)
                 {
                     Key = formFieldValueDto.Key,
