@@ -18,6 +18,11 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.Exporters
         #region Constructors
         private const char Separator = ';';
 
+        private static string CleanField(string text)
+        {
+            return text == null ? "" : text.Replace(Separator, ',').Replace("\r\n", " ").Replace('\r', ' ').Replace('\n', ' ');
+        }
+
         #region -----------Methods
 
         /// <summary>
@@ -56,7 +61,7 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.Exporters
                     // culture uses a dot.
                     await writer.WriteAsync(entr.Amount.ToString().Replace('.', ',') + Separator).ConfigureAwait(false);
                     await writer.WriteAsync(entr.AmountVAT.ToString().Replace('.', ',') + Separator).ConfigureAwait(false);
-                    await writer.WriteAsync(entr.Description + Separator).ConfigureAwait(false);
+                    await writer.WriteAsync(CleanField(entr.Description) + Separator).ConfigureAwait(false);
                     await writer.WriteAsync(entr.SapAccount + Separator).ConfigureAwait(false);
                     //expense amout
                     await writer.WriteAsync(entr.AmountNet.ToString().Replace('.', ',') + Separator).ConfigureAwait(false);
@@ -73,7 +78,7 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.Exporters
                         await writer.WriteAsync(ms.ExpenseDiarySapExportTaxDefaultConstant + Separator).ConfigureAwait(false);
                     }
                     //text
-                    await writer.WriteAsync(entr.Description + Separator).ConfigureAwait(false);
+                    await writer.WriteAsync(CleanField(entr.Description) + Separator).ConfigureAwait(false);
                     //cost center
                     CostCenterVO parent = CostCenterBO.GetParent(diary.Values.Owner.CostCenter);
                     // Cost center column holds the parent of the owner's cost center, or stays
