@@ -16,6 +16,11 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.Exporters
     {
         const char Separator = ';';
 
+        private static string CsvText(string value)
+        {
+            return (value ?? "").Replace(Separator, ' ').Replace('\r', ' ').Replace('\n', ' ');
+        }
+
         /// <summary>
         /// Writes one semicolon-separated row per exported entry, or one row per cost centre when
         /// the entry has several, after a fixed header row.
@@ -67,7 +72,7 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.Exporters
                     // separator would not be changed.
                     await writer.WriteAsync(entr.Amount.ToString().Replace('.', ',') + ";").ConfigureAwait(false);
                     await writer.WriteAsync(entr.AmountVAT.ToString().Replace('.', ',') + ";").ConfigureAwait(false);
-                    await writer.WriteAsync(entr.Description + ";").ConfigureAwait(false);
+                    await writer.WriteAsync(CsvText(entr.Description) + ";").ConfigureAwait(false);
                     await writer.WriteAsync(entr.SapAccount + ";").ConfigureAwait(false);
                     await writer.WriteAsync(entr.AmountNet.ToString().Replace('.', ',') + ";").ConfigureAwait(false);
 
@@ -78,7 +83,7 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.Exporters
                     else
                         await writer.WriteAsync(ms.ExpenseDiarySapExportTaxDefaultConstant + ";").ConfigureAwait(false);
                     
-                    await writer.WriteAsync(entr.Description + ";").ConfigureAwait(false);
+                    await writer.WriteAsync(CsvText(entr.Description) + ";").ConfigureAwait(false);
                     
                     // Cost centres in group LEK01 go to the Product column instead, so exactly one
                     // of the last two columns is filled.
@@ -92,9 +97,10 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.Exporters
                 else
                 { 
                     // Amounts are split evenly across cost centres. For example, 100 across 3
-                    // gives 33,33 on each row, so the rows sum to 99,99 and the rounding remainder
-                    // is lost.
+                    // gives 33,33 on the first rows and the rounding remainder goes to the last
+                    // row (33,34), so the rows sum to the entry total.
                     var costCenterCount = entr.CostCentersList.Count;
+                    var ccIndex = 0;
                     
                     foreach (var _cc in entr.CostCentersList)
                     {
@@ -102,6 +108,7 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.Exporters
                         // Loads the cost centre so its Group and No are available for the two
                         // columns below.
                         new CostCenterBO(costcenter).ensureLoaded();
+                        var isLastCc = ++ccIndex == costCenterCount;
 
                         await writer.WriteAsync(entr.Date.ToString("dd.MM.yyyy") + ";").ConfigureAwait(false);
                         await writer.WriteAsync(ms.ExpenseDiarySapExportCompanyCode + ";").ConfigureAwait(false);
@@ -113,18 +120,18 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.Exporters
 
                         // "0.##" rounds to two places and drops trailing zeros, so 50.00 is
                         // written as 50, unlike the unsplit branch.
-                        await writer.WriteAsync((entr.Amount / costCenterCount).ToString("0.##").Replace('.', ',') + ";").ConfigureAwait(false);                       
-                        await writer.WriteAsync((entr.AmountVAT / costCenterCount).ToString("0.##").Replace('.', ',') + ";").ConfigureAwait(false);
-                        await writer.WriteAsync(entr.Description + ";").ConfigureAwait(false);
+                        await writer.WriteAsync((isLastCc ? entr.Amount - Math.Round(entr.Amount / costCenterCount, 2) * (costCenterCount - 1) : Math.Round(entr.Amount / costCenterCount, 2)).ToString("0.##").Replace('.', ',') + ";").ConfigureAwait(false);                       
+                        await writer.WriteAsync((isLastCc ? entr.AmountVAT - Math.Round(entr.AmountVAT / costCenterCount, 2) * (costCenterCount - 1) : Math.Round(entr.AmountVAT / costCenterCount, 2)).ToString("0.##").Replace('.', ',') + ";").ConfigureAwait(false);
+                        await writer.WriteAsync(CsvText(entr.Description) + ";").ConfigureAwait(false);
                         await writer.WriteAsync(entr.SapAccount + ";").ConfigureAwait(false);
-                        await writer.WriteAsync((entr.AmountNet / costCenterCount).ToString("0.##").Replace('.', ',') + ";").ConfigureAwait(false);
+                        await writer.WriteAsync((isLastCc ? entr.AmountNet - Math.Round(entr.AmountNet / costCenterCount, 2) * (costCenterCount - 1) : Math.Round(entr.AmountNet / costCenterCount, 2)).ToString("0.##").Replace('.', ',') + ";").ConfigureAwait(false);
 
                         if (ms.ExpenseDiarySapExportTaxConstants.Any(p => p.Key == entr.VAT.ToString()))
                             await writer.WriteAsync(ms.ExpenseDiarySapExportTaxConstants.First(p => p.Key == entr.VAT.ToString()).Value + ";").ConfigureAwait(false);
                         else
                             await writer.WriteAsync(ms.ExpenseDiarySapExportTaxDefaultConstant + ";").ConfigureAwait(false);
 
-                        await writer.WriteAsync(entr.Description + ";").ConfigureAwait(false);
+                        await writer.WriteAsync(CsvText(entr.Description) + ";").ConfigureAwait(false);
                         
                         await writer.WriteAsync((costcenter.Group.No != "LEK01" ? costcenter.No : "") + ";").ConfigureAwait(false);
                         await writer.WriteAsync((costcenter.Group.No == "LEK01" ? costcenter.No : "")).ConfigureAwait(false);
