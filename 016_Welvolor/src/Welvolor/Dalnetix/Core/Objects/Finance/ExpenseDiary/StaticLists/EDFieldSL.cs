@@ -23,8 +23,8 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.StaticLists
         #region Properties
 
         /// <summary>
-        /// A plain Dictionary with no locking, so concurrent first loads of one key may both query
-        /// and overwrite each other.
+        /// A plain Dictionary guarded by locking on itself, so concurrent first loads of one key
+        /// are serialized.
         /// </summary>
         private Dictionary<string, List<EDFieldVO>> _dict =
             new Dictionary<string, List<EDFieldVO>>();
@@ -32,7 +32,7 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.StaticLists
         /// <summary>
         /// Returns a copy of the keys, which lets reload() assign to _dict while it iterates.
         /// </summary>
-        public List<string> LoadedKeys => _dict.Keys.ToList();
+        public List<string> LoadedKeys { get { lock (_dict) { return _dict.Keys.ToList(); } } }
 
         #endregion
 
@@ -47,12 +47,15 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.StaticLists
         {
             // Lazy load: the first request for a key queries EDFieldBO and later requests are
             // served from the cache.
-            if (!LoadedKeys.Any(i => i == pTypeKey))
+            lock (_dict)
             {
-                _dict[pTypeKey] = EDFieldBO.listByKey(pTypeKey);
+                if (!LoadedKeys.Any(i => i == pTypeKey))
+                {
+                    _dict[pTypeKey] = EDFieldBO.listByKey(pTypeKey);
+                }
+                // Returns null when the id is missing and throws when the id appears more than once.
+                return _dict[pTypeKey].SingleOrDefault(i => i.Id == pId);
             }
-            // Returns null when the id is missing and throws when the id appears more than once.
-            return _dict[pTypeKey].SingleOrDefault(i => i.Id == pId);
         }
 
         public List<EDFieldVO> list()
@@ -63,13 +66,16 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.StaticLists
 
         public List<EDFieldVO> list(string pTypeKey)
         {
-            if (!LoadedKeys.Any(i => i == pTypeKey))
+            lock (_dict)
             {
-                _dict[pTypeKey] = EDFieldBO.listByKey(pTypeKey);
+                if (!LoadedKeys.Any(i => i == pTypeKey))
+                {
+                    _dict[pTypeKey] = EDFieldBO.listByKey(pTypeKey);
+                }
+                // Returns the cached list instance itself, so any change a caller makes to it is seen
+                // by everyone.
+                return _dict[pTypeKey];
             }
-            // Returns the cached list instance itself, so any change a caller makes to it is seen
-            // by everyone.
-            return _dict[pTypeKey];
         }
 
         /// <summary>
@@ -77,9 +83,12 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.StaticLists
         /// </summary>
         public void reload()
         {
-            foreach (var key in LoadedKeys)
+            lock (_dict)
             {
-                _dict[key] = EDFieldBO.listByKey(key);
+                foreach (var key in LoadedKeys)
+                {
+                    _dict[key] = EDFieldBO.listByKey(key);
+                }
             }
 
         }
@@ -89,7 +98,7 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.StaticLists
         /// </summary>
         public void reload(string pTypeKey)
         {
-            _dict[pTypeKey] = EDFieldBO.listByKey(pTypeKey);
+            lock (_dict) { _dict[pTypeKey] = EDFieldBO.listByKey(pTypeKey); }
         }
 
         #endregion
