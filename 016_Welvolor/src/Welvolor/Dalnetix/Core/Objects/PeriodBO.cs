@@ -176,7 +176,7 @@ namespace welvolor.dalnetix.Core.Objects
 		public static int getNumberOfMonthsInAnnualSummaryPeriods(OrgUnitVO pOrgUnit, int pYear, int pDefaultCount, out List<PeriodVO> outPeriodList)
 		{
 			// The month count is the number of calendar months from DateFrom to DateTo inclusive,
-			// ignoring the year.
+			// counting across year ends.
 			List<PeriodAssignmentVO> activeAssignments = listPeriodAssignments("REL_ANNSUM_PERIOD", pOrgUnit);
 			outPeriodList = new List<PeriodVO>();
 
@@ -189,8 +189,9 @@ namespace welvolor.dalnetix.Core.Objects
 				if (activeAssigment.Period.DateFrom.Year == pYear)
 				{
 					// Example: March to May gives 5 - 3 + 1 = 3. A period that crosses a year end,
-					// such as November to January, gives 1 - 11 + 1 = -9.
-					int assignedMonthCount = activeAssigment.Period.DateTo.Month - activeAssigment.Period.DateFrom.Month + 1;
+					// such as November to January, gives 12 + 1 - 11 + 1 = 3.
+					int assignedMonthCount = (activeAssigment.Period.DateTo.Year - activeAssigment.Period.DateFrom.Year) * 12
+						+ activeAssigment.Period.DateTo.Month - activeAssigment.Period.DateFrom.Month + 1;
 
 					// Every matching period must span the same number of months, otherwise this
 					// throws.
