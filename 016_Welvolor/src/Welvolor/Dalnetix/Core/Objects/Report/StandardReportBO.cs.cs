@@ -168,7 +168,7 @@ public class StandardReportBO : IBusinessObject, ICompressedContent
         // Only scheme, host and port of the report URL are kept; its path and query are dropped
         // for the login call.
         var url = new Uri(
-            $"{reportUri.Scheme}://{reportUri.Host}:{reportUri.Port}/init?token={authToken}");
+            $"{reportUri.Scheme}://{reportUri.Host}:{reportUri.Port}/init?token={Uri.EscapeDataString(authToken)}");
 
         // A new HttpClient is created and disposed on each call.
         using var client = new HttpClient();
