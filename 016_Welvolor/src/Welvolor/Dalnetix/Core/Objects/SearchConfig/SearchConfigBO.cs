@@ -527,6 +527,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
 			XmlHelper.setNodeAttribute(root, "versionForPrint", Values.VersionForPrint);
 			XmlHelper.setNodeAttribute(root, "hideEmptyRows", Values.NoEmptyRows);
 			XmlHelper.setNodeAttribute(root, "columnDefiningRowColor", Values.ColumnDefiningRowColor);
+			XmlHelper.setNodeAttribute(root, "onlyForTGSearch", Values.IsForTGSearchOnly);
 
 			if (Values.OldVersionId != Guid.Empty)
 			{
