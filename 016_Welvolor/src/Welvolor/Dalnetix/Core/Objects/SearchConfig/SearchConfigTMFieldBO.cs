@@ -74,6 +74,10 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
             {
                 XmlHelper.setNodeSubNodeCDataValue(pFieldNode, "field-id", field_id.ToString(), true);
             }
+            foreach (Guid product_id in Values.ProductIds)
+            {
+                XmlHelper.setNodeSubNodeCDataValue(pFieldNode, "product-id", product_id.ToString(), true);
+            }
 
             XmlHelper.setNodeAttribute(pFieldNode, "aggregate", (object)Values.Aggregate);
 
@@ -145,7 +149,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
                 Values.SalesDataType = SearchConfigTMFieldVO.TM_SalesDataType.sales_sum;
             }
 
-            // Product ids are read here, but saveUserConfigXml writes no product-id nodes.
+            // Product ids are read back from the product-id nodes written by saveUserConfigXml.
             lNodeList = pFieldNode.SelectNodes("product-id");
             foreach (XmlNode lItem in lNodeList)
             {
