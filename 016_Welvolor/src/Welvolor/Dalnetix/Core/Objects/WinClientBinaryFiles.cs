@@ -77,7 +77,7 @@ namespace welvolor.dalnetix.Core.Objects
 			bvo.Flag = "A"; //Add/Edit file
 			bvo.Data = content;
 			// The MD5 hash is kept in Description as a content checksum.
-			bvo.Description = CalculateCRC(content);
+			bvo.Description = content == null ? null : CalculateCRC(content);
 			BinaryDataDO.Instance.save(bvo, changeUser);
 		}
 
