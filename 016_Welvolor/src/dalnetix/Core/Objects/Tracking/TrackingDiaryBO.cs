@@ -253,8 +253,7 @@ namespace dalnetix.Core.Objects.Tracking
 
 		/// <summary>
 		/// Sums the given fields over entries within the diary's validity. With a car-driver, only
-		/// days covered by one of that car's driver links are counted. A day covered by two links
-		/// is added twice, and Dictionary.Add throws on that duplicate key.
+		/// days covered by one of that driver's links to the car are counted, each day once.
 		/// </summary>
 		public double calculateSUM(List<TrackingConfigFieldVO> atrributedFields, CarAndDriverVO carAndDriver = null)
 		{
@@ -265,7 +264,7 @@ namespace dalnetix.Core.Objects.Tracking
 			}
 			else // osztjuk azzal amire kell
 			{
-				List<CarAndDriverVO> cads = CarDO.Instance.listFor(carAndDriver.Car);
+				List<CarAndDriverVO> cads = CarDO.Instance.listFor(carAndDriver.Car).Where(c => c.User?.Id == carAndDriver.User?.Id).ToList();
 				foreach (var kvp in _vo.EntryDictionaryFilteredByValidity)
 				{
 					foreach (CarAndDriverVO cad in cads)
@@ -274,7 +273,7 @@ namespace dalnetix.Core.Objects.Tracking
 						if ((cad.ValidFrom == default || kvp.Value.Date >= cad.ValidFrom) &&
 							(cad.ValidTo == default || kvp.Value.Date <= cad.ValidTo))
 						{
-							EntryDictionary.Add(kvp.Key, kvp.Value);
+							EntryDictionary[kvp.Key] = kvp.Value;
 						}
 					}
 				}
@@ -994,10 +993,10 @@ namespace dalnetix.Core.Objects.Tracking
 						break;
 					}
 					// Unlike the start date, an unbounded validity end is recognised by
-					// DateTime.MaxValue, not by default. The range test compares ValidTo with
-					// DateStart and ValidFrom with DateEnd.
+					// DateTime.MaxValue, not by default. A validity end inside the period replaces
+					// the period end; otherwise the period end is kept.
 					ret = carAndDriver.ValidTo == DateTime.MaxValue ? period.DateEnd :
-						(carAndDriver.ValidTo >= period.DateStart && carAndDriver.ValidFrom <= period.DateEnd ? carAndDriver.ValidTo : period.DateEnd);
+						(carAndDriver.ValidTo >= period.DateStart && carAndDriver.ValidTo <= period.DateEnd ? carAndDriver.ValidTo : period.DateEnd);
 					break;
 				case "TRACK_PERIOD_START_DATE":
 					if (period is null)
