@@ -16,12 +16,12 @@ namespace dalnetix.Transport.Shared
             StringBuilder errors = new StringBuilder();
             Type t = obj.GetType();
             // All public properties are asked, including the indexer itself and Error, so the
-            // indexer must return null for names it does not know.
+            // indexer must return null or an empty string for names it does not know.
             PropertyInfo[] props = t.GetProperties();
             foreach (PropertyInfo prop in props)
             {
                 string err = obj[prop.Name];
-                if (err != null)
+                if (!string.IsNullOrEmpty(err))
                 {
                     // Uses "\n" rather than Environment.NewLine, so the separator is the same on
                     // every platform.
