@@ -1,7 +1,9 @@
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using TelsaVio.Config;
 
@@ -125,7 +127,7 @@ namespace dalnetix.Client.Win.SharedResources
                 g.InterpolationMode = InterpolationMode.Low;
                 g.DrawImage(ilstExtendedSmall.Images[ilstExtendedSmall.Images.IndexOfKey(pName)], 0, 0, 16, 16);
                 g.Flush();
-                return Icon.FromHandle(b.GetHicon());
+                return IconFromBitmap(b);
             }
             else
             {
@@ -136,7 +138,26 @@ namespace dalnetix.Client.Win.SharedResources
                 // flag is set and it holds the key.
                 g.DrawImage(ilstBaseMainSmall.Images[ilstBaseMainSmall.Images.IndexOfKey(pName)], 0, 0, 16, 16);
                 g.Flush();
-                return Icon.FromHandle(b.GetHicon());
+                return IconFromBitmap(b);
+            }
+        }
+
+        [DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
+        private static Icon IconFromBitmap(Bitmap b)
+        {
+            IntPtr h = b.GetHicon();
+            try
+            {
+                using (Icon tmp = Icon.FromHandle(h))
+                {
+                    return (Icon) tmp.Clone();
+                }
+            }
+            finally
+            {
+                DestroyIcon(h);
             }
         }
 
