@@ -90,7 +90,7 @@ namespace Dalnetix.ExpenseDiary.Service.Contract.Dto
             {
                 var list = new List<CostCenterDto>();
                 if (CostCenters != null && CostCenters.Any())
-                    list = CostCenters;
+                    list = new List<CostCenterDto>(CostCenters);
 
                 if (CostCenter != null && !list.Any(x => x.Id == CostCenter.Id))
                     list.Add(CostCenter);
