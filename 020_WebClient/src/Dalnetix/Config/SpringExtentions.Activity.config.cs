@@ -606,13 +606,15 @@ namespace Dalnetix.Config
 				.BindProperty(x => x.SettingsKey).ToValue("ACTIVITY_MAX_YEAR_VALIDATION");
 
 			// Group built for the activity state machine check. Its MaxYearLimitValidator is an
-			// inner object with no properties bound here, so it is a separate instance from the
-			// named MaxYearLimitValidator bean above, and none of that bean's dependencies are set
-			// on it.
+			// inner object, so it is a separate instance from the named MaxYearLimitValidator bean
+			// above, with the same dependencies bound on it.
 			Spring.FluentContext.ContextRegistrations.RegisterNamed<Spring.Validation.ValidatorGroup>(ctx, "ActivityFSMVerify")
 				.BindProperty(x => x.Validators)
 					.To(Spring.FluentContext.Definitions.Def.List<Spring.Validation.IValidator>(
-						Spring.FluentContext.Definitions.Def.Object<Dalnetix.ActivityCR.Service.Validator.MaxYearLimitValidator>()));
+						Spring.FluentContext.Definitions.Def.Object<Dalnetix.ActivityCR.Service.Validator.MaxYearLimitValidator>(o => o
+							.BindProperty(x => x.ActivityService).ToRegistered("ManageActivityService")
+							.BindProperty(x => x.UniversalProfilesService).ToRegistered("UniversalProfilesService")
+							.BindProperty(x => x.SettingsProvider).ToRegistered("MaxYearLimitSettingsProvider"))));
 
 			// The constructor arguments are matched by type: the data definition DAO and the
 			// ActivityServiceResolver bean.
