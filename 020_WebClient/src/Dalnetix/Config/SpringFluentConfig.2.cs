@@ -108,7 +108,7 @@ namespace Dalnetix.Config
             // when its test is true; its message is raised only when the test fails. The "warning"
             // provider lets the user confirm and continue, while "validationSummary" lists the
             // message as a validation error. Each v:param value is the key a rule is reported
-            // under. The amount checks first require 6–16 or 8–16 leading digits, because 500 000
+            // under. The amount checks first require exactly 6–16 or 8–16 digits, because 500 000
             // has six digits and 10 000 000 has eight. The 16-digit cap keeps the number within
             // the range of long.Parse, which can hold up to 19 digits.
             ContextRegistrations.RegisterNamed<StringSettingsProvider>(ctx, "SyteviaValidationProvider")
@@ -157,12 +157,12 @@ namespace Dalnetix.Config
       </v:message>
     </v:validator>
     <v:group when=""StateShiftParameter == 'ODESLAT_SMLOUVU'"">
-      <v:condition id=""trading_smlouva"" test=""CustomFields.^{COField.Key == 'CF_M_CASTKA'}.Value matches '^\d{6,16}' and long.Parse(CustomFields.^{COField.Key == 'CF_M_CASTKA'}.Value) &gt;= 500000"" when=""Data.ContractData.Values.Type.TypeKey == 'TRADING_SMLOUVA'"">
+      <v:condition id=""trading_smlouva"" test=""CustomFields.^{COField.Key == 'CF_M_CASTKA'}.Value matches '^\d{6,16}$' and long.Parse(CustomFields.^{COField.Key == 'CF_M_CASTKA'}.Value) &gt;= 500000"" when=""Data.ContractData.Values.Type.TypeKey == 'TRADING_SMLOUVA'"">
         <v:message id=""Nově zakládaná smlouva musí mít částku minimálně 500 000 Kč. Chcete ji i přesto založit?"" providers=""warning"">
           <v:param value=""'sytevia_trading_smlouva'"" />
         </v:message>
       </v:condition>
-      <v:condition id=""gold_smlouva"" test=""CustomFields.^{COField.Key == 'CF_M_CASTKA'}.Value matches '^\d{8,16}' and long.Parse(CustomFields.^{COField.Key == 'CF_M_CASTKA'}.Value) &gt;= 10000000"" when=""Data.ContractData.Values.Type.TypeKey == 'GOLD_SMLOUVA'"">
+      <v:condition id=""gold_smlouva"" test=""CustomFields.^{COField.Key == 'CF_M_CASTKA'}.Value matches '^\d{8,16}$' and long.Parse(CustomFields.^{COField.Key == 'CF_M_CASTKA'}.Value) &gt;= 10000000"" when=""Data.ContractData.Values.Type.TypeKey == 'GOLD_SMLOUVA'"">
         <v:message id=""Nově zakládaná smlouva musí mít částku minimálně 10 000 000 Kč. Chcete ji i přesto založit?"" providers=""warning"">
           <v:param value=""'sytevia_gold_smlouva'"" />
         </v:message>
