@@ -117,10 +117,10 @@ namespace TelsaVio.Client.Win.Base
 
                 // check extant form 
                 RSReportFRM frm = getFormFromArrayMDI(typeof(RSReportFRM)) as RSReportFRM;
-                // An open report form is reused unless both it and the request carry a report and
-                // their keys differ. A request with no report, or a form with none yet, reuses the
-                // open form and overwrites its report below, possibly with null.
-                if (frm == null || (frm.Report != null && pReport != null && frm.Report.ReportKey != pReport.ReportKey)) {
+                // Outside dialog mode, an open report form is reused unless both it and the request
+                // carry a report and their keys differ. A request with no report, or a form with none
+                // yet, reuses the open form and overwrites its report below, possibly with null.
+                if (frm == null || showAsDialog || (frm.Report != null && pReport != null && frm.Report.ReportKey != pReport.ReportKey)) {
                     frm = new RSReportFRM();
                 }
 
