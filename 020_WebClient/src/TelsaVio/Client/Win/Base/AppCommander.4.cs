@@ -405,12 +405,12 @@ namespace TelsaVio.Client.Win.Base
                     }
                 }
 
-                // With no token, day or user the form is disposed, yet execution continues and the
-                // disposed form is still used below.
+                // With no token, day or user the form is disposed and nothing is shown.
                 if (dlgToken == null && scheduleDay == null && assignedUser == null)
                 {
                     pdispDefault(false);
                     frm.Dispose();
+                    return;
                 }
 
                 // The form takes the day's Values rather than the ScheduleDayBO itself; a missing
@@ -694,9 +694,10 @@ namespace TelsaVio.Client.Win.Base
                 TelsaVio.Client.Win.Base.Services.GuiRequestor.DialogToken dlgToken = null;
                 bool showAsDialog = false;
 
-                // The open update request document is reused if there is one; shown as a dialog,
-                // that same instance is disposed afterwards.
-                UpdateRequestsFRM frm = DocumentHost.DocumentsOf<UpdateRequestsFRM>().FirstOrDefault() ?? new UpdateRequestsFRM();
+                // The open update request document is reused if there is one; a dialog always
+                // gets a new form.
+                bool wantsDialog = pParams != null && pParams.Length > 2 && pParams[2] is bool dialogFlag && dialogFlag;
+                UpdateRequestsFRM frm = (wantsDialog ? null : DocumentHost.DocumentsOf<UpdateRequestsFRM>().FirstOrDefault()) ?? new UpdateRequestsFRM();
                 
                 // Unlike the other screens these parameters are positional: token at 0, request
                 // list at 1, dialog flag at 2. Wrong types at a position are skipped silently.
