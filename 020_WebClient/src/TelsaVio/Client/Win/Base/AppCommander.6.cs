@@ -157,12 +157,11 @@ namespace TelsaVio.Client.Win.Base
                 var lRet = lFrmCtrlWrapper.ShowDialog(lForm);
                 if (lRet == DialogResult.OK)
                 {
-                    // SelectedItem is read without a null check; pressing OK with nothing selected
-                    // throws and the error is shown instead of a completion notice.
+                    // Pressing OK with nothing selected returns null for both Text and Value.
                     var lRetObj = new Dictionary<string, object>
                     {
-                        { "Text", cbo.SelectedItem.DisplayText },
-                        {"Value", cbo.SelectedItem.DataValue}
+                        { "Text", cbo.SelectedItem?.DisplayText },
+                        {"Value", cbo.SelectedItem?.DataValue}
                     };
 
                     GuiRequestor.Instance.NotifyDialogCompletedExt(lRet, lDlgToken, lRetObj);
