@@ -172,6 +172,17 @@ namespace TelsaVio.Client.Win.Base
 			public override IDisposable Schedule<TState>(TState state, TimeSpan dueTime, Func<IScheduler, TState, IDisposable> action)
 			{
 				var work = new SingleAssignmentDisposable();
+				var due = Scheduler.Normalize(dueTime);
+				if (due > TimeSpan.Zero)
+				{
+					var timer = new System.Windows.Threading.DispatcherTimer(due, System.Windows.Threading.DispatcherPriority.Background, (sender, _) =>
+					{
+						((System.Windows.Threading.DispatcherTimer)sender!).Stop();
+						if (!work.IsDisposed)
+							work.Disposable = action(this, state);
+					}, _dispatcher);
+					return new CompositeDisposable(work, Disposable.Create(timer.Stop));
+				}
 				_dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new System.Action(() =>
 				{
 					// If the returned disposable is disposed before the dispatcher runs the work
@@ -251,8 +262,8 @@ namespace TelsaVio.Client.Win.Base
 		{
 			private readonly SyncModuleSetting _setting = AppSession.Instance.GetModuleSetting<SyncModuleSetting>();
 
-			public bool ShowPcUptime => _setting.ShowPcUptime;
-			public bool ShowAppUptime => _setting.ShowAppUptime;
+			public bool ShowPcUptime => _setting?.ShowPcUptime ?? false;
+			public bool ShowAppUptime => _setting?.ShowAppUptime ?? false;
 			public TimeSpan GetPcUptime() => TimeSpan.FromMilliseconds(Environment.TickCount64);
 			public DateTime GetAppStartTime() => System.Diagnostics.Process.GetCurrentProcess().StartTime;
 		}
