@@ -609,6 +609,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                             if (childSchemaVO != null && childSchemaVO.Type != AttributeType.List)
                             {
                                 ComplexElementValueVO grandChildElementVO = new ComplexElementValueVO();
+                                grandChildElementVO.DisplayName = childSchemaVO.ElementKey;
                                 parseComplexValues(childSchemaVO, grandChildElementVO.Values, grandChildItemNode);
                                 complexElement.Values.Add(grandChildElementVO);
                             }
@@ -653,8 +654,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
             }
             if (pMappingNode.Attributes[VALIDFROM] != null)
             {
-                // Dates are parsed in the current culture, matching how serializeMapping writes
-                // them.
+                // Dates are parsed in the current culture, which also reads the sortable form
+                // that serializeMapping writes.
                 mVO.ValidFrom = DateTime.Parse(pMappingNode.Attributes[VALIDFROM].Value);
             }
             if (pMappingNode.Attributes[VALIDTO] != null)
@@ -799,7 +800,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
         /// </summary>
         private static List<ElementValueVO> listColors()
         {
-            return KnownColors.Select(c =>
+            return KnownColors.Distinct().Select(c =>
             {
                 return new ElementValueVO() { DisplayName = c, Value = c };
             }).ToList<ElementValueVO>();
@@ -1097,9 +1098,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                             // When the schema gives no value element key, each entry is written as
                             // "item", the same default parseItemValueList reads.
                             XmlNode itemValNode = commonXmlDoc.CreateNode(XmlNodeType.Element, pVO.ValueElementKey == null ? ITEM : pVO.ValueElementKey, null);
-                            // Setting InnerXml parses the value as markup, so a value holding '<'
-                            // or '&' is read as XML and not as text.
-                            itemValNode.InnerXml = val.Value;
+                            // Setting InnerText escapes the value, so a value holding '<' or '&'
+                            // is stored as text, matching the InnerText that parseItemValueList reads.
+                            itemValNode.InnerText = val.Value;
                             itemNode.AppendChild(itemValNode);
                         }
                     }
@@ -1220,9 +1221,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                                                 {
                                                     attribute.Value = value.ToString("yyyy-MM-dd");
                                                 }
-                                                else if (val.Value != null && Uri.IsWellFormedUriString( val.Value.Replace(',', '.'), UriKind.RelativeOrAbsolute) )
+                                                else if (val.Value != null && Uri.IsWellFormedUriString( val.Value, UriKind.RelativeOrAbsolute) )
                                                 {
-                                                    val.Value = val.Value.Replace(',', '.');
                                                     attribute.Value = val.Value;
                                                 }
                                                 else
@@ -1309,13 +1309,13 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
             }
             if (pVO.ValidFrom.HasValue)
             {
-                // Mapping dates use the default ToString of the current culture, and parseMapping
-                // reads them back with DateTime.Parse, which also uses the current culture.
-                node.Attributes.Append(createAttribute(VALIDFROM, pVO.ValidFrom.ToString()));
+                // Mapping dates use the culture-independent sortable form, and parseMapping
+                // reads them back with DateTime.Parse, which reads that form in any culture.
+                node.Attributes.Append(createAttribute(VALIDFROM, pVO.ValidFrom.Value.ToString("s", CultureInfo.InvariantCulture)));
             }
             if (pVO.ValidTo.HasValue)
             {
-                node.Attributes.Append(createAttribute(VALIDTO, pVO.ValidTo.ToString()));
+                node.Attributes.Append(createAttribute(VALIDTO, pVO.ValidTo.Value.ToString("s", CultureInfo.InvariantCulture)));
             }
             return node;
         }
