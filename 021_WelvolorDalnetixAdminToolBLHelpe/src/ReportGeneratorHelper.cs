@@ -41,7 +41,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
             {
                 // n is the column cursor. Every branch below advances it by exactly one, so each
                 // property keeps its own column even when its cell is left blank.
-                int n = 0;
+                int n = 1;
                 ReportItemVO item = pList[i];
 
                 // used for sort the report columns, to keep good order for any language
@@ -214,7 +214,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
             sheet.Range["B1"].Text = "Generated at " + DateTime.Now.ToString();
             sheet.Range["C1"].Text = pParameters;
 
-            int i = 0;
+            int i = 1;
             // used for sort the report columns, to keep good order for any language
             List<System.Reflection.PropertyInfo> props = new List<System.Reflection.PropertyInfo>(pType.GetProperties());
             props.Sort(delegate (System.Reflection.PropertyInfo a, System.Reflection.PropertyInfo b)
@@ -252,7 +252,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
         /// </summary>
         private static IWorksheet FinalizeWorkSheet(IWorksheet pSheet)
         {
-            for (int i = 0; pSheet.Range[5, i].Value != null; i++)
+            for (int i = 1; !string.IsNullOrEmpty(pSheet.Range[5, i].Value); i++)
             {
                 pSheet.AutofitColumn(i);
             }
