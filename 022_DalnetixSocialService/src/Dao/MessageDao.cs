@@ -33,15 +33,16 @@ namespace Dalnetix.Social.Service.Dao
                 .Add(Restrictions.Eq("Flag", ObjectState.Active));
 
 
-            // When both ids are given, the person restriction wins. When neither is given, rel
-            // stays null and is added as is.
+            // When both ids are given, the person restriction wins. When neither is given, no
+            // relation restriction is added.
             AbstractCriterion rel = null;
             if (institutionid.HasValue)
                 rel = Restrictions.Eq("Institution", institutionid);
             if (personid.HasValue)
                 rel = Restrictions.Eq("Person", personid);
 
-            messageRelation.Add(rel);
+            if (rel != null)
+                messageRelation.Add(rel);
 
             // Keeps messages whose date range overlaps the given from and to range.
             criteria.AreDateRangesIntersecting(from, to);
@@ -148,9 +149,8 @@ namespace Dalnetix.Social.Service.Dao
 
             criteria.AddValidityFilter(validity);
 
-            // The subquery runs only when readedflag is null or empty, so it compares Key against
-            // that same empty value.
-            if (string.IsNullOrEmpty(readedflag))
+            // The subquery runs only when readedflag is given, and compares Key against that value.
+            if (!string.IsNullOrEmpty(readedflag))
             {
                 DetachedCriteria subquery =
                     DetachedCriteria.For<Domain.MessageResult>().Add(Restrictions.Eq("Flag", ObjectState.Active))
