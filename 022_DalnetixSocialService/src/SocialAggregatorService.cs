@@ -106,9 +106,12 @@ namespace Dalnetix.Social.Service
                     dto.IsStored = Storage.IsStored(dto.Id, dto.AppId, targetId).HasValue;
                 return res;
             }
-            // For a single app the IsStored flags are left as the adapter returned them, unlike
-            // the all-apps branch.
-            return AppAdapters[appid].Search(searchparameters);
+            // For a single app the IsStored flags are computed the same way as in the all-apps
+            // branch.
+            var found = AppAdapters[appid].Search(searchparameters).ToList();
+            foreach (var dto in found)
+                dto.IsStored = Storage.IsStored(dto.Id, dto.AppId, targetId).HasValue;
+            return found;
         }
     }
 }

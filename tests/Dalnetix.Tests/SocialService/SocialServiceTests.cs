@@ -78,8 +78,8 @@ public class SocialServiceTests
         Assert.Equal([("t1", true), ("t2", false), ("f1", false)], all.Select(x => (x.Id, x.IsStored)));
         Assert.Equal(target, seen);
         Assert.Equal(("joe", "2024-01-01"), (tw.Calls[0]["user"], fb.Calls[0]["since"]));
-        // One app only: the adapter's own IsStored values stay.
-        Assert.All(service.Search("aspirin", null, null, "tw"), x => Assert.True(x.IsStored));
+        // One app only: the IsStored flags come from storage too.
+        Assert.Equal([("t1", true), ("t2", false)], service.Search("aspirin", null, null, "tw").Select(x => (x.Id, x.IsStored)));
         Assert.True(service.Store("tw", "t2", target));
         Assert.False(service.Store("tw", "zz", target));
         Assert.Throws<KeyNotFoundException>(() => service.Get("yt", "1"));
