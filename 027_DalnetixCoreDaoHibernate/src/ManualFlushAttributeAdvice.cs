@@ -30,13 +30,15 @@ namespace Dalnetix.Core.Dao.Hibernate
 					session.FlushMode = FlushMode.Never;
 				}
 
-				var result = AsyncInterceptorHelper.Invoke(invocation, false);
+				try {
+					var result = AsyncInterceptorHelper.Invoke(invocation, false);
 
-				// The previous mode is restored only when the invocation returns normally; an
-				// exception leaves FlushMode at Never.
-				session.FlushMode = prevFlushMode;
-
-				return result;
+					return result;
+				} finally {
+					// The previous mode is restored whether the invocation returns normally or
+					// throws.
+					session.FlushMode = prevFlushMode;
+				}
 			}else
 				throw new ArgumentException("Can't set flush mode.... session is null");
 		}
