@@ -56,20 +56,22 @@ public static class QueryHelper
     }
 
     /// <summary>
-    /// Joins one LIKE per property with OR. An empty property list returns null.
+    /// Joins one LIKE per property with OR. An empty property list returns null; no match mode
+    /// matches anywhere.
     /// </summary>
     public static AbstractCriterion Like(this IList<string> properties, string value, MatchMode matchMode = null, string collate = null)
     {
+        matchMode ??= MatchMode.Anywhere;
         AbstractCriterion res = null;
         foreach (var property in properties)
         {
             if (res is null)
             {
-                res = ERestrictions.Like(property, value, MatchMode.Anywhere, collate);
+                res = ERestrictions.Like(property, value, matchMode, collate);
             }
             else
             {
-                res = res | ERestrictions.Like(property, value, MatchMode.Anywhere, collate);
+                res = res | ERestrictions.Like(property, value, matchMode, collate);
             }
         }
         return res;
@@ -85,11 +87,11 @@ public static class QueryHelper
         {
             if (res is null)
             {
-                res = ERestrictions.NotLike(property, value, MatchMode.Anywhere, collate);
+                res = ERestrictions.NotLike(property, value, matchMode, collate);
             }
             else
             {
-                res = res | ERestrictions.NotLike(property, value, MatchMode.Anywhere, collate);
+                res = res | ERestrictions.NotLike(property, value, matchMode, collate);
             }
         }
         return res;
