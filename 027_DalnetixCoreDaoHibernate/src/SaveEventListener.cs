@@ -45,9 +45,8 @@ namespace Dalnetix.Core.Dao.Hibernate
                 // principal stores "svc_data_admin".
                 if (!string.IsNullOrEmpty(UserPrefix))
                     user = UserPrefix + user;
-                // An existing Changedate is kept; the current time is filled in only when none is
-                // set.
-                baseObject.Changedate ??= dt;
+                // Changedate is always set to the current time.
+                baseObject.Changedate = dt;
                 baseObject.Changeuser = user;
                 ((ISession)@event.Session).GetNamedQuery("RefreshForSync")
                         .SetParameter("id", baseObject.Id)
@@ -113,7 +112,7 @@ namespace Dalnetix.Core.Dao.Hibernate
                         .SetParameter("idtab", baseObject.BeTypeNumber)
                         .SetParameter("user", user)
                         .SetParameter("sync", 1)
-                        .SetParameter("flag", baseObject.Flag)
+                        .SetParameter("flag", DescribedEnumHelper<ObjectState>.GetDescriptionOf(baseObject.Flag))
                         .UniqueResult();
                 }
 
@@ -138,8 +137,8 @@ namespace Dalnetix.Core.Dao.Hibernate
         }
 
         /// <summary>
-        /// This override never calls the base OnSaveOrUpdate, so it does no save or update of its
-        /// own here.
+        /// This override resets read-only entries and then hands the event to the base
+        /// OnSaveOrUpdate.
         /// </summary>
         public override void OnSaveOrUpdate(SaveOrUpdateEvent @event)
         {
@@ -167,6 +166,8 @@ namespace Dalnetix.Core.Dao.Hibernate
 
                 CascadeOnUpdate(@event, checkstatus.Persister, entity);
             }
+
+            base.OnSaveOrUpdate(@event);
         }
 
         private static void CascadeOnUpdate(SaveOrUpdateEvent @event, IEntityPersister persister, object entity)
