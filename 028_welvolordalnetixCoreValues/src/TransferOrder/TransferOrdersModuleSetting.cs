@@ -212,7 +212,7 @@ namespace welvolor.dalnetix.Core.Values.TransferOrder
             get
             {
                 var value = GetValue(MaxItemDiscountKey);
-                return value == null ?  0 : int.Parse(value);
+                return value == null ?  0 : decimal.Parse(value);
             }
             set
             {
