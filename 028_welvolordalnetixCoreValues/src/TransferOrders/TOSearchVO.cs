@@ -199,9 +199,9 @@ namespace welvolor.dalnetix.Core.Values.TransferOrders
 
             try
             {
-                // Parsed with the current culture, while WriteXml writes dd/MM/yyyy. For example,
+                // Parsed as dd/MM/yyyy with the current culture, matching WriteXml. For example,
                 // 05/03/2024 means 5 March in the written form.
-                DateFrom = DateTime.Parse(root.Element("DateFrom").Value);
+                DateFrom = DateTime.ParseExact(root.Element("DateFrom").Value, "dd/MM/yyyy", CultureInfo.CurrentCulture);
             }
             catch
             {
@@ -211,7 +211,7 @@ namespace welvolor.dalnetix.Core.Values.TransferOrders
 
             try
             {
-                DateTo = DateTime.Parse(root.Element("DateTo").Value);
+                DateTo = DateTime.ParseExact(root.Element("DateTo").Value, "dd/MM/yyyy", CultureInfo.CurrentCulture);
             }
             catch
             {
