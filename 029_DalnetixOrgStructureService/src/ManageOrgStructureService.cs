@@ -442,9 +442,9 @@ namespace Dalnetix.OrgStructure.Service
 			{
 				foreach (var ou in _oulist)
 				{
-					// The recursive call uses the defaults, so every parent level walks further up
-					// and always includes hidden associations, whatever was passed in.
-					GetAssociatedForOUAndSup(ou.Parent.Id, poulist);
+					// The recursive call passes the caller's flags on, so every parent level walks
+					// further up with the same choice for hidden associations.
+					GetAssociatedForOUAndSup(ou.Parent.Id, poulist, directonly, displayHidden);
 				}
 			}
 			return;
@@ -463,9 +463,9 @@ namespace Dalnetix.OrgStructure.Service
 			{
 				foreach (var ou in _oulist)
 				{
-					// Recursion uses directonly's default of true, so only one parent level above
-					// the starting unit is reached.
-					GetAssociatedForOUAndSupDomain(ou.Parent.Id, poulist);
+					// Recursion passes directonly on, so every parent level above the starting
+					// unit is reached.
+					GetAssociatedForOUAndSupDomain(ou.Parent.Id, poulist, directonly);
 				}
 			}
 			return;
