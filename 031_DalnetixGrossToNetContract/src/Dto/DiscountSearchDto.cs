@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using System.Xml.Serialization;
@@ -75,12 +76,11 @@ namespace Dalnetix.GrossToNet.Contract.Dto
             try { InstitutionSearch = root.Element("institution-search").Value; }
             catch { InstitutionSearch = String.Empty; }
 
-            // Parsing uses the current culture, while WriteXml writes dd/MM/yyyy, so a round trip
-            // depends on the culture matching that order.
-            try { DateFrom = DateTime.Parse(root.Element("DateFrom").Value); }
+            // Parsing expects the dd/MM/yyyy form that WriteXml writes in the current culture.
+            try { DateFrom = DateTime.ParseExact(root.Element("DateFrom").Value, "dd/MM/yyyy", CultureInfo.CurrentCulture); }
             catch { DateFrom = DateTime.MinValue; }
 
-            try { DateTo = DateTime.Parse(root.Element("DateTo").Value); }
+            try { DateTo = DateTime.ParseExact(root.Element("DateTo").Value, "dd/MM/yyyy", CultureInfo.CurrentCulture); }
             catch { DateTo = DateTime.MaxValue; }
 
             try
