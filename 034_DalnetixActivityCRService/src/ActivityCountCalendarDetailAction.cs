@@ -48,9 +48,9 @@ namespace Dalnetix.ActivityCR.Service
             for (var day = data.DateFrom; day.Date <= data.DateTo; day = day.AddDays(1))
             {
                 // An activity counts on every day it spans, so a three-day activity adds one to
-                // each of the three days. Days keep DateFrom's time of day, which this comparison
-                // sees.
-                var cnt = acts.Count(x => x.DateFrom <= day && x.DateTo >= day);
+                // each of the three days. Days keep DateFrom's time of day, but this comparison
+                // uses the whole calendar day.
+                var cnt = acts.Count(x => x.DateFrom < day.Date.AddDays(1) && x.DateTo >= day.Date);
                 if (cnt == 0) { continue; }
 
                 var cntItem = new KeyTypedValueDto
