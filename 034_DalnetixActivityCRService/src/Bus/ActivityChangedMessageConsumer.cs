@@ -52,23 +52,14 @@ namespace Dalnetix.ActivityCR.Service.Bus
 
         private void RemoveActivityPlanForUser(ActivityChangedMessage msg)
         {
-            // The whole cached plan for the user is dropped, but only when one of its days
-            // contains the changed activity.
+            // The whole cached plan for the user is dropped whenever it is cached, since a newly
+            // created or moved activity may not be in it yet.
             string key = $"ActivityPlan_{msg.UserId}_ACTIVITYPLAN";
             var res = this.CacheService.Get<ActivityPagedDataDto<ScheduleDaySimpleDto>>(key);
             if (res != null)
             {
-                foreach (var scheduleDay in res.CurrentData)
-                {
-                    if (scheduleDay.Activities.Any(x=>x.Id==msg.ActivityId))
-                    {
-                        Log.Information($"Removing data from cache '{key}'.");
-                        this.CacheService.Remove(key);
-                        // One match is enough; the key is already removed, so scanning further
-                        // days is pointless.
-                        return;
-                    }
-                }
+                Log.Information($"Removing data from cache '{key}'.");
+                this.CacheService.Remove(key);
             }
         }
     }
