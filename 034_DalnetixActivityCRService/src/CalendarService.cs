@@ -398,15 +398,16 @@ namespace Dalnetix.ActivityCR.Service
         public DaySummaryDto GetFirstOpenDay(Guid? user = null)
         {
             DaySummaryDto res = GetLastClosedDay(user);
+            var lastClosed = res.Day;
             // Walks forward one day at a time and stops on the first day that has activities, or
             // is a working day that is neither holiday nor vacation. With every weekday set as
             // non-working and no activities this never ends.
             do
             {
                 res.Day = res.Day.AddDays(1);
-                // The day being tested is passed as the last closed day, which saves a recursive
+                // The known last closed day is passed, which saves a recursive
                 // GetLastClosedDay lookup.
-                if (GetDaySummary(res.Day, res.Owner, false, false, res.Day).HasActivities)
+                if (GetDaySummary(res.Day, res.Owner, false, false, lastClosed).HasActivities)
                 {
                     break;
                 }
