@@ -344,7 +344,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                         _activityService.UpdateResultLink((Guid)nevent.ActivityId,resultLinks);
                     }
                 }
-                else
+                else if (prctype != ProcessingType.Final)
                 {
                     // Preview and edit return after the first target, so only that target's
                     // rendering is returned to the caller.
@@ -354,7 +354,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                     }
 
                     UserAction? a;
-                    // Final, and any other non-default type, falls back to the PREVIEW action.
+                    // Any other non-default type falls back to the PREVIEW action.
                     if (prctype == ProcessingType.Preview){a=  new UserAction("PREVIEW", Guid.NewGuid());}else if (prctype == ProcessingType.Edit){a=new UserAction("EDIT", Guid.NewGuid());}else{a= new UserAction("PREVIEW", Guid.NewGuid());}
                     var result = new NotifyShareMediaCommandResult(){IsOk = true, IsEditable = nevent.SupportsEdit, Result = StateMachineActionResult.Valid, Template = dataWrapper.Template};
                     if (a != null)
@@ -379,6 +379,8 @@ namespace Dalnetix.ActivityCR.Service.Commands
         {
             var (c, listOfEmails, emailFrom, bcc, reply) = GetContactInformation(target, nevent, curempl, EmailsTo);
             var dataWrapper = PrepareForNotification(curempl, c, presentationid, urlBuilder, isLandingSite: isLandingSite);
+            dataWrapper.UserEmail = curempl.Email;
+            dataWrapper.UserPhone = curempl.Phone;
             var preview = false;
             var edit = false;
             if (prctype == ProcessingType.Preview)
@@ -555,9 +557,6 @@ namespace Dalnetix.ActivityCR.Service.Commands
                 }
                
             }
-
-            dataWrapper.UserEmail = curempl.Email;
-            dataWrapper.UserPhone = curempl.Phone;
 
             // Called in every processing mode; the notification layer is assumed to act on the
             // wrapper's processing type for preview and edit.
