@@ -54,7 +54,7 @@ namespace Dalnetix.ActivityCR.Service.Dto.Helper
             dto.DataKey = obj.DataKey;
             dto.ActionType = obj.ActionType;
             dto.Name = obj.Name;
-            dto.DataKey = obj.DataType;
+            dto.DataType = obj.DataType;
         }
     }
 }
