@@ -67,12 +67,15 @@ namespace Dalnetix.ActivityCR.Service.ET
             }
         }
         /// <summary>
-        /// Writes without taking m_sync.
+        /// Writes while holding m_sync.
         /// </summary>
         protected void SetIm(Guid key, IList<OrderedKeyNameWithValidityDto> data)
         {
-            Dictionary<Guid, IList<OrderedKeyNameWithValidityDto>> dataDict = GetCachedData();
-            dataDict[key] = data;
+            lock (m_sync)
+            {
+                Dictionary<Guid, IList<OrderedKeyNameWithValidityDto>> dataDict = GetCachedData();
+                dataDict[key] = data;
+            }
         }
         #region IDictionaryDataAdapter<IList<OrderedKeyNameWithValidityDto>>
         /// <summary>
@@ -80,7 +83,10 @@ namespace Dalnetix.ActivityCR.Service.ET
         /// </summary>
         public bool Remove(Guid key, bool cacheonly = true)
         {
-            return GetCachedData().Remove(key);
+            lock (m_sync)
+            {
+                return GetCachedData().Remove(key);
+            }
         }
 
         public IList<OrderedKeyNameWithValidityDto> Get(Guid key)
