@@ -149,8 +149,11 @@ namespace Dalnetix.ActivityCR.Service.ET
         }
         protected void SetIm(Guid key, ActivityTypeDefaultsDto data)
         {
-            Dictionary<Guid, ActivityTypeDefaultsDto> dataDict = GetCachedData();
-            dataDict[key] = data;
+            lock (m_sync)
+            {
+                Dictionary<Guid, ActivityTypeDefaultsDto> dataDict = GetCachedData();
+                dataDict[key] = data;
+            }
         }
         #region IDictionaryDataAdapter<ActivityTypeDefaultsDto>
         /// <summary>
@@ -158,7 +161,10 @@ namespace Dalnetix.ActivityCR.Service.ET
         /// </summary>
         public bool Remove(Guid key, bool cacheonly = true)
         {
-            return GetCachedData().Remove(key);
+            lock (m_sync)
+            {
+                return GetCachedData().Remove(key);
+            }
         }
 
         public ActivityTypeDefaultsDto Get(Guid key)
