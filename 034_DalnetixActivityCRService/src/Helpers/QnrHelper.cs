@@ -172,9 +172,9 @@ namespace Dalnetix.ActivityCR.Service.Helpers
         public static QuestionDto PreviousQuestion(IList<QuestionDto> questions, QuestionDto qnr, bool answered)
         {
             // SingleOrDefault throws if two questions point to the same next question. The
-            // answered check tests the given question, not the candidate.
+            // answered check tests the candidate question.
             return questions.SingleOrDefault(
-                 x => x.NextQuestionId == qnr.Id && (!answered || IsQuestionAnswered(qnr) == answered));
+                 x => x.NextQuestionId == qnr.Id && (!answered || IsQuestionAnswered(x) == answered));
         }
 
         public static string GetProfileValue(QuestionDto qst)
