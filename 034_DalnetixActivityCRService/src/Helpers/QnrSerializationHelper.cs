@@ -559,6 +559,22 @@ namespace Dalnetix.ActivityCR.Service.Helpers
             {
                 ansNode.Add(new XAttribute("sorder", ans.Sorder));
             }
+            if (ans.SavedDynFldItemValueId != null)
+            {
+                ansNode.Add(new XAttribute("dynflditemvalueid", ans.SavedDynFldItemValueId));
+            }
+            if (ans.SavedDynFldUserItemValueId != null)
+            {
+                ansNode.Add(new XAttribute("dynflduseritemvalueid", ans.SavedDynFldUserItemValueId));
+            }
+            if (ans.RelatedDFValue != null)
+            {
+                ansNode.Add(new XAttribute("reldynflditemid", ans.RelatedDFValue.ItemId));
+            }
+            if (ans.BrandId != null)
+            {
+                ansNode.Add(new XAttribute("brandid", ans.BrandId));
+            }
 
             XElement ansText = new XElement("text");
             ansText.Add(new XCData(ans.Text));
