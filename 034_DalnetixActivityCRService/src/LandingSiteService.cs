@@ -103,14 +103,13 @@ namespace Dalnetix.ActivityCR.Service
                 },
                 ValidFrom = validFrom,
                 ValidTo = validTo,
-                IsEmbedded = urlonly.GetValueOrDefault(true),
+                IsEmbedded = urlonly.GetValueOrDefault(false),
                 IsEmail = mediaShareType == Common.Service.Contract.Dto.MediaShareType.DOWNLOAD_LINK_EMAIL
 
             }, cancellationToken).ConfigureAwait(false);
-            // A null urlonly counts as true here and for IsEmbedded, but as false when picking
-            // validTo above, so a null request gets the full validity window yet is returned
-            // without recording a share.
-            if (urlonly.GetValueOrDefault(true))
+            // A null urlonly counts as false here, for IsEmbedded and when picking validTo above,
+            // so a null request gets the full validity window and its share is recorded.
+            if (urlonly.GetValueOrDefault(false))
                 return res;
             var userKeyForCLMShare = userKey;
             //insert paylasim islemi, useremail null olabiliyor， önyüzden gelmemesi durumu
