@@ -92,9 +92,9 @@ public partial class ManageActivityService : IManageActivityService
             acts.AddRange(data3.CurrentData);
             acts.AddRange(data4.CurrentData);
             acts.AddRange(data6.CurrentData);
-            // The total adds only the person, institution and user branch totals. The two
-            // multi-target branches are merged into the page but add nothing to the total.
-            data = new PagedDataDto<Activity>(data2.TotalItems + data3.TotalItems + data6.TotalItems);
+            // The total adds the person, person multi, institution, institution multi and user
+            // branch totals.
+            data = new PagedDataDto<Activity>(data2.TotalItems + data5.TotalItems + data3.TotalItems + data4.TotalItems + data6.TotalItems);
             // Each branch returns its own page, so the merged list is sorted again by date and
             // start time before the shared page is cut from it.
             IOrderedEnumerable<Activity> oacts = si.SortDirection == SortDirection.Ascending ? acts.OrderBy(x => x.DateFrom).ThenBy(x => x.TimeStart) : acts.OrderByDescending(x => x.DateFrom).ThenByDescending(x => x.TimeStart);
@@ -141,7 +141,7 @@ public partial class ManageActivityService : IManageActivityService
                     sday.Day = dfrom;
                     sday.IsCompleted = act.IsCompleted;
                     sday.IsClosed = sday.IsClosed && act.IsClosed;
-                    sday.Owner = user.Id;
+                    sday.Owner = act.OwnerId;
                     sdays[key] = sday;
                 }
                 
