@@ -198,7 +198,7 @@ namespace Dalnetix.ActivityCR.Service
                     }
 
                 var nadto = newact.CreateDto();
-                nadto.SubjectId = subjectId!.Value;
+                if (subjectId.HasValue) nadto.SubjectId = subjectId.Value;
                 nadto.TimeRangeType = ActivityTimeRange.Custom;
 
                 var startAction = (await GetAvailableActionsAsync(nadto, ct).ConfigureAwait(false))[0];
