@@ -192,7 +192,7 @@ namespace Dalnetix.ActivityCR.Service
                 }
                 atrecs.Add(adto);
             }
-            PagedDataDto<ActivityDto> dto_res = new PagedDataDto<ActivityDto>(atrecs, atrecs.Count);
+            PagedDataDto<ActivityDto> dto_res = new PagedDataDto<ActivityDto>(atrecs, dao_res.TotalItems);
             return dto_res;
         }
 
