@@ -474,7 +474,7 @@ namespace Dalnetix.ActivityCR.Service
                 if (string.IsNullOrEmpty(dto.ManifestDto?.Sha1))
                 {
                     using var sha1 = new SHA1CryptoServiceProvider();
-                    var binaryfile = GetZipData(id);
+                    var binaryfile = GetZipData(dto.ClmPresentationId);
                     dto.CRC = Convert.ToBase64String(sha1.ComputeHash(binaryfile));
                 }
                 else
@@ -497,7 +497,7 @@ namespace Dalnetix.ActivityCR.Service
                 // false, so the content is not rewritten.
                 if (clmDto.Id != null && clmDto.Id != Guid.Empty && fileStream == null)
                 {
-                    data = CLMDataDefinitionDao.GetClmContent(clmDto.Id.Value);
+                    data = GetClmContentWithDraftFallback(clmDto.Id.Value);
                     fileStream = new MemoryStream(data);
                 }
                 else if (CLMPresentationDao.List(true).FirstOrDefault(p => p.Name == clmDto.FileName && p.Id != clmDto.Id) is CLMPresentation)
@@ -613,6 +613,7 @@ namespace Dalnetix.ActivityCR.Service
                 // Any failure is reported as one generic message; the exception itself only goes
                 // to the console.
                 Console.WriteLine(e);
+                TransactionInterceptor.CurrentTransactionStatus.SetRollbackOnly();
                 return OperationResultDto.FailWithMessages(["SetCLM failed with unexpected error."]);
             }
         }
@@ -1181,11 +1182,11 @@ namespace Dalnetix.ActivityCR.Service
         {
             // iSpring packages always start from res/index.html inside the archive.
             var filename = mediaType.Equals("ISPRING") ? "res/index.html" : clmDto.LinkedFileName;
-            var manifest = $"<clm-app><settings><data-provider-class>{dataProvider}</data-provider-class><runner-class>{runner}</runner-class><url>{filename}</url>";
+            var manifest = $"<clm-app><settings><data-provider-class>{dataProvider}</data-provider-class><runner-class>{runner}</runner-class><url>{System.Security.SecurityElement.Escape(filename)}</url>";
 
             if (!string.IsNullOrEmpty(clmDto.FilePath))
             {
-                manifest += $"<group>{clmDto.FilePath}</group>";
+                manifest += $"<group>{System.Security.SecurityElement.Escape(clmDto.FilePath)}</group>";
             }
 
             // compressed is always the inverse of is-single-file.

@@ -106,6 +106,11 @@ namespace Spring.Data.NHibernate
 
         public void Commit(ITransactionStatus status)
         {
+            if (((Status)status).LocalRollbackOnly)
+            {
+                Rollback(status);
+                return;
+            }
             var s = Complete(status);
             if (!s.IsNewTransaction) return;
             if (s.Holder.RollbackOnly)
@@ -172,6 +177,10 @@ namespace Spring.Data.NHibernate
             public FlushMode PreviousFlushMode { get; } = previousFlushMode;
 
             public bool Completed { get; set; }
+
+            public bool LocalRollbackOnly { get; private set; }
+
+            public void SetRollbackOnly() => LocalRollbackOnly = true;
         }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for Spring.Transaction (Spring.Data): transaction definitions and status, the [Transaction] attribute,
 // the attribute source and the interceptor that runs a [Transaction] method inside a transaction of the
-// configured transaction manager (commit on return, rollback on exception; Task results are waited for).
+// configured transaction manager (commit on return, rollback on exception or when marked rollback-only; Task
+// results are waited for).
 using System;
 using System.Data;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using AopAlliance.Intercept;
 
@@ -27,6 +29,9 @@ namespace Spring.Transaction
     public interface ITransactionStatus
     {
         bool Completed { get; }
+
+        /// <summary>Commit then rolls the transaction back (or, when it joined one, marks that one rollback-only).</summary>
+        void SetRollbackOnly();
     }
 
     public interface IPlatformTransactionManager
@@ -120,6 +125,15 @@ namespace Spring.Transaction.Interceptor
         }
     }
 
+    /// <summary>The status of the transaction that the innermost running [Transaction] method runs in.</summary>
+    public class TransactionInterceptor
+    {
+        internal static readonly AsyncLocal<ITransactionStatus> Current = new();
+
+        public static ITransactionStatus CurrentTransactionStatus =>
+            Current.Value ?? throw new InvalidOperationException("No transaction aspect-managed TransactionStatus in scope");
+    }
+
     /// <summary>Runs a method that has transaction settings inside a transaction; Task results are waited for first.</summary>
     public class AsyncTransactionInterceptor : IMethodInterceptor
     {
@@ -132,6 +146,8 @@ namespace Spring.Transaction.Interceptor
             var definition = TransactionAttributeSource.ReturnTransactionAttribute(invocation.Method, invocation.TargetType);
             if (definition == null) return invocation.Proceed();
             var status = TransactionManager.GetTransaction(definition);
+            var outer = TransactionInterceptor.Current.Value;
+            TransactionInterceptor.Current.Value = status;
             object result;
             try
             {
@@ -142,6 +158,10 @@ namespace Spring.Transaction.Interceptor
             {
                 TransactionManager.Rollback(status);
                 throw;
+            }
+            finally
+            {
+                TransactionInterceptor.Current.Value = outer;
             }
             TransactionManager.Commit(status);
             return result;
