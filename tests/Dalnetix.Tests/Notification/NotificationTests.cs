@@ -102,6 +102,19 @@ public class NotificationTests : IClassFixture<SmtpFake>, IDisposable
     }
 
     [Fact]
+    public void A_deferred_email_is_dropped_when_the_transaction_rolls_back_and_the_next_one_still_goes()
+    {
+        var before = _smtp.Messages.Count;
+        using (new TransactionScope())
+        {
+            Service().Notify(Event(deferred: true), _order);
+        }
+        Assert.Equal(before, _smtp.Messages.Count);
+
+        A_deferred_email_is_sent_when_the_transaction_completes();
+    }
+
+    [Fact]
     public void A_failed_send_is_stored_as_not_sent_and_rethrown()
     {
         Assert.Throws<NotificationException>(() => Service().Notify(new EmailNotificationEvent(), _order));
@@ -133,6 +146,7 @@ public class NotificationTests : IClassFixture<SmtpFake>, IDisposable
 
         var url = adapter.GetImageUrl("logo");
         Assert.Equal($"cid:{logo.Id}", url);
+        Assert.Equal(url, adapter.GetImageUrl("logo"));
         Assert.Throws<MissingFieldException>(() => adapter.GetImageUrl("Logo"));
         adapter.Data = new RawOrder();
         Assert.Equal("data:image/png;base64, AQI=", adapter.GetImageUrl("logo"));
