@@ -103,6 +103,23 @@ public class WarehouseRulesTests
     }
 
     [Fact]
+    public void A_recipients_item_is_trimmed_to_what_every_earlier_line_of_the_product_left_of_the_yearly_cap()
+    {
+        var product = Guid.NewGuid();
+        WarehouseTransactionItem Line(decimal? amount) => new() { Product = new Dalnetix.Common.Domain.Product { Id = product }, Amount = amount };
+        var year = new List<WarehouseTransaction> { new() { Items = [Line(3), Line(4), Line(null)] } };
+        var validator = new WarehouseItemSelectionValidator
+        {
+            SettingsProvider = new WarehouseSettingsProvider { Cache = new DictCache(), ModuleSettingDao = Stored("<settings><max-product-per-year>10</max-product-per-year></settings>") },
+            WarehouseTransactionDao = Fake.Of<IWarehouseTransactionDao>(("SearchWithPaging", _ => new PagedDataDto<WarehouseTransaction>(year, year.Count)))
+        };
+        var item = new TransactionItemWithTargetDto { TransferDate = DateTime.Today, Item = new InventoryItemDto { Amount = 5, Product = new WarehouseProductDto { Id = product } } };
+
+        Assert.True(Valid(validator, item));
+        Assert.Equal(3, item.Item.Amount);
+    }
+
+    [Fact]
     public void A_recipient_gets_at_most_the_monthly_pieces_of_its_profile_tier()
     {
         var person = Guid.NewGuid();
