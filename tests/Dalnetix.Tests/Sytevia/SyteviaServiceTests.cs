@@ -1,6 +1,8 @@
 using Dalnetix.Common.Domain;
+using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Contract.Dao.Contract.Domain;
+using Dalnetix.Contract.Service.Contract;
 using Dalnetix.Contract.Service.Contract.Dto;
 using Dalnetix.Contract.Service.StateMachine;
 using Dalnetix.Core.Dao;
@@ -10,6 +12,7 @@ using Dalnetix.StateMachine;
 using Dalnetix.SYTEVIA.Service;
 using Dalnetix.SYTEVIA.Service.Contract.Dto;
 using Dalnetix.SYTEVIA.Service.Validation;
+using Dalnetix.Tests.Fakes;
 using Welvolor.StateMachine;
 using SubType = Dalnetix.SYTEVIA.Service.Contract.Dto.SYTEVIASubContractDto.ContractType;
 
@@ -80,6 +83,29 @@ public class SyteviaServiceTests
         new SYTEVIAContractService().CalcCurrentCommission(1000m, [agent, unknown, manager, top], agreements, s => s.Vklad);
 
         Assert.Equal([30m, 20m, 0m], agreements.Select(a => a.CurrentCommission));
+    }
+
+    [Fact]
+    public void Commission_books_only_what_is_still_owed_beside_the_suppliers_closed_and_open_contracts()
+    {
+        var supplier = Guid.NewGuid();
+        var source = new ContractDomain { Id = Guid.NewGuid() };
+        var type = new DramerexType { Key = "PROV" };
+        var date = new DateTime(2024, 5, 31);
+        ContractDomain Profiting(string state) => new() { Id = Guid.NewGuid(), SupplierId = supplier, State = new DramerexType { Key = state }, Type = new DramerexType { Key = "EXT_COMMISSION" } };
+        ContractCommission Booked(ContractDomain on, decimal amount) => new() { SystemCalculated = true, SourceContract = source, CommissionType = type, Date = date, ProfitingContract = on, Amount = amount };
+        var open = Profiting("OTEVRENA");
+        var saved = new List<ContractCommissionDto>();
+        TestLocator.Register(new ContractCommissionTypes { Cache = new DictCache(), DataAdapter = new ListAdapter<DramerexTypeDto>(new DramerexTypeDto { Id = Guid.NewGuid(), Key = "PROV" }) });
+        var service = new SYTEVIAContractService
+        {
+            Dao = new ListDao([open, Booked(Profiting("UZAVRENA"), 600), Booked(open, 300)]),
+            ContractService = Fake.Of<IContractService>(("SaveContractCommission", a => { saved.Add((ContractCommissionDto)a[0]); return null; }))
+        };
+
+        service.UpdateCommissions(source.Id, "PROV", [new RamcovaSmlouva { OZ_Id = supplier, CurrentCommission = 1000 }], 10000, date);
+
+        Assert.Equal(100m, Assert.Single(saved).Amount);
     }
 
     private class PeriodValidator : MinimalPeriodValidator
