@@ -1,5 +1,8 @@
 using Welvolor.Dalnetix.AdminTool.VO;
+using Welvolor.Dalnetix.AdminTool.VO.G2N;
 using Welvolor.Dalnetix.AdminTool.VO.Periods;
+using Welvolor.Dalnetix.AdminTool.VO.ProfilesEditor;
+using Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService;
 
 namespace Dalnetix.Tests.AdminToolVO;
 
@@ -31,5 +34,44 @@ public class AdminToolVOTests
 
         Assert.Equal(DateTime.Today.ToShortDateString() + " Translation, Group", batch.AutoName);
         Assert.Equal("Translation - : x, Group - : x, Translation - : x", batch.AutoNote);
+    }
+
+    [Fact]
+    public void Filtered_profile_tree_keeps_a_middle_group_whose_child_group_matches()
+    {
+        var root = new DFGroupVO { Name = "Root" };
+        var middle = new DFGroupVO { Name = "Middle", ParentId = root.Id };
+        var child = new DFGroupVO { Name = "Child", ParentId = middle.Id };
+        var item = new DFItemVO { Name = "Weight", GroupId = child.Id };
+
+        DFGroupVO.HierarchizeFilter(new List<DFGroupVO> { root, middle, child }, new List<DFItemVO> { item }, "weig");
+
+        Assert.Same(middle, Assert.Single(root.ChildGroups));
+        Assert.Same(child, Assert.Single(middle.ChildGroups));
+    }
+
+    [Fact]
+    public void Address_street_edit_and_new_line_keep_street_and_house_number_in_step()
+    {
+        var address = new Address { Line = "Long Street 12" };
+        address.StreetName = "Short Road";
+        Assert.Equal("Short Road 12", address.Line);
+
+        Assert.Equal("12", address.HouseNo);
+        address.Line = "Block 21 1";
+        Assert.Equal("1", address.HouseNo);
+        Assert.Equal("Block 21", address.StreetName);
+    }
+
+    [Fact]
+    public void Template_copy_without_id_gets_an_empty_note_and_leaves_the_source_note()
+    {
+        var template = new G2NTemplateVO { Note = "approved by sales" };
+
+        var copy = (G2NTemplateVO)template.Clone(false);
+
+        Assert.Equal("approved by sales", template.Note);
+        Assert.Equal(string.Empty, copy.Note);
+        Assert.Equal("approved by sales", ((G2NTemplateVO)template.Clone(true)).Note);
     }
 }
