@@ -124,6 +124,7 @@ namespace Dalnetix.TransferOrder.Common
             }
 
             decimal bestOffer = 0;
+            var unitPrice = item.UnitPrice;
 
             if (!KeepFreePieces)
             {
@@ -170,6 +171,7 @@ namespace Dalnetix.TransferOrder.Common
                     item.SalesDiscountId = null;
                     item.DistributorActionCode = "";
                     item.FreePieces = maximalFree.Value;
+                    item.UnitPrice = unitPrice;
                     item.Discount = 0; //если расчитали freepieces, slevu tez na nulu. (nenastavujeme prefferedRatio tk tohle ma byt permanent opatreni)
                 }
             } else {
@@ -183,6 +185,7 @@ namespace Dalnetix.TransferOrder.Common
                     item.DistributorActionCode = "";
                     item.FreePieces = xx;
                     item.Discount = 0;
+                    item.UnitPrice = unitPrice;
                 }                                              
             }
         }
@@ -200,6 +203,7 @@ namespace Dalnetix.TransferOrder.Common
             int totalPercentage = 100;
 
             decimal bestOffer = 0;
+            var unitPrice = item.UnitPrice;
 
             //Percentage will be sum of buy-X-get-Y percentage plus Z percentage;  жадный алгоритм учитывающий только валютную цену и потому 
             //в итоге возможно отсутствие подарка или он будет не самым выгодным (особенно в случае ручного ввода коэфицента).
@@ -221,6 +225,7 @@ namespace Dalnetix.TransferOrder.Common
 
                     if (percentageOffer >= bestOffer) {
                         bestOffer = percentageOffer;
+                        item.UnitPrice = unitPrice;
                         ApplyDiscountOnItem(item, so, free);
                     }
                 }
