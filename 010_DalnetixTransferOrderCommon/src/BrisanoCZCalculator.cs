@@ -53,6 +53,7 @@ namespace Dalnetix.TransferOrder.Common
                 item.Discount = 0;
             }
             var bestOffer = new decimal();
+            var unitPrice = item.UnitPrice;
             
             if (!this.KeepFreePieces)
             {
@@ -94,6 +95,7 @@ namespace Dalnetix.TransferOrder.Common
                     item.DistributorActionCode = "";
                     item.FreePieces = (decimal)max.Value;
                     item.Discount = 0;
+                    item.UnitPrice = unitPrice;
                 
                 }
             }
@@ -116,6 +118,7 @@ namespace Dalnetix.TransferOrder.Common
                       item.DistributorActionCode = "";
                       item.FreePieces = (decimal)freeItems;
                       item.Discount = 0;
+                      item.UnitPrice = unitPrice;
                   }
               
             }
