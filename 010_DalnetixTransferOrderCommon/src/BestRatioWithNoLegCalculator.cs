@@ -33,7 +33,7 @@ namespace Dalnetix.TransferOrder.Common
                 // Ratios are computed only when the template's FSM type has a configured entry;
                 // otherwise items keep their values, but the special calculation and
                 // post-processing below still run.
-                if (SettingsProvider.Settings.FSMtypes != null && SettingsProvider.Settings.FSMtypes.Any(x => x.Id == order.Template.FSMType.Id))
+                if (SettingsProvider.Settings.FSMtypes != null && SettingsProvider.Settings.FSMtypes.Any(x => x.Id == order.Template?.FSMType.Id))
                 {
                     var fsmConfig = SettingsProvider.Settings.FSMtypes.First(x => x.Id == order.Template.FSMType.Id);
                     foreach (var item in order.Items)
