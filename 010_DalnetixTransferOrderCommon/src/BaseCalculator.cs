@@ -303,7 +303,7 @@ namespace Dalnetix.TransferOrder.Common
             {
                 // Rules for the order's FSM type replace the "default" rules entirely; the two
                 // sets are never combined. The same rule applies to the summary rules below.
-                if (specialrowcals.ContainsKey(order.Template.FSMType.Id.ToString().ToUpper()))
+                if (order.Template != null && specialrowcals.ContainsKey(order.Template.FSMType.Id.ToString().ToUpper()))
                 {
                     foreach (var c in specialrowcals[order.Template.FSMType.Id.ToString().ToUpper()])
                     {
@@ -323,7 +323,7 @@ namespace Dalnetix.TransferOrder.Common
             }
 
             //summary calc the order
-            if (specialsumcals.ContainsKey(order.Template.FSMType.Id.ToString().ToUpper()))
+            if (order.Template != null && specialsumcals.ContainsKey(order.Template.FSMType.Id.ToString().ToUpper()))
             {
                 foreach (var c in specialsumcals[order.Template.FSMType.Id.ToString().ToUpper()])
                 {
