@@ -84,6 +84,46 @@ public class BestRatioCalculatorTests
     }
 
     [Fact]
+    public void A_stored_percentage_offer_with_no_paid_pieces_gives_its_discount()
+    {
+        var tenPercent = Offer(0, 0, 10m);
+        var item = Item(20);
+        item.SpecialOffers = [tenPercent];
+        item.SalesDiscountId = tenPercent.Id;
+        item.PrefferedRatio = new Ratio { Paid = 10, Free = 1 };
+
+        Calculator().Calculate(Order(item));
+
+        Assert.Equal((tenPercent.Id, 10m, 0m), (item.SalesDiscountId, item.Discount, item.FreePieces));
+    }
+
+    [Fact]
+    public void A_brisano_line_whose_product_is_not_on_the_template_is_priced_without_offers()
+    {
+        var item = new TransferOrderItemDto { Product = new ProductDto { Id = Guid.NewGuid() }, Amount = 5, UnitPrice = 10m };
+        var calculator = new BrisanoCZCalculator { SettingsProvider = Calculator().SettingsProvider };
+        calculator.Initilize();
+
+        calculator.Calculate(Order(item, new Ratio { Paid = 5, Free = 1 }));
+
+        Assert.Equal((0m, 50m), (item.FreePieces, item.BruttoPrice));
+    }
+
+    [Fact]
+    public void A_winning_offer_without_a_price_does_not_keep_a_losing_offers_price()
+    {
+        var priced = Offer(5, 0, 5m);
+        priced.Price = 8m;
+        var tenPlusOne = Offer(10, 1);
+        var item = Item(20);
+        item.SpecialOffers = [priced, tenPlusOne];
+
+        Calculator().Calculate(Order(item));
+
+        Assert.Equal((tenPlusOne.Id, 10m), (item.SalesDiscountId, item.UnitPrice));
+    }
+
+    [Fact]
     public void No_ratio_runs_without_distributor_or_for_an_unconfigured_document_type()
     {
         var item = Item(25);
