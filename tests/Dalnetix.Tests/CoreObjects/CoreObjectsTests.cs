@@ -1,5 +1,8 @@
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.Finance.ExpenseDiary;
+using TelsaVio.Core.Values.Finance;
+using TelsaVio.Core.Values.Finance.ExpenseDiary;
+using welvolor.dalnetix.Core.Values.Finance.ExpenseDiary;
 
 namespace Dalnetix.Tests.CoreObjects;
 
@@ -61,5 +64,18 @@ public class CoreObjectsTests
 
         Assert.True(ValidatorHelper.isEmailValid("rep@pharma.cz"));
         Assert.False(ValidatorHelper.isEmailValid("rep@pharma"));
+    }
+
+    [Fact]
+    public void A_cost_centre_chosen_again_before_saving_is_kept()
+    {
+        var cc = new CostCenterVO(Guid.NewGuid());
+        var entry = new EntryBO(new EntryVO());
+        entry.Values.CostCentersList.Add(new EntryCostCenterVO { CostCenter = cc });
+
+        entry.ProcessSelectedCostCenters(new List<CostCenterVO>());
+        entry.ProcessSelectedCostCenters(new List<CostCenterVO> { cc });
+
+        Assert.False(Assert.Single(entry.Values.CostCentersList).IsForDelete);
     }
 }
