@@ -1,5 +1,7 @@
+using System.Xml;
 using TelsaVio.Core.Objects;
 using TelsaVio.Core.Objects.Finance.ExpenseDiary;
+using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
 using welvolor.dalnetix.Core.Values.Finance.ExpenseDiary;
@@ -77,5 +79,19 @@ public class CoreObjectsTests
         entry.ProcessSelectedCostCenters(new List<CostCenterVO> { cc });
 
         Assert.False(Assert.Single(entry.Values.CostCentersList).IsForDelete);
+    }
+
+    [Fact]
+    public void A_questionnaire_item_keeps_its_type_and_required_answer_through_xml()
+    {
+        var doc = new XmlDocument();
+        var node = doc.AppendChild(doc.CreateElement("item"));
+        new StdItemBO(new StdItemVO(Guid.NewGuid()) { Type = StdItemVO.StdItemType.Numeric, IsAnswerRequired = true }).saveToXml(node);
+
+        var loaded = new StdItemBO();
+        loaded.loadFromXml(node, "en");
+
+        Assert.Equal(StdItemVO.StdItemType.Numeric, loaded.Values.Type);
+        Assert.True(loaded.Values.IsAnswerRequired);
     }
 }
