@@ -21,4 +21,14 @@ public class EdEntryDtoTests
         Assert.Empty(new EdEntryDto().CostCenterIds);
         Assert.Equal("B", new EdEntryDto { CostCenter = b }.CostCenterName);
     }
+
+    [Fact]
+    public void Reading_the_cost_centres_leaves_the_entry_list_unchanged()
+    {
+        CostCenterDto a = new() { Id = Guid.NewGuid(), Name = "A" }, b = new() { Id = Guid.NewGuid(), Name = "B" };
+
+        var entry = new EdEntryDto { CostCenters = [a], CostCenter = b };
+        Assert.Equal("A; B", entry.CostCenterName);
+        Assert.Equal([a], entry.CostCenters);
+    }
 }
