@@ -4,7 +4,9 @@ using TelsaVio.Core.Objects.Finance.ExpenseDiary;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance;
 using TelsaVio.Core.Values.Finance.ExpenseDiary;
+using welvolor.dalnetix.Core.Objects.SearchConfig;
 using welvolor.dalnetix.Core.Values.Finance.ExpenseDiary;
+using welvolor.dalnetix.Core.Values.SearchConfig;
 
 namespace Dalnetix.Tests.CoreObjects;
 
@@ -93,5 +95,27 @@ public class CoreObjectsTests
 
         Assert.Equal(StdItemVO.StdItemType.Numeric, loaded.Values.Type);
         Assert.True(loaded.Values.IsAnswerRequired);
+    }
+
+    [Fact]
+    public void Sunday_maps_to_its_day_number_and_back()
+    {
+        var sunday = welvolor.dalnetix.Core.Objects.ContactHoursDayDetailsBO.MapToDayNo(DayOfWeek.Sunday);
+        Assert.Equal(DayOfWeek.Sunday, welvolor.dalnetix.Core.Objects.ContactHoursDayDetailsBO.MapToDayOfWeek(sunday));
+    }
+
+    [Fact]
+    public void Template_field_keeps_its_products_through_save_and_load()
+    {
+        var doc = new XmlDocument();
+        doc.LoadXml("<field/>");
+        var product = Guid.NewGuid();
+        var saved = new SearchConfigTMFieldBO(new SearchConfigVO());
+        saved.Values.ProductIds.Add(product);
+        saved.saveUserConfigXml(doc.DocumentElement);
+
+        var loaded = new SearchConfigTMFieldBO(new SearchConfigVO());
+        loaded.loadFromUserConfigXml(doc.DocumentElement);
+        Assert.Equal([product], loaded.Values.ProductIds);
     }
 }
