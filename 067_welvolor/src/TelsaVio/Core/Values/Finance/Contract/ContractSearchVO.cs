@@ -165,9 +165,8 @@ namespace TelsaVio.Core.Values.Finance.Contract
                 writer.WriteEndElement();
             }
 
-            // Written as day/month/year. Parse reads it back with DateTime.Parse in the current
-            // culture, so for example 03/04/2024 can come back as 4 March under a month-first
-            // culture.
+            // Written as day/month/year. Parse reads this exact form back in the current culture,
+            // so for example 03/04/2024 comes back as 3 April under a month-first culture too.
             writer.WriteElementString("SignedFrom", SignedFrom.ToString("dd/MM/yyyy"));
             writer.WriteElementString("SignedTo", SignedTo.ToString("dd/MM/yyyy"));
 
@@ -319,14 +318,14 @@ namespace TelsaVio.Core.Values.Finance.Contract
             try{
 	            // A missing or bad date gives an open range, MinValue here and MaxValue for
 	            // SignedTo.
-	            this.SignedFrom = DateTime.Parse(node.SelectSingleNode("SignedFrom").InnerText);
+	            this.SignedFrom = DateTime.ParseExact(node.SelectSingleNode("SignedFrom").InnerText, "dd/MM/yyyy", System.Globalization.CultureInfo.CurrentCulture);
             }
             catch {
                 this.SignedFrom = DateTime.MinValue;
             }
             try
             {
-                this.SignedTo = DateTime.Parse(node.SelectSingleNode("SignedTo").InnerText);
+                this.SignedTo = DateTime.ParseExact(node.SelectSingleNode("SignedTo").InnerText, "dd/MM/yyyy", System.Globalization.CultureInfo.CurrentCulture);
             }
             catch
             {
