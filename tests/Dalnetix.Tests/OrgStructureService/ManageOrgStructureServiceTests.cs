@@ -85,4 +85,24 @@ public class ManageOrgStructureServiceTests
         Assert.Equal([managerUser, rep1.Users[0].Id], service.GetOrgUnitScopeUserIds(managerUser));
         Assert.Empty(Create(Fake.Of<IPersonDao>()).GetSubordinates(managerUser));
     }
+
+    [Fact]
+    public void Superiors_beyond_direct_walk_every_parent_level_with_the_callers_hidden_choice()
+    {
+        OrgUnit leaf = new() { Id = Guid.NewGuid() }, mid = new() { Id = Guid.NewGuid() }, top = new() { Id = Guid.NewGuid() };
+        var parents = new Dictionary<Guid, OrgUnit> { [leaf.Id] = mid, [mid.Id] = top };
+        var boss = Person(Manager);
+        var dao = Fake.Of<IPersonDao>(("GetPersonOUAssociationsByOrgUnit", a => new List<PersonOrgUnit> { new() { Person = boss, OrgUnit = new() { Id = (Guid)a[0] } } }));
+        var units = Fake.Of<IOrgUnitDao>(("FindParents", a => parents.TryGetValue((Guid)a[0], out var p) ? new List<OrgUnitTree> { new() { Parent = p } } : null));
+        var service = Create(dao, units);
+
+        var found = new List<PersonOrgUnitDto>();
+        service.GetAssociatedForOUAndSup(leaf.Id, found, directonly: false, displayHidden: false);
+        Assert.Equal([leaf.Id, mid.Id, top.Id], found.Select(x => x.OrgUnitId));
+        Assert.All(Fake.Get(dao).Calls, c => Assert.False((bool)c.Args[3]));
+
+        var domain = new List<PersonOrgUnit>();
+        service.GetAssociatedForOUAndSupDomain(leaf.Id, domain, directonly: false);
+        Assert.Equal([leaf.Id, mid.Id, top.Id], domain.Select(x => x.OrgUnit.Id));
+    }
 }
