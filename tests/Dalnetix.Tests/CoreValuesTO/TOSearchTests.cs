@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Serialization;
 using Dalnetix.Common.Service.Contract.Dto.SalesData;
 using welvolor.dalnetix.Core.Values.TransferOrders;
@@ -29,5 +30,27 @@ public class TOSearchTests
         Assert.Equal(SalesPeriodType.NotSpecified, search.GroupPeriod);
         Assert.False(search.IsRange);
         Assert.Empty(search.SelectedPeriods);
+    }
+
+    [Fact]
+    public void Saved_search_dates_come_back_unchanged_under_a_month_first_culture()
+    {
+        var prior = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
+        try
+        {
+            var search = Read("");
+            search.DateFrom = new DateTime(2024, 3, 15);
+            search.DateTo = new DateTime(2024, 4, 5);
+            var text = new StringWriter();
+            new XmlSerializer(typeof(TOSearchVO)).Serialize(text, search);
+
+            var back = (TOSearchVO)new XmlSerializer(typeof(TOSearchVO)).Deserialize(new StringReader(text.ToString()));
+            Assert.Equal((new DateTime(2024, 3, 15), new DateTime(2024, 4, 5)), (back.DateFrom, back.DateTo));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = prior;
+        }
     }
 }

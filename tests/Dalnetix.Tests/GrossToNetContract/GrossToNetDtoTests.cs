@@ -86,4 +86,21 @@ public class GrossToNetDtoTests
         DistInstCollision[] all = [new() { DistributorId = d, DistributorInstitutionCode = "A" }, new() { DistributorId = d, DistributorInstitutionCode = "A" }, new() { DistributorId = d, DistributorInstitutionCode = "a" }, new() { DistributorId = d }];
         Assert.Equal(3, all.Distinct(DistInstCollision.DistInstCollisionComparer).Count());
     }
+
+    [Fact]
+    public void Search_filter_dates_survive_xml_under_a_month_first_culture()
+    {
+        var prior = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
+        try
+        {
+            var back = RoundTrip(new DiscountSearchDto { DateFrom = new DateTime(2024, 3, 15), DateTo = new DateTime(2024, 4, 5), Types = [], States = [], Owners = [] });
+
+            Assert.Equal((new DateTime(2024, 3, 15), new DateTime(2024, 4, 5)), (back.DateFrom, back.DateTo));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = prior;
+        }
+    }
 }
