@@ -2085,7 +2085,7 @@ namespace Dalnetix.GrossToNet.Custom
                         {
                             var start = Data.ValidFrom.Value;
                             var sales = new List<SalesData>();
-                            var dis = Data.DistributorInstitutions.Select(d => d.DistributorId.Value).ToList();
+                            var dis = Data.DistributorInstitutions.Any(d => d.DistributorId == null) ? null : Data.DistributorInstitutions.Select(d => d.DistributorId.Value).ToList();
                             var items = Data.Items.Select(i => i.Product.Id).ToList();
                             var obratMap = new Dictionary<DistributorInstitution, decimal>();
                             // Turnover joins sell-in sales for gaps between imports with imported
