@@ -784,8 +784,8 @@ namespace Dalnetix.GrossToNet
                             if (!String.IsNullOrEmpty(distribInst.BillToDistributorInstitutionCode))
                             {
                                 DistributorInstitutionCode resultBillTo = this.DistributorInstitutionCodeDao.GetDistribInstitution(distribInst.BillToDistributorId.Value, distribInst.BillToDistributorInstitutionCode, discount.RozhodneDatum);
-                                distribInst.BillToCodeDto = resultBillTo.CreateDto();
-                                if (resultBillTo.Institution != null)
+                                distribInst.BillToCodeDto = resultBillTo?.CreateDto();
+                                if (resultBillTo?.Institution != null)
                                 {
                                     distribInst.BillToCodeDto.Institution = resultBillTo.Institution.CreateDto();
                                     distribInst.BillToCodeDto.Institution.Address = resultBillTo.Institution.Address.CreateDto();
