@@ -155,12 +155,11 @@ public class SendEmailToDistributorsAction : DalnetixAction<G2NProcess>
                     }
                 };
                 notificationEvent.To = new List<EmailAddress>(ModuleSettingsProvider.Settings.SendTo?.Select(x => EmailAddress.Create(x)) ?? Enumerable.Empty<EmailAddress>());
-                // The manager string is added only when it does not exactly match an address
-                // already in SendTo. With several managers, the joined string is compared as a
-                // single value.
-                if (!notificationEvent.To.Any(x => x.Address.Equals(manEmails)) && !string.IsNullOrEmpty(manEmails))
+                // Each manager address is added only when it does not exactly match an address
+                // already in SendTo.
+                foreach (var manEmail in (manEmails ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Where(m => !notificationEvent.To.Any(x => x.Address.Equals(m))))
                 {
-                    notificationEvent.To.Add(manEmails.ToEmail());
+                    notificationEvent.To.Add(manEmail.ToEmail());
                 }
 
                 foreach (var email in ModuleSettingsProvider.Settings.DistributorsEmails[distributorId])
@@ -205,9 +204,9 @@ public class SendEmailToDistributorsAction : DalnetixAction<G2NProcess>
                     var notificationEvent = (EmailNotificationEvent)Notification.GetEvent("G2N_SendEmailToNonUsedDistributorsAction");
 
                     notificationEvent.To = new List<EmailAddress>(ModuleSettingsProvider.Settings.SendTo?.Select(x => EmailAddress.Create(x)) ?? Enumerable.Empty<EmailAddress>());
-                    if (!notificationEvent.To.Any(x => x.Address.Equals(manEmails)) && !string.IsNullOrEmpty(manEmails))
+                    foreach (var manEmail in (manEmails ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Where(m => !notificationEvent.To.Any(x => x.Address.Equals(m))))
                     {
-                        notificationEvent.To.Add(manEmails.ToEmail());
+                        notificationEvent.To.Add(manEmail.ToEmail());
                     }
 
                     foreach (var email in ModuleSettingsProvider.Settings.DistributorsEmails[distributorId])
