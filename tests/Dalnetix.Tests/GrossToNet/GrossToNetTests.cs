@@ -1,17 +1,27 @@
+using System.Data;
 using System.Xml.Linq;
+using Dalnetix.Cache.Service.Contract;
+using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Dao;
 using Dalnetix.Core.Domain;
 using Dalnetix.Core.Dto;
+using Dalnetix.GrossToNet.Contract;
 using Dalnetix.GrossToNet.Contract.Dto;
+using Dalnetix.GrossToNet.Dao;
+using Dalnetix.GrossToNet.Dao.Contract;
 using Dalnetix.GrossToNet.Domain;
+using Dalnetix.GrossToNet.Import;
 using Dalnetix.GrossToNet.StateMachine;
 using Dalnetix.GrossToNet.Validators;
+using Dalnetix.Security.Service.Contract;
 using Dalnetix.Security.Service.Contract.DTO;
+using Dalnetix.TOrder.Dao.Contract;
 using Dalnetix.Tests.Fakes;
 using Spring.Validation;
+using Syncfusion.XlsIO;
 
 namespace Dalnetix.Tests.GrossToNet;
 
@@ -86,5 +96,49 @@ public class GrossToNetTests
         Assert.True(validator.Validate(discount, null, new ValidationErrors()));
         type = null;
         Assert.True(validator.Validate(discount, null, new ValidationErrors()));
+    }
+
+    [Fact]
+    public void A_code_and_an_institution_of_one_assignment_are_joined_by_and()
+    {
+        var institution = Guid.NewGuid();
+        var discount = new G2NDiscountDto { DistributorInstitutions = [new G2NDiscountDistribInstDto { DistributorInstitutionCode = "C1", Institution = new InstitutionDto { Id = institution } }] };
+
+        var where = GrossToNetDaoHelper.BuildDistributorInstitutionWhereCondition(discount, null);
+
+        Assert.Contains($"sd.INFO1_5000 = 'C1' and ID_0012 = '{institution}'", where);
+    }
+
+    private class NumberDiscounts : DiscountsProvider
+    {
+        public override string DiscountTypeKey => "A";
+
+        protected override bool GetRow(DataRow row, G2NDiscountDto item, int rowNumber)
+        {
+            item.Number = GetText(row, "Number");
+            item.Items = [];
+            return true;
+        }
+    }
+
+    [Fact]
+    public void Discount_import_reads_every_row_down_to_the_last()
+    {
+        TestLocator.Register("ProductDao", Fake.Of<IProductDao>());
+        TestLocator.Register("CacheService", Fake.Of<ICacheService>());
+        TestLocator.Register("DistributorDao", Fake.Of<IDistributorDao>());
+        TestLocator.Register("DistributorInstitutionCodeDao", Fake.Of<IDistributorInstitutionCodeDao>());
+        TestLocator.Register("G2NLocal", Fake.Of<IG2NLocal>());
+        TestLocator.Register("SecurityService", Fake.Of<ISecurityService>());
+        TestLocator.Register("G2NTemplateDao", Fake.Of<IG2NTemplateDao>());
+        using var engine = new ExcelEngine();
+        var book = engine.Excel.Workbooks.Create(1);
+        book.Worksheets[0]["A1"].Text = "Number";
+        book.Worksheets[0]["A2"].Text = "D1";
+        book.Worksheets[0]["A3"].Text = "D2";
+        var data = new MemoryStream();
+        book.SaveAs(data);
+
+        Assert.Equal(["D1", "D2"], new NumberDiscounts().Import(data.ToArray()).Select(d => d.Number));
     }
 }
