@@ -1194,7 +1194,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                                             {
                                                 XmlNode compositeValuesNode2 = commonXmlDoc.CreateNode(XmlNodeType.Element, (childSchemaVO.ValueElementKey == null) ? ITEM : childSchemaVO.ValueElementKey, null);
                                                 childListNode.AppendChild(compositeValuesNode2);
-                                                compositeValuesNode2.InnerXml = value2;
+                                                compositeValuesNode2.InnerText = value2;
                                             }
                                         }
                                         else
