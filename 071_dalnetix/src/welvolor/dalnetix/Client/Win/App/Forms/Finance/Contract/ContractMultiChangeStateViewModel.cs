@@ -1051,7 +1051,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                         {
                             var param =
                                 (Dictionary<string, object>)((object[])m.DialogListener.Parameters)[0];
-                            if (param != null && param.TryGetValue("Value", out var value))
+                            if (param != null && param.TryGetValue("Value", out var value) && value != null)
                             {
                                 command.Owner = value is string ? new Guid((string)value) : new Guid(value.ToString());
                             }
@@ -2296,7 +2296,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                         {
                             var param =
                                 (Dictionary<string, object>)((object[])m.DialogListener.Parameters)[0];
-                            if (param != null && param.TryGetValue("Value", out var value))
+                            if (param != null && param.TryGetValue("Value", out var value) && value != null)
                             {
                                 command.SelectedAttachmentId = value is string ? new Guid((string)value) : new Guid(value.ToString());
                             }
