@@ -1,5 +1,6 @@
 using Welvolor.Dalnetix.AdminTool.BLHelper;
 using Welvolor.Dalnetix.AdminTool.VO.ExpenseDiary;
+using Welvolor.Dalnetix.AdminTool.VO.ModuleSettings;
 using Welvolor.Dalnetix.AdminTool.VO.ReportGenerator;
 using Welvolor.Dalnetix.AdminTool.VO.Tracking;
 
@@ -41,5 +42,30 @@ public class AdminToolBLHelperTests
         Assert.Equal(ReportVO.ReportType.QuestionAnswerReport, ReportGeneratorHelper.mapTypeToEnum(typeof(string)));
         Assert.Equal("Cost centers list all report", ReportGeneratorHelper.mapEnumToName(ReportVO.ReportType.CostCentersListAll));
         Assert.Equal(typeof(ReportItemVO), ReportGeneratorHelper.mapEnumToType(ReportVO.ReportType.BudgetReport));
+    }
+
+    [Fact]
+    public void Module_settings_keep_a_transparent_colour_and_nested_complex_data_through_load_and_save()
+    {
+        var vo = ModuleSettingsHelper.parseConfig(new ModuleSettingsVO
+        {
+            Schema = "<schema><attribute key=\"chart\" name=\"Chart\" type=\"Complex\">" +
+                     "<attribute key=\"title\" name=\"Title\" type=\"Text\"/><attribute key=\"colors\" name=\"Colors\" type=\"List\" valuetype=\"Color\"/>" +
+                     "<attribute key=\"axis\" name=\"Axis\" type=\"Complex\"><attribute key=\"label\" name=\"Label\" type=\"Text\"/></attribute>" +
+                     "</attribute></schema>",
+            Data = "<settings><chart><item title=\"Sales\"><colors><item>Transparent</item></colors><axis><item label=\"Month\" /></axis></item></chart></settings>"
+        });
+
+        Assert.Equal("<settings><chart><item title=\"Sales\"><colors><item>Transparent</item></colors><axis><item label=\"Month\" /></axis></item></chart></settings>",
+            ModuleSettingsHelper.serializeSettings(vo).Data);
+    }
+
+    [Fact]
+    public void List_report_writes_headers_and_values_from_the_first_column()
+    {
+        var sheet = ReportGeneratorHelper.generateListReport([new ListItemReportItemVO { Questionaire = "Q1", List = "Colours", Item = "Red" }], ReportVO.ReportType.ListItemReport);
+
+        Assert.Equal(["Questionaire", "List", "Item", ""], Enumerable.Range(1, 4).Select(c => sheet.Range[ReportGeneratorHelper.HEADERS, c].Value));
+        Assert.Equal(["Q1", "Colours", "Red"], Enumerable.Range(1, 3).Select(c => sheet.Range[ReportGeneratorHelper.DATA, c].Value));
     }
 }
