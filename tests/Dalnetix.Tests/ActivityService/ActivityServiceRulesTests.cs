@@ -1,4 +1,5 @@
 using System.Xml.Linq;
+using Dalnetix.ActivityCR.Service;
 using Dalnetix.ActivityCR.Service.Contract;
 using Dalnetix.ActivityCR.Service.Contract.Dto;
 using Dalnetix.ActivityCR.Service.Helpers;
@@ -7,6 +8,10 @@ using Dalnetix.ActivityCR.Service.Validator;
 using Dalnetix.ActivityCR.Service.Validator.ClosingDay;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.Common.Service.Contract.Dto.DF;
+using Dalnetix.Core;
+using Dalnetix.Core.Dto;
+using Dalnetix.Resources;
 using Dalnetix.Tests.Fakes;
 using Spring.Validation;
 
@@ -46,6 +51,44 @@ public class ActivityServiceRulesTests
         Assert.Equal((qid, QuestionDto.QuestionType.List, true, next, "Product discussed?"), (q.Id, q.Type, q.IsAnswerRequired, q.NextQuestionId, q.Text));
         Assert.Equal(["Yes", "No"], q.Answers.Select(a => a.Text));
         Assert.Equal("https://x/?a=1&b=]]>", back.Links.Single().Url);
+    }
+
+    [Fact]
+    public void Answer_keeps_its_saved_value_ids_related_item_and_brand_through_the_xml_round_trip()
+    {
+        var (valueId, userValueId, itemId, brandId) = (Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid());
+        var qnr = new QuestionaireDto
+        {
+            Questions = new List<QuestionDto>
+            {
+                new()
+                {
+                    Id = Guid.NewGuid(), No = 1, Type = QuestionDto.QuestionType.List, Text = "Brand?", Answers = new List<AnswerDto>
+                    {
+                        new() { Id = Guid.NewGuid(), No = 1, Text = "A", SavedDynFldItemValueId = valueId, SavedDynFldUserItemValueId = userValueId, RelatedDFValue = new DFValueDto { ItemId = itemId }, BrandId = brandId },
+                    }
+                }
+            }
+        };
+
+        var a = QnrSerializationHelper.DeserializeQuestionaire(QnrSerializationHelper.SerializeQuestionaire(qnr, "en"), "en", new Dictionary<string, string>()).Questions.Single().Answers.Single();
+
+        Assert.Equal((valueId, userValueId, itemId, brandId), (a.SavedDynFldItemValueId, a.SavedDynFldUserItemValueId, a.RelatedDFValue?.ItemId, a.BrandId));
+    }
+
+    [Fact]
+    public void Calendar_counts_an_activity_from_morning_to_noon_on_its_day()
+    {
+        TestLocator.Register(new ResourceManager { Providers = new List<IResourceProvider>() });
+        var day = new DateTime(2025, 5, 6);
+        var service = Fake.Of<IManageActivityService>(("SearchWithPaging", _ => new PagedDataDto<ActivityDto>(
+            [new ActivityDto { DateFrom = day.AddHours(9), DateTo = day.AddHours(12) }], 1)));
+        var action = new ActivityCountCalendarDetailAction { ActivityService = service };
+        var data = new CalendarDetailContextDto(day.AddDays(-1), day.AddDays(1), [new KeyTypedValueDto { Key = "ACTIVITY_COUNT" }], Guid.NewGuid());
+
+        Assert.True(action.Process(ref data));
+        var entry = Assert.Single(data.Result);
+        Assert.Equal((day, 1m), (entry.Date, entry.Details.Single().NumericValue));
     }
 
     [Fact]
