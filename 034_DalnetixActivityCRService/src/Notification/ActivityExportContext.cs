@@ -55,9 +55,9 @@ namespace Dalnetix.ActivityCR.Service.Notification {
                 o.Street = dto.ContactInformation.Institution.Address.Line1;
                 o.City = dto.ContactInformation.Institution.Address.City;
                 o.ZipCode = dto.ContactInformation.Institution.Address.Zip;
-                // The parish comes from GeoUnit, which is read without a null check inside the
-                // address branch.
-                o.Parish = dto.GeoUnit.Name;
+                // The parish comes from GeoUnit and stays null when no geographic unit is
+                // assigned.
+                o.Parish = dto.GeoUnit?.Name;
             }
             return o;
         }
