@@ -56,12 +56,11 @@ namespace Dalnetix.ActivityCR.Service
             {
                 if (act.Results.Any(r => r.Flag == Core.Domain.ObjectState.Active))
                 {
-                    // Only the first stored result is read, even though the check above accepts
-                    // any result in the Normal state; the first one may itself not be Normal.
-                    qnrres = act.Results[0];
+                    // The first stored result in the Active state is read.
+                    qnrres = act.Results.First(r => r.Flag == Core.Domain.ObjectState.Active);
                     qnr = qnrres.StdQuestionaire;
                     resultqnr = qnr.CreateDto();
-                    resultqnr.NoteText = act.Results[0].NoteText;
+                    resultqnr.NoteText = qnrres.NoteText;
                     // The stored result holds the answers and attachments; the questionnaire
                     // structure comes from qnr.Data below.
                     qnrres2 = DeserializeResult(qnrres, lng);
@@ -151,12 +150,14 @@ namespace Dalnetix.ActivityCR.Service
 
                                 // Generated answers of special questions may not exist in the
                                 // template; they are added from the result. For other questions an
-                                // unknown answer Id makes First below throw.
+                                // answer Id no longer in the template is skipped.
                                 if (!string.IsNullOrEmpty(key) &&
                                     !qtargert.Answers.Any(x => x.Id == a.Id))
                                     qtargert.Answers.Add(a);
 
-                                var ansrsltt = qtargert.Answers.First(x => x.Id == a.Id);
+                                var ansrsltt = qtargert.Answers.FirstOrDefault(x => x.Id == a.Id);
+                                if (ansrsltt == null)
+                                    continue;
 
                                 ansrsltt.Value = a.Value;
                                 ansrsltt.IsSelected = a.IsSelected;
@@ -173,9 +174,9 @@ namespace Dalnetix.ActivityCR.Service
                 }
             }
             
-            if (loadprofiles)
+            if (loadprofiles && act != null)
             {
-                // Expects a non-null activity; with act null this call fails.
+                // Profile values are read from the activity's subject, so they need an activity.
                 LoadProfileValues(act, resultqnr);
             }
 
@@ -186,7 +187,7 @@ namespace Dalnetix.ActivityCR.Service
                 LoadCLMPresentations(resultqnr, loadclmsum);
             }
 
-			if (loadclmsum)
+			if (loadclmsum && act != null)
 			{
 				LoadCLMTopicSummary(resultqnr);
 			}
