@@ -20,7 +20,7 @@ public class PlannerSettingsProvider : BaseSettingsProvider<PlannerSettingsDto>
     }
 
     /// <summary>
-    /// Returns an empty list when the element is absent; otherwise every descendant node must carry
+    /// Returns an empty list when the element is absent; otherwise every child element must carry
     /// both Guid attributes.
     /// </summary>
     private IList<KeyValuePair<Guid, Guid>> ParseExportTemplateForActivityType(XDocument ms, string elementkey)
@@ -29,9 +29,8 @@ public class PlannerSettingsProvider : BaseSettingsProvider<PlannerSettingsDto>
         XElement p = ms.Root.Element(elementkey);
         if (p != null)
         {
-            // DescendantNodes includes text and comment nodes and nested elements, so the layout
-            // must be flat elements without text.
-            foreach (XElement node in p.DescendantNodes())
+            // Only direct child elements are read; text, comment nodes and nested elements are skipped.
+            foreach (XElement node in p.Elements())
             {
                 Guid key = (Guid)node.Attribute("activitytypeid");
                 Guid v = (Guid)node.Attribute("templateid");
