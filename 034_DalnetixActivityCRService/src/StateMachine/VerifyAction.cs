@@ -24,9 +24,9 @@ namespace Dalnetix.ActivityCR.Service.StateMachine
 
         protected override Task<IActionResult> InnerExecuteAsync(ActivityProcess context, CancellationToken ct = default)
         {
-            // Always validates with the fixed group "ActivityFSMVerify"; ValidatorGroupKey is not
-            // consulted.
-            ValidationResultsDto validationResultsDto = ValidationService.Validate(context.Activity, "ActivityFSMVerify", new Dictionary<string, object>());
+            // Validates with ValidatorGroupKey, falling back to the group "ActivityFSMVerify" when
+            // no key is configured.
+            ValidationResultsDto validationResultsDto = ValidationService.Validate(context.Activity, string.IsNullOrEmpty(ValidatorGroupKey) ? "ActivityFSMVerify" : ValidatorGroupKey, new Dictionary<string, object>());
             if (validationResultsDto.Result == ValidationResult.OK)
             {
                 return Task.FromResult(Done(null));
