@@ -63,7 +63,7 @@ namespace Dalnetix.ActivityCR.Service.Validator
                 var closedDay = contextParams[ "ClosedDay" ] as Common.Service.Contract.Dto.DaySummaryDto;
                 // Only activities dated after the last closed day stay editable; one that falls on
                 // the closed day itself is locked.
-                canEdit &= closedDay.Day < activity.DateFrom;
+                canEdit &= closedDay.Day.Date < activity.DateFrom.Date;
                 canEdit &= !activity.IsClosed;
 
                 canEdit &= ActivityTypeDetails.ET.Any(x => x.Id == activity.ActivityTypeId);
