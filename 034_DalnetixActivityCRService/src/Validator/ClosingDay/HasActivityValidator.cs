@@ -33,7 +33,7 @@ namespace Dalnetix.ActivityCR.Service.Validator.ClosingDay
                 var daySummary = CalendarService.GetDaySummary(currentDate, validationContext.Owner, false);
                 calendarElem = CalendarDao.FindByDate(currentDate);
 
-                if (!daySummary.HasActivities && CalendarService.IsWorkingDay(currentDate))
+                if ((daySummary == null || !daySummary.HasActivities) && CalendarService.IsWorkingDay(currentDate))
                 {
                     // A day with no calendar entry counts as an ordinary working day and so needs
                     // activities.
