@@ -41,7 +41,7 @@ namespace Dalnetix.ActivityCR.Service.Validator
                     fsmState.CanHaveCR = !selectedActivity.IsSystemActivity && selectedActivity.CanHaveCr;
                     // Needs a CR-capable non-system type, then either multiple CRs allowed or no
                     // existing one that day, and a start date no later than today.
-                    fsmState.CanCreateCR &= fsmState.CanHaveCR && (selectedActivity.AllowMultipleCr || CRValidatorHelper.OnePerDay(ActivityDao, activity)) && DateTime.Today >= activity.DateFrom;
+                    fsmState.CanCreateCR &= fsmState.CanHaveCR && (selectedActivity.AllowMultipleCr || CRValidatorHelper.OnePerDay(ActivityDao, activity)) && DateTime.Today.AddDays(1) > activity.DateFrom;
                 }
             }
 
