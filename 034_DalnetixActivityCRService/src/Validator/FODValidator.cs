@@ -29,7 +29,7 @@ namespace Dalnetix.ActivityCR.Service.Validator
                 return false;
             var lastClosedDay = CalendarService.GetLastClosedDay(act.OwnerId);
             // A null last closed day means nothing is closed yet, so any date passes.
-            return !(lastClosedDay != null && lastClosedDay.Day >= act.DateFrom);
+            return !(lastClosedDay != null && lastClosedDay.Day >= act.DateFrom.Date);
         }
 
     }
