@@ -60,9 +60,9 @@ namespace Dalnetix.ActivityCR.Service.Validator
             if (!data.CurrentData.Any())
                 return true;
 
-            var dayActivityCurrentSum = data.CurrentData.First().Activities.Sum(a => a.PercentageDuration);
-            // An activity already stored on the day is counted twice when re-saved, e.g. a stored
-            // 60 re-saved gives 60 + 60 > 100.
+            var dayActivityCurrentSum = data.CurrentData.First().Activities.Where(a => a.Id != act.Id).Sum(a => a.PercentageDuration);
+            // An activity already stored on the day is left out of the sum when re-saved, so a stored
+            // 60 re-saved gives 0 + 60 <= 100.
             if (dayActivityCurrentSum + act.PercentageDuration.GetValueOrDefault() > MAX_PERC)
                 return false;
             return true;
