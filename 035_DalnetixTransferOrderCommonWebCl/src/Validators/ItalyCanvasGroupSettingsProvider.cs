@@ -1,6 +1,7 @@
 using Dalnetix.Common.Business.Settings;
 using Dalnetix.Common.Domain;
 using Dalnetix.TransferOrder.Common.Validators;
+using System.Globalization;
 using System.Xml.Linq;
 
 namespace Dalnetix.TransferOrder.Common.WebClient.Validators
@@ -26,9 +27,9 @@ namespace Dalnetix.TransferOrder.Common.WebClient.Validators
                 }
                 group.Pieces = pieces;
 
-                // Uses the current culture, unlike the other providers, so the decimal separator
-                // depends on the server locale.
-                if (!decimal.TryParse(groupElement.Attribute("discount").Value, out decimal discount))
+                // Uses the invariant culture, so the decimal separator does not depend on the
+                // server locale.
+                if (!decimal.TryParse(groupElement.Attribute("discount").Value, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal discount))
                 {
                     throw new ArgumentOutOfRangeException("discount", string.Format("Group {0} has invalid discount '{1}'", group.Name, groupElement.Attribute("discount").Value));
                 }
