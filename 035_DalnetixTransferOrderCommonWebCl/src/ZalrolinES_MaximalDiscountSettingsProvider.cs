@@ -368,11 +368,14 @@ namespace Dalnetix.TransferOrder.Common.WebClient
                         {
                             Log.Error($"ProductDiscountLimit {itemIx.ToString()} has invalid product criterion '{criterionAtt.Value}'");
                         }
+                        else if (item.MinimalPiecesByProduct.ContainsKey(productId))
+                        {
+                            // A product named by an earlier criterion is logged and left out,
+                            // like a bad pair.
+                            Log.Error($"ProductDiscountLimit {itemIx.ToString()} has repeated product criterion '{criterionAtt.Value}'");
+                        }
                         else
                         {
-                            // Dictionary.Add throws on a repeated key. Two criteria naming the
-                            // same product make the whole parse throw instead of skipping the
-                            // limit.
                             item.MinimalPiecesByProduct.Add(productId, amount);
                         }
                     }
