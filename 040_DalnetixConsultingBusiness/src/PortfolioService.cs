@@ -219,7 +219,7 @@ namespace Dalnetix.Consulting.Business
         {
             // Only groups valid today count; the product must belong to exactly one, otherwise an
             // exception is thrown.
-            IEnumerable<ProductGroupVO> groups = ((ProductGroupDO)ProductGroupDO.Instance).GetGroupsOfProduct(productId).Where(pg => pg.ValidFrom.Date <= DateTime.Now && pg.ValidTo.Date >= DateTime.Now);
+            IEnumerable<ProductGroupVO> groups = ((ProductGroupDO)ProductGroupDO.Instance).GetGroupsOfProduct(productId).Where(pg => pg.ValidFrom.Date <= DateTime.Now && pg.ValidTo.Date >= DateTime.Today);
             if (groups.Count() != 1)
             {
                 throw new ApplicationException("There is 0 or > 1 product group items for product ID: " + productId.ToString());
