@@ -10,7 +10,7 @@ public static class ProductGroupNames
     public const string Insurance = "ostatní pojištění";
     public const string Pension = "penze";
     public const string Property = "pojištění majetku a odpovědnosti";
-    public const string Vehicle = "pojištení vozidla";
+    public const string Vehicle = "pojištění vozidla";
     public const string Saving = "spoření";
     public const string Loan = "úvěr";
     public const string Life = "životní pojištění";
