@@ -45,8 +45,8 @@ namespace Dalnetix.StateMachine.ET
         /// <returns></returns>
         private Dictionary<Guid, IList<RoleForState>> GetCachedData()
         {
-            // The read and the insert of a new dictionary are not atomic by themselves; Get takes
-            // the lock around them, Set and Remove do not.
+            // The read and the insert of a new dictionary are not atomic by themselves; Get, Set
+            // and Remove take the lock around them.
             Dictionary<Guid, IList<RoleForState>> cachedData = this.Cache.Get<Dictionary<Guid, IList<RoleForState>>>(CacheName);
             if (cachedData == null)
             {
@@ -94,10 +94,13 @@ namespace Dalnetix.StateMachine.ET
 		{
 			AssertUtils.ArgumentNotNull(key, "key");
 			AssertUtils.ArgumentNotNull(value, "value");
-            Dictionary<Guid, IList<RoleForState>> cachedData = this.GetCachedData();
-            // Only the cache is updated; nothing is written to the database, whatever cacheonly
-            // says.
-            cachedData[key] = value;
+            lock (m_sync)
+            {
+                Dictionary<Guid, IList<RoleForState>> cachedData = this.GetCachedData();
+                // Only the cache is updated; nothing is written to the database, whatever cacheonly
+                // says.
+                cachedData[key] = value;
+            }
 			return true;
 		}
 
@@ -109,9 +112,12 @@ namespace Dalnetix.StateMachine.ET
 		/// <returns>Sikerült törölni a cache-ből?</returns>
 		public bool Remove(Guid key, bool cacheonly = true)
 		{
-            Dictionary<Guid, IList<RoleForState>> cachedData = this.GetCachedData();
-			// Returns false when the key was not cached.
-			return cachedData.Remove(key);
+            lock (m_sync)
+            {
+                Dictionary<Guid, IList<RoleForState>> cachedData = this.GetCachedData();
+                // Returns false when the key was not cached.
+                return cachedData.Remove(key);
+            }
 		}
 
 		#endregion // dictionary members
