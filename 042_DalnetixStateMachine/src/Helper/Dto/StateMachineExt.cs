@@ -30,7 +30,7 @@ namespace Dalnetix.StateMachine.Helper.Dto
 				},
 				State = entry.State == null ? null : new StateDto
 				{
-					Id = entry.Id.ToString(),
+					Id = entry.State.Id.ToString(),
 					Name = entry.State.Name
 				}
 			};
