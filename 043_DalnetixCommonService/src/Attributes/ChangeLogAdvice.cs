@@ -51,7 +51,7 @@ namespace Dalnetix.Common.Service.Attributes
 
             if (invocation.Method.Name.StartsWith("Delete", StringComparison.Ordinal))
             {
-                if (!invocation.Method.IsDefined(typeof(ForceLogAttribute), false))
+                if (invocation.Method.IsDefined(typeof(ForceLogAttribute), false))
                 {
                     LogDelete(obj);
                 }
