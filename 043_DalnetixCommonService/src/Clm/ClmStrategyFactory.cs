@@ -21,8 +21,8 @@ namespace Dalnetix.Common.Service.Clm
                 return strategy;
             }
 
-            if (!string.IsNullOrWhiteSpace(key)
-                && !string.Equals(key, defaultKey, StringComparison.OrdinalIgnoreCase))
+            if (string.IsNullOrWhiteSpace(key)
+                || !string.Equals(key, defaultKey, StringComparison.OrdinalIgnoreCase))
             {
                 Log.Warning("CLM strategy bean {Key} nenalezen, padam na vychozi {Default}", key, defaultKey);
                 strategy = Resolve<T>(defaultKey);
