@@ -156,6 +156,7 @@ public class CommentService : ICommentService
         }
 
         EnsureAuthorized(auth);
+        EnsureNotSealed(parent);
         var comment = new Domain.Comment
         {
             ParentId = parentId,
