@@ -76,6 +76,12 @@ namespace Dalnetix.Common.Service
             if (data != null)
             {
                 ServerFileDao.Delete(data);
+                if (info == null)
+                {
+                    info = new FileInfoDto();
+                }
+
+                info.RootFolder = FileRepositoryInfo.RepositoryRootPath;
                 StorageStrategy.Remove(data.Id, data.Filename, info);
             }
         }
