@@ -92,8 +92,8 @@ namespace Dalnetix.Common.Service.FileStorage
             }
             else
             {
-                // With a related entity the file goes to a per-entity folder and keeps its plain
-                // name, so two files with the same name for one entity share a path.
+                // With a related entity the file goes to a per-entity folder, with the id appended
+                // to its name.
                 if (info.RelatedId != null)
                 {
                     var dir = Path.Combine(FileRepositoryInfo.RepositoryRootPath,
@@ -101,7 +101,7 @@ namespace Dalnetix.Common.Service.FileStorage
                     // CreateDirectory does nothing when the folder already exists, so no existence
                     // check is needed.
                     Directory.CreateDirectory(dir);
-                    return Path.Combine(dir, p);
+                    return Path.Combine(dir, p + "_" + guid);
                 }
                 else
                 {

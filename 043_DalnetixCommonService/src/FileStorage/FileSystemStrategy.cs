@@ -77,7 +77,7 @@ namespace Dalnetix.Common.Service.FileStorage
                         Directory.CreateDirectory(dir);
                     }
 
-                    // Unlike BinaryDataStrategy, the guid is kept in the name inside the
+                    // As in BinaryDataStrategy, the guid is kept in the name inside the
                     // per-entity folder, so equal names do not clash.
                     return Path.Combine(this.FileRepositoryInfo.RepositoryRootPath,
                         info.RelatedId.Value.ToString(), p +"_" + guid);
