@@ -38,6 +38,12 @@ namespace Dalnetix.Common.Service.FileStorage
             // any data is written.
             Attachment att = string.IsNullOrEmpty(id) ? CreateAttachment(cinfo) : this.FindAttachment(new Guid(id));
             base.Save(id, fname, data, mime, cinfo);
+            // Without an attachment the id is treated as a BinaryData id directly.
+            if (att == null)
+            {
+                return;
+            }
+
             // The base save sets cinfo.Id to the BinaryData id, which links the attachment.
             att.BinaryDataId = cinfo.Id.Value;
             this.StoreAttachment(att);
