@@ -39,7 +39,12 @@ namespace Dalnetix.Common.Service
             {
                 WebRequest request = WebRequest.Create(displayAddress);
                 request.Timeout = 60000;
-                XDocument document = XDocument.Load(request.GetResponse().GetResponseStream());
+                XDocument document;
+                using (WebResponse response = request.GetResponse())
+                using (System.IO.Stream stream = response.GetResponseStream())
+                {
+                    document = XDocument.Load(stream);
+                }
                 XElement result = document.Element("GeocodeResponse").Element("result");
                 if (result == null)
                 {
