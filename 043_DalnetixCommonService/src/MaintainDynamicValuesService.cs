@@ -637,7 +637,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
         // scnt being lower than total.
         foreach (var rel in related)
         {
-            var all = GetValue(source, rel, userid);
+            var all = GetValue(source, rel, userid, searchpredecessor: false);
             if (all.Any())
             {
                 total += all.Count;
@@ -744,9 +744,8 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
             {
                 var ret = SaveValue(dfvalue,false,validate);
                 // The overall result follows the last successful save, but any earlier error is
-                // kept because errors always set Error and the result is only overwritten by later
-                // saves.
-                msg.Result = ret.Result ;
+                // kept because errors always set Fail and a later save never overwrites a Fail.
+                if (msg.Result != OperationResultDto.OpResult.Fail) msg.Result = ret.Result ;
                 if (ret.Result == OperationResultDto.OpResult.Fail)
                 {
                     foreach(var m in ret.ErrorMessages)
@@ -890,9 +889,9 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
             if (vals[0].User == null || vals[0].User.Id == owner) return vals[0];
             return null;
         }
-        // With several values, the first one that either belongs to the given user or has no user
-        // wins, so which one is returned depends on the order the DAO gives.
-        return vals.FirstOrDefault(x =>
+        // With several values, one that belongs to the given user wins over one with no user.
+        return vals.FirstOrDefault(x => x.User != null && x.User.Id == owner)
+               ?? vals.FirstOrDefault(x =>
         {
             if (x.User != null) return x.User.Id == owner;
             return true;
