@@ -42,8 +42,12 @@ namespace Dalnetix.Common.Service
                 // Timeout is in milliseconds, so 60 * 1000 is one minute.
                 req.Timeout = 60 * 1000;
 
-                Stream response = req.GetResponse().GetResponseStream();
-                XDocument doc = XDocument.Load(response);
+                XDocument doc;
+                using (WebResponse webResponse = req.GetResponse())
+                using (Stream response = webResponse.GetResponseStream())
+                {
+                    doc = XDocument.Load(response);
+                }
 
                 XElement el = doc.Element("result");
 
@@ -61,9 +65,9 @@ namespace Dalnetix.Common.Service
                     });
                 }
                 XAttribute attribute2 = el.Element("point").Element("item").Attribute("source");
-                // A hit from any source other than "addr" is not precise enough to persist, so it
-                // is reported as not found.
-                if (attribute2.Value != "addr")
+                // When rooftop precision is required, a hit from any source other than "addr" is
+                // not precise enough to persist, so it is reported as not found.
+                if (requireRooftop && attribute2.Value != "addr")
                 {
                     Log.Debug("The attribute ({0}) is not correct.", attribute2.Value);
                     return Task.FromResult(new GeocodeResolution
