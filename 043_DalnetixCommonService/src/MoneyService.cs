@@ -123,7 +123,7 @@ namespace Dalnetix.Common.Service
             // The search uses the raw ValidFrom including any time of day, while the stored value
             // is truncated to the date.
             ExchangeRate oldExchangeRateInTime = ExchangeRateDao.Search(dto.ValidFrom, rate.CurrencyFrom)
-                                                                .FirstOrDefault(er => er.CurrencyFrom == rate.CurrencyFrom && er.CurrencyTo == rate.CurrencyTo);
+                                                                .FirstOrDefault(er => er.CurrencyFrom == rate.CurrencyFrom && er.CurrencyTo == rate.CurrencyTo && er.Id != rate.Id);
             if (oldExchangeRateInTime != null)
             {
                 // The earlier rate for the same currency pair ends on the day the new one starts,
