@@ -207,6 +207,9 @@ namespace Dalnetix.Common.Service
                                     Person = PersonDao.Find(targetId),
                                     NoteType = new DramerexType(notetype ?? NoteTypes.General.Id)
                                 };
+                if (Id.HasValue && !(pnote.IsEditable && pnote.Owner.Id == SecurityService.CurrentUser.Id &&
+                                     SecurityService.IsUserInRole("MobileWeb.PersonDetail.EditNotes")))
+                    return null;
                 pnote.Caption = caption;
                 pnote.TextPlain = textPlain;
                 if (!string.IsNullOrEmpty(extid))
@@ -228,6 +231,9 @@ namespace Dalnetix.Common.Service
                                     Institution = InstitutionDao.Find(targetId),
                                     NoteType = new DramerexType(notetype ?? NoteTypes.General.Id)
                                 };
+                if (Id.HasValue && !(pnote.IsEditable && pnote.Owner.Id == SecurityService.CurrentUser.Id &&
+                                     SecurityService.IsUserInRole("MobileWeb.InstitutionDetail.EditNotes")))
+                    return null;
                 pnote.Caption = caption;
                 pnote.TextPlain = textPlain;
                 if (stdresultid.HasValue)
@@ -251,10 +257,18 @@ namespace Dalnetix.Common.Service
         {
             if (type == NoteType.ToPerson)
             {
+                var note = PersonNoteDao.Find(id);
+                if (note != null && !(note.IsEditable && note.Owner.Id == SecurityService.CurrentUser.Id &&
+                                      SecurityService.IsUserInRole("MobileWeb.PersonDetail.EditNotes")))
+                    return false;
                 PersonNoteDao.Delete(id);
             }
             else if (type == NoteType.ToInstitution)
             {
+                var note = InstitutionNoteDao.Find(id);
+                if (note != null && !(note.IsEditable && note.Owner.Id == SecurityService.CurrentUser.Id &&
+                                      SecurityService.IsUserInRole("MobileWeb.InstitutionDetail.EditNotes")))
+                    return false;
                 InstitutionNoteDao.Delete(id);
             }
             return true;
