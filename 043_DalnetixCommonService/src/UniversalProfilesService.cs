@@ -82,7 +82,7 @@ namespace Dalnetix.Common.Service
             }
 
             dto.Id = val.Id;
-            dto.Item = ((UpItem) UpItemDao.Find(dto.Item.Id)).CreateDto();
+            dto.Item = ((UpItem) UpItemDao.Find(dto.UpItemId)).CreateDto();
 
             return dto;
         }
@@ -180,7 +180,7 @@ namespace Dalnetix.Common.Service
                 ;
             }
 
-            if (filterByRoles && groupids.Count() == 0)
+            if (filterByRoles && groupids != null && groupids.Count() == 0)
             {
                 return new List<UpValueDto>();
             }
@@ -493,7 +493,7 @@ namespace Dalnetix.Common.Service
             var ips = UpItemDao.FindByGroups(
                 grps: groupid,
                 targetid: searchfilter.RelatedObjectId ?? user,
-                date: DateTime.Today,
+                date: date ?? DateTime.Today,
                 allowedkeys: keys,
                 filteredkeys: searchfilter.FilteredKeys
             );
@@ -600,7 +600,7 @@ namespace Dalnetix.Common.Service
                 {
                     name = name.Remove(grpindex, olditem.Group.Name.Length);
                     var newitemgrp = newgrp.Select(x => x.Group.Name).FirstOrDefault();
-                    var newName = name.Insert(grpindex, newitemgrp);
+                    var newName = name.Insert(grpindex, newitemgrp ?? string.Empty);
 
                     newitem = newgrp.FirstOrDefault(x =>
                         x.Name.Equals(newName, StringComparison.InvariantCultureIgnoreCase));
