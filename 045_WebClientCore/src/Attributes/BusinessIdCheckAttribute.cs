@@ -31,11 +31,12 @@ namespace WebClient.Core.Attributes
 			// action run unchecked.
 			if (!string.IsNullOrEmpty(bid) && System.Guid.TryParse(bid, out _))
 			{
-				// A bid already recorded for this user, controller and action means a repeat
-				// submission, so the action is short-circuited with 409 Conflict.
+				// A bid already recorded or held by a running request for this user, controller and
+				// action means a repeat submission, so the action is short-circuited with 409 Conflict.
 				if (this.CheckBid(bid.ToLowerInvariant(), filterContext))
 				{
 					filterContext.Result = new StatusCodeResult(409);
+					filterContext.HttpContext.Items["bid_conflict"] = true;
 				}
 				else
 				{
@@ -56,7 +57,26 @@ namespace WebClient.Core.Attributes
 			lock (s_map)
 			{
 				List<string> keymap = this.GetKeyMap(GetKey(ctrl, action));
-				return keymap.Contains(bid);
+				if (keymap.Contains(bid))
+				{
+					return true;
+				}
+				// The bid is held while the request runs and released unless a successful result records it
+				// (a failed result releases it at once, a request that ends without a result at completion).
+				keymap.Add(bid);
+				var http = context.HttpContext;
+				http.Response.OnCompleted(() =>
+				{
+					if (!http.Items.ContainsKey("bid_settled"))
+					{
+						lock (s_map)
+						{
+							keymap.Remove(bid);
+						}
+					}
+					return System.Threading.Tasks.Task.CompletedTask;
+				});
+				return false;
 			}
 		}
 
@@ -119,11 +139,27 @@ namespace WebClient.Core.Attributes
 							{
 								keymap.Add(normalized);
 							}
+							context.Items["bid_settled"] = true;
 						}
 					}
 
 					// always add Business Id
 					context.Response.Headers.Add("bid", System.Guid.NewGuid().ToString());
+				}
+			}
+
+			if (!context.Items.ContainsKey("bid_settled") && !context.Items.ContainsKey("bid_conflict"))
+			{
+				// Not a successful answer: the bid held in OnActionExecuting is released so it can be retried.
+				string held = context.Request.Headers["bid"];
+				if (!string.IsNullOrEmpty(held) && System.Guid.TryParse(held, out _))
+				{
+					lock (s_map)
+					{
+						GetKeyMap(GetKey(filterContext.RouteData.Values["controller"].ToString(),
+							filterContext.RouteData.Values["action"].ToString())).Remove(held.ToLowerInvariant());
+						context.Items["bid_settled"] = true;
+					}
 				}
 			}
 
