@@ -91,9 +91,9 @@ namespace WebClient.Core.Core
 				bool check = false;
 				foreach (var item in _checkparts)
 				{
-					// "> 0" ignores a match at index 0. Since paths start with "/", an entry such
-					// as "/api" matching at the very start is not counted.
-					if (path.IndexOf(item, StringComparison.InvariantCultureIgnoreCase) > 0)
+					// ">= 0" counts a match at any index, so an entry such as "/api" matching at
+					// the very start is counted.
+					if (path.IndexOf(item, StringComparison.InvariantCultureIgnoreCase) >= 0)
 					{
 						check = true;
 					}
@@ -108,7 +108,7 @@ namespace WebClient.Core.Core
 				// NoCheck entries exempt a path even when it also matched a Check entry.
 				foreach (var item in _nocheckparts)
 				{
-					if (path.IndexOf(item, StringComparison.InvariantCultureIgnoreCase) > 0)
+					if (path.IndexOf(item, StringComparison.InvariantCultureIgnoreCase) >= 0)
 					{
 						return true;
 					}
