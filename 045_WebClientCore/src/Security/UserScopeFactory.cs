@@ -58,8 +58,9 @@ namespace WebClient.Core.Security
 		{
 			if (!IsDisposed)
 			{
-				// Unlike LocalizationScope, _isDisposed is never set here, so IsDisposed stays
-				// false after Dispose and a second call repeats the restore check.
+				// As in LocalizationScope, _isDisposed is set here, so IsDisposed is true after
+				// Dispose and a second call skips the restore check.
+				_isDisposed = true;
 				if (BaseUserScopeFactory.Factory.CurrentScope == this)
 				{
 					IUserScope prior = _priorScope;
