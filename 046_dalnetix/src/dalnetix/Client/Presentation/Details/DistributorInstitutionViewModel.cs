@@ -37,7 +37,7 @@ public class DistributorInstitutionViewModel : BaseViewModel, IEditableObject
     public DistributorInstitutionCodeVO? BackupData { get; set; }
 
     /// <summary>
-    /// This constructor leaves BackupData null, so CancelEdit must not be reached before EndEdit
+    /// This constructor leaves BackupData null, so CancelEdit has nothing to restore until EndEdit
     /// has run at least once.
     /// </summary>
     public DistributorInstitutionViewModel()
@@ -78,9 +78,10 @@ public class DistributorInstitutionViewModel : BaseViewModel, IEditableObject
 
     void IEditableObject.CancelEdit()
     {
-        // Every field is reloaded from the backup; ChangeUserValidation is not part of the backup,
+        // When a backup exists, every field is reloaded from it; ChangeUserValidation is not part of the backup,
         // so it is left untouched.
-        Populate(BackupData!);
+        if (BackupData != null)
+            Populate(BackupData);
     }
 
     void IEditableObject.EndEdit()
