@@ -88,9 +88,8 @@ public static class DtoHelper
             Name = bo.Workplace?.Values.Institution?.CompanyName ?? string.Empty,
             InstitutionTypeId = bo.Workplace?.Values.Institution?.Type?.Id ?? Guid.Empty,
         };
-        // The null-forgiving operator asserts that a workplace is present; a person with no
-        // workplace fails here, even though the lines above allowed for one.
-        dto.Address = CreateDto(bo.Workplace!.Values.Address);
+        // With no workplace or no workplace address, no address is sent.
+        dto.Address = bo.Workplace?.Values.Address == null ? null : CreateDto(bo.Workplace.Values.Address);
 
         if (bo.Values.Citizenship != null)
         {
