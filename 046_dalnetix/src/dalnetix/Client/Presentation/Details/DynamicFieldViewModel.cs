@@ -47,9 +47,8 @@ namespace dalnetix.Client.Presentation.Details
 		{
 			_filteringToken = new CancellationTokenSource();
 			_searchTextMonitorToken = new CancellationTokenSource();
-			// Runs for the life of the instance; Dispose cancels only the filtering token, and
-			// this loop is blocked in WaitOne, so it only sees a cancellation after another text
-			// change.
+			// Runs for the life of the instance; Dispose cancels its token and wakes the WaitOne
+			// so the loop ends.
 			Task.Factory.StartNew(MonitorSearchTextChanged);
 		}
 
@@ -321,6 +320,9 @@ namespace dalnetix.Client.Presentation.Details
 		public void Dispose()
 		{
 			_filteringToken.Cancel();
+			_filterChanged.Set();
+			_searchTextMonitorToken.Cancel();
+			_searchTextChanged.Set();
 		}
 
 		public void Save()
