@@ -40,13 +40,13 @@ public class DynGroupModel : INotifyPropertyChanged
 		{
             // Keeps only subgroups that have items or nested subgroups, ordered by SortOrder, and
             // passes the same selection handler down to each child.
-            SubGroups = group.SubGroups.Where(sg => sg.Items.Any() || sg.SubGroups.Any()).OrderBy(sg => sg.SortOrder).Select(sg => new DynGroupModel(sg, selectionChangedHandler)).ToList();
+            SubGroups = group.SubGroups.Where(sg => sg.Items.Any() || (sg.SubGroups != null && sg.SubGroups.Any())).OrderBy(sg => sg.SortOrder).Select(sg => new DynGroupModel(sg, selectionChangedHandler)).ToList();
         }
 
 		ParentPath = GetPath(group);
-		// Runs after SubGroups is set. If group.SubGroups is null, SubGroups stays null and this
-		// line throws.
-		this.FilteredSubGroups = new List<DynGroupModel>(this.SubGroups);
+		// Runs after SubGroups is set. If group.SubGroups is null, SubGroups stays null and the
+		// filtered list starts empty.
+		this.FilteredSubGroups = new List<DynGroupModel>(this.SubGroups ?? Enumerable.Empty<DynGroupModel>());
 	}
 
 	/// <summary>
