@@ -383,7 +383,7 @@ namespace dalnetix.Client.Presentation.Details
                 ContactObject.Workplace.Values.Institution.Type = new InstitutionTypeVO (simple.Institution.InstitutionTypeId);
                 // This placeholder IdNo1 is replaced by the server value a few lines further down.
                 ContactObject.Workplace.Values.Institution.IdNo1 = "APP_" + Guid.NewGuid().GetHashCode().ToString("X");
-                ContactObject.Workplace.Values.Institution.Address = ContactObject.Workplace.Values.Address;
+                ContactObject.Workplace.Values.Institution.Address = null;
             }
 
             ContactObject.Workplace.Values.Address.Active = true;
@@ -394,7 +394,7 @@ namespace dalnetix.Client.Presentation.Details
 
             if (ContactObject.Workplace.Values.Institution.Address == null)
             {
-                // This runs when the institution was picked without an address. It gets its own
+                // This runs when the institution has no address yet. It gets its own
                 // copy, so later edits to one address do not change the other.
                 ContactObject.Workplace.Values.Institution.Address = ContactObject.Workplace.Values.Address.Clone ();
             }
