@@ -120,7 +120,7 @@ namespace dalnetix.Client.Presentation.Details
             // The base data is loaded first because the profile values and citizenships below are
             // keyed by ContactObject.Values.Id.
             this.SetBusy();
-            base.InitializeData(parameters);
+            var baseResult = base.InitializeData(parameters);
             if (this.politicalyExposedProfileId != null)
             {
                 var profileItem = new DynFldItemBO(new DynFldItemVO(this.politicalyExposedProfileId.Value));
@@ -167,7 +167,7 @@ namespace dalnetix.Client.Presentation.Details
 
             this.SetIdle();
 
-            return new BaseViewModel.InitializeErrorInfo();
+            return baseResult ?? new BaseViewModel.InitializeErrorInfo();
         }
 
         #region Public properties
