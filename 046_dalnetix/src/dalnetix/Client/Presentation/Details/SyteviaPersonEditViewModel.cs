@@ -180,10 +180,9 @@ namespace dalnetix.Client.Presentation.Details
                 {
                     Login = user.Values.LoginName;
                 }
-                else
+                else if (proxy != null)
                 {
-                    // proxy is null here when no proxy was returned, and bvmLogin stays null when
-                    // the person call failed.
+                    // bvmLogin stays null when the person call failed.
                     var loginResult = proxy.CallRestService<OperationResultDto<SyteviaContactDetailDto>>("Sytevia/GetUserByLogin", new { q = bvmLogin });
                     if (loginResult.Result == OperationResultDto.OpResult.OK)
                     {
