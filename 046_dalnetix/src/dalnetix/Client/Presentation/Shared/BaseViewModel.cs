@@ -50,7 +50,7 @@ namespace dalnetix.Client.Presentation.Shared
 
             _isIdle = _busyChanged
                 .Select(_ => _busyCounter == 0)
-                .ToProperty(this, vm => vm.IsIdle);
+                .ToProperty(this, vm => vm.IsIdle, initialValue: true);
         }
 
         protected Boolean IsDesignMode => false;
@@ -110,6 +110,12 @@ namespace dalnetix.Client.Presentation.Shared
                 // comes first so uiResult sees the view model as idle.
                 SetIdle();
 
+                if (args.Error != null)
+                {
+                    RxApp.DefaultExceptionHandler.OnNext(args.Error);
+                    return;
+                }
+
                 uiResult();
             };
 
@@ -121,17 +127,23 @@ namespace dalnetix.Client.Presentation.Shared
         {
             var worker = new System.ComponentModel.BackgroundWorker();
 
-            // An async void handler returns at the first await. RunWorkerCompleted then fires
-            // before the awaited work has finished.
-            worker.DoWork += async (_, _) =>
+            // The handler waits for the returned task, so RunWorkerCompleted fires only after
+            // the work has finished.
+            worker.DoWork += (_, _) =>
             {
                 IUnitOfWorkScope.Instance.Begin();
-                await work();
+                work().GetAwaiter().GetResult();
             };
 
             worker.RunWorkerCompleted += (sender, args) =>
             {
                 SetIdle();
+
+                if (args.Error != null)
+                {
+                    RxApp.DefaultExceptionHandler.OnNext(args.Error);
+                    return;
+                }
 
                 uiResult();
             };
