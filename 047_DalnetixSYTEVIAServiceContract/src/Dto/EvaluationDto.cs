@@ -48,9 +48,9 @@ public class EvaluationDto
                             .Where(c => c.Type == SYTEVIASubContractDto.ContractType.Withdraw)
                             .Sum(c => c.Value);
         // Top-ups on the statement day itself are left out, because they cannot yet appear in the
-        // state value.
+        // state value; they count in the following period instead.
         var denominator = (lastState?.Value ?? initValue) + subContracts
-            .Where(x => x.Date < date && x.Date > (lastState?.Date ?? DateTime.MinValue))
+            .Where(x => x.Date < date && x.Date >= (lastState?.Date ?? DateTime.MinValue))
             .Where(c => c.Type == SYTEVIASubContractDto.ContractType.Add)
             .Sum(c => c.Value);
         // A zero denominator throws DivideByZeroException; a null Value yields a null percentage.
