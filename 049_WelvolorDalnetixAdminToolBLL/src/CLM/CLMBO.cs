@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security;
 using standardVO = TelsaVio.Core.Values.StdQuestionaireVO;
 using standardBO = TelsaVio.Core.Objects.StdQuestionaireBO;
 using welvolor.dalnetix.Core.Objects.StaticLists;
@@ -284,11 +285,11 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CLM
                     XmlData = $"<?xml version=\"1.0\" encoding=\"utf-8\"?><call-report><detail><questionaire allow-adding-attachments=\"yes\"><question id=\"{{{Guid.NewGuid().ToString()}}}\" no=\"1\" type=\"Text\" reqanswer=\"no\" nextquestion=\"end\"><text lang=\"CS\"><![CDATA[Question 1]]></text><answer id=\"{{{Guid.NewGuid().ToString()}}}\" no=\"1\"><text lang=\"CS\"><![CDATA[Question 1 Answer 1]]></text></answer></question></questionaire><lists /></detail></call-report>"
                 };
 
-                // The saved questionnaire is then loaded again by name, so it can be linked with
-                // what the store returns. If an older questionnaire has the same name, that one
-                // may be linked instead.
+                // The saved questionnaire is then loaded again by the id the save gave it, so it can
+                // be linked with what the store returns.
                 standardBO.SaveCallReport(questionaireVO, changeUser);
-                questionaireVO = standardBO.listAll().FirstOrDefault(x => x.Name.Equals(finalName));
+                Guid savedId = questionaireVO.Id;
+                questionaireVO = standardBO.listAll().FirstOrDefault(x => x.Id == savedId);
 
                 // An upload without an icon gets a fixed embedded image.
                 if (icon == null)
@@ -323,8 +324,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CLM
         /// <summary>
         /// Builds the player manifest XML. Video types use the video runner; ".iSpring" uses its
         /// own runner with a fixed URL; everything else uses the web view runner. The group element
-        /// is left out when the group is null or empty. Values go into the XML without escaping, so
-        /// a group or URL containing '&lt;' or '&amp;' makes the XML invalid.
+        /// is left out when the group is null or empty. The group and URL are XML-escaped.
         /// </summary>
         private string CreateManifest(string mediaType, string url, string group, string extension, bool compressed, bool isSingleFile, bool shareActive, bool shareCopyLink, bool shareServerEmail, bool shareDefaultNative, int numCopyViewLink, int numEmailViewLink)
         {
@@ -347,7 +347,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CLM
 
 
             // Booleans are written with .NET casing, for example "True" and "False".
-            string result = $"<clm-app><settings><data-provider-class>{providerClass}</data-provider-class><runner-class>{runnerClass}</runner-class><url>{url}</url>{(string.IsNullOrEmpty(group) ? "" : "<group>" + group + "</group>")}<compressed>{compressed}</compressed><is-single-file>{isSingleFile}</is-single-file><sharing enabled='{shareActive}'><copy-link>{shareCopyLink}</copy-link><server-email>{shareServerEmail}</server-email><default-native>{shareDefaultNative}</default-native><ls-copy-link>{numCopyViewLink}</ls-copy-link><ls-server-email>{numEmailViewLink}</ls-server-email></sharing></settings></clm-app>";
+            string result = $"<clm-app><settings><data-provider-class>{providerClass}</data-provider-class><runner-class>{runnerClass}</runner-class><url>{SecurityElement.Escape(url)}</url>{(string.IsNullOrEmpty(group) ? "" : "<group>" + SecurityElement.Escape(group) + "</group>")}<compressed>{compressed}</compressed><is-single-file>{isSingleFile}</is-single-file><sharing enabled='{shareActive}'><copy-link>{shareCopyLink}</copy-link><server-email>{shareServerEmail}</server-email><default-native>{shareDefaultNative}</default-native><ls-copy-link>{numCopyViewLink}</ls-copy-link><ls-server-email>{numEmailViewLink}</ls-server-email></sharing></settings></clm-app>";
             return result;
         }
 
