@@ -242,7 +242,7 @@ public class BaseDataExporter : IExportProvider
     protected SqlDataReader GetDataReaderExt(ProcessFile file)
     {
 	    // The third column repeats the file's total record count on every row.
-	    return SqlHelper.ExecuteReader($"select cast(DATA_9302 as varchar(max)), ID_9302, (Select count(*) NUMBER_OF_RECORDS from [dbo].[T9302_EXPORTRECORD] where ID_9301_FILE = {file.Id}) NUMBER_OF_RECORDS from [dbo].[T9302_EXPORTRECORD] where ID_9301_FILE = {file.Id}");
+	    return SqlHelper.ExecuteReader($"select cast(DATA_9302 as nvarchar(max)), ID_9302, (Select count(*) NUMBER_OF_RECORDS from [dbo].[T9302_EXPORTRECORD] where ID_9301_FILE = {file.Id}) NUMBER_OF_RECORDS from [dbo].[T9302_EXPORTRECORD] where ID_9301_FILE = {file.Id}");
     }
 
 
