@@ -28,7 +28,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Exporters
 		    // literals. The refresh procedure is called with type 55 afterwards.
 		    return $@"
 SET NOCOUNT ON
-declare @data varchar(max) = '{file.ToString().Replace("'", "''")}'
+declare @data nvarchar(max) = N'{file.ToString().Replace("'", "''")}'
 declare @id uniqueidentifier = (select ID_0055 from T0055_MODULESETTING where KEY_0055 = '{Key?.Replace("'", "''")}')
 update T0055_MODULESETTING
 set CHANGEUSER_0055 = N'import_at', CHANGEDATE_0055 = current_timestamp, DATA_0055 = @data
