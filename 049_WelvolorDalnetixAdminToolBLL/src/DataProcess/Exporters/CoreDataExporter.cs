@@ -676,10 +676,11 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Exporters
             ";
 
 			// A staged workplace update is skipped when its institution is missing, or its unit is
-			// given but missing. It is also skipped when another workplace of the same person
-			// already has the same PRIMARY_0017 value. For example, if the person's other
-			// workplace has PRIMARY_0017 = 1 and the incoming row also sends 1, this row is left
-			// unchanged. The "w.ID_0017 != T.ID_0017" test keeps a workplace from blocking itself.
+			// given but missing. It is also skipped when it changes PRIMARY_0017 to a value another
+			// workplace of the same person already has. For example, if the person's other
+			// workplace has PRIMARY_0017 = 1 and the incoming row moves this one from 0 to 1, this
+			// row is left unchanged; a row that keeps its stored value is updated. The
+			// "w.ID_0017 != T.ID_0017" test keeps a workplace from blocking itself.
 			updateSql += @"
 
 			UPDATE [dbo].[T0017_WORKPLACE] SET
@@ -705,7 +706,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Exporters
 				  where [dbo].[T0017_WORKPLACE].ID_0017 = T.ID_0017
 				  and exists (select 1 from [dbo].[T0012_INSTITUTION] where[ID_0012]  = T.[ID_0012_INSTITUTION])
 				  and (t.ID_0014_INSTUNIT is null or exists (select 1 from [dbo].[T0014_INSTUNIT] where [ID_0014]  = T.[ID_0014_INSTUNIT]))
-				  and not exists (select 1 from [dbo].[T0017_WORKPLACE] w where w.ID_0017 != T.ID_0017 and w.PRIMARY_0017 = T.PRIMARY_0017 and w.ID_0010_PERSON = T0017_WORKPLACE.ID_0010_PERSON)";
+				  and not exists (select 1 from [dbo].[T0017_WORKPLACE] w where T.PRIMARY_0017 != T0017_WORKPLACE.PRIMARY_0017 and w.ID_0017 != T.ID_0017 and w.PRIMARY_0017 = T.PRIMARY_0017 and w.ID_0010_PERSON = T0017_WORKPLACE.ID_0010_PERSON)";
 
 			// updateSql is put in front of the workplace inserts so that #TMP1 is created in the
 			// same batch and session as the UPDATE that reads it. Because the update runs first,
