@@ -404,7 +404,7 @@ WHERE ID_9301_FILE = @ID_9301_FILE AND STATUS_9302 = 'Failed'",
             return dataTable.Rows.Cast<DataRow>().Select(r => new ErrorRowResult
             {
                 RawData = r["DATA_9302"].ToString(),
-                Message = (string)r["MESSAGE_9302"]
+                Message = r["MESSAGE_9302"] as string
             }).ToList();
         }
     }
