@@ -149,7 +149,7 @@ public class AccordPLImportProcessor : ColumnConfigInputProvider<AccordPLImportR
             // three capitals, an underscore and a tail. The institution group allows commas and is
             // greedy, so it absorbs everything up to the last spot where a brick followed by "
             // Accord " and digits fits.
-            string pattern = @"(?<mesto>[a-zA-ZąćęłńóśżźĄĆĘŁŃÓŚŻŹ\s]+),(?<ulice>[\(\)-/\.a-zA-ZąćęłńóśżźĄĆĘŁŃÓŚŻŹ0-9\s]+),(?<dept>[\:\(\)/,\.a-zA-ZąćęłńóśżźĄĆĘŁŃÓŚŻŹ„”0-9\s–\-—]+)(?<brick>[A-Z]{3}_[ A-Z-_0-9\.]+) Accord [0-9]+";
+            string pattern = @"(?<mesto>[a-zA-ZąćęłńóśżźĄĆĘŁŃÓŚŻŹ\s]+),(?<ulice>[\(\)\-/\.a-zA-ZąćęłńóśżźĄĆĘŁŃÓŚŻŹ0-9\s]+),(?<dept>[\:\(\)/,\.a-zA-ZąćęłńóśżźĄĆĘŁŃÓŚŻŹ„”0-9\s–\-—]+)(?<brick>[A-Z]{3}_[ A-Z-_0-9\.]+) Accord [0-9]+";
 
             // Workplaces are semicolon-separated. The split always yields at least one element,
             // because the empty case is excluded above.
