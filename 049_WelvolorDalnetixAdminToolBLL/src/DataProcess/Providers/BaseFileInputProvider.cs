@@ -292,13 +292,24 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers
 
                 // When T is DateTime the cell is read with DateTime.Parse in the current culture.
                 // Every other type goes through the converter with the invariant culture. A cell
-                // the converter cannot parse throws here instead of being recorded as a message.
-                if (!checkFunc(typeof(T) == typeof(DateTime) ? (T)(object)DateTime.Parse(val) : (T)colConverter.ConvertFromInvariantString(val)))
+                // that cannot be parsed is recorded as an invalid value and skipped.
+                T converted;
+                try
+                {
+                    converted = typeof(T) == typeof(DateTime) ? (T)(object)DateTime.Parse(val) : (T)colConverter.ConvertFromInvariantString(val);
+                }
+                catch (Exception)
+                {
+                    AddToErrorProcessingMessage($"column {column} row {i + 1} value {val} is invalid");
+                    continue;
+                }
+
+                if (!checkFunc(converted))
                 {
                     AddToErrorProcessingMessage($"column {column} row {i + 1} value {val} is invalid");
                 }
 
-                values.Add(typeof(T) == typeof(DateTime) ? (T)(object)DateTime.Parse(val) : (T)colConverter.ConvertFromInvariantString(val));
+                values.Add(converted);
             }
 
             if (isUnique)
