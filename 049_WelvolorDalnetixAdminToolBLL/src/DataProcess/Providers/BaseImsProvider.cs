@@ -181,7 +181,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers
                         Atc5 = raw.Atc5 != null ? new TypeVO(_atc5s.First(t => t.Key == raw.Atc5).Value) : null,
                         Molecule = raw.Molecule != null ? new MoleculeVO(_molecules.First(t => t.Key == raw.Molecule).Value) : null,
                         Manufacturer = raw.Manufacturer != null ? new ManufacturerVO(_manufacturers.First(t => t.Key == raw.Manufacturer).Value) : null,
-                        ImsProduct = new TypeVO(_products.First(t => t.Key == raw.Product).Value)
+                        ImsProduct = raw.Product != null ? new TypeVO(_products.First(t => t.Key == raw.Product).Value) : null
                     };
 
                     _packs.Add(raw.UniquePackKey, pack.Id);
@@ -191,9 +191,10 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers
 
                 // A district is matched loosely (case, diacritics, known abbreviations), so a
                 // Brick spelled differently from the stored name still reuses the existing
-                // district. A null Brick never matches and creates a district with a null name.
+                // district. A null Brick is matched as an empty name, so rows without a Brick share
+                // one district with a null name (stored, it loads back with an empty name).
                 Guid districtId = _districts
-                    .Where(d => GeoUnitNameEquals(d.Key, raw.Brick))
+                    .Where(d => GeoUnitNameEquals(d.Key, raw.Brick ?? ""))
                     .Select(d => d.Value)
                     .FirstOrDefault();
 
@@ -209,7 +210,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers
 
                     // Dictionary.Add throws if the same Brick text is already a key; this cannot
                     // happen here because an exact key would have matched above.
-                    _districts.Add(raw.Brick, district.Id);
+                    _districts.Add(raw.Brick ?? "", district.Id);
                     districtId = district.Id;
                     yield return district;
                 }
