@@ -118,9 +118,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora.CZ
                 }
                 else
                 {
-                    // Only assignments whose validity range includes the import date are
-                    // considered, processed oldest first so a later-starting one can cap the new
-                    // record.
+                    // Assignments whose validity range includes the import date or that start after
+                    // it are considered, processed oldest first so a later-starting one can cap the
+                    // new record.
                     var dics = GetCollidingCodeChains(codeChains, date).OrderBy(dicc => dicc.ValidFrom);
                     DateTime? validto = null;
                     Boolean skip = false;
@@ -149,7 +149,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora.CZ
                         }
                         else
                         {
-                            validto = dicc.ValidFrom.AddDays(-1.0);
+                            if (!validto.HasValue)
+                                validto = dicc.ValidFrom.AddDays(-1.0);
                         }
                     }
 
@@ -208,7 +209,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora.CZ
             // not pass null.
             if (codeChains == null) return null;
 
-            return codeChains.Where(cc => cc.IsValidInclusive(date));
+            return codeChains.Where(cc => cc.IsValidInclusive(date) || cc.ValidFrom.Date > date);
         }
 
 
