@@ -332,7 +332,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora.CZ
                         {
                             updateProductPrices.Add(lastProductPrice.Id, lastProductPrice);
                         }
-                        else if (collidingProductPriceTmp.ValidFrom != ppg.Last().ValidFrom)
+                        else if (collidingProductPriceTmp.ValidFrom < minValidFrom)
                         {
                             collidingProductPriceTmp.ValidTo = minValidFrom.AddDays(-1);
                             yield return new RecordObject(collidingProductPriceTmp, 
@@ -352,8 +352,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora.CZ
                         }
                         else
                         {
-                            // A stored price with the same start date but no exact-period match
-                            // among the imported prices is removed.
+                            // A stored price starting within the imported range but with no
+                            // exact-period match among the imported prices is removed.
                             yield return new RecordObject(collidingProductPriceTmp, 
                                 RecordType.Delete);
                         }
@@ -415,7 +415,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora.CZ
                     }
                     return pp;
                 })
-                .Where(pp => from <= pp.ValidFrom || to >= pp.ValidTo)
+                .Where(pp => from <= pp.ValidFrom || pp.ValidTo >= from)
                 .Where(p => p.Currency == priceCurrency)
                 .OrderBy(p => p.ValidFrom);
         }
