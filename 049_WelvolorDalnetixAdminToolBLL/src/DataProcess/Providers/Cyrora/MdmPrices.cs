@@ -169,7 +169,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
                 return DateTime.MaxValue;
             }
 
-            if (!DateTime.TryParse(productPrice.Data[key], out DateTime d))
+            if (!DateTime.TryParse(productPrice.Data[key], CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d))
             {
                 Log.Warning("GetDate parse date: {0} in {1}({2})", productPrice.Data[key], p, key);
                 return DateTime.MaxValue;
