@@ -486,10 +486,10 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
 
         private Tuple<decimal, string> ParseStrength(string fraction)
         {
-            // The unquoted "." matches any single character between number and unit, so "500 mg"
-            // and "500mg" both parse. With "500mg" the dot takes the last digit of a greedy run,
-            // giving mass 50 and unit "mg". The mass allows at most six decimals.
-            var r = new Regex(@"(?<mass>\d+(\.\d{1,6})?).(?<unit>[a-zA-Z]+)");
+            // An optional single separator that is neither letter nor digit may sit between number
+            // and unit, so "500 mg" and "500mg" both parse as mass 500 and unit "mg". The mass
+            // allows at most six decimals.
+            var r = new Regex(@"(?<mass>\d+(\.\d{1,6})?)[^a-zA-Z\d]?(?<unit>[a-zA-Z]+)");
             Match match = r.Match(fraction);
 
             Tuple<decimal, string> res = null;
