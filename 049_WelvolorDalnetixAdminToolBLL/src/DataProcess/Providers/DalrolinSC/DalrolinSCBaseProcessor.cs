@@ -139,8 +139,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
                 {
                     GeoUnitName = row[colBRICK].ToString(),
                     Type = GeoUnitVO.GeoUnitType.Brick,
-                    IdNo1 = GeoUnits.Max(x => x.Value.IdNo1) + 1.ToString(),
-                    IdNo2 = GeoUnits.Max(x => x.Value.IdNo2) + 1.ToString()
+                    IdNo1 = (GeoUnits.Max(x => long.TryParse(x.Value.IdNo1, out var n1) ? n1 : 0) + 1).ToString(),
+                    IdNo2 = (GeoUnits.Max(x => long.TryParse(x.Value.IdNo2, out var n2) ? n2 : 0) + 1).ToString()
                 };
                 GeoUnits.Add(gu.GeoUnitName, gu);
                 yield return gu;
@@ -437,7 +437,7 @@ left join vw_T0023_BEITYPE_with_details it on i.ID_0023_INSTTYPE = it.ID_0023
                     // Null, DBNull and empty strings all hash to 42, so rows that are blank in the
                     // same columns land together. Summation makes the hash independent of column
                     // order.
-                    var value = obj[colInThree] == null || obj[colInThree] is System.DBNull || "".Equals(obj[colInThree]) ? 42 : obj[colInThree].GetHashCode();
+                    var value = obj[colInThree] == null || obj[colInThree] is System.DBNull || "".Equals(obj[colInThree]) ? 42 : StringComparer.CurrentCultureIgnoreCase.GetHashCode(obj[colInThree].ToString());
                     hash += value;
                 }
                 return hash;
