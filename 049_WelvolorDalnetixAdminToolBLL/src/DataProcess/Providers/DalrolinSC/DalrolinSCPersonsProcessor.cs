@@ -34,7 +34,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC
         private const int MaxAddreslineLevensteinDistance = 3;
 
         private Dictionary<string, SpecializationVO> Specializations { get; set; }
-        private Dictionary<string, PositionVO> Positions { get; set; }
+        private Dictionary<string, PositionVO> Positions { get; set; } = new Dictionary<string, PositionVO>();
         private Dictionary<string, PersonTypeVO> PersonTypes { get; set; }
         private DataTable PersonsDatabase { get; set; }
         private DataTable InstitutionsDatabase { get; set; }
@@ -464,6 +464,21 @@ left join vw_T0023_BEITYPE_with_details pt on p.ID_0023_PERSONTYPE = pt.ID_0023
                     secondspecialization = rowWithInfo.ExcelSpecializationsForWorkplace.ElementAt(1);
                 }
 
+                foreach (var specKey in new[] { firstspecialization, secondspecialization })
+                {
+                    if (!string.IsNullOrEmpty(specKey) && !Specializations.ContainsKey(specKey))
+                    {
+                        var specData = new SpecializationVO()
+                        {
+                            SpecializationName = specKey,
+                            Key = specKey,
+                            SortOrder = Specializations.Max(x => x.Value.SortOrder) + 1
+                        };
+                        Specializations.Add(specData.Key, specData);
+                        yield return specData;
+                    }
+                }
+
                 var wrk = new WorkplaceVO
                 {
                     Primary = rowWithInfo.NewWorkplacePrimary,
@@ -476,8 +491,8 @@ left join vw_T0023_BEITYPE_with_details pt on p.ID_0023_PERSONTYPE = pt.ID_0023
 
                 if (!string.IsNullOrEmpty(firstspecialization))
                 {
-                    // The key is present because processCommonRow has already added every
-                    // specialization seen on this row.
+                    // The key is present because every specialization gathered for this
+                    // workplace has been added to the cache above.
                     wrk.Specialization1 = Specializations[firstspecialization];
                 }
                 if (!string.IsNullOrEmpty(secondspecialization))
