@@ -150,10 +150,12 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Elmeren
 			}
 
 			// Runs after all rows are read, so the pair set is complete. Every stored mapping
-			// missing from the file is closed the day before the import date.
+			// missing from the file and still valid on the import date is closed the day before it.
 			foreach (var codeChain in DistributorInstitutionCodeChainBO.List())
 			{
-				if (!AlreadyProcessedCodeChains.Any(x => x.Key == codeChain.Distributor.Id && x.Value == codeChain.CustomerCode))
+				if (!AlreadyProcessedCodeChains.Any(x => x.Key == codeChain.Distributor.Id && x.Value == codeChain.CustomerCode)
+					&& codeChain.ValidFrom.Date <= date
+					&& (codeChain.ValidTo == DateTime.MinValue || codeChain.ValidTo.Date >= date))
 				{
 					codeChain.ValidTo = date.AddDays(-1);
 					yield return new RecordObject(codeChain, RecordType.Update);
