@@ -47,7 +47,12 @@ public class GenericExcelProcessor : BaseFileInputProvider
 
     public static bool SqlCheck(string sql, object val, string val1 = null)
     {
-        return (int)SqlHelper.ExecuteScalar(string.Format(sql, val, val1)) > 0;
+        return (int)SqlHelper.ExecuteScalar(string.Format(sql, QuoteSqlText(val), QuoteSqlText(val1))) > 0;
+    }
+
+    private static string QuoteSqlText(object val)
+    {
+        return val?.ToString().Replace("'", "''");
     }
 
     public override void ValidateStructure()
