@@ -24,7 +24,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Talvetix
         public const string colGarantODB = "Garant ODB";
 
         public const string valAMB = "AMB";
-        public const string valHOSP = "AMB";
+        public const string valHOSP = "HOSP";
         public const string valEXTERNI = "EXTERNÍ";
         public const string valTALVETIX = "TALVETIX";
 
