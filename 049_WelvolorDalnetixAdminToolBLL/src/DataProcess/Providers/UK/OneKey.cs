@@ -155,15 +155,15 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.UK
                     {
                         maxPrimaryExceptDefault = workplace.Primary;
                     }
-                    // Only a workplace with Primary greater than 0 is recorded. A person whose
-                    // workplaces are all 0 gets no entry in PrimaryWorkplaces.
-                    if (primaryWP != Guid.Empty)
-                    {
-                        PrimaryWorkplaces.Add(primaryWP);
-                    }
                     // This is written on every iteration. The value left after the last workplace
                     // in the group is the person's maximum below 1000.
                     PersonNonPrimaryMax[workplace.Person.Id] = maxPrimaryExceptDefault;
+                }
+                // Only a workplace with Primary greater than 0 is recorded. A person whose
+                // workplaces are all 0 gets no entry in PrimaryWorkplaces.
+                if (primaryWP != Guid.Empty)
+                {
+                    PrimaryWorkplaces.Add(primaryWP);
                 }
             }
 
@@ -612,7 +612,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.UK
         {
             if (addressA.PhoneWork1.AreSame(addressB.PhoneWork1) &&
                 addressA.FaxWork.AreSame(addressB.FaxWork) &&
-                addressA.Type.Id == addressB.Type.Id &&
+                addressA.Type?.Id == addressB.Type?.Id &&
                 addressA.AddressLine1.AreSame(addressB.AddressLine1) &&
                 addressA.AddressLine2.AreSame(addressB.AddressLine2) &&
                 addressA.AddressLine3.AreSame(addressB.AddressLine3) &&
@@ -620,7 +620,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.UK
                 addressA.City.AreSame(addressB.City) &&
                 addressA.Parish.AreSame(addressB.Parish) &&
                 addressA.Zip.AreSame(addressB.Zip) &&
-                addressA.GeoUnit.Id == addressB.GeoUnit.Id)
+                addressA.GeoUnit?.Id == addressB.GeoUnit?.Id)
             {
                 return true;
             }
@@ -684,7 +684,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.UK
                    personA.FirstName.AreSame(personB.FirstName) &&
                    personA.LastName.AreSame(personB.LastName) &&
                    personA.MiddleName.AreSame(personB.MiddleName) &&
-                   personA.Type.Id == personB.Type.Id &&
+                   personA.Type?.Id == personB.Type?.Id &&
                    personA.Flag == personB.Flag &&
                    personA.TitleAfter.AreSame(personB.TitleAfter));
         }
