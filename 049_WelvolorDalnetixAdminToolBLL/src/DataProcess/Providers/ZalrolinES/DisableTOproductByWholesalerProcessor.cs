@@ -165,7 +165,10 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.ZalrolinES
                     File.ReadAllBytes(file),
                     "data-import");
 
-                File.Move(file, Path.Combine(backupFolder, Path.GetFileName(file)));
+                var backupFile = Path.Combine(backupFolder, Path.GetFileName(file));
+                if (File.Exists(backupFile))
+                    File.Delete(backupFile);
+                File.Move(file, backupFile);
             }
         }
 
