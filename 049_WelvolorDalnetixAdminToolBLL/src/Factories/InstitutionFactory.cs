@@ -42,9 +42,10 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
             // CreateInstitutionVO returns non-null here because institution was checked just
             // above.
             InstitutionVO retVal = CreateInstitutionVO(institution);
-            // This line reads Type.TypeName with no null check. An institution without a Type
-            // throws here, although CreateInstitutionVO accepts one.
-            retVal.InstitutionType = institution.Type.TypeName;
+            // A missing Type leaves InstitutionType unset, as CreateInstitutionVO also
+            // accepts one.
+            if(institution.Type != null)
+                retVal.InstitutionType = institution.Type.TypeName;
             retVal.Profile1Name = institution.Profile1Name;
             retVal.Profile1Value = institution.Profile1Value;
             retVal.Profile2Name = institution.Profile2Name;
