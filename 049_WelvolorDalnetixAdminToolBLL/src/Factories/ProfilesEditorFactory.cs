@@ -174,12 +174,12 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
             vo.DynamicSQL = proxyObject.DynamicSQL;
             if (!String.IsNullOrEmpty(proxyObject.DependsOnProfiles))
             {
-                // Each entry must be a valid Guid string. A trailing ";" leaves an empty entry,
-                // and new Guid throws on it.
+                // Each entry must be a valid Guid string. An empty entry, such as one left by a
+                // trailing ";", is skipped.
                 string[] guids = proxyObject.DependsOnProfiles.Split(';');
                 foreach (string guid in guids)
                 {
-                    if (guid != null)
+                    if (!String.IsNullOrEmpty(guid))
                         vo.DependsOnProfiles.Add(new Guid(guid));
 
                 }
