@@ -74,9 +74,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
             carVO.Deactivated = car.Flag == "D";
             if (car.TankVolume.HasValue)
             {
-                // Parses the value's text, so a TankVolume with a fractional part or one outside
-                // the int range throws. A missing volume becomes 0.
-                carVO.TankVolume = int.Parse(car.TankVolume.ToString());
+                // The value is rounded to the nearest int, so a TankVolume outside the int range
+                // throws. A missing volume becomes 0.
+                carVO.TankVolume = Convert.ToInt32(car.TankVolume.Value);
             }
             else
             {
