@@ -118,9 +118,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
                                         }
                                 }
                                 // With no first open date, the start date is used as is, without
-                                // the working-day shift. StartDate must have a value here, because
-                                // .Value on an empty nullable throws.
-                                if (newUser.Details.FirstOpenDate == DateTime.MinValue)
+                                // the working-day shift. StartDate is only used when it has a value,
+                                // because .Value on an empty nullable throws.
+                                if (newUser.Details.FirstOpenDate == DateTime.MinValue && newUser.Details.StartDate.HasValue)
                                 {
                                         newUser.Details.FirstOpenDate = newUser.Details.StartDate.Value;
                                 }
