@@ -166,7 +166,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Institution
             try {                
                 foreach (var institution in pInst) {
                     // Loaded is read outside the monitor, so it only skips work already done; the
-                    // claim itself is the TryEnter.
+                    // claim itself is the TryEnter and the recheck of Loaded inside it.
                     if (!institution.Loaded) {
                         // TryEnter does not wait: if another worker holds this institution, this
                         // worker moves on instead of blocking.
@@ -174,7 +174,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Institution
                             // Scans the full unit list per institution, so cost grows with
                             // institutions times units; units with no matching InstitutionId are
                             // never attached.
-                            institution.InstitutionUnits.AddRange(pinstUnits.FindAll(u => u.InstitutionId == institution.Id));
+                            if (!institution.Loaded) { institution.InstitutionUnits.AddRange(pinstUnits.FindAll(u => u.InstitutionId == institution.Id)); }
                             institution.Loaded = true;
                             // Exit is not in a finally, so an exception from the lookup leaves the
                             // monitor held by this thread.
