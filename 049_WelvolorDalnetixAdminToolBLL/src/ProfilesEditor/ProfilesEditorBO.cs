@@ -453,7 +453,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ProfilesEditor
                     dateFrom,
                     dateTo,
                     pLinkBEKey,
-                    pOrgUnitID,
+                    (pOrgUnitID == Guid.Empty ? null : pOrgUnitID),
                     pHideDeactivated
                     );
 
