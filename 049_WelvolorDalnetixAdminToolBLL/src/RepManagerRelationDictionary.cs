@@ -56,18 +56,27 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
 
         /// <summary>
         /// Depth-first: each direct subordinate is followed by all of its own subordinates. A cycle
-        /// in the relations recurses until the stack overflows.
+        /// in the relations is not followed back into a person already on the current path.
         /// </summary>
         public List<Guid> GetSubOrdinates(Guid PersonId) {
+            return GetSubOrdinates(PersonId, new HashSet<Guid>());
+        }
+
+        private List<Guid> GetSubOrdinates(Guid PersonId, HashSet<Guid> path) {
             List<Guid> result = new List<Guid>();
+            path.Add(PersonId);
 
             foreach (Guid directSubordinate in GetDirectSubOrdinates(PersonId)) {
+                if (path.Contains(directSubordinate)) {
+                    continue;
+                }
                 result.Add(directSubordinate);
-                List<Guid> indirectReps = GetSubOrdinates(directSubordinate);
+                List<Guid> indirectReps = GetSubOrdinates(directSubordinate, path);
                 if (indirectReps.Count > 0) {
                     result.AddRange(indirectReps);
                 }
             }
+            path.Remove(PersonId);
             return result;
         }
 
@@ -89,9 +98,10 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
 
             // An empty Guid means no known manager and ends the walk up the chain.
             Guid manager = GetManager(personId);
-            // Never ends if the manager chain loops back on itself, e.g. A reports to B and B
+            // Stops when the manager chain loops back on itself, e.g. A reports to B and B
             // reports to A.
-            while (manager != Guid.Empty)
+            HashSet<Guid> seen = new HashSet<Guid> { personId };
+            while (manager != Guid.Empty && seen.Add(manager))
             {
                 result.Add(manager);
                 manager = GetManager(manager);
