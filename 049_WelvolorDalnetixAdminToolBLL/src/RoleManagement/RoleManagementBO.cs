@@ -93,7 +93,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.RoleManagement
                     {
                         // The Definition of each role is replaced by the detailed one with the
                         // same Id; if no detailed definition has that Id, Definition becomes null.
-                        role.Definition = roleDefinitions.Find(vo => vo.Id == role.Definition.Id);
+                        role.Definition = role.Definition == null ? null : roleDefinitions.Find(vo => vo.Id == role.Definition.Id);
                     }
                 }
 
@@ -223,11 +223,12 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.RoleManagement
                 if (pApplyRPEData)
                 {
                     rsGroups = rsGroups.ApplyChangesToList()!;
-                    // The filter applies only when pending changes are applied: with
-                    // onlyClientGroups true, only groups with ClientCanSee remain; with false, all
-                    // groups remain.
-                    rsGroups = rsGroups.Where(x => x.ClientCanSee && onlyClientGroups || !onlyClientGroups).ToList();
                 }
+
+                // The filter applies whether or not pending changes are applied: with
+                // onlyClientGroups true, only groups with ClientCanSee remain; with false, all
+                // groups remain.
+                rsGroups = rsGroups.Where(x => x.ClientCanSee && onlyClientGroups || !onlyClientGroups).ToList();
 
                 return rsGroups;
 
