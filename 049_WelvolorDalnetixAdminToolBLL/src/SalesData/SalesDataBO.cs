@@ -266,10 +266,13 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.SalesData
                 List<ProductPriceVO> rpePricesList = new List<ProductPriceVO>();
                 // Starts from an empty list so the result holds only prices that exist as pending
                 // change requests; database prices were collected into vResultList above.
-                rpePricesList = RequestObjectContainer.ApplyChangesToList<ProductPriceVO>(rpePricesList, null, null);
+                if (pApplyRPEData)
+                {
+                    rpePricesList = RequestObjectContainer.ApplyChangesToList<ProductPriceVO>(rpePricesList, null, null);
+                }
                 //Remove price if date is after this date or produkttype is not the same OR pricetype is not the same
                 rpePricesList.RemoveAll(rpePrice => rpePrice.DateValidFrom > pDate ||
-                                                    vAllProducts.Find(prod => prod.Id == rpePrice.ProductId).ProductTypeId != pTypeId ||
+                                                    vAllProducts.Find(prod => prod.Id == rpePrice.ProductId)?.ProductTypeId != pTypeId ||
                                                     rpePrice.PriceTypeId != pPriceTypeId);
                 //Remove prices if this is not the latest price for the product
                 rpePricesList.RemoveAll(rpePrice => rpePricesList.Exists(rpePrice2 =>
@@ -277,7 +280,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.SalesData
                     && rpePrice.ProductId == rpePrice2.ProductId
                     && rpePrice.DateValidFrom != null
                     && rpePrice2.DateValidFrom != null
-                    && rpePrice.DateValidFrom <= rpePrice2.DateValidFrom));
+                    && (rpePrice.DateValidFrom < rpePrice2.DateValidFrom
+                        || (rpePrice.DateValidFrom == rpePrice2.DateValidFrom
+                            && string.CompareOrdinal(rpePrice.Id.ToString(), rpePrice2.Id.ToString()) < 0))));
                 
                 // The currency filter is applied again to pending prices, because they do not pass
                 // through the database query that filters the stored ones.
@@ -495,10 +500,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.SalesData
                 
                 pList = pList.Where(p => p.IsValid(from, to)).ToList();
                 
-                // A null or empty pOrgUnitIds means no org-unit filter. Otherwise OrgUnitId.Value
-                // is read and throws for groups without an org unit, which ends up as a
-                // BusinessException.
-                pgList = pgList.Where(pg => (pOrgUnitIds == null) || (pOrgUnitIds.Count == 0) || pOrgUnitIds.Contains(pg.OrgUnitId.Value)).ToList();
+                // A null or empty pOrgUnitIds means no org-unit filter. Otherwise groups without
+                // an org unit are left out.
+                pgList = pgList.Where(pg => (pOrgUnitIds == null) || (pOrgUnitIds.Count == 0) || (pg.OrgUnitId.HasValue && pOrgUnitIds.Contains(pg.OrgUnitId.Value))).ToList();
                 
                 // Join yields each promo group once for every matching period, so a duplicate
                 // period id would duplicate the group.
@@ -851,7 +855,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.SalesData
 
                 var productsDictionary = allProductAssignmentVOs
                     .Where(assignment => assignment.Group.Id == ID)
-                    .Select(assignment => assignment.Product).ToDictionary(item => item.Id);
+                    .Select(assignment => assignment.Product).GroupBy(item => item.Id).ToDictionary(g => g.Key);
 
                 // Products here are returned without pending changes.
                 return welvolor.dalnetix.Core.Objects.BaseBO<TelsaVio.Core.Values.ProductVO, TelsaVio.Data.Sql.ProductDO>
