@@ -59,7 +59,10 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
                 // missing id gives null rather than an exception.
                 if (!UpdateRequestBO.find(lUpdateRequest))
                     return null;
-                return UpdateRequestFactory.CreateUpdateRequestVO(lUpdateRequest);
+                UpdateRequestVO lResult = UpdateRequestFactory.CreateUpdateRequestVO(lUpdateRequest);
+                if (pApplyRPEData)
+                    lResult = RequestObjectContainer.ApplyChangesToList(new List<UpdateRequestVO>() { lResult }, null, null).FirstOrDefault(x => x.Id == pId);
+                return lResult;
             }
             catch (Exception e)
             {
