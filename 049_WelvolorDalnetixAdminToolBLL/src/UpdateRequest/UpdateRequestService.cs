@@ -456,6 +456,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
             var busMsg = new PersonChangedMessage { Id = person.Id.ToString() };
             if (person.Workplace != null)
                 SaveWorkplace(person.Workplace, bo, updateRequestId, busMsg);
+            else
+                bo.save(LoggedUser);
 
             if (person.DynProfiles != null)
             {
