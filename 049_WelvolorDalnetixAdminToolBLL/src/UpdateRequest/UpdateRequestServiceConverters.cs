@@ -568,11 +568,13 @@ public static class UpdateRequestServiceConverters
         }
         // A link is added only when none remains. A kept link means the requested provider is
         // already attached.
-        if (institutionBo.Values.ChainProviders.Count == 0 && institution.ChainProviderId.HasValue)
+        if ((institutionBo.Values.ChainProviders is null || institutionBo.Values.ChainProviders.Count == 0) && institution.ChainProviderId.HasValue)
         {
             // New chains - not loaded from existing linkdb
             institutionBo.addChainProvider(new InstitutionVO(institution.ChainProviderId.Value), changeUser, true);
         }
+
+        institution.Id = institutionBo.Values.Id;
 
         // The institution change-message to effect changes in profile
         ServiceLocator.Locator.Get<IMessageBusManager>("BusManager")
@@ -646,7 +648,6 @@ public static class UpdateRequestServiceConverters
         {
             SendToOracle(institution, updateRequestVO, oldIco, urModuleSetting.Value);
         }
-        institution.Id = institutionBo.Values.Id;
 
         return null;
     }
@@ -877,6 +878,8 @@ public static class UpdateRequestServiceConverters
             vo.IdNo1 = address.Idno1;
         }
 
+        var addressChanged = address.HasChanged(vo);
+
         vo.AddressLine1 = address.Line;
         vo.AddressLine2 = address.Line2;
         vo.AddressLine3 = address.Line3;
@@ -908,7 +911,7 @@ public static class UpdateRequestServiceConverters
         }
         else
         {
-            if (address.HasChanged(vo))
+            if (addressChanged)
             {
                 // we have changed address, which will be interpreted as a need to re-geocode the address
                 vo.ManualLocationResolveStatus = ManualLocationResolveStatus.NeedsToBeResolvedManually;
