@@ -406,11 +406,11 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
                 if (origDynProfs != null)
                 {
                     // Original profiles are only filled in when the updated side has profiles too.
-                    // This fails if no original institution was parsed, because FirstOrDefault
-                    // then returns null.
-                    if (req.OriginalInstitutions.FirstOrDefault().DynProfiles == null)
+                    // They are skipped if no original institution was parsed.
+                    var firstOrig = req.OriginalInstitutions.FirstOrDefault();
+                    if (firstOrig != null && firstOrig.DynProfiles == null)
                     {
-                        LoadProfiles(origDynProfs, req.OriginalInstitutions.FirstOrDefault());
+                        LoadProfiles(origDynProfs, firstOrig);
                     }
                 }
             }
@@ -572,9 +572,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
             {
                 iu.Name = node.Value;
             }
-            // The unit id is read from an attribute named "instunit-name". When it is absent, the
+            // The unit id is read from the "id" attribute. When it is absent, the
             // id stays empty, which skips the database reload below.
-            var att = el.Attribute("instunit-name");
+            var att = el.Attribute("id");
             if (att != null)
             {
                 iu.Id = new Guid(att.Value);
@@ -744,10 +744,14 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
             foreach (var el in profiles.Elements())
             {
                 // Each profile element needs an id and a <value>. An id that is not configured
-                // makes FirstOrDefault return null and throws.
+                // is skipped.
                 var profId = Guid.Parse(el.Attribute("id").Value);
                 var profValue = el.Element("value").Value;
-                pers.DynProfiles.FirstOrDefault(x => x.DynFldItem.Id == profId).Value = profValue;
+                var dynProfVal = pers.DynProfiles.FirstOrDefault(x => x.DynFldItem.Id == profId);
+                if (dynProfVal != null)
+                {
+                    dynProfVal.Value = profValue;
+                }
             }
         }
 
