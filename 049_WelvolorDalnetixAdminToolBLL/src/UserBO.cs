@@ -110,10 +110,12 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
                 else
                     user.Password = CryptographyHelper.GetHashedText(user.Password);
 
-                // Add and change fields are set on every save, so an edit also overwrites the add
-                // user and date.
-                user.AddUser = UserIdentity.GetUserName();
-                user.AddDate = DateTime.Now;
+                // Add fields are set only for a new user; change fields are set on every save.
+                if (user.Id == null)
+                {
+                    user.AddUser = UserIdentity.GetUserName();
+                    user.AddDate = DateTime.Now;
+                }
                 user.ChangeUser = UserIdentity.GetUserName();
                 user.ChangeDate = DateTime.Now;
 
