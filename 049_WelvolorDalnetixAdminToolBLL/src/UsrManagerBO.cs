@@ -85,7 +85,10 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
 			{
 				var currentId = nextManagerId;
 				nextManagerId = assignments[nextManagerId].ManagerId;
-				yield return usersHT[currentId];
+				if (usersHT.TryGetValue(currentId, out var managerUser))
+				{
+					yield return managerUser;
+				}
 			}
 		}
 
@@ -636,7 +639,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
 					user.PersonTypeName = TelsaVio.Core.Objects.TypeBO.List(TelsaVio.Core.Values.TypeVO.TypeGroup.Persons, true)
 						.Where(p => p.Id == user.PersonTypeId)
 						.FirstOrDefault()
-						.DisplayName;
+						?.DisplayName;
 				}
 				return users;
 			}
