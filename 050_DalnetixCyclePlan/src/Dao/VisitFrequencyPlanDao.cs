@@ -26,7 +26,9 @@ namespace Dalnetix.CyclePlan.Dao
 			criteria.AddValidityFilter(date);
 
 			var inner = criteria.CreateCriteria("DfItem");
-			var period = inner.CreateCriteria("Period", "p", JoinType.LeftOuterJoin, Restrictions.And(Restrictions.Le("DateFrom", date), Restrictions.Ge("DateTo", date)));
+			var period = inner.CreateCriteria("Period", "p", JoinType.LeftOuterJoin);
+			// DfItem.Period is optional; an item without a period is governed only by its own ValidFrom and ValidTo.
+			inner.Add(Restrictions.Or(Restrictions.IsNull("Period"), Restrictions.And(Restrictions.Le("p.DateFrom", date), Restrictions.Ge("p.DateTo", date))));
 			// A null ValidFrom or ValidTo counts as open-ended, so the DfItem is valid on that
 			// side for any date.
 			inner.Add(Restrictions.And(Restrictions.Or(Restrictions.Le("ValidFrom", date), Restrictions.IsNull("ValidFrom")), Restrictions.Or(Restrictions.Ge("ValidTo", date), Restrictions.IsNull("ValidTo"))));
