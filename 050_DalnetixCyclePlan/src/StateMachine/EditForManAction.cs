@@ -32,7 +32,8 @@ namespace Dalnetix.CyclePlan.StateMachine
             // Each manager-set item status maps to its own item operation; any other status throws
             // NotSupportedException.
             var groups = dto.Items.GroupBy(x=>x.ItemStatus);
-            var res = new OperationResultDto<IList<CyclePlanItemDto>>();
+            var items = new List<CyclePlanItemDto>();
+            var res = new OperationResultDto<IList<CyclePlanItemDto>> { Data = items };
             foreach (var grp in groups)
             {
                 var op = "edit";
@@ -49,11 +50,12 @@ namespace Dalnetix.CyclePlan.StateMachine
                     res.Result = OperationResultDto.OpResult.Fail;
                     res.ErrorMessages = subres.ErrorMessages;
                 }
+                else items.AddRange(subres.Data ?? []);
             }
             if (res.Result == OperationResultDto.OpResult.OK)
             {
-                // On success the plan's items are replaced with res.Data, which is never filled
-                // from the group results in this method.
+                // On success the plan's items are set from res.Data, which holds the items the
+                // group actions returned.
                 dto.Items = res.Data;
                 return Task.FromResult<IActionResult>(AbstractAction.Done(dto));
             }
