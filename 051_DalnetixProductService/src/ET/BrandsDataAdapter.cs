@@ -50,8 +50,11 @@ namespace Dalnetix.Product.Service.ET
 
         protected void SetIm(Guid key, BrandDto data)
         {
-            // Writes without taking the lock that GetIm holds.
-            GetCachedData()[key] = data;
+            // Writes under the same lock that GetIm holds.
+            lock (m_sync)
+            {
+                GetCachedData()[key] = data;
+            }
         }
 
         /// <summary>
@@ -60,7 +63,10 @@ namespace Dalnetix.Product.Service.ET
         /// </summary>
         public bool Remove(Guid key, bool cacheonly = true)
         {
-            return GetCachedData().Remove(key);
+            lock (m_sync)
+            {
+                return GetCachedData().Remove(key);
+            }
         }
 
         public BrandDto Get(Guid key)
