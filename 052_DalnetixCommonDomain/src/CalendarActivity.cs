@@ -19,17 +19,17 @@ namespace Dalnetix.Common.Domain
         {
             // Uses the Activity type number, so calendar activities are typed as activities.
             this.BeTypeNumber = (int)BeTypes.Activity;
-            // The three history and result lists start empty here only.
+            // The three history and result lists start empty here.
             Results = new List<StdQnrResult>();
             Log = new List<ActivityStateLog>();
             States = new List<ActivityState>();
         }
 
         /// <summary>
-        /// Does not chain to the default constructor, so BeTypeNumber is unset and the lists stay
-        /// null.
+        /// Chains to the default constructor, so BeTypeNumber is set and the lists start empty.
         /// </summary>
         public CalendarActivity(Guid id)
+            : this()
         {
             this.Id = id;
         }
