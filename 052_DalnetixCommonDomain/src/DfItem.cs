@@ -18,7 +18,7 @@ namespace Dalnetix.Common.Domain
 		/// <summary>
         /// Konstruktor s důsledkem na záznam kdo i kdy
 		/// </summary>
-        public DfItem(System.Guid id) { Id = id; }
+        public DfItem(System.Guid id) : this() { Id = id; }
 
 		/// <summary>
         /// USER.DFITEM - Atributy, dasable apod.
@@ -116,13 +116,12 @@ namespace Dalnetix.Common.Domain
         public virtual DfGroup DfGroup { get; set; }
 
         /// <summary>
-        /// The constructor starts this as an empty list, but only the parameterless one does.
-        /// DfItem(Guid) leaves it null.
+        /// The constructors start this as an empty list.
         /// </summary>
         public virtual IList<DfValueHistory> DfValueHistory { get; set; }
 
         /// <summary>
-        /// Also started as empty only by the parameterless constructor.
+        /// Also started as empty by the constructors.
         /// </summary>
         public virtual IList<DfValue> DfValues { get; set; }
 
