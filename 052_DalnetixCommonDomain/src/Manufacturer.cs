@@ -18,7 +18,7 @@ namespace Dalnetix.Common.Domain
         /// <summary>
         /// Konstruktor s nastavením Id
         /// </summary>
-        public Manufacturer(System.Guid id) { Id = id; }
+        public Manufacturer(System.Guid id) : this() { Id = id; }
         #region Vlastnosti
 
         /// <summary>
