@@ -338,8 +338,9 @@ public class AppBaseForm : Form, IAuditingContainer, IModuleSpecifier, IQuickCus
     protected void loadToolsPositions(UltraToolbarsManager tbm, UltraToolbar tlb, WinClientUserSettingBO set)
     {
         // Clearing and re-adding tools raises toolbar change events; the flag makes the save
-        // handler ignore them so a half-rebuilt layout is not written back. The flag is cleared in
-        // finally, which also clears it for the outer loadToolbarPositions loop.
+        // handler ignore them so a half-rebuilt layout is not written back. The previous flag value
+        // is restored in finally, so the outer loadToolbarPositions loop stays flagged.
+        var lWasLoading = _isToolbarLoading;
         _isToolbarLoading = true;
         try
         {
@@ -394,7 +395,7 @@ public class AppBaseForm : Form, IAuditingContainer, IModuleSpecifier, IQuickCus
         }
         finally
         {
-            _isToolbarLoading = false;
+            _isToolbarLoading = lWasLoading;
         }
     }
 
