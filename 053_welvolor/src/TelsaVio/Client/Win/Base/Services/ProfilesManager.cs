@@ -157,10 +157,27 @@ namespace TelsaVio.Client.Win.Base.Services
                 {
                     return -1;
                 }
-                // A MultiEditEntry passed in directly is stored as is, without values being added
-                // for the chosen fields.
+                // A MultiEditEntry passed in directly is stored itself, after values are added for
+                // any chosen fields it lacks.
                 if (value.GetType().Equals(typeof(MultiEditEntry)))
                 {
+                    MultiEditEntry readyEntry = (MultiEditEntry)value;
+                    for (int i = 0; i < _profilesList.Count; i++)
+                    {
+                        DynFldItemVO profile = (DynFldItemVO)_profilesList[i];
+                        if (readyEntry.Values[profile.Id] == null)
+                        {
+                            MultiEditProfileValue newValue = new MultiEditProfileValue(profile);
+                            if (readyEntry.Values.Add(newValue) > -1)
+                            {
+                                DynFldItemVO.ItemValue itemValue = DynFldItemBO.findValue(newValue.Id, readyEntry.Owner.Id);
+                                if (itemValue != null)
+                                {
+                                    newValue.Value = itemValue.GetValue(null);
+                                }
+                            }
+                        }
+                    }
                     int val = base.Add(value);
                     OnChanged();
                     return val;
