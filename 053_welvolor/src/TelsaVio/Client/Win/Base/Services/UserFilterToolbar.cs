@@ -393,7 +393,7 @@ namespace TelsaVio.Client.Win.Base.Services
                     // replaced; only the first item with this name is updated.
                     if (item.DisplayText == fltName)
                     {
-                        item.DataValue = currentFilter;
+                        item.DataValue = CurrentFilter;
                         _filterCombo.SelectedItem = item;
                         break;
                     }
