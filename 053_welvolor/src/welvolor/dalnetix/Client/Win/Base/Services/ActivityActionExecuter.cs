@@ -88,7 +88,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
 						CreateNewActivity(act, shift);
 						break;
 					case "REQUIRES_COMPLETED_CR":
-						if (act == null || act.Values.ReportStatus == ActivityVO.ActivityReportStatus.NotPresent)
+						if (act != null && act.Values.ReportStatus != ActivityVO.ActivityReportStatus.NotPresent)
 							break;
 						result.ResultObject = Seltevan.Common.Utils.SharedStringsHelper.Text("MsgActivityReportIsRequired", "Activity report is required for this transition.");
 						ret = false;
