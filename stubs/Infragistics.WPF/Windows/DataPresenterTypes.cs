@@ -121,6 +121,15 @@ public class DataRecord : Record
     public override int GetHashCode() => DataItem?.GetHashCode() ?? 0;
 }
 
+/// <summary>A record that groups other records; this stand-in grid does not group, so it makes none.</summary>
+public class GroupByRecord : Record
+{
+    internal GroupByRecord(XamDataGrid dataPresenter, IList<Record> childRecords) : base(dataPresenter) =>
+        ChildRecords = new RecordCollection(childRecords);
+
+    public RecordCollection ChildRecords { get; }
+}
+
 /// <summary>The cells of a record: one per field of the grid, read from the data item.</summary>
 public class CellCollection : IEnumerable<Cell>
 {

@@ -274,9 +274,27 @@ public static class CommonExcelServices
 
 	internal static Syncfusion.Drawing.Color GetSyncfusionColor(Color color)
 	{
-		// Packs the colour as a Win32 BGR integer; for R=1, G=2, B=3 this is 3 + 512 + 65536 =
-		// 66051.
-		return Syncfusion.Drawing.ColorTranslator.FromWin32(color.B + 256 * color.G + 65536 * color.R);
+		// Packs the colour as a Win32 integer with red in the low byte; for R=1, G=2, B=3 this is
+		// 1 + 512 + 196608 = 197121.
+		return Syncfusion.Drawing.ColorTranslator.FromWin32(color.R + 256 * color.G + 65536 * color.B);
+	}
+
+	private static IEnumerable<DataRecord> GetDataRecords(System.Collections.IEnumerable records)
+	{
+		foreach (var item in records)
+		{
+			if (item is GroupByRecord groupBy)
+			{
+				foreach (var child in GetDataRecords(groupBy.ChildRecords))
+				{
+					yield return child;
+				}
+			}
+			else if (item is DataRecord dataRecord)
+			{
+				yield return dataRecord;
+			}
+		}
 	}
 
 	/// <summary>
@@ -388,10 +406,9 @@ public static class CommonExcelServices
 
 		// Export the data rows
 		int rowNo = 2;
-		foreach(var item in dataGrid.Records)
+		foreach(var item in GetDataRecords(dataGrid.Records))
 		{
-			// Every record is cast to DataRecord, so a record of any other kind, such as a
-			// group-by record, makes this cast throw.
+			// Group-by records are expanded into the data records they contain.
 			var record = (DataRecord)item;
 
 			var colNo = 1;
