@@ -211,7 +211,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
                 case "C":
                     // Number formats of the grid are mapped to Excel format strings. Formats not
                     // listed keep the exporter default.
-                    e.ExcelFormatStr = "# ##0,00";
+                    e.ExcelFormatStr = "#,##0.00";
                     break;
                 case "N0":
                     e.ExcelFormatStr = "# ##0";
