@@ -41,7 +41,7 @@ public class GrossToNetActionExecuter : IStateMachineAction
         {
             var moduleSettings = Locator.Get<IG2NLocal>("G2NLocal").GetG2NModuleSettings();
 
-            if (moduleSettings.UseSelectedDistribInstForG2NTypeList.Contains(pType.TypeKey))
+            if (pType != null && moduleSettings.UseSelectedDistribInstForG2NTypeList.Contains(pType.TypeKey))
             {
                 g2n.Values.DistributorInstitutionCodesToAdd = distribInstList;
             }
