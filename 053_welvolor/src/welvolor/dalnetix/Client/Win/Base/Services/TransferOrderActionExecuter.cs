@@ -105,7 +105,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
                         // templateVO and fsmTypeVO hold whatever earlier steps set, or null when
                         // none did, so "SET_TEMPLATE:x|CREATE_NEW" and "CREATE_NEW|SET_TEMPLATE:x"
                         // give different results.
-                        this.CreateNewTransferOrder(TOinstance, shift, templateVO, fsmTypeVO);
+                        this.CreateNewTransferOrder(TOinstance ?? new TOtemplateInstanceBO(), shift, templateVO, fsmTypeVO);
                         break;
 
                     case "CLONE_SELECTED":
