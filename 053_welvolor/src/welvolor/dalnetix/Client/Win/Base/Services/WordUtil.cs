@@ -25,6 +25,10 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
             // GetTemplate returns an empty path for a questionnaire with no template, leaving f
             // null before FillTemplate.
             string path = GetTemplate(template, out f);
+            if (String.IsNullOrEmpty(path))
+            {
+                throw new InvalidOperationException("No print template is assigned.");
+            }
 
             IExportService srv = Dalnetix.Core.ServiceLocator.Locator.Get<IExportService>("ExportService");
 
@@ -71,7 +75,11 @@ namespace welvolor.dalnetix.Client.Win.Base.Services
             {
                 string pdfPath = Path.ChangeExtension(fileName, ".pdf");
                 // The filled bytes are written under the Word extension first and then renamed, so
-                // a .pdf from an earlier export would make the move throw.
+                // a .pdf from an earlier export is removed before the move.
+                if (File.Exists(pdfPath))
+                {
+                    File.Delete(pdfPath);
+                }
                 File.Move(fileName, pdfPath);
                 fileName = pdfPath;
             }
