@@ -31,9 +31,9 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
             this.Map(x => x.OrgUnitList).Column("ORGUNIT_IDLST_0300");
             this.Map(x => x.PersonOrInstitutionTypeList).Column("PERSINSTTYPE_IDLST_0300");
             this.Map(x => x.SpecializationList).Column("SPEC_IDLST_0300");
-            // Inverse: results own ID_0300, so saving the questionnaire does not write their
+            // Inverse: results own ID_0300_STDQNR, so saving the questionnaire does not write their
             // foreign key.
-            this.HasMany(x => x.StdQnrResults).KeyColumn("ID_0300").Inverse().Fetch.Select().AsBag();
+            this.HasMany(x => x.StdQnrResults).KeyColumn("ID_0300_STDQNR").Inverse().Fetch.Select().AsBag();
             // The questionnaire type is read as a DramerexType row through ID_0023_QNRTYPE and loaded
             // by a separate select.
             this.References(x => x.QnrType).Class(typeof(DramerexType)).Column("ID_0023_QNRTYPE").Fetch.Select();
