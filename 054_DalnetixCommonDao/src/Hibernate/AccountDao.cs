@@ -23,11 +23,13 @@ namespace Dalnetix.Common.Dao.Hibernate
             if (!string.IsNullOrEmpty(geounitIdno))
             {
                 // Matches geo-units by Idno1, not by Id.
-                var sq = DetachedCriteria.For<AccountGeounit>()
-                    .Add(Restrictions.Where<AccountGeounit>(x => x.GeoUnit.Idno1 == geounitIdno));
+                var sq = DetachedCriteria.For<AccountGeounit>("ag")
+                    .CreateAlias("GeoUnit", "GeoUnit")
+                    .Add(Restrictions.Where<AccountGeounit>(x => x.GeoUnit.Idno1 == geounitIdno))
+                    .SetProjection(Projections.Id());
 
                 // zviazame s kriteriami pre Account "ac"
-                query.CreateCriteria("ac.AccountGeounits");
+                sq.Add(Restrictions.EqProperty("ag.Account.Id", "ac.Id"));
 
                 // EXISTS keeps only accounts where the subquery finds a matching geo-unit row.
                 query.Add(Subqueries.Exists(sq));
