@@ -12,15 +12,15 @@ namespace Dalnetix.Common.Dao.Hibernate
     public class ActivityStateDao : HibernateDao<ActivityState>, IActivityStateDao, IDao<ActivityState>
     {
         /// <summary>
-        /// Sorted ascending by Date with one row taken, so this returns the earliest state, not the
-        /// latest; null when there are none.
+        /// Sorted descending by Date with one row taken, so this returns the latest state;
+        /// null when there are none.
         /// </summary>
         [TransactionAttribute(ReadOnly = true)]
         public ActivityState GetCurrentState(Guid act)
         {
             var crit = this.DoGetSession().CreateCriteria<ActivityState>();
             crit.Add(Restrictions.Eq("Activity.Id", act));
-            crit.AddOrder(Order.Asc("Date"));
+            crit.AddOrder(Order.Desc("Date"));
             crit.SetMaxResults(1);
             var results = crit.List<ActivityState>();
             if (results.Count > 0)
