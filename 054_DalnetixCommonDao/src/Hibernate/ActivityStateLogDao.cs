@@ -12,7 +12,7 @@ namespace Dalnetix.Common.Dao.Hibernate
     public class ActivityStateLogDao : HibernateDao<ActivityStateLog>, IActivityStateLogDao, IDao<ActivityStateLog>
     {
         /// <summary>
-        /// Ascending order with one result gives the earliest log entry for the activity; null when
+        /// Descending order with one result gives the latest log entry for the activity; null when
         /// none exist.
         /// </summary>
         [TransactionAttribute(ReadOnly = true)]
@@ -20,7 +20,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         {
             var crit = this.DoGetSession().CreateCriteria<ActivityStateLog>();
             crit.Add(Restrictions.Eq("Activity.Id", act));
-            crit.AddOrder(Order.Asc("Date"));
+            crit.AddOrder(Order.Desc("Date"));
             crit.SetMaxResults(1);
             var results = crit.List<ActivityStateLog>();
             if (results.Count > 0)
