@@ -142,9 +142,9 @@ namespace Dalnetix.Common.Dao.Hibernate
         [Transaction(ReadOnly = true)]
         public IList<DfValue> FindTargetGroupValue(Guid userid, Guid? itemid)
         {
-            // The base subquery projects Owner, so listing it as DfValue depends on that
-            // projection being usable for that result type.
-            return (GetTargetGroupSubQuery(userid, itemid) as DetachedCriteria).GetExecutableCriteria(this.DoGetSession(true)).List<DfValue>();
+            // The base subquery projects Owner, so the projection is cleared on the executable copy
+            // and the root entities are returned.
+            return (GetTargetGroupSubQuery(userid, itemid) as DetachedCriteria).GetExecutableCriteria(this.DoGetSession(true)).SetProjection((IProjection)null).SetResultTransformer(CriteriaSpecification.RootEntity).List<DfValue>();
         }
 
         [Transaction(ReadOnly = true)]
