@@ -49,11 +49,10 @@ namespace Dalnetix.Common.Dao.Hibernate
             // skips it.
             if (filterByTags != null)
             {
-                // A second alias on Address alongside the "Address" alias made by the criteria
-                // builder; the tag check refers to "adr.Id".
-                criteria.CreateAlias("Address", "adr");
+                // Reuses the "Address" alias made by the criteria builder; the tag check refers to
+                // "Address.Id".
                 criteria.Fetch(SelectMode.Fetch, "Address");
-                criteria.AddressTagsExists("adr.Id", filterByTags);
+                criteria.AddressTagsExists("Address.Id", filterByTags);
             }
 
             // The same criteria serves as both the count query and the data query, so every
