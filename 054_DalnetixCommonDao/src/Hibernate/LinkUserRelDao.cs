@@ -20,13 +20,13 @@ namespace Dalnetix.Common.Dao.Hibernate
             criteria.AddActiveFlag();
 
             criteria.Add(Restrictions.Where<LinkUserRel>(ag => ag.User.Id == user));
-            if (type != null)
-            {
-                criteria.Add(Restrictions.Where<LinkUserRel>(ag => ag.Link.LinkType.Id == type));
-            }
             // The inner criteria filters the joined Link and still returns LinkUserRel rows.
             ICriteria innerCriteria = criteria.CreateCriteria("Link");
             innerCriteria.AddActiveFlag().AddValidityFilter();
+            if (type != null)
+            {
+                innerCriteria.Add(Restrictions.Eq("LinkType.Id", type.Value));
+            }
 
             return innerCriteria.List<LinkUserRel>();
         }
