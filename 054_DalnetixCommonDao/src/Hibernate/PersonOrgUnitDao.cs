@@ -60,11 +60,13 @@ namespace Dalnetix.Common.Dao.Hibernate
         }
 
         /// <summary>
-        /// activeonly defaults to true here, which needs a date; with no date it fails on
-        /// date.Value.
+        /// activeonly defaults to true here, which needs a date; with no date today is used.
         /// </summary>
         public IList<PersonOrgUnit> GetPersonOUAssociations(Guid personid, DateTime? date = null, bool activeonly = true)
         {
+            if (activeonly && date == null)
+                date = DateTime.Today.ToUtcDate();
+
             ICriteria criteria = DoGetSession(true).CreateCriteria<PersonOrgUnit>();
             criteria.Add(Restrictions.Where<PersonOrgUnit>(x => x.Person.Id == personid));
             if (activeonly)
