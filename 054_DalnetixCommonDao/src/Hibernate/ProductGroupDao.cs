@@ -137,7 +137,7 @@ and p.ID_0601_BRAND = b.ID_0601";
             var q = DoGetSession(true).CreateSQLQuery(sql);
             q.SetGuid(0, productId);
             // Returns null when no single-item group contains the product.
-            return q.List<Guid>().FirstOrDefault();
+            return q.List<Guid>().Cast<Guid?>().FirstOrDefault();
         }
 
         public IList<ProductGroup> List2()
