@@ -60,9 +60,10 @@ namespace Dalnetix.Common.Dao.Hibernate
         {
                 var c = DoGetSession(true).CreateCriteria<ProductPrice>()
                     .Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Active));
-                // Valid today: start on or before today, end strictly after today; null bounds are
-                // open. The valid argument is not used in the filter.
-                c.Add(Restrictions.Where<ProductPrice>(x => (x.ValidFrom == null || x.ValidFrom <= DateTime.Today) && (x.ValidTo == null || x.ValidTo > DateTime.Today)));
+                // Valid on the given date: start on or before it, end strictly after it; null bounds are
+                // open. Only the date part of the valid argument is used.
+                var validDate = valid.Date;
+                c.Add(Restrictions.Where<ProductPrice>(x => (x.ValidFrom == null || x.ValidFrom <= validDate) && (x.ValidTo == null || x.ValidTo > validDate)));
                 c.Add(Restrictions.Eq("Product.Id", productId));
                 c.AddOrder(Order.Desc("ValidFrom"));
             return c.List<ProductPrice>();
