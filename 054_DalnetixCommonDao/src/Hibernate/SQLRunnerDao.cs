@@ -41,7 +41,7 @@ namespace Dalnetix.Common.Dao.Hibernate
             {
                 foreach (KeyValuePair<string, object> kv in parameters)
                 {
-                    if (kv.Value is IList)
+                    if (kv.Value is IList && !(kv.Value is byte[]))
                         query.SetParameterList(kv.Key, kv.Value as System.Collections.IEnumerable);
                     else
                         query.SetParameter(kv.Key, kv.Value);
@@ -61,7 +61,7 @@ namespace Dalnetix.Common.Dao.Hibernate
 
             if (val != null)
             {
-                if (val.GetType().IsArray && (val as Array).Length > 0)
+                if (val is object[] && (val as Array).Length > 0)
                     return (val as object[])[0];
                 else
                     return val;
@@ -131,7 +131,7 @@ namespace Dalnetix.Common.Dao.Hibernate
                     // binding.
                     if(kv.Value.Item2 == null)
                     {
-                        query.SetParameter(kv.Key, kv.Value.Item2, NHibernateUtil.GetSerializable(kv.Value.Item1));
+                        query.SetParameter(kv.Key, kv.Value.Item2, NHibernateUtil.GuessType(kv.Value.Item1));
                     }
                     else
                     {
