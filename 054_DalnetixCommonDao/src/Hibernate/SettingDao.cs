@@ -39,8 +39,9 @@ namespace Dalnetix.Common.Dao.Hibernate
                 else
                     abc = abc | x;
             }
-            // If allowedKeys is empty, abc stays null and a null criterion is added here.
-            crit.Add(abc);
+            // If allowedKeys is empty, abc stays null and no key criterion is added here.
+            if (abc != null)
+                crit.Add(abc);
             return crit.List<Setting>();
         }
     }
