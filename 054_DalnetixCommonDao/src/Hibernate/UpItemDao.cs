@@ -129,6 +129,7 @@ public class UpItemDao : HibernateDao<UpItem>, IUpItemDao
         var l = criteria.List<UpItem>();
 
         var valueCriteria = s.CreateCriteria<UpValue>();
+        valueCriteria.AddActiveFlag();
         var itemCriteria = valueCriteria.CreateSubCriteria<UpValue>(x => x.Item);
         if (targetid.HasValue)
             valueCriteria.Add(
