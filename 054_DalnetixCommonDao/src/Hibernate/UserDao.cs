@@ -44,12 +44,11 @@ namespace Dalnetix.Common.Dao.Hibernate
         [Transaction(ReadOnly = true)]
         public IList<User> GetUser(string login)
         {
-            // MatchMode.Exact makes IsLike an equality match, but any wildcard characters in the
-            // login still reach the LIKE unchanged. Only active users are returned, possibly more
-            // than one.
+            // The login is compared for equality, so wildcard characters have no special meaning.
+            // Only active users are returned, possibly more than one.
             return DoGetSession()
                 .CreateCriteria<User>()
-                .Add(Restrictions.On<User>(x => x.Login).IsLike(login, MatchMode.Exact))
+                .Add(Restrictions.Eq(Projections.Property<User>(x => x.Login), login))
                 .Add(Restrictions.Where<User>(x => x.Flag == ObjectState.Active))
                 .List<User>();
         }
@@ -60,9 +59,9 @@ namespace Dalnetix.Common.Dao.Hibernate
             // Takes the largest login that the database sees as numeric, going through money so
             // that values like "12.5" cast without error; non-numeric logins count as 0. Logins
             // "7", "12" and "abc" give 12.
-            IList<int> result = DoGetSession().CreateSQLQuery("select MAX( CASE WHEN ISNUMERIC(LOGIN_0090) = 1 THEN CAST( CAST(LOGIN_0090 AS money) as int) ELSE 0 END ) from T0090_USER").List<int>();
+            IList<int?> result = DoGetSession().CreateSQLQuery("select MAX( CASE WHEN ISNUMERIC(LOGIN_0090) = 1 THEN CAST( CAST(LOGIN_0090 AS money) as int) ELSE 0 END ) from T0090_USER").List<int?>();
             // An empty table or a NULL maximum gives 0.
-            return result.Count > 0 ? result[0] : 0;
+            return result.Count > 0 && result[0].HasValue ? result[0].Value : 0;
         }
 
         [Transaction(ReadOnly = true)]
@@ -315,7 +314,8 @@ namespace Dalnetix.Common.Dao.Hibernate
                 .AddActiveFlag()
                 .AddValidityFilter();
 
-            var personCriteria = criteria.CreateAlias("Person", "p")
+            criteria.CreateAlias("Person", "p");
+            var personCriteria = criteria.GetCriteriaByAlias("p")
                 .AddActiveFlag()
                 .AddValidityFilter();
 
