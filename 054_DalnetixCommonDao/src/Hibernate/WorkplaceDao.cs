@@ -59,13 +59,12 @@ namespace Dalnetix.Common.Dao.Hibernate
             var criteria = DoGetSession().CreateCriteria<Workplace>("Workplace");
             var subcriteria = BuildSearchPersonCriteria(geounits, types, specs, userid, tgitemid, profiles, targetgroup, collate, activeadronly, phone, birthNumber, searchTextInSpec, ico, gender, search, withbirthnumberonly, primaryonly, criteria,param, institutionid, personId, searchInInstExtId, personAnnouncements,searchSettings);
 
-            // Tag filtering joins Address again under the alias "adr", apart from the "Address"
-            // alias used by the search criteria, and fetches it eagerly.
+            // Tag filtering reuses the "Address" alias created by the search criteria and fetches
+            // it eagerly.
             if (filterByTags != null && (filterByTags.Any()))
             {
-                criteria.CreateAlias("Address", "adr");
                 criteria.Fetch(SelectMode.Fetch, "Address");
-                criteria.AddressTagsExists("adr.Id",filterByTags);
+                criteria.AddressTagsExists("Address.Id",filterByTags);
             }
 
             return GetPagedData(pi,si , ref criteria,ref subcriteria);
@@ -99,8 +98,9 @@ namespace Dalnetix.Common.Dao.Hibernate
             criteria.Add(Restrictions.Eq("Flag", ObjectState.Active));
             criteria.CreateAlias("Person", "Person");
             // The Institution alias is needed whenever a later step refers to "Institution."
-            // properties: the external-id search and the institution-name search both do.
-            if ((searchInInstExtId || searchSettings?.SecAddListRowForPersons?.Equals("InstitutionName", StringComparison.InvariantCultureIgnoreCase) == true))
+            // properties: the institution id filter, the external-id search and the
+            // institution-name search all do.
+            if ((institutionid.HasValue || searchInInstExtId || searchSettings?.SecAddListRowForPersons?.Equals("InstitutionName", StringComparison.InvariantCultureIgnoreCase) == true))
             {
                 criteria.CreateAlias("Institution", "Institution");
             }
@@ -128,10 +128,8 @@ namespace Dalnetix.Common.Dao.Hibernate
 
             if (institutionid.HasValue)
             {
-                // Adds a second join on Institution. When the alias above already exists,
-                // NHibernate may reject a duplicate association path, so institutionid combined
-                // with the alias case needs care.
-                criteria.CreateCriteria("Institution").Add(Restrictions.Where<Institution>(x => x.Id == institutionid));
+                // Filters through the Institution alias created above.
+                criteria.Add(Restrictions.Eq("Institution.Id", institutionid.Value));
             }
 
             if (types != null && types.Count > 0)presoncriteria.Add(Restrictions.On<Person>(x => x.PersonType.Id).IsIn(types.ToArray()));
