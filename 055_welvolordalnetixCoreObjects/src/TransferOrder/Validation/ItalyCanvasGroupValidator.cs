@@ -38,12 +38,14 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrder.Validation
             if (_settings == null)
             {
 
-                _settings = new ItalyCanvasModuleSetting();
+                var settings = new ItalyCanvasModuleSetting();
 
-                if (!new ModuleSettingBO(_settings).FindByKey(_settings.SettingsKey))
+                if (!new ModuleSettingBO(settings).FindByKey(settings.SettingsKey))
                 {
                     throw new Exception("Canvas configuration is missing");
                 }
+
+                _settings = settings;
 
             }
 
