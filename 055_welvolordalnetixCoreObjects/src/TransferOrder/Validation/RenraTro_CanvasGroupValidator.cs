@@ -49,24 +49,26 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrder.Validation
             // settings object.
             if (_settings == null)
             {
-                _settings = new RenraTro_CanvasModuleSetting();
-                var moduleSettings = new ModuleSettingBO(_settings);
-                var found = moduleSettings.FindByKey(_settings.SettingsKey);
+                var settings = new RenraTro_CanvasModuleSetting();
+                var moduleSettings = new ModuleSettingBO(settings);
+                var found = moduleSettings.FindByKey(settings.SettingsKey);
                 if (!found)
                 {
                     throw new Exception("Canvas configuration is missing");
                 }
+                _settings = settings;
             }
 
             if (_TOsettings == null)
             {
-                _TOsettings = new TransferOrdersModuleSetting();
-                var moduleSettings = new ModuleSettingBO(_TOsettings);
-                var found = moduleSettings.FindByKey(_TOsettings.SettingsKey);
+                var toSettings = new TransferOrdersModuleSetting();
+                var moduleSettings = new ModuleSettingBO(toSettings);
+                var found = moduleSettings.FindByKey(toSettings.SettingsKey);
                 if (!found)
                 {
                     throw new Exception("TO configuration is missing");
                 }
+                _TOsettings = toSettings;
             }
 
             bool valid = true;
