@@ -19,9 +19,11 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrder.Validation
 
         /// <summary>
         /// Static cache shared by all instances and threads; configuration is loaded once per
-        /// process and the null check is not synchronized.
+        /// process under a lock and published only after it has loaded.
         /// </summary>
-        private static RenraTro_TotalDiscountModuleSetting _settings = null;
+        private static volatile RenraTro_TotalDiscountModuleSetting _settings = null;
+
+        private static readonly object _settingsLock = new object();
 
         protected override bool Validate(object objectToValidate)
         {
@@ -41,14 +43,20 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrder.Validation
 
             if (_settings == null)
             {
-
-                _settings = new RenraTro_TotalDiscountModuleSetting();
-
-                if (!new ModuleSettingBO(_settings).FindByKey(_settings.SettingsKey))
+                lock (_settingsLock)
                 {
-                    throw new Exception("ProductDiscount configuration is missing");
+                    if (_settings == null)
+                    {
+                        var loaded = new RenraTro_TotalDiscountModuleSetting();
+
+                        if (!new ModuleSettingBO(loaded).FindByKey(loaded.SettingsKey))
+                        {
+                            throw new Exception("ProductDiscount configuration is missing");
+                        }
+
+                        _settings = loaded;
+                    }
                 }
-                
             }
 
             // A limit matches when it lists the order's template or lists none, and the order date
