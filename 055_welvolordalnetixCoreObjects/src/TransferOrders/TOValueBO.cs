@@ -175,6 +175,7 @@ public class TOValueBO : IBusinessObject
 
                 vTransBO = new WarehouseTransactionBO();
                 vTransBO.find(pTemplateInstance.WHTransaction.Id);
+                var vPendingDeletes = new List<Action>();
 
                 foreach (var pValue in pDirtyValueList)
                 {
@@ -199,13 +200,18 @@ public class TOValueBO : IBusinessObject
                         if (pValue.Value == 0)
                         {
                             vTransBO.Values.Items.Remove(vWHItem);
-                            new WarehouseTransactionItemBO(vWHItem).delete(pChangeUser);
+                            var vDeletedItem = vWHItem;
+                            vPendingDeletes.Add(() => new WarehouseTransactionItemBO(vDeletedItem).delete(pChangeUser));
+                            vWHItem = null;
                         }
-                        vWHItem.Amount = pValue.Value;
+                        else
+                            vWHItem.Amount = pValue.Value;
                     }
 
                     pValue.WHTransactionItem = vWHItem;
                 }
+
+                vPendingDeletes.ForEach(d => d());
 
                 // The transaction header is saved before its items.
                 vTransBO.Save(pChangeUser);
