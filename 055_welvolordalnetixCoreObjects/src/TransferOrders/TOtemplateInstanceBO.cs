@@ -21,14 +21,14 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrders
 	{
 
 		private TOtemplateInstanceVO _vo = new TOtemplateInstanceVO();
-		welvolor.dalnetix.Core.Values.TransferOrder.TransferOrdersModuleSetting _ms = new welvolor.dalnetix.Core.Values.TransferOrder.TransferOrdersModuleSetting();
+		welvolor.dalnetix.Core.Values.TransferOrder.TransferOrdersModuleSetting _ms;
 		/// <summary>
-		/// The field is initialized when declared, so the lazy load only runs if it has been set to
-		/// null.
+		/// The settings are created and loaded on first access.
 		/// </summary>
 		private welvolor.dalnetix.Core.Values.TransferOrder.TransferOrdersModuleSetting MS { 
 			get {
 				  if (_ms == null) {
+		          	_ms = new welvolor.dalnetix.Core.Values.TransferOrder.TransferOrdersModuleSetting();
 		          	new ModuleSettingBO( _ms).FindByKey( _ms.SettingsKey);
 				  }
 				  return _ms;
