@@ -160,12 +160,13 @@ namespace Dalnetix.Consulting.Presentation
                 this.Persons.Clear();
 
                 var profile = RiskAndPensionsService.Instance.GetHouseholdProfile(this.Household.Institution.Id);
-                // Only one or two adults are accepted; on failure Household stays set while
-                // Persons is already cleared, so a retry skips this block.
+                // Only one or two adults are accepted; on failure Household is reset so a retry
+                // builds it again.
                 if (profile.Adults.Count > 2 || profile.Adults.Count < 1)
                 {
                     result.Message = $"V domácnosti není správný počet dospělých ({profile.Adults.Count})";
                     result.Code = InitializeErrorInfo.ErrorCode.WrongParameter;
+                    this.Household = null;
                     return result;
                 }
 
