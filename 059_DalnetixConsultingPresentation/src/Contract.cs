@@ -527,6 +527,7 @@ namespace Dalnetix.Consulting.Presentation
 
             cofieldList = new List<CoField>();
             coFieldValueProductName = null;
+            List<Node<CoField>> allCoFieldItems = new List<Node<CoField>>();
             foreach (var group in Lookup)
             {
                 List<CoField> tmp = new List<CoField>();
@@ -571,9 +572,10 @@ namespace Dalnetix.Consulting.Presentation
                     tmp.Add(coField);
                 }
                 List<Node<CoField>> coFieldItems = Hierarchizer.Hierarchize(tmp, Guid.Empty, f => f.UserProfileItemVO.Id, f => f.UserProfileItemVO.ParentId, f => f.UserProfileItemVO.Sorder).ToList();
-                this.CoFields = coFieldItems;
+                allCoFieldItems.AddRange(coFieldItems);
                 cofieldList.AddRange(tmp);
             }
+            this.CoFields = allCoFieldItems;
 
             // Without a display pattern, nodes are collapsed by name; with a pattern, each node's
             // expansion comes from the pattern.
@@ -866,6 +868,8 @@ namespace Dalnetix.Consulting.Presentation
 
         CoFieldValueVO coFieldValueProductName;
 
+        bool productNameDirty;
+
         /// <summary>
         /// The name comes first from the product-name field value, then from the stored name, and
         /// then from Product.Name.
@@ -891,6 +895,7 @@ namespace Dalnetix.Consulting.Presentation
                 if (ProductName != value)
                 {
                     productName = value;
+                    productNameDirty = true;
                     if (coFieldValueProductName != null && coFieldValueProductName.Value != value)
                     {
                         coFieldValueProductName.Value = value;
@@ -967,8 +972,9 @@ namespace Dalnetix.Consulting.Presentation
 
         public void SaveProductName()
         {
-            if (coFieldValueProductName != null && productName != coFieldValueProductName.Value)
+            if (coFieldValueProductName != null && (productNameDirty || productName != coFieldValueProductName.Value))
             {
+                productNameDirty = false;
                 coFieldValueProductName.Value = productName;
                 CoFieldBO.SaveValue(coFieldValueProductName, AppSession.Instance.DataOwnerUser.Values);
             }
