@@ -52,9 +52,9 @@ namespace Dalnetix.Consulting.Presentation
                 var formula = target.UserProfileItemVO.Formula;
                 if (string.IsNullOrEmpty(formula) && (target.UserProfileItemVO.FormulaTarget != null))
                 {
-                    // Here UserProfileItemVO is dereferenced for every field in the list, not only
-                    // for non-null ones.
-                    var tm = CofieldList.Where(c => c.UserProfileItemVO.Id == target.UserProfileItemVO.FormulaTarget.Id).FirstOrDefault();
+                    // Here UserProfileItemVO is dereferenced only for fields in the list that have
+                    // one.
+                    var tm = CofieldList.Where(c => c.UserProfileItemVO != null && c.UserProfileItemVO.Id == target.UserProfileItemVO.FormulaTarget.Id).FirstOrDefault();
                     if (tm != null)
                     {
                         formula = tm.UserProfileItemVO.Formula;
