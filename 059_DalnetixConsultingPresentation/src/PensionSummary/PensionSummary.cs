@@ -424,8 +424,12 @@ namespace Dalnetix.Consulting.Presentation.PensionSummary
                 var productGroupName = contract.Group.Name.ToLower();
                 var capitalValue = PortfolioService.Instance.GetCapitalValue(contract.ContractVO, AppSession.Instance.DataOwnerUser.Roles, PortfolioService.InvestmentType.Any, person.Person);
 
-                // This check uses the Saving selection for offered contracts of every group.
-                if (contract.IsContractCountedInVariant(Saving.SelectedVariant))
+                // This check uses the selection of the contract's own group.
+                var groupVariant = productGroupName == "investice" ? Investment.SelectedVariant
+                    : productGroupName == "životní pojištění" ? Life.SelectedVariant
+                    : productGroupName == "penze" ? Pension.SelectedVariant
+                    : Saving.SelectedVariant;
+                if (contract.IsContractCountedInVariant(groupVariant))
                 {
                     switch (productGroupName)
                     {
@@ -486,10 +490,11 @@ namespace Dalnetix.Consulting.Presentation.PensionSummary
 
 
             var chart = new List<GraphItem>();
-            // When all current sums are zero the division gives NaN and the cast to int yields an
-            // undefined value; percentages are truncated, so they may total below 100, e.g. 1/3
+            // When all current sums are zero every percentage is 0; percentages are truncated, so
+            // they may total below 100, e.g. 1/3
             // each of 3 gives 33.
             var valuesSum = Life.CurrentPayment + Pension.CurrentPayment + Saving.CurrentPayment + Investment.CurrentPayment;
+            if (valuesSum == 0) valuesSum = 1;
             chart.Add(new GraphItem { Label = "životní pojištění", Value = Life.CurrentPayment, Percent = (int)(Life.CurrentPayment / valuesSum * 100) });
             chart.Add(new GraphItem { Label = "penze", Value = Pension.CurrentPayment, Percent = (int)(Pension.CurrentPayment / valuesSum * 100) });
             chart.Add(new GraphItem { Label = "spoření", Value = Saving.CurrentPayment, Percent = (int)(Saving.CurrentPayment / valuesSum * 100) });
@@ -498,7 +503,8 @@ namespace Dalnetix.Consulting.Presentation.PensionSummary
             PieChartCurrentValues = chart;
 
             var chart2 = new List<GraphItem>();
-            // Same truncation and zero-sum behaviour as for current values.
+            // Same truncation as for current values; when all offered sums are zero the division
+            // gives NaN and the cast to int yields an undefined value.
             var valuesSum2 = Life.OfferedPayment + Pension.OfferedPayment + Saving.OfferedPayment + Investment.OfferedPayment;
             chart2.Add(new GraphItem { Label = "životní pojištění", Value = Life.OfferedPayment, Percent = (int)(Life.OfferedPayment / valuesSum2 * 100) });
             chart2.Add(new GraphItem { Label = "penze", Value = Pension.OfferedPayment, Percent = (int)(Pension.OfferedPayment / valuesSum2 * 100) });
