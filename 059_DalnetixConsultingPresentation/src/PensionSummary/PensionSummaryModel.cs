@@ -631,7 +631,7 @@ namespace Dalnetix.Consulting.Presentation.PensionSummary
                         case "penze":
                         case "spoření":
                             var paymentItem = this.CheckItem(person, offeredContracts, contract, productGroupName);
-                            if (!contract.IsContractCounted || contract.VariantKey != paymentItem.SelectedVariant.Key)
+                            if (!contract.IsContractCounted || paymentItem.SelectedVariant == null || contract.VariantKey != paymentItem.SelectedVariant.Key)
                             {
                                 continue;
                             }
