@@ -318,6 +318,21 @@ public class SavingAndInvestmentSummary : BaseViewModel
                     }
 
                     break;
+                case "penze":
+                    Pension.CurrentPayment += value;
+                    if (offeredContracts.ToList().Where(c =>
+                            c.Group.Name.ToLower() == productGroupName
+                            && c.ParentContractId == contract.ContractVO.Id
+                            && c.PersonId == person.Person.Id
+                            && (Pension.SelectedVariant == null || c.VariantKey == Pension.SelectedVariant.Key)
+                        ).Any()
+                        && contract.IsContractCountedInVariant(Pension.SelectedVariant)
+                       )
+                    {
+                        Pension.OfferedPayment += value;
+                    }
+
+                    break;
                 case "spoření":
                     Saving.CurrentPayment += value;
                     if (offeredContracts.ToList().Where(c =>
@@ -343,7 +358,10 @@ public class SavingAndInvestmentSummary : BaseViewModel
             var productGroupName = contract.Group.Name.ToLower();
             var value = PortfolioService.Instance.GetCapitalValue(contract.ContractVO,
                 AppSession.Instance.DataOwnerUser.Roles, PortfolioService.InvestmentType.Saving, person.Person);
-            if(contract.IsContractCountedInVariant(Saving.SelectedVariant))
+            if(contract.IsContractCountedInVariant(productGroupName == "investice" ? Investment.SelectedVariant
+                   : productGroupName == "životní pojištění" ? Life.SelectedVariant
+                   : productGroupName == "penze" ? Pension.SelectedVariant
+                   : Saving.SelectedVariant))
                 switch (productGroupName)
                 {
                     case "investice":
@@ -353,6 +371,10 @@ public class SavingAndInvestmentSummary : BaseViewModel
                     case "životní pojištění":
                         if (Life.SelectedVariant == null || Life.SelectedVariant.Key == contract.VariantKey)
                             Life.OfferedPayment += value;
+                        break;
+                    case "penze":
+                        if (Pension.SelectedVariant == null || Pension.SelectedVariant.Key == contract.VariantKey)
+                            Pension.OfferedPayment += value;
                         break;
                     case "spoření":
                         if (Saving.SelectedVariant == null || Saving.SelectedVariant.Key == contract.VariantKey)
@@ -419,22 +441,22 @@ public class SavingAndInvestmentSummary : BaseViewModel
         currentValues.Add(new GraphItem
         {
             Label = "životní pojištění", Value = Life.CurrentPayment,
-            Percent = (int)(Life.CurrentPayment / sumCurrentValues * 100)
+            Percent = sumCurrentValues == 0 ? 0 : (int)(Life.CurrentPayment / sumCurrentValues * 100)
         });
         currentValues.Add(new GraphItem
         {
             Label = "penze", Value = Pension.CurrentPayment,
-            Percent = (int)(Pension.CurrentPayment / sumCurrentValues * 100)
+            Percent = sumCurrentValues == 0 ? 0 : (int)(Pension.CurrentPayment / sumCurrentValues * 100)
         });
         currentValues.Add(new GraphItem
         {
             Label = "spoření", Value = Saving.CurrentPayment,
-            Percent = (int)(Saving.CurrentPayment / sumCurrentValues * 100)
+            Percent = sumCurrentValues == 0 ? 0 : (int)(Saving.CurrentPayment / sumCurrentValues * 100)
         });
         currentValues.Add(new GraphItem
         {
             Label = "investice", Value = Investment.CurrentPayment,
-            Percent = (int)(Investment.CurrentPayment / sumCurrentValues * 100)
+            Percent = sumCurrentValues == 0 ? 0 : (int)(Investment.CurrentPayment / sumCurrentValues * 100)
         });
         PieChartCurrentValues = currentValues;
         var offeredValues = new List<GraphItem>();
@@ -444,22 +466,22 @@ public class SavingAndInvestmentSummary : BaseViewModel
         offeredValues.Add(new GraphItem
         {
             Label = "životní pojištění", Value = Life.OfferedPayment,
-            Percent = (int)(Life.OfferedPayment / sumOfferedValues * 100)
+            Percent = sumOfferedValues == 0 ? 0 : (int)(Life.OfferedPayment / sumOfferedValues * 100)
         });
         offeredValues.Add(new GraphItem
         {
             Label = "penze", Value = Pension.OfferedPayment,
-            Percent = (int)(Pension.OfferedPayment / sumOfferedValues * 100)
+            Percent = sumOfferedValues == 0 ? 0 : (int)(Pension.OfferedPayment / sumOfferedValues * 100)
         });
         offeredValues.Add(new GraphItem
         {
             Label = "spoření", Value = Saving.OfferedPayment,
-            Percent = (int)(Saving.OfferedPayment / sumOfferedValues * 100)
+            Percent = sumOfferedValues == 0 ? 0 : (int)(Saving.OfferedPayment / sumOfferedValues * 100)
         });
         offeredValues.Add(new GraphItem
         {
             Label = "investice", Value = Investment.OfferedPayment,
-            Percent = (int)(Investment.OfferedPayment / sumOfferedValues * 100)
+            Percent = sumOfferedValues == 0 ? 0 : (int)(Investment.OfferedPayment / sumOfferedValues * 100)
         });
         PieChartOfferedValues = offeredValues;
     }
