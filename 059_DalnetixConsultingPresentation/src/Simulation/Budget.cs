@@ -285,16 +285,15 @@ namespace Dalnetix.Consulting.Presentation.Simulation
                     pension = RiskAndPensions.Instance.Pension2.PensionValue;
 
                 double disabilityPension = 0;
-                // When Risk1 has a person, the Risk2 entries are never consulted for the
+                // When Risk1 does not name this member, the Risk2 entries are consulted for the
                 // disability pension.
-                if (RiskAndPensions.Instance.Risk1.Person != null)
+                if (RiskAndPensions.Instance.Risk1.Person != null && RiskAndPensions.Instance.Risk1.Person.Id == memberObject.Id)
                 {
-                    if (RiskAndPensions.Instance.Risk1.Person.Id == memberObject.Id)
-                        disabilityPension = RiskAndPensions.Instance.Risk1.DisabilityPensionByState;
+                    disabilityPension = RiskAndPensions.Instance.Risk1.DisabilityPensionByState;
                 }
-                else if (RiskAndPensions.Instance.Risk2.PersonRisk1.Person.Id == memberObject.Id)
+                else if (RiskAndPensions.Instance.Risk2.PersonRisk1.Person != null && RiskAndPensions.Instance.Risk2.PersonRisk1.Person.Id == memberObject.Id)
                     disabilityPension = RiskAndPensions.Instance.Risk2.PersonRisk1.DisabilityPensionByState;
-                else if (RiskAndPensions.Instance.Risk2.PersonRisk2.Person.Id == memberObject.Id)
+                else if (RiskAndPensions.Instance.Risk2.PersonRisk2.Person != null && RiskAndPensions.Instance.Risk2.PersonRisk2.Person.Id == memberObject.Id)
                     disabilityPension = RiskAndPensions.Instance.Risk2.PersonRisk2.DisabilityPensionByState;
 
                 // Casts to int truncate any fractional amounts from the profile.
