@@ -11,9 +11,9 @@ namespace Seltevan.Common.Utils
 		public static double roundnum(double num, int place)
 		{
 			double tmpnum=num*Math.Pow(10,place);
-			// Sign times the absolute floored value moves negative halves away from zero: -2.5
-			// gives -(floor(-2)) = -2.
-			tmpnum=Math.Sign(tmpnum)*Math.Abs(Math.Floor(tmpnum+0.5));
+			// Sign times the floored absolute value moves negative halves away from zero: -2.5
+			// gives -(floor(3.0)) = -3.
+			tmpnum=Math.Sign(tmpnum)*Math.Floor(Math.Abs(tmpnum)+0.5);
 			return tmpnum/Math.Pow(10,place);
 		}
 	}
