@@ -175,9 +175,10 @@ namespace Seltevan.Common.Utils
             foreach (DictionaryEntry entry in lSet)
             {
                 // Only the first value seen for a key is kept.
-                if (!dictionary.ContainsKey((string) entry.Key))
+                string lText = entry.Value as string;
+                if (lText != null && !dictionary.ContainsKey((string) entry.Key))
                 {
-                    dictionary.Add((string) entry.Key, (string) entry.Value);
+                    dictionary.Add((string) entry.Key, lText);
                 }
             }
         }
