@@ -70,11 +70,19 @@ namespace Dalnetix.DirectSales.Contract.Dto
                 return false;
             }
 
-            // Only checks that each attachment name here also exists on the candidate; extra
-            // attachments on the candidate are not checked.
+            // Checks that each attachment name here also exists on the candidate, and each
+            // attachment name on the candidate also exists here.
             foreach (var att in Attachments)
             {
                 if (!candidate.Attachments.Any(x => x.Name.Equals(att.Name)))
+                {
+                    return false;
+                }
+            }
+
+            foreach (var att in candidate.Attachments)
+            {
+                if (!Attachments.Any(x => x.Name.Equals(att.Name)))
                 {
                     return false;
                 }
