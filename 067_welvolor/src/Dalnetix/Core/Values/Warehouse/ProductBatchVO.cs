@@ -81,6 +81,9 @@ namespace dalnetix.Core.Values.Warehouse
                         // destination are not summed.
                         break;
                     }
+            foreach (var sourceBatch in source)
+                if (!destination.Any(destBatch => destBatch.Equals(sourceBatch)))
+                    results.Add(sourceBatch);
             foreach (var missingBatch in destination)
                 if (!source.Any(sourceBatch => sourceBatch.Equals(missingBatch)))
                 {
