@@ -417,6 +417,8 @@ namespace TelsaVio.Core.Values
                 Location = Location,
                 IsDirty = IsDirty,
                 Country = Country,
+                HouseNo = HouseNo,
+                Active = Active,
                 ManualLocationResolveStatus = ManualLocationResolveStatus
             };
         }
