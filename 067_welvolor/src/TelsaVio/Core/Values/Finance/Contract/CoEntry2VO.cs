@@ -34,8 +34,11 @@ namespace TelsaVio.Core.Values.Finance.Contract
             CostCenter = entry.CostCenter;
             // Goes through the cost center setters, which write into CostCenter; they throw if
             // CostCenter is null at this point.
-            CostCenterCompanyCode = entry.CostCenterCompanyCode;
-            CostCenterNo = entry.CostCenterNo;
+            if (entry.CostCenter != null)
+            {
+                CostCenterCompanyCode = entry.CostCenterCompanyCode;
+                CostCenterNo = entry.CostCenterNo;
+            }
             CreatedDate = entry.CreatedDate;
             CreatedUser = entry.CreatedUser;
             Currency = entry.Currency;
