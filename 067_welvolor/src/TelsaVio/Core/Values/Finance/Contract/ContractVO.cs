@@ -522,8 +522,8 @@ namespace TelsaVio.Core.Values.Finance.Contract
         /// Returns a copy meant as a new contract. It has no Id, number, states, current state,
         /// specific symbol, provider or signer, and gets clones of the non-deleted entries only.
         /// The copy is shallow, so other references such as Person, Institution, Owner and Type
-        /// stay shared with this contract. The DisplayEntries cache flag and cached list are copied
-        /// too, so set IsDisplayActual to false before reading DisplayEntries on the copy.
+        /// stay shared with this contract. The DisplayEntries cache flag is reset, so the copy
+        /// builds its own list on the first DisplayEntries read.
         /// </summary>
         public ContractVO Clone()
         {
@@ -535,6 +535,7 @@ namespace TelsaVio.Core.Values.Finance.Contract
             cloneVO.States = new List<CoStateVO>();
             cloneVO.State = null;
             cloneVO.Entries = new List<CoEntryVO>();
+            cloneVO.IsDisplayActual = false;
             cloneVO.SpecSymbol = string.Empty;
             foreach (var entryVO in this.Entries)
             {
