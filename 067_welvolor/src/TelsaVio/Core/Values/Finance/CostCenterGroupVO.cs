@@ -6,6 +6,7 @@ namespace TelsaVio.Core.Values.Finance
     /// <summary>
     /// Содержит информацию за групоа материалино отговорни центрове на разходи
     /// </summary>
+    [Serializable]
     [DataContract]
     public class CostCenterGroupVO : BaseVO
     {
