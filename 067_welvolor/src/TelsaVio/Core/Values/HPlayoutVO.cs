@@ -1242,6 +1242,7 @@ namespace TelsaVio.Core.Values
             institution.PrintName = this.PrintName;
             institution.SortName = this.SortName;
             institution.Type = this.Type;
+            institution.SpecializationType = this.SpecializationType;
             institution.IdNo1 = this.IdNo1;
             institution.IdNo2 = this.IdNo2;
             institution.IdNo3 = this.IdNo3;
