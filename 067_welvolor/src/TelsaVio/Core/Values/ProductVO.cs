@@ -115,7 +115,12 @@ namespace TelsaVio.Core.Values
 				DosageFormDetailed = DosageFormDetailed,
 				ContainerType = this.ContainerType,
 				B2BActive = this.B2BActive,
-				PackageStrengthInMg = this.PackageStrengthInMg
+				PackageStrengthInMg = this.PackageStrengthInMg,
+				PiecesPerPkg = this.PiecesPerPkg,
+				ProductCategory = this.ProductCategory,
+				Link = this.Link,
+				Units = this.Units,
+				DecimalsToValue = this.DecimalsToValue
 			};
 		}
 
