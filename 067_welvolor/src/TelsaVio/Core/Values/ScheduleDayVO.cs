@@ -142,6 +142,7 @@ namespace TelsaVio.Core.Values
             ScheduleDayVO retValue = new ScheduleDayVO();
             base.Clone(retValue);
             retValue.Date = Date;
+            retValue.ArtificialId = _id;
             retValue.Owner = Owner;
             retValue.Closed = Closed;
             retValue.ClosedDate = ClosedDate;
