@@ -18,6 +18,8 @@ namespace TelsaVio.Core.Values.SearchObjects
     {
         public MessageSearchVO()
         {
+            SearchMessages = new List<MessageDto>();
+            MessageResultUsers = new List<UserVO>();
         }
 
         public bool FilterByMessages { get; set; }
@@ -99,8 +101,8 @@ namespace TelsaVio.Core.Values.SearchObjects
                 MessageResultUsers = new List<UserVO>();
             }
 
-            // When SearchMessages is absent the property keeps its current value, which is null on
-            // a fresh instance, and WriteXml would then throw.
+            // When SearchMessages is absent the property keeps its current value, which is an empty
+            // list on a fresh instance.
             XElement elSearchMessages = doc.Element("SearchMessages");
             if (elSearchMessages != null)
             {
