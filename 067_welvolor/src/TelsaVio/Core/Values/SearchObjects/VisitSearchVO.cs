@@ -211,6 +211,7 @@ namespace TelsaVio.Core.Values.SearchObjects
                         orgUnit.OrgUnit.OrgUnitName = e6.Element("OrgUnitName").Value;
 
                         orgUnit.Person = person;
+                        person.OrgUnits.Add(orgUnit);
                     }
 
                     VisitedBy.Add(visitor);
