@@ -21,6 +21,7 @@ namespace TelsaVio.Core.Values
 
         public TagVO(Guid pId): base(pId)
         {
+            Id = pId;
            
         }
     }
