@@ -206,6 +206,8 @@ namespace TelsaVio.Core.Values
             {
                 case "MODIFY":
                     return UpdateRequestAction.Modify;
+                case "DELETE":
+                    return UpdateRequestAction.Delete;
                 case "NEWPERS":
                     return UpdateRequestAction.NewPerson;
                 case "NEWINST":
@@ -254,9 +256,8 @@ namespace TelsaVio.Core.Values
         }
 
         /// <summary>
-        /// Inverse of MapReqActionKey. Delete maps to "DELETE", but MapReqActionKey has no "DELETE"
-        /// case, so Delete round-trips to Unknown. Unknown itself maps to "UNKNOWN", which also
-        /// maps back to Unknown.
+        /// Inverse of MapReqActionKey. Delete maps to "DELETE", which maps back to Delete.
+        /// Unknown itself maps to "UNKNOWN", which also maps back to Unknown.
         /// </summary>
         public static string MapReqActionEnum(UpdateRequestAction pAction)
         {
@@ -540,7 +541,7 @@ namespace TelsaVio.Core.Values
         }
         /// <summary>
         /// Serialized form of Action. An Action of Delete serializes as "DELETE" and reads back as
-        /// Unknown.
+        /// Delete.
         /// </summary>
         public string ActionKey
         {
