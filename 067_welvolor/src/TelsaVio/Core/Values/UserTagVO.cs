@@ -7,7 +7,7 @@ namespace TelsaVio.Core.Values
 {
     public class UserTagVO : BaseVO
     {
-        public Guid Id { get; set; }
+        public new Guid Id { get => base.Id; set => base.Id = value; }
         public Guid TagId { get; set; }
         public Guid UserId { get; set; }
 
