@@ -198,6 +198,13 @@ namespace TelsaVio.Core.Values
             workplaceVO.IdNo1 = this.IdNo1;
             workplaceVO.IdNo2 = this.IdNo2;
             workplaceVO.IdNo3 = this.IdNo3;
+            workplaceVO.Primary = this.Primary;
+            workplaceVO.ContactHours = this.ContactHours;
+            workplaceVO.Position2 = this.Position2;
+            workplaceVO.Position3 = this.Position3;
+            workplaceVO.Position4 = this.Position4;
+            workplaceVO.Position5 = this.Position5;
+            workplaceVO.WorkingStatus = this.WorkingStatus;
 
             return workplaceVO;
         }
