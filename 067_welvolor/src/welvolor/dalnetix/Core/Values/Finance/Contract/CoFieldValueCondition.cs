@@ -41,7 +41,7 @@ namespace welvolor.dalnetix.Core.Values.Finance.Contract
             {
                 // Setting does nothing while CFValue is null.
                 if (CFValue != null)
-                    CFValue.Value = CFValue.COField.Type == "date" ? DateTime.Parse(value).ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) : value;
+                    CFValue.Value = CFValue.COField != null && CFValue.COField.Type == "date" ? DateTime.Parse(value).ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) : value;
             }
         }
 
