@@ -140,7 +140,7 @@ namespace welvolor.dalnetix.Core.Values
                 Data.Root.Add(el);
             }
 
-            el.Value = value.ToString();
+            el.Value = value is DateTime ? ((DateTime)value).ToString(CultureInfo.InvariantCulture) : value.ToString();
         }
 
         protected IEnumerable<Guid> GetIdListValue(String name)
