@@ -41,9 +41,8 @@ namespace welvolor.dalnetix.Core.Values
             // Overflow from multiplying by 397 wraps instead of throwing.
             unchecked
             {
-                // FirstName is used without a null check, so a person with no first name throws
-                // here.
-                int hashCode = obj.FirstName.GetHashCode();
+                // FirstName may be null, for example for a company.
+                int hashCode = obj.FirstName != null ? obj.FirstName.GetHashCode() : 0;
                 hashCode = (hashCode * 397) ^ (obj.MiddleName != null ? obj.MiddleName.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (obj.LastName != null ? obj.LastName.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (obj.IdNo1 != null ? obj.IdNo1.GetHashCode() : 0);
