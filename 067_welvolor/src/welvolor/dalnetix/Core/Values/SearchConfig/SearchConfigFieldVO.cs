@@ -392,6 +392,16 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
 			fld.AllowEdit = AllowEdit;
 			fld.ShortName = ShortName;
 			fld.MainFieldType = MainFieldType;
+			fld.Enabled = Enabled;
+			fld.Formula = Formula;
+			fld.HiddenFromGrid = HiddenFromGrid;
+			fld.ShowInWinClient = ShowInWinClient;
+			fld.Filter = (Filter == null) ? null : new List<GridColumnFilter>(Filter);
+			fld.GroupByIndex = GroupByIndex;
+			fld.EditabilityBasedOn = EditabilityBasedOn;
+			fld.FixedHeader = FixedHeader;
+			fld.RequiredRole = RequiredRole;
+			fld.RequiredRoleName = RequiredRoleName;
 		}
 	}
 }
