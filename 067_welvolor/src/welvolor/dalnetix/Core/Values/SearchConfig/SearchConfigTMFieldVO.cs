@@ -258,8 +258,8 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
         #region ICloneable Members
         /// <summary>
         /// Lists are copied with GetRange so the clone can be edited without touching this object.
-        /// ExpensesFromAllEmployeOfInstitution, CostCenterList and Aggregate are not copied and
-        /// keep their defaults. FieldIds must not be null here or GetRange throws.
+        /// ExpensesFromAllEmployeOfInstitution, CostCenterList and Aggregate are copied as well.
+        /// FieldIds must not be null here or GetRange throws.
         /// </summary>
         public override object Clone()
         {
@@ -273,6 +273,9 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
             clone.ProductIds = this.ProductIds.GetRange(0, this.ProductIds.Count);
             clone.StateIds = this.StateIds.GetRange(0, this.StateIds.Count);
             clone.FieldIds = this.FieldIds.GetRange(0, this.FieldIds.Count);
+            clone.ExpensesFromAllEmployeOfInstitution = this.ExpensesFromAllEmployeOfInstitution;
+            clone.CostCenterList = this.CostCenterList.GetRange(0, this.CostCenterList.Count);
+            clone.Aggregate = this.Aggregate;
             return clone;
         }
         #endregion
