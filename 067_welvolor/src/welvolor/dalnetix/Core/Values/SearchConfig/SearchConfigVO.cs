@@ -69,6 +69,8 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
             clone.G2NStates = this.G2NStates;
             clone.G2NProfiles = this.G2NProfiles;
             clone.ProductGroupTypesHistorical = this.ProductGroupTypesHistorical;
+            clone.IncludeCyclePlan = this.IncludeCyclePlan;
+            clone.PivotTableConfiguration = this.PivotTableConfiguration;
         }
         #endregion
         #region ICloneable Members
