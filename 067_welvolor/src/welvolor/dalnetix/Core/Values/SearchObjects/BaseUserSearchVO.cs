@@ -126,7 +126,7 @@ namespace welvolor.dalnetix.Core.Values.SearchObjects
 			// Missing ShowOrgUnit reads as false and missing OrgUnitIndex as -1.
 			ShowOrgUnit = SerializationHelper.ParseBool(e, "ShowOrgUnit");
 			OrgUnitIndex = SerializationHelper.ParseInt(e, "OrgUnitIndex");
-			AddressLine1 = e.Element("AddressLine1").Value;
+			AddressLine1 = SerializationHelper.ParseString(e, "AddressLine1");
 			Zip = SerializationHelper.ParseString(e, "Zip");
 			RC_ICO = SerializationHelper.ParseString(e, "RC_ICO");
 			// City falls back to an AddressCity element; when neither exists City keeps its
@@ -163,8 +163,8 @@ namespace welvolor.dalnetix.Core.Values.SearchObjects
 			{
 				writer.WriteStartElement("ContactHoursDayDetailsVO");
 				writer.WriteElementString("DayNo", contact.DayNo.ToString());
-				writer.WriteElementString("TimeFrom", contact.TimeFrom.ToString(TimeFormat));
-				writer.WriteElementString("TimeTo", contact.TimeTo.ToString(TimeFormat));
+				writer.WriteElementString("TimeFrom", contact.TimeFrom.ToString(TimeFormat, CultureInfo.InvariantCulture));
+				writer.WriteElementString("TimeTo", contact.TimeTo.ToString(TimeFormat, CultureInfo.InvariantCulture));
 				writer.WriteEndElement();
 			}
 			writer.WriteEndElement();
