@@ -151,15 +151,16 @@ namespace Dalnetix.Core.Dto
             }
 
             // Ak typ nemá bezparametrický konštruktor, nebude sa dať klonovať.
-            if (!GetConstructor(type, out var constructor))
+            ConstructorInfo constructor = null;
+            if (!type.IsValueType && !GetConstructor(type, out constructor))
             {
                 // Types with no parameterless constructor, public or not, cannot be copied.
                 throw new ArgumentException("Typ " + type.FullName + " nemá bezparametrický konstruktor.");
             }
 
             // A non-public constructor is also used, so types that hide theirs can still be
-            // copied.
-            var deepClone = constructor.Invoke(null);
+            // copied. A struct starts as a boxed copy, so state it keeps in read-only members stays.
+            var deepClone = type.IsValueType ? RuntimeHelpers.GetObjectValue(original) : constructor.Invoke(null);
             visited[original] = deepClone;
 
             // Read-only properties are left as the constructor set them; properties that throw are
