@@ -41,12 +41,12 @@ namespace Dalnetix.Core.Dto
         }
 
         /// <summary>
-        /// The base hash is by reference, so two items that are equal by Value can hash differently
+        /// The hash is taken from Value, so two items that are equal by Value hash alike
         /// in sets and dictionaries.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Value == null ? 0 : Value.GetHashCode();
 
         }
     }
