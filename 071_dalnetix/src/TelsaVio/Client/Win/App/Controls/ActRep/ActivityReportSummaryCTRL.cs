@@ -203,7 +203,7 @@ namespace TelsaVio.Client.Win.App.Controls.ActRep
                         .Append("<div style=\"font-size: 10pt; font-weight: bold; color: #878787;\">&#160;&#160;")
                         .Append(LocalizeKey("txtNote", "Note")).Append("</div><br />")
                         .Append("<p>")
-                            .Append("&#160;&#160;&#160;&#160;&#160;").Append(EscapeUserText(StdResult.Values.NoteText.Replace("\n", "<br />")))
+                            .Append("&#160;&#160;&#160;&#160;&#160;").Append(EscapeUserText(StdResult.Values.NoteText).Replace("\n", "<br />"))
                         .Append("</p>")
                     .Append("</div>");
             }
@@ -215,7 +215,7 @@ namespace TelsaVio.Client.Win.App.Controls.ActRep
                     .Append(LocalizeKey("txtPlannedNote", "Planned Note")).Append("</div><br />")
                     .Append("<p>")
                         .Append("&#160;&#160;&#160;&#160;&#160;")
-                        .Append(EscapeUserText(owningActivity.PlanNote.Replace("\n", "<br />")))
+                        .Append(EscapeUserText(owningActivity.PlanNote).Replace("\n", "<br />"))
                   .Append("</p>")
                 .Append("</div>");
 
@@ -225,7 +225,7 @@ namespace TelsaVio.Client.Win.App.Controls.ActRep
                     .Append(LocalizeKey("txtActivityNote", "Activity Note")).Append("</div><br />")
                     .Append("<p>")
                         .Append("&#160;&#160;&#160;&#160;&#160;")
-                        .Append(EscapeUserText(owningActivity.Notes.Replace("\n", "<br />")))
+                        .Append(EscapeUserText(owningActivity.Notes).Replace("\n", "<br />"))
                   .Append("</p>")
                 .Append("</div>");
 
@@ -235,7 +235,7 @@ namespace TelsaVio.Client.Win.App.Controls.ActRep
                     .Append(LocalizeKey("txtContactReportNote", "Contact Report Note")).Append("</div><br />")
                     .Append("<p>")
                         .Append("&#160;&#160;&#160;&#160;&#160;")
-                        .Append(EscapeUserText(StdResult.Values.NoteText.Replace("\n", "<br />")))
+                        .Append(EscapeUserText(StdResult.Values.NoteText).Replace("\n", "<br />"))
                   .Append("</p>")
                 .Append("</div>");
             
