@@ -65,6 +65,8 @@ namespace TelsaVio.Client.Win.App.Controls.ActRep
 				if(this._qnr != null)
 				{
 					System.GC.ReRegisterForFinalize(this._qnr);
+					this._qnr.OnCurrentQuestionChangedMessageHandler -= new StdQuestionaireBO.CurrentQuestionChangedEventHandler(this.Questionaire_OnCurrentQuestionChanged);
+					this._qnr.OnCurrentQuestionAnswerChangedMessageHandler -= new StdQuestionaireBO.CurrentQuestionAnswerChangedEventHandler(this.Questionaire_OnCurrentQuestionAnswerChanged);
 				}
                 				
 				this._qnr = value; 
@@ -376,7 +378,7 @@ namespace TelsaVio.Client.Win.App.Controls.ActRep
 		{
 			// While the list is cleared or re-selected, the count can be 0. That intermediate
 			// state is ignored.
-			if (this.lvwMain.SelectedItems.Count == 1) {
+			if (this.lvwMain.SelectedItems.Count == 1 && this._qnr != null) {
 				StdQuestionBO SelectedQuestion = (StdQuestionBO) this.lvwMain.SelectedItems[0].Tag;
 				// Only a different question is assigned. Assigning it raises
 				// OnCurrentQuestionChanged, which rebuilds and reselects the list, so an equal
