@@ -822,7 +822,7 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
 
         private void grdActivities_AfterRowActivate(object sender, EventArgs e)
         {            
-            if (!AppSession.Instance.IsDataOwnerInRole(
+            if (SelectedActivity != null && !AppSession.Instance.IsDataOwnerInRole(
                 SectionType.ExportReports,
                 ActionType.ViewCR,
                 SelectedActivity.Values.Owner as UserVO))
