@@ -247,7 +247,7 @@ namespace Dalnetix.ActivityCR.Service
 
             if (act.Results.Count > 0)
             {
-                var result = act.Results[0];
+                var result = act.Results.FirstOrDefault(x => x.Flag == Core.Domain.ObjectState.Active) ?? act.Results[0];
                 var data = Result.DeserializeResult(result);
                 data.Attachments ??= new List<AttachmentDto>();
                 var info = new FileInfoDto { QnrResultId = result.Id };
@@ -341,7 +341,7 @@ namespace Dalnetix.ActivityCR.Service
 
             if (act.Results.Count > 0)
             {
-                var result = act.Results[0];
+                var result = act.Results.FirstOrDefault(x => x.Flag == Core.Domain.ObjectState.Active) ?? act.Results[0];
                 var data = Result.DeserializeResult(result);
                 data.Links = links;
                 if (data.Links == null)
