@@ -36,8 +36,8 @@ namespace Dalnetix.ActivityCR.Service.Validator
             {
                 retVal = true;
             }
-            // Compares against midnight today, so a DateFrom later today with a time part fails.
-            retVal &= DateTime.Today >= act.DateFrom;
+            // Any time today counts as today.
+            retVal &= DateTime.Today.AddDays(1) > act.DateFrom;
             return retVal;
         }
     }
