@@ -60,7 +60,7 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrder.Validation
                 grp.Pieces = pieces;
 
                 decimal discount;
-                if (!Decimal.TryParse(group.Attribute("discount").Value, out discount))
+                if (!Decimal.TryParse(group.Attribute("discount").Value, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out discount))
                 {
                     throw new ArgumentOutOfRangeException("discount", String.Format("Group {0} has invalid discount '{1}'", grp.Name, group.Attribute("discount").Value));
                 }
