@@ -239,7 +239,7 @@ namespace Dalnetix.Consulting.Business
         public IEnumerable<UserProfileItemVO> GetUserProfileItems(ProductGroupVO productGroup)
         {
             // Only items valid today and linked to the given product group are returned.
-            return ((IEnumerable<UserProfileItemVO>)welvolor.dalnetix.Core.Objects.Finance.Contract.StaticLists.UserProfileItemSL.Instance.List).Where(i => i.UPGroup.ProductGroup != null && i.UPGroup.ProductGroup.Id == productGroup.Id && i.ValidFrom.Date <= DateTime.Now && i.ValidTo.Date >= DateTime.Now);
+            return ((IEnumerable<UserProfileItemVO>)welvolor.dalnetix.Core.Objects.Finance.Contract.StaticLists.UserProfileItemSL.Instance.List).Where(i => i.UPGroup.ProductGroup != null && i.UPGroup.ProductGroup.Id == productGroup.Id && i.ValidFrom.Date <= DateTime.Now && i.ValidTo.Date >= DateTime.Today);
         }
 
         public List<ManufacturerVO> GetManufacturers()
