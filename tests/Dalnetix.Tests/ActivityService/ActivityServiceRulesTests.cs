@@ -144,4 +144,47 @@ public class ActivityServiceRulesTests
         onDay = [Act(100), Act(30)];
         Assert.False(Valid(new DaySummaryDto { Day = day }));
     }
+
+    [Fact]
+    public void Saved_report_is_read_from_the_result_that_is_not_deleted()
+    {
+        var data = QnrSerializationHelper.SerializeQuestionaire(new QuestionaireDto
+        {
+            Questions = new List<QuestionDto> { new() { Id = Guid.NewGuid(), No = 1, Type = QuestionDto.QuestionType.List, Text = "Q", Answers = new List<AnswerDto>() } }
+        }, "");
+        var qnr = new StdQuestionaire { Data = data, QnrType = new DramerexType() };
+        var act = new PersonActivity { Id = Guid.NewGuid() };
+        act.Results.Add(new StdQnrResult { Flag = Dalnetix.Core.Domain.ObjectState.Deleted, StdQuestionaire = qnr, Data = data, NoteText = "deleted" });
+        act.Results.Add(new StdQnrResult { StdQuestionaire = qnr, Data = data, NoteText = "current" });
+
+        var res = new ResultProvider { CRQuestionDefaultValues = new Dictionary<string, string>() }.GetResult(act, null, false, false, false, false);
+
+        Assert.Equal("current", res.NoteText);
+    }
+
+    [Fact]
+    public void New_questionnaire_with_a_presentation_question_opens_without_an_activity()
+    {
+        var clmId = Guid.NewGuid();
+        var data = QnrSerializationHelper.SerializeQuestionaire(new QuestionaireDto
+        {
+            Questions = new List<QuestionDto> { new() { Id = Guid.NewGuid(), No = 1, Type = QuestionDto.QuestionType.CLM, CLMId = clmId, Text = "Q", Answers = new List<AnswerDto>() } }
+        }, "");
+        var provider = new ResultProvider { CLMService = Fake.Of<IManageCLMService>(), CRQuestionDefaultValues = new Dictionary<string, string>() };
+
+        var res = provider.GetResult(null, new StdQuestionaire { Data = data, QnrType = new DramerexType() }, false, true);
+
+        Assert.Equal(clmId, res.Questions.Single().CLMId);
+    }
+
+    [Fact]
+    public void Activity_later_on_the_last_closed_day_is_refused()
+    {
+        var day = new DateTime(2025, 5, 6);
+        var validator = new FODValidator { CalendarService = Fake.Of<ICalendarService>(("GetLastClosedDay", _ => new DaySummaryDto { Day = day })) };
+        bool Valid(DateTime from) => validator.Validate(new ActivityDto { DateFrom = from }, new Dictionary<string, object>(), new ValidationErrors());
+
+        Assert.False(Valid(day.AddHours(10)));
+        Assert.True(Valid(day.AddDays(1).AddHours(10)));
+    }
 }
