@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Linq;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract.Dto;
@@ -87,5 +88,25 @@ public class OrderActionsTests
         Assert.Equal((10, int.MaxValue, 5m), (pieces.LevelFrom, pieces.LevelTo, pieces.Discount));
         Assert.Empty(s.DiscountByMoleculeLevels);
         Assert.Equal(("X1", distributor), (s.SpecialOfferCodeForDistributors.Single().Code, s.SpecialOfferCodeForDistributors.Single().DistributorId));
+    }
+
+    [Fact]
+    public void Canvas_group_discount_with_a_decimal_point_reads_the_same_under_a_comma_culture()
+    {
+        var prior = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+        try
+        {
+            var s = new Dalnetix.TransferOrder.Common.WebClient.Validators.ItalyCanvasGroupSettingsProvider().ParseSettings(new ModuleSetting
+            {
+                Data = XDocument.Parse("""<settings><groups><group name="A" pieces="10" discount="12.5" /></groups></settings>""")
+            });
+
+            Assert.Equal(12.5m, s.Groups.Single().Discount);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = prior;
+        }
     }
 }
