@@ -30,8 +30,8 @@ namespace Dalnetix.Warehouse.Service.FileStorage
         protected override string GetFilePath(string guid, string p, FileInfoDto info)
         {
         
-            // With a related id, files go into a per-transaction folder named by that id and keep
-            // only the safe name; otherwise the guid is appended to avoid name clashes.
+            // With a related id, files go into a per-transaction folder named by that id; the guid
+            // is appended to the safe name in either case to avoid name clashes.
             p = ToSafeFileName(p);
             if (info != null)
             {
@@ -42,7 +42,7 @@ namespace Dalnetix.Warehouse.Service.FileStorage
                     {
                         Directory.CreateDirectory(path);
                     }
-                    return Path.Combine(path, p);
+                    return Path.Combine(path, p + "_" + guid);
                 }
                 return Path.Combine(info.RootFolder, p + "_" + guid);
             }
