@@ -73,6 +73,19 @@ public class CyclePlanRulesTests
     }
 
     [Fact]
+    public async Task The_manager_edit_leaves_the_plan_with_the_items_the_item_actions_saved()
+    {
+        var saved = new Dictionary<string, CyclePlanItemDto> { ["mapprove"] = Item(PlanItemStatus.Updated), ["mcreate"] = Item(PlanItemStatus.Updated) };
+        var service = Fake.Of<ICyclePlanService>(("PerformItemAction", a => saved.TryGetValue((string)a[0], out var i)
+            ? new OperationResultDto<IList<CyclePlanItemDto>>([i]) : new OperationResultDto<IList<CyclePlanItemDto>>(new List<CyclePlanItemDto>())));
+        var process = Process(new CyclePlanDto { Items = [Item(PlanItemStatus.Approved), Item(PlanItemStatus.New), Item(PlanItemStatus.Removed)] });
+
+        await new EditForManAction { CyclePlanService = service }.ExecuteAsync(process);
+
+        Assert.Equal([saved["mapprove"], saved["mcreate"]], process.CyclePlan.Items);
+    }
+
+    [Fact]
     public async Task Finalizing_approves_all_items_and_stores_the_proposed_or_else_the_current_rating()
     {
         var plan = new CyclePlanDto { Id = Guid.NewGuid() };

@@ -25,6 +25,15 @@ public class SyteviaContractTests
     }
 
     [Fact]
+    public void A_top_up_on_a_statement_day_counts_in_the_following_period()
+    {
+        var state = C(Sub.ContractType.State, 150, 20);
+        var subs = new List<Sub> { C(Sub.ContractType.State, 100, 1), C(Sub.ContractType.Add, 50, 1), state };
+
+        Assert.Equal(0m, new EvaluationDto(state, state.Date, 100, subs).Percentage);
+    }
+
+    [Fact]
     public void Required_states_depend_on_the_contract_type()
     {
         Assert.Equal([SyteviaConstants.InvesticniAktivniStateKey, SyteviaConstants.InvesticniZmenaUdajuStateKey], SyteviaConstants.GetRequiredStateKeys(ContractType.Gold));

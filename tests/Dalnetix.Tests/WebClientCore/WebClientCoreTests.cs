@@ -172,6 +172,32 @@ public class WebClientCoreTests
             Locator.Resolver = null;
         }
     }
+
+    [Fact]
+    public void A_business_id_still_running_is_refused_with_409()
+    {
+        Locator.Resolver = new Resolver(DispatchProxy.Create<ISecurityService, SecurityFake>());
+        try
+        {
+            var bid = Guid.NewGuid().ToString();
+            var filter = new BusinessIdCheckAttribute();
+            ActionExecutingContext Executing() => new(new ActionContext(Request("/", ("bid", bid)),
+                new RouteData(new RouteValueDictionary { ["controller"] = "Orders", ["action"] = "Submit" }), new ActionDescriptor()),
+                [], new Dictionary<string, object>(), null);
+
+            var first = Executing();
+            filter.OnActionExecuting(first);
+            var second = Executing();
+            filter.OnActionExecuting(second);
+
+            Assert.Null(first.Result);
+            Assert.Equal(409, Assert.IsType<StatusCodeResult>(second.Result).StatusCode);
+        }
+        finally
+        {
+            Locator.Resolver = null;
+        }
+    }
 }
 
 public class WebClientCoreLocalizationTests
