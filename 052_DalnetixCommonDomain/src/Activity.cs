@@ -17,8 +17,7 @@ namespace Dalnetix.Common.Domain
 		/// </summary>
         public Activity()
         {
-            // Only this constructor stamps the Activity type number and creates the three history
-            // and result lists.
+            // Stamps the Activity type number and creates the three history and result lists.
             this.BeTypeNumber = (int)BeTypes.Activity;
             Results = new List<StdQnrResult>();
             Log = new List<ActivityStateLog>();
@@ -26,10 +25,10 @@ namespace Dalnetix.Common.Domain
         }
 
         /// <summary>
-        /// Does not chain to the parameterless constructor, so BeTypeNumber is left unset and
-        /// Results, Log and States stay null; callers must not assume the lists exist.
+        /// Chains to the parameterless constructor, so BeTypeNumber is set and the lists start empty.
         /// </summary>
         public Activity(Guid id)
+            : this()
         {
             this.Id = id;
         }
