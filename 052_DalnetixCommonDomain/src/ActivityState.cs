@@ -21,10 +21,10 @@ namespace Dalnetix.Common.Domain
         }
 
         /// <summary>
-        /// Calls base rather than this(), so BeTypeNumber stays unset when built from an id.
+        /// Chains to this(), so BeTypeNumber is set when built from an id too.
         /// </summary>
         public ActivityState(Guid id)
-            : base()
+            : this()
         {
             Id = id;
         }
