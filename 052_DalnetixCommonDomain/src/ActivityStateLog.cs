@@ -23,10 +23,10 @@ namespace Dalnetix.Common.Domain
         }
 
         /// <summary>
-        /// Calls base rather than this(), so BeTypeNumber stays unset when built from an id.
+        /// Chains to this(), so BeTypeNumber is set when built from an id too.
         /// </summary>
         public ActivityStateLog(Guid id)
-            : base()
+            : this()
         {
             Id = id;
         }
