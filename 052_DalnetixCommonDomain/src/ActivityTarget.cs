@@ -25,9 +25,9 @@ namespace Dalnetix.Common.Domain
 		/// </summary>
 		/// <param name="id">Id of the ActivityTarget</param>
         public ActivityTarget(Guid id)
+            : this()
         {
-            // Does not chain to the default constructor, so BeTypeNumber stays unset when built
-            // from an id.
+            // Chains to the default constructor, so BeTypeNumber is set when built from an id too.
             this.Id = id;
         }
 
