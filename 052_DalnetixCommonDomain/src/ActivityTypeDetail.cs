@@ -24,9 +24,9 @@ namespace Dalnetix.Common.Domain
 		/// </summary>
 		/// <param name="id">Id of the ActivityTypeDetail</param>
         public ActivityTypeDetail(Guid id)
+            : this()
         {
-            // Does not chain to the default constructor, so BeTypeNumber stays unset when built
-            // from an id.
+            // Chains to the default constructor, so BeTypeNumber is set when built from an id too.
             this.Id = id;
         }
 
