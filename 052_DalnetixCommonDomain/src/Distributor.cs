@@ -19,7 +19,7 @@ namespace Dalnetix.Common.Domain
 		/// Konstruktor s nastavením Id
 		/// </summary>
         /// <param name="id"></param>
-        public Distributor(System.Guid id) { Id = id; }
+        public Distributor(System.Guid id) : this() { Id = id; }
 
 		/// <summary>
 		/// Klíč (key)
