@@ -7,7 +7,7 @@ namespace Dalnetix.Common.Domain
     public class Molecule : BaseObject
     {
         /// <summary>
-        /// 602 is the type number for molecules; the Guid constructor does not set it.
+        /// 602 is the type number for molecules; the Guid constructor sets it through this one.
         /// </summary>
         public Molecule()
         {
@@ -15,6 +15,7 @@ namespace Dalnetix.Common.Domain
         }
 
         public Molecule(Guid id)
+            : this()
         {
             Id = id;
         }
