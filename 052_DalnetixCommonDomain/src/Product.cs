@@ -22,9 +22,10 @@ namespace Dalnetix.Common.Domain
         }
 
         /// <summary>
-        /// This constructor sets only Id, so BeTypeNumber keeps its base default instead of 600.
+        /// Chains to the parameterless constructor, so BeTypeNumber 600 is set here too.
         /// </summary>
         public Product(Guid id)
+            : this()
         {
             Id = id;
         }
