@@ -20,9 +20,10 @@ namespace Dalnetix.Common.Domain
         }
 
         /// <summary>
-        /// Sets only Id; BeTypeNumber 613 is not applied through this path.
+        /// Chains to the parameterless constructor, so BeTypeNumber 613 is set here too.
         /// </summary>
         public ProductBatch(Guid id)
+            : this()
         {
             Id = id;
         }
