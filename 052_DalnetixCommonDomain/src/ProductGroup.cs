@@ -21,9 +21,10 @@ namespace Dalnetix.Common.Domain
         }
 
         /// <summary>
-        /// Sets only Id; type number 607 is set only by the parameterless constructor.
+        /// Chains to the parameterless constructor, so BeTypeNumber 607 is set here too.
         /// </summary>
         public ProductGroup(Guid id)
+            : this()
         {
             Id = id;
         }
