@@ -19,9 +19,10 @@ namespace Dalnetix.Common.Domain
         }
 
         /// <summary>
-        /// Sets only Id; BeTypeNumber 608 is not applied.
+        /// Chains to the parameterless constructor, so BeTypeNumber 608 is set here too.
         /// </summary>
         public ProductGroupItem(Guid id)
+            : this()
         {
             Id = id;
         }
