@@ -19,9 +19,10 @@ namespace Dalnetix.Common.Domain
         }
 
         /// <summary>
-        /// Sets only Id; 609 comes only from the parameterless constructor.
+        /// Chains to the parameterless constructor, so BeTypeNumber 609 is set here too.
         /// </summary>
         public ProductGroupSpecialization(Guid id)
+            : this()
         {
             Id = id;
         }
