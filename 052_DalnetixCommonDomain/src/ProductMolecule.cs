@@ -19,9 +19,10 @@ namespace Dalnetix.Common.Domain
         }
 
         /// <summary>
-        /// Sets only Id, leaving BeTypeNumber without 604.
+        /// Chains to the parameterless constructor, so BeTypeNumber 604 is set here too.
         /// </summary>
         public ProductMolecule(Guid id)
+            : this()
         {
             Id = id;
         }
