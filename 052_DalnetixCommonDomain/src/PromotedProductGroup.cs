@@ -19,9 +19,10 @@ namespace Dalnetix.Common.Domain
             BeTypeNumber = 610;
         }
         /// <summary>
-        /// Sets only Id; 610 is not applied.
+        /// Chains to the parameterless constructor, so BeTypeNumber 610 is set here too.
         /// </summary>
         public PromotedProductGroup(Guid id)
+            : this()
         {
             Id = id;
         }
