@@ -13,9 +13,10 @@ namespace Dalnetix.Common.Domain
         }
 
         /// <summary>
-        /// Skips the parameterless constructor, so BeTypeNumber is not set to 90 on this path.
+        /// Chains to the parameterless constructor, so BeTypeNumber 90 is set here too.
         /// </summary>
         public User(Guid id)
+            : this()
         {
             Id = id;
         }
