@@ -12,9 +12,10 @@ namespace Dalnetix.Common.Domain
         }
 
         /// <summary>
-        /// Like User(Guid), this skips setting the type number.
+        /// Chains to the parameterless constructor, so BeTypeNumber 90 is set here too.
         /// </summary>
         public UserRoleList(Guid id)
+            : this()
         {
             Id = id;
         }
