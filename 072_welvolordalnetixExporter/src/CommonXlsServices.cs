@@ -293,8 +293,8 @@ namespace welvolor.dalnetix.Exporter
 		internal static Syncfusion.Drawing.Color GetSyncfusionColor(System.Drawing.Color color)
     {
       // This packs the colour as a Win32 COLORREF (0x00BBGGRR) and drops alpha. For example, R=1,
-      // G=2, B=3 gives 3 + 512 + 65536 = 66051.
-      int colValue = color.B + (color.G * 256) + (color.R * 256 * 256);
+      // G=2, B=3 gives 1 + 512 + 196608 = 197121.
+      int colValue = color.R + (color.G * 256) + (color.B * 256 * 256);
       return Syncfusion.Drawing.ColorTranslator.FromWin32(colValue);
     }
 
