@@ -348,10 +348,10 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
 
         private static Syncfusion.Drawing.Color GetSyncfusionColor(Color color)
         {
-            // The colour is packed with red in the high byte, so pure red (255, 0, 0) gives
-            // 16711680 and pure blue (0, 0, 255) gives 255. That integer is what is passed to
-            // FromWin32.
-            var iColor = color.B + 256 * color.G + 65536 * color.R;
+            // The colour is packed as a Win32 COLORREF with red in the low byte, so pure red
+            // (255, 0, 0) gives 255 and pure blue (0, 0, 255) gives 16711680. That integer is what
+            // is passed to FromWin32.
+            var iColor = color.R + 256 * color.G + 65536 * color.B;
             return Syncfusion.Drawing.ColorTranslator.FromWin32(iColor);
         }
 
