@@ -24,4 +24,15 @@ public class ExporterTests
         Assert.Equal((2.5, "#,##0.00"), (sheet[2, 4].Number, sheet[2, 4].NumberFormat));
         Assert.Null(CommonXlsServices.CellGetValue(null, 1, 1));
     }
+
+    [Fact]
+    public void A_row_background_is_written_in_the_colour_given()
+    {
+        using var engine = new ExcelEngine();
+        var sheet = engine.Excel.Workbooks.Create(1).Worksheets[0];
+
+        CommonXlsServices.SetRowBackground(sheet.Range, 2, 2, System.Drawing.Color.Orange);
+
+        Assert.Equal(System.Drawing.Color.Orange.ToArgb(), sheet[2, 2].CellStyle.Interior.Color.ToArgb());
+    }
 }
