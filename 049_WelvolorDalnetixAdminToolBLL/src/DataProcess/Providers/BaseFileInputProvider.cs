@@ -414,13 +414,25 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers
                 }
 
                 // This overload converts with the current culture (ConvertFromString), whereas the
-                // one above uses the invariant culture.
-                if (!checkFunc(typeof(T) == typeof(DateTime) ? (T)(object)DateTime.Parse(val) : (T)colConverter.ConvertFromString(val)))
+                // one above uses the invariant culture. A cell that cannot be parsed is recorded as
+                // an invalid value and skipped.
+                T converted;
+                try
+                {
+                    converted = typeof(T) == typeof(DateTime) ? (T)(object)DateTime.Parse(val) : (T)colConverter.ConvertFromString(val);
+                }
+                catch (Exception)
+                {
+                    AddToErrorProcessingMessage($"column {column} row {i + 1} value {val} on {worksheet.Name} is invalid");
+                    continue;
+                }
+
+                if (!checkFunc(converted))
                 {
                     AddToErrorProcessingMessage($"column {column} row {i + 1} value {val} on {worksheet.Name} is invalid");
                 }
 
-                values.Add(typeof(T) == typeof(DateTime) ? (T)(object)DateTime.Parse(val) : (T)colConverter.ConvertFromString(val));
+                values.Add(converted);
             }
 
             if (isUnique)
