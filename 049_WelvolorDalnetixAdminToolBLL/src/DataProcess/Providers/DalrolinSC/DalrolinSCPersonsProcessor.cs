@@ -623,6 +623,22 @@ left join vw_T0023_BEITYPE_with_details pt on p.ID_0023_PERSONTYPE = pt.ID_0023
                     yield return item;
                 }
 
+                // Specializations gathered from the workplace's other rows may not be cached yet.
+                foreach (var specKey in match.ExcelSpecializationsForWorkplace.Take(2))
+                {
+                    if (!string.IsNullOrEmpty(specKey) && !Specializations.ContainsKey(specKey))
+                    {
+                        var specData = new SpecializationVO()
+                        {
+                            SpecializationName = specKey,
+                            Key = specKey,
+                            SortOrder = Specializations.Max(x => x.Value.SortOrder) + 1
+                        };
+                        Specializations.Add(specData.Key, specData);
+                        yield return specData;
+                    }
+                }
+
 
                 var TitleChanged = match.RowsDiffer(colTITLE);
                 var FirstNameChanged = match.RowsDiffer(colFIRSTNAME);
