@@ -132,12 +132,12 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Elmeren
 						else
 						{
 							//ak bol validfrom toho od nasledujuceho dna, tak bude platit od dna co prichadza. ak za nim bol este dalsi, tak tento potom skonci v jeho validfrom -1
-							
-							validto = cc.ValidFrom.AddDays(-1);
+							if (!validto.HasValue)
+								validto = cc.ValidFrom.AddDays(-1);
 						}
 					}
 					// Without a later-starting period, the new mapping is open-ended. With one, it
-					// ends the day before that period starts. With several, the last one in
+					// ends the day before that period starts. With several, the first one in
 					// ValidFrom order sets the end.
 					if (skip == false)
 					{
@@ -168,7 +168,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Elmeren
 			if (codeChains == null)
 				return null;
 			else
-				return codeChains.Where(cc => cc.IsValidInclusive(date));
+				return codeChains.Where(cc => cc.IsValidInclusive(date) || cc.ValidFrom.Date > date);
 		}
 
 
