@@ -653,7 +653,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.UK
         {
             return (institutionA.IdNo1 == institutionB.IdNo1 &&
                    institutionA.CompanyName == institutionB.CompanyName &&
-                   institutionA.Type.Id == institutionB.Type.Id);
+                   institutionA.Type?.Id == institutionB.Type?.Id);
         }
 
         private bool IsInstitutionUnitUpToDate(InstitutionUnitVO unit)
@@ -665,7 +665,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.UK
         {
             return (unitA.IdNo1 == unitB.IdNo1 &&
                    unitA.InstUnitName == unitB.InstUnitName &&
-                   unitA.Type.Id == unitB.Type.Id &&
+                   unitA.Type?.Id == unitB.Type?.Id &&
                    unitA.Flag == unitB.Flag &&
                    unitA.SpecializationType?.Id == unitB.SpecializationType?.Id &&
                    unitA.Institution.Id == unitB.Institution.Id);
