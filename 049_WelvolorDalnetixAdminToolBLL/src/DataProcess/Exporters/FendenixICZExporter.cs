@@ -147,8 +147,8 @@ EXECUTE proc_T0012_INSTITUTION_save
 			var cnnSb = GetConnectionSync();
 
 			return XDocument.Parse(SqlHelper.ExecuteScalar(@"
-            declare @data varchar(max) = '<Data>'
-            select @data = @data + cast(DATA_9302 as varchar(max)) from [" + cnnSb.InitialCatalog + @"].[dbo].[T9302_EXPORTRECORD]
+            declare @data nvarchar(max) = '<Data>'
+            select @data = @data + cast(DATA_9302 as nvarchar(max)) from [" + cnnSb.InitialCatalog + @"].[dbo].[T9302_EXPORTRECORD]
             where ID_9301_FILE = " + file.Id.ToString() + @"
             set @data = @data + '</Data>'
             select @data as DATA", null, CommandType.Text, 300, false).ToString());
