@@ -76,7 +76,7 @@ END
     
     protected SqlDataReader GetDataReader(ProcessFile file)
     {
-        string query = $"select cast(DATA_9302 as varchar(max)) from [dbo].[T9302_EXPORTRECORD] where ID_9301_FILE = {file.Id}";
+        string query = $"select cast(DATA_9302 as nvarchar(max)) from [dbo].[T9302_EXPORTRECORD] where ID_9301_FILE = {file.Id}";
         var nparams = new SqlParameter[] { };
 
         // The timeout of 300 is passed to the helper along with the query.
