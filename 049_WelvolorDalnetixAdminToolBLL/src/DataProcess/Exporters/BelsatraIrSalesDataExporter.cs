@@ -119,8 +119,8 @@ EXECUTE proc_T0603_SALESPLAN_save
             // Concatenation order follows whatever order the rows come back in; with no rows the
             // result is an empty salePlans element and nothing is exported.
             string data = SqlHelper.ExecuteScalar($@"
-        declare @data varchar(max) = '<salePlans>'
-        select @data = @data + cast(DATA_9302 as varchar(max)) from [{sb.InitialCatalog}].[dbo].[T9302_EXPORTRECORD]
+        declare @data nvarchar(max) = '<salePlans>'
+        select @data = @data + cast(DATA_9302 as nvarchar(max)) from [{sb.InitialCatalog}].[dbo].[T9302_EXPORTRECORD]
         where ID_9301_FILE = " + file.Id.ToString() + @"
         set @data = @data + '</salePlans>'
         select @data as DATA").ToString();
