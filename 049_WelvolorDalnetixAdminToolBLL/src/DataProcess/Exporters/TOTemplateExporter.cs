@@ -132,8 +132,8 @@ end
         {
              var ss = GetConnectionSync();
             var data = XDocument.Parse(SqlHelper.ExecuteScalar(@"
-            declare @data varchar(max) = '<TOTemplate>' " +
-                    $"select @data = @data + cast(DATA_9302 as varchar(max)) from [{ss.InitialCatalog}].[dbo].[T9302_EXPORTRECORD] " +
+            declare @data nvarchar(max) = '<TOTemplate>' " +
+                    $"select @data = @data + cast(DATA_9302 as nvarchar(max)) from [{ss.InitialCatalog}].[dbo].[T9302_EXPORTRECORD] " +
                 $"where ID_9301_FILE = {file.Id} " +
                     $"set @data = @data + '</TOTemplate>' " + 
                     "select @data as DATA").ToString());
