@@ -37,8 +37,8 @@ internal class ToCanvasModuleSettingsExporter : BaseModuleSettingExporter
     {
         var ss = GetConnectionSync();
         var data = XDocument.Parse(SqlHelper.ExecuteScalar(@"
-declare @data varchar(max) = '<settings><packages>' " +
-            $"select @data = @data + cast(DATA_9302 as varchar(max)) from [{ss.InitialCatalog}].[dbo].[T9302_EXPORTRECORD] " +
+declare @data nvarchar(max) = '<settings><packages>' " +
+            $"select @data = @data + cast(DATA_9302 as nvarchar(max)) from [{ss.InitialCatalog}].[dbo].[T9302_EXPORTRECORD] " +
         $"where ID_9301_FILE = {file.Id} " +
             $"set @data = @data + '</packages></settings>' " + 
             "select @data as DATA").ToString());
@@ -74,8 +74,8 @@ internal class ToCanvasVirtualWarehouseModuleSettingsExporter : BaseModuleSettin
     {
         var ss = GetConnectionSync();
         var data = XDocument.Parse(SqlHelper.ExecuteScalar(@"
-declare @data varchar(max) = '<settings><virtual-warehouses>' " +
-            $"select @data = @data + cast(DATA_9302 as varchar(max)) from [{ss.InitialCatalog}].[dbo].[T9302_EXPORTRECORD] " +
+declare @data nvarchar(max) = '<settings><virtual-warehouses>' " +
+            $"select @data = @data + cast(DATA_9302 as nvarchar(max)) from [{ss.InitialCatalog}].[dbo].[T9302_EXPORTRECORD] " +
         $"where ID_9301_FILE = {file.Id} " +
             $"set @data = @data + '</virtual-warehouses></settings>' " + 
             "select @data as DATA").ToString());
