@@ -44,7 +44,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Exporters
         {
             // Reads every export record of the file regardless of business type or status; each
             // DATA value must be a single well-formed XML element or XElement.Parse throws.
-            var data = SqlHelper.ExecuteDataset($"select cast(DATA_9302 as varchar(max)) as DATA from T9302_EXPORTRECORD where ID_9301_FILE = {file.Id}", null, System.Data.CommandType.Text, 300);
+            var data = SqlHelper.ExecuteDataset($"select cast(DATA_9302 as nvarchar(max)) as DATA from T9302_EXPORTRECORD where ID_9301_FILE = {file.Id}", null, System.Data.CommandType.Text, 300);
 
             List<XElement> settings = new List<XElement>();
 
