@@ -1,10 +1,14 @@
+using System.Data;
+using Syncfusion.XlsIO;
 using TelsaVio.Core.Values;
 using Welvolor.Dalnetix.AdminTool.BLHelper;
 using Welvolor.Dalnetix.AdminTool.BLL;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers;
+using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC;
 using Welvolor.Dalnetix.AdminTool.BLL.Factories;
 using Welvolor.Dalnetix.AdminTool.BLL.Managers.FentafenGPS;
 using Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest;
+using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
 using welvolor.dalnetix.Core.Values.Finance.Contract;
 using welvolor.dalnetix.Core.Values.StateMachine;
 using CoreCoType = TelsaVio.Core.Values.Finance.Contract.CoTypeVO;
@@ -86,5 +90,43 @@ public class AdminToolBLLTests
         Assert.True(FentafenGPSCommon.Is_TF_WAIT_TIME_Valid("0:05:30"));
         Assert.False(FentafenGPSCommon.Is_TF_WAIT_TIME_Valid("1:75"));
         Assert.Throws<FormatException>(() => FentafenGPSCommon.parseTF_WAIT_TIME("abc"));
+    }
+
+    [Fact]
+    public void Rows_that_differ_only_in_case_match_in_a_join()
+    {
+        var table = new DataTable();
+        table.Columns.Add("CITY");
+        var excel = table.Rows.Add("Praha");
+        var database = table.Rows.Add("PRAHA");
+
+        var matches = new[] { excel }.Join(new[] { database }, x => x, y => y, (x, y) => y, new DalrolinSCBaseProcessor.RowEqualityComparer(["CITY"]));
+
+        Assert.Same(database, Assert.Single(matches));
+    }
+
+    private sealed class ColumnCheckProvider : BaseFileInputProvider
+    {
+        public override void ValidateStructure() { }
+        public override IEnumerable<object> Read() => [];
+        public override ExportRecord Convert(object record) => null;
+        public override void GatherData() { }
+        public void CheckQuantity(IWorksheet sheet) => CheckColumn<int>(sheet, false, true, 0, "Qty");
+    }
+
+    [Fact]
+    public void Column_check_reports_a_cell_that_is_not_a_number_instead_of_throwing()
+    {
+        using var engine = new ExcelEngine();
+        var sheet = engine.Excel.Workbooks.Create(1).Worksheets[0];
+        sheet[1, 1].Text = "Qty";
+        sheet[2, 1].Text = "12";
+        sheet[3, 1].Text = "twelve";
+        var provider = new ColumnCheckProvider();
+
+        provider.CheckQuantity(sheet);
+
+        Assert.Contains("column Qty row 3 value twelve is invalid", provider.ProcessingMessage);
+        Assert.Throws<InvalidImportFileException>(provider.CheckIfError);
     }
 }
