@@ -775,7 +775,11 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest
             {
                 var profId = Guid.Parse(el.Attribute("id").Value);
                 var profValue = el.Element("value").Value;
-                pers.DynProfiles.FirstOrDefault(x => x.DynFldItem.Id == profId).Value = profValue;
+                var dynProfVal = pers.DynProfiles.FirstOrDefault(x => x.DynFldItem.Id == profId);
+                if (dynProfVal != null)
+                {
+                    dynProfVal.Value = profValue;
+                }
             }
         }
 
