@@ -127,14 +127,14 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
 
             if (!String.IsNullOrEmpty(proxyObject.DependentUserProfiles))
             {
-                // Semicolon-separated Guid strings. A malformed or empty segment, such as from a
-                // trailing ';', makes new Guid throw a FormatException.
-                atObject.DependOnUserProfiles = proxyObject.DependentUserProfiles.Split(';')
+                // Semicolon-separated Guid strings. An empty segment, such as from a trailing ';',
+                // is skipped; a malformed one makes new Guid throw a FormatException.
+                atObject.DependOnUserProfiles = proxyObject.DependentUserProfiles.Split(';', StringSplitOptions.RemoveEmptyEntries)
                                                 .Select(userProfile => new Guid(userProfile)).ToList();
             }
             if (!String.IsNullOrEmpty(proxyObject.DependentProfiles))
             {
-                atObject.DependOnProfiles = proxyObject.DependentProfiles.Split(';')
+                atObject.DependOnProfiles = proxyObject.DependentProfiles.Split(';', StringSplitOptions.RemoveEmptyEntries)
                                                 .Select(profile => new Guid(profile)).ToList();
             }
             if (!String.IsNullOrEmpty(proxyObject.DependentModules))
