@@ -81,7 +81,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
 				yield break;
 			}
 			var nextManagerId = assignments[PersonId].ManagerId;
-			while (assignments.ContainsKey(nextManagerId))
+			var seen = new HashSet<Guid> { PersonId };
+			while (assignments.ContainsKey(nextManagerId) && seen.Add(nextManagerId))
 			{
 				var currentId = nextManagerId;
 				nextManagerId = assignments[nextManagerId].ManagerId;
