@@ -392,7 +392,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.RoleManagement
                     {
                         // A definition is offered when no role uses it yet, or when it allows
                         // multiple roles.
-                        if (!usedDefinitions.Exists(role => role.Definition.Id == roleDef.Id) || roleDef.Multiple)
+                        if (!usedDefinitions.Exists(role => role.Definition?.Id == roleDef.Id) || roleDef.Multiple)
                         {
                             var item = RoleManagementFactory.CreateATRoleDefinitionVO(roleDef);
                             definition.Add(item);
