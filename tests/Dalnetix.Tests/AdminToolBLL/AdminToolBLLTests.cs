@@ -129,4 +129,31 @@ public class AdminToolBLLTests
         Assert.Contains("column Qty row 3 value twelve is invalid", provider.ProcessingMessage);
         Assert.Throws<InvalidImportFileException>(provider.CheckIfError);
     }
+
+    [Fact]
+    public void A_car_with_a_fractional_tank_volume_is_mapped_rounded()
+    {
+        var car = new dalnetix.Core.Values.Tracking.CarVO(Guid.NewGuid()) { TankVolume = 45.6 };
+
+        Assert.Equal(46, TrackingFactory.CreateCarVO(car).TankVolume);
+    }
+
+    [Fact]
+    public void An_address_whose_city_changes_without_a_new_location_is_marked_for_manual_resolving()
+    {
+        var address = new Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService.Address
+        {
+            Line = "Masarykova 10",
+            City = "Brno",
+            District = new Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService.District { Id = Guid.NewGuid() }
+        };
+        var stored = address.ToVO();
+        stored.HouseNo = address.HouseNo;
+        address.City = "Praha";
+
+        UpdateRequestServiceConverters.UpdateAddress(stored, address);
+
+        Assert.Equal("Praha", stored.City);
+        Assert.Equal(global::Dalnetix.Common.Service.Contract.ManualLocationResolveStatus.NeedsToBeResolvedManually, stored.ManualLocationResolveStatus);
+    }
 }
