@@ -137,7 +137,7 @@ namespace Dalnetix.Common.Dao.Hibernate
                     {
                         // The declared type, not the runtime value, decides whether the parameter
                         // is bound as a list.
-                        if (typeof(IList).IsAssignableFrom(kv.Value.Item1))
+                        if (typeof(IList).IsAssignableFrom(kv.Value.Item1) && kv.Value.Item1 != typeof(byte[]))
                             query.SetParameterList(kv.Key, kv.Value.Item2 as System.Collections.IEnumerable);
                         else
                             query.SetParameter(kv.Key, kv.Value.Item2);
