@@ -349,8 +349,7 @@ namespace TelsaVio.Core.Values.Finance.Contract
                     perVO.SortName = oldOwner.SelectSingleNode("Person/SortName").InnerText;
                     ownerVO.Person = perVO;
 
-                    // The org units built here are never attached to the person, so they are lost
-                    // after the reload.
+                    // The org units built here are attached to the person.
                     foreach (XmlNode oldBEOrgUnit in oldOwner.SelectNodes("Person/OrgUnits/BEOrgUnitVO"))
                     {
                         BEOrgUnitVO ouVO = new BEOrgUnitVO();
@@ -359,6 +358,7 @@ namespace TelsaVio.Core.Values.Finance.Contract
                         ouVO.OrgUnit.Id = new Guid(oldBEOrgUnit.SelectSingleNode("OrgUnit/Id").InnerText);
                         ouVO.OrgUnit.OrgUnitName = oldBEOrgUnit.SelectSingleNode("OrgUnit/OrgUnitName").InnerText;
                         ouVO.Person = perVO;
+                        perVO.OrgUnits.Add(ouVO);
                     }
                     this.Owners.Add(ownerVO);
                 }
