@@ -81,8 +81,7 @@ namespace TelsaVio.Core.Values.SearchObjects
                     personVO.SortName = elPerson.Element("SortName").Value;
                     userVO.Person = personVO;
 
-                    // The org units are parsed and validated, but they are never added to the
-                    // person, so the restored person has no org units from this XML.
+                    // The org units are parsed and added to the person.
                     foreach (XElement elementBEOrgUnitVO in elPerson.Element("OrgUnits").Elements("BEOrgUnitVO"))
                     {
                         BEOrgUnitVO beOrgUnitVO = new BEOrgUnitVO();
@@ -92,6 +91,7 @@ namespace TelsaVio.Core.Values.SearchObjects
                         beOrgUnitVO.OrgUnit.Id = new Guid(elOrgUnit.Element("Id").Value);
                         beOrgUnitVO.OrgUnit.OrgUnitName = elOrgUnit.Element("OrgUnitName").Value;
                         beOrgUnitVO.Person = personVO;
+                        personVO.OrgUnits.Add(beOrgUnitVO);
                     }
                     MessageResultUsers.Add(userVO);
                 }
