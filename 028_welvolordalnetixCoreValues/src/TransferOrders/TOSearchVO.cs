@@ -235,8 +235,8 @@ namespace welvolor.dalnetix.Core.Values.TransferOrders
                         pers.Id = new Guid(xPers.Element("Id").Value);
                         pers.SortName = xPers.Element("SortName").Value;
                         user.Person = pers;
-                        // The org-unit entries are parsed but not added to the person. Malformed
-                        // ones still throw and empty the owner list.
+                        // The org-unit entries are added to the person. Malformed ones still throw
+                        // and empty the owner list.
                         foreach (XElement xBeOrgUnit in xPers.Element("OrgUnits").Elements("BEOrgUnitVO"))
                         {
                             BEOrgUnitVO bou = new BEOrgUnitVO { Id = new Guid(xBeOrgUnit.Element("Id").Value) };
@@ -245,6 +245,7 @@ namespace welvolor.dalnetix.Core.Values.TransferOrders
                             bou.OrgUnit.Id = new Guid(xOrgUnit.Element("Id").Value);
                             bou.OrgUnit.OrgUnitName = xOrgUnit.Element("OrgUnitName").Value;
                             bou.Person = pers;
+                            pers.OrgUnits.Add(bou);
                         }
                         Owners.Add(user);
                     }
