@@ -21,6 +21,7 @@ namespace TelsaVio.Core.Values
 
          public AddressTagVO(Guid pId): base(pId)
          {
+             Id = pId;
          }
     }
 }
