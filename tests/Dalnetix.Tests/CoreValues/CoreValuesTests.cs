@@ -1,6 +1,11 @@
+using System.Globalization;
+using System.Xml.Linq;
 using Dalnetix.WinClient.DataCheck.Value;
 using TelsaVio.Core.Values;
+using TelsaVio.Core.Values.Finance.Contract;
+using welvolor.dalnetix.Core.Values.ModuleSettings;
 using welvolor.dalnetix.Core.Values.RelationMap;
+using welvolor.dalnetix.Core.Values.SearchObjects;
 
 namespace Dalnetix.Tests.CoreValues;
 
@@ -53,5 +58,41 @@ public class CoreValuesTests
         Assert.True(vo.IsValidInclusive(new DateTime(2024, 12, 31)));
         Assert.False(vo.IsValidInclusive(new DateTime(2025, 1, 1)));
         Assert.True(new TypeVO().IsValidInclusive(DateTime.Now));
+    }
+
+    [Fact]
+    public void A_delete_request_reads_back_as_delete_from_its_action_key()
+    {
+        var request = new UpdateRequestVO { Action = UpdateRequestVO.UpdateRequestAction.Delete };
+
+        Assert.Equal(UpdateRequestVO.UpdateRequestAction.Delete, UpdateRequestVO.MapReqActionKey(request.ActionKey));
+    }
+
+    [Fact]
+    public void Saved_contract_search_brings_back_the_owners_org_units()
+    {
+        var search = XElement.Parse("<ContractSearch><Owners><UserVO><Id>" + Guid.NewGuid() + "</Id><UserName>rep</UserName><Person><Id>" +
+                                    Guid.NewGuid() + "</Id><SortName>Rep</SortName><OrgUnits><BEOrgUnitVO><Id>" + Guid.NewGuid() +
+                                    "</Id><OrgUnit><Id>" + Guid.NewGuid() + "</Id><OrgUnitName>North</OrgUnitName></OrgUnit></BEOrgUnitVO>" +
+                                    "</OrgUnits></Person></UserVO></Owners></ContractSearch>").Deserialize<ContractSearchVO>();
+
+        Assert.Equal("North", search.Owners.Single().Person.OrgUnits_DisplayName);
+    }
+
+    [Fact]
+    public void A_planner_time_stored_under_a_local_culture_reads_back_unchanged()
+    {
+        var prior = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("sk-SK");
+        try
+        {
+            var setting = new PlannerModuleSetting { ActivityTimeRangeTimeMorningStart = new DateTime(2024, 3, 15, 8, 30, 0) };
+
+            Assert.Equal(new DateTime(2024, 3, 15, 8, 30, 0), setting.ActivityTimeRangeTimeMorningStart);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = prior;
+        }
     }
 }
