@@ -503,9 +503,9 @@ namespace Dalnetix.Consulting.Presentation.PensionSummary
             PieChartCurrentValues = chart;
 
             var chart2 = new List<GraphItem>();
-            // Same truncation as for current values; when all offered sums are zero the division
-            // gives NaN and the cast to int yields an undefined value.
+            // Same truncation and zero-sum behaviour as for current values.
             var valuesSum2 = Life.OfferedPayment + Pension.OfferedPayment + Saving.OfferedPayment + Investment.OfferedPayment;
+            if (valuesSum2 == 0) valuesSum2 = 1;
             chart2.Add(new GraphItem { Label = "životní pojištění", Value = Life.OfferedPayment, Percent = (int)(Life.OfferedPayment / valuesSum2 * 100) });
             chart2.Add(new GraphItem { Label = "penze", Value = Pension.OfferedPayment, Percent = (int)(Pension.OfferedPayment / valuesSum2 * 100) });
             chart2.Add(new GraphItem { Label = "spoření", Value = Saving.OfferedPayment, Percent = (int)(Saving.OfferedPayment / valuesSum2 * 100) });
