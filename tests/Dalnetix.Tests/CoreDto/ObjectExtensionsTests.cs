@@ -17,4 +17,14 @@ public class ObjectExtensionsTests
         Assert.Equal(key, copy[0]);
         Assert.Same(copy[0], copy[1]);
     }
+
+    [Fact]
+    public void DeepClone_keeps_struct_values()
+    {
+        var stamp = new DateTimeOffset(2024, 5, 1, 10, 0, 0, TimeSpan.FromHours(2));
+
+        var copy = new List<DateTimeOffset> { stamp }.DeepClone();
+
+        Assert.Equal(stamp, copy[0]);
+    }
 }
