@@ -54,6 +54,12 @@ public class SeltevanUtilsTests
     }
 
     [Fact]
+    public void Roundnum_rounds_negative_halves_away_from_zero()
+    {
+        Assert.Equal(-3, MathHelper.roundnum(-2.5, 0));
+    }
+
+    [Fact]
     public void Column_filter_renames_kept_columns_and_drops_the_rest()
     {
         var table = new DataTable();
