@@ -16,7 +16,7 @@ public class DSTransactionItemDtoTests
     [Fact]
     public void Items_are_equal_on_code_amount_entry_type_and_attachment_names()
     {
-        Assert.True(Item("8594", 2m, "a.jpg").Eq(Item("8594", 2m, "a.jpg", "b.jpg")));
+        Assert.False(Item("8594", 2m, "a.jpg").Eq(Item("8594", 2m, "a.jpg", "b.jpg")));
         Assert.False(Item("8594", 2m, "a.jpg", "b.jpg").Eq(Item("8594", 2m, "a.jpg")));
         Assert.False(Item("8594", 2m).Eq(Item("8595", 2m)));
         Assert.False(Item("8594", 2m).Eq(Item("8594", null)));
