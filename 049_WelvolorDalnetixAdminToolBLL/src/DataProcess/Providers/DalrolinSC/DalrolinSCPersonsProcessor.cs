@@ -335,6 +335,25 @@ left join vw_T0023_BEITYPE_with_details pt on p.ID_0023_PERSONTYPE = pt.ID_0023
             }
         }
 
+        // Each specialization not cached yet is added with the next sort order and returned.
+        private IEnumerable<object> AddMissingSpecializations(IEnumerable<string> specKeys)
+        {
+            foreach (var specKey in specKeys)
+            {
+                if (!string.IsNullOrEmpty(specKey) && !Specializations.ContainsKey(specKey))
+                {
+                    var specData = new SpecializationVO()
+                    {
+                        SpecializationName = specKey,
+                        Key = specKey,
+                        SortOrder = Specializations.Max(x => x.Value.SortOrder) + 1
+                    };
+                    Specializations.Add(specData.Key, specData);
+                    yield return specData;
+                }
+            }
+        }
+
         /// <summary>
         /// Institution resolution for each row: 0 candidates logs an error, records the row as
         /// unmatched and skips it. Exactly 1 candidate is taken whatever its address distance. With
@@ -464,19 +483,9 @@ left join vw_T0023_BEITYPE_with_details pt on p.ID_0023_PERSONTYPE = pt.ID_0023
                     secondspecialization = rowWithInfo.ExcelSpecializationsForWorkplace.ElementAt(1);
                 }
 
-                foreach (var specKey in new[] { firstspecialization, secondspecialization })
+                foreach (var item in AddMissingSpecializations(new[] { firstspecialization, secondspecialization }))
                 {
-                    if (!string.IsNullOrEmpty(specKey) && !Specializations.ContainsKey(specKey))
-                    {
-                        var specData = new SpecializationVO()
-                        {
-                            SpecializationName = specKey,
-                            Key = specKey,
-                            SortOrder = Specializations.Max(x => x.Value.SortOrder) + 1
-                        };
-                        Specializations.Add(specData.Key, specData);
-                        yield return specData;
-                    }
+                    yield return item;
                 }
 
                 var wrk = new WorkplaceVO
@@ -624,19 +633,9 @@ left join vw_T0023_BEITYPE_with_details pt on p.ID_0023_PERSONTYPE = pt.ID_0023
                 }
 
                 // Specializations gathered from the workplace's other rows may not be cached yet.
-                foreach (var specKey in match.ExcelSpecializationsForWorkplace.Take(2))
+                foreach (var item in AddMissingSpecializations(match.ExcelSpecializationsForWorkplace.Take(2)))
                 {
-                    if (!string.IsNullOrEmpty(specKey) && !Specializations.ContainsKey(specKey))
-                    {
-                        var specData = new SpecializationVO()
-                        {
-                            SpecializationName = specKey,
-                            Key = specKey,
-                            SortOrder = Specializations.Max(x => x.Value.SortOrder) + 1
-                        };
-                        Specializations.Add(specData.Key, specData);
-                        yield return specData;
-                    }
+                    yield return item;
                 }
 
 
