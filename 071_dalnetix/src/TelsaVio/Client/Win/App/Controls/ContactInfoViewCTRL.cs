@@ -298,6 +298,7 @@ namespace TelsaVio.Client.Win.App.Controls
         {
             if (e.LinkText != null)
             {
+                e.OpenLink = false;
                 ShellHelper.OpenFile("mailto:" + e.LinkText);
             }
         }
