@@ -589,15 +589,15 @@ namespace TelsaVio.Client.Win.App.Controls
 
         private void updateReadOnly()
         {
-            // Each control stays enabled only if it was enabled and the control is not read-only;
-            // turning IsReadOnly off does not re-enable anything, so enabling is restored only
-            // through updateTimeDisplay or initializeDropDowns.
-            this.dtDate.Enabled = !_readOnly && this.dtDate.Enabled;
+            // The date editor and range buttons follow IsReadOnly directly; each time editor stays
+            // enabled only if it was enabled and the control is not read-only, so its enabling is
+            // restored only through updateTimeDisplay or initializeDropDowns.
+            this.dtDate.Enabled = !_readOnly;
             this.dtTimeStart.Enabled = !_readOnly && this.dtTimeStart.Enabled;
             this.dtTimeEnd.Enabled = !_readOnly && this.dtTimeEnd.Enabled;
             this.cboTimeStart.Enabled = !_readOnly && this.cboTimeStart.Enabled;
             this.cboTimeEnd.Enabled = !_readOnly && this.cboTimeEnd.Enabled;
-            this.tlpTimeRange.Enabled = !_readOnly && this.tlpTimeRange.Enabled;
+            this.tlpTimeRange.Enabled = !_readOnly;
         }
 
         private void updateTimeEntryStyle()
@@ -712,9 +712,9 @@ namespace TelsaVio.Client.Win.App.Controls
             if (e.Action == Infragistics.Win.UltraWinSchedule.CalendarCombo.CalendarComboAction.SelectDate)
             {
                 // Cancelling the date selection is left to OnDateSelected subscribers; with none,
-                // selection always proceeds. The cast throws if the combo holds no date at that
-                // moment.
-                if (!OnDateSelected((DateTime)dtDate.Value))
+                // selection always proceeds. Subscribers are not asked if the combo holds no date
+                // at that moment.
+                if (dtDate.Value is DateTime && !OnDateSelected((DateTime)dtDate.Value))
                 {
                     e.Cancel = true;
                 }
