@@ -1135,7 +1135,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
 
                     Process p = new Process();
                     p.EnableRaisingEvents = false;
-                    p.StartInfo.FileName = exporter.ResultText;
+                    p.StartInfo.FileName = exporter.ResultText ?? activeFileName;
                     // Shell execute opens the exported file in whatever application is associated
                     // with its extension.
                     p.StartInfo.UseShellExecute = true;
