@@ -181,7 +181,7 @@ public class IncomeEntryListCTRL : AppBaseUserControl
             // An entry whose type key is a positive or negative value type in any
             // CopyValuesFromTrackingDiarySetting counts as no selection. Edit, Clone and Delete
             // stay disabled for it even in an editable diary.
-            valHaveSelection = !(AppSession.Instance.GetModuleSetting<ExpenseDiaryModuleSetting>()
+            valHaveSelection = SelectedEntry.Type is null || !(AppSession.Instance.GetModuleSetting<ExpenseDiaryModuleSetting>()
                 .CopyValuesFromTrackingDiarySetting.Any(s => (s.PositiveValueTypeKey == SelectedEntry.Type.TypeKey || s.NegativeValueTypeKey == SelectedEntry.Type.TypeKey)));
         }
         tbmMain?.Toolbars["tbMain"].Tools["tbMain_Edit"].SharedProps.Enabled = valEditability && valHaveSelection;
