@@ -197,9 +197,10 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
             dr = _dt.NewRow();
             dr["grpId"] = 2;
             dr["grpName"] = LocalizeKey("data_Incomes", "Income");
-            dr["grpTotalPri"] = _diary.CalculateIncomeTotal(AppSession.Instance.SystemInfo.Values);
+            _total = _diary.CalculateIncomeTotal(AppSession.Instance.SystemInfo.Values);
+            dr["grpTotalPri"] = _total;
             if (_secCur != null) {
-                dr["grpTotalSec"] = CurrencyBO.getAmountInSecondaryCurrencyForDate(_diary.Values.TotalIncome, _priCur.Code, _date);
+                dr["grpTotalSec"] = CurrencyBO.getAmountInSecondaryCurrencyForDate(_total, _priCur.Code, _date);
             }
             _dt.Rows.Add(dr);
 
@@ -257,7 +258,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
                 // the end of this loop.
                 _b.ensureLoaded(true);
                 dr = _dt2.NewRow();
-                if (AppSession.Instance.SystemInfo.Values.ED_ExpInc_ExcludeFromBalanceList.Contains(_e.Type.TypeKey))
+                if (_e.Type != null && AppSession.Instance.SystemInfo.Values.ED_ExpInc_ExcludeFromBalanceList.Contains(_e.Type.TypeKey))
                 {
                     dr["grpId"] = 5;
                 }
@@ -332,7 +333,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
             foreach (EntryVO _e in _diary.Icomes)
             {
                 dr = _dt2.NewRow();
-                if (AppSession.Instance.SystemInfo.Values.ED_ExpInc_ExcludeFromBalanceList.Contains(_e.Type.TypeKey))
+                if (_e.Type != null && AppSession.Instance.SystemInfo.Values.ED_ExpInc_ExcludeFromBalanceList.Contains(_e.Type.TypeKey))
                 {
                     dr["grpId"] = 6;
                 }
@@ -418,6 +419,8 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
 
             // Backup of currently used diary
             DiaryBO _currUserDiary = _diary;
+            try
+            {
 
             // Find all relevant users
             List<TelsaVio.Core.Values.UserVO> _users = DiaryBO.listUsersForAdmin(AppSession.Instance.DataOwnerUser.Values);
@@ -460,10 +463,13 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
 
             // Write newly created worksheets to file.
             BIFF8Writer.WriteWorkbookToFile(wb, _path);
-
+            }
+            finally
+            {
             // Assigning through the property also runs refreshData, so the grid shows the original
             // diary again.
             this.ExpenseDiary = _currUserDiary;
+            }
             CommonGuiServices.OpenFile(_path);
         }
 
