@@ -450,7 +450,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary {
 
 		private void grdTargets_InitializeRow(object sender, InitializeRowEventArgs e) {
 			try {
-				Guid id = (Guid)e.Row.Cells["cId"].Value;
+				Guid id = e.Row.Cells["cId"].Value is Guid ? (Guid)e.Row.Cells["cId"].Value : Guid.Empty;
 				if (id == Guid.Empty) {
 					e.Row.Appearance.BackColor = Color.WhiteSmoke;
 					e.Row.Appearance.ForeColor = Color.Gray;
@@ -523,7 +523,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary {
 		private void grdTargets_AfterEnterEditMode(object sender, EventArgs e) {
 			try {
 				UltraGridRow row = grdTargets.ActiveRow;
-				if ((Guid)row.Cells["cId"].Value == Guid.Empty) {
+				if (!(row.Cells["cId"].Value is Guid) || (Guid)row.Cells["cId"].Value == Guid.Empty) {
 					row.Appearance.BackColor = Color.White;
 					row.Appearance.ForeColor = Color.Black;
 					// Clears the "(start typing name...)" prompt, but only while no person has
