@@ -97,11 +97,12 @@ namespace TelsaVio.Client.Win.App.Controls.Listers
             if (_instBO.Values.Type != null)
             {
                 lblInstTypeName.Text = _instBO.Values.Type.DisplayName;
+                lblInstTypeName.Visible = lblInstType.Visible = true;
             }
             else
             {
-                // Only the hide path is written here. A later refresh with a type set does not
-                // make these labels visible again.
+                // Without a type both labels are hidden. A later refresh with a type set shows
+                // them again.
                 lblInstTypeName.Visible = lblInstType.Visible = false;
             }
 
@@ -218,6 +219,7 @@ namespace TelsaVio.Client.Win.App.Controls.Listers
                 _specProf.Tables[0].Rows.Count > 0)
             {
                 grdSpecialProfiles.DataSource = _specProf;
+                grdSpecialProfiles.Visible = true;
                 grdSpecialProfiles.DisplayLayout.Bands[0].ColHeadersVisible = false;
                 // These column keys must match the column names returned by listDetailedForOwner.
                 // If a name is absent, the column lookup fails.
@@ -782,7 +784,7 @@ namespace TelsaVio.Client.Win.App.Controls.Listers
                         Locator.Get<Dalnetix.UpdateRequest.Service.PublicRegistry.PublicRegistryFactory>()
                         .Get();
 
-            if (publicRegistry != null)
+            if (publicRegistry != null && Institution != null)
             {
                 // This uses the raw Ico value, not the label text.
                 var url = publicRegistry.GetWebUrl(Institution.Values.Ico);
