@@ -113,9 +113,9 @@ public class NoteListerCTRL : AppBaseUserControl
         if (FilteredNoteTypes?.Count > 0)
         {
             HashSet<Guid> filteredTypeIds = FilteredNoteTypes.Select(t => t.Id).ToHashSet();
-            // FilteredNoteTypes lists types to exclude, not types to keep. A null or empty list
+            // FilteredNoteTypes lists types to keep. A null or empty list
             // keeps every note.
-            allNotes = allNotes.Where(n => !filteredTypeIds.Contains(n.NoteType.Id));
+            allNotes = allNotes.Where(n => filteredTypeIds.Contains(n.NoteType.Id));
         }
 
         _notes = allNotes.Select(NoteVO.ConvertFromDto).ToList();
@@ -221,9 +221,9 @@ public class NoteListerCTRL : AppBaseUserControl
             Editable = true
         };
         var general = TelsaVio.Core.Objects.StaticLists.NoteTypeSL.GetGeneral();
-        // Only a list of more than one type picks from the list: General is used if present,
-        // otherwise the first entry. A single-entry list still gets General.
-        if (FilteredNoteTypes?.Count > 1)
+        // A non-empty list picks from the list: General is used if present,
+        // otherwise the first entry. A null or empty list gets General.
+        if (FilteredNoteTypes?.Count > 0)
         {
             newNote.Type = FilteredNoteTypes.Contains(general) ? general : FilteredNoteTypes[0];
         }
