@@ -169,8 +169,8 @@ namespace TelsaVio.Client.Win.App.Controls.Listers
             // stay stable while the user scrolls.
             if (!isPersonInArray(_personBO))
             {
-                // Only workplaces whose address is active are offered in the selector.
-                _wpList = _personBO.ListAllWorkplaces(false).Where(w => w.Address.Active).ToList();
+                // Only workplaces whose address is active, plus the current workplace, are offered in the selector.
+                _wpList = _personBO.ListAllWorkplaces(false).Where(w => w.Address.Active || (_personBO.Workplace != null && w.IsIdEqual(_personBO.Workplace.Values))).ToList();
             }
 
 			// Shown one-based: the second of three workplaces reads "2 / 3".
