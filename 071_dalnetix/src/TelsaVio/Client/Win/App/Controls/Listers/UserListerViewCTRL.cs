@@ -64,12 +64,13 @@ namespace TelsaVio.Client.Win.App.Controls.Listers {
       PersonBO personBO = new PersonBO(this._userBO.Values.Person);
       personBO.ensureLoadedDeactivated();
 
-      // The image is replaced only when photo bytes exist. A user without a photo keeps whatever
-      // image was shown before.
+      // The image is replaced when photo bytes exist. A user without a photo gets an empty image.
       if (this._userBO.Values.Details?.Photo?.Data?.Length > 0) {
         using (MemoryStream memoryStream = new MemoryStream(this._userBO.Values.Details.Photo.Data)) {
           this.picBoxUserPhoto.Image = new Bitmap(memoryStream);
         }
+      } else {
+        this.picBoxUserPhoto.Image = null;
       }
 
       this.getInfoRow(this.LocalizeKey("txtFullName", "Full name"), personBO.Values.PrintName);
