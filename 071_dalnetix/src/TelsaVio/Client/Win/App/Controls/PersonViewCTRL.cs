@@ -106,8 +106,9 @@ namespace TelsaVio.Client.Win.App.Controls
 				// Specialization shares the district row, 20 px right of the district, or takes
 				// its place when there is no district.
 				lblSpecialization.Left = _personBO.Workplace.HasDistrict ? lblDistrict.Right + 20 : lblDistrict.Left	;
-				// Without a district the contact block moves up into the district row.
-				continfoMain.Top = _personBO.Workplace.HasDistrict ? lblDistrict.Bottom + 5 : lblDistrict.Top	;
+				// Without a district or specialization the contact block moves up into the district row.
+				continfoMain.Top = (_personBO.Workplace.HasDistrict || _personBO.Workplace.HasSpecialization) ? lblDistrict.Bottom + 5 : lblDistrict.Top	;
+				continfoMain.Visible = true;
                 _personBO.findWithWorkplace(false, false);
 				continfoMain.Name = _personBO.Workplace.Values.Institution?.DisplayName;
 				continfoMain.Address = new AddressBO(_personBO.Workplace.Values.Address);
@@ -119,6 +120,7 @@ namespace TelsaVio.Client.Win.App.Controls
 				lblInstUnitName.Visible =false;
 				lblDistrict.Visible = false;
 				lblSpecialization.Visible = false;
+				continfoMain.Visible = false;
 				continfoMain.Top = lblInstName.Top;
 			}
 
