@@ -456,7 +456,8 @@ namespace TelsaVio.Client.Win.App.Controls.Planning
 
         private void ctxmnuMain_ContactReport_Click(object sender, EventArgs e)
         {
-            if (!IsReadOnly)
+            if (!IsReadOnly || (_schedule.ActiveActivity != null
+                && _schedule.ActiveActivity.ReportStatus == ActivityVO.ActivityReportStatus.REPORT_AMENDED))
             {
                 _schedule.displayContactReport();
             }
@@ -492,6 +493,11 @@ namespace TelsaVio.Client.Win.App.Controls.Planning
 
         private void dvwDay_BeforeAppointmentResized(object sender, Infragistics.Win.UltraWinSchedule.BeforeAppointmentResizedEventArgs e)
         {
+            if (IsReadOnly)
+            {
+                e.Cancel = true;
+                return;
+            }
             if (e.Appointment.Tag != null)
             {
                 ActivityVO activity = (ActivityVO)e.Appointment.Tag;
