@@ -151,12 +151,11 @@ namespace TelsaVio.Client.Win.App.Controls.Planning
                 {
                     foreach (Appointment appo in this._schedule.CalendarInfo.SelectedAppointments)
                     {
-                        // The first appointment that lands on a closed day stops the loop.
-                        // Appointments before it are already saved and RaiseDayChanged is skipped,
-                        // so listeners are not told about those saves.
+                        // An appointment that lands on a closed day is not saved. The others are
+                        // saved and RaiseDayChanged tells listeners once after the loop.
                         if (_schedule.GetScheduleDay(appo.Day.Date).IsClosed)
                         {
-                            return;
+                            continue;
                         }
                         _schedule.updateActivityFromAppointmentAndSave(appo);
                     }
