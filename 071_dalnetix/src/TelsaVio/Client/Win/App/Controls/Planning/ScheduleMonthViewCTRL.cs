@@ -248,12 +248,13 @@ namespace TelsaVio.Client.Win.App.Controls.Planning
         }
 
         /// <summary>
-        /// Repaints the month that is about to become the first visible month before the scroll
-        /// happens. Other visible months are painted by earlier calls.
+        /// Repaints every month that will be visible after the scroll, starting at the new first
+        /// visible month, before the scroll happens.
         /// </summary>
         public virtual void mvwMain_BeforeMonthScroll(object sender, BeforeMonthScrollEventArgs e)
         {
-            updateMonthView(e.NewFirstMonth);
+            DateTime firstVisible = new DateTime(e.NewFirstMonth.Year.YearNumber, e.NewFirstMonth.MonthNumber, 1);
+            updateMonthView(firstVisible, firstVisible.AddMonths(Math.Max(1, mvwMain.VisibleMonths.Count)).AddDays(-1));
         }
 
         protected virtual void EnsureVisible(Month month)
