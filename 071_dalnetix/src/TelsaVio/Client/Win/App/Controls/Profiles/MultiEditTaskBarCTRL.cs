@@ -78,14 +78,15 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && (components != null))
+            if (disposing)
             {
                 // The list can outlive this control, so the handler is removed to stop it calling
                 // back into a disposed panel.
                 if (_list != null)
                     _list.Changed -= _listChangeEH;
 
-                components.Dispose();
+                if (components != null)
+                    components.Dispose();
             }
             base.Dispose(disposing);
         }
