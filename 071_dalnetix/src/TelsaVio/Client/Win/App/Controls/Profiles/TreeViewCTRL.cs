@@ -558,13 +558,13 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
         }
 
         /// <summary>
-        /// Returns null for an item not strictly inside its validity range, whatever
-        /// OverrideDateTimeValidity says. For example, an item with ValidFrom equal to today, or
-        /// ValidTo equal to today, gets no node.
+        /// Returns null for an item outside its inclusive validity range, unless
+        /// OverrideDateTimeValidity is set. For example, an item with ValidFrom equal to today, or
+        /// ValidTo equal to today, still gets a node.
         /// </summary>
         private Infragistics.Win.UltraWinTree.UltraTreeNode GetItemNode(DynFldItemVO pItem)
         {
-            if (pItem.ValidFrom >= DateTime.Today || pItem.ValidTo <= DateTime.Today)
+            if (!OverrideDateTimeValidity && (pItem.ValidFrom > DateTime.Today || pItem.ValidTo < DateTime.Today))
                 return null;
             
             try
