@@ -147,14 +147,16 @@ namespace TelsaVio.Client.Win.App.Controls
                 // descending.
                 if (this._updateRequestBOs != null)
                     this._updateRequestBOs.Sort(new UpdateRequestBO.UpdateRequestBOByDateCreatedDescSortComparer());
-                // Selected rows are copied before refreshData because clearing and refilling the
-                // table rebuilds the grid rows; the copy is re-added afterwards.
-                UltraGridRow[] selectedRows = new UltraGridRow[this.grdMain.Selected.Rows.Count];
-                this.grdMain.Selected.Rows.CopyTo(selectedRows, 0);
+                // Selected request Ids are copied before refreshData because clearing and refilling
+                // the table rebuilds the grid rows; rows with those Ids are selected afterwards.
+                ArrayList selectedIds = new ArrayList();
+                foreach (UltraGridRow selRow in this.grdMain.Selected.Rows)
+                    if (!(selRow is UltraGridGroupByRow) && selRow.Cells["cId"].Value is Guid)
+                        selectedIds.Add(selRow.Cells["cId"].Value);
                 this.refreshData();
                 // With no prior selection the first row is activated and selected, so a non-empty
                 // list always opens with one request selected and a Select action raised.
-                if (selectedRows.Length == 0)
+                if (selectedIds.Count == 0)
                 {
                     if (this.grdMain.Rows.Count > 0)
                     {
@@ -166,7 +168,9 @@ namespace TelsaVio.Client.Win.App.Controls
                     }
                 }
                 else
-                    this.grdMain.Selected.Rows.AddRange(selectedRows);
+                    foreach (UltraGridRow newRow in this.grdMain.Rows.GetRowEnumerator(GridRowType.DataRow, null, null))
+                        if (selectedIds.Contains(newRow.Cells["cId"].Value))
+                            this.grdMain.Selected.Rows.Add(newRow);
             }
         }
 
@@ -207,7 +211,7 @@ namespace TelsaVio.Client.Win.App.Controls
 
         public void refreshData()
         {
-            if (_updateRequestBOs == null)
+            if (_updateRequestDS == null)
                 return;
             refreshItemsDS();
         }
