@@ -96,7 +96,7 @@ namespace TelsaVio.Client.Win.App.Controls
 
 			this.Description = _text;
 			this.Title = _title;
-			if(_url != string.Empty && _url.Length >0) 
+			if(_url != null && _url.Length >0) 
 			{
 				this.Url = _url;
 			}
@@ -172,7 +172,9 @@ namespace TelsaVio.Client.Win.App.Controls
 		{
 			// Measures at the label's width, with height capped at 50 times the font size, e.g.
 			// 8.25 pt gives 412.5 px.
-			int iTextHeight = (int)CreateGraphics().MeasureString(lblText.Text, lblText.Font, new SizeF((float)lblText.Size.Width, (float)(lblText.Font.Size * 50))).Height;
+			int iTextHeight;
+			using(Graphics g = CreateGraphics())
+			{ iTextHeight = (int)g.MeasureString(lblText.Text, lblText.Font, new SizeF((float)lblText.Size.Width, (float)(lblText.Font.Size * 50))).Height; }
 			// Adds twice the font size as padding, e.g. measured 30 at 8.25 pt: 30 + 8 * 2 = 46.
 			lblText.Height =  iTextHeight + Convert.ToInt32(lblText.Font.Size)*2;
 			int iHeight = lblTitle.Height + lblText.Height;
