@@ -144,10 +144,10 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             // is still summed either way.
             lblTotalTime.Visible =
                 AppSession.Instance.GetModuleSetting<PlannerModuleSetting>().CloseDay_ShowLoggedTime;
-            // The "hh" format shows only the hours part of the TimeSpan, with days left out; 1 h
+            // The hours come from TotalHours, so whole days are counted into the hours; 1 h
             // 30 min prints as "01:30".
             lblTotalTime.Text = string.Format(LocalizeKey("closeDay_loggedTime", "Total logged time: {0}"),
-                                              timeSpent.ToString("hh\\:mm"));
+                                              ((int)timeSpent.TotalHours).ToString("00") + ":" + timeSpent.ToString("mm"));
             // The lambda reads ScheduleDay when Info is called, not when it is assigned, so it
             // follows later changes to the day.
             cmdCloseDay.Info = () => $"Closing {ScheduleDay?.Values.Date:yyyy-MM-dd}";
