@@ -291,11 +291,11 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
 
         private bool checkCurrentRow(int rowIndex)
         {
-            // When geo units are hidden, region choice is not needed, so any row counts as
-            // complete.
+            // When geo units are hidden, region choice is not needed, so a row counts as
+            // complete once a rep is picked.
             if (AppSession.Instance.GetModuleSetting<PlannerModuleSetting>().MultiDoubleVisitHideGeoUnits)
             {
-                return true;
+                return ultraGridDoubleVisit.DisplayLayout.Rows[rowIndex].Cells["cRep"].Tag != null;
             }
 
             // this flag is used to identify when at least one region was selected
@@ -496,6 +496,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                 // Clear the old values first, since regions of the previous rep are not in the new
                 // list.
                 ultraGridDoubleVisit.DisplayLayout.Rows[rowIndex].Cells["cRegion" + n.ToString()].Value = "";
+                ultraGridDoubleVisit.DisplayLayout.Rows[rowIndex].Cells["cRegion" + n.ToString()].Tag = null;
                 ultraGridDoubleVisit.DisplayLayout.Rows[rowIndex].Cells["cRegion" + n.ToString()].ValueList = _regionsVL;
             }
         }
@@ -548,6 +549,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                 if (ultraGridDoubleVisit.DisplayLayout.Rows[rowIndex].Cells["cRegion" + i.ToString()].Text == "")
                 {
                     ultraGridDoubleVisit.DisplayLayout.Rows[rowIndex].Cells["cRegion" + i.ToString()].Value = ultraGridDoubleVisit.DisplayLayout.Rows[rowIndex].Cells["cRegion1"].Text;
+                    ultraGridDoubleVisit.DisplayLayout.Rows[rowIndex].Cells["cRegion" + i.ToString()].Tag = ultraGridDoubleVisit.DisplayLayout.Rows[rowIndex].Cells["cRegion1"].Tag;
                 }
             }
         }
@@ -575,9 +577,9 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             // grid shows the rows in table order.
             foreach (DataRow row in _multiDoubleVisitDS.Tables[0].Rows)
             {
-                if (row != null)
+                if (row != null && ultraGridDoubleVisit.DisplayLayout.Rows[rowIndex].Cells["cRep"].Tag != null)
                 {
-                    // A null Tag converts to 0, which resolves to the first item in the list.
+                    // Rows without a picked rep are skipped; the Tag holds the rep's item index.
                     int cellIndexTag = Convert.ToInt32(ultraGridDoubleVisit.DisplayLayout.Rows[rowIndex].Cells["cRep"].Tag);
                     UserVO repUser = (UserVO)ultraGridDoubleVisit.DisplayLayout.Rows[rowIndex].Cells["cRep"].ValueListResolved.GetValue(cellIndexTag);
                     // One entry for each visit 1..cVisitCount. Example: a count of 3 gives three
