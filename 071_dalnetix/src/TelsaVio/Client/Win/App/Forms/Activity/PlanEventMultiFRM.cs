@@ -218,7 +218,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
 
 
             ActivityTypeVO actType = (ActivityTypeVO)cmbActivityType.SelectedItem.DataValue;
-            ActivityVO act = new ActivityVO();
+            ActivityVO act = null;
             var targets = new List<ActivityTargetVO>();
             foreach (var item in _objectsArray)
             {
@@ -287,6 +287,13 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                 newAct.Type = actType;
                 _schedule.updateActivity(newAct);
                 act = newAct;
+            }
+
+            if (act == null)
+            {
+                AppMessageBox.Show(LocalizeKey("msgNoTrgForActType", "None of the targets can be planned with the selected activity type!"), Strings.Resources.Strings.titError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                this.DialogResult = DialogResult.Abort;
+                return;
             }
 
             // The activity is selected and the day view is raised before the result is set to OK.
