@@ -358,6 +358,8 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                 // Abort makes FormClosing cancel a close, so this keeps the form open rather than
                 // closing it.
                 DialogResult = DialogResult.Abort;
+                _canEditByRole = false;
+                _canChangeDateByRole = false;
             }
             else
             {
@@ -365,6 +367,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
                     p.Definition.ActionType == ActionType.Update))
                 {
                     _canEditByRole = true;
+                    _canChangeDateByRole = false;
                     if (resRoles.Any(p =>
                         p.Definition.ActionType == ActionType.ChangeDate))
                     {
