@@ -311,6 +311,12 @@ namespace TelsaVio.Client.Win.App.Forms.Controls
                 UpdateLocationText(TextFromSelectedValue);
                 FireLocationSet();
             }
+            else
+            {
+                _selectedMessages = userSelectedDistrict.Cast<MessageDto>().ToList();
+                UpdateLocationText(TextFromSelectedValue);
+                FireLocationSet();
+            }
         }
 
         private void fillDistrictsForCurrentUser()
@@ -376,7 +382,10 @@ namespace TelsaVio.Client.Win.App.Forms.Controls
             var messagesIds = ((string)e.Data.GetData(DataFormats.Text)).Split(',');
             foreach (var messageId in messagesIds)
             {
-                var message = AnnouncementService.Find(new Guid(messageId));
+                Guid parsedId;
+                if (!Guid.TryParse(messageId, out parsedId))
+                    continue;
+                var message = AnnouncementService.Find(parsedId);
                 if (!_selectedMessages.Contains(message)) 
                     _selectedMessages.Add(message);
             }
