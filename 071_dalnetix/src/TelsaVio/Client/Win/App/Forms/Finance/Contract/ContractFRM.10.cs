@@ -122,7 +122,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
             // The date of the latest state history entry with the contract's current state id
             // becomes the state change date; if no entry matches, StateChangeDate stays unset.
-            CoStateVO stateVO = bo.Values.States?.OrderByDescending(s => s.Date).FirstOrDefault(s => s.Id == bo.Values?.State.Id);
+            CoStateVO stateVO = bo.Values.States?.OrderByDescending(s => s.Date).FirstOrDefault(s => s.Id == bo.Values.State?.Id);
             if (stateVO != null)
             {
                 dto.StateChangeDate = stateVO.Date;
