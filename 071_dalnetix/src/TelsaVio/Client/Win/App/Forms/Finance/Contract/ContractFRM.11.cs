@@ -213,9 +213,10 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                             {
                                 ((UltraComboEditor)newControl).SelectedItem = newItem;
                             }
-                            // The default is matched by label and applied only while nothing has
-                            // been selected yet, so a later stored match still overrides it.
+                            // The default is matched by label and applied only when nothing is
+                            // stored and nothing has been selected yet.
                             if (((UltraComboEditor)newControl).SelectedItem == null &&
+                                string.IsNullOrEmpty(pCoFieldValue.Label) && string.IsNullOrEmpty(pCoFieldValue.Value) &&
                                 !string.IsNullOrEmpty(pCoFieldValue.COField.DefaultValue) &&
                                 valueListItem.Label == pCoFieldValue.COField.DefaultValue)
                             {
@@ -275,9 +276,9 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                         {
                             try
                             {
-                                // Unboxing throws when the editor is empty; only FormatException
-                                // is caught, so that case is not handled here.
-                                var oldValue = (int)((UltraNumericEditor)newControl).Value;
+                                // An empty editor gives a null old value, so any default counts
+                                // as a change.
+                                var oldValue = ((UltraNumericEditor)newControl).Value as int?;
                                 ((UltraNumericEditor)newControl).Value = int.Parse(GetDefaultValueByExpressionEvaluator(pCoFieldValue.COField.DefaultValue, contractDto).ToString());
                                 if ((int)((UltraNumericEditor)newControl).Value != oldValue)
                                 {
@@ -326,7 +327,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                         try
                         {
                             IFormatProvider fprovider = CultureInfo.InvariantCulture;
-                            var oldValue = (double)((UltraNumericEditor)newControl).Value;
+                            var oldValue = ((UltraNumericEditor)newControl).Value as double?;
                             ((UltraNumericEditor)newControl).Value = double.Parse(GetDefaultValueByExpressionEvaluator(pCoFieldValue.COField.DefaultValue, contractDto).ToString(), fprovider);
                             if ((double)((UltraNumericEditor)newControl).Value != oldValue)
                             {
