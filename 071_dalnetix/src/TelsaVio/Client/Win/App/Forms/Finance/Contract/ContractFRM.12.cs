@@ -373,7 +373,13 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
         private void lstSigners_ValueChanged(object sender, EventArgs e)
         {
-            // This assumes an item is selected; clearing the selection would throw here.
+            // With no item selected, the position label is cleared and nothing else changes.
+            if (lstSigners.SelectedItem == null)
+            {
+                lblSignerPosition.Text = "";
+                return;
+            }
+
             lblSignerPosition.Text = ((ContractSignerVO)lstSigners.SelectedItem.DataValue).ContractSignerPosition;
             _contract.Values.SetDirty();
         }
