@@ -228,8 +228,10 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
         private void lstManufacturer_ValueChanged(object sender, System.EventArgs e)
         {
-            // A Guid is parsed from the selected item's value, so this assumes an item is
-            // selected. The null check below can never be true for a newly created object.
+            // A Guid is parsed from the selected item's value, so nothing is done without a
+            // selection. The null check below can never be true for a newly created object.
+            if (lstManufacturer.SelectedItem == null)
+                return;
             var manVo = new ManufacturerVO(Guid.Parse(lstManufacturer.SelectedItem.DataValue.ToString()));
             if (manVo == null)
                 return;
@@ -724,9 +726,11 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
         private void lblContractNumber_doubleClick(object sender, EventArgs e)
         {
-            // An empty string is used for a null number, since SetText does not accept null or
+            // Nothing is copied for a null or empty number, since SetText does not accept null or
             // empty text.
-            Clipboard.SetText(_contract.Values.DisplayNumber ?? "");
+            if (string.IsNullOrEmpty(_contract.Values.DisplayNumber))
+                return;
+            Clipboard.SetText(_contract.Values.DisplayNumber);
         }
     }
 }
