@@ -358,7 +358,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                                     }
                                     break;
                                 case "multivalue":
-                                    if (cf.FieldValue.COField.ValueListItems != null && cf.FieldValue.Value == "")
+                                    if (coFldOld.Value != null && cf.FieldValue.COField.ValueListItems != null && cf.FieldValue.Value == "")
                                     {
                                         ((MultiSelectComboCTRL)cf.Ctrl).SelectedValueMembers =
                                             cf.FieldValue.COField.ValueListItems.Where(p => coFldOld.Value.Split('|').ToList().Contains(p.Value)).ToList();
