@@ -106,7 +106,6 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 			if (AppMessageBox.Show(Strings.msgSureDiscard, "Question", MessageBoxButtons.YesNo, MessageBoxIcon.Question) ==
 			    DialogResult.Yes)
 			{
-				saveContract();
 				refreshData();
 			}
 		}
