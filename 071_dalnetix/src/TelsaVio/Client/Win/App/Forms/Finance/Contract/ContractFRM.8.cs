@@ -146,7 +146,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                         success = success && await welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract.ContractMultiChangeStateViewModel.SyteviaEmail(_contract, param , false);
                         break;
                     case "SYTEVIA_EMAIL_AGENT":
-                        success = success && await welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract.ContractMultiChangeStateViewModel.SyteviaEmail(_contract, param , false);
+                        success = success && await welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract.ContractMultiChangeStateViewModel.SyteviaEmail(_contract, param , true);
                         break;
                     case "SEND_EMAIL":
                         success = success && await welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract.ContractMultiChangeStateViewModel.SendEmailActionOnline(_contract, shift, param);
