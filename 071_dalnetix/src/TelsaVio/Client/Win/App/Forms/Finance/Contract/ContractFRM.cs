@@ -280,11 +280,11 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 // later code can use it without checks.
                 if (this._coEntryVO == null)
                     this._coEntryVO = new CoEntryVO();
-                // The descriptions are always overwritten, including with empty strings when a
-                // constructor that passes "" is used.
-                this._contract.Values.Description0 = description_0;
-                this._contract.Values.Description1 = description_1;
-                this._contract.Values.Description2 = description_2;
+                // A passed description overwrites the loaded one only when it is not empty, so a
+                // constructor that passes "" keeps the stored descriptions.
+                if (!string.IsNullOrEmpty(description_0)) this._contract.Values.Description0 = description_0;
+                if (!string.IsNullOrEmpty(description_1)) this._contract.Values.Description1 = description_1;
+                if (!string.IsNullOrEmpty(description_2)) this._contract.Values.Description2 = description_2;
                 // An existing parent is kept; the passed parent only fills an empty one.
                 if (this._contract.Values.ParentContract == null)
                     this._contract.Values.ParentContract = parentContract;
