@@ -338,9 +338,9 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             searchContractState.SelectedType = search.States;
             searchContractType.SelectedType = search.Types;
 
-            // Each custom field is looked up by Id in COFieldSL. A field that no longer exists
-            // yields a condition with a null field.
-            searchCF.Conditions = search.CoFieldConditions.Select(
+            // Each custom field is looked up by Id in COFieldSL. A condition whose field no longer
+            // exists is not restored.
+            searchCF.Conditions = search.CoFieldConditions.Where(p => COFieldSL.Instance.List.Any(x => x.Id == p.ReferenceId)).Select(
                 p => new CoFieldValueCondition(
                     ColumnCondition.GetOperator(p.CompareType),
                     p.Value,
