@@ -873,7 +873,10 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                         break;
                     case ExportReport:
                         if (Grid.Tool(ReportYearCombo)?.SelectedValue is int year)
-                            new ContractReportExport(_priCur!, _secCur!, _date, _service, _configToolbar.CurrentConfig).Export(Search(true), year);
+                        {
+                            var amounts = Search(true);
+                            new ContractReportExport(_priCur!, _secCur!, _date, _service, _configToolbar.CurrentConfig).Export(amounts, year);
+                        }
                         break;
                     case Refresh:
                         Search(false);
