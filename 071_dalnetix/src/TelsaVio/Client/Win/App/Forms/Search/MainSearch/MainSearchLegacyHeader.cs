@@ -761,7 +761,7 @@ public class MainSearchLegacyHeader : UserControl
         chkWithButtonsMessages.Checked = messages.WithButtonsMessages;
         searchMessageCTRL.SelectedMessages = messages.SearchMessages;
         searchMessageDateCTRL.From = messages.MessageDateFrom ?? DateTime.MinValue;
-        searchMessageDateCTRL.To = messages.MessageDateTo ?? DateTime.MinValue;
+        searchMessageDateCTRL.To = messages.MessageDateTo ?? DateTime.MaxValue.Date;
         searchMessageUserCTRL.Representatives = messages.MessageResultUsers;
     }
 
