@@ -535,7 +535,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
             if (e.RunSearch)
                 Search();
             else if (e.IsVisualSubset)
-                ApplyGridConfig(false);
+                ApplyGridConfig(Array.Empty<DynFldItemVO.ItemValueRelation>(), false);
         }
 
         private void ApplyGridConfig(IEnumerable<DynFldItemVO.ItemValueRelation> profiles, bool searchTopClients)
@@ -817,7 +817,8 @@ namespace TelsaVio.Client.Win.App.Forms.Search.MainSearch
                         case "GEOUNIT_NAME": person.Workplace.Address.GeoUnit.GeoUnitName = value; break;
                         case "CONTACTINFO_CITY": person.Workplace.Address.City = value; break;
                         case "ID_1001_01":
-                            person.Workplace.Specialization1 = SpecializationSL.Instance.getItemById(new(value));
+                            if (GuidOf(value) is { } specializationId)
+                                person.Workplace.Specialization1 = SpecializationSL.Instance.getItemById(specializationId);
                             break;
                         case "SPECIALIZATION1_NAME":
                             // The name is set only when the id column gave no known
