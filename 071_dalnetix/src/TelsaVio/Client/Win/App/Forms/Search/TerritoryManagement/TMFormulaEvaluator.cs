@@ -27,7 +27,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement
         /// </summary>
         private readonly UltraCalcManager _engine = new UltraCalcManager { CalcFrequency = CalcFrequency.Manual };
 
-        // computed values are reused across the whole result set: one Calculate() per distinct expression
+        // computed values are reused across the whole result set: one Calculate() per distinct expression and target type
         private readonly Dictionary<string, object> _results = new Dictionary<string, object>();
 
         public TMFormulaEvaluator(SearchConfigVO config)
@@ -81,10 +81,11 @@ namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement
             var expression = Reference.Replace(formula, m =>
                 row.Table.Columns.Contains(m.Groups[1].Value) ? Literal(row[m.Groups[1].Value]) : m.Value);
 
-            // The cache key is the expression after substitution, so rows with identical
-            // referenced values share one result; results are never evicted for the evaluator's
+            // The cache key is the target type plus the expression after substitution, so rows with
+            // identical referenced values share one result; results are never evicted for the evaluator's
             // lifetime.
-            if (_results.TryGetValue(expression, out var cached)) return cached;
+            var key = type.FullName + "|" + expression;
+            if (_results.TryGetValue(key, out var cached)) return cached;
 
             object result;
             try
@@ -113,7 +114,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement
 
             // Failed evaluations are cached as DBNull too, so a failing expression is logged once
             // rather than once per row.
-            _results[expression] = result;
+            _results[key] = result;
             return result;
         }
 
