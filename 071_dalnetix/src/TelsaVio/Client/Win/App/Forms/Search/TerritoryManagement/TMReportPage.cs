@@ -71,6 +71,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement
 
         readonly List<SearchConfigOrgUnitVO> _configs;
         Dictionary<SearchConfigVO, List<OrgUnitVO>> _areas = [];
+        bool _areasLoaded;
         DataTable _data;
         TMReportOption _selectedReport;
         TMAreaOption _selectedArea;
@@ -130,6 +131,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement
         {
             // The area tree is walked off the UI thread because each level loads child org units.
             _areas = await Task.Run(() => LoadAreas(_configs));
+            _areasLoaded = true;
             // A report may have been chosen before the areas were loaded
             if (SelectedReport is not null)
                 ReportChanged();
@@ -196,7 +198,7 @@ namespace TelsaVio.Client.Win.App.Forms.Search.TerritoryManagement
 
             // The area lists are refreshed before this return so that deselecting a report also
             // hides the area chooser.
-            if (SelectedReport is null)
+            if (SelectedReport is null || !_areasLoaded)
                 return;
 
             switch (Areas.Count)
