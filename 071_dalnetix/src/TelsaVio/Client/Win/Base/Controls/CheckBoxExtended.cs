@@ -199,6 +199,8 @@ namespace TelsaVio.Client.Win.Base.Controls
             // compares against false and clears ValueDiffers.
             _initialValue = false;
             Checked = false;
+            _valueDiffers = false;
+            UpdateAppearance();
         }
 
         public void UpdateAppearance()
