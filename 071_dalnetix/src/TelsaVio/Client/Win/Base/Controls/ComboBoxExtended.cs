@@ -195,7 +195,7 @@ namespace TelsaVio.Client.Win.Base.Controls
         public void ResetControl()
         {
             _initialIndex = -2;
-            this.SelectedIndex = -2;
+            this.SelectedIndex = -1;
             _valueDiffers = false;
             UpdateAppearance();
         }
