@@ -1190,7 +1190,7 @@ namespace TelsaVio.Client.Win.Base.Forms
                 }
                 return;
             }
-            foreach (ValueListItem itm2 in cboConfig.Items)
+            foreach (ValueListItem itm2 in cboConfig.Items.Cast<ValueListItem>().ToList())
             {
                 if (!_confList.Any(c => c.Id == (Guid) itm2.DataValue))
                 {
@@ -1814,6 +1814,11 @@ namespace TelsaVio.Client.Win.Base.Forms
             _confList.Add(newConfig);
             _dirtyConfigs.Add(newConfig);
             ShowConfigData(newConfig);
+            if (!ReferenceEquals(CurrentConfig, newConfig))
+            {
+                _confList.Remove(newConfig);
+                _dirtyConfigs.Remove(newConfig);
+            }
         }
 
         private void cmdOk_Click(object sender, EventArgs e) => fdoOk(false);
