@@ -20,10 +20,12 @@ namespace Dalnetix.CallCenter.Views
         {
             InitializeComponent();
             // Refreshes the view model every five seconds from construction onward. The timer is
-            // never stopped here, so it keeps ticking while the control exists.
+            // stopped when the control is unloaded and started again when it is loaded.
             _timer.Interval = TimeSpan.FromSeconds(5);
             _timer.Tick += timer_Tick;
             _timer.Start();
+            Loaded += (s, e) => _timer.Start();
+            Unloaded += (s, e) => _timer.Stop();
         }
 
         DashboardViewModel ViewModel
