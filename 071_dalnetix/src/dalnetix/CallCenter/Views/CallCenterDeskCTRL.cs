@@ -199,9 +199,12 @@ public class CallCenterDeskCTRL : AppBaseUserControl
                 ViewModel.ChangeCaller(personId, personType, empId);
             }
 
-            // This indexes Bands[0] without the Count check used above.
-            grdSearchResults.DisplayLayout.Bands[0].ColHeadersVisible = false;
-            grdSearchResults.DisplayLayout.Bands[0].Override.CellClickAction = CellClickAction.RowSelect;
+            // Bands[0] is set up only when the grid has a band.
+            if (grdSearchResults.DisplayLayout.Bands.Count > 0)
+            {
+                grdSearchResults.DisplayLayout.Bands[0].ColHeadersVisible = false;
+                grdSearchResults.DisplayLayout.Bands[0].Override.CellClickAction = CellClickAction.RowSelect;
+            }
             grpSearch.Text = LocalizeKey("grpSearch", "Quick search: ") + grdSearchResults.Rows.Count;
         }
 
@@ -462,6 +465,8 @@ public class CallCenterDeskCTRL : AppBaseUserControl
         /// </summary>
         private void displaySwitchOperators()
         {
+            while (tlpSwitchOperator.Controls.Count > 0)
+                tlpSwitchOperator.Controls[0].Dispose();
             var registeredUsers = ViewModel.ListRegistered();
             foreach (var user in registeredUsers)
             {
