@@ -35,10 +35,29 @@ namespace Dalnetix.CallCenter.Views
             var slice = (Slice)o;
             slice.LayoutUpdated += slice_LayoutUpdated;
             Slices.Add(slice);
+            slice.Loaded -= slice_Loaded;
+            slice.Loaded += slice_Loaded;
+            slice.Unloaded -= slice_Unloaded;
+            slice.Unloaded += slice_Unloaded;
+        }
+
+        private static void slice_Unloaded(object sender, RoutedEventArgs e)
+        {
+            var slice = (Slice)sender;
+            while (Slices.Remove(slice))
+                slice.LayoutUpdated -= slice_LayoutUpdated;
+        }
+
+        private static void slice_Loaded(object sender, RoutedEventArgs e)
+        {
+            var slice = (Slice)sender;
+            if (Slices.Contains(slice)) return;
+            slice.LayoutUpdated += slice_LayoutUpdated;
+            Slices.Add(slice);
         }
 
         /// <summary>
-        /// Static, so slices are kept for the life of the process and shared by every chart.
+        /// Static, so it is shared by every chart; slices leave it when unloaded and return when loaded.
         /// </summary>
         private static readonly List<Slice> Slices = new List<Slice>();
 
