@@ -51,6 +51,7 @@ namespace Dalnetix.CallCenter.Views.Presentation
         private readonly dynamic _proxy = new object();
         private readonly BackgroundWorker _subscriptionWorker;
         private bool _firstRun = true;
+        private volatile bool _disposed;
 
         #endregion //fields
 
@@ -87,7 +88,8 @@ namespace Dalnetix.CallCenter.Views.Presentation
                         // Time since the last change is added to the state being left, not the one
                         // being entered. Example: Available from 09:00, then Busy at 09:15, adds
                         // 15 minutes to Available.
-                        SpentTimeInState[_operatorStatus] = SpentTimeInState[_operatorStatus].Add(DateTime.Now.Subtract(lastStatuChange));
+                        SpentTimeInState.TryGetValue(_operatorStatus, out TimeSpan spentInState);
+                        SpentTimeInState[_operatorStatus] = spentInState.Add(DateTime.Now.Subtract(lastStatuChange));
                         lastStatuChange = DateTime.Now;
                     }
 
@@ -212,18 +214,20 @@ namespace Dalnetix.CallCenter.Views.Presentation
                 }
                 catch (Exception ex)
                 {
-                    //failed to initiate proxy, retry on next loop
+                    //failed to initiate proxy, retry on next start
                     _firstRun = true;
+                    return;
                 }
             }
 
             NotificationResult notification = null;
 
-            // This loop never exits. The worker stays busy for the life of the desk, so
-            // ChangeOperatorStatus never starts it a second time.
-            while (true)
+            // This loop runs until the desk is disposed. While it runs the worker stays busy, so
+            // ChangeOperatorStatus does not start it a second time.
+            while (!_disposed)
             {
                 //get subscription
+                notification = null;
                 try
                 {
                     // A long-poll subscription. A timeout only means no call arrived in that
@@ -319,6 +323,7 @@ namespace Dalnetix.CallCenter.Views.Presentation
 
         public void Dispose()
         {
+            _disposed = true;
             // Logout is queued on the thread pool so Dispose does not wait for the remote call.
             ThreadPool.QueueUserWorkItem((state) => {
                 _proxy.Logout();
@@ -364,31 +369,31 @@ namespace Dalnetix.CallCenter.Views.Presentation
                     {
                         // hh is the hours component of the TimeSpan, so whole days are not shown.
                         // Example: 1 day 2 h 5 min 30.25 s prints as 02:05:30.25.
-                        text = string.Format("Today's available time: {0}", SpentTimeInState[ConsumerStateEnum.Available].ToString("hh\\:mm\\:ss\\.ff"));
+                        text = string.Format("Today's available time: {0}", SpentTimeInState.GetValueOrDefault(ConsumerStateEnum.Available).ToString("hh\\:mm\\:ss\\.ff"));
                     }
                     break;
 
                 case ConsumerStateEnum.Away:
                     {
-                        text = string.Format("Today's away time: {0}", SpentTimeInState[ConsumerStateEnum.Away].ToString("hh\\:mm\\:ss\\.ff"));
+                        text = string.Format("Today's away time: {0}", SpentTimeInState.GetValueOrDefault(ConsumerStateEnum.Away).ToString("hh\\:mm\\:ss\\.ff"));
                     }
                     break;
 
                 case ConsumerStateEnum.InCall:
                     {
-                        text = string.Format("Today's call time: {0}", SpentTimeInState[ConsumerStateEnum.InCall].ToString("hh\\:mm\\:ss\\.ff"));
+                        text = string.Format("Today's call time: {0}", SpentTimeInState.GetValueOrDefault(ConsumerStateEnum.InCall).ToString("hh\\:mm\\:ss\\.ff"));
                     }
                     break;
 
                 case ConsumerStateEnum.Unavailable:
                     {
-                        text = string.Format("Today's unavailable time: {0}", SpentTimeInState[ConsumerStateEnum.Unavailable].ToString("hh\\:mm\\:ss\\.ff"));
+                        text = string.Format("Today's unavailable time: {0}", SpentTimeInState.GetValueOrDefault(ConsumerStateEnum.Unavailable).ToString("hh\\:mm\\:ss\\.ff"));
                     }
                     break;
 
                 case ConsumerStateEnum.Busy:
                     {
-                        text = string.Format("Today's call waiting time: {0}", SpentTimeInState[ConsumerStateEnum.Busy].ToString("hh\\:mm\\:ss\\.ff"));
+                        text = string.Format("Today's call waiting time: {0}", SpentTimeInState.GetValueOrDefault(ConsumerStateEnum.Busy).ToString("hh\\:mm\\:ss\\.ff"));
                     }
                     break;
                 default:
@@ -413,6 +418,14 @@ namespace Dalnetix.CallCenter.Views.Presentation
                 bgw.DoWork += (sender, args) =>
                 {
                     _proxy.WmCallHangUp(_proxy.CurrentHeader, ActualCall, _extension);
+                };
+
+                bgw.RunWorkerCompleted += (sender, args) =>
+                {
+                    if (args.Error != null)
+                    {
+                        ChangeOperatorStatus(ConsumerStateEnum.Away);
+                    }
                 };
 
                 bgw.RunWorkerAsync();
