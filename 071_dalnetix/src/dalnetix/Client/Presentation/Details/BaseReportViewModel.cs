@@ -48,14 +48,14 @@ namespace dalnetix.Client.Presentation.Details
         #region Public Properties
 
         public string StoredProcedureName { get; set; }
-        public DateTime From { get => _from; set => SetAndRaiseIfChanged(ref _from, value, nameof(From), ShowCommand, ExportToExcelCommand, ExportToExcelWithRefreshCommand); }
+        public DateTime From { get => _from; set => SetAndRaiseIfChanged(ref _from, value, nameof(From), ShowCommand, ExportToExcelCommand, ExportToExcelWithRefreshCommand, _canExecute); }
 
-        public DateTime To { get => _to; set => SetAndRaiseIfChanged(ref _to, value, nameof(To), ShowCommand, ExportToExcelCommand, ExportToExcelWithRefreshCommand); }
+        public DateTime To { get => _to; set => SetAndRaiseIfChanged(ref _to, value, nameof(To), ShowCommand, ExportToExcelCommand, ExportToExcelWithRefreshCommand, _canExecute); }
 
         public bool Preview { get => _preview; set => SetAndRaiseIfChanged(ref _preview, value, nameof(Preview)); }
 
         public List<KeyValuePair<string, string>> Columns { get => _columns; set => SetAndRaiseIfChanged(ref _columns, value, nameof(Columns)); }
-        public List<KeyValuePair<string, string>> SelectedColumns { get => _selectedColumns; set => SetAndRaiseIfChanged(ref _selectedColumns, value, nameof(SelectedColumns), ShowCommand, ExportToExcelCommand, ExportToExcelWithRefreshCommand); }
+        public List<KeyValuePair<string, string>> SelectedColumns { get => _selectedColumns; set => SetAndRaiseIfChanged(ref _selectedColumns, value, nameof(SelectedColumns), ShowCommand, ExportToExcelCommand, ExportToExcelWithRefreshCommand, _canExecute); }
         public List<CustomReportParameter> CustomParameters { get; private set; } = new List<CustomReportParameter>();
         /// <summary>
         /// Splits the custom parameters into two display columns, with the first taking the extra
