@@ -196,7 +196,7 @@ namespace dalnetix.Client.Presentation.Details
                 var result = await client.CallRestServiceAsync<OperationResultDto>("Contact/SaveContactInfo", query);
                 // Error messages mark the save as failed even if Result is Ok. In that case the
                 // local copy is still updated below.
-                if (result.ErrorMessages?.Any() == true)
+                if (result.ErrorMessages?.Any() == true || result.Result != OperationResultDto.OpResult.OK)
                 {
                     message = Strings.msgSavingContactInfoFailed;
                 }
