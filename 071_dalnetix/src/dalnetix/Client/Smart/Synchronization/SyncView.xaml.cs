@@ -75,11 +75,11 @@ namespace dalnetix.Client.Smart.Synchronization
 
 						if ( !ViewModel.IsRunning )
 						{
-							Close();
+							ViewModel_SynchronizationStopped(this, EventArgs.Empty);
+							break;
 						}
 
-						// The question is shown even when the window has just been closed because
-						// nothing was running.
+						// The question is shown only while a sync is still running.
 						var result = StyledDialog.Show(null, Strings.Synchronize_frmCaption, Strings.syncCloseRunningMessage, StyledDialogImage.Warning,
 							new[]
 							{
