@@ -137,10 +137,9 @@ namespace dalnetix.Client.Smart.Views.EventManagement.ViewModel
                     value.Expenses = EventExpenseBO.ListForAttendee(value);
                 }
 
-                // A new list and handler subscription are made on every selection change; the
-                // value is used here without a null check, so clearing the selection is not
-                // supported by this setter.
-                AttendeeExpenses = new EnhancedBindingList<AttendeeExpenseDTO>(value.Expenses);
+                // A new list and handler subscription are made on every selection change; clearing
+                // the selection leaves an empty expense list.
+                AttendeeExpenses = value != null ? new EnhancedBindingList<AttendeeExpenseDTO>(value.Expenses) : new EnhancedBindingList<AttendeeExpenseDTO>();
                 AttendeeExpenses.OnEntityChangedMessageHandler += AttendeeExpenses_OnEntityChangedMessageHandler;
 
                 _selectedAttendee = value;
@@ -341,16 +340,22 @@ namespace dalnetix.Client.Smart.Views.EventManagement.ViewModel
                         if (Attendees.FirstOrDefault(att => bo.Values.Id.Equals(att.PersonId)) == null)
                         {
                             bo.ensureLoaded(false, false, false);
-                            // Every new person reuses the same _requestingAttendee object prepared
-                            // by CreateNew, so when several people are picked, later ones
-                            // overwrite the fields and re-save that one instance.
-                            _requestingAttendee.PersonId = bo.Values.Id;
-                            _requestingAttendee.PersonSortName = bo.Values.SortName;
+                            // Every new person gets its own attendee, copied from the
+                            // _requestingAttendee template prepared by CreateNew.
+                            var attendee = new AttendeeWithRightsDTO()
+                            {
+                                StateId = _requestingAttendee.StateId,
+                                StateName = _requestingAttendee.StateName,
+                                Event = _requestingAttendee.Event,
+                                OwnerId = _requestingAttendee.OwnerId,
+                                PersonId = bo.Values.Id,
+                                PersonSortName = bo.Values.SortName
+                            };
 
-                            AttendeeBO.Save(_requestingAttendee, AppSession.Instance.CurrentUser.Values);
-                            AttendeeBO.LoadRights(_requestingAttendee, AppSession.Instance.DataOwnerUser, AppSession.Instance.StateMachine);
-                            Attendees.Add(_requestingAttendee);
-                            SelectedAttendee = _requestingAttendee;
+                            AttendeeBO.Save(attendee, AppSession.Instance.CurrentUser.Values);
+                            AttendeeBO.LoadRights(attendee, AppSession.Instance.DataOwnerUser, AppSession.Instance.StateMachine);
+                            Attendees.Add(attendee);
+                            SelectedAttendee = attendee;
                         }
                     }
                 }
