@@ -781,7 +781,9 @@ namespace dalnetix.Client.Win.App.Controls.Listers {
             if (e.KeyChar == '\r') {
                 if (grdData.ActiveRow != null && grdData.ActiveRow.HasNextSibling()) {
                     UltraGridRow row = grdData.ActiveRow.GetSibling(SiblingRow.Next);
-                    grdData.ActiveCell = row.Cells["PERCENTAGE_0019"];
+                    if (row.Cells.Exists("PERCENTAGE_0019")) {
+                        grdData.ActiveCell = row.Cells["PERCENTAGE_0019"];
+                    }
                     e.Handled = true;
                 }
                 else {
