@@ -411,7 +411,17 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                 vo.ColumnPositionIndex = vo.ColumnPositionIndex + 2;
             }
 
-            GridConfig_new.applyConfig(band, _configToolbar.CurrentConfig, forcedFields);
+            try
+            {
+                GridConfig_new.applyConfig(band, _configToolbar.CurrentConfig, forcedFields);
+            }
+            finally
+            {
+                foreach ( SearchConfigFieldVO vo in doctorFields )
+                {
+                    vo.ColumnPositionIndex = vo.ColumnPositionIndex - 2;
+                }
+            }
             ApplyColumnsConfig(grdData, _configToolbar.CurrentConfig, false, false, true);
         }
 
