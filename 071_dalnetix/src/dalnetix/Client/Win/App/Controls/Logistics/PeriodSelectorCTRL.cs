@@ -304,7 +304,7 @@ namespace dalnetix.Client.Win.App.Controls.Logistics
 
 			// PreselectDateRange picks index 0. That index is From - To only when that entry was
 			// added, and here it can be absent.
-			if(PreselectDateRange)
+			if(PreselectDateRange && cmbPeriodType.Items.Count > 0)
 			{
 				cmbPeriodType.SelectedIndex = 0;
 				return;
@@ -315,7 +315,7 @@ namespace dalnetix.Client.Win.App.Controls.Logistics
 			// period type then becomes the default.
 			if(cmbPeriodType.Items.Count > 1)
 				cmbPeriodType.SelectedIndex = 1;
-			else
+			else if(cmbPeriodType.Items.Count > 0)
 				cmbPeriodType.SelectedIndex = 0;
 		}
 
@@ -348,6 +348,12 @@ namespace dalnetix.Client.Win.App.Controls.Logistics
 		{
 			// The enum name is matched to a period type key after upper-casing, e.g. HalfMonth
 			// becomes "HALFMONTH". AllTime has no matching type, so it loads an empty tree.
+			if(cmbPeriodType.SelectedItem == null)
+			{
+				LoadData(new List<PeriodVO>());
+				return;
+			}
+
 			var type = PeriodType.ToString().ToUpperInvariant();
 
 			PeriodTypeVO typeVO = DramerexTypeSL<PeriodTypeVO>.Instance.List.Find(a => a.TypeKey == type);
