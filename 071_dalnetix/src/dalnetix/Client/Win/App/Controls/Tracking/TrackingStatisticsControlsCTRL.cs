@@ -35,6 +35,12 @@ namespace dalnetix.Client.Win.App.Controls.Tracking {
 		}
 
 		public void ResetData() {
+			while (tableLayoutPanel1.Controls.Count > 0) {
+				tableLayoutPanel1.Controls[0].Dispose();
+			}
+			foreach (BaseTrackingStatCTRL oldCtrl in _statControls) {
+				oldCtrl?.Dispose();
+			}
 			tableLayoutPanel1.Controls.Clear();
 			_statControls.Clear();
 		}
@@ -57,6 +63,12 @@ namespace dalnetix.Client.Win.App.Controls.Tracking {
 			// fields need them.
 			this.tableLayoutPanel1.RowCount = 1;
 			tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Absolute, 250));
+			while (tableLayoutPanel1.Controls.Count > 0) {
+				tableLayoutPanel1.Controls[0].Dispose();
+			}
+			foreach (BaseTrackingStatCTRL oldCtrl in _statControls) {
+				oldCtrl?.Dispose();
+			}
 			tableLayoutPanel1.Controls.Clear();
 			_statControls.Clear();
 
