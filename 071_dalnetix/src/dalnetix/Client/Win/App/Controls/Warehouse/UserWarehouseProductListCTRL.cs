@@ -172,8 +172,8 @@ namespace dalnetix.Client.Win.App.Controls.Warehouse
         #region Selection, new and delete row, if needed
 
         /// <summary>
-        /// Holds the WarehouseDisplay behind each selected row, in selection order; empty when
-        /// nothing is selected.
+        /// Holds the WarehouseDisplay behind each selected warehouse row, in selection order; empty
+        /// when no warehouse row is selected.
         /// </summary>
         public List<WarehouseDisplay> SelectedRows
         {
@@ -181,7 +181,8 @@ namespace dalnetix.Client.Win.App.Controls.Warehouse
             {
                 List<WarehouseDisplay> lst = new List<WarehouseDisplay>();
                 foreach (UltraGridRow row in ugrdData.Selected.Rows)
-                    lst.Add((WarehouseDisplay)row.ListObject);
+                    if (row.ListObject is WarehouseDisplay)
+                        lst.Add((WarehouseDisplay)row.ListObject);
                 return lst;
             }
         }
