@@ -638,7 +638,7 @@ public class WarehouseTransactionListCTRL : TelsaVio.Client.Win.Base.Services.Ap
 
                 targetIdNo1 = person.Values.IdNo1;
                 targetIdNo2 = person.Values.IdNo2;
-                targetIdNo3 = person.Values.IdNo2;
+                targetIdNo3 = person.Values.IdNo3;
             }
             else if(transaction.Target.Target is InstitutionVO)
             {
@@ -663,7 +663,7 @@ public class WarehouseTransactionListCTRL : TelsaVio.Client.Win.Base.Services.Ap
 
                 targetIdNo1 = institution.Values.IdNo1;
                 targetIdNo2 = institution.Values.IdNo2;
-                targetIdNo3 = institution.Values.IdNo2;
+                targetIdNo3 = institution.Values.IdNo3;
 
                 // The DIC and ICO keys are added only for an institution target; a template that
                 // uses them for a person target finds no value.
@@ -752,7 +752,12 @@ public class WarehouseTransactionListCTRL : TelsaVio.Client.Win.Base.Services.Ap
         //Typy produktů použité v položkách pohybu
         var usedProductTypes = new Dictionary<Guid, ProductTypeVO>();
         transaction.Items.ForEach(transactionItem =>
-            usedProductTypes[transactionItem.ProductBatch.Product.Type.Id] = transactionItem.ProductBatch.Product.Type);
+        {
+            if(transactionItem.ProductBatch?.Product?.Type != null)
+            {
+                usedProductTypes[transactionItem.ProductBatch.Product.Type.Id] = transactionItem.ProductBatch.Product.Type;
+            }
+        });
 
 
         //Vygenerování per-ProductType itemů 
@@ -768,7 +773,7 @@ public class WarehouseTransactionListCTRL : TelsaVio.Client.Win.Base.Services.Ap
                 sum = 0;
 
                 //Do vysledneho seznamu naformatujeme parametry pro vsechny predmety DANEHO productType
-                foreach(WarehouseTransactionItemVO item in transaction.Items.FindAll(t => t.ProductBatch.Product.Type.Id.Equals(productType.Id)))
+                foreach(WarehouseTransactionItemVO item in transaction.Items.FindAll(t => t.ProductBatch?.Product?.Type != null && t.ProductBatch.Product.Type.Id.Equals(productType.Id)))
                 {
 
                     valueToBookmarkRelation.Add(string.Format("[{1}{0}_BATCHNO]",
