@@ -502,24 +502,22 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                 if (grdData.DisplayLayout.Rows[row].Cells.Exists("TRACK_DAYOFWEEK"))
                 {
                     UltraGridCell cell = grdData.DisplayLayout.Rows[row].Cells["TRACK_DAYOFWEEK"];
-                    // The first row whose TRACK_DAYOFWEEK is DBNull ends the whole export loop,
-                    // not just this row, so rows after it are never written.
-                    if (cell.Value.Equals(DBNull.Value))
+                    // A row whose TRACK_DAYOFWEEK is DBNull gets no weekday shading; later rows
+                    // are still written.
+                    if (!cell.Value.Equals(DBNull.Value))
                     {
                         // The value is parsed as an integer and cast to DayOfWeek, so 0 means
                         // Sunday through 6 meaning Saturday; a non-numeric value throws and aborts
                         // the export.
-                        break;
-                    }
+                        int dow = int.Parse(cell.Value.ToString());
 
-                    int dow = int.Parse(cell.Value.ToString());
-
-                    ICalendarService calendarService = Dalnetix.Core.ServiceLocator.Locator.Get<ICalendarService>("CalendarService");
-                    if (!calendarService.IsWorkingDay((DayOfWeek)dow))
-                    {
-                        // Shading covers visibleColumns.Count cells starting at the row; a row
-                        // that is both a non-working day and a holiday is simply shaded twice.
-                        CommonExcelServices.SetRowBackground(outputSheet, gridStart.Row + row, visibleColumns.Count, Color.LightGray);
+                        ICalendarService calendarService = Dalnetix.Core.ServiceLocator.Locator.Get<ICalendarService>("CalendarService");
+                        if (!calendarService.IsWorkingDay((DayOfWeek)dow))
+                        {
+                            // Shading covers visibleColumns.Count cells starting at the row; a row
+                            // that is both a non-working day and a holiday is simply shaded twice.
+                            CommonExcelServices.SetRowBackground(outputSheet, gridStart.Row + row, visibleColumns.Count, Color.LightGray);
+                        }
                     }
                 }
                 if (grdData.DisplayLayout.Rows[row].Cells.Exists("TRACK_DAYISHOLIDAY"))
@@ -527,9 +525,9 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                     UltraGridCell cell = grdData.DisplayLayout.Rows[row].Cells["TRACK_DAYISHOLIDAY"];
                     if (cell.Value.Equals(DBNull.Value))
                     {
-                        // A DBNull holiday flag also stops the export at this row; the rows that
-                        // follow are not written.
-                        break;
+                        // A DBNull holiday flag leaves this row unshaded; the rows that follow
+                        // are still written.
+                        continue;
                     }
                     bool isholdiay = false;
                     try
