@@ -632,6 +632,10 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                     // decimal separator is a comma.
                     if (dr1[dc] == DBNull.Value)
                         dr1[newColumn] = DBNull.Value;
+                    else if (dr1[dc] is string && type.Equals(typeof(double)))
+                        dr1[newColumn] = double.Parse((string)dr1[dc], NumberStyles.Float, CultureInfo.InvariantCulture);
+                    else if (dr1[dc] is string && type.Equals(typeof(decimal)))
+                        dr1[newColumn] = decimal.Parse((string)dr1[dc], NumberStyles.Float, CultureInfo.InvariantCulture);
                     else
                         dr1[newColumn] = Convert.ChangeType(dr1[dc], type, CultureInfo.InvariantCulture);
                 }
@@ -764,15 +768,15 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                     break;
 
                 case TrackingConfigFieldVO.ValueTypeEnum.Date:
-                    strValue = ((DateTime)pTrackingValue).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    strValue = pTrackingValue is DateTime ? ((DateTime)pTrackingValue).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : strValue;
                     break;
 
                 case TrackingConfigFieldVO.ValueTypeEnum.DecimalNumber:
-                    strValue = ((double)pTrackingValue).ToString(CultureInfo.InvariantCulture);
+                    strValue = pTrackingValue is double ? ((double)pTrackingValue).ToString(CultureInfo.InvariantCulture) : strValue;
                     break;
 
                 case TrackingConfigFieldVO.ValueTypeEnum.Double:
-                    strValue = ((decimal)pTrackingValue).ToString(CultureInfo.InvariantCulture);
+                    strValue = pTrackingValue is decimal ? ((decimal)pTrackingValue).ToString(CultureInfo.InvariantCulture) : strValue;
                     break;
             }
             return strValue;
