@@ -509,7 +509,7 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
                         {
                             if (row.Tag != null && row.Tag.ToString() == "PlannerAdded")
                             {
-                                dataSource.Tables[0].Rows[row.Index].Delete();
+                                ((System.Data.DataRowView)row.ListObject).Row.Delete();
                                 break;
                             }
                         }
