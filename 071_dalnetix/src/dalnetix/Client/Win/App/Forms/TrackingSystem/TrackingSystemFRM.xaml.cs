@@ -111,14 +111,15 @@ namespace dalnetix.Client.Win.App.Forms.TrackingSystem
 
             try
             {
-                // A failed save only shows the error; the dialog still closes with DialogResult
-                // true below.
+                // A failed save shows the error and keeps the dialog open without setting
+                // DialogResult.
                 new TachometerBO(_previousTachometer).Save(AppSession.Instance.CurrentUser.Values);
                 new SettingBO().saveSettingUnique(setting, AppSession.Instance.CurrentUser.Values.LoginName);
             }
             catch (Exception exc)
             {
                 AppSession.showErrorMessage(exc);
+                return;
             }
 
             this._cannotClose = false;
