@@ -318,9 +318,10 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
             chkGroupByInstitutions.Checked = false;
             conditionBuilder.Reset();
             wholesalerSelector.ResetAll();
+            multiFSMTypes.Reset();
             RepopulateFSMTypes();
-            // Turning this on also rebuilds the template list through its change handler.
-            chkOnlyActiveTemplates.Checked = true;
+            // Changing this also rebuilds the template list through its change handler.
+            chkOnlyActiveTemplates.Checked = _ms.ShowOnlyActiveTemplatesCheckboxOnTOList && _ms.CheckedOnlyActivetemplatesCheckboxOnTOList;
             periodSelector.PeriodType = SalesPeriodType.NotSpecified;
             periodSelector.SetDefaultDates();
             chkbShowAllProducts.Checked = false;
