@@ -144,6 +144,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
       }
       catch (Exception ex)
       {
+        DialogResult = DialogResult.None;
         AppSession.showErrorMessage(ex);
       }
     }
