@@ -280,6 +280,7 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse {
             }
             catch (Exception exc) {
                 AppSession.showErrorMessage(exc);
+                DialogResult = DialogResult.None;
             }
         }
 
