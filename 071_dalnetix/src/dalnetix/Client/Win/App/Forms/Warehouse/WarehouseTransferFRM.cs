@@ -494,13 +494,14 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
                 {
                     transaction.Delete(AppSession.Instance.CurrentUser.Values);
                 }
-                // Errors are shown but not rethrown, and DialogResult stays OK, so the dialog
-                // still closes after a failed save.
+                // Errors are shown but not rethrown, and DialogResult is cleared, so the dialog
+                // stays open after a failed save.
                 AppSession.Instance.RefreshDynamicProfiles();
             }
             catch (Exception ex)
             {
                 AppSession.showErrorMessage(ex);
+                this.DialogResult = DialogResult.None;
             }
         }
 
@@ -510,9 +511,12 @@ namespace dalnetix.Client.Win.App.Forms.Warehouse
         /// <returns> Returns a <see cref="WarehouseTransactionBO"/> object representing the prepared transaction, or null if validation fails.</returns>
         private WarehouseTransactionBO PrepareTransaction()
         {
-            // The target is read again from the view control, so whatever the user last browsed is
-            // used, not the placeholder.
-            _dstObject = GetTarget();
+            // When a target is chosen, it is read again from the view control, so whatever the
+            // user last browsed is used, not the placeholder.
+            if (_dstObject != null)
+            {
+                _dstObject = GetTarget();
+            }
 
             if (this._dstObject == null)
             {
