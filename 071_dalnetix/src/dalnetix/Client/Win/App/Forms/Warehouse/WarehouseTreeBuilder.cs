@@ -99,12 +99,10 @@ public sealed class WarehouseTreeBuilder
                       user.IsBeorgunitDateValid(Today) && warehouse != null &&
                       warehouse.Status != WarehouseStatus.Inactive)
                   {
-                     // The warehouse is loaded again right before the node is built, so the node
-                     // gets the current state of user.Warehouse.Values rather than the checked
-                     // copy.
-                     user.Warehouse.find();
+                     // The node is built from the checked copy, which keeps the owner and type
+                     // taken from the mapping table.
                      node.AddChild(WarehouseTreeNode.ForWarehouse(node, user.Name,
-                        user.Warehouse.Values, warehouse.Type.IsPersonal));
+                        warehouse, warehouse.Type.IsPersonal));
                   }
                }
 
@@ -116,7 +114,7 @@ public sealed class WarehouseTreeBuilder
 
          // A hidden or invalid OrgUnit is skipped without cutting off its subtree; its children
          // are attached to the nearest shown ancestor.
-         AddChildOrgUnits(row, parentNode, false);
+         AddChildOrgUnits(row, parentNode, inShownOrgUnit);
       }
    }
 
