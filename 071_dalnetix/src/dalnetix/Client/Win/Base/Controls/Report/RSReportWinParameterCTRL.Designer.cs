@@ -74,7 +74,7 @@ namespace dalnetix.Client.Win.Base.Controls.Report
             // Valid values.
             if (this.ReportParameter.HasValidValues)
             {
-                if (this.ReportParameter.ValidValuesResolved == null)
+                if (force || this.ReportParameter.ValidValuesResolved == null)
                 {
                     this.ReportManager.fetchValidValuesForParameter(this.LocalReport, this.ReportParameter);
                 }
@@ -106,7 +106,7 @@ namespace dalnetix.Client.Win.Base.Controls.Report
             {
                 if (this.ReportParameter.HasDefaultValues)
                 {
-                    if (this.ReportParameter.DefaultValuesResolved == null)
+                    if (force || this.ReportParameter.DefaultValuesResolved == null)
                     {
                         this.ReportManager.fetchDefaultValuesForParameter(this.LocalReport, this.ReportParameter);
                     }
