@@ -613,6 +613,7 @@ public class GrossToNetListLegacyHeader : UserControl
         ((ISupportInitialize)dteFrom).EndInit();
         ((ISupportInitialize)teInstSearch).EndInit();
         ((ISupportInitialize)ultraTextEditor1).EndInit();
+        ((ISupportInitialize)cmbPageSize).EndInit();
         ResumeLayout(false);
     }
 }
