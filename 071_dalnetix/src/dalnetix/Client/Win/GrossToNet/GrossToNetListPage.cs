@@ -357,6 +357,11 @@ public sealed class GrossToNetListPage : ModulePage
                 Types.Tree.SetCheckedIds(search.Types);
             }
 
+            if (search.Products != null)
+            {
+                Products.Tree.SetCheckedIds(search.Products);
+            }
+
             // Dates are stored in UTC and shown in local time.
             CreatedDate.Set(search.DateFrom?.ToLocalTime(), search.DateTo?.ToLocalTime());
             InstitutionText = search.InstitutionSearch;
