@@ -39,11 +39,13 @@ namespace Dalnetix.Client.Win.GrossToNet.Provider
             if (data is InstitutionViewModel viewModel)
             {
                 isRunning = true;
+                try
+                {
                 // The filter is passed as the code-or-name argument with no distributor; an unset
                 // SearchDate falls back to today.
                 var i = G2NLocal.GetDistributorInstitutionsList(viewModel.SearchDate == DateTime.MinValue ? DateTime.Today : viewModel.SearchDate, null, filter,
                         AppSession.Instance.CurrentUser.Values.Person.GeoUnits.Cast<TelsaVio.Core.Values.BEGeoUnitVO>().Select(x => x.GeoUnit.Id));
-                // If the lookup throws, this reset is skipped and every later call returns null.
+                // If the lookup throws, the finally block below resets the flag instead.
                 isRunning = false;
 
                 return i.GroupBy(x => x.Institution.PrintNameWithStreetAndCity)
@@ -52,6 +54,11 @@ namespace Dalnetix.Client.Win.GrossToNet.Provider
                            InstitutionFullName = x.Key,
                            CustomerCodes = x.ToList()
                        });
+                }
+                finally
+                {
+                    isRunning = false;
+                }
             }
 
             return null;
