@@ -12,8 +12,8 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.B_SNIZ_CENA
     public class DiscountItemViewModelACCB : DiscountItemViewModelB
     {
         /// <summary>
-        /// ExistujiciFinancniBonus is filled from ExistujiciGlobalneSnizenaCena, not from
-        /// ExistujiciFinancniBonus, so the two mappings are not symmetric.
+        /// ExistujiciFinancniBonus is filled from ExistujiciFinancniBonus, matching the mapping in
+        /// Create.
         /// </summary>
         public override G2NDiscountItemDto CreateDto()
         {
@@ -26,7 +26,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.B_SNIZ_CENA
                 Note = Note,
                 FinancialBonus = FinBonus,
                 ExistujiciSnizenaCena = ExistujiciSnizenaCena,
-                ExistujiciFinancniBonus = ExistujiciGlobalneSnizenaCena,
+                ExistujiciFinancniBonus = ExistujiciFinancniBonus,
                 IsTenderApplicable = IsTenderApplicable,
                 ConcurencyName = ConcurencyName,
                 ConcurencyPrice = ConcurencyPrice,
