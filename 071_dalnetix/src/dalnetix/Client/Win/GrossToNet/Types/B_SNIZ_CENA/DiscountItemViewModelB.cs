@@ -29,7 +29,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.B_SNIZ_CENA
                 Note = Note,
                 FinancialBonus = FinBonus,
                 ExistujiciSnizenaCena = ExistujiciSnizenaCena,
-                ExistujiciFinancniBonus = ExistujiciGlobalneSnizenaCena,
+                ExistujiciFinancniBonus = ExistujiciFinancniBonus,
                 CostPrice = CostPrice
             };
             if (ValidFrom.HasValue) discountItemDto.ValidFrom = ValidFrom.Value.ToUtcDate();
