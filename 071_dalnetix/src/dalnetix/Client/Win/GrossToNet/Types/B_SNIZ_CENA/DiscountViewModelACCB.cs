@@ -220,9 +220,9 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.B_SNIZ_CENA
             newVm.MtpPrice = vm.MtpPrice;
             newVm.FinBonus = vm.FinBonus;
             newVm.ExistujiciSnizenaCena = vm.ExistujiciSnizenaCena;
-            // The new row's ExistujiciFinancniBonus is filled from ExistujiciGlobalneSnizenaCena
+            // The new row's ExistujiciFinancniBonus is filled from ExistujiciFinancniBonus
             // of the source row.
-            newVm.ExistujiciFinancniBonus = vm.ExistujiciGlobalneSnizenaCena;
+            newVm.ExistujiciFinancniBonus = vm.ExistujiciFinancniBonus;
             newVm.IsTenderApplicable = vm.IsTenderApplicable;
             newVm.ConcurencyName = vm.ConcurencyName;
             newVm.ConcurencyPrice = vm.ConcurencyPrice;
