@@ -304,7 +304,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.C_GLOB_SNIZ_CENA
             {
                 // Editable views get the backing collection; read-only views get a fresh copy with
                 // only filled lines, so edits to that copy are not kept.
-                if (IsEditable)
+                if (IsEditable || _items == null)
                     return _items;
 
                 var filtered = new ItemsChangeObservableCollection<DiscountItemViewModelBase>();
