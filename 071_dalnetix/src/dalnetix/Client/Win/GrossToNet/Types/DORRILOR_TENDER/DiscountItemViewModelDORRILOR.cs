@@ -22,7 +22,7 @@ public class DiscountItemViewModelDORRILOR : DiscountItemViewModelB
             Note = this.Note,
             FinancialBonus = this.FinBonus,
             ExistujiciSnizenaCena = ExistujiciSnizenaCena,
-            ExistujiciFinancniBonus = ExistujiciGlobalneSnizenaCena,
+            ExistujiciFinancniBonus = ExistujiciFinancniBonus,
             IsTenderApplicable = IsTenderApplicable,
             ConcurencyName = ConcurencyName,
             ConcurencyPrice = ConcurencyPrice,
