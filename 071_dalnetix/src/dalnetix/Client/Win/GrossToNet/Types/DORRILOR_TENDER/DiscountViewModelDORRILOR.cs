@@ -310,9 +310,8 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.DORRILOR_TENDER
             duplicateItem.MtpPrice = accbItem.MtpPrice;
             duplicateItem.FinBonus = accbItem.FinBonus;
             duplicateItem.ExistujiciSnizenaCena = accbItem.ExistujiciSnizenaCena;
-            // ExistujiciFinancniBonus is taken from the source's ExistujiciGlobalneSnizenaCena,
-            // not from its ExistujiciFinancniBonus.
-            duplicateItem.ExistujiciFinancniBonus = accbItem.ExistujiciGlobalneSnizenaCena;
+            // ExistujiciFinancniBonus is taken from the source's ExistujiciFinancniBonus.
+            duplicateItem.ExistujiciFinancniBonus = accbItem.ExistujiciFinancniBonus;
             duplicateItem.IsTenderApplicable = accbItem.IsTenderApplicable;
             duplicateItem.ConcurencyName = accbItem.ConcurencyName;
             duplicateItem.ConcurencyPrice = accbItem.ConcurencyPrice;
