@@ -142,7 +142,7 @@ public class DiscountItemViewModelD : DiscountItemViewModelBase
             FinancialBonus = FinBonus,
             Note = Note,
             ExistujiciSnizenaCena = this.ExistujiciSnizenaCena,
-            ExistujiciFinancniBonus = this.ExistujiciGlobalneSnizenaCena,
+            ExistujiciFinancniBonus = this.ExistujiciFinancniBonus,
             ValidFrom = ValidFrom?.ToUtcDate(),
             ValidTo = ValidTo?.ToUtcDate(),
             CostPrice = CostPrice
