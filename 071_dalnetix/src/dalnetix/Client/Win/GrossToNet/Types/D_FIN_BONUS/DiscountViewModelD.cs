@@ -102,10 +102,10 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.D_FIN_BONUS
 
             if (ValidTo == null)
             {
-                // Defaults to the last day of the month 36 months ahead. On day 15 of a month,
-                // adding 37 months and then subtracting 15 days lands on the last day of the month
-                // 36 months later.
-                ValidTo = DateTime.Today.AddMonths(37).AddDays(-DateTime.Today.Day);
+                // Defaults to the last day of the month 36 months ahead. Adding 37 months to the
+                // first day of the current month and then subtracting one day lands on the last day
+                // of the month 36 months later.
+                ValidTo = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(37).AddDays(-1);
             }
 
             this.Frequency = discountDto.Frequency;
