@@ -197,7 +197,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
                 base.BonusPriDoplatku = value;
                 // Same reverse calculation as above, then reduced by the co-payment bonus
                 // percentage.
-                LoweredPrice = ( ( CenaTypuUhrada + DoplatekNadUhradu ) / 1.1m - DegresMarzeNapocet ) / ( 1 + DegresMarzeSazba / 100 ) * ( 100 - value ) / 100;                
+                LoweredPrice = ( ( CenaTypuUhrada + DoplatekNadUhradu ) / ( ProductVAT ?? 1.1M ) - DegresMarzeNapocet ) / ( 1 + DegresMarzeSazba / 100 ) * ( 100 - value ) / 100;                
             }
         }
 
