@@ -107,7 +107,8 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 			{
 				if (value == _loweredPrice) return;
 				_loweredPrice = value;
-				// G2N depends on the lowered price too but is not raised here.
+				// G2N depends on the lowered price too.
+				UiRaisePropertyChanged("G2N");
 				UiRaisePropertyChanged("NovyNet");
 				UiRaisePropertyChanged("NovyGross");
 				UiRaisePropertyChanged("PriceGroup");
