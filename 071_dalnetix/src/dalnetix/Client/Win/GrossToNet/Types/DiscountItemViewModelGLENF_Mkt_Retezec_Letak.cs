@@ -72,6 +72,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 				UiRaisePropertyChanged("G2N");
 				UiRaisePropertyChanged("NovyGross");
 				UiRaisePropertyChanged("NovyNet");
+				UiRaisePropertyChanged("TurnoverNet");
 			}
 		}
 
