@@ -13,7 +13,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 	{
 		public override G2NDiscountItemDto CreateDto()
 		{
-			// Unlike Create, this carries the product's Sap, name and SUKL code, and its validity
+			// This carries the product's Sap, name and SUKL code, and its validity
 			// dates, in the DTO.
 			G2NDiscountItemDto dto = new G2NDiscountItemDto
 			{
@@ -37,8 +37,8 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 
 		public static DiscountItemViewModelGLENG_Mkt_ZC_Letak Create(G2NDiscountItemDto obj)
 		{
-			// Validity dates are not read from the DTO here, so items built by this method start
-			// with them unset.
+			// Validity dates are read from the DTO here, so items built by this method keep
+			// them.
 			return new DiscountItemViewModelGLENG_Mkt_ZC_Letak
 			{
 				Id = obj.Id,
@@ -48,6 +48,8 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 				ProductPrice = obj.CenaVyrobce,
 				ProductId = obj.Product.Id,
 				Note = obj.Note,
+				ValidFrom = obj.ValidFrom,
+				ValidTo = obj.ValidTo,
 				BonusAbsolut = obj.BonusAbsolut,
 				Gross = obj.Gross,
 				EstimatedAmount = obj.EstimatedAmount
@@ -79,9 +81,10 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 			}
 			set
 			{
-				// Changing Gross raises only Gross, so a binding to TurnoverNet is not refreshed
+				// Changing Gross also raises TurnoverNet, so a binding to TurnoverNet is refreshed
 				// by this setter.
 				base.Gross = value;
+				UiRaisePropertyChanged("TurnoverNet");
 				UiRaisePropertyChanged("Gross");				
 			}
 		}
