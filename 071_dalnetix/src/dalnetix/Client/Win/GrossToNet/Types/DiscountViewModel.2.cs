@@ -504,6 +504,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
                 Id = obj.Id,
                 ProductName = obj.Product.Name,
                 ProductSap = obj.Product.Sap,
+                ProductSUKL = obj.Product.Sukl,
                 ProductPrice = obj.CenaVyrobce,
                 ProductId = obj.Product.Id,
                 Sales = obj.Sales,
