@@ -157,7 +157,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 				// already exist and never grows.
 				dto.Items = dto.Items.Where(x => Items.Select((i) => i.ProductId).ToList().Contains(x.Product.Id)).ToList();
 			}
-			EvaluatedDiscounts = new ObservableCollection<LinkItem>(dto.EvaluatedDiscounts.Select(x => new LinkItem(x.Value, x.Key.ToString())));
+			EvaluatedDiscounts = new ObservableCollection<LinkItem>(dto.EvaluatedDiscounts?.Select(x => new LinkItem(x.Value, x.Key.ToString())) ?? Enumerable.Empty<LinkItem>());
 			EvaluatedDiscountNames = string.Join(", ", dto.EvaluatedDiscounts?.Select(x => x.Value) ?? Array.Empty<string>());
 
 			//synchronizace od importu
@@ -192,7 +192,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 			base.FillViewModel(discountDto);
 			LoadAllSales = discountDto.LoadAllSales;
 			if (!ValidFrom.HasValue)
-				ValidFrom = DateTime.Today.AddMonths(-1).AddDays(-DateTime.Today.Day + 1);
+				ValidFrom = DateTime.Today.AddDays(-DateTime.Today.Day + 1).AddMonths(-1);
 			if (!ValidTo.HasValue)
 				ValidTo = DateTime.Today.AddDays(-DateTime.Today.Day);
 
