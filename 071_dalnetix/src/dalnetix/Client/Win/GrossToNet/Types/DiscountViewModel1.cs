@@ -213,10 +213,10 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
             base.FillViewModel(discountDto);
 
             // The default period is the previous calendar month. Example: today 15 March gives
-            // ValidFrom 1 February (15 March, minus one month, minus 14 days) and ValidTo 28 or 29
+            // ValidFrom 1 February (15 March, minus 14 days, minus one month) and ValidTo 28 or 29
             // February (15 March minus 15 days).
             if (ValidFrom == null)
-                ValidFrom = DateTime.Today.AddMonths(-1).AddDays(-DateTime.Today.Day + 1);
+                ValidFrom = DateTime.Today.AddDays(-DateTime.Today.Day + 1).AddMonths(-1);
             if (ValidTo == null)
                 ValidTo = DateTime.Today.AddDays(-DateTime.Today.Day);
 
@@ -350,7 +350,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 
                 // Only fills an empty selection; an existing choice is never replaced by the first
                 // template.
-                if (SelectedTemplate == null && Templates.Count() > 0)
+                if (SelectedTemplate == null && Templates != null && Templates.Count() > 0)
                     SelectedTemplate = Templates.First();
             }
         }
