@@ -30,7 +30,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 
             // Missing dates default to the previous calendar month; on 15 March, ValidFrom becomes
             // 1 February and ValidTo becomes the last day of February.
-            ValidFrom ??= DateTime.Today.AddMonths(-1).AddDays(-DateTime.Today.Day + 1);
+            ValidFrom ??= DateTime.Today.AddDays(-DateTime.Today.Day + 1).AddMonths(-1);
             ValidTo ??= DateTime.Today.AddDays(-DateTime.Today.Day);
 
             if (discountDto.DistributorInstitutions != null)
@@ -39,7 +39,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
             }
             // Chains are stored per institution as a '|'-joined list, so they are split and
             // de-duplicated here; this line runs even when DistributorInstitutions is null.
-            ChainsWithCheckbox.Load(discountDto.DistributorInstitutions.SelectMany(x => x.DynFieldValue.Split('|')).Distinct());
+            ChainsWithCheckbox.Load((discountDto.DistributorInstitutions ?? Enumerable.Empty<G2NDiscountDistribInstDto>()).SelectMany(x => x.DynFieldValue.Split('|')).Distinct());
             DistributorsWithCheckbox.Load(discountDto.DistributorInstitutions);
         }
 
