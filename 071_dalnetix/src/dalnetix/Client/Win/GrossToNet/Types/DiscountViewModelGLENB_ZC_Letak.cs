@@ -84,8 +84,8 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 			base.FillViewModel(discountDto);
 			
 			// When no start date was loaded, default to the first day of the previous month, e.g.
-			// on 15 March it steps back to 15 February and then back 14 days to 1 February.
-			if (!ValidFrom.HasValue)	ValidFrom = DateTime.Today.AddMonths(-1).AddDays(-DateTime.Today.Day + 1);
+			// on 15 March it steps back 14 days to 1 March and then back one month to 1 February.
+			if (!ValidFrom.HasValue)	ValidFrom = DateTime.Today.AddDays(-DateTime.Today.Day + 1).AddMonths(-1);
 			// When no end date was loaded, default to the last day of the previous month, e.g. 15
 			// March minus 15 days gives the last day of February.
 			if (!ValidTo.HasValue)	ValidTo	= DateTime.Today.AddDays(-DateTime.Today.Day);
