@@ -147,8 +147,9 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 
 			// Chains are rebuilt from the '|'-joined values of all distributors, with duplicates
 			// removed, which reverses what CreateDto writes.
-			this.ChainsWithCheckbox.Load(discountDto.DistributorInstitutions.SelectMany(x => x.DynFieldValue.Split('|')).Distinct());
-			this.DistributorsWithCheckbox.Load(discountDto.DistributorInstitutions);
+			var distributorInstitutions = discountDto.DistributorInstitutions ?? new List<G2NDiscountDistribInstDto>();
+			this.ChainsWithCheckbox.Load(distributorInstitutions.Where(x => x != null && x.DynFieldValue != null).SelectMany(x => x.DynFieldValue.Split('|')).Distinct());
+			this.DistributorsWithCheckbox.Load(distributorInstitutions);
 
 			// Loading is cleared first, so the validation that follows works on the fully filled
 			// model.
