@@ -223,18 +223,19 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
                     ValidFrom = Parent.ValidFrom;
                     ValidTo = Parent.ValidTo;
                     Name = Parent.Name;
-                    RunAsync(() => GetItems(Parent), () => RaisePropertyChanged("Items"));
+                    GetItems(Parent);
+                    RaisePropertyChanged("Items");
                 }
                 else //pro slevovy v Ulozenem stavu
                 {
-                    RunAsync(() => GetItems(discountDto), () => RaisePropertyChanged("Items"));
+                    GetItems(discountDto);
+                    RaisePropertyChanged("Items");
                 }
 
                 HandleParentsDistInst();
             }
 
-            // Items are loaded asynchronously above, so sales and summary here may run before the
-            // item list is replaced.
+            // Items are loaded above, so sales and summary here run on the replaced item list.
             LoadSales();
             FillProfiles(discountDto);
             Summary.Recalculate(Items, Parent);
