@@ -206,7 +206,7 @@ public class DiscountViewModelG : DiscountViewModelBase
         "ValidFrom" or "ValidTo" when ValidFrom > ValidTo => MR.Strings.g2n_Validation_ValidFromTo,
         "Items" when Items == null || Items.All(i => i.FinBonus == 0) =>
                     MR.Strings.g2n_Validation_Items_AnyFinBonus,
-        "SelectedChain" when string.IsNullOrEmpty(SelectedChain) => MR.Strings.g2n_Validation_Chain,
+        "SelectedChain" when string.IsNullOrEmpty(SelectedChain) && string.IsNullOrEmpty(SelectedChain2) => MR.Strings.g2n_Validation_Chain,
         "DistributorsWithCheckbox" when !DistributorsWithCheckbox.Any(d => d.Checked) =>
                     MR.Strings.g2n_Validation_AtLeastOneDistributor,
         "Frequency" when Frequency == null => MR.Strings.g2n_Validation_Frequency,
