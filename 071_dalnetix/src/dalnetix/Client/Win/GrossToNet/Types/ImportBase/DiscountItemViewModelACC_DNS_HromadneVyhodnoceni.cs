@@ -79,6 +79,8 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.ImportBase
       r.ProductSap = dto.Product.Sap;
       r.ProductName = dto.Product.Name;
       r.ProductId = dto.Product.Id;
+      r.LoweredPrice = dto.LoweredPrice;
+      r.EstimatedAmount = dto.EstimatedAmount;
       r.G2N = dto.SalesData_G2N;
       r.BonusAbsolut = dto.BonusAbsolut;
       r.DistributorId = dto.DistributorId;
