@@ -137,7 +137,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.ImportBase
                 var parent = Parent;
                 RaisePropertyChanged("PossibleParents");
 
-                if (parent != null && PossibleParents.Any(x => x.Discount.Id == parent.Id))
+                if (parent != null && PossibleParents != null && PossibleParents.Any(x => x.Discount.Id == parent.Id))
                     Parent = parent;
                 RaisePropertyChanged("ParentKvp");
             });
