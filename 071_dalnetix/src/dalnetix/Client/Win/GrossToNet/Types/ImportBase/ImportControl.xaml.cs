@@ -24,15 +24,14 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.ImportBase
         protected void UploadFile_Click(object sender, RoutedEventArgs e)
         {
 
-            // Clearing happens as soon as the user confirms, before a file is chosen, so
-            // cancelling the file dialog or failing to read the file still leaves the grid empty.
+            // Clearing happens only after the user confirms and the file has been read, so
+            // cancelling the file dialog or failing to read the file keeps the existing items.
             if (ViewModel.Items != null && ViewModel.Items.Any())
             {
                 if (AppMessageBox.Show("Dojde k nahrazení existujících dat. Opravdu chcete pokračovat?", "Dalnetix", MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
                 {
                     return;
                 }
-                ViewModel.Items.Clear();
             }
 
             var fileDialog = new OpenFileDialog
@@ -57,6 +56,8 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.ImportBase
                 AppMessageBox.Show("Soubor nelze otevřít, zkontrolujte prosím, zda není otevřen v Excelu.", "Dalnetix", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
+
+            ViewModel.Items?.Clear();
 
             // The callback runs after the import finishes, so the grid and ImportedDiscounts are
             // updated only there, not when Import returns.
