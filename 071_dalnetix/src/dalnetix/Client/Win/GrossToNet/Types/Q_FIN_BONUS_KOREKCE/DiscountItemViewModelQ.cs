@@ -18,6 +18,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.Q_FIN_BONUS_KOREKCE
             {
                 _sales = value;
                 UiRaisePropertyChanged("Sales");
+                UiRaisePropertyChanged("NovyNet");
                 UiRaisePropertyChanged("NovyGross");
                 UiRaisePropertyChanged("G2N");
                 UiRaisePropertyChanged("Korekce");
@@ -66,6 +67,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.Q_FIN_BONUS_KOREKCE
             set
             {
                 base.Amount = value;
+                BonusAbsolut = LoweredPrice * FinBonus/100*  Amount;
                 UiRaisePropertyChanged("NovyNet");
                 UiRaisePropertyChanged("G2NKorekce");
                 UiRaisePropertyChanged("Korekce");
@@ -153,10 +155,10 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.Q_FIN_BONUS_KOREKCE
                 ProductId = obj.Product.Id,
                 Sales = obj.Sales,
                 Amount = obj.Amount,
+                LoweredPrice = obj.LoweredPrice,
                 FinBonus = obj.FinancialBonus,
                 OriginalFinBonus = obj.FinancialBonus,
                 Note = obj.Note,
-                LoweredPrice = obj.LoweredPrice,
                 ValidFrom = obj.ValidFrom,
                 ValidTo = obj.ValidTo,
                 CostPrice = obj.CostPrice
