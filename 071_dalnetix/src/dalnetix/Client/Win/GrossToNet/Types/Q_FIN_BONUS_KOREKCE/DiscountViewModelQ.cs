@@ -78,6 +78,7 @@ public class DiscountViewModelQ : DiscountViewModelBase, IUniversalProfilesViewM
         List<DistributorCodeAndSalesDto> sales = null;
         RunAsync(() => sales = ServerProxy.Instance.GetActualSalesPerInsitutionCodeForDiscount(Parent, ValidFrom, ValidTo, false), () =>
         {
+            if (Parent.DistributorInstitutions != null)
             foreach (var distrInst in Parent.DistributorInstitutions)
             {
                 // Every distributor institution code on the parent is listed even when it had no
@@ -169,8 +170,8 @@ public class DiscountViewModelQ : DiscountViewModelBase, IUniversalProfilesViewM
 
             // Every item that does not overlap the new ValidFrom..ValidTo range is dropped from
             // Items. Items with no ValidFrom or ValidTo count as open on that side.
-            ValidFrom = Period.DateFrom;
-            ValidTo = Period.DateTo;
+            ValidFrom = Period?.DateFrom;
+            ValidTo = Period?.DateTo;
 
             var newListItems = new ItemsChangeObservableCollection<DiscountItemViewModelBase>();
             foreach (var item in Items)
@@ -293,6 +294,7 @@ public class DiscountViewModelQ : DiscountViewModelBase, IUniversalProfilesViewM
             {
                 RunAsync(() => GetItems(Parent), () =>
                 {
+                    FillOriginalFinBonus();
                     RaisePropertyChanged(nameof(Items));
                 });
                 Name = Parent.Name;
@@ -314,16 +316,8 @@ public class DiscountViewModelQ : DiscountViewModelBase, IUniversalProfilesViewM
                             .ToList();
             }
 
-            // OriginalFinBonus is filled from the matching parent item. A parent item with an open
-            // ValidFrom or ValidTo matches on product alone for that side.
-            foreach (var parentItem in Parent.Items.AreDateRangesIntersecting(x => x.ValidFrom, x => x.ValidTo, ValidFrom, ValidTo))
-            {
-                var diff = Items.FirstOrDefault(x => x.ProductId == parentItem.Product.Id
-                                                     && (!parentItem.ValidFrom.HasValue || x.ValidFrom == parentItem.ValidFrom)
-                                                     && (!parentItem.ValidTo.HasValue || x.ValidTo == parentItem.ValidTo));
-                if (diff != null)
-                    diff.OriginalFinBonus = parentItem.FinancialBonus;
-            }
+            if (discountDto.Id != Guid.Empty)
+                FillOriginalFinBonus();
         }
         CanViewCogs = SecurityService.IsUserInRole("WinClient.GrossToNet.ViewCostPrice");
         RaisePropertyChanged(nameof(CanViewCogs));
@@ -342,6 +336,20 @@ public class DiscountViewModelQ : DiscountViewModelBase, IUniversalProfilesViewM
         // This runs after _period is set, because it returns early when Period is null.
         ReloadVolumesForInstitutionCodes();
         Summary.Recalculate(_items, _parent);
+    }
+
+    private void FillOriginalFinBonus()
+    {
+        // OriginalFinBonus is filled from the matching parent item. A parent item with an open
+        // ValidFrom or ValidTo matches on product alone for that side.
+        foreach (var parentItem in Parent.Items.AreDateRangesIntersecting(x => x.ValidFrom, x => x.ValidTo, ValidFrom, ValidTo))
+        {
+            var diff = Items.FirstOrDefault(x => x.ProductId == parentItem.Product.Id
+                                                 && (!parentItem.ValidFrom.HasValue || x.ValidFrom == parentItem.ValidFrom)
+                                                 && (!parentItem.ValidTo.HasValue || x.ValidTo == parentItem.ValidTo));
+            if (diff != null)
+                diff.OriginalFinBonus = parentItem.FinancialBonus;
+        }
     }
 
     protected virtual void HandleParentsDistInst()
