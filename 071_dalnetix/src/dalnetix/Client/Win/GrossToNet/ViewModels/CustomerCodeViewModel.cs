@@ -209,11 +209,11 @@ namespace Dalnetix.Client.Win.GrossToNet.ViewModels
 
         /// <summary>
         /// Falls back to the own distributor and code unless both a bill-to distributor and a
-        /// bill-to code exist; Distributor must then be non-null.
+        /// bill-to code exist; a null Distributor is shown as all distributors.
         /// </summary>
         public string BillToDisplayDistributor => "Bill To: " + (BillToDistributor != null && SelectedBillTo != null
                    ? BillToDistributor.Name + ": " + CustomerCodeBillTo
-                   : Distributor.Name + ": " + CustomerCode);
+                   : DistributorName + ": " + CustomerCode);
 
         /// <summary>
         /// With a bill-to code its institution and address are read without null checks; otherwise
