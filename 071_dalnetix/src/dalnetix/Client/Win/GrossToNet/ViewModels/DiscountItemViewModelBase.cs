@@ -347,7 +347,7 @@ namespace Dalnetix.Client.Win.GrossToNet.ViewModels
         public void RefreshItem()
         {
             _refreshCancel.OnNext(Unit.Default);
-            _refreshCommand.Execute();
+            _refreshCommand.Execute().Subscribe();
         }
 
         /// <summary>
