@@ -1241,8 +1241,9 @@ public abstract class DiscountViewModelBase : BaseViewModel, IDataErrorInfo
 					}
 					else
 					{
-						// BinaryId.Value throws when there is no binary id and a value is set, and
-						// that exception escapes from the background work.
+						// A new attachment without a binary id gets a fresh one, which the DTO then
+						// carries to the server action.
+						item.BinaryId ??= Guid.NewGuid();
 						if (!new UserProfileServices().UploadBinaryData(item.BinaryId.Value, item.FilePath))
 						{
 							// A failed upload turns the result into OkWithWarnings with one
