@@ -43,15 +43,25 @@ namespace Dalnetix.Client.Win.GrossToNet.ViewModels
         {
             if (Distributor == null)
                 return;
-            // Casting the Key enum to char yields its numeric value, not necessarily the character
-            // that was typed.
-            searchedString += (char)arg.Key;
+            // The Key enum value is mapped to the letter or digit that the key stands for.
+            searchedString += KeyToChar(arg.Key);
             if (searchInstitutionTimer.Enabled)
             {
                 searchInstitutionTimer.Stop();
             }
 
             searchInstitutionTimer.Start();
+        }
+
+        private static char KeyToChar(Key key)
+        {
+            if (key >= Key.A && key <= Key.Z)
+                return (char)('A' + (key - Key.A));
+            if (key >= Key.D0 && key <= Key.D9)
+                return (char)('0' + (key - Key.D0));
+            if (key >= Key.NumPad0 && key <= Key.NumPad9)
+                return (char)('0' + (key - Key.NumPad0));
+            return (char)KeyInterop.VirtualKeyFromKey(key);
         }
 
         void searchInstitutionTimer_Elapsed(object sender, ElapsedEventArgs e)
