@@ -56,7 +56,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             {
                 // Intermediate Validating and Processing results only re-enable the window; the
                 // callback can run again for the final result.
-                if (ret.Result is StateMachineActionResult.Validating or StateMachineActionResult.Processing)
+                if (ret?.Result is StateMachineActionResult.Validating or StateMachineActionResult.Processing)
                 {
                     parent.IsEnabled = true;
                     return;
