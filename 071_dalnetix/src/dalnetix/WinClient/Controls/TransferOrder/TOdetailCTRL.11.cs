@@ -357,7 +357,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             if (grdMain.ActiveCell != null &&
                 grdMain.ActiveCell.Column.Key == "PiecesPerPkg" &&
                 grdMain.ActiveCell.Activation == Activation.AllowEdit &&
-                grdMain.ActiveCell.Value.ToString() != "" &&
+                (grdMain.ActiveCell.Value?.ToString() ?? "") != "" &&
                 PcsInPackageDoubleClick)
             {
                 // int.Parse throws when the pieces-per-package text is not a whole number.
