@@ -93,7 +93,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                               ;
                 foreach (var item in results)
                 {
-                    if (item == null) return;
+                    if (item == null) continue;
 
                     var item1 = new ValueListItem { DisplayText = item, DataValue = item };
                     this.cmbPayDay.Items.Add(item1);
