@@ -79,14 +79,17 @@ namespace Dalnetix.WinClient.Controls.TransferOrder {
 			// A last-used distributor is preloaded only when the combo is not hidden for this FSM
 			// type and no distributor is chosen yet.
 			if (MS.PreloadLastUsedDistributor && TOinstance.Values.TOtemplate != null && !MS.HiddenControlsByFSMType.Any(p => p.FSMTypeKey == TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey && p.ControlName == "cmbDistributor") && SelectedDistributor == null){
-				var lastDistributor = OrderService.GetLastUsedDistributor(TOinstance.Values.Institution.Id);
+				var lastDistributor = TOinstance.Values.Institution == null ? null : OrderService.GetLastUsedDistributor(TOinstance.Values.Institution.Id);
 				if (lastDistributor.HasValue){
 					foreach (var i in cmbDistributor.Items){
 						if (((DistributorVO)i.DataValue).Id == lastDistributor.Value){
 							cmbDistributor.SelectedItem = i;
-							// Returning here skips RefreshDistributorCode and the stock reload
-							// below. Setting SelectedItem raises the distributor change handler,
-							// which refreshes the distributor code itself.
+							// Returning here skips RefreshDistributorCode below, so the stock
+							// reload is done first. Setting SelectedItem raises the distributor
+							// change handler, which refreshes the distributor code itself.
+							if (MS.LoadStockAfterInstitutionChanged) {
+								ReloadStockAsync();
+							}
 							return;
 						}
 					}
@@ -108,7 +111,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder {
 		/// configured leave the column untouched.
 		/// </summary>
 		private void EnableFidelityColumnByModuleSettingsAndProfile() {
-			if (MS.EnableFidelDiscountWhenProfileValueIsThis.Any(p => p.Key == TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey)) {
+			if (TOinstance.Values.TOtemplate != null && MS.EnableFidelDiscountWhenProfileValueIsThis.Any(p => p.Key == TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey)) {
 				if (MS.EnableFidelDiscountWhenProfileValueIsThis.First(p => p.Key == TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey).Value != lblProfileValue.Text) {
 					grdMain.DisplayLayout.Bands["Products"].Columns["FidelDiscount"].CellActivation = Activation.NoEdit;
 				}
