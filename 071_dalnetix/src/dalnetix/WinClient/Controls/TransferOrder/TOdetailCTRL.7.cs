@@ -314,7 +314,8 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             // tooltip is shown at the cell's position.
             if (((chkUseWarehouse.Enabled && chkUseWarehouse.Checked) || !chkUseWarehouse.Enabled) && e.Cell.Band == grdMain.DisplayLayout.Bands["Presents"] && e.Cell == e.Cell.Row.Cells["Pieces"])
             {
-                if ((int)e.NewValue > (int)e.Cell.Row.Cells["AvailablePcsInWH"].Value)
+                int newPieces = e.NewValue is DBNull ? 0 : (int)e.NewValue;
+                if (newPieces > (int)e.Cell.Row.Cells["AvailablePcsInWH"].Value)
                 {
                     this.revertActionOnGrid(e);                    
                     valuesChanged = true;
@@ -324,7 +325,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                     int locationYOfApWH = e.Cell.GetUIElement().RectInsideBorders.Location.Y + grdMain.Location.Y;                    
                     ttManager.ShowToolTip(grdMain, new Point(locationXOfApWH, locationYOfApWH));
                 }
-                else if ((int)e.NewValue < 0)
+                else if (newPieces < 0)
                 {
                     this.revertActionOnGrid(e);                    
                     valuesChanged = true;
