@@ -31,7 +31,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
         {
             // Enter moves to the Pieces cell of the next row. On the last row it moves to the note
             // field. In both cases the key is consumed so the grid does not handle it.
-            if (e.KeyChar == '\r')
+            if (e.KeyChar == '\r' && grdMain.ActiveRow != null)
             {
                 if (grdMain.ActiveRow.HasNextSibling())
                 {
@@ -58,9 +58,9 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             }
 
             //show Pieces of last transfer orders by FSM type
-            grdLastNTOs.Visible = MS.ShowPiecesForLastNTO_ForFSMType.Contains(TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey);
+            grdLastNTOs.Visible = TOinstance.Values.TOtemplate != null && MS.ShowPiecesForLastNTO_ForFSMType.Contains(TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey);
             //if HistoricalTOValues.Count <= 1, send a list with one empty row, so a new table is created
-            if (MS.ShowPiecesForLastNTO_ForFSMType.Contains(TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey) &&
+            if (TOinstance.Values.TOtemplate != null && MS.ShowPiecesForLastNTO_ForFSMType.Contains(TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey) &&
                 grdMain.ActiveRow.Cells.Exists("ToValue") && ((TOValueVO)grdMain.ActiveRow.Cells["ToValue"].Value).HistoricalTOValues.Count > 1)
             {
                 // A history with a single entry is also replaced by the empty placeholder row.
@@ -125,11 +125,12 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                     if (templates != null)
                         populateTemplateCombo(templates);
                     // No template is valid on the new date, so the template is cleared and the
-                    // grid is refreshed without one. Date is not updated on this path.
+                    // grid is refreshed without one. The new date is kept.
                     if (templates.Count == 0)
                     {
                         SelectedTemplate = null;
                         TOinstance.Values.TOtemplate = null;
+                        TOinstance.Values.Date = dteDate.DateTime;
                         RefreshData(false);
                         return;
                     }
