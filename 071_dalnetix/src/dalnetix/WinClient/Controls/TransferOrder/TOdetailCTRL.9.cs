@@ -278,9 +278,8 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                         : Color.Transparent;
             }
             
-            // The check matches on the template type key, but the columns used below are filtered
-            // by the motivation type key.
-            if (MS.ColumnsVisibleForMotivationType.Any(p => p.Key == TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey))
+            // The check and the columns used below both match on the motivation type key.
+            if (MS.ColumnsVisibleForMotivationType.Any(p => p.Key == TOinstance.Values.MotivationType.TypeKey))
                 ShowHideGridColumns(MS.ColumnsVisibleForMotivationType
                     .Where(p => p.Key == TOinstance.Values.MotivationType.TypeKey)
                     .Select(p => p.Value).ToList());
