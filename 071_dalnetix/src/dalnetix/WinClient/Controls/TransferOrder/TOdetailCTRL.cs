@@ -310,7 +310,7 @@ public partial class TOdetailCTRL : AppBaseUserControl
                 }
                 // The warehouse is not in the list, so an item is built for it; its display text
                 // is the owner's user name, which needs the warehouse object loaded first.
-                if (cmbWarehouse.SelectedItem == null)
+                if (SelectedWarehouse == null || SelectedWarehouse.Id != value.Id)
                 {
                     ValueListItem item = new ValueListItem();
                     var warehouse = new dalnetix.Core.Objects.Warehouse.WarehouseBO(value);
@@ -359,7 +359,7 @@ public partial class TOdetailCTRL : AppBaseUserControl
                     }
                 // A wholesaler not in the list is appended and selected without a stock reload,
                 // unlike a match found in the list.
-                if (cmbDistributor.SelectedItem == null)
+                if (SelectedDistributor == null || SelectedDistributor.Id != value.Id)
                 {
                     var item = new ValueListItem();
                     item.DisplayText = value.Name;
@@ -398,7 +398,7 @@ public partial class TOdetailCTRL : AppBaseUserControl
                         cmbSecondDistributor.ValueChanged += cmbSecondDistributor_ValueChanged;
                         break;
                     }
-                if (cmbSecondDistributor.SelectedItem == null)
+                if (SelectedSecondDistributor == null || SelectedSecondDistributor.Id != value.Id)
                 {
                     var item = new ValueListItem();
                     item.DisplayText = value.Name;
@@ -436,7 +436,7 @@ public partial class TOdetailCTRL : AppBaseUserControl
                         cmbMotivation.ValueChanged += cmbMotivation_ValueChanged;
                         break;
                     }
-                if (cmbMotivation.SelectedItem == null)
+                if (SelectedMotivation == null || SelectedMotivation.Id != value.Id)
                 {
                     ValueListItem item = new ValueListItem();
                     item.DisplayText = value.TypeName;
