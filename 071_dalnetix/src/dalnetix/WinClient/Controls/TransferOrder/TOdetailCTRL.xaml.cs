@@ -334,7 +334,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                 }
                 // Reads pToValue.Product, not the reloaded ToValue.Product, and needs a non-null
                 // Type.
-                ProductTypeKey = pToValue.Product.Type.TypeKey;
+                ProductTypeKey = pToValue.Product?.Type.TypeKey;
                 Profit = pToValue.Profit;
                 SelectedRatio = pToValue.TODiscount;
 
@@ -353,7 +353,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                 Voucher = pToValue.Voucher;
                 // DateTime.MinValue is treated as "no voucher date" and shown as empty.
                 VoucherDate = pToValue.VoucherDate == DateTime.MinValue ? null : pToValue.VoucherDate;
-                PiecesPerPkg = pToValue.Product.PiecesPerPkg.ToString();
+                PiecesPerPkg = pToValue.Product?.PiecesPerPkg.ToString();
             }
         }
 
