@@ -207,6 +207,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                 teExternalID.Text = TOinstance.Values.ExternalID;
 
                 // The code is added as the only item, so index 0 selects it.
+                teDistributorCode.Items.Clear();
                 teDistributorCode.Items.Add(null, TOinstance.Values.DistributorCode);
                 teDistributorCode.SelectedIndex = 0;
                 teSecondDistrCode.Text = TOinstance.Values.InstitutionSecondDistributorCode;
@@ -513,7 +514,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             panBody.Enabled = TOinstance.Values.Institution != null;
 
             //zobrazeni comba pro delku rady
-            if (!MS.HiddenControlsByFSMType.Any(p => p.FSMTypeKey == TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey && p.ControlName == "cmbSequenceLength"))
+            if (TOinstance.Values.TOtemplate != null && !MS.HiddenControlsByFSMType.Any(p => p.FSMTypeKey == TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey && p.ControlName == "cmbSequenceLength"))
             {
                 // A zero sequence number means the order is not yet part of a series, so the
                 // length can still be chosen. Otherwise it is shown as number/length, for example
