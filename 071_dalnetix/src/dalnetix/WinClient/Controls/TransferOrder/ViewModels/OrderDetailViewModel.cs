@@ -179,7 +179,8 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
             get
             {
                 return _availableActions != null &&
-                    _availableActions.Any(x => x.Description == "WinClient.TransferOrders.Edit" || x.Description == "__SAVE__" || x.Id == "__SAVE__");
+                    _availableActions.Any(x => x.Description == "WinClient.TransferOrders.Edit" || x.Description == "__SAVE__" || x.Id == "__SAVE__"
+                        || x.Description == dalnetix.Client.Win.SharedStrings.Resources.Strings.Save);
             }
         }
 
@@ -711,7 +712,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
                             ivm.Discount = item.Discount;
                             ivm.FreePieces = item.FreePieces;
                             ivm.Pieces2 = item.Pieces2;
-                            ivm.Pieces3 = item.Pieces2;
+                            ivm.Pieces3 = item.Pieces3;
                         }
                     }
 
@@ -1510,7 +1511,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
                             {
                                 // Declining the discard prompt leaves the loop. The callback then
                                 // hands the last result to the caller without refreshing and
-                                // returns before StartCalculation, so the loop stays stopped.
+                                // restarts the loop.
                                 interrupt = true;
                                 break;
                             }
@@ -1533,6 +1534,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
                 if (interrupt)
                 {
                     action(actionResult);
+                    StartCalculation();
                     return;
                 }
                 if (actionResult != null)
@@ -1568,6 +1570,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
                                     {
                                         actionResult = actionResult ?? new ActionResultDto();
                                         actionResult.IsValid = false;
+                                        actionResult.ErrorMessages = actionResult.ErrorMessages ?? new List<string>();
                                         // A failed upload marks the whole result invalid. The rest
                                         // of the refresh still runs within this same valid branch.
                                         actionResult.ErrorMessages.Add("Přílohu " + att.Name + " se nepodařilo nahrát na server.");
@@ -1737,6 +1740,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
                 // sets it again.
                 _uiRefreshed.WaitOne();
                 _needRecalc.WaitOne();
+                if (_calculateTokenSource.Token.IsCancellationRequested) return;
                 try
                 {
                     // Returning here ends the loop for good. The finally block still runs and
@@ -1835,15 +1839,15 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
             _calculateTask = Task.Factory.StartNew(CalculationLoop, _calculateTokenSource.Token);
         }
         /// <summary>
-        /// Cancels the loop and sets _needRecalc so a thread blocked in WaitOne wakes up, sees the
-        /// cancellation and exits. Wait then joins it. A thread still blocked on _uiRefreshed is
-        /// not released by this.
+        /// Cancels the loop and sets _needRecalc and _uiRefreshed so a thread blocked in WaitOne
+        /// wakes up, sees the cancellation and exits. Wait then joins it.
         /// </summary>
         private void StopCalculation()
         {
             try
             {
                 _calculateTokenSource.Cancel();
+                _uiRefreshed.Set();
                 _needRecalc.Set();
                 _calculateTask.Wait();
             }
