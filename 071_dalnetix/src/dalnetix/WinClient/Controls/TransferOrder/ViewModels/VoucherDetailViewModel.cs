@@ -103,10 +103,12 @@ namespace Dalnetix.WinClient.Controls.TransferOrder.ViewModels
       }
 
       Items = new DynamicData.Binding.ObservableCollectionExtended<VoucherItemViewModel>(Order.Items.Where(x => productFilter == null || productFilter.Contains(x.ProductId)).Select(x => new VoucherItemViewModel(x)).ToList());
-      // Reached only when a filter removed every line, so the group lookup below uses a set
-      // productGroup.
+      // Reached when a filter removed every line or the order has no lines; the group lookup
+      // below is used only with a set productGroup.
       if (Items.Count == 0)
       {
+        if (productGroup == Guid.Empty)
+          return new InitializeErrorInfo { Code = InitializeErrorInfo.ErrorCode.NoDataFound, Message = "There are no products on the order." };
         return new InitializeErrorInfo { Code = InitializeErrorInfo.ErrorCode.NoDataFound, Message = $"There are no products from the " + ((ObjectWithIdEnumerationTable<ProductGroups, ProductGroupDto>)AbstractEnumerationTable<ProductGroups, ProductGroupDto>.ET)[productGroup].Name + " product group."};
       }
 
