@@ -12,6 +12,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Activity
         public ActivityDoubleVisitNoTargetCTRL()
         {
             InitializeComponent();
+            initializeComponents();
         }
 
         /// <summary>
