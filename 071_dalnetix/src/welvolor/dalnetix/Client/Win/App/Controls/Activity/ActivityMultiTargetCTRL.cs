@@ -70,7 +70,8 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Activity
         /// </summary>
         public override bool updateToActivity()
         {
-            base.updateToActivity();
+            if (!base.updateToActivity())
+                return false;
 
             updateTarget();
             return true;
