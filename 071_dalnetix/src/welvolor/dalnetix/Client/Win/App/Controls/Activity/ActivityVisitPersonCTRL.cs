@@ -63,6 +63,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Activity
             ds.Tables[0].Columns.Add("Inst_Name", typeof(string));
             ds.Tables[0].Columns.Add("Spec1_Name", typeof(string));
             ds.Tables[0].Columns.Add("Addr_SortName", typeof(string));
+            ds.Tables[0].Columns.Add("Person_Institution_Address", typeof(string));
             cmbPerson.DataSource = ds;
             cmbPerson.AutoCompleteMode = Infragistics.Win.AutoCompleteMode.SuggestAppend;
             CommonGuiServices.localizeCombo(this, cmbPerson, cmbPerson.DisplayLayout.Bands[0]);
