@@ -100,6 +100,8 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
                 string pLine = value;
 
+                txtBuldingNumber.Text = "";
+
                 // find building number and remove it from street name
 
                 var splited = value.Split(' ');
@@ -112,9 +114,9 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
                 {
 
-                    // Replace removes every occurrence of that token, not just the last one. A
-                    // street name that contains the same token earlier loses that part too.
-                    pLine = value.Replace(splited[splited.Length - 1], "").TrimEnd(' ');
+                    // Only the trailing token is cut off. Earlier text in the street name stays
+                    // as it is.
+                    pLine = value.Substring(0, value.Length - splited[splited.Length - 1].Length).TrimEnd(' ');
 
                     txtBuldingNumber.Text = splited[splited.Length - 1];
 
