@@ -146,9 +146,9 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
             foreach (AttachmentRow a in Attachments)
             {
-                // The server copy is deleted only for rows already stored and unchanged; rows that
-                // are new or changed go to the upload branch below instead.
-                if (a.IsForDelete && !a.IsNew && !a.DataChanged)
+                // The server copy is deleted for rows already stored; new rows marked for delete
+                // are only dropped from the list.
+                if (a.IsForDelete && !a.IsNew)
                 {
                     bool result = new UserProfileServices().DeleteBinaryData(a.BinaryDataId, AppSession.Instance.DataOwnerUser.Values.LoginName);
 
@@ -164,6 +164,10 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                         attRowsToRemove.Add(a);
                     }
                 }
+                else if (a.IsForDelete)
+                {
+                    attRowsToRemove.Add(a);
+                }
                 else if (a.IsNew || a.DataChanged)
                 {
                     bool result = new UserProfileServices().UploadBinaryData(a.BinaryDataId, a.FilePath);
@@ -171,9 +175,10 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                     if (!result)
                     {
                         AppMessageBox.Show(string.Format(SharedStringsHelper.Text("UP_cantSaveFile", "Unable to save file: {0}"), a.FileName), "Warning", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                        // A row whose upload failed is dropped from the list, so the record does
+                        // A new row whose upload failed is dropped from the list, so the record does
                         // not keep a reference to data the server never received.
-                        attRowsToRemove.Add(a);
+                        if (a.IsNew)
+                            attRowsToRemove.Add(a);
                     }
                     else
                     {
