@@ -496,7 +496,10 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             // The first SearchConfigVO returned becomes current. If there is none, CurrentConfig
             // is set to null.
             CurrentConfig = ((object[])e.Parameters).FirstOrDefault(p => p is SearchConfigVO) as SearchConfigVO;
-            saveCurrentConfigForModuleKey();
+            if (CurrentConfig != null)
+            {
+                saveCurrentConfigForModuleKey();
+            }
         }
 
         /// <summary>
