@@ -132,9 +132,10 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             // Each assignment below raises a TextChanged handler that writes back into
             // SelectedCondition. The value box is set last because the column handler clears it.
             SelectedCondition = bsConditions.Current as ConditionItem;
+            string conditionValue1 = SelectedCondition.ConditionValue1;
             cmbColumns.Text = SelectedCondition.ItemDisplayName;
             cmbCondition.Text = SelectedCondition.Condition;
-            txtConditionValue.Text = SelectedCondition.ConditionValue1;
+            txtConditionValue.Text = conditionValue1;
         }
 
         /// <summary>
