@@ -178,6 +178,7 @@ public partial class ContractListWithToolbarCTRL : AppBaseUserControl
             contractListCTRL1.applyGridConfig(
                 contractListCTRL1.GrdData,
                 selectedConfigChangedEventArgs.SelectedConfig);
+            RefreshData();
         }
     }
 
