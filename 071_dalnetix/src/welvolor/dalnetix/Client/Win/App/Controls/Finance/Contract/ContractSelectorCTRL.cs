@@ -109,11 +109,12 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.Contract
 			{
 				this.cmbParent.Text = "";
 				this.cmbParent.SelectedItem = null;
-				// Contract is set to null after the text is emptied, which leaves IsDirty
-				// untouched.
+				// Contract is set to null after the text is emptied, and the removal marks the
+				// control dirty.
 				this.cmbParent.DataSource = null;
 				this.Contract = null;
 				this.ultraToolTipInfo1.ToolTipText = "";
+				this.SetDirty();
 			}
 		}
 
