@@ -162,7 +162,12 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.ExpenseDiary
                 SearchConfig, SelectedCar, (SelectedDate != DateTime.MinValue ? SelectedDate : Entry.Values.Date), Entry.Values.Type.TypeKey, out editable);
             // When no values come back, no editors are rebuilt after the old ones were cleared.
             if (TrackingValues == null)
+            {
+                grpAddInfo.ResumeLayout();
+                tlpAdditionalInfo.ResumeLayout();
+                _tlpIsChanging = false;
                 return;
+            }
             InsertControls();
             lstDescription.Text = Entry.Values.Description;
             chkPaidVisa.Checked = Entry.Values.PaidVisa;
