@@ -700,7 +700,8 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.ExpenseDiary
         {
             // Writes the amount into the entry immediately, unlike the other fields, which are
             // written in PopulateObjects.
-            Entry.Values.Amount = AmountValue;
+            if (Entry != null)
+                Entry.Values.Amount = AmountValue;
             event_ValueChanged(sender, e);
         }
 
@@ -715,7 +716,8 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.ExpenseDiary
         private void txtInvNo_TextChanged(object sender, EventArgs e)
         {
             // The invoice number is written to the entry on every edit.
-            Entry.Values.InvoiceNo = txtInvNo.Text.Trim();
+            if (Entry != null)
+                Entry.Values.InvoiceNo = txtInvNo.Text.Trim();
             event_ValueChanged(sender, e);
         }
 
