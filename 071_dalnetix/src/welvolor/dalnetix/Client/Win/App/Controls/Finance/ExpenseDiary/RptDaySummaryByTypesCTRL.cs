@@ -177,7 +177,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Finance.ExpenseDiary
                     , ((DateTime)row.Cells["DATE"].Value).DayOfWeek.ToString());
             }
             grdMain.DisplayLayout.Bands[0].SummaryFooterCaption = LocalizeKey("summary", "Summaries");
-            grdMain.DisplayLayout.Override.SummaryDisplayArea = SummaryDisplayAreas.GroupByRowsFooter;
+            grdMain.DisplayLayout.Override.SummaryDisplayArea = SummaryDisplayAreas.Bottom | SummaryDisplayAreas.GroupByRowsFooter;
             grdMain.DisplayLayout.Override.SummaryFooterCaptionVisible = DefaultableBoolean.False;
             grdMain.DisplayLayout.Override.AllowUpdate = DefaultableBoolean.False;
             grdMain.DisplayLayout.Override.CellClickAction = CellClickAction.RowSelect;
