@@ -22,7 +22,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
         /// returns a new list of the wrapped VOs, so edits to it do not reach the grid.
         /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public List<BaseVO> TargetList { get { return _TargetList.Select(i => i.Item).ToList(); } set { _TargetList = new List<DisplayObject>(); if (value == null) return; foreach (BaseVO vo in value) _TargetList.Add(new DisplayObject(vo, (vo is PersonVO && ((PersonVO)vo).Workplaces.Count > 0 && ((PersonVO)vo).Workplaces[0].Address != null) ? ((PersonVO)vo).Workplaces[0].Address.PrintName : (vo is InstitutionVO && ((InstitutionVO)vo).Address != null) ? ((InstitutionVO)vo).Address.PrintName : "")); RefreshCounters(); } }
+        public List<BaseVO> TargetList { get { return _TargetList.Select(i => i.Item).ToList(); } set { _TargetList = new List<DisplayObject>(); if (value == null) return; foreach (BaseVO vo in value) _TargetList.Add(new DisplayObject(vo, (vo is PersonVO && ((PersonVO)vo).Workplaces.Count > 0 && ((PersonVO)vo).Workplaces[0].Address != null) ? ((PersonVO)vo).Workplaces[0].Address.PrintName : (vo is InstitutionVO && ((InstitutionVO)vo).Address != null) ? ((InstitutionVO)vo).Address.PrintName : "")); bsTarget.ResetBindings(false); RefreshCounters(); } }
 
         #endregion
 
@@ -71,10 +71,10 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             List<DisplayObject> NewItems = new List<DisplayObject>();
             foreach (DisplayObject display in _TargetList)
             {
-                IBusinessObject bo = (IBusinessObject)(object)display;
-                NewItems.Add(new DisplayObject(bo.ValuesVO as BaseVO, 
-                    (bo is PersonBO) ? ((PersonBO)bo).Workplace.getAddressName() : 
-                    (bo is InstitutionBO) ? ((InstitutionBO)bo).getAddressName() : ""));
+                BaseVO vo = display.Item;
+                NewItems.Add(new DisplayObject(vo, 
+                    (vo is PersonVO && ((PersonVO)vo).Workplaces.Count > 0 && ((PersonVO)vo).Workplaces[0].Address != null) ? ((PersonVO)vo).Workplaces[0].Address.PrintName : 
+                    (vo is InstitutionVO && ((InstitutionVO)vo).Address != null) ? ((InstitutionVO)vo).Address.PrintName : ""));
             }
             grdTargets.DataSource = NewItems;
         }
