@@ -30,6 +30,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
         private readonly DialogListener _browseItemsDL = new DialogListener();
 
         private Thread _delayThread;
+        private volatile bool _stopped;
 
         private const int CHANGED_DELAY = 1000;
         private string _lastSearched;
@@ -110,6 +111,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
             // The polling thread is started only outside design mode and runs as a background
             // thread, so it does not keep the process alive.
+            Disposed += (s, e) => _stopped = true;
             lock (_lockObj)
             {
                 _delayThread = new Thread(SleepingThread){IsBackground = true};
@@ -121,11 +123,11 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
         /// Polls once per CHANGED_DELAY (1000 ms) and searches only after the text has stayed
         /// unchanged for a full tick. Example: typing "abc" and then stopping means the first tick
         /// copies the text into _previousText and the next tick searches. Each keystroke restarts
-        /// that wait. The loop never exits, so the thread runs for the life of the process.
+        /// that wait. The loop exits once the control is disposed.
         /// </summary>
         private void SleepingThread(object runningObject)
         {
-            while (true)
+            while (!_stopped)
             {
                 Thread.Sleep(CHANGED_DELAY);
                 lock (_lockObj)
@@ -148,7 +150,23 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
                 // Runs on the background thread outside the lock, so the business-object search
                 // does not block the UI thread.
-                Search(_currentText);
+                try
+                {
+                    Search(_currentText);
+                }
+                catch (Exception ex)
+                {
+                    if (_stopped || IsDisposed)
+                        return;
+                    try
+                    {
+                        BeginInvoke((Action)(() => AppSession.showErrorMessage(ex)));
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        return;
+                    }
+                }
             }
         }
 
@@ -164,24 +182,30 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
         private void Search(string text)
         {
-            // Set while text or items are changed from code, so changes not made by the user never
-            // start a search.
-            if (_comboChanging)
-                return;
-
-            // When a dropdown entry is already chosen, its value becomes the selection and no new
-            // search is started.
-            if (cmbPicker.SelectedItem != null && cmbPicker.SelectedItem.DataValue != null)
+            bool done = (bool)Invoke(new Func<bool>(() =>
             {
-                _selectedItem = cmbPicker.SelectedItem.DataValue as BaseVO;
-                return;
-            }
+                // Set while text or items are changed from code, so changes not made by the user never
+                // start a search.
+                if (_comboChanging)
+                    return true;
 
-            if (cmbPicker.Text.Length == 0)
-            {
-                SelectedItem = null;
+                // When a dropdown entry is already chosen, its value becomes the selection and no new
+                // search is started.
+                if (cmbPicker.SelectedItem != null && cmbPicker.SelectedItem.DataValue != null)
+                {
+                    _selectedItem = cmbPicker.SelectedItem.DataValue as BaseVO;
+                    return true;
+                }
+
+                if (cmbPicker.Text.Length == 0)
+                {
+                    SelectedItem = null;
+                    return true;
+                }
+                return false;
+            }));
+            if (done)
                 return;
-            }
 
             bool filterByTg = AppSession.Instance.FilterByTag;
             ValueListItem[] items;
