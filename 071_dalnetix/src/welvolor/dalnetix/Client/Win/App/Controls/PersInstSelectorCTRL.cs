@@ -130,10 +130,10 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                                                     null : new UltraToolTipInfo(toolTip, ToolTipImage.Info, String.Empty, DefaultableBoolean.True));
                 }
                
-                // Detail and remove are usable only while something is selected; this ignores the
-                // enabled state set through SetEnabled.
+                // Detail and remove are usable only while something is selected; remove also
+                // respects the enabled state set through SetEnabled.
                 btnDetail.Enabled = (_selectedItem != null);
-                btnDelete.Enabled = (_selectedItem != null);
+                btnDelete.Enabled = (_selectedItem != null) && GetEnabled();
             }
         }
 
