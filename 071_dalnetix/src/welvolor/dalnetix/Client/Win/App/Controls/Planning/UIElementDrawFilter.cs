@@ -56,7 +56,7 @@ public class UIElementDrawFilter : IUIElementDrawFilter
             var appointment = drawParams.Element.GetContext(typeof(Infragistics.Win.UltraWinSchedule.Appointment)) as Infragistics.Win.UltraWinSchedule.Appointment;
             // Returning true means the element's default drawing is skipped for this phase.
             if (appointment == null) return true;
-            if (appointment.Tag == null) return true;
+            if (appointment.Tag == null) return false;
             // Expects Tag to hold an ActivityVO; a Tag of any other type makes this cast throw,
             // including the string Tag set by the month summary control.
             var activity = new ActivityBO((TelsaVio.Core.Values.ActivityVO) appointment.Tag);
