@@ -180,7 +180,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Profiles
 						((UltraNumericEditor)valueControl).NumericType = NumericType.Double;
 						((UltraNumericEditor)valueControl).Nullable = true;
 						double result;
-						if (UPValue.Value != "" && (double.TryParse(UPValue.Value, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out result) || double.TryParse(UPValue.Value, out result)))
+						if (UPValue.Value != "" && (double.TryParse(UPValue.Value, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out result) || double.TryParse(UPValue.Value, out result)))
 						{
 							((UltraNumericEditor)valueControl).Value = result;
 						}
