@@ -13,6 +13,8 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 {
     public partial class RatingsGridCTRL : UserControl
     {
+        private int _ratingsRequestId;
+
         public RatingsGridCTRL()
         {
             InitializeComponent();
@@ -30,8 +32,11 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
                 // The DataSet is fetched off the UI thread; the callback binds it, so the grid
                 // must not be touched in the background delegate.
+                int requestId = ++_ratingsRequestId;
                 welvolor.dalnetix.Shared.AsyncHelper.RunAsync<DataSet>(() => new DynFldItemBO().listRatingsForOwner(iv, AppSession.Instance.DataOwnerUser.Values, key), ds =>
                      {
+                        if (requestId != _ratingsRequestId)
+                            return;
                         grdRatings.DataSource = ds;
                         grdRatings.DataBind();
                         // The flag is set only after binding succeeds, so a query that fails
@@ -51,6 +56,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
         /// </summary>
         public void SetGrdRatingTag(bool value)
         {
+            _ratingsRequestId++;
             grdRatings.Tag = value;
         }
         private void grdRatings_InitializeLayout(object sender, InitializeLayoutEventArgs e)
