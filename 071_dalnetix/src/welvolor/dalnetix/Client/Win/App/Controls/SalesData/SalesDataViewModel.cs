@@ -203,13 +203,10 @@ public class SalesDataViewModel : ReactiveObject
                 if (!SearchVO.ShowDiscount && Data.Columns.Contains("DISCOUNT_5000"))
                     Data.Columns.Remove("DISCOUNT_5000");
 
-                // A new result makes any earlier cube stale. The pivot is only rebuilt now if it
-                // is showing; otherwise it is rebuilt when the view switches to it.
+                // A new result makes any earlier cube stale. The pivot is only rebuilt after the
+                // column conversions if it is showing; otherwise it is rebuilt when the view
+                // switches to it.
                 _olapDataLoaded = false;
-                if (ViewMode == GridCTRLView.PivotTable)
-                {
-                    EnsurePivotTablePrepared();
-                }
                 // Institution detail is marked only when the result carries INSTITUTION_ID.
                 SearchVO.InstitutionDetail = this.Data.Columns.Contains("INSTITUTION_ID");
                 break;
@@ -224,6 +221,11 @@ public class SalesDataViewModel : ReactiveObject
         foreach (var key in PercentColumns.Where(key => Data.Columns.Contains(key)))
         {
             GridConfig_new.ChangeColumnValuesToPercentage(Data.Columns[key]!);
+        }
+
+        if (SearchVO.GroupByTerritory == SalesDataTerritoryType.GeoUnit && ViewMode == GridCTRLView.PivotTable)
+        {
+            EnsurePivotTablePrepared();
         }
 
         this.RaisePropertyChanged(nameof(Data));
