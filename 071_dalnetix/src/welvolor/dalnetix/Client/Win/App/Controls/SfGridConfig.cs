@@ -240,16 +240,10 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                     field.Hidden = column.IsHidden && groupIndex < 0; // grouped columns stay visible in the grid
                     field.ColumnPositionIndex = i;
                     field.FixedHeader = i < grid.FrozenColumnCount;
-                    if (groupIndex >= 0)
-                    {
-                        // Fields that are not grouped keep whatever GroupByIndex they had.
-                        field.GroupByIndex = groupIndex;
-                    }
+                    // Fields that are not grouped have their GroupByIndex cleared.
+                    field.GroupByIndex = groupIndex >= 0 ? groupIndex : (int?)null;
                     GridColumnFilter filter = CreateFilter(column);
-                    if (filter != null)
-                    {
-                        (field.Filter ??= new List<GridColumnFilter>()).Add(filter);
-                    }
+                    field.Filter = filter != null ? new List<GridColumnFilter> { filter } : null;
                 }
             }
         }
