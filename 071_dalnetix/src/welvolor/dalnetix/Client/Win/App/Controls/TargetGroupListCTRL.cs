@@ -59,6 +59,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
         public void refreshData(PersonBO pPers, UserVO pUser)
         {
             _person = pPers;
+            _institution = null;
             RefreshDataAsync(pPers.Values, pUser);
         }
 
