@@ -172,7 +172,10 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Toolbars
                 // Fires only on an actual change; selecting the current entry again raises
                 // nothing.
                 if (Set(ref _selectedComboItem, value))
+                {
+                    OnPropertyChanged(nameof(SelectedValue));
                     SelectionChanged?.Invoke(this, EventArgs.Empty);
+                }
             }
         }
 
