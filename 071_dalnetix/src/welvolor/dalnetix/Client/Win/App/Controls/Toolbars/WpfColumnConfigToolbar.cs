@@ -285,10 +285,11 @@ public class WpfColumnConfigToolbar
             return;
 
         // The first bool in the returned parameters says whether to search. If no config is
-        // returned, CurrentConfig becomes null and the save below would fail.
+        // returned, CurrentConfig becomes null and nothing is saved.
         _runSearch = ((object[])e.Parameters).OfType<bool>().FirstOrDefault();
         CurrentConfig = ((object[])e.Parameters).FirstOrDefault(p => p is SearchConfigVO) as SearchConfigVO;
-        SaveCurrentConfigForModuleKey();
+        if (CurrentConfig != null)
+            SaveCurrentConfigForModuleKey();
     }
 
     private void FilterButton_Click(object? sender, EventArgs e)
