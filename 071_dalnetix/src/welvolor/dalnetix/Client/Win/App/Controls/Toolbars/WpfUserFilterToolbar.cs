@@ -127,9 +127,6 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Toolbars
             }
             if (dialog.ShowDialog() != true) return;
             var name = dialog.FilterName;
-            // A null value tells the save handler to create a new filter; an overwrite hands it
-            // the existing one instead.
-            CurrentFilter = null;
             var existing = FindFilter(name);
             if (existing != null)
             {
@@ -142,8 +139,10 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Toolbars
                 // No is the default button, so pressing Enter does not overwrite.
                 if (MessageDialog.Show(Strings.msg_Overwrite + " \"" + name + "\"?", name, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                     return;
-                CurrentFilter = existing;
             }
+            // A null value tells the save handler to create a new filter; an overwrite hands it
+            // the existing one instead.
+            CurrentFilter = existing;
             // The handler must set CurrentFilter for a new name, or the next lines fail on null.
             OnSaveRequestMessageHandler?.Invoke(this, new SaveRequestEventArgs(name, false));
             if (_generalEditMode) CurrentFilter.IsGeneral = true;
@@ -192,7 +191,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Toolbars
             // General and personal filters are removed through different calls.
             if (CurrentFilter.IsGeneral) CurrentFilter.deleteGeneral();
             else CurrentFilter.delete();
-            _combo.ComboItems.Remove(_combo.SelectedComboItem);
+            _combo.ComboItems.Remove(_combo.ComboItems.FirstOrDefault(i => i.Value is BaseUserFilter f && f.Name == CurrentFilter.Name && f.IsGeneral == CurrentFilter.IsGeneral));
             // The list falls back to the "(none)" entry after the deleted one is removed.
             _combo.SelectedComboItem = _combo.ComboItems[0];
             CurrentFilter = null;
