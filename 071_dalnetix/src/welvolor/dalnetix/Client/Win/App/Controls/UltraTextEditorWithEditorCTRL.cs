@@ -125,7 +125,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
         private void txtPicker_TextChanged(object sender, EventArgs e)
         {
-            // Any control character except newline becomes a space. Setting Text raises this
+            // Any control character except line breaks becomes a space. Setting Text raises this
             // handler again, so events are raised only once the text is clean.
             string newText = ControlCharsRegex().Replace(txtPicker.Text, " ");
             if (newText != txtPicker.Text)
@@ -156,7 +156,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             return this.txtPicker.Enabled;
         }
 
-        [GeneratedRegex("[^\\P{C}\\n]+")]
+        [GeneratedRegex("[^\\P{C}\\r\\n]+")]
         private static partial Regex ControlCharsRegex();
     }
 }
