@@ -151,8 +151,10 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Activity.CLM.Actions.ActTR
         private List<ClmData.QuestionAnswer> GetQuestionAnswers(ActivityBO act, StdQuestionaireBO qnr)
         {
             List<ClmData.QuestionAnswer> result = new List<ClmData.QuestionAnswer>();
-            // Throws when no questionnaire was put in the context. Types outside the four handled
+            // Nothing is sent when no questionnaire was put in the context. Types outside the four handled
             // here are never sent.
+            if (qnr == null)
+                return result;
             foreach (StdQuestionBO q in qnr.Questions)
             {
                 string key = q.Values.ClmQuestionId;
