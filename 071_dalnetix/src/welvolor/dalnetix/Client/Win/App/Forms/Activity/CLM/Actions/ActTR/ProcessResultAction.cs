@@ -91,6 +91,8 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Activity.CLM.Actions.ActTR
                             // earlier selection as it was.
                             if (a.Text.Equals(item.Value.ToString(), StringComparison.OrdinalIgnoreCase))
                             {
+                                foreach (StdAnswerVO other in answersArray)
+                                    other.Selected = false;
                                 a.Selected = true;
                                 q.SelectedAnswer = new StdAnswerBO(a);
                                 break;
