@@ -12,8 +12,8 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Activity.CLM
     public class ClmFactory:IClmFactory
     {
         /// <summary>
-        /// Actions are cached per presentation and class, but runners only per class. One runner
-        /// instance is therefore shared by every presentation that names the same runner class.
+        /// Actions and runners are cached per presentation and class. Presentations that name the
+        /// same runner class get separate runner instances.
         /// </summary>
         readonly Dictionary<string, IClmAction> _actions =new Dictionary<string,IClmAction>();
         readonly Dictionary<string, IClmRunner> _runners = new Dictionary<string, IClmRunner>();
@@ -84,9 +84,9 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Activity.CLM
             {
                 throw new ArgumentNullException("ClmPresentationConfig");
             }
-            var runner = GetOrCreateRunner(config.RunnerClass);
-            // The runner is shared per class, so each GetRunner call overwrites Config and Factory
-            // for every holder of that instance.
+            var runner = GetOrCreateRunner(config.Id, config.RunnerClass);
+            // The runner is shared per presentation and class, so each GetRunner call overwrites
+            // Config and Factory for every holder of that instance.
             runner.Config = config;
             runner.Factory = this;
             return runner;
@@ -94,7 +94,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Activity.CLM
         public IClmRunner GetRunner(string clmId, string manifest, string clmAppsDirectory)
         {
             var config = GetConfig(clmId, manifest, clmAppsDirectory);
-            var runner = GetOrCreateRunner(config.RunnerClass);
+            var runner = GetOrCreateRunner(config.Id, config.RunnerClass);
             runner.Config = config;
             runner.Factory = this;
             return runner;
@@ -103,15 +103,16 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Activity.CLM
         {
             throw new NotSupportedException();
         }
-        IClmRunner GetOrCreateRunner(string runnerClass)
+        IClmRunner GetOrCreateRunner(string presid, string runnerClass)
         {
             IClmRunner runner;
-            if(!this._runners.TryGetValue(runnerClass, out runner))
+            var key = GetActionKey(presid, runnerClass);
+            if(!this._runners.TryGetValue(key, out runner))
             {
                 // Type.GetType needs an assembly-qualified name for types outside this assembly
                 // and mscorlib. An unresolved name gives null, and CreateInstance then throws.
                 runner=Activator.CreateInstance(Type.GetType(runnerClass)) as IClmRunner;
-                _runners.Add(runnerClass, runner);
+                _runners.Add(key, runner);
             }
             return runner;
         }
