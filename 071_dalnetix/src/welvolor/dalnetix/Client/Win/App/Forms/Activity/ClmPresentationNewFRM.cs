@@ -155,6 +155,15 @@ public class ClmPresentationNewFRM : AppBaseForm, IClmView
 
 	private void download_Completed(object sender, AsyncCompletedEventArgs e)
 	{
+		if (e.Error != null || e.Cancelled)
+		{
+			((Control)(object)progressBar).Visible = false;
+			if (e.Error != null)
+			{
+				AppSession.showErrorMessage(e.Error);
+			}
+			return;
+		}
 		CompressedContentHelper.Decompress(_clmZippedFile, _clmAppsFolder, _manifest?.Compressed ?? true);
 		((Control)(object)progressBar).Visible = false;
 		processData();
