@@ -271,6 +271,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms {
         /// stopPainting keeps InitializeRow from resetting rows while their results are written.
         /// </summary>
         private async Task ChangeStates() {
+            btnChangeStates.Enabled = false;
             stopPainting = true;
 
             var changedCount = 0;
@@ -319,7 +320,13 @@ namespace welvolor.dalnetix.Client.Win.App.Forms {
         }
 
         private async void btnChangeStates_Click(object sender, EventArgs e) {
-            await ChangeStates();
+            try {
+                await ChangeStates();
+            } catch (Exception ex) {
+                AppSession.showErrorMessage(ex);
+            } finally {
+                stopPainting = false;
+            }
         }
 
         private void btnRefresh_Click(object sender, EventArgs e) {
