@@ -63,7 +63,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Controls
                 // Only ticks boxes whose text equals a unit name; boxes for units not in the new
                 // list keep their state. Each tick raises CheckedChanged, which runs itemAdd
                 // against this same list and then BuSet.
-                foreach (OrgUnitVO _BU in this._selectedBUlist)
+                foreach (OrgUnitVO _BU in new List<OrgUnitVO>(this._selectedBUlist))
                 {
                     // The panel also holds cmdSelect, hence the type test below.
                     foreach (System.Windows.Forms.Control _check in grpShowTargeted.Controls["panItems"].Controls)
