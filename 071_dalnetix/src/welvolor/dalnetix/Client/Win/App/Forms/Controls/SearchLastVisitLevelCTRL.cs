@@ -376,26 +376,25 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Controls
 
             // Each band copies the configured To into From and From into To, so a LevelRange reads
             // from the configured upper bound down to the lower one. The tooltips print that
-            // order, e.g. a setting From=30, To=60 shows as "60-30". FirstOrDefault returns null
-            // when a category is missing, and the .To access then throws, so all three categories
-            // 0, 1 and 2 must be configured whenever the list is non-empty.
+            // order, e.g. a setting From=30, To=60 shows as "60-30". A category that is missing
+            // leaves its band null, so that band gets no tooltip.
             if (SearchSettings.LastVisitLevels.Count > 0)
             {
                 // SimpleVisitLevels stays null when no simple levels are configured, and
                 // updateToolTips then leaves the simple texts null.
                 SimpleVisitLevels = new VisitLevels
                 {
-                    RedLevelRange = new LevelRange()
+                    RedLevelRange = !SearchSettings.LastVisitLevels.Any(l => l.Category == 2) ? null : new LevelRange()
                     {
                         From = SearchSettings.LastVisitLevels.FirstOrDefault(l => l.Category == 2).To,
                         To = SearchSettings.LastVisitLevels.FirstOrDefault(l => l.Category == 2).From
                     },
-                    BlueLevelRange = new LevelRange()
+                    BlueLevelRange = !SearchSettings.LastVisitLevels.Any(l => l.Category == 1) ? null : new LevelRange()
                     {
                         From = SearchSettings.LastVisitLevels.FirstOrDefault(l => l.Category == 1).To,
                         To = SearchSettings.LastVisitLevels.FirstOrDefault(l => l.Category == 1).From
                     },
-                    GreenLevelRange = new LevelRange()
+                    GreenLevelRange = !SearchSettings.LastVisitLevels.Any(l => l.Category == 0) ? null : new LevelRange()
                     {
                         From = SearchSettings.LastVisitLevels.FirstOrDefault(l => l.Category == 0).To,
                         To = SearchSettings.LastVisitLevels.FirstOrDefault(l => l.Category == 0).From
@@ -564,18 +563,18 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Controls
                 var visitLevelDictionary = AdvancedVisitLevels[SearchFilter];
 
                 // Each group becomes "key:from-to", and the groups are joined with spaces. A null
-                // bound prints as "∞", e.g. "A:90-∞ B:60-30". Every group must have all three
-                // bands set: a group missing a category leaves that LevelRange null, and reading
-                // it throws. The red text has no spaces around the dash while blue and green do.
-                RedToolTipAdvanced = string.Join(' ', visitLevelDictionary.Select(l => $"{l.Key}:{(l.Value.RedLevelRange.From.HasValue ? l.Value.RedLevelRange.From.Value.ToString() : "∞")}-{(l.Value.RedLevelRange.To.HasValue ? l.Value.RedLevelRange.To.Value.ToString() : "∞")}"));
-                BlueToolTipAdvanced = string.Join(' ', visitLevelDictionary.Select(l => $"{l.Key}:{(l.Value.BlueLevelRange.From.HasValue ? l.Value.BlueLevelRange.From.Value.ToString() : "∞")} - {(l.Value.BlueLevelRange.To.HasValue ? l.Value.BlueLevelRange.To.Value.ToString() : "∞")}"));
-                GreenToolTipAdvanced = string.Join(' ', visitLevelDictionary.Select(l => $"{l.Key}:{(l.Value.GreenLevelRange.From.HasValue ? l.Value.GreenLevelRange.From.Value.ToString() : "∞")} - {(l.Value.GreenLevelRange.To.HasValue ? l.Value.GreenLevelRange.To.Value.ToString() : "∞")}"));
+                // bound prints as "∞", e.g. "A:90-∞ B:60-30". A group missing a category leaves
+                // that LevelRange null and is left out of that band's text. The red text has no
+                // spaces around the dash while blue and green do.
+                RedToolTipAdvanced = string.Join(' ', visitLevelDictionary.Where(l => l.Value.RedLevelRange != null).Select(l => $"{l.Key}:{(l.Value.RedLevelRange.From.HasValue ? l.Value.RedLevelRange.From.Value.ToString() : "∞")}-{(l.Value.RedLevelRange.To.HasValue ? l.Value.RedLevelRange.To.Value.ToString() : "∞")}"));
+                BlueToolTipAdvanced = string.Join(' ', visitLevelDictionary.Where(l => l.Value.BlueLevelRange != null).Select(l => $"{l.Key}:{(l.Value.BlueLevelRange.From.HasValue ? l.Value.BlueLevelRange.From.Value.ToString() : "∞")} - {(l.Value.BlueLevelRange.To.HasValue ? l.Value.BlueLevelRange.To.Value.ToString() : "∞")}"));
+                GreenToolTipAdvanced = string.Join(' ', visitLevelDictionary.Where(l => l.Value.GreenLevelRange != null).Select(l => $"{l.Key}:{(l.Value.GreenLevelRange.From.HasValue ? l.Value.GreenLevelRange.From.Value.ToString() : "∞")} - {(l.Value.GreenLevelRange.To.HasValue ? l.Value.GreenLevelRange.To.Value.ToString() : "∞")}"));
             }
             if(SimpleVisitLevels != null)
             {
-                RedToolTipSimple = (SimpleVisitLevels.RedLevelRange.From.HasValue ? SimpleVisitLevels.RedLevelRange.From.Value.ToString() : "∞") + "-" + (SimpleVisitLevels.RedLevelRange.To.HasValue ? SimpleVisitLevels.RedLevelRange.To.Value.ToString() : "∞");
-                BlueToolTipSimple = (SimpleVisitLevels.BlueLevelRange.From.HasValue ? SimpleVisitLevels.BlueLevelRange.From.Value.ToString() : "∞") + "-" + (SimpleVisitLevels.BlueLevelRange.To.HasValue ? SimpleVisitLevels.BlueLevelRange.To.Value.ToString() : "∞");
-                GreenToolTipSimple = (SimpleVisitLevels.GreenLevelRange.From.HasValue ? SimpleVisitLevels.GreenLevelRange.From.Value.ToString() : "∞") + " - " + (SimpleVisitLevels.GreenLevelRange.To.HasValue ? SimpleVisitLevels.GreenLevelRange.To.Value.ToString() : "∞");
+                RedToolTipSimple = SimpleVisitLevels.RedLevelRange == null ? null : (SimpleVisitLevels.RedLevelRange.From.HasValue ? SimpleVisitLevels.RedLevelRange.From.Value.ToString() : "∞") + "-" + (SimpleVisitLevels.RedLevelRange.To.HasValue ? SimpleVisitLevels.RedLevelRange.To.Value.ToString() : "∞");
+                BlueToolTipSimple = SimpleVisitLevels.BlueLevelRange == null ? null : (SimpleVisitLevels.BlueLevelRange.From.HasValue ? SimpleVisitLevels.BlueLevelRange.From.Value.ToString() : "∞") + "-" + (SimpleVisitLevels.BlueLevelRange.To.HasValue ? SimpleVisitLevels.BlueLevelRange.To.Value.ToString() : "∞");
+                GreenToolTipSimple = SimpleVisitLevels.GreenLevelRange == null ? null : (SimpleVisitLevels.GreenLevelRange.From.HasValue ? SimpleVisitLevels.GreenLevelRange.From.Value.ToString() : "∞") + " - " + (SimpleVisitLevels.GreenLevelRange.To.HasValue ? SimpleVisitLevels.GreenLevelRange.To.Value.ToString() : "∞");
 
             }
 
