@@ -389,9 +389,9 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Details
                         }
                     }
                 }
-                else if (dr == DialogResult.Abort)
+                else if (dr == DialogResult.Cancel || dr == DialogResult.Abort)
                 {
-                    // Abort cancels the close and keeps the form and its edits open.
+                    // Cancel or Abort cancels the close and keeps the form and its edits open.
                     e.Cancel = true;
                 }
             }
@@ -588,6 +588,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Details
             TMDetailCTRL detail = this.GetSelectedDetail();
             if (detail != null)
             {
+                this.DialogResult = DialogResult.None;
                 this.SaveIfRequired(detail);
                 // Print preview is skipped only when the save prompt was cancelled. After Yes or
                 // No it goes ahead.
