@@ -2393,7 +2393,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
         }
 
         /// <summary>
-        /// Keeps trying to create a proxy until one is made. A null proxy is retried at once
+        /// Keeps trying to create a proxy until one is made. A null proxy gives up at once
         /// without asking. An authentication failure gives up at once, and any other error asks the
         /// user to go online, where Cancel gives up.
         /// </summary>
@@ -2406,7 +2406,8 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                     var proxy = await MobileProxy.Create();
                     if (proxy == null)
                     {
-                        continue;
+                        Log.Warning("Failed to create proxy");
+                        return null;
                     }
 
                     return proxy;
