@@ -211,8 +211,10 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
         case "date":
             this.newControl = (Control) new UltraDateTimeEditor();
             break;
-        // Unknown field types keep the old editor detached and Preview stays in its current state.
+        // Unknown field types leave no value editor and Preview is turned off.
         default:
+          this.newControl = null;
+          this.btnPreview.Enabled = false;
           return;
       }
       this.panTop.Controls.Add(this.newControl);
