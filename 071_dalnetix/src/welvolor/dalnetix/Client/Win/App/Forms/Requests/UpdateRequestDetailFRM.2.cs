@@ -380,7 +380,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                 // the combo.
                 _instUnitList = InstitutionUnitBO.listWithAddress(_instUpd.Values);
 
-                if (_instUpd.InstitutionUnit.Values.InstUnitName != "")
+                if (_instUpd.InstitutionUnit != null && _instUpd.InstitutionUnit.Values.InstUnitName != "")
                 {
                     _instUnitList.Add(_instUpd.InstitutionUnit.Values);
                     _instUnitUpd = _instUpd.InstitutionUnit;
@@ -389,7 +389,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
 
                 // The unit is selected only after updateInstitutionUnitList has filled the combo,
                 // otherwise the item would not be found.
-                if (_instUpd.InstitutionUnit.Values.InstUnitName != "")
+                if (_instUpd.InstitutionUnit != null && _instUpd.InstitutionUnit.Values.InstUnitName != "")
                 {
                     setComboBoxItem(lstInstUnit, _instUnitUpd.Values);
                 }
@@ -406,12 +406,14 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                                                 || _instUpd.Values.Type == null
                                                 || AppSession.Instance.IsUserInRole(SectionType.UPDATE_UPPER_USE, ActionType.INSTITUTION_TYPE_CR));
 
-                // This cast is unchecked and throws for any other request type, including
-                // NewPersonNewInstitutionUpdateRequestBO. The catch below turns that into an error
-                // message, and the profile steps after it are then skipped.
-                if (((InstitutionUpdateRequestBO)UpdateRequest).RequestDate != DateTime.MinValue)
-                    dtRequestDate.Value = ((InstitutionUpdateRequestBO)UpdateRequest).RequestDate;
-                cmbRequestReason.Value = ((InstitutionUpdateRequestBO)UpdateRequest).RequestReason;
+                // The request date and reason are read only for an InstitutionUpdateRequestBO;
+                // other request types keep the current values.
+                if (UpdateRequest is InstitutionUpdateRequestBO)
+                {
+                    if (((InstitutionUpdateRequestBO)UpdateRequest).RequestDate != DateTime.MinValue)
+                        dtRequestDate.Value = ((InstitutionUpdateRequestBO)UpdateRequest).RequestDate;
+                    cmbRequestReason.Value = ((InstitutionUpdateRequestBO)UpdateRequest).RequestReason;
+                }
 
                 PrepareProfiles(false, grpInstitutionProfile);
                 InsertProfiles(tlpInstitutionProfile);
