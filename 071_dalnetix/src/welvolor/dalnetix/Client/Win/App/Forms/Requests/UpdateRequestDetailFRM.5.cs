@@ -349,7 +349,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests {
                     if (institutionUpdateRequestBO != null 
                         && institutionUpdateRequestBO.OriginalBO.HasAddress
                         && institutionUpdateRequestBO.OriginalBO.Values.Address.GeoUnit != null
-                        && institutionUpdateRequestBO.UpdatedBO.Values.Address?.GeoUnit.Id != institutionUpdateRequestBO.OriginalBO.Values.Address?.GeoUnit.Id
+                        && institutionUpdateRequestBO.UpdatedBO.Values.Address?.GeoUnit?.Id != institutionUpdateRequestBO.OriginalBO.Values.Address?.GeoUnit.Id
                         )
                     {
 
