@@ -447,7 +447,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
 
             // The unit starts with a copy of the institution address, independent of later
             // institution edits.
-            _instUnitUpd.Values.Address = _instUpd.Values.Address.Clone();
+            _instUnitUpd.Values.Address = _instUpd.Values.Address?.Clone() ?? _instUnitUpd.Values.Address;
             updateAddress(addressEditCTRLsection, contactInformationEditCTRLsection, _instUnitUpd.Values.Address);
 
             lstInstUnit.Focus();
