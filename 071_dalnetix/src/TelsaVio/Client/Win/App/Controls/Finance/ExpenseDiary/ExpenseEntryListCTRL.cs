@@ -503,7 +503,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
         private void SetPrintTemplates(EntryTypeVO type)
         {
             ValueList valuesPrintTemplates = new ValueList();
-            foreach (EDPrintTemplateVO item in _edPrintTemplates.Where(q => q.EntryType.Id == type.Id))
+            foreach (EDPrintTemplateVO item in _edPrintTemplates.Where(q => q.EntryType.Id == type?.Id))
             {
                 PrintTemplateVO prinTemplate = _printTemplates.FirstOrDefault(q => q.Id == item.PrintTemplate.Id);
                 if (prinTemplate != null)
@@ -577,7 +577,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary
                 entrySelected = true;
                 // Entries whose type is one of the configured copy-from-tracking value types count
                 // as not selected. This keeps Edit, Clone and Delete off for them.
-                if (AppSession.Instance.GetModuleSetting<ExpenseDiaryModuleSetting>().CopyValuesFromTrackingDiarySetting.Any(s =>
+                if (SelectedEntry.Type != null && AppSession.Instance.GetModuleSetting<ExpenseDiaryModuleSetting>().CopyValuesFromTrackingDiarySetting.Any(s =>
                     s.PositiveValueTypeKey == SelectedEntry.Type.TypeKey || s.NegativeValueTypeKey == SelectedEntry.Type.TypeKey))
                     entrySelected = false;
             }
