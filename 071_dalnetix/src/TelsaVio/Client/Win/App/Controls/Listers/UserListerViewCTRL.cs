@@ -528,6 +528,7 @@ namespace TelsaVio.Client.Win.App.Controls.Listers {
 
     private void lblInfoLinkValue_LinkClicked(object sender, Infragistics.Win.FormattedLinkLabel.LinkClickedEventArgs e) {
       // An empty Tag still opens a mail link with no address and an empty subject.
+      e.OpenLink = false;
       CommonGuiServices.OpenFile("mailto:" + ((Control)sender).Tag?.ToString() + "?Subject=");
     }
   }
