@@ -80,7 +80,7 @@ namespace TelsaVio.Client.Win.App.Controls
 			if (_personBO.Workplace != null && !_personBO.Workplace.IsNew  ) 
 			{
 				_personBO.Workplace.ensureLoaded(false, true, true, true);
-				lblInstName.Text = _personBO.Workplace.Values.Institution.PrintName;
+				lblInstName.Text = _personBO.Workplace.Values.Institution?.PrintName;
 
 				if (( _personBO.Workplace.HasInstitutionUnit ||  _personBO.Workplace.HasPosition ))
 				{
