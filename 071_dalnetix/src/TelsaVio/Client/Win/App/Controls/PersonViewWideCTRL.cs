@@ -139,6 +139,7 @@ namespace TelsaVio.Client.Win.App.Controls
                 lblInstUnitName.Visible = false;
                 lblDistrict.Visible = false;
                 lblSpecialization.Visible = false;
+                continfoMain.Visible = false;
             }
             // The contact info stretches down to 5 pixels above the change button. This runs even
             // when there is no workplace.
