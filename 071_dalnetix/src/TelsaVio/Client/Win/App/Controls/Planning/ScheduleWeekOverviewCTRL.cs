@@ -107,9 +107,9 @@ namespace TelsaVio.Client.Win.App.Controls.Planning
                 return;
             foreach (Appointment appointment in _schedule.CalendarInfo.SelectedAppointments.ToList())
             {
-                // A move onto a closed day stops here; the moves before it are saved.
+                // A move onto a closed day is not saved; the other moves are saved.
                 if (_schedule.GetScheduleDay(appointment.Day.Date).IsClosed)
-                    return;
+                    continue;
                 _schedule.updateActivityFromAppointmentAndSave(appointment);
             }
             _schedule.RaiseDayChanged();
