@@ -366,6 +366,10 @@ namespace dalnetix.Client.Win.App.Controls.Listers
 
         GridConfig_new.applyConfig(band, _configToolbar.CurrentConfig, fields);
 
+        // The shift is set back, so the next call starts from the stored positions again.
+        foreach (var vo in new SearchConfigBO(_configToolbar.CurrentConfig).getVisibleFields())
+            vo.ColumnPositionIndex -= 2;
+
          ApplyColumnsConfig(grdData, _configToolbar.CurrentConfig, false, false, true);
 	}
 
