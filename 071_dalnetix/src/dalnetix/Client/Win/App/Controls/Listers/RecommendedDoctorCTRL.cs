@@ -511,7 +511,8 @@ namespace dalnetix.Client.Win.App.Controls.Listers
 
                 foreach (SearchConfigFieldVO vo in new SearchConfigBO(_configToolbar.CurrentConfig).getVisibleFields())
                 {
-                    // This increments the index on the field objects returned by getVisibleFields.
+                    // This increments the index on the field objects returned by getVisibleFields;
+                    // it is set back once the config is applied.
                     vo.ColumnPositionIndex++;
                     if (vo.ColumnPositionIndex > order)
                         order = vo.ColumnPositionIndex;
@@ -536,6 +537,10 @@ namespace dalnetix.Client.Win.App.Controls.Listers
             newConfig.Add(fld);
 
             GridConfig_new.applyConfig(band, _configToolbar.CurrentConfig, newConfig);
+
+            if (newConfig[0].Key == "CALC_RECOMMENDATION_DIRECTION")
+                foreach (SearchConfigFieldVO vo in new SearchConfigBO(_configToolbar.CurrentConfig).getVisibleFields())
+                    vo.ColumnPositionIndex--;
 
             ApplyColumnsConfig(grdData, _configToolbar.CurrentConfig, false, false, true);
         }
