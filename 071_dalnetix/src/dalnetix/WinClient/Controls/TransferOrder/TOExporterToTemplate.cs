@@ -100,8 +100,8 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                 pDictItems.Add("[B_IDNO3]", tempIns.BillToInstitution.IdNo3);
                 pDictItems.Add("[B_CITY]", tempIns.BillToInstitution.Address.City);
                 pDictItems.Add("[B_ZIP]", tempIns.BillToInstitution.Address.Zip);
-                // Unlike the shipping variant, this dereferences GeoUnit without a null check.
-                pDictItems.Add("[GU]", tempIns.BillToInstitution.Address.GeoUnit.ParentGeoUnit?.GeoUnitName ?? "");
+                // Like the shipping variant, a missing GeoUnit gives "".
+                pDictItems.Add("[GU]", tempIns.BillToInstitution.Address.GeoUnit?.ParentGeoUnit?.GeoUnitName ?? "");
                 pDictItems.Add("[PI]", tempIns.BillToInstitution.Dic);
                 pDictItems.Add("[B_BANK]", DynFldItemBO.FindValue("Banca", tempIns.BillToInstitution));
                 pDictItems.Add("[ABI]", DynFldItemBO.FindValue("ABI", tempIns.BillToInstitution));
@@ -599,6 +599,10 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                     // The file is not opened, and the order number is used as the file name, so
                     // re-sending the same order overwrites its earlier file.
                     var fileName = ExportSyncfusion(instance.Values, listToSave, printTemp, false, false, instance.Values.TONumber);
+                    if (string.IsNullOrEmpty(fileName))
+                    {
+                        continue;
+                    }
 
                     var subject = _ms.ClientExportEmailSubject;
                     string receiver = instance.Values.Institution.Address?.EmailWork;
