@@ -275,7 +275,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                 pDictItems.Add("[B_INSTITUTION_STREET]", tempIns.BillToInstitutionStreet);
                 pDictItems.Add("[B_CITY]", tempIns.BillToInstitution.Address.City);
                 pDictItems.Add("[B_ZIP]", tempIns.BillToInstitution.Address.Zip);
-                pDictItems.Add("[B_GU_PARENT]", tempIns.BillToInstitution.Address.GeoUnit.ParentGeoUnit?.GeoUnitName);
+                pDictItems.Add("[B_GU_PARENT]", tempIns.BillToInstitution.Address.GeoUnit?.ParentGeoUnit?.GeoUnitName);
                 pDictItems.Add("[B_DIC]", tempIns.BillToInstitution.Dic);
                 pDictItems.Add("[B_ICO]", tempIns.BillToInstitution.Ico);
             }
