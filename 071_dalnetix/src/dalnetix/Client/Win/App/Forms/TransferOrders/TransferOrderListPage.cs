@@ -1468,6 +1468,10 @@ namespace dalnetix.Client.Win.App.Forms.TransferOrders
                         .ToList() ?? new List<TOdetailCTRL.TOValueForGrid>();
 
                     string file = TOExporterToTemplate.ExportSyncfusionExcel(instance.Values, items, template, true, false, instance.Values.TONumber);
+                    if (string.IsNullOrEmpty(file))
+                    {
+                        continue;
+                    }
                     // The order is marked exported and saved before the mail is sent, so a failing
                     // mail does not cause a second export on retry.
                     instance.Values.Exported = true;
