@@ -99,7 +99,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             }
 
             //Not active product
-            if (!toValue.Product.B2BActive)
+            if (toValue.Product?.B2BActive == false)
             {
                 e.Row.Activation = Activation.NoEdit;
                 e.Row.Cells["Flag"].Value = LocalizeKey("TO_NotActive", "Inactive");
@@ -131,7 +131,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                         // Counts as new when created within the configured number of days before
                         // today. For example, with 30 days any product created on or after today
                         // minus 30 days is new.
-                        if (toValue.Product.CreatedDate >=
+                        if (toValue.Product?.CreatedDate >=
                             DateTime.Now.Date.Subtract(new TimeSpan(MS.HighlightNewProductsAgeInDays, 0, 0, 0)))
                         {
                             e.Row.Appearance.BackColor = highlightedNewProductColor;
@@ -147,12 +147,12 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
 
             //Disable/Enable Free Pieces editing
             if (!string.IsNullOrEmpty(MS.DisableFreePiecesForProductType) &&
-                toValue.Product.Type.TypeKey == MS.DisableFreePiecesForProductType)
+                toValue.Product?.Type.TypeKey == MS.DisableFreePiecesForProductType)
                 e.Row.Cells["FreePieces"].Activation = Activation.Disabled;
 
             //Disable/Enable Fidelity discount editing
             if (!string.IsNullOrEmpty(MS.DisableFidelityDiscountForProductType) &&
-                toValue.Product.Type.TypeKey == MS.DisableFidelityDiscountForProductType)
+                toValue.Product?.Type.TypeKey == MS.DisableFidelityDiscountForProductType)
             {
                 // The fidelity discount stays locked unless the user has the role and the profile
                 // value also matches the setting. Lacking either one keeps it disabled.
@@ -242,7 +242,7 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
             e.Row.Cells["DeliveryStateName"].ToolTipText = toValue.DeliveriesLog;
 
             // Hides a zero package size by showing an empty cell.
-            if (e.Row.Cells["PiecesPerPkg"].Value.ToString() == "0")
+            if (e.Row.Cells["PiecesPerPkg"].Value?.ToString() == "0")
                 e.Row.Cells["PiecesPerPkg"].Value = "";
         }
 
