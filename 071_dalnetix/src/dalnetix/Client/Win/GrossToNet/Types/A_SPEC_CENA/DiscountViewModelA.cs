@@ -140,7 +140,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.A_SPEC_CENA
     {
       get
       {
-        if (this.IsEditable)
+        if (this.IsEditable || _items == null)
           return _items;
         var result = new ItemsChangeObservableCollection<DiscountItemViewModelBase>();
         // A read-only view shows only rows with an amount or a lowered price, and each read
