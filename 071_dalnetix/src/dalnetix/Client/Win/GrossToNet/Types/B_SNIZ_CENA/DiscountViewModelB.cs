@@ -201,7 +201,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.B_SNIZ_CENA
             {
                 // Read-only deals show only rows with a quantity, reduced price or bonus. That
                 // list is a new copy on each read, so changes to it do not reach _items.
-                if (IsEditable) return _items;
+                if (IsEditable || _items == null) return _items;
                 var filteredItems = new ItemsChangeObservableCollection<Dalnetix.Client.Win.GrossToNet.ViewModels.DiscountItemViewModelBase>();
                 foreach (var item in _items.Where(x => x.EstimatedAmount > 0 || x.LoweredPrice > 0 || x.BonusAbsolut > 0))
                 {
