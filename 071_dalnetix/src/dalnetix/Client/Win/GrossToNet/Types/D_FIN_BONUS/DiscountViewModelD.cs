@@ -390,7 +390,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.D_FIN_BONUS
             get
             {
                 //if view state is edit then show all items else show only filled item
-                if (IsEditable)
+                if (IsEditable || _items == null)
                     return _items;
                 ItemsChangeObservableCollection<DiscountItemViewModelBase> resultSearch = new ItemsChangeObservableCollection<DiscountItemViewModelBase>() { };
                 foreach (var item in _items.Where(x => x.EstimatedAmount > 0 || x.FinBonus > 0))
