@@ -169,7 +169,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.E_FB_TO_APPROVE
 		{
 			get
 			{
-				if (IsEditable)
+				if (IsEditable || _items == null)
 					return _items;
 				// When read-only, a new filtered collection is returned, and it is not the one
 				// being watched for changes.
