@@ -181,7 +181,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
             {
                 // Read-only views show a filtered copy holding only items with an amount or
                 // lowered price; edits to that copy do not change the stored list.
-                if (IsEditable)
+                if (IsEditable || _items == null)
                     return _items;
                 var result = new ItemsChangeObservableCollection<DiscountItemViewModelBase>();
 
