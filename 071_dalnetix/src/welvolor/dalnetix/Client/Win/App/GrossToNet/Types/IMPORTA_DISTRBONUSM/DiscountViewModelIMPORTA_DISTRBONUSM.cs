@@ -188,7 +188,7 @@ namespace welvolor.dalnetix.Client.Win.App.GrossToNet.Types.IMPORTA_DISTRBONUSM
             get
             {
                 //pro write skupinu vraci vsecky polozky
-                if (IsEditable)
+                if (IsEditable || _items == null)
                     return _items;
   
                 //pro read jen skupinu se zmenou
