@@ -58,10 +58,10 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.B_SNIZ_CENA
             }
             base.FillViewModel(discountDto); // DiscountViewModelC.FillViewModel
             // Missing dates default to today and to the last day of the month 36 months from now.
-            // Subtracting today's day number from the same day 37 months ahead lands on the end of
-            // the month before it.
+            // Subtracting one day from the first day of the month 37 months ahead lands on the end
+            // of the month before it.
             if (!ValidFrom.HasValue) ValidFrom = DateTime.Today;
-            if (!ValidTo.HasValue) ValidTo = DateTime.Today.AddMonths(37).AddDays(-DateTime.Today.Day);
+            if (!ValidTo.HasValue) ValidTo = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(37).AddDays(-1);
             GetTemplateItemsAsync(); // loads Templates
             CanViewCogs = SecurityService.IsUserInRole("WinClient.GrossToNet.ViewCostPrice");
             CanChangeOwner = SecurityService.IsUserInRole("WinClient.GrossToNet.ChangeOwner");
