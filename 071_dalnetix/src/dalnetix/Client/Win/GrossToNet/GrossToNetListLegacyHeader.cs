@@ -166,12 +166,12 @@ public class GrossToNetListLegacyHeader : UserControl
         ResetSearchConditions();
     }
 
-    private void ResetSearchConditions()
+    private Task ResetSearchConditions()
     {
         searchTypeCTRL1.Reset();
         searchStateCTRL1.Reset();
         searchUserCTRL1.SetDefault();
-        productSelectorCTRL1.RefreshData(true);
+        var productsLoaded = productSelectorCTRL1.RefreshData(true);
 
         // First day of the current month: today minus (Day - 1) days, e.g. the 17th minus 16 days
         // gives the 1st. Time of day stays at midnight from DateTime.Today.
@@ -181,6 +181,7 @@ public class GrossToNetListLegacyHeader : UserControl
         dteTo.DateTime = DateTime.Today.AddDays(-DateTime.Today.Day + 1).AddMonths(1).AddDays(-1);
 
         teInstSearch.Text = string.Empty;
+        return productsLoaded;
     }
 
     private DiscountSearchDto FillSearch()
@@ -224,7 +225,7 @@ public class GrossToNetListLegacyHeader : UserControl
     {
         // Reset first so that fields missing from the saved search fall back to the defaults
         // instead of keeping the previous values.
-        ResetSearchConditions();
+        var productsLoaded = ResetSearchConditions();
         if (search is null)
         {
             return;
@@ -256,6 +257,12 @@ public class GrossToNetListLegacyHeader : UserControl
             dteTo.DateTime = search.DateTo.Value;
         }
         teInstSearch.Text = search.InstitutionSearch;
+        // The reset reloads the product tree, so the saved products are checked once it has loaded.
+        if (search.Products is not null)
+        {
+            AsyncHelper.LogExceptions(productsLoaded.ContinueWith(_ => productSelectorCTRL1.Selected = search.Products,
+                TaskScheduler.FromCurrentSynchronizationContext()));
+        }
     }
 
     private void UserFilter_FilterChanged(object? sender, EventArgs e)
