@@ -196,7 +196,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
                 p.Items = p.Items.Where(x => Items.Select(i => i.ProductId).ToList().Contains(x.Product.Id)).ToList();
 
             EvaluatedDiscounts = p.EvaluatedDiscounts;
-            EvaluatedDiscountNames = string.Join(", ", p.EvaluatedDiscounts.Select(x => x.Value));
+            EvaluatedDiscountNames = string.Join(", ", p.EvaluatedDiscounts?.Select(x => x.Value) ?? Array.Empty<string>());
 
             GetItems(p);
         }
