@@ -164,7 +164,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 
                 // The first template is picked only when nothing is selected yet, so an existing
                 // selection survives a reload of the list.
-                if (SelectedTemplate == null && Templates.Count() > 0)
+                if (SelectedTemplate == null && Templates != null && Templates.Count() > 0)
                 {
                     SelectedTemplate = Templates.First();
                 }
