@@ -39,7 +39,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
             }
             // Chains are stored per institution as a '|'-joined list, so they are split and
             // de-duplicated here; this line runs even when DistributorInstitutions is null.
-            ChainsWithCheckbox.Load((discountDto.DistributorInstitutions ?? Enumerable.Empty<G2NDiscountDistribInstDto>()).SelectMany(x => x.DynFieldValue.Split('|')).Distinct());
+            ChainsWithCheckbox.Load((discountDto.DistributorInstitutions ?? Enumerable.Empty<G2NDiscountDistribInstDto>()).Where(x => x.DynFieldValue != null).SelectMany(x => x.DynFieldValue.Split('|')).Distinct());
             DistributorsWithCheckbox.Load(discountDto.DistributorInstitutions);
         }
 
