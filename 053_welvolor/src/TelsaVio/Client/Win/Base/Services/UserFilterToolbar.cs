@@ -337,9 +337,6 @@ namespace TelsaVio.Client.Win.Base.Services
                 return;
 
             string fltName = dlg.FilterName;
-            // Cleared first so a new name leaves no filter for the handler to reuse; an existing
-            // name sets it to the matched filter below.
-            CurrentFilter = null;
             BaseUserFilter currentFilter = findFilter(fltName);
 
             if (currentFilter != null)
@@ -355,9 +352,11 @@ namespace TelsaVio.Client.Win.Base.Services
                 // Default button is No, so pressing Enter does not overwrite.
                 if (MessageDialog.Show(Strings.msg_Overwrite + " \"" + fltName + "\"?", fltName, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                     return;
-
-                CurrentFilter = currentFilter;
             }
+
+            // Set only once the save goes ahead: null for a new name, so the handler leaves no
+            // filter to reuse, or the matched filter for an existing name.
+            CurrentFilter = currentFilter;
 
             // Subscribers are expected to build or update CurrentFilter from the screen's search
             // fields and the given name.
@@ -422,7 +421,9 @@ namespace TelsaVio.Client.Win.Base.Services
 
                     // The item is removed before reselecting "(none)", so the change event then
                     // clears CurrentFilter and disables delete.
-                    _filterCombo.ValueList.ValueListItems.Remove(_filterCombo.SelectedItem);
+                    ValueListItem deletedItem = _filterCombo.ValueList.ValueListItems.Cast<ValueListItem>().FirstOrDefault(i => i.DataValue is BaseUserFilter f && f.Name == CurrentFilter.Name && f.IsGeneral == CurrentFilter.IsGeneral);
+                    if (deletedItem != null)
+                        _filterCombo.ValueList.ValueListItems.Remove(deletedItem);
                     _filterCombo.SelectedIndex = 0;
                     CurrentFilter = null;
                 }
