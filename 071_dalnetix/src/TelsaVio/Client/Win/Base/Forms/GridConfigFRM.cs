@@ -1084,6 +1084,8 @@ namespace TelsaVio.Client.Win.Base.Forms
                     // The grid's column index becomes the position, so the new layout reproduces
                     // the current column order.
                     fld.ColumnPositionIndex = column.Index;
+                    // Filters are rebuilt from the grid, so filters the field held before are dropped.
+                    fld.Filter = new List<GridColumnFilter>();
                     if (grid.DisplayLayout.Bands[0].ColumnFilters.Exists(column.Key))
                     {
                         ColumnFilter cf = grid.DisplayLayout.Bands[0].ColumnFilters[column.Key];
@@ -1097,8 +1099,6 @@ namespace TelsaVio.Client.Win.Base.Forms
                                 gcf.Conditions.Add(new ColumnFilterCondition(c.Column.Key, c.CompareValue,
                                     c.CompareValue?.GetType().ToString(), c.ComparisionOperator.ToString()));
                             }
-                            // Filters are appended to the field's existing list rather than
-                            // replacing it.
                             fld.Filter.Add(gcf);
                         }
                     }
@@ -1110,6 +1110,11 @@ namespace TelsaVio.Client.Win.Base.Forms
                         // example sort A, group B gives B index 1.
                         fld.GroupByIndex =
                             grid.DisplayLayout.Bands[0].SortedColumns.IndexOf(column.Key);
+                    }
+                    else
+                    {
+                        // Fields that are not grouped have their GroupByIndex cleared.
+                        fld.GroupByIndex = null;
                     }
                 }
             }            
