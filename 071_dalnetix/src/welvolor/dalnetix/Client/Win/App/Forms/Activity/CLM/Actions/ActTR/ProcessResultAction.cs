@@ -47,8 +47,8 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Activity.CLM.Actions.ActTR
         /// <returns>Always <see langword="null"/>.</returns>
         public Task<object> Execute(string name, JObject data, IClmRunner runner, IClmContext context)
         {
-            // Both context entries may be missing; a missing questionnaire throws only when
-            // answers are present.
+            // Both context entries may be missing; without a questionnaire the answers are
+            // skipped.
             var act = context["act"] != null ? context["act"] as ActivityBO : null;
             var qnr = context["qnr"] != null ? context["qnr"] as StdQuestionaireBO : null;
             this._runner = runner;
@@ -68,7 +68,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Activity.CLM.Actions.ActTR
 
         private void SaveClmQuestionAnswers(List<ClmData.QuestionAnswer> list, StdQuestionaireBO _qnr)
         {
-            if (list == null || list.Count == 0)
+            if (list == null || list.Count == 0 || _qnr == null)
                 return;
 
             foreach (ClmData.QuestionAnswer item in list)
