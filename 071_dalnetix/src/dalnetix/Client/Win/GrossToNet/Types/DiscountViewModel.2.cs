@@ -339,7 +339,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 
                 // When nothing is selected yet, the first template is chosen by default; an empty
                 // list leaves the selection null and validation then reports it.
-                if (SelectedTemplate == null && Templates.Count() > 0)
+                if (SelectedTemplate == null && Templates != null && Templates.Count() > 0)
                 {
                     SelectedTemplate = Templates.First();
                 }
