@@ -71,9 +71,9 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
             localizeFormControls(this);
             WinFormStyleHelper.Instance.LoadResources(this);
             Icon = ImageListFRM.GetIcon(ImageListFRM.Icons.coinProduct);
-            // Defaults to the last day of the current month: adding a month and then subtracting
-            // today's day number, so 15 March gives 15 April minus 15 days, which is 31 March.
-            dateToPicker.DateTime = DateTime.Today.AddMonths(1).AddDays(-DateTime.Today.Day);
+            // Defaults to the last day of the current month: adding a month to the first day of
+            // the current month and then subtracting one day, so 15 March gives 31 March.
+            dateToPicker.DateTime = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(1).AddDays(-1);
             G2NLocal = Locator.Get<IG2NLocal>("G2NLocal");
 
             // Distributors valid now, limited to the current user's geographic units. They feed
