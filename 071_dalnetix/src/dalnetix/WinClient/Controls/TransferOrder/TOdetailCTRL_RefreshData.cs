@@ -102,9 +102,9 @@ namespace Dalnetix.WinClient.Controls.TransferOrder
                 ShowHideGridColumns(MS.ColumnsVisibleForFSMType.Where(p => p.Key == TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey).Select(p => p.Value).ToList());
                 // Motivation columns are applied after the FSM-type columns, so for the same key
                 // they override them.
-                if (TOinstance.Values.MotivationType != null && MS.ColumnsVisibleForMotivationType.Any(p => p.Key == TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey))
+                if (TOinstance.Values.MotivationType != null && MS.ColumnsVisibleForMotivationType.Any(p => p.Key == TOinstance.Values.MotivationType.TypeKey))
                 {
-                    ShowHideGridColumns(MS.ColumnsVisibleForMotivationType.Where(p => p.Key == TOinstance.Values.TOtemplate.TOtemplateFSMType.TypeKey).Select(p => p.Value).ToList());
+                    ShowHideGridColumns(MS.ColumnsVisibleForMotivationType.Where(p => p.Key == TOinstance.Values.MotivationType.TypeKey).Select(p => p.Value).ToList());
                 }
 
                 // Clearing the formula turns FreePieces from a computed column into a plain
