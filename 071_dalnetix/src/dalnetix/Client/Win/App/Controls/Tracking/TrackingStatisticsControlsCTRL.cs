@@ -63,14 +63,7 @@ namespace dalnetix.Client.Win.App.Controls.Tracking {
 			// fields need them.
 			this.tableLayoutPanel1.RowCount = 1;
 			tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Absolute, 250));
-			while (tableLayoutPanel1.Controls.Count > 0) {
-				tableLayoutPanel1.Controls[0].Dispose();
-			}
-			foreach (BaseTrackingStatCTRL oldCtrl in _statControls) {
-				oldCtrl?.Dispose();
-			}
-			tableLayoutPanel1.Controls.Clear();
-			_statControls.Clear();
+			ResetData();
 
 			foreach (TrackingConfigFieldVO field in this.Fields) {
 				var ctrl = this.getStatControl(field);
