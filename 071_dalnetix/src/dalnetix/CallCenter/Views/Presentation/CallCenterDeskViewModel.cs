@@ -88,8 +88,7 @@ namespace Dalnetix.CallCenter.Views.Presentation
                         // Time since the last change is added to the state being left, not the one
                         // being entered. Example: Available from 09:00, then Busy at 09:15, adds
                         // 15 minutes to Available.
-                        SpentTimeInState.TryGetValue(_operatorStatus, out TimeSpan spentInState);
-                        SpentTimeInState[_operatorStatus] = spentInState.Add(DateTime.Now.Subtract(lastStatuChange));
+                        SpentTimeInState[_operatorStatus] = SpentTimeInState.GetValueOrDefault(_operatorStatus).Add(DateTime.Now.Subtract(lastStatuChange));
                         lastStatuChange = DateTime.Now;
                     }
 
