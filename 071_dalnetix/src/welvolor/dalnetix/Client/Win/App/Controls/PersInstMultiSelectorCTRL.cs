@@ -22,7 +22,9 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
         /// returns a new list of the wrapped VOs, so edits to it do not reach the grid.
         /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public List<BaseVO> TargetList { get { return _TargetList.Select(i => i.Item).ToList(); } set { _TargetList = new List<DisplayObject>(); if (value == null) return; foreach (BaseVO vo in value) _TargetList.Add(new DisplayObject(vo, (vo is PersonVO && ((PersonVO)vo).Workplaces.Count > 0 && ((PersonVO)vo).Workplaces[0].Address != null) ? ((PersonVO)vo).Workplaces[0].Address.PrintName : (vo is InstitutionVO && ((InstitutionVO)vo).Address != null) ? ((InstitutionVO)vo).Address.PrintName : "")); bsTarget.ResetBindings(false); RefreshCounters(); } }
+        public List<BaseVO> TargetList { get { return _TargetList.Select(i => i.Item).ToList(); } set { _TargetList = new List<DisplayObject>(); if (value == null) return; foreach (BaseVO vo in value) _TargetList.Add(new DisplayObject(vo, AddressOf(vo))); bsTarget.ResetBindings(false); RefreshCounters(); } }
+
+        private static string AddressOf(BaseVO vo) => (vo is PersonVO && ((PersonVO)vo).Workplaces.Count > 0 && ((PersonVO)vo).Workplaces[0].Address != null) ? ((PersonVO)vo).Workplaces[0].Address.PrintName : (vo is InstitutionVO && ((InstitutionVO)vo).Address != null) ? ((InstitutionVO)vo).Address.PrintName : "";
 
         #endregion
 
@@ -72,9 +74,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             foreach (DisplayObject display in _TargetList)
             {
                 BaseVO vo = display.Item;
-                NewItems.Add(new DisplayObject(vo, 
-                    (vo is PersonVO && ((PersonVO)vo).Workplaces.Count > 0 && ((PersonVO)vo).Workplaces[0].Address != null) ? ((PersonVO)vo).Workplaces[0].Address.PrintName : 
-                    (vo is InstitutionVO && ((InstitutionVO)vo).Address != null) ? ((InstitutionVO)vo).Address.PrintName : ""));
+                NewItems.Add(new DisplayObject(vo, AddressOf(vo)));
             }
             grdTargets.DataSource = NewItems;
         }
