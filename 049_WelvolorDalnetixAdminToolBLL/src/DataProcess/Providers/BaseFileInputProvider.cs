@@ -293,12 +293,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers
                 // When T is DateTime the cell is read with DateTime.Parse in the current culture.
                 // Every other type goes through the converter with the invariant culture. A cell
                 // that cannot be parsed is recorded as an invalid value and skipped.
-                T converted;
-                try
-                {
-                    converted = typeof(T) == typeof(DateTime) ? (T)(object)DateTime.Parse(val) : (T)colConverter.ConvertFromInvariantString(val);
-                }
-                catch (Exception)
+                if (!TryConvert(val, colConverter.ConvertFromInvariantString, out T converted))
                 {
                     AddToErrorProcessingMessage($"column {column} row {i + 1} value {val} is invalid");
                     continue;
@@ -320,6 +315,24 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers
                 {
                     AddToErrorProcessingMessage("column " + column + " has duplicate values");
                 }
+            }
+        }
+
+        /// <summary>
+        /// A DateTime is read with DateTime.Parse in the current culture, any other type with the
+        /// given conversion; false when the value cannot be parsed.
+        /// </summary>
+        private static bool TryConvert<T>(string val, Func<string, object> convert, out T converted)
+        {
+            try
+            {
+                converted = typeof(T) == typeof(DateTime) ? (T)(object)DateTime.Parse(val) : (T)convert(val);
+                return true;
+            }
+            catch (Exception)
+            {
+                converted = default;
+                return false;
             }
         }
 
@@ -416,12 +429,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers
                 // This overload converts with the current culture (ConvertFromString), whereas the
                 // one above uses the invariant culture. A cell that cannot be parsed is recorded as
                 // an invalid value and skipped.
-                T converted;
-                try
-                {
-                    converted = typeof(T) == typeof(DateTime) ? (T)(object)DateTime.Parse(val) : (T)colConverter.ConvertFromString(val);
-                }
-                catch (Exception)
+                if (!TryConvert(val, colConverter.ConvertFromString, out T converted))
                 {
                     AddToErrorProcessingMessage($"column {column} row {i + 1} value {val} on {worksheet.Name} is invalid");
                     continue;
