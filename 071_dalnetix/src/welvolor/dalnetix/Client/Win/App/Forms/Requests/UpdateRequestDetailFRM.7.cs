@@ -367,7 +367,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
 
             // Append the house number only when the registry street does not already end with it,
             // so "Main 12" plus "12" stays "Main 12" and not "Main 12 12".
-            if (!string.IsNullOrWhiteSpace(buff.Data.HouseNumber) && !buff.Data.Street.EndsWith(buff.Data.HouseNumber))
+            if (!string.IsNullOrWhiteSpace(buff.Data.HouseNumber) && !(buff.Data.Street ?? string.Empty).EndsWith(buff.Data.HouseNumber))
             {
                 _instUpd.Values.Address.AddressLine1 += " " + buff.Data.HouseNumber;
             }
