@@ -235,13 +235,13 @@ namespace welvolor.dalnetix.Client.Win.App.Services
 
             try
             {
-                // The download task is waited on synchronously even in this async method, so the
-                // calling thread blocks until the transfer ends.
-                _proxy.Value.DownloadData("Sync/GetBinary", new IdQuery(pFileId), tmpLocalPath, null, progress =>
+                // The download task is awaited, so the calling thread is free while the
+                // transfer runs.
+                await _proxy.Value.DownloadData("Sync/GetBinary", new IdQuery(pFileId), tmpLocalPath, null, progress =>
                 {
                     changedArgs.PercentComplete = (int)(progress * 0.7);
                     OnBinaryDataOperationProgressChanged(changedArgs);
-                }).Wait();
+                });
             }
             catch (Exception ex)
             {
