@@ -221,9 +221,8 @@ namespace welvolor.dalnetix.Client.Win.App.Services
                             {
                                 Failed = true
                             });
-                        // This return skips the open step. The catch path has no return, so after
-                        // an exception the code continues to the open step with whatever is at
-                        // filePath.
+                        // This return skips the open step. The catch path returns as well, so an
+                        // exception also skips the open step.
                         return;
                     }
                 }
@@ -238,6 +237,7 @@ namespace welvolor.dalnetix.Client.Win.App.Services
                         });
 
                     AppMessageBox.Show(string.Format(SharedStringsHelper.Text("UP_cantDownloadile", "Unable to download the file '{0}' "), name), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
                 finally
                 {
