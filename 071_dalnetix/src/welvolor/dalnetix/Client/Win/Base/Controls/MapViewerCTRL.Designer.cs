@@ -239,7 +239,8 @@ namespace welvolor.dalnetix.Client.Win.Base.Controls
           form.ShowDialog();
           break;
         case "tbData_RoutePlan":
-          await this.ExecuteScriptFunctionAsync("findMyWay", new object[] {});
+          if (this.webBrowser.CoreWebView2 != null)
+            await this.ExecuteScriptFunctionAsync("findMyWay", new object[] {});
           break;
         case "tbData_Activities":
           this.InitMap();
@@ -266,6 +267,8 @@ namespace welvolor.dalnetix.Client.Win.Base.Controls
 
     private async void FitMap()
     {
+      if (this.webBrowser.CoreWebView2 == null)
+        return;
       await this.ExecuteScriptFunctionAsync("fitMap", new object[] {});
     }
 
