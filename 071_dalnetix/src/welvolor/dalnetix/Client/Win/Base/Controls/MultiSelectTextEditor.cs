@@ -260,7 +260,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Controls
             SelectedValueMembers = new List<Object>();
             // The cell value is the only source of truth when opening; the ticks left from the
             // last close are discarded and rebuilt from it.
-            m_selectedString = m_parentGrid.ActiveCell.Value.ToString();
+            m_selectedString = Convert.ToString(m_parentGrid.ActiveCell.Value);
 
             foreach(DisplayItemVO displayItem in m_processedDataSource)
             {
