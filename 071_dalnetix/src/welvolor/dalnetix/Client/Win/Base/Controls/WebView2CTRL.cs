@@ -42,7 +42,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Controls
             string htmlContent = await webBrowser.CoreWebView2.ExecuteScriptAsync("document.body.innerHTML");
             // The script result arrives as a JSON string literal, so escapes are undone before the
             // tags are stripped.
-            htmlContent = Regex.Unescape(htmlContent);
+            htmlContent = JsonConvert.DeserializeObject<string>(htmlContent);
             return StripHtml(htmlContent);
         }
 
