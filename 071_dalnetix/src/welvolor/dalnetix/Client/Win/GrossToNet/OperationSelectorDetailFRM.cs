@@ -139,6 +139,8 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
             else if (comboboxProducts.Visible)
             {
                 var selected = (string)comboboxProducts.Value;
+                if (selected == null)
+                    return;
                 // The combo text has the form "Name, Sukl", so a product is matched when both
                 // parts occur in the selected string.
                 product = products.Where(y => selected.Contains(y.Name) && selected.Contains(y.Sukl)).Select(x => x).FirstOrDefault();
@@ -324,6 +326,9 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
                     // price of 80 give a total of 100. If the new price is above the smallest
                     // total among the selected items, the whole condition is skipped and none of
                     // its items change.
+                    if (dto.Items.Where(x => items.Contains(x.Id)).Any(x => x.FinancialBonus == 100))
+                        return new List<G2NDiscountDto>();
+
                     if (priceNew.HasValue && (decimal)priceNew.Value > dto.Items.Where(x => items.Contains(x.Id)).Min(x => ((decimal)100 / ((decimal)100 - x.FinancialBonus)) * x.LoweredPrice))
                     {
                         showMessagePrice = true;
@@ -425,10 +430,9 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
                         }
 
                         dto.ValidTo = dateValidTo;
+                        modifiedDtos.Add(dto);
                         ServerProxy.Instance.PerformAction("__SAVE__", dto, null);
                     }
-
-                    modifiedDtos.AddRange(dtoList.Where(x => types.Contains(x.Type.Key)).ToList());
                 }
             }
             else if (distributor != null && dicode != null)
