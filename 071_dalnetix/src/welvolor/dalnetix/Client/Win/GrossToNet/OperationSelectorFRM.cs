@@ -277,9 +277,9 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
                 text = SharedStringsHelper.Text("g2n_Condition_ValidTo", "Condition types validity change.");
                 lvwMain.Items.Add(new ListViewItem(new[] { text }) { Tag = new KeyValuePair<string, string>("g2n_Condition_ValidTo", text) });
 
-                // Types are taken from every fetched discount, editable or not, and one allowed
+                // Types are taken from the editable, savable discounts only, and one allowed
                 // type is enough to offer the add-code item, hence the break.
-                foreach (var type in dtoList.Select(x => x.Type.Key).Distinct())
+                foreach (var type in typeKeys.Distinct())
                 {
                     //If at least one type is configured to allow multiple client codes,
                     //add DIC listview item
