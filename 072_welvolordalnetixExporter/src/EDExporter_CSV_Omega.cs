@@ -31,6 +31,7 @@ namespace welvolor.dalnetix.Exporter
             // Expenses and Values.Owner directly.
             diary.ensureLoaded(true);
             _settings = sett;
+            _ExpenseSummary = 0;
 
             // The file is opened in append mode, so each call adds an R00 row and the diary rows
             // after whatever the file already holds. On .NET 10, Encoding.Default is UTF-8, and
@@ -64,10 +65,10 @@ namespace welvolor.dalnetix.Exporter
                     {
                         ExportEntryRowVAT(sw, entr, diary);
                     }
-                    // A card-paid EXP_5120300_NOVAT entry gets no card row of its own. Its amount
-                    // is folded into the same-day EXP_5120300 card row instead, so it is counted
-                    // only once.
-                    if (entr.PaidVisa && entr.Type.TypeKey != "EXP_5120300_NOVAT")
+                    // A card-paid EXP_5120300_NOVAT entry gets no card row of its own when a
+                    // card-paid EXP_5120300 entry falls on the same day. Its amount is folded into
+                    // that same-day EXP_5120300 card row instead, so it is counted only once.
+                    if (entr.PaidVisa && (entr.Type.TypeKey != "EXP_5120300_NOVAT" || !diary.Expenses.Any(p => p.Date.Date.Equals(entr.Date.Date) && p.Type.TypeKey == "EXP_5120300" && p.PaidVisa)))
                     {
                         ExportPaidByVisaRow(sw, entr, diary);
                     }
