@@ -199,10 +199,10 @@ namespace welvolor.dalnetix.Exporter
 
     protected virtual void ExcelExportSetSumsInSecondaryCurrency(IRange cells)
     {
-      // This offset counts all diary entries, including those ExportItemsStdSyncfusion skips for
-      // payment type or excluded type, so the totals rows are found by this count rather than by
-      // the number of rows written.
-      int offset = (int)Diary.DiaryEntries.Count;
+      // This offset counts only the diary entries that ExportItemsStdSyncfusion writes, leaving out
+      // those it skips for payment type or excluded type, so it matches the number of rows written.
+      int offset = (int)Diary.DiaryEntries.Count(entry => (EDPaymentTypeBO.IsCash(entry.PaymentType) || SystemInfo.Values.ED_ExportPaymentTypeColumn || MS.ExportAllPaymentTypes)
+        && !SystemInfo.Values.ED_ExpInc_ExcludeFromBalanceList.Contains(entry.Type.TypeKey));
       if (_secCur != null)
       {
         if (SystemInfo.Values.ED_PL_Customisation == false)
@@ -246,15 +246,15 @@ namespace welvolor.dalnetix.Exporter
       IWorksheet ws = wss[curWs - 1];
 
       IWorksheet wsTDetails = null;
-      // An optional sheet is taken only if the workbook has at least one more sheet after it. So
-      // with the sheets [main, details] the details sheet is not used.
-      if (SystemInfo.Values.ED_ExportTargetDetails && wss.Count > curWs + 1)
+      // An optional sheet is taken only if the workbook has a sheet at the next position. So
+      // with the sheets [main, details] the details sheet is used.
+      if (SystemInfo.Values.ED_ExportTargetDetails && wss.Count > curWs)
       {
         wsTDetails = wss[curWs++];
       }
 
       IWorksheet wsGroupByTypes = null;
-      if (SystemInfo.Values.ED_ExportGroupByTypes && wss.Count > curWs + 1)
+      if (SystemInfo.Values.ED_ExportGroupByTypes && wss.Count > curWs)
       {
         wsGroupByTypes = wss[curWs++];
       }
@@ -357,10 +357,10 @@ namespace welvolor.dalnetix.Exporter
 
           // Add cost center name
           if (SystemInfo.Values.ED_ExportCCName)
-            CommonXlsServices.CellSetValue(r, 1, columnCur++, entry.CostCenter.Caption, true);
+            CommonXlsServices.CellSetValue(r, 1, columnCur++, entry.CostCenter?.Caption ?? "", true);
           // Add cost center group name
           if (SystemInfo.Values.ED_ExportCCGroup)
-            CommonXlsServices.CellSetValue(r, 1, columnCur++, entry.CostCenter.Group.Caption, true);
+            CommonXlsServices.CellSetValue(r, 1, columnCur++, entry.CostCenter?.Group.Caption ?? "", true);
 
           // Add supplier number
           if (MS.ExportSupplierNo)
@@ -378,9 +378,8 @@ namespace welvolor.dalnetix.Exporter
             CommonXlsServices.CellSetValue(r, 1, columnCur++, entry.PaymentType.TypeName, true);
           }
 
-          // The car type column is written only when the sorder or plate option is also on,
-          // because this outer check ignores the type flag.
-          if ((SystemInfo.Values.ED_ExportCarSorderColumn || SystemInfo.Values.ED_ExportCarPlateColumn) && TDMS.CarExpensesList.Any(carExpense => entry.Type.TypeKey.Equals(carExpense)))
+          // The car columns are written when any of the type, sorder or plate options is on.
+          if ((SystemInfo.Values.ED_ExportCarTypeColumn || SystemInfo.Values.ED_ExportCarSorderColumn || SystemInfo.Values.ED_ExportCarPlateColumn) && TDMS.CarExpensesList.Any(carExpense => entry.Type.TypeKey.Equals(carExpense)))
           {
 
             var carRelations = EDEntryTrackingEntryBO.FindForEDEntry(entry);
