@@ -19,6 +19,7 @@ namespace welvolor.dalnetix.Exporter
     public class ExpenseDiaryExporter_CalteviaCsCZ : ExpenseDiaryExporter
     {
         private Dictionary<DateTime, TrackingEntryVO> _trackingEntries;
+        private List<TrackingEntryVO> _allTrackingEntries;
         private List<CarAndDriverVO> _cars;
         private TrackingConfigBO _trackingConfig;
 
@@ -77,10 +78,10 @@ namespace welvolor.dalnetix.Exporter
             // rate is left out of the totals.
             if (taxDict.ContainsKey(0)) sheet.Range[41, column].Number = taxDict[0].Sum(e => e.Type.IsExpense ? e.AmountNet : -e.AmountNet);
             // When a group's VAT is NaN, row 41 takes the entry's plain Amount. This assignment
-            // comes after the zero-rate one, so it overwrites that value instead of adding to it
+            // comes after the zero-rate one and adds the zero-rate sum to it
             // when both groups exist. For a NaN key, ContainsKey holds because double.Equals
             // treats NaN as equal to itself.
-            if (taxDict.ContainsKey(double.NaN)) sheet.Range[41, column].Number = taxDict[double.NaN].Sum(e => e.Type.IsExpense ? e.Amount : -e.Amount);
+            if (taxDict.ContainsKey(double.NaN)) sheet.Range[41, column].Number = (taxDict.ContainsKey(0) ? taxDict[0].Sum(e => e.Type.IsExpense ? e.AmountNet : -e.AmountNet) : 0) + taxDict[double.NaN].Sum(e => e.Type.IsExpense ? e.Amount : -e.Amount);
             if (taxDict.ContainsKey(15))
             {
                 sheet.Range[42, column].Number = taxDict[15].Sum(e => e.Type.IsExpense ? e.AmountNet : -e.AmountNet);
@@ -105,9 +106,8 @@ namespace welvolor.dalnetix.Exporter
         {
             IWorksheet defaultCell = wb.Worksheets[0];
 
-            // One copied sheet is made per distinct car that still has an entry after the
-            // one-per-date reduction. A car that lost every date to another car gets no sheet.
-            List<CarVO> cars = _trackingEntries.Select(e => e.Value.Diary.Car).Distinct().ToList();
+            // One copied sheet is made per distinct car that has a tracking entry in the period.
+            List<CarVO> cars = _allTrackingEntries.Select(e => e.Diary.Car).Distinct().ToList();
             List<IWorksheet> trackingWorksheets = new List<IWorksheet>();
 
             for (int ci = 0; ci < cars.Count; ci++)
@@ -119,7 +119,7 @@ namespace welvolor.dalnetix.Exporter
                 cpSheet["I1"].DateTime = Diary.Values.Period.DateStart;
                 cpSheet["K1"].DateTime = Diary.Values.Period.DateEnd;
                 cpSheet["B3"].Text = car.CarPlate;
-                foreach (TrackingEntryVO trackingEntry in _trackingEntries.Values.Where(e => e.Diary.Car.Equals(car)))
+                foreach (TrackingEntryVO trackingEntry in _allTrackingEntries.Where(e => e.Diary.Car.Equals(car)))
                 {
                     // Row 9 on a car sheet is the first day of the period, so an entry on the
                     // period's fourth day lands in row 12. The cast truncates, so a time of day on
@@ -328,7 +328,8 @@ namespace welvolor.dalnetix.Exporter
             // One tracking entry is kept per date: where several cars have an entry on the same
             // day, a regular car wins over a spare car, because false sorts before true. Every
             // per-day lookup below reads this dictionary, so on such a day the other car's values
-            // reach the car sheets only through its own filter at line 109.
+            // reach only its own car sheet, which reads the full entry list.
+            _allTrackingEntries = tEntries;
             _trackingEntries = tEntries.GroupBy(e => e.Date).ToDictionary(g => g.Key, g => g.OrderBy(e => e.Diary.Car.IsSpareCar).First());
         }
     }
