@@ -252,11 +252,12 @@ namespace welvolor.dalnetix.Exporter
                 sheet.Range[41, column].Number = entriesByVAT[0.0].Sum(e => (e.Type.IsExpense ? e.AmountNet : -e.AmountNet)); // 41 is row for SK VAT 0%
             }
 
-            // This write goes to the same row 41 as the 0% group. When both groups exist, it
-            // overwrites the 0% sum instead of adding to it.
+            // This write goes to the same row 41 as the 0% group. When both groups exist, the
+            // 0% sum is added to it.
             if (entriesByVAT.ContainsKey(double.NaN))
             {
-                sheet.Range[41, column].Number = entriesByVAT[double.NaN].Sum(e => (e.Type.IsExpense ? e.Amount : -e.Amount)); // double.NaN is container for entries that does not have VAT assigned 41 is row for SK VAT 0% 
+                double zeroVatSum = entriesByVAT.ContainsKey(0.00) ? entriesByVAT[0.0].Sum(e => (e.Type.IsExpense ? e.AmountNet : -e.AmountNet)) : 0.0;
+                sheet.Range[41, column].Number = zeroVatSum + entriesByVAT[double.NaN].Sum(e => (e.Type.IsExpense ? e.Amount : -e.Amount)); // double.NaN is container for entries that does not have VAT assigned 41 is row for SK VAT 0% 
             }
 
 
