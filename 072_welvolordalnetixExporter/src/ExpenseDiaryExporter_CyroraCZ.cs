@@ -390,8 +390,8 @@ namespace welvolor.dalnetix.Exporter
 			DateTime currentDate = startDate;
 			int r = 0;
 			List<string> pracDoby = new List<string>();
-			// Declared outside the day loop and never reset. A day on which the main car has no
-			// entry keeps the main car's hours from the previous day.
+			// Declared outside the day loop and reset at the start of each day, so a day on which
+			// the main car has no entry has no main car hours.
 			int mainTrackPracDoba = -1;
 			List<int> pracDobyNumbers = new List<int>();
 			List<string> poznamky = new List<string>();
@@ -405,6 +405,7 @@ namespace welvolor.dalnetix.Exporter
 				pracDoby.Clear();
 				pracDobyNumbers.Clear();
 				poznamky.Clear();
+				mainTrackPracDoba = -1;
 				foreach (var item in trackingDiaries)
 				{
 					if (item == null)
