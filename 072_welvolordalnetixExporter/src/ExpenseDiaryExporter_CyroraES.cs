@@ -38,8 +38,11 @@ namespace welvolor.dalnetix.Exporter {
 
 				var diaries = TrackingDiaryBO.listForCar(_car);
 				// The first tracking diary that lies fully inside the expense period is taken. If
-				// none matches, currentDiary is null and the lookups below depend on it.
+				// none matches, no tracking data is loaded.
 				var currentDiary = diaries.Find(p => p.Period.DateStart >= base.Diary.Values.Period.DateStart && p.Period.DateEnd <= base.Diary.Values.Period.DateEnd);
+				if (currentDiary == null) {
+					return;
+				}
 				_trackingDiary = new TrackingDiaryBO(currentDiary);
 				_trackingDiary.generateEntries(_trackingConfig, base.Diary.Values.Owner, false, null, null);
 
@@ -115,7 +118,7 @@ namespace welvolor.dalnetix.Exporter {
 			// Validation runs before any header cell is written. On failure the message goes into
 			// ResultText and the exception aborts the export, so no partly filled file is
 			// produced.
-			string errorMessage = ValidTrackingDiary();
+			string errorMessage = _trackingDiary != null ? ValidTrackingDiary() : null;
 			if (!String.IsNullOrEmpty(errorMessage)) {
 				ResultText = errorMessage;
 				throw new Exception("Check of tracking diary failed, user informed");
@@ -134,8 +137,12 @@ namespace welvolor.dalnetix.Exporter {
 			CommonXlsServices.CellSetValue(cells, 4, 13, base.Diary.Values.Period.Title);
 			CommonXlsServices.CellSetValue(cells, 4, 3, base.Diary.Values.Owner.Person.PrintName);
 			CommonXlsServices.CellSetValue(cells, 4, 7,
-				user.getOrgUnits().Cast<BEOrgUnitVO>().Select(p => p.OrgUnit.DisplayName).Aggregate((current, next) => $"{current}, {next}"));
+				string.Join(", ", user.getOrgUnits().Cast<BEOrgUnitVO>().Select(p => p.OrgUnit.DisplayName)));
 			CommonXlsServices.CellSetValue(cells, 4, 8, user.Values.Person.Type.DisplayName);
+
+			if (_trackingDiary == null) {
+				return;
+			}
 
 			// Only the whole-number part of the stored profile value is written to I7.
 			double? vehicleKKms = GetProfileValue("KM_Sust.", _trackingDiary.Values.Period.Period);
