@@ -47,9 +47,8 @@ namespace welvolor.dalnetix.Exporter
 				CommonXlsServices.CellSetValue(cells, 2, 3, Diary.Values.Owner.Details.CreditCardNo);
 			}
 			CommonXlsServices.CellSetValue(cells, 3, 3, Diary.Values.Owner.DisplayName);
-			// Throws if no manager is found for the owner, since DisplayName is read from the
-			// result directly.
-			CommonXlsServices.CellSetValue(cells, 4, 3, new UserBO(Diary.Values.Owner).findAMForUser().DisplayName);
+			// Writes an empty value if no manager is found for the owner.
+			CommonXlsServices.CellSetValue(cells, 4, 3, new UserBO(Diary.Values.Owner).findAMForUser()?.DisplayName ?? "");
 			if(Diary.Values.Owner != null && Diary.Values.Owner.Details != null) {
 				CommonXlsServices.CellSetValue(cells, 5, 3, Diary.Values.Owner.Details.PersonalNo);
 			}
