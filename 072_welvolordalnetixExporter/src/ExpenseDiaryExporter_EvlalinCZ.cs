@@ -154,7 +154,7 @@ namespace welvolor.dalnetix.Exporter
 								   Countries = (from e in g
 												where e.ValueDictionary.ContainsKey("ZSC_COUNTRY")
 												select e.ValueDictionary["ZSC_COUNTRY"]?.Value).ToList()
-							   }).ToList();
+							   }).OrderBy(d => d.Date).ToList();
 			var tmpDateStart = DateTime.MinValue;
 			var tmpDateEnd = DateTime.MinValue;
 			List<string> tmpCountries = [];
