@@ -383,9 +383,9 @@ namespace welvolor.dalnetix.Exporter
                     // A meal counts if any entry for the day marks it true. bool.Parse throws on
                     // values other than "True" or "False". OrderByDescending puts true first, and
                     // an empty day gives false.
-                    bool breakfast = trackingEntries2.Select(e => e.ValueDictionary.ContainsKey("TF_BREAKFAST") ? bool.Parse(e.ValueDictionary["TF_BREAKFAST"].Value) : false).OrderByDescending(b => b).FirstOrDefault();
-                    bool lunch = trackingEntries2.Select(e => e.ValueDictionary.ContainsKey("TF_LUNCH") ? bool.Parse(e.ValueDictionary["TF_LUNCH"].Value) : false).OrderByDescending(b => b).FirstOrDefault();
-                    bool dinner = trackingEntries2.Select(e => e.ValueDictionary.ContainsKey("TF_DINNER") ? bool.Parse(e.ValueDictionary["TF_DINNER"].Value) : false).OrderByDescending(b => b).FirstOrDefault();
+                    bool breakfast = trackingEntries2.Select(e => e.ValueDictionary.ContainsKey("TF_BREAKFAST") && !string.IsNullOrWhiteSpace(e.ValueDictionary["TF_BREAKFAST"].Value) ? bool.Parse(e.ValueDictionary["TF_BREAKFAST"].Value) : false).OrderByDescending(b => b).FirstOrDefault();
+                    bool lunch = trackingEntries2.Select(e => e.ValueDictionary.ContainsKey("TF_LUNCH") && !string.IsNullOrWhiteSpace(e.ValueDictionary["TF_LUNCH"].Value) ? bool.Parse(e.ValueDictionary["TF_LUNCH"].Value) : false).OrderByDescending(b => b).FirstOrDefault();
+                    bool dinner = trackingEntries2.Select(e => e.ValueDictionary.ContainsKey("TF_DINNER") && !string.IsNullOrWhiteSpace(e.ValueDictionary["TF_DINNER"].Value) ? bool.Parse(e.ValueDictionary["TF_DINNER"].Value) : false).OrderByDescending(b => b).FirstOrDefault();
                     int meals = (breakfast ? 1 : 0) + (lunch ? 1 : 0) + (dinner ? 1 : 0);
                     if (meals > 0)
                     {
