@@ -250,9 +250,9 @@ namespace welvolor.dalnetix.Exporter
                 TryWriteCell(Placeholders.ExpenseNumber, count + 1, count);
                 TryWriteCell(Placeholders.ExpenseDescription, expense.Description, count);
                 TryWriteCell(Placeholders.ExpenseAmount, expense.Amount, count, CommonXlsServices.ExcelDataFormat.AsDouble);
-                // Only the part before the first underscore is written; this line needs a cost
-                // centre with a number on every expense.
-                TryWriteCell(Placeholders.ExpenseAccount, expense.CostCenter.No.Split('_').FirstOrDefault(), count);
+                // Only the part before the first underscore is written; the cell stays empty when
+                // the expense has no cost centre or number.
+                TryWriteCell(Placeholders.ExpenseAccount, expense.CostCenter?.No?.Split('_').FirstOrDefault(), count);
 
                 count++;
             }
