@@ -158,14 +158,14 @@ namespace welvolor.dalnetix.Exporter
                         topSheet.InsertRow(currentMealInsertRow, 1);
 
                         mealSheet.InsertRow(currentMealInsertRow, 1);
-                        // These formulas lack the leading '=' used on the line sheet.
-                        mealCell[currentMealInsertRow, 1].Formula = string.Format("'INPUT SHEET Meals'!A{0}", currentMealInsertRow);
-                        mealCell[currentMealInsertRow, 2].Formula = string.Format("'INPUT SHEET Meals'!B{0}", currentMealInsertRow);
-                        mealCell[currentMealInsertRow, 3].Formula = string.Format("'INPUT SHEET Meals'!C{0}", currentMealInsertRow);
-                        mealCell[currentMealInsertRow, 4].Formula = string.Format("'INPUT SHEET Meals'!D{0}", currentMealInsertRow);
-                        mealCell[currentMealInsertRow, 5].Formula = string.Format("'INPUT SHEET Meals'!E{0}", currentMealInsertRow);
-                        mealCell[currentMealInsertRow, 6].Formula = string.Format("'INPUT SHEET Meals'!F{0}", currentMealInsertRow);
-                        mealCell[currentMealInsertRow, 7].Formula = string.Format("'INPUT SHEET Meals'!G{0}", currentMealInsertRow);
+                        // These formulas use the same leading '=' as those on the line sheet.
+                        mealCell[currentMealInsertRow, 1].Formula = string.Format("='INPUT SHEET Meals'!A{0}", currentMealInsertRow);
+                        mealCell[currentMealInsertRow, 2].Formula = string.Format("='INPUT SHEET Meals'!B{0}", currentMealInsertRow);
+                        mealCell[currentMealInsertRow, 3].Formula = string.Format("='INPUT SHEET Meals'!C{0}", currentMealInsertRow);
+                        mealCell[currentMealInsertRow, 4].Formula = string.Format("='INPUT SHEET Meals'!D{0}", currentMealInsertRow);
+                        mealCell[currentMealInsertRow, 5].Formula = string.Format("='INPUT SHEET Meals'!E{0}", currentMealInsertRow);
+                        mealCell[currentMealInsertRow, 6].Formula = string.Format("='INPUT SHEET Meals'!F{0}", currentMealInsertRow);
+                        mealCell[currentMealInsertRow, 7].Formula = string.Format("='INPUT SHEET Meals'!G{0}", currentMealInsertRow);
                     }
 
                     // The serial number counts from 1 at row 9, e.g. row 11 gives 3.
