@@ -86,6 +86,7 @@ namespace welvolor.dalnetix.Exporter {
                 // Row is passed by value, so the blank row that ExportSingleRow inserts does not
                 // move the counters here; they still step by one per entry.
                 ExportSingleRow(row, rowCells, entry, iCountRecords);
+                iCountRecords = row.Row + 1;
             }
 
             aRowsRangeStart3 = 10;
@@ -94,13 +95,14 @@ namespace welvolor.dalnetix.Exporter {
             foreach (EntryVO entry in Diary.DiaryEntries.Where(x => { return x.Type.TypeKey == "EXP_CENTRAL"; })) {
                 row = wsCentralOfficeExpenses[aRowsRangeStart3++, 1].EntireRow;
                 ExportSingleRow(row, rowCells, entry, iCountRecords);
+                iCountRecords = row.Row + 1;
             }
             
             if (row != null) {
                 Syncfusion.XlsIO.IRange range;
                 // Row and iCountRecords are taken as they stand after both loops, so the sheet is
-                // the one the last entry was written to and the cells are D3 and E3. For example,
-                // with iCountRecords at 0 the range is D3 and the formula becomes =SUM(D11:D1).
+                // the one the last entry was written to and the cells in D and E sit three rows
+                // below the row after that entry.
                 range = row.Worksheet.Range[String.Format("{0}{1}", "D", 3 + iCountRecords)];
                 // Only a cell the template already holds as a SUM formula is rewritten; any other
                 // content in that cell is left untouched.
@@ -203,12 +205,12 @@ namespace welvolor.dalnetix.Exporter {
                 CommonXlsServices.CellSetValue(rowCells, 1, iCol++, targetNames, true, CommonXlsServices.ExcelDataFormat.Unknown);
                 CommonXlsServices.CellSetValue(rowCells, 1, iCol++, entry.Type.TypeName, true, CommonXlsServices.ExcelDataFormat.Unknown);
                 if (SystemInfo.Values.ED_ExportCCName) {
-                    // These lookups assume a cost center, with a group for the second, whenever
-                    // the option is enabled. The null check above covers only columns 6 and 7.
-                    CommonXlsServices.CellSetValue(rowCells, 1, iCol++, entry.CostCenter.Caption, true, CommonXlsServices.ExcelDataFormat.Unknown);
+                    // A missing cost center or group writes an empty cell so the later columns
+                    // keep their places.
+                    CommonXlsServices.CellSetValue(rowCells, 1, iCol++, entry.CostCenter?.Caption ?? "", true, CommonXlsServices.ExcelDataFormat.Unknown);
                 }
                 if (SystemInfo.Values.ED_ExportCCGroup) {
-                    CommonXlsServices.CellSetValue(rowCells, 1, iCol++, entry.CostCenter.Group.Caption, true, CommonXlsServices.ExcelDataFormat.Unknown);
+                    CommonXlsServices.CellSetValue(rowCells, 1, iCol++, entry.CostCenter?.Group?.Caption ?? "", true, CommonXlsServices.ExcelDataFormat.Unknown);
                 }
                 if (MS.ExportSupplierNo) {
                     CommonXlsServices.CellSetValue(rowCells, 1, iCol++, entry.Supplier, true, CommonXlsServices.ExcelDataFormat.Unknown);
