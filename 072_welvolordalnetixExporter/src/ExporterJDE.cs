@@ -695,9 +695,10 @@ namespace welvolor.dalnetix.Exporter
 		public string Export(IEnumerable<TOtemplateInstanceVO> objectsToExport, out IEnumerable<TOtemplateInstanceVO> failedOrders, bool test = false)
 		{
 			IsTestOrder = test;
-			// Until the batch runs, the out value is whatever FailedOrders held before: null on a
-			// first call, or the list from an earlier call on this instance. It is reassigned at
-			// the end only when a file is written.
+			// Until the batch runs, the out value is null, because the list from an earlier call on
+			// this instance is cleared first. It is reassigned at the end only when a file is
+			// written.
+			FailedOrders = null;
 			failedOrders = FailedOrders;
 
 			var shiftFrom = MS.ExportItemsJDEShiftFrom;
@@ -736,12 +737,13 @@ namespace welvolor.dalnetix.Exporter
 			}
 			catch
 			{
+				throw;
 			}
 			finally
 			{
 				// This runs in finally, so orders already caught as failed move to the failed
 				// state even when building, validating or writing the envelope throws. The
-				// exception itself is swallowed by the empty catch above.
+				// exception itself is then passed on to the caller.
 				SetNextOrderState(FailedOrders, shiftError, CommonXlsServices.GetDataOwner());
 			}
 
