@@ -248,11 +248,12 @@ namespace welvolor.dalnetix.Data.Sql.Trials {
             List<SqlParameter> sqlParameters = new List<SqlParameter>();
             sqlParameters.Add(SqlHelper.createSqlParameter("@ID_0310_RESULT", System.Data.SqlDbType.UniqueIdentifier, getParameterValue(Values)));
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0310_RESULT_find_with_subobjects", sqlParameters.ToArray(), CommandType.StoredProcedure, CommandTimeout);
-            // Only exactly one table with exactly one row fills Values. Setting Values to null
-            // changes only the local parameter, so the caller's object is left as it was.
+            // Only exactly one table with exactly one row fills Values. Otherwise the caller's
+            // object is marked as not loaded, so the caller can see that nothing was found.
             if (ds.Tables.Count == 1 && ds.Tables[0].Rows.Count == 1) {
                 PopulateWithAllObjects(Values, ds.Tables[0].Rows[0]); 
             } else {
+                if (Values != null) Values.IsLoaded = false;
                 Values = null;
             }
         }
