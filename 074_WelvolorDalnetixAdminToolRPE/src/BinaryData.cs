@@ -61,7 +61,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
         /// <returns>hash</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return HashString == null ? 0 : HashString.GetHashCode();
         }
 
         /// <summary>
