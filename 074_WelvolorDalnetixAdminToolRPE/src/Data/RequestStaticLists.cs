@@ -32,6 +32,18 @@ namespace Welvolor.Dalnetix.AdminTool.RPE.Data
         readonly List<RequestObjectInfo> RequestInfos; // cached for quick access
         readonly List<BatchRow> Batches;
 
+        readonly object requestQueueLock = new object();
+        System.Threading.Tasks.Task requestQueue = System.Threading.Tasks.Task.Factory.StartNew(() => { });
+
+        /// <summary>
+        /// runs request changes one after another, in the order their events were raised
+        /// </summary>
+        void EnqueueRequestChange(Action action)
+        {
+            lock (requestQueueLock)
+                requestQueue = requestQueue.ContinueWith(t => action());
+        }
+
         /// <summary>
         /// lazy load the first time it's called
         /// </summary>
@@ -105,7 +117,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE.Data
         {
             // Errors are logged rather than thrown, since nothing waits on the task to observe
             // them.
-            System.Threading.Tasks.Task.Factory.StartNew(() =>
+            EnqueueRequestChange(() =>
             {
                 try { RequestAdded(e.Request); }
                 catch (Exception x) { Log.Error(x, x.Message); }
@@ -114,10 +126,10 @@ namespace Welvolor.Dalnetix.AdminTool.RPE.Data
 
         void RequestObjectNotifier_AfterRequestUpdated(object sender, RequestObjectChangedEventArgs e)
         {
-            System.Threading.Tasks.Task.Factory.StartNew(() =>
+            EnqueueRequestChange(() =>
             {
-                // Several events may run their tasks in any order; the lock in each update method
-                // keeps the lists consistent but not the order of changes.
+                // Request events run their tasks in the order raised; the lock in each update
+                // method keeps the lists consistent.
                 try
                 {
                     // happens if the batch was updated through batch screen
@@ -132,7 +144,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE.Data
 
         void RequestObjectNotifier_AfterRequestDeleted(object sender, RequestObjectChangedEventArgs e)
         {
-            System.Threading.Tasks.Task.Factory.StartNew(() =>
+            EnqueueRequestChange(() =>
             {
                 try { RequestDeleted(e.RequestId); }
                 catch (Exception x) { Log.Error(x, x.Message); }
@@ -275,6 +287,8 @@ namespace Welvolor.Dalnetix.AdminTool.RPE.Data
                 }
 
                 Batches.Add(batch);
+                foreach (RequestObjectInfo r in RequestInfos.FindAll(x => x.Batch == null && x.RequestRow.BatchId == batch.BatchId))
+                    r.Batch = batch;
                 Log.Information(LOG_PREFIX + "Batch {0} added to cache ", batch.BatchId);
             }
         }
@@ -376,10 +390,10 @@ namespace Welvolor.Dalnetix.AdminTool.RPE.Data
 
         public List<RequestObjectInfo> GetAllCountryChangedObjects()
         {
-            // Returns the live cached list itself, so the caller sees later changes and reads it
+            // Returns a copy of the cached list taken under the lock, so the caller can read it
             // outside the lock.
             lock (typeof(RequestStaticLists))
-                return RequestInfos;
+                return new List<RequestObjectInfo>(RequestInfos);
         }
         #endregion CRUD methods for RPE Request Cache on server
     }
