@@ -105,7 +105,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE.DataAccess
         {
             try
             {
-                if (Connection.State == System.Data.ConnectionState.Open)
+                if (Connection != null && Connection.State == System.Data.ConnectionState.Open)
                     Connection.Close();
             }
             catch (InvalidOperationException) { }
