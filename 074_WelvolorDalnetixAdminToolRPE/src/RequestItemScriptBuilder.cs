@@ -76,10 +76,14 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
                 case "varbinary":
                     return "0x" + BitConverter.ToString((byte[])value).Replace("-", string.Empty);
                 case "datetime":
+                case "date":
+                case "datetime2":
+                case "smalldatetime":
                     if ((value is DateTime) && (((DateTime)value == DateTime.MinValue) || ((DateTime)value == DateTime.MaxValue)))
                         return "null";
                     return string.Format("'{0:yyyy-MM-dd HH:mm:ss}'", value);
                 case "nvarchar":
+                case "nchar":
                 case "char":
                 case "varchar":
                     if (value == null)
