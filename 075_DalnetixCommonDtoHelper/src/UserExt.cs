@@ -61,7 +61,8 @@ namespace Dalnetix.Common.Dto.Helper
                         Id = obj.Id,
                         Login = obj.Login,
                         Person = obj.Person != null ? obj.Person.CreateDto() : null,
-                        Email = obj.Email
+                        Email = obj.Email,
+                        PhoneNumber = obj.Phone
                     };
                     // Each iteration builds a fresh person DTO so addresses do not overwrite each
                     // other; wp.Address must not be null.
