@@ -67,8 +67,8 @@ public class StandardStateMachine : IStateMachine
 			Log.Error(ex, "Can't move forward");
 			// Rollback: the target is removed and the source restored whichever step failed, then
 			// the exception is rethrown.
-			await process.DeactivateStateAsync(to.Id, ct).ConfigureAwait(false);
-			await process.ActivateStateAsync(from.Id, ct).ConfigureAwait(false);
+			await process.DeactivateStateAsync(to.Id, CancellationToken.None).ConfigureAwait(false);
+			await process.ActivateStateAsync(from.Id, CancellationToken.None).ConfigureAwait(false);
 			throw;
 		}
 		
