@@ -282,9 +282,8 @@ namespace Dalnetix.TOrder.Service.Dto.Helper
 
                 var settings = ManageOrderService.GetModuleSetting();
 
-                // This expects dto.FSMType to be set, which needs the order to have a template
-                // with an FSM type.
-                var templatefsm = settings.FSMtypes.FirstOrDefault(x => x.Id == dto.FSMType.Id);
+                // When the order has no template with an FSM type, no FSM setting matches.
+                var templatefsm = settings.FSMtypes.FirstOrDefault(x => x.Id == dto.FSMType?.Id);
                 // Without a matching FSM setting the dynamic item discount cap falls back to 100.
                 var defaultmax = templatefsm != null ? templatefsm.MaxItemDiscount : 100;
                 foreach (var value in to.Values)
@@ -319,7 +318,7 @@ namespace Dalnetix.TOrder.Service.Dto.Helper
                     else if (value.ToItem != null)
                     {
                         vdto.Product = value.ToItem.Product.CreateDto(false, false, false);
-                        vdto.Product.Brand = value.ToItem.Product.Brand.CreateDto();
+                        vdto.Product.Brand = value.ToItem.Product.Brand?.CreateDto();
 
                     }
                     else throw new ArgumentNullException("Product");
