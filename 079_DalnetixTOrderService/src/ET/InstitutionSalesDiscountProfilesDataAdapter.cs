@@ -76,8 +76,11 @@ namespace Dalnetix.TOrder.Service.ET
 
     protected void SetIm(Guid key, IList<DFItemValueDto> data)
     {
-      // Writes without the lock used by GetIm.
-      this.GetCachedData()[key] = data;
+      // Writes under the lock used by GetIm.
+      lock (m_sync)
+      {
+        this.GetCachedData()[key] = data;
+      }
     }
     #endregion
 
@@ -98,7 +101,10 @@ namespace Dalnetix.TOrder.Service.ET
 
     public bool Remove(Guid key, bool cacheonly = true)
     {
-      return this.GetCachedData().Remove(key);
+      lock (m_sync)
+      {
+        return this.GetCachedData().Remove(key);
+      }
     }
     #endregion
 
