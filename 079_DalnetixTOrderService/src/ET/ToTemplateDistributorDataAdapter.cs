@@ -41,7 +41,7 @@ namespace Dalnetix.TOrder.Service.ET
         protected IList<global::System.Guid> GetIm(global::System.Guid key)
         {
             // The static lock makes the lookup and load atomic for all instances; SetIm and Remove
-            // do not take it.
+            // take it as well.
             lock (m_sync)
             {
                 var data = this.GetCachedData();
@@ -63,7 +63,10 @@ namespace Dalnetix.TOrder.Service.ET
 
         protected void SetIm(global::System.Guid key, IList<global::System.Guid> data)
         {
-            this.GetCachedData()[key] = data;
+            lock (m_sync)
+            {
+                this.GetCachedData()[key] = data;
+            }
         }
 
         private static readonly object m_sync = new object();
@@ -84,7 +87,10 @@ namespace Dalnetix.TOrder.Service.ET
         public bool Remove(global::System.Guid key, bool cacheonly = true)
         {
             // Returns false when the key was not cached; the cacheonly flag is not used.
-            return this.GetCachedData().Remove(key);
+            lock (m_sync)
+            {
+                return this.GetCachedData().Remove(key);
+            }
         }
     }
 }
