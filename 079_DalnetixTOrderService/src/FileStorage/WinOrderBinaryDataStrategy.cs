@@ -39,9 +39,9 @@ namespace Dalnetix.TOrder.Service.FileStorage
 
     public void Save(string id, string fname, byte[] data, string mime, FileInfoDto info)
     {
-      // This plain Attachment is replaced either by the one found for id or, if none is found, by
+      // The attachment is either the one found for id or, if none is found,
       // a new ToAttachment for info.RelatedId.
-      var att = new Attachment();
+      Attachment att = null;
       if (!string.IsNullOrEmpty(id))
       {
         var attid = new Guid(id);
