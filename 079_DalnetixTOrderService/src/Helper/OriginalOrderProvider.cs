@@ -25,9 +25,13 @@ namespace Dalnetix.TOrder.Service.Helper
         /// </summary>
         public TransferOrderDto GetOriginalOrder(Guid orderId)
         {
-            // Does not check that the order is an original of another order, and an unknown id
-            // throws because the entity is null.
+            // Does not check that the order is an original of another order; an unknown id
+            // returns null.
             var entity = ToInstanceDao.Find(orderId);
+            if (entity == null)
+            {
+                return null;
+            }
             TransferOrderDto rv = entity.CreateDto();
             rv.Template = entity.ToTemplate.CreateDto();
             return rv;
