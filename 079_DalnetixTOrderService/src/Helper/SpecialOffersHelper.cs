@@ -61,7 +61,7 @@ namespace Dalnetix.TOrder.Service.Helper
                 {
                   // Only the first group item for the product valid on the day is used, so a
                   // product appears once per discount here.
-                  var pval = pgroup.Items.FirstOrDefault(x => x.Product.Id == titem.Product.Id && x.ValidFrom <= date.Date && x.ValidTo >= date.Date);
+                  var pval = pgroup.Items.FirstOrDefault(x => x.Product != null && x.Product.Id == titem.Product.Id && x.ValidFrom <= date.Date && x.ValidTo >= date.Date);
                   if (pval != null && Products.ET[pval.Product.Id].Enabled)
                   {
                     var spdto = sdt.SalesDiscount.CreateDto();
