@@ -430,9 +430,8 @@ namespace Dalnetix.TOrder.Service
 
 		public Guid? GetStockDistributorId(Guid distributorId, Guid? institutionId, string distributorInstitutionCode)
 		{
-			// Throws only when a customer code is given without an institution id; with both
-			// missing the provider is still asked.
-			if (institutionId == null && !string.IsNullOrEmpty(distributorInstitutionCode))
+			// Throws only when neither an institution id nor a customer code is given.
+			if (institutionId == null && string.IsNullOrEmpty(distributorInstitutionCode))
 				throw new ArgumentNullException("institutionId", "At least one institution identificator has to be specified");
 			IStockInfoFactory factory = Resolver.Resolve<IStockInfoFactory>("StockInfoFactory");
 			if (factory == null)
@@ -466,9 +465,9 @@ namespace Dalnetix.TOrder.Service
 		public IList<DistribInstCodeDto> FindDistribInstitution(Guid? distributorId, string customerCodePart, DateTime date, IEnumerable<Guid> geoUnits = null, string ico = null, bool approvedOnly = true)
 		{
 			var colName = Common.Service.Contract.ET.SysInfoTable.SEARCH_COLLATE == null ? null : Common.Service.Contract.ET.SysInfoTable.SEARCH_COLLATE.Value;
-			// The approvedOnly argument is not passed on; true is always sent. The collation name
+			// The approvedOnly argument is passed on as given. The collation name
 			// is null when the system setting is absent.
-			return DistributorInstitutionCodeDao.FindDistribInstitution(distributorId, customerCodePart, date, geoUnits, colName, ico, true).Select(DistributorExt.CreateInstDto).ToList();
+			return DistributorInstitutionCodeDao.FindDistribInstitution(distributorId, customerCodePart, date, geoUnits, colName, ico, approvedOnly).Select(DistributorExt.CreateInstDto).ToList();
 		}
 	}
 
