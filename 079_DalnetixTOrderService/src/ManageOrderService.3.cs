@@ -92,7 +92,7 @@ namespace Dalnetix.TOrder.Service
         [Obsolete]
         public async Task<TransferOrderDto> MakeOrder(Guid targetid, DateTime date, Guid templateid, Guid distributorid, Guid? seconddistributorid, IList<TransferOrderItemDto> items, bool useWh = false, Guid? selectedwh = null, System.Threading.CancellationToken ct = default)
         {
-            // At least one item is required. The items list is checked but never copied onto the
+            // At least one item is required. The items list is checked and copied onto the
             // created order.
             PRIVONORAssertUtils.ArgumentHasItems(items, "items");
 
@@ -106,6 +106,7 @@ namespace Dalnetix.TOrder.Service
             dto.InstitutionId = targetid;
             dto.Owner = SecurityService.CurrentUser.Id;
             dto.TemplateId = templateid;
+            dto.Items = items.ToList();
 
             // The process is created with the final flag set to true, unlike
             // GetAvailableActionsForTO, and saving runs through the save action of the workflow.
@@ -155,9 +156,9 @@ namespace Dalnetix.TOrder.Service
 
             // The applied discount is capped at the maximal discount unless the module setting for
             // this FSM type allows more. E.g. applied 15 with maximal 10 becomes 10; with the
-            // setting on it stays 15. FSMType is read here without the null check used above.
+            // setting on it stays 15. A missing FSMType matches no module setting.
             var ignoreMaximalDiscountRestriction = GetModuleSetting()
-                .FSMtypes.FirstOrDefault(x => x.Id == order.Template.FSMType.Id)?.UiSettings.IgnoreMaximalDiscountRestriction ?? false;
+                .FSMtypes.FirstOrDefault(x => x.Id == order.Template.FSMType?.Id)?.UiSettings.IgnoreMaximalDiscountRestriction ?? false;
             order.AppliedDiscount = order.AppliedDiscount > order.MaximalDiscount && !ignoreMaximalDiscountRestriction ? order.MaximalDiscount : order.AppliedDiscount;
 
             IList<ActionDto> acts = GetAvailableActionsForTO(order);
