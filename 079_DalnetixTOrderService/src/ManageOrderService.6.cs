@@ -95,6 +95,8 @@ namespace Dalnetix.TOrder.Service
 					start = new StateShift();
                     start.Id = new Guid(state.Id);
                     start.Name = state.Description;
+					res.Id = start.Id;
+					res.Name = start.Name;
 					return res;
 				}
 				else
