@@ -150,7 +150,7 @@ public partial class ManageOrderService : IManageOrderService
         // Every parameter that changes the result is part of the key, so two calls differing only
         // in one flag never share an entry. Dates use the short date format, so times of day are
         // ignored; a null date adds nothing to the key.
-        var key = $"{CacheRegion}{pDate:d}{datefrom:d}{loaditems}{loadfsm}{usersonly}{allowedfsmonly}{loadoffers}{loadinvisible}{loaddisabled}";
+        var key = $"{CacheRegion}{pDate:d}_{datefrom:d}_{loaditems}{loadfsm}{usersonly}{allowedfsmonly}{loadoffers}{loadinvisible}{loaddisabled}";
         // The user cache is used here because the result depends on the current user's groups and
         // module setting when usersonly is set.
         var res = UserCacheService.Get<IList<TransferOrderTemplateDto>>(key);
