@@ -154,6 +154,7 @@ namespace Dalnetix.TOrder.Service.Notification
         } = new List<AttachmentDto>();
         [XmlIgnore]
         public IList<Target> Targets { get; set; } = new List<Target>();
+        [XmlIgnore]
         public Dictionary<string, object> OutputData 
         {
             get;
