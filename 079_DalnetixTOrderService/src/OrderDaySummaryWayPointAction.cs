@@ -115,8 +115,8 @@ namespace Dalnetix.TOrder.Service
                     var orderLogWayPoint = new WayPointDto();
 
                     orderLogWayPoint.SubjectName = currentOrder.Institution.PrintName;
-                    // Prefers the Date item from the record's items. If that key is absent, First
-                    // throws instead of falling back to the record date.
+                    // Prefers the Date item from the record's items. If that key is absent, the
+                    // record date is used.
                     orderLogWayPoint.SubjectAddress = GetDate(auditRecord) != null ? GetDate(auditRecord).Value.ToString("g") : auditRecord.Date.ToString("g");
                     orderLogWayPoint.Lat = GetLattitude(auditRecord);
                     orderLogWayPoint.Lng = GetLongitude(auditRecord);
@@ -166,7 +166,9 @@ namespace Dalnetix.TOrder.Service
 
         private DateTime? GetDate(AuditRecordDto r)
         {
-            return (DateTime?)r.Items.First(x => x.Key == "Date").Value;
+            var date = r.Items.FirstOrDefault(x => x.Key == "Date");
+            if (date == null) return null;
+            return (DateTime?)date.Value;
         }
     }
 }
