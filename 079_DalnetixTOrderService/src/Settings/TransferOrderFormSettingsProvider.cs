@@ -203,7 +203,7 @@ namespace Dalnetix.TOrder.Service.Settings
                 {
                     if (maximum < pair.Count())
                     {
-                        maxkey = pair.Key.ToString();
+                        maxkey = pair.Key ?? "";
                         maximum = pair.Count();
                     }
                 };
