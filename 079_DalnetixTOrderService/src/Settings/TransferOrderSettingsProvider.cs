@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using System.Xml.Linq;
 using Dalnetix.Core.Dto;
 using Dalnetix.Common.Domain;
@@ -259,9 +260,9 @@ namespace Dalnetix.TOrder.Service.Settings
 			config.UsePriceHistory = ParsePriceHistory(el, tms);
 			config.Id = new Guid((string)el.Attribute("id"));
 			config.Name = (string)el.Attribute("name");
-			// With no element, the max discount defaults to 100. Decimal.Parse uses the current
-			// culture, so "12.5" or "12,5" may be required depending on the server locale.
-			config.MaxItemDiscount = el.Element("max-item-discount") != null ? Decimal.Parse(el.Element("max-item-discount").Value) : 100;
+			// With no element, the max discount defaults to 100. Decimal.Parse uses the invariant
+			// culture, so "12.5" is read the same regardless of the server locale.
+			config.MaxItemDiscount = el.Element("max-item-discount") != null ? Decimal.Parse(el.Element("max-item-discount").Value, CultureInfo.InvariantCulture) : 100;
 			XElement jsCustomValidationel = el.Element("js-custom-validation");
 			if (jsCustomValidationel != null) { config.JsCustomValidation = jsCustomValidationel.Value; }
 			// The variable is reused here. Validation and calculation scripts are read
