@@ -88,7 +88,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
                     return Task.FromResult((IActionResult)action);
                 }
                 else
-                    emailAddresses.Add(EmailAddress.Create(emailWork ?? emailHome));
+                    emailAddresses.Add(EmailAddress.Create(string.IsNullOrEmpty(emailWork) ? emailHome : emailWork));
             }
             else if (context.UserConfirmationKey.Equals("SELECT_EMAIL", StringComparison.InvariantCultureIgnoreCase) && context.SelectedEmails.Count > 0)
                 emailAddresses.AddRange(context.SelectedEmails.Select(mail => EmailAddress.Create(mail)));
