@@ -37,11 +37,11 @@ namespace Dalnetix.TOrder.Service.StateMachine
             var data = ManageActivityService.SearchActivityByScheduleDay(filter, pagingInfo, sortingInfo, false);
             
 
-            // Only the last page entry's count survives the loop, and only the first ten results
+            // Counts are summed across all page entries, and only the first ten results
             // are searched, sorted newest first.
             int act = 0;
             foreach (var a in data.CurrentData) {
-                act = a.Activities.Count(x=>x.HasContactReport && x.IsCompleted);
+                act += a.Activities.Count(x=>x.HasContactReport && x.IsCompleted);
             }
 
             // An empty result leaves the count at zero, so the condition is false.
