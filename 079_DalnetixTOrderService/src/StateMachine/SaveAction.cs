@@ -54,6 +54,11 @@ namespace Dalnetix.TOrder.Service.StateMachine
             else
             {
                 retVal = Modify(dto, audit);
+                // An id with no stored order is reported instead of saving nothing.
+                if (retVal == null)
+                {
+                    return Task.FromResult(RetFail(dto, "Order not found!"));
+                }
             }
 
             // Copy non-DB values (like Stock) from original DTO to result DTO
@@ -459,6 +464,11 @@ namespace Dalnetix.TOrder.Service.StateMachine
                     }
 
                     toval.StoredDiscount = item.StoredDiscount;
+                    toval.Profit = item.Profit;
+
+                    toval.Voucher = item.Voucher;
+                    toval.VoucherDate = item.VoucherDate;
+                    toval.VoucherReportedByPharmacy = item.VoucherReportedByPharmacy;
 
                     toval.Pieces2 = item.Pieces2;
                     toval.Pieces3 = item.Pieces3;
