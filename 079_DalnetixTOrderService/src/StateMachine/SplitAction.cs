@@ -78,8 +78,8 @@ namespace Dalnetix.TOrder.Service.StateMachine
           }
         }
 
-        // The first part with no items stops the split. Parts already built get SequenceLength set
-        // to this part's number.
+        // The first part with no items stops the split. Parts already built and the original get
+        // SequenceLength set to the number of parts kept.
         if (o.Items.Any())
         {
           orders.Add(o);
@@ -88,8 +88,9 @@ namespace Dalnetix.TOrder.Service.StateMachine
         {
           foreach(var x in orders)
           {
-            x.SequenceLength = i;
+            x.SequenceLength = (byte)(i - 1);
           }
+          order.SequenceLength = (byte)(i - 1);
           break;
         }
       }
