@@ -33,12 +33,12 @@ namespace Dalnetix.TOrder.Service.Stock
 
         /// <summary>
         /// Chooses which branch's stock to check: the parent or the child branch that sold most to
-        /// this institution in the last three months, cached for a day per distributor and
-        /// institution code.
+        /// this institution in the last three months, cached for a day per distributor,
+        /// institution and institution code.
         /// </summary>
         public virtual Guid? GetStockDistributorId(Guid distributorId, Guid? institutionId, string distributorInstitutionCode, Guid? templateId = null)
         {
-            string MappingCacheKey = $"{CachePrefix}_Mapping_{distributorId}_{distributorInstitutionCode}";
+            string MappingCacheKey = $"{CachePrefix}_Mapping_{distributorId}_{institutionId}_{distributorInstitutionCode}";
             var cache = CacheService.Get<DistributorDto>(MappingCacheKey);
             if (cache == null)
             {
@@ -69,8 +69,8 @@ namespace Dalnetix.TOrder.Service.Stock
                 .Select(a => a.d)
                 .FirstOrDefault() ?? dParent;
 
-                // The cache key leaves out institutionId, so the first institution's choice is
-                // reused for others with the same distributor and code.
+                // The cache key includes institutionId, so each institution keeps its own choice
+                // for the same distributor and code.
                 CacheService.Add(cache, MappingCacheKey, DateTimeOffset.Now.AddDays(1));
             }
 
