@@ -129,6 +129,10 @@ namespace WebClient.Mobile.Helper
             {
                 cm.ContactInformation.Links = InstitutionSearch.GetLinks();
             }
+            else
+            {
+                cm.ContactInformation.Links = null;
+            }
             // The target-group count is loaded on every call, regardless of the flags.
             cm.TgCount = DFService.ParallelTgCount(new Guid(TargetGroupHelper.Settings), id);
             cm.AllowDirectEdit = SecurityService.IsUserInRole(InstitutionEditRoleName);
