@@ -85,9 +85,9 @@ public class PersonHelper
             model.Geo = new GeoLocationModel()
             {
                 Name = model.ContactInformation.Person.PrintName,
-                Street = model.ContactInformation.Person.Address.Line1,
-                City = model.ContactInformation.Person.Address.City,
-                Phone = model.ContactInformation.Person.Address.PhoneWork1
+                Street = model.ContactInformation.Person.Address?.Line1,
+                City = model.ContactInformation.Person.Address?.City,
+                Phone = model.ContactInformation.Person.Address?.PhoneWork1
             };
             var contactHours = ContactHourHelper.FormatContactHours(model.ContactInformation.ContactHours);
             model.ContactInformation.ContactHours = contactHours;
