@@ -135,7 +135,7 @@ public class PerformFormActionHandler: ICommandHandler<PerformFormActionCommand,
                 if (command.ConfirmationKeys != null)
                     confirmationKeys.AddRange(command.ConfirmationKeys);
 
-                var savePr = await _machineHelper.PerformActionAsync(dto, actionid, confirmationKeys, command.SelectedTemplateId,
+                var savePr = await _machineHelper.PerformActionAsync(dto, saveAction.Code, confirmationKeys, command.SelectedTemplateId,
                     command.Signatures, command.Note, "EFD_", null, ct).ConfigureAwait(false);
                 // Anything but success means the form was not created, so that result is
                 // returned and the requested action is not attempted.
