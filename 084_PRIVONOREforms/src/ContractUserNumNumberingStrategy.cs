@@ -9,6 +9,7 @@ public class ContractUserNumNumberingStrategy : IDocNumberingStrategy
     private readonly ISQLRunnerDao _runnerDao;
     private readonly IExtraDataDao _extraDataDao;
     private readonly IUserDao _userDao;
+    private static readonly object SequenceLock = new object();
 
     public ContractUserNumNumberingStrategy(
         IExtraDataDao extraDataDao,
@@ -57,26 +58,29 @@ public class ContractUserNumNumberingStrategy : IDocNumberingStrategy
     /// <returns></returns>
     private int GetNextSequentialNumber(Guid user, string key)
     {
-        var extraData = _extraDataDao.GetData(user, key);
-        if (extraData == null)
+        lock (SequenceLock)
         {
-            // row not found, so insert 1 as a new row.
-            extraData = new();
-            extraData.Data = Convert.ToString(1);
-            extraData.Key = key;
-            extraData.Owner = user;
+            var extraData = _extraDataDao.GetData(user, key);
+            if (extraData == null)
+            {
+                // row not found, so insert 1 as a new row.
+                extraData = new();
+                extraData.Data = Convert.ToString(1);
+                extraData.Key = key;
+                extraData.Owner = user;
+            }
+            else
+            {
+                // row found, so increment the number.
+                int actualNumberToSave = Convert.ToInt32(extraData.Data);
+                actualNumberToSave++;
+                extraData.Data = Convert.ToString(actualNumberToSave);
+            }
+            // save it
+            _extraDataDao.Save(extraData);
+            // Read, increment and save run under a lock, so concurrent calls in this process
+            // do not repeat a number.
+            return Int32.Parse(extraData.Data);
         }
-        else
-        {
-            // row found, so increment the number.
-            int actualNumberToSave = Convert.ToInt32(extraData.Data);
-            actualNumberToSave++;
-            extraData.Data = Convert.ToString(actualNumberToSave);
-        }
-        // save it
-        _extraDataDao.Save(extraData);
-        // Same unlocked read, increment and save as the other strategies; concurrent calls can
-        // repeat a number.
-        return Int32.Parse(extraData.Data);
     }
 }
