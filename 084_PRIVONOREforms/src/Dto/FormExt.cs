@@ -338,12 +338,12 @@ namespace PRIVONOR.Eforms.Dto
             // Pads a non-empty number with dashes: longer than 10 characters after trimming gives
             // three groups (dash after the 4th character, then after the 11th original character),
             // otherwise one dash after the 7th. Example: "ABCDEFGHIJKL" becomes "ABCD-EFGHIJK-L",
-            // "ABCDEFGHIJ" becomes "ABCDEFG-HIJ". An empty number is returned as is; a null number
-            // throws, since only string.Empty is tested.
+            // "ABCDEFGHIJ" becomes "ABCDEFG-HIJ". An empty number or one shorter than 7 characters
+            // is returned as is; a null number throws, since only string.Empty is tested.
             return contract.Number != string.Empty ?
                 contract.Number.TrimEnd().Length > 10
                     ? contract.Number.Insert(4, "-").Insert(12, "-")
-                    : contract.Number.Insert(7, "-") :
+                    : contract.Number.Length >= 7 ? contract.Number.Insert(7, "-") : contract.Number :
                 contract.Number;
         }
 
@@ -387,11 +387,11 @@ namespace PRIVONOR.Eforms.Dto
             this Dalnetix.Contract.Dao.Contract.Domain.ContractDomain contract)
         {
             // Same dash layout as DisplayNumber, but null and empty both pass through unchanged. A
-            // shorter number of under 7 characters makes Insert(7) throw.
+            // shorter number of under 7 characters is returned as is.
             return string.IsNullOrEmpty(contract.RelatedContractNo) ? contract.RelatedContractNo :
                       contract.RelatedContractNo.TrimEnd().Length > 10
                           ? contract.RelatedContractNo.Insert(4, "-").Insert(12, "-")
-                          : contract.RelatedContractNo.Insert(7, "-");
+                          : contract.RelatedContractNo.Length >= 7 ? contract.RelatedContractNo.Insert(7, "-") : contract.RelatedContractNo;
         }
 
         /// <summary>
@@ -420,7 +420,7 @@ namespace PRIVONOR.Eforms.Dto
         {
             return new CoValue
             {
-                Id = val.Id,
+                Id = val.ValueId,
                 Label = val.Label,
                 Value = val.Value,
                 Contract = co,                
