@@ -107,11 +107,14 @@ namespace PRIVONOR.Eforms.ET
         }
 
         /// <summary>
-        /// Writes without taking the lock used by GetIm.
+        /// Writes under the same lock used by GetIm.
         /// </summary>
         protected void SetIm(Guid key, IList<Guid> data)
         {
-            GetCachedData()[key] = data;
+            lock (m_sync)
+            {
+                GetCachedData()[key] = data;
+            }
         }
         #endregion
 
@@ -123,7 +126,10 @@ namespace PRIVONOR.Eforms.ET
         /// </summary>
         public bool Remove(Guid key, bool cacheonly = true)
         {
-            return GetCachedData().Remove(key);
+            lock (m_sync)
+            {
+                return GetCachedData().Remove(key);
+            }
         }
 
         public IList<Guid> Get(Guid key)
