@@ -72,11 +72,14 @@ namespace PRIVONOR.Eforms.ET
         }
 
         /// <summary>
-        /// Writes without taking the lock, unlike GetIm.
+        /// Writes under the same lock as GetIm.
         /// </summary>
         protected void SetIm(GroupBoxRightsKey key, IList<FormGroupBoxRight> data)
         {
-            GetCachedData()[key] = data;
+            lock (m_sync)
+            {
+                GetCachedData()[key] = data;
+            }
         }
 
         /// <summary>
@@ -85,7 +88,10 @@ namespace PRIVONOR.Eforms.ET
         public bool Remove(GroupBoxRightsKey key, bool cacheonly = true)
         {
 
-            return GetCachedData().Remove(key);
+            lock (m_sync)
+            {
+                return GetCachedData().Remove(key);
+            }
         }
 
         public IList<FormGroupBoxRight> Get(GroupBoxRightsKey key)
