@@ -125,12 +125,18 @@ namespace PRIVONOR.Eforms.ET
 
         protected void SetIm(Guid key, FormTemplateDto data)
         {
-            GetCachedData()[key] = data;
+            lock (m_sync)
+            {
+                GetCachedData()[key] = data;
+            }
         }
 
         public bool Remove(Guid key, bool cacheonly = true)
         {
-            return GetCachedData().Remove(key);
+            lock (m_sync)
+            {
+                return GetCachedData().Remove(key);
+            }
         }
 
         public FormTemplateDto Get(Guid key)
