@@ -76,12 +76,18 @@ namespace PRIVONOR.Eforms.ET
 
         protected void SetIm(TargetNameFromDatabaseKeyDto key, TargetFromDatabaseInfoDto data)
         {
-            GetCachedData()[key] = data;
+            lock (m_sync)
+            {
+                GetCachedData()[key] = data;
+            }
         }
 
         public bool Remove(TargetNameFromDatabaseKeyDto key, bool cacheonly = true)
         {
-            return GetCachedData().Remove(key);
+            lock (m_sync)
+            {
+                return GetCachedData().Remove(key);
+            }
         }
 
         public TargetFromDatabaseInfoDto Get(TargetNameFromDatabaseKeyDto key)
@@ -127,10 +133,12 @@ namespace PRIVONOR.Eforms.ET
                             x = SQLRunnerDao.ExecuteScalar(config.PersonFromDatabaseQuery, parameters);
                         }
                     }
+                    if (x == null) return null;
                     info.DisplayName = x.ToString();
                     return info;
                 }
                 var cp = PersonHelper.GetPersonDetail(customerId);
+                if (cp == null) return null;
                 info.DisplayName = cp.ContactInformation.Person.PrintName;
                 return info;
             }
@@ -143,6 +151,7 @@ namespace PRIVONOR.Eforms.ET
                     // named InstitutionId.
                     parameters["InstitutionId"] = customerId;
                     object x = SQLRunnerDao.ExecuteScalar(config.InstitutionFromDatabaseQuery, parameters);
+                    if (x == null) return null;
                     info.DisplayName = x.ToString();
                     return info;
                 }
