@@ -966,7 +966,7 @@ namespace PRIVONOR.Eforms
                 return true;
             }
 
-            switch (newVal.Type.ToLower())
+            switch ((newVal.Type ?? curVal.Field?.Type)?.ToLower())
             {
                 case "date":
                     return (newVal.DateValue != null) && curVal.Value == newVal.DateValue.Value.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
