@@ -354,13 +354,13 @@ namespace PRIVONOR.Eforms
                     {
                         var target = TargetsFromDatabase.ET[new TargetNameFromDatabaseKeyDto(TargetTypeEnum.Person, targetInfo.Id)];
                         valueBuilder.Append($"P_{target.Id}");
-                        labelBuilder.Append(targetInfo.DisplayName);
+                        labelBuilder.Append(target.DisplayName);
                     }
                     else if (targetInfo.TargetType == TargetTypeEnum.Institution)
                     {
                         var target = TargetsFromDatabase.ET[new TargetNameFromDatabaseKeyDto(TargetTypeEnum.Institution, targetInfo.Id)];
                         valueBuilder.Append($"I_{target.Id}");
-                        labelBuilder.Append(targetInfo.DisplayName);
+                        labelBuilder.Append(target.DisplayName);
                     }
                 }
 
@@ -391,10 +391,14 @@ namespace PRIVONOR.Eforms
                 {
                     string expressionString = value.ToString().TrimStart('=');
 
-                    if (!Expressions.TryGetValue(expressionString, out IExpression expression))
+                    IExpression expression;
+                    lock (Expressions)
                     {
-                        expression = Expression.Parse(expressionString);
-                        Expressions.Add(expressionString, expression);
+                        if (!Expressions.TryGetValue(expressionString, out expression))
+                        {
+                            expression = Expression.Parse(expressionString);
+                            Expressions.Add(expressionString, expression);
+                        }
                     }
 
                     IDictionary<string, object> expressionContext = new Dictionary<string, object>();
