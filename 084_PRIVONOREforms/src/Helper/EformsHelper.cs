@@ -61,8 +61,9 @@ namespace PRIVONOR.Eforms.Helper
                 dto.Id = cd.Id;
                 dto.Form = FormTypeDetails.ET[cd.Type.Id].Name;
                 dto.Key = cd.Type.Key;
-                // Value is read without a null check, so a contract with no change date throws.
-                dto.Changedate = cd.Changedate.Value;
+                // A contract with no change date leaves the row's change date unset.
+                if (cd.Changedate.HasValue)
+                    dto.Changedate = cd.Changedate.Value;
                 dto.RC = cd.Person?.BirthNumber;
                 dto.TypeId = cd.Type.Id;
                 dto.Link = EncodeLink(cd.Type);
