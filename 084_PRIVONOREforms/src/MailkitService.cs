@@ -74,11 +74,11 @@ namespace PRIVONOR.Eforms
             // The institution id is the person's id when a person is set and otherwise the
             // supplier id, and only the first currently valid pharmacy-doctor link is used.
             CatchmentPharmacy catchment = _catchmentPharmacyDao.CatchmentPharmaciesList(institutionId: dto.Person?.Id ?? dto.SupplierId , relTypeKey: CatchmentPharmacyTypes.PharmacyDoctor.Key).FirstOrDefault(x=> (!x.ValidFrom.HasValue || x.ValidFrom.Value <= now) && (!x.ValidTo.HasValue || x.ValidTo.Value > now));
-            // The person and its specialization are read without null checks, so a form without a
-            // person throws here, before the email check.
-            string prefix         = dto.Person.Title1;
-            string firstName      = dto.Person.FirstName;
-            string lastName       = dto.Person.LastName;
+            // The person and its specialization may be missing, in which case their fields stay
+            // empty.
+            string prefix         = dto.Person?.Title1;
+            string firstName      = dto.Person?.FirstName;
+            string lastName       = dto.Person?.LastName;
             string street         = catchment?.Institution?.Address?.Line1;
             string zip            = catchment?.Institution?.Address?.Zip;
             string city           = catchment?.Institution?.Address?.City;
@@ -88,7 +88,7 @@ namespace PRIVONOR.Eforms
             string institution     = catchment?.Institution?.Name;
             string institutionMail = catchment?.Institution?.Address?.EmailWork;
             string institutionPhone= catchment?.Institution?.Address?.PhoneWork1;
-            string specialization  = dto.Person.Specialization.Name;
+            string specialization  = dto.Person?.Specialization?.Name;
 
             // The check runs after all fields are gathered, so it rejects only a missing email in
             // practice.
@@ -139,9 +139,9 @@ namespace PRIVONOR.Eforms
                 XmlNode valueNode = doc.SelectSingleNode("/methodResponse/params/param/value/string");
 
                 Log.ForContext("Response", response).Information("Received from Mailkit");
-                // && binds tighter than ||, so an HTTP reason phrase of "OK" counts as success
-                // whatever the body says.
-                if (valueNode!= null && valueNode.InnerText == "OK" || response.ReasonPhrase == "OK")
+                // An HTTP reason phrase of "OK" counts as success only when the body carries no
+                // string value and no fault.
+                if (valueNode!= null ? valueNode.InnerText == "OK" : response.ReasonPhrase == "OK" && doc.SelectSingleNode("/methodResponse/fault") == null)
                 {
                     return new Tuple<bool, string>(true,"");
                 }
@@ -183,9 +183,9 @@ namespace PRIVONOR.Eforms
                 XmlNode valueNode = doc.SelectSingleNode("/methodResponse/params/param/value/string");
 
                 Log.ForContext("Response", response).Information("Received from Mailkit");
-                // Success is judged as in the edit call: an "OK" body value or an "OK" HTTP reason
-                // phrase.
-                if (valueNode!= null && valueNode.InnerText == "OK" || response.ReasonPhrase == "OK")
+                // Success is judged as in the edit call: an "OK" body value, or an "OK" HTTP reason
+                // phrase with no string value and no fault in the body.
+                if (valueNode!= null ? valueNode.InnerText == "OK" : response.ReasonPhrase == "OK" && doc.SelectSingleNode("/methodResponse/fault") == null)
                 {
                     return new Tuple<bool, string>(true,"");
                 }
