@@ -188,7 +188,7 @@ namespace PRIVONOR.Eforms.Queries
                     {
                         // On a first request, with no per-group offsets, every group starts at
                         // PageIndex * PageSize. For example, page 2 with size 10 gives offset 20.
-                        pageOffset = query.PageIndex.GetValueOrDefault() * query.PageSize.GetValueOrDefault();
+                        pageOffset = query.PageIndex.GetValueOrDefault() * query.PageSize.GetValueOrDefault(10);
                         paging = pid;
                     }
                     else
@@ -243,7 +243,7 @@ namespace PRIVONOR.Eforms.Queries
             {
                 // Only filters matching one of the requested templates are used. When no templates
                 // are given, every filter is used.
-                if (query.Templates == null || query.Templates.All(x => x != manFilter.TypeId) == false)
+                if (query.Templates == null || query.Templates.Count == 0 || query.Templates.All(x => x != manFilter.TypeId) == false)
                 {
                     Guid user = SecurityService.CurrentUser.Id;
 
@@ -320,7 +320,7 @@ namespace PRIVONOR.Eforms.Queries
 
                     if (query.PageIndexByTypes == null)
                     {
-                        pageOffset = query.PageIndex.GetValueOrDefault() * query.PageSize.GetValueOrDefault();
+                        pageOffset = query.PageIndex.GetValueOrDefault() * query.PageSize.GetValueOrDefault(10);
                         paging = pid;
                     }
                     else
@@ -389,11 +389,14 @@ namespace PRIVONOR.Eforms.Queries
         private async ValueTask<SearchFormsResult> MergeResultsAsync(List<Tuple<PagedDataDto<ContractDomain>, ContractTypePageIndex>> data, PagingInfoDto paging, SortingInfoDto sorting, CancellationToken ct)
         {
             var contracts = new List<SearchFormListItem>();
+            var itemsByGroup = new List<Tuple<ContractTypePageIndex, List<SearchFormListItem>>>();
 
             foreach (var item in data)
             {
                 var contractListWithData = await EformsHelper.MakeListAsync(item.Item1.CurrentData, ct).ConfigureAwait(false);
-                contracts.AddRange(contractListWithData.Items);
+                var groupItems = contractListWithData.Items.ToList();
+                contracts.AddRange(groupItems);
+                itemsByGroup.Add(Tuple.Create(item.Item2, groupItems));
             }
 
             var sortedContracts = contracts.Sort(sorting.SortingColumn, sorting.SortDirection, new StringCollationComparer());
@@ -404,10 +407,10 @@ namespace PRIVONOR.Eforms.Queries
             contracts = sortedContracts.Take(paging.PageSize).ToList();
 
             // Refresh counters and page index for next page
-            foreach (var item in data)
+            foreach (var group in itemsByGroup)
             {
-                var typeIdx = item.Item2;
-                var cnt = contracts.Count(x => x.TypeId == typeIdx.ContractTypeId);
+                var typeIdx = group.Item1;
+                var cnt = contracts.Count(x => group.Item2.Any(y => ReferenceEquals(x, y)));
 
                 typeIdx.PageOffset += cnt;
             }
