@@ -58,8 +58,8 @@ public class EFormsNotificationRightsStrategy : DataOwnerEvaluationStrategy
         _dataOwnerDao = dataOwnerDao;
         this._manageOrgStructureService = manageOrgStructureService;
         _userScopeFactory = userScopeFactory;
-        // Name is taken from EformStateShiftRights, not EformsNotificationRights.
-        Name = DataOwnersEvaluationContext.EformStateShiftRights().ResourceName;
+        // Name is taken from EformsNotificationRights.
+        Name = DataOwnersEvaluationContext.EformsNotificationRights().ResourceName;
         _cacheService = cacheService;
     }
 
