@@ -98,8 +98,8 @@ namespace PRIVONOR.Eforms.Statemachine
 
             if (validationResult.IsValid)
             {
-                // token.To is never set on this freshly built token, so this text always shows an
-                // empty phone number.
+                // The phone number is taken from the form, as when the code was sent.
+                token.To = FormatPhoneNumber(GetPhoneNumber(context.CurrentForm));
                 FormValueProcessor.TranslateAndSetValue(context.CurrentForm, "PODPIS_ZAJEMCE", $"Autorizováno SMS dne {System.DateTime.Now:dd.MM.yyyy}, tel. číslo: {token.To}, aut. kód: {token.Token}, č. formuláře: {context.Form.Number}");
                 var poradColl = FormValueProcessor.Translate(context.CurrentForm, "ID_PORADCE");
                 FormFieldValueDto pord = poradColl.FirstOrDefault();
@@ -165,13 +165,13 @@ namespace PRIVONOR.Eforms.Statemachine
         private string GetPhoneNumber(FormDto dto)
         {
             FormFieldValueDto telVal = FormValueProcessor.Translate(dto, "TELEFON").FirstOrDefault();
-            // The work phones are used only when the form has no TELEFON value at all; the second
-            // and third checks repeat the same condition, so only PhoneWork1 is ever returned.
-            if (telVal == null)
+            // The work phones are used only when the form has no TELEFON value at all; the first
+            // non-empty one of them is returned.
+            if (telVal == null && !string.IsNullOrEmpty(dto.Person.Address.PhoneWork1))
             {
                 return dto.Person.Address.PhoneWork1;
             }
-            if (telVal == null)
+            if (telVal == null && !string.IsNullOrEmpty(dto.Person.Address.PhoneWork2))
             {
                 return dto.Person.Address.PhoneWork2;
             }
