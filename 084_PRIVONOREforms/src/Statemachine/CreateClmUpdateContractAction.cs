@@ -168,6 +168,11 @@ namespace PRIVONOR.Eforms.Statemachine
             PerformActionResult res = await _machineHelper.PerformActionAsync(form, defaultActionId, ct: ct)
                 .ConfigureAwait(false);
 
+            if ((res.ActionResult.Messages != null && res.ActionResult.Messages.Any()) || res.ActionResult.Data == null)
+            {
+                return res;
+            }
+
             form = res.ActionResult.Data;
 
             var act = (await _machineHelper.GetAvailableActionsAsync(form, true, ct: ct).ConfigureAwait(false))
