@@ -247,6 +247,11 @@ namespace PRIVONOR.Eforms.Statemachine
                 // duplicated.
                 if (string.IsNullOrEmpty(envelopeSignDateCoValue?.Value))
                 {
+                    if (matchedAttachments == null)
+                    {
+                        Log.Error(errorMessage);
+                        return AbstractAction.Fail(errorMessage);
+                    }
                     resultingAttachments = await DownloadSignedDocuments(templateSetting,
                             digisignApiClient, envelopeId, matchedAttachments, contractId)
                             .ConfigureAwait(false);
