@@ -88,6 +88,10 @@ namespace PRIVONOR.Eforms.Statemachine
             // Print returns null when the user must pick among several templates, so doc can be
             // null past this point.
             var doc = Print(context, dto, out ctx, out template);
+            if (doc == null)
+            {
+                return Task.FromResult(Done(dto));
+            }
 
             string attchName = FormValueProcessorFactory.Get(dto.TypeId, FormValueProcessor).GenerateAttchName(dto, template);
 
