@@ -654,15 +654,15 @@ public class SendEmailAction : PrintAction
     }
 
     /// <summary>
-    /// A null result means no email is known. An Institution id that is not found makes the address
-    /// lookup throw, while a Person that is not found returns null.
+    /// A null result means no email is known. An Institution or Person id that is not found
+    /// returns null.
     /// </summary>
     string GetPersonOrInstitutionEmail(Guid id, ProviderType? type)
     {
         if (type == ProviderType.Institution)
         {
             Institution institution = InstitutionDao.Find(id);
-            return institution.Address?.EmailWork;
+            return institution?.Address?.EmailWork;
         }
 
         if (type == ProviderType.Person)
