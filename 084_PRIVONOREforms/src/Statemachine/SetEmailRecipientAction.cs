@@ -96,9 +96,9 @@ namespace PRIVONOR.Eforms.Statemachine
 
             try
             {
-                // Throws NullReferenceException, which is not caught below, when no addresses were
-                // configured. Only a FormatException from SetCc turns into a Fail result.
-                Emails.ForEach(mailFormContext.SetCc);
+                // Adds nothing when no addresses were configured. Only a FormatException from
+                // SetCc turns into a Fail result.
+                Emails?.ForEach(mailFormContext.SetCc);
                 // This is set only after every address was added, so a format error part way
                 // through leaves the flag unchanged even though earlier addresses are already
                 // added.
@@ -144,9 +144,8 @@ namespace PRIVONOR.Eforms.Statemachine
 
             try
             {
-                // Same rules as the Cc action, but for blind copies. A null Emails list is not
-                // caught here either.
-                Emails.ForEach(mailFormContext.SetBcc);
+                // Same rules as the Cc action, but for blind copies.
+                Emails?.ForEach(mailFormContext.SetBcc);
                 context.OverwriteBcc = ForceOverwrite;
             }
             catch (FormatException ex)
@@ -190,7 +189,7 @@ namespace PRIVONOR.Eforms.Statemachine
             try
             {
                 // Same rules as the Cc action, but for the main recipients.
-                Emails.ForEach(mailFormContext.SetEmailRecipient);
+                Emails?.ForEach(mailFormContext.SetEmailRecipient);
                 context.OverwriteEmailRecipients = ForceOverwrite;
             }
             catch (FormatException ex)
