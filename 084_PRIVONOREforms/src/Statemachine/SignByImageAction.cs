@@ -85,9 +85,12 @@ namespace PRIVONOR.Eforms.Statemachine
                 PdfLoadedDocument doc = new PdfLoadedDocument(new MemoryStream(bd.CompressedData.IsBzip() ? bd.CompressedData.Decompress() : bd.CompressedData));
 
                 List<Tuple<Syncfusion.Pdf.PdfPageBase, Syncfusion.Drawing.RectangleF>> sigPage;
-                // The return value is ignored. With no markers, the document is still saved again
-                // as a new "(s)" attachment with no image on it.
-                GetSignatureBounds(doc, out sigPage);
+                // With no markers, nothing is signed and the original attachment is kept.
+                if (!GetSignatureBounds(doc, out sigPage))
+                {
+                    doc.Close(true);
+                    return AbstractAction.Fail("Signature marker not found.");
+                }
 
                 // za každý znak podpisu dorovnané k levé straně
                 for (int i = 0; i < sigPage.Count; i++)
