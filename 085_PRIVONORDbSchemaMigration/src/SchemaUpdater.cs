@@ -110,8 +110,8 @@ namespace PRIVONOR.DbSchemaMigration
                 try
                 {
                     script = GetResource(_scripts.VersionScripts[nextVersion], "Scripts");
-                    // Returns the version found under the lock; when another process moved it
-                    // first, this differs from nextVersion and the update is skipped.
+                    // Returns nextVersion only when this call wrote it; when another process
+                    // moved the version first, the result differs and the update is skipped.
                     dataScriptVersion = ExecuteTransaction(currentVersion, script, nextVersion);
                 }
                 catch (Exception e)
@@ -196,7 +196,8 @@ namespace PRIVONOR.DbSchemaMigration
                     {
                         Log.Information("Version was changed before aquiring lock, skipping update");
                         trans.Rollback();
-                        return curVersion;
+                        // Never report the target version when this call did not write it.
+                        return curVersion == updatedVersionNumber ? version : curVersion;
                     }
 
                     Execute(cmd, script);
