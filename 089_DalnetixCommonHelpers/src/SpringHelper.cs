@@ -65,9 +65,10 @@ namespace Dalnetix.Common.Helpers
                 IExpression? e;
                 // Lookup, parse and insert happen under one lock so two threads cannot both add
                 // the same key, which Add would reject.
+                var cacheKey = dto?.GetType().Name + "\n" + expression;
                 lock (this)
                 {
-                    if (!_expressions.TryGetValue(expression, out e))
+                    if (!_expressions.TryGetValue(cacheKey, out e))
                     {
                         // A named setting is used only when its context equals the dto's simple
                         // type name; otherwise the key itself is parsed as an expression.
@@ -80,10 +81,9 @@ namespace Dalnetix.Common.Helpers
                         {
                             e = Expression.Parse(expression);    
                         }
-                        // The cache key is the expression text alone, so whichever parse is stored
-                        // first is reused for every later call with that text, whatever the dto
-                        // type.
-                        _expressions.Add(expression, e);       
+                        // The cache key combines the dto's simple type name with the expression
+                        // text, so each dto type keeps its own parse.
+                        _expressions.Add(cacheKey, e);       
                     }
                 }
 

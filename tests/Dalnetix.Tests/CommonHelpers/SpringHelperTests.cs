@@ -36,12 +36,12 @@ public class SpringHelperTests
     }
 
     [Fact]
-    public void Failures_give_null_and_the_first_parse_of_a_text_is_kept()
+    public void Failures_give_null_and_each_dto_type_keeps_its_own_parse_of_a_text()
     {
         var helper = Helper();
 
         Assert.Null(helper.GetValueByExpressionEvaluator(new Invoice { Name = "A" }, "label"));
-        Assert.Null(helper.GetValueByExpressionEvaluator(new Order { Name = "Pen", Qty = 1 }, "label"));
+        Assert.Equal("Pen x1", helper.GetValueByExpressionEvaluator(new Order { Name = "Pen", Qty = 1 }, "label"));
         Assert.Null(helper.GetValueByExpressionEvaluator(new Order(), "Name +"));
     }
 }
