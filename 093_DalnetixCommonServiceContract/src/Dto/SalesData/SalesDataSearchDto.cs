@@ -109,13 +109,16 @@ namespace Dalnetix.Common.Service.Contract.Dto.SalesData
         /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            while (reader.Read())
+            var readNext = true;
+            while (!readNext || reader.Read())
             {
+                readNext = true;
                 if (reader.NodeType == XmlNodeType.Element && !reader.IsEmptyElement)
                 {
                     // ReadElementContentAsString in each case moves the reader past the element,
-                    // so the next Read continues after it.
+                    // onto the next node, so that node is examined before reading again.
                     reader.MoveToContent();
+                    readNext = false;
                     switch (reader.Name)
                     {
                         case "CountOrPrice":
@@ -167,7 +170,7 @@ namespace Dalnetix.Common.Service.Contract.Dto.SalesData
                             InstitutionDetail = bool.Parse(reader.ReadElementContentAsString());
                             break;
                         // The id is nested as TargetGroup/Id. When there is no Id child, continue
-                        // goes to the next Read and TargetGroupId stays as it was.
+                        // moves on and TargetGroupId stays as it was.
                         case "TargetGroup":
                             if (!reader.ReadToDescendant("Id"))
                             {
@@ -209,6 +212,9 @@ namespace Dalnetix.Common.Service.Contract.Dto.SalesData
                             break;
                         case "FullText":
                             FullText = reader.ReadElementContentAsString();
+                            break;
+                        default:
+                            readNext = true;
                             break;
                     }
                 }
