@@ -43,7 +43,7 @@ namespace Dalnetix.Common.Service.Contract.ET
             IList<PeriodDto> vdb;
             PeriodDto current = null;
             if (this.TryGetValue(ou, out vdb))
-                current = vdb.SingleOrDefault(p => p.DateFrom <= DateTime.Today && p.DateTo >= DateTime.Today);
+                current = vdb.FirstOrDefault(p => p.DateFrom <= DateTime.Today && p.DateTo >= DateTime.Today);
             return current;
         }
     }
