@@ -47,11 +47,12 @@ namespace Dalnetix.Common.Service.Contract.ET
 
         /// <summary>
         /// Returns the unit marked IsUserOwn, or null if there is none. If personId has no entry,
-        /// the indexer gives null and FirstOrDefault then throws.
+        /// the indexer gives null and null is returned.
         /// </summary>
         public GeoUnitDto GetUserOwn(Guid personId)
         {
-            return this[personId].FirstOrDefault(x => x.IsUserOwn);
+            IList<GeoUnitDto> units = this[personId];
+            return units == null ? null : units.FirstOrDefault(x => x.IsUserOwn);
         }
     }
 }
