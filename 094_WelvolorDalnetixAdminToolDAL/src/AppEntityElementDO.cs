@@ -291,6 +291,7 @@ using Microsoft.Data.SqlClient;
 		/// <param name="cmd">DbCommand</param>
 		protected virtual void CreateParameters (DbCommand cmd) {
 			cmd.Parameters.Add(Parameters.Id);
+			cmd.Parameters[Parameters.Id.ParameterName].Direction = ParameterDirection.InputOutput;
 			cmd.Parameters[Parameters.Id.ParameterName].SourceColumn = ColumnNames.Id;
 			cmd.Parameters[Parameters.Id.ParameterName].SourceVersion = DataRowVersion.Current;
 			cmd.Parameters.Add(Parameters.Name);
