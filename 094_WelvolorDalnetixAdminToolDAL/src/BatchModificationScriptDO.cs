@@ -63,7 +63,8 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
             // The save command already carries all five parameters from CreateParameters, so each
             // one can be looked up by name here.
             cmd = this.GetSaveCommand();
-            cmd.Parameters[Parameters.Id.ParameterName].Value = pBatchModificationScript.Id;                                         
+            cmd.Parameters[Parameters.Id.ParameterName].Direction = ParameterDirection.InputOutput;
+            cmd.Parameters[Parameters.Id.ParameterName].Value = (object)pBatchModificationScript.Id ?? DBNull.Value;
             // Batch is dereferenced without a null check, so a script with no Batch fails here and
             // surfaces as a DataAccessException.
             cmd.Parameters[Parameters.Batch.ParameterName].Value = pBatchModificationScript.Batch.Id;                                         
@@ -77,7 +78,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
             cmd.ExecuteNonQuery();
             // The value of the id parameter after execution is copied back onto the passed object,
             // so the caller's object carries the id that was used for the save.
-            pBatchModificationScript.Id = (int?) cmd.Parameters[Parameters.Id.ParameterName].Value;                                         
+            pBatchModificationScript.Id = cmd.Parameters[Parameters.Id.ParameterName].Value as int?;
           }
           catch (Exception e)
           {
