@@ -63,6 +63,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
             // Every property is passed as it stands. A null Description is sent as a parameter
             // with no value.
             cmd.Parameters[Parameters.Id.ParameterName].Value = pBatchStatus.Id;
+            cmd.Parameters[Parameters.Id.ParameterName].Direction = ParameterDirection.InputOutput;
             cmd.Parameters[Parameters.Name.ParameterName].Value = pBatchStatus.Name;
             cmd.Parameters[Parameters.Description.ParameterName].Value = pBatchStatus.Description;
             cmd.Parameters[Parameters.Key.ParameterName].Value = pBatchStatus.Key;
