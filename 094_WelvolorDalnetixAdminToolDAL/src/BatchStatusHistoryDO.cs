@@ -118,6 +118,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
                 // The save command carries all five parameters, so any value not set below goes to
                 // the procedure with no value.
                 dbCommand = this.GetSaveCommand();
+                dbCommand.Parameters[BatchStatusHistoryDO.Parameters.Id.ParameterName].Direction = ParameterDirection.InputOutput;
                 dbCommand.Parameters[BatchStatusHistoryDO.Parameters.Id.ParameterName].Value = pBatchStatusHistory.Id;
                 // Batch and BatchStatus are optional here; when null their parameters stay unset.
                 if (pBatchStatusHistory.Batch != null)
