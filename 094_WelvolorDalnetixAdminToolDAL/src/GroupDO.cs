@@ -43,10 +43,10 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
 
 				// Each lookup uses the name from a fresh Parameters instance, which matches the
 				// parameter added in CreateParameters.
-				cmd.Parameters[Parameters.Id.ParameterName].Value = pGroup.Id ;
-				cmd.Parameters[Parameters.Name.ParameterName].Value = pGroup.Name ;
-				cmd.Parameters[Parameters.Active.ParameterName].Value = pGroup.Active ;
-				cmd.Parameters[Parameters.Note.ParameterName].Value = pGroup.Note ;
+				cmd.Parameters[Parameters.Id.ParameterName].Value = (object)pGroup.Id ?? DBNull.Value ;
+				cmd.Parameters[Parameters.Name.ParameterName].Value = (object)pGroup.Name ?? DBNull.Value ;
+				cmd.Parameters[Parameters.Active.ParameterName].Value = (object)pGroup.Active ?? DBNull.Value ;
+				cmd.Parameters[Parameters.Note.ParameterName].Value = (object)pGroup.Note ?? DBNull.Value ;
             
 				cmd.Connection.Open();
 				cmd.ExecuteNonQuery();
@@ -219,10 +219,10 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
 
 				// Set the key(s)/Values to find
 				
-				cmd.Parameters[Parameters.Id.ParameterName].Value = pGroup.Id ;
-				cmd.Parameters[Parameters.Name.ParameterName].Value = pGroup.Name ;
-				cmd.Parameters[Parameters.Active.ParameterName].Value = pGroup.Active ;
-				cmd.Parameters[Parameters.Note.ParameterName].Value = pGroup.Note ;
+				cmd.Parameters[Parameters.Id.ParameterName].Value = (object)pGroup.Id ?? DBNull.Value ;
+				cmd.Parameters[Parameters.Name.ParameterName].Value = (object)pGroup.Name ?? DBNull.Value ;
+				cmd.Parameters[Parameters.Active.ParameterName].Value = (object)pGroup.Active ?? DBNull.Value ;
+				cmd.Parameters[Parameters.Note.ParameterName].Value = (object)pGroup.Note ?? DBNull.Value ;
             
 
 				cmd.Connection.Open();
