@@ -296,6 +296,8 @@
 
                     // Second query on a new command. Receivers are appended to the same vo filled
                     // above.
+                    reader.Dispose();
+                    comm.Connection.Dispose();
                     comm = GetCommand("proc_T4055_MESSAGE_RECEIVER_getDetail");
                     comm.Parameters.Add(CreateDbParameter("@ID_0054", SqlDbType.UniqueIdentifier, DbType.AnsiString));
 
