@@ -164,6 +164,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
                 comm.CommandTimeout = 300;
 
                 comm.Parameters.Add(new SqlParameter("@ID_0630", SqlDbType.Int));
+                comm.Parameters["@ID_0630"].Direction = ParameterDirection.InputOutput;
                 comm.Parameters.Add(new SqlParameter("@CREATED_0630", SqlDbType.DateTime));
                 comm.Parameters.Add(new SqlParameter("@SCHEDULED_0630", SqlDbType.DateTime));
                 comm.Parameters.Add(new SqlParameter("@STARTED_0630", SqlDbType.DateTime));
