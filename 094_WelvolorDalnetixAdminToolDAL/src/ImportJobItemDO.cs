@@ -93,7 +93,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
 
                 lCommand = GetCommand("proc_T4631_JOBITEM_Save");
 
-                lCommand.Parameters.Add(new SqlParameter("@ID_0631", SqlDbType.Int));
+                lCommand.Parameters.Add(new SqlParameter("@ID_0631", SqlDbType.Int) { Direction = ParameterDirection.InputOutput });
                 lCommand.Parameters.Add(new SqlParameter("@ID_0630_IMPORTJOB", SqlDbType.Int));
                 lCommand.Parameters.Add(new SqlParameter("@STATUS_0631", SqlDbType.NVarChar, 255));
                 lCommand.Parameters.Add(new SqlParameter("@DATA_0631", SqlDbType.Xml));
