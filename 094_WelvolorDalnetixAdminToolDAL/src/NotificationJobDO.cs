@@ -122,7 +122,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
             {
                 dbCommand = GetCommand("proc_T4100_NOTIFICATIONJOB_Save");
 
-                dbCommand.Parameters.Add(new SqlParameter("@ID_4100", SqlDbType.Int));
+                dbCommand.Parameters.Add(new SqlParameter("@ID_4100", SqlDbType.Int) { Direction = ParameterDirection.InputOutput });
                 dbCommand.Parameters.Add(new SqlParameter("@SUBJECT_4100", SqlDbType.NVarChar));
                 dbCommand.Parameters.Add(new SqlParameter("@BODY_4100", SqlDbType.NVarChar));
                 dbCommand.Parameters.Add(new SqlParameter("@TO_4100", SqlDbType.NVarChar, 255));
