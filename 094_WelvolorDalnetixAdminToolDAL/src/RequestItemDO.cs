@@ -33,6 +33,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
 
 				// A null Id is sent as the value of @ID_0509; the stored procedure decides from it
 				// whether to insert or update.
+				cmd.Parameters[Parameters.Id.ParameterName].Direction = ParameterDirection.InputOutput;
 				cmd.Parameters[Parameters.Id.ParameterName].Value = pRequestItem.Id;
 				// Request must be set here, unlike in FindByData, or this line throws and the save
 				// fails as DataAccessException.
