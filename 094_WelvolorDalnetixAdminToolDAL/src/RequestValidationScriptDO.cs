@@ -45,6 +45,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
 
                 // set the parameters values
                 cmd.Parameters[Parameters.Id.ParameterName].Value = pRequestValidationScript.Id;
+                cmd.Parameters[Parameters.Id.ParameterName].Direction = ParameterDirection.InputOutput;
                 // Template and RequestItem must be non-null here. Save dereferences both, and a
                 // NullReferenceException would surface wrapped as a DataAccessException.
                 cmd.Parameters[Parameters.Template.ParameterName].Value
