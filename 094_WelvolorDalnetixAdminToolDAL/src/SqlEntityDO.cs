@@ -55,8 +55,8 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
                 // Execute
                 cmd.Connection.Open();
                 cmd.ExecuteNonQuery();
-                // The save command here never sets Id to InputOutput, so this value is read back
-                // from a plain input parameter.
+                // The save command sets Id to InputOutput, so this value is the id the procedure
+                // wrote back.
                 pSqlEntity.Id = (int)cmd.Parameters[Parameters.Id.ParameterName].Value;
 
             }
@@ -231,12 +231,12 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
 		internal SqlEntityVO GetPopulatedVO(DbDataReader pReader)
 		{
 			// The Id and DataVersion casts throw on DBNull. For the two foreign keys, a DBNull
-			// value also throws, because a direct cast to int? does not unbox DBNull.
+			// value gives a null id.
 			SqlEntityVO objSqlEntity = new SqlEntityVO
 			{
 				Id = (int)pReader[ColumnNames.Id],
-				AppEntity = new AppEntityElementVO((int?)pReader[ColumnNames.AppEntity]),
-				ChangeType = new ChangeTypeVO((int?)pReader[ColumnNames.ChangeType]),
+				AppEntity = new AppEntityElementVO(pReader[ColumnNames.AppEntity] as int?),
+				ChangeType = new ChangeTypeVO(pReader[ColumnNames.ChangeType] as int?),
 				DataVersion = (string)pReader[ColumnNames.DataVersion]
 			};
 			objSqlEntity.IsLoaded = true;
@@ -254,9 +254,10 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
             cmd.Connection = objConn;
             cmd.CommandType = CommandType.StoredProcedure;
             cmd.CommandText = "dbo.proc_T4505_SQLENTITY_Save";
-            // Unlike the settings save command, no parameter is given an output direction here.
+            // As in the settings save command, Id is given an input-output direction here.
             // Subclasses that override this method may change that.
             CreateParameters(cmd);
+            cmd.Parameters[Parameters.Id.ParameterName].Direction = ParameterDirection.InputOutput;
             return cmd;
         }
 
