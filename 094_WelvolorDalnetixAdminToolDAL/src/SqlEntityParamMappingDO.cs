@@ -310,6 +310,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL {
 			cmd.Parameters.Add(SqlEntityParamMappingDO.Parameters.Id);
             cmd.Parameters[SqlEntityParamMappingDO.Parameters.Id.ParameterName].SourceColumn = SqlEntityParamMappingDO.ColumnNames.Id;
 			cmd.Parameters[SqlEntityParamMappingDO.Parameters.Id.ParameterName].SourceVersion = DataRowVersion.Current;
+			cmd.Parameters[SqlEntityParamMappingDO.Parameters.Id.ParameterName].Direction = ParameterDirection.InputOutput;
             cmd.Parameters.Add(SqlEntityParamMappingDO.Parameters.SqlEntity);
             cmd.Parameters[SqlEntityParamMappingDO.Parameters.SqlEntity.ParameterName].SourceColumn = SqlEntityParamMappingDO.ColumnNames.SqlEntity;
             cmd.Parameters[SqlEntityParamMappingDO.Parameters.SqlEntity.ParameterName].SourceVersion = DataRowVersion.Current;
