@@ -37,11 +37,11 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
                 // the resulting exception is wrapped in DataAccessException like any other
                 // failure.
                 c.Parameters[Parameters.TypeGroup.ParameterName].Value = pType.TypeGroup.Id;
-                c.Parameters[Parameters.Name.ParameterName].Value = pType.Name;
-                c.Parameters[Parameters.Key.ParameterName].Value = pType.Key;
-                c.Parameters[Parameters.ChangeDate.ParameterName].Value = pType.ChangeDate;
-                c.Parameters[Parameters.ChangeUser.ParameterName].Value = pType.ChangeUser;
-                c.Parameters[Parameters.Flag.ParameterName].Value = pType.Flag;
+                c.Parameters[Parameters.Name.ParameterName].Value = (object)pType.Name ?? DBNull.Value;
+                c.Parameters[Parameters.Key.ParameterName].Value = (object)pType.Key ?? DBNull.Value;
+                c.Parameters[Parameters.ChangeDate.ParameterName].Value = (object)pType.ChangeDate ?? DBNull.Value;
+                c.Parameters[Parameters.ChangeUser.ParameterName].Value = (object)pType.ChangeUser ?? DBNull.Value;
+                c.Parameters[Parameters.Flag.ParameterName].Value = (object)pType.Flag ?? DBNull.Value;
                 c.Connection.Open();
                 c.ExecuteNonQuery();
                 // The Id parameter is InputOutput (set in GetSaveCommand), so after execution it
@@ -156,18 +156,22 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
 		    try
 		    {
 			    c = GetFindByDataCommand();
-			    c.Parameters[Parameters.Id.ParameterName].Value = pType.Id;
-			    // A type without a group leaves the group parameter without a value, while every
-			    // other field is always assigned, even when null.
+			    c.Parameters[Parameters.Id.ParameterName].Value = (object)pType.Id ?? DBNull.Value;
+			    // A type without a group sends DBNull for the group parameter, as do the other
+			    // null fields below.
 			    if (pType.TypeGroup != null)
 			    {
-				    c.Parameters[Parameters.TypeGroup.ParameterName].Value = pType.TypeGroup.Id;
+				    c.Parameters[Parameters.TypeGroup.ParameterName].Value = (object)pType.TypeGroup.Id ?? DBNull.Value;
 			    }
-			    c.Parameters[Parameters.Name.ParameterName].Value = pType.Name;
-			    c.Parameters[Parameters.Key.ParameterName].Value = pType.Key;
-			    c.Parameters[Parameters.ChangeDate.ParameterName].Value = pType.ChangeDate;
-			    c.Parameters[Parameters.ChangeUser.ParameterName].Value = pType.ChangeUser;
-			    c.Parameters[Parameters.Flag.ParameterName].Value = pType.Flag;
+			    else
+			    {
+				    c.Parameters[Parameters.TypeGroup.ParameterName].Value = DBNull.Value;
+			    }
+			    c.Parameters[Parameters.Name.ParameterName].Value = (object)pType.Name ?? DBNull.Value;
+			    c.Parameters[Parameters.Key.ParameterName].Value = (object)pType.Key ?? DBNull.Value;
+			    c.Parameters[Parameters.ChangeDate.ParameterName].Value = (object)pType.ChangeDate ?? DBNull.Value;
+			    c.Parameters[Parameters.ChangeUser.ParameterName].Value = (object)pType.ChangeUser ?? DBNull.Value;
+			    c.Parameters[Parameters.Flag.ParameterName].Value = (object)pType.Flag ?? DBNull.Value;
 			    c.Connection.Open();
 			    DbDataReader r = c.ExecuteReader();
 			    if (r.HasRows)
