@@ -238,6 +238,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
                 cmd.Parameters[Parameters.Note.ParameterName].Value = pUser.Note;
 
                 cmd.Parameters[Parameters.CanSeeSQL.ParameterName].Value = pUser.CanSeeSQL;
+                cmd.Parameters[Parameters.CanSeeNote.ParameterName].Value = pUser.CanSeeNote;
                 cmd.Parameters[Parameters.HideFavoriteWarning.ParameterName].Value = pUser.HideFavoriteWarning;
                 cmd.Parameters[Parameters.CanSetLicense.ParameterName].Value = pUser.CanSetLicense;
                 cmd.Parameters[Parameters.CanSetPrice.ParameterName].Value = pUser.CanSetPrice;
