@@ -381,6 +381,7 @@ public class IssueService : IIssueService
     {
         TemplateStore template =
             TemplateStoreDao.FindByName("ISSUE_PRINT_TEMPLATE").FirstOrDefault();
+        if (template == null) return null;
         if (template.Compressed != null)
         {
             if (template.Compressed.Value)
