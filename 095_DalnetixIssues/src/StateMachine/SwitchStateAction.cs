@@ -60,7 +60,7 @@ namespace Dalnetix.Issues.StateMachine
 
             if (string.IsNullOrEmpty(dto.IssueNumber))
             {
-                iss.IssueNumber = GenerateIssuNumber(dto.Links.OfType<IssueInstitutionLinkDto>().FirstOrDefault(), dto.Created);
+                iss.IssueNumber = GenerateIssuNumber((dto.Links ?? Array.Empty<IssueLinkDto>()).OfType<IssueInstitutionLinkDto>().FirstOrDefault(), dto.Created);
             }
             
             var iss1 = await IssueDao.SaveAsync(iss, ct).ConfigureAwait(false);
