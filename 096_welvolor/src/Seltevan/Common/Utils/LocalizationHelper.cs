@@ -245,6 +245,10 @@ namespace Seltevan.Common.Utils
         
         static public ServiceControllerStatus GetServiceStatus(string aServiceName)
         {
+            if (string.IsNullOrEmpty(aServiceName))
+            {
+                return ServiceControllerStatus.Unknown;
+            }
             System.ServiceProcess.ServiceController scController = new System.ServiceProcess.ServiceController();
             // The text before the first backslash is the machine name. "(local)" is mapped to
             // "localhost" for the service controller.
