@@ -52,7 +52,7 @@ public class ErrorTraceListener : TextWriterTraceListener
             lMethodBase = lStackTrace.GetFrame(level).GetMethod();
             lClassName = lMethodBase.ReflectedType.FullName;
         }
-        while (lClassName.StartsWith("System") || lClassName.EndsWith("CustomTraceListener"));
+        while (lClassName.StartsWith("System") || lClassName.EndsWith("ErrorTraceListener"));
 
         // Result looks like "<now>: Ns.Class.Method( String message, Int32 count ): ". A method
         // without parameters gives "( ): " with a double space.
