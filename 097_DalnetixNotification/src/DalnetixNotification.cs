@@ -122,7 +122,7 @@ namespace Dalnetix.Notification
                         processingInfoDataProvider.ProcessingInfo.XSLTParameters.TryAdd("lang", lang);
                     }
 
-                    var strategy = TemplateProcessingStrategyFactory.GetStrategy(ne, data);
+                    var strategy = TemplateProcessingStrategyFactory?.GetStrategy(ne, data);
 
               
                     //Template is independent of other notification events
@@ -211,7 +211,7 @@ namespace Dalnetix.Notification
                         }
 
                         //If it is email, also add email adress to xml
-                        var emailStrategy = TemplateProcessingStrategyFactory.GetStrategy(ne, data) as HtmlEmailStrategy;
+                        var emailStrategy = TemplateProcessingStrategyFactory?.GetStrategy(ne, data) as HtmlEmailStrategy;
                         // The to, cc and bcc addresses are added to the rendered XML as ";
                         // "-separated strings, so the template output can show them.
                         if (emailStrategy != null)
@@ -283,7 +283,7 @@ namespace Dalnetix.Notification
                     if (templateProcessingDataContext != null)
                     {
 
-                        ITemplateProcessingStrategy? strategy = TemplateProcessingStrategyFactory.GetStrategy(ne, data);
+                        ITemplateProcessingStrategy? strategy = TemplateProcessingStrategyFactory?.GetStrategy(ne, data);
                         if (strategy != null)
                         {
                             // In preview and placeholder modes the rendered data is parsed back
