@@ -46,9 +46,17 @@ namespace Dalnetix.Notification
             // placed into the template body.
             var text = ReplacePlaceholders(textpart.Text, nevent.Placeholders);
             var part = GetPart("emailBody", BytesToStringWithoutBom((byte[])template.Data));
-            // Setting Value replaces the part's child elements with this text, which is escaped as
-            // text on output.
-            part.Value = text;
+            // The stored text, the part as Parse hands it out, is parsed and its child nodes
+            // replace the part's children, so the markup is kept as elements. A text that is not
+            // well-formed markup is set as text.
+            try
+            {
+                part.ReplaceNodes(XElement.Parse(text).Nodes());
+            }
+            catch (System.Xml.XmlException)
+            {
+                part.Value = text;
+            }
 
             return part.Document.ToString(SaveOptions.None);
         }
