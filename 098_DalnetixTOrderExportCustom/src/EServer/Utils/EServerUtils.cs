@@ -29,7 +29,10 @@ public class EServerUtils
     public string pluginSysName;
     public string version;
     public string versionString;
-    private static readonly HttpClient HttpClient = new HttpClient();
+    private static readonly HttpClient HttpClient = new HttpClient(new HttpClientHandler
+    {
+        AutomaticDecompression = System.Net.DecompressionMethods.GZip | System.Net.DecompressionMethods.Deflate
+    });
     public string lastHttpException;
     public string lastException;
     private string basePath;
@@ -163,8 +166,7 @@ public class EServerUtils
 
             // The hash must be stored before ChangeDatabase, because HReturnResult rejects any
             // method other than Login while the hash is null. If ChangeDatabase then fails, the
-            // hash stays set and the next Login within 30 minutes returns true without switching
-            // the database again.
+            // hash is cleared again, so the next Login starts a fresh session.
             hash = HHash(result);
             hashCreationTime = DateTime.Now;
             Log.Information("Logging to Helios eServer succeeded, hash obtained. UtilId:{workerCount}",
@@ -179,6 +181,8 @@ public class EServerUtils
                 Log.Error(
                     "Changing current DB failed with {errorString} and {errorMessage} and HTTPError:{httpError}",
                     HErrorString(errorStatus), result, lastHttpException);
+                hash = null;
+                hashCreationTime = default;
                 return false;
             }
         }
@@ -266,13 +270,16 @@ public class EServerUtils
         versionString = "1.0";
         hResult = new JObject();
 
-        HttpClient.DefaultRequestHeaders.AcceptEncoding.Add(
-            new System.Net.Http.Headers.StringWithQualityHeaderValue("gzip"));
-        HttpClient.DefaultRequestHeaders.AcceptEncoding.Add(
-            new System.Net.Http.Headers.StringWithQualityHeaderValue("deflate"));
-        // The counter is static, so every new instance overwrites it for all instances with a
-        // value from 1 to 999. This value is what Login logs as UtilId.
-        _workerCount = new Random().Next(1, 1000);
+        if (HttpClient.DefaultRequestHeaders.AcceptEncoding.Count == 0)
+        {
+            HttpClient.DefaultRequestHeaders.AcceptEncoding.Add(
+                new System.Net.Http.Headers.StringWithQualityHeaderValue("gzip"));
+            HttpClient.DefaultRequestHeaders.AcceptEncoding.Add(
+                new System.Net.Http.Headers.StringWithQualityHeaderValue("deflate"));
+        }
+        // The counter is static and shared by all instances; each new instance increments it and
+        // Logout decrements it. This value is what Login logs as UtilId.
+        Interlocked.Increment(ref _workerCount);
     }
 
     private async Task<Stream> ESPost(string baseString, JObject hParameters)
@@ -874,6 +881,10 @@ public class EServerUtils
                                 column = table.Columns.Add(hResult["result"][0]["fields"]["Result"]["fields"]
                                     ["QueryBrowse"]["table"]["fields"][i]["Name"].ToString(), typeof(String));
                                 break;
+                            default:
+                                column = table.Columns.Add(hResult["result"][0]["fields"]["Result"]["fields"]
+                                    ["QueryBrowse"]["table"]["fields"][i]["Name"].ToString(), typeof(String));
+                                break;
                         }
                     }
 
@@ -883,12 +894,13 @@ public class EServerUtils
 
                         for (int k = 0; k < columns; k++)
                         {
-                            // Cells are filled by position with string values. The DataTable
-                            // converts them to the column type, so an integer or boolean column
-                            // needs text that converts.
-                            row[k] = hResult["result"][0]["fields"]["Result"]["fields"]["QueryBrowse"]["table"]["rows"
+                            // Cells are filled by position with string values, or DBNull for a
+                            // null cell. The DataTable converts them to the column type, so an
+                            // integer or boolean column needs text that converts.
+                            var cell = hResult["result"][0]["fields"]["Result"]["fields"]["QueryBrowse"]["table"]["rows"
                                     ][j]
-                                [k]["Value"].ToString();
+                                [k]["Value"];
+                            row[k] = cell.Type == JTokenType.Null ? (object)DBNull.Value : cell.ToString();
                         }
 
                         table.Rows.Add(row);
