@@ -82,6 +82,7 @@ namespace Dalnetix.TOrder.Export.Custom
                 if (File.Exists(localPath))
                 {
                     Log.Warning("Local file {File} already exists, ovwewriting", localPath);
+                    File.Delete(localPath);
                 }
                 Log.Information(
                     "Downloading file /{Folder}/{File} to {LocalPath}", 
@@ -171,7 +172,10 @@ namespace Dalnetix.TOrder.Export.Custom
                     // File.Delete does not throw for a missing file. Deleting first lets the move
                     // replace an earlier error copy of the same name.
                     File.Delete(errorPath);
-                    File.Move(localPath, errorPath);
+                    if (File.Exists(localPath))
+                    {
+                        File.Move(localPath, errorPath);
+                    }
                 }
             }
             
