@@ -233,6 +233,7 @@ namespace Dalnetix.TOrder.Export.Custom
                 try
                 {
                     fileInfo = ftpReader.ReadToEnd();
+                    if (string.IsNullOrEmpty(fileInfo)) { fileInfo = response.LastModified.ToString(); }
                 }
                 catch (Exception ex) { Log.Information(ex, ex.Message); }
                 ftpReader.Close();
@@ -261,8 +262,8 @@ namespace Dalnetix.TOrder.Export.Custom
                 FtpWebResponse response = (FtpWebResponse)ftpRequest.GetResponse();
                 Stream ftpStream = response.GetResponseStream();
                 StreamReader ftpReader = new StreamReader(ftpStream);
-                // An empty reply never enters the loop and returns null, not "". The size comes
-                // back as the server's text, unparsed.
+                // An empty reply never enters the loop, so the size is taken from the reply's
+                // ContentLength. The size comes back as text.
                 string fileInfo = null;
                 try
                 {
@@ -270,6 +271,7 @@ namespace Dalnetix.TOrder.Export.Custom
                     {
                         fileInfo = ftpReader.ReadToEnd();
                     }
+                    if (fileInfo == null) { fileInfo = response.ContentLength.ToString(CultureInfo.InvariantCulture); }
                 }
                 catch (Exception ex) { Log.Information(ex, ex.Message); }
                 ftpReader.Close();
@@ -390,10 +392,9 @@ namespace Dalnetix.TOrder.Export.Custom
 	                while (reader.Peek() != -1)
 		            {
 		        	    string line = reader.ReadLine();
-                        // A line that does not match (e.g. a "total 12" header) leaves the groups
-                        // empty and the number parse throws. The catch below then ends the loop,
-                        // and only the entries read so far are returned.
+                        // A line that does not match (e.g. a "total 12" header) is skipped.
                         Match m = regEx.Match(line);
+                        if (!m.Success) { continue; }
                         string permissions = m.Groups[1].Value;
                         int.Parse(m.Groups[2].Value, enUS);
                         
@@ -410,6 +411,7 @@ namespace Dalnetix.TOrder.Export.Custom
                         if(dateTimeVal.IndexOf(':') >= 0)
                         {
                             modified = DateTime.ParseExact(dateTimeVal, dateFormatTime, enUS, DateTimeStyles.None);
+                            if (modified > DateTime.Now.AddDays(1)) { modified = modified.AddYears(-1); }
 			            } 
                         else 
                         {
