@@ -93,12 +93,12 @@ public abstract class BaseMailImport : IOrderWorker {
 
 				foreach (MimePart part in attachments) {
 					// Only the file name is kept from the attachment, so paths inside it are
-					// dropped. File.OpenWrite does not truncate, so a longer existing file with
-					// the same name keeps its trailing bytes.
+					// dropped. File.Create truncates, so an existing file with the same name is
+					// fully replaced.
 					var path = Path.Combine(_downloadPath, Path.ChangeExtension(Path.GetFileName(part.FileName),
 						_attachmentExtension));
 					Log.Information("Saving attachment: {File}", path);
-					using var stream = File.OpenWrite(path);
+					using var stream = File.Create(path);
 					part.Content.DecodeTo(stream);
 				}
 			}
