@@ -90,7 +90,13 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware.Helios
 
                 if (!heliosOrder.Any())
                 {
-                    _orderService.PerformAction(oOrder.AvailableActions.FirstOrDefault(x => x.Id == ResetOrderTransitionId.ToString()).Id, oOrder, true);
+                    var resetAction = oOrder.AvailableActions.FirstOrDefault(x => string.Equals(x.Id, ResetOrderTransitionId.ToString(), StringComparison.OrdinalIgnoreCase));
+                    if (resetAction == null)
+                    {
+                        Log.Error("Objednavka " + oOrder.OrderNumber + " nebyla nalezena v Heliosu - akce pro doposlani neni k dispozici");
+                        continue;
+                    }
+                    _orderService.PerformAction(resetAction.Id, oOrder, true);
                     Log.Information("Objednavka " + oOrder.OrderNumber + " nebyla nalezena v Heliosu - doposlano");
 
                     continue;
