@@ -39,8 +39,8 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware.Helios
             var dbProducts = _productDao.List(true)
                 .Where(x => !string.IsNullOrEmpty(x.Idno2))
                 .ToList();
-            // An exception stops the whole loop, but the prices gathered so far still count as
-            // incoming, so rows after the failure have their stored prices deleted below.
+            // An exception stops the whole loop and skips the deletion below, so a failed run
+            // deletes no stored prices.
             try
             {
                 foreach (dynamic item in EServerUtils.HReturnList(hResult))
@@ -84,6 +84,8 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware.Helios
                         if (!decimal.TryParse(item.C.Value.ToString().Replace(",", "."), System.Globalization.NumberStyles.Any, CultureInfo.InvariantCulture, out price))
                         {
                             Log.Error("Prisla cena nesla naparsovat {IdKmenZbozi}, {Cena}", item.IdZ.Value, item.C.Value);
+                            foreach (var keptPrice in prices.Where(x => x.ValidFrom == validFrom && x.ValidTo == validTo))
+                                allIncoming.Add(new ProductPrice { Id = keptPrice.Id });
                             continue;
                         }
 
@@ -128,10 +130,11 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware.Helios
             catch (Exception exc)
             {
                 Log.Error(exc, exc.Message);
+                return;
             }
 
-            // An empty result (no rows, all rows failing to parse, or an exception on the first
-            // row) returns here so that the deletion below never wipes every price.
+            // An empty result (no rows, or only rows failing to parse with no stored price to
+            // keep) returns here so that the deletion below never wipes every price.
             if (allIncoming.Count == 0)
             {
                 Log.Warning("Neprisly zadne ceny!!" + Environment.NewLine + hResult);
