@@ -218,7 +218,7 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware.Helios
             // filter, so only codes that identify a single district are kept. For example, a code
             // whose streets lie in two districts falls back to the default district.
             return streets.Join(cities, street => street.City.Id, city => city.Id, (street, city) => new { Psc = street.ZipCode?.Replace(" ", ""), GeoUnitId = city.Geounit.Id }).Distinct()
-            .GroupBy(x => x.Psc).Where(g => g.Count() == 1).ToDictionary(g => g.Key, g => g.First().GeoUnitId);
+            .Where(x => x.Psc != null).GroupBy(x => x.Psc).Where(g => g.Count() == 1).ToDictionary(g => g.Key, g => g.First().GeoUnitId);
         }
     }
 }
