@@ -95,9 +95,9 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware.Helios
             var address = existing.Address;
             var newAddress = (odberatel.Ulice + " " + odberatel.CisloDomu).Trim();
             // Spaces are removed from the postal code before comparing, so "123 45" and "12345"
-            // count as equal. The value is also written back to the record. A null Psc throws
-            // here.
-            odberatel.Psc = odberatel.Psc.Trim().Replace(" ", "");
+            // count as equal. The value is also written back to the record. A null Psc stays
+            // null.
+            odberatel.Psc = odberatel.Psc?.Trim().Replace(" ", "");
             if (address.IsNew
                 || address.AddressLine1 != newAddress
                 || address.City != odberatel.Misto
