@@ -35,6 +35,11 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware
             }
 
             var limit = HeliosSettingsProvider.Settings.FsmTypeSettingDictionary.FirstOrDefault(sett => sett.Key == order.FSMType.Key);
+            if (limit.Value == null)
+            {
+                Log.Information("Nemam nastaveni pro typ FSM {FsmType}", order.FSMType.Key);
+                return null;
+            }
             // The distributor key is built from the FSM type's configured warehouse, so the stock
             // rows are matched against that one distributor only.
             var distributor = Distributors.ET.Data.FirstOrDefault(dis => dis.Key == "HELIOS_" + limit.Value.Sklad);
