@@ -49,8 +49,9 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware
                 
             }
 
-            // An id that is not in the cached dictionary throws KeyNotFoundException.
-            return discountTypes[salesDiscountId];
+            // An id that is not in the cached dictionary (an inactive or newer discount) is read
+            // from the DAO; an unknown id resolves to the empty type.
+            return discountTypes.TryGetValue(salesDiscountId, out var type) ? type : _discountDao.Find(salesDiscountId)?.Type.Id ?? Guid.Empty;
         }
 
         private Guid GetSplitType(Guid? salesDiscountId)
