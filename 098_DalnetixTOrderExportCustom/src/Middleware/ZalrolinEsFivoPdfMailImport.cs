@@ -258,7 +258,7 @@ public partial class ZalrolinEsFivoPdfMailImport : BaseMailImport
     [GeneratedRegex(@"(?<!\w)(?<nif>[A-Za-z]\d{8})(?!\d)")]
     internal static partial Regex NifRegex();
 
-    [GeneratedRegex(@"(?<!\d)(?<code>\d{6})(?!\d)")]
+    [GeneratedRegex(@"(?<![\d-])(?<code>\d{6})(?!\d)")]
     internal static partial Regex ProductCodeRegex();
 
     /// <summary>
