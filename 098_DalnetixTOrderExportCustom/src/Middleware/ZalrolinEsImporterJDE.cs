@@ -64,6 +64,7 @@ public class ZalrolinEsImporterJDE : IOrderWorker {
 						Path.GetFileName(file));
 				// File.Move does not overwrite, so an earlier copy with the same name is deleted
 				// first.
+				Directory.CreateDirectory(Path.GetDirectoryName(targetFile));
 				if (File.Exists(targetFile)) File.Delete(targetFile);
 				File.Move(file, targetFile);
 				if (wasOk) {
