@@ -144,7 +144,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
             var orderComplete = result.Order.CreateEmptyChildOrder();
             var resultComplete = new OrderResult { Message = result.Message };
             var resultMissing = new OrderResult { Message = result.Message };
-            var includeFreePieces = IncludeFreePieces(GetSpecialOfferCode(result.Order));
+            var includeFreePieces = IncludeFreePieces(GetDiscountCode(result.Order));
             foreach (var item in result.Items)
             {
                 // Result items are matched to order items by product; the first match wins if a
@@ -382,8 +382,8 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
             if (stocks == null)
                 return null;
 
-            // ToDictionary throws when the same product appears in two items.
-            var result = order.Items.ToDictionary(i => i.Product?.Id ?? i.ProductId, i => 0);
+            // A product that appears in two items gets a single entry.
+            var result = order.Items.Select(i => i.Product?.Id ?? i.ProductId).Distinct().ToDictionary(id => id, id => 0);
 
             foreach (var productId in result.Keys.ToList())
             {
