@@ -148,14 +148,14 @@ public class EnovaProvider : BaseExportProvider, ISingleExportProvider
             {
                 if (orderItem.Amount > 0)
                 {
-                    await sw.WriteLineAsync($"<Pozycja><Towar where='EAN={orderItem.Product.Ean}' /><Ilosc>{orderItem.Amount:n0}</Ilosc><Cena>{orderItem.UnitPrice:f2} CZK</Cena><Rabat>{orderItem.Discount:n0}</Rabat></Pozycja>");
+                    await sw.WriteLineAsync($"<Pozycja><Towar where='EAN={orderItem.Product.Ean}' /><Ilosc>{orderItem.Amount:F0}</Ilosc><Cena>{orderItem.UnitPrice:f2} CZK</Cena><Rabat>{orderItem.Discount:n0}</Rabat></Pozycja>");
                 }
 
                 if (orderItem.FreePieces > 0)
                 {
                     // Free pieces go on a separate line at 0.01 CZK with no discount, rather than
                     // as a zero-price line.
-                    await sw.WriteLineAsync($"<Pozycja><Towar where='EAN={orderItem.Product.Ean}' /><Ilosc>{orderItem.FreePieces:n0}</Ilosc><Cena>0.01 CZK</Cena><Rabat>0</Rabat></Pozycja>");
+                    await sw.WriteLineAsync($"<Pozycja><Towar where='EAN={orderItem.Product.Ean}' /><Ilosc>{orderItem.FreePieces:F0}</Ilosc><Cena>0.01 CZK</Cena><Rabat>0</Rabat></Pozycja>");
                 }
             }
 
