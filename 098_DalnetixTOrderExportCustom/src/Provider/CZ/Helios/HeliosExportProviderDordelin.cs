@@ -69,6 +69,7 @@ public class HeliosExportProviderDordelin : HeliosExportProvider
                                      .ToDictionary(g => g.Key, g => g.Select(x => x));
 
                 int radaCounter = 0;
+                isOK = true;
                 foreach (var row in orderedRows)
                 {
                     radaCounter++;
