@@ -109,7 +109,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
                 return;
             }
 
-            List<TransferOrderDto> changedToday = null;
+            List<TransferOrderDto> changedToday = new List<TransferOrderDto>();
             // Orders changed today are only re-exported before 23:55. The window is the start of
             // today up to 30 minutes ago, so orders edited in the last half hour are left for a
             // later run.
@@ -128,7 +128,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
 
             // One console run sends both the resent files and whatever is already waiting in
             // "out". Replies are matched against all orders, but only changedToday is reported as
-            // exported. If changedToday is null (after 23:55), the success step would throw.
+            // exported. After 23:55 changedToday is empty, so no order is reported as exported.
             var defects = Send(orders, changedToday);
             if (defects.Count > 0)
             {
@@ -161,8 +161,8 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
                 Log.Information("Cache miss: {0}", CachePrefix + "_CenterAssignment");
                 var dists   = DistributorService.GetAllDistributors();
                 // Delivery places are tied to distributors through GetWarehouseKey of BranchCode.
-                // Branches with an unknown code give a null key and find no match. Two places with
-                // the same stripped code make ToDictionary throw.
+                // Branches with an unknown code give a null key and find no match. Of two places with
+                // the same stripped code, the first match is kept.
                 distCenterAssignment = GetDeliveryPlaces()
                     .Select(el => new
                     {
@@ -173,8 +173,9 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
                         a => a.warehouseKey,
                         di => di.Key,
                         (a, di) => new { Code = a.el.Attribute("DeliveryPlaceCode").Value.TrimStart('0'), DistributorId = di.Id })
-                    .ToDictionary(x => x.Code,
-                        x => x.DistributorId);
+                    .GroupBy(x => x.Code)
+                    .ToDictionary(g => g.Key,
+                        g => g.First().DistributorId);
                 // This map lives 3 hours, while the delivery-place list behind it is cached for 6
                 // hours, so a rebuild can still read stale places.
                 CacheService.Add(distCenterAssignment, CachePrefix + "_CenterAssignment", DateTimeOffset.Now.AddHours(3));
