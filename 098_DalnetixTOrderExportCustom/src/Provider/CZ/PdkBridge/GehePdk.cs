@@ -56,7 +56,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
             if (order == null)
             {
                 // ping
-                return new[] { "GE_PR", "GE_BR", "GE_OV" }.SelectMany(b => SendData(ws, b, null, null));
+                return new[] { "GE_PR", "GE_BR", "GE_OV" }.SelectMany(b => SendData(ws, b, null, null) ?? new List<OrderResult>());
             }
 
             if (string.IsNullOrEmpty(order.DistribInstCode))
@@ -259,7 +259,16 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.PdkBridge
                 requestData.FilesAcceptedByClient = filesAccepted.ToArray();
                 Log.Information("Accepting {0} file(s) from request UID: '{1}'", filesAccepted.Count, requestData.RequestUID);
 
-                responseData = ws.ServiceRequest(requestData);
+                try
+                {
+                    responseData = ws.ServiceRequest(requestData);
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(ex, "{0}: Connection to server failed", Name);
+                    break;
+                }
+
                 if (responseData.Messages != null)
                 {
                     foreach (var message in responseData.Messages)
