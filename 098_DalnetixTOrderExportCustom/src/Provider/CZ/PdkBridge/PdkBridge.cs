@@ -379,9 +379,9 @@ Pozn: Jedná se o pilotní provoz této kontroly");
                             bldr.AppendFormat(@"Očekáván PDK kód produktu, obdržen kód typu {0}", header[0]).AppendLine();
                         }
                         var pdk = header[1];
-                        // Items are matched by the exact PDK string as received, without the zero
-                        // padding used when sending.
-                        var item = result.Order.Items.FirstOrDefault(p => p.Product.Ean == pdk);
+                        // Items are matched by the PDK code normalised to the same zero padding
+                        // used when sending.
+                        var item = result.Order.Items.FirstOrDefault(p => p.Product.Ean?.TrimStart('0').PadLeft(7, '0') == pdk.TrimStart('0').PadLeft(7, '0'));
                         if (item == null)
                         {
                             bldr.AppendFormat("Neznámý PDK kód produktu: '{0}'", pdk).AppendLine();
