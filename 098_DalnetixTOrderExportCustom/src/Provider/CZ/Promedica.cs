@@ -105,6 +105,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ
                 }
                 
                 Log.Information("Processing message {Id} from {Date}", message.MessageId, message.Date);
+                var countBefore = results.Count;
                 try
                 {
                     using var tempStream = new MemoryStream();
@@ -161,6 +162,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ
                 catch (Exception e)
                 {
                     Log.Error(e, "Unable to process message {Id}", message.MessageId);
+                    results.RemoveRange(countBefore, results.Count - countBefore);
                     // One bad attachment is logged and skipped without aborting the other
                     // messages.
                     continue;
