@@ -78,7 +78,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.TeldaVia
             Guid? institutionId = null, Guid? billToInstitutionId = null, string? FSMTypeKey = null,
             Guid? backupDistributorId = null)
         {
-            var key = $"{CachePrefix}_StockInfo" + (backupDistributorId.HasValue ? backupDistributorId.Value.ToString() : "");
+            var key = $"{CachePrefix}_StockInfo" + (backupDistributorId.HasValue ? backupDistributorId.Value + "_" + distributorId : "");
             var stockInfos = noCache ? null : CacheService.Get<Dictionary<Guid, List<StockInfoDto>>>(key);
             if (stockInfos == null)
             {
@@ -324,6 +324,11 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.TeldaVia
                     break;
             }
 
+            if (defekt.Items == null)
+            {
+                return new OrderResult(order, OrderResultStatus.Closed, "{0}: {1}", Name, defekt.StateMessage);
+            }
+
             List<ItemResult> results = new List<ItemResult>();
 
             foreach (var item in defekt.Items)
@@ -538,7 +543,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.TeldaVia
 
             Log.Information("Can't find distributor rep for user id '{0}'", userId);
 
-            return RepId ?? repsDict.Values.First();
+            return RepId ?? repsDict.Values.FirstOrDefault();
         }
     }
 }
