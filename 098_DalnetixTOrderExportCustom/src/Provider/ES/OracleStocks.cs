@@ -196,7 +196,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES
                     {
                         dalnetixNationalCode = emptyId;
                     }
-                    else if (nationalCode[nationalCode.Length - 2] == '.')
+                    else if (nationalCode.Length >= 2 && nationalCode[nationalCode.Length - 2] == '.')
                     {
                         dalnetixNationalCode = nationalCode.Substring(0, (nationalCode.Length - 2));
                     }
