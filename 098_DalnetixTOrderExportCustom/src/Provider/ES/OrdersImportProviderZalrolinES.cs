@@ -114,10 +114,10 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES
                     discountNoLeg = decimal.Parse(row[ColFidelDiscount].ToString().Replace("%", "").Replace(",", ".").Trim(), NumberStyles.Any, CultureInfo.InvariantCulture) * 100;
 
                     // These columns are optional. When one is absent, the defaults above apply.
-                    if (row.Table.Columns.Contains(ColDiferido)) deferred = bool.Parse(row[ColDiferido].ToString());
-                    if (row.Table.Columns.Contains(ColNegativa)) negativePlatform = bool.Parse(row[ColNegativa].ToString());
+                    if (row.Table.Columns.Contains(ColDiferido) && !string.IsNullOrWhiteSpace(row[ColDiferido].ToString())) deferred = bool.Parse(row[ColDiferido].ToString());
+                    if (row.Table.Columns.Contains(ColNegativa) && !string.IsNullOrWhiteSpace(row[ColNegativa].ToString())) negativePlatform = bool.Parse(row[ColNegativa].ToString());
                     if (row.Table.Columns.Contains(ColPlatforma)) platform = row[ColPlatforma].ToString();
-                    if (row.Table.Columns.Contains(ColFecha)) endDate = DateTime.Parse(row[ColFecha].ToString());
+                    if (row.Table.Columns.Contains(ColFecha) && !string.IsNullOrWhiteSpace(row[ColFecha].ToString())) endDate = DateTime.Parse(row[ColFecha].ToString());
                     if (row.Table.Columns.Contains(ColCodGrupo)) groupId = row[ColCodGrupo].ToString();
 
                 }
@@ -231,11 +231,11 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES
             return await Task.Run(() =>
             {
                 var itemCounter = 0;
-                // The save transition is chosen from the first order's state and used for all
-                // orders. An empty list throws here.
-                var transition = _orderService.GetValidTransitions().FirstOrDefault(t => t.StateFrom == orders[0].State.Id && t.Description == "__SAVE__");
+                // The save transition is chosen from each order's own state.
+                var transitions = _orderService.GetValidTransitions();
                 foreach (var item in orders)
                 {
+                    var transition = transitions.FirstOrDefault(t => t.StateFrom == item.State.Id && t.Description == "__SAVE__");
                     itemCounter++;
                     _orderService.Calculate(item, "SummaryTOCalculation");
                     _orderService.PerformAction(transition.Id, item, true);
