@@ -456,7 +456,7 @@ public partial class ZalrolinEsHelper
         var newOrder = new OrderBasicInfoDto
         {
             OrderNumber = order.OrderNumber,
-            ProductCounts = order.Items.ToDictionary(i => i.ProductId, i => i.Amount)
+            ProductCounts = order.Items.GroupBy(i => i.ProductId).ToDictionary(g => g.Key, g => g.Sum(i => i.Amount))
         };
 
         // Checking and adding under one lock means that of two identical orders arriving together,
@@ -1242,7 +1242,7 @@ Laboratorio Dramelix.";
     {
         var order = new TransferOrderDto { Items = [] };
 
-        order.Institution = GetInstitution(nif);
+        order.Institution = GetInstitution(nif) ?? _unknownInstitution.Value;
         order.Channel = ZalrolinEsConstants.FedicomV3.GetChannel();
         order.Imported_PharmacySoftware = GetPharmacySoftwareName(order, pedido.CodigoAlmacenServicio);
 
