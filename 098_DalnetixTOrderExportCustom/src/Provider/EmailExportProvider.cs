@@ -105,6 +105,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
                 // A null Recipients list starts the To list empty. In test mode it then stays
                 // limited to Recipients, plus the pharmacy when SendToPharmacy is set.
                 emailEvent.To = Recipients?.Select(EmailAddress.Create).ToList() ?? new List<EmailAddress>();
+                emailEvent.Cc = new List<EmailAddress>();
 
                 if (!IsTest && SendToUser)
                 {
