@@ -76,7 +76,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
             // The key must carry all four fields exactly as listed, so a DTO without its MessageId
             // builds a different URL.
             var url = GetFileUrl(dto);
-            _http.UploadValues(url, HttpMethod.Delete.ToString(), new NameValueCollection());
+            _http.UploadData(url, HttpMethod.Delete.ToString(), Array.Empty<byte>());
         }
 
         /// <summary>
