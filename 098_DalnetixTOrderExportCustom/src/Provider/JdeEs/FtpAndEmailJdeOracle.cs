@@ -184,9 +184,15 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
 					return false;
 				}).ToList();
 			}
-			// totalLines is the number of filtered items, which is fixed before the loop below
-			// emits lines.
-			exportOrderHeader(xw, order, items.Count, orderPartNo);
+			// totalLines is the number of lines the loop below emits, counting a separate
+			// Pieces2 line on the paid part.
+			int totalLines = items.Count;
+			if (Pieces2Templates != null && Pieces2Templates.Contains(order.TemplateId))
+			{
+				totalLines = items.Count(x => x.Amount > 0 || x.FreePieces > 0)
+				             + (paidPieces ? items.Count(x => x.Pieces2 != null && x.Pieces2.Value > 0) : 0);
+			}
+			exportOrderHeader(xw, order, totalLines, orderPartNo);
 			int itemsNo = 1;
 			foreach (TransferOrderItemDto item in items)
 			{
@@ -201,7 +207,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
 						exportOrderItem(xw, order, item, itemsNo++, paidPieces);
 					}
 					//now export two pieces with 100 % discounts
-					if (item.Pieces2 != null)
+					if (paidPieces && item.Pieces2 != null)
 					{
 						if (item.Pieces2.Value > 0)
 						{
@@ -302,16 +308,18 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
 				// Confirmed points take precedence. The calculated points are used only when the
 				// confirmed value is zero.
 				decimal ordered = order.PointsConfirmed == 0 ? order.PointsCalculated : order.PointsConfirmed;
+				// Later parts of the same order read the balance after the first part reduced it.
+				if (orderPartNo > 0 && points != null && points.Count > 0) available += ordered;
 				Log.Information($"Puntos disponibles' profile:'{available}' order points: '{ordered}' for pharmacy Id:'{order.InstitutionId}' and order Id:'{order.Id}'");
 				// Only the smaller of ordered and available points is reported. For example, 200
 				// ordered and 150 available gives POINTS_REDEEMED 150 and POINTS_DISC_PERCENT
 				// "75.00".
 				crmType = Math.Min(ordered, available).ToString(CultureInfo.InvariantCulture);
 				xw.WriteElementString("POINTS_REDEEMED", crmType);
-				decimal pointDiscountPercent = (Math.Min(ordered, available) / ordered) * 100;
+				decimal pointDiscountPercent = ordered == 0 ? 0 : (Math.Min(ordered, available) / ordered) * 100;
 				crmType = pointDiscountPercent.ToString("N2", CultureInfo.InvariantCulture);
 				xw.WriteElementString("POINTS_DISC_PERCENT", crmType.ToString());
-				if (available < ordered)
+				if (orderPartNo == 0 && available < ordered)
 				{
 					bool exportEnabled = false;
 					string errMsg = $"Warning: Pharmacy Name:'{order.Institution?.Name}' NIF:'{order.Institution?.Ico}' Order number '{order.OrderNumber}' template name:'{order.TemplateName}' Points redeemed:'{ordered}' is more than available points:'{available}'." +
@@ -346,11 +354,14 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
 				// The balance is reduced by the full ordered amount, not by the redeemed amount.
 				// With 150 available and 200 ordered under a forced export, -50 is stored.
 				decimal newPoints = (decimal)(available - ordered);
-				points[0].Value = newPoints.ToString(CultureInfo.InvariantCulture);
-				Log.Information($"UPDATING 'Puntos disponibles' profile from '{available}' to '{newPoints}' (points were '{ordered}') for pharmacy Id:'{order.InstitutionId}'");
-				// The balance is saved while the XML is still being produced, before any upload. A
-				// later failure in FTP or email does not restore it.
-				DynamicValuesService.SaveValue(points[0]);
+				if (orderPartNo == 0 && points != null && points.Count > 0)
+				{
+					points[0].Value = newPoints.ToString(CultureInfo.InvariantCulture);
+					Log.Information($"UPDATING 'Puntos disponibles' profile from '{available}' to '{newPoints}' (points were '{ordered}') for pharmacy Id:'{order.InstitutionId}'");
+					// The balance is saved while the XML is still being produced, before any upload. A
+					// later failure in FTP or email does not restore it.
+					DynamicValuesService.SaveValue(points[0]);
+				}
 			}
 			else
 			{
@@ -778,7 +789,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
 				{
 					int n = 0;
 					if (int.TryParse(splittedOrder.OrderNumber.Substring(splittedOrder.OrderNumber.Length - 2, 2), out n))
-						splittedOrder.OrderNumber = splittedOrder.OrderNumber.Substring(0, splittedOrder.OrderNumber.Length - 3) + n.ToString().PadLeft(2, '0');
+						splittedOrder.OrderNumber = splittedOrder.OrderNumber.Substring(0, splittedOrder.OrderNumber.Length - 2) + (n + 1).ToString().PadLeft(2, '0');
 					else
                         splittedOrder.OrderNumber += "1";
                 }
