@@ -106,8 +106,8 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
             foreach (var item in items)
             {
                 // A paid line with only Pieces2 skips this and writes just its extra-pieces line.
-                // In the free part, Amount and Pieces2 on the same line are still written here.
-                if (item.Amount > 0 || item.FreePieces > 0)
+                // In the free part, only the FreePieces quantity of each line is written here.
+                if (paidPieces ? item.Amount > 0 : item.FreePieces > 0)
                 {
                     i++;
 
@@ -116,7 +116,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
 
                 // Extra pieces always get their own line number after the normal line, e.g. Amount
                 // 10 and Pieces2 2 give lines 1 and 2.
-                if (item.Pieces2.HasValue && item.Pieces2.Value > 0)
+                if (paidPieces && item.Pieces2.HasValue && item.Pieces2.Value > 0)
                 {
                     i++;
 
