@@ -50,9 +50,9 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
                 Log.Information("Saving JDE file {0} to FTP: {1}", exportResult, NetworkPath + NetworkFolder);
                 try
                 {
-                    // exportResult is a full path, so Path.Combine returns it unchanged when
-                    // rooted and the copy targets the source file itself.
-                    File.Copy(exportResult, Path.Combine(NetworkPath, NetworkFolder, exportResult));
+                    // exportResult is a full path, so only its file name is joined to the
+                    // network folder.
+                    File.Copy(exportResult, Path.Combine(NetworkPath, NetworkFolder, Path.GetFileName(exportResult)));
                 }
                 catch (Exception exception)
                 {
