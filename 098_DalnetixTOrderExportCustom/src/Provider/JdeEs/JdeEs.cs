@@ -59,11 +59,12 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
 
         public virtual string Export(List<TransferOrderDto> objectsToExport, out List<TransferOrderDto> failedOrders)
         {
-            // FailedOrders is assigned here before the path check. It still holds the previous
-            // run's list, or null if nothing has run yet, when ExportPath is empty.
+            // FailedOrders is assigned here before the path check. When ExportPath is empty,
+            // nothing is exported and every order in the batch counts as failed.
             failedOrders = FailedOrders;
             if (string.IsNullOrEmpty(ExportPath))
             {
+                failedOrders = objectsToExport?.ToList() ?? new List<TransferOrderDto>();
                 return null;
             }
 
@@ -500,7 +501,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
                 Version_EDFT = VERSION,
                 Date_UPMJ = DateTime.Today.ToString(DATE_FORMAT),
                 Time_TDAY = GetNumericJDE(Convert.ToInt32(DateTime.Now.ToString(TIME_FORMAT))),
-                TestIndicator_TPE = IsTestOrder ? TEST_INDICATOR : string.Empty,
+                TestIndicator_TPE = (IsTest || IsTestOrder) ? TEST_INDICATOR : string.Empty,
                 OrderHeader = new OrderHeader_type[orderCount]
 
             };
