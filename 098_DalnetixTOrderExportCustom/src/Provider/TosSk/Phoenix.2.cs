@@ -409,11 +409,10 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
             var items = new List<OrderItem>();
             foreach (var i in orderDto.Items)
             {
-                var adc = i.Product.Idno1.ToUpperInvariant();
+                var adc = i.Product.Idno1?.ToUpperInvariant();
                 var thirdPartyCode = i.Product.Idno2;
 
-                // Braces are stripped after upper-casing; the null-conditional has no effect after
-                // ToUpperInvariant, which has already dereferenced Idno1.
+                // Braces are stripped after upper-casing; a missing Idno1 stays null here.
                 adc = adc?.Trim('{', '}');
                 thirdPartyCode = thirdPartyCode?.Trim('{', '}');
 
@@ -507,9 +506,9 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
 
                 foreach (var item in order.Items)
                 {
-                    // Compares the raw Idno1 to the ADC code exactly, with no brace trimming and
-                    // no case folding, unlike GetProduct and GetStockInfo.
-                    var stock = stockItems.FirstOrDefault(s => s.ADCCode == item.Product.Idno1);
+                    // Compares Idno1 to the ADC code with braces trimmed and case folded, like
+                    // GetProduct and GetStockInfo.
+                    var stock = stockItems.FirstOrDefault(s => string.Equals(s.ADCCode?.Trim('{', '}'), item.Product.Idno1?.Trim('{', '}'), StringComparison.OrdinalIgnoreCase));
                     if (stock == null)
                     {
                         result.Items.Add(new ItemResult
@@ -535,16 +534,14 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
                         continue;
                     }
 
-                    // Only non-'!' sets count toward availability, but the missing amount below
-                    // subtracts the store's own Quantity, which is a separate figure; the two need
-                    // not agree, so MissingAmount can be zero or negative even when this branch is
-                    // taken.
+                    // Only non-'!' sets count toward availability, and the missing amount below
+                    // subtracts the same sum.
                     if (!(storeStock.StockPerSet.Where(s => !s.SetId.StartsWith('!')).Sum(s => s.Quantity) >= item.Amount + item.FreePieces))
                     {
                         result.Items.Add(new ItemResult
                         {
                             Message = "Produkt nie je skladom v " + distributoryCode.BranchCode + " v dostatočnom množstve.",
-                            MissingAmount = (int)(item.Amount + item.FreePieces - storeStock.Quantity),
+                            MissingAmount = (int)(item.Amount + item.FreePieces - storeStock.StockPerSet.Where(s => !s.SetId.StartsWith('!')).Sum(s => s.Quantity)),
                             Product = item.Product,
                             Status = ItemResultStatus.Success
                         });
@@ -688,12 +685,11 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.TosSk
 
                     foreach (var brs in i.StockPerStore)
                     {
-                        // Leaves the whole store loop for this item at the first unmapped store
-                        // id, so later stores of the same item get no entry even if they are
-                        // mapped.
+                        // Skips a store id that does not map to a known distributor; later stores
+                        // of the same item still get an entry if they are mapped.
                         if (!mapping.TryGetValue(brs.StoreId, out var distributorGuid))
                         {
-                            break;
+                            continue;
                         }
 
                         var sisd = new StockInfoDto
