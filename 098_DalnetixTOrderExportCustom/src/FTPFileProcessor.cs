@@ -90,14 +90,14 @@ namespace Dalnetix.TOrder.Export.Custom
                     file,
                     DownloadPath
                 );
-                // DownloadFile logs and swallows failures, so processFile receives whatever
-                // localPath holds at that point.
-                _sftpService.DownloadFile(FtpFolder +"/"+ file, localPath);
-                Log.Information("Processing local file: {File}", localPath);
-
                 var localFileName = Path.GetFileName(localPath);
                 try
                 {
+                    // DownloadFile logs and rethrows failures, so a failed download goes to the
+                    // error branch below and leaves the remote file in place.
+                    _sftpService.DownloadFile(FtpFolder +"/"+ file, localPath);
+                    Log.Information("Processing local file: {File}", localPath);
+
                     processFile(localPath);
                     
                     Log.Information("Processed local file: {File}", localPath);
@@ -147,8 +147,8 @@ namespace Dalnetix.TOrder.Export.Custom
                 }
                 catch (Exception ex)
                 {
-                    // Failures in processing, archiving or the local move all land here. The file
-                    // is mailed while still at localPath, then moved to the error folder.
+                    // Failures in downloading, processing, archiving or the local move land here.
+                    // The file is mailed while still at localPath, then moved to the error folder.
                     Log.Error(ex, "Processing file: '{File}' failed", localPath);
                     try
                     {

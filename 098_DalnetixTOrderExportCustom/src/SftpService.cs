@@ -62,7 +62,7 @@ namespace Dalnetix.TOrder.Export.Custom
             catch(Exception ex)  
             {
                 Log.Error(ex, "Failed in uploading file [{Src}] to [{Dest}]", localFilePath, remoteFilePath);  
-                // Upload rethrows, while download, delete and rename report failure only through
+                // Upload and download rethrow, while delete and rename report failure only through
                 // the log or a bool.
                 throw;
             }  
@@ -79,7 +79,7 @@ namespace Dalnetix.TOrder.Export.Custom
             {
                 sftpClient = OpenClient();
                 // File.Create truncates an existing local file before transfer. On failure the
-                // empty or partial file remains and no exception reaches the caller.
+                // empty or partial file remains and the exception is rethrown to the caller.
                 using var stream = File.Create(localFilePath);
                 sftpClient.DownloadFile(remoteFilePath, stream);
                 Log.Information("Finished downloading file [{Dest}] from [{Src}]", localFilePath,  remoteFilePath);  
@@ -87,6 +87,7 @@ namespace Dalnetix.TOrder.Export.Custom
             catch(Exception ex)  
             {  
                 Log.Error(ex, "Failed in downloading file [{Dest}] from [{Src}]", localFilePath,  remoteFilePath);  
+                throw;
             }  
             finally
             {
