@@ -93,7 +93,7 @@ namespace Welvolor.Dimoni
         [XmlElement("Date")]
         public string DateString
         {
-            get => Date.HasValue ? Date.Value.ToString("yyyy-MM-dd") : string.Empty;
+            get => Date.HasValue ? Date.Value.ToString("yyyy-MM-dd") : null;
             set => Date = string.IsNullOrEmpty(value) ? (DateTime?)null : DateTime.Parse(value);
         }
 
