@@ -129,10 +129,10 @@ namespace Infragistics.Olap.Xmla
             // The filter-area subselect becomes the innermost one, and column/row subselects and
             // extended filter parts wrap around it in turn.
             fromClause = GetFilterFromClause(fromClause, filterInfo.FiltersFilter);
-            if (filterInfo.ColumnsFilter != null)
+            if (filterInfo.ColumnsFilter != null && filterInfo.ColumnsFilter.FilterCollection.Count > 0)
             {
                 // Columns and rows are combined into a single subselect when a columns filter
-                // exists; otherwise only rows are used.
+                // has entries; otherwise only rows are used.
                 fromClause = GetFilterFromClause(fromClause, filterInfo.ColumnsFilter, filterInfo.RowsFilter);
             }
             else
