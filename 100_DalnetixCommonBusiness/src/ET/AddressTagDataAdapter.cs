@@ -51,30 +51,32 @@ namespace Dalnetix.Common.Business.ET
         {
             var cached = this.GetCachedData();
             IList<TagDto> items = null;
-            if (!cached.ContainsKey(key))
+            lock (cached)
             {
-                IList<AddressTag> addressTags = this.AddressTagDao.GetAddressTags(key);
-                items = new List<TagDto>();
-
-                foreach (AddressTag addressTag in addressTags)
+                if (!cached.ContainsKey(key))
                 {
-                    // Address tags without a Tag, or whose DTO comes back null, are skipped.
-                    Tag dramerex = addressTag.Tag;
-                    TagDto d = dramerex?.CreateTagDto();
-                    if (d != null)
+                    IList<AddressTag> addressTags = this.AddressTagDao.GetAddressTags(key);
+                    items = new List<TagDto>();
+
+                    foreach (AddressTag addressTag in addressTags)
                     {
-                        items.Add(d);
+                        // Address tags without a Tag, or whose DTO comes back null, are skipped.
+                        Tag dramerex = addressTag.Tag;
+                        TagDto d = dramerex?.CreateTagDto();
+                        if (d != null)
+                        {
+                            items.Add(d);
+                        }
                     }
+
+                    // Access to the cached dictionary is serialized by the lock above.
+                    cached.Add(key, items);
                 }
 
-                // Add throws if another caller cached the same key in between; there is no lock
-                // here.
-                cached.Add(key, items);
-            }
-
-            if (cached.ContainsKey(key))
-            {
-                items = cached[key];
+                if (cached.ContainsKey(key))
+                {
+                    items = cached[key];
+                }
             }
 
             return items;
@@ -84,7 +86,10 @@ namespace Dalnetix.Common.Business.ET
         protected void SetIm(Guid key, IList<TagDto> data)
         {
             var cached = this.GetCachedData();
-            cached[key] = data;
+            lock (cached)
+            {
+                cached[key] = data;
+            }
         }
 
         
@@ -94,7 +99,10 @@ namespace Dalnetix.Common.Business.ET
         public bool Remove(Guid key, bool cacheonly = true)
         {
             var cached = this.GetCachedData();
-            return cached.Remove(key);
+            lock (cached)
+            {
+                return cached.Remove(key);
+            }
         }
 
         #endregion
