@@ -75,10 +75,10 @@ namespace Dalnetix.Common.Business.ET
                         foreach (var item in PersonItems[key.UserId])
                         {
                             var n = DFService.GetValue(item.ItemId, key.TargetId, null, null, null, true, true, false, true, false);
-                            // With no stored value, a clone of the template item stands in, so the
-                            // field still appears in the profile.
+                            // With no stored value, an item built from the template's identifying
+                            // fields stands in, so the field still appears in the profile.
                             if (n == null || n.Count == 0)
-                                n = new List<DFItemValueDto>() { item.TypedClone() };
+                                n = new List<DFItemValueDto>() { new DFItemValueDto() { ItemId = item.ItemId, IsReadOnly = item.IsReadOnly, Name = item.Name, Key = item.Key } };
                             (data as List<DFItemValueDto>).AddRange(n);
                         }
                     }
@@ -89,7 +89,7 @@ namespace Dalnetix.Common.Business.ET
                         {
                             var n = DFService.GetValue(item.ItemId, key.TargetId, null, null, null, true, true, false, true, false);
                             if (n == null || n.Count == 0)
-                                n = new List<DFItemValueDto>() { item.TypedClone() };
+                                n = new List<DFItemValueDto>() { new DFItemValueDto() { ItemId = item.ItemId, IsReadOnly = item.IsReadOnly, Name = item.Name, Key = item.Key } };
                             (data as List<DFItemValueDto>).AddRange(n);
                         }
                     }
@@ -109,8 +109,8 @@ namespace Dalnetix.Common.Business.ET
                                     data = data.Where(x => this.AllowedDataTypes.Any(dt => dt.ToLowerInvariant() == x.DataType.ToLowerInvariant())).ToList();
                                 }
                                 // The template copies only the identifying fields and values. If
-                                // SearchItems returns null, no template is stored and the sort
-                                // below throws.
+                                // SearchItems returns null, no template is stored and an empty
+                                // profile is cached below.
                                 PersonItems.Add(key.UserId, data.Select(x => new DFItemValueDto() { Values = x.Values, ItemId = x.ItemId, IsReadOnly = x.IsReadOnly, Name = x.Name, Key = x.Key }).ToList());
                             }
                         }
@@ -137,6 +137,8 @@ namespace Dalnetix.Common.Business.ET
                     }
                     // Items are sorted by group order, then by item order. Items with no group
                     // sort first, because null orders before any value.
+                    if (data == null)
+                        data = new List<DFItemValueDto>();
                     data = data.OrderBy(x => x.Group?.Sorder).ThenBy(x => x.Sorder).ToList();
                     cached[key] = data;
                 }
@@ -179,8 +181,8 @@ namespace Dalnetix.Common.Business.ET
             if (df != null && df.Key != null)
             {
                 // Substring match, ignoring case: a key "addr" allows "homeaddress".
-                var k = this.AllowedKeys.Any(x => df.Key.ToLowerInvariant().Contains(x.ToLowerInvariant()));
-                var d = this.AllowedDataTypes.Any(x => df.DataType.ToLowerInvariant().Contains(x.ToLowerInvariant()));
+                var k = this.AllowedKeys == null || this.AllowedKeys.Count == 0 || this.AllowedKeys.Any(x => df.Key.ToLowerInvariant().Contains(x.ToLowerInvariant()));
+                var d = this.AllowedDataTypes == null || this.AllowedDataTypes.Count == 0 || this.AllowedDataTypes.Any(x => df.DataType.ToLowerInvariant().Contains(x.ToLowerInvariant()));
                 if (k && d)
                 {
                     var cached = GetCachedData();
