@@ -35,8 +35,8 @@ namespace Dalnetix.Common.Business.ET
 		}
 
 		/// <summary>
-		/// Static, so the lock covers every instance; only GetIm takes it, while Set and Remove
-		/// change the dictionary without it.
+		/// Static, so the lock covers every instance; Get, Set and Remove all take it before
+		/// touching the dictionary.
 		/// </summary>
 		private static  object m_sync = new object();
 
@@ -63,13 +63,19 @@ namespace Dalnetix.Common.Business.ET
 
 		protected void SetIm(Guid key, IList<InstitutionDto> data)
 		{
-			GetCachedData()[key] = data;
+			lock (m_sync)
+			{
+				GetCachedData()[key] = data;
+			}
 		}
 
     public bool Remove(Guid key, bool cacheonly = true)
     {
-      var success = GetCachedData().Remove(key);
-      return success;
+      lock (m_sync)
+      {
+        var success = GetCachedData().Remove(key);
+        return success;
+      }
     }
 
 		public IList<InstitutionDto> Get(Guid key)
