@@ -38,39 +38,50 @@ namespace Dalnetix.Common.Business.ET
 		private IList<PersonOrgUnitDto> GetDataIm(PersonOrgUnitKey key)
 		{
 			var dic = GetCachedData();
-			if (!dic.ContainsKey(key))
+			lock (dic)
 			{
-				// Key equality decides cache hits, so PersonOrgUnitKey has to compare by UserId
-				// and Date for entries to be reused.
-				var upos = PersonDao.GetPersonOUAssociationsForUser(key.UserId, key.Date, true);
-				IList<PersonOrgUnitDto> value = upos != null ? upos.Select(x => new PersonOrgUnitDto
+				if (!dic.ContainsKey(key))
 				{
-				  PersonId = x.Person.Id,
-					OrgUnitId = x.OrgUnit.Id,
-					ValidFrom = x.ValidFrom,
-					ValidTo = x.ValidTo,
-					Name = x.OrgUnit.Name
-				}).ToList() : new List<PersonOrgUnitDto>();
-				dic.Add(key, value);
+					// Key equality decides cache hits, so PersonOrgUnitKey has to compare by UserId
+					// and Date for entries to be reused.
+					var upos = PersonDao.GetPersonOUAssociationsForUser(key.UserId, key.Date, true);
+					IList<PersonOrgUnitDto> value = upos != null ? upos.Select(x => new PersonOrgUnitDto
+					{
+					  PersonId = x.Person.Id,
+						OrgUnitId = x.OrgUnit.Id,
+						ValidFrom = x.ValidFrom,
+						ValidTo = x.ValidTo,
+						Name = x.OrgUnit.Name
+					}).ToList() : new List<PersonOrgUnitDto>();
+					dic.Add(key, value);
+				}
+				// The second lookup returns what is stored, including a list replaced through Set.
+				IList<PersonOrgUnitDto> value2;
+				if (dic.TryGetValue(key, out value2))
+				{
+					return value2;
+				}
+				return new List<PersonOrgUnitDto>();
 			}
-			// The second lookup returns what is stored, including a list replaced through Set.
-			IList<PersonOrgUnitDto> value2;
-			if (dic.TryGetValue(key, out value2))
-			{
-				return value2;
-			}
-			return new List<PersonOrgUnitDto>();
 		}
 
 		protected void SetIm(PersonOrgUnitKey key, IList<PersonOrgUnitDto> data)
 		{
-			GetCachedData()[key] = data;
+			var dic = GetCachedData();
+			lock (dic)
+			{
+				dic[key] = data;
+			}
 		}
 
     public bool Remove(PersonOrgUnitKey key, bool cacheonly = true)
     {
-      var success = GetCachedData().Remove(key);
-      return success;
+      var dic = GetCachedData();
+      lock (dic)
+      {
+        var success = dic.Remove(key);
+        return success;
+      }
     }
 
     public IList<PersonOrgUnitDto> Get(PersonOrgUnitKey key)
