@@ -46,74 +46,80 @@ namespace Dalnetix.Common.Business.ET
         }
 
         /// <summary>
-        /// Unlike the target group adapter, this path takes no lock.
+        /// Filling and reading the cached dictionary happens under a lock on the dictionary.
         /// </summary>
         public IList<CostCenterDto> GetDataIm(System.Guid key)
         {
             Dictionary<System.Guid, IList<CostCenterDto>> data = GetCachedData();
 
             // vegigmennek az összes relationon es elátrolom userenként a hozzá tartozó költséghelyek listáját
-            if (!data.ContainsKey(key))
+            lock (data)
             {
-
-                // One miss loads every relation and fills the lists of all users who have one, not
-                // only the requested user.
-                foreach (IGrouping<Guid, UserCostCenterRelation> items in UserCostCenterRelationDao.List(true).Where((x) =>
+                if (!data.ContainsKey(key))
                 {
-                    // A relation counts if today is within its window: start on or before today,
-                    // end after today; a null bound is open.
-                    if (x.ValidFrom != null && x.ValidFrom <= DateTime.Today)
+
+                    // One miss loads every relation and fills the lists of all users who have one, not
+                    // only the requested user.
+                    foreach (IGrouping<Guid, UserCostCenterRelation> items in UserCostCenterRelationDao.List(true).Where((x) =>
                     {
-                        if (x.ValidTo == null || x.ValidTo > DateTime.Today)
+                        // A relation counts if today is within its window: start on or before today,
+                        // end after today; a null bound is open.
+                        if (x.ValidFrom != null && x.ValidFrom <= DateTime.Today)
+                        {
+                            if (x.ValidTo == null || x.ValidTo > DateTime.Today)
+                            {
+                                return true;
+                            }
+                        }
+                        else if (x.ValidFrom == null && (x.ValidTo == null || x.ValidTo > DateTime.Today))
                         {
                             return true;
                         }
-                    }
-                    else if (x.ValidFrom == null && (x.ValidTo == null || x.ValidTo > DateTime.Today))
+                        return false;
+                    })
+                        .GroupBy(x => x.User.Id))
                     {
-                        return true;
-                    }
-                    return false;
-                })
-                    .GroupBy(x => x.User.Id))
-                {
-                    List<CostCenterDto> dtos = items.Select(x => x.CostCenter.CreateDto()).ToList();
+                        List<CostCenterDto> dtos = items.Select(x => x.CostCenter.CreateDto()).ToList();
 
-                    // Entries for other users already cached are overwritten with the fresh lists.
-                    if (data.ContainsKey(items.Key))
-                    {
-                        data[items.Key] = dtos;
-                    }
-                    else
-                    {
-                        data.Add(items.Key, dtos);
+                        // Entries for other users already cached are overwritten with the fresh lists.
+                        if (data.ContainsKey(items.Key))
+                        {
+                            data[items.Key] = dtos;
+                        }
+                        else
+                        {
+                            data.Add(items.Key, dtos);
+                        }
                     }
                 }
-            }
 
-            // visszatérés az aktuális userhöz tartozó listával
-            IList<CostCenterDto> list = null;
-            // A user with no current relation gets a new empty list each time, and nothing is
-            // cached, so each request for that user reloads all relations.
-            if (data.ContainsKey(key))
-            {
-                list = data[key];
-            }
-            if (list != null)
-            {
-                return list;
-            }
-            else
-            {
-                IList<CostCenterDto> dtos = new List<CostCenterDto>();
-                return dtos;
+                // visszatérés az aktuális userhöz tartozó listával
+                IList<CostCenterDto> list = null;
+                // A user with no current relation gets a new empty list each time, and nothing is
+                // cached, so each request for that user reloads all relations.
+                if (data.ContainsKey(key))
+                {
+                    list = data[key];
+                }
+                if (list != null)
+                {
+                    return list;
+                }
+                else
+                {
+                    IList<CostCenterDto> dtos = new List<CostCenterDto>();
+                    return dtos;
+                }
             }
         }
 
         protected void SetIm(System.Guid key, IList<CostCenterDto> data)
         {
             Dictionary<System.Guid, IList<CostCenterDto>> cached = GetCachedData();
-            cached[key] = data;
+            lock (cached)
+            {
+                cached[key] = data;
+            }
         }
 
         /// <summary>
@@ -122,7 +128,10 @@ namespace Dalnetix.Common.Business.ET
         public bool Remove(System.Guid key, bool cacheonly = true)
         {
             Dictionary<System.Guid, IList<CostCenterDto>> cached = GetCachedData();
-            return cached.Remove(key);
+            lock (cached)
+            {
+                return cached.Remove(key);
+            }
         }
 
         public IList<CostCenterDto> Get(Guid key)
