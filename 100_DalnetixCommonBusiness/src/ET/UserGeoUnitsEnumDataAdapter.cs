@@ -42,37 +42,42 @@ namespace Dalnetix.Common.Business.ET {
         public IList<GeoUnitDto> GetDataIm(Guid key) {
             var data = GetCachedData();
             IList<GeoUnitDto> graph = null;
-            if (!data.ContainsKey(key)) {
-                // Associations are read for today's date, so a cached list keeps the units valid
-                // on the day it was first loaded until the entry is removed.
-                var relations = BeGeoUnitDao.GetAssociationsForUser(key, DateTime.Today);
-                graph = new List<GeoUnitDto>();
-                foreach (var rel in relations) {
-                    // The item comes from the shared GeoUnits table, so setting IsUserOwn changes
-                    // that shared object for every user that holds it.
-                    var enumItem = GeoUnits.ET[rel.GeoUnit.Id];
-                    // Only the GEOUNITOWNER relation marks a unit as owned; the other relation
-                    // types are added unmarked.
-                    if (rel.RelationType.Key == "GEOUNITOWNER") {
-                        enumItem.IsUserOwn = true;
+            lock (data) {
+                if (!data.ContainsKey(key)) {
+                    // Associations are read for today's date, so a cached list keeps the units valid
+                    // on the day it was first loaded until the entry is removed.
+                    var relations = BeGeoUnitDao.GetAssociationsForUser(key, DateTime.Today);
+                    graph = new List<GeoUnitDto>();
+                    foreach (var rel in relations) {
+                        // The item comes from the shared GeoUnits table, so setting IsUserOwn changes
+                        // that shared object for every user that holds it.
+                        var enumItem = GeoUnits.ET[rel.GeoUnit.Id];
+                        // Only the GEOUNITOWNER relation marks a unit as owned; the other relation
+                        // types are added unmarked.
+                        if (rel.RelationType.Key == "GEOUNITOWNER") {
+                            enumItem.IsUserOwn = true;
+                        }
+
+                        graph.Add(enumItem);
                     }
 
-                    graph.Add(enumItem);
+                    // An empty list is cached as well, so a user with no associations does not query
+                    // again.
+                    data.Add(key, graph);
                 }
-
-                // An empty list is cached as well, so a user with no associations does not query
-                // again.
-                data.Add(key, graph);
-            }
-            if (data.ContainsKey(key)) {
-                graph = data[key];
+                if (data.ContainsKey(key)) {
+                    graph = data[key];
+                }
             }
 
             return graph;
         }
 
         protected void SetIm(Guid key, IList<GeoUnitDto> data) {
-            GetCachedData()[key] = data;
+            var cached = GetCachedData();
+            lock (cached) {
+                cached[key] = data;
+            }
         }
         #endregion
 
@@ -80,7 +85,10 @@ namespace Dalnetix.Common.Business.ET {
         /// cacheonly is ignored; only the cached entry is dropped and the next Get reloads it.
         /// </summary>
         public bool Remove(Guid key, bool cacheonly = true) {
-            return GetCachedData().Remove(key);
+            var cached = GetCachedData();
+            lock (cached) {
+                return cached.Remove(key);
+            }
         }
 
         #region IDictionaryDataAdapter<Guid,IList<GeoUnitDto>> Members
