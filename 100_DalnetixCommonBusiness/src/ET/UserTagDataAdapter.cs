@@ -40,22 +40,24 @@ namespace Dalnetix.Common.Business.ET {
         public IList<TagDto> GetDataIm(Guid key) {
             var data = GetCachedData();
             IList<TagDto> graph = null;
-            if (!data.ContainsKey(key)) {
-                var tags = UserTagDao.GetUserTags(key);
-                graph = new List<TagDto>();
-                foreach (var usertag in tags) {
-                    // Rows without a tag, or whose dto comes back null, are skipped.
-                    var tagdto = usertag.Tag?.CreateTagDto();
-                    if (tagdto != null){
-                        graph.Add(tagdto);
+            lock (data) {
+                if (!data.ContainsKey(key)) {
+                    var tags = UserTagDao.GetUserTags(key);
+                    graph = new List<TagDto>();
+                    foreach (var usertag in tags) {
+                        // Rows without a tag, or whose dto comes back null, are skipped.
+                        var tagdto = usertag.Tag?.CreateTagDto();
+                        if (tagdto != null){
+                            graph.Add(tagdto);
+                        }
                     }
-                }
 
-                // An empty list is cached too, so a user without tags is not queried again.
-                data.Add(key, graph);
-            }
-            if (data.ContainsKey(key)) {
-                graph = data[key];
+                    // An empty list is cached too, so a user without tags is not queried again.
+                    data.Add(key, graph);
+                }
+                if (data.ContainsKey(key)) {
+                    graph = data[key];
+                }
             }
 
             return graph;
@@ -65,7 +67,10 @@ namespace Dalnetix.Common.Business.ET {
         /// Replaces the cached list only; nothing is written to storage.
         /// </summary>
         protected void SetIm(Guid key, IList<TagDto> data) {
-            GetCachedData()[key] = data;
+            var cached = GetCachedData();
+            lock (cached) {
+                cached[key] = data;
+            }
         }
         #endregion
 
@@ -73,7 +78,10 @@ namespace Dalnetix.Common.Business.ET {
         /// cacheonly is ignored; the next Get reloads from the data layer.
         /// </summary>
         public bool Remove(Guid key, bool cacheonly = true) {
-            return GetCachedData().Remove(key);
+            var cached = GetCachedData();
+            lock (cached) {
+                return cached.Remove(key);
+            }
         }
 
         #region IDictionaryDataAdapter<Guid,IList<TagDto>> Members
