@@ -59,11 +59,14 @@ namespace Dalnetix.Common.Business.ET
         }
 
         /// <summary>
-        /// Runs without the lock that GetIm takes, and only the cache is changed.
+        /// Takes the same lock as GetIm, and only the cache is changed.
         /// </summary>
         protected void SetIm(UserTargetGroupKey key, HashSet<Guid> data)
         {
-            GetCachedData()[key] = data;
+            lock (m_sync)
+            {
+                GetCachedData()[key] = data;
+            }
         }
 
         /// <summary>
@@ -71,7 +74,10 @@ namespace Dalnetix.Common.Business.ET
         /// </summary>
         public bool Remove(UserTargetGroupKey key, bool cacheonly = true)
         {
-            return GetCachedData().Remove(key);
+            lock (m_sync)
+            {
+                return GetCachedData().Remove(key);
+            }
         }
 
         #endregion
