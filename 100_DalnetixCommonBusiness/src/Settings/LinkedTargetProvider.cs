@@ -77,7 +77,7 @@ namespace Dalnetix.Common.Business.Settings
         public override List<LinkedTargetSearchResDto> ProcessData(List<CatchmentPharmacy> o, LinkedTargetContext ctx)
         {
             var resList = o
-                .Select(x => CreateDto(x, ctx)).ToList();
+                .Select(x => CreateDto(x, ctx)).Where(x => x != null).ToList();
          
             return resList;
         }
@@ -151,8 +151,12 @@ namespace Dalnetix.Common.Business.Settings
                 }
             }
 
-            // When no branch above matched, dto is still null here and in the UserId assignment
-            // below.
+            // When no branch above matched, dto is still null and no entry is produced.
+            if (dto == null)
+            {
+                return null;
+            }
+
             if (isDirectional)
             {
                 // Any direction other than Direct takes the reversed label.
