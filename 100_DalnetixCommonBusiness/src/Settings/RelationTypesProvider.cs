@@ -42,9 +42,9 @@ namespace Dalnetix.Common.Business.Settings
             var element = ms.Root.Element(relationTypesGroupKey);
             if (element != null)
             {
-                // DescendantNodes also returns text and comment nodes; any such node inside the
-                // group fails the XElement cast.
-                foreach (var descendantNode in element.DescendantNodes())
+                // Only the direct child elements of the group are read as entries; text, comment
+                // and nested nodes are not.
+                foreach (var descendantNode in element.Elements())
                 {
                     // A missing or malformed relation-type-id throws and aborts the whole parse.
                     Guid typeId = Guid.Parse((string)((XElement)descendantNode).Attribute(RelationTypeIdKey));
