@@ -62,11 +62,11 @@ namespace Dalnetix.Common.Business.Settings
             if (element != null)
             {
                 // Every node under contact-hours is cast to an element, so text or comment nodes
-                // there throw; a missing day or time attribute also throws.
+                // there throw; an entry missing its day or time attribute is skipped.
                 foreach (var descendantNode in element.DescendantNodes())
                 {
-                    var day = ((System.Xml.Linq.XElement)descendantNode)?.Attribute("day").Value;
-                    var time = ((System.Xml.Linq.XElement)descendantNode)?.Attribute("time").Value;
+                    var day = ((System.Xml.Linq.XElement)descendantNode)?.Attribute("day")?.Value;
+                    var time = ((System.Xml.Linq.XElement)descendantNode)?.Attribute("time")?.Value;
 
                     System.DayOfWeek? dayOfWeek = null;
                     if (day != null)
