@@ -196,7 +196,7 @@ namespace Seltevan.dalnetix.Communication.Synchronization {
                 } else if (c.ColumnName.Equals("DATE_REQUESTED_9505_UTC") && !dr[c].Equals(DBNull.Value)) {
                     bo.DateRequestedUTC = DateTime.Parse(dr[c].ToString());
                 } else if (c.ColumnName.Equals("MAX_LASTCHANGE_PROCESSED_9505") && !dr[c].Equals(DBNull.Value)) {
-                    bo.MaxLastChangeProcessed = DateTime.Parse(dr[c].ToString());
+                    bo.MaxLastChangeProcessed = Convert.ToDateTime(dr[c]);
                 } else if (c.ColumnName.Equals("REQUESTEDHOST_9505") && !dr[c].Equals(DBNull.Value)) {
                     bo.RequestHost = dr[c].ToString();
                 } else if (c.ColumnName.Equals("TYPE_9505") && !dr[c].Equals(DBNull.Value)) {
