@@ -113,7 +113,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
             try
             {
                 command = GetCommand("proc_T4130_LICENSE_Save");
-                command.Parameters.Add(new SqlParameter("@ID_0130", SqlDbType.Int));
+                command.Parameters.Add(new SqlParameter("@ID_0130", SqlDbType.Int) { Direction = ParameterDirection.InputOutput });
                 command.Parameters.Add(new SqlParameter("@ID_0090_USER", SqlDbType.Int));
                 command.Parameters.Add(new SqlParameter("@DISCOUNT_0130", SqlDbType.Int));
                 command.Parameters.Add(new SqlParameter("@VALIDFROM_0130", SqlDbType.DateTime));
@@ -135,8 +135,8 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
 
                 command.ExecuteNonQuery();
 
-                // The id is read back from @ID_0130, yet the parameter is created as input only;
-                // the cast to int? throws if the value that comes back is DBNull.
+                // The id is read back from the InputOutput @ID_0130; the cast to int? throws if
+                // the value that comes back is DBNull.
                 pVO.Id = (int?)command.Parameters["@ID_0130"].Value;
             }
             catch (Exception exception)
