@@ -83,6 +83,7 @@ namespace welvolor.dalnetix.Exporter
             }
             catch
             {
+                throw;
             }
             finally
             {
@@ -93,8 +94,8 @@ namespace welvolor.dalnetix.Exporter
             }
 
             // Orders whose header or rows threw are left out, so only orders written in full move
-            // to the exported state. This runs even when the file itself could not be written,
-            // because the outer catch swallows that error.
+            // to the exported state. When the file itself could not be written, the error is
+            // passed on to the caller and no order reaches the exported state.
             SetNextOrderState(objectsToExport.Except(FailedOrders ?? Enumerable.Empty<TOtemplateInstanceVO>()), stateTo, CommonXlsServices.GetDataOwner());
 
             return filename;
