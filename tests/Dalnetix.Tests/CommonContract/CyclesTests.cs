@@ -1,4 +1,6 @@
+using System.Xml.Serialization;
 using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.Common.Service.Contract.Dto.SalesData;
 using Dalnetix.Common.Service.Contract.ET;
 using Dalnetix.EnumerationTables;
 
@@ -35,5 +37,14 @@ public class CyclesTests
     {
         Assert.Null(Table(Period("past", -30, -1)).GetCurrent());
         Assert.Throws<InvalidOperationException>(() => Table(Period("a", -1, 1), Period("b", 0, 2)).GetCurrent());
+    }
+
+    [Fact]
+    public void A_sales_filter_written_without_indentation_reads_back_every_value()
+    {
+        var search = (SalesDataSearchDto)new XmlSerializer(typeof(SalesDataSearchDto)).Deserialize(new StringReader(
+            "<SalesDataSearchDto><CountOrPrice>price</CountOrPrice><FullText>aspirin</FullText></SalesDataSearchDto>"));
+
+        Assert.Equal(("price", "aspirin"), (search.CountOrPrice, search.FullText));
     }
 }
