@@ -78,8 +78,8 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware.Helios
             var address = existing.Address;
             var street = $"{odberatel.Ulice} {odberatel.CisloDomu}".Trim();
             // Spaces are stripped before comparing, so "110 00" and "11000" count as the same
-            // postal code and do not trigger an update.
-            odberatel.Psc = odberatel.Psc.Trim().Replace(" ", "");
+            // postal code and do not trigger an update. A null Psc stays null.
+            odberatel.Psc = odberatel.Psc?.Trim().Replace(" ", "");
             // The customer counts as active when its own state is "2" or "3", or when it has a
             // parent whose state is "2" or "3".
             var active = new[] { "2", "3" }.Contains(odberatel.Stav) || (!string.IsNullOrEmpty(odberatel.ParentStav) && new[] { "2", "3" }.Contains(odberatel.ParentStav));
@@ -198,8 +198,8 @@ namespace Dalnetix.TOrder.Export.Custom.Middleware.Helios
             // default district.
             var geoUnit = GeoUnitSL.Instance.Districts.FirstOrDefault(g => g.GeoUnitName == misto);
             if (geoUnit != null) return geoUnit;
-            psc = psc.Replace(" ", "");
-            if (_psc.ContainsKey(psc)) return new GeoUnitVO(_psc[psc]);
+            psc = psc?.Replace(" ", "");
+            if (psc != null && _psc.ContainsKey(psc)) return new GeoUnitVO(_psc[psc]);
             return GeoUnitSL.Instance.GetDistrictByIdno(VychoziOkres);
         }
 
