@@ -374,6 +374,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.Helios
 					}
 					else
 					{
+						isOK = true;
 						//HEADER
 						// Nejprve exportovat položky, ktere maji nejake pocty...
 						if (order.Items.Any(y => y.Amount > 0))
