@@ -107,7 +107,7 @@ public partial class PhoenixKSStockProvider : IStockProvider
                     // Saved under the attachment's own name in the temp folder, so a later file
                     // with the same name overwrites an earlier one.
                     string tempFile = Path.Combine(Path.GetTempPath(), Path.GetFileName(file));
-                    await using var fs = File.OpenWrite(tempFile);
+                    await using var fs = File.Create(tempFile);
                     await _imap.GetAttachment(message, file, fs, CancellationToken.None);
                     files.Add(tempFile);
                 }
