@@ -1,5 +1,8 @@
+using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.Core.Dao;
 using Dalnetix.Tests.Fakes;
+using Dalnetix.TOrder.Dao.Contract.Domain;
 using Dalnetix.TOrder.Export.Contract;
 using Dalnetix.TOrder.Export.Custom.Dto;
 using Dalnetix.TOrder.Export.Custom.Middleware;
@@ -64,6 +67,16 @@ public class TOrderExportCustomTests
 
         Assert.Equal([("10", "OBJ-1f", "Direct"), ("11", "OBJ-2", "Transfer")], orders.Select(o => (o.ID, o.Code, o.TemplateName)));
         Assert.Empty(EServerUtils.HReturnList(new JObject()));
+    }
+
+    [Fact]
+    public void An_item_whose_discount_is_not_among_the_active_discounts_is_exported_unsplit()
+    {
+        var split = new SplitBySalesDiscountType(Fake.Of<IDao<SalesDiscount>>(("List", _ => new List<SalesDiscount>())), null,
+            Fake.Of<ICacheService>(), null);
+        var order = new TransferOrderDto { Items = [new TransferOrderItemDto { SalesDiscountId = Guid.NewGuid() }] };
+
+        Assert.Same(order, Assert.Single(split.ListOrdersForExport([order])));
     }
 
     private static JArray Row(string id, string code, string template)
