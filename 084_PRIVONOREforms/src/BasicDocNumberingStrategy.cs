@@ -19,6 +19,8 @@ public class BasicDocNumberingStrategy : IDocNumberingStrategy
     /// </summary>
     public IUserDao UserDao { get; set; }
 
+    private static readonly object SequenceLock = new object();
+
     /// <inherit />
     public BasicDocNumberingStrategy(IExtraDataDao extraDataDao, IUserDao userDao)
     {
@@ -56,26 +58,29 @@ public class BasicDocNumberingStrategy : IDocNumberingStrategy
         private int GetNextSequentialNumber(Guid user)
         {
             // The count is kept per user under the fixed key "EF_ID" and never resets by year.
-            ExtraData extraData = ExtraDataDao.GetData(user, "EF_ID");
-            if (extraData == null)
+            lock (SequenceLock)
             {
-                // row not found, so insert 1 as a new row.
-                extraData = new ExtraData();
-                extraData.Data = Convert.ToString(1);
-                extraData.Key = "EF_ID";
-                extraData.Owner = user;
+                ExtraData extraData = ExtraDataDao.GetData(user, "EF_ID");
+                if (extraData == null)
+                {
+                    // row not found, so insert 1 as a new row.
+                    extraData = new ExtraData();
+                    extraData.Data = Convert.ToString(1);
+                    extraData.Key = "EF_ID";
+                    extraData.Owner = user;
+                }
+                else
+                {
+                    // row found, so increment the number.
+                    int actualNumberToSave = Convert.ToInt32(extraData.Data);
+                    actualNumberToSave++;
+                    extraData.Data = Convert.ToString(actualNumberToSave);
+                }
+                // save it
+                ExtraDataDao.Save(extraData);
+                // Read, increment and save run under a lock, so concurrent calls in this process
+                // do not repeat a number.
+                return Int32.Parse(extraData.Data);
             }
-            else
-            {
-                // row found, so increment the number.
-                int actualNumberToSave = Convert.ToInt32(extraData.Data);
-                actualNumberToSave++;
-                extraData.Data = Convert.ToString(actualNumberToSave);
-            }
-            // save it
-            ExtraDataDao.Save(extraData);
-            // Read, increment and save are separate steps with no lock, so two concurrent requests
-            // for one user can read the same value and issue the same number.
-            return Int32.Parse(extraData.Data);
         }
 }
