@@ -9,6 +9,7 @@ public class ContractDocNumberingStrategy : IDocNumberingStrategy
 {
     public IExtraDataDao ExtraDataDao { get; set; }
     public IUserDao UserDao { get; set; }
+    private static readonly object SequenceLock = new object();
 
     public ContractDocNumberingStrategy(IExtraDataDao extraDataDao, IUserDao userDao)
     {
@@ -54,26 +55,29 @@ public class ContractDocNumberingStrategy : IDocNumberingStrategy
     /// <returns></returns>
     private int GetNextSequentialNumber(Guid user, string key)
     {
-        ExtraData extraData = ExtraDataDao.GetData(user, key);
-        if (extraData == null)
+        lock (SequenceLock)
         {
-            // row not found, so insert 1 as a new row.
-            extraData = new ExtraData();
-            extraData.Data = Convert.ToString(1);
-            extraData.Key = key;
-            extraData.Owner = user;
+            ExtraData extraData = ExtraDataDao.GetData(user, key);
+            if (extraData == null)
+            {
+                // row not found, so insert 1 as a new row.
+                extraData = new ExtraData();
+                extraData.Data = Convert.ToString(1);
+                extraData.Key = key;
+                extraData.Owner = user;
+            }
+            else
+            {
+                // row found, so increment the number.
+                int actualNumberToSave = Convert.ToInt32(extraData.Data);
+                actualNumberToSave++;
+                extraData.Data = Convert.ToString(actualNumberToSave);
+            }
+            // save it
+            ExtraDataDao.Save(extraData);
+            // Read, increment and save run under a lock, so concurrent calls in this process
+            // do not repeat a number.
+            return Int32.Parse(extraData.Data);
         }
-        else
-        {
-            // row found, so increment the number.
-            int actualNumberToSave = Convert.ToInt32(extraData.Data);
-            actualNumberToSave++;
-            extraData.Data = Convert.ToString(actualNumberToSave);
-        }
-        // save it
-        ExtraDataDao.Save(extraData);
-        // Not atomic: concurrent calls for one user can both read the same value and return the
-        // same number.
-        return Int32.Parse(extraData.Data);
     }
 }
