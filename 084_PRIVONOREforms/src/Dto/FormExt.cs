@@ -52,13 +52,14 @@ namespace PRIVONOR.Eforms.Dto
             where TContractDto : FormDto
         {
             dto.Id = contract.Id;
-            // Adddate and Changedate are read with .Value, so a contract without either date
-            // throws InvalidOperationException. Date keeps the time of day; Adddate and Changedate
-            // are cut to midnight.
+            // Adddate is read with .Value, so a contract without it throws
+            // InvalidOperationException; a contract without a change date leaves Changedate unset.
+            // Date keeps the time of day; Adddate and Changedate are cut to midnight.
             dto.Date = contract.Adddate.Value;
             dto.Adddate = new DateTime(contract.Adddate.Value.Year, contract.Adddate.Value.Month, contract.Adddate.Value.Day);
             dto.Adduser = contract.Adduser;
-            dto.Changedate = new DateTime(contract.Changedate.Value.Year, contract.Changedate.Value.Month, contract.Changedate.Value.Day);
+            if (contract.Changedate.HasValue)
+                dto.Changedate = new DateTime(contract.Changedate.Value.Year, contract.Changedate.Value.Month, contract.Changedate.Value.Day);
             dto.Changeuser = contract.Changeuser;
 
             dto.Number = contract.Number;
