@@ -163,8 +163,8 @@ namespace Dalnetix.Contract.Service.Dto.Helper
         /// Formats the stored number for display. A number longer than 10 characters, ignoring
         /// trailing spaces, gets dashes at positions 4 and 12, so "20241234567890" becomes
         /// "2024-1234567-890". A shorter number gets one dash at position 7, so "1234567890"
-        /// becomes "1234567-890". An empty number is returned as is. Insert throws if the number is
-        /// shorter than the insert position.
+        /// becomes "1234567-890". An empty number, or one shorter than 7 characters, is returned
+        /// as is.
         /// </summary>
         public static string DisplayNumber(this ContractDomain contract)
         {
@@ -176,7 +176,7 @@ namespace Dalnetix.Contract.Service.Dto.Helper
                 }
                 else
                 {
-                    return contract.Number.Insert(7, "-");
+                    return contract.Number.Length >= 7 ? contract.Number.Insert(7, "-") : contract.Number;
                 }
 
             }
@@ -245,8 +245,8 @@ namespace Dalnetix.Contract.Service.Dto.Helper
         }
 
         /// <summary>
-        /// Applies the same dash layout as DisplayNumber to the related contract number. A null or
-        /// empty value is returned unchanged.
+        /// Applies the same dash layout as DisplayNumber to the related contract number. A null,
+        /// empty or shorter than 7 characters value is returned unchanged.
         /// </summary>
         public static string DisplayRelNumber(this ContractDomain contract)
         {
@@ -260,7 +260,7 @@ namespace Dalnetix.Contract.Service.Dto.Helper
                 }
                 else
                 {
-                    return contract.RelatedContractNo.Insert(7, "-");
+                    return contract.RelatedContractNo.Length >= 7 ? contract.RelatedContractNo.Insert(7, "-") : contract.RelatedContractNo;
                 }
 
             }
