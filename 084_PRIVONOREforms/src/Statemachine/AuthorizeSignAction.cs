@@ -161,11 +161,11 @@ namespace PRIVONOR.Eforms.Statemachine
             {
                 result = dto.Person.Address.PhoneWork1;
             }
-            if (result == null)
+            if (telVal == null && string.IsNullOrEmpty(result))
             {
                 result = dto.Person.Address.PhoneWork2;
             }
-            if (telVal == null)
+            if (telVal == null && string.IsNullOrEmpty(result))
             {
                 result = dto.Person.Address.PhoneWork3;
             }
