@@ -116,6 +116,11 @@ namespace PRIVONOR.Eforms.Statemachine
 
             PerformActionResult res = await _machineHelper.PerformActionAsync(form, defaultActionId, ct: ct).ConfigureAwait(false);
 
+            if ((res.ActionResult.Messages != null && res.ActionResult.Messages.Any()) || res.ActionResult.Data == null)
+            {
+                return res;
+            }
+
             FormValueProcessorContext formValueProcessorContext = new FormValueProcessorContext { User = contextUser };
 
             if (form.SupplierType == ProviderType.Person)
