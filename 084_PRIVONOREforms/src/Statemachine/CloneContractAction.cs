@@ -124,6 +124,11 @@ public class CloneContractAction : DalnetixAction<FormProcess>
         // If no action is found at all, a null code is passed on.
         var actResult = await _machineHelper.PerformActionAsync(form, actionCode, ct: ct).ConfigureAwait(false);
 
+        if ((actResult.ActionResult.Messages != null && actResult.ActionResult.Messages.Any()) || actResult.ActionResult.Data == null)
+        {
+            return actResult;
+        }
+
         form = actResult.ActionResult.Data;
 
         // After the new action, actions are fetched again because the set depends on the new
