@@ -30,6 +30,10 @@ namespace PRIVONOR.Eforms.Statemachine
             EFExportContext ctx;
             string template;
             var doc = Print(context, dto, out ctx, out template);
+            if (doc == null)
+            {
+                return Task.FromResult(Done(dto));
+            }
 
 
             string attchName = FormValueProcessorFactory.Get(dto.TypeId, FormValueProcessor).GenerateAttchName(dto, template);
