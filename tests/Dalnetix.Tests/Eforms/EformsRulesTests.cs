@@ -148,4 +148,15 @@ public class EformsRulesTests
         stateDate = null;
         Assert.True(await Eval("AMOUNT"));               // no state recorded
     }
+
+    [Fact]
+    public async Task Cc_action_without_configured_addresses_completes_the_step()
+    {
+        var action = new SetEmailCcAction();
+        action.SetParams("");
+
+        var result = await action.ExecuteAsync(new FormProcess { Form = new FormDto() }, null);
+
+        Assert.Equal(ResultState.OK, result.State);
+    }
 }
