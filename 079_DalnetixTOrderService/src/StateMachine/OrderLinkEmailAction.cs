@@ -43,7 +43,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
                 dto.OwnerName = owner.Name;
             }
 
-            var institutionEmail = dto.Institution?.Address?.EmailWork ?? dto.Institution?.Address?.EmailHome;
+            var institutionEmail = string.IsNullOrEmpty(dto.Institution?.Address?.EmailWork) ? dto.Institution?.Address?.EmailHome : dto.Institution?.Address?.EmailWork;
             // The institution's work address is preferred, then its home address, then the owner's
             // address.
             var recipientEmail = !string.IsNullOrEmpty(institutionEmail) ? institutionEmail : owner?.Email;
