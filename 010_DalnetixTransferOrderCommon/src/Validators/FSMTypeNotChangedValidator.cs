@@ -16,6 +16,8 @@ namespace Dalnetix.TransferOrder.Common.Validators
                 return true;
 
             var orig = OriginalOrderProvider.GetOriginalOrder(order.Id);
+            if (orig == null)
+                return true;
 
             // Only the template FSM type key is compared; other template changes pass.
             return (orig.Template.FSMTypeKey == order.Template.FSMTypeKey);
