@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Linq;
 using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract.Dto;
@@ -97,6 +98,32 @@ public class TOrderRulesTests
         Assert.Equal((fsm, "B2B", 25m, true, false), (type.Id, type.Name, type.MaxItemDiscount, type.CalculateBestRatio, type.SaveCalculatedDiscount));
         Assert.Equal([billTo], type.UiSettings.ExplicitListOfBillToInstitutions);
         Assert.Null(type.UiSettings.DefaultFirstAction);
+    }
+
+    [Fact]
+    public void Fsm_max_item_discount_with_a_decimal_point_reads_the_same_under_a_comma_culture()
+    {
+        var prior = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+        try
+        {
+            var s = new TransferOrderSettingsProvider().ParseSettings(new ModuleSetting
+            {
+                Data = XDocument.Parse($"""
+                    <settings>
+                      <fsm-settings>
+                        <fsm-type id="{Guid.NewGuid()}" name="B2B"><ui-settings /><max-item-discount>12.5</max-item-discount></fsm-type>
+                      </fsm-settings>
+                    </settings>
+                    """)
+            });
+
+            Assert.Equal(12.5m, s.FSMtypes.Single().MaxItemDiscount);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = prior;
+        }
     }
 }
 
