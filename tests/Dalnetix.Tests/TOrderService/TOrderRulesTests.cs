@@ -161,6 +161,11 @@ public class OrderFormDefaultsTests
         Assert.Throws<NotImplementedException>(() => Distributor("", Dalnetix.Common.Service.Contract.Settings.ElementValueType.Undefined));
         elements.Clear();
         Assert.Empty(provider.GetFormSettings());
+
+        // Most of the recent orders have no pharmacist, so the most used one is none.
+        orders[1].PharmacistName = "Novak";
+        elements.Add(new() { Key = "order.detail.pharmacist", Value = "", Type = Dalnetix.Common.Service.Contract.Settings.ElementValueType.Most });
+        Assert.Equal(new KeyValuePair<string, string>("pharmacist", ""), provider.GetFormSettings().Single().Values.Single());
     }
 
     private class NoCache : Dalnetix.ModuleSettings.ISettingsCache
