@@ -510,7 +510,7 @@ Pozn: Jedná se o pilotní provoz této kontroly");
                 // All other defect are product items
                 var itemHeader = lines[i].Split('|');
                 var pdk = itemHeader[0];
-                var item = result.Order.Items.FirstOrDefault(p => p.Product.Ean == pdk);
+                var item = result.Order.Items.FirstOrDefault(p => p.Product.Ean?.TrimStart('0').PadLeft(7, '0') == pdk.TrimStart('0').PadLeft(7, '0'));
                 if (item == null)
                 {
                     bldr.AppendFormat("Neznámý PDK kód produktu: '{0}'", pdk).AppendLine();
