@@ -189,20 +189,20 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
 			int totalLines = items.Count;
 			if (Pieces2Templates != null && Pieces2Templates.Contains(order.TemplateId))
 			{
-				totalLines = items.Count(x => x.Amount > 0 || x.FreePieces > 0)
+				totalLines = items.Count(x => paidPieces ? x.Amount > 0 : x.FreePieces > 0)
 				             + (paidPieces ? items.Count(x => x.Pieces2 != null && x.Pieces2.Value > 0) : 0);
 			}
 			exportOrderHeader(xw, order, totalLines, orderPartNo);
 			int itemsNo = 1;
 			foreach (TransferOrderItemDto item in items)
 			{
-				// A Pieces2 item can emit two lines: its normal line, when it has an amount or
-				// free pieces, and a separate Pieces2 line that gets a 100% discount on the paid
-				// part.
+				// A Pieces2 item can emit two lines: its normal line, when it has an amount in
+				// the paid part or free pieces in the free part, and a separate Pieces2 line that
+				// gets a 100% discount on the paid part.
 				if (Pieces2Templates != null 
 				 && Pieces2Templates.Contains(order.TemplateId))
 				{
-					if (item.Amount > 0 || item.FreePieces > 0)
+					if (paidPieces ? item.Amount > 0 : item.FreePieces > 0)
 					{
 						exportOrderItem(xw, order, item, itemsNo++, paidPieces);
 					}
