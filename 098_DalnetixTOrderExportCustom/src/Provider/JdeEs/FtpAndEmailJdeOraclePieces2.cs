@@ -98,9 +98,11 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
             // lines with FreePieces. A line can appear in both parts.
             var items = order.Items.Where(x => paidPieces && (x.Amount > 0 || (x.Pieces2.HasValue && x.Pieces2 > 0)) || !paidPieces && x.FreePieces > 0).ToList();
 
-            // TOTAL_NR_OF_LINES gets the item count, yet a line with both Amount and Pieces2
-            // writes two G_ORDER_LINE elements, so the count can be lower than the lines written.
-            exportOrderHeader(xw, order, items.Count, orderPartNo);
+            // TOTAL_NR_OF_LINES counts the G_ORDER_LINE elements written below, so a line with
+            // both Amount and Pieces2 counts twice.
+            var totalLines = items.Count(x => paidPieces ? x.Amount > 0 : x.FreePieces > 0)
+                             + (paidPieces ? items.Count(x => x.Pieces2.HasValue && x.Pieces2.Value > 0) : 0);
+            exportOrderHeader(xw, order, totalLines, orderPartNo);
 
             var i = 0;
             foreach (var item in items)
