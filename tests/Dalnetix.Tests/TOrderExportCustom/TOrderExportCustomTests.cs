@@ -1,15 +1,21 @@
 using Dalnetix.Cache.Service.Contract;
+using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Dao;
+using Dalnetix.Product.Service.Contract.Dto;
+using Dalnetix.Security.Service.Contract;
+using Dalnetix.Security.Service.Contract.DTO;
 using Dalnetix.Tests.Fakes;
 using Dalnetix.TOrder.Dao.Contract.Domain;
 using Dalnetix.TOrder.Export.Contract;
 using Dalnetix.TOrder.Export.Custom.Dto;
 using Dalnetix.TOrder.Export.Custom.Middleware;
 using Dalnetix.TOrder.Export.Custom.Middleware.Helios.Models;
+using Dalnetix.TOrder.Export.Custom.Provider.JdeEs;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using EServer.Utils;
 using Newtonsoft.Json.Linq;
+using System.Xml.Linq;
 
 namespace Dalnetix.Tests.TOrderExportCustom;
 
@@ -77,6 +83,42 @@ public class TOrderExportCustomTests
         var order = new TransferOrderDto { Items = [new TransferOrderItemDto { SalesDiscountId = Guid.NewGuid() }] };
 
         Assert.Same(order, Assert.Single(split.ListOrdersForExport([order])));
+    }
+
+    [Fact]
+    public void A_Pieces2_order_sends_the_extra_pieces_once_and_counts_every_line_of_its_part()
+    {
+        var template = Guid.NewGuid();
+        var exporter = new OracleExport
+        {
+            Pieces2Templates = [template],
+            ORDERTYPE_Dictionary = new() { [template] = "TYPE" },
+            CRM_ORDER_TYPE_Dictionary = new() { [template] = "CRM" },
+            SecurityService = Fake.Of<ISecurityService>(("GetUser", _ => new UserDto { PersonalNo = "7" })),
+        };
+        var order = new TransferOrderDto
+        {
+            Id = Guid.NewGuid(), TemplateId = template, OrderNumber = "100", Date = new DateTime(2024, 5, 6),
+            Institution = new() { Name = "Pharmacy", SortName = "P", Ico = "B1",
+                Address = new() { Line1 = "Main 1", City = "Madrid", Zip = "28001", GeoUnit = new() { Id = Guid.NewGuid() } } },
+            Items = [new TransferOrderItemDto { Product = new ProductDto { Name = "Drug" }, Amount = 2, FreePieces = 1, Pieces2 = 3 }]
+        };
+
+        var headers = XElement.Parse(exporter.ProduceContent([order], DateTime.Now, 1)).Descendants("G_ORDER_HEADER").ToList();
+
+        Assert.Equal(["100_0", "100_1"], headers.Select(h => (string)h.Element("ORIG_SYS_DOCUMENT_REF")));
+        Assert.Equal(["2", "1"], headers.Select(h => (string)h.Element("TOTAL_NR_OF_LINES")));
+        Assert.Equal(["2", "3", "1"], headers.Descendants("LINE_ORDERED_QUANTITY").Select(q => q.Value));
+    }
+
+    private sealed class OracleExport : FtpAndEmailJdeOracle
+    {
+        public OracleExport()
+        {
+            DynamicValuesService = Fake.Of<IMaintainDynamicValuesService>();
+            ManageContactDetailService = Fake.Of<IManageContactDetailService>();
+            SalesOrderDiscountProfileId = Guid.NewGuid().ToString();
+        }
     }
 
     private static JArray Row(string id, string code, string template)
