@@ -1,6 +1,7 @@
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Service.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.Common.Service.Contract.Dto.DF;
 using Dalnetix.Core.Dao;
 using Dalnetix.Product.Service.Contract.Dto;
 using Dalnetix.Security.Service.Contract;
@@ -111,11 +112,42 @@ public class TOrderExportCustomTests
         Assert.Equal(["2", "3", "1"], headers.Descendants("LINE_ORDERED_QUANTITY").Select(q => q.Value));
     }
 
+    [Fact]
+    public void An_order_in_a_paid_and_a_free_part_takes_its_points_from_the_balance_once()
+    {
+        var template = Guid.NewGuid();
+        var balance = "100";
+        var exporter = new OracleExport(Fake.Of<IMaintainDynamicValuesService>(
+            ("GetValue", a => (Guid?)a[0] == OracleExport.PointsId ? new List<DFItemValueDto> { new() { Value = balance } } : null),
+            ("SaveValue", a => { balance = ((DFValueDto)a[0]).Value; return null; })))
+        {
+            POINTS_REDEEMED_Templates = [template],
+            ORDERTYPE_Dictionary = new() { [template] = "TYPE" },
+            CRM_ORDER_TYPE_Dictionary = new() { [template] = "CRM" },
+            SecurityService = Fake.Of<ISecurityService>(("GetUser", _ => new UserDto { PersonalNo = "7" })),
+        };
+        var order = new TransferOrderDto
+        {
+            Id = Guid.NewGuid(), TemplateId = template, OrderNumber = "100", Date = new DateTime(2024, 5, 6), PointsConfirmed = 30,
+            Institution = new() { Name = "Pharmacy", SortName = "P", Ico = "B1",
+                Address = new() { Line1 = "Main 1", City = "Madrid", Zip = "28001", GeoUnit = new() { Id = Guid.NewGuid() } } },
+            Items = [new TransferOrderItemDto { Product = new ProductDto { Name = "Drug" }, Amount = 2, FreePieces = 1 }]
+        };
+
+        var headers = XElement.Parse(exporter.ProduceContent([order], DateTime.Now, 1)).Descendants("G_ORDER_HEADER").ToList();
+
+        Assert.Equal(["30", "30"], headers.Select(h => (string)h.Element("POINTS_REDEEMED")));
+        Assert.Equal("70", balance);
+    }
+
     private sealed class OracleExport : FtpAndEmailJdeOracle
     {
-        public OracleExport()
+        public static readonly Guid PointsId = Guid.NewGuid();
+
+        public OracleExport(IMaintainDynamicValuesService values = null)
         {
-            DynamicValuesService = Fake.Of<IMaintainDynamicValuesService>();
+            DynamicValuesService = values ?? Fake.Of<IMaintainDynamicValuesService>();
+            Puntos_disponibles = PointsId;
             ManageContactDetailService = Fake.Of<IManageContactDetailService>();
             SalesOrderDiscountProfileId = Guid.NewGuid().ToString();
         }
