@@ -658,6 +658,9 @@ public class IssueViewModel : BaseViewModel, ISuggestionProvider
             return;
 
         byte[] file = IssueService.Print(IssueId, pdf);
+        // Print gives null when no print template is stored; there is nothing to write.
+        if (file == null)
+            return;
 
         // The name carries a timestamp to the second, for example Issue_20240131142530.docx, so
         // two prints in the same second write to the same file.
