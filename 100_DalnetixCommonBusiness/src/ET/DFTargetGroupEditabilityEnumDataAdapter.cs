@@ -45,40 +45,47 @@ namespace Dalnetix.Common.Business.ET
 			var dic = GetCachedData();
 			var k = key;
 			IList<DFItemValueDto> dv = new List<DFItemValueDto>();
-			// A stored list is returned as is, even one replaced through Set; only keys never
-			// loaded or since removed reach the DAO.
-			if (dic.ContainsKey(k))
+			lock (dic)
 			{
-				dv = dic[k];
-			}
-			else
-			{
-				// Validity is checked against today's UTC date at load time, so a cached list is
-				// not refreshed when the date rolls over until the key is removed.
-				var fdfv = TargetGroupEditabilityDao.FindBy(k, null, DateTime.Now.ToUtcDate());
-				var theValues = new List<DFItemValueDto>();
-				if (fdfv != null)
+				// A stored list is returned as is, even one replaced through Set; only keys never
+				// loaded or since removed reach the DAO.
+				if (dic.ContainsKey(k))
 				{
-					theValues.AddRange(fdfv.Select(x => new DFItemValueDto
-					                                    	{
-					                                    		Id = x.Id,
-					                                    		ItemId = x.DfItem.Id,
-					                                    		ValidFrom = x.ValidFrom,
-					                                    		ValidTo = x.ValidTo,
-					                                    		Author = x.User.Id
-					                                    	}));
+					dv = dic[k];
 				}
-				// Add throws on a duplicate key, so a concurrent load of the same key can fail
-				// here because nothing locks this method.
-				dic.Add(k, theValues);
-				dv = theValues;
+				else
+				{
+					// Validity is checked against today's UTC date at load time, so a cached list is
+					// not refreshed when the date rolls over until the key is removed.
+					var fdfv = TargetGroupEditabilityDao.FindBy(k, null, DateTime.Now.ToUtcDate());
+					var theValues = new List<DFItemValueDto>();
+					if (fdfv != null)
+					{
+						theValues.AddRange(fdfv.Select(x => new DFItemValueDto
+						                                    	{
+						                                    		Id = x.Id,
+						                                    		ItemId = x.DfItem.Id,
+						                                    		ValidFrom = x.ValidFrom,
+						                                    		ValidTo = x.ValidTo,
+						                                    		Author = x.User.Id
+						                                    	}));
+					}
+					// The lock on the dictionary keeps a concurrent load of the same key from
+					// adding it twice.
+					dic.Add(k, theValues);
+					dv = theValues;
+				}
 			}
 			return dv ?? (new List<DFItemValueDto>());
 		}
 
 		protected void SetIm(Guid key, IList<DFItemValueDto> data)
 		{
-			GetCachedData()[key] = data;
+			var dic = GetCachedData();
+			lock (dic)
+			{
+				dic[key] = data;
+			}
 		}
 
 		/// <summary>
@@ -87,8 +94,12 @@ namespace Dalnetix.Common.Business.ET
 		/// </summary>
 		public bool Remove(Guid key, bool cacheonly = true)
 		{
-			var success = GetCachedData().Remove(key);
-			return success;
+			var dic = GetCachedData();
+			lock (dic)
+			{
+				var success = dic.Remove(key);
+				return success;
+			}
 		}
 
 		public IList<DFItemValueDto> Get(Guid key)
