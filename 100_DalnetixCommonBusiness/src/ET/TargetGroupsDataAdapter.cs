@@ -48,7 +48,7 @@ namespace Dalnetix.Common.Business.ET
     public class TargetGroupsDataAdapter : IDictionaryDataAdapter<Guid, IList<PersonTargetGroupDto>>
     {
         /// <summary>
-        /// Static, so the lock is shared by every instance; only GetIm takes it, not Set or Remove.
+        /// Static, so the lock is shared by every instance; GetIm, Set and Remove all take it.
         /// </summary>
         private static readonly object m_sync = new object();
         public IEnumerationTableCache Cache { get; set; }
@@ -262,8 +262,11 @@ namespace Dalnetix.Common.Business.ET
 
         protected void SetIm(System.Guid key, IList<PersonTargetGroupDto> data)
         {
-            Dictionary<System.Guid, IList<PersonTargetGroupDto>> cached = GetCachedData();
-            cached[key] = data;
+            lock (m_sync)
+            {
+                Dictionary<System.Guid, IList<PersonTargetGroupDto>> cached = GetCachedData();
+                cached[key] = data;
+            }
         }
 
         /// <summary>
@@ -271,8 +274,11 @@ namespace Dalnetix.Common.Business.ET
         /// </summary>
         public bool Remove(System.Guid key, bool cacheonly = true)
         {
-            Dictionary<System.Guid, IList<PersonTargetGroupDto>> cached = GetCachedData();
-            return cached.Remove(key);
+            lock (m_sync)
+            {
+                Dictionary<System.Guid, IList<PersonTargetGroupDto>> cached = GetCachedData();
+                return cached.Remove(key);
+            }
         }
 
         public IList<PersonTargetGroupDto> Get(System.Guid key)
