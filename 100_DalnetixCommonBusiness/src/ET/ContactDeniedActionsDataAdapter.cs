@@ -81,12 +81,15 @@ public class ContactDeniedActionsDataAdapter : IDictionaryDataAdapter<Guid, ILis
     }
 
     /// <summary>
-    /// Unlike GetIm this writes without taking m_sync.
+    /// Like GetIm this writes under m_sync.
     /// </summary>
     protected void SetIm(Guid key, IList<string> data)
     {
-        var cached = this.GetCachedData();
-        cached[key] = data;
+        lock (m_sync)
+        {
+            var cached = this.GetCachedData();
+            cached[key] = data;
+        }
     }
 
     #endregion
@@ -98,8 +101,11 @@ public class ContactDeniedActionsDataAdapter : IDictionaryDataAdapter<Guid, ILis
     /// </summary>
     public bool Remove(Guid key, bool cacheonly = true)
     {
-        var cached = this.GetCachedData();
-        return cached.Remove(key);
+        lock (m_sync)
+        {
+            var cached = this.GetCachedData();
+            return cached.Remove(key);
+        }
     }
 
     #endregion
