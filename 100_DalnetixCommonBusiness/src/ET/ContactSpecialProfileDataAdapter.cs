@@ -146,20 +146,26 @@ namespace Dalnetix.Common.Business.ET
             }
         }
         /// <summary>
-        /// Writes without taking m_sync, unlike GetIm.
+        /// Writes under m_sync, like GetIm.
         /// </summary>
         protected void SetIm(ContactSpecialProfileKey key, IList<DFItemValueDto> data)
         {
-            var cached = GetCachedData();
-            cached[key] = data;
+            lock (m_sync)
+            {
+                var cached = GetCachedData();
+                cached[key] = data;
+            }
         }
         /// <summary>
         /// Drops only the cached profile; cacheonly is not used.
         /// </summary>
         public bool Remove(ContactSpecialProfileKey key, bool cacheonly = true)
         {
-            var cached = GetCachedData();
-            return cached.Remove(key);
+            lock (m_sync)
+            {
+                var cached = GetCachedData();
+                return cached.Remove(key);
+            }
         }
         public IList<DFItemValueDto> Get(ContactSpecialProfileKey key)
         {
@@ -185,20 +191,23 @@ namespace Dalnetix.Common.Business.ET
                 var d = this.AllowedDataTypes == null || this.AllowedDataTypes.Count == 0 || this.AllowedDataTypes.Any(x => df.DataType.ToLowerInvariant().Contains(x.ToLowerInvariant()));
                 if (k && d)
                 {
-                    var cached = GetCachedData();
-                    var removeKeys = new List<ContactSpecialProfileKey>();
-                    foreach (var item in cached)
+                    lock (m_sync)
                     {
-                        // Person and institution templates stay in place; only the built profiles
-                        // are removed.
-                        if (item.Value.Any(x => x.Id == df.ItemId || x.ItemId == df.ItemId))
+                        var cached = GetCachedData();
+                        var removeKeys = new List<ContactSpecialProfileKey>();
+                        foreach (var item in cached)
                         {
-                            removeKeys.Add(item.Key);
+                            // Person and institution templates stay in place; only the built profiles
+                            // are removed.
+                            if (item.Value.Any(x => x.Id == df.ItemId || x.ItemId == df.ItemId))
+                            {
+                                removeKeys.Add(item.Key);
+                            }
                         }
-                    }
-                    foreach (var item in removeKeys)
-                    {
-                        cached.Remove(item);
+                        foreach (var item in removeKeys)
+                        {
+                            cached.Remove(item);
+                        }
                     }
                     return true;
                 }
