@@ -104,8 +104,11 @@ namespace Dalnetix.Security.Service.ET
 
 		public bool Remove(string key, bool cacheonly = true)
 		{
-			// Takes no lock, unlike GetIm; the entry is reloaded on the next Get.
-			return GetCachedData().Remove(key);
+			// Takes the lock, like GetIm; the entry is reloaded on the next Get.
+			lock (m_sync)
+			{
+				return GetCachedData().Remove(key);
+			}
 		}
 
 		#endregion
