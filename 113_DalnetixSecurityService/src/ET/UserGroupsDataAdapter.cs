@@ -111,8 +111,11 @@ namespace Dalnetix.Security.Service.ET
 
 		public bool Remove(System.Guid key, bool cacheonly = true)
 		{
-			// Removal runs outside m_sync, and the next Get rebuilds the entry from the DAO.
-			return GetCachedData().Remove(key);
+			// Removal runs under m_sync, and the next Get rebuilds the entry from the DAO.
+			lock (m_sync)
+			{
+				return GetCachedData().Remove(key);
+			}
 		}
 
 		#endregion
