@@ -109,8 +109,11 @@ namespace Dalnetix.Security.Service.ET
 
 		public bool Remove(string key, bool cacheonly = true)
 		{
-			// Not locked; the next Get recomputes against the current date.
-			return GetCachedData().Remove(key);
+			// Locked like GetIm; the next Get recomputes against the current date.
+			lock (m_sync)
+			{
+				return GetCachedData().Remove(key);
+			}
 		}
 
 		#endregion
