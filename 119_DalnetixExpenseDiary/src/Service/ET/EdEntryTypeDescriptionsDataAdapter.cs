@@ -58,9 +58,12 @@ namespace Dalnetix.ExpenseDiary.Service.ET
 
         protected void SetIm(Guid key, EdDescriptionListDto data)
         {
-            // This write happens outside m_sync, unlike the one in GetIm.
-            var cachedData = GetCachedData();
-            cachedData[key] = data;
+            // This write happens under m_sync, like the one in GetIm.
+            lock (m_sync)
+            {
+                var cachedData = GetCachedData();
+                cachedData[key] = data;
+            }
         }
 
         public EdDescriptionListDto Get(Guid key)
@@ -83,7 +86,10 @@ namespace Dalnetix.ExpenseDiary.Service.ET
 
         public bool Remove(Guid key, bool cacheonly = true)
         {
-            return GetCachedData().Remove(key);
+            lock (m_sync)
+            {
+                return GetCachedData().Remove(key);
+            }
         }
 
     }
