@@ -55,13 +55,15 @@ namespace Dalnetix.ExpenseDiary.Service.ET
     }
 
     /// <summary>
-    /// This write and Remove do not take m_sync, so they can run while GetIm is changing the same
-    /// dictionary.
+    /// This write and Remove take m_sync, like GetIm, which changes the same dictionary.
     /// </summary>
     protected void SetIm(Guid key, IList<Guid> data)
     {
-      var dict = GetCachedData();
-      dict[key] = data;
+      lock (m_sync)
+      {
+        var dict = GetCachedData();
+        dict[key] = data;
+      }
     }
 
     public IList<Guid> Get(Guid key)
@@ -83,9 +85,12 @@ namespace Dalnetix.ExpenseDiary.Service.ET
 
     public bool Remove(Guid key, bool cacheonly = true)
     {
-      var dict = GetCachedData();
+      lock (m_sync)
+      {
+        var dict = GetCachedData();
 
-      return dict.Remove(key);
+        return dict.Remove(key);
+      }
     }
 
   }
