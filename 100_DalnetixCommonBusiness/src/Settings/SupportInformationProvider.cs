@@ -61,9 +61,9 @@ namespace Dalnetix.Common.Business.Settings
             var element = ms?.Root.Element(ContactHoursKey);
             if (element != null)
             {
-                // Every node under contact-hours is cast to an element, so text or comment nodes
-                // there throw; an entry missing its day or time attribute is skipped.
-                foreach (var descendantNode in element.DescendantNodes())
+                // Only the direct child elements of contact-hours are read, so text and comment
+                // nodes there are skipped; an entry missing its day or time attribute is skipped.
+                foreach (var descendantNode in element.Elements())
                 {
                     var day = ((System.Xml.Linq.XElement)descendantNode)?.Attribute("day")?.Value;
                     var time = ((System.Xml.Linq.XElement)descendantNode)?.Attribute("time")?.Value;
