@@ -28,9 +28,8 @@ namespace Dalnetix.Common.Business.Settings
             var elsOld = ms.Data.Root.Element(TransactionDataVisibilityKey);
             if (elsOld != null)
             {
-                // Descendants must be empty elements; text or comment nodes would make the
-                // XElement cast throw.
-                foreach (XElement el in elsOld.DescendantNodes())
+                // Only the direct child elements are read; text and comment nodes are skipped.
+                foreach (XElement el in elsOld.Elements())
                 {
                     var userGroup = Guid.Parse(((string)el.Attribute(UserGroupKey)));
                     // Parsed with the current culture, so the date format must match the server's
