@@ -38,9 +38,9 @@ namespace Dalnetix.Common.Business.Settings
             if (esOld != null)
             {
                
-                        // DescendantNodes also yields text and comment nodes, and casting those to
-                        // XElement throws, so the restriction block may hold only empty elements.
-                        foreach (XElement el in esOld.DescendantNodes())
+                        // Only the direct child elements are read; text and comment nodes are
+                        // skipped.
+                        foreach (XElement el in esOld.Elements())
                         {
                             var fg = new ExportDataSettings.ExportGridRestriction();
 
