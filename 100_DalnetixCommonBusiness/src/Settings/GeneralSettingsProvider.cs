@@ -142,9 +142,8 @@ namespace Dalnetix.Common.Business.Settings
             if (elsOld != null)
             {
                
-                // DescendantNodes also yields text and comment nodes, and casting those to
-                // XElement throws, so link elements must be empty.
-                foreach (XElement el in elsOld.DescendantNodes())
+                // Only the direct child elements are read; text and comment nodes are skipped.
+                foreach (XElement el in elsOld.Elements())
                 {
                     var e = new ExternalLink();
 
@@ -167,7 +166,7 @@ namespace Dalnetix.Common.Business.Settings
             var elsOld = ms.Root.Element(key);
             if (elsOld != null)
             {
-                foreach (XElement el in elsOld.DescendantNodes())
+                foreach (XElement el in elsOld.Elements())
                 {
                     // A missing or malformed orgunitid attribute makes Guid.Parse throw.
                     var orgunitid = Guid.Parse(((string)el.Attribute("orgunitid")));
