@@ -146,6 +146,25 @@ public class SettingsProvidersTests
     }
 
     [Fact]
+    public void Linked_targets_leave_out_a_person_link_to_a_cooperative_institution()
+    {
+        var plain = new DramerexType(Guid.NewGuid(), "Colleague", "COLLEAGUE");
+        Person a = new() { Id = Guid.NewGuid(), LastName = "A", PrintName = "A", Workplaces = [] }, b = new() { Id = Guid.NewGuid(), LastName = "B", PrintName = "B", Workplaces = [] };
+        var owned = new List<CatchmentPharmacy>
+        {
+            new() { Id = Guid.NewGuid(), Person = a, CooperativeInstitution = new Institution { Id = Guid.NewGuid() }, Type = plain, User = new User(Guid.NewGuid()) },
+            new() { Id = Guid.NewGuid(), Person = a, CooperativePerson = b, Type = plain, User = new User(Guid.NewGuid()) }
+        };
+        var provider = new LinkedTargetProvider
+        {
+            RelationTypesProvider = new RelationTypesProvider { Cache = new DictCache { ["Settings_REL"] = new RelationTypesSettings { RelationTypes = [] } }, SettingsKey = "REL" },
+            CatchmentPharmacyDao = Fake.Of<ICatchmentPharmacyDao>(("CatchmentPharmaciesList", x => (Guid?)x[0] == a.Id ? owned : new List<CatchmentPharmacy>()))
+        };
+
+        Assert.Equal([b.Id], provider.GetData(new LinkedTargetSearchParam { PersonId = a.Id }).Select(l => l.PersonId));
+    }
+
+    [Fact]
     public void Guid_short_text_round_trips()
     {
         var id = Guid.NewGuid();
