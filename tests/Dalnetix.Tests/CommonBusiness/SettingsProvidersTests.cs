@@ -165,6 +165,26 @@ public class SettingsProvidersTests
     }
 
     [Fact]
+    public void Contact_profile_of_a_second_person_carries_no_values_of_the_first()
+    {
+        Guid user = Guid.NewGuid(), first = Guid.NewGuid(), second = Guid.NewGuid(), item = Guid.NewGuid();
+        var adapter = new ContactSpecialProfileDataAdapter
+        {
+            CacheName = "CSP",
+            Cache = new DictCache(),
+            Object001Dao = Fake.Of<Dalnetix.Core.Dao.IDao<Dalnetix.Core.Domain.Object001>>(("Find", _ => new Dalnetix.Core.Domain.Object001 { BeTypeNumber = 10 })),
+            DFService = Fake.Of<Dalnetix.Common.Service.Contract.IMaintainDynamicValuesService>(
+                ("SearchItems", _ => new List<Dalnetix.Common.Service.Contract.Dto.DF.DFItemValueDto> { new() { ItemId = item, Key = "RATING", Values = ["A"] } }),
+                ("GetValue", _ => null))
+        };
+
+        Assert.Equal(["A"], adapter.Get(new Dalnetix.Common.Service.Contract.ET.ContactSpecialProfileKey(user, first)).Single().Values);
+        var profile = adapter.Get(new Dalnetix.Common.Service.Contract.ET.ContactSpecialProfileKey(user, second)).Single();
+        Assert.Equal(item, profile.ItemId);
+        Assert.Null(profile.Values);
+    }
+
+    [Fact]
     public void Guid_short_text_round_trips()
     {
         var id = Guid.NewGuid();
