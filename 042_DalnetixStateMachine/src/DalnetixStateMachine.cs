@@ -98,8 +98,8 @@ namespace Dalnetix.StateMachine
                 Log.Error(ex, "Can't move forward");
 
                 // rewind to origina state (for saFvety)
-                await process.DeactivateStateAsync(toState.Id, ct).ConfigureAwait(false);
-                await process.ActivateStateAsync(fromState.Id, ct).ConfigureAwait(false);
+                await process.DeactivateStateAsync(toState.Id, CancellationToken.None).ConfigureAwait(false);
+                await process.ActivateStateAsync(fromState.Id, CancellationToken.None).ConfigureAwait(false);
 
                 // if state machine econd it again.. pass it by. its behavior designed if there is something wrong in csode
                 if (ex is StateMachineException sme && !sme.PropagateException)
