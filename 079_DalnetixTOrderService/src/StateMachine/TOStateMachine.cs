@@ -65,8 +65,8 @@ namespace Dalnetix.TOrder.Service.StateMachine
                 Log.Error(ex, "Can't move forward");
                 // Rolls back to the source state even when the failure happened before the swap;
                 // deactivating a state that was never activated must therefore be tolerated.
-                await process.DeactivateStateAsync(to.Id, ct).ConfigureAwait(false);
-                await process.ActivateStateAsync(from.Id, ct).ConfigureAwait(false);
+                await process.DeactivateStateAsync(to.Id, CancellationToken.None).ConfigureAwait(false);
+                await process.ActivateStateAsync(from.Id, CancellationToken.None).ConfigureAwait(false);
                 StateMachineException smex = ex as StateMachineException;
                 // Any exception other than a StateMachineException, or one that asks to propagate,
                 // is rethrown, which skips persistence.
