@@ -1,5 +1,6 @@
 using Welvolor.Dalnetix.AdminTool.RPE;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
+using Welvolor.Dalnetix.AdminTool.RPE.Data;
 using Welvolor.Dalnetix.AdminTool.RPE.Serialization;
 using BinaryData = Welvolor.Dalnetix.AdminTool.RPE.BinaryData;
 
@@ -89,5 +90,17 @@ public class RpeTests
         Assert.Equal(empty, empty.Clone());
         Assert.Equal("0x01ff", a.ToSqlParameterValue());
         Assert.Equal("0x", new BinaryData().ToSqlParameterValue());
+    }
+
+    [Fact]
+    public void Batch_added_after_its_request_is_found_by_the_batch_lookup()
+    {
+        var row = new RequestRow { RequestId = 1, BatchId = 9,
+            Data = RequestObjectSerializer.SerializeRequest(RequestFactory.CreateDeleteRequest(new Product { Name = "Old" }), false) };
+        var cache = new RequestStaticLists(null, [row]);
+
+        cache.BatchAdded(new BatchRow { BatchId = 9 });
+
+        Assert.Same(row, Assert.Single(cache.GetAllChangedObjects(9)).RequestRow);
     }
 }
