@@ -48,24 +48,13 @@ public class DalnetixNotificationTests
         edited.NotificationTemplatePart.Add(new NotificationTemplatePartDto { Type = NotificationTemplatePartDto.PartType.Body, Text = "Dear [NAME]" });
 
         Assert.Contains("<html>Dear /source/name</html>", strategy.AssembleTemplate(ne, edited));
+        // An edited body with markup keeps it as elements.
+        edited.NotificationTemplatePart[0].Text = "<html><p>Dear <b>[NAME]</b></p></html>";
+        Assert.Contains("<p>Dear <b>/source/name</b></p>", strategy.AssembleTemplate(ne, edited));
 
         var context = new Dalnetix.ActivityCR.Service.Notification.ShareMediaNofiticationWrapper();
         strategy.Parse(Encoding.UTF8.GetBytes(Layout), ne, context);
         Assert.Equal("<html>old</html>", context.Template.GetPart(NotificationTemplatePartDto.PartType.Body).Text);
-    }
-
-    [Fact]
-    public void Html_strategy_keeps_the_markup_of_the_edited_body()
-    {
-        var templates = Fake.Of<ITemplateManager>(("GetTemplate", _ => new Template { Data = Encoding.UTF8.GetBytes(Layout) }));
-        var strategy = new HtmlEmailStrategy { TemplateManager = templates };
-        var ne = new DalnetixEmailNotificationEvent { Template = "T", Placeholders = [] };
-        var edited = new NotificationTemplateDto();
-        edited.NotificationTemplatePart.Add(new NotificationTemplatePartDto { Type = NotificationTemplatePartDto.PartType.Body, Text = "<html><p>Dear <b>Ann</b></p></html>" });
-
-        var output = strategy.AssembleTemplate(ne, edited);
-        Assert.Contains("<p>Dear <b>Ann</b></p>", output);
-        Assert.DoesNotContain("&lt;", output);
     }
 
     private class Person { public string Name { get; set; } public Person Boss { get; set; } }

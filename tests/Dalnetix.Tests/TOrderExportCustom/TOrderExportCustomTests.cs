@@ -89,23 +89,10 @@ public class TOrderExportCustomTests
     [Fact]
     public void A_Pieces2_order_sends_the_extra_pieces_once_and_counts_every_line_of_its_part()
     {
-        var template = Guid.NewGuid();
-        var exporter = new OracleExport
-        {
-            Pieces2Templates = [template],
-            ORDERTYPE_Dictionary = new() { [template] = "TYPE" },
-            CRM_ORDER_TYPE_Dictionary = new() { [template] = "CRM" },
-            SecurityService = Fake.Of<ISecurityService>(("GetUser", _ => new UserDto { PersonalNo = "7" })),
-        };
-        var order = new TransferOrderDto
-        {
-            Id = Guid.NewGuid(), TemplateId = template, OrderNumber = "100", Date = new DateTime(2024, 5, 6),
-            Institution = new() { Name = "Pharmacy", SortName = "P", Ico = "B1",
-                Address = new() { Line1 = "Main 1", City = "Madrid", Zip = "28001", GeoUnit = new() { Id = Guid.NewGuid() } } },
-            Items = [new TransferOrderItemDto { Product = new ProductDto { Name = "Drug" }, Amount = 2, FreePieces = 1, Pieces2 = 3 }]
-        };
+        var exporter = new OracleExport();
+        exporter.Pieces2Templates = [exporter.Template];
 
-        var headers = XElement.Parse(exporter.ProduceContent([order], DateTime.Now, 1)).Descendants("G_ORDER_HEADER").ToList();
+        var headers = exporter.Headers(new TransferOrderItemDto { Product = new ProductDto { Name = "Drug" }, Amount = 2, FreePieces = 1, Pieces2 = 3 });
 
         Assert.Equal(["100_0", "100_1"], headers.Select(h => (string)h.Element("ORIG_SYS_DOCUMENT_REF")));
         Assert.Equal(["2", "1"], headers.Select(h => (string)h.Element("TOTAL_NR_OF_LINES")));
@@ -115,26 +102,13 @@ public class TOrderExportCustomTests
     [Fact]
     public void An_order_in_a_paid_and_a_free_part_takes_its_points_from_the_balance_once()
     {
-        var template = Guid.NewGuid();
         var balance = "100";
         var exporter = new OracleExport(Fake.Of<IMaintainDynamicValuesService>(
             ("GetValue", a => (Guid?)a[0] == OracleExport.PointsId ? new List<DFItemValueDto> { new() { Value = balance } } : null),
-            ("SaveValue", a => { balance = ((DFValueDto)a[0]).Value; return null; })))
-        {
-            POINTS_REDEEMED_Templates = [template],
-            ORDERTYPE_Dictionary = new() { [template] = "TYPE" },
-            CRM_ORDER_TYPE_Dictionary = new() { [template] = "CRM" },
-            SecurityService = Fake.Of<ISecurityService>(("GetUser", _ => new UserDto { PersonalNo = "7" })),
-        };
-        var order = new TransferOrderDto
-        {
-            Id = Guid.NewGuid(), TemplateId = template, OrderNumber = "100", Date = new DateTime(2024, 5, 6), PointsConfirmed = 30,
-            Institution = new() { Name = "Pharmacy", SortName = "P", Ico = "B1",
-                Address = new() { Line1 = "Main 1", City = "Madrid", Zip = "28001", GeoUnit = new() { Id = Guid.NewGuid() } } },
-            Items = [new TransferOrderItemDto { Product = new ProductDto { Name = "Drug" }, Amount = 2, FreePieces = 1 }]
-        };
+            ("SaveValue", a => { balance = ((DFValueDto)a[0]).Value; return null; })));
+        exporter.POINTS_REDEEMED_Templates = [exporter.Template];
 
-        var headers = XElement.Parse(exporter.ProduceContent([order], DateTime.Now, 1)).Descendants("G_ORDER_HEADER").ToList();
+        var headers = exporter.Headers(new TransferOrderItemDto { Product = new ProductDto { Name = "Drug" }, Amount = 2, FreePieces = 1 }, 30);
 
         Assert.Equal(["30", "30"], headers.Select(h => (string)h.Element("POINTS_REDEEMED")));
         Assert.Equal("70", balance);
@@ -143,6 +117,7 @@ public class TOrderExportCustomTests
     private sealed class OracleExport : FtpAndEmailJdeOracle
     {
         public static readonly Guid PointsId = Guid.NewGuid();
+        public readonly Guid Template = Guid.NewGuid();
 
         public OracleExport(IMaintainDynamicValuesService values = null)
         {
@@ -150,6 +125,22 @@ public class TOrderExportCustomTests
             Puntos_disponibles = PointsId;
             ManageContactDetailService = Fake.Of<IManageContactDetailService>();
             SalesOrderDiscountProfileId = Guid.NewGuid().ToString();
+            ORDERTYPE_Dictionary = new() { [Template] = "TYPE" };
+            CRM_ORDER_TYPE_Dictionary = new() { [Template] = "CRM" };
+            SecurityService = Fake.Of<ISecurityService>(("GetUser", _ => new UserDto { PersonalNo = "7" }));
+        }
+
+        /// <summary>Exports one order with the given item and returns its order headers.</summary>
+        public List<XElement> Headers(TransferOrderItemDto item, decimal pointsConfirmed = 0)
+        {
+            var order = new TransferOrderDto
+            {
+                Id = Guid.NewGuid(), TemplateId = Template, OrderNumber = "100", Date = new DateTime(2024, 5, 6), PointsConfirmed = pointsConfirmed,
+                Institution = new() { Name = "Pharmacy", SortName = "P", Ico = "B1",
+                    Address = new() { Line1 = "Main 1", City = "Madrid", Zip = "28001", GeoUnit = new() { Id = Guid.NewGuid() } } },
+                Items = [item]
+            };
+            return XElement.Parse(ProduceContent([order], DateTime.Now, 1)).Descendants("G_ORDER_HEADER").ToList();
         }
     }
 
