@@ -154,6 +154,9 @@ namespace Seltevan.dalnetix.Communication.Synchronization
             _params.Add(SqlHelper.createSqlParameter("@DATETO_5014", SqlDbType.DateTime, BaseDO.getParameterValue(upload.DateTo)));
 
             SqlHelper.ExecuteNonQuery("proc_T5014_SALESUPLOAD_save", _params, CommandType.StoredProcedure);
+
+            if (_params[0].Value != null && _params[0].Value != DBNull.Value)
+                upload.Id = Convert.ToInt32(_params[0].Value);
         }
     }
 }
