@@ -46,10 +46,10 @@ namespace Dalnetix.TOrder.Dao.Hibernate
             var projections = Projections.ProjectionList();
             projections.Add(Projections.Property("CustomerCode"));
             criteria.SetProjection(projections);
-            // The projection yields plain strings, and the distinct transformer drops repeated
-            // codes. The Changedate order from SetCriteria still applies.
+            // The projection yields plain strings, and repeated codes are dropped by value after
+            // loading. The Changedate order from SetCriteria still applies.
             criteria.SetResultTransformer(new DistinctRootEntityResultTransformer());
-            var data = criteria.List<string>();
+            var data = criteria.List<string>().Distinct().ToList();
 
             return data;
         }
@@ -392,9 +392,9 @@ namespace Dalnetix.TOrder.Dao.Hibernate
                     if (!(row["ID_0011_ADDRESS"] is DBNull))
                     {
                         code.Institution.Address = new Address { Id = (Guid)row["ID_0011_ADDRESS"] };
-                        code.Institution.Address.PrintName = (string)row["PRINTNAME_0011"];
-                        code.Institution.Address.Line1 = (string)row["ADDLINE1_0011"];
-                        code.Institution.Address.City = (string)row["CITY_0011"];
+                        code.Institution.Address.PrintName = row["PRINTNAME_0011"] as string;
+                        code.Institution.Address.Line1 = row["ADDLINE1_0011"] as string;
+                        code.Institution.Address.City = row["CITY_0011"] as string;
                         // The address type is left as an empty DramerexType because the query does not
                         // select it.
                         code.Institution.Address.AddressType = new DramerexType();
