@@ -6,7 +6,7 @@ namespace Dalnetix.Consulting.Views
 {
     public partial class BudgetAnalysis
     {
-        private readonly Budget budget = new Budget();
+        private Budget budget = new Budget();
 
 
         public BudgetAnalysis()
@@ -34,12 +34,13 @@ namespace Dalnetix.Consulting.Views
 
 
         /// <summary>
-        /// Disposes the budget on unload; the field is readonly, so a reloaded view keeps the
-        /// disposed instance.
+        /// Disposes the budget on unload and replaces it with a fresh instance for a reloaded
+        /// view.
         /// </summary>
         private void UserControl_Unloaded(object sender, System.Windows.RoutedEventArgs e)
         {
             budget.Dispose();
+            budget = new Budget();
         }
 
     }
