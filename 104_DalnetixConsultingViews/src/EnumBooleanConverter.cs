@@ -54,8 +54,12 @@ namespace Dalnetix.Consulting.Views
             return DependencyProperty.UnsetValue;
          }
 
-         // The bound value is never read, so the enum value is written whatever the boolean is,
-         // including when a button is unchecked.
+         // Only a checked button writes its enum value; an unchecked button leaves the source as it is.
+         if (value is not true)
+         {
+            return Binding.DoNothing;
+         }
+
          return Enum.Parse(targetType, parameterString);
       }
    }
