@@ -44,14 +44,14 @@ namespace Dalnetix.Consulting.Views
 
 			// The value is read before the property is checked below, so an unknown property name
 			// fails here rather than with the descriptive exception further down; a null value
-			// also fails on ToString.
+			// is shown as empty text.
 			object value = GetPropValue(member, control.Property);
 			// Numbers are shown with thousands grouping and no decimals, so 1234.56 becomes
 			// "1,235" under an English culture.
 			if (value is int || value is double)
 				control.ValueTextBox.Text = string.Format("{0:n0}", value);
 			else
-				control.ValueTextBox.Text = value.ToString();
+				control.ValueTextBox.Text = value == null ? string.Empty : value.ToString();
 
 			Type type = control.DataContext.GetType();
 			var property = type.GetProperty(control.Property,
@@ -140,8 +140,10 @@ namespace Dalnetix.Consulting.Views
 		}
 		private void UserControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
 		{
-			// Detaching here uses the new data context, so the old source keeps its handler
-			// attached.
+			// Detaches from the old data context, then from the new one before attaching.
+			var oldMember = e.OldValue as System.ComponentModel.INotifyPropertyChanged;
+			if (oldMember != null)
+				oldMember.PropertyChanged -= data_PropertyChanged;
 			Unset();
 			Bind();
 			SetValues(this);
@@ -163,6 +165,7 @@ namespace Dalnetix.Consulting.Views
 
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
 		{
+			Unset();
 			Bind();
 		}
 
