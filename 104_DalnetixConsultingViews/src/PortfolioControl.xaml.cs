@@ -69,6 +69,7 @@ namespace Dalnetix.Consulting.Views
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             Portfolio.PropertyChanged += Portfolio_PropertyChanged;
+            CheckProducts();
         }
 
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
