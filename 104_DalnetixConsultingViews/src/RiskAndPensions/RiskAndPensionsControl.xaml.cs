@@ -212,6 +212,8 @@ namespace Dalnetix.Consulting.Views.RiskAndPensions
 
 			// Risk handlers are attached only here, not in Init, so Refresh leaves their
 			// subscriptions unchanged.
+			RisksAndPensions.Instance.Pension1.PropertyChanged -= Data_PropertyChanged;
+			RisksAndPensions.Instance.Pension2.PropertyChanged -= Data_PropertyChanged;
 			RisksAndPensions.Instance.Pension1.PropertyChanged += Data_PropertyChanged;
 			RisksAndPensions.Instance.Pension2.PropertyChanged += Data_PropertyChanged;
 
@@ -219,6 +221,8 @@ namespace Dalnetix.Consulting.Views.RiskAndPensions
 			RisksAndPensions.Instance.Risk2.PersonRisk1.PropertyChanged += Data_PropertyChanged;
 			RisksAndPensions.Instance.Risk2.PersonRisk2.PropertyChanged += Data_PropertyChanged;
 
+			RisksAndPensions.Instance.Investments1.PropertyChanged -= this.Investments_PropertyChanged;
+			RisksAndPensions.Instance.Investments2.PropertyChanged -= this.Investments_PropertyChanged;
 			RisksAndPensions.Instance.Investments1.PropertyChanged += this.Investments_PropertyChanged;
 			RisksAndPensions.Instance.Investments2.PropertyChanged += this.Investments_PropertyChanged;
 
