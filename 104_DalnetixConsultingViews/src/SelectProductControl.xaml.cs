@@ -233,7 +233,7 @@ namespace Dalnetix.Consulting.Views
             }
 
             clientLinkBO.Values.Description2 = string.Empty;
-            clientLinkBO.Values.Supplier = supplier.DisplayName;
+            clientLinkBO.Values.Supplier = supplier == null ? null : supplier.DisplayName;
             clientLinkBO.Values.BeSupplier = supplier;
             clientLinkBO.Values.Person = supplier;
             clientLinkBO.save(AppSession.Instance.CurrentUser.Values, true);
