@@ -45,7 +45,7 @@ public partial class ValueEditControl : UserControl
     private CoField coField;
     /// <summary>
     /// Resolved lazily from the DataContext and cached. Stays null while the DataContext is not a
-    /// Node&lt;CoField&gt;, and once set is not re-read.
+    /// Node&lt;CoField&gt;, and is re-read after the DataContext changes.
     /// </summary>
     private CoField CoField
     {
@@ -114,8 +114,12 @@ public partial class ValueEditControl : UserControl
 
     private void UserControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
     {
+        if (coField != null)
+            coField.PropertyChanged -= CoField_PropertyChanged;
+        coField = null;
         Refresh();
-        CoField.PropertyChanged += CoField_PropertyChanged;
+        if (CoField != null)
+            CoField.PropertyChanged += CoField_PropertyChanged;
     }
 
     private void CoField_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -136,7 +140,8 @@ public partial class ValueEditControl : UserControl
 
     private void UserControl_Unloaded(object sender, RoutedEventArgs e)
     {
-        CoField.PropertyChanged -= CoField_PropertyChanged;
+        if (CoField != null)
+            CoField.PropertyChanged -= CoField_PropertyChanged;
     }
 
     #endregion
