@@ -216,9 +216,9 @@ namespace Dalnetix.UpdateRequest.Service.Helpers
             {
                 instDto.InstitutionType = LoadDramerexTypeFromXml(el.Element("institution-type"));
             }
-            // When "chain-provider" is present, it must have "provider-name", "add-line1" and
-            // "city". SerializeInstitution writes the last two only when the chain address is
-            // non-null, so a chain provider saved without an address cannot be read back.
+            // When "chain-provider" is present, it must have "provider-name". SerializeInstitution
+            // writes "add-line1" and "city" only when the chain address is non-null, so without
+            // them the chain provider is read back with a null Address.
             XElement provEl = el.Element("chain-provider");
             if (provEl != null)
             {
@@ -226,10 +226,10 @@ namespace Dalnetix.UpdateRequest.Service.Helpers
                 {
                     Id = new Guid((string)provEl.Attribute("id")),
                     Name = provEl.Element("provider-name").Value,
-                    Address = new AddressDto()
+                    Address = provEl.Element("add-line1") == null && provEl.Element("city") == null ? null : new AddressDto()
                     {
-                        Line1 = provEl.Element("add-line1").Value,
-                        City = provEl.Element("city").Value
+                        Line1 = provEl.Element("add-line1")?.Value,
+                        City = provEl.Element("city")?.Value
                     }
                 };
             }
