@@ -89,9 +89,12 @@ namespace Dalnetix.UpdateRequest.Service
         public UpdateRequestDto SearchUpdateRequest(Guid id)
         {
             Dalnetix.UpdateRequest.Dao.Contract.Domain.UpdateRequest upr = UpdateRequestDao.Find(id);
-            // Create's result is used without a null check here, unlike in FilteredList.
-            UpdateRequestDto uprdto = UprSerializationHelper.Create(upr);
-            CompleteUpdateRequest(uprdto, upr);
+            // Create's result is checked for null here, as in FilteredList, and so is Find's.
+            UpdateRequestDto uprdto = upr != null ? UprSerializationHelper.Create(upr) : null;
+            if (uprdto != null)
+            {
+                CompleteUpdateRequest(uprdto, upr);
+            }
             return uprdto;
         }
 
