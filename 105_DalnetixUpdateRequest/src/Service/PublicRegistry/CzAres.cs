@@ -115,7 +115,9 @@ public class CzAres : IPublicRegistry
 
             // With no street name, the street is taken from the text address before the postcode,
             // e.g. "Lhota 12, 123 45 Obec" gives "Lhota 12" once the trailing comma is trimmed.
-            var num = TextovaAdresa.IndexOf(Psc.ToString());
+            // The postcode is looked for with its space, then without it ("12345").
+            var num = TextovaAdresa.IndexOf(Psc.ToString("### ##"));
+            if (num < 0) num = TextovaAdresa.IndexOf(Psc.ToString());
             if (num > 0)
             {
                 var t = TextovaAdresa[..num].Trim();
