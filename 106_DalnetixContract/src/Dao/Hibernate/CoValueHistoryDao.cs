@@ -51,7 +51,7 @@ public class CoValueHistoryDao : HibernateDao<CoValueHistory>, ICoValueHistoryDa
 
 	    // The count test uses ">" rather than ">=". With a limit of 5, a sixth row is still
 	    // inserted, and only at 6 or more existing rows is the oldest reused.
-	    if (itemCount > maxItemCount.GetValueOrDefault(Int32.MaxValue) || (maxTimeSpan.HasValue && (oldestEntryChangeDate.AddMonths(maxTimeSpan.Value)) < DateTime.Today))
+	    if (historyItems.Any(x => x.Changedate != null) && (itemCount > maxItemCount.GetValueOrDefault(Int32.MaxValue) || (maxTimeSpan.HasValue && (oldestEntryChangeDate.AddMonths(maxTimeSpan.Value)) < DateTime.Today)))
 	    {
 		    // Rows without a change date are never picked for reuse.
 		    CoValueHistory itemToOverwrite = historyItems.Where(x => x.Changedate != null).OrderBy(x => x.Changedate.Value).First();
