@@ -172,8 +172,12 @@ namespace Dalnetix.Contract.Dao.Hibernate
 			criteria.CreateAlias("ParentContract", "ParentContract", JoinType.LeftOuterJoin);
 			criteria.SetFetchMode("ParentContract.Values", FetchMode.Join);
 
-			// No matching active contract makes this null, and the next lines then throw.
+			// No matching active contract makes this null, which is returned as is.
 			var contract = criteria.UniqueResult<ContractDomain>();
+			if (contract == null)
+			{
+				return null;
+			}
 
 			//filter duplicates entries
 			contract.Entries = contract.Entries.Distinct().ToList();
@@ -366,13 +370,13 @@ namespace Dalnetix.Contract.Dao.Hibernate
 					costCenterCounter = new CostCenter { No = "0000000" };
 				}
 
-				costCenterCounter.No = costCenterCounter.No.PadLeft(7, '0');
+				var costCenterNo = costCenterCounter.No.PadLeft(7, '0');
 				var costCenterCounterID = costCenterCounter.Id; 
             
 				// Number layout is year + 7-digit cost center + 3-digit sequence, e.g. year 2025,
 				// cost center "123" gives prefix "20250000123" and the fifth contract
 				// "20250000123005".
-				var prefix = $"{DateTime.Now.Year}{costCenterCounter.No}";
+				var prefix = $"{DateTime.Now.Year}{costCenterNo}";
 
 				// The per-year counter lives in extra data keyed by cost center Id and
 				// "MAX_SEQCONUM_" plus the year, so each year restarts the sequence.
