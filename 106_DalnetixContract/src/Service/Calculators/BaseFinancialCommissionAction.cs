@@ -105,7 +105,7 @@ namespace Dalnetix.Contract.Service.Calculators
             }
 
             // O: zkontrolovat shodu se soucasnymi
-            if (expectedCommission != null && (string.IsNullOrEmpty(expectedCommission.Value) || decimal.Parse(expectedCommission.Value) != expectedCommissionAmount))
+            if (expectedCommission != null && (string.IsNullOrEmpty(expectedCommission.Value) || decimal.Parse(expectedCommission.Value, CultureInfo.InvariantCulture) != expectedCommissionAmount))
             {
                 expectedCommission.Value = expectedCommissionAmount.ToString(CultureInfo.InvariantCulture);
             }
