@@ -455,11 +455,12 @@ namespace Dalnetix.Contract.Service
             // Pads empty placeholders up to the configured maximum so unused slots in the template
             // print blank. For example, with 2 printed entries and MaxEntriesCount 5, slots 2, 3
             // and 4 get empty strings. If more entries than the maximum were printed, nothing is
-            // padded. The padding has no _CAPTION or _NO keys, so those placeholders stay
-            // unreplaced for empty slots.
+            // padded.
             for (int j = i; j < cfgMaxEntries; j++)
             {
                 result.Add($"[CCENTER{j:0}_NAME]", "");
+                result.Add($"[CCENTER{j:0}_CAPTION]", "");
+                result.Add($"[CCENTER{j:0}_NO]", "");
                 result.Add($"[CCENTER{j:0}_AMOUNT]", "");
                 result.Add($"[CCENTER{j:0}_AMOUNTWPRICUR]", "");
                 result.Add($"[CCENTER{j:0}_AMOUNTWSECCUR]", "");
@@ -918,11 +919,11 @@ namespace Dalnetix.Contract.Service
         {
             error = new Dictionary<string, List<string>>();
             suggestedFileName = null;
-            // Only the first two templates are taken. One is enough to pick a default, and two are
-            // enough to detect ambiguity. So a template named templateName that is third or later
-            // is not found, and the call reports multiple templates.
-            var templates = ListTemplatesFor(contractStateId, contractTypeId, roles).Take(2).ToList();
-            var template = templates.FirstOrDefault(t => t.Name == templateName);
+            // The named template is looked up among all templates. Only the first two are kept
+            // otherwise: one is enough to pick a default, and two are enough to detect ambiguity.
+            var allTemplates = ListTemplatesFor(contractStateId, contractTypeId, roles);
+            var templates = allTemplates.Take(2).ToList();
+            var template = allTemplates.FirstOrDefault(t => t.Name == templateName);
             // Several templates with no name match is an error. A single template is used even
             // when its name differs.
             if (templates.Count > 1 && template == null)
