@@ -281,7 +281,7 @@ namespace Dalnetix.Contract.Service.Dto.Helper
                 cspNO = contract.Values.Where(v => v.Field.Key == "DCF_PARENT").Select(v => v.Value).FirstOrDefault();
             }
 
-            string suffix = contract.Values.Where(v => v.Field.Key == "CF_M_DAY").Select(v => v.Value.Replace(" 00:00", "")).FirstOrDefault();
+            string suffix = contract.Values.Where(v => v.Field.Key == "CF_M_DAY").Select(v => v.Value?.Replace(" 00:00", "")).FirstOrDefault();
             string accountantName = contract.Person.SortName;
             string martName = contract.Type.Name;
             string stateName = contract.State.Name;
@@ -496,12 +496,15 @@ namespace Dalnetix.Contract.Service.Dto.Helper
                     IExpression expressionContext;
                     // Parsed expressions are cached by their text in a static dictionary shared by
                     // all callers, so each distinct formula is parsed once. The dictionary is a
-                    // plain Dictionary, and TryGetValue followed by Add is a check and an insert
-                    // done as two separate steps.
-                    if (!Expressions.TryGetValue(expression, out expressionContext))
+                    // plain Dictionary, so TryGetValue and Add are done together under a lock on
+                    // the dictionary.
+                    lock (Expressions)
                     {
-                        expressionContext = Expression.Parse(expression);
-                        Expressions.Add(expression, expressionContext);
+                        if (!Expressions.TryGetValue(expression, out expressionContext))
+                        {
+                            expressionContext = Expression.Parse(expression);
+                            Expressions.Add(expression, expressionContext);
+                        }
                     }
                    
                     // Formulas can refer to IsForm, which is always false on this path, and can
