@@ -182,7 +182,7 @@ namespace Dalnetix.Contract.Service.StateMachine
 
         private SmsObjectDictionarySerializableWrapper GetXSLTDataByPrintTemplateSQLQuery(Guid contractId, string to, string templateName, AuthorizationToken token)
         {
-            SmsObjectDictionarySerializableWrapper smsObject = null;
+            SmsObjectDictionarySerializableWrapper smsObject = new SmsObjectDictionarySerializableWrapper(token, to, new Dictionary<string, object>());
             List<PrintTemplateSettingDto.DatabaseQuery> databaseQueries = new List<PrintTemplateSettingDto.DatabaseQuery>();
 
             var template = TemplateManager.GetTemplate(templateName);
@@ -196,7 +196,7 @@ namespace Dalnetix.Contract.Service.StateMachine
 
             // Each query builds a new wrapper and overwrites the previous one, so only the last
             // query's placeholders reach the template. If no query matches, the method returns
-            // null.
+            // a wrapper with no placeholders.
             foreach (var item in databaseQueries)
             {
                 var array = SQLRunnerDao.ToList<PlaceholderValueWithReplace>(item.Sql, parameters).ToList();
