@@ -342,8 +342,8 @@ namespace Dalnetix.Contract.StateMachine {
         }
 
         /// <summary>
-        /// Collapses several open records of one person into one and strips all open ones from the
-        /// list.
+        /// Collapses several open records of one person into one and strips the merged-away ones
+        /// from the list.
         /// </summary>
         private void MergeOpenedCommissions(List<AfpCommission> commissions) {
             var open = commissions.Where(c => c.ProfitingContractStateId == MonthlyCommissionContractOpenStateId).ToList();
@@ -360,11 +360,12 @@ namespace Dalnetix.Contract.StateMachine {
             _commissionDao.Save(wcommission);
 
             foreach (var commission in open) {
-                if (commission.Id != winning.Id)
+                // Every merged-away entry leaves the in-memory list; the winner stays, so the
+                // caller finds it when it looks the open record up again afterwards.
+                if (commission.Id != winning.Id) {
                     _commissionDao.Delete(commission.Id);
-                // Every open entry leaves the in-memory list, including the winner, which is why
-                // the caller looks the open record up again afterwards.
-                commissions.Remove(commission);
+                    commissions.Remove(commission);
+                }
             }
         }
 
@@ -379,7 +380,7 @@ namespace Dalnetix.Contract.StateMachine {
             Guid onwerContractId = _contractDao.GetActive(false)
                 .Where(c => c.Type.Id == MonthlyCommissionContractTypeId
                         && c.State.Id == MonthlyCommissionContractOpenStateId
-                        && c.Owner.Person.Id == ownerPersonId).Select(c => c.Id).FirstOrDefault();
+                        && c.Person.Id == ownerPersonId).Select(c => c.Id).FirstOrDefault();
             if (onwerContractId == default(Guid)) { // contract doesn't exist, create one
                 string personName = _dao.Session.Query<A.Person>().Where(p => p.Id == ownerPersonId).Select(p => p.PrintName).FirstOrDefault();
                 var newContract = new C.ContractDomain {
