@@ -228,12 +228,12 @@ namespace Welvolor.Fedicom.v3
                 ) && 
                 (
                     Pedidos == other.Pedidos ||
-                    Pedidos != null &&
+                    Pedidos != null && other.Pedidos != null &&
                     Pedidos.SequenceEqual(other.Pedidos)
                 ) && 
                 (
                     Lineas == other.Lineas ||
-                    Lineas != null &&
+                    Lineas != null && other.Lineas != null &&
                     Lineas.SequenceEqual(other.Lineas)
                 ) && 
                 (
@@ -243,7 +243,7 @@ namespace Welvolor.Fedicom.v3
                 ) && 
                 (
                     Impuestos == other.Impuestos ||
-                    Impuestos != null &&
+                    Impuestos != null && other.Impuestos != null &&
                     Impuestos.SequenceEqual(other.Impuestos)
                 );
         }
@@ -281,17 +281,28 @@ namespace Welvolor.Fedicom.v3
                     hashCode = hashCode * 59 + Operador.GetHashCode();
                     if (Ruta != null)
                     hashCode = hashCode * 59 + Ruta.GetHashCode();
-                    // Lists contribute their own GetHashCode here, while Equals compares their
-                    // contents.
+                    // Lists contribute a hash of their contents, matching how Equals compares
+                    // them.
                     if (Pedidos != null)
-                    hashCode = hashCode * 59 + Pedidos.GetHashCode();
+                    hashCode = hashCode * 59 + ListHash(Pedidos);
                     if (Lineas != null)
-                    hashCode = hashCode * 59 + Lineas.GetHashCode();
+                    hashCode = hashCode * 59 + ListHash(Lineas);
                     if (Totales != null)
                     hashCode = hashCode * 59 + Totales.GetHashCode();
                     if (Impuestos != null)
-                    hashCode = hashCode * 59 + Impuestos.GetHashCode();
+                    hashCode = hashCode * 59 + ListHash(Impuestos);
                 return hashCode;
+            }
+        }
+
+        private static int ListHash<T>(List<T> list)
+        {
+            unchecked
+            {
+                int hash = 41;
+                foreach (var item in list)
+                    hash = hash * 59 + (item == null ? 0 : item.GetHashCode());
+                return hash;
             }
         }
 
