@@ -202,7 +202,7 @@ namespace Welvolor.Fedicom.v3
         {
             unchecked // Overflow is fine, just wrap
             {
-                // There are ten optional steps of *59+h. Overflow wraps because the block is
+                // Each present member adds steps of *59+h. Overflow wraps because the block is
                 // unchecked, so large values never throw.
                 var hashCode = 41;
                 if (NumeroDevolucion != null)
@@ -221,11 +221,13 @@ namespace Welvolor.Fedicom.v3
                     hashCode = hashCode * 59 + EmpresaFacturadora.GetHashCode();
                 if (Observaciones != null)
                     hashCode = hashCode * 59 + Observaciones.GetHashCode();
-                // This adds the list object's own hash, not a hash built from its elements.
+                // Lists add a hash built from their elements, in order.
                 if (Lineas != null)
-                    hashCode = hashCode * 59 + Lineas.GetHashCode();
+                    foreach (var linea in Lineas)
+                        hashCode = hashCode * 59 + (linea != null ? linea.GetHashCode() : 0);
                 if (Incidencias != null)
-                    hashCode = hashCode * 59 + Incidencias.GetHashCode();
+                    foreach (var incidencia in Incidencias)
+                        hashCode = hashCode * 59 + (incidencia != null ? incidencia.GetHashCode() : 0);
                 return hashCode;
             }
         }
