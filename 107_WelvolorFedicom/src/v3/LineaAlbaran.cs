@@ -383,12 +383,12 @@ namespace Welvolor.Fedicom.v3
 	                hash = hash * 59 + Pedido.GetHashCode();
 	            if (Modelo != null)
 	                hash = hash * 59 + Modelo.GetHashCode();
-	            // For List<T>, GetHashCode is the one List inherits from object. It does not
-	            // combine the elements' hashes.
+	            // For List<T>, the elements' hashes are combined in order, matching the
+	            // SequenceEqual comparison used in Equals.
 	            if (Lotes != null)
-	                hash = hash * 59 + Lotes.GetHashCode();
+	                hash = hash * 59 + ListHash(Lotes);
 	            if (Cubeta != null)
-	                hash = hash * 59 + Cubeta.GetHashCode();
+	                hash = hash * 59 + ListHash(Cubeta);
 	            if (CantidadPedida != null)
 	                hash = hash * 59 + CantidadPedida.GetHashCode();
 	            if (CantidadServida != null)
@@ -414,14 +414,25 @@ namespace Welvolor.Fedicom.v3
 	            if (Impuesto != null)
 	                hash = hash * 59 + Impuesto.GetHashCode();
 	            if (Descuento != null)
-	                hash = hash * 59 + Descuento.GetHashCode();
+	                hash = hash * 59 + ListHash(Descuento);
 	            if (Cargo != null)
-	                hash = hash * 59 + Cargo.GetHashCode();
+	                hash = hash * 59 + ListHash(Cargo);
 	            if (Observaciones != null)
 	                hash = hash * 59 + Observaciones.GetHashCode();
 	            if (Incidencias != null)
-	                hash = hash * 59 + Incidencias.GetHashCode();
+	                hash = hash * 59 + ListHash(Incidencias);
 	            return hash;
+	        }
+	    }
+
+	    private static int ListHash<T>(List<T> list)
+	    {
+	        unchecked
+	        {
+	            int h = 41;
+	            foreach (var item in list)
+	                h = h * 59 + (item == null ? 0 : item.GetHashCode());
+	            return h;
 	        }
 	    }
 
