@@ -140,10 +140,11 @@ namespace Welvolor.Fedicom.v3
 	                hash = hash * 59 + Lote.GetHashCode();
 	            if (FechaCaducidad != null)
 	                hash = hash * 59 + FechaCaducidad.GetHashCode();
-	            // This is the list's own GetHashCode, inherited from object, not a combination of
-	            // its incidents' hashes.
+	            // This combines its incidents' hashes in order, so element-wise equal lists
+	            // give the same hash.
 	            if (Incidencias != null)
-	                hash = hash * 59 + Incidencias.GetHashCode();
+	                foreach (var incidencia in Incidencias)
+	                    hash = hash * 59 + (incidencia == null ? 0 : incidencia.GetHashCode());
 	            return hash;
 	        }
 	    }
