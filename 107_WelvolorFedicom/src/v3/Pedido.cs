@@ -272,9 +272,9 @@ namespace Welvolor.Fedicom.v3
                     hashCode = hashCode * 59 + NumeroPedido.GetHashCode();
                 if (CodigoCliente != null)
                     hashCode = hashCode * 59 + CodigoCliente.GetHashCode();
-                // This uses the hash of the list instance, not of the notifications it contains.
+                // This uses the hashes of the notifications the list contains, in order.
                 if (Notificaciones != null)
-                    hashCode = hashCode * 59 + Notificaciones.GetHashCode();
+                    hashCode = hashCode * 59 + ListHash(Notificaciones);
                 if (DireccionEnvio != null)
                     hashCode = hashCode * 59 + DireccionEnvio.GetHashCode();
                 if (CodigoAlmacenServicio != null)
@@ -293,12 +293,23 @@ namespace Welvolor.Fedicom.v3
                     hashCode = hashCode * 59 + EmpresaFacturadora.GetHashCode();
                 if (Observaciones != null)
                     hashCode = hashCode * 59 + Observaciones.GetHashCode();
-                // This uses the hash of the Lineas list object itself.
+                // This uses the hashes of the lines in Lineas, in order.
                 if (Lineas != null)
-                    hashCode = hashCode * 59 + Lineas.GetHashCode();
+                    hashCode = hashCode * 59 + ListHash(Lineas);
                 if (Incidencias != null)
-                    hashCode = hashCode * 59 + Incidencias.GetHashCode();
+                    hashCode = hashCode * 59 + ListHash(Incidencias);
                 return hashCode;
+            }
+        }
+
+        private static int ListHash<T>(List<T> list)
+        {
+            unchecked
+            {
+                var hash = 41;
+                foreach (var item in list)
+                    hash = hash * 59 + (item == null ? 0 : item.GetHashCode());
+                return hash;
             }
         }
 
