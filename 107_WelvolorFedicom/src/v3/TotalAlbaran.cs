@@ -292,15 +292,14 @@ namespace Welvolor.Fedicom.v3
                     hashCode = hashCode * 59 + PrecioNeto.GetHashCode();
                 if (PrecioAlbaran != null)
                     hashCode = hashCode * 59 + PrecioAlbaran.GetHashCode();
-                // List hash codes come from the list instance, not its items. Two totals that are
-                // equal through SequenceEqual can still hash differently, so these objects are
-                // unreliable as dictionary or set keys while any list is set.
+                // List hash codes are built from their items in order, so they agree with
+                // SequenceEqual.
                 if (Impuestos != null)
-                    hashCode = hashCode * 59 + Impuestos.GetHashCode();
+                    hashCode = hashCode * 59 + Impuestos.Aggregate(41, (h, i) => h * 59 + (i == null ? 0 : i.GetHashCode()));
                 if (Descuentos != null)
-                    hashCode = hashCode * 59 + Descuentos.GetHashCode();
+                    hashCode = hashCode * 59 + Descuentos.Aggregate(41, (h, i) => h * 59 + (i == null ? 0 : i.GetHashCode()));
                 if (Cargos != null)
-                    hashCode = hashCode * 59 + Cargos.GetHashCode();
+                    hashCode = hashCode * 59 + Cargos.Aggregate(41, (h, i) => h * 59 + (i == null ? 0 : i.GetHashCode()));
                 return hashCode;
             }
         }
