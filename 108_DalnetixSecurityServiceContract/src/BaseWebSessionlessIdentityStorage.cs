@@ -107,9 +107,9 @@ namespace Dalnetix.Security.Service.Contract
                 return;
             }
             var duration = DateTime.UtcNow.AddMinutes(Interval);
-            // MemoryCache.Add leaves an existing entry alone, so a second Set under the same key
-            // keeps the first identity until it expires.
-            MemoryCache.Default.Add(key, value, duration);
+            // MemoryCache.Set replaces an existing entry, so a second Set under the same key
+            // stores the newer identity.
+            MemoryCache.Default.Set(key, value, duration);
         }
     }
 }
