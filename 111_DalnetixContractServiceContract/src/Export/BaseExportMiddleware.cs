@@ -102,7 +102,10 @@ namespace Dalnetix.Contract.Service.Contract.Export
 
             // Recurses with Error. This ends because Error, when it fails, logs instead of
             // recursing again.
-            PerformAction(ref dto, ExportAction.Error, msg);
+            if (action == ExportAction.Error)
+                Log.Error(msg);
+            else
+                PerformAction(ref dto, ExportAction.Error, msg);
 
             return false;
         }
