@@ -18,8 +18,8 @@ namespace Dalnetix.Contract.Service.Contract.Export
             {
                 var dto = contractDto;
                 var success = PerformAction(ref dto, Action);
-                // The list receives the original instance, not the DTO that PerformAction updated.
-                if (success) result.Add(contractDto);
+                // The list receives the DTO that PerformAction updated.
+                if (success) result.Add(dto);
             }
 
             return result;
