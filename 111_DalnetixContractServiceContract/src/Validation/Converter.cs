@@ -48,15 +48,15 @@ public static class Converter
 
         if (values == null) return Guid.Empty;
 
-        // The type of the Values object is also used to look up "Id" on the parent contract, so
-        // this only resolves when the parent has the same type as Values.
+        // The parent contract's own type is used to look up its "Id", so it may differ from the
+        // type of Values.
         var raw = values.GetType();
 
         var parentContractVal = raw.GetProperty("ParentContract")?.GetValue(values);
 
         if (parentContractVal != null)
         {
-            var parentIdVal = raw.GetProperty("Id")?.GetValue(parentContractVal);
+            var parentIdVal = parentContractVal.GetType().GetProperty("Id")?.GetValue(parentContractVal);
 
             if (parentIdVal is Guid parentGuidId)
                 return parentGuidId;
