@@ -47,7 +47,7 @@ namespace dalnetix.Client.Win.SharedStrings
             { "grdMain_cPersAddress","txtAddress"},
             { "grdTargets_cExtId","txtAddress"},
 
-            { "clAMOUNTINCURR_3105","txtItem"},
+            { "clAMOUNTINCURR_3105","txtAmount"},
             { "clAMOUNT","txtAmount"},
             { "clAMOUNT_3105","txtAmount"},
             { "price_total","txtPrice"},
