@@ -8,7 +8,7 @@ namespace Dalnetix.Security.Service
 {
     public class Pbkdf2CryptoProvider : ICryptoProvider
     {
-        private const byte Version = 1;
+        private const byte Version = 2;
         private const string Pepper = "<PEPPER_PLACEHOLDER>";
         private const int SaltSize = 16; // 128 bit
         private const int IterationCount = 50000;
@@ -25,7 +25,7 @@ namespace Dalnetix.Security.Service
             byte[] salt;
             byte[] subkey;
             // ReSharper disable once AssignNullToNotNullAttribute
-            using (var generator = new Rfc2898DeriveBytes(plainText, SaltSize, IterationCount))
+            using (var generator = new Rfc2898DeriveBytes(plainText, SaltSize, IterationCount, HashAlgorithmName.SHA512))
             {
                 salt = generator.Salt;
                 subkey = generator.GetBytes(SubkeyLength);
@@ -57,7 +57,7 @@ namespace Dalnetix.Security.Service
             }
 
             var decodedHash = Convert.FromBase64String(hash);
-            if (decodedHash.Length < 1)
+            if (decodedHash.Length != 1 + SaltSize + SubkeyLength)
             {
                 return false;
             }
@@ -73,8 +73,9 @@ namespace Dalnetix.Security.Service
             Buffer.BlockCopy(decodedHash, 1 + SaltSize, bytes, 0, SubkeyLength);
 
             byte[] bytes2;
+            var algorithm = decodedHash[0] < Version ? HashAlgorithmName.SHA1 : HashAlgorithmName.SHA512;
             // ReSharper disable once AssignNullToNotNullAttribute
-            using (var generator = new Rfc2898DeriveBytes(toBeVerified + Pepper, salt, IterationCount))
+            using (var generator = new Rfc2898DeriveBytes(toBeVerified + Pepper, salt, IterationCount, algorithm))
             {
                 bytes2 = generator.GetBytes(SubkeyLength);
             }
