@@ -44,7 +44,7 @@ namespace Dalnetix.Core
         /// Cells of later rows are keyed by the header text in the same column; a cell without a
         /// header cell throws KeyNotFoundException.
         /// </summary>
-        public static List<Dictionary<string, string>> ParseFileWithHeader(string srcFile, Encoding encoding, int headerAtRow = 0)
+        public static List<Dictionary<string, string>> ParseFileWithHeader(string srcFile, Encoding encoding, int headerAtRow = 1)
         {
             var data = ParseFileInternal(srcFile, encoding);
             Dictionary<int, string> headers;
@@ -72,16 +72,16 @@ namespace Dalnetix.Core
             {
                 i++;
                 Match? match;
+                match = FormatLineRegex().Match(line);
+                if (match.Success)
+                {
+                    x = int.Parse(match.Groups["x"].Value);
+                    y = int.Parse(match.Groups["y"].Value);
+                    matchedFormatLine = true;
+                    continue;
+                }
                 if (!matchedFormatLine)
                 {
-                    match = FormatLineRegex().Match(line);
-                    if (match.Success)
-                    {
-                        x = int.Parse(match.Groups["x"].Value);
-                        y = int.Parse(match.Groups["y"].Value);
-                        matchedFormatLine = true;
-                    }
-
                     // Lines before a matching F line are ignored.
                     continue;
                 }

@@ -28,7 +28,7 @@ public class CoreHelperTests
     [Fact]
     public void SylkParser_reads_cells_keyed_by_the_header_row()
     {
-        var file = TempFile("ID;P\nF;Y0;X0\nC;K\"Name\"\nF;Y0;X1\nC;K\"Qty\"\nF;Y1;X0\nC;K\"Aspirin\"\nF;Y1;X1\nC;K5\n");
+        var file = TempFile("ID;P\nF;Y1;X1\nC;K\"Name\"\nF;Y1;X2\nC;K\"Qty\"\nF;Y2;X1\nC;K\"Aspirin\"\nF;Y2;X2\nC;K5\n");
         var row = Assert.Single(SylkParser.ParseFileWithHeader(file, Encoding.UTF8));
         Assert.Equal("Aspirin", row["Name"]);
         Assert.Equal("5", row["Qty"]);
