@@ -428,10 +428,11 @@ namespace dalnetix.Data.Sql.Budget
                 // not passed as separate parameters.
                 sb.AppendFormat("'{0}',", rep.Id);
             }
-            // With an empty reps list the builder is empty and Remove(-1, 1) throws, so callers
-            // must pass at least one rep. With reps the last trailing comma is dropped, e.g. two
+            // With an empty reps list the builder stays empty and an empty string is sent.
+            // With reps the last trailing comma is dropped, e.g. two
             // reps give "'a','b'".
-            sb.Remove(sb.Length - 1, 1);
+            if (sb.Length > 0)
+                sb.Remove(sb.Length - 1, 1);
             param.Add(SqlHelper.createSqlParameter("@REPS_LIST", SqlDbType.VarChar, -1, sb.ToString()));
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T3500_BUDGET_list_for_Period", param.ToArray(), CommandType.StoredProcedure, 300);
