@@ -35,8 +35,8 @@ namespace dalnetix.Data.Sql.EventManagement
         /// <param name="value">Value coming from database.</param>
         public override void PopulateColumn(EventExpenseVO vo, string columnName, object value)
         {
-            // Unknown columns are skipped. The Target attendee is saved but has no case here, so
-            // it is set only by ListForAttendee.
+            // Unknown columns are skipped. The Target attendee is filled in with its id only;
+            // ListForAttendee replaces it with the attendee object that the caller passed in.
             switch (columnName)
             {
                 case "ID_0235":
@@ -82,6 +82,10 @@ namespace dalnetix.Data.Sql.EventManagement
                 case "DATE_0235":
                     vo.Date = getDateTimeValue(value);
                     break;
+
+                case "ID_0230_EVENTATTENDEE":
+                    vo.Target = new AttendeeVO((Guid)value);
+                    break;
             }
         }
         #endregion
@@ -94,8 +98,7 @@ namespace dalnetix.Data.Sql.EventManagement
         /// <returns>A list with <see cref="SqlParameter"/> to be passed in the save stored procedure.</returns>
         protected override List<SqlParameter> PrepareSaveParameters(EventExpenseVO values)
         {
-            // The last parameter links the expense to an attendee through Target, which
-            // PopulateColumn never reads back.
+            // The last parameter links the expense to an attendee through Target.
             return new List<SqlParameter>
             {
                 SqlHelper.createSqlParameter("@ID_0235", System.Data.SqlDbType.UniqueIdentifier, getParameterValue(values)),
@@ -178,8 +181,8 @@ namespace dalnetix.Data.Sql.EventManagement
                 // Event is taken from the attendee, so it is null or id-only if the passed
                 // attendee's Event is.
                 newValue.Event = value.Event;
-                // Target is set from the argument because PopulateColumn has no case for the
-                // attendee column.
+                // Target is set from the argument because PopulateColumn fills in only the
+                // attendee id.
                 newValue.Target = value;
                 res.Add(newValue);
             }
