@@ -210,7 +210,7 @@ namespace dalnetix.Data.Sql.Tracking
             List<SqlParameter> _paramList = new List<SqlParameter>(8);
             // InputOutput direction lets the procedure send the stored id back through this
             // parameter, for example after inserting a new car.
-            _paramList.Add(SqlHelper.createSqlParameter("@ID_0116", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, values.Id));
+            _paramList.Add(SqlHelper.createSqlParameter("@ID_3055", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, values.Id));
             _paramList.Add(SqlHelper.createSqlParameter("@CARPLATE_3055", SqlDbType.NVarChar, 100, values.CarPlate));
             _paramList.Add(SqlHelper.createSqlParameter("@ID_0023_FUELTYPE", SqlDbType.UniqueIdentifier, getParameterValue(values.FuelType)));
             _paramList.Add(SqlHelper.createSqlParameter("@CAPTION_3055", SqlDbType.NVarChar, 100, values.Caption));
