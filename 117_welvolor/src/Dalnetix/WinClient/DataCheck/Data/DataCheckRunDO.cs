@@ -171,7 +171,7 @@ namespace Dalnetix.WinClient.DataCheck.Data
         /// </summary>
         private static string GetValue(object value)
         {
-            var columnQuery = value as IEnumerable;
+            var columnQuery = value is string ? null : value as IEnumerable;
             if (columnQuery != null)
             {
                 // An empty sequence is stored as NULL, like a null value.
