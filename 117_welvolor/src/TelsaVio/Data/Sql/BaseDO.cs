@@ -21,7 +21,7 @@ namespace TelsaVio.Data.Sql{
 		/// <summary>
 		/// Number format used to render decimal, float and double values as SQL literals in
 		/// GenerateSaveSync. It has no group separator, no currency symbol, "." as the decimal
-		/// separator and 16 decimal digits, so 1234.5 renders as 1234.5000000000000000.
+		/// separator and 16 decimal digits, so a double 1234.5 renders as 1234.5000000000000000.
 		/// </summary>
 		private static readonly NumberFormatInfo CurrencyFormat;
 
@@ -1363,7 +1363,7 @@ namespace TelsaVio.Data.Sql{
 						else
 						{
 							string parameterName = "@" + reader.GetName(i);
-							geographyDeclaration = $"declare {parameterName} geography = geography::Point({geographyPoint.Y.ToString(CultureInfo.InvariantCulture)}, " +
+							geographyDeclaration += $"declare {parameterName} geography = geography::Point({geographyPoint.Y.ToString(CultureInfo.InvariantCulture)}, " +
 								$"{geographyPoint.X.ToString(CultureInfo.InvariantCulture)}, 4326);";
 							sb.Append(parameterName);
 						}
@@ -1389,7 +1389,7 @@ namespace TelsaVio.Data.Sql{
 						{
 							// Dates are written month-first with milliseconds, for example
 							// '03/07/2024 14:05:09.120'.
-							sb.Append("'").Append(((DateTime) reader[i]).ToString("MM/dd/yyyy HH:mm:ss.fff")).Append("'");
+							sb.Append("'").Append(((DateTime) reader[i]).ToString("MM/dd/yyyy HH:mm:ss.fff", CultureInfo.InvariantCulture)).Append("'");
 						}
 						else if (readerValueType.Equals(typeof(bool)))
 						{
@@ -1408,9 +1408,9 @@ namespace TelsaVio.Data.Sql{
 						}
 						else if (readerValueType.Equals(typeof(decimal)))
 						{
-							// Numbers go through double with CurrencyFormat. This gives a fixed 16
-							// decimals and no separators that SQL would misread.
-							sb.Append(Convert.ToDouble(reader[i]).ToString("n", CurrencyFormat));
+							// Decimals are written in full with CurrencyFormat, so no digits are
+							// lost and no separators that SQL would misread appear.
+							sb.Append(((decimal) reader[i]).ToString(CurrencyFormat));
 						}
 						else if (readerValueType.Equals(typeof(float)))
 						{
