@@ -211,7 +211,7 @@ namespace TelsaVio.Data.Sql
                 SqlHelper.createSqlParameter("@CHANGETYPE_9200", SqlDbType.Int, pVO.ChangeType),
                 SqlHelper.createSqlParameter("@CHANGEUSER_9200", SqlDbType.NVarChar, pVO.ChangeUser),
                 SqlHelper.createSqlParameter("@CHANGEDATE_9200", SqlDbType.DateTime, pVO.ChangeDate),
-                SqlHelper.createSqlParameter("@ADDDATE_0001", SqlDbType.DateTime, pVO.ChangedDate),
+                SqlHelper.createSqlParameter("@ADDDATE_0001", SqlDbType.DateTime, pVO.CreatedDate),
                 SqlHelper.createSqlParameter("@ADDUSER_0001", SqlDbType.NVarChar, 50, pVO.CreatedUser),
                 SqlHelper.createSqlParameter("@CHANGEDATE_0001", SqlDbType.DateTime, pVO.ChangedDate),
                 SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pVO.ChangedUser),
