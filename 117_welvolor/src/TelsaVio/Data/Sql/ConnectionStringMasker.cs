@@ -22,7 +22,7 @@ namespace TelsaVio.Data.Sql
 
         private static readonly Regex SecretValue = new Regex(
             "(?<key>\\b(?:password|pwd|accesstoken|access\\s+token|client\\s*secret)\\s*=\\s*)" +
-            "(?:\"[^\"]*\"|'[^']*'|[^;]*)",
+            "(?:\"(?:[^\"]|\"\")*\"|'(?:[^']|'')*'|[^;]*)",
             RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.CultureInvariant);
 
         public static string Sanitize(string connectionString)
