@@ -541,7 +541,7 @@ namespace TelsaVio.Data.Sql
                         }
                         else
                         {
-                            lValue = pValue.Value.ToString().Replace(',', '.');
+                            lValue = pValue.Value?.ToString();
                         }
                         break;
                     case DynFldItemVO.DynFldValueType.Date:
