@@ -113,9 +113,8 @@ namespace TelsaVio.Data.Sql
 			ArrayList result = new ArrayList();
 			SqlParameter[] pParams = new SqlParameter[2];
 			pParams[0] = SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, _ownerId);
-			// Key is declared here as 20 characters, while save declares 50, so longer keys are
-			// cut to 20 for this lookup.
-			pParams[1] = SqlHelper.createSqlParameter("@KEY_0004", SqlDbType.VarChar, 20, _key);
+			// Key is declared here as 50 characters, matching save.
+			pParams[1] = SqlHelper.createSqlParameter("@KEY_0004", SqlDbType.VarChar, 50, _key);
 			DataSet ds = SqlHelper.ExecuteDataset("proc_T0004_EXTRADATA_find_for_Owner_by_Key", pParams, CommandType.StoredProcedure, 300);
 
 			foreach (DataRow dr in ds.Tables[0].Rows)
@@ -175,8 +174,8 @@ namespace TelsaVio.Data.Sql
 			SqlParameter[] pParams = new SqlParameter[11];
 			pParams[i++]	= SqlHelper.createSqlParameter("@ID_0004",			ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id											);
 			pParams[i++]	= SqlHelper.createSqlParameter("@ID_0001_OWNER",    SqlDbType.UniqueIdentifier, pVO.Owner.Id													);
-			// Key is limited to 20 characters here, against 50 in save.
-			pParams[i++]	= SqlHelper.createSqlParameter("@KEY_0004",			SqlDbType.VarChar, 20, pVO.Key																);
+			// Key is limited to 50 characters here, as in save.
+			pParams[i++]	= SqlHelper.createSqlParameter("@KEY_0004",			SqlDbType.VarChar, 50, pVO.Key																);
 			pParams[i++]	= SqlHelper.createSqlParameter("@IDNO1_0004",		SqlDbType.NVarChar, 20,	pVO.IdNo1.Equals("") ? null : pVO.IdNo1								);
 			pParams[i++]	= SqlHelper.createSqlParameter("@DATA_0004",		SqlDbType.NVarChar, -1,	pVO.Data.Equals("") ? null : pVO.Data								);  
 			pParams[i++]	= SqlHelper.createSqlParameter("@ADDDATE_0001",     SqlDbType.DateTime, pVO.CreatedDate															);
