@@ -528,9 +528,8 @@ namespace TelsaVio.Data.Sql.Finance.Contract
                 {
                     paramIndex = 0;
                     SqlParameter[] entryparameters = new SqlParameter[12];
-                    // The entry id is sent InputOutput, but the returned value is never copied
-                    // back to entryvo. A newly inserted entry keeps its old Id in memory after
-                    // this save.
+                    // The entry id is sent InputOutput, and the returned value is copied back to
+                    // entryvo after this save.
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@ID_3105", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, entryvo.Id);
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@ID_3100_CONTRACT", SqlDbType.UniqueIdentifier, pVO.Id);
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@ID_0700_COSTCENTER", SqlDbType.UniqueIdentifier, (entryvo.CostCenter == null) ? null : (object)entryvo.CostCenter.Id);
@@ -547,6 +546,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("")) ? null : pChangeUser.LoginName);
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog);
                     paramIndex = SqlHelper.ExecuteNonQuery("proc_T3105_COENTRY_save", entryparameters, CommandType.StoredProcedure, 300);
+                    entryvo.Id = (Guid)entryparameters[0].Value;
                 }
             }
 
