@@ -266,7 +266,20 @@ namespace TelsaVio.Data.Sql.Finance
             sqlParams[i++] = SqlHelper.createSqlParameter("@ID_0500_UPDATEREQUEST", SqlDbType.UniqueIdentifier, pUpdateRequest == null ? null : (Guid?)pUpdateRequest.Id);
             sqlParams[i++] = SqlHelper.createSqlParameter("@ID_0090_REVIEWER", SqlDbType.UniqueIdentifier, pReviewer == null ? null : (Guid?)pReviewer.Id);
 
-            SqlHelper.ExecuteNonQuery("proc_T0700_COSTCENTER_save", sqlParams, CommandType.StoredProcedure, 300);
+            if (tr == null)
+            {
+                SqlHelper.ExecuteNonQuery("proc_T0700_COSTCENTER_save", sqlParams, CommandType.StoredProcedure, 300);
+            }
+            else
+            {
+                using (SqlCommand cmd = new SqlCommand("proc_T0700_COSTCENTER_save", tr.Connection, tr))
+                {
+                    cmd.CommandType = CommandType.StoredProcedure;
+                    cmd.CommandTimeout = 300;
+                    cmd.Parameters.AddRange(sqlParams);
+                    cmd.ExecuteNonQuery();
+                }
+            }
             pVO.Id = (Guid)sqlParams[0].Value;
             return true;
         }//save
@@ -500,9 +513,12 @@ namespace TelsaVio.Data.Sql.Finance
             {
                 BERelationCCALLOCVO vo = new BERelationCCALLOCVO();
                 populateBERelationCCALLOCVO(vo, dr);
-                // Unlike the other overloads there is no null check: a null pRefObj leaves User
-                // null, and an object that is not a UserVO throws.
-                vo.User = (UserVO)pRefObj;
+                // As in the other overloads, a null pRefObj keeps the user read from the row, and
+                // an object that is not a UserVO throws.
+                if (pRefObj != null)
+                {
+                    vo.User = (UserVO)pRefObj;
+                }
                 l.Add(vo);
             }
             return l;
