@@ -415,8 +415,8 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
 		/// <summary>
 		/// Used for synchronisation. Unlike save, it sends the audit columns (add/change date and
 		/// user, flag) taken from pVO, so the stored values match the source instead of being set
-		/// by the procedure. DateStarted is sent as is, without the MinValue-to-NULL mapping that
-		/// save uses. This overload does not send POSTINGDATE_3000.
+		/// by the procedure. A MinValue DateStarted is sent as NULL, as in save.
+		/// This overload does not send POSTINGDATE_3000.
 		/// </summary>
 		public bool SyncSave(DiaryVO pVO)
 		{
@@ -431,7 +431,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
 			// REVIEWED BY
 			sqlParams[iParam++] = SqlHelper.createSqlParameter("@ID_0090_REVIEWBY", SqlDbType.UniqueIdentifier, (pVO.WhoReviewed == null) ? null : pVO.WhoReviewed.Id);
 
-			sqlParams[iParam++] = SqlHelper.createSqlParameter("@DATESTART_3000", SqlDbType.DateTime, pVO.DateStarted);
+			sqlParams[iParam++] = SqlHelper.createSqlParameter("@DATESTART_3000", SqlDbType.DateTime, (pVO.DateStarted == DateTime.MinValue) ? null : pVO.DateStarted);
 			sqlParams[iParam++] = SqlHelper.createSqlParameter("@DATECOMPL_3000", SqlDbType.DateTime, (pVO.DateCompleted == DateTime.MinValue) ? null : pVO.DateCompleted);
 			sqlParams[iParam++] = SqlHelper.createSqlParameter("@DATEREV_3000", SqlDbType.DateTime, (pVO.DateReviewed == DateTime.MinValue) ? null : pVO.DateReviewed);
 
@@ -473,7 +473,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             // REVIEWED BY
             sqlParams[iParam++] = SqlHelper.createSqlParameter("@ID_0090_REVIEWBY", SqlDbType.UniqueIdentifier, (pVO.WhoReviewed == null) ? null : pVO.WhoReviewed.Id);
 
-            sqlParams[iParam++] = SqlHelper.createSqlParameter("@DATESTART_3000", SqlDbType.DateTime, pVO.DateStarted);
+            sqlParams[iParam++] = SqlHelper.createSqlParameter("@DATESTART_3000", SqlDbType.DateTime, (pVO.DateStarted == DateTime.MinValue) ? null : pVO.DateStarted);
             sqlParams[iParam++] = SqlHelper.createSqlParameter("@DATECOMPL_3000", SqlDbType.DateTime, (pVO.DateCompleted == DateTime.MinValue) ? null : pVO.DateCompleted);
             sqlParams[iParam++] = SqlHelper.createSqlParameter("@DATEREV_3000", SqlDbType.DateTime, (pVO.DateReviewed == DateTime.MinValue) ? null : pVO.DateReviewed);
 
