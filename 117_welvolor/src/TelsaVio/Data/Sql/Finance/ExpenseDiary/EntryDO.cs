@@ -182,8 +182,8 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
                 }
                 if (dc.ColumnName.Equals("DATE_3002"))
                 {
-                    // A null date is held as DateTime.MinValue. The save methods pass it to the
-                    // database as given.
+                    // A null date is held as DateTime.MinValue. The save methods send it to the
+                    // database as null.
                     vo.Date = dr[dc].Equals(DBNull.Value) ? DateTime.MinValue : DateTime.Parse(dr[dc].ToString());
                     continue;
                 }
@@ -400,7 +400,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             parameters.Add(SqlHelper.createSqlParameter("@ID_0700_COSTCENTER", SqlDbType.UniqueIdentifier, pVO.CostCenter == null ? null : pVO.CostCenter.Id));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0600_PRODUCT", SqlDbType.UniqueIdentifier, (pVO.Product == null ? null : pVO.Product.Id)));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0601_BRAND", SqlDbType.UniqueIdentifier, (pVO.Brand == null ? null : pVO.Brand.Id)));
-            parameters.Add(SqlHelper.createSqlParameter("@DATE_3002", SqlDbType.DateTime, pVO.Date));
+            parameters.Add(SqlHelper.createSqlParameter("@DATE_3002", SqlDbType.DateTime, pVO.Date == DateTime.MinValue ? null : (object)pVO.Date));
             parameters.Add(SqlHelper.createSqlParameter("@STATUS_3002", SqlDbType.VarChar, 20, mapStatusEnum(pVO.Status)));
             parameters.Add(SqlHelper.createSqlParameter("@NO_3002", SqlDbType.Int, pVO.No));
             parameters.Add(SqlHelper.createSqlParameter("@AMOUNT_3002", SqlDbType.Money, pVO.Amount));
@@ -471,7 +471,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             parameters.Add(SqlHelper.createSqlParameter("@ID_0700_COSTCENTER", SqlDbType.UniqueIdentifier, pVO.CostCenter == null ? null : pVO.CostCenter.Id));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0600_PRODUCT", SqlDbType.UniqueIdentifier, (pVO.Product == null ? null : pVO.Product.Id)));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0601_BRAND", SqlDbType.UniqueIdentifier, (pVO.Brand == null ? null : pVO.Brand.Id)));
-            parameters.Add(SqlHelper.createSqlParameter("@DATE_3002", SqlDbType.DateTime, pVO.Date));
+            parameters.Add(SqlHelper.createSqlParameter("@DATE_3002", SqlDbType.DateTime, pVO.Date == DateTime.MinValue ? null : (object)pVO.Date));
             parameters.Add(SqlHelper.createSqlParameter("@STATUS_3002", SqlDbType.VarChar, 20, mapStatusEnum(pVO.Status)));
             parameters.Add(SqlHelper.createSqlParameter("@NO_3002", SqlDbType.Int, pVO.No));
             parameters.Add(SqlHelper.createSqlParameter("@AMOUNT_3002", SqlDbType.Money, pVO.Amount));
