@@ -78,10 +78,9 @@ namespace TelsaVio.Data.Sql
                         case "AUTHOR_0900":
                             vo.Author = dr[dc].ToString();
                             break;
-                        // The case label reads "SUBMITTER_0090", while save sends
-                        // "@SUBMITTER_0900"; a column named SUBMITTER_0900 would fall through this
-                        // switch unread.
-                        case "SUBMITTER_0090":
+                        // The case label reads "SUBMITTER_0900", matching the "@SUBMITTER_0900"
+                        // parameter that save sends.
+                        case "SUBMITTER_0900":
                             vo.Submitter = dr[dc].ToString();
                             break;
                         case "PUBLISHED_0900":
