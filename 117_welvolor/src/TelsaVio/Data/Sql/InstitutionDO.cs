@@ -986,7 +986,7 @@ namespace TelsaVio.Data.Sql
                             vo.WorkPhone1 = dr[theCol].ToString();
                             break;
                         case "PHONEWORK2_0011":
-                            vo.WorkPhone1 = dr[theCol].ToString();
+                            vo.WorkPhone2 = dr[theCol].ToString();
                             break;
                         case "Employees":
                             vo.Employees = dr[theCol].ToString();
