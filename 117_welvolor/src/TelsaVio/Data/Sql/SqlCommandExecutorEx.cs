@@ -166,12 +166,13 @@ namespace TelsaVio.Data.Sql
 
 						lineString = reader.ReadLine();
 
-						if (lineString == null)
+						bool endOfScript = (lineString == null);
+						if (endOfScript && commandString == "")
 						{
 							break;
 						}
 						/*----------------------------*/
-						if (lineString.Trim().ToUpper().Equals("GO"))
+						if (endOfScript || lineString.Trim().ToUpper().Equals("GO"))
 						{
 							DateTime startTime = DateTime.MinValue;
 
