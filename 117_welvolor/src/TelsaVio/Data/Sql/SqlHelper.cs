@@ -201,8 +201,8 @@ public static class SqlHelper
 
     /// <summary>
     /// CloseConnection ties the connection's life to the reader, so the caller must dispose the
-    /// reader. On failure the connection is closed here because no reader owns it yet. The
-    /// null-forgiving return hides a null result when a handler declines the retry.
+    /// reader. On failure the connection is closed here because no reader owns it yet, including
+    /// when a handler declines the retry.
     /// </summary>
     public static SqlDataReader ExecuteReader(string commandText, IEnumerable<SqlParameter>? parameters = null, CommandType commandType = CommandType.StoredProcedure, int timeout = CommandTimeout, CommandBehavior behavior = CommandBehavior.Default)
     {
@@ -390,8 +390,7 @@ public static class SqlHelper
             {
                 // Severity 20 and above means the server ended the connection, so only those
                 // errors go to ConnectionFailed. Below 20 the error is rethrown. With no
-                // subscriber, or Retry left false, the error is swallowed and the method returns
-                // 0.
+                // subscriber, or Retry left false, the error is rethrown as well.
                 if (sqlEx.Class >= 20)
                 {
                     if (ConnectionFailed is not null)
@@ -399,6 +398,10 @@ public static class SqlHelper
                         var handler = new ConnectionFailedHandlerEventArgs(sqlEx, cmd);
                         ConnectionFailed(null, handler);
                         tryAgain = handler.Retry;
+                    }
+                    if (!tryAgain)
+                    {
+                        throw;
                     }
                 }
                 else
@@ -411,7 +414,7 @@ public static class SqlHelper
     }
 
     /// <summary>
-    /// Same retry rules as SafeExecuteNonQuery, but a swallowed severe error returns null.
+    /// Same retry rules as SafeExecuteNonQuery; a severe error that is not retried is rethrown.
     /// </summary>
     private static SqlDataReader? SafeExecuteReader(SqlCommand cmd, CommandBehavior commandBehavior)
     {
@@ -436,6 +439,10 @@ public static class SqlHelper
                         ConnectionFailed(null, handler);
                         tryAgain = handler.Retry;
                     }
+                    if (!tryAgain)
+                    {
+                        throw;
+                    }
                 }
                 else
                 {
@@ -447,7 +454,7 @@ public static class SqlHelper
     }
 
     /// <summary>
-    /// Same retry rules; a swallowed severe error returns null, which looks the same as an empty
+    /// Same retry rules; a severe error that is not retried is rethrown, so null means an empty
     /// result.
     /// </summary>
     private static object? SafeExecuteScalar(SqlCommand cmd)
@@ -472,6 +479,10 @@ public static class SqlHelper
                         var handler = new ConnectionFailedHandlerEventArgs(sqlEx, cmd);
                         ConnectionFailed(null, handler);
                         tryAgain = handler.Retry;
+                    }
+                    if (!tryAgain)
+                    {
+                        throw;
                     }
                 }
                 else
@@ -536,6 +547,10 @@ public static class SqlHelper
                         ConnectionFailed(null, handler);
                         tryAgain = handler.Retry;
                     }
+                    if (!tryAgain)
+                    {
+                        throw;
+                    }
                 }
                 else
                 {
@@ -599,6 +614,10 @@ public static class SqlHelper
                         ConnectionFailed(null, handler);
                         tryAgain = handler.Retry;
                     }
+                    if (!tryAgain)
+                    {
+                        throw;
+                    }
                 }
                 else
                 {
@@ -610,7 +629,7 @@ public static class SqlHelper
     }
 
     /// <summary>
-    /// A swallowed severe error returns 0, which looks the same as zero rows affected.
+    /// A severe error that is not retried is rethrown.
     /// </summary>
     private static async Task<int> SafeExecuteNonQueryAsync(SqlCommand cmd, CancellationToken cancellationToken = default)
     {
@@ -636,6 +655,10 @@ public static class SqlHelper
                         var handler = new ConnectionFailedHandlerEventArgs(sqlEx, cmd);
                         ConnectionFailed(null, handler);
                         tryAgain = handler.Retry;
+                    }
+                    if (!tryAgain)
+                    {
+                        throw;
                     }
                 }
                 else
