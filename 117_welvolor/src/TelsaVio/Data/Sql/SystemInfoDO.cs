@@ -1192,9 +1192,9 @@ namespace TelsaVio.Data.Sql {
       var val = SqlHelper.ExecuteScalar(
           @"select create_date from sys.databases where [name] = @dbName",
           new SqlParameter[] { SqlHelper.createSqlParameter("@dbName", SqlDbType.NVarChar, 128, dbName) });
-      // The create_date query result goes into releaseDate and the last-backup query result goes
-      // into createDate; the out parameters are filled in that order.
-      releaseDate = (val == null || val == DBNull.Value)
+      // The create_date query result goes into createDate and the last-backup query result goes
+      // into releaseDate; the out parameters are filled in that order.
+      createDate = (val == null || val == DBNull.Value)
         ? DateTime.MinValue
         : (DateTime)val;
 
@@ -1203,7 +1203,7 @@ namespace TelsaVio.Data.Sql {
           @"select max(backup_finish_date) from msdb.dbo.backupset where database_name = @dbName",
           new SqlParameter[] { SqlHelper.createSqlParameter("@dbName", SqlDbType.NVarChar, 128, dbName) });
       // When no backup row exists, MAX returns DBNull and the value becomes DateTime.MinValue.
-      createDate = (val == DBNull.Value)
+      releaseDate = (val == DBNull.Value)
         ? DateTime.MinValue
         : (DateTime)val;
     }
