@@ -154,13 +154,13 @@ namespace TelsaVio.Data.Sql
         protected List<SqlParameter> PrepareSaveParameters(UserTagVO values)
         {
             // ValidFrom and ValidTo go out as SqlDbType.DateTime, whose range starts at
-            // 1753-01-01. An unbounded ValidFrom of DateTime.MinValue therefore falls outside it.
+            // 1753-01-01. An unbounded ValidFrom of DateTime.MinValue is therefore sent as null.
             return new List<SqlParameter>
             {
                 SqlHelper.createSqlParameter("@ID_0005", SqlDbType.UniqueIdentifier, values.Id),
                 SqlHelper.createSqlParameter("@ID_0007_TAG", SqlDbType.UniqueIdentifier, values.TagId),      
                 SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, values.UserId),     
-                SqlHelper.createSqlParameter("@VALIDFROM_0005", SqlDbType.DateTime, values.ValidFrom),      
+                SqlHelper.createSqlParameter("@VALIDFROM_0005", SqlDbType.DateTime, values.ValidFrom == DateTime.MinValue ? (object)DBNull.Value : values.ValidFrom),      
                 SqlHelper.createSqlParameter("@VALIDTO_0005", SqlDbType.DateTime, values.ValidTo)     
             };
         }
