@@ -722,6 +722,7 @@ namespace TelsaVio.Data.Sql
 
                     // person
                     PersonDO.Instance.populateVO(retValue.Person, dr, false);
+                    if (retValue.Person.Type == null) retValue.Person.Type = new PersonTypeVO();
                     TypeDO.Instance.populateVO(retValue.Person.Type, dr);
 
                     // cost center
@@ -907,7 +908,7 @@ namespace TelsaVio.Data.Sql
             List<SqlParameter> prms = new List<SqlParameter>();
             prms.Add(SqlHelper.createSqlParameter("@INCLUDE_INACTIVE_USERS", SqlDbType.Bit, getParameterValue(pIncludeInactive)));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list_with_no_orgunits", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list_with_no_orgunits", prms.ToArray(), CommandType.StoredProcedure, 300);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
