@@ -138,7 +138,20 @@ namespace TelsaVio.Data.Sql
 			// Same rule for the reviewer: null here means no reviewer is passed.
 			parameter[i++]=SqlHelper.createSqlParameter("@ID_0090_REVIEWER",System.Data.SqlDbType.UniqueIdentifier,pReviewer==null?null:getParameterValue(pReviewer.Id));
 			// 3) execute proc
-			SqlHelper.ExecuteNonQuery("proc_T0091_SETTING_save", parameter, System.Data.CommandType.StoredProcedure, 300);
+			if (tr == null)
+			{
+				SqlHelper.ExecuteNonQuery("proc_T0091_SETTING_save", parameter, System.Data.CommandType.StoredProcedure, 300);
+			}
+			else
+			{
+				using (SqlCommand cmd = new SqlCommand("proc_T0091_SETTING_save", tr.Connection, tr))
+				{
+					cmd.CommandType = System.Data.CommandType.StoredProcedure;
+					cmd.CommandTimeout = 300;
+					cmd.Parameters.AddRange(parameter);
+					cmd.ExecuteNonQuery();
+				}
+			}
 			// Same as in save: reads the Id back from the first parameter, which is why that
 			// parameter must stay at index 0.
 			pVO.Id=(Guid)parameter[0].Value;
