@@ -148,9 +148,8 @@ public class ActivityTypeDO : BaseDO
                         // The stored form is a semicolon-separated list read with invariant
                         // culture, so "25;50;100" becomes [25, 50, 100] on any server locale. This
                         // must stay in step with the string.Join in SyncSave. An empty string
-                        // makes decimal.Parse throw, and because this case sits outside any try,
-                        // the whole populate fails.
-                        vo.PercentageDurationList = dr[column].ToString().Split(';').Select(x => decimal.Parse(x, NumberStyles.Any, CultureInfo.InvariantCulture)).ToList();
+                        // yields an empty list.
+                        vo.PercentageDurationList = dr[column].ToString().Split(';', StringSplitOptions.RemoveEmptyEntries).Select(x => decimal.Parse(x, NumberStyles.Any, CultureInfo.InvariantCulture)).ToList();
                         break;
                     
                     case "DEFAULT_PERCENTAGE_DURATION_0205":
@@ -383,8 +382,8 @@ public class ActivityTypeDO : BaseDO
         spList.Add(SqlHelper.createSqlParameter("@ACTIVITYGROUPKEY_0205", SqlDbType.NVarChar, 100, pActivityTypeDetail.ActivityGroupKey));
         spList.Add(SqlHelper.createSqlParameter("@CANHAVE_CR_0205", SqlDbType.Bit, pActivityTypeDetail.CanHaveContactReport));
         spList.Add(SqlHelper.createSqlParameter("@ALLOWMULTIPLE_CR_0205", SqlDbType.Bit, pActivityTypeDetail.AllowMultipleContactReport));
-        spList.Add(SqlHelper.createSqlParameter("@SMALLICON_0205", SqlDbType.Image, pActivityTypeDetail.SmallIcon));
-        spList.Add(SqlHelper.createSqlParameter("@LARGEICON_0205", SqlDbType.Image, pActivityTypeDetail.LargeIcon));
+        spList.Add(SqlHelper.createSqlParameter("@SMALLICON_0205", SqlDbType.Image, pActivityTypeDetail.SmallIconBytes));
+        spList.Add(SqlHelper.createSqlParameter("@LARGEICON_0205", SqlDbType.Image, pActivityTypeDetail.LargeIconBytes));
         spList.Add(SqlHelper.createSqlParameter("@ISVISIT_0205", SqlDbType.Bit, pActivityTypeDetail.IsVisit));
         spList.Add(SqlHelper.createSqlParameter("@USED_IN_STATEMACHINE_0205", SqlDbType.Bit, pActivityTypeDetail.IsUsedInStateMachine));
         spList.Add(SqlHelper.createSqlParameter("@ADDDATE_0001", SqlDbType.DateTime, pActivityTypeDetail.CreatedDate));
