@@ -42,7 +42,7 @@ namespace welvolor.dalnetix.Data.Sql
                 if (row.ItemArray.Length > 1)
                     obj.Name = row[1].ToString();
 
-                if (row.Table.Columns.Contains("ParentId"))
+                if (row.Table.Columns.Contains("ParentId") && !row.IsNull("ParentId"))
                     obj.ParentId = new Guid(row["ParentId"].ToString());
 
                 if (row.Table.Columns.Contains("Type"))
