@@ -164,6 +164,8 @@ namespace welvolor.dalnetix.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@IDNO8_5010", SqlDbType.NVarChar, -1, distributor.Idno8));
             parameters.Add(SqlHelper.createSqlParameter("@IDNO9_5010", SqlDbType.NVarChar, -1, distributor.Idno9));
             SqlHelper.ExecuteNonQuery("proc_T5010_DISTRIBUTOR_save", parameters.ToArray(), CommandType.StoredProcedure, 300); ;
+            if (parameters[0].Value is Guid)
+                distributor.Id = (Guid)parameters[0].Value;
             return true;
         }
 
