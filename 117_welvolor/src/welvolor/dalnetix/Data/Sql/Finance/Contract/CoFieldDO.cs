@@ -601,10 +601,9 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
                     // derived table that casts VALUE_3111 to uniqueidentifier and exposes the
                     // printable workplace name as VALUE_3111 instead. The join is inner only when
                     // conditions are ANDed and one of them targets this field, because then a
-                    // missing value could never match anyway. Unlike the generic template, this
-                    // join always uses c.CONTRACT_ID and c.ID_0023_COTYPE, even when
-                    // parentContract is true.
-                    fromBuilder.AppendFormat(@"{0} join ( SELECT ([wpl_{1}].PRINTNAME_0012 + ', ' + [wpl_{1}].PRINTNAME_0011 + ', ' + [wpl_{1}].ZIP_0011) AS VALUE_3111, ID_3100_CONTRACT, ID_3108_COFIELD, ID_0023_COTYPE FROM dbo.vw_T3111_COVALUE [tab_{1}]  join vw_T0017_WORKPLACE_with_details [wpl_{1}] on [wpl_{1}].ID_0017 = CAST([tab_{1}].VALUE_3111 as uniqueidentifier) ) {2} on {2}.ID_3100_CONTRACT = c.CONTRACT_ID and {2}.ID_3108_COFIELD = '{1}' and {2}.ID_0023_COTYPE = c.ID_0023_COTYPE", conditions != null && andConditions && conditions.Any(c => c.ReferenceId == id) ? "" : "left", id, combotable);
+                    // missing value could never match anyway. Like the generic template, this
+                    // join uses the contract and cotype columns that match parentContract.
+                    fromBuilder.AppendFormat(@"{0} join ( SELECT ([wpl_{1}].PRINTNAME_0012 + ', ' + [wpl_{1}].PRINTNAME_0011 + ', ' + [wpl_{1}].ZIP_0011) AS VALUE_3111, ID_3100_CONTRACT, ID_3108_COFIELD, ID_0023_COTYPE FROM dbo.vw_T3111_COVALUE [tab_{1}]  join vw_T0017_WORKPLACE_with_details [wpl_{1}] on [wpl_{1}].ID_0017 = CAST(CASE WHEN [tab_{1}].ID_3108_COFIELD = '{1}' THEN [tab_{1}].VALUE_3111 END as uniqueidentifier) WHERE [tab_{1}].ID_3108_COFIELD = '{1}' ) {2} on {2}.ID_3100_CONTRACT = {3} and {2}.ID_3108_COFIELD = '{1}' and {2}.ID_0023_COTYPE = {4}", conditions != null && andConditions && conditions.Any(c => c.ReferenceId == id) ? "" : "left", id, combotable, contractAlias, cotypeAlias);
                     fromBuilder.AppendLine();
                 }
                 else
@@ -664,8 +663,8 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
             {
                 // This rewrites the condition in place, so calling BuildFieldQuery twice with the
                 // same condition objects would prefix the column a second time. The alias used
-                // here is always the non-parent [tab_{id}] form, even when parentContract is true.
-                cc.ColumnName = $"[tab_{cc.ReferenceId}].{cc.ColumnName}_3111";
+                // here is the same one that was joined, including the parent form.
+                cc.ColumnName = $"{string.Format(tableAlias, cc.ReferenceId, cc.ReferenceId)}.{cc.ColumnName}_3111";
 
                 var field = coFields.FirstOrDefault(cf => cf.Id == cc.ReferenceId);
                 if (field == null)
