@@ -60,7 +60,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
                         case "FIRSTCOLUMNABSOLUTEWIDTH_3113":
                             // The layout columns arrive as smallint, so they are unboxed as short
                             // before widening; a direct cast to int would throw.
-                            vo.FirstColAbsWidth = (int)dr[col];
+                            vo.FirstColAbsWidth = (int)(short)dr[col];
                             break;
                         case "VALIDFROM_3113":
                             // These dates are cast directly, unlike the other classes that use
