@@ -23,7 +23,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
         {
             switch (columnName)
             {
-                case "ID_0607":
+                case "ID_0615":
                     vo.Id = (Guid)value;
                     break;
                 case "ID_0023_COTYPE":
@@ -43,7 +43,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
         protected override List<SqlParameter> PrepareSaveParameters(ProductCotypeVO values)
         {
             List<SqlParameter> result = new List<SqlParameter>();
-            // The Id parameter is named @ID_0615 while reading maps ID_0607 to the Id.
+            // The Id parameter is named @ID_0615, matching the column read into the Id.
             result.Add(SqlHelper.createSqlParameter("@ID_0615", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, values.Id));
             // Cotype, ProductGroup and Product must all be set, as their Ids are read directly.
             result.Add(SqlHelper.createSqlParameter("@ID_0023_COTYPE", SqlDbType.UniqueIdentifier, values.Cotype.Id));
