@@ -50,7 +50,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.ExpenseDiary
         {
             return new List<SqlParameter>()
             {
-                SqlHelper.createSqlParameter("@ID_3117", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, values.Id),
+                SqlHelper.createSqlParameter("@ID_3017", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, values.Id),
                 SqlHelper.createSqlParameter("@ID_3001_EDPERIOD", SqlDbType.UniqueIdentifier, getParameterValue(values.EDPeriod)),
                 SqlHelper.createSqlParameter("@ID_0100_ORGUNIT", SqlDbType.UniqueIdentifier, getParameterValue(values.OrgUnit)),
                 SqlHelper.createSqlParameter("@VALIDFROM_3017", SqlDbType.DateTime, values.ValidFrom),
