@@ -337,9 +337,8 @@ namespace welvolor.dalnetix.Data.Sql
                         case "ID_0023_PERIODTYPE":
                             // Each period type is resolved against the cached list from
                             // listPeriodTypes rather than by a new query, so a type id not among
-                            // the active types leaves PeriodType null here and the fallback below
-                            // replaces it with an empty PeriodTypeVO.
-                            vo.PeriodType = listPeriodTypes().Find(t => t.Id == (Guid)dr[column]);
+                            // the active types gives a PeriodTypeVO carrying only that id.
+                            vo.PeriodType = listPeriodTypes().Find(t => t.Id == (Guid)dr[column]) ?? new PeriodTypeVO { Id = (Guid)dr[column] };
                             break;
                     }
                 }
