@@ -63,7 +63,9 @@ namespace welvolor.dalnetix.Data.Sql.QueryBuilder
                         queryValue += " OR '|'+" + columnName + "+'|' like ('%|" + EscapeValue(detailValue) + "|%')";
                 }
 
-                return " ("+queryValue+") ";
+                bool negate = condition.CompareType == CompareType.ValueExactDoesntMatch ||
+                              condition.CompareType == CompareType.ValueDoesntMatch;
+                return (negate ? " not" : "") + " ("+queryValue+") ";
             }
 
             else if (condition.DataType == "string" && condition.CompareType == CompareType.Contains)
