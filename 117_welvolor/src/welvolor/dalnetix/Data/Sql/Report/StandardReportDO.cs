@@ -261,7 +261,7 @@ namespace welvolor.dalnetix.Data.Sql.Report
             {
                 XmlNode y = doc.CreateElement("desc");
                 XmlHelper.setNodeAttribute(y, "lang", desc.Key.Name);
-                y.Value = desc.Value;
+                y.InnerText = desc.Value;
                 subNode.AppendChild(y);
             }
 
@@ -272,7 +272,7 @@ namespace welvolor.dalnetix.Data.Sql.Report
             {
                 XmlNode y = doc.CreateElement("note");
                 XmlHelper.setNodeAttribute(y, "lang", desc.Key.Name);
-                y.Value = desc.Value;
+                y.InnerText = desc.Value;
                 subNode.AppendChild(y);
             }
 
