@@ -128,7 +128,7 @@ namespace welvolor.dalnetix.Data.Sql
             pc.Add(SqlHelper.createSqlParameter("@VALIDTO_0097", SqlDbType.DateTime, getParameterValue(groupRole.ValidTo)));
             // An empty login name is sent as null here as well.
             pc.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, string.IsNullOrEmpty(changeUser.LoginName) ? null : changeUser.LoginName));            
-            SqlHelper.ExecuteNonQuery("proc_T0093_USERGROUP_save", pc.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0097_GROUPROLE_save", pc.ToArray(), CommandType.StoredProcedure, 300);
 
         }
         public void RemoveGroup(GroupRoleVO groupRole, UserVO changeUser)
