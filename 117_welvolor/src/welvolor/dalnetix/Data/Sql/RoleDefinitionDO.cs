@@ -132,6 +132,9 @@ namespace welvolor.dalnetix.Data.Sql
 
             await SqlHelper.ExecuteNonQueryAsync("proc_T0098_ROLEDEFINITION_save", sqlParams, CommandType.StoredProcedure).ConfigureAwait(false);
 
+            if (sqlParams[0].Value != null && sqlParams[0].Value != DBNull.Value)
+                definition.Id = new Guid(sqlParams[0].Value.ToString());
+
             // Always true once the procedure returns; failures surface only as exceptions.
             return true;
         }
