@@ -153,7 +153,7 @@ namespace welvolor.dalnetix.Data.Sql.SearchConfig {
 			parameters.Add(SqlHelper.createSqlParameter("@CAPTION_0120", SqlDbType.NVarChar, 255, pVO.Caption));
 			parameters.Add(SqlHelper.createSqlParameter("@DESC_0120", SqlDbType.NVarChar, 1000, pVO.Description));
 			parameters.Add(SqlHelper.createSqlParameter("@VALIDFROM_0120", SqlDbType.DateTime, getParameterValue(pVO.ConfigValidFrom)));
-			parameters.Add(SqlHelper.createSqlParameter("@VALIDTO_0120", SqlDbType.DateTime, getParameterValue(pVO.ConfigValidFrom)));
+			parameters.Add(SqlHelper.createSqlParameter("@VALIDTO_0120", SqlDbType.DateTime, getParameterValue(pVO.ConfigValidTo)));
 			parameters.Add(SqlHelper.createSqlParameter("@DATA_0120", SqlDbType.Xml, pVO.Data.InnerXml));
 			// Unlike save, the audit fields (users, dates, flag, origin) are taken from the object
 			// itself so they are carried over unchanged.
