@@ -805,7 +805,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
 
-                if (ds.Tables[0].Rows[0] == null)
+                if (ds.Tables[0].Rows[0][0] == DBNull.Value)
                 {
                     return 0;
                 }
