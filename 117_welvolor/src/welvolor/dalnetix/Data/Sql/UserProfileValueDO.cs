@@ -238,6 +238,8 @@ namespace welvolor.dalnetix.Data.Sql
         public bool SyncSave(UserProfileValueVO pUPValue)
         {
             string value = pUPValue.Value;
+            if (pUPValue.UPItem.Encrypted && !string.IsNullOrEmpty(pUPValue.Value))
+                value = Cipher.EncodeText(pUPValue.Value);
 
             List<SqlParameter> parameters = new List<SqlParameter>();
 
