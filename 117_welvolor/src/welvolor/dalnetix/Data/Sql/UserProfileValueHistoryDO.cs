@@ -257,6 +257,11 @@ namespace welvolor.dalnetix.Data.Sql
                 // Passing true copies base audit fields from the row so they reach the sync
                 // procedure.
                 this.populateVO(vo, pData, true);
+                // The value is synced exactly as stored in the row, not in its decoded form.
+                if (pData.Table.Columns.Contains("VALUE_0143") && pData["VALUE_0143"] != System.DBNull.Value)
+                {
+                    vo.Value = pData["VALUE_0143"].ToString();
+                }
                 return SyncSave(vo);
             }
             catch (Exception ex)
