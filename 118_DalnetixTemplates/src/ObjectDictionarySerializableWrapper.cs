@@ -34,7 +34,10 @@ public class ObjectDictionarySerializableWrapper : IXmlSerializable, IDalnetixDa
         foreach (KeyValuePair<string, object> entry in this.ObjectDictionary)
         {
             writer.WriteStartElement(entry.Key);
-            writer.WriteValue(entry.Value);
+            if (entry.Value != null)
+            {
+                writer.WriteValue(entry.Value);
+            }
             writer.WriteEndElement();
         }
         return;
