@@ -84,6 +84,8 @@ public class XmlSerializerDataAdapter : IDataAdapter, IDalnetixDataAdapter
             // get only public properties
             foreach (PropertyInfo pi in data.GetType().GetProperties())
             {
+                if (pi.GetIndexParameters().Length > 0)
+                    continue;
                 if (pi.PropertyType.IsPrimitive || pi.PropertyType.IsValueType || typeof(string).IsAssignableFrom(pi.PropertyType))
                 {
                     // k=val
