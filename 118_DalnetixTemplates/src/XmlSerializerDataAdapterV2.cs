@@ -244,8 +244,9 @@ public class XmlSerializerDataAdapterV2 : IDataAdapter, IDalnetixDataAdapter
         pNode.AppendChild(prop);
     }
     /// <summary>
-    /// Each element of the list becomes an "item" child that is serialized recursively. As with
-    /// entries, an existing list with the same name is kept and the new one is skipped.
+    /// Each element of the list becomes an "item" child: a primitive or decimal is its text, a null
+    /// leaves it empty and anything else is serialized recursively. As with entries, an existing
+    /// list with the same name is kept and the new one is skipped.
     /// </summary>
     private void processListData(XmlNode pNode, string key, object data, Type valtype)
     {
@@ -263,13 +264,17 @@ public class XmlSerializerDataAdapterV2 : IDataAdapter, IDalnetixDataAdapter
             {
                 XmlNode objectNode = prop.OwnerDocument.CreateNode(XmlNodeType.Element, "item", null);
                 prop.AppendChild(objectNode);
-                processObject(objectNode, item);
+                if (item != null && (item.GetType().IsPrimitive || item is decimal))
+                    objectNode.InnerText = Convert.ToString(item, CultureHelper.CultureProvider?.CurrentCulture ?? CultureInfo.InvariantCulture);
+                else if (item != null)
+                    processObject(objectNode, item);
             }
         }
     }
 
     /// <summary>
-    /// The property version does no duplicate check, and a null collection adds nothing.
+    /// The property version does no duplicate check, a null collection adds nothing, and primitive
+    /// items use invariant formatting, as properties do.
     /// </summary>
     private void processListData(XmlNode pNode, PropertyInfo pi, object data)
     {
@@ -284,7 +289,10 @@ public class XmlSerializerDataAdapterV2 : IDataAdapter, IDalnetixDataAdapter
             {
                 XmlNode objectNode = prop.OwnerDocument.CreateNode(XmlNodeType.Element, "item", null);
                 prop.AppendChild(objectNode);
-                processObject(objectNode, item);
+                if (item != null && (item.GetType().IsPrimitive || item is decimal))
+                    objectNode.InnerText = Convert.ToString(item, CultureInfo.InvariantCulture);
+                else if (item != null)
+                    processObject(objectNode, item);
             }
         }
     }
