@@ -86,14 +86,17 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate
 
             ret.Add(Restrictions.Where<EdPeriod>(x => x.DateStart <= date));
 
-            // Inner join on diaries, so periods without any diary never appear, even when userid
-            // is null.
-            ICriteria diary = ret.CreateCriteria("Diaries");
+            // Only periods with a diary are taken, so periods without any diary never appear, even
+            // when userid is null.
+            DetachedCriteria withDiary = DetachedCriteria.For<EdPeriod>().SetProjection(Projections.Id());
+            DetachedCriteria diary = withDiary.CreateCriteria("Diaries");
 
             if (userid != null)
             {
                 diary.Add(Restrictions.Where<Contract.Domain.ExpenseDiary>(x => x.Owner.Id == userid));
             }
+
+            ret.Add(Subqueries.PropertyIn("Id", withDiary));
 
             ret.AddOrder(Order.Desc("DateStart"));
 
