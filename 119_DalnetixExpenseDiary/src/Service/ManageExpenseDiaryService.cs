@@ -550,7 +550,7 @@ namespace Dalnetix.ExpenseDiary.Service
                             diarybalance = new OpenBalance()
                             {
                                 Diary = new ExpenseDiary.Dao.Contract.Domain.ExpenseDiary() { Id = diary.Id },
-                                Currency = prevdiary.Currency
+                                Currency = AbstractEnumerationTable<CurrencyTypes, CurrencyDto>.ET.GetPrimaryCurrencyForDate(diary.Period.DateStart).Code
                             };
                         }
 
@@ -579,7 +579,8 @@ namespace Dalnetix.ExpenseDiary.Service
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message);
+                Log.Error(ex, ex.Message);
+                TransactionInterceptor.CurrentTransactionStatus.SetRollbackOnly();
 
                 res.Result = OperationResultDto.OpResult.Fail;
                 res.ErrorMessages = new List<string>();
@@ -747,6 +748,8 @@ namespace Dalnetix.ExpenseDiary.Service
             var dbItem = EdEntryDao.Find(eddto.Id, false);
 
             DateTime origdate = dbItem.Date;
+            string origdescription = dbItem.Description;
+            string originvoiceno = dbItem.InVoiceNo;
 
             dbItem.Date = eddto.Date;
             dbItem.CostCenter = eddto.CostCenter == null ? null : new CostCenter() { Id = eddto.CostCenter.Id };
@@ -777,7 +780,7 @@ namespace Dalnetix.ExpenseDiary.Service
             // Modify mirror income for visa payment if setting active...
             if (EdSettingsProvider.Settings.CreateMirrorIncome)
             {
-                ModifyMirrorIncome(dbItem);
+                ModifyMirrorIncome(dbItem, origdate, origdescription, originvoiceno);
             }
 
             // Param TrackingDiaryEnabled: Modifies tracking diary values if module is active
@@ -888,15 +891,15 @@ namespace Dalnetix.ExpenseDiary.Service
         }
 
         [Transaction]
-        void ModifyMirrorIncome(EdEntry entry)
+        void ModifyMirrorIncome(EdEntry entry, DateTime origDate, string origDescription, string origInVoiceNo)
         {
             var incentry = EdEntryDao.DiaryEntryList(entry.Diary.Id, "INC")
                 // find mirror entry by...
                 .FirstOrDefault(x => (
-                    x.Date.ToUtcKind() == entry.Date.ToUtcKind() && // date
+                    x.Date.ToUtcKind() == origDate.ToUtcKind() && // date
                     (
-                        x.Description == entry.Description || 
-                        x.Description == entry.InVoiceNo
+                        x.Description == origDescription || 
+                        x.Description == origInVoiceNo
                     ) && // and description or invoice no
                     x.EdEntryType.Id == EdSettingsProvider.Settings.MirrorIncomeType?.Id // and mirror income type
                 ));
@@ -905,8 +908,14 @@ namespace Dalnetix.ExpenseDiary.Service
             {
                 // update existing income entry amount as visa amount changed...
                 incentry.Amount = (entry.PaidVisa ? entry.Amount : 0);
+                incentry.Date = entry.Date;
+                incentry.Description = entry.InVoiceNo == null || entry.InVoiceNo.Equals(string.Empty) ? entry.Description : entry.InVoiceNo;
                 EdEntryDao.Save(incentry);
                 CacheService.Remove($"EdEntryDetailModel_{incentry.Id.ToString()}");
+            }
+            else if (entry.PaidVisa)
+            {
+                CreateMirrorIncome(entry);
             }
         }
 
@@ -1026,7 +1035,8 @@ namespace Dalnetix.ExpenseDiary.Service
                 {
                     foreach (var trval in eddto.TrackingValues)
                     {
-                        var dbedetde2 = dbedetde.ToList().First(x => x.TrackingValue.Field == trval.Field);
+                        var dbedetde2 = dbedetde.ToList().FirstOrDefault(x => x.TrackingValue.Field == trval.Field) ??
+                            new EdEntryTrackingEntry { EdEntry = new EdEntry() { Id = eddto.Id }, Car = new Dalnetix.TrackingDiary.Dao.Contract.Domain.Car() { Id = eddto.CarId } };
 
                         if (eddto.CarId != dbedetde2.Car.Id)
                         {
