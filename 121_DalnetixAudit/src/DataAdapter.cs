@@ -92,7 +92,7 @@ namespace Dalnetix.Audit
                 PropertyInfo[] properties = m_data.GetType().GetProperties();
                 // Indexed properties would throw on a GetValue call with no index arguments.
                 foreach (PropertyInfo pi in properties)
-                    if (pi.CanRead && pi.GetCustomAttribute<NoAuditAttribute>() == null)
+                    if (pi.CanRead && pi.GetIndexParameters().Length == 0 && pi.GetCustomAttribute<NoAuditAttribute>() == null)
                         ProcessSingleData(list, pi);
             }
 
