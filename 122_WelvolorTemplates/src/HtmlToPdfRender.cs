@@ -43,6 +43,7 @@ public class HtmlToPdfRender : IRender
         else
             throw new ArgumentOutOfRangeException(nameof(template),
                 "Template data is expected to be a template folder or stream");
+        using IDisposable ownedContent = template.Data is string ? content : null;
 
         LazyInitializer.EnsureInitialized(ref _convertServiceUri, () =>
             new Uri(_convertServiceUrlInitializer().TrimEnd('/') + "/Export/HtmlToPdf"));
