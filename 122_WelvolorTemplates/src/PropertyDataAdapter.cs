@@ -7,7 +7,7 @@ using Welvolor.Templates;
 namespace Welvolor.Templates;
 
 /// <summary>
-/// Exposes each readable public property of Data as a property element under a source root, with
+/// Exposes each readable public non-indexed property of Data as a property element under a source root, with
 /// the name in an attribute and the value as text.
 /// </summary>
 public class PropertyDataAdapter : IDataAdapter
@@ -31,7 +31,7 @@ public class PropertyDataAdapter : IDataAdapter
 		//Process each property
 		foreach(PropertyInfo pi in Data.GetType().GetProperties())
 		{
-			if (pi.CanRead)
+			if (pi.CanRead && pi.GetIndexParameters().Length == 0)
 				processSingleData(root, pi);
 		}
 
@@ -49,7 +49,7 @@ public class PropertyDataAdapter : IDataAdapter
 		node.Attributes.Append(prop);
 
 		var val = pi.GetValue(Data, null);
-		// Null values become empty elements, so every readable property still gets one element.
+		// Null values become empty elements, so every processed property still gets one element.
 		node.InnerText = val?.ToString() ?? string.Empty;
 		pNode.AppendChild(node);
 	}
