@@ -43,6 +43,8 @@ public class XmlSerializerDataAdapter : IDataAdapter
 	{
 		foreach (PropertyInfo pi in data.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
 		{
+			if (pi.GetIndexParameters().Length > 0)
+				continue;
 			// Value types and strings become text elements; any other IEnumerable becomes a list
 			// before the object branch.
 			if (pi.PropertyType.IsPrimitive || pi.PropertyType.IsValueType ||
