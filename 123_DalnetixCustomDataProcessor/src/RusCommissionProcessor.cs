@@ -136,6 +136,7 @@ namespace Dalnetix.CustomDataProcessor
 
             // The owner's own cost center wins; the setting is used only when the owner has none.
             var costCenter = contr.Values.Owner.CostCenter ?? new CostCenterVO(settings.DataProcessor_DefaultCostCenterId);
+            int addedEntries = 0;
             foreach (CommissionVO res in commissions)
             {
                 CoEntryVO entry = new CoEntryVO
@@ -167,6 +168,7 @@ namespace Dalnetix.CustomDataProcessor
                 entry.AmountDesc = res.Id.ToString();
 
                 contr.addEntry(entry);
+                addedEntries++;
 
                 // Links the commission to the contract and marks it dirty so the save loop below
                 // writes it.
@@ -174,6 +176,14 @@ namespace Dalnetix.CustomDataProcessor
                 res.SetDirty();
 
                 Log.Debug($"Contract entry created with ID: {entry.Id} and amount {entry.Amount.ToString()}");
+            }
+
+            // A new contract is left unsaved only when every given commission lacked a rate; an
+            // empty list, as the contract form passes, still saves it.
+            if (addedEntries == 0 && commissions.Count > 0 && contr.Values.IsNew)
+            {
+                Log.Debug("No contract entries created, contract not saved");
+                return;
             }
 
             if (contr.CustomFields == null)
