@@ -35,9 +35,9 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.CZ
         {
             var sheet = ExcelUtil.OpenSheet(fileInfo.DownloadPath);
             CheckRequiredColumns(sheet, new string[][] { new string[] { "fakturováno", "fakturace" } }, "KOD_PRIJEMCE", "NAZEV_PRIJEMCE", "ADRESA_PRIJEMCE", "MESTO_PRIJEMCE", "PSC_PRIJEMCE", "KOD_SUKL", "NAZEV_PR", "KUSY","PC_BDPH_KS");
-            // Exports from row 1 using the header row as column names; the row count passed is one
-            // less than the sheet's length.
-            var dt = sheet.ExportDataTable(1, 1, sheet.Rows.Length - 1, sheet.Columns.Length, Syncfusion.XlsIO.ExcelExportDataTableOptions.ColumnNames);
+            // Exports from row 1 using the header row as column names; the row count passed is the
+            // sheet's length, header row included.
+            var dt = sheet.ExportDataTable(1, 1, sheet.Rows.Length, sheet.Columns.Length, Syncfusion.XlsIO.ExcelExportDataTableOptions.ColumnNames);
             foreach (DataRow row in dt.Rows)
             {
                 SalesInputRow parsed = new SalesInputRow();
