@@ -463,9 +463,9 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.CZ
 
 		private static void ParseDiscountHlaseniTable(IWorksheet sheet, DataTable dt)
 		{
-			// The pharmacy-code header sits at row 2, column 1 and is renamed so that it maps by
+			// The pharmacy-code header sits at row 3, column 1 and is renamed so that it maps by
 			// name.
-			sheet[2,1].Value = "PlaceCode";
+			sheet[3,1].Value = "PlaceCode";
 			var data = sheet.ExportDataTable(3, 1, sheet.Rows.Length, sheet.Columns.Length, ExcelExportDataTableOptions.ColumnNames | ExcelExportDataTableOptions.ExtractDisplayText);
 			foreach (DataRow raw in data.Rows)
 			{
