@@ -204,11 +204,11 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.CZ
 				prahaData.Stock = ConvertToInt(row["Stav Praha"]);
 				if(prahaData.Stock != 0 )
 					yield return prahaData;
-				// All three rows read the "Stav Praha" column.
-				brnoData.Stock = ConvertToInt(row["Stav Praha"]);
+				// Each row reads the stock column of its own warehouse.
+				brnoData.Stock = ConvertToInt(row["Stav Brno"]);
 				if(brnoData.Stock != 0 )
 					yield return brnoData;
-				ostravaData.Stock = ConvertToInt(row["Stav Praha"]);
+				ostravaData.Stock = ConvertToInt(row["Stav Ostrava"]);
 				if(ostravaData.Stock != 0 )
 					yield return ostravaData;
 			} // end foreach
