@@ -350,13 +350,13 @@ public partial class Phoenix_v1 : InputFileConverterProvider
 
                     // Stops before the last header column, so the total column is never read as a
                     // branch.
-                    for (; i < headerLine.Length - 1; i++)
+                    for (i = 2; i < headerLine.Length - 1; i++)
                     {
                         var row = outputTable.NewRow();
                         row["ProductCode"] = code;
                         row["ProductName"] = name;
                         row["DistributorBranch"] = headerLine[i];
-                        var stock = line[i] ?? string.Empty;
+                        var stock = line[i + line.Length - headerLine.Length] ?? string.Empty;
                         if (stock.EndsWith(".00"))
                             stock = stock.Substring(0, stock.Length - 3);
                         var stckint = string.IsNullOrEmpty(stock) ? 0 : Convert.ToInt32(stock);
@@ -398,7 +398,7 @@ public partial class Phoenix_v1 : InputFileConverterProvider
                     continue; // sheet of different month
 
                 //conver excel to new format
-                if (sheet.Name.EndsWith("-splat.") || (sheet["A1"].Text == "Lékárna" && string.IsNullOrWhiteSpace(sheet["A1"].Text)))
+                if (sheet.Name.EndsWith("-splat.") || (sheet["B1"].Text == "Lékárna" && string.IsNullOrWhiteSpace(sheet["A1"].Text)))
                 {
                     if (sheet.Name.EndsWith("-splat.") || (sheet["A2"].Text.StartsWith("Vyhodnocení") && sheet["B1"].Text == "Lékárna"))
                     {
@@ -494,7 +494,7 @@ public partial class Phoenix_v1 : InputFileConverterProvider
                         case "Množství":
                         case "rozp.kusy":
                             // "rozp.kusy" wins over "Množství" when both are present.
-                            if (c.ColumnName == "Množství" && rawData.Columns.Contains("rozp.kusy"))
+                            if (c.ColumnName == "Množství" && (rawData.Columns.Contains("rozp.kusy") || rawData.Columns.Contains("mnozstvi")))
                                 break;
                             c.ColumnName = "mnozstvi";
                             break;
