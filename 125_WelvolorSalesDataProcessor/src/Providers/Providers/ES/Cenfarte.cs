@@ -65,7 +65,7 @@ public class Cenfarte : BaseSpanishProvider
         if (Path.GetExtension(file.FileName).ToLowerInvariant() != ".xlsx")
         {
             Log.Information($"{file.FileName} has unsupported extension");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         var fileNameNoExt = Path.GetFileNameWithoutExtension(file.FileName);
@@ -76,7 +76,7 @@ public class Cenfarte : BaseSpanishProvider
         if (!match.Success)
         {
             Log.Warning($"Can't find decena in filename: {file.FileName}");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         var day = int.Parse(match.Value);
@@ -86,14 +86,14 @@ public class Cenfarte : BaseSpanishProvider
         if (parts.Length < 2)
         {
             Log.Warning($"Can't find month part in filename: {file.FileName}");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         var month = Array.IndexOf(Culture.DateTimeFormat.MonthNames, parts[1].ToLowerInvariant()) + 1;
         if (month is < 1 or > 12)
         {
             Log.Warning($"Can't find month name in filename: {file.FileName}");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         var year = DateTime.Today.Year;
@@ -103,7 +103,7 @@ public class Cenfarte : BaseSpanishProvider
         }
 
         rf.DateOfSale = new DateTime(year, month, 1 + 10 * day);
-        rf.LastDateOfSale = rf.DateOfSale.AddDays(10);
+        rf.LastDateOfSale = day < 2 ? rf.DateOfSale.AddDays(9) : rf.DateOfSale.AddDays(10);
         if (rf.LastDateOfSale.Month != rf.DateOfSale.Month)
         {
             rf.LastDateOfSale = rf.LastDateOfSale.AddDays(-rf.LastDateOfSale.Day);
