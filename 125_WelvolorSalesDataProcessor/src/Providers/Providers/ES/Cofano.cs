@@ -53,14 +53,14 @@ public class Cofano : BaseSpanishProvider
         if (Path.GetExtension(file.FileName).ToLowerInvariant() != ".xlsx")
         {
             Log.Information($"{file.FileName} has unsupported extension");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         var fileNameNoExt = Path.GetFileNameWithoutExtension(file.FileName);
         if (fileNameNoExt.Length < 13)
         {
             Log.Information($"Can't parse date from filename: {file.FileName}");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         var rf = new ReportFile { FileType = TypeOfFile.Sales };
@@ -69,14 +69,14 @@ public class Cofano : BaseSpanishProvider
         if (!DateTime.TryParseExact(fileNameNoExt.Substring(0, 6), "yyMMdd", CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime importDate))
         {
             Log.Warning($"Invalid date from suffix in filename: {file.FileName}");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         rf.DateOfSale = importDate;
         if (!DateTime.TryParseExact(fileNameNoExt.Substring(7), "yyMMdd", CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime importEndDate))
         {
             Log.Warning($"Invalid date to suffix in filename: {file.FileName}");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         rf.LastDateOfSale = importEndDate;
