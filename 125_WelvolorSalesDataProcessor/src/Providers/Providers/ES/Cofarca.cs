@@ -41,7 +41,7 @@ public class Cofarca : BaseSpanishProvider
                 break;
 
             case "Pdo.FNV":
-                var po = val.ToString().Split(':').FirstOrDefault(c => c.StartsWith("L:"));
+                var po = val.ToString().Split().FirstOrDefault(c => c.StartsWith("L:"));
                 if (po != null)
                 {
                     parsed.Info3 = po.Substring(2);
@@ -74,14 +74,14 @@ public class Cofarca : BaseSpanishProvider
         if (ext != ".xls" && ext != ".xlsx")
         {
             Log.Information($"{file.FileName} has unsupported extension");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         var fileNameNoExt = Path.GetFileNameWithoutExtension(file.FileName);
         if (fileNameNoExt.Length < 23)
         {
             Log.Information($"Can't parse date from filename: {file.FileName}");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         var rf = new ReportFile { FileType = TypeOfFile.Sales };
@@ -90,20 +90,20 @@ public class Cofarca : BaseSpanishProvider
         if (ms.Count != 2)
         {
             Log.Warning($"Can't find date patterns in filename: {file.FileName}");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         if (!DateTime.TryParseExact(ms[0].Value, new string[] { "dd.MM.yy", "dd.MM.yyyy" }, CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime importDate))
         {
             Log.Warning($"Invalid date from suffix in filename: {file.FileName}");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         rf.DateOfSale = importDate;
         if (!DateTime.TryParseExact(ms[1].Value, new string[] { "dd.MM.yy", "dd.MM.yyyy" }, CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime importEndDate))
         {
             Log.Warning($"Invalid date to suffix in filename: {file.FileName}");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         rf.LastDateOfSale = importEndDate;
