@@ -436,7 +436,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers
             // The index advances only when a column is kept. After a deletion, the next column
             // shifts into the same index.
             var i = 1;
-            while (i < sheet.Columns.Length)
+            while (i <= sheet.Columns.Length)
             {
                 var colName = (sheet[1, i].Text ?? sheet[1, i].Value)?.Trim().ToUpperInvariant();
                 // A required name is consumed by its first occurrence. A repeated column no longer
