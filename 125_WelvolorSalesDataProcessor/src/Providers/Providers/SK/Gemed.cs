@@ -24,9 +24,9 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.SK
         public override IEnumerable<SalesInputRow> ReadSales(InputFileInfo fileInfo)
         {
             var sheet = ExcelUtil.OpenSheet(fileInfo.DownloadPath);
-            // Row and column indexes are 1-based. The loop stops before Rows.Length, so the last
-            // used row is never read.
-            for (int i = 2; i < sheet.Rows.Length; i++)
+            // Row and column indexes are 1-based. The loop runs through Rows.Length, so the last
+            // used row is read.
+            for (int i = 2; i <= sheet.Rows.Length; i++)
             {
                 // A blank first column ends the data, even if rows follow further down.
                 if (sheet[i, 1].IsBlank)
