@@ -124,7 +124,7 @@ public abstract class MedArtBase : InputFileConverterProvider
             switch (name)
             {
                 case "Kód tovaru":
-                    result.ProductCode = (string)value;
+                    result.ProductCode = value.ToString();
                     break;
                 case "Krátky názov tovaru":
                     result.ProductName = (string)value;
