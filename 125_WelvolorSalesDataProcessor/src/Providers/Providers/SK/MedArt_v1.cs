@@ -305,9 +305,9 @@ public class MedArt_v1 : InputFileConverterProvider
             DayOfWeek.Monday);
         var year = DateTime.Today.Year;
         //task can start day after we reach new year and new calendar week, but we still need to process files from last year
-        if (Calendar.GetWeekOfYear(DateTime.Today, CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday) < week)
+        if (DateTime.Today.Month == 1 && week >= 51)
         {
-            year--; //Task runs in first week of new year, so we need to process old files
+            year--; //In January, week 51 or later began last year, so we need to process old files
         }
 
         SetWeekSaleDates(result, week, year);
