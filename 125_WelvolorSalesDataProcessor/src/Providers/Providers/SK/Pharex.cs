@@ -58,7 +58,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.SK
             // Walks up from the bottom past blank cells in column A, so maxRow ends on the last
             // row that has data there.
             int maxRow = sheet.Rows.Length;
-            while (maxRow >= 0)
+            while (maxRow >= 1)
             {
                 if (!sheet[maxRow, 1].IsBlank)
                 {
@@ -67,7 +67,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.SK
                 maxRow--;
             }
 
-            if (!isEcho)
+            if (!isEcho && maxRow >= 1)
             {
                 try
                 {
@@ -102,7 +102,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.SK
                 }
 
                 var salesRow = new SalesInputRow();
-                for (int j = 1; j < sheet.Columns.Length; j++)
+                for (int j = 1; j <= sheet.Columns.Length; j++)
                 {
                     var cell = sheet[i, j];
                     if (cell.IsBlank)
