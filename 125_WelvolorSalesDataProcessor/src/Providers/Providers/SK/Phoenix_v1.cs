@@ -593,7 +593,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.SK
             var rows = 2;
             // Counts data rows up to the first empty product code; rows therefore ends one past
             // the last data row, which is why rows - 1 rows are exported including the header.
-            while (rows < sheet.Rows.Length)
+            while (rows <= sheet.Rows.Length)
                 if (string.IsNullOrWhiteSpace(sheet[rows, 1].Text)) break;
                 else rows++;
 
