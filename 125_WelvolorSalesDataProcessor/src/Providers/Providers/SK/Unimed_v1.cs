@@ -94,9 +94,9 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.SK
                             input.Quantity = value is double ? (int)(double)value : int.Parse((string)value);
                             break;
                         case "DATUM":
-                            // DATUM is cast to string, so a cell the reader already typed as a
-                            // date would fail the cast.
-                            input.Date = ConvertCzechDate((string)value);
+                            // DATUM is passed raw, so the conversion can handle a date or text
+                            // cell.
+                            input.Date = ConvertCzechDate(value);
                             break;
                         case "POCET_RABAT":
                             // Same double-or-text handling as POCET.
@@ -176,7 +176,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.SK
                             input.Batch = (string)value;
                             break;
                         case "Dát.exp.":
-                            // Unlike DATUM, the raw value is passed so the conversion can handle a
+                            // As with DATUM, the raw value is passed so the conversion can handle a
                             // date or text cell.
                             input.ExpiryDate = ConvertCzechDate(value);
                             break;
