@@ -231,7 +231,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.SK
 				}
 
 				// Data starts at row 5 and ends at the first blank place name.
-				for (int i = 5; i < sheet.Rows.Length; i++)
+				for (int i = 5; i <= sheet.Rows.Length; i++)
 				{
 					if (sheet[i, 1].IsBlank)
 						break;
