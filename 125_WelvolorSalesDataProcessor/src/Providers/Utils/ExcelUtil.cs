@@ -66,9 +66,9 @@ public static class ExcelUtil
         IWorkbook workbook = excelEngine.Excel.Workbooks.Create(1);
         IWorksheet workSheet = workbook.Worksheets[0];
         workSheet.ImportDataTable(data, true, 1, 1);
-        // OpenWrite does not truncate, so an existing longer file keeps trailing bytes past the
+        // Create truncates an existing file, so no bytes from a longer file remain past the
         // new content.
-        using (FileStream FileStream = File.OpenWrite(filename))
+        using (FileStream FileStream = File.Create(filename))
             workbook.SaveAs(FileStream);        
     }
     
