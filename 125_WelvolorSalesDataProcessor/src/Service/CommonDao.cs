@@ -460,9 +460,9 @@ Tým PRIVONOR"
             // A null summaryType is sent as DBNull, so the procedure sees SQL NULL rather than an
             // empty string.
             cmd.Parameters["@SummaryType"].Value = (object) summaryType?.ToString() ?? DBNull.Value;
-            // The reader is not disposed here; it stays open on the session's shared connection
-            // until it is garbage collected or the connection is reused.
-            var reader = await cmd.ExecuteReaderAsync(cancellationToken);
+            // The reader is disposed when the method returns, which frees the session's shared
+            // connection for later commands.
+            using var reader = await cmd.ExecuteReaderAsync(cancellationToken);
             var res = new List<SummaryDto>();
             while (await reader.ReadAsync(cancellationToken))
             {
