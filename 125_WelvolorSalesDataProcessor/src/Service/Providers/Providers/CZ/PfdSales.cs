@@ -155,6 +155,9 @@ public class PfdSales : InputFileConverterProvider
         // same next id or add the same code twice.
         lock (ProductMap)
         {
+            if (ProductMap.Value.TryGetValue(code, out product))
+                return product;
+
             // The new SalesDataId is one more than the largest id seen so far, e.g. 1041 follows
             // 1040. Max throws if the catalogue loaded with no products.
             var maxId = ProductMap.Value.Values.Max();
