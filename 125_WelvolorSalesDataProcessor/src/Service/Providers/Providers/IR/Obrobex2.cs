@@ -20,10 +20,11 @@ namespace Welvolor.SalesDataProcessor.Service.Providers.Providers.IR
 
         public override IEnumerable<SalesInputRow> ReadSales(InputFileInfo fileInfo)
         {
-            var excel = new ExcelEngine();
+            using var excel = new ExcelEngine();
+            using var stream = File.OpenRead(fileInfo.DownloadPath);
 
             // Both report sheets must exist under these exact names.
-            var workbook = excel.Excel.Workbooks.Open(File.OpenRead(fileInfo.DownloadPath));
+            var workbook = excel.Excel.Workbooks.Open(stream);
 
             var dtMedical = ExcelUtil.Read(workbook.Worksheets["Sales MedicalRep"]);
             var dtPharma= ExcelUtil.Read(workbook.Worksheets["Sales PharmaRep"]);
