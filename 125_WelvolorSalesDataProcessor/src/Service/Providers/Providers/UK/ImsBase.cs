@@ -54,6 +54,8 @@ namespace Welvolor.SalesDataProcessor.Service.Providers.Providers.UK
 				var importedPath = Path.Combine(Fentafen.FileSharePath, "imported");
 				foreach (var zip in zipFiles)
 				{
+					try
+					{
 					var zipTemp = FileUtil.GetTempDirectory();
 					FileUtil.UnpackArchive(zip, zipTemp);
 					var txtFiles = Directory.GetFiles(zipTemp, "*.txt");
@@ -68,7 +70,7 @@ namespace Welvolor.SalesDataProcessor.Service.Providers.Providers.UK
 					var periodLines = File.ReadAllLines(periodFile);
 					// Only lines longer than six characters count, cut to their first six; the
 					// first gives the start date, the last the end. If no line qualifies, indexing
-					// throws and the outer catch logs it, leaving the zip in place.
+					// throws and the per-zip catch logs it, leaving the zip in place.
 					periodLines = periodLines.Where(l => l.Length > 6).Select(l => l.Substring(0, 6)).ToArray();
 					var minDate = GetPeriodDate(periodLines[0], true);
 					var maxDate = GetPeriodDate(periodLines[periodLines.Length - 1], false);
@@ -90,6 +92,12 @@ namespace Welvolor.SalesDataProcessor.Service.Providers.Providers.UK
 							importedFilename = Path.Combine(importedPath, $"{Path.GetFileNameWithoutExtension(importedFilename)}_{Guid.NewGuid()}{Path.GetExtension(importedFilename)}");
 					}
 					File.Move(zip, importedFilename);
+					}
+					catch (Exception ex) when (!(ex is OperationCanceledException))
+					{
+						// A failing zip is logged and left on the share; later zips are still processed.
+						Log.Error(ex, "Failed to import " + zip + ": " + ex.Message);
+					}
 				}
 			}
 			catch (Exception ex)
