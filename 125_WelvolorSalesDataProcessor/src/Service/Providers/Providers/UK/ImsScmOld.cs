@@ -60,11 +60,11 @@ public class ImsScmOld : InputFileConverterProvider
 					current = row;
 				}
 
-				// A later row for the same key overwrites rather than adds to the value.
+				// A later row for the same key adds to the value.
 				if (isUnitsRow)
-					current.Quantity = int.Parse(line[weekDay]);
+					current.Quantity += int.Parse(line[weekDay]);
 				else
-					current.Price = decimal.Parse(line[weekDay]);
+					current.Price = (current.Price ?? 0) + decimal.Parse(line[weekDay]);
 			}
 		}
 
