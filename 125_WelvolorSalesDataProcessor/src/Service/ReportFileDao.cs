@@ -155,14 +155,14 @@ public class ReportFileDao
 
         // This opens its own connection from the "Default" connection string, not the session's,
         // so the bulk copy runs outside any NHibernate transaction.
-        var sqlConnection = new SqlConnection(AppConfiguration.GetConnectionString("Default"));
+        using var sqlConnection = new SqlConnection(AppConfiguration.GetConnectionString("Default"));
         sqlConnection.Open();
 
         using var parsedSalesReader = new ParsedSalesReader(records);
         
         using var transaction = sqlConnection.BeginTransaction();
         
-        var dataBulkCopy = new SqlBulkCopy(
+        using var dataBulkCopy = new SqlBulkCopy(
             sqlConnection,
             copyOptions : SqlBulkCopyOptions.Default,
             externalTransaction : transaction)
