@@ -127,7 +127,12 @@ public static class ModelExt
 	{
 		int age = 0;
 		if (obj.BirthDate.HasValue)
+		{
 			age = System.DateTime.Today.Year - obj.BirthDate.Value.Year;
+			if (System.DateTime.Today.Month < obj.BirthDate.Value.Month
+				|| (System.DateTime.Today.Month == obj.BirthDate.Value.Month && System.DateTime.Today.Day < obj.BirthDate.Value.Day))
+				age--;
+		}
 
 		var model = new RecommendationModel()
 		{
