@@ -23,7 +23,7 @@ namespace welvolor.dalnetix.Client.Win.AutoRestart {
             foreach (var lProcess in Process.GetProcessesByName(LOADER_PROCESSNAME)) {
                 // A loader that has already exited or cannot be ended is ignored, so the update
                 // and start still run.
-                try { lProcess.Kill(); } catch { }
+                try { lProcess.Kill(); lProcess.WaitForExit(); } catch { }
             }
         }
 
