@@ -130,6 +130,10 @@ namespace dalnetix.Core.Objects.Warehouse
                 {
                     dbTransaction.Complete();
                 }
+                else
+                {
+                    throw new InvalidOperationException("The warehouse transaction could not be saved.");
+                }
             }
         }
 
@@ -144,10 +148,8 @@ namespace dalnetix.Core.Objects.Warehouse
                 return;
             }
 
-            // These calls do not open a transaction scope, and their results are not checked.
-            transaction.Save(pChangeUser);
-            transaction.SaveItems(pChangeUser);
-            transaction.TryProcessImmediatelly(pChangeUser, finishImmediately);
+            // Header and items are saved within one transaction scope, and a failed save is reported.
+            SaveTransfer(transaction, pChangeUser, finishImmediately);
         }
 
         internal static WarehouseTransactionBO
