@@ -165,7 +165,7 @@ namespace welvolor.dalnetix.Core.Objects.Warehouse
 			// TargetId falls back to an empty Guid when no target was built; the list always holds
 			// one entry, which is null for activity or service targets, so First() can return null
 			// here.
-			result.TargetId = result.Targets.Any() ? result.Targets.First().Id : System.Guid.Empty;
+			result.TargetId = result.Targets.Any() && result.Targets.First() != null ? result.Targets.First().Id : System.Guid.Empty;
 
 			return result;
 		}
