@@ -62,7 +62,8 @@ public abstract class BaseMessageLoopConsumer<T> : BaseMessageConsumer<T> where 
     public override object Consume(T msg)
     {
         Log.Debug("Consuming a message");
-        Messages.Enqueue(msg);
+        lock (Messages)
+            Messages.Enqueue(msg);
         _doWork.Set();
         return true;
     }
@@ -98,8 +99,17 @@ public abstract class BaseMessageLoopConsumer<T> : BaseMessageConsumer<T> where 
     /// </summary>
     protected IEnumerable<T> DequeueAll()
     {
-        while (Messages.Any())
-            yield return Messages.Dequeue();
+        while (true)
+        {
+            T msg;
+            lock (Messages)
+            {
+                if (Messages.Count == 0)
+                    break;
+                msg = Messages.Dequeue();
+            }
+            yield return msg;
+        }
     }
 
     protected virtual void DoWork(CancellationToken cancellationToken)
