@@ -252,7 +252,9 @@ namespace Welvolor.Dalnetix.Server.Data.Sql
         /// </summary>
         public static void SplitAndSaveStream(byte[] data, int segmentSize, Guid sypaId) {
             using (var ms = new MemoryStream(data)) {
-                SplitAndSaveStream(ms, segmentSize, sypaId);
+                if (!SplitAndSaveStream(ms, segmentSize, sypaId)) {
+                    throw new IOException($"Saving package parts failed for package: {sypaId}");
+                }
             }
         }
 
