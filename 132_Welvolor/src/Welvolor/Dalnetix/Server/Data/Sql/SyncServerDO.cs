@@ -572,17 +572,17 @@ namespace Welvolor.Dalnetix.Server.Data.Sql
 
             int index = 0;
             p[index++] = SqlHelper.createSqlParameter("@ID_9501_CLIENT", SqlDbType.UniqueIdentifier, pClientId);
-            // Each script slot is declared as nvarchar(4000). Unused slots are sent as DBNull.
-            p[index++] = SqlHelper.createSqlParameter("@s0", SqlDbType.NVarChar, 4000, s0);
-            p[index++] = SqlHelper.createSqlParameter("@s1", SqlDbType.NVarChar, 4000, s1 ?? (object)DBNull.Value);
-            p[index++] = SqlHelper.createSqlParameter("@s2", SqlDbType.NVarChar, 4000, s2 ?? (object)DBNull.Value);
-            p[index++] = SqlHelper.createSqlParameter("@s3", SqlDbType.NVarChar, 4000, s3 ?? (object)DBNull.Value);
-            p[index++] = SqlHelper.createSqlParameter("@s4", SqlDbType.NVarChar, 4000, s4 ?? (object)DBNull.Value);
-            p[index++] = SqlHelper.createSqlParameter("@s5", SqlDbType.NVarChar, 4000, s5 ?? (object)DBNull.Value);
-            p[index++] = SqlHelper.createSqlParameter("@s6", SqlDbType.NVarChar, 4000, s6 ?? (object)DBNull.Value);
-            p[index++] = SqlHelper.createSqlParameter("@s7", SqlDbType.NVarChar, 4000, s7 ?? (object)DBNull.Value);
-            p[index++] = SqlHelper.createSqlParameter("@s8", SqlDbType.NVarChar, 4000, s8 ?? (object)DBNull.Value);
-            p[index++] = SqlHelper.createSqlParameter("@s9", SqlDbType.NVarChar, 4000, s9 ?? (object)DBNull.Value);
+            // Each script slot is declared as nvarchar(max). Unused slots are sent as DBNull.
+            p[index++] = SqlHelper.createSqlParameter("@s0", SqlDbType.NVarChar, -1, s0);
+            p[index++] = SqlHelper.createSqlParameter("@s1", SqlDbType.NVarChar, -1, s1 ?? (object)DBNull.Value);
+            p[index++] = SqlHelper.createSqlParameter("@s2", SqlDbType.NVarChar, -1, s2 ?? (object)DBNull.Value);
+            p[index++] = SqlHelper.createSqlParameter("@s3", SqlDbType.NVarChar, -1, s3 ?? (object)DBNull.Value);
+            p[index++] = SqlHelper.createSqlParameter("@s4", SqlDbType.NVarChar, -1, s4 ?? (object)DBNull.Value);
+            p[index++] = SqlHelper.createSqlParameter("@s5", SqlDbType.NVarChar, -1, s5 ?? (object)DBNull.Value);
+            p[index++] = SqlHelper.createSqlParameter("@s6", SqlDbType.NVarChar, -1, s6 ?? (object)DBNull.Value);
+            p[index++] = SqlHelper.createSqlParameter("@s7", SqlDbType.NVarChar, -1, s7 ?? (object)DBNull.Value);
+            p[index++] = SqlHelper.createSqlParameter("@s8", SqlDbType.NVarChar, -1, s8 ?? (object)DBNull.Value);
+            p[index++] = SqlHelper.createSqlParameter("@s9", SqlDbType.NVarChar, -1, s9 ?? (object)DBNull.Value);
             p[index++] = SqlHelper.createSqlParameter("@run_repair", SqlDbType.Bit, generateDependentItems);
 
             int result = SqlHelper.ExecuteNonQuery("psync_CreateCustomDataPackage", p, CommandType.StoredProcedure, 300);
@@ -850,8 +850,8 @@ namespace Welvolor.Dalnetix.Server.Data.Sql
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
                     BinaryFileInfoWithData info = new BinaryFileInfoWithData();
-                    // Rows without an id are skipped. In the remaining rows every listed column is
-                    // cast directly, so a NULL in any of them throws.
+                    // Rows without an id are skipped. In the remaining rows every listed column
+                    // except the external url is cast directly, so a NULL in any of them throws.
                     if (dr["ID_9140"] != DBNull.Value)
                     {
                         info.FileId = (Guid)dr["ID_9140"];
@@ -859,7 +859,7 @@ namespace Welvolor.Dalnetix.Server.Data.Sql
                         info.AddDate = (DateTime)dr["ADDDATE_9140"];
                         info.ChangeDate = (DateTime)dr["CHANGEDATE_9140"];
                         info.Data = (byte[])dr["COMPRESSEDDATA_9140"];
-                        info.ExternalUrl = (string)dr["EXTERNALURL_9140"];
+                        info.ExternalUrl = dr["EXTERNALURL_9140"] as string;
                         retval.Add(info);
                     }
                 }
