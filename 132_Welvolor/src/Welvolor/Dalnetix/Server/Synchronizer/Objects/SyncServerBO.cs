@@ -180,19 +180,18 @@ namespace Welvolor.Dalnetix.Server.Synchronizer.Objects
             // ensure required geounits (adds new to existing ones) 
             DateTime? geounitsGenerateResult = null;
             int attempt = 1;
-            // At most three attempts, each failure followed by a one-second pause. Only a thrown
-            // exception advances the counter; a null result is retried without it. Cancellation is
-            // not checked here.
-            while (!geounitsGenerateResult.HasValue && attempt < 4) {
+            // At most three attempts, each failure followed by a one-second pause. Both a thrown
+            // exception and a null result advance the counter; cancellation stops the retries.
+            while (!geounitsGenerateResult.HasValue && attempt < 4 && !cancellationToken.IsCancellationRequested) {
                 try {
                     geounitsGenerateResult = ProcessGenerationDO.GenerateGeounits(false);
                 }
                 catch (Exception ex) {
                     Log.Warning(ex, "Unable to refresh geounits, attempt {attempt}", attempt);
-                    attempt++;
                 }
 
                 if (!geounitsGenerateResult.HasValue) {
+                    attempt++;
                     System.Threading.Thread.Sleep(1000);
                 }
             }
