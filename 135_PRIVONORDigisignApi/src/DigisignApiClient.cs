@@ -209,6 +209,11 @@ namespace PRIVONOR.DigisignApi
                 envelope = JsonConvert.DeserializeObject<Envelope>(res.ResponseStr) as Envelope;
                 envelopeid = envelope.id;
             }
+            if (envelope == null)
+            {
+                Log.Error("Failed to create a Digisign envelope from template {templateid}.", templateid);
+                return (null, res.ErrorMessage ?? "Failed to create the Digisign envelope from the template.");
+            }
             // A default body is sent only when the template supplies no email body, so a
             // template's own text is kept. The subject is always the contract id.
             res = await PutAsJsonAsync("api/envelopes/" + envelopeid,
@@ -220,6 +225,11 @@ namespace PRIVONOR.DigisignApi
             if (!string.IsNullOrEmpty(res.ResponseStr))
             {
                 d = JsonConvert.DeserializeObject<Documents>(res.ResponseStr);
+            }
+            if (d == null && attachmentFilesWithDocument.Any())
+            {
+                Log.Error("Failed to read the documents of the Digisign envelope: {envelopeid}.", envelopeid);
+                return (null, res.ErrorMessage ?? "Failed to read the documents of the Digisign envelope.");
             }
 
             //documents without signature tags.
@@ -234,14 +244,29 @@ namespace PRIVONOR.DigisignApi
                     // The file is uploaded first. The returned id is then referenced by its path
                     // as the replacement source for the template document.
                     var fileid = await UploadFileAndGetFileId(attachment.AttachmentFile).ConfigureAwait(false);
+                    if (string.IsNullOrEmpty(fileid))
+                    {
+                        Log.Error("Failed to upload the attachment file {fileName} to Digisign.", attachment.AttachmentFile.FileName);
+                        return (null, "Failed to upload the attachment file " + attachment.AttachmentFile.FileName + ".");
+                    }
                     //Adding files to existing documents: https://developers.digisign.org/api/documents/add-a-file
                     res = await PostAsJsonAsync($"/api/envelopes/{envelopeid}/documents/{document.id}/replace-file",
                         new { source = "/api/files/" + fileid }).ConfigureAwait(false);
+                    if (res.ResponseStr == null)
+                    {
+                        Log.Error("Failed to replace the file of document {documentname}.", document.name);
+                        return (null, res.ErrorMessage ?? "Failed to replace the file of document " + document.name + ".");
+                    }
 
                     // After its file is replaced, the document is renamed to the attachment file
                     // name and tagged with the contract attachment id.
                     res = await PutAsJsonAsync("api/envelopes/" + envelopeid + "/documents/" + document.id,
                           new { id = attachment.AttachmentFile.ContractAttachmentId.ToString(), name = attachment.AttachmentFile.FileName }).ConfigureAwait(false);
+                    if (res.ResponseStr == null)
+                    {
+                        Log.Error("Failed to rename document {documentname}.", document.name);
+                        return (null, res.ErrorMessage ?? "Failed to rename document " + document.name + ".");
+                    }
 
                     // Documents with no signature tag get placeholder-based tags later, once per
                     // recipient that has a placeholder.
@@ -357,8 +382,8 @@ namespace PRIVONOR.DigisignApi
         }
 
         /// <summary>
-        /// Returns an empty string when the upload fails. Callers still use it to build the file
-        /// path.
+        /// Returns an empty string when the upload fails. Some callers still use it to build the
+        /// file path.
         /// </summary>
         private async Task<string> UploadFileAndGetFileId(AttachmentFile attachment)
         {
@@ -387,7 +412,7 @@ namespace PRIVONOR.DigisignApi
             // Recipients other than signers and approvers are ignored. An empty set counts as "all
             // embeddable" because All is true on an empty sequence.
             return (recipients.Where(r => r.role == "signer" || r.role == "approver").All(r => r.authenticationOnSignature == "none" && r.signatureType == "biometric"),
-                string.Join(',', recipients.Where(r => r.role == "signer" || r.role == "approver").Where(r => r.authenticationOnSignature == "none" && r.signatureType == "biometric").Select(r => r.alias)));
+                string.Join(',', recipients.Where(r => r.role == "signer" || r.role == "approver").Where(r => !(r.authenticationOnSignature == "none" && r.signatureType == "biometric")).Select(r => r.alias)));
         }
 
         private IEnumerable<Document> GetDocumentsMatchingAttachments(Documents documents, List<AttachmentFile> attachmentFiles, Dictionary<string, string> documentMatchRegexes)
@@ -497,6 +522,8 @@ namespace PRIVONOR.DigisignApi
             {
                 recipients = JsonConvert.DeserializeObject<Recipients>(res.ResponseStr);
             }
+            if (recipients == null)
+                return (null, null);
 
             // Signers and approvers are passed as resource paths, in the form the embed endpoint
             // expects.
@@ -577,6 +604,8 @@ namespace PRIVONOR.DigisignApi
             {
                 d = JsonConvert.DeserializeObject<Documents>(r.ResponseStr); 
             }
+            if (d == null)
+                throw new InvalidOperationException($"Failed to read the documents of Digisign envelope {envelopeid}: {r.ErrorMessage}");
             // An empty dictionary forces plain name-containment matching here, whatever regexes
             // the caller passed in.
             var fakeDocumentMatchRegex = new Dictionary<string, string>();
