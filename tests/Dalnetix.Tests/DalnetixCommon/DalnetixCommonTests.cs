@@ -23,7 +23,7 @@ public class DalnetixCommonTests
 
         string connectionString = provider.GetConnectionStringMain();
 
-        Assert.Equal(@"data source=srv\SQL;initial catalog=crm;user id=app;password=s3cret;Application Name=Tests;Connection Timeout=5;TrustServerCertificate=true;MultipleActiveResultSets=True", connectionString);
+        Assert.Equal(@"data source=srv\SQL;initial catalog=crm;user id=app;password=s3cret;Application Name=Tests;Connection Timeout=5;Encrypt=True;TrustServerCertificate=false;MultipleActiveResultSets=True", connectionString);
         ConnectionProviderManager.Initialize(provider);
         Assert.Same(provider, ConnectionProviderManager.GetDefaultProvider());
         Assert.Equal("def", provider.Name);

@@ -7,7 +7,7 @@ namespace Welvolor.Dalnetix.Common.Providers.ConnectionStringProvider
     {
         /// <summary>
         /// The leading semicolon joins the options onto the core properties. The certificate trust
-        /// option makes the connection accept any server certificate.
+        /// option makes the connection encrypt and validate the server certificate.
         /// </summary>
         public override string GetConnectionStringMain()
         {
@@ -20,7 +20,7 @@ namespace Welvolor.Dalnetix.Common.Providers.ConnectionStringProvider
                 AdditionalOptions = ";" +
                     $"Application Name={DataCFG.ApplicationName};" +
                     $"Connection Timeout={ConnectionTimeout};" +
-                    "TrustServerCertificate=true;" +
+                    "Encrypt=True;TrustServerCertificate=false;" +
                     "MultipleActiveResultSets=True"
             };
 
@@ -41,7 +41,7 @@ namespace Welvolor.Dalnetix.Common.Providers.ConnectionStringProvider
                 AdditionalOptions = ";" +
                     $"Application Name={DataCFG.ApplicationName};" +
                     $"Connection Timeout={ConnectionTimeout};" +
-                    "TrustServerCertificate=true;" +
+                    "Encrypt=True;TrustServerCertificate=false;" +
                     "MultipleActiveResultSets=True"
             };
 
