@@ -509,7 +509,7 @@ public class ExcelWorkbook : IExcelWorkbook
         for (int i = 0; i < props.Count; i++)
         {
             PropertyDescriptor prop = props[i];
-            table.Columns.Add(prop.Name, prop.PropertyType);
+            table.Columns.Add(prop.Name, Nullable.GetUnderlyingType(prop.PropertyType) ?? prop.PropertyType);
         }
         // One buffer is reused for every row; DataRowCollection.Add copies the values into the
         // row.
