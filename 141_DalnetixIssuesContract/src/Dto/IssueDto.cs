@@ -82,8 +82,8 @@ namespace Dalnetix.Issues.Contract.Dto
 			newDto.Type = this.Type;
 
 			newDto.Links = new List<IssueLinkDto>();
-			// Throws if Links is null, which it is after either constructor until set.
-			foreach (IssueLinkDto link in Links)
+			// Links is null after either constructor until set; a null Links copies no links.
+			foreach (IssueLinkDto link in Links ?? new List<IssueLinkDto>())
 			{
 				// A link of any other subtype leaves this null, and null is still added to the
 				// list.
