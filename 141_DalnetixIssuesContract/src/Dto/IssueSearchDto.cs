@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
@@ -68,11 +69,11 @@ namespace Dalnetix.Issues.Contract.Dto
             XElement xroot = xdoc.Descendants().First();
             // An empty or missing id yields null; a missing element throws and is caught.
             try { if (xroot.Element("institution-id").Value != "") this.InstitutionId = Guid.Parse(xroot.Element("institution-id").Value); } catch { this.InstitutionId = null; }
-            // WriteXml emits dd/MM/yyyy, but parsing uses the current culture, so a different
-            // culture can misread or reject it; a failure becomes MinValue, not null.
-            try { this.DateFrom = DateTime.Parse(xroot.Element("DateFrom").Value); } catch { this.DateFrom = DateTime.MinValue; }
+            // WriteXml emits dd/MM/yyyy in the current culture, and it is parsed with the same
+            // pattern; a failure becomes MinValue, not null.
+            try { this.DateFrom = DateTime.ParseExact(xroot.Element("DateFrom").Value, "dd/MM/yyyy", CultureInfo.CurrentCulture); } catch { this.DateFrom = DateTime.MinValue; }
             // Missing or unreadable dates become MaxValue, an open upper bound.
-            try { this.DateTo = DateTime.Parse(xroot.Element("DateTo").Value); } catch { this.DateTo = DateTime.MaxValue; }
+            try { this.DateTo = DateTime.ParseExact(xroot.Element("DateTo").Value, "dd/MM/yyyy", CultureInfo.CurrentCulture); } catch { this.DateTo = DateTime.MaxValue; }
             // Missing elements yield an empty string rather than null.
             try { this.InstitutionICO = xroot.Element("ICO").Value; } catch { this.InstitutionICO = ""; }
             try { this.InvoiceNo = xroot.Element("InvoiceNo").Value; } catch { this.InvoiceNo = ""; }
