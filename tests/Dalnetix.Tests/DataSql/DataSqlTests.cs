@@ -1,6 +1,13 @@
 using System.Data;
 using TelsaVio.Core.Values;
+using TelsaVio.Core.Values.Finance.Contract;
 using TelsaVio.Data.Sql;
+using welvolor.dalnetix.Core.Values;
+using welvolor.dalnetix.Core.Values.Finance.Contract;
+using welvolor.dalnetix.Core.Values.QueryBuilder;
+using welvolor.dalnetix.Data.Sql;
+using welvolor.dalnetix.Data.Sql.Finance.Contract;
+using welvolor.dalnetix.Data.Sql.QueryBuilder;
 
 namespace Dalnetix.Tests.DataSql;
 
@@ -48,5 +55,26 @@ public class DataSqlTests
         Assert.Equal("2024-03-05 14:07:09.123", t.Rows[0]["CHANGEDATE_0001"]);
         Assert.Equal(DBNull.Value, t.Rows[1]["CHANGEDATE_0001"]);
         Assert.Equal(2, t.Columns.Count);
+    }
+
+    [Fact]
+    public void Rows_with_an_empty_duration_list_a_smallint_width_or_a_link_key_are_read()
+    {
+        var t = new DataTable();
+        t.Columns.Add("PERCENTAGE_DURATION_LIST_0205", typeof(string));
+        t.Columns.Add("FIRSTCOLUMNABSOLUTEWIDTH_3113", typeof(short));
+        t.Columns.Add("ID_0615", typeof(Guid));
+        var id = Guid.NewGuid();
+        t.Rows.Add("", (short)120, id);
+
+        var detail = new ActivityTypeDetailVO();
+        ActivityTypeDO.Instance.populateVO(detail, t.Rows[0]);
+        Assert.Empty(detail.PercentageDurationList);
+
+        var visibility = new CoGroupboxVisibilityVO();
+        CoGroupboxVisibilityDO.Instance.populateVO(visibility, t.Rows[0]);
+        Assert.Equal(120, visibility.FirstColAbsWidth);
+
+        Assert.Equal(id, ProductCoTypeDO.Instance.PopulateVO(t.Rows[0]).Id);
     }
 }
