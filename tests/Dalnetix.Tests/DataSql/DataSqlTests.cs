@@ -77,4 +77,15 @@ public class DataSqlTests
 
         Assert.Equal(id, ProductCoTypeDO.Instance.PopulateVO(t.Rows[0]).Id);
     }
+
+    [Fact]
+    public void Field_queries_exclude_on_doesnt_match_and_join_parent_workplaces_by_the_parent()
+    {
+        var condition = new ColumnCondition { ColumnName = "VALUE", DataType = "multivalue", CompareType = CompareType.ValueDoesntMatch, Value = "a" };
+        Assert.Contains(" not (", QueryHelper.WhereAll(new List<ColumnCondition> { condition }));
+
+        var field = new CoFieldVO(Guid.NewGuid()) { Type = "combo_workplaces" };
+        CoFieldDO.BuildFieldQuery(true, new List<string> { "CO_PARENT_" + field.Id }, new List<CoFieldVO> { field }, true, null, out _, out var from, out _);
+        Assert.Contains("ID_3100_CONTRACT = c.CONTRACT_ID_PARENT", from);
+    }
 }
