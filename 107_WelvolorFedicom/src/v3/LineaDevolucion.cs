@@ -291,10 +291,11 @@ namespace Welvolor.Fedicom.v3
 	                hash = hash * 59 + ValeEstupefaciente.GetHashCode();
 	            if (Observaciones != null)
 	                hash = hash * 59 + Observaciones.GetHashCode();
-	            // Uses the list's own GetHashCode, inherited from object, not its elements'
-	            // hashes.
+	            // Combines its incidents' hashes in order, so element-wise equal lists give the
+	            // same hash.
 	            if (Incidencias != null)
-	                hash = hash * 59 + Incidencias.GetHashCode();
+	                foreach (var incidencia in Incidencias)
+	                    hash = hash * 59 + (incidencia == null ? 0 : incidencia.GetHashCode());
 	            return hash;
 	        }
 	    }
