@@ -131,6 +131,19 @@ public class ContractTests
     }
 
     [Fact]
+    public void Commission_label_leaves_the_day_segment_empty_for_a_day_without_value()
+    {
+        var contract = new ContractDomain
+        {
+            Number = "7", Person = new Dalnetix.Common.Domain.Person { SortName = "Novak" },
+            Type = new Dalnetix.Common.Domain.DramerexType { Name = "Loan" }, State = new Dalnetix.Common.Domain.DramerexType { Name = "Open" },
+            Values = [new CoValue { Field = new CoField { Key = "CF_M_CSP" }, Value = "C1" }, new CoValue { Field = new CoField { Key = "CF_M_DAY" } }]
+        };
+
+        Assert.Equal("Novak-C1--Loan-Open-7", contract.CommissionCustomDisplayName());
+    }
+
+    [Fact]
     public void Field_default_is_evaluated_as_expression_only_after_an_equals_sign()
     {
         var contract = new ContractDto { Number = "N-1", Person = new PersonSimpleDto { Address = new AddressDto { EmailWork = "w@x.cz" } } };
