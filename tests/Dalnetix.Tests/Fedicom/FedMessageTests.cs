@@ -84,7 +84,14 @@ public class FedMessageTests
         Assert.Contains("\"codigoArticulo\": \"847000\"", json);
         var back = JsonConvert.DeserializeObject<Pedido>(json);
         Assert.True(back == pedido);
+        Assert.Equal(pedido.GetHashCode(), back.GetHashCode());
         back.Lineas[0].Cantidad = 1;
         Assert.NotEqual(pedido, back);
+    }
+
+    [Fact]
+    public void Albaran_with_a_list_is_not_equal_to_one_without()
+    {
+        Assert.False(new Albaran { Lineas = [] }.Equals(new Albaran()));
     }
 }
