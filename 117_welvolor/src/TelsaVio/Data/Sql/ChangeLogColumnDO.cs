@@ -99,9 +99,7 @@ namespace TelsaVio.Data.Sql
             // applies to the new Id.
             param[i++] = SqlHelper.createSqlParameter("@ID_OLD_9205", SqlDbType.UniqueIdentifier, pVO.OriginalId.Equals(Guid.Empty) ? null : (object)pVO.OriginalId);
             param[i++] = SqlHelper.createSqlParameter("@ID_NEW_9205", SqlDbType.UniqueIdentifier, pVO.CurrentId.Equals(Guid.Empty) ? null : (object)pVO.CurrentId);
-            // ChangedDate is used for both the add date and the change date, so a synced record
-            // carries a single timestamp.
-            param[i++] = SqlHelper.createSqlParameter("@ADDDATE_0001", SqlDbType.DateTime, pVO.ChangedDate);
+            param[i++] = SqlHelper.createSqlParameter("@ADDDATE_0001", SqlDbType.DateTime, pVO.CreatedDate);
             param[i++] = SqlHelper.createSqlParameter("@ADDUSER_0001", SqlDbType.NVarChar, 50, pVO.CreatedUser);
             param[i++] = SqlHelper.createSqlParameter("@CHANGEDATE_0001", SqlDbType.DateTime, pVO.ChangedDate);
             param[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pVO.ChangedUser);
