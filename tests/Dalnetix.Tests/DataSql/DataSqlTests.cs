@@ -1,6 +1,7 @@
 using System.Data;
 using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance.Contract;
+using TelsaVio.Core.Values.CombinedVOs;
 using TelsaVio.Data.Sql;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.Finance.Contract;
@@ -87,5 +88,23 @@ public class DataSqlTests
         var field = new CoFieldVO(Guid.NewGuid()) { Type = "combo_workplaces" };
         CoFieldDO.BuildFieldQuery(true, new List<string> { "CO_PARENT_" + field.Id }, new List<CoFieldVO> { field }, true, null, out _, out var from, out _);
         Assert.Contains("ID_3100_CONTRACT = c.CONTRACT_ID_PARENT", from);
+    }
+
+    [Fact]
+    public void Row_columns_load_into_the_fields_they_name()
+    {
+        var t = new DataTable();
+        t.Columns.Add("PHONEWORK1_0011");
+        t.Columns.Add("PHONEWORK2_0011");
+        t.Columns.Add("SUBMITTER_0900");
+        t.Rows.Add("111", "222", "Jana");
+
+        var institution = new InstitutionForMergeCVO();
+        InstitutionDO.Instance.populateVO(institution, t.Rows[0], false);
+        Assert.Equal(("111", "222"), (institution.WorkPhone1, institution.WorkPhone2));
+
+        var message = new HPmessageVO();
+        HPmessageDO.Instance.populateVO(message, t.Rows[0]);
+        Assert.Equal("Jana", message.Submitter);
     }
 }
