@@ -107,4 +107,12 @@ public class DataSqlTests
         HPmessageDO.Instance.populateVO(message, t.Rows[0]);
         Assert.Equal("Jana", message.Submitter);
     }
+
+    [Fact]
+    public void A_quoted_password_with_a_doubled_quote_is_masked_whole()
+    {
+        var masked = ConnectionStringMasker.Sanitize("Server=db;Password=\"ab\"\"cd\";Unknown Key=1");
+
+        Assert.Equal("Server=db;Password=" + ConnectionStringMasker.Mask + ";Unknown Key=1", masked);
+    }
 }
