@@ -167,9 +167,12 @@ public class XmlSerializerDataAdapter : IDataAdapter, IDalnetixDataAdapter
                 XmlNode item_node = pThis_node.OwnerDocument.CreateNode(XmlNodeType.Element, "item", string.Empty);
                 pThis_node.AppendChild(item_node);
 
-                // Each item is walked as an object, so primitive items only give the public
-                // properties of their type, for example Length for a string.
-                this.processObject(item_node, item);
+                // Primitive and decimal items become the item's text and null items leave it empty.
+                // Other items are walked as objects, so a string only gives its Length.
+                if (item != null && (item.GetType().IsPrimitive || item is decimal))
+                    item_node.InnerText = Convert.ToString(item, CultureInfo.InvariantCulture);
+                else if (item != null)
+                    this.processObject(item_node, item);
             }
         }
     }
@@ -190,7 +193,10 @@ public class XmlSerializerDataAdapter : IDataAdapter, IDalnetixDataAdapter
                 XmlNode item_node = pThis_node.OwnerDocument.CreateNode(XmlNodeType.Element, "item", string.Empty);
                 pThis_node.AppendChild(item_node);
 
-                processObject(item_node, item);
+                if (item != null && (item.GetType().IsPrimitive || item is decimal))
+                    item_node.InnerText = Convert.ToString(item, CultureInfo.InvariantCulture);
+                else if (item != null)
+                    processObject(item_node, item);
             }
         }
     }
