@@ -91,7 +91,7 @@ public class XmlSerializerDataAdapter : IDataAdapter
 	}
 
 	/// <summary>
-	/// Each element becomes an "Item" child; null elements would throw when their type is read.
+	/// Each element becomes an "Item" child; a primitive or decimal is its text, a null leaves it empty.
 	/// </summary>
 	private void ProcessListData(XmlNode pNode, PropertyInfo pi, object data)
 	{
@@ -106,7 +106,10 @@ public class XmlSerializerDataAdapter : IDataAdapter
 				XmlNode xitem = node.OwnerDocument.CreateNode(XmlNodeType.Element, "Item", null);
 				node.AppendChild(xitem);
 
-				ProcessObject(xitem, t);
+				if (t != null && (t.GetType().IsPrimitive || t is decimal))
+					xitem.InnerText = t.ToString();
+				else if (t != null)
+					ProcessObject(xitem, t);
 			}
 		}
 	}
