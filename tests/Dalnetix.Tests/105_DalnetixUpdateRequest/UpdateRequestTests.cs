@@ -61,14 +61,20 @@ public class UpdateRequestTests
         Assert.Null(UprSerializationHelper.Create(new Request { ReqActKey = ReqActKey.DeleteWpl }));
         Assert.Throws<NotSupportedException>(() => UprSerializationHelper.SerializeUpdateRequest(new UpdateRequestDto { ReqActKey = ReqActKey.MissingSales }));
         Assert.Throws<NotSupportedException>(() => UprSerializationHelper.Create(new Request { ReqActKey = ReqActKey.NewPersNewInst, Data = "<update-request/>" }));
+        // searching a stored workplace deletion, or an unknown id, finds nothing to show
+        Assert.Null(Service(() => null, ("Find", _ => new Request { ReqActKey = ReqActKey.DeleteWpl })).Service.SearchUpdateRequest(Guid.NewGuid()));
+        Assert.Null(Service(() => null, ("Find", _ => null)).Service.SearchUpdateRequest(Guid.NewGuid()));
     }
 
     [Fact]
     public void A_duplicity_keeps_the_original_first_and_a_deletion_carries_both_kinds_of_record()
     {
         var dup = new UpdateRequestDto { ReqActKey = ReqActKey.DuplicityInst, OriginalInstitution = Institution("Die"), UpdatedInstitution = Institution("Live") };
+        dup.UpdatedInstitution.ChainInstitution = new InstitutionDto { Id = Guid.NewGuid(), Name = "Chain" };
         var read = UprSerializationHelper.Create(new Request { ReqActKey = ReqActKey.DuplicityInst, Data = UprSerializationHelper.SerializeUpdateRequest(dup) });
         Assert.Equal(("Die", "Live"), (read.OriginalInstitution.Name, read.UpdatedInstitution.Name));
+        // a chain provider saved without an address is read back without one
+        Assert.Equal(("Chain", null), (read.UpdatedInstitution.ChainInstitution.Name, read.UpdatedInstitution.ChainInstitution.Address));
         Assert.Equal(dup.OriginalInstitution.Id, read.OriginalInstitution.Id);
         Assert.Empty(read.UpdatedInstitution.Profiles);
 
