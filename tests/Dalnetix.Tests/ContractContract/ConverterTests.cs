@@ -18,6 +18,7 @@ public class ConverterTests
         Assert.Equal(id, Converter.GetId(co));
         Assert.Equal(parent, Converter.GetParentId(co));
         Assert.Equal(scalar, Converter.GetParentId(co with { Values = new Values(id, null, scalar) }));
+        Assert.Equal(parent, Converter.GetParentId(new { Values = new { Id = id, ParentContract = new { Id = parent } } }));
         Assert.Equal("100", Converter.GetValue(co, "amount"));
         Assert.Null(Converter.GetValue(co, "Amount"));
         Assert.Equal(Guid.Empty, Converter.GetId(new object()));
