@@ -1,4 +1,5 @@
 using System.Text;
+using System.Xml;
 using Dalnetix.Cache.Service.Contract;
 using Dalnetix.Common.Service.Contract.Settings;
 using Dalnetix.Core.Dto;
@@ -62,6 +63,21 @@ public class TemplateProcessorTests
 
         info.XSLTParameters = new() { ["app"] = "call-site" };
         Assert.Equal("Visit|other|n|https://caller.test|call-site|Prod", Render(data, info));
+    }
+
+    [Fact]
+    public void Lists_keep_numbers_and_null_items_and_null_entries_are_written_empty()
+    {
+        var data = new { L = new List<object> { "ab", 1.5m, null } };
+        Assert.Equal("<source><list name=\"L\"><item>ab</item><item>1.5</item><item /></list></source>", ((XmlDocument)new XmlSerializerDataAdapterV2().ToXml(data)).OuterXml);
+        Assert.Equal("<source><list name=\"n\"><item>1</item><item /></list></source>", ((XmlDocument)new XmlSerializerDataAdapterV2().ToXml(new Dictionary<string, object> { ["n"] = new List<object> { 1, null } })).OuterXml);
+        var v1 = (XmlDocument)new Dalnetix.Templates.XmlSerializerDataAdapter().ToXml(data);
+        Assert.Equal((3, "1.5"), (v1.SelectNodes("//item").Count, v1.SelectSingleNode("//item[2]").InnerText));
+
+        var xml = new StringBuilder();
+        using (var writer = XmlWriter.Create(xml, new() { ConformanceLevel = ConformanceLevel.Fragment }))
+            new ObjectDictionarySerializableWrapper { ObjectDictionary = new() { ["a"] = null, ["b"] = 1 } }.WriteXml(writer);
+        Assert.Equal("<a /><b>1</b>", xml.ToString());
     }
 
     [Fact]
