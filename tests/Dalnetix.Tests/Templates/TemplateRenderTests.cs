@@ -92,6 +92,15 @@ public class TemplateRenderTests
     }
 
     [Fact]
+    public void XmlSerializerDataAdapter_writes_lists_of_strings_numbers_and_nulls()
+    {
+        var items = ((System.Xml.XmlDocument)new XmlSerializerDataAdapter { Data = new { Tags = new List<object> { "ab", 5, null } } }.GetXmlData()).SelectNodes("/source/Tags/Item");
+
+        Assert.Equal(3, items.Count);
+        Assert.Equal(("5", ""), (items[1].InnerText, items[2].InnerText));
+    }
+
+    [Fact]
     public void RazorRender_compiles_templates_that_use_the_models_lists()
     {
         var html = Razor("@{ var lines = ((Dalnetix.Tests.Templates.TemplateRenderTests.Order)Model.Model).Lines.Where(l => l.Qty > 0).ToList(); }@lines.Count @lines[0].Name", Sample);
