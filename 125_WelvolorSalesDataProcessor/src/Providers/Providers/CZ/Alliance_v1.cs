@@ -341,7 +341,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.CZ
 				i++;
 			}
 			// The export starts at the header row i, so its names become the column names.
-			var data = sheet.ExportDataTable(i, 1, sheet.Rows.Length - i, sheet.Columns.Length, ExcelExportDataTableOptions.ColumnNames | ExcelExportDataTableOptions.ExtractDisplayText);
+			var data = sheet.ExportDataTable(i, 1, sheet.Rows.Length - i + 1, sheet.Columns.Length, ExcelExportDataTableOptions.ColumnNames | ExcelExportDataTableOptions.ExtractDisplayText);
 			var dtDestination = GetDiscountTable();
 			foreach (DataRow raw in data.Rows)
 			{
