@@ -134,20 +134,18 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.ES
 
         protected override Task<ReportFile> IsValidImportFile(ResolveResult file, DistributorBranch branch, CancellationToken cancellationToken)
         {
-            // Files that are not Excel return null, not a completed task, so callers must
-            // null-check the returned task itself.
             string extension = Path.GetExtension(file.FileName).ToLowerInvariant();
 
             if (extension != ".xls" && extension != ".xlsx")
             {
                 Log_r.Information(file.FileName + " has unsupported extension");
-                return null;
+                return Task.FromResult<ReportFile>(null);
             }
             var filename = Path.GetFileNameWithoutExtension(file.FileName);
             if (filename.Length < 10)
             {
                 Log_r.Information("Can't parse date from filename: " + file.FileName);
-                return null;
+                return Task.FromResult<ReportFile>(null);
             }
 
             // The last ten characters must be a date, e.g. "ventas_15-03-2024" gives 15 March
@@ -156,7 +154,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.ES
             if (!DateTime.TryParseExact(filename, "dd-MM-yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var dateTime))
             {
                 Log_r.Warning("Invalid date suffix in filename: " + file.FileName);
-                return null;
+                return Task.FromResult<ReportFile>(null);
             }
 
             // The sale is dated one day before the name's date, so "15-03-2024" becomes 14 March
