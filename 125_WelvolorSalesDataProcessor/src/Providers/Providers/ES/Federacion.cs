@@ -57,18 +57,17 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.ES
         {
             string extension = Path.GetExtension(file.FileName).ToLowerInvariant();
 
-            // A rejected file returns null instead of a Task, so callers must null-check the task.
             if (extension != ".csv")
             {
                 Log_r.Information(file.FileName + " has unsupported extension");
-                return null;
+                return Task.FromResult<ReportFile>(null);
             }
             var filename = Path.GetFileNameWithoutExtension(file.FileName);
             var result = new ReportFile() { FileType = TypeOfFile.Odbyt };
             if (filename.Length < 17)
             {
                 Log_r.Information("Can't parse date from filename: " + file.FileName);
-                return null;
+                return Task.FromResult<ReportFile>(null);
             }
 
             // The name must end in a range like "20240301_20240331": the first eight characters
@@ -78,7 +77,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.ES
             if (!DateTime.TryParseExact(filename.Substring(0, 8), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var dateTime))
             {
                 Log_r.Warning("Invalid date from suffix in filename: " + file.FileName);
-                return null;
+                return Task.FromResult<ReportFile>(null);
             }
 
             result.DateOfSale = dateTime;
@@ -86,7 +85,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.ES
             if (!DateTime.TryParseExact(filename.Substring(9), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var toDateTime))
             {
                 Log_r.Warning("Invalid date to suffix in filename: " + file.FileName);
-                return null;
+                return Task.FromResult<ReportFile>(null);
             }
 
             result.LastDateOfSale = toDateTime;
