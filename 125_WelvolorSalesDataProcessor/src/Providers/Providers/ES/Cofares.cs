@@ -44,21 +44,21 @@ public class Cofares : BaseSpanishProvider
         if (Path.GetExtension(file.FileName).ToLowerInvariant() != ".csv")
         {
             Log.Information($"{file.FileName} has unsupported extension");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         var fileNameNoExt = Path.GetFileNameWithoutExtension(file.FileName);
         if (fileNameNoExt.Length < 8)
         {
             Log.Information($"Can't parse date from filename: {file.FileName}");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         fileNameNoExt = fileNameNoExt.Substring(fileNameNoExt.Length - 8);
         if (!DateTime.TryParseExact(fileNameNoExt, "yyyyMMdd", CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var importDate))
         {
             Log.Warning($"Invalid date suffix in filename: {file.FileName}");
-            return null;
+            return Task.FromResult<ReportFile>(null);
         }
 
         var rf = new ReportFile
