@@ -25,11 +25,8 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.CZ
 			}
 			else
 			{
-				var rowWeekOfYear =
-					CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(row.Date,
-						CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
-				var weekOfYear = CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(fileInfo.ReportFile.DateOfSale,
-					CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
+				var rowWeekOfYear = ISOWeek.GetWeekOfYear(row.Date);
+				var weekOfYear = ISOWeek.GetWeekOfYear(fileInfo.ReportFile.DateOfSale);
 
 				if (rowWeekOfYear != weekOfYear)
 					throw new ApplicationException(
