@@ -373,8 +373,8 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers
                 case PeriodType.Weekly:
                     // Weeks are numbered by the ISO-like rule: the week starts on Monday, and the
                     // first week is the first one with four days in the new year.
-                    var week = CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(dateOfSale, CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
-                    var fileWeek = CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(dateOfFile, CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
+                    var week = ISOWeek.GetWeekOfYear(dateOfSale);
+                    var fileWeek = ISOWeek.GetWeekOfYear(dateOfFile);
                     if (week == fileWeek)
                         return true;
                     else
