@@ -56,6 +56,7 @@ public class SalesDataProcessorTests
     [Theory]
     [InlineData(PeriodType.Weekly, "2024-03-04", "2024-03-10", true)]
     [InlineData(PeriodType.Weekly, "2024-03-04", "2024-03-11", false)]
+    [InlineData(PeriodType.Weekly, "2024-12-30", "2025-01-02", true)]
     [InlineData(PeriodType.TwoWeeks, "2024-03-04", "2024-03-17", true)]
     [InlineData(PeriodType.HalfMonthly, "2024-03-01", "2024-03-16", true)]
     [InlineData(PeriodType.HalfMonthly, "2024-03-01", "2024-03-17", false)]
