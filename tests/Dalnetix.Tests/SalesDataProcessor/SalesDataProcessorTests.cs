@@ -1,5 +1,6 @@
 using System.Text;
 using Welvolor.SalesDataProcessor.Domain;
+using Welvolor.SalesDataProcessor.Domain.Dto;
 using Welvolor.SalesDataProcessor.Providers.Providers;
 using Welvolor.SalesDataProcessor.Providers.Providers.ES;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
@@ -85,6 +86,19 @@ public class SalesDataProcessorTests
     private sealed class Probe : InputFileConverterProvider
     {
         public static bool Valid(PeriodType period, DateTime file, DateTime sale) => IsDateValid(period, file, sale);
+    }
+
+    private sealed class CenfarteProbe : Cenfarte
+    {
+        public static Task<ReportFile> Valid(string name) => new CenfarteProbe().IsValidImportFile(new ResolveResult { FileName = name }, null, default);
+    }
+
+    [Fact]
+    public async Task A_first_decade_file_ends_on_the_tenth_and_a_file_of_another_type_is_passed_over()
+    {
+        Assert.Null(await CenfarteProbe.Valid("ventas.csv"));
+        var first = await CenfarteProbe.Valid("1 marzo.xlsx");
+        Assert.Equal((1, 10), (first.DateOfSale.Day, first.LastDateOfSale.Day));
     }
 
     [Fact]
