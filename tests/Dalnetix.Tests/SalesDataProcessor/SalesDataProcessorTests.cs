@@ -1,7 +1,9 @@
 using System.Text;
+using ClosedXML.Excel;
 using Welvolor.SalesDataProcessor.Domain;
 using Welvolor.SalesDataProcessor.Domain.Dto;
 using Welvolor.SalesDataProcessor.Providers.Providers;
+using Welvolor.SalesDataProcessor.Providers.Providers.CZ;
 using Welvolor.SalesDataProcessor.Providers.Providers.ES;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
 using Welvolor.SalesDataProcessor.Service;
@@ -99,6 +101,33 @@ public class SalesDataProcessorTests
         Assert.Null(await CenfarteProbe.Valid("ventas.csv"));
         var first = await CenfarteProbe.Valid("1 marzo.xlsx");
         Assert.Equal((1, 10), (first.DateOfSale.Day, first.LastDateOfSale.Day));
+    }
+
+    private static InputFileInfo OpenSheet(Type converter, int firstRow, params XLCellValue[][] rows)
+    {
+        var info = Open(converter, "sheet.xlsx", "");
+        using var wb = new XLWorkbook();
+        var ws = wb.AddWorksheet("S");
+        for (var r = 0; r < rows.Length; r++)
+            for (var c = 0; c < rows[r].Length; c++)
+                ws.Cell(firstRow + r, c + 1).Value = rows[r][c];
+        wb.SaveAs(info.DownloadPath);
+        return info;
+    }
+
+    [Fact]
+    public void Sheets_are_read_to_their_last_row_and_stock_from_each_warehouse_column()
+    {
+        var kk = OpenSheet(typeof(AllianceKK), 1,
+            ["fakturace", "KOD_PRIJEMCE", "NAZEV_PRIJEMCE", "ADRESA_PRIJEMCE", "MESTO_PRIJEMCE", "PSC_PRIJEMCE", "KOD_SUKL", "NAZEV_PR", "KUSY", "PC_BDPH_KS"],
+            ["3_2024", "100", "Lékárna", "Hlavní 1", "Brno", "60200", "123", "Aspirin", 5, 10.5],
+            ["3_2024", "101", "Lékárna", "Dlouhá 2", "Brno", "60200", "124", "Ibalgin", 2, 8]);
+        Assert.Equal([5, 2], kk.Converter.ReadSales(kk).Select(r => r.Quantity));
+
+        var gehe = OpenSheet(typeof(Gehe_v1), 9,
+            ["Kód", "Název", "Šarže", "Expirace", "Stav Praha", "Stav Brno", "Stav Ostrava"],
+            ["0123", "Aspirin", "B1", new DateTime(2026, 1, 31), 1, 2, 3]);
+        Assert.Equal([1, 2, 3], gehe.Converter.ReadStock(gehe).Select(r => r.Stock));
     }
 
     [Fact]
