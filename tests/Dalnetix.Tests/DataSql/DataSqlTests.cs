@@ -3,6 +3,7 @@ using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance.Contract;
 using TelsaVio.Core.Values.CombinedVOs;
 using TelsaVio.Data.Sql;
+using dalnetix.Data.Sql.EventManagement;
 using welvolor.dalnetix.Core.Values;
 using welvolor.dalnetix.Core.Values.Finance.Contract;
 using welvolor.dalnetix.Core.Values.QueryBuilder;
@@ -106,6 +107,12 @@ public class DataSqlTests
         var message = new HPmessageVO();
         HPmessageDO.Instance.populateVO(message, t.Rows[0]);
         Assert.Equal("Jana", message.Submitter);
+
+        var expenses = new DataTable();
+        expenses.Columns.Add("ID_0235", typeof(Guid));
+        expenses.Columns.Add("ID_0230_EVENTATTENDEE", typeof(Guid));
+        var attendee = Guid.NewGuid();
+        Assert.Equal(attendee, EventExpenseDO.Instance.PopulateVO(expenses.Rows.Add(Guid.NewGuid(), attendee)).Target?.Id);
     }
 
     [Fact]
