@@ -227,7 +227,7 @@ public class MedArt_v1 : InputFileConverterProvider
                 switch (columnName)
                 {
                     case "Kód tovaru":
-                        parsed.ProductCode = (string)value;
+                        parsed.ProductCode = value.ToString();
                         break;
                     case "Krátky názov tovaru":
                         parsed.ProductName = (string)value;
