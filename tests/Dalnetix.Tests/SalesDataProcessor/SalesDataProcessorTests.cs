@@ -6,6 +6,8 @@ using Welvolor.SalesDataProcessor.Providers.Providers;
 using Welvolor.SalesDataProcessor.Providers.Providers.CZ;
 using Welvolor.SalesDataProcessor.Providers.Providers.ES;
 using Welvolor.SalesDataProcessor.Providers.Providers.InputFileProviders;
+using Welvolor.SalesDataProcessor.Providers.Providers.SK;
+using Welvolor.SalesDataProcessor.Providers.Utils;
 using Welvolor.SalesDataProcessor.Service;
 using Welvolor.SalesDataProcessor.Service.Providers.Providers.CZ;
 using Dalnetix.Tests.Fakes;
@@ -42,6 +44,26 @@ public class SalesDataProcessorTests
         info.Converter.CheckLine(info, rows[1]);
         Assert.Equal((new DateTime(2024, 3, 1), Distributor), (rows[1].Date, rows[1].Pharmacy.Distributor));
         Assert.False(info.HasErrors());
+    }
+
+    [Fact]
+    public void Sheet_readers_read_the_last_used_row_and_column_and_date_cells()
+    {
+        // The sheet is saved over the longer downloaded file, as providers that rewrite their file do.
+        List<SalesInputRow> Read(Type converter, string header, params string[] rows)
+        {
+            var info = Open(converter, "sales.xlsx", new string(' ', 100_000));
+            var table = new System.Data.DataTable();
+            foreach (var name in header.Split(';')) table.Columns.Add(name);
+            foreach (var row in rows) table.Rows.Add(row.Split(';'));
+            ExcelUtil.SaveDataTable(info.DownloadPath, table);
+            return info.Read().Cast<SalesInputRow>().ToList();
+        }
+
+        Assert.Equal(["C1", "C2"], Read(typeof(Gemed), "KOD_SUKL;NAZ;PREDAJ;DATUM", "C1;Aspirin;5;2024-03-05", "C2;Ibalgin;2;2024-03-06").Select(r => r.ProductCode));
+        var pharex = Read(typeof(Pharex), "NAZOV_ODB;ICO;PSC;CISLO_ODB;ULICA_PRIJ;MESTO;MNOZSTVO;NAZOV_TOV;DATUMVYDAJ;CISLO_TOV", "Boots;123;949;P1;Hlavna 1;Nitra;5;Aspirin;2024-03-05;C1").Single();
+        Assert.Equal(("C1", 5), (pharex.ProductCode, pharex.Quantity));
+        Assert.Equal(new DateTime(2024, 3, 5), Read(typeof(Unimed_v1), "SUKL;POCET;DATUM", "C1;5;2024-03-05").Single().Date);
     }
 
     [Fact]
