@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Text;
 using ClosedXML.Excel;
 using Welvolor.SalesDataProcessor.Domain;
@@ -10,6 +11,7 @@ using Welvolor.SalesDataProcessor.Providers.Providers.SK;
 using Welvolor.SalesDataProcessor.Providers.Utils;
 using Welvolor.SalesDataProcessor.Service;
 using Welvolor.SalesDataProcessor.Service.Providers.Providers.CZ;
+using Welvolor.SalesDataProcessor.Service.Providers.Providers.UK;
 using Dalnetix.Tests.Fakes;
 using UkAlliance = Welvolor.SalesDataProcessor.Providers.Providers.UK.Alliance;
 
@@ -19,7 +21,7 @@ public class SalesDataProcessorTests
 {
     private static readonly Distributor Distributor = new() { Id = 1, Key = "ALLIANCE_UK" };
 
-    private static InputFileInfo Open(Type converter, string name, string content) => new(new ReportFile
+    private static InputFileInfo Open(Type converter, string name, string content, Welvolor.SalesDataProcessor.Service.CommonDao commonDao = null) => new(new ReportFile
     {
         FileType = TypeOfFile.Sales,
         OriginalFilename = name,
@@ -27,7 +29,7 @@ public class SalesDataProcessorTests
         DateOfSale = new DateTime(2024, 3, 1),
         LastDateOfSale = new DateTime(2024, 3, 31),
         DistributorBranch = new DistributorBranch { ProviderClass = converter.AssemblyQualifiedName, Distributor = Distributor }
-    }, null, null, null);
+    }, commonDao, null, null);
 
     [Fact]
     public void A_distributor_csv_is_read_row_by_row_into_sales_rows()
@@ -64,6 +66,20 @@ public class SalesDataProcessorTests
         var pharex = Read(typeof(Pharex), "NAZOV_ODB;ICO;PSC;CISLO_ODB;ULICA_PRIJ;MESTO;MNOZSTVO;NAZOV_TOV;DATUMVYDAJ;CISLO_TOV", "Boots;123;949;P1;Hlavna 1;Nitra;5;Aspirin;2024-03-05;C1").Single();
         Assert.Equal(("C1", 5), (pharex.ProductCode, pharex.Quantity));
         Assert.Equal(new DateTime(2024, 3, 5), Read(typeof(Unimed_v1), "SUKL;POCET;DATUM", "C1;5;2024-03-05").Single().Date);
+    }
+
+    [Fact]
+    public void Scm_lines_with_the_same_product_name_add_up()
+    {
+        var session = DispatchProxy.Create<NHibernate.ISession, SdpWorkerTests.StoreSession>();
+        ((SdpWorkerTests.StoreSession)(object)session).Stored.Add(new DistributorBranch { Id = 3, FileBranchKey = "D1" });
+        var line = "Aspirin;Boots;T1;Leeds;B1;D1;";
+        var info = Open(typeof(ImsScmOld), "scm.csv", $"Fact;PRD~PCK;OUTLET;TERR~ITORY;AREA;RSA~BRICK;SUPPLIER~DEPOT;WK1024\nUNITS;{line}5\nUNITS;{line}3\nVALUES STG;{line}10\nVALUES STG;{line}4\n",
+            new Welvolor.SalesDataProcessor.Service.CommonDao(session));
+
+        var row = info.Read().Cast<SalesInputRow>().Single();
+
+        Assert.Equal((8, 14m), (row.Quantity, row.Price));
     }
 
     [Fact]
