@@ -1,3 +1,5 @@
+using Dalnetix.Cache.Service.Contract;
+using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Domain;
 using Dalnetix.Core;
 using Dalnetix.Common.Service.Contract.Dto;
@@ -12,12 +14,14 @@ using Dalnetix.ExpenseDiary.Service.Contract.Dto;
 using Dalnetix.ExpenseDiary.Service.Contract.ET;
 using Dalnetix.ExpenseDiary.Service.Dto.Helper;
 using Dalnetix.ExpenseDiary.Service.ET;
+using Dalnetix.ExpenseDiary.Service.Settings;
 using Dalnetix.ExpenseDiary.Service.Validation;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Security.Service.Contract.DTO;
 using Dalnetix.Tests.Fakes;
 using Dalnetix.TrackingDiary.Dao.Contract;
 using Dalnetix.TrackingDiary.Dao.Contract.Domain;
+using Dalnetix.Validation.Service.Contract;
 using Spring.Objects;
 using Spring.Validation;
 using Diary = Dalnetix.ExpenseDiary.Dao.Contract.Domain.ExpenseDiary;
@@ -148,5 +152,32 @@ public class ExpenseDiaryRulesTests
         Assert.Equal(EdStatusTypes.Open, opening.Status);
         Assert.Equal(0m, balances.Single().Openbalance);
         Assert.Equal(("EUR", opening.Id), (balances[0].Currency, balances[0].Diary.Id));
+    }
+
+    [Fact]
+    public void Moving_a_visa_paid_entry_to_another_day_updates_its_mirror_income()
+    {
+        var diary = new Diary { Id = Guid.NewGuid(), Owner = new User { Id = Guid.NewGuid() }, Status = EdStatusTypes.Open };
+        var mirrorType = new DramerexType { Id = Guid.NewGuid() };
+        var entry = new EdEntry { Id = Guid.NewGuid(), Diary = diary, Date = Today, Description = "Hotel", PaidVisa = true, Amount = 100 };
+        var mirror = new EdEntry { Id = Guid.NewGuid(), Diary = diary, Date = Today, Description = "Hotel", Amount = 100, EdEntryType = mirrorType };
+        var service = new ManageExpenseDiaryService
+        {
+            ExpenseDiaryDao = Fake.Of<IExpenseDiaryDao>(("Find", _ => diary)),
+            EdEntryDao = Fake.Of<IEdEntryDao>(("Find", _ => entry), ("Save", a => a[0]), ("DiaryEntryList", _ => new List<EdEntry> { mirror })),
+            EdEntryCostCenterDao = Fake.Of<IEdEntryCostCenterDao>(("SearchByEntry", _ => new List<EdEntryCostCenter>())),
+            EdEntryTargetDao = Fake.Of<IEdEntryTargetDao>(("SearchByEntry", _ => new List<EdEntryTarget>())),
+            ValidationService = Fake.Of<IValidationService>(),
+            CacheService = Fake.Of<ICacheService>(),
+            EdSettingsProvider = new EdSettingsProvider
+            {
+                Cache = new DictCache(), ModuleSettingDao = Fake.Of<IModuleSettingDao>(),
+                DefaultSettings = new EdModuleSettingDto { CreateMirrorIncome = true, MirrorIncomeType = new DramerexTypeDto { Id = mirrorType.Id } }
+            }
+        };
+
+        service.SaveEntry(new EdEntryDto { Id = entry.Id, DiaryId = diary.Id, Type = new DramerexTypeDto { Id = Guid.NewGuid() }, Date = Today.AddDays(1), Description = "Hotel", Amount = 150, PaidVisa = true, Targets = [] });
+
+        Assert.Equal((150m, Today.AddDays(1)), (mirror.Amount, mirror.Date));
     }
 }
