@@ -267,8 +267,8 @@ namespace Dalnetix.Common.Dao.Hibernate
 
             var ds = QueryHelper.ExecuteNativeQuery(DoGetSession(true), sql, parameters);
             var result = new System.Collections.Generic.List<InstitutionDto>();
-            // The direct casts need non-null names, address lines, city and type fields; only
-            // IDNO2 may be null and becomes an empty string.
+            // The direct casts need non-null names and type fields; IDNO2 may be null and becomes
+            // an empty string, and a null address print name, line or city stays null.
             foreach (DataRow row in ds.Tables[0].Rows)
             {
                 var instDto = new InstitutionDto
@@ -278,9 +278,9 @@ namespace Dalnetix.Common.Dao.Hibernate
                     Idno2 = row["IDNO2_0012"] is DBNull ? String.Empty : (string)row["IDNO2_0012"],
                     Address = new AddressDto
                     {
-                        PrintName = (string)row["PRINTNAME_0011"],
-                        Line1 = (string)row["ADDLINE1_0011"],
-                        City = (string)row["CITY_0011"],
+                        PrintName = row["PRINTNAME_0011"] as string,
+                        Line1 = row["ADDLINE1_0011"] as string,
+                        City = row["CITY_0011"] as string,
                     },
                     InstitutionType = new DramerexTypeDto
                     {
