@@ -33,6 +33,8 @@ public class CoreHelperTests
         Assert.Equal("Aspirin", row["Name"]);
         Assert.Equal("5", row["Qty"]);
         Assert.Throws<ArgumentOutOfRangeException>(() => SylkParser.ParseFileWithHeader(file, Encoding.UTF8, 7));
+        var formatOnly = TempFile("ID;P\nF;Y1;X1\nC;K\"Name\"\nF;Y2;X2\nF;Y2;X1\nC;K\"Aspirin\"\n");
+        Assert.Equal("Aspirin", Assert.Single(SylkParser.ParseFileWithHeader(formatOnly, Encoding.UTF8))["Name"]);
     }
 
 
