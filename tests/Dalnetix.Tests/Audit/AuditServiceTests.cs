@@ -100,6 +100,7 @@ public class AuditServiceTests
         Assert.Equal([new("Msg", "hello")], Adapt("hello"));
         Assert.Empty(Adapt(new Secret()));
         Assert.Equal([new("flag", "True")], Adapt(new Dictionary<string, object> { ["flag"] = true }));
+        Assert.Contains(new("Count", 1m), Adapt(new List<string> { "x" }));
         Assert.Throws<ArgumentNullException>(() => Adapt(null));
     }
 
