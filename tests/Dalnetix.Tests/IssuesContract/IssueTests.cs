@@ -26,6 +26,17 @@ public class IssueTests
         Assert.Equal(search.Owners, read.Owners);
         Assert.Empty(read.States);
         Assert.Equal((DateTime.MinValue, DateTime.MaxValue), (read.DateFrom, read.DateTo));
+
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new("en-US");
+        try
+        {
+            writer = new StringWriter();
+            new XmlSerializer(typeof(IssueSearchDto)).Serialize(writer, new IssueSearchDto { DateFrom = new(2024, 1, 5), DateTo = new(2024, 12, 31), Types = [], States = [], Owners = [] });
+            read = RoundTrip(writer.ToString());
+            Assert.Equal((new DateTime(2024, 1, 5), new DateTime(2024, 12, 31)), (read.DateFrom, read.DateTo));
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]
@@ -56,5 +67,6 @@ public class IssueTests
         Assert.Equal(((IssueTOrderLinkDto)issue.Links[1]).TOrderId, Assert.IsType<IssueTOrderLinkDto>(clone.Links[1]).TOrderId);
         Assert.NotSame(issue.Links[1], clone.Links[1]);
         Assert.Null(clone.Links[2]);
+        Assert.Empty(new IssueDto().Clone().Links);
     }
 }
