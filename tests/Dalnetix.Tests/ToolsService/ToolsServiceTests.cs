@@ -33,6 +33,9 @@ public class ToolsServiceTests
         Assert.Equal("Orders", sheet.Cell(1, 1).GetString());
         Assert.Equal((1.0, "Ann"), (sheet.Cell(2, 1).GetDouble(), sheet.Cell(2, 2).GetString()));
         Assert.Equal((2.0, "Bob"), (sheet.Cell(3, 1).GetDouble(), sheet.Cell(3, 2).GetString()));
+
+        var table = ExcelWorkbook.ToDataTable(new[] { new { Qty = (int?)null }, new { Qty = (int?)5 } });
+        Assert.Equal((DBNull.Value, (object)5), (table.Rows[0]["Qty"], table.Rows[1]["Qty"]));
     }
 
     private static byte[] Docx(string text)
