@@ -18,6 +18,14 @@ public class ConsultingModelTests
     }
 
     [Fact]
+    public void A_recommended_person_is_as_old_as_the_birthdays_already_passed()
+    {
+        var person = new Dalnetix.Common.Service.Contract.Dto.PersonSimpleDto { BirthDate = DateTime.Today.AddYears(-30).AddDays(1) };
+
+        Assert.Equal(29, WebClient.Mobile.Helper.ModelExt.CreateRecomendationModel(person).Age);
+    }
+
+    [Fact]
     public void Household_risks_translate_codes_and_carry_responsibility_as_a_flag()
     {
         var model = new PropertyProtectionModel { HousholdRisks = ["Theft", "Glass", "Unknown"] };
