@@ -40,4 +40,50 @@ public class DigisignApiSettingProviderTests
         Assert.True(s.RecipientSettings["agent"].SetMobileNull);
         Assert.Equal(["agent"], s.RecipientSettings.Keys);
     }
+
+    [Fact]
+    public async Task An_envelope_whose_contract_file_failed_to_upload_is_not_sent()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        var url = $"http://127.0.0.1:{((System.Net.IPEndPoint)probe.LocalEndpoint).Port}/";
+        probe.Stop();
+        using var server = new System.Net.HttpListener { Prefixes = { url } };
+        server.Start();
+        var sent = false;
+        _ = Task.Run(async () =>
+        {
+            while (server.IsListening)
+            {
+                var ctx = await server.GetContextAsync();
+                var path = ctx.Request.Url!.AbsolutePath;
+                sent |= path.EndsWith("/send");
+                var (code, body) = path switch
+                {
+                    "/api/auth-token" => (200, "{\"token\":\"t\"}"),
+                    "/api/envelope-templates" => (200, "{\"items\":[{\"id\":\"T\"}]}"),
+                    "/api/envelope-templates/T" => (200, "{\"documents\":[{\"id\":\"D\",\"name\":\"Contract.pdf\"}]}"),
+                    "/api/envelope-templates/T/use" => (200, "{\"id\":\"E\"}"),
+                    "/api/envelopes/E/documents" => (200, "{\"items\":[{\"id\":\"D\",\"name\":\"Contract.pdf\",\"tags\":[]}]}"),
+                    "/api/envelopes/E/recipients" => (200, "{\"items\":[]}"),
+                    "/api/files" or "/api/account/settings" or "/api/account/requests" => (500, ""),
+                    _ => (200, "{}")
+                };
+                ctx.Response.StatusCode = code;
+                await ctx.Response.OutputStream.WriteAsync(System.Text.Encoding.UTF8.GetBytes(body));
+                ctx.Response.Close();
+            }
+        });
+
+        var client = await DigisignApiClient.Create(url, "key", "secret");
+        var (envelopeId, error) = await client.CreateEnvelopeFromTemplateAsync(new CreateEnvelopeQuery
+        {
+            TemplateName = "NDA",
+            AttachmentFiles = [new AttachmentFile { FileName = "Contract_1.pdf", Content = [1], ContentType = "application/pdf" }]
+        });
+
+        Assert.Null(envelopeId);
+        Assert.Contains("Contract_1.pdf", error);
+        Assert.False(sent);
+    }
 }
