@@ -284,25 +284,14 @@ namespace Welvolor.Fedicom.v3
                     // Lists contribute a hash of their contents, matching how Equals compares
                     // them.
                     if (Pedidos != null)
-                    hashCode = hashCode * 59 + ListHash(Pedidos);
+                    hashCode = hashCode * 59 + ListHash.Of(Pedidos);
                     if (Lineas != null)
-                    hashCode = hashCode * 59 + ListHash(Lineas);
+                    hashCode = hashCode * 59 + ListHash.Of(Lineas);
                     if (Totales != null)
                     hashCode = hashCode * 59 + Totales.GetHashCode();
                     if (Impuestos != null)
-                    hashCode = hashCode * 59 + ListHash(Impuestos);
+                    hashCode = hashCode * 59 + ListHash.Of(Impuestos);
                 return hashCode;
-            }
-        }
-
-        private static int ListHash<T>(List<T> list)
-        {
-            unchecked
-            {
-                int hash = 41;
-                foreach (var item in list)
-                    hash = hash * 59 + (item == null ? 0 : item.GetHashCode());
-                return hash;
             }
         }
 

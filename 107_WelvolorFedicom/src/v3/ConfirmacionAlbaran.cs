@@ -116,17 +116,15 @@ namespace Welvolor.Fedicom.v3
         {
             unchecked // Overflow is fine, just wrap
             {
-                // Each non-null member adds one step of hash*59+h, and Lineas one per line. A
-                // null member adds no step. With only NumeroAlbaran set, the hash is
-                // 41*59 + h = 2419 + h.
+                // Each non-null member adds one step of hash*59+h. A null member adds no step.
+                // With only NumeroAlbaran set, the hash is 41*59 + h = 2419 + h.
                 var hashCode = 41;
                 if (NumeroAlbaran != null)
                     hashCode = hashCode * 59 + NumeroAlbaran.GetHashCode();
                 if (FechaAlbaran != null)
                     hashCode = hashCode * 59 + FechaAlbaran.GetHashCode();
                 if (Lineas != null)
-                    foreach (var linea in Lineas)
-                        hashCode = hashCode * 59 + (linea != null ? linea.GetHashCode() : 0);
+                    hashCode = hashCode * 59 + ListHash.Of(Lineas);
                 return hashCode;
             }
         }

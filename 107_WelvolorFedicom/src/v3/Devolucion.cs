@@ -202,7 +202,7 @@ namespace Welvolor.Fedicom.v3
         {
             unchecked // Overflow is fine, just wrap
             {
-                // Each present member adds steps of *59+h. Overflow wraps because the block is
+                // There are ten optional steps of *59+h. Overflow wraps because the block is
                 // unchecked, so large values never throw.
                 var hashCode = 41;
                 if (NumeroDevolucion != null)
@@ -223,11 +223,9 @@ namespace Welvolor.Fedicom.v3
                     hashCode = hashCode * 59 + Observaciones.GetHashCode();
                 // Lists add a hash built from their elements, in order.
                 if (Lineas != null)
-                    foreach (var linea in Lineas)
-                        hashCode = hashCode * 59 + (linea != null ? linea.GetHashCode() : 0);
+                    hashCode = hashCode * 59 + ListHash.Of(Lineas);
                 if (Incidencias != null)
-                    foreach (var incidencia in Incidencias)
-                        hashCode = hashCode * 59 + (incidencia != null ? incidencia.GetHashCode() : 0);
+                    hashCode = hashCode * 59 + ListHash.Of(Incidencias);
                 return hashCode;
             }
         }

@@ -216,14 +216,14 @@ namespace Welvolor.Fedicom.v3
                 if (DescripcionAlmacen != null)
                     hashCode = hashCode * 59 + DescripcionAlmacen.GetHashCode();
                 if (Albaranes != null)
-                    hashCode = hashCode * 59 + Albaranes.Aggregate(17, (h, e) => h * 31 + (e?.GetHashCode() ?? 0));
+                    hashCode = hashCode * 59 + ListHash.Of(Albaranes);
                 // Uses the hash of the Totales object.
                 if (Totales != null)
                     hashCode = hashCode * 59 + Totales.GetHashCode();
                 if (Impuestos != null)
-                    hashCode = hashCode * 59 + Impuestos.Aggregate(17, (h, e) => h * 31 + (e?.GetHashCode() ?? 0));
+                    hashCode = hashCode * 59 + ListHash.Of(Impuestos);
                 if (Cargos != null)
-                    hashCode = hashCode * 59 + Cargos.Aggregate(17, (h, e) => h * 31 + (e?.GetHashCode() ?? 0));
+                    hashCode = hashCode * 59 + ListHash.Of(Cargos);
                 return hashCode;
             }
         }

@@ -386,9 +386,9 @@ namespace Welvolor.Fedicom.v3
 	            // For List<T>, the elements' hashes are combined in order, matching the
 	            // SequenceEqual comparison used in Equals.
 	            if (Lotes != null)
-	                hash = hash * 59 + ListHash(Lotes);
+	                hash = hash * 59 + ListHash.Of(Lotes);
 	            if (Cubeta != null)
-	                hash = hash * 59 + ListHash(Cubeta);
+	                hash = hash * 59 + ListHash.Of(Cubeta);
 	            if (CantidadPedida != null)
 	                hash = hash * 59 + CantidadPedida.GetHashCode();
 	            if (CantidadServida != null)
@@ -414,25 +414,14 @@ namespace Welvolor.Fedicom.v3
 	            if (Impuesto != null)
 	                hash = hash * 59 + Impuesto.GetHashCode();
 	            if (Descuento != null)
-	                hash = hash * 59 + ListHash(Descuento);
+	                hash = hash * 59 + ListHash.Of(Descuento);
 	            if (Cargo != null)
-	                hash = hash * 59 + ListHash(Cargo);
+	                hash = hash * 59 + ListHash.Of(Cargo);
 	            if (Observaciones != null)
 	                hash = hash * 59 + Observaciones.GetHashCode();
 	            if (Incidencias != null)
-	                hash = hash * 59 + ListHash(Incidencias);
+	                hash = hash * 59 + ListHash.Of(Incidencias);
 	            return hash;
-	        }
-	    }
-
-	    private static int ListHash<T>(List<T> list)
-	    {
-	        unchecked
-	        {
-	            int h = 41;
-	            foreach (var item in list)
-	                h = h * 59 + (item == null ? 0 : item.GetHashCode());
-	            return h;
 	        }
 	    }
 

@@ -143,8 +143,7 @@ namespace Welvolor.Fedicom.v3
 	            // This combines its incidents' hashes in order, so element-wise equal lists
 	            // give the same hash.
 	            if (Incidencias != null)
-	                foreach (var incidencia in Incidencias)
-	                    hash = hash * 59 + (incidencia == null ? 0 : incidencia.GetHashCode());
+	                hash = hash * 59 + ListHash.Of(Incidencias);
 	            return hash;
 	        }
 	    }

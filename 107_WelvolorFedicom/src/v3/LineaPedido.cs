@@ -412,24 +412,13 @@ namespace Welvolor.Fedicom.v3
                     hashCode = hashCode * 59 + FechaLimiteServicio.GetHashCode();
                 // This adds a hash of the list contents, in order.
                 if (ServicioAplazado != null)
-                    hashCode = hashCode * 59 + ListHash(ServicioAplazado);
+                    hashCode = hashCode * 59 + ListHash.Of(ServicioAplazado);
                 if (Observaciones != null)
                     hashCode = hashCode * 59 + Observaciones.GetHashCode();
                 // Same for Incidencias: the hash of the list contents is used.
                 if (Incidencias != null)
-                    hashCode = hashCode * 59 + ListHash(Incidencias);
+                    hashCode = hashCode * 59 + ListHash.Of(Incidencias);
                 return hashCode;
-            }
-        }
-
-        private static int ListHash<T>(List<T> list)
-        {
-            unchecked
-            {
-                var hash = 41;
-                foreach (var item in list)
-                    hash = hash * 59 + (item == null ? 0 : item.GetHashCode());
-                return hash;
             }
         }
 

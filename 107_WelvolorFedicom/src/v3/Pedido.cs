@@ -274,7 +274,7 @@ namespace Welvolor.Fedicom.v3
                     hashCode = hashCode * 59 + CodigoCliente.GetHashCode();
                 // This uses the hashes of the notifications the list contains, in order.
                 if (Notificaciones != null)
-                    hashCode = hashCode * 59 + ListHash(Notificaciones);
+                    hashCode = hashCode * 59 + ListHash.Of(Notificaciones);
                 if (DireccionEnvio != null)
                     hashCode = hashCode * 59 + DireccionEnvio.GetHashCode();
                 if (CodigoAlmacenServicio != null)
@@ -295,21 +295,10 @@ namespace Welvolor.Fedicom.v3
                     hashCode = hashCode * 59 + Observaciones.GetHashCode();
                 // This uses the hashes of the lines in Lineas, in order.
                 if (Lineas != null)
-                    hashCode = hashCode * 59 + ListHash(Lineas);
+                    hashCode = hashCode * 59 + ListHash.Of(Lineas);
                 if (Incidencias != null)
-                    hashCode = hashCode * 59 + ListHash(Incidencias);
+                    hashCode = hashCode * 59 + ListHash.Of(Incidencias);
                 return hashCode;
-            }
-        }
-
-        private static int ListHash<T>(List<T> list)
-        {
-            unchecked
-            {
-                var hash = 41;
-                foreach (var item in list)
-                    hash = hash * 59 + (item == null ? 0 : item.GetHashCode());
-                return hash;
             }
         }
 

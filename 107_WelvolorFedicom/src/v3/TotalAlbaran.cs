@@ -295,11 +295,11 @@ namespace Welvolor.Fedicom.v3
                 // List hash codes are built from their items in order, so they agree with
                 // SequenceEqual.
                 if (Impuestos != null)
-                    hashCode = hashCode * 59 + Impuestos.Aggregate(41, (h, i) => h * 59 + (i == null ? 0 : i.GetHashCode()));
+                    hashCode = hashCode * 59 + ListHash.Of(Impuestos);
                 if (Descuentos != null)
-                    hashCode = hashCode * 59 + Descuentos.Aggregate(41, (h, i) => h * 59 + (i == null ? 0 : i.GetHashCode()));
+                    hashCode = hashCode * 59 + ListHash.Of(Descuentos);
                 if (Cargos != null)
-                    hashCode = hashCode * 59 + Cargos.Aggregate(41, (h, i) => h * 59 + (i == null ? 0 : i.GetHashCode()));
+                    hashCode = hashCode * 59 + ListHash.Of(Cargos);
                 return hashCode;
             }
         }
