@@ -44,29 +44,30 @@ public class BasicDocNumberingStrategy : IDocNumberingStrategy
             costCenterString = costCenter.No.Substring(costCenter.No.Length - 3, 3);
         }
 
-        int sequentialNumber = GetNextSequentialNumber(dataOwner);
+        // The count is kept per user under the fixed key "EF_ID" and never resets by year.
+        int sequentialNumber = GetNextSequentialNumber(ExtraDataDao, dataOwner, "EF_ID");
 
         // Format: Year (2 digits) - CostCenter (3 digits) - Sequential Number
         return string.Format("{0}{1}{2}", DateTime.Today.Year - 2000, costCenterString, sequentialNumber);
     }
 
         /// <summary>
-        /// Holt die nächste laufende Nummer für den User.
+        /// Holt die nächste laufende Nummer für den User. The contract strategies count through
+        /// this method too, under the same lock.
         /// </summary>
         /// <param name="user"></param>
         /// <returns></returns>
-        private int GetNextSequentialNumber(Guid user)
+        internal static int GetNextSequentialNumber(IExtraDataDao extraDataDao, Guid user, string key)
         {
-            // The count is kept per user under the fixed key "EF_ID" and never resets by year.
             lock (SequenceLock)
             {
-                ExtraData extraData = ExtraDataDao.GetData(user, "EF_ID");
+                ExtraData extraData = extraDataDao.GetData(user, key);
                 if (extraData == null)
                 {
                     // row not found, so insert 1 as a new row.
                     extraData = new ExtraData();
                     extraData.Data = Convert.ToString(1);
-                    extraData.Key = "EF_ID";
+                    extraData.Key = key;
                     extraData.Owner = user;
                 }
                 else
@@ -77,7 +78,7 @@ public class BasicDocNumberingStrategy : IDocNumberingStrategy
                     extraData.Data = Convert.ToString(actualNumberToSave);
                 }
                 // save it
-                ExtraDataDao.Save(extraData);
+                extraDataDao.Save(extraData);
                 // Read, increment and save run under a lock, so concurrent calls in this process
                 // do not repeat a number.
                 return Int32.Parse(extraData.Data);

@@ -9,7 +9,6 @@ public class ContractDocNumberingStrategy : IDocNumberingStrategy
 {
     public IExtraDataDao ExtraDataDao { get; set; }
     public IUserDao UserDao { get; set; }
-    private static readonly object SequenceLock = new object();
 
     public ContractDocNumberingStrategy(IExtraDataDao extraDataDao, IUserDao userDao)
     {
@@ -37,7 +36,7 @@ public class ContractDocNumberingStrategy : IDocNumberingStrategy
         // Including the year in the key starts a new count for each user every year.
         var key = "MAX_SEQCONUM_" + DateTime.Now.Year.ToString();
 
-        int intSequentialNumber = GetNextSequentialNumber(user.Id, key);
+        int intSequentialNumber = BasicDocNumberingStrategy.GetNextSequentialNumber(ExtraDataDao, user.Id, key);
         string sSequentialNumber = "000" + intSequentialNumber.ToString();
         // Padded to 3 digits: 7 gives "007". From 1000 on only the last three digits remain, so
         // 1007 also gives "007" and repeats an earlier number.
@@ -46,38 +45,5 @@ public class ContractDocNumberingStrategy : IDocNumberingStrategy
         // "20250004711007".
         string conum = DateTime.Now.Year.ToString() + costCenterString + sSequentialNumber;
         return conum;
-    }
-
-    /// <summary>
-    /// Holt die nächste laufende Nummer für den User.
-    /// </summary>
-    /// <param name="user"></param>
-    /// <returns></returns>
-    private int GetNextSequentialNumber(Guid user, string key)
-    {
-        lock (SequenceLock)
-        {
-            ExtraData extraData = ExtraDataDao.GetData(user, key);
-            if (extraData == null)
-            {
-                // row not found, so insert 1 as a new row.
-                extraData = new ExtraData();
-                extraData.Data = Convert.ToString(1);
-                extraData.Key = key;
-                extraData.Owner = user;
-            }
-            else
-            {
-                // row found, so increment the number.
-                int actualNumberToSave = Convert.ToInt32(extraData.Data);
-                actualNumberToSave++;
-                extraData.Data = Convert.ToString(actualNumberToSave);
-            }
-            // save it
-            ExtraDataDao.Save(extraData);
-            // Read, increment and save run under a lock, so concurrent calls in this process
-            // do not repeat a number.
-            return Int32.Parse(extraData.Data);
-        }
     }
 }

@@ -9,7 +9,6 @@ public class ContractUserNumNumberingStrategy : IDocNumberingStrategy
     private readonly ISQLRunnerDao _runnerDao;
     private readonly IExtraDataDao _extraDataDao;
     private readonly IUserDao _userDao;
-    private static readonly object SequenceLock = new object();
 
     public ContractUserNumNumberingStrategy(
         IExtraDataDao extraDataDao,
@@ -43,44 +42,11 @@ public class ContractUserNumNumberingStrategy : IDocNumberingStrategy
         // Same yearly key as the contract strategy, so both schemes share one counter per user.
         var key = "MAX_SEQCONUM_" + DateTime.Now.Year.ToString();
 
-        int intSequentialNumber = GetNextSequentialNumber(user.Id, key);
+        int intSequentialNumber = BasicDocNumberingStrategy.GetNextSequentialNumber(_extraDataDao, user.Id, key);
         string sSequentialNumber = "000000" + intSequentialNumber.ToString();
         // Six-digit count, for example "000042". Year, rank and count give "20250012000042".
         sSequentialNumber = sSequentialNumber.Substring(sSequentialNumber.Length - 6);
         string conum = DateTime.Now.Year.ToString() + userNumSting + sSequentialNumber;
         return conum;
-    }
-
-    /// <summary>
-    /// Holt die nächste laufende Nummer für den User.
-    /// </summary>
-    /// <param name="user"></param>
-    /// <returns></returns>
-    private int GetNextSequentialNumber(Guid user, string key)
-    {
-        lock (SequenceLock)
-        {
-            var extraData = _extraDataDao.GetData(user, key);
-            if (extraData == null)
-            {
-                // row not found, so insert 1 as a new row.
-                extraData = new();
-                extraData.Data = Convert.ToString(1);
-                extraData.Key = key;
-                extraData.Owner = user;
-            }
-            else
-            {
-                // row found, so increment the number.
-                int actualNumberToSave = Convert.ToInt32(extraData.Data);
-                actualNumberToSave++;
-                extraData.Data = Convert.ToString(actualNumberToSave);
-            }
-            // save it
-            _extraDataDao.Save(extraData);
-            // Read, increment and save run under a lock, so concurrent calls in this process
-            // do not repeat a number.
-            return Int32.Parse(extraData.Data);
-        }
     }
 }
