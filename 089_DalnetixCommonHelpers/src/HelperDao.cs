@@ -1,7 +1,7 @@
 namespace Dalnetix.Common.Helpers
 {
     /// <summary>
-    /// The helper settings' store as SpringFluentConfig.13 builds it, from a name ("default");
+    /// The helper settings' store as SpringFluentConfig.WarehouseEnumsHelpers builds it, from a name ("default");
     /// no file reads from it, so it keeps only that name.
     /// </summary>
     public class HelperDao

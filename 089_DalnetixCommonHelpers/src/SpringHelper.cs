@@ -23,7 +23,7 @@ namespace Dalnetix.Common.Helpers
     public class HelperSettingsProvider : BaseSettingsProvider<HelperSettingsDto>
     {
         /// <summary>
-        /// Key prefixes the web configuration (SpringFluentConfig.13) hands in; nothing reads them yet.
+        /// Key prefixes the web configuration (SpringFluentConfig.WarehouseEnumsHelpers) hands in; nothing reads them yet.
         /// </summary>
         public IList<string> CustomPrefixes { get; set; }
 

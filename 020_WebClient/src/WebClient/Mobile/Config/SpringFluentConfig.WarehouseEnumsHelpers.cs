@@ -69,7 +69,7 @@ namespace WebClient.Mobile.Config
                     def.BindProperty(x => x.HelperDao).ToInlineDefinition<HelperDao>(daoDef =>
                         daoDef.BindConstructorArg<string>().ToValue("default"));
 
-                    // Read and cached like .32's HelperSettingsProvider: the settings reach SpringHelper only so.
+                    // Read and cached like the HelperSettingsProvider in SpringFluentConfig.ContextRegistry.cs: the settings reach SpringHelper only so.
                     def.BindProperty(x => x.SettingsKey).ToValue("HELPER_SETTINGS");
                     def.BindProperty(x => x.ModuleSettingDao).ToRegistered("ModuleSettingDao");
                     def.BindProperty(x => x.Cache).ToRegistered("SettingsCache");
