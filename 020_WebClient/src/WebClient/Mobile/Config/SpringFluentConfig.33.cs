@@ -1,6 +1,0 @@
-namespace WebClient.Mobile.Config
-{
-	public partial class SpringFluentConfig
-	{
-	}
-}
