@@ -115,8 +115,8 @@ public class PersonHelper
             var key = new ContactSpecialProfileKey(SecurityService.CurrentUser.Id, model.ContactInformation.Person.Id);
             // The ratings and special profiles are keyed by user and person, so one cached model
             // gets them per caller.
-            model.ContactInformation.Ratings = (IList<DFItemValueDto>)ContactRatings.ET[key];
-            model.ContactInformation.SpecialProfiles = (IList<DFItemValueDto>)ContactSpecialProfiles.ET[key];
+            model.ContactInformation.Ratings = ContactRatings.ET[key];
+            model.ContactInformation.SpecialProfiles = ContactSpecialProfiles.ET[key];
         }
 
         if (oou)
