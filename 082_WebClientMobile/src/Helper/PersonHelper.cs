@@ -169,7 +169,7 @@ public class PersonHelper
     public virtual bool IsFromTargetGroup(Guid personid)
     {
         var userId = SecurityService.CurrentUser.Id;
-        var roleId = SecurityService.CurrentUser.PersonId;
+        var userPersonId = SecurityService.CurrentUser.PersonId;
 
         IList<DFItemValueDto> result = null;
         // An empty setting skips the lookup and the method returns false.
