@@ -169,11 +169,11 @@ public class ActivityHelper
                  .Watching(SecurityService.CurrentUser.Id)
                  .WithRole(Roles.ET["All.Activity.ViewAttachments"]?.Id);
 
-                    var activityFile = ActivityAttachmentDao.FindByActivityId(res.Id, null);
+                    var activityAttachment = ActivityAttachmentDao.FindByActivityId(res.Id, null);
 
-                    if (activityFile != null)
+                    if (activityAttachment != null)
                     {
-                        model.AttachmentDto = new AttachmentDto() { Data = activityFile.BinaryData.CompressedData };
+                        model.AttachmentDto = new AttachmentDto() { Data = activityAttachment.BinaryData.CompressedData };
                     }
                     else
                     {
