@@ -29,14 +29,14 @@ namespace WebClient.Mobile.Helper
         {
             // When no first working day is returned, the week starts on Monday.
             var first = CalendarService.FirstWorkingDay() ?? DayOfWeek.Monday;
-            var addJumper = CalendarService.Settings.ShowAllDaysInContactHours;
+            var showAllDays = CalendarService.Settings.ShowAllDaysInContactHours;
             IList<Dalnetix.Common.Service.Contract.Dto.ContactHoursDto> result =
                 new List<Dalnetix.Common.Service.Contract.Dto.ContactHoursDto>();
             var from = (int)first;
             // The window covers five days, or seven when all days are shown. Starting Saturday (6)
             // with five days gives 6..10, which maps through modulo 7 to Saturday through
             // Wednesday.
-            var to = ((int)first) + (addJumper ? 7 : 5);
+            var to = ((int)first) + (showAllDays ? 7 : 5);
             for (int i = from; i < to; i++)
             {
                 // This wraps past Saturday back to Sunday (0), so the week can start on any day.
