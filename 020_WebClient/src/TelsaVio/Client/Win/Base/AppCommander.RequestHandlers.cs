@@ -63,8 +63,7 @@ namespace TelsaVio.Client.Win.Base
         /// <summary>
         /// Screens raise this handler to ask for a window by form type. It is async void, so an
         /// exception thrown after an await is not returned to the raiser of the event. Most cases
-        /// cast Parameters to object[]. A null Parameters passes through the cast as null, but any
-        /// other non-array value throws InvalidCastException.
+        /// pass Parameters on unchanged.
         /// </summary>
         private async void GuiRequestor_FormDisplayDemanded(object sender, GuiRequestor.FormDisplayDemandedEventArgs e)
         {
@@ -75,7 +74,7 @@ namespace TelsaVio.Client.Win.Base
                     break;
 
                 case GuiRequestor.FormTypes.OrgStructureFRM:
-                    await fdispOrgStructure((object[])e.Parameters);
+                    await fdispOrgStructure(e.Parameters);
                     break;
 
                 // Only one media document is kept. If one is already open it is brought forward
@@ -95,43 +94,43 @@ namespace TelsaVio.Client.Win.Base
                     }
 
                 case GuiRequestor.FormTypes.PlannerFRM:
-                    await fdispPlanner((object[])e.Parameters);
+                    await fdispPlanner(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.PlanEventMultiFRM:
-                    fdispPlanEventMulti((object[])e.Parameters);
+                    fdispPlanEventMulti(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.PersonDetailFRM:
-                    fdispPersonDetail((object[])e.Parameters);
+                    fdispPersonDetail(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.InstitutionDetailFRM:
-                    fdispInstitutionDetail((object[])e.Parameters);
+                    fdispInstitutionDetail(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.InstitutionUnitDetailFRM:
-                    fdispInstitutionUnitDetail((object[])e.Parameters);
+                    fdispInstitutionUnitDetail(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.DynamicFieldsFRM:
-                    this.fdispWpfDialog<DynamicFieldView>((object[])e.Parameters, false, false, new System.Windows.Size(1100, 720));
+                    this.fdispWpfDialog<DynamicFieldView>(e.Parameters, false, false, new System.Windows.Size(1100, 720));
                     break;
 
                 case GuiRequestor.FormTypes.ActivityReportFRM:
-                    fdispActivityReport((object[])e.Parameters);
+                    fdispActivityReport(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.PlanGeneralEventFRM:
-                    fdispPlanGeneralEvent((object[])e.Parameters);
+                    fdispPlanGeneralEvent(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.CloseDayFRM:
-                    fdispCloseDay((object[])e.Parameters);
+                    fdispCloseDay(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.AdminFRM:
-                    fdispAdmin((object[])e.Parameters);
+                    fdispAdmin(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.AboutFRM:
@@ -139,45 +138,45 @@ namespace TelsaVio.Client.Win.Base
                     break;
 
                 case GuiRequestor.FormTypes.Support:
-                    this.fdispWpfDialog<SupportFRM>((object[])e.Parameters);
+                    this.fdispWpfDialog<SupportFRM>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.PlanEventMultiDayFRM:
-                    fdispPlanEventMultiDay((object[])e.Parameters);
+                    fdispPlanEventMultiDay(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.PlanEventMultiDoubleVisitFRM:
-                    fdispPlanEventMultiDoubleVisit((object[])e.Parameters);
+                    fdispPlanEventMultiDoubleVisit(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.Finance_ExpenseDiary_EntryFRM:
-                    fdispFinance_ExpenseDiary_EntryFRM((object[])e.Parameters);
+                    fdispFinance_ExpenseDiary_EntryFRM(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.Finance_Contract_ContractListFRM:
                 case GuiRequestor.FormTypes.OrderSearchContracts:
-                    fdispFinance_Contract_ContractListFRM((object[])e.Parameters);
+                    fdispFinance_Contract_ContractListFRM(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.Finance_Contract_ContractFRM:
                 case GuiRequestor.FormTypes.ShowEFormDetails:
-                    await fdispFinance_Contract_ContractFRM((object[])e.Parameters);
+                    await fdispFinance_Contract_ContractFRM(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.ExportedContractsFRM:
-                    fdispExportedContractsFRM((object[])e.Parameters);
+                    fdispExportedContractsFRM(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.MarkTopClientsFRM:
-                    fdispMarkTopClients((object[])e.Parameters);
+                    fdispMarkTopClients(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.ProfilesMultiEditorFRM:
-                    fdispProfilesMultiEditor((object[])e.Parameters);
+                    fdispProfilesMultiEditor(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.ProfileSelectorFRM:
-                    fdispProfileSelector((object[])e.Parameters);
+                    fdispProfileSelector(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.SalesData_MainFRM:
@@ -185,19 +184,19 @@ namespace TelsaVio.Client.Win.Base
                     break;
 
                 case GuiRequestor.FormTypes.UpdateRequestsFRM:
-                    fdispUpdateRequests((object[])e.Parameters);
+                    fdispUpdateRequests(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.TeritoryManagementFRM:
-                    fdispTeritoryManagement((object[])e.Parameters);
+                    fdispTeritoryManagement(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.TeritoryManagementReportFRM:
-                    fdispTeritoryManagementReport((object[])e.Parameters);
+                    fdispTeritoryManagementReport(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.RSReportManagerFRM:
-                    fdispRSReportManager((object[])e.Parameters);
+                    fdispRSReportManager(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.CustomReport:
@@ -225,7 +224,7 @@ namespace TelsaVio.Client.Win.Base
                     break;
 
                 case GuiRequestor.FormTypes.RSReportFRM:
-                    await fdispRSReport((object[])e.Parameters);
+                    await fdispRSReport(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.MainSearchFRM:
@@ -233,15 +232,15 @@ namespace TelsaVio.Client.Win.Base
                 case GuiRequestor.FormTypes.DialogBrowseInstitution:
                 case GuiRequestor.FormTypes.PersonDataBrowse:
                 case GuiRequestor.FormTypes.PersonAndAddress:
-                    fdispMainSearch((object[])e.Parameters);
+                    fdispMainSearch(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.ConfirmCloseDaysFRM:
-                    fdispConfirmCloseDays((object[])e.Parameters);
+                    fdispConfirmCloseDays(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.WarehouseFRM:
-                    this.fdisp<WarehouseFRM>((object[])e.Parameters);
+                    this.fdisp<WarehouseFRM>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.SalesDataProductPriceListFRM:
@@ -249,136 +248,136 @@ namespace TelsaVio.Client.Win.Base
                     break;
 
                 case GuiRequestor.FormTypes.TrackingSystemFRM:
-                    this.fdispWpfDialog<TrackingSystemFRM>((object[])e.Parameters);
+                    this.fdispWpfDialog<TrackingSystemFRM>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.UserProfilesHistoryFRM:
-                    fdispUserProfilesHistory((object[])e.Parameters);
+                    fdispUserProfilesHistory(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.TransferOrderListFRM:
-                    fdispTransferOrderList((object[])e.Parameters);
+                    fdispTransferOrderList(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.TransferOrderDetailFRM:
-                    ShowTransferOrderDetail((object[])e.Parameters);
+                    ShowTransferOrderDetail(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.TrackingEntryFRM:
-                    this.fdisp<TrackingEntryFRM>((object[])e.Parameters);
+                    this.fdisp<TrackingEntryFRM>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.DynamicFieldHistoryFRM:
-                    fdispDynamicFieldHistory((object[])e.Parameters);
+                    fdispDynamicFieldHistory(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.UpdateRequestTypeSelectorFRM:
-                    fdispUpdateRequestTypeSelector((object[])e.Parameters);
+                    fdispUpdateRequestTypeSelector(e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.UpdateRequestDetailFRM:
-                    fdispUpdateRequestDetail((object[])e.Parameters);
+                    fdispUpdateRequestDetail(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.WarehouseTransferFRM:
-                    this.fdispDialog<WarehouseTransferFRM>((object[])e.Parameters);
+                    this.fdispDialog<WarehouseTransferFRM>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.ChangeMultiStatesFRM:
-                    this.fdispDialog<welvolor.dalnetix.Client.Win.App.Forms.ChangeMultiStatesFRM>((object[])e.Parameters);
+                    this.fdispDialog<welvolor.dalnetix.Client.Win.App.Forms.ChangeMultiStatesFRM>(e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.TMDetailFRM:
                 case GuiRequestor.FormTypes.PersonChangeRequestFRM:
                 case GuiRequestor.FormTypes.InstitutionChangeRequestFRM:
-                    this.fdispDialog<TMDetailFRM>((object[])e.Parameters);
+                    this.fdispDialog<TMDetailFRM>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.CoFieldHistoryFRM:
-                    this.fdispDialog<CoFieldHistoryFRM>((object[])e.Parameters);
+                    this.fdispDialog<CoFieldHistoryFRM>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.GridConfigFRM:
-                    this.fdispDialog<GridConfigFRM>((object[])e.Parameters);
+                    this.fdispDialog<GridConfigFRM>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.ContactInfoEdit:
-                    this.ShowWpfDialog<ContactInfoEditViewModel>((object[])e.Parameters);
+                    this.ShowWpfDialog<ContactInfoEditViewModel>(e.Parameters);
                     break;
                     
                 case GuiRequestor.FormTypes.EventManagement:
-                    this.fdispWpf<EventManagementView>((object[])e.Parameters);
+                    this.fdispWpf<EventManagementView>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.SynchronizatorFRM:
-                    fdispSyncView((object[])e.Parameters);
+                    fdispSyncView(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.CustomFieldMultiChangeFRM:
-                    this.fdispDialog<CustomFieldMultiChangeFRM>((object[])e.Parameters);
+                    this.fdispDialog<CustomFieldMultiChangeFRM>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.GraphicPopupPickerFRM:
-                    fdispGraphicPopupPickerFRM((object[])e.Parameters);
+                    fdispGraphicPopupPickerFRM(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.ClmPresentationFRM:
-                    this.fdispDialog<ClmPresentationFRM>((object[])e.Parameters);
+                    this.fdispDialog<ClmPresentationFRM>(e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.ClmPresentationNewFRM:
-                    this.fdispDialog<ClmPresentationNewFRM>((object[])e.Parameters);
+                    this.fdispDialog<ClmPresentationNewFRM>(e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.CallCenterDashboard:
-                    this.fdispWpf<CallCenterDashboard>((object[])e.Parameters);
+                    this.fdispWpf<CallCenterDashboard>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.BudgetAnalysis:
-                    this.fdispWpf<BudgetAnalysis>((object[])e.Parameters);
+                    this.fdispWpf<BudgetAnalysis>(e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.PortfolioManager:
-                    this.fdispWpf<PortfolioManager>((object[])e.Parameters);
+                    this.fdispWpf<PortfolioManager>(e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.Offers:
-                    this.fdispWpf<Offers>((object[])e.Parameters);
+                    this.fdispWpf<Offers>(e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.ConsultingModule:
-                    DisplayConsultingModule((object[])e.Parameters);
+                    DisplayConsultingModule(e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.ProductBatch:
-                    this.fdispDialog<ProductBatchFRM>((object[])e.Parameters);
+                    this.fdispDialog<ProductBatchFRM>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.PersonOnlineEdit:
-                    this.fdispWpfDialog<PersonOnlineEdit>((object[])e.Parameters);
+                    this.fdispWpfDialog<PersonOnlineEdit>(e.Parameters);
                     break;
                     
                 case GuiRequestor.FormTypes.SyteviaPersonOnlineEdit:
-                    this.fdispWpfDialog<SyteviaPersonEdit>((object[])e.Parameters);
+                    this.fdispWpfDialog<SyteviaPersonEdit>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.PersonOnlineEditCallCenter:
-                    this.fdispWpfDialog<PersonOnlineEditCallCenter>((object[])e.Parameters);
+                    this.fdispWpfDialog<PersonOnlineEditCallCenter>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.GrossToNetListFRM:
-                    this.fdispModule<GrossToNetListModule>((object[])e.Parameters);
+                    this.fdispModule<GrossToNetListModule>(e.Parameters);
                     break;
 
                 case GuiRequestor.FormTypes.GrossToNetDetail:
-                    fdispGrossToNetDetailDialog((object[])e.Parameters);
+                    fdispGrossToNetDetailDialog(e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.ListSelector:
-                    this.fdispWpfDialog<ListSelector>((object[])e.Parameters);
+                    this.fdispWpfDialog<ListSelector>(e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.IssueListFRM:
-                    this.fdispModule<IssueListModule>((object[])e.Parameters);
+                    this.fdispModule<IssueListModule>(e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.IssueDetail:
-                    fdispIssueDetailDialog((object[])e.Parameters);
+                    fdispIssueDetailDialog(e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.CertificateSelector:
-                    this.fdispWpfDialog<CertificateSelector>((object[])e.Parameters);
+                    this.fdispWpfDialog<CertificateSelector>(e.Parameters);
                     break;
                 case GuiRequestor.FormTypes.CertificatePassword:
-                    this.fdispWpfDialog<CertificatePassword>((object[])e.Parameters);
+                    this.fdispWpfDialog<CertificatePassword>(e.Parameters);
                     break;
 
                 // The dictionary works in both directions. LoginName goes in, and PasswordHash is
@@ -387,9 +386,9 @@ namespace TelsaVio.Client.Win.Base
                     var dict = new Dictionary<string, object>();
                     // A null Parameters throws here, because Length is read without a null check.
                     // An empty array simply opens the dialog with no login name.
-                    if (((object[])e.Parameters).Length != 0)
+                    if (e.Parameters.Length != 0)
                     {
-                        dict.Add("LoginName", ((object[])e.Parameters)[0].ToString());
+                        dict.Add("LoginName", e.Parameters[0].ToString());
                     }
                     await fdispChangePassword(dict);
                     // The current user's hash is updated only when a non-null PasswordHash comes
@@ -401,15 +400,15 @@ namespace TelsaVio.Client.Win.Base
                     break;
 
                 case GuiRequestor.FormTypes.DeliveriesList:
-                    this.fdispWpfDialog<DeliveriesList>((object[])e.Parameters, true);
+                    this.fdispWpfDialog<DeliveriesList>(e.Parameters, true);
                     break;
 
                 case GuiRequestor.FormTypes.TransferOrderVoucherDetail:
-                    this.fdispWpfDialog<VoucherDetail>((object[])e.Parameters, true);
+                    this.fdispWpfDialog<VoucherDetail>(e.Parameters, true);
                     break;
                     
                 case GuiRequestor.FormTypes.G2NDiscountMultiAssessment:
-                    this.fdispWpfDialog<MultiAssessmentCreator>((object[])e.Parameters, true);
+                    this.fdispWpfDialog<MultiAssessmentCreator>(e.Parameters, true);
                     break;
 
                 // The requester's dictionary must be the first parameter and must contain
@@ -417,7 +416,7 @@ namespace TelsaVio.Client.Win.Base
                 // into the same dictionary under "result", so the caller reads it after the event
                 // returns.
                 case GuiRequestor.FormTypes.ShowLoginFrm:
-                    Dictionary<string, object> value = ((object[])e.Parameters)[0] as Dictionary<string, object>;
+                    Dictionary<string, object> value = e.Parameters[0] as Dictionary<string, object>;
                     value["result"]= ShowReauthenticateWindow(value["loginName"]?.ToString());
                     break;
 
@@ -426,7 +425,7 @@ namespace TelsaVio.Client.Win.Base
                     // "button" and "image". A missing key throws. "button" and "image" must hold
                     // values of the matching StyledMessageBoxFRM enum types, or the unboxing casts
                     // throw.
-                    Dictionary<string, object> valueCaption = ((object[])e.Parameters)[0] as Dictionary<string, object>;
+                    Dictionary<string, object> valueCaption = e.Parameters[0] as Dictionary<string, object>;
                     var captionTxt = valueCaption["caption"].ToString();
                     var messageTxt = valueCaption["text"].ToString();
                     var button = (StyledMessageBoxFRM.StyledMessageBoxButton)valueCaption["button"];
@@ -637,7 +636,7 @@ namespace TelsaVio.Client.Win.Base
                 // parameters.
                 case GuiRequestor.ActionTypes.SynchronizeDataWithServer:
                 case GuiRequestor.ActionTypes.AutoSynchronizeDataWithServer:
-                    fdispSyncView((object[])e.Parameters);
+                    fdispSyncView(e.Parameters);
                     break;
                 // AutoRestart and AutoRestartNoMessage both go through fdispAutoRestart.
                 // Only the flag passed differs: true asks the user first, false restarts
@@ -660,42 +659,42 @@ namespace TelsaVio.Client.Win.Base
 
         /// <summary>
         /// Handles requests to show embedded controls rather than full windows. As with forms,
-        /// Parameters must be null or an object[], or the cast throws.
+        /// Parameters are passed on unchanged.
         /// </summary>
         private void GuiRequestor_CtrlDisplayDemanded(object sender, GuiRequestor.CtrlDisplayDemandedEventArgs e)
         {
             switch (e.CtrlDisplayType)
             {
                 case GuiRequestor.CtrlDisplayTypes.ActivityReportSummary:
-                    cdispActivityReportSummary((object[])e.Parameters);
+                    cdispActivityReportSummary(e.Parameters);
                     break;
 
                 case GuiRequestor.CtrlDisplayTypes.NoteEditor:
-                    cdispNoteEditor((object[])e.Parameters);
+                    cdispNoteEditor(e.Parameters);
                     break;
 
                 case GuiRequestor.CtrlDisplayTypes.TextEditor:
-                    cdispTextEditor((object[])e.Parameters);
+                    cdispTextEditor(e.Parameters);
                     break;
 
                 case GuiRequestor.CtrlDisplayTypes.ComboBox:
-                    cdispComboBox((object[])e.Parameters);
+                    cdispComboBox(e.Parameters);
                     break;
 
                 case GuiRequestor.CtrlDisplayTypes.PersInstSelectorGrid:
-                    cdispPersInstSelectorGrid((object[])e.Parameters);
+                    cdispPersInstSelectorGrid(e.Parameters);
                     break;
 
                 case GuiRequestor.CtrlDisplayTypes.StdQnrSelector:
-                    cdispStdQnrSelector((object[])e.Parameters);
+                    cdispStdQnrSelector(e.Parameters);
                     break;
 
                 case GuiRequestor.CtrlDisplayTypes.EDExpenseDetail:
-                    cdispEDEntryDetail((object[])e.Parameters);
+                    cdispEDEntryDetail(e.Parameters);
                     break;
 
                 case GuiRequestor.CtrlDisplayTypes.ContractCommissionDetail:
-                    cdispContractCommissionDetail((object[])e.Parameters);
+                    cdispContractCommissionDetail(e.Parameters);
                     break;
 
                 // An unknown control type only shows a warning. Nothing is shown.
