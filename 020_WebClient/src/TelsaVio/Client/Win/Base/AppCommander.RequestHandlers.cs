@@ -201,17 +201,17 @@ namespace TelsaVio.Client.Win.Base
 
                 case GuiRequestor.FormTypes.CustomReport:
                     // Parameters is searched for a CustomReports value. If there is none, or
-                    // Parameters is null, clkToo stays null and the parameters are passed on
+                    // Parameters is null, customReport stays null and the parameters are passed on
                     // unchanged.
-                    var clkToo = (CustomReports?)e.Parameters?.OfType<CustomReports>().FirstOrDefault();
+                    var customReport = e.Parameters?.OfType<CustomReports>().FirstOrDefault();
                     var prmRep = e.Parameters;
-                    if (clkToo.HasValue)
+                    if (customReport.HasValue)
                     {
                         BaseReportViewModel repVm=null;
                         // WarehouseTransfer is the only report kind that gets its own view model
                         // here. Every other kind leaves repVm null, and the parameters go on
                         // untouched.
-                        if(clkToo.Value== CustomReports.WarehouseAnalysis)
+                        if(customReport.Value== CustomReports.WarehouseAnalysis)
                             repVm = new WarehouseReportViewModel();
 
                         // The view model is placed first in the array. Union also drops duplicate
