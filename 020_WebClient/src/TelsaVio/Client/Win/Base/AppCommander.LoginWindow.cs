@@ -160,7 +160,7 @@ public partial class AppCommander
             // When a method name is given, that public AppCommander method is called by reflection
             // with a single object[] argument that wraps the parameters. GetMethod returns null
             // for an unknown or non-public name, and then Invoke throws.
-            typeof (AppCommander).GetMethod(e.Method).Invoke((object) AppCommander.Instance, new object[1]
+            typeof (AppCommander).GetMethod(e.Method).Invoke(AppCommander.Instance, new object[1]
             {
                 new object[1] { e.Parameters }
             });
@@ -171,9 +171,8 @@ public partial class AppCommander
             // The parameters are wrapped in the same way, so both paths pass a single object[]
             // argument.
             MethodInfo method = typeof (AppCommander).GetMethod(pMethodName).MakeGenericMethod(e.FormType);
-            AppCommander instance = AppCommander.Instance;
             object[] objArray = new object[1] { new object[1] { e.Parameters } };
-            method.Invoke((object) instance, objArray);
+            method.Invoke(AppCommander.Instance, objArray);
         }
     }
 
