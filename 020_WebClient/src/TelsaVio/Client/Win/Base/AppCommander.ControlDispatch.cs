@@ -473,7 +473,7 @@ namespace TelsaVio.Client.Win.Base
 							// The loop ends when save() returns true; a false result reopens the
 							// same dialog with the user's edits kept, so a failed save never
 							// reports completion.
-							var lExpDetailCtrl = (ExpenseEntryDetailCTRL) (object) lCtrlBase;
+							var lExpDetailCtrl = (ExpenseEntryDetailCTRL) lCtrlBase;
 							lRetry = lExpDetailCtrl.save();
 
 							var lEntry = lExpDetailCtrl.ExpenseDiaryEntry;
@@ -487,7 +487,7 @@ namespace TelsaVio.Client.Win.Base
 						}
 						else if (lCtrlBase is IncomeEntryDetailCTRL)
 						{
-							var lIncDetailCtrl = (IncomeEntryDetailCTRL) (object) lCtrlBase;
+							var lIncDetailCtrl = (IncomeEntryDetailCTRL) lCtrlBase;
 							lRetry = lIncDetailCtrl.save();
 
 							var lEntry = lIncDetailCtrl.ExpenseDiaryEntry;
