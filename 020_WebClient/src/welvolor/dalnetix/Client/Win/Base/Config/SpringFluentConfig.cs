@@ -297,7 +297,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Config
         {
             // Reads the state-model cache lifetime in minutes. It is 60 when
             // "Cache:StateModelIntervalMinutes" is missing, and feeds IntervalMinutes below.
-            var httpExpire = PRIVONOR.Configuration.AppConfiguration.Configuration.GetValue("Cache:StateModelIntervalMinutes", 60);
+            var stateModelIntervalMinutes = PRIVONOR.Configuration.AppConfiguration.Configuration.GetValue("Cache:StateModelIntervalMinutes", 60);
             ctx.RegisterNamed<AppSession>("AppSession")
                 .BindProperty(x => x.ContractService)
                 .ToRegistered<IContractService>("ContractService")
@@ -365,7 +365,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Config
             // Apart from the two DAOs and CacheService, these properties are plain strings naming
             // other objects. Renaming any target object, such as "SaveAction", "SwitchStateAction"
             // or "NotNewConditionEdit", means updating these strings too. The state model is
-            // cached under "TO_StateMachine" for httpExpire minutes. For example, with the default
+            // cached under "TO_StateMachine" for stateModelIntervalMinutes minutes. For example, with the default
             // of 60, it is reloaded at most once an hour.
             ctx.RegisterNamed<CachingDalnetixModelReader>("TOModelPersistence")
                 .BindProperty(x => x.ActionFilter)
@@ -391,7 +391,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Config
                 .BindProperty(x => x.CacheKey)
                 .ToValue("TO_StateMachine")
                 .BindProperty(x => x.IntervalMinutes)
-                .ToValue(httpExpire);
+                .ToValue(stateModelIntervalMinutes);
 
 
             // The composite holds both TrueCondition and CanEditTOCondition. It is a prototype, so
