@@ -459,12 +459,12 @@ namespace TelsaVio.Client.Win.Base
                         }
                         else
                         {
-                            var loginResult1 = await ShowLoginScreenAsync();
+                            var loginScreenResult = await ShowLoginScreenAsync();
                             // No value means the user closed the form; the whole sign-in is
                             // abandoned.
-                            if (!loginResult1.HasValue)
+                            if (!loginScreenResult.HasValue)
                                 return false;
-                            (loginName, impersonatedUserId, viaSso, passwordExpiry) = loginResult1.Value;
+                            (loginName, impersonatedUserId, viaSso, passwordExpiry) = loginScreenResult.Value;
                             loginResult = LoginResult.LoggedSuccessfully;
                             // The login form has already authenticated the user, so the password
                             // hash check is skipped.
