@@ -178,11 +178,11 @@ namespace TelsaVio.Client.Win.Base
                     return;
                 }
                 object personDetailFrm = null;
-                foreach (PersonDetailFRM pFrm3 in DocumentHost.DocumentsOf<PersonDetailFRM>()) {
+                foreach (PersonDetailFRM openForm in DocumentHost.DocumentsOf<PersonDetailFRM>()) {
                     // In dialog mode, no open document is ever reused, so a modal copy never takes
                     // over a document that is already docked.
-                    if (!showAsDialog && pFrm3.Person.Values.IsIdEqual(pPerson.Values)) { 
-                            personDetailFrm = pFrm3;
+                    if (!showAsDialog && openForm.Person.Values.IsIdEqual(pPerson.Values)) { 
+                            personDetailFrm = openForm;
                             break; }
                 }
                 if (personDetailFrm == null) personDetailFrm = new PersonDetailFRM();
