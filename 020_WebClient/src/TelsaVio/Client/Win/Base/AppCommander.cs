@@ -88,24 +88,24 @@ namespace TelsaVio.Client.Win.Base
                         GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.InstitutionDetailFRM, new InstitutionVO(new Guid(id)));
                         break;
                     case "order":
-                        var instanceVo = new TOtemplateInstanceBO(new TOtemplateInstanceVO(new Guid(id)));
-                        instanceVo.EnsureLoaded(true, true, true);
+                        var instanceBo = new TOtemplateInstanceBO(new TOtemplateInstanceVO(new Guid(id)));
+                        instanceBo.EnsureLoaded(true, true, true);
                         // For a child order, the parent order and its product values are loaded
                         // first so that the details form has them.
-                        if (instanceVo.Values.ParentInstance != null)
+                        if (instanceBo.Values.ParentInstance != null)
                         {
                             var setting = AppSession.Instance.GetModuleSetting<TransferOrdersModuleSetting>();
 
-                            instanceVo.ParentInstanceBO = new TOtemplateInstanceBO(instanceVo.Values.ParentInstance);
-                            instanceVo.ParentInstanceBO.EnsureLoaded(true, true, true);
+                            instanceBo.ParentInstanceBO = new TOtemplateInstanceBO(instanceBo.Values.ParentInstance);
+                            instanceBo.ParentInstanceBO.EnsureLoaded(true, true, true);
                             
-                            instanceVo.ParentInstanceBO.TOvaluesProducts =
+                            instanceBo.ParentInstanceBO.TOvaluesProducts =
                                 welvolor.dalnetix.Core.Objects.TransferOrders.TOValueBO.GetProductItemsWithValuesForTOinstance(
-                                    instanceVo.ParentInstanceBO.Values,
-                                    instanceVo.ParentInstanceBO.Values.Date, setting.HighlightTopProducts, setting.HighlightTopProductsCount, instanceVo.ParentInstanceBO.Values.Institution);
+                                    instanceBo.ParentInstanceBO.Values,
+                                    instanceBo.ParentInstanceBO.Values.Date, setting.HighlightTopProducts, setting.HighlightTopProductsCount, instanceBo.ParentInstanceBO.Values.Institution);
                         }
 
-                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderDetailFRM, instanceVo);
+                        GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.TransferOrderDetailFRM, instanceBo);
                         break;
                     case "attachment":
                         // The GUID text is used as the file name when the server reports no file
