@@ -1,5 +1,0 @@
-using TelsaVio.Core.Values;
-
-namespace welvolor.dalnetix.Core.Values.TransferOrders
-{
-}
