@@ -106,7 +106,7 @@ namespace Dalnetix.SYTEVIA.Service
             todo = new List<StavCommissionTodo>();
             foreach (var row in rows)
             {
-                if (!todo.Any(new TodoScope { c2 = row }.IsSameTodo))
+                if (!todo.Any(new TodoScope { row = row }.IsSameTodo))
                 {
                     todo.Add(row);
                 }
@@ -118,7 +118,7 @@ namespace Dalnetix.SYTEVIA.Service
                 key.Value.AddRange(OrgStructureService.FindManagers(key.Key, false));
             }
 
-            todo = todo.Where(new ManagersScope { managers2 = managers }.NeedsRecalculation).ToList();
+            todo = todo.Where(new ManagersScope { managers = managers }.NeedsRecalculation).ToList();
             Log.Information($"Loaded {todo.Count} statements for profit commission");
             return true;
         }

@@ -232,13 +232,13 @@ namespace Dalnetix.SYTEVIA.Service
             }
 
             public System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.List<System.Guid>>
-                managers2;
+                managers;
 
             /// <summary>
             /// Recalculation is needed when there are no commissions yet, or when the ziskatel,
             /// brutto or netto record changed after the earliest commission change. Otherwise it is
             /// needed only when the commission count differs from the number of managers listed for
-            /// the ziskatel. managers2 must hold ZiskatelId, or the indexer throws.
+            /// the ziskatel. managers must hold ZiskatelId, or the indexer throws.
             /// </summary>
             internal bool NeedsRecalculation(Dalnetix.SYTEVIA.Service.Contract.StavCommissionTodo c)
             {
@@ -248,7 +248,7 @@ namespace Dalnetix.SYTEVIA.Service
                     && !(c.CommissionsMinChangedate.HasValue && c.ZiskatelChangedate > c.CommissionsMinChangedate)
                     && !(c.CommissionsMinChangedate.HasValue && c.BruttoChangedate > c.CommissionsMinChangedate)
                     && !(c.CommissionsMinChangedate.HasValue && c.NettoChangedate > c.CommissionsMinChangedate))
-                    return c.CommissionsCount != managers2[c.ZiskatelId].Count;
+                    return c.CommissionsCount != managers[c.ZiskatelId].Count;
                 return true;
             }
         }
@@ -259,11 +259,11 @@ namespace Dalnetix.SYTEVIA.Service
             {
             }
 
-            public Dalnetix.SYTEVIA.Service.Contract.StavCommissionTodo c2;
+            public Dalnetix.SYTEVIA.Service.Contract.StavCommissionTodo row;
 
             internal bool IsSameTodo(Dalnetix.SYTEVIA.Service.Contract.StavCommissionTodo c)
             {
-                return c.Id == c2.Id;
+                return c.Id == row.Id;
             }
         }
 
