@@ -36,7 +36,7 @@ namespace Dalnetix.ActivityCR.Service
                         {
                             throw new ApplicationException(SR.ExActivityNotFound);
                         }
-                        ClmAppDto CLM = (ClmAppDto)CLMService.GetClm(actFile.ClmPresentationId, false);
+                        ClmAppDto CLM = CLMService.GetClm(actFile.ClmPresentationId, false);
                         if (CLM == null)
                         {
                             throw new ApplicationException("CLMPresentation not found");
@@ -146,7 +146,7 @@ namespace Dalnetix.ActivityCR.Service
         {
             if (actFile.Status == ActivityFileDto.ActivityFileStatus.New || actFile.Status == ActivityFileDto.ActivityFileStatus.Unknown)
             {
-                ClmAppDto CLM = (ClmAppDto)CLMService.GetClm(actFile.ClmPresentationId, false);
+                ClmAppDto CLM = CLMService.GetClm(actFile.ClmPresentationId, false);
                 if (CLM == null)
                 {
                     throw new ApplicationException("CLMPresentation not found");
