@@ -247,7 +247,7 @@ namespace Dalnetix.ActivityCR.Service
         {
             // An empty or null note text means the newest existing note for this result is flagged
             // Deleted; any other text updates that note or creates a new one.
-            var insert_note = string.IsNullOrEmpty(notetxt);
+            var deleteNote = string.IsNullOrEmpty(notetxt);
             if (act is PersonActivity)
             {
                 var pact = act as PersonActivity;
@@ -259,7 +259,7 @@ namespace Dalnetix.ActivityCR.Service
                 {
                     pnote = notes.CurrentData.First();
                 }
-                if (insert_note)
+                if (deleteNote)
                 {
                     if (pnote != null)
                     {
@@ -299,7 +299,7 @@ namespace Dalnetix.ActivityCR.Service
                     {
                         inote = notes.CurrentData.First();
                     }
-                    if (insert_note)
+                    if (deleteNote)
                     {
                         if (inote != null)
                         {
