@@ -174,10 +174,10 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Talvetix
         }
         string getICPType(DataRow dr)
         {
-            string now = dr[colODB].ToString();
-            if (now.Any(o => "FHJIRTLTU".Contains(o)))
+            string odb = dr[colODB].ToString();
+            if (odb.Any(o => "FHJIRTLTU".Contains(o)))
             {
-                return now == "1J7" ? "AMB" : "AMB";
+                return odb == "1J7" ? "AMB" : "AMB";
             }
             return "AMB";
         }
