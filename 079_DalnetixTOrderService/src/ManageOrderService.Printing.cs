@@ -134,8 +134,8 @@ namespace Dalnetix.TOrder.Service
          dict.Add("[S_ZIP]", isSame ? null : order.Institution.Address.Zip);
          // This lookup runs even when isSame is true, so the institution's GeoUnit must be set in
          // every case.
-         var sUntattGu = AbstractEnumerationTable<GeoUnitsTree, GeoUnitTreeDto>.ET[order.Institution.Address.GeoUnit.Id];
-         dict.Add("[S_GU]", isSame || sUntattGu== null || sUntattGu.Parent==null ? string.Empty: sUntattGu.Parent.Name);
+         var shippingGu = AbstractEnumerationTable<GeoUnitsTree, GeoUnitTreeDto>.ET[order.Institution.Address.GeoUnit.Id];
+         dict.Add("[S_GU]", isSame || shippingGu== null || shippingGu.Parent==null ? string.Empty: shippingGu.Parent.Name);
          dict.Add("[S_DATE]", (order.ShippingDate ?? order.Date).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture));
 
          dict.Add("[OWNER]", order.OwnerName);
