@@ -95,8 +95,8 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
 
         }
 
-#if CONTRACTFRM_13_CONTROLCOFIELD_REPEAT
-        // A repeat of ControlCoField in ContractFRM.14.cs (the fuller copy, which is built): the
+#if CONTRACTFRM_SHORT_CONTROLCOFIELD_REPEAT
+        // A repeat of ControlCoField in ContractFRM.ControlCoField.cs (the fuller copy, which is built): the
         // same fields and the Ctrl property; left out of the build.
         /// <summary>
         /// control a jeho field value
