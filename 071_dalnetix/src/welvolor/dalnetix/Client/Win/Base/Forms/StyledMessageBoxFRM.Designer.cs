@@ -95,7 +95,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.BackColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(0)))), ((int)(((byte)(0))))); // CA#90  Transparentes Fenster
+            this.BackColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(0)))), ((int)(((byte)(0))))); // Transparentes Fenster
             this.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("$this.BackgroundImage")));
             this.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.ClientSize = new System.Drawing.Size(400, 243);
@@ -103,11 +103,11 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms
             this.Controls.Add(this.tlpButtons);
             this.Controls.Add(this.lblInfo);
             this.Controls.Add(this.lblHeader);
-            this.DoubleBuffered = true; // CA#90  Transparentes Fenster
+            this.DoubleBuffered = true; // Transparentes Fenster
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "StyledMessageBoxFRM";
             this.Text = "StyledMessageBoxFRM";
-            base.TransparencyKey = global::System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(0)))), ((int)(((byte)(0))))); // CA#90  Transparentes Fenster
+            base.TransparencyKey = global::System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(0)))), ((int)(((byte)(0))))); // Transparentes Fenster
             this.ResumeLayout(false);
 
         }

@@ -12,7 +12,6 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms
     /// <summary>
     /// Dialog-Fenster für MessageBox-Ersatz
     /// Verwendung für "parametrierbare" Platzierungsmöglichkeiten
-    /// case CA#94
     /// </summary>
     public partial class StyledMessageBoxFRM : AppBaseForm
     {
@@ -52,7 +51,6 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms
 
             /// <summary>
             /// Styling
-            /// case CA#94
             /// </summary>
             var styleHelper = WinFormStyleHelper.Instance;
             styleHelper.LoadResources(this);
@@ -148,7 +146,6 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms
 
             /// <summary>
             /// Kontrollleeren um Buttons, die noch von alten Öffnung der Instanz vorhanden sind zu löschen
-            /// case CA#94
             /// </summary>
             this.tlpButtons.Controls.Clear();
 
