@@ -24,7 +24,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 		private bool _dontCallPopulateView;
 
 		/// <summary>Set while the view model is filled from the dto (see FillViewModel).</summary>
-		private bool bnh;
+		private bool _isFilling;
 
 		private decimal _paid;
 
@@ -182,11 +182,11 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 		public override void FillViewModel(G2NDiscountDto discountDto)
 		{
 			SetBusy();
-			// bnh stays set while the view model is filled; ValidateCriticalPath and
+			// _isFilling stays set while the view model is filled; ValidateCriticalPath and
 			// OnDistributorInstitutionViewModelsChanged return early during that time, so the
 			// Clear and Add calls below do not trigger a validation or a sales reload for each
 			// customer code.
-			bnh = true;
+			_isFilling = true;
 			_dontCallPopulateView = discountDto.DontLoadTemplateItems;
 
 			base.FillViewModel(discountDto);
@@ -210,14 +210,14 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 
 			ModifiedByPerformAction = discountDto.ModifiedByPerformAction;
 
-			bnh = false;
+			_isFilling = false;
 			RunCriticalPathValidation();
 			SetIdle();
 		}
 
 		protected void OnDistributorInstitutionViewModelsChanged()
 		{
-			if (bnh || IsUpdating_DistributorInstitutionViewModels) return;
+			if (_isFilling || IsUpdating_DistributorInstitutionViewModels) return;
 			// When the last customer code is removed, the template and the template list are
 			// cleared, because templates are only offered for a non-empty set of codes.
 			if (SelectedTemplate != null && !DistributorInstitutionViewModels.Any())
@@ -230,7 +230,7 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
 
 		protected override string ValidateCriticalPath()
 		{
-			if (bnh) return null;
+			if (_isFilling) return null;
 			var sb = new System.Text.StringBuilder();
 			var templates = GetTemplates();
 			// The current template is added to the list when GetTemplates does not return it, so
