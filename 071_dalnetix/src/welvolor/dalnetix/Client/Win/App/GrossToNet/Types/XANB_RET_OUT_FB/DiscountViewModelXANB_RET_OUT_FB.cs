@@ -29,7 +29,7 @@ namespace welvolor.dalnetix.Client.Win.App.GrossToNet.Types.XANB_RET_OUT_FB
 
         public override G2NDiscountDto CreateDto()
         {
-            var sq = base.CreateDto();
+            var dto = base.CreateDto();
             var chains = DistributorInstitutions == null ? new List<G2NDiscountDistribInstDto>() : DistributorInstitutions.ToList();
             // The distributor selection is written into the copied list before the chain string is
             // stamped on each entry.
@@ -47,9 +47,9 @@ namespace welvolor.dalnetix.Client.Win.App.GrossToNet.Types.XANB_RET_OUT_FB
                 chain.DynFieldValue = string.Join("|", ChainsWithCheckbox.SelectedItems);
             }
 
-            sq.DistributorInstitutions = chains;
+            dto.DistributorInstitutions = chains;
 
-            return sq;
+            return dto;
         }
 
         protected override IEnumerable<string> ValidatedColums => new List<string>()
