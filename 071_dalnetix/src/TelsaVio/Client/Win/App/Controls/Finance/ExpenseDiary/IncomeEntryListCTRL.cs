@@ -92,10 +92,9 @@ public class IncomeEntryListCTRL : AppBaseUserControl
                 object? value = grdMain.GetCellValue(grdMain.ActiveRow, "cItemId");
                 if (value is Guid guid)
                 {
-                    Guid tID = guid;
                     // Any set value of the cell implies a diary, because rows are only built from
                     // _diary.
-                    return _diary!.getEntryById(tID);
+                    return _diary!.getEntryById(guid);
                 }
 
                 return null;
