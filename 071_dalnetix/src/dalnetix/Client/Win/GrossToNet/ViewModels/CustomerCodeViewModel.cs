@@ -164,23 +164,22 @@ namespace Dalnetix.Client.Win.GrossToNet.ViewModels
             dto.BillToDistributorInstitutionCode = this.CustomerCodeBillTo;
             dto.BillToDistributorId = this.BillToDistributor != null ? BillToDistributor.Id : null;
             dto.UsedInFinBonus = UsedInFinBonus;
-            var ret = dto;
             if (fillInstitutionProperty)
             {
                 // Throws when Selected is null, so callers asking for the institution need a
                 // selected code.
-                ret.Institution = Selected.Institution;
+                dto.Institution = Selected.Institution;
             }
 
             // Dates are only assigned when set, so a cleared date leaves the DTO default rather
             // than an explicit null.
             if (this.ValidFrom.HasValue)
-                ret.ValidFrom = this.ValidFrom;
+                dto.ValidFrom = this.ValidFrom;
 
             if (this.ValidTo.HasValue)
-                ret.ValidTo = this.ValidTo;
+                dto.ValidTo = this.ValidTo;
 
-            return ret;
+            return dto;
         }
 
         /// <summary>
