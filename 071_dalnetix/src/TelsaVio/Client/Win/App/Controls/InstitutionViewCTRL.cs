@@ -216,7 +216,7 @@ namespace TelsaVio.Client.Win.App.Controls
 			_browseInstDL.DialogResult = e.DialogResult;
 			if (e.DialogResult.Equals(DialogResult.OK))
 			{
-				Institution = (InstitutionBO)((object[])e.Parameters)[0];
+				Institution = (InstitutionBO)e.Parameters[0];
 			}
 			GuiRequestor.Instance.OnDialogCompletedMessageHandler -= _browseInstDL.EventHandler;
 		}

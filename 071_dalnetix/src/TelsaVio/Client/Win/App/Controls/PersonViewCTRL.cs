@@ -201,7 +201,7 @@ namespace TelsaVio.Client.Win.App.Controls
 			{
 				// Expects Parameters to be an object array whose first element is the chosen
 				// PersonBO; assigning through Person redraws the panel.
-				Person = (PersonBO) ((object[]) e.Parameters)[0];
+				Person = (PersonBO) e.Parameters[0];
 			}
 
 			// Unsubscribes after its own dialog completes, so each browsePerson call adds and

@@ -208,7 +208,7 @@ namespace TelsaVio.Client.Win.App.Controls
             {
                 // Parameters must be an object array whose first element is the chosen PersonBO.
                 // Assigning through Person, rather than the field, redraws the panel.
-                Person = (PersonBO)((object[])e.Parameters)[0];
+                Person = (PersonBO)e.Parameters[0];
             }
             GuiRequestor.Instance.OnDialogCompletedMessageHandler -= _browsePersonDL.EventHandler;
         }

@@ -367,7 +367,7 @@ namespace TelsaVio.Client.Win.App.Controls
 			{
 				// On OK the first parameter is the chosen institution. Assigning through the
 				// property redraws the control.
-				Institution = (Core.Objects.InstitutionBO)((object[])e.Parameters)[0];
+				Institution = (Core.Objects.InstitutionBO)e.Parameters[0];
 			}
 
 			// Unsubscribe after the matching reply so the singleton requestor holds no stale

@@ -681,7 +681,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
                         // On OK the first element of the parameters array is expected to be the
                         // chosen DynFldItemVO; any other shape throws and is reported through the
                         // catch.
-                        DynFldItemVO dynFldItem = (DynFldItemVO)((object[])e.Parameters)[0];
+                        DynFldItemVO dynFldItem = (DynFldItemVO)e.Parameters[0];
                         this.AddProfile(dynFldItem);
                     }
                     // Unsubscribing only after a matching completion keeps the listener attached
@@ -757,7 +757,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
                         // The selector returns its picks as an ArrayList in the first parameter
                         // slot, so several persons can be added from one dialog even though the
                         // notify type passed is SingleItem.
-                        foreach (PersonWithDetailsCVO person in (System.Collections.ArrayList)((object[])e.Parameters)[0])
+                        foreach (PersonWithDetailsCVO person in (System.Collections.ArrayList)e.Parameters[0])
                         {
                             this._list.Add(person);
                         }
@@ -813,7 +813,7 @@ namespace TelsaVio.Client.Win.App.Controls.Profiles
                     {
                         // Each element must be an InstitutionVO; a foreach over the untyped
                         // ArrayList casts every item and throws on the first one of another type.
-                        foreach (InstitutionVO institution in (System.Collections.ArrayList)((object[])e.Parameters)[0])
+                        foreach (InstitutionVO institution in (System.Collections.ArrayList)e.Parameters[0])
                         {
                             this._list.Add(institution);
                         }

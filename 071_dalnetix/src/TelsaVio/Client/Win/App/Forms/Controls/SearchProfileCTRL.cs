@@ -580,7 +580,7 @@ namespace TelsaVio.Client.Win.App.Forms.Controls
                     // The selector returns an object array: index 0 holds the chosen field item
                     // and index 2 the relation; the cast fails if the dialog returns another
                     // shape, and the catch below reports it.
-                    DynFldItemVO dynFldItemVO = (DynFldItemVO)((object[])e.Parameters)[0];
+                    DynFldItemVO dynFldItemVO = (DynFldItemVO)e.Parameters[0];
 
                     DynFldItemVO.ItemValueRelation dynFldItemValueRelation = new DynFldItemVO.ItemValueRelation(dynFldItemVO);
 
@@ -592,7 +592,7 @@ namespace TelsaVio.Client.Win.App.Forms.Controls
                     else
                         dynFldItemValueRelation.Value = dynFldItemVO.GetValue(null).ToString();
 
-                    dynFldItemValueRelation.Relation = ((object[])e.Parameters)[2].ToString();
+                    dynFldItemValueRelation.Relation = e.Parameters[2].ToString();
 
                     _selectedProfile.Add(dynFldItemValueRelation);
 					RefreshData();

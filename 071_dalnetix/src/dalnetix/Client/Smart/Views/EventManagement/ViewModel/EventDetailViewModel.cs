@@ -335,7 +335,7 @@ namespace dalnetix.Client.Smart.Views.EventManagement.ViewModel
                     // Each picked person already present in Attendees (matched on PersonId) is
                     // skipped, so a repeated pick never adds a second attendee for the same
                     // person.
-                    foreach (PersonBO bo in (ArrayList)((object[])e.Parameters)[0])
+                    foreach (PersonBO bo in (ArrayList)e.Parameters[0])
                     {
                         if (Attendees.FirstOrDefault(att => bo.Values.Id.Equals(att.PersonId)) == null)
                         {

@@ -562,7 +562,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers {
                 _browsePersonDL.Parameters = e.Parameters;
                 _browsePersonDL.DialogResult = e.DialogResult;
                 if (e.DialogResult.Equals(DialogResult.OK)) {
-                    foreach (PersonBO person in (ArrayList)((object[])e.Parameters)[0]) {
+                    foreach (PersonBO person in (ArrayList)e.Parameters[0]) {
                         CatchmentPharmacyVO cp = new CatchmentPharmacyVO();
                         cp.Institution = _personOrInstitution as InstitutionVO;
                         cp.User = AppSession.Instance.DataOwnerUser.Values;
@@ -612,7 +612,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers {
                 _browseInstDL.Parameters = e.Parameters;
                 _browseInstDL.DialogResult = e.DialogResult;
                 if (e.DialogResult.Equals(DialogResult.OK)) {
-                    foreach (InstitutionBO inst in (ArrayList)((object[])e.Parameters)[0]) {
+                    foreach (InstitutionBO inst in (ArrayList)e.Parameters[0]) {
                         CatchmentPharmacyVO cp = new CatchmentPharmacyVO();
                         cp.Institution = inst.Values;
                         cp.User = AppSession.Instance.DataOwnerUser.Values;

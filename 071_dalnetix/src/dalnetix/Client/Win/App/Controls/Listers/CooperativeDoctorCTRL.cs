@@ -686,7 +686,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                 // The dialog reply is read as an object array whose first element is an ArrayList
                 // of PersonBO; any other shape throws here and is reported by the catch below,
                 // skipping the handler removal.
-                ArrayList leRespEntity = (ArrayList)((object[])e.Parameters)[0];
+                ArrayList leRespEntity = (ArrayList)e.Parameters[0];
                 foreach (PersonBO personBO in leRespEntity)
                 {
                     CatchmentPharmacyVO aCatchmentPharmacyVO = new CatchmentPharmacyVO();

@@ -723,7 +723,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
                     // The first parameter is expected to be an ArrayList of InstitutionBO. Any
                     // other shape throws, and the error is reported by the catch below. Each new
                     // link starts now, with no end date set.
-                    foreach ( InstitutionBO addInstitution in (ArrayList)((object[])e.Parameters)[0] )
+                    foreach ( InstitutionBO addInstitution in (ArrayList)e.Parameters[0] )
                     {
                         CatchmentPharmacyVO catchmentPharmacyToCreate = new CatchmentPharmacyVO();
 

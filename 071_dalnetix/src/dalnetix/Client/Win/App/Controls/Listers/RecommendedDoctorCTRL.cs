@@ -890,7 +890,7 @@ namespace dalnetix.Client.Win.App.Controls.Listers
 
                 if (e.DialogResult.Equals(DialogResult.OK))
                 {
-                    ArrayList persons = (ArrayList)((Object[])e.Parameters)[0];
+                    ArrayList persons = (ArrayList)e.Parameters[0];
 
                     // Adding recommended persons: every picked person becomes the cooperative
                     // person of a new link from this person.

@@ -492,10 +492,10 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
             // The first bool among the returned parameters becomes the run-search request. It must
             // be set before CurrentConfig, whose setter consumes it.
-            _runSearch = ((object[])e.Parameters).Where(p => p is bool).Cast<bool>().FirstOrDefault();
+            _runSearch = e.Parameters.Where(p => p is bool).Cast<bool>().FirstOrDefault();
             // The first SearchConfigVO returned becomes current. If there is none, CurrentConfig
             // is set to null.
-            CurrentConfig = ((object[])e.Parameters).FirstOrDefault(p => p is SearchConfigVO) as SearchConfigVO;
+            CurrentConfig = e.Parameters.FirstOrDefault(p => p is SearchConfigVO) as SearchConfigVO;
             if (CurrentConfig != null)
             {
                 saveCurrentConfigForModuleKey();

@@ -156,7 +156,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                 {
                     // The dialog returns an object array whose first entry is an ArrayList of
                     // PersonBO. Any other shape throws and is reported through the catch.
-                    foreach (PersonBO person in (ArrayList)((object[])e.Parameters)[0])
+                    foreach (PersonBO person in (ArrayList)e.Parameters[0])
                     {
                         // Loading comes before reading Workplace, since the address text is taken
                         // from it.
@@ -189,7 +189,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                 if (e.DialogResult.Equals(DialogResult.OK))
                 {
                     // Same layout as the person dialog, but the entries are InstitutionBO.
-                    foreach (InstitutionBO institution in (ArrayList)((object[])e.Parameters)[0])
+                    foreach (InstitutionBO institution in (ArrayList)e.Parameters[0])
                     {
                         institution.ensureLoaded();
                         _TargetList.Add(new DisplayObject(institution.Values, institution.getAddressName()));

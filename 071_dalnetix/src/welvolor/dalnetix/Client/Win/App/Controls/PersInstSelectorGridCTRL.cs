@@ -167,7 +167,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                 // On OK the first parameter is expected to be an ArrayList of the chosen objects;
                 // any other shape throws and is shown as an error.
                 if (e.DialogResult.Equals(DialogResult.OK))
-                    foreach (PersonBO person in ((System.Collections.ArrayList)((object[])e.Parameters)[0]))
+                    foreach (PersonBO person in ((System.Collections.ArrayList)e.Parameters[0]))
                     {
                         // Entries already in the list are skipped, so picking the same id twice
                         // adds it once.
@@ -199,7 +199,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                 _browseInstDL.Parameters = e.Parameters;
                 _browseInstDL.DialogResult = e.DialogResult;
                 if (e.DialogResult.Equals(DialogResult.OK))
-                    foreach (InstitutionBO inst in ((System.Collections.ArrayList)((object[])e.Parameters)[0]))
+                    foreach (InstitutionBO inst in ((System.Collections.ArrayList)e.Parameters[0]))
                     {
                         // Same duplicate check as for persons; an institution with an id already
                         // in the list is not added again.

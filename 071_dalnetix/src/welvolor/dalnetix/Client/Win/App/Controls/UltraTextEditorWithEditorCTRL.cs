@@ -94,7 +94,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
             {
                 // The editor is expected to return an object array with the result dictionary at
                 // index 0.
-                Dictionary<string, object> editorOut = (Dictionary<string, object>)((Object[])_textEditorDL.Parameters)[0];
+                Dictionary<string, object> editorOut = (Dictionary<string, object>)_textEditorDL.Parameters[0];
                 if (editorOut != null)
                 {
                     object o;

@@ -361,7 +361,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary {
 				_browsePersonDL.Parameters = e.Parameters;
 				_browsePersonDL.DialogResult = e.DialogResult;
 				if (e.DialogResult.Equals(DialogResult.OK)) {
-					foreach (PersonBO person in (ArrayList)((object[])e.Parameters)[0]) {
+					foreach (PersonBO person in (ArrayList)e.Parameters[0]) {
 						// When no entry exists yet, the owner is asked to create one; if it does
 						// not set ExpenseDiaryEntry during the event, the selected person is
 						// dropped silently.
@@ -386,7 +386,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary {
 				_browseInstDL.Parameters = e.Parameters;
 				_browseInstDL.DialogResult = e.DialogResult;
 				if (e.DialogResult.Equals(DialogResult.OK)) {
-					foreach (InstitutionBO inst in (ArrayList)((object[])e.Parameters)[0]) {
+					foreach (InstitutionBO inst in (ArrayList)e.Parameters[0]) {
 						// When no entry exists yet, the owner is asked to create one; if it does
 						// not set ExpenseDiaryEntry during the event, the selected institution is
 						// dropped silently.

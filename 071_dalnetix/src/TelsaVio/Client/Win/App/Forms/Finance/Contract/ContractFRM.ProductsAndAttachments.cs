@@ -624,7 +624,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 _browsePersonDL.DialogResult = e.DialogResult;
                 if (e.DialogResult.Equals(DialogResult.OK))
                 {
-                    var calledParameters = (System.Collections.ArrayList)((object[])e.Parameters)[0];
+                    var calledParameters = (System.Collections.ArrayList)e.Parameters[0];
                     if (calledParameters != null)
                     {
                         if (calledParameters.Count > 0)
@@ -660,7 +660,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 _browseInstDL.DialogResult = e.DialogResult;
                 if (e.DialogResult.Equals(DialogResult.OK))
                 {
-                    var calledParameters = (System.Collections.ArrayList)((object[])e.Parameters)[0];
+                    var calledParameters = (System.Collections.ArrayList)e.Parameters[0];
                     if (calledParameters != null)
                     {
                         if (calledParameters.Count > 0)

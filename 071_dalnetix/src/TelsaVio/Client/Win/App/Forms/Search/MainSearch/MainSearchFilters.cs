@@ -913,11 +913,11 @@ public sealed class MainSearchFilters : ReactiveObject
 
         // The dialog returns an object array: item 0 is the profile item, item 2 the relation
         // text.
-        var itemVO = (DynFldItemVO)((object[])e.Parameters)[0];
+        var itemVO = (DynFldItemVO)e.Parameters[0];
         ProfileConditions.Add(new ItemValueRelation(itemVO)
         {
             Value = itemVO.GetValue(null)?.ToString() ?? "",
-            Relation = ((object[])e.Parameters)[2].ToString()
+            Relation = e.Parameters[2].ToString()
         });
         RaiseCounts();
         this.RaisePropertyChanged(nameof(ProfileConditions));

@@ -286,8 +286,8 @@ public class WpfColumnConfigToolbar
 
         // The first bool in the returned parameters says whether to search. If no config is
         // returned, CurrentConfig becomes null and nothing is saved.
-        _runSearch = ((object[])e.Parameters).OfType<bool>().FirstOrDefault();
-        CurrentConfig = ((object[])e.Parameters).FirstOrDefault(p => p is SearchConfigVO) as SearchConfigVO;
+        _runSearch = e.Parameters.OfType<bool>().FirstOrDefault();
+        CurrentConfig = e.Parameters.FirstOrDefault(p => p is SearchConfigVO) as SearchConfigVO;
         if (CurrentConfig != null)
             SaveCurrentConfigForModuleKey();
     }

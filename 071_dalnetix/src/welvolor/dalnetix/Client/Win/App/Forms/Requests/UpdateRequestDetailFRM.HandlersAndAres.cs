@@ -210,7 +210,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
 
                 if (e.DialogResult.Equals(DialogResult.OK))
                 {
-                    var bo = (InstitutionBO)((object[])e.Parameters)[0];
+                    var bo = (InstitutionBO)e.Parameters[0];
                     bo.ensureLoaded();
 
                     // The chain provider list holds exactly one entry after a pick; the old

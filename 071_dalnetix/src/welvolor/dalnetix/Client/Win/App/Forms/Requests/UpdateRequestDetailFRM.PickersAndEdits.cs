@@ -157,7 +157,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                     _newInstitutionClicked = false;
                     // On OK the parameters are expected to be an object array with the chosen
                     // institution at index 0.
-                    InstitutionBO inst = (InstitutionBO)((object[])e.Parameters)[0];
+                    InstitutionBO inst = (InstitutionBO)e.Parameters[0];
                     inst.ensureLoaded();
                     _persUpd.Workplace.Values.Institution = inst.Values;
                     // The workplace takes the institution's address object itself, not a copy.
@@ -295,7 +295,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
                 {
                     // On OK the first parameter is expected to be an ArrayList of the chosen
                     // persons.
-                    System.Collections.ArrayList pers_list = (System.Collections.ArrayList)((object[])e.Parameters)[0];
+                    System.Collections.ArrayList pers_list = (System.Collections.ArrayList)e.Parameters[0];
 
                     foreach (PersonBO pers in pers_list)
                     {
@@ -330,7 +330,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Requests
 
                 if (e.DialogResult.Equals(System.Windows.Forms.DialogResult.OK))
                 {
-                    System.Collections.ArrayList inst_list = (System.Collections.ArrayList)((object[])e.Parameters)[0];
+                    System.Collections.ArrayList inst_list = (System.Collections.ArrayList)e.Parameters[0];
 
                     foreach (InstitutionBO inst in inst_list)
                     {

@@ -66,7 +66,7 @@ namespace welvolor.dalnetix.Client.Win.Base.Forms.ViewModel
       {
         // The completed dialog sends its values as a dictionary in the first slot of an object
         // array.
-        var dic = (Dictionary<string, object>)((object[])_dialogListener.Parameters)[0];
+        var dic = (Dictionary<string, object>)_dialogListener.Parameters[0];
 
         object value;
         if (dic != null && dic.TryGetValue("SelectedTarget", out value))

@@ -1050,7 +1050,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                         if (m.DialogListener.DialogResult == DialogResult.OK)
                         {
                             var param =
-                                (Dictionary<string, object>)((object[])m.DialogListener.Parameters)[0];
+                                (Dictionary<string, object>)m.DialogListener.Parameters[0];
                             if (param != null && param.TryGetValue("Value", out var value) && value != null)
                             {
                                 command.Owner = value is string ? new Guid((string)value) : new Guid(value.ToString());
@@ -1101,7 +1101,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
             if (textEditorViewModel.DialogListener.DialogResult == DialogResult.OK)
             {
                 var param =
-                    (Dictionary<string, object>)((object[])textEditorViewModel.DialogListener.Parameters)[0];
+                    (Dictionary<string, object>)textEditorViewModel.DialogListener.Parameters[0];
                 if (param != null && param.TryGetValue("Text", out var value))
                 {
                     note = value as string;
@@ -2295,7 +2295,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Finance.Contract
                         if (m.DialogListener.DialogResult == DialogResult.OK)
                         {
                             var param =
-                                (Dictionary<string, object>)((object[])m.DialogListener.Parameters)[0];
+                                (Dictionary<string, object>)m.DialogListener.Parameters[0];
                             if (param != null && param.TryGetValue("Value", out var value) && value != null)
                             {
                                 command.SelectedAttachmentId = value is string ? new Guid((string)value) : new Guid(value.ToString());
