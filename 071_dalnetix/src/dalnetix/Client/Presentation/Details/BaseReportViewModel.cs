@@ -147,11 +147,11 @@ namespace dalnetix.Client.Presentation.Details
                     {
                         // List parameters are packed into a single value by BuildList. Every other
                         // type sends only the first selected value.
-                        value = BaseDO.BuildList((List<object>)customParam.Values!);
+                        value = BaseDO.BuildList(customParam.Values!);
                     }
                     else
                     {
-                        value = BaseDO.getParameterValue(((List<object>)customParam.Values!)[0]);
+                        value = BaseDO.getParameterValue(customParam.Values![0]);
                     }
 
                     parameters.Add(SqlHelper.createSqlParameter(customParam.DbParameterName, customParam.DbType, value));

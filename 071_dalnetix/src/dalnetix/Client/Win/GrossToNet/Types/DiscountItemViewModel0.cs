@@ -58,8 +58,8 @@ namespace Dalnetix.Client.Win.GrossToNet.Types
         {
             get
             {
-                if (LoweredPrice * (decimal)Sales > 0)
-                    return -G2N / (LoweredPrice * (decimal)Sales) * 100;
+                if (LoweredPrice * Sales > 0)
+                    return -G2N / (LoweredPrice * Sales) * 100;
                 else
                     return 0;
             }

@@ -782,7 +782,7 @@ namespace TelsaVio.Client.Win.App.Forms.Activity
             dteMain.Date = DateTime.Today;
             dteMain.setBlankValues();
             //set default time range
-            if ((int)AppSession.Instance.SystemInfo.Values.DefaultActivityTimerange <= 3)
+            if (AppSession.Instance.SystemInfo.Values.DefaultActivityTimerange <= 3)
             {
                 // Only values up to 3 are applied; larger settings leave the control's own time
                 // range. The value is cast through byte into TimeRangeBO.TimeRangeType, so the two

@@ -61,10 +61,10 @@ namespace Dalnetix.Client.Win.GrossToNet.Types.Q_FIN_BONUS_KOREKCE
                     G2NBySD = items.Cast<DiscountItemViewModelQ>().Where(x => x.Checked).Sum(i => -i.G2N);
                     // A positive estimate replaces the computed value outright; e.g. Amount 10 at
                     // LoweredPrice 25 gives 250 when EstimatedAmount is 0.
-                    OcekavanyGross = items.Sum(x => x.EstimatedAmount > 0 ? x.EstimatedAmount :  x.Amount*(decimal) x.LoweredPrice);
+                    OcekavanyGross = items.Sum(x => x.EstimatedAmount > 0 ? x.EstimatedAmount :  x.Amount*x.LoweredPrice);
                     // With FinBonus 4, the same 250 becomes 250 * 0.96 = 240, so OcekavanyDelta is
                     // -10.
-                    OcekavanyNet = items.Sum(x => x.EstimatedAmount > 0 ? x.EstimatedAmount : x.Amount*(decimal) x.LoweredPrice*(1 - x.FinBonus/100));
+                    OcekavanyNet = items.Sum(x => x.EstimatedAmount > 0 ? x.EstimatedAmount : x.Amount*x.LoweredPrice*(1 - x.FinBonus/100));
                     OcekavanyDelta = OcekavanyNet - OcekavanyGross;
                     OcekavanyDeltaPerc = OcekavanyGross == 0 ? 0 : OcekavanyDelta/OcekavanyGross;
                     // Distributor rows are merged by DistributorId; discounts are summed with sign

@@ -182,7 +182,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
         private void Search(string text)
         {
-            bool done = (bool)Invoke(new Func<bool>(() =>
+            bool done = Invoke(new Func<bool>(() =>
             {
                 // Set while text or items are changed from code, so changes not made by the user never
                 // start a search.

@@ -281,7 +281,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary {
 				// Reads the result stored by browsePerson_DialogCompletedExt, so it reflects this
 				// dialog only when the form is shown modally and completes before
 				// DemandFormDisplay returns.
-				return ((DialogResult)_browsePersonDL.DialogResult).Equals(DialogResult.OK);
+				return _browsePersonDL.DialogResult.Equals(DialogResult.OK);
 			} catch (Exception ex) {
 				AppSession.showErrorMessage(ex);
 				return false;
@@ -295,7 +295,7 @@ namespace TelsaVio.Client.Win.App.Controls.Finance.ExpenseDiary {
 				// The institution browser uses the same form type as the person browser; only the
 				// "institution" mode argument tells them apart.
 				GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.PersonDataBrowse, new object[] { true, _browseInstDL.Token, "institution", GuiRequestor.DialogCompletedNotifyType.DialogCompletedExt });
-				return ((DialogResult)_browseInstDL.DialogResult).Equals(DialogResult.OK);
+				return _browseInstDL.DialogResult.Equals(DialogResult.OK);
 			} catch (Exception ex) {
 				AppSession.showErrorMessage(ex);
 				return false;

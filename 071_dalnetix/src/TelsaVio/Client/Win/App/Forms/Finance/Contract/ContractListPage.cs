@@ -615,7 +615,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
             search.Owners = Owners.IsEmpty
                                ? Owners.AllowedUsers
                                : Owners.Users.DistinctBy(u => u.Id)
-                                       .Select(u => (UserVO)u.Clone())
+                                       .Select(u => u.Clone())
                                        .ToList();
             search.SelectedOrgUnits = Owners.OrgUnits;
             search.SignedFrom = SignatureDate.From;
