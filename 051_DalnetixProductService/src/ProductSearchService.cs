@@ -290,9 +290,9 @@ namespace Dalnetix.Product.Service
       var ouList = ManageOrgStructureService.GetOgrUnitForEmp(personId);
 
       var resul = new List<ProductGroupDto>();
-      foreach (var xxx in ouList)
+      foreach (var orgUnit in ouList)
       {
-        resul.AddRange(PromotedProductGroupList(xxx.Id, date));
+        resul.AddRange(PromotedProductGroupList(orgUnit.Id, date));
       }
 
       // Groups from every organisational unit of the person are merged, so a brand promoted in
@@ -502,8 +502,8 @@ namespace Dalnetix.Product.Service
           if (item.Product != null && item.Product.Brand != null)
           {
             // The brand is looked up in Brands.ET and reduced to an id-only BrandDto.
-            var bter = Contract.ET.Brands.ET[item.Product.Brand.Id];
-            i.Product.Brand = new BrandDto { Id = bter.Id };
+            var brand = Contract.ET.Brands.ET[item.Product.Brand.Id];
+            i.Product.Brand = new BrandDto { Id = brand.Id };
           }
 
           // Items are grouped by their product group in first-seen order; the linear lookup makes
