@@ -74,13 +74,13 @@ namespace Dalnetix.GrossToNet.Settings
                 return result;
 			}
 
-			var test = distributorEmailsElement.DescendantNodes();
+			var descendantNodes = distributorEmailsElement.DescendantNodes();
 			// Only direct children are keys; deeper elements are picked up below as addresses.
-			var test2 = test.Where(n => n is XElement && n.Parent == distributorEmailsElement);
+			var directChildNodes = descendantNodes.Where(n => n is XElement && n.Parent == distributorEmailsElement);
 
-            var test3 = test2.Select(x => (XElement)x);
+            var directChildren = directChildNodes.Select(x => (XElement)x);
 
-			foreach (var e in test3)
+			foreach (var e in directChildren)
             {
                 // A child without a "key" attribute throws here, and a repeated key makes Add
                 // throw, so keys must be unique.
