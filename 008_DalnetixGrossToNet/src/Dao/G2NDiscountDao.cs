@@ -268,12 +268,12 @@ namespace Dalnetix.GrossToNet.Dao
 
                 if (profileDistributor != null)
                 {
-                    var deeee = Restrictions.Disjunction();
+                    var profileDisjunction = Restrictions.Disjunction();
                     foreach (var item in profileDistributor)
                     {
-                        deeee.Add(Restrictions.And(Restrictions.Eq("DynFieldValue", item.Item2), Restrictions.Eq("Distributor.Id", item.Item1)));
+                        profileDisjunction.Add(Restrictions.And(Restrictions.Eq("DynFieldValue", item.Item2), Restrictions.Eq("Distributor.Id", item.Item1)));
                     }
-                    dor.Add(deeee);
+                    dor.Add(profileDisjunction);
                 }
 
                 if (institutions != null)
