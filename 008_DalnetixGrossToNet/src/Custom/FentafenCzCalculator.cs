@@ -544,22 +544,22 @@ namespace Dalnetix.GrossToNet.Custom
 
                 // Explicit GLENK results take precedence over Get("GLENK"), and the two are never
                 // added together.
-                var lorsara = Results.Where(r => r.DiscountItem?.Discount.TypeKeyIdentifier == "GLENK").ToList();
-                decimal lorsaraTotalToUse;
-                if (lorsara.Any())
+                var glenkToUse = Results.Where(r => r.DiscountItem?.Discount.TypeKeyIdentifier == "GLENK").ToList();
+                decimal glenkTotalToUse;
+                if (glenkToUse.Any())
                 {
-                    lorsaraTotalToUse = lorsara.Sum(r => r.Discount);
+                    glenkTotalToUse = glenkToUse.Sum(r => r.Discount);
                 }
                 else
                 {
-                    lorsaraTotalToUse = Get("GLENK");
+                    glenkTotalToUse = Get("GLENK");
                 }
 
                 // Only the listed type keys contribute to the total. Other configured keys, such
                 // as GLENE through GLENJ, are not summed here.
                 var total = dfTotalToUse +
                                    Get("A", "B", "C", "G", "N", "E", "F", "LORSARA", "GLENB", "GLENC", "GLEND") +
-                                   lorsaraTotalToUse;
+                                   glenkTotalToUse;
                 
                 return new GrossToNetResult { SalesData = SalesData, Discount = total };
             }
