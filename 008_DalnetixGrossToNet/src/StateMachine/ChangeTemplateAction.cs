@@ -29,8 +29,7 @@ namespace Dalnetix.GrossToNet.StateMachine
                 // later in the flow see the new type.
                 g2n.Type = new DramerexTypeDto(template.TypeId) { Key = template.TypeKey };
 
-                var g2n2 = context.G2NDiscount;
-                g2n2.Template = new G2NTemplateDto
+                g2n.Template = new G2NTemplateDto
                 {
                     Id = template.templateId,
                     Name = template.Name,
