@@ -28,9 +28,6 @@ namespace Dalnetix.TransferOrder.Common.WebClient
             {
                 var paidProdsXml = item.Element("paid-products");
                 var freeProdsXml = item.Element("free-products");
-                var paidProdsRatioXml = item;
-                var freeProdsRatioXml = item;
-                var validationMessageXml = item;
 
                 // Missing paid or free product lists become empty lists, but the two ratio
                 // attributes are required: int.Parse throws on a null or non-numeric value,
@@ -39,9 +36,9 @@ namespace Dalnetix.TransferOrder.Common.WebClient
                 {
                     PaidProducts = paidProdsXml != null ? paidProdsXml.Descendants("id").Select(x => new Guid(x.Value)).ToList() : new List<Guid>(),
                     FreeProducts = freeProdsXml != null ? freeProdsXml.Descendants("id").Select(x => new Guid(x.Value)).ToList() : new List<Guid>(),
-                    PaidProductsRatio = int.Parse(GetAttribute(paidProdsRatioXml, "paid-ratio"), System.Globalization.CultureInfo.InvariantCulture),
-                    FreeProductsRatio = int.Parse(GetAttribute(freeProdsRatioXml, "free-ratio"), System.Globalization.CultureInfo.InvariantCulture),
-                    ValidationMessage = GetAttribute(validationMessageXml, "validation-message")
+                    PaidProductsRatio = int.Parse(GetAttribute(item, "paid-ratio"), System.Globalization.CultureInfo.InvariantCulture),
+                    FreeProductsRatio = int.Parse(GetAttribute(item, "free-ratio"), System.Globalization.CultureInfo.InvariantCulture),
+                    ValidationMessage = GetAttribute(item, "validation-message")
                 };
                 settings.List.Add(ratio);
             }
