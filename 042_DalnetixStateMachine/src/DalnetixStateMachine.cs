@@ -41,7 +41,7 @@ namespace Dalnetix.StateMachine
 
             // Steps run as exit action, state switch, transition action, entry action; an error
             // result from any of them throws and stops the rest.
-            var exGree = fromState.ExitAction;
+            var exitAction = fromState.ExitAction;
 
             if (process is ITransitionHolder holder)
             {
@@ -51,11 +51,11 @@ namespace Dalnetix.StateMachine
 
             try
             {
-                if (exGree != null)
+                if (exitAction != null)
                 {
-                    Log.Debug("Executing exit {ActionId} for {StateId}", exGree.Id, fromState.Id);
+                    Log.Debug("Executing exit {ActionId} for {StateId}", exitAction.Id, fromState.Id);
 
-                    process.CurrentActionResult = await exGree.ExecuteAsync(process, null, ct).ConfigureAwait(false);
+                    process.CurrentActionResult = await exitAction.ExecuteAsync(process, null, ct).ConfigureAwait(false);
                     CheckActionResult(process.CurrentActionResult);
                 }
                 else
