@@ -19,7 +19,7 @@ namespace Dalnetix.StateMachine.Domain
         {
             // Object type number of this entity; the rights list starts empty so it is never null
             // on new objects.
-            BeTypeNumber = 25;
+            BeTypeNumber = (int)Enums.ObjectTypeEnum.StateShift;
             StateShiftsRight = new List<StateShiftRight>();
         }
 
