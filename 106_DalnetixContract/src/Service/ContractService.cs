@@ -889,10 +889,10 @@ namespace Dalnetix.Contract.Service
             {
                 // The action is resolved by the name "STATEMACHINE_CONTRACTS_" plus action. An
                 // unknown name gives a None result instead of an error.
-                var xtender = Core.ServiceLocator.Locator.Get<Welvolor.StateMachine.IAction>("STATEMACHINE_CONTRACTS_" + action);
+                var stateMachineAction = Core.ServiceLocator.Locator.Get<Welvolor.StateMachine.IAction>("STATEMACHINE_CONTRACTS_" + action);
                 if (!string.IsNullOrWhiteSpace(parameters))
                 {
-                    xtender.SetParams(parameters);
+                    stateMachineAction.SetParams(parameters);
                 }
                 var process = new ContractProcess
                 {
@@ -904,7 +904,7 @@ namespace Dalnetix.Contract.Service
                     process.FromState = ContractStates.ET[stateFromId.Value];
                 }
 
-                return await xtender.ExecuteAsync(process).ConfigureAwait(false);
+                return await stateMachineAction.ExecuteAsync(process).ConfigureAwait(false);
             }
             catch (NoSuchObjectDefinitionException)
             {
