@@ -402,9 +402,9 @@ namespace PRIVONOR.DigisignApi
         {
             // Only template recipients whose alias belongs to a contract recipient marked Embed
             // are taken into account.
-            var recipientquery2 = recipients.Where(r => crmRecipients.Any(crm => crm.Alias == r.alias && crm.Embed));
+            var matchedRecipients = recipients.Where(r => crmRecipients.Any(crm => crm.Alias == r.alias && crm.Embed));
 
-            return recipientquery2;
+            return matchedRecipients;
         }
 
         private (bool IsPossibleToEmbedAllRecipients, string NotPossibleToEmbedRecipients) CanEmbedAllRecipientsInternal(IEnumerable<Recipient> recipients)
