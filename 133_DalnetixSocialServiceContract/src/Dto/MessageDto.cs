@@ -33,12 +33,12 @@ namespace Dalnetix.Social.Service.Contract.Dto
         {
             get
             {
-                var buttons = Results;
-                if (buttons == null)
+                var results = Results;
+                if (results == null)
                 {
                     return false;
                 }
-                return buttons.Any();
+                return results.Any();
             }
         }
 
