@@ -363,8 +363,8 @@ namespace Dalnetix.Common.Dao.Hibernate
             }
             if (institutiontypeId != null)
             {
-                var posc = criteria.CreateAlias("Institution", "Institution");
-                posc.Add(Restrictions.Eq("Institution.InstitutionType.Id", institutiontypeId.Value));
+                var institutioncriteria = criteria.CreateAlias("Institution", "Institution");
+                institutioncriteria.Add(Restrictions.Eq("Institution.InstitutionType.Id", institutiontypeId.Value));
             }
 
             // Returns only the single row with the highest Primary value. Ties are not ordered, so
