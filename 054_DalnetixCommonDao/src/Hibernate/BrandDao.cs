@@ -23,7 +23,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         [Transaction(ReadOnly = true)]
         public IList<Brand> FindByNameAndType(string name, IList<Guid> types, bool? b2b, int? sukl, string ean)
         {
-            #region PMT-2491 采用HQL查询
+            #region 采用HQL查询
             var hql = new StringBuilder();
             hql.Append(@"from Brand as b inner join fetch b.Products as p where 1=1");
             // A null or false b2b adds no filter, so it does not restrict the query to products
@@ -81,7 +81,7 @@ namespace Dalnetix.Common.Dao.Hibernate
         }
 
         /// <summary>
-        /// BCR-73 #8057  2014-10-21 添加 优惠计算器：根据审核项映射品牌
+        /// 2014-10-21 添加 优惠计算器：根据审核项映射品牌
         /// </summary>
         /// <param name="itemkey"></param>
         /// <param name="grpkey"></param>
