@@ -14,7 +14,7 @@ namespace Dalnetix.Common.Dao.Hibernate
 {
     public class CalendarActivityDao : HibernateDao<CalendarActivity>, ICalendarActivityDao
     {
-        #region PMT-2291 vyhledavani kalendare
+        #region vyhledavani kalendare
         /// <summary>
         /// Search fields for person activities. They use the aliases created in
         /// SearchPersonActWithPaging.
@@ -300,7 +300,7 @@ namespace Dalnetix.Common.Dao.Hibernate
             }
         }
 
-        #region BCR-73    2014-10-09 添加 优惠计算器： 调查问卷完成数量
+        #region 2014-10-09 添加 优惠计算器： 调查问卷完成数量
         public int GetNoOfFinishedQnr(Guid subject, Guid user, DateTime periodfrom, DateTime periodto)
         {
             throw new NotImplementedException("This method is implemented in ActivityDao.");
