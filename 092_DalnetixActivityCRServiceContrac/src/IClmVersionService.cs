@@ -1,7 +1,7 @@
 namespace Dalnetix.ActivityCR.Service.Contract
 {
     /// <summary>
-    /// CLM Version Control v1 (PD-041): snapshot versions, edit modes (plugin-logic),
+    /// CLM Version Control v1: snapshot versions, edit modes (plugin-logic),
     /// the published/approved pointer moved by MLR_APPROVED, and the stamping decision
     /// for delivery.
     /// </summary>
