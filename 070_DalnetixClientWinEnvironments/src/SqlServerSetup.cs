@@ -188,7 +188,7 @@ public static class SqlServerSetup
         private static string SetupSummaryFile()
         {
             string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles),
-                "Microsoft SQL Server", $"{17}0", "Setup Bootstrap", "Log");
+                "Microsoft SQL Server", $"{SqlSetupMedia.MajorVersion}0", "Setup Bootstrap", "Log");
             string latest = Path.Combine(folder, "Summary.txt");
             if (File.Exists(latest)) return latest;
             if (!Directory.Exists(folder)) return null;
