@@ -414,7 +414,7 @@ namespace Dalnetix.Contract.StateMachine
 			result.Add("[PARENT_NO]", contract.ParentContract != null ? contract.ParentContract.Number : string.Empty);
 
 			// Supplier-Institution
-			Institution inst = contract.SupplierType == 12
+			Institution inst = contract.SupplierType == (int)BeTypes.Institution
 															? InstitutionDao.Find(contract.SupplierId)
 															: null;
 
