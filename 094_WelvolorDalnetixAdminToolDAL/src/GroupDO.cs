@@ -97,9 +97,9 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
 
 					while (dataReader.Read())
 					{
-						GroupVO ty = GetPopulatedVO(dataReader);
+						GroupVO vo = GetPopulatedVO(dataReader);
 
-						col.Add(ty);
+						col.Add(vo);
 					}
 				}
 
@@ -236,9 +236,9 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
 
 					while (dataReader.Read())
 					{
-						GroupVO ty = GetPopulatedVO(dataReader);
+						GroupVO vo = GetPopulatedVO(dataReader);
 
-						col.Add(ty);
+						col.Add(vo);
 					}
 				}
 
