@@ -20,13 +20,13 @@ namespace Dalnetix.TOrder.Dao.Hibernate
         /// </summary>
         public IList<ToTemplate> FindByDate(DateTime date, DateTime? datefrom = null)
         {
-            ICriteria cz = DoGetSession(true).CreateCriteria<ToTemplate>();
+            ICriteria criteria = DoGetSession(true).CreateCriteria<ToTemplate>();
             // With no start given, the range shrinks to the single day date, so a template must be
             // valid on that date.
             datefrom ??= date;
-            cz.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Active));
-            cz.Add(Restrictions.Where<ToTemplate>(x => (x.ValidFrom == null || x.ValidFrom <= date) && (x.ValidTo == null || x.ValidTo >= datefrom)));
-            return cz.List<ToTemplate>();
+            criteria.Add(Restrictions.Eq("Flag", Core.Domain.ObjectState.Active));
+            criteria.Add(Restrictions.Where<ToTemplate>(x => (x.ValidFrom == null || x.ValidFrom <= date) && (x.ValidTo == null || x.ValidTo >= datefrom)));
+            return criteria.List<ToTemplate>();
         }
     }
 }
