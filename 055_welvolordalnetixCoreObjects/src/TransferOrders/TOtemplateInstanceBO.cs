@@ -741,8 +741,8 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrders
     			if(this._vo.WHTransaction.Id != Guid.Empty) {
 	        		WarehouseTransactionBO whTransBO = new WarehouseTransactionBO(this._vo.WHTransaction);
     	    		whTransBO.LoadItems();
-    	    		foreach(WarehouseTransactionItemVO whTransItemON in whTransBO.Values.Items) {
-    	    			WarehouseTransactionItemBO whItemBO = new WarehouseTransactionItemBO(whTransItemON);
+    	    		foreach(WarehouseTransactionItemVO whTransItemVO in whTransBO.Values.Items) {
+    	    			WarehouseTransactionItemBO whItemBO = new WarehouseTransactionItemBO(whTransItemVO);
     	    			whItemBO.delete(pChangeUser);
     	    		}
                     whTransBO.Delete(pChangeUser);
