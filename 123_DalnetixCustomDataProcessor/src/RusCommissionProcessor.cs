@@ -46,9 +46,9 @@ namespace Dalnetix.CustomDataProcessor
                 ModuleSettingBO moduleSettings = new ModuleSettingBO(setting);
                 // Without stored module settings the run stops quietly before any commission is
                 // read.
-                var bo = moduleSettings.FindByKey(setting.SettingsKey);
+                var found = moduleSettings.FindByKey(setting.SettingsKey);
 
-                if (!bo)
+                if (!found)
                 {
                     Log.Warning("DataProcessorModuleSetting not found.");
                     return;
