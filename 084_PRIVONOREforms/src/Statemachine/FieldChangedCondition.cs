@@ -44,8 +44,8 @@ namespace PRIVONOR.Eforms.Statemachine
                 return Task.FromResult(true);
             }
 
-            var aaa = this.ContractDao.GetLatestCoStateForContract(dto.Id, fieldStateKey);
-            if (!aaa.TryGetValue(fieldStateKey, out CoState state))
+            var latestStates = this.ContractDao.GetLatestCoStateForContract(dto.Id, fieldStateKey);
+            if (!latestStates.TryGetValue(fieldStateKey, out CoState state))
             {
                 return Task.FromResult(true);
             }
