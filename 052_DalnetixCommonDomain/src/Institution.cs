@@ -14,7 +14,7 @@ namespace Dalnetix.Common.Domain
         /// <summary>
         /// Konstruktor
         /// </summary>
-        public Institution() { IntsUntis = new List<InstitutionUnit>(); Workplaces = new List<Workplace>();BeTypeNumber = 12; }
+        public Institution() { IntsUntis = new List<InstitutionUnit>(); Workplaces = new List<Workplace>();BeTypeNumber = (int)BeTypes.Institution; }
 
         /// <summary>
         /// Konstruktor s důsledkem na záznam kdo i kdy
