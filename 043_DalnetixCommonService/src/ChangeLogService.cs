@@ -96,7 +96,7 @@ namespace Dalnetix.Common.Service
                     changes.Add(new ChangeLogColumn() { ColumnName = "ISACTIVE_0011", OldValue = oAdr != null ? oAdr.IsActive.ToString() : "", NewValue = nAdr.IsActive.ToString() });
 
                 entry.RecordId = nAdr.Id;
-                entry.TableId = 11;
+                entry.TableId = (int)BeTypes.Address;
             }
             
             // Nothing differs, or the object is of an unhandled type: no entry is saved, so no
