@@ -458,13 +458,13 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
 
         // Only groups that are both of the requested type and granted to one of the user's org
         // units are kept; the explicit groups are then added on top without a rights check.
-        var disjun = dfgr.Intersect(perdf).ToList();
+        var searchedGroupIds = dfgr.Intersect(perdf).ToList();
         // Explicitly passed groups may duplicate ids already in the intersection.
         if (groups != null)
-            disjun.AddRange(groups);
+            searchedGroupIds.AddRange(groups);
 
 
-        var values = DfItemDao.FindByGroups(disjun, valdate, allowedkeys, filteredkeys: filteredkeys);
+        var values = DfItemDao.FindByGroups(searchedGroupIds, valdate, allowedkeys, filteredkeys: filteredkeys);
         var ret = CreateItemList(values, true);
         if (validityfilter)
         {
@@ -530,7 +530,7 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
 
         IList<Guid> perou = null;
         IList<Guid> perdf = null;
-        List<Guid> disjun = null;
+        List<Guid> searchedGroupIds = null;
         // When rights checks are disabled the group list stays null and is passed to the DAO as
         // such.
         if (!searchfilter.DisableRightsCheck)
@@ -541,10 +541,10 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
                 .Select(x => x.GroupId).ToList();
             // With no type-specific groups, for example when no type branch matched, every group
             // the user has rights to is searched instead of none.
-            disjun = dfgr.Count == 0 ? perdf.ToList() : dfgr.Intersect(perdf).ToList();
+            searchedGroupIds = dfgr.Count == 0 ? perdf.ToList() : dfgr.Intersect(perdf).ToList();
         }
 
-        var values = DfItemDao.FindByGroups(disjun, valdate, string.IsNullOrEmpty(searchfilter.ItemKey)? null:new List<string>{searchfilter.ItemKey},
+        var values = DfItemDao.FindByGroups(searchedGroupIds, valdate, string.IsNullOrEmpty(searchfilter.ItemKey)? null:new List<string>{searchfilter.ItemKey},
             string.IsNullOrEmpty(searchfilter.GroupKey)? null:new List<string>{searchfilter.GroupKey},
             searchfilter.ProductId, searchfilter.PredecessorId, null, filteredkeys: searchfilter.FilteredKeys);
 
@@ -650,8 +650,8 @@ public class MaintainDynamicValuesService : IMaintainDynamicValuesService
                     if (checkvalueinlist)
                     {
                         var dfi = DfItemDao.Find(destination, false);
-                        var diksi = CreateItem(dfi, false);
-                        if (!diksi.Values.Contains(dfvalue.Value))
+                        var destinationItem = CreateItem(dfi, false);
+                        if (!destinationItem.Values.Contains(dfvalue.Value))
                         {
                             
                             msg.Result = OperationResultDto.OpResult.Fail;
