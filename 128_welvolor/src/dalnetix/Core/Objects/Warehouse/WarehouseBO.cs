@@ -439,9 +439,9 @@ namespace dalnetix.Core.Objects.Warehouse
                 IEnumerable<string> validationErrors;
                 // The result is used without a null check, although this method returns null when
                 // validation fails.
-                var thing = MaintainWarehouseTransactionBO.CreateTransferTransaction(OperationType.ClosingTransfer, this.Values, destinationWarehouse, items, changeUser, out validationErrors);
-                thing.MoveToNextState(changeUser);
-                thing.SaveItems(changeUser);
+                var transferTransaction = MaintainWarehouseTransactionBO.CreateTransferTransaction(OperationType.ClosingTransfer, this.Values, destinationWarehouse, items, changeUser, out validationErrors);
+                transferTransaction.MoveToNextState(changeUser);
+                transferTransaction.SaveItems(changeUser);
             }
             ReturnWFC(changeUser);
             Close(changeUser);
