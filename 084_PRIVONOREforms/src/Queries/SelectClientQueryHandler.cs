@@ -72,11 +72,11 @@ namespace PRIVONOR.Eforms.Queries
 
             // The processor is picked by the form type id, so each form type maps client data in
             // its own way.
-            var s2 = FormValueProcessorFactory.Get(query.Form.TypeId, FormValueProcessor).ProcessValues(query.Form, context);
+            var processedForm = FormValueProcessorFactory.Get(query.Form.TypeId, FormValueProcessor).ProcessValues(query.Form, context);
 
             SelectClientResult result = new SelectClientResult
             {
-                Form = s2
+                Form = processedForm
             };
 
 
