@@ -36,8 +36,8 @@ namespace Welvolor.SalesDataProcessor.Service
             result.DistributorMapChange = CommonDao.CheckMappingChanges();
             var periodLengths = await ReportFileDao.GetMaxPeriodLengthsAsync(period, cancellationToken);
             result.PeriodLengths = periodLengths.ToList();
-            var notSuccessfullTask = await ReportFileDao.ListNotSuccessFilesAsync(period, TypeOfFile.Sales, cancellationToken);
-            result.NotSucceededFiles = notSuccessfullTask;
+            var notSucceededFiles = await ReportFileDao.ListNotSuccessFilesAsync(period, TypeOfFile.Sales, cancellationToken);
+            result.NotSucceededFiles = notSucceededFiles;
             return result;
         }
 
