@@ -85,7 +85,7 @@ namespace TelsaVio.Client.Win.Starter
             if (!retry)
             {
                 SqlConnector.ConnectionFailed -= OnConnectionFailed;
-                SqlHelper.ConnectionFailed -= OnConnectionFailed2;
+                SqlHelper.ConnectionFailed -= OnSqlHelperConnectionFailed;
                 ShowMessageAndKill();
             }
 
@@ -97,7 +97,7 @@ namespace TelsaVio.Client.Win.Starter
             Process.GetCurrentProcess().Kill();
         }
 
-        private static void OnConnectionFailed2(object sender, SqlHelper.ConnectionFailedHandlerEventArgs args)
+        private static void OnSqlHelperConnectionFailed(object sender, SqlHelper.ConnectionFailedHandlerEventArgs args)
         {
             BaseException.Log(args.SqlException,
                 "SQL sever error occured, command:" + args.SqlCommand.CommandText);
@@ -143,7 +143,7 @@ namespace TelsaVio.Client.Win.Starter
             // Both connection hooks are attached before module settings load, because that load
             // already runs SQL and may need the retry dialog.
             SqlConnector.ConnectionFailed += OnConnectionFailed;
-            SqlHelper.ConnectionFailed += OnConnectionFailed2;
+            SqlHelper.ConnectionFailed += OnSqlHelperConnectionFailed;
             ErrorHandler.ShowSqlServerDownDialog = SqlServerDownWindow.AskTryAgain;
 
             try
