@@ -87,20 +87,18 @@ namespace Dalnetix.Consulting.Business.RisksAndPensions
     /// </summary>
     protected double CalculateReduction(double numberToBeReduced, SortedDictionary<double, double> reductionTable)
     {
-      SortedDictionary<double, double> reductionTable1 = reductionTable;
-      double numberToBeReduced1 = numberToBeReduced;
       var reducedNum = 0.0;
       double lastMaxVal = 0;
-      foreach (var key in reductionTable1)
+      foreach (var key in reductionTable)
       {
         var limitRange = key.Key - lastMaxVal;
-        var usedRangeNum = Math.Min(numberToBeReduced1, limitRange);
+        var usedRangeNum = Math.Min(numberToBeReduced, limitRange);
         reducedNum += usedRangeNum * key.Value;
-        numberToBeReduced1 -= limitRange;
+        numberToBeReduced -= limitRange;
         lastMaxVal = key.Key;
         // Stops once the input is used up; an input past the last key is only counted up to that
         // key.
-        if (numberToBeReduced1 <= 0)
+        if (numberToBeReduced <= 0)
           break;
       }
       return reducedNum;
