@@ -50,7 +50,7 @@ public class HealthCheckLogger : IHealthCheckLogger
 {
     private readonly ConcurrentQueue<DiagLogEntry> _log = new();
     private ILogger _innerLog;
-    private CancellationToken _cts;
+    private CancellationToken _cancellationToken;
     private CancellationTokenSource _csource;
 
     public HealthCheckLogger(ILogger log)
@@ -62,9 +62,9 @@ public class HealthCheckLogger : IHealthCheckLogger
     private void Start()
     {
         _csource = new CancellationTokenSource(30000);
-        _cts = _csource.Token;
+        _cancellationToken = _csource.Token;
 
-        Task.Run(() => Execute(_cts));
+        Task.Run(() => Execute(_cancellationToken));
     }
 
     public void Stop()
