@@ -41,7 +41,6 @@ namespace Dalnetix.Common.Service
 
         public DataTable Search(SalesDataSearchDto search, List<string> columns, CancellationToken token = default(CancellationToken))
         {
-            var columnsNormalized = columns;
 
             var sdFields = new List<string>();
             var institutionFields = new List<string>();
@@ -57,7 +56,7 @@ namespace Dalnetix.Common.Service
 
             // Each selected column is "GROUP.NAME"; a value without a dot makes columnNames[1]
             // throw, so callers must always send the group prefix.
-            foreach (var column in columnsNormalized)
+            foreach (var column in columns)
             {
                 var columnNames = column.Split('.');
 
@@ -168,7 +167,7 @@ namespace Dalnetix.Common.Service
 
             // Remove columns that were not selected but are necessary for the joins, i.e. OWNER_ID, CUSTOMER_ID, etc.
             foreach (var column in dTable.Columns.Cast<DataColumn>().Where(x => !x.ColumnName.StartsWith("ID_") && !x.ColumnName.EndsWith("_ID")
-                                        && !x.ColumnName.StartsWith("AREAREP_") && !columnsNormalized.Any(c => c.ToUpper().EndsWith("." + x.ColumnName.ToUpper()))).ToList())
+                                        && !x.ColumnName.StartsWith("AREAREP_") && !columns.Any(c => c.ToUpper().EndsWith("." + x.ColumnName.ToUpper()))).ToList())
                 dTable.Columns.Remove(column);
 
             // Remove AREAREP_ prefix
