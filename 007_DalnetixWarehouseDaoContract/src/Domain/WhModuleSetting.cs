@@ -18,7 +18,7 @@ namespace Dalnetix.Warehouse.Dao.Contract.Domain
 		#region Properties and fields
         public const string MaxPerYearKey = "max-product-per-year";
         /// <summary>
-        /// Maximalni pocet produktu na rok [EIK-1932]
+        /// Maximalni pocet produktu na rok
         /// pro davkove lze zadat pouze 1
         /// {una-prod-pota}
         /// </summary>
@@ -42,7 +42,7 @@ namespace Dalnetix.Warehouse.Dao.Contract.Domain
 
         public const string MaxPerTransactionKey = "max-product";
         /// <summary>
-        /// Maximalni pocet produktu na transakci [EIK-1932]
+        /// Maximalni pocet produktu na transakci
         /// {una-prod-pota}
         /// </summary>
         public decimal? MaxPerTransaction
@@ -62,7 +62,7 @@ namespace Dalnetix.Warehouse.Dao.Contract.Domain
 
         public const string MaxProductsInTransactionKey = "max-products-in-transaction";
         /// <summary>
-        /// Maximalni pocet jinych produktu na transakci[EIK-1932]
+        /// Maximalni pocet jinych produktu na transakci
         /// </summary>
         public int MaxProductsInTransaction
         {
@@ -84,7 +84,7 @@ namespace Dalnetix.Warehouse.Dao.Contract.Domain
         
         public const string MaxProductPiecesInTransactionKey = "max-product-pieces-in-transaction";
         /// <summary>
-        /// Maximalni pocet kusu produktuna transakci[EIK-1932]
+        /// Maximalni pocet kusu produktuna transakci
         /// </summary>
         public int MaxProductPiecesInTransaction
         {
