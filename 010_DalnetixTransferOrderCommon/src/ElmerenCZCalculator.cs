@@ -228,11 +228,11 @@ namespace Dalnetix.TransferOrder.Common
 
             // True only for this one template, which selects the previous-year query and a divisor
             // of 12 instead of 3.
-            var isNotCreditNote = order.TemplateId == Guid.Parse("924BF7EA-CA28-49B7-8643-865AB396D7D9"); //Credit Notes
+            var isCreditNote = order.TemplateId == Guid.Parse("924BF7EA-CA28-49B7-8643-865AB396D7D9"); //Credit Notes
 
             // Both queries return one row per product: its id and the summed sales count for the
             // institution in the fixed period.
-            var query = isNotCreditNote ? $@"declare @previous_year uniqueidentifier = 'DC0ACEA0-2195-4772-BCF4-34F9274EF561'
+            var query = isCreditNote ? $@"declare @previous_year uniqueidentifier = 'DC0ACEA0-2195-4772-BCF4-34F9274EF561'
 select
 pr.ID_0600, SUM(sd.COUNT_5000) as TOTAL
 from
@@ -334,7 +334,7 @@ GROUP BY pr.ID_0600
                     count = dic[orderItem.ProductId];
                     // Suggested amount is average monthly sales plus 10 percent, rounded up, for
                     // example 30 over 3 months gives 11.
-                    value = (int)Math.Ceiling(count / (isNotCreditNote ? 12 : 3) * 1.1M);
+                    value = (int)Math.Ceiling(count / (isCreditNote ? 12 : 3) * 1.1M);
                 }
 
                 // Products with a first-level distributor discount are held at zero so that no
