@@ -180,10 +180,10 @@ namespace Dalnetix.TransferOrder.Common
                 if (templateRatio != null && item.Amount >= templateRatio.Paid) {
                     // Casts before multiplying, so only whole Paid blocks earn free pieces: Amount
                     // 23 at 10+2 gives 4.
-                    int xx = (int) (item.Amount / templateRatio.Paid)*templateRatio.Free.Value;
+                    int freePieces = (int) (item.Amount / templateRatio.Paid)*templateRatio.Free.Value;
                     item.SalesDiscountId = null;
                     item.DistributorActionCode = "";
-                    item.FreePieces = xx;
+                    item.FreePieces = freePieces;
                     item.Discount = 0;
                     item.UnitPrice = unitPrice;
                 }                                              
