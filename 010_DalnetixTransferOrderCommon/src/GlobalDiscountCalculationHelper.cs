@@ -38,9 +38,7 @@ namespace Dalnetix.TransferOrder.Common
             // With duplicate levels the first in the list is taken.
             var appliedMaxLevel = appliedDiscounts.Where(x => x.LevelFrom <= localBruto).Max(x => x.LevelFrom);
 
-            decimal brutoNoleg = appliedMaxLevel;
-
-            var max = appliedDiscounts.Where(c=> c.LevelFrom <= localBruto).ToList().First(x => x.LevelFrom == brutoNoleg);
+            var max = appliedDiscounts.Where(c=> c.LevelFrom <= localBruto).ToList().First(x => x.LevelFrom == appliedMaxLevel);
             decimal itemDiscountNoleg = max.Discount;
 
             order.SummaryTotalDiscountPercentage = itemDiscountNoleg;
