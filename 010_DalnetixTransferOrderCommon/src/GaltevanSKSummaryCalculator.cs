@@ -217,10 +217,10 @@ namespace Dalnetix.TransferOrder.Common
                 return order;
             }
 
-            var x1 = c.First(x => x.LevelFrom == appliedMaxLevel).Discount;
+            var levelDiscount = c.First(x => x.LevelFrom == appliedMaxLevel).Discount;
 
             // Only the order-level percentage is set here; item discounts are left unchanged.
-            order.SummaryTotalDiscountPercentage = x1;
+            order.SummaryTotalDiscountPercentage = levelDiscount;
 
             return order;
         }
@@ -286,9 +286,9 @@ namespace Dalnetix.TransferOrder.Common
                 return order;
             }
 
-            var x1 = c.First(x => x.LevelFrom == appliedMaxLevel).Discount;
+            var levelDiscount = c.First(x => x.LevelFrom == appliedMaxLevel).Discount;
 
-            order.SummaryTotalDiscountPercentage = x1;
+            order.SummaryTotalDiscountPercentage = levelDiscount;
 
             return order;
         }
