@@ -223,14 +223,14 @@ namespace Dalnetix.TerritoryManagement
 
 
 
-            var x1 = WorkplaceDao.SearchPersonWithPaging(search.Name, types, positionIds, specIds, pi, si,
+            var pagedWorkplaces = WorkplaceDao.SearchPersonWithPaging(search.Name, types, positionIds, specIds, pi, si,
                 this.SecurityService.CurrentUser.Id, search.TgItemId, dnfvalues, search.TargetGroupOnly,  
                 sex, activeadronly: true, 
                  search.Phone, search.BirthNumber, search.SearchTextInSpec, search.Ico, search.Gender, false, search.PrimaryOnly, additionalParams, search.InstitutionId, personId: null, searchInInstExtId: search.SearchTextInInstitutionExtIds,
                 filterByTags: search.FilterByTags ? search.UserTags : null, personAnnouncements: search.PersonAnnouncementSearch, searchSettings: st);
             // TotalItems comes from the query, so paging counts stay correct when only one page is
             // mapped.
-            return new PagedDataDto<PersonSimpleDto>(x1.CurrentData.Select(x =>
+            return new PagedDataDto<PersonSimpleDto>(pagedWorkplaces.CurrentData.Select(x =>
             {
                 var res = x.CreatePersonWithCountersDto();
                 res.Address = x.Address.CreateDto();
@@ -250,7 +250,7 @@ namespace Dalnetix.TerritoryManagement
                 if (advancedSearchSettings != null)
                     ((PersonWithCountersDto)(object)res).DaysFromLastVisitGroup = this.DFService.GetValue(advancedSearchSettings, x.Person.Id).FirstOrDefault()?.Value;
                 return res;
-            }).ToList(), x1.TotalItems);
+            }).ToList(), pagedWorkplaces.TotalItems);
 
 
         }
