@@ -479,7 +479,7 @@ namespace Welvolor.PharmInfoSk
 			var getAll = !urlParams.ContainsKey("page") && !urlParams.ContainsKey("pageSize");
 			if (getAll && !urlParams.ContainsKey("pageSize"))
 			{
-				urlParams.Add("pageSize", 1000.ToString());
+				urlParams.Add("pageSize", SearchModel.MaxPageSize.ToString());
 			}
 			if (!urlParams.ContainsKey("page"))
 			{
@@ -493,7 +493,7 @@ namespace Welvolor.PharmInfoSk
 				// This loop requests extra pages in blocks of the fixed size 1000, counted from
 				// Total. For example, Total 2500 gives 2500 / 1000 = 2 more calls, for pages 2 and
 				// 3. Items from each page are appended to the first page's list, in order.
-				for (int page = 1; page <= result.Total / 1000; page++)
+				for (int page = 1; page <= result.Total / SearchModel.MaxPageSize; page++)
 				{
 					// The same dictionary is reused with only "page" changed, so the filters are
 					// kept and each URL is signed again with the new query.
