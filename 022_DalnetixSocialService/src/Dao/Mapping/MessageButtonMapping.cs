@@ -9,7 +9,7 @@ namespace Dalnetix.Social.Service.Dao.Mapping
         /// <summary>
         /// The 906 matches the child-table number passed for Buttons in MessageMapping.
         /// </summary>
-        public MessageButtonMapping() : base(906, 1, true, true)
+        public MessageButtonMapping() : base(906, Cluster.VersionId_1, true, true)
         {
             Table("`T0906_MSGBUTTON`");
             Schema("dbo");

@@ -12,7 +12,7 @@ namespace Dalnetix.Social.Service.Dao.Mapping
         /// of the button, relation and result mappings.
         /// </summary>
         public MessageMapping()
-            : base(900, 3, true, true)
+            : base(900, Cluster.VersionId_3, true, true)
         {
             Table("`T0900_MESSAGE`");
             Schema("dbo");

@@ -9,7 +9,7 @@ namespace Dalnetix.Social.Service.Dao.Mapping
         /// A null audience column (User, OrgUnit, Type) means no restriction in MessageDao
         /// searches.
         /// </summary>
-        public MessageRelationMapping() : base(901, 1, true, true)
+        public MessageRelationMapping() : base(901, Cluster.VersionId_1, true, true)
         {
             Table("`T0901_MSGRELATION`");
             Schema("dbo");

@@ -5,7 +5,7 @@ namespace Dalnetix.Social.Service.Dao.Mapping
 {
     public class MessageResultMapping : BaseMap<MessageResult>
     {
-        public MessageResultMapping() : base(907, 1, true, true)
+        public MessageResultMapping() : base(907, Cluster.VersionId_1, true, true)
         {
             // Stores who read or answered a message, per user and optionally per institution or
             // person.
