@@ -7,7 +7,7 @@ namespace Dalnetix.Security.Service.Dao.Mapping
 {
     public class AppInstanceDetailsMapping : BaseMap< Domain.AppInstanceDetails>
     {
-        public AppInstanceDetailsMapping( ) : base( 9111u, 1, true, true )
+        public AppInstanceDetailsMapping( ) : base( 9111u, Cluster.VersionId_1, true, true )
         {
           Table( "`T9111_APPINSTANCEDETAILS`" );
           Schema( "dbo" );

@@ -7,7 +7,7 @@ namespace Dalnetix.Security.Service.Dao.Mapping
 {
     public class AppInstanceMapping : BaseMap< Domain.AppInstance>
     {
-        public AppInstanceMapping( ) : base( 9110u, 1, true, true )
+        public AppInstanceMapping( ) : base( 9110u, Cluster.VersionId_1, true, true )
         {
           Table( "`T9110_APPINSTANCE`" );
           Schema( "dbo" );

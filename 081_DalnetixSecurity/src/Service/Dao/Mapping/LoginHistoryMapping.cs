@@ -7,7 +7,7 @@ namespace Dalnetix.Security.Service.Dao.Mapping
 {
     public class LoginHistoryMapping : BaseMap< Domain.LoginHistory>
     {
-        public LoginHistoryMapping( ) : base( 9113u, 1, true, true )
+        public LoginHistoryMapping( ) : base( 9113u, Cluster.VersionId_1, true, true )
         {
           Table( "`T9113_LOGINHISTORY`" );
           Schema( "dbo" );

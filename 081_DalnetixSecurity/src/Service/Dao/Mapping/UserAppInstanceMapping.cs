@@ -7,7 +7,7 @@ namespace Dalnetix.Security.Service.Dao.Mapping
 {
     public class UserAppInstanceMapping : BaseMap< Domain.UserAppInstance>
     {
-        public UserAppInstanceMapping( ) : base( 9112u, 1, true, true )
+        public UserAppInstanceMapping( ) : base( 9112u, Cluster.VersionId_1, true, true )
         {
           Table( "`T9112_USERAPPINSTANCE`" );
           Schema( "dbo" );
