@@ -9,7 +9,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate.Mapping
 {
     public class EdEntryMapping : BaseMap<EdEntry>
     {
-        public EdEntryMapping() : base(3002, 1, true, true)
+        public EdEntryMapping() : base(3002, Cluster.VersionId_1, true, true)
         {
             Table("`T3002_EDENTRY`");
 

@@ -7,7 +7,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate.Mapping
 {
     public class EdEntryTargetMapping : BaseMap<EdEntryTarget>
     {
-        public EdEntryTargetMapping() : base(3003, 1, true, true)
+        public EdEntryTargetMapping() : base(3003, Cluster.VersionId_1, true, true)
         {
             Table("`T3003_EDENTRYTARGET`");
 

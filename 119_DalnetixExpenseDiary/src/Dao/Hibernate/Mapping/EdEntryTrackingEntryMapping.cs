@@ -9,7 +9,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate.Mapping
 {
     public class EdEntryTrackingEntryMapping : BaseMap<EdEntryTrackingEntry>
     {
-        public EdEntryTrackingEntryMapping() : base(3015, 1, true, true)
+        public EdEntryTrackingEntryMapping() : base(3015, Cluster.VersionId_1, true, true)
         {
             Table("`T3015_EDENTRYTRACKINGENTRY`");
 

@@ -7,7 +7,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate.Mapping
 {
     public class EdEntryTypeUpGroupMapping : BaseMap<EdEntryTypeUpGroup>
     {
-        public EdEntryTypeUpGroupMapping() : base(3018, 1, true, true)
+        public EdEntryTypeUpGroupMapping() : base(3018, Cluster.VersionId_1, true, true)
         {
             Table("`T3018_EDENTRYTYPE_UPGROUP`");
 

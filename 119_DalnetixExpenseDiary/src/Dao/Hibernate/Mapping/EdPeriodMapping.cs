@@ -6,7 +6,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate.Mapping
 {
     public class EdPeriodMapping : BaseMap<EdPeriod>
     {
-        public EdPeriodMapping() : base(3001, 1, true, true)
+        public EdPeriodMapping() : base(3001, Cluster.VersionId_1, true, true)
         {
             Table("`T3001_EDPERIOD`");
 

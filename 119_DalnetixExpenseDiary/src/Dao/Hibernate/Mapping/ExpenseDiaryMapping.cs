@@ -9,7 +9,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate.Mapping
 {
     public class ExpenseDiaryMapping : BaseMap<ED.ExpenseDiary>
     {
-        public ExpenseDiaryMapping() : base(3000, 1, true, true)
+        public ExpenseDiaryMapping() : base(3000, Cluster.VersionId_1, true, true)
         {
             Table("`T3000_EXPENSEDIARY`");
 

@@ -7,7 +7,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate.Mapping
     public class ExpenseTypeDetailMapping : BaseMap<ExpenseTypeDetail>
     {
         public ExpenseTypeDetailMapping()
-            : base(3005u, 1, true, true)
+            : base(3005u, Cluster.VersionId_1, true, true)
         {
 
             // Fetch.Join loads the DramerexType in the same SQL query through an outer join, so no

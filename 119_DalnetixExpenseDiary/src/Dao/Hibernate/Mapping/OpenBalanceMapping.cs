@@ -6,7 +6,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate.Mapping
     public class OpenBalanceMapping: BaseMap<OpenBalance>
     {
         public OpenBalanceMapping()
-            : base(3004u, 1, true, true)
+            : base(3004u, Cluster.VersionId_1, true, true)
         {
             // Backticks make NHibernate quote the table name, so generated SQL keeps its exact
             // spelling and case.

@@ -6,7 +6,7 @@ namespace Dalnetix.ExpenseDiary.Dao.Hibernate.Mapping
     public class PaymentTypeExpenseMapping : BaseMap<PaymentTypeExpense>
     {
         public PaymentTypeExpenseMapping()
-            : base(3008u, 1, true, true)
+            : base(3008u, Cluster.VersionId_1, true, true)
         {
             Table("`T3008_PAYMENTTYPEEXPENSE`");
             Schema("dbo");
