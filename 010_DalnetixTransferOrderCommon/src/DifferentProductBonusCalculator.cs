@@ -74,9 +74,9 @@ namespace Dalnetix.TransferOrder.Common
                 // The chain value may list several chains separated by '|'. A bonus with allowed
                 // chains needs one of them to match; a bonus without allowed chains is dropped if
                 // any of its revoked chains matches.
-                var chainzz = chain.Value.Split('|').ToList();
-                productBonus = productBonus.Where(b => (b.AllowedPharmacyChains.Any() && b.AllowedPharmacyChains.Intersect(chainzz).Any()) || (!b.AllowedPharmacyChains.Any() && !b.RevokedPharmacyChains.Intersect(chainzz).Any())).ToList();
-                priceBonuses = priceBonuses.Where(b => (b.AllowedPharmacyChains.Any() && b.AllowedPharmacyChains.Intersect(chainzz).Any()) || (!b.AllowedPharmacyChains.Any() && !b.RevokedPharmacyChains.Intersect(chainzz).Any())).ToList();
+                var chains = chain.Value.Split('|').ToList();
+                productBonus = productBonus.Where(b => (b.AllowedPharmacyChains.Any() && b.AllowedPharmacyChains.Intersect(chains).Any()) || (!b.AllowedPharmacyChains.Any() && !b.RevokedPharmacyChains.Intersect(chains).Any())).ToList();
+                priceBonuses = priceBonuses.Where(b => (b.AllowedPharmacyChains.Any() && b.AllowedPharmacyChains.Intersect(chains).Any()) || (!b.AllowedPharmacyChains.Any() && !b.RevokedPharmacyChains.Intersect(chains).Any())).ToList();
             }
 
 
