@@ -409,8 +409,8 @@ public static partial class StringHelper
 
     public static string ReadFullNameResource(Assembly ass, string name)
     {
-        using var iissmSchemaStream = ass.GetManifestResourceStream(name);
-        using var sr = new StreamReader(iissmSchemaStream!);
+        using var resourceStream = ass.GetManifestResourceStream(name);
+        using var sr = new StreamReader(resourceStream!);
         return sr.ReadToEnd();
     }
 
