@@ -201,13 +201,13 @@ namespace Dalnetix.TerritoryManagement{
             // User tags are passed only when FilterByTags is set; otherwise tags do not restrict
             // the search.
             x = InstitutionDao.SearchInstitutionWithPaging(search.Name, geoUnitIds, dramerexTypeIds, pi, si, SecurityService.CurrentUser.Id, profileItems, search.TgItemId, search.TargetGroupOnly, instName, param, false, search.PersonId, search.SearchTextInInstitutionExtIds, search.SearchTextInCustomerCodes, (search .FilterByTags)? search.UserTags:null, search.InstitutionAnnouncementSearch);
-            return new PagedDataDto<InstitutionSimpleDto>(x.CurrentData.Select(g).ToList(), x.TotalItems);
+            return new PagedDataDto<InstitutionSimpleDto>(x.CurrentData.Select(CreateListDto).ToList(), x.TotalItems);
         }
         /// <summary>
         /// Maps one institution to the list DTO; the custom profile is read only when a non-empty
         /// profile id is configured.
         /// </summary>
-        private InstitutionSimpleDto g(Institution x)
+        private InstitutionSimpleDto CreateListDto(Institution x)
         {
             var dto = ActivityCountersHelper.CreateInstitutionWithCountersDto(x);
             dto.Address = AddressExt.CreateDto(x.Address);
