@@ -71,7 +71,7 @@ namespace Dalnetix.TOrder.Dao.Contract.Domain
         {
             // Runs from the Guid constructor too, because that constructor chains through this
             // one.
-            this.BeTypeNumber = 5031;
+            this.BeTypeNumber = (int)BeTypes.WholesalerStockMin;
         }
 
         public StockInfoMinimum(Guid id)
