@@ -1,4 +1,5 @@
 using System;
+using Dalnetix.Common.Domain;
 using Dalnetix.Core.Domain;
 
 namespace Dalnetix.TOrder.Dao.Contract.Domain
@@ -10,7 +11,7 @@ namespace Dalnetix.TOrder.Dao.Contract.Domain
         {
             // The Guid constructor does not chain here, so an instance built with an id keeps
             // BeTypeNumber unset.
-            BeTypeNumber = 9200;
+            BeTypeNumber = (int)BeTypes.ChangeLog;
         }
 
         public ToChangeLog(Guid id)
