@@ -46,15 +46,15 @@ public class BelsatraOrgUnitBrandValidator : BaseValidator
         foreach (var item in dto.Items.Where(x => x.Amount > 0 || x.FreePieces > 0))
         {
             // Items whose brand code is not an integer are never limited.
-            var brandInt = int.TryParse(item.Product.Brand.Idno1, out var brandInt2);
-            if (!brandInt)
+            var isNumericBrand = int.TryParse(item.Product.Brand.Idno1, out var brandNumber);
+            if (!isNumericBrand)
             {
                 continue;
             }
 
             // Ranges are inclusive at both ends, so a range of 10 to 20 allows 10 and 20.
-            if (!brandLimitation.Any(x => x.ExactIdnos.Contains(brandInt2)) 
-                && !brandLimitation.Any(x => x.IdnosRanges.Any(ran => ran.Item1 <= brandInt2 && ran.Item2 >= brandInt2)))
+            if (!brandLimitation.Any(x => x.ExactIdnos.Contains(brandNumber)) 
+                && !brandLimitation.Any(x => x.IdnosRanges.Any(ran => ran.Item1 <= brandNumber && ran.Item2 >= brandNumber)))
             {
                 validationResult = false;
                 ValidatorHelper.AddError(errors, ValidationMessage + " (" + item.Product.Name + ")", "validationSummary");
