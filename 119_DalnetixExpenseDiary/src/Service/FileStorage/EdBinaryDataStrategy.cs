@@ -83,10 +83,10 @@ namespace Dalnetix.ExpenseDiary.Service.FileStorage
         {
             if (!cinfo.RelatedId.HasValue)
                 throw new ArgumentNullException("RelatedId");
-            var erm = EdEntryDao.Find(cinfo.RelatedId.Value);
-            if (erm != null)
+            var entry = EdEntryDao.Find(cinfo.RelatedId.Value);
+            if (entry != null)
             {
-                var att = new EdEntryAttachment() { EdEntry = erm, Name = cinfo.Filename };
+                var att = new EdEntryAttachment() { EdEntry = entry, Name = cinfo.Filename };
                 return att;
             }
             else
