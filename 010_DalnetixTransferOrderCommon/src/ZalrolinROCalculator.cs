@@ -287,12 +287,12 @@ namespace Dalnetix.TransferOrder.Common
                                         ))
             {
                 // Totals over every order item in the offer's product group. For example, items of
-                // 4 at 10 and 6 at 5 in the group give sum 70 and pknt 10.
+                // 4 at 10 and 6 at 5 in the group give sum 70 and pieceCount 10.
                 var sum = order.Items.Where(x => ProductGroups.ET[action.ProductGroupId].Items.Select(z => z.Product.Id).Contains(x.Product.Id)).Sum(x => x.Amount * x.UnitPrice);
-                var pknt = order.Items.Where(x => ProductGroups.ET[action.ProductGroupId].Items.Select(z => z.Product.Id).Contains(x.Product.Id)).Sum(x => x.Amount);
+                var pieceCount = order.Items.Where(x => ProductGroups.ET[action.ProductGroupId].Items.Select(z => z.Product.Id).Contains(x.Product.Id)).Sum(x => x.Amount);
                 // A null threshold means no limit. Both thresholds must be met for the offer to
                 // count.
-                if (action.PiecesLevelFrom != null && action.PiecesLevelFrom > pknt)
+                if (action.PiecesLevelFrom != null && action.PiecesLevelFrom > pieceCount)
                 {
                     continue;
                 }
