@@ -70,7 +70,7 @@ public static class SqlHelper
     /// <summary>
     /// Runs against the schema connection, not the NHibernate one; the row count is discarded.
     /// </summary>
-    public static void ExecuteSchemaNonQuery(string commandText, IEnumerable<SqlParameter>? commandParameters = null, CommandType commandType = CommandType.StoredProcedure, int timeout = 300)
+    public static void ExecuteSchemaNonQuery(string commandText, IEnumerable<SqlParameter>? commandParameters = null, CommandType commandType = CommandType.StoredProcedure, int timeout = NonQueryTimeout)
     {
         using var connection = SqlConnector.SafeOpenConnection(true);
         using var command = new SqlCommand();
@@ -79,7 +79,7 @@ public static class SqlHelper
         SafeExecuteNonQuery(command);
     }
 
-    public static int ExecuteNonQuery(string commandText, IEnumerable<SqlParameter>? commandParameters = null, CommandType commandType = CommandType.StoredProcedure, int timeout = 300)
+    public static int ExecuteNonQuery(string commandText, IEnumerable<SqlParameter>? commandParameters = null, CommandType commandType = CommandType.StoredProcedure, int timeout = NonQueryTimeout)
     {
         using var connection = SqlConnector.SafeOpenConnection();
         using var command = new SqlCommand();
@@ -91,7 +91,7 @@ public static class SqlHelper
     /// <summary>
     /// SequentialAccess works here because LoadDataSet reads each row's columns in ascending order.
     /// </summary>
-    public static DataSet ExecuteDataset(string commandText, IEnumerable<SqlParameter>? parameters = null, CommandType commandType = CommandType.StoredProcedure, int timeout = 300)
+    public static DataSet ExecuteDataset(string commandText, IEnumerable<SqlParameter>? parameters = null, CommandType commandType = CommandType.StoredProcedure, int timeout = CommandTimeout)
     {
         using var reader = ExecuteReader(commandText, parameters, commandType, timeout, CommandBehavior.SequentialAccess);
         return LoadDataSet(reader);
