@@ -152,7 +152,7 @@ namespace Dalnetix.ActivityCR.Service
             foreach (var dataDto in presentation.CLMData)
             {
                 CLMData clmData = null;
-                //Bug 4048: find existing clm data definition
+                //find existing clm data definition
                 var dataDef = CLMDataDefinitionDao.Find(
                     dataDto.GroupKey, dataDto.FrameKey, dataDto.ActionType,
                     dataDto.QuestionKey, dataDto.DataKey, presentation.Id, dataDto.PresentationVersion);

@@ -202,7 +202,7 @@ namespace welvolor.dalnetix.Core.Objects.StateMachine
                     {
                         if (role.Definition.SectionType == section)
                         {
-                            //issue from#27979 ORDER - Emailfreigabe 
+                            //ORDER - Emailfreigabe
                             if (section == SectionType.CONT_ASSIGN && RoleBO.IsUserADataOwnerForRole(role, pOwner, pWatcher, null))
                             {
                                 rights.Add(role);
@@ -237,7 +237,7 @@ namespace welvolor.dalnetix.Core.Objects.StateMachine
                     {
                         if (role.Definition.SectionType == section)
                         {
-                            //issue from#27979 ORDER - Emailfreigabe 
+                            //ORDER - Emailfreigabe
                             if (section == SectionType.CONT_ASSIGN && RoleBO.IsUserADataOwnerForRole(role, pOwner, pWatcher, null))
                             {
                                 rights.Add(role);
