@@ -10,7 +10,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate.Mapping
     public class DistributorInstitutionCodeChainMapping : BaseMap<DistributorInstitutionCodeChain>
     {
         public DistributorInstitutionCodeChainMapping()
-            : base(5012, 3)
+            : base(5012, Cluster.VersionId_3)
         {
             Table("`T5012_DISTRIB_INST_CODE_CHAIN`");
             Schema("dbo");

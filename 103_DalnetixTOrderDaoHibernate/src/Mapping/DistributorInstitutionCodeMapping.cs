@@ -9,7 +9,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate.Mapping
         /// BaseMap receives the table number 5011, and the column names carry the same suffix.
         /// </summary>
         public DistributorInstitutionCodeMapping()
-            : base(5011, 3)
+            : base(5011, Cluster.VersionId_3)
         {
             Table("`T5011_DISTRIB_INST_CODE`");
             Schema("dbo");

@@ -10,7 +10,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate.Mapping
     public class SalesDiscountMapping : BaseMap<SalesDiscount>
     {
         public SalesDiscountMapping() 
-            : base(620, 3)
+            : base(620, Cluster.VersionId_3)
         {
             Table("`T0620_SALESDISCOUNT`");
             Schema("dbo");

@@ -10,7 +10,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate.Mapping
     public class SalesDiscountTorelMapping : BaseMap<SalesDiscountTorel>
     {
         public SalesDiscountTorelMapping()
-            : base(621, 1)
+            : base(621, Cluster.VersionId_1)
         {
             Table("`T0621_SALESDISCOUNT_TOREL`");
             Schema("dbo");

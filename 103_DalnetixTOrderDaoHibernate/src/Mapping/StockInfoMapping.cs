@@ -10,7 +10,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate.Mapping
         /// conversion type on both read and write.
         /// </summary>
         public StockInfoMapping()
-            : base(5030, 1)
+            : base(5030, Cluster.VersionId_1)
         {
             Table("`T5030_WHOLESALERSTOCK`");
             Schema("dbo");

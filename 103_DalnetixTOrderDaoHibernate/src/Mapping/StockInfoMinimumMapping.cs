@@ -10,7 +10,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate.Mapping
     public class StockInfoMinimumMapping : BaseMap<StockInfoMinimum>
     {
         public StockInfoMinimumMapping()
-            : base(5031, 3)
+            : base(5031, Cluster.VersionId_3)
         {
             Table("`T5031_WHOLESALERSTOCKMIN`");
             Schema("dbo");

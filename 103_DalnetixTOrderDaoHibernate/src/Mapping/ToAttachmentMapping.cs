@@ -9,7 +9,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate.Mapping
     public class ToAttachmentMapping : BaseMap<ToAttachment>
     {
         public ToAttachmentMapping()
-            : base(177,1)
+            : base(177,Cluster.VersionId_1)
         {
             Table("T0177_TO_ATTACHMENT");
             Schema("dbo");

@@ -13,7 +13,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate.Mapping
     public class ToInstanceMapping : BaseMap<ToInstance>
     {
         public ToInstanceMapping()
-            : base(651u, 1, true, true)
+            : base(651u, Cluster.VersionId_1, true, true)
         {
             Table("`T0651_TOINSTANCE`");
             Schema("dbo");

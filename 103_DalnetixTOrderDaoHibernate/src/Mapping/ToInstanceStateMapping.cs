@@ -11,7 +11,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate.Mapping
     public class ToInstanceStateMapping : BaseMap<ToInstanceState>
     {
         public ToInstanceStateMapping()
-            : base(654u, 1, true, true)
+            : base(654u, Cluster.VersionId_1, true, true)
         {
             Table("`T0654_TOINSTANCESTATE`");
             Schema("dbo");

@@ -11,7 +11,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate.Mapping
     public class ToItemMapping : BaseMap<ToItem>
     {
         public ToItemMapping()
-            : base(652u, 1, true, true)
+            : base(652u, Cluster.VersionId_1, true, true)
         {
             Table("`T0652_TOITEM`");
             Schema("dbo");

@@ -11,7 +11,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate.Mapping
     public class ToPrintTemplateMapping : BaseMap<ToPrintTemplate>
     {
         public ToPrintTemplateMapping()
-            : base(656u, 1, true, true)
+            : base(656u, Cluster.VersionId_1, true, true)
         {
             Table("`T0656_TOPRINTTEMPLATE`");
             Schema("dbo");

@@ -11,7 +11,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate.Mapping
     public class ToTemplateDistributorMapping : BaseMap<ToTemplateDistributor>
     {
         public ToTemplateDistributorMapping()
-            : base(657u, 1, true, true)
+            : base(657u, Cluster.VersionId_1, true, true)
         {
             Table("`T0657_TOTEMPLATE_DISTRIBUTOR`");
             Schema("dbo");

@@ -14,7 +14,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
     public class G2NDiscountBoundaryMapping : BaseMap<G2NDiscountBoundary>
     {
         public G2NDiscountBoundaryMapping()
-            : base(683, 1, true, true)
+            : base(683, Cluster.VersionId_1, true, true)
         {
             Table("`T0683_G2N_DISCOUNT_BOUNDARIES`");
             Schema("dbo");

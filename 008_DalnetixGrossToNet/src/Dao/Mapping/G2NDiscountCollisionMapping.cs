@@ -10,7 +10,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
     public class G2NDiscountCollisionMapping : BaseMap<G2NDiscountCollision>
     {
         public G2NDiscountCollisionMapping()
-            : base(687, 1, true, true)
+            : base(687, Cluster.VersionId_1, true, true)
         {
             Table("`T0687_G2N_DISCOUNT_COLLISION`");
             Schema("dbo");

@@ -14,7 +14,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
     public class G2NDiscountCommentMapping : BaseMap<G2NDiscountComment>
     {
         public G2NDiscountCommentMapping()
-            : base(684, 1, true, true)
+            : base(684, Cluster.VersionId_1, true, true)
         {
             Table("`T0684_G2N_DISCOUNT_COMMENT`");
             Schema("dbo");

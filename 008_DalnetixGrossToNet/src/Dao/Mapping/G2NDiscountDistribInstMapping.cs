@@ -15,7 +15,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
     public class G2NDiscountDistribInstMapping : BaseMap<G2NDiscountDistribInst>
     {
         public G2NDiscountDistribInstMapping()
-            : base(681, 3, true, true)
+            : base(681, Cluster.VersionId_3, true, true)
         {
             Table("`T0681_G2N_DISCOUNT_DISTRIB_INST`");
             Schema("dbo");

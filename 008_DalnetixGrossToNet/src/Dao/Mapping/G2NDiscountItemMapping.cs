@@ -15,7 +15,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
 	public class G2NDiscountItemMapping : BaseMap<G2NDiscountItem>
 	{
 		public G2NDiscountItemMapping()
-			: base(685, 3, true, true)
+			: base(685, Cluster.VersionId_3, true, true)
 		{
 			Table("`T0685_G2N_DISCOUNT_ITEM`");
 			Schema("dbo");

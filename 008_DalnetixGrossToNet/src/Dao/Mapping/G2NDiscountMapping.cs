@@ -15,7 +15,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
     public class G2NDiscountMapping : BaseMap<G2NDiscount>
     {
         public G2NDiscountMapping()
-            : base(680, 3, true, true)
+            : base(680, Cluster.VersionId_3, true, true)
         {
             Table("`T0680_G2N_DISCOUNT`");
             Schema("dbo");

@@ -8,7 +8,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
     /// </summary>
     public class G2NDiscountStateLogMapping : BaseMap<G2NDiscountStateLog>
     {
-        public G2NDiscountStateLogMapping() : base(682, 1, true, true)
+        public G2NDiscountStateLogMapping() : base(682, Cluster.VersionId_1, true, true)
         {
 
             Table("`T0682_G2N_DISCOUNT_STATELOG`");

@@ -10,7 +10,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
     /// </summary>
     public class G2NPrintTemplateMapping :BaseMap<G2NPrintTemplate>
     {
-        public G2NPrintTemplateMapping() : base(686, 1, true, true)
+        public G2NPrintTemplateMapping() : base(686, Cluster.VersionId_1, true, true)
         {
             Table("`T0686_G2N_PRINTTEMPLATE`");
             Schema("dbo");

@@ -14,7 +14,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
     public class G2NTemplateBoundaryMapping : BaseMap<G2NTemplateBoundary>
     {
         public G2NTemplateBoundaryMapping()
-            : base(674, 1, true, true)
+            : base(674, Cluster.VersionId_1, true, true)
         {
             Table("`T0674_G2N_TEMPLATE_BOUNDARIES`");
             Schema("dbo");

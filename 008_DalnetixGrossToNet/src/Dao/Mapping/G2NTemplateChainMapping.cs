@@ -14,7 +14,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
     public class G2NTemplateChainMapping : BaseMap<G2NTemplateChain>
     {
         public G2NTemplateChainMapping()
-            : base(673, 3, true, true)
+            : base(673, Cluster.VersionId_3, true, true)
         {
             Table("`T0673_G2N_TEMPLATE_CHAIN`");
             Schema("dbo");

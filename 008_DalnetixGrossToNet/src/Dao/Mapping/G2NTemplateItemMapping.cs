@@ -11,7 +11,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
     public class G2NTemplateItemMapping : BaseMap<G2NTemplateItem>
     {
         public G2NTemplateItemMapping()
-            : base(671, 1, true, true)
+            : base(671, Cluster.VersionId_1, true, true)
         {
             Table("`T0671_G2N_TEMPLATE_ITEM`");
             Schema("dbo");

@@ -11,7 +11,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
     public class G2NTemplateMapping : BaseMap<G2NTemplate>
     {
         public G2NTemplateMapping()
-            : base(670, 3, true, true)
+            : base(670, Cluster.VersionId_3, true, true)
         {
             Table("`T0670_G2N_TEMPLATE`");
             Schema("dbo");

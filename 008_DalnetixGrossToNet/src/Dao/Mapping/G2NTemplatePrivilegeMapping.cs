@@ -10,7 +10,7 @@ namespace Dalnetix.GrossToNet.Dao.Mapping
     public class G2NTemplatePrivilegeMapping : BaseMap<G2NTemplatePrivilege>
     {
         public G2NTemplatePrivilegeMapping()
-            : base(672, 3, true, true)
+            : base(672, Cluster.VersionId_3, true, true)
         {
             Table("`T0672_G2N_TEMPLATE_PRIVILEGE`");
             Schema("dbo");

@@ -11,7 +11,7 @@ namespace Dalnetix.CyclePlan.Dao.Mapping
 	public class CallRateMapping : BaseMap<CallRate>
 	{
 		public CallRateMapping()
-			: base(215, 1)
+			: base(215, Cluster.VersionId_1)
 		{
 			Table("`T0215_CALLRATE`");
 			Schema("dbo");

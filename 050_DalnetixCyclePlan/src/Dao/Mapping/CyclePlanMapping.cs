@@ -11,7 +11,7 @@ namespace Dalnetix.CyclePlan.Dao.Mapping
 	public class CyclePlanMapping : BaseMap<CyclePlanTemplate>
 	{
 		public CyclePlanMapping()
-			: base(212, 1)
+			: base(212, Cluster.VersionId_1)
 		{
 			Table("`T0212_CYCLE_PLAN`");
 			Schema("dbo");

@@ -16,7 +16,7 @@ namespace Dalnetix.CyclePlan.Dao.Mapping
 		/// Explicit polymorphism keeps the type out of queries made against its base types.
 		/// </summary>
 		public InstitutionPlanMapping()
-			: base(12, 1, true, false)
+			: base(12, Cluster.VersionId_1, true, false)
 		{
 			Table("`vw_T0012_INSTITUTION_plan`");
 			ReadOnly();

@@ -11,7 +11,7 @@ namespace Dalnetix.CyclePlan.Dao.Mapping
 	public class UserCyclePlanItemHistoryMapping : BaseMap<UserCyclePlanItemHistory>
 	{
 		public UserCyclePlanItemHistoryMapping()
-			: base(216, 1)
+			: base(216, Cluster.VersionId_1)
 		{
 			Table("`T0216_USER_CYCLE_PLAN_ITEM_HISTORY`");
 			Schema("dbo");

@@ -11,7 +11,7 @@ namespace Dalnetix.CyclePlan.Dao.Mapping
 	public class UserCyclePlanItemMapping : BaseMap<UserCyclePlanItem>
 	{
 		public UserCyclePlanItemMapping()
-			: base(214, 1)
+			: base(214, Cluster.VersionId_1)
 		{
 			Table("`T0214_USER_CYCLE_PLAN_ITEM`");
 			Schema("dbo");

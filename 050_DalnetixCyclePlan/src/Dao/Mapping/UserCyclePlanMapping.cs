@@ -10,7 +10,7 @@ namespace Dalnetix.CyclePlan.Dao.Mapping
     /// </summary>
     public class UserCyclePlanMapping : BaseMap<UserCyclePlan>
     {
-        public UserCyclePlanMapping(): base(213, 1, true, true)
+        public UserCyclePlanMapping(): base(213, Cluster.VersionId_1, true, true)
         {
             Table(@"`T0213_USER_CYCLE_PLAN`");
             Schema("dbo");

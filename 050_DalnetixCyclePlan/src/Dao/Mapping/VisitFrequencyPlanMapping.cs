@@ -8,7 +8,7 @@ namespace Dalnetix.CyclePlan.Dao.Mapping
     /// </summary>
     public class VisitFrequencyPlanMapping : BaseMap<VisitFrequencyPlan>
     {
-        public VisitFrequencyPlanMapping(): base(211, 3, true, true)
+        public VisitFrequencyPlanMapping(): base(211, Cluster.VersionId_3, true, true)
         {
             Table("`T0211_VISIT_FREQ`");
             Schema("dbo");

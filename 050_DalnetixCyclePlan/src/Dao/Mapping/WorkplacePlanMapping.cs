@@ -9,7 +9,7 @@ namespace Dalnetix.CyclePlan.Dao.Mapping
     /// </summary>
     public class WorkplacePlanMapping : BaseMap<WorkplacePlan>
     {
-        public WorkplacePlanMapping(): base(17, 1, true, false)
+        public WorkplacePlanMapping(): base(17, Cluster.VersionId_1, true, false)
         {
             Table(@"`vw_T0017_WORKPLACE_plan`");
 

@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 	/// </summary>
 	public class BaseObjectMapping : BaseMap<Object001>
 	{
-		public BaseObjectMapping() :base(1u, 1, true, true)
+		public BaseObjectMapping() :base(1u, Cluster.VersionId_1, true, true)
 		{
 			Table("`T0001_BE`");
 			base.Schema("dbo");

@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     public class BeGeoUnitMapping : BaseMap<BeGeoUnit>
     {
         public BeGeoUnitMapping()
-            : base(113, 2)
+            : base(113, Cluster.VersionId_2)
         {
             Table("`T0113_BEGEOUNIT`");
             Schema("dbo");

@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     public class BeOrgUnitMapping : BaseMap<BeOrgUnit>
     {
         public BeOrgUnitMapping()
-            : base(103, 2)
+            : base(103, Cluster.VersionId_2)
         {
             Table("`T0103_BEORGUNIT`");
             Schema("dbo");

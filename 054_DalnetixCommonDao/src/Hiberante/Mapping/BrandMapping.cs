@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     /// </summary>
     public class BrandMapping : BaseMap<Brand>
     {
-        public BrandMapping() : base(601, 1, true, true)
+        public BrandMapping() : base(601, Cluster.VersionId_1, true, true)
         {
             this.Table("`T0601_BRAND`");
             this.Schema("dbo");

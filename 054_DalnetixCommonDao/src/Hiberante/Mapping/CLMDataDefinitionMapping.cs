@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     /// </summary>
     public class CLMDataDefinitionMapping : BaseMap<CLMDataDefinition>
     {
-        public CLMDataDefinitionMapping() : base(351, 1, true, true)
+        public CLMDataDefinitionMapping() : base(351, Cluster.VersionId_1, true, true)
         {
             this.Table("`T0351_CLMDATADEFINITION`");
             this.Schema("dbo");

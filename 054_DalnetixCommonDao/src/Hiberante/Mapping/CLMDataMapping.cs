@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     /// </summary>
     public class CLMDataMapping : BaseMap<CLMData>
     {
-        public CLMDataMapping() : base(352, 1, true, true)
+        public CLMDataMapping() : base(352, Cluster.VersionId_1, true, true)
         {
             this.Table("`T0352_CLMPRESENTATIONDATA`");
             this.Schema("dbo");

@@ -7,7 +7,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class CLMPresentationMapping : BaseMap<CLMPresentation>
     {
-        public CLMPresentationMapping(): base(350, 1, true, true)
+        public CLMPresentationMapping(): base(350, Cluster.VersionId_1, true, true)
         {
             this.Table("`T0350_CLMPRESENTATION`");
             this.Schema("dbo");

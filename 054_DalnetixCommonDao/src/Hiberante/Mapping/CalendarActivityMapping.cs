@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     /// </summary>
     public class CalendarActivityMapping : BaseMap<CalendarActivity>
     {
-        public CalendarActivityMapping() : base(200, 1, true, false)
+        public CalendarActivityMapping() : base(200, Cluster.VersionId_1, true, false)
         {
             this.Table("`vw_T0200_ACTIVITY`");
             // The source is a view, so activities are never inserted or updated through this

@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     /// </summary>
     public class CalendarMapping : BaseMap<Calendar>
     {
-        public CalendarMapping() : base(203, 1, true, true)
+        public CalendarMapping() : base(203, Cluster.VersionId_1, true, true)
         {
             this.Table("`T0203_CALENDAR`");
             this.Schema("dbo");

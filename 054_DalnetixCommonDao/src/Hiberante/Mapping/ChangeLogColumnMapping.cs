@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     /// </summary>
     public class ChangeLogColumnMapping : BaseMap<ChangeLogColumn>
     {
-        public ChangeLogColumnMapping() : base(9205, 1, true, true)
+        public ChangeLogColumnMapping() : base(9205, Cluster.VersionId_1, true, true)
         {
             this.Table("`T9205_CHANGELOG_COLUMN`");
             this.Schema("dbo");

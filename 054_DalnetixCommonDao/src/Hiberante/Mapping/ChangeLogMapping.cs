@@ -12,7 +12,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
         /// A change names its table by TAB_ID_9200 and its record by REC_ID_9200; per-column
         /// details live in ChangeLogColumn rows.
         /// </summary>
-        public ChangeLogMapping() : base(9200, 1, true, true)
+        public ChangeLogMapping() : base(9200, Cluster.VersionId_1, true, true)
         {
             this.Table("`T9200_CHANGELOG`");
             this.Schema("dbo");

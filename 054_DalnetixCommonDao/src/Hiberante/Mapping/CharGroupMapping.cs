@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     public class CharGroupMapping : BaseMap<CharGroup>
     {
 
-        public CharGroupMapping() : base(197, 1, false, true)
+        public CharGroupMapping() : base(197, Cluster.VersionId_1, false, true)
         {
             this.Table("`T0197_CHARGROUP`");
             this.Schema("dbo");

@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     /// </summary>
     public class CitizenshipMapping : BaseMap<Citizenship>
     {
-        public CitizenshipMapping() : base(119, 1, true, true)
+        public CitizenshipMapping() : base(119, Cluster.VersionId_1, true, true)
         {
             this.Table("`T0119_CITIZENSHIP`");
             this.Schema("dbo");

@@ -17,7 +17,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
         /// Maps contact hours to their own table; the base call gets this table's number, 18,
         /// matching the 0018 suffix every column here carries.
         /// </summary>
-        public ContactHourMapping() : base(18, 1, true, true)
+        public ContactHourMapping() : base(18, Cluster.VersionId_1, true, true)
         {
             Table("`T0018_CONTACTHOURS`");
             Schema("dbo");

@@ -11,7 +11,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class DfGroupLinkMapping : BaseMap<DfGroupLink>
     {
-        public DfGroupLinkMapping() : base(62, 1, true, true)
+        public DfGroupLinkMapping() : base(62, Cluster.VersionId_1, true, true)
         {
             Table("`T0062_DFGROUPLINK`");
             Schema("dbo");

@@ -11,7 +11,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class DfGroupMapping : BaseMap<DfGroup>
     {
-        public DfGroupMapping() : base(60, 3, true, true)
+        public DfGroupMapping() : base(60, Cluster.VersionId_3, true, true)
         {
             Table("`T0060_DFGROUP`");
             Schema("dbo");

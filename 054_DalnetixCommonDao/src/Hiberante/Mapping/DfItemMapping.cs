@@ -11,7 +11,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class DfItemMapping : BaseMap<DfItem>
     {
-        public DfItemMapping() : base(61, 3, true, true)
+        public DfItemMapping() : base(61, Cluster.VersionId_3, true, true)
         {
             // Items belong to exactly one group through ID_0060_DFGROUP, a different column from
             // the ID_0060 key the group's DfItems bag uses.

@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class DfRightMapping : BaseMap<DfRight>
     {
-        public DfRightMapping() : base(66, 1, true, true)
+        public DfRightMapping() : base(66, Cluster.VersionId_1, true, true)
         {
             Table("`T0066_DFRIGHT`");
             Schema("dbo");

@@ -11,7 +11,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class DfValueHistoryMapping : BaseMap<DfValueHistory>
     {
-        public DfValueHistoryMapping() : base(65, 1, true, true)
+        public DfValueHistoryMapping() : base(65, Cluster.VersionId_1, true, true)
         {
             Table("`T0065_DFVALUEHISTORY`");
             Schema("dbo");

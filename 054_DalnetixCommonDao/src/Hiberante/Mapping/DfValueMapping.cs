@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class DfValueMapping : BaseMap<DfValue>
     {
-        public DfValueMapping() : base(64, 1, true, true)
+        public DfValueMapping() : base(64, Cluster.VersionId_1, true, true)
         {
             Table("`T0064_DFVALUE`");
             Schema("dbo");

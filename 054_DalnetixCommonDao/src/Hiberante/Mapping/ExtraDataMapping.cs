@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class ExtraDataMapping : BaseMap<ExtraData>
     {
-        public ExtraDataMapping() : base(4, 1, true, true)
+        public ExtraDataMapping() : base(4, Cluster.VersionId_1, true, true)
         {
             Table("`T0004_EXTRADATA`");
             Schema("dbo");

@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class GeoUnitMapping : BaseMap<GeoUnit>
     {
-        public GeoUnitMapping() : base(110, 1, true, true)
+        public GeoUnitMapping() : base(110, Cluster.VersionId_1, true, true)
         {
             Table("`T0110_GEOUNIT`");
             Schema("dbo");

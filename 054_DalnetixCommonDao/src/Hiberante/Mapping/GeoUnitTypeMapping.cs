@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class GeoUnitTypeMapping : BaseMap<GeoUnitType>
     {
-        public GeoUnitTypeMapping() : base(111, 1, true, true)
+        public GeoUnitTypeMapping() : base(111, Cluster.VersionId_1, true, true)
         {
             Table("`T0111_GEOUNITTYPE`");
             Schema("dbo");

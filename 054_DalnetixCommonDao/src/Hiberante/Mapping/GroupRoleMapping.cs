@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class GroupRoleMapping : BaseMap<GroupRole>
     {
-        public GroupRoleMapping() : base(97, 2, true, true)
+        public GroupRoleMapping() : base(97, Cluster.VersionId_2, true, true)
         {
             Table("`T0097_GROUPROLE`");
             Schema("dbo");

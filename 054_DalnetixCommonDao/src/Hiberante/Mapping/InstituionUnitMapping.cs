@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class InstituionUnitMapping : BaseMap<InstitutionUnit>
     {
-        public InstituionUnitMapping() : base(14, 1, true, true)
+        public InstituionUnitMapping() : base(14, Cluster.VersionId_1, true, true)
         {
             Table("`T0014_INSTUNIT`");
             Schema("dbo");

@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 {
     public class InstitutionAttachmentMapping : BaseMap<InstitutionAttachment>
     {
-        public InstitutionAttachmentMapping() : base(172, 1, true, true)
+        public InstitutionAttachmentMapping() : base(172, Cluster.VersionId_1, true, true)
         {
             Table("`T0172_INSTITUTION_ATTACHMENT`");
             Schema("dbo");

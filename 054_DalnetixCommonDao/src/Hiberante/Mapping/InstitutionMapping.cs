@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 	/// </summary>
 	public class InstitutionMapping : BaseMap<Institution>
 	{
-		public InstitutionMapping() :base(12u, 1, true, true)
+		public InstitutionMapping() :base(12u, Cluster.VersionId_1, true, true)
 		{
 			Table("`T0012_INSTITUTION`");
 			base.Schema("dbo");

@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 	/// </summary>
 	public class ManufacturerMapping : BaseMap<Manufacturer>
 	{
-		public ManufacturerMapping() : base(5040u, 1, true, true)
+		public ManufacturerMapping() : base(5040u, Cluster.VersionId_1, true, true)
 		{
 			Table("`T5040_MANUFACTURER`");
 			base.Schema("dbo");

@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 	/// </summary>
 	public class ModuleSettingMapping : BaseMap<ModuleSetting>
 	{
-		public ModuleSettingMapping() : base(55u, 3, true, true)
+		public ModuleSettingMapping() : base(55u, Cluster.VersionId_3, true, true)
 		{
 			Table("`T0055_MODULESETTING`");
 			base.Schema("dbo");

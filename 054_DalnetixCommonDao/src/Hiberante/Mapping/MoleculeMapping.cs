@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 	/// </summary>
 	public class MoleculeMapping : BaseMap<Molecule>
 	{
-		public MoleculeMapping() : base(602u, 1, true, true)
+		public MoleculeMapping() : base(602u, Cluster.VersionId_1, true, true)
 		{
 			Table("`T0602_MOLECULE`");
 			base.Schema("dbo");

@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 	public class NoteAttachmentMapping : BaseMap<NoteAttachment>
 	{
 		public NoteAttachmentMapping()
-			: base(179u, 1, true, true)
+			: base(179u, Cluster.VersionId_1, true, true)
 		{
 			Table("`T0179_NOTE_ATTACHMENT`");
 			base.Schema("dbo");

@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 	/// </summary>
 	public class NoteMapping : BaseMap<Note>
 	{
-		public NoteMapping() : base(70u, 1, true, true)
+		public NoteMapping() : base(70u, Cluster.VersionId_1, true, true)
 		{
 			Table("`T0070_NOTE`");
 			base.Schema("dbo");

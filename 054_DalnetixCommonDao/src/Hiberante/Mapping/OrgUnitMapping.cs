@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 	/// </summary>
 	public class OrgUnitMapping : BaseMap<OrgUnit>
 	{
-		public OrgUnitMapping() : base(100u, 2, true, true)
+		public OrgUnitMapping() : base(100u, Cluster.VersionId_2, true, true)
 		{
 			Table("`T0100_ORGUNIT`");
 			Schema("dbo");

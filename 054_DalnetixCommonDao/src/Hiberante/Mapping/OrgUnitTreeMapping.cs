@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 	public class OrgUnitTreeMapping : BaseMap<OrgUnitTree>
 	{
 		public OrgUnitTreeMapping()
-			: base(102u, 2, true, true)
+			: base(102u, Cluster.VersionId_2, true, true)
 		{
 			Table("`T0102_ORGUNITTREE`");
 			base.Schema("dbo");

@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 	/// </summary>
 	public class OrgUnitTypeMapping : BaseMap<OrgUnitType>
 	{
-		public OrgUnitTypeMapping() : base(101u, 1, true, true)
+		public OrgUnitTypeMapping() : base(101u, Cluster.VersionId_1, true, true)
 		{
 			Table("`T0101_ORGUNITTYPE`");
 			base.Schema("dbo");

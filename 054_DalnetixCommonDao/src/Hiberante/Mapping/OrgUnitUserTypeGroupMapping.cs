@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 	/// </summary>
 	public class OrgUnitUserTypeGroupMapping : BaseMap<OrgUnitUserTypeGroup>
 	{
-		public OrgUnitUserTypeGroupMapping() : base(95u, 1, true, true)
+		public OrgUnitUserTypeGroupMapping() : base(95u, Cluster.VersionId_1, true, true)
 		{
 			Table("`T0095_ORGUNIT_TYPE_GROUP`");
 			base.Schema("dbo");

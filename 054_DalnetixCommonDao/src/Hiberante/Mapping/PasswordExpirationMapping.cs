@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 	/// </summary>
 	public class PasswordExpirationMapping : BaseMap<PasswordExpiration>
 	{
-		public PasswordExpirationMapping() : base(195u, 1, true, true)
+		public PasswordExpirationMapping() : base(195u, Cluster.VersionId_1, true, true)
 		{
 			Table("T0195_PASSWORDEXPIRATION");
 			// Neither this reference nor User sets a fetch mode or nullability, so library

@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 	/// </summary>
 	public class PasswordHistoryMapping : BaseMap<PasswordHistory>
 	{
-		public PasswordHistoryMapping() : base(196u, 1, false, true)
+		public PasswordHistoryMapping() : base(196u, Cluster.VersionId_1, false, true)
 		{
 			Table("`T0196_PASSWORDHISTORY`");
 			base.Schema("dbo");

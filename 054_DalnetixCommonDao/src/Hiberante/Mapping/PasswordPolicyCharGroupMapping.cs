@@ -6,7 +6,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
 	public class PasswordPolicyCharGroupMapping : BaseMap<PasswordPolicyCharGroup>
 	{
 		public PasswordPolicyCharGroupMapping()
-			: base(199u, 1, false, true)
+			: base(199u, Cluster.VersionId_1, false, true)
 		{
 			Table("`T0199_POLICYCHARGROUP`");
 			base.Schema("dbo");

@@ -14,7 +14,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
         /// <summary>
         /// Initializes a new instance of the <see cref="PasswordPolicyMapping"/> class.
         /// </summary>
-        public PasswordPolicyMapping() : base(198, 1, false)
+        public PasswordPolicyMapping() : base(198, Cluster.VersionId_1, false)
         {
             // Backticks make NHibernate quote the table name, so the identifier is sent to the
             // database exactly as written.

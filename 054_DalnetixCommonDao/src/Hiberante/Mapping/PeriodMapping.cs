@@ -13,7 +13,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
         /// <summary>
         /// Initializes a new instance of the <see cref="PeriodMapping"/> class.
         /// </summary>
-        public PeriodMapping() : base(3800, 1)
+        public PeriodMapping() : base(3800, Cluster.VersionId_1)
         {
             // Quoted table name, kept verbatim by NHibernate.
             this.Table("`T3800_PERIOD`");

@@ -13,7 +13,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
         /// <summary>
         /// Initializes a new instance of the <see cref="PeriodOrgUnitMapping"/> class.
         /// </summary>
-        public PeriodOrgUnitMapping() : base(3803, 1)
+        public PeriodOrgUnitMapping() : base(3803, Cluster.VersionId_1)
         {
             // Quoted table name, kept verbatim by NHibernate.
             this.Table("`T3803_ORGUNITPERIODREL`");

@@ -13,7 +13,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
         /// <summary>
         /// Initializes a new instance of the <see cref="PersonAttachmentMapping"/> class.
         /// </summary>
-        public PersonAttachmentMapping() : base(171, 1)
+        public PersonAttachmentMapping() : base(171, Cluster.VersionId_1)
         {
             // Quoted table name, kept verbatim by NHibernate.
             this.Table("`T0171_PERSON_ATTACHMENT`");

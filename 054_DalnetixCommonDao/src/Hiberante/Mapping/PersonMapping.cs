@@ -13,7 +13,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
         /// <summary>
         /// Initializes a new instance of the <see cref="PersonMapping"/> class.
         /// </summary>
-        public PersonMapping() : base(10, 2)
+        public PersonMapping() : base(10, Cluster.VersionId_2)
         {
             // The second base argument is 2 here, unlike most mappings in this set, which pass 1.
             this.Table("`T0010_PERSON`");

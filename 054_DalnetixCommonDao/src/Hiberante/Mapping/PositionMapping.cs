@@ -13,7 +13,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
         /// <summary>
         /// Initializes a new instance of the <see cref="PositionMapping"/> class.
         /// </summary>
-        public PositionMapping() : base(15, 1)
+        public PositionMapping() : base(15, Cluster.VersionId_1)
         {
             // Quoted table name, kept verbatim by NHibernate.
             this.Table("`T0015_POSITION`");

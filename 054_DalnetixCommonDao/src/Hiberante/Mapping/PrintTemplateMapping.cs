@@ -13,7 +13,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
         /// <summary>
         /// Initializes a new instance of the <see cref="PrintTemplateMapping"/> class.
         /// </summary>
-        public PrintTemplateMapping() : base(150, 1)
+        public PrintTemplateMapping() : base(150, Cluster.VersionId_1)
         {
             // Quoted table name, kept verbatim by NHibernate.
             this.Table("`T0150_PRINTTEMPLATE`");

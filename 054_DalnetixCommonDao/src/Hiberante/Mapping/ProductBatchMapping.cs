@@ -13,7 +13,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
         /// <summary>
         /// Initializes a new instance of the <see cref="ProductBatchMapping"/> class.
         /// </summary>
-        public ProductBatchMapping() : base(613, 1)
+        public ProductBatchMapping() : base(613, Cluster.VersionId_1)
         {
             // Quoted table name, kept verbatim by NHibernate.
             this.Table("`T0613_PRODUCTBATCH`");

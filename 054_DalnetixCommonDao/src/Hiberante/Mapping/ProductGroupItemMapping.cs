@@ -13,7 +13,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
         /// <summary>
         /// Initializes a new instance of the <see cref="ProductGroupItemMapping"/> class.
         /// </summary>
-        public ProductGroupItemMapping() : base(608, 3)
+        public ProductGroupItemMapping() : base(608, Cluster.VersionId_3)
         {
             // Quoted table name, kept verbatim by NHibernate.
             this.Table("`T0608_PRODUCTGROUP_ITEM`");

@@ -13,7 +13,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
         /// <summary>
         /// Initializes a new instance of the <see cref="ProductGroupMapping"/> class.
         /// </summary>
-        public ProductGroupMapping() : base(607, 1)
+        public ProductGroupMapping() : base(607, Cluster.VersionId_1)
         {
             // Quoted table name, kept verbatim by NHibernate.
             this.Table("`T0607_PRODUCTGROUP`");

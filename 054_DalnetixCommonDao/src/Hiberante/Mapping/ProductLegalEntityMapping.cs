@@ -13,7 +13,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
         /// <summary>
         /// Initializes a new instance of the <see cref="ProductLegalEntityMapping"/> class.
         /// </summary>
-        public ProductLegalEntityMapping() : base(618, 1)
+        public ProductLegalEntityMapping() : base(618, Cluster.VersionId_1)
         {
             // Quoted table name, kept verbatim by NHibernate.
             this.Table("`T0618_PRODUCTLEGENTITY`");

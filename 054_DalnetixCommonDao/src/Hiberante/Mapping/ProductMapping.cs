@@ -14,7 +14,7 @@ using Product = Dalnetix.Common.Domain.Product;
 public class ProductMapping : BaseMap<Product>
 {
     public ProductMapping()
-        : base(600, 1)
+        : base(600, Cluster.VersionId_1)
     {
         // The table name is backtick-quoted, so NHibernate quotes it as an identifier when
         // building SQL.

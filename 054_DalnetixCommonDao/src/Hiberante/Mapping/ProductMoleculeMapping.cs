@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping;
 public class ProductMoleculeMapping : BaseMap<ProductMolecule>
 {
     public ProductMoleculeMapping()
-        : base(604, 1)
+        : base(604, Cluster.VersionId_1)
     {
         // Each row links one product to one molecule and stores that molecule's mass and volume.
         Table("`T0604_PRODUCTMOLECULE`");

@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping;
 public class ProductPriceMapping : BaseMap<ProductPrice>
 {
     public ProductPriceMapping()
-        : base(606, 3)
+        : base(606, Cluster.VersionId_3)
     {
         Table("`T0606_PRODUCTPRICE`");
         Schema("dbo");

@@ -12,7 +12,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping;
 public class RelationTypeGroupMapping : BaseMap<RelationTypeGroup>
 {
     public RelationTypeGroupMapping()
-        : base(21, 1)
+        : base(21, Cluster.VersionId_1)
     {
         Table("`T0021_RELTYPEGROUP`");
         Schema("dbo");

@@ -11,7 +11,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping;
 public class RelationTypeMapping : BaseMap<RelationType>
 {
     public RelationTypeMapping()
-        : base(20, 1)
+        : base(20, Cluster.VersionId_1)
     {
         Table("`T0020_RELTYPE`");
         Schema("dbo");

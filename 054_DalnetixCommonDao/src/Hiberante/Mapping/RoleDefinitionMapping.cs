@@ -12,7 +12,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping;
 public class RoleDefinitionMapping : BaseMap<RoleDefinition>
 {
     public RoleDefinitionMapping()
-        : base(98, 1)
+        : base(98, Cluster.VersionId_1)
     {
         Table("`T0098_ROLEDEFINITION`");
         Schema("dbo");

@@ -12,7 +12,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping;
 public class RoleMapping : BaseMap<Role>
 {
     public RoleMapping()
-        : base(96, 1, false, true)
+        : base(96, Cluster.VersionId_1, false, true)
     {
         Table("T0096_ROLE");
         Schema("dbo");

@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping;
 public class SearchConfigMapping : BaseMap<SearchConfig>
 {
     public SearchConfigMapping()
-        : base(120, 3)
+        : base(120, Cluster.VersionId_3)
     {
         Table("`T0120_SEARCHCONFIG`");
         Schema("dbo");

@@ -11,7 +11,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping;
 public class SettingMapping : BaseMap<Setting>
 {
     public SettingMapping()
-        : base(91, 1)
+        : base(91, Cluster.VersionId_1)
     {
         Table("`T0091_SETTING`");
         Schema("dbo");

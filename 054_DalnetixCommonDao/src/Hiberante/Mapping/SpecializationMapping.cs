@@ -12,7 +12,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping;
 public class SpecializationMapping : BaseMap<Specialization>
 {
     public SpecializationMapping()
-        : base(1001, 1)
+        : base(1001, Cluster.VersionId_1)
     {
         Table("`T1001_SPECIALIZATION`");
         Schema("dbo");

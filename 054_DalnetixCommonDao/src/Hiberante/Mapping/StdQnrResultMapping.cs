@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping;
 public class StdQnrResultMapping : BaseMap<StdQnrResult>
 {
     public StdQnrResultMapping()
-        : base(301, 1)
+        : base(301, Cluster.VersionId_1)
     {
         Table("`T0301_STDQNRRESULT`");
         Schema("dbo");

@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     /// </summary>
     public class StdQuestionaireMapping : BaseMap<StdQuestionaire> 
     {
-        public StdQuestionaireMapping() : base(300, 1, true, true)
+        public StdQuestionaireMapping() : base(300, Cluster.VersionId_1, true, true)
         {
             this.Table("`T0300_STDQUESTIONAIRE`");
             this.Schema("dbo");

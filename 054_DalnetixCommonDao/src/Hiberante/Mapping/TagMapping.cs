@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     public class TagMapping : BaseMap<Tag>
     {
         public TagMapping()
-            : base(7, 1, true, true)
+            : base(7, Cluster.VersionId_1, true, true)
         {
             Table("`T0007_Tag`");
             Schema("dbo");

@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     public class UserAttachmentMapping : BaseMap<UserAttachment>
     {
         public UserAttachmentMapping()
-            : base(173, 1, true, true)
+            : base(173, Cluster.VersionId_1, true, true)
         {
             Table("`T0173_USER_ATTACHMENT`");
             Schema("dbo");

@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     /// </summary>
     public class UserDetailMapping : BaseMap<UserDetail> 
     {
-        public UserDetailMapping() : base(94, 2, true, true) 
+        public UserDetailMapping() : base(94, Cluster.VersionId_2, true, true) 
         {
             this.Table("`T0094_USERDETAIL`");
             this.Schema("dbo");

@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     public class UserExternalIdentityMapping : BaseMap<UserExternalIdentity>
     {
         public UserExternalIdentityMapping()
-            : base(89, 1, true, true)
+            : base(89, Cluster.VersionId_1, true, true)
         {
             Table("`T0089_USER_EXT_IDENTITY`");
             Schema("dbo");

@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     /// </summary>
     public class UserGroupMapping : BaseMap<UserGroup> 
     {
-        public UserGroupMapping() : base(93, 1, true, true) 
+        public UserGroupMapping() : base(93, Cluster.VersionId_1, true, true) 
         {
             this.Table("`T0093_USERGROUP`");
             this.Schema("dbo");

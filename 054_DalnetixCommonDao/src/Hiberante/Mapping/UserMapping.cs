@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     /// </summary>
     public class UserMapping : BaseMap<User> 
     {
-        public UserMapping() : base(90, 1, true, true) 
+        public UserMapping() : base(90, Cluster.VersionId_1, true, true) 
         {
             this.Table("`T0090_USER`");
             this.Schema("dbo");

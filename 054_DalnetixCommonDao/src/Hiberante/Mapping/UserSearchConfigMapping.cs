@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     public class UserSearchConfigMapping : BaseMap<UserSearchConfig>
     {
         public UserSearchConfigMapping()
-            : base(122, 1, true, true)
+            : base(122, Cluster.VersionId_1, true, true)
         {
             Table("`T0122_USERSEARCHCONFIG`");
             Schema("dbo");

@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     public class UserTagMapping : BaseMap<UserTag>
     {
         public UserTagMapping()
-            : base(5, 3, true, true)
+            : base(5, Cluster.VersionId_3, true, true)
         {
             Table("`T0005_USERTAG`");
             Schema("dbo");

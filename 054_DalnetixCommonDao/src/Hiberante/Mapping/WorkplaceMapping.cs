@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     /// </summary>
     public class WorkplaceMapping : BaseMap<Workplace> 
     {
-        public WorkplaceMapping() : base(17, 1, true, true) 
+        public WorkplaceMapping() : base(17, Cluster.VersionId_1, true, true) 
         {
             this.Table("`T0017_WORKPLACE`");
             this.Schema("dbo");

@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class AccountGeounitMapping : BaseMap<AccountGeounit>
     {
         public AccountGeounitMapping()
-            : base(3201, 3)
+            : base(3201, Cluster.VersionId_3)
         {
             Table("`T3201_ACCOUNT_GEOUNIT`");
             Schema("dbo");

@@ -6,7 +6,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class AccountMapping : BaseMap<Account>
     {
         public AccountMapping()
-            : base(3200, 1)
+            : base(3200, Cluster.VersionId_1)
         {
             Table("`T3200_ACCOUNT`");
             Schema("dbo");

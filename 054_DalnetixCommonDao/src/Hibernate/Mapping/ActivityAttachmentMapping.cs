@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class ActivityAttachmentMapping : BaseMap<ActivityAttachment>
     {
         public ActivityAttachmentMapping()
-            : base(178, 1)
+            : base(178, Cluster.VersionId_1)
         {
             Table("`T0178_ACTIVITY_ATTACHMENT`");
             Schema("dbo");

@@ -6,7 +6,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class ActivityFileMapping : BaseMap<ActivityFile>
     {
         public ActivityFileMapping()
-            : base(210, 1)
+            : base(210, Cluster.VersionId_1)
         {
             // Access first, last and count are plain columns; nothing here updates them on access.
             Table("`T0210_ACTIVITY_FILE`");

@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class ActivityTypeRoleMapping : BaseMap<ActivityTypeRole>
     {
         public ActivityTypeRoleMapping()
-            : base(207, 3, false)
+            : base(207, Cluster.VersionId_3, false)
         {
             Table("T0207_ACTIVITYTYPEROLE");
             Schema("dbo");

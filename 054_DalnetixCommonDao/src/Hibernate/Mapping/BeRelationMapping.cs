@@ -7,7 +7,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class BeRelationMapping : BaseMap<BeRelation>
     {
         public BeRelationMapping()
-            : base(22, 2)
+            : base(22, Cluster.VersionId_2)
         {
             Table("`T0022_BERELATION`");
             Schema("dbo");

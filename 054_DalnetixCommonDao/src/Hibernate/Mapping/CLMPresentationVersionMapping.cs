@@ -10,7 +10,7 @@ public class CLMPresentationVersionMapping : BaseMap<CLMPresentationVersion>
     /// The arguments to the base map pair with the table number in the table and column names; keep
     /// them in step if the table changes.
     /// </summary>
-    public CLMPresentationVersionMapping() : base(355, 1)
+    public CLMPresentationVersionMapping() : base(355, Cluster.VersionId_1)
     {
         Table("`T0355_CLMPRESENTATIONVERSION`");
         Schema("dbo");

@@ -6,7 +6,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping;
 
 public class CLMShareMapping : BaseMap<CLMShare>
 {
-    public CLMShareMapping() : base(353, 1)
+    public CLMShareMapping() : base(353, Cluster.VersionId_1)
     {
         Table("`T0353_CLMSHARE`");
         Schema("dbo");

@@ -6,7 +6,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class CatchmentPharmacyMapping : BaseMap<CatchmentPharmacy>
     {
         public CatchmentPharmacyMapping()
-            : base(19, 3)
+            : base(19, Cluster.VersionId_3)
         {
             Table("`T0019_CATCHMENTPHARMACY`");
             Schema("dbo");

@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class CcGroupMapping : BaseMap<CcGroup>
     {
         public CcGroupMapping()
-            : base(701, 1)
+            : base(701, Cluster.VersionId_1)
         {
             Table("`T0701_CCGROUP`");
             Schema("dbo");

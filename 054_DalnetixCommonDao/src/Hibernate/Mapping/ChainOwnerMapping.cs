@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
         /// The third base argument is false here, as in ActivityTypeRoleMapping.
         /// </summary>
         public ChainOwnerMapping()
-            : base(31, 1, false)
+            : base(31, Cluster.VersionId_1, false)
         {
             Table("`T0031_CHAINOWNERS`");
             Schema("dbo");

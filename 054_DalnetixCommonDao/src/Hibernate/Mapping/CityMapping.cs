@@ -6,7 +6,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class CityMapping : BaseMap<City>
     {
         public CityMapping()
-            : base(116, 1)
+            : base(116, Cluster.VersionId_1)
         {
             Table("`T0116_CITY`");
             Schema("dbo");

@@ -6,7 +6,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class ClmCommentDispositionMapping : BaseMap<ClmCommentDisposition>
     {
         public ClmCommentDispositionMapping()
-            : base(358, 1)
+            : base(358, Cluster.VersionId_1)
         {
             Table("`T0358_CLMCOMMENTDISPOSITION`");
             Schema("dbo");

@@ -6,7 +6,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class ClmCommentMapping : BaseMap<ClmComment>
     {
         public ClmCommentMapping()
-            : base(356, 1)
+            : base(356, Cluster.VersionId_1)
         {
             Table("`T0356_CLMCOMMENT`");
             Schema("dbo");

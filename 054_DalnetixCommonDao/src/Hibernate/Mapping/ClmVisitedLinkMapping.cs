@@ -6,7 +6,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping;
 
 public class ClmVisitedLinkMapping : BaseMap<CLMVisitedLink>
 {
-    public ClmVisitedLinkMapping() : base(354, 1)
+    public ClmVisitedLinkMapping() : base(354, Cluster.VersionId_1)
     {
         Table("`T0354_CLMVISITEDLINK`");
         Schema("dbo");

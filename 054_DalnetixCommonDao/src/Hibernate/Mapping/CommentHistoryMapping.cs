@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping {
 	public class CommentHistoryMapping : BaseMap<CommentHistory> {
 
 		/// <summary>Initializes a new instance of the <see cref="CommentHistoryMapping"/> class.</summary>
-		public CommentHistoryMapping() : base(72, 1) {
+		public CommentHistoryMapping() : base(72, Cluster.VersionId_1) {
       this.Table("`T0072_COMMENTHISTORY`");
       this.Schema("dbo");
       // Only ids are mapped here, with no references, so loading a history row never loads the

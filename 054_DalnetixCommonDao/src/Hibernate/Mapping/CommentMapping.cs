@@ -8,7 +8,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping {
 	public class CommentMapping : BaseMap<Comment> {
 
 		/// <summary>Initializes a new instance of the <see cref="CommentMapping"/> class.</summary>
-		public CommentMapping() : base(71, 1) {
+		public CommentMapping() : base(71, Cluster.VersionId_1) {
       this.Table("`T0071_COMMENT`");
       this.Schema("dbo");
       // ParentId points back into the same table, which lets comments nest in threads; a top-level

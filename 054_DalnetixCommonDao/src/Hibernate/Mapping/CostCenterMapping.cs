@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
   public class CostCenterMapping : BaseMap<CostCenter>
   {
     /// <summary>Initializes a new instance of the <see cref="CostCenterMapping"/> class.</summary>
-    public CostCenterMapping() : base(700, 2) {
+    public CostCenterMapping() : base(700, Cluster.VersionId_2) {
       Table("`T0700_COSTCENTER`");
       Schema("dbo");
       Map(x => x.Name).Column("NAME_0700");

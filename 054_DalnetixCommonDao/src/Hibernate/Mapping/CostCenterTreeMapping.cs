@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
   public class CostCenterTreeMapping : BaseMap<CostCenterTree>
   {
     /// <summary>Initializes a new instance of the <see cref="CostCenterTreeMapping"/> class.</summary>
-    public CostCenterTreeMapping() : base(703, 3) {
+    public CostCenterTreeMapping() : base(703, Cluster.VersionId_3) {
       Table("`T0703_COSTCENTERTREE`");
       Schema("dbo");
 

@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
   public class CurrencyMapping : BaseMap<Currency>
   {
     /// <summary>Initializes a new instance of the <see cref="CurrencyMapping"/> class.</summary>
-    public CurrencyMapping() : base(3600, 1) {
+    public CurrencyMapping() : base(3600, Cluster.VersionId_1) {
       // The table name is quoted with backticks so NHibernate quotes the identifier in generated
       // SQL.
       Table("`T3600_CURRENCY`");

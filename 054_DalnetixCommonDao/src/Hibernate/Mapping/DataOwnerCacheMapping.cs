@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
   public class DataOwnerCacheMapping : BaseMap<DataOwnerCache>
   {
     /// <summary>Initializes a new instance of the <see cref="DataOwnerCacheMapping"/> class.</summary>
-    public DataOwnerCacheMapping() : base(9930, 1) {
+    public DataOwnerCacheMapping() : base(9930, Cluster.VersionId_1) {
       // All four references load lazily with separate selects, so reading a cache row does not
       // join roles or users.
       Table("`T9930_DATAOWNERCACHE`");

@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
   public class DataOwnerDomainMapping : BaseMap<DataOwnerDomain>
   {
     /// <summary>Initializes a new instance of the <see cref="DataOwnerDomainMapping"/> class.</summary>
-    public DataOwnerDomainMapping() : base(30, 1) {
+    public DataOwnerDomainMapping() : base(30, Cluster.VersionId_1) {
       // This table is also mapped by DataOwnerMapping; both classes read the same rows, so a
       // schema change affects both.
       Table("`T0030_DATAOWNERS`");

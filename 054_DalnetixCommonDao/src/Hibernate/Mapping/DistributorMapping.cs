@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
   public class DistributorMapping:BaseMap<Distributor>
   {
     /// <summary>Initializes a new instance of the <see cref="DistributorMapping"/> class.</summary>
-    public DistributorMapping():base(5010, 1){
+    public DistributorMapping():base(5010, Cluster.VersionId_1){
       Table("`T5010_DISTRIBUTOR`");
       Schema("dbo");
 

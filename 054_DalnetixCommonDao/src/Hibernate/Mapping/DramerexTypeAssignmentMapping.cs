@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class DramerexTypeAssignmentMapping : BaseMap<DramerexTypeAssignment>
     {
         public DramerexTypeAssignmentMapping()
-            : base(33, 3)
+            : base(33, Cluster.VersionId_3)
         {
             Table("`T0033_BEITYPE_ASSIGNMENT`");
             Schema("dbo");

@@ -6,7 +6,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class DramerexTypeMapping : BaseMap<DramerexType>
     {
         public DramerexTypeMapping()
-            : base(23, 1)
+            : base(23, Cluster.VersionId_1)
         {
             Table("`T0023_BEITYPE`");
             Schema("dbo");

@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     /// </summary>
     internal class StreetMapping : BaseMap<Street>
     {
-        public StreetMapping() : base(115u, 1, true, true)
+        public StreetMapping() : base(115u, Cluster.VersionId_1, true, true)
         {
             Table("`T0115_STREET`");
             Schema("dbo");

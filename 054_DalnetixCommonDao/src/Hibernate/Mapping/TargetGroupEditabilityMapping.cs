@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     /// </summary>
     public class TargetGroupEditabilityMapping : BaseMap<TargetGroupEditability>
     {
-        public TargetGroupEditabilityMapping() : base(3805u, 1, true, true)
+        public TargetGroupEditabilityMapping() : base(3805u, Cluster.VersionId_1, true, true)
         {
             Table("`T3805_TARGETGROUPUSEREDITABILITY`");
             Schema("dbo");

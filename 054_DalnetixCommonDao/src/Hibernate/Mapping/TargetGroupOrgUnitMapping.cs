@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     /// </summary>
     public class TargetGroupOrgUnitMapping : BaseMap<TargetGroupOrgUnit>
     {
-        public TargetGroupOrgUnitMapping() : base(3804u, 1, true, true)
+        public TargetGroupOrgUnitMapping() : base(3804u, Cluster.VersionId_1, true, true)
         {
             Table("`T3804_TARGETGROUPORGUNITREL`");
             Schema("dbo");

@@ -7,7 +7,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class UpGroupMapping : BaseMap<UpGroup>
     {
         public UpGroupMapping()
-            : base(140u, 1, true, true)
+            : base(140u, Cluster.VersionId_1, true, true)
         {
             Table("`T0140_UPGROUP`");
             Schema("dbo");

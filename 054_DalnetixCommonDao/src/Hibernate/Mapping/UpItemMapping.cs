@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
         /// The second base argument is 3 here, where most mappings in this set pass 1.
         /// </summary>
         public UpItemMapping()
-            : base(141u, 3, true, true)
+            : base(141u, Cluster.VersionId_3, true, true)
         {
             Table("`T0141_UPITEM`");
             Schema("dbo");

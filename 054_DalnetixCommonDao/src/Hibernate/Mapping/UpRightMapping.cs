@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class UpRightMapping : BaseMap<UpRight>
     {
         public UpRightMapping()
-            : base(144u, 1, true, true)
+            : base(144u, Cluster.VersionId_1, true, true)
         {
             Table("`T0144_UPRIGHT`");
             Schema("dbo");

@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     /// </summary>
     public class UpValueBaseMapping : BaseMap<UpValueBase>
     {
-        public UpValueBaseMapping() : base(142u, 1, true, true)
+        public UpValueBaseMapping() : base(142u, Cluster.VersionId_1, true, true)
         {
             Table("`T0142_UPVALUE`");
             Schema("dbo");

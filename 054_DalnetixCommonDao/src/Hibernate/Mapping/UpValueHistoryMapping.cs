@@ -9,7 +9,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class UpValueHistoryMapping : BaseMap<UpValueHistory>
     {
         public UpValueHistoryMapping()
-            : base(143u, 1, true, true)
+            : base(143u, Cluster.VersionId_1, true, true)
         {
             Table("`T0143_UPVALUEHISTORY`");
             Schema("dbo");

@@ -7,7 +7,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
     public class UserDetailHistoryMapping : BaseMap<UserDetailHistory>
     {
         public UserDetailHistoryMapping()
-            : base(94u, 2, true, true)
+            : base(94u, Cluster.VersionId_2, true, true)
         {
             // The base constructor receives 94, but the table is T1094.
             Table("`T1094_USERDETAIL_HISTORY`");

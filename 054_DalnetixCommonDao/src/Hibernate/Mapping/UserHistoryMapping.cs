@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hibernate.Mapping
         /// The base constructor receives 1090 and the version argument 2.
         /// </summary>
         public UserHistoryMapping()
-            : base(1090u, 2, true, true)
+            : base(1090u, Cluster.VersionId_2, true, true)
         {
             Table("`T1090_USER_HISTORY`");
             Schema("dbo");

@@ -11,7 +11,7 @@ namespace Dalnetix.Issues.Dao.Mapping;
 /// </summary>
 public class IssueCommentMapping : BaseMap<IssueComment>
 {
-    public IssueCommentMapping() : base(851u, 1, true, true)
+    public IssueCommentMapping() : base(851u, Cluster.VersionId_1, true, true)
     {
         Table("`T0851_ISSUE_COMMENT`");
         Schema("dbo");

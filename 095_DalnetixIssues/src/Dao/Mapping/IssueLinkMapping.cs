@@ -10,7 +10,7 @@ namespace Dalnetix.Issues.Dao.Mapping;
 /// </summary>
 public class IssueLinkMapping : BaseMap<IssueLink>
 {
-    public IssueLinkMapping() : base(852u, 1, true, true)
+    public IssueLinkMapping() : base(852u, Cluster.VersionId_1, true, true)
     {
         Table("`T0852_ISSUE_LINK`");
         Schema("dbo");

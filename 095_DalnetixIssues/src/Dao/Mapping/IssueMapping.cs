@@ -7,7 +7,7 @@ namespace Dalnetix.Issues.Dao.Mapping;
 
 public class IssueMapping : BaseMap<Issue>
 {
-    public IssueMapping() : base(850u, 1, true, true)
+    public IssueMapping() : base(850u, Cluster.VersionId_1, true, true)
     {
         Table("`T0850_ISSUE`");
         Schema("dbo");

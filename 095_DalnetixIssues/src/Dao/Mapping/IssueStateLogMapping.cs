@@ -10,7 +10,7 @@ namespace Dalnetix.Issues.Dao.Mapping;
 /// </summary>
 public class IssueStateLogMapping : BaseMap<IssueStateLog>
 {
-    public IssueStateLogMapping() : base(855u, 1, true, true)
+    public IssueStateLogMapping() : base(855u, Cluster.VersionId_1, true, true)
     {
         Table("`T0855_ISSUE_STATELOG`");
         Schema("dbo");

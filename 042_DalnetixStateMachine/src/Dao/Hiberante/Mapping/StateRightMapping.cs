@@ -11,7 +11,7 @@ using Dalnetix.Common.Domain;
 public class StateRightMapping : BaseMap<StateRight>
 {
     public StateRightMapping()
-        : base(27, 1, true)
+        : base(27, Cluster.VersionId_1, true)
     {
         Table("`T0027_STATERIGHT`");
         Schema("dbo");

@@ -10,7 +10,7 @@ using Dalnetix.Common.Domain;
 public class StateShiftRightMapping : BaseMap<StateShiftRight>
 {
     public StateShiftRightMapping()
-        : base(26, 1, true)
+        : base(26, Cluster.VersionId_1, true)
     {
         Table("`T0026_STATESHIFTRIGHT`");
         Schema("dbo");

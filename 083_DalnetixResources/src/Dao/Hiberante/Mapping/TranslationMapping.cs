@@ -6,7 +6,7 @@ namespace Dalnetix.Resources.Dao.Hiberante.Mapping
     public class TranslationMapping : BaseMap<Translation>
     {
         public TranslationMapping()
-            : base(40, 1, true, true)
+            : base(40, Cluster.VersionId_1, true, true)
         {
             // The backticks make NHibernate quote the table name.
             Table("`T0040_TRANSLATION`");

@@ -19,7 +19,7 @@ namespace Dalnetix.UpdateRequest.Dao.Hibernate.Mapping
         /// cref="UpdateRequestMapping"/> class.
         /// </summary>
         public UpdateRequestMapping()
-            : base(500, 1, true, true)
+            : base(500, Cluster.VersionId_1, true, true)
         {
             // The backticks quote the table name for NHibernate. Column suffixes _0500 match the
             // 500 passed to the base constructor.

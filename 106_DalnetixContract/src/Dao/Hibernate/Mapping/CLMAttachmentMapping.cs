@@ -10,7 +10,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping
     /// </summary>
     public class CLMAttachmentMapping : BaseMap<CLMAttachment>
     {
-        public CLMAttachmentMapping() : base(3132, 1, true, true)
+        public CLMAttachmentMapping() : base(3132, Cluster.VersionId_1, true, true)
         {
             Table("T3132_CLMATTACHMENT");
             Schema("dbo");

@@ -10,7 +10,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping;
 public class CoAttachmentMapping : BaseMap<CoAttachment>
 {
     public CoAttachmentMapping()
-        : base(3131, 1, true, true)
+        : base(3131, Cluster.VersionId_1, true, true)
     {
         Table("`T3131_CONTRACTATTACHMENT`");
         Schema("dbo");

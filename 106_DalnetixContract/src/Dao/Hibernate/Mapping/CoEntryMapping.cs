@@ -10,7 +10,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping;
 /// </summary>
 public class CoEntryMapping : BaseMap<CoEntry> 
 {
-    public CoEntryMapping() : base(3105, 1, true, true)
+    public CoEntryMapping() : base(3105, Cluster.VersionId_1, true, true)
     {
         Table("`T3105_COENTRY`");
         Schema("dbo");

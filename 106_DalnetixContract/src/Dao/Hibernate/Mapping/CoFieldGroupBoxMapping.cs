@@ -10,7 +10,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping;
 /// </summary>
 public class CoFieldGroupBoxMapping : BaseMap<CoFieldGroupBox>
 {
-    public CoFieldGroupBoxMapping() : base(3116, 3, true, true)
+    public CoFieldGroupBoxMapping() : base(3116, Cluster.VersionId_3, true, true)
     {
         Table("`T3116_COFIELDGROUPBOX`");
         Schema("dbo");

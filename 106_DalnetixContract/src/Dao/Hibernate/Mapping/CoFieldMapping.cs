@@ -10,7 +10,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping;
 /// </summary>
 public class CoFieldMapping : BaseMap<CoField>
 {
-    public CoFieldMapping() : base(3108, 1, true, true)
+    public CoFieldMapping() : base(3108, Cluster.VersionId_1, true, true)
     {
         Table("`T3108_COFIELD`");
         Schema("dbo");

@@ -8,7 +8,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping;
 /// </summary>
 public class CoFieldValueListMapping : BaseMap<CoFieldValueList>
 {
-    public CoFieldValueListMapping() : base(3109, 1, true, true)
+    public CoFieldValueListMapping() : base(3109, Cluster.VersionId_1, true, true)
     {
         Table("`T3109_COFIELDVALUELIST`");
         Schema("dbo");

@@ -10,7 +10,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping;
 public class CoGroupBoxMapping : BaseMap<CoGroupBox>
 {
     public CoGroupBoxMapping()
-        : base(3112, 1, true, true)
+        : base(3112, Cluster.VersionId_1, true, true)
     {
         Table("`T3112_COGROUPBOX`");
         Schema("dbo");

@@ -12,7 +12,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping;
 public class CoGroupBoxVisibilityMapping : BaseMap<CoGroupBoxVisibility>
 {
     public CoGroupBoxVisibilityMapping()
-        : base(3113, 1, true, true)
+        : base(3113, Cluster.VersionId_1, true, true)
     {
         Table("`T3113_COGROUPBOXVISIBILITY`");
         Schema("dbo");

@@ -10,7 +10,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping;
 public class CoStateMapping : BaseMap<CoState>
 {
 	public CoStateMapping()
-		: base(3106, 1, true, true)
+		: base(3106, Cluster.VersionId_1, true, true)
 	{
 		Table("`T3106_COSTATE`");
 		Schema("dbo");

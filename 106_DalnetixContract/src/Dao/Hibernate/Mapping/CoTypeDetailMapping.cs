@@ -10,7 +10,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping;
 public class CoTypeDetailMapping : BaseMap<CoTypeDetail>
 {
 	public CoTypeDetailMapping()
-		: base(3122, 3, true, true)
+		: base(3122, Cluster.VersionId_3, true, true)
 	{
 		Table("`T3122_COTYPEDETAIL`");
 		Schema("dbo");

@@ -9,7 +9,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping;
 /// </summary>
 public class CoTypeInGroupMapping : BaseMap<CoTypeInGroup>
 {
-	public CoTypeInGroupMapping() : base(3121, 3, true, true)
+	public CoTypeInGroupMapping() : base(3121, Cluster.VersionId_3, true, true)
 	{
 		Table("`T3121_COTYPEINGROUP`");
 		Schema("dbo");

@@ -11,7 +11,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping;
 public class CoValueHistoryMapping : BaseMap<CoValueHistory>
 {
 	public CoValueHistoryMapping()
-		: base(3117, 1, true, true)
+		: base(3117, Cluster.VersionId_1, true, true)
 	{
 		Table("`T3117_COVALUEHISTORY`");
 		Schema("dbo");

@@ -10,7 +10,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping;
 public class CoValueMapping : BaseMap<CoValue>
 {
 	public CoValueMapping()
-		: base(3111, 1, true, true)
+		: base(3111, Cluster.VersionId_1, true, true)
 	{
 		Table("`T3111_COVALUE`");
 		Schema("dbo");

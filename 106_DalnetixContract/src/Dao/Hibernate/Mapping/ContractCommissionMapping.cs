@@ -9,7 +9,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping;
 /// </summary>
 public class ContractCommissionMapping : BaseMap<ContractCommission>
 {
-    public ContractCommissionMapping() : base(3140, 1, true, true)
+    public ContractCommissionMapping() : base(3140, Cluster.VersionId_1, true, true)
     {
         Table("`T3140_CONTRACTCOMMISSION`");
         Schema("dbo");

@@ -13,7 +13,7 @@ public class ContractMapping : BaseMap<ContractDomain>
 	/// <summary>
 	/// BaseMap's arguments are not explained here; the first matches the 3100 table number.
 	/// </summary>
-	public ContractMapping() : base(3100, 1, true, true)
+	public ContractMapping() : base(3100, Cluster.VersionId_1, true, true)
 	{
 		Table("`T3100_CONTRACT`");
 		Schema("dbo");

@@ -9,7 +9,7 @@ namespace Dalnetix.Contract.Dao.Hibernate.Mapping;
 /// </summary>
 public class ContractTemplateMapping : BaseMap<ContractTemplate>
 {
-	public ContractTemplateMapping() : base(3107, 1, true, true)
+	public ContractTemplateMapping() : base(3107, Cluster.VersionId_1, true, true)
 	{
 		Table("`T3107_COTEMP`");
 		Schema("dbo");

@@ -13,7 +13,7 @@ public class ContractTemplateStateRightMapping : BaseMap<ContractTemplateStateRi
 	/// <summary>
 	/// The second argument here is 2, unlike most mappings in this set, which pass 1.
 	/// </summary>
-	public ContractTemplateStateRightMapping() : base(3120, 2, true, true)
+	public ContractTemplateStateRightMapping() : base(3120, Cluster.VersionId_2, true, true)
 	{
 		Table("`T3120_COTEMPCOSTATERIGHT`");
 		Schema("dbo");

@@ -7,7 +7,7 @@ namespace Dalnetix.Templates.Dao.Hibernate.Mapping
     public class PrintTemplateRoleMapping : Dalnetix.Core.Dao.Hibernate.BaseMap<PrintTemplateRole>
     {
         public PrintTemplateRoleMapping()
-            : base(152, 3, true, true)
+            : base(152, Dalnetix.Core.Dao.Hibernate.Cluster.VersionId_3, true, true)
         {
             // The backticks make NHibernate quote the table name in generated SQL.
             Table("`T0152_PRINTTEMPLATEROLE`");

@@ -8,7 +8,7 @@ namespace Dalnetix.Templates.Dao.Hibernate.Mapping
     public class TemplateStoreMapping : Dalnetix.Core.Dao.Hibernate.BaseMap<TemplateStore>
     {
         public TemplateStoreMapping()
-            : base(150, 1, true, true)
+            : base(150, Dalnetix.Core.Dao.Hibernate.Cluster.VersionId_1, true, true)
         {
             // The backticks make NHibernate quote the table name in generated SQL.
             Table("`T0150_PRINTTEMPLATE`");

@@ -10,7 +10,7 @@ namespace Dalnetix.Audit.Dao.Hibernate.Mapping
         /// The 180 passed to the base matches the BeTypeNumber set by AuditHeader.
         /// </summary>
         public AuditHeaderMapping()
-        : base(180, 1)
+        : base(180, Cluster.VersionId_1)
         {
             Table("`T0180_AUDIT`");
             Schema("dbo");

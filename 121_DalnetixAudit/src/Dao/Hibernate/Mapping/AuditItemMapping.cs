@@ -6,7 +6,7 @@ namespace Dalnetix.Audit.Dao.Hibernate.Mapping
     public class AuditItemMapping : BaseMap<AuditItem>
     {
         public AuditItemMapping()
-        : base(181, 1)
+        : base(181, Cluster.VersionId_1)
         {
             Table("`T0181_AUDIT_ITEM`");
             Schema("dbo");

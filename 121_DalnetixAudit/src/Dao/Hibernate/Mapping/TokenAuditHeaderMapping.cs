@@ -10,7 +10,7 @@ namespace Dalnetix.Audit.Dao.Hibernate.Mapping
         /// The 182 passed to the base matches the BeTypeNumber set by TokenAuditHeader.
         /// </summary>
         public TokenAuditHeaderMapping()
-           : base(182, 1)
+           : base(182, Cluster.VersionId_1)
         {
             Table("`T0182_TOKENAUDIT`");
             Schema("dbo");

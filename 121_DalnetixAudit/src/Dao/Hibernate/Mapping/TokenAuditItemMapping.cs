@@ -9,7 +9,7 @@ namespace Dalnetix.Audit.Dao.Hibernate.Mapping
         /// The 183 passed to the base matches the BeTypeNumber set by TokenAuditItem.
         /// </summary>
         public TokenAuditItemMapping()
-        : base(183, 1)
+        : base(183, Cluster.VersionId_1)
         {
             Table("`T0183_TOKENAUDIT_ITEM`");
             Schema("dbo");

@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     public class WarehouseOperationMapping : BaseMap<WarehouseOperation>
     {
         public WarehouseOperationMapping()
-            : base(3730u, 1, true, true)
+            : base(3730u, Cluster.VersionId_1, true, true)
         {
             Table("`T3730_WHOPERATION`");
             Schema("dbo");

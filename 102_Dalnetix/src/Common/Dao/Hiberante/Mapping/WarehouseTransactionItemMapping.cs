@@ -7,7 +7,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     public class WarehouseTransactionItemMapping : BaseMap<WarehouseTransactionItem>
     {
         public WarehouseTransactionItemMapping()
-            : base(3711u, 1, true, true)
+            : base(3711u, Cluster.VersionId_1, true, true)
         {
             Table("`T3711_WHTRANSACTIONITEM`");
             Schema("dbo");

@@ -7,7 +7,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     public class WarehouseTransactionMapping : BaseMap<WarehouseTransaction>
     {
         public WarehouseTransactionMapping()
-            : base(3710u, 1, true, true)
+            : base(3710u, Cluster.VersionId_1, true, true)
         {
             Table("`T3710_WHTRANSACTION`");
             Schema("dbo");

@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     public class WarehouseTransactionTargetMapping : BaseMap<WarehouseTransactionTarget>
     {
         public WarehouseTransactionTargetMapping()
-            : base(3712u, 1, true, true)
+            : base(3712u, Cluster.VersionId_1, true, true)
         {
             Table("`T3712_WHTRANTARGET`");
             Schema("dbo");

@@ -18,7 +18,7 @@ namespace Dalnetix.Warehouse.Dao.Hiberante.Mapping
 	{
 		
 		public WarehouseMapping()
-			: base(3700, 1, true, true)
+			: base(3700, Cluster.VersionId_1, true, true)
 		{
 
 			Table("`T3700_WAREHOUSE`"); Schema("dbo");

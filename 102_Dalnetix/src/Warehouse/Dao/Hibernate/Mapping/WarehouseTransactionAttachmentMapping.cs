@@ -9,7 +9,7 @@ namespace Dalnetix.Warehouse.Dao.Hibernate.Mapping
 	public class WarehouseTransactionAttachmentMapping : BaseMap<WarehouseTransactionAttachment>
 	{
 		public WarehouseTransactionAttachmentMapping()
-			: base(175, 1, true, true)
+			: base(175, Cluster.VersionId_1, true, true)
 		{
 
 			Table("`T0175_WHT_ATTACHMENT`"); Schema("dbo");
