@@ -371,7 +371,7 @@ namespace TelsaVio.Data.Sql
             param[0] = SqlHelper.createSqlParameter("@ID_0200", SqlDbType.UniqueIdentifier, vo.Id);
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0200_ACTIVITY_find",
-                param, CommandType.StoredProcedure, 300);
+                param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // A missing id returns false and leaves the VO untouched.
             if (ds.Tables[0].Rows.Count == 0)
             {
@@ -424,7 +424,7 @@ namespace TelsaVio.Data.Sql
             param.Add(SqlHelper.createSqlParameter("@ID_3100_CONTRACT", SqlDbType.UniqueIdentifier, pVO.ContractId));
 
             SqlHelper.ExecuteNonQuery("proc_T0200_ACTIVITY_save",
-                param.ToArray(), CommandType.StoredProcedure, 300);
+                param.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Only the id and the loaded flag are refreshed. Other values the procedure may set
             // are not read back.
@@ -477,7 +477,7 @@ namespace TelsaVio.Data.Sql
             param.Add(SqlHelper.createSqlParameter("@ID_3100_CONTRACT", SqlDbType.UniqueIdentifier, pVO.ContractId));
 
             SqlHelper.ExecuteNonQuery("proc_T0200_ACTIVITY_save_sync",
-                param.ToArray(), CommandType.StoredProcedure, 300);
+                param.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             pVO.Id = (Guid)param[0].Value;
             return true;
@@ -513,7 +513,7 @@ namespace TelsaVio.Data.Sql
             param[index++] = SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog);
 
             SqlHelper.ExecuteNonQuery("proc_T0200_ACTIVITY_delete",
-                param, CommandType.StoredProcedure, 300);
+                param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             pVO.Id = (Guid)param[0].Value;
             return true;
@@ -532,7 +532,7 @@ namespace TelsaVio.Data.Sql
                 param[1] = SqlHelper.createSqlParameter("@DATE_0201", SqlDbType.DateTime, pDay.Date);
 
                 DataSet ds = SqlHelper.ExecuteDataset("proc_T0200_ACTIVITY_find_by_ScheduleDay",
-                    param, CommandType.StoredProcedure, 300);
+                    param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
@@ -582,7 +582,7 @@ namespace TelsaVio.Data.Sql
             param[index++] = SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog);
 
             SqlHelper.ExecuteNonQuery("proc_T0200_ACTIVITY_update_PLAN_ACTIVITY",
-                param, CommandType.StoredProcedure, 300);
+                param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             pVO.Id = (Guid)param[0].Value;
             return true;
@@ -597,7 +597,7 @@ namespace TelsaVio.Data.Sql
             param[index++] = SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog);
 
             SqlHelper.ExecuteNonQuery("proc_T0200_ACTIVITY_close",
-                param, CommandType.StoredProcedure, 300);
+                param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Update ValueObject
             pVO.Closed = true;
@@ -619,7 +619,7 @@ namespace TelsaVio.Data.Sql
             param[index++] = SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog);
 
             SqlHelper.ExecuteNonQuery("proc_T0200_ACTIVITY_update_ACTREPSTATUS",
-                param, CommandType.StoredProcedure, 300);
+                param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             pVO.Id = (Guid)param[0].Value;
             return true;
@@ -635,7 +635,7 @@ namespace TelsaVio.Data.Sql
             QueryHelper.AddParameter(paramList, "@ID_0001_REFBE", SqlDbType.UniqueIdentifier, pReferencedObject.Id);
             QueryHelper.AddIdArrayParam(paramList, "@ID_0090_OWNER_ARRAY", pAllowedUsers.Select(x => x.Id));
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0200_ACTIVITY_find_by_ReferencedBE",
-                paramList.ToArray(), CommandType.StoredProcedure, 300);
+                paramList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             var activties = new Dictionary<Guid, ActivityVO>();
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -666,7 +666,7 @@ namespace TelsaVio.Data.Sql
             param[0] = SqlHelper.createSqlParameter("@INSTITUTION_ID", SqlDbType.UniqueIdentifier, institutionId);
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0200_ACTIVITY_find_for_Institution_Persons",
-            param, CommandType.StoredProcedure, 300);
+            param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             var activities = new Dictionary<Guid, PersonActivityVO>();
             foreach (DataRow dr in ds.Tables[0].Rows)
@@ -717,7 +717,7 @@ namespace TelsaVio.Data.Sql
             param[index++] = SqlHelper.createSqlParameter("@ID_0300_STDQUESTIONAIRE", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, null);
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0200_ACTIVITY_get_ReportStatus",
-                param, CommandType.StoredProcedure, 300);
+                param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Status codes: 0 None, 1 Missing, 2 NotStarted, 3 NotCompleted, 4 Completed. Any
             // other value leaves the activity and pResult untouched.
@@ -797,7 +797,7 @@ namespace TelsaVio.Data.Sql
             param[3] = SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, pDateTo.Equals(DateTime.MinValue) ? (object) null : pDateTo);
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0200_ACTIVITY_counts_by_RefBe_Period_Owner",
-                param, CommandType.StoredProcedure, 300);
+                param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Rows from every returned table are collected into one flat list.
             foreach (DataTable table in ds.Tables)
@@ -834,7 +834,7 @@ namespace TelsaVio.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@activity_column_list", SqlDbType.VarChar, 8000, (pSearchColumnsActivity == null || pSearchColumnsActivity.Count == 0) ? (object) null : "'" + string.Join("','", pSearchColumnsActivity.ToArray()) + "'"));
 
             DataSet ds = await SqlHelper.ExecuteDataSetAsync("proc_T0200_ACTIVITY_get_for_Owner_in_timerange",
-                parameters.ToArray(), CommandType.StoredProcedure, 300).ConfigureAwait(false);
+                parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT).ConfigureAwait(false);
 
             return ds;
         }
@@ -852,7 +852,7 @@ namespace TelsaVio.Data.Sql
 
             // The scalar is cast straight to int, so the procedure must return an int.
             return (int)SqlHelper.ExecuteScalar("proc_T0200_ACTIVITY_counts_by_RefBe_Period_Owner_ActivityType",
-                parameters.ToArray(), CommandType.StoredProcedure, 300);
+                parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         /// <summary>
@@ -1048,7 +1048,7 @@ namespace TelsaVio.Data.Sql
             param.Add(SqlHelper.createSqlParameter("@BasicFields", SqlDbType.VarChar, string.Join(",", basicFields)));
             
             DataSet ds = await SqlHelper.ExecuteDataSetAsync("proc_T0200_ACTIVITY_find_by_ScheduleDay_planner",
-                param.ToArray(), CommandType.StoredProcedure, 300).ConfigureAwait(false);
+                param.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT).ConfigureAwait(false);
 
             return ds;
         }
@@ -1071,7 +1071,7 @@ namespace TelsaVio.Data.Sql
             param[2] = SqlHelper.createSqlParameter("@DATE", SqlDbType.DateTime, pDate);
 
             object id = SqlHelper.ExecuteScalar("proc_T0200_ACTIVITY_get_DblVisSumQnrId",
-                param, CommandType.StoredProcedure, 300);
+                param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // ExecuteScalar yields null when no row comes back, and this gives Guid.Empty.
             if (id != null)
@@ -1089,7 +1089,7 @@ namespace TelsaVio.Data.Sql
             param[index++] = SqlHelper.createSqlParameter("@ID_0200", SqlDbType.UniqueIdentifier, pActivity.Id);
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0200_ACTIVITY_get_QuestionaireID",
-                param, CommandType.StoredProcedure, 300);
+                param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // The first column of the first row is read as the questionnaire id through its string
             // form.
@@ -1114,7 +1114,7 @@ namespace TelsaVio.Data.Sql
             param[3] = SqlHelper.createSqlParameter("@ONLY_COMPLETED", SqlDbType.Bit, pWithCompletedCR);
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0200_ACTIVITY_getListForRefBe2InTimeRangeWithCR",
-                param, CommandType.StoredProcedure, 300);
+                param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // A null result, no tables or no rows all give an empty list.
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
@@ -1158,7 +1158,7 @@ namespace TelsaVio.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@StateColumns", SqlDbType.NVarChar, stateTypes));
 
             return await SqlHelper.ExecuteDataSetAsync("proc_T0200_ACTIVITY_get_all_state_activity_for_user",
-                parameters.ToArray(), CommandType.StoredProcedure, 300).ConfigureAwait(false);
+                parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT).ConfigureAwait(false);
 
             
         }
@@ -1169,7 +1169,7 @@ namespace TelsaVio.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier,
                 getParameterValue(userVO)));
             return SqlHelper.ExecuteDataset("proc_T0026_STATESHIFTRIGHT_get_available_activities_for_user",
-                parameters.ToArray(), CommandType.StoredProcedure, 300);
+                parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
        
@@ -1183,7 +1183,7 @@ namespace TelsaVio.Data.Sql
             param[1] = SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, getParameterValue(dateFrom));
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0200_ACTIVITY_list_for_open",
-                param, CommandType.StoredProcedure, 300);
+                param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
@@ -1208,7 +1208,7 @@ namespace TelsaVio.Data.Sql
             param[1] = SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, getParameterValue(dateTo));
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0200_ACTIVITY_list_for_close",
-                param, CommandType.StoredProcedure, 300);
+                param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
@@ -1233,7 +1233,7 @@ namespace TelsaVio.Data.Sql
 
             param[0] = SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, getParameterValue(userId));
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0200_ACTIVITY_last_closed_day",
-                param, CommandType.StoredProcedure, 300);
+                param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
@@ -1264,7 +1264,7 @@ namespace TelsaVio.Data.Sql
 
             param[0] = SqlHelper.createSqlParameter("@ID_0023_ACTTYPE", SqlDbType.UniqueIdentifier, getParameterValue(id));
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0200_ACTIVITY_list_by_type",
-                param, CommandType.StoredProcedure, 300);
+                param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {

@@ -200,7 +200,7 @@ namespace TelsaVio.Data.Sql
         {
             SqlParameter sqlParam = SqlHelper.createSqlParameter("@ID_0011", SqlDbType.UniqueIdentifier, vo.Id);
 
-            DataSet result = SqlHelper.ExecuteDataset("proc_T0011_ADDRESS_find", new SqlParameter[] { sqlParam }, CommandType.StoredProcedure, 300);
+            DataSet result = SqlHelper.ExecuteDataset("proc_T0011_ADDRESS_find", new SqlParameter[] { sqlParam }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Not found is reported as false, and the value object is left unchanged.
             if (result.Tables[0].Rows.Count == 0)
             {
@@ -217,7 +217,7 @@ namespace TelsaVio.Data.Sql
         public List<AddressVO> ListForUsers()
         {
             List<AddressVO> result = new List<AddressVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0011_ADDRESS_list_for_users_AT", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0011_ADDRESS_list_for_users_AT", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // An empty list is returned when there is no result set or no rows, never null.
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
@@ -236,7 +236,7 @@ namespace TelsaVio.Data.Sql
         public List<AddressVO> List()
         {
             List<AddressVO> result = new List<AddressVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0011_ADDRESS_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0011_ADDRESS_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // An empty list is returned when there is no result set or no rows, never null.
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
@@ -297,7 +297,7 @@ namespace TelsaVio.Data.Sql
             /*********************************/
             // Send Parameters To Database
             /*********************************/
-            SqlHelper.ExecuteNonQuery("proc_T0011_ADDRESS_save", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0011_ADDRESS_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The stored procedure writes the key back through this InputOutput parameter, which
             // is the first in the list, so a new record gets its generated Id here. Moving the
             // parameter away from index 0 breaks this read.
@@ -376,7 +376,7 @@ namespace TelsaVio.Data.Sql
             /*********************************/
             // Send Parameters To Database
             /*********************************/
-            SqlHelper.ExecuteNonQuery("proc_T0011_ADDRESS_save_sync", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0011_ADDRESS_save_sync", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The key comes back through the InputOutput parameter at index 0, so it must stay
             // first in the list.
             pVO.Id = (Guid)parameters[0].Value;
@@ -413,7 +413,7 @@ namespace TelsaVio.Data.Sql
 
             // The query runs when enumeration starts, not when the method is called, and it runs
             // again on each new enumeration.
-            var result = SqlHelper.ExecuteDataset(selectText, parameters, CommandType.Text, 300);
+            var result = SqlHelper.ExecuteDataset(selectText, parameters, CommandType.Text, COMMAND_TIMEOUT);
             foreach (DataRow row in result.Tables[0].Rows)
             {
                 var vo = new AddressVO();
@@ -434,7 +434,7 @@ namespace TelsaVio.Data.Sql
             var result = SqlHelper.ExecuteDataset(@"select a.*
 from vw_T0011_ADDRESS a
 join vw_T0017_WORKPLACE w on w.ID_0011_ADDRESS = a.ID_0011
-where w.ID_0012_INSTITUTION = @id", new SqlParameter[] { parameters }, CommandType.Text, 300);
+where w.ID_0012_INSTITUTION = @id", new SqlParameter[] { parameters }, CommandType.Text, COMMAND_TIMEOUT);
             foreach (DataRow row in result.Tables[0].Rows)
             {
                 var vo = new AddressVO();

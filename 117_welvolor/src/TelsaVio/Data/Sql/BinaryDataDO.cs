@@ -89,7 +89,7 @@ namespace TelsaVio.Data.Sql
 
             param[0] = SqlHelper.createSqlParameter("@ID_0006", SqlDbType.UniqueIdentifier, vo.Id);
 
-            DataSet ds = SqlHelper.ExecuteDataset("dbo.proc_T0006_BINARYDATA_find", param, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("dbo.proc_T0006_BINARYDATA_find", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds.Tables[0].Rows.Count == 0)
             {
@@ -130,7 +130,7 @@ namespace TelsaVio.Data.Sql
 
             // The procedure name gets a "_sync" suffix when saveSync is set, so both procedures
             // must accept the same parameter list, including the optional @FLAG_0001.
-            SqlHelper.ExecuteNonQuery("proc_T0006_BINARYDATA_save" + (saveSync ? "_sync" : ""), param, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0006_BINARYDATA_save" + (saveSync ? "_sync" : ""), param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The procedure writes the stored key back through the InputOutput parameter, so a new
             // record leaves here with the Id the database assigned.
             pVO.Id = (Guid)param[0].Value;
@@ -150,7 +150,7 @@ namespace TelsaVio.Data.Sql
             paramList.Add(SqlHelper.createSqlParameter("@NAME_0006", SqlDbType.NVarChar, name));
             paramList.Add(SqlHelper.createSqlParameter("@IncludeInactive", SqlDbType.Bit, includeInactive));
 
-            DataSet dt = SqlHelper.ExecuteDataset("dbo.proc_T0006_BINARYDATA_findByKey", paramList, CommandType.StoredProcedure, 300);
+            DataSet dt = SqlHelper.ExecuteDataset("dbo.proc_T0006_BINARYDATA_findByKey", paramList, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow row in dt.Tables[0].Rows)
             {
@@ -172,7 +172,7 @@ namespace TelsaVio.Data.Sql
             param[i++] = SqlHelper.createSqlParameter("@ID_0006", SqlDbType.UniqueIdentifier, pVO.Id);
             param[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
 
-            SqlHelper.ExecuteNonQuery("proc_T0006_BINARYDATA_delete", param, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0006_BINARYDATA_delete", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -185,7 +185,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter id_0006 = SqlHelper.createSqlParameter("@id", SqlDbType.UniqueIdentifier, id);
 
             SqlHelper.ExecuteNonQuery("delete T0006_BINARYDATA where ID_0006 = @id",
-                new SqlParameter[] { id_0006 }, CommandType.Text, 300);
+                new SqlParameter[] { id_0006 }, CommandType.Text, COMMAND_TIMEOUT);
         }
     }
 }

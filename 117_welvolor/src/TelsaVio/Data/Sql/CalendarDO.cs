@@ -99,7 +99,7 @@ namespace TelsaVio.Data.Sql
 
             #endregion
 
-            SqlHelper.ExecuteNonQuery("proc_T0203_CALENDAR_save", param, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0203_CALENDAR_save", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The key assigned or kept by the procedure is copied back, so the caller's object
             // carries the stored Id.
             pVO.Id = (Guid)param[0].Value;

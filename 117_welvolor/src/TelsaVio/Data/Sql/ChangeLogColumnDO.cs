@@ -109,7 +109,7 @@ namespace TelsaVio.Data.Sql
             #endregion
 
             // The affected row count goes into i, which is not read afterwards.
-            i = SqlHelper.ExecuteNonQuery("proc_T9205_CHANGELOG_COLUMN_save_sync", param, CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T9205_CHANGELOG_COLUMN_save_sync", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The Id comes back from the InputOutput parameter, so a new entry gets the key the
             // database assigned.
             pVO.Id = (Guid)param[0].Value;
@@ -142,7 +142,7 @@ namespace TelsaVio.Data.Sql
 
             #endregion
 
-            SqlHelper.ExecuteNonQuery("proc_T9205_CHANGELOG_COLUMN_save", param, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T9205_CHANGELOG_COLUMN_save", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pVO.Id = (Guid)param[0].Value;
 
             return true;

@@ -43,7 +43,7 @@ namespace TelsaVio.Data.Sql
             List<ChangeLogVO> resultList = new List<ChangeLogVO>();
 
             var _param1 = SqlHelper.createSqlParameter("@RecId9200", SqlDbType.UniqueIdentifier, recId);
-            var _ds = SqlHelper.ExecuteDataset("proc_T9200_CHANGELOG_list", new[] { _param1 }, CommandType.StoredProcedure, 300);
+            var _ds = SqlHelper.ExecuteDataset("proc_T9200_CHANGELOG_list", new[] { _param1 }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in _ds.Tables[0].Rows)
             {
@@ -86,7 +86,7 @@ namespace TelsaVio.Data.Sql
 
             var _param1 = SqlHelper.createSqlParameter("@From", SqlDbType.DateTime, from);
             var _param2 = SqlHelper.createSqlParameter("@To", SqlDbType.DateTime, to);
-            var _ds = SqlHelper.ExecuteDataset("proc_T9200_CHANGELOG_listInstByDate", new[] { _param1, _param2 }, CommandType.StoredProcedure, 300);
+            var _ds = SqlHelper.ExecuteDataset("proc_T9200_CHANGELOG_listInstByDate", new[] { _param1, _param2 }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in _ds.Tables[0].Rows)
             {
@@ -121,7 +121,7 @@ namespace TelsaVio.Data.Sql
 
             var _param1 = SqlHelper.createSqlParameter("@From", SqlDbType.DateTime, from);
             var _param2 = SqlHelper.createSqlParameter("@To", SqlDbType.DateTime, to);
-            var _ds = SqlHelper.ExecuteDataset("proc_T9200_CHANGELOG_listPersByDate", new[] { _param1, _param2 }, CommandType.StoredProcedure, 300);
+            var _ds = SqlHelper.ExecuteDataset("proc_T9200_CHANGELOG_listPersByDate", new[] { _param1, _param2 }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in _ds.Tables[0].Rows)
             {
@@ -219,7 +219,7 @@ namespace TelsaVio.Data.Sql
                 SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin))
             };
 
-            SqlHelper.ExecuteNonQuery("proc_T9200_CHANGELOG_save_sync", _params, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T9200_CHANGELOG_save_sync", _params, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Read after the call because the procedure may assign the id; it is cast straight to
             // Guid, so a DBNull output throws here.
@@ -241,7 +241,7 @@ namespace TelsaVio.Data.Sql
             _params.Add(SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, pVO.Flag));
             _params.Add(SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin)));
 
-            SqlHelper.ExecuteNonQuery("proc_T9200_CHANGELOG_save", _params, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T9200_CHANGELOG_save", _params, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // _params is a List, so index 0 is the @ID_9200 parameter added first.
             pVO.Id = (Guid)_params[0].Value;
@@ -279,7 +279,7 @@ namespace TelsaVio.Data.Sql
                 SqlHelper.createSqlParameter("@RecId9200", SqlDbType.UniqueIdentifier,contractId)
                 ,SqlHelper.createSqlParameter("@includeCommissions", SqlDbType.Bit,includeCommission)
             };
-            var _ds = SqlHelper.ExecuteDataset("proc_T9200_CHANGELOG_getCompleteLogForContract", _params, CommandType.StoredProcedure, 300);
+            var _ds = SqlHelper.ExecuteDataset("proc_T9200_CHANGELOG_getCompleteLogForContract", _params, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             ChangeLogVO _tempLogVO = null;
             foreach (DataRow row in _ds.Tables[0].Rows)

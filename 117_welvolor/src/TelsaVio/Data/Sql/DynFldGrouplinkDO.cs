@@ -108,7 +108,7 @@ namespace TelsaVio.Data.Sql
             parameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
             // The affected-row count overwrites index and is otherwise ignored, so the method
             // returns true whenever no exception is thrown.
-            index = SqlHelper.ExecuteNonQuery("proc_T0062_DFGROUPLINK_save", parameters, CommandType.StoredProcedure, 300);
+            index = SqlHelper.ExecuteNonQuery("proc_T0062_DFGROUPLINK_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -123,7 +123,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[0] = SqlHelper.createSqlParameter("@ID_0060_DFGROUP", SqlDbType.UniqueIdentifier, pGroupVO.Id);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0062_DFGROUPLINK_list_for_DFGROUP", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0062_DFGROUPLINK_list_for_DFGROUP", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 DynFldGrouplinkVO vo = new DynFldGrouplinkVO();
@@ -148,7 +148,7 @@ namespace TelsaVio.Data.Sql
             parameters[0] = SqlHelper.createSqlParameter("@ID_0060_PARENT", SqlDbType.UniqueIdentifier, pParentGroup.Id);
             parameters[1] = SqlHelper.createSqlParameter("@LINKBEKEY_0062", SqlDbType.NVarChar, 20, pLinkBEKey);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0062_DFGROUPLINK_list_for_parent_and_key", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0062_DFGROUPLINK_list_for_parent_and_key", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 DynFldGrouplinkVO vo = new DynFldGrouplinkVO();
@@ -165,7 +165,7 @@ namespace TelsaVio.Data.Sql
             // Only Id identifies the row to delete, unlike save, which sends pVO.ValueId.
             parameters[index++] = SqlHelper.createSqlParameter("@ID_0062", SqlDbType.UniqueIdentifier, pVO.Id);
             parameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            index = SqlHelper.ExecuteNonQuery("proc_T0062_DFGROUPLINK_delete", parameters, CommandType.StoredProcedure, 300);
+            index = SqlHelper.ExecuteNonQuery("proc_T0062_DFGROUPLINK_delete", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
     }

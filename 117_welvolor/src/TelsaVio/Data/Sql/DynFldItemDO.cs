@@ -287,7 +287,7 @@ namespace TelsaVio.Data.Sql
         {
             SqlParameter[] prms = new SqlParameter[1];
                 prms[0] = createSqlParameter("@ID_0061", SqlDbType.UniqueIdentifier, vo.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_find", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_find", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
                 return false;
             populateVO(vo, ds.Tables[0].Rows[0]);
@@ -298,7 +298,7 @@ namespace TelsaVio.Data.Sql
         {
             SqlParameter[] prms = new SqlParameter[1];
                 prms[0] = createSqlParameter("@KEY_0061", SqlDbType.NVarChar, vo.Key);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_find_by_key", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_find_by_key", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
                 return false;
             populateVO(vo, ds.Tables[0].Rows[0]);
@@ -309,7 +309,7 @@ namespace TelsaVio.Data.Sql
         {
             SqlParameter[] prms = new SqlParameter[1];
             prms[0] = createSqlParameter("@ID_0061", SqlDbType.UniqueIdentifier, vo.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_find_including_deactivated", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_find_including_deactivated", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
                 return false;
             populateVO(vo, ds.Tables[0].Rows[0]);
@@ -325,7 +325,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] prms = new SqlParameter[2];
             prms[0] = createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pItemValue.Owner.Id);
             prms[1] = createSqlParameter("@ID_0061_DFITEM", SqlDbType.UniqueIdentifier, pItemValue.DynFldItem.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_find_Item_for_Owner", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_find_Item_for_Owner", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count > 0)
             {
                 this.populateVO(pItemValue, ds.Tables[0].Rows[0]);
@@ -345,7 +345,7 @@ namespace TelsaVio.Data.Sql
             // The schedule day is sent by its ArtificialId as text, not as a uniqueidentifier.
             prms[lIdx++] = createSqlParameter("@ID_0201_SCHEDULEDAY", SqlDbType.NVarChar, pScheduleDay.ArtificialId);
             prms[lIdx++] = createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, pUser.Id);
-            DataSet lResult = SqlHelper.ExecuteDataset("proc_T0067_DFUSERVALUE_GetValuesForItemScheduledayAndUser", prms, CommandType.StoredProcedure, 300);
+            DataSet lResult = SqlHelper.ExecuteDataset("proc_T0067_DFUSERVALUE_GetValuesForItemScheduledayAndUser", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Returns null, not an empty DataSet, when there is no table or the first table has no
             // rows.
             if (lResult != null && lResult.Tables.Count > 0 && lResult.Tables[0].Rows.Count > 0)
@@ -384,7 +384,7 @@ namespace TelsaVio.Data.Sql
             prms[lIdx++] = createSqlParameter("@VALUE_0064", SqlDbType.NVarChar, 4000, pValue == null ? null : pValue);
             prms[lIdx++] = createSqlParameter("@GROUP_TYPE", SqlDbType.NVarChar, 50, targetGroupVal == null ? null : targetGroupVal);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_count_values_for_user", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_count_values_for_user", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count > 0)
                 return (int)ds.Tables[0].Rows[0][0];
             return -1;
@@ -395,7 +395,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] prms = new SqlParameter[2];
             prms[0] = createSqlParameter("@ID_0061_DFITEM", SqlDbType.UniqueIdentifier, getParameterValue(item));
             prms[1] = createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, getParameterValue(user));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_count_institution_with_VDL_in_TG", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_count_institution_with_VDL_in_TG", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count > 0)
                 return (int)ds.Tables[0].Rows[0][0];
             return -1;
@@ -436,7 +436,7 @@ namespace TelsaVio.Data.Sql
             prms[lIdx++] = createSqlParameter("@LASTRUNSTATUS_0061", SqlDbType.NVarChar, 500, pVO.LastRunStatus);
             prms[lIdx++] = createSqlParameter("@NEXTRUN_0061", SqlDbType.DateTime, getParameterValue(pVO.NextRun));
 
-            SqlHelper.ExecuteNonQuery("proc_T0061_DFITEM_save", prms, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0061_DFITEM_save", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The procedure may assign the id through the InputOutput parameter, so the stored id
             // is copied back onto the item.
             pVO.Id = (Guid)prms[0].Value;
@@ -448,7 +448,7 @@ namespace TelsaVio.Data.Sql
             List<DynFldItemVO> lResult = new List<DynFldItemVO>();
             SqlParameter[] prms = new SqlParameter[1];
             prms[0] = createSqlParameter("@ID_0060_DFGROUP", SqlDbType.UniqueIdentifier, pGroupVO.Id);
-            DataSet lData = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_for_DFGROUP", prms, CommandType.StoredProcedure, 300);
+            DataSet lData = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_for_DFGROUP", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in lData.Tables[0].Rows)
             {
                 DynFldItemVO lItemVO = new DynFldItemVO();
@@ -464,7 +464,7 @@ namespace TelsaVio.Data.Sql
         public List<DynFldItemVO> ListAll()
         {
             List<DynFldItemVO> lResult = new List<DynFldItemVO>();
-            DataSet lData = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list", null, CommandType.StoredProcedure, 300);
+            DataSet lData = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in lData.Tables[0].Rows)
             {
                 DynFldItemVO lItemVO = new DynFldItemVO();
@@ -482,7 +482,7 @@ namespace TelsaVio.Data.Sql
             prms[0] = createSqlParameter("@ID_0060_DFGROUP", SqlDbType.UniqueIdentifier, pGroupVO == null ? null : pGroupVO.Id);
             prms[1] = createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pOwnerVO.Id);
             prms[2] = createSqlParameter("@LoadPredecessors", SqlDbType.Bit, loadPredecessors);
-            var lData = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_for_DFGROUP_with_VALUES", prms, CommandType.StoredProcedure, 300);
+            var lData = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_for_DFGROUP_with_VALUES", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in lData.Tables[0].Rows)
             {
                 DynFldItemVO lItemVO = new DynFldItemVO();
@@ -570,7 +570,7 @@ namespace TelsaVio.Data.Sql
                 prms[lIdx++] = createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
                 prms[lIdx++] = createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, getParameterValue(pValue.UserId));
                 prms[lIdx++] = createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog);
-                lIdx = SqlHelper.ExecuteNonQuery("proc_T0064_DFVALUE_save", prms, CommandType.StoredProcedure, 300);
+                lIdx = SqlHelper.ExecuteNonQuery("proc_T0064_DFVALUE_save", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
                 pValue.Id = (Guid)prms[0].Value;
                 return true;
@@ -609,7 +609,7 @@ namespace TelsaVio.Data.Sql
                 prms[lIdx++] = createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
                 prms[lIdx++] = createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, pValue.User == null ? null : pValue.User.Id);
                 prms[lIdx++] = createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog);
-                lIdx = SqlHelper.ExecuteNonQuery("proc_T0067_DFUSERVALUE_save", prms, CommandType.StoredProcedure, 300);
+                lIdx = SqlHelper.ExecuteNonQuery("proc_T0067_DFUSERVALUE_save", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
                 pValue.DynFldItem.UserValueId = (Guid)prms[0].Value;
                 pValue.Id = (Guid)prms[0].Value;
@@ -651,7 +651,7 @@ namespace TelsaVio.Data.Sql
             prms[lIdx++] = createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin));
             prms[lIdx++] = createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, getParameterValue(pVO.UserId));
            
-            SqlHelper.ExecuteNonQuery("proc_T0064_DFVALUE_save_sync", prms, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0064_DFVALUE_save_sync", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             pVO.Id = (Guid)prms[0].Value;
             return true;
@@ -682,7 +682,7 @@ namespace TelsaVio.Data.Sql
             prms[lIdx++] = createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin));
             prms[lIdx++] = createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, pVO.User == null ? null : pVO.User.Id);
            
-            SqlHelper.ExecuteNonQuery("proc_T0067_DFUSERVALUE_save_sync", prms, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0067_DFUSERVALUE_save_sync", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             pVO.Id = (Guid)prms[0].Value;
             return true;
@@ -711,7 +711,7 @@ namespace TelsaVio.Data.Sql
             prms[lIdx++] = createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, getParameterValue(pVO.UserId));
             prms[lIdx++] = createSqlParameter("@saveToHistory", SqlDbType.Bit, saveToHistory);
 
-            SqlHelper.ExecuteNonQuery("proc_T0064_DFVALUE_save_sync", prms, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0064_DFVALUE_save_sync", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             pVO.Id = (Guid)prms[0].Value;
             return true;
@@ -833,7 +833,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] prms = new SqlParameter[2];
             prms[lIdx++] = createSqlParameter("@ID_0061", SqlDbType.UniqueIdentifier, pVO.Id);
             prms[lIdx++] = createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            lIdx = SqlHelper.ExecuteNonQuery("proc_T0061_DFITEM_delete", prms, CommandType.StoredProcedure, 300);
+            lIdx = SqlHelper.ExecuteNonQuery("proc_T0061_DFITEM_delete", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -842,7 +842,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] prms = new SqlParameter[2];
             prms[0] = createSqlParameter("@ID_0064", SqlDbType.UniqueIdentifier, valueId);
             prms[1] = createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            SqlHelper.ExecuteNonQuery("proc_T0064_DFVALUE_delete", prms, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0064_DFVALUE_delete", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -987,7 +987,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] prms = new SqlParameter[2];
             prms[lIdx++] = createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pOwner.Id);
             prms[lIdx++] = createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, pUser.Id);
-            DataSet lData = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_find_TG_for_Owner_User", prms, CommandType.StoredProcedure, 300);
+            DataSet lData = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_find_TG_for_Owner_User", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             List<DynFldItemVO> lResult = new List<DynFldItemVO>();
             foreach (DataRow dr in lData.Tables[0].Rows)
@@ -1009,7 +1009,7 @@ namespace TelsaVio.Data.Sql
         public DynFldItemVO GetSelectedTargetGroup(UserVO user)
         {
             SqlParameter prm = createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, getParameterValue(user));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_get_Selected_Target_Group", new SqlParameter[] { prm }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_get_Selected_Target_Group", new SqlParameter[] { prm }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count > 0)
             {
                 DynFldItemVO result = new DynFldItemVO();
@@ -1021,7 +1021,7 @@ namespace TelsaVio.Data.Sql
 
         public IEnumerable<DynFldItemVO> ListTargetGroups()
         {
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_Target_Groups", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_Target_Groups", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Runs lazily. The procedure is called only when the result is enumerated, and again
             // on every new enumeration.
             foreach (var row in ds.Tables[0].Rows)
@@ -1035,7 +1035,7 @@ namespace TelsaVio.Data.Sql
         public List<DynFldItemVO> listTargetGroups(OrgUnitVO orgUnit)
         {
             SqlParameter prm = createSqlParameter("@ID_0100_ORGUNIT", SqlDbType.UniqueIdentifier, getParameterValue(orgUnit));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_Target_Groups", new SqlParameter[] { prm }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_Target_Groups", new SqlParameter[] { prm }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Returns null when the procedure returns no table, and an empty list when the table
             // has no rows.
             if (ds == null || ds.Tables.Count == 0) return null;
@@ -1052,7 +1052,7 @@ namespace TelsaVio.Data.Sql
         public List<DynFldItemVO> listTargetGroups(UserVO user)
         {
             SqlParameter prm = createSqlParameter("@ID_0090", SqlDbType.UniqueIdentifier, getParameterValue(user));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_Target_Groups_for_User", new SqlParameter[] { prm }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_Target_Groups_for_User", new SqlParameter[] { prm }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0) return null;
             List<DynFldItemVO> lResult = new List<DynFldItemVO>();
             foreach (DataRow dr in ds.Tables[0].Rows)
@@ -1067,7 +1067,7 @@ namespace TelsaVio.Data.Sql
         public List<DynFldItemVO> listTargetGroups(string orgUnitList)
         {
             SqlParameter prm = createSqlParameter("@ID_0100_ORGUNIT", SqlDbType.VarChar, -1, getParameterValue(orgUnitList));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_Target_Groups", new SqlParameter[] { prm }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_Target_Groups", new SqlParameter[] { prm }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0) return null;
             List<DynFldItemVO> lResult = new List<DynFldItemVO>();
             foreach (DataRow dr in ds.Tables[0].Rows)
@@ -1087,7 +1087,7 @@ namespace TelsaVio.Data.Sql
             // A null user is sent as a typed null, so the parameter is still a uniqueidentifier.
             prm[lIdx++] = createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, user == null ?(Guid?)null:user.Id);
             prm[lIdx++] = createSqlParameter("@KEY_0061", SqlDbType.NVarChar, 50, key);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_Ratings_For_Owner", prm, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_Ratings_For_Owner", prm, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds != null && ds.Tables.Count >0 )
                 return ds;
             return null;
@@ -1095,7 +1095,7 @@ namespace TelsaVio.Data.Sql
         public DataSet listDetailedForOwner(IValueObject vo)
         {
             SqlParameter[] prm = new SqlParameter[] { createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, vo.Id) };
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_Show_in_detail_For_Owner", prm, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_list_Show_in_detail_For_Owner", prm, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds != null && ds.Tables.Count >0 )
                 return ds;
             return null;
@@ -1108,7 +1108,7 @@ namespace TelsaVio.Data.Sql
             // item.Value and its Owner must already be loaded, because both are dereferenced.
             prms.Add(createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, getParameterValue(item.Value.UserId)));
             prms.Add(createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, item.Value.Owner.Id));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0065_DFVALUEHISTORY_get_history_for_dfitem", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0065_DFVALUEHISTORY_get_history_for_dfitem", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return ds;
         }
 
@@ -1136,7 +1136,7 @@ namespace TelsaVio.Data.Sql
             var prms = new List<SqlParameter>();
             prms.Add(createSqlParameter("@ProfileIDList", SqlDbType.NVarChar, String.Join(";",pItemsStr.ToArray())));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_list_institution_AT", prms.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_list_institution_AT", prms.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0) return new List<DynFldItemVO.ItemValue>();
 
             var lResult = new List<DynFldItemVO.ItemValue>();
@@ -1163,7 +1163,7 @@ namespace TelsaVio.Data.Sql
 
             // Inline text query against the view. The id travels as a parameter, not concatenated
             // into the SQL.
-            var ds = SqlHelper.ExecuteDataset("SELECT * FROM vw_T0064_DFVALUE dfv where dfv.ID_0061_DFITEM = @ID_0061_DFITEM", prms, CommandType.Text, 300);
+            var ds = SqlHelper.ExecuteDataset("SELECT * FROM vw_T0064_DFVALUE dfv where dfv.ID_0061_DFITEM = @ID_0061_DFITEM", prms, CommandType.Text, COMMAND_TIMEOUT);
             var lResult = new List<DynFldItemVO.ItemValue>();
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -1183,7 +1183,7 @@ namespace TelsaVio.Data.Sql
             var prms = new List<SqlParameter>();
             prms.Add(createSqlParameter("@ID_0061_DFITEM", SqlDbType.UniqueIdentifier, itemId));
 
-            var ds = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_get_values_for_dfitem_with_history_AT", prms.ToArray(), CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_get_values_for_dfitem_with_history_AT", prms.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             var lResult = new List<DynFldHistoryValueVO>();
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -1205,7 +1205,7 @@ namespace TelsaVio.Data.Sql
             var lResult = new Dictionary<string, string>();
 
             SqlParameter prms = createSqlParameter("@ID_0010", SqlDbType.UniqueIdentifier, ownerId);
-            var ds = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_getOwnerValues", new SqlParameter[] { prms }, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_getOwnerValues", new SqlParameter[] { prms }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 // Dictionary.Add throws on a duplicate key, so two rows with the same KEY_0061
@@ -1226,7 +1226,7 @@ namespace TelsaVio.Data.Sql
             prms.Add(createSqlParameter("@NEXTRUN_0061", SqlDbType.DateTime, nextRun));
 
             prms.Add(createSqlParameter("@CHANGEUSER_0061", SqlDbType.NVarChar, 50, runUser));
-            SqlHelper.ExecuteNonQuery("proc_T0061_DFITEM_lastRun", prms, CommandType.StoredProcedure,300);
+            SqlHelper.ExecuteNonQuery("proc_T0061_DFITEM_lastRun", prms, CommandType.StoredProcedure,COMMAND_TIMEOUT);
         }
 
         /// <summary>
@@ -1234,7 +1234,7 @@ namespace TelsaVio.Data.Sql
         /// </summary>
         public IEnumerable<DynFldItemVO> ListScheduled()
         {
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_scheduled", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0061_DFITEM_scheduled", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (var row in ds.Tables[0].Rows)
             {
                 DynFldItemVO result = new DynFldItemVO();

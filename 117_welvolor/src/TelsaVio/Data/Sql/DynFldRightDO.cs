@@ -121,7 +121,7 @@ namespace TelsaVio.Data.Sql
 			pParams[i++] = SqlHelper.createSqlParameter("@RIGHT_0066",					SqlDbType.Int, pVO.Right.Value													);
 			// An empty login name is sent as null.
 			pParams[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001",				SqlDbType.NVarChar, 50,	pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-			i = SqlHelper.ExecuteNonQuery("proc_T0066_DFRIGHT_save", pParams, CommandType.StoredProcedure, 300);
+			i = SqlHelper.ExecuteNonQuery("proc_T0066_DFRIGHT_save", pParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			// Copies the id the procedure returned back onto the object.
 			pVO.Id = (Guid)pParams[0].Value;
 			return true;
@@ -133,7 +133,7 @@ namespace TelsaVio.Data.Sql
 			ArrayList DynFldRightVOList = new ArrayList();
 			SqlParameter[] pParams = new SqlParameter[1];
 			pParams[0] = SqlHelper.createSqlParameter("@ID_0001_DFOBJECT",			SqlDbType.UniqueIdentifier, pGroupVO.Id);
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0066_DFRIGHT_list_for_DFOBJECT", pParams, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0066_DFRIGHT_list_for_DFOBJECT", pParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			foreach (DataRow dr in ds.Tables[0].Rows)
 			{
 				DynFldRightVO vo = new DynFldRightVO();			
@@ -153,7 +153,7 @@ namespace TelsaVio.Data.Sql
 			// getParameterValue turns the org unit into the parameter value, which lets a missing
 			// unit be passed as well.
 			pParams[0] = SqlHelper.createSqlParameter("@ID_0100_BU", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pBU));
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0066_DFRIGHT_list_with_group_and_orgUnit", pParams, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0066_DFRIGHT_list_with_group_and_orgUnit", pParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			foreach (DataRow dr in ds.Tables[0].Rows)
 			{
 				DynFldRightVO vo = new DynFldRightVO();
@@ -170,7 +170,7 @@ namespace TelsaVio.Data.Sql
 			SqlParameter[] pParams = new SqlParameter[2];
 			pParams[i++] = SqlHelper.createSqlParameter("@ID_0066",					    SqlDbType.UniqueIdentifier, pVO.Id													);
 			pParams[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001",				SqlDbType.NVarChar, 50,	pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-			i = SqlHelper.ExecuteNonQuery("proc_T0066_DFRIGHT_delete", pParams, CommandType.StoredProcedure, 300);
+			i = SqlHelper.ExecuteNonQuery("proc_T0066_DFRIGHT_delete", pParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			return true;
 		}
 

@@ -73,7 +73,7 @@ namespace TelsaVio.Data.Sql
 		{
 			SqlParameter[] pParams = new SqlParameter[1];
 			pParams[0] = SqlHelper.createSqlParameter("@ID_0004", SqlDbType.UniqueIdentifier, vo.Id);
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0004_EXTRADATA_find", pParams, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0004_EXTRADATA_find", pParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			if (ds.Tables[0].Rows.Count == 0)
 			{
 				return false;
@@ -95,7 +95,7 @@ namespace TelsaVio.Data.Sql
 			SqlParameter[] pParams = new SqlParameter[2];
 			pParams[0] = SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pVO.Owner.Id);
 			pParams[1] = SqlHelper.createSqlParameter("@KEY_0004", SqlDbType.VarChar, 50, pVO.Key);
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0004_EXTRADATA_find_for_Owner_by_Key", pParams, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0004_EXTRADATA_find_for_Owner_by_Key", pParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			if (ds.Tables[0].Rows.Count == 0)
 			{
 				return false;
@@ -115,7 +115,7 @@ namespace TelsaVio.Data.Sql
 			pParams[0] = SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, _ownerId);
 			// Key is declared here as 50 characters, matching save.
 			pParams[1] = SqlHelper.createSqlParameter("@KEY_0004", SqlDbType.VarChar, 50, _key);
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0004_EXTRADATA_find_for_Owner_by_Key", pParams, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0004_EXTRADATA_find_for_Owner_by_Key", pParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 			foreach (DataRow dr in ds.Tables[0].Rows)
 			{
@@ -145,7 +145,7 @@ namespace TelsaVio.Data.Sql
 			pParams[i++] = SqlHelper.createSqlParameter("@DATA_0004",					SqlDbType.NVarChar, -1,	pVO.Data.Equals("") ? null : pVO.Data				);  
 			pParams[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001",				SqlDbType.NVarChar, 50,	pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
 			pParams[i++] = SqlHelper.createSqlParameter("@CHANGELOG",				    SqlDbType.Bit, pChangeLog													);
-			i = SqlHelper.ExecuteNonQuery("proc_T0004_EXTRADATA_save", pParams, CommandType.StoredProcedure, 300);
+			i = SqlHelper.ExecuteNonQuery("proc_T0004_EXTRADATA_save", pParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			updateAfterSave(pVO, (Guid)pParams[0].Value, pChangeUser);
 			return true;
 		}
@@ -158,7 +158,7 @@ namespace TelsaVio.Data.Sql
 			pParams[i++] = SqlHelper.createSqlParameter("@ID_0004",					SqlDbType.UniqueIdentifier, pVO.Id);
 			pParams[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001",			SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
 			pParams[i++] = SqlHelper.createSqlParameter("@CHANGELOG",				SqlDbType.Bit, pChangeLog													);
-			SqlHelper.ExecuteNonQuery("proc_T0004_EXTRADATA_delete", pParams, CommandType.StoredProcedure, 300);
+			SqlHelper.ExecuteNonQuery("proc_T0004_EXTRADATA_delete", pParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			// Only reads the input value back, so Id stays the same.
 			pVO.Id = (Guid)pParams[0].Value;
 			return true;
@@ -184,7 +184,7 @@ namespace TelsaVio.Data.Sql
 			pParams[i++]	= SqlHelper.createSqlParameter("@CHANGEUSER_0001",	SqlDbType.NVarChar, 50, pVO.ChangedUser														);
 			pParams[i++]	= SqlHelper.createSqlParameter("@FLAG_0001",        SqlDbType.Char, 1, pVO.Flag																	);
 			pParams[i++]	= SqlHelper.createSqlParameter("@ORIGIN_0001",      SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin)										);
-			i = SqlHelper.ExecuteNonQuery("proc_T0004_EXTRADATA_save_sync", pParams, CommandType.StoredProcedure, 300);
+			i = SqlHelper.ExecuteNonQuery("proc_T0004_EXTRADATA_save_sync", pParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			pVO.Id = (Guid) pParams[0].Value;
 			return true;
 		}

@@ -200,7 +200,7 @@ namespace TelsaVio.Data.Sql
             // Types outside the five known ones are sent as "OTHER", so such a call lists whatever
             // the procedure files under that key.
             SqlParameter par = SqlHelper.createSqlParameter("@KEY_0111", SqlDbType.NVarChar, 20, (object)MapGeoUnitTypeEnum(type));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0110_GEOUNIT_list_by_TYPE", new SqlParameter[] { par }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0110_GEOUNIT_list_by_TYPE", new SqlParameter[] { par }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -215,7 +215,7 @@ namespace TelsaVio.Data.Sql
         {
             List<GeoUnitVO> lst = new List<GeoUnitVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0110_GEOUNIT_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0110_GEOUNIT_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -235,7 +235,7 @@ namespace TelsaVio.Data.Sql
             pars[1] = SqlHelper.createSqlParameter("@KEY_0020", SqlDbType.NVarChar, 20, relationKey);
             try
             {
-                DataSet ds = SqlHelper.ExecuteDataset("proc_T0110_GEOUNIT_get_with_relation_key", pars, CommandType.StoredProcedure, 300);
+                DataSet ds = SqlHelper.ExecuteDataset("proc_T0110_GEOUNIT_get_with_relation_key", pars, CommandType.StoredProcedure, COMMAND_TIMEOUT);
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
                     // Each row becomes a pair of person id and the ID_0090 value, in that order. A
@@ -258,7 +258,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] pars = new SqlParameter[1];
             pars[0] = SqlHelper.createSqlParameter("@ID_0001_BE", SqlDbType.UniqueIdentifier, pRelItemId);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0113_BEGEOUNIT_list_by_BE", pars, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0113_BEGEOUNIT_list_by_BE", pars, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -303,7 +303,7 @@ namespace TelsaVio.Data.Sql
             // holds about 216 types before it is cut off.
             pars[1] = SqlHelper.createSqlParameter("@ID_0023_PERSONTYPE_LIST", SqlDbType.VarChar, 8000, persTypeIds);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0113_BEGEOUNIT_list_person_and_geoUnit_details_for_BU_and_persTypeList", pars, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0113_BEGEOUNIT_list_person_and_geoUnit_details_for_BU_and_persTypeList", pars, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -337,7 +337,7 @@ namespace TelsaVio.Data.Sql
         {
             List<BEGeoUnitVO> lst = new List<BEGeoUnitVO>();       
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0113_BEGEOUNIT_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0113_BEGEOUNIT_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -355,7 +355,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] pars = new SqlParameter[1];
             pars[0] = SqlHelper.createSqlParameter("@ID_0010_MANAGER", SqlDbType.UniqueIdentifier, pManager.Id);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0110_GeoUnit_list_users_GE_for_manager", pars, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0110_GeoUnit_list_users_GE_for_manager", pars, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -370,7 +370,7 @@ namespace TelsaVio.Data.Sql
         {
             List<GeoUnitTypeVO> lst = new List<GeoUnitTypeVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0111_GEOUNITTYPE_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0111_GEOUNITTYPE_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -385,7 +385,7 @@ namespace TelsaVio.Data.Sql
         {
             List<GeoUnitTreeVO> lst = new List<GeoUnitTreeVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0112_GEOUNITTREE_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0112_GEOUNITTREE_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -413,7 +413,7 @@ namespace TelsaVio.Data.Sql
 
             // The affected row count is stored but not checked, so the method returns true even
             // when nothing was deleted.
-            idx = SqlHelper.ExecuteNonQuery("proc_T0113_BEGEOUNIT_delete", pars, CommandType.StoredProcedure, 300);
+            idx = SqlHelper.ExecuteNonQuery("proc_T0113_BEGEOUNIT_delete", pars, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Errors from the procedure reach the caller as exceptions. false is never returned.
             return true;
@@ -437,7 +437,7 @@ namespace TelsaVio.Data.Sql
             pars.Add(SqlHelper.createSqlParameter("@IDNO3_0110", SqlDbType.NVarChar, 50, pGeoUnit.IdNo3));
             pars.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
 
-            SqlHelper.ExecuteNonQuery("proc_T0110_GEOUNIT_save", pars, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0110_GEOUNIT_save", pars, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Reads the id back from the first parameter, so that parameter must stay first in the
             // list. The cast assumes the procedure leaves a Guid there; a DBNull value would make

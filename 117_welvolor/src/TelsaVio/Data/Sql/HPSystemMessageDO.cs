@@ -46,7 +46,7 @@ namespace TelsaVio.Data.Sql
 
             sqlParams[0] = SqlHelper.createSqlParameter("@ID_0090", SqlDbType.UniqueIdentifier, voU.Id);
 
-            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0090_find_system_message_for_user", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0090_find_system_message_for_user", sqlParams, CommandType.StoredProcedure, SqlHelper.CommandTimeout);
 
             foreach (DataRow dr in dataSet.Tables[0].Rows)
             {

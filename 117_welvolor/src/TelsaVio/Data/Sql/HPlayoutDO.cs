@@ -88,7 +88,7 @@ namespace TelsaVio.Data.Sql
 		{
 			SqlParameter[] lParams = new SqlParameter[1];
             lParams[0] = SqlHelper.createSqlParameter("@ID_0910", SqlDbType.UniqueIdentifier, pVO.Id);
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0910_HPLAYOUT_find_with_detail", lParams, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0910_HPLAYOUT_find_with_detail", lParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			
 			// False only when all three relation tables are empty; a layout with at least one
 			// user, org unit or person type link counts as found.
@@ -150,7 +150,7 @@ namespace TelsaVio.Data.Sql
 			List<HPlayoutVO> retVal = new List<HPlayoutVO>();
 			SqlParameter[] lParams = new SqlParameter[1];
 			lParams[0] = SqlHelper.createSqlParameter("@ID_0090", SqlDbType.UniqueIdentifier, voU.Id);
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0910_HPLAYOUT_find_for_user", lParams, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0910_HPLAYOUT_find_for_user", lParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			
 			HPlayoutVO vo;
 
@@ -182,7 +182,7 @@ namespace TelsaVio.Data.Sql
             // change user.
             lParams[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("")) ? null : pChangeUser.LoginName);
 			// The affected row count is not checked; success is assumed unless the call throws.
-			index = SqlHelper.ExecuteNonQuery("proc_T0910_HPLAYOUT_save", lParams, CommandType.StoredProcedure, 300);
+			index = SqlHelper.ExecuteNonQuery("proc_T0910_HPLAYOUT_save", lParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			// Reads the key the procedure wrote into the output parameter, so this must run after
 			// the procedure has executed.
 			updateAfterSave(pVO, (Guid)lParams[0].Value, pChangeUser);
@@ -196,7 +196,7 @@ namespace TelsaVio.Data.Sql
 		public List<HPlayoutVO> listAll()
 		{
 			List<HPlayoutVO> retVal = new List<HPlayoutVO>();
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0910_HPLAYOUT_list", null, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0910_HPLAYOUT_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			HPlayoutVO vo;
 			foreach (DataRow dr in ds.Tables[0].Rows)
 			{
@@ -211,7 +211,7 @@ namespace TelsaVio.Data.Sql
 		{
 			SqlParameter[] lParams = new SqlParameter[1];
             lParams[0] = SqlHelper.createSqlParameter("@ID_0910", SqlDbType.UniqueIdentifier, pVO.Id);
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0910_HPLAYOUT_find", lParams, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0910_HPLAYOUT_find", lParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			
 			if (ds.Tables[0].Rows.Count == 0)
 			{
@@ -246,7 +246,7 @@ namespace TelsaVio.Data.Sql
             lParams[index++] = SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, pVO.Flag);
             lParams[index++] = SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin));
 
-			SqlHelper.ExecuteNonQuery("proc_T0910_HPLAYOUT_save_sync", lParams, CommandType.StoredProcedure, 300);
+			SqlHelper.ExecuteNonQuery("proc_T0910_HPLAYOUT_save_sync", lParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			// Only the Id is refreshed here; updateAfterSave is not called, so the audit fields
 			// keep the values that were sent.
 			pVO.Id = (Guid)lParams[0].Value;

@@ -132,7 +132,7 @@ namespace TelsaVio.Data.Sql
 
             sqlParams[0] = SqlHelper.createSqlParameter("@ID_0900", SqlDbType.UniqueIdentifier, pVO.Id);
 
-            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0900_MESSAGE_find_with_detail", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0900_MESSAGE_find_with_detail", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // The fifth table is optional, so its count is read only when it exists. The first
             // four are indexed directly and must always be returned.
@@ -348,7 +348,7 @@ namespace TelsaVio.Data.Sql
 
             sqlParams[0] = SqlHelper.createSqlParameter("@ID_0090", SqlDbType.UniqueIdentifier, voU.Id);
 
-            var task = SqlHelper.ExecuteDataSetAsync("proc_T0900_MESSAGE_find_for_user", sqlParams, CommandType.StoredProcedure, 300);
+            var task = SqlHelper.ExecuteDataSetAsync("proc_T0900_MESSAGE_find_for_user", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // ConfigureAwait(false) resumes without the caller's context, so the code after it
             // must not depend on that context.
             var awaiter = task.ConfigureAwait(false);
@@ -397,7 +397,7 @@ namespace TelsaVio.Data.Sql
                 pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
 
             // The affected-row count replaces paramCount but is never checked.
-            paramCount = SqlHelper.ExecuteNonQuery("proc_T0900_MESSAGE_save", sqlParams, CommandType.StoredProcedure, 300);
+            paramCount = SqlHelper.ExecuteNonQuery("proc_T0900_MESSAGE_save", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Writes the returned id and the change user back onto the object after the save.
             this.updateAfterSave(pVO, ((Guid)sqlParams[0].Value), pChangeUser);
@@ -413,7 +413,7 @@ namespace TelsaVio.Data.Sql
         {
             ArrayList voList = new ArrayList();
             // No parameters are passed, and every row is populated without base fields.
-            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0900_MESSAGE_list", null, CommandType.StoredProcedure, 300);
+            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0900_MESSAGE_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             HPmessageVO vo = null;
 
             foreach (DataRow dr in dataSet.Tables[0].Rows)
@@ -436,7 +436,7 @@ namespace TelsaVio.Data.Sql
 
             sqlParams[0] = SqlHelper.createSqlParameter("@ID_0900", SqlDbType.UniqueIdentifier, pVO.Id);
 
-            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0900_MESSAGE_find", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0900_MESSAGE_find", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Only the first row is used when there is one; further rows are ignored.
             if (dataSet.Tables[0].Rows.Count == 0)
@@ -482,7 +482,7 @@ namespace TelsaVio.Data.Sql
             sqlParams[paramCount++] = SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, pVO.Flag);
             sqlParams[paramCount++] = SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin));
 
-            paramCount = SqlHelper.ExecuteNonQuery("proc_T0900_MESSAGE_save_sync", sqlParams, CommandType.StoredProcedure, 300);
+            paramCount = SqlHelper.ExecuteNonQuery("proc_T0900_MESSAGE_save_sync", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             pVO.Id = ((Guid)sqlParams[0].Value);
 

@@ -129,7 +129,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] p = new SqlParameter[] {
                 createSqlParameter("@ID_0014", SqlDbType.UniqueIdentifier, vo.Id) };
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0014_INSTUNIT_find", p, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0014_INSTUNIT_find", p, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Only the first row is used; the procedure is expected to return at most one unit per
             // Id.
@@ -155,7 +155,7 @@ namespace TelsaVio.Data.Sql
                 createSqlParameter("@IDNO2_0014",SqlDbType.NVarChar,20, ((pVO.IdNo2.Equals("")? null : pVO.IdNo2)) ),
                 createSqlParameter("@IDNO3_0014",SqlDbType.NVarChar,20, ((pVO.IdNo3.Equals("")? null : pVO.IdNo3)) ) };
 
-                DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0014_INSTUNIT_find_by_IdNo", parameters, CommandType.StoredProcedure, 300);
+                DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0014_INSTUNIT_find_by_IdNo", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
                 if (dataSet.Tables[0].Rows.Count == 0)
                 {
                     return false;
@@ -235,7 +235,7 @@ namespace TelsaVio.Data.Sql
 
             // The returned row count is written into index but not checked, so save reports true
             // whenever no exception is thrown.
-            index = SqlHelper.ExecuteNonQuery("proc_T0014_INSTUNIT_save", p, CommandType.StoredProcedure, 300);
+            index = SqlHelper.ExecuteNonQuery("proc_T0014_INSTUNIT_save", p, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Set the ID back to the VO
             pVO.Id = (Guid)p[0].Value;
@@ -253,7 +253,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] p = new SqlParameter[] {
             createSqlParameter("@ID_0012_INSTITUTION", SqlDbType.UniqueIdentifier, pInstitution.Id) };
 
-            DataSet dsInstUnit = SqlHelper.ExecuteDataset("proc_T0014_INSTUNIT_list_for_INSTITUTION", p, CommandType.StoredProcedure, 300);
+            DataSet dsInstUnit = SqlHelper.ExecuteDataset("proc_T0014_INSTUNIT_list_for_INSTITUTION", p, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in dsInstUnit.Tables[0].Rows)
             {
@@ -399,7 +399,7 @@ namespace TelsaVio.Data.Sql
             // Sent as NULL when no DF_ column was requested, so the procedure can tell this apart
             // from an empty list.
             parameters.Add(createSqlParameter("@profiles_column_list", SqlDbType.VarChar, -1, arrayValues.Count == 0 ? null : string.Join(",", (string[])arrayValues.ToArray(typeof(string)))));
-            return SqlHelper.ExecuteDataset("proc_T0014_INSTUNIT_search_persons", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T0014_INSTUNIT_search_persons", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public System.Data.DataSet FullSearch(string search, int resultCount)             
@@ -424,7 +424,7 @@ namespace TelsaVio.Data.Sql
                 parameters.Add(createSqlStringParameter("@Text" + textParameterIndex.ToString(), -1, searchText));
             }
 
-            return SqlHelper.ExecuteDataset("proc_T0014_INSTUNIT_full_search", parameters, CommandType.StoredProcedure, 300);               
+            return SqlHelper.ExecuteDataset("proc_T0014_INSTUNIT_full_search", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);               
         }
 
     }

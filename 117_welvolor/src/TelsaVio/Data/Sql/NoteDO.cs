@@ -161,7 +161,7 @@ namespace TelsaVio.Data.Sql
             parameters.Add(createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (changeUser.LoginName.Equals("") ? null : changeUser.LoginName)));
             parameters.Add(createSqlParameter("@CHANGELOG", SqlDbType.Bit, changeLog));
 
-            SqlHelper.ExecuteNonQuery($"proc_{TableFullName}_save", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery($"proc_{TableFullName}_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Reads the InputOutput Id only after the call finishes, which is when an Id assigned
             // by the procedure becomes visible.
             updateAfterSave(vo, (Guid)parameters[0].Value, changeUser);
@@ -173,7 +173,7 @@ namespace TelsaVio.Data.Sql
             parameters.Add(createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (changeUser.LoginName.Equals("") ? null : changeUser.LoginName)));
             parameters.Add(createSqlParameter("@CHANGELOG", SqlDbType.Bit, changeLog));
 
-            await SqlHelper.ExecuteNonQueryAsync($"proc_{TableFullName}_save", parameters, CommandType.StoredProcedure, 300).ConfigureAwait(false);
+            await SqlHelper.ExecuteNonQueryAsync($"proc_{TableFullName}_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT).ConfigureAwait(false);
             // Runs after the await and may continue on a pool thread because of
             // ConfigureAwait(false).
             updateAfterSave(vo, (Guid)parameters[0].Value, changeUser);
@@ -184,7 +184,7 @@ namespace TelsaVio.Data.Sql
             var parameters = PrepareDeleteParameters(id, changeUser);
             parameters.Add(createSqlParameter("@CHANGELOG", SqlDbType.Bit, changeLog));
 
-            SqlHelper.ExecuteNonQuery($"proc_{TableFullName}_delete", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery($"proc_{TableFullName}_delete", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public async ValueTask DeleteAsync(Guid id, string changeUser, bool changeLog)
@@ -192,7 +192,7 @@ namespace TelsaVio.Data.Sql
             var parameters = PrepareDeleteParameters(id, changeUser);
             parameters.Add(createSqlParameter("@CHANGELOG", SqlDbType.Bit, changeLog));
 
-            await SqlHelper.ExecuteNonQueryAsync($"proc_{TableFullName}_delete", parameters, CommandType.StoredProcedure, 300).ConfigureAwait(false);
+            await SqlHelper.ExecuteNonQueryAsync($"proc_{TableFullName}_delete", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -206,7 +206,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] p = new SqlParameter[] {
             createSqlParameter("@ID_0001_REFBE", SqlDbType.UniqueIdentifier, pReferencedObject.Id) };
 
-            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0070_NOTE_find_by_ReferencedBE", p, CommandType.StoredProcedure, 300);
+            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0070_NOTE_find_by_ReferencedBE", p, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow row in dataSet.Tables[0].Rows)
             {
@@ -229,7 +229,7 @@ namespace TelsaVio.Data.Sql
             createSqlParameter("@ID_0001_RELBE2", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pNote.ReferencedRelatedObject2)),
             createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pNote.Owner)) };
 
-            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0070_NOTE_find_for_ReBE", p, CommandType.StoredProcedure, 300);
+            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0070_NOTE_find_for_ReBE", p, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow row in dataSet.Tables[0].Rows)
             {
                 // Lazy iterator: the query runs on the first enumeration and again on each further

@@ -178,7 +178,7 @@ namespace TelsaVio.Data.Sql
         public bool findCurrentPolicy(PasswordPolicyVO vo)
         {
             DataSet ds = null;
-            ds = SqlHelper.ExecuteDataset("proc_T0198_PASSWORDPOLICY_find_Current", null, CommandType.StoredProcedure, 300);
+            ds = SqlHelper.ExecuteDataset("proc_T0198_PASSWORDPOLICY_find_Current", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return populateFromDataSet(vo, ds);
         }
         /// <summary>
@@ -233,7 +233,7 @@ namespace TelsaVio.Data.Sql
             pa[p++] = SqlHelper.createSqlParameter("@MAXLOGINATTEMPTS_0198", SqlDbType.Int, BaseDO.getParameterValue(pVO.MaxLoginAttemptsCount));
             pa[p++] = SqlHelper.createSqlParameter("@TIMEBEFOREUNLOCK_0198", SqlDbType.Int, BaseDO.getParameterValue(pVO.TimeToWaitUntilUnLockInMinutes));
             pa[p++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, BaseDO.getParameterValue(pChangeUser.LoginName));
-            SqlHelper.ExecuteNonQuery("proc_T0198_PASSWORDPOLICY_save", pa, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0198_PASSWORDPOLICY_save", pa, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The procedure returns the stored id through the InputOutput parameter at index 0.
             // The VO takes it, so a new policy gets its id here.
             pVO.Id = (Guid)pa[0].Value;
@@ -249,7 +249,7 @@ namespace TelsaVio.Data.Sql
             pa[p++] = SqlHelper.createSqlParameter("@ID_0197_CHARGROUP", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pVO.CharGroup.Id));
             pa[p++] = SqlHelper.createSqlParameter("@CHARCOUNT_0199", SqlDbType.Int, BaseDO.getParameterValue(pVO.RequiredCharacterCount));
             pa[p++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, BaseDO.getParameterValue(pChangeUser.LoginName));
-            SqlHelper.ExecuteNonQuery("proc_T0199_POLICYCHARGROUP_save", pa, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0199_POLICYCHARGROUP_save", pa, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pVO.Id = (Guid)pa[0].Value;
         }
         /// <summary>
@@ -262,7 +262,7 @@ namespace TelsaVio.Data.Sql
             pa[p++] = SqlHelper.createSqlParameter("@ID_0198_POLICY", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pVO.PasswordPolicy.Id));
             pa[p++] = SqlHelper.createSqlParameter("@ID_0197_CHARGROUP", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pVO.CharGroup.Id));
             pa[p++] = SqlHelper.createSqlParameter("@CHANGEUSER_0199", SqlDbType.NVarChar, 50, BaseDO.getParameterValue(pChangeUser.LoginName));
-            SqlHelper.ExecuteNonQuery("proc_T0199_POLICYCHARGROUP_delete", pa, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0199_POLICYCHARGROUP_delete", pa, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
         /// <summary>
         /// Each row is populated with base fields, so every returned group is marked as loaded.
@@ -271,7 +271,7 @@ namespace TelsaVio.Data.Sql
         {
             List<CharGroupVO> listCharGroups = new List<CharGroupVO>();
             DataSet ds = null;
-            ds = SqlHelper.ExecuteDataset("proc_T0197_CHARGROUP_list", null, CommandType.StoredProcedure, 300);
+            ds = SqlHelper.ExecuteDataset("proc_T0197_CHARGROUP_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow row in ds.Tables[0].Rows)
             {
                 CharGroupVO vo = new CharGroupVO();
@@ -290,7 +290,7 @@ namespace TelsaVio.Data.Sql
             pa[p++] = SqlHelper.createSqlParameter("@CHARS_0197", SqlDbType.NVarChar, 4000, BaseDO.getParameterValue(pVO.Characters));
             pa[p++] = SqlHelper.createSqlParameter("@ISREGEX_0197", SqlDbType.Bit, pVO.IsRegularExpression);
             pa[p++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, BaseDO.getParameterValue(pChangeUser.LoginName));
-            SqlHelper.ExecuteNonQuery("proc_T0197_CHARGROUP_save", pa, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0197_CHARGROUP_save", pa, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // A group saved without an id receives its stored id here.
             pVO.Id = (Guid) pa[0].Value;
         }
@@ -300,7 +300,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] pa = new SqlParameter[2];
             pa[p++] = SqlHelper.createSqlParameter("@ID_0197", SqlDbType.UniqueIdentifier, pVO.Id);
             pa[p++] = SqlHelper.createSqlParameter("@CHANGEUSER_0197", SqlDbType.NVarChar, 50, BaseDO.getParameterValue(pChangeUser.LoginName));
-            SqlHelper.ExecuteNonQuery("proc_T0197_CHARGROUP_delete", pa, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0197_CHARGROUP_delete", pa, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
         /// <summary>
         /// Looks up the expiry record for one user and one expiry type.
@@ -310,7 +310,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] parameters = new SqlParameter[2];
             parameters[0] = SqlHelper.createSqlParameter("@ID_0090", SqlDbType.UniqueIdentifier, getParameterValue(pUser.Id));
             parameters[1] = SqlHelper.createSqlParameter("@ID_0023_EXPIRYTYPE", SqlDbType.UniqueIdentifier, getParameterValue(pPasswordExpiryType.Id));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0195_PASSWORDEXPIRATION_find_By_User_And_ExpiryType", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0195_PASSWORDEXPIRATION_find_By_User_And_ExpiryType", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Exactly one row yields a loaded VO. No row, or more than one, returns null, so
             // callers must handle null.
             if (ds.Tables[0].Rows.Count == 1)
@@ -332,7 +332,7 @@ namespace TelsaVio.Data.Sql
         {
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[0] = SqlHelper.createSqlParameter("@LOGIN_0090", SqlDbType.NVarChar, 50, getParameterValue(pLoginName));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0195_PASSWORDEXPIRATION_list_by_Login", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0195_PASSWORDEXPIRATION_list_by_Login", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             List<PasswordExpiryVO> List = new List<PasswordExpiryVO>();
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -401,7 +401,7 @@ namespace TelsaVio.Data.Sql
             // An empty login name is sent as null. A null LoginName would throw at Equals before
             // the call is made.
             pa[p++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
-            SqlHelper.ExecuteNonQuery("proc_T0195_PASSWORDEXPIRATION_save", pa, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0195_PASSWORDEXPIRATION_save", pa, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pVO.Id = (Guid) pa[0].Value;
         }
         /// <summary>
@@ -417,7 +417,7 @@ namespace TelsaVio.Data.Sql
             pa[p++] = SqlHelper.createSqlParameter("@ID_0023_EXPIRYTYPE", SqlDbType.UniqueIdentifier, pVO.Type.Id);
             pa[p++] = SqlHelper.createSqlParameter("@EXPIRYDATE_0195", SqlDbType.DateTime, BaseDO.getParameterValue(pVO.PasswordExpiryDate));
             pa[p++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
-            SqlHelper.ExecuteNonQuery("proc_T0195_PASSWORDEXPIRATION_update_ExpiryDate", pa, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0195_PASSWORDEXPIRATION_update_ExpiryDate", pa, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pVO.Id = (Guid)pa[0].Value;
         }
         /// <summary>
@@ -429,7 +429,7 @@ namespace TelsaVio.Data.Sql
             List<SqlParameter> paList = new List<SqlParameter>();
             paList.Add(SqlHelper.createSqlParameter("@ID_0195", SqlDbType.UniqueIdentifier, PasswordExpirationID));
             paList.Add(SqlHelper.createSqlParameter("@EXPIRYDATE_0195", SqlDbType.DateTime, BaseDO.getParameterValue(ExpirationDate)));
-            SqlHelper.ExecuteNonQuery("proc_T0195_PASSWORDEXPIRATION_set_ExpiryDate", paList, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0195_PASSWORDEXPIRATION_set_ExpiryDate", paList, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
         /// <summary>
         /// Tells the procedure that the user's password changed on pChangeDate. The admin flag is
@@ -443,7 +443,7 @@ namespace TelsaVio.Data.Sql
             pa[p++] = SqlHelper.createSqlParameter("@CHANGEDATE_0195", SqlDbType.DateTime, BaseDO.getParameterValue(pChangeDate));
             pa[p++] = SqlHelper.createSqlParameter("@CHANGEUSER_0195", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
             pa[p++] = SqlHelper.createSqlParameter("@ISCHANGEDBYADMIN", SqlDbType.Bit, BaseDO.getParameterValue(pChangedByAdmin));
-            SqlHelper.ExecuteNonQuery("proc_T0195_PASSWORDEXPIRATION_update_after_Password_Change", pa, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0195_PASSWORDEXPIRATION_update_after_Password_Change", pa, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
         /// <summary>
         /// Reads the three-table result of the find procedure into vo and its
@@ -505,7 +505,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] pa = new SqlParameter[2];
             pa[p++] = SqlHelper.createSqlParameter("@LOGIN_0090", SqlDbType.NVarChar, 50, pLoginName);
             pa[p++] = SqlHelper.createSqlParameter("@PWDHISTORYMAXCOUNT", SqlDbType.Int, pMaxHistoryDepth);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0196_PASSWORDHISTORY_list_for_Login", pa, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0196_PASSWORDHISTORY_list_for_Login", pa, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             List<PasswordHistoryVO> list = new List<PasswordHistoryVO>();
             // With no history the result is an empty list, never null.
             if (ds.Tables[0].Rows.Count == 0)
@@ -579,7 +579,7 @@ namespace TelsaVio.Data.Sql
             pa[p++] = SqlHelper.createSqlParameter("PWDHASH_0090", SqlDbType.VarChar, 88, BaseDO.getParameterValue(pVO.PasswordHash));
             pa[p++] = SqlHelper.createSqlParameter("@CHANGEDATE_0001", SqlDbType.DateTime, BaseDO.getParameterValue(pVO.ChangedDate));
             pa[p++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
-            SqlHelper.ExecuteNonQuery("proc_T0196_PASSWORDHISTORY_save", pa, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0196_PASSWORDHISTORY_save", pa, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The stored id is read back from the InputOutput parameter, as in the other save
             // methods.
             pVO.Id = (Guid) pa[0].Value;
@@ -592,7 +592,7 @@ namespace TelsaVio.Data.Sql
             paList.Add(SqlHelper.createSqlParameter("@LIST_ID_0090_USERS", SqlDbType.NVarChar, BaseDO.buildIdListSQL<UserVO>(pUsers, false)));
             paList.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, BaseDO.getParameterValue(pChangeUser.LoginName)));
             // Run through ExecuteDataset; the returned data set is not used.
-            SqlHelper.ExecuteDataset("proc_T0195_PASSWORDEXPIRATION_reset_tokens", paList.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteDataset("proc_T0195_PASSWORDEXPIRATION_reset_tokens", paList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
     }
 }

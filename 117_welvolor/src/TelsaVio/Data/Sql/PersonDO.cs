@@ -379,7 +379,7 @@ namespace TelsaVio.Data.Sql
             parameters[i++] = SqlHelper.createSqlParameter("@CITY_0011", SqlDbType.NVarChar, 250, nullIfBlank(pSearchObj.City));
             parameters[i++] = SqlHelper.createSqlParameter("@CONTACTHOURS_0018", SqlDbType.VarChar, 4000, nullIfBlank(builListContactHours(pSearchObj)));
 
-            return SqlHelper.ExecuteDataset("proc_T0010_PERSON_search", parameters, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T0010_PERSON_search", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
         public DataSet searchFinance(IValueObject pVO, ContractSearchVO csVO)
         {
@@ -419,7 +419,7 @@ namespace TelsaVio.Data.Sql
             parList.Add(SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, -1, getParameterValue(owner)));
             parList.Add(SqlHelper.createSqlParameter("@ID_0090_REP", SqlDbType.UniqueIdentifier, -1, getParameterValue(rep)));
             parList.Add(SqlHelper.createSqlParameter("@DATE", SqlDbType.DateTime, getParameterValue(date)));
-            return SqlHelper.ExecuteDataset("proc_T0010_PERSON_search_for_user_activities", parList, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T0010_PERSON_search_for_user_activities", parList, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public DataSet listByFirstLastNamesLetterDS(string pLastNameFirstLetter, Guid personId, Guid userId, DateTime activityDate, bool onlyFromTG, bool primaryWplOnly, bool filterByTag)
@@ -444,7 +444,7 @@ namespace TelsaVio.Data.Sql
             parList.Add(SqlHelper.createSqlParameter("@PrimaryWplOnly", SqlDbType.Bit, primaryWplOnly));
             parList.Add(SqlHelper.createSqlParameter("@FilterByTag", SqlDbType.Bit, filterByTag));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_search_by_LastNameLetter_for_User", parList, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_search_by_LastNameLetter_for_User", parList, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             DataHelper.filterDataSetColumnsByArray(ds.Tables[0].Columns, columnsToProcess);
 
@@ -493,7 +493,7 @@ namespace TelsaVio.Data.Sql
             // too, and only the first row returned is used.
             parameters[0] = SqlHelper.createSqlParameter("@ID_0010", SqlDbType.UniqueIdentifier, pPerson.IsNew ? DBNull.Value : (Object)pPerson.Id);
             parameters[1] = SqlHelper.createSqlParameter("@ID_0017_WORKPLACE", SqlDbType.UniqueIdentifier, loadFirstWorkplace ? DBNull.Value : (Object)pWorkplace.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_with_WORKPLACE_ids", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_with_WORKPLACE_ids", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -518,7 +518,7 @@ namespace TelsaVio.Data.Sql
             parameters[0] = SqlHelper.createSqlParameter("@IDNO1_0010", SqlDbType.NVarChar, 20, getParameterValue(pPerson.IdNo1));
             parameters[1] = SqlHelper.createSqlParameter("@IDNO2_0010", SqlDbType.NVarChar, 20, getParameterValue(pPerson.IdNo2));
             parameters[2] = SqlHelper.createSqlParameter("@IDNO3_0010", SqlDbType.NVarChar, 20, getParameterValue(pPerson.IdNo3));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_by_IdNo", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_by_IdNo", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -535,7 +535,7 @@ namespace TelsaVio.Data.Sql
             if (idno2 != null) q.Add(SqlHelper.createSqlParameter("@IDNO2_0010", SqlDbType.NVarChar, 20, idno2));
             if (idno3 != null) q.Add(SqlHelper.createSqlParameter("@IDNO3_0010", SqlDbType.NVarChar, 20, idno3));
 
-            var r = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_by_IdNo", q, CommandType.StoredProcedure, 300).Tables[0];
+            var r = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_by_IdNo", q, CommandType.StoredProcedure, COMMAND_TIMEOUT).Tables[0];
 
             // If no row matches, Guid.Empty is returned. Only the first match is used when several
             // id numbers fit.
@@ -550,7 +550,7 @@ namespace TelsaVio.Data.Sql
             parameters[0] = SqlHelper.createSqlParameter("@ID_0010", SqlDbType.UniqueIdentifier, pPerson.IsNew ? DBNull.Value : (Object)pPerson.Id);
             parameters[1] = SqlHelper.createSqlParameter("@IncludeDeleted", SqlDbType.Bit, loadDeactivated);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_with_WORKPLACE_ids", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_with_WORKPLACE_ids", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dtRow in ds.Tables[0].Rows)
             {
@@ -568,7 +568,7 @@ namespace TelsaVio.Data.Sql
         {
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[0] = SqlHelper.createSqlParameter("@ID_0010", SqlDbType.UniqueIdentifier, vo.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -616,7 +616,7 @@ namespace TelsaVio.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
             parameters.Add(SqlHelper.createSqlParameter("@RC_0010", SqlDbType.NVarChar, 10, pVO.BirthNumber));
             parameters.Add(SqlHelper.createSqlParameter("@ICO_0010", SqlDbType.NVarChar, 50, pVO.Ico));
-            SqlHelper.ExecuteNonQuery("proc_T0010_PERSON_save", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0010_PERSON_save", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pVO.Id = (Guid)parameters[0].Value;
             return true;
         }
@@ -653,7 +653,7 @@ namespace TelsaVio.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin)));
             parameters.Add(SqlHelper.createSqlParameter("@RC_0010", SqlDbType.NVarChar, 10, pVO.BirthNumber));
             parameters.Add(SqlHelper.createSqlParameter("@ICO_0010", SqlDbType.NVarChar, 50, pVO.Ico));
-            SqlHelper.ExecuteNonQuery("proc_T0010_PERSON_save_sync", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0010_PERSON_save_sync", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pVO.Id = (Guid)parameters[0].Value;
             return true;
         }
@@ -679,7 +679,7 @@ namespace TelsaVio.Data.Sql
         public ArrayList listBum()
         {
             ArrayList res = new ArrayList();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_list_BUM", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_list_BUM", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 PersonVO vo = new PersonVO();
@@ -703,7 +703,7 @@ namespace TelsaVio.Data.Sql
                 parameters.Add(SqlHelper.createSqlParameter("@DATE", SqlDbType.DateTime, getParameterValue(validDate.Value)));
             }
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_list_Subordinates", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_list_Subordinates", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 PersonVO vo = new PersonVO();
@@ -717,7 +717,7 @@ namespace TelsaVio.Data.Sql
         {
             SqlParameter parameter;
             parameter = SqlHelper.createSqlParameter("@ID_0010_AREAMAN", SqlDbType.UniqueIdentifier, pAreaManager == null || pAreaManager.IsNew ? null : (Object)pAreaManager.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_list_Representatives", new SqlParameter[] { parameter }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_list_Representatives", new SqlParameter[] { parameter }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             List<PersonVO> res = new List<PersonVO>();
             // A representative arrives once per org unit, so rows are folded into one PersonVO per
             // id. Each org unit is added only once.
@@ -755,7 +755,7 @@ namespace TelsaVio.Data.Sql
 
         public List<PersonVO> List()
         {
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_list_AT", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_list_AT", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // A missing dataset or an empty table set yields an empty list rather than an
             // exception.
             if (ds == null || ds.Tables.Count == 0)
@@ -816,7 +816,7 @@ namespace TelsaVio.Data.Sql
             int i = 0;
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[i++] = SqlHelper.createSqlParameter("@ID_0010_REP", SqlDbType.UniqueIdentifier, repVO.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0022_BERELATION_find_Manager", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0022_BERELATION_find_Manager", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Only the first manager row is used. Nothing is changed when none exists.
             if (ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
@@ -841,7 +841,7 @@ namespace TelsaVio.Data.Sql
         {
             List<BERelationREPMANAGERVO> res = new List<BERelationREPMANAGERVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0022_BERELATION_list_managers", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0022_BERELATION_list_managers", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
                 return res;
@@ -864,7 +864,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[0] = SqlHelper.createSqlParameter("@ID_0090", SqlDbType.UniqueIdentifier, pUser.Id);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_ContractSignator", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_ContractSignator", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 PersonVO contract = new PersonVO();
@@ -913,7 +913,7 @@ namespace TelsaVio.Data.Sql
         {
             List<PersonVO> res = new List<PersonVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_list_Users", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_list_Users", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 PersonVO vo = new PersonVO();
@@ -928,7 +928,7 @@ namespace TelsaVio.Data.Sql
         {
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[0] = SqlHelper.createSqlParameter("@ID_0010", SqlDbType.UniqueIdentifier, vo.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_deactivated", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_deactivated", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -972,7 +972,7 @@ namespace TelsaVio.Data.Sql
 
             return SqlHelper.ExecuteDataset("proc_T0010_PERSON_full_search",
                                                  parameters.ToArray(),
-                                                 CommandType.StoredProcedure, 300);
+                                                 CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public List<PersonVO> SearchAT(
@@ -988,7 +988,7 @@ namespace TelsaVio.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@Id", SqlDbType.NVarChar, pId));
             parameters.Add(SqlHelper.createSqlParameter("@UsersForTG", SqlDbType.NVarChar, buildIdListSQL(pUsers)));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_search_AT", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_search_AT", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0)
             {
                 return personVOs;
@@ -1035,7 +1035,7 @@ namespace TelsaVio.Data.Sql
             var parameters = new List<SqlParameter>();
             parameters.Add(SqlHelper.createSqlParameter("@ID_0010", SqlDbType.UniqueIdentifier, getParameterValue(person)));
             parameters.Add(SqlHelper.createSqlStringParameter("@CHANGEUSER", 50, changeUser.LoginName.Equals("") ? null : changeUser.LoginName));
-            SqlHelper.ExecuteNonQuery("proc_T0010_PERSON_logicalDelete", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0010_PERSON_logicalDelete", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public void MergeWith(PersonVO toLive, PersonVO toDie)
@@ -1043,14 +1043,14 @@ namespace TelsaVio.Data.Sql
             var parameters = new List<SqlParameter>();
             parameters.Add(SqlHelper.createSqlParameter("@ID_0010_PERSON_TO_LIVE", SqlDbType.UniqueIdentifier, getParameterValue(toLive)));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0010_PERSON_TO_DIE", SqlDbType.UniqueIdentifier, getParameterValue(toDie)));
-            SqlHelper.ExecuteNonQuery("proc_T0010_PERSON_merge_duplicit", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0010_PERSON_merge_duplicit", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public Dictionary<string, int> EntityInfo(PersonVO person)
         {
             SqlParameter parameter;
             parameter = SqlHelper.createSqlParameter("@ID_0010", SqlDbType.UniqueIdentifier, getParameterValue(person));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_entityInfo", new SqlParameter[] { parameter }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_entityInfo", new SqlParameter[] { parameter }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0)
             {
                 return new Dictionary<string, int>();
@@ -1069,7 +1069,7 @@ namespace TelsaVio.Data.Sql
         {
             SqlParameter parameter;
             parameter = SqlHelper.createSqlParameter("@ChangeDate", SqlDbType.DateTime, getParameterValue(date));
-            return SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_by_changedate", new SqlParameter[] { parameter }, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_by_changedate", new SqlParameter[] { parameter }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public DataSet searchOnlyPersonalFinance(IValueObject SupplierVO, ContractSearchVO csVO)
@@ -1078,7 +1078,7 @@ namespace TelsaVio.Data.Sql
             parList.Add(SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, getParameterValue(SupplierVO)));
             parList.Add(SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, getParameterValue(csVO.SignedFrom)));
             parList.Add(SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, getParameterValue(csVO.SignedTo)));
-            return SqlHelper.ExecuteDataset("proc_T0090_USER_finance_search", parList.ToArray(), CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T0090_USER_finance_search", parList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public List<GeneralNodeDto> FindRelations(PersonVO person, UserVO owner)
@@ -1087,7 +1087,7 @@ namespace TelsaVio.Data.Sql
             param.Add(SqlHelper.createSqlParameter("@PersonId", SqlDbType.UniqueIdentifier, getParameterValue(person)));
             param.Add(SqlHelper.createSqlParameter("@OwnerId", SqlDbType.UniqueIdentifier, getParameterValue(owner)));
 
-            var ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_relations", param, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_relations", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             var result = new List<GeneralNodeDto>();
             foreach (DataRow row in ds.Tables[0].Rows)
             {
@@ -1160,7 +1160,7 @@ namespace TelsaVio.Data.Sql
             param.Add(SqlHelper.createSqlParameter("@PersonId", SqlDbType.UniqueIdentifier, getParameterValue(person)));
             param.Add(SqlHelper.createSqlParameter("@OwnerId", SqlDbType.UniqueIdentifier, getParameterValue(owner)));
 
-            var ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_overview", param, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_overview", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // The overview needs two result sets: the person row and then the entity list. Fewer
             // than two sets yield an empty list, and the person is left unchanged.
@@ -1204,7 +1204,7 @@ namespace TelsaVio.Data.Sql
             if (coStates != null) param.Add(SqlHelper.createSqlParameter("@COSTATE_list", SqlDbType.NVarChar, String.Join(",", coStates.ToArray())));
             if (toStates != null) param.Add(SqlHelper.createSqlParameter("@TOSTATE_list", SqlDbType.NVarChar, String.Join(",", toStates.ToArray())));
 
-            return SqlHelper.ExecuteDataset("proc_entity_calendar_search", param, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_entity_calendar_search", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public void GetCustomDisplayName(Guid personId, String personDisplayNameQuery, out String displayName, out String toolTip)
@@ -1216,7 +1216,7 @@ namespace TelsaVio.Data.Sql
             // The caller's SQL text runs as is, with @PersonId bound. The first column becomes the
             // display name and the second the tooltip. Both stay "" when there is no row or no
             // such column.
-            DataSet ds = SqlHelper.ExecuteDataset(personDisplayNameQuery, param, CommandType.Text, 300);
+            DataSet ds = SqlHelper.ExecuteDataset(personDisplayNameQuery, param, CommandType.Text, COMMAND_TIMEOUT);
             if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
                 DataRow dr = ds.Tables[0].Rows[0];

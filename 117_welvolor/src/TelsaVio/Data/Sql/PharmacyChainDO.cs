@@ -83,7 +83,7 @@ namespace TelsaVio.Data.Sql
 			SqlParameter[] parameters = new SqlParameter[]{
     		        	SqlHelper.createSqlParameter("@ID_0605", SqlDbType.UniqueIdentifier, vo.Id)};
 
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0605_PHARMCHAIN_find", parameters, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0605_PHARMCHAIN_find", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 			// Returns false when no row matches the id. Only the first row is used when several
 			// come back.
@@ -117,7 +117,7 @@ namespace TelsaVio.Data.Sql
 								parameters[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50,((pChangeUser.LoginName.Equals(""))? null : pChangeUser.LoginName));
             // The affected-row count overwrites the index and is never checked, so the method
             // returns true whenever no exception is thrown.
-            i = SqlHelper.ExecuteNonQuery("proc_T0605_PHARMCHAIN_save", parameters, CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T0605_PHARMCHAIN_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			// Copies the id the procedure returned back onto the object. This reads parameter
 			// zero, so the id must stay first in the array.
 			pVO.Id = (Guid)parameters[0].Value;
@@ -146,7 +146,7 @@ namespace TelsaVio.Data.Sql
 				parameters[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar,	50, pVO.ChangedUser);
 				parameters[i++] = SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, pVO.Flag);
 				parameters[i++] = SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin));
-            i = SqlHelper.ExecuteNonQuery("proc_T0605_PHARMCHAIN_save_sync", parameters, CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T0605_PHARMCHAIN_save_sync", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			pVO.Id = (Guid)parameters[0].Value;
 
    
@@ -186,7 +186,7 @@ namespace TelsaVio.Data.Sql
 				parameters[i++] = SqlHelper.createSqlParameter("@ID_0605", SqlDbType.UniqueIdentifier, pVO.Id);
 				// An empty login name becomes null, the same as in save.
 				parameters[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50,((pChangeUser.LoginName.Equals(""))? null : pChangeUser.LoginName));
-            i = SqlHelper.ExecuteNonQuery("proc_T0605_PHARMCHAIN_delete", parameters, CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T0605_PHARMCHAIN_delete", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 			
 
@@ -198,7 +198,7 @@ namespace TelsaVio.Data.Sql
 		public ArrayList listAll()
 		{
 			ArrayList resultList = new ArrayList();
-			foreach(DataRow dr in SqlHelper.ExecuteDataset("proc_T0605_PHARMCHAIN_list", null, CommandType.StoredProcedure, 300).Tables[0].Rows)
+			foreach(DataRow dr in SqlHelper.ExecuteDataset("proc_T0605_PHARMCHAIN_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT).Tables[0].Rows)
 			{
 				PharmacyChainVO vo = new PharmacyChainVO();
 				populateVO(vo, dr, true);

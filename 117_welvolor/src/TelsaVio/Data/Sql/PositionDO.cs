@@ -87,7 +87,7 @@ namespace TelsaVio.Data.Sql
 		public List<PositionVO> List()
 		{
 			var results = new List<PositionVO> ();
-			foreach (DataRow dr in SqlHelper.ExecuteDataset("proc_T0015_POSITION_list", null, CommandType.StoredProcedure, 300).Tables[0].Rows) {
+			foreach (DataRow dr in SqlHelper.ExecuteDataset("proc_T0015_POSITION_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT).Tables[0].Rows) {
 				var vo = new PositionVO ();
 				this.populateVO (vo, dr, true);
 				results.Add (vo);
@@ -108,7 +108,7 @@ namespace TelsaVio.Data.Sql
 			// SortOrder is not sent, and the login name is passed even when it is empty.
 			parameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, changeUser.LoginName));
 
-			SqlHelper.ExecuteNonQuery("proc_T0015_POSITION_save", parameters.ToArray(), CommandType.StoredProcedure, 300);
+			SqlHelper.ExecuteNonQuery("proc_T0015_POSITION_save", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 		}
 
 		#endregion

@@ -110,7 +110,7 @@ namespace TelsaVio.Data.Sql
         /// </summary>
         public List<ProductBrandVO> ListNonEmpty()
         {
-            return SqlHelper.ExecuteDataset("proc_T0601_BRAND_list_nonEmpty", null, CommandType.StoredProcedure, 300).Tables[0].Rows.Cast<DataRow>().Select(row => PopulateVO(row, true)).ToList();
+            return SqlHelper.ExecuteDataset("proc_T0601_BRAND_list_nonEmpty", null, CommandType.StoredProcedure, COMMAND_TIMEOUT).Tables[0].Rows.Cast<DataRow>().Select(row => PopulateVO(row, true)).ToList();
         }
 
         public ProductBrandDO()

@@ -176,7 +176,7 @@ namespace TelsaVio.Data.Sql
                     parList.Add(SqlHelper.createSqlParameter("@DATE", SqlDbType.DateTime, date));
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0603_SALESPLAN_list", parList.ToArray(),
-                CommandType.StoredProcedure, 300);
+                CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The result is null, not an empty list, when no result set comes back; callers must
             // handle both null and empty.
             if (ds == null || ds.Tables.Count == 0) return null;
@@ -209,7 +209,7 @@ namespace TelsaVio.Data.Sql
                 SqlHelper.createSqlParameter("@ID_0607_PRODUCTGROUP", SqlDbType.UniqueIdentifier, getParameterValue(pGroup))
             };
 
-            var data = SqlHelper.ExecuteDataset("proc_T0603_SALESPLAN_list_for_date_range", parameters.ToArray(), CommandType.StoredProcedure,300);
+            var data = SqlHelper.ExecuteDataset("proc_T0603_SALESPLAN_list_for_date_range", parameters.ToArray(), CommandType.StoredProcedure,COMMAND_TIMEOUT);
             // As with list, the result is null when no table comes back and an empty list when the
             // table has no rows.
             if (data == null || data.Tables.Count == 0) return null;
@@ -266,7 +266,7 @@ namespace TelsaVio.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@ID_0023_TYPE", SqlDbType.UniqueIdentifier,
                 getParameterValue(pSalesPlan.PlanType)));
 
-            SqlHelper.ExecuteNonQuery("proc_T0603_SALESPLAN_save", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0603_SALESPLAN_save", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // After the call the output value is copied back, so a newly inserted plan carries its
             // database Id; the method always returns true, and failures surface only as
             // exceptions.
@@ -290,7 +290,7 @@ namespace TelsaVio.Data.Sql
             parameters[1] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50,
              (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
 
-            SqlHelper.ExecuteNonQuery("proc_T0603_SALESPLAN_delete", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0603_SALESPLAN_delete", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             return true;
         }
@@ -306,7 +306,7 @@ namespace TelsaVio.Data.Sql
             // name.
             var parameter = SqlHelper.createSqlParameter("UserId", SqlDbType.UniqueIdentifier, getParameterValue(user));
 
-            var data = SqlHelper.ExecuteDataset("proc_T0603_SALESPLAN_availablePlans", new[] {parameter}, CommandType.StoredProcedure, 300);
+            var data = SqlHelper.ExecuteDataset("proc_T0603_SALESPLAN_availablePlans", new[] {parameter}, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Unlike list, no result set here gives an empty list rather than null.
             if (data == null || data.Tables.Count == 0)
             {

@@ -114,7 +114,7 @@ namespace TelsaVio.Data.Sql
             // The ID goes out as NVarChar text, not as a Guid, so it must be in a form the
             // procedure can compare.
             var parameter = SqlHelper.createSqlParameter("@ID_0201", SqlDbType.NVarChar, vo.ArtificialId);
-            var ds = SqlHelper.ExecuteDataset("proc_T0201_SCHEDULEDAY_find", new[] {parameter}, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T0201_SCHEDULEDAY_find", new[] {parameter}, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // This assumes at least one result set comes back; a missing table throws here rather
             // than returning false.
             if (ds.Tables[0].Rows.Count == 0)
@@ -138,7 +138,7 @@ namespace TelsaVio.Data.Sql
                 sqlParameter[1] = SqlHelper.createSqlParameter("@DATE_0201", SqlDbType.DateTime, pVO.Date);
 
                 var ds = SqlHelper.ExecuteDataset("proc_T0201_SCHEDULEDAY_find_by_Owner_and_Date",
-                    sqlParameter, CommandType.StoredProcedure, 300);
+                    sqlParameter, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
                 if (ds.Tables[0].Rows.Count == 0)
                     return false;
@@ -186,7 +186,7 @@ namespace TelsaVio.Data.Sql
             sqlParameters[2] = SqlHelper.createSqlParameter("@DATE_0201_TO", SqlDbType.DateTime, pDateTo);
 
             var ds = SqlHelper.ExecuteDataset("proc_T0201_SCHEDULEDAY_find_by_Owner_and_Period",
-                        sqlParameters, CommandType.StoredProcedure, 300);
+                        sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // No null or empty check on the dataset here, so a missing result set throws rather
             // than giving an empty list.
@@ -217,7 +217,7 @@ namespace TelsaVio.Data.Sql
             // The raw DataSet is returned so the caller can read the day rows and the detail
             // tables that come back with them.
             return SqlHelper.ExecuteDataset("proc_T0201_SCHEDULEDAY_find_by_Owner_and_Period_WDetails",
-                           sqlParameters, CommandType.StoredProcedure, 300);
+                           sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         /// <summary>
@@ -233,7 +233,7 @@ namespace TelsaVio.Data.Sql
             var ds = SqlHelper.ExecuteDataset(
                 "proc_T0201_SCHEDULEDAY_find_FIRSTOPEN_for_Owner",
                 new[] { sqlParam },
-                CommandType.StoredProcedure, 300);
+                CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Only the first row is used, so the procedure's row order decides which open day
             // counts as "first".
@@ -266,7 +266,7 @@ namespace TelsaVio.Data.Sql
                 parameters[i++] = SqlHelper.createSqlParameter("@VacationAndHolidayOnly", SqlDbType.Bit, 1);
 
                 DataSet ds = SqlHelper.ExecuteDataset("proc_T0203_CALENDAR_list_spec",
-                    parameters, CommandType.StoredProcedure, 300);
+                    parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
                 // The array is sized to the row count, so an interval with no holidays gives an
                 // empty array, not null.
@@ -307,7 +307,7 @@ namespace TelsaVio.Data.Sql
             // When true, the procedure is asked to return only closed and completed visits.
             sqlParams[i++] = SqlHelper.createSqlParameter("@OnlyClosedAndCompleted", SqlDbType.Bit, pOnlyClosedAndCompleted);
 
-            var ds = SqlHelper.ExecuteDataset("proc_T0201_SCHEDULEDAY_getVisitsWithAddress", sqlParams, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T0201_SCHEDULEDAY_getVisitsWithAddress", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0)
                 return result;
 

@@ -77,7 +77,7 @@ namespace TelsaVio.Data.Sql
             parameters[0] = SqlHelper.createSqlParameter("@ID_0001_OWNER",SqlDbType.UniqueIdentifier,(pOwnerId.Equals(Guid.Empty)? null : (object)pOwnerId));
             // A key that keyToDb cannot map is sent as null.
             parameters[1] = SqlHelper.createSqlParameter("@KEY_0091",SqlDbType.NVarChar,(object)keyToDb(pKey));
-            DataSet _DataSet = SqlHelper.ExecuteDataset("proc_T0091_SETTING_find_UserSetting", parameters, CommandType.StoredProcedure, 300);
+            DataSet _DataSet = SqlHelper.ExecuteDataset("proc_T0091_SETTING_find_UserSetting", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			
 			if (_DataSet.Tables[0].Rows.Count == 0)
 				return null;
@@ -104,7 +104,7 @@ namespace TelsaVio.Data.Sql
 
              // The affected-row count is not checked, so the method returns true whenever no
              // exception is raised.
-             index = SqlHelper.ExecuteNonQuery("proc_T0091_SETTING_save", parameters, CommandType.StoredProcedure, 300);
+             index = SqlHelper.ExecuteNonQuery("proc_T0091_SETTING_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			 pVO.Id = (Guid)parameters[0].Value;
 			 return true;
 		}
@@ -123,7 +123,7 @@ namespace TelsaVio.Data.Sql
              parameters[index++] = SqlHelper.createSqlParameter("@VALUE_0091", SqlDbType.NVarChar, (object)pVO.Value);
              parameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (object)(pLoginName.Equals("")? null : pLoginName));
 
-             index = SqlHelper.ExecuteNonQuery("proc_T0091_SETTING_saveUnique", parameters, CommandType.StoredProcedure, 300);
+             index = SqlHelper.ExecuteNonQuery("proc_T0091_SETTING_saveUnique", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			 pVO.Id = (Guid)parameters[0].Value;
 			 return true;
 		}
@@ -335,7 +335,7 @@ namespace TelsaVio.Data.Sql
              parameters[index++] = SqlHelper.createSqlParameter("@VALUE_0091", SqlDbType.NVarChar, (object)vo.Value);
              parameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (object)(pChangeUser.LoginName.Equals("")? null : pChangeUser.LoginName));
 
-			 index = SqlHelper.ExecuteNonQuery("proc_T0091_SETTING_save", parameters, CommandType.StoredProcedure, 300);
+			 index = SqlHelper.ExecuteNonQuery("proc_T0091_SETTING_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			 // The cast assumes the procedure returned a Guid; a null returned id would throw
 			 // here.
 			 vo.Id = (Guid)parameters[0].Value;

@@ -80,7 +80,7 @@ namespace TelsaVio.Data.Sql
 		public List<SpecializationVO> getList()
 		{
 			List<SpecializationVO> list = new List<SpecializationVO>();
-			DataSet _DataSet = SqlHelper.ExecuteDataset("proc_T1001_SPECIALIZATION_list", null, CommandType.StoredProcedure, 300);
+			DataSet _DataSet = SqlHelper.ExecuteDataset("proc_T1001_SPECIALIZATION_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			foreach (DataRow dr in _DataSet.Tables[0].Rows)
 			{
 				SpecializationVO vo = new SpecializationVO();
@@ -105,7 +105,7 @@ namespace TelsaVio.Data.Sql
 			paramList.Add(SqlHelper.createSqlParameter("@IDNO3_1001", SqlDbType.NVarChar, 20, (object)vo.IdNo3));
 			paramList.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (object)changeUser.LoginName));
 
-			SqlHelper.ExecuteNonQuery("proc_T1001_SPECIALIZATION_save", paramList.ToArray(), CommandType.StoredProcedure, 300);
+			SqlHelper.ExecuteNonQuery("proc_T1001_SPECIALIZATION_save", paramList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 		}
 		#endregion
 

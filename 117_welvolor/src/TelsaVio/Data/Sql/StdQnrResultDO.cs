@@ -99,7 +99,7 @@ namespace TelsaVio.Data.Sql
         {
             SqlParameter[] sqlParam = new SqlParameter[1];
             sqlParam[0] = createSqlParameter("@ID_0301", SqlDbType.UniqueIdentifier, vo.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0301_STDQNRRESULT_find", sqlParam, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0301_STDQNRRESULT_find", sqlParam, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0) return false;
             populateVO(vo, ds.Tables[0].Rows[0], true);
             return true;
@@ -121,7 +121,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] sqlParam = new SqlParameter[2];
             sqlParam[0] = createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pOwnerVO.Id);
             sqlParam[1] = createSqlParameter("@ID_0300_STDQNR", SqlDbType.UniqueIdentifier, getParameterValue(pQuestionaire));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0301_STDQNRRESULT_find_by_Owner", sqlParam, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0301_STDQNRRESULT_find_by_Owner", sqlParam, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0) return false;
             populateVO(pVo, ds.Tables[0].Rows[0], true);
             // The row only carries the owner's Id, so the caller's fully populated ActivityVO
@@ -158,7 +158,7 @@ namespace TelsaVio.Data.Sql
             sqlParams.Add(createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
             sqlParams.Add(createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog));
 
-            SqlHelper.ExecuteNonQuery("proc_T0301_STDQNRRESULT_save", sqlParams, CommandType.StoredProcedure,300);
+            SqlHelper.ExecuteNonQuery("proc_T0301_STDQNRRESULT_save", sqlParams, CommandType.StoredProcedure,COMMAND_TIMEOUT);
             // @ID_0301 is InputOutput; the procedure returns the Id it used, which is the new key
             // when a new row was inserted.
             pVO.Id = (Guid)sqlParams[0].Value;
@@ -237,7 +237,7 @@ namespace TelsaVio.Data.Sql
             sqlParams.Add(createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin)));
              sqlParams.Add(createSqlParameter("@DATECOMPLETED_0301", SqlDbType.DateTime, getParameterValue(pVO.DateCompleted)));
 
-            SqlHelper.ExecuteNonQuery("proc_T0301_STDQNRRESULT_save_sync", sqlParams, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0301_STDQNRRESULT_save_sync", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pVO.Id = (Guid)sqlParams[0].Value;
             return true;
         }
@@ -255,7 +255,7 @@ namespace TelsaVio.Data.Sql
             sqlParams[i++] = createSqlParameter("@ID_0301", SqlDbType.UniqueIdentifier, pVO.Id);
             sqlParams[i++] = createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
             sqlParams[i++] = createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog);
-            SqlHelper.ExecuteNonQuery("proc_T0301_STDQNRRESULT_delete", sqlParams, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0301_STDQNRRESULT_delete", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -269,7 +269,7 @@ namespace TelsaVio.Data.Sql
             sqlParams[i++] = createSqlParameter("@ID_0301", SqlDbType.UniqueIdentifier, pVO.Id);
             sqlParams[i++] = createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
             sqlParams[i++] = createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog);
-            SqlHelper.ExecuteNonQuery("proc_T0301_STDQNRRESULT_close", sqlParams, CommandType.StoredProcedure,300);
+            SqlHelper.ExecuteNonQuery("proc_T0301_STDQNRRESULT_close", sqlParams, CommandType.StoredProcedure,COMMAND_TIMEOUT);
             // Reads back @ID_0301 as declared, an input-only parameter, so the Id is left as it
             // was sent.
             pVO.Id = (Guid)sqlParams[0].Value;
@@ -287,7 +287,7 @@ namespace TelsaVio.Data.Sql
             // A NULL questionnaire filter makes the procedure return every result of the owner
             // rather than just one.
             sqlParam[1] = createSqlParameter("@ID_0300_STDQNR", SqlDbType.UniqueIdentifier, null);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0301_STDQNRRESULT_find_by_Owner", sqlParam, CommandType.StoredProcedure,300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0301_STDQNRRESULT_find_by_Owner", sqlParam, CommandType.StoredProcedure,COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 StdQnrResultVO vo = new StdQnrResultVO();
@@ -313,7 +313,7 @@ namespace TelsaVio.Data.Sql
             sqlParams.Add(createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, userId));
             sqlParams.Add(createSqlParameter("@DATE_TO", SqlDbType.DateTime, dateTo));
             sqlParams.Add(createSqlParameter("@ROW_NO", SqlDbType.Int, numberOfRows));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0301_STDQNRRESULT_find_previous_qnrs", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0301_STDQNRRESULT_find_previous_qnrs", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
                 return result;
 

@@ -27,7 +27,7 @@ namespace TelsaVio.Data.Sql
 
             // The stored procedure is called with no parameters and a command timeout of 300. Only
             // the first result table is read.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0007_TAG_list", null, CommandType.StoredProcedure,300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0007_TAG_list", null, CommandType.StoredProcedure,COMMAND_TIMEOUT);
             foreach(DataRow dr in ds.Tables[0].Rows)
             {
                 TagVO vo = new TagVO();
@@ -48,7 +48,7 @@ namespace TelsaVio.Data.Sql
         {
             List<AddressTagVO> listAddressTags = new List<AddressTagVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0008_ADDRESSTAG_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0008_ADDRESSTAG_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 AddressTagVO vo = new AddressTagVO();
@@ -62,7 +62,7 @@ namespace TelsaVio.Data.Sql
         {
             List<UserTagVO> listUserTags = new List<UserTagVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0005_USERTAG_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0005_USERTAG_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 var vo = new UserTagVO();

@@ -27,7 +27,7 @@ namespace TelsaVio.Data.Sql
         {
             var listTasks = new List<TaskVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0958_TASKTYPE_DETAIL_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0958_TASKTYPE_DETAIL_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 var vo = new TaskVO();
@@ -60,7 +60,7 @@ namespace TelsaVio.Data.Sql
         {
             var listTasks = new List<TaskTypeRoleVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0957_TASKTYPE_ROLE_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0957_TASKTYPE_ROLE_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 var vo = new TaskTypeRoleVO();

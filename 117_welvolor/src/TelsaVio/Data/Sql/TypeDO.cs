@@ -466,7 +466,7 @@ namespace TelsaVio.Data.Sql
             };
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_list_by_GROUP", parameters
-                , CommandType.StoredProcedure, 300);
+                , CommandType.StoredProcedure, SqlHelper.CommandTimeout);
 
             if (ds.Tables.Count == 0)
             {
@@ -499,7 +499,7 @@ namespace TelsaVio.Data.Sql
             };
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_list_by_GROUP", parameters
-                , CommandType.StoredProcedure, 300);
+                , CommandType.StoredProcedure, SqlHelper.CommandTimeout);
 
             if (ds.Tables.Count < 1) { return resList; }
 
@@ -520,7 +520,7 @@ namespace TelsaVio.Data.Sql
         {
             List<TypeVO> resList = new List<TypeVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_list", null, CommandType.StoredProcedure, SqlHelper.CommandTimeout);
             if (ds.Tables.Count < 1) { return resList; }
 
             foreach (DataRow dr in ds.Tables[0].Rows)
@@ -548,7 +548,7 @@ namespace TelsaVio.Data.Sql
             };
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_list_by_GROUP", parameters
-                , CommandType.StoredProcedure, 300);
+                , CommandType.StoredProcedure, SqlHelper.CommandTimeout);
 
             if (ds.Tables.Count < 1) { return resList; }
 
@@ -570,7 +570,7 @@ namespace TelsaVio.Data.Sql
         {
             List<TypeGroupVO> resList = new List<TypeGroupVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0024_BEITYPEGROUP_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0024_BEITYPEGROUP_list", null, CommandType.StoredProcedure, SqlHelper.CommandTimeout);
             if (ds.Tables.Count < 1) { return resList; }
 
             foreach (DataRow dr in ds.Tables[0].Rows)
@@ -600,7 +600,7 @@ namespace TelsaVio.Data.Sql
             // not the stored row.
             TypeVO vo = TypeDO.mapTypeGroupVO(pTypeGroup);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_find", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_find", parameters, CommandType.StoredProcedure, SqlHelper.CommandTimeout);
             if (ds.Tables[0].Rows.Count > 0)
                 populateVO(vo, ds.Tables[0].Rows[0]);
 
@@ -619,7 +619,7 @@ namespace TelsaVio.Data.Sql
                 SqlHelper.createSqlParameter("@ID_0023", SqlDbType.UniqueIdentifier, vo.Id)
             };
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_find", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_find", parameters, CommandType.StoredProcedure, SqlHelper.CommandTimeout);
             if (ds.Tables[0].Rows.Count > 0)
             {
                 populateVO(vo, ds.Tables[0].Rows[0]);
@@ -664,7 +664,7 @@ namespace TelsaVio.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@KEY_0023", SqlDbType.NVarChar, 20, key));
             parameters.Add(SqlHelper.createSqlParameter("@KEY_0024", SqlDbType.NVarChar, 500, mapTypeGroupEnum(res.Group)));
 
-            var ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_find_by_Key", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_find_by_Key", parameters.ToArray(), CommandType.StoredProcedure, SqlHelper.CommandTimeout);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
                 return default(T);
@@ -687,7 +687,7 @@ namespace TelsaVio.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@KEY_0023", SqlDbType.NVarChar, 20, key));
             parameters.Add(SqlHelper.createSqlParameter("@KEY_0024", SqlDbType.NVarChar, 500, mapTypeGroupEnum(vo.Group)));
 
-            var ds = await SqlHelper.ExecuteDataSetAsync("proc_T0023_BEITYPE_find_by_Key", parameters, CommandType.StoredProcedure, 300).ConfigureAwait(false);
+            var ds = await SqlHelper.ExecuteDataSetAsync("proc_T0023_BEITYPE_find_by_Key", parameters, CommandType.StoredProcedure, SqlHelper.CommandTimeout).ConfigureAwait(false);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
                 return default(T);
@@ -727,7 +727,7 @@ namespace TelsaVio.Data.Sql
             // Recorded as the change user. The field is declared as 50 characters.
             parameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, changeUser.LoginName));
 
-            SqlHelper.ExecuteNonQuery("proc_T0023_BEITYPE_save", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0023_BEITYPE_save", parameters.ToArray(), CommandType.StoredProcedure, SqlHelper.CommandTimeout);
         }
     }
 }

@@ -87,7 +87,7 @@ namespace TelsaVio.Data.Sql
 			{	
 				SqlHelper.createSqlParameter("@ID_0500",SqlDbType.UniqueIdentifier,vo.Id),
 			};
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0500_UPDATEREQUEST_find",parameters, CommandType.StoredProcedure,300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0500_UPDATEREQUEST_find",parameters, CommandType.StoredProcedure,COMMAND_TIMEOUT);
 			if(ds.Tables[0].Rows.Count == 0) 
 			{
 				return false;
@@ -134,7 +134,7 @@ namespace TelsaVio.Data.Sql
 			parameters[i++] = SqlHelper.createSqlParameter("@OPNOTE_0500",SqlDbType.NVarChar,4000, getParameterValue(pVO.OpNote));
 			parameters[i++] = SqlHelper.createSqlParameter("@SERVERTIME_0500",SqlDbType.DateTime, getParameterValue(pVO.ServerTime));			
             parameters[i++] = SqlHelper.createSqlParameter("@CHANGELOG",SqlDbType.Bit, pChangeLog);
-            SqlHelper.ExecuteNonQuery("proc_T0500_UPDATEREQUEST_save",parameters, CommandType.StoredProcedure,300);
+            SqlHelper.ExecuteNonQuery("proc_T0500_UPDATEREQUEST_save",parameters, CommandType.StoredProcedure,COMMAND_TIMEOUT);
 			updateAfterSave(pVO, (Guid)parameters[0].Value, pChangeUser);
 			return true;
 		}
@@ -172,7 +172,7 @@ namespace TelsaVio.Data.Sql
             parameters[i++] = SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin));
             parameters[i++] = SqlHelper.createSqlParameter("@OPNOTE_0500", SqlDbType.NVarChar, 4000, getParameterValue(pVO.OpNote));
             parameters[i++] = SqlHelper.createSqlParameter("@SERVERTIME_0500", SqlDbType.DateTime, getParameterValue(pVO.ServerTime));
-            SqlHelper.ExecuteNonQuery("proc_T0500_UPDATEREQUEST_save_sync", parameters, CommandType.StoredProcedure,300);            
+            SqlHelper.ExecuteNonQuery("proc_T0500_UPDATEREQUEST_save_sync", parameters, CommandType.StoredProcedure,COMMAND_TIMEOUT);            
             return true;
 		}
 
@@ -205,7 +205,7 @@ namespace TelsaVio.Data.Sql
 			parameters[i++] = SqlHelper.createSqlParameter("@ID_0500",SqlDbType.UniqueIdentifier,pVO.Id);
             parameters[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
             parameters[i++] = SqlHelper.createSqlParameter("@CHANGELOG",SqlDbType.Bit, pChangeLog);
-            SqlHelper.ExecuteNonQuery("proc_T0500_UPDATEREQUEST_delete",parameters,CommandType.StoredProcedure,300);
+            SqlHelper.ExecuteNonQuery("proc_T0500_UPDATEREQUEST_delete",parameters,CommandType.StoredProcedure,COMMAND_TIMEOUT);
 			// Reads the id back after the call; the parameter is input only, so this is the value
 			// that was sent.
 			pVO.Id = (Guid)parameters[0].Value;
@@ -222,7 +222,7 @@ namespace TelsaVio.Data.Sql
 			parameters[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001",SqlDbType.NVarChar,50 , pChangeUser?.LoginName);
 			parameters[i++] = SqlHelper.createSqlParameter("@CLOSED_0500",SqlDbType.Bit,1, pVO.Closed);
 			parameters[i++] = SqlHelper.createSqlParameter("@CHANGELOG",SqlDbType.Bit, pChangeLog);
-            SqlHelper.ExecuteNonQuery("proc_T0500_UPDATEREQUEST_update_Status",parameters, CommandType.StoredProcedure,300);
+            SqlHelper.ExecuteNonQuery("proc_T0500_UPDATEREQUEST_update_Status",parameters, CommandType.StoredProcedure,COMMAND_TIMEOUT);
 			pVO.Id = (Guid)parameters[0].Value;
 			return true;
 		}
@@ -239,7 +239,7 @@ namespace TelsaVio.Data.Sql
 			{	
 				SqlHelper.createSqlParameter("@ID_0090_OWNER",SqlDbType.UniqueIdentifier,pOwner.Id)
 			};
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0500_UPDATEREQUEST_find_by_Owner",parameters, CommandType.StoredProcedure,300);			
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0500_UPDATEREQUEST_find_by_Owner",parameters, CommandType.StoredProcedure,COMMAND_TIMEOUT);			
 			foreach(System.Data.DataRow dr in ds.Tables[0].Rows)
 			{
 				UpdateRequestVO vo = new UpdateRequestVO();
@@ -258,7 +258,7 @@ namespace TelsaVio.Data.Sql
 			parameters[i++]=SqlHelper.createSqlParameter("@ID_0090_OWNER",SqlDbType.UniqueIdentifier,pOwner.Id);
 			parameters[i++]=SqlHelper.createSqlParameter("@DATECREATED_0500",SqlDbType.DateTime, getParameterValue(pDate));
 
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0500_UPDATEREQUEST_find_by_Owner_Date",parameters, CommandType.StoredProcedure,300);			
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0500_UPDATEREQUEST_find_by_Owner_Date",parameters, CommandType.StoredProcedure,COMMAND_TIMEOUT);			
 			foreach(System.Data.DataRow dr in ds.Tables[0].Rows)
 			{
 				UpdateRequestVO vo = new UpdateRequestVO();
@@ -284,7 +284,7 @@ namespace TelsaVio.Data.Sql
 			parameters[i++] = SqlHelper.createSqlParameter("@PERS_INST_DATA_ONLY", SqlDbType.Bit, pSVO.PersonOrInstitutionDataOnly);
 			parameters[i++] = SqlHelper.createSqlParameter("@USE_SERVER_DATE", SqlDbType.Bit, pSVO.UseServerDate);
 
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0500_UPDATEREQUEST_find_by_Date_Status", parameters, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0500_UPDATEREQUEST_find_by_Date_Status", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			List<UpdateRequestVO> list = new List<UpdateRequestVO>();
 			foreach (System.Data.DataRow dr in ds.Tables[0].Rows)
 			{
@@ -307,7 +307,7 @@ namespace TelsaVio.Data.Sql
 			// Filtering here always uses the created date, never the server time.
 			parameters[i++] = SqlHelper.createSqlParameter("@USE_SERVER_DATE", SqlDbType.Bit, false);
 
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0500_UPDATEREQUEST_list_by_date_status_owner_AT", parameters, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0500_UPDATEREQUEST_list_by_date_status_owner_AT", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			List<UpdateRequestVO> list = new List<UpdateRequestVO>();
 			foreach (System.Data.DataRow dr in ds.Tables[0].Rows)
 			{
@@ -326,7 +326,7 @@ namespace TelsaVio.Data.Sql
 			parameters[i++] = SqlHelper.createSqlParameter("@DATETO", SqlDbType.DateTime, getParameterValue(pDateTo));
 			parameters[i++] = SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, getParameterValue(pUser));
 						
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0500_UPDATEREQUEST_list_activityURS_by_owner_date", parameters, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0500_UPDATEREQUEST_list_activityURS_by_owner_date", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			List<UpdateRequestVO> list = new List<UpdateRequestVO>();
 			foreach (System.Data.DataRow dr in ds.Tables[0].Rows)
 			{
@@ -352,7 +352,7 @@ namespace TelsaVio.Data.Sql
 			parameters[i++] = SqlHelper.createSqlParameter("@ONLY_AS_TARGETTED", SqlDbType.Bit, getParameterValue(pOnlyTargetted));
 			parameters[i++] = SqlHelper.createSqlParameter("@UR_TYPE_LIST", SqlDbType.NVarChar, buildIdListSQL(pTypes));
 
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0500_UPDATEREQUEST_find_by_Date_Statuses_User", parameters, CommandType.StoredProcedure, 300);	
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0500_UPDATEREQUEST_find_by_Date_Statuses_User", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);	
 			var list = new List<UpdateRequestVO>();
 			foreach (System.Data.DataRow dr in ds.Tables[0].Rows)
 			{

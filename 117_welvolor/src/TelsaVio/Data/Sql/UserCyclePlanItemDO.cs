@@ -143,7 +143,7 @@ namespace TelsaVio.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, pVO.Flag));
             parameters.Add(SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin)));
             // Timeout of 300 seconds; any SQL error propagates, so true is the only return value.
-            SqlHelper.ExecuteNonQuery("proc_T0214_USER_CYCLE_PLAN_ITEM_save_sync", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0214_USER_CYCLE_PLAN_ITEM_save_sync", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The cast throws if the procedure leaves the output parameter as DBNull.
             pVO.Id = (Guid)parameters[0].Value;
             return true;

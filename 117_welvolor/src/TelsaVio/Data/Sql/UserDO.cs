@@ -112,7 +112,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] prms = new SqlParameter[2];
             prms[0] = SqlHelper.createSqlParameter("@ID_0090", SqlDbType.UniqueIdentifier, getParameterValue(vo.Id));
             prms[1] = SqlHelper.createSqlParameter("@ID_0010_PERSON", SqlDbType.UniqueIdentifier, getParameterValue(vo.Person));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_find", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_find", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -126,7 +126,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] prms = new SqlParameter[2];
             prms[0] = SqlHelper.createSqlParameter("@ID_0090", SqlDbType.UniqueIdentifier, getParameterValue(vo.Id));
             prms[1] = SqlHelper.createSqlParameter("@ID_0010_PERSON", SqlDbType.UniqueIdentifier, getParameterValue(vo.Person));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_find_deactivated", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_find_deactivated", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -144,7 +144,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] prms = new SqlParameter[2];
             prms[0] = SqlHelper.createSqlParameter("@ID_0090", SqlDbType.UniqueIdentifier, null);
             prms[1] = SqlHelper.createSqlParameter("@ID_0010_PERSON", SqlDbType.UniqueIdentifier, getParameterValue(vo.Person));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_find_deactivated", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_find_deactivated", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -161,7 +161,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] prms = new SqlParameter[2];
             prms[0] = SqlHelper.createSqlParameter("@ID_0010", SqlDbType.UniqueIdentifier, getParameterValue(vo.Person));
             prms[1] = SqlHelper.createSqlParameter("@ID_0201_SCHEDULEDAY", SqlDbType.NVarChar, pScheduledayId);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_ListRepsForAM", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_ListRepsForAM", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
                 return null;
@@ -183,7 +183,7 @@ namespace TelsaVio.Data.Sql
             parameters[index++] = SqlHelper.createSqlParameter("@PHONE_0090", SqlDbType.NVarChar, 100, pVO.Phone);
             parameters[index++] = SqlHelper.createSqlParameter("@ID_0700_COSTCENTER", SqlDbType.UniqueIdentifier, pVO.CostCenter == null ? null : pVO.CostCenter.Id);
             parameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            SqlHelper.ExecuteNonQuery("proc_T0090_USER_save", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0090_USER_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // This reads the output value of parameter 0, which relies on the call above having
             // finished, so the order of these steps matters.
             pVO.Id = (Guid)parameters[0].Value;
@@ -196,7 +196,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] parameters = new SqlParameter[2];
             parameters[index++] = SqlHelper.createSqlParameter("@ID_0090", SqlDbType.UniqueIdentifier, pVO.Id);
             parameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            index = SqlHelper.ExecuteNonQuery("proc_T0090_USER_delete", parameters, CommandType.StoredProcedure, 300);
+            index = SqlHelper.ExecuteNonQuery("proc_T0090_USER_delete", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -208,7 +208,7 @@ namespace TelsaVio.Data.Sql
         {
             SqlParameter[] prms = new SqlParameter[1];
             prms[0] = SqlHelper.createSqlParameter("@DOMAINNAME_0090", SqlDbType.NVarChar, 100, vo.DomainName);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_login_DomainName", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_login_DomainName", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return LoginResult.UnknownDomainName;
@@ -226,7 +226,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] prms = new SqlParameter[2];
             prms[0] = SqlHelper.createSqlParameter("@LOGIN_0090", SqlDbType.NVarChar, 50, vo.LoginName);
             prms[1] = SqlHelper.createSqlParameter("@PWDHASH_0090", SqlDbType.NVarChar, 88, vo.PasswordHash);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_login_HASH", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_login_HASH", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return LoginResult.BadPassword;
@@ -237,13 +237,13 @@ namespace TelsaVio.Data.Sql
 
         public DataSet listAllPersonNamesUnderCostCenters()
         {
-            return SqlHelper.ExecuteDataset("proc_T0090_USER_list_BUTreeViewCTRL", null, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T0090_USER_list_BUTreeViewCTRL", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public List<UserVO> listAll()
         {
             List<UserVO> retValue = new List<UserVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 UserVO vo = new UserVO();
@@ -261,7 +261,7 @@ namespace TelsaVio.Data.Sql
             List<UserVO> retValue = new List<UserVO>();
             SqlParameter[] prms = new SqlParameter[1];
             prms[0] = SqlHelper.createSqlParameter("@ID_0100_BU", SqlDbType.UniqueIdentifier, pBU.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_list_users_with_product_costCenters_for_BU", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_list_users_with_product_costCenters_for_BU", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 UserVO vo = new UserVO();
@@ -279,7 +279,7 @@ namespace TelsaVio.Data.Sql
             List<UserVO> retValue = new List<UserVO>();
             SqlParameter[] prms = new SqlParameter[1];
             prms[0] = SqlHelper.createSqlParameter("@ID_0100_BU", SqlDbType.UniqueIdentifier, pBU.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list_for_BU", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list_for_BU", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 UserVO vo = new UserVO();
@@ -297,7 +297,7 @@ namespace TelsaVio.Data.Sql
             ArrayList retValue = new ArrayList();
             SqlParameter[] prms = new SqlParameter[1];
             prms[0] = SqlHelper.createSqlParameter("@ID_0090", SqlDbType.UniqueIdentifier, getParameterValue(vo.Id));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list_Representatives_For_AM", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list_Representatives_For_AM", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
                 return null;
@@ -339,7 +339,7 @@ namespace TelsaVio.Data.Sql
                 // column is written as null.
                 parameters[index++] = SqlHelper.createSqlParameter("@ID_0006_PHOTO", SqlDbType.UniqueIdentifier, pVO.Details.Photo != null && pVO.Details.Photo.Data != null ? pVO.Details.Photo.Id : null);
                 parameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-                SqlHelper.ExecuteNonQuery("proc_T0094_USERDETAIL_save", parameters, CommandType.StoredProcedure, 300);
+                SqlHelper.ExecuteNonQuery("proc_T0094_USERDETAIL_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
                 // The new or existing detail Id is read back from the InputOutput parameter.
                 pVO.Details.Id = (Guid)parameters[0].Value;
                 scope.Complete();
@@ -356,12 +356,12 @@ namespace TelsaVio.Data.Sql
                       SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName))
                 };
 
-            SqlHelper.ExecuteNonQuery("proc_T0090_USER_set_PWDHASH", prms, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0090_USER_set_PWDHASH", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public DataSet listAllSortNameTypeOrgUnitNames()
         {
-            return SqlHelper.ExecuteDataset("proc_T0090_USER_list_SortName_Type_OrgUnitsAT", null, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T0090_USER_list_SortName_Type_OrgUnitsAT", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         /// <summary>
@@ -372,7 +372,7 @@ namespace TelsaVio.Data.Sql
         {
             SqlParameter[] prms = new SqlParameter[1];
             prms[0] = SqlHelper.createSqlParameter("@LOGIN_0090", SqlDbType.NVarChar, 50, getParameterValue(pLoginName));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_find_By_Login", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_find_By_Login", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 1)
             {
                 populateVO(vo, ds.Tables[0].Rows[0], false);
@@ -407,7 +407,7 @@ namespace TelsaVio.Data.Sql
 
         public DataSet ListForExport()
         {
-            return SqlHelper.ExecuteDataset("proc_T0090_USER_export_active", null, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T0090_USER_export_active", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         /// <summary>
@@ -419,7 +419,7 @@ namespace TelsaVio.Data.Sql
             List<UserVO> list = new List<UserVO>();
             SqlParameter[] prms = new SqlParameter[1];
             prms[0] = SqlHelper.createSqlParameter("@active", SqlDbType.Bit, active);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list_for_AT", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list_for_AT", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables.Count > 0)
             {
                 foreach (DataRow dr in ds.Tables[0].Rows)
@@ -459,7 +459,7 @@ namespace TelsaVio.Data.Sql
         public List<UserVO> ListActive()
         {
             List<UserVO> list = new List<UserVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list_active", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list_active", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables.Count > 0)
             {
                 foreach (DataRow dr in ds.Tables[0].Rows)
@@ -485,7 +485,7 @@ namespace TelsaVio.Data.Sql
             List<UserVO> list = new List<UserVO>();
             SqlParameter[] prms = new SqlParameter[1];
             prms[0] = SqlHelper.createSqlParameter("@ID_0100_BU", SqlDbType.UniqueIdentifier, getParameterValue(pBUId));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_User_list_for_AT_Report_for_BU", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_User_list_for_AT_Report_for_BU", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 UserVO vo = new UserVO();
@@ -530,7 +530,7 @@ namespace TelsaVio.Data.Sql
             List<UserVO> list = new List<UserVO>();
             SqlParameter[] prms = new SqlParameter[1];
             prms[0] = SqlHelper.createSqlParameter("@DATE", SqlDbType.DateTime, pDateTime);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_User_list_for_AT_Report_for_Date", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_User_list_for_AT_Report_for_Date", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 UserVO vo = new UserVO();
@@ -581,7 +581,7 @@ namespace TelsaVio.Data.Sql
             int index = 0;
             SqlParameter[] prms = new SqlParameter[1];
             prms[index++] = SqlHelper.createSqlParameter("@ID_0090", SqlDbType.UniqueIdentifier, pUserId);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_User_Info_for_AT", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_User_Info_for_AT", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             //read org unit data befor userdetail and personphoto data
             List<BEOrgUnitVO> orgUnitListTmp = new List<BEOrgUnitVO>();
@@ -821,7 +821,7 @@ namespace TelsaVio.Data.Sql
             prms[0] = SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, pAM.Id);
             prms[1] = SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, pFrom);
             prms[2] = SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, pTo);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_ListRepsForAM_inTime", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_ListRepsForAM_inTime", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables.Count == 0)
             {
                 return list;
@@ -847,7 +847,7 @@ namespace TelsaVio.Data.Sql
             PersonVO retValue = new PersonVO();
             SqlParameter[] prms = new SqlParameter[1];
             prms[0] = SqlHelper.createSqlParameter("@ID_0010_PERSON", SqlDbType.UniqueIdentifier, _vo.Person.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_AM_by_REP", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_AM_by_REP", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
                 return retValue;
@@ -871,7 +871,7 @@ namespace TelsaVio.Data.Sql
             prms.Add(SqlHelper.createSqlParameter("@FNAME_0010", SqlDbType.NVarChar, (string.IsNullOrEmpty(pFirstName) ? null : pFirstName)));
             prms.Add(SqlHelper.createSqlParameter("@LNAME_0010", SqlDbType.NVarChar, (string.IsNullOrEmpty(pLastName) ? null : pLastName)));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list_Doctors_filtered", prms.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list_Doctors_filtered", prms.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds.Tables.Count == 0)
             {
@@ -908,7 +908,7 @@ namespace TelsaVio.Data.Sql
             List<SqlParameter> prms = new List<SqlParameter>();
             prms.Add(SqlHelper.createSqlParameter("@INCLUDE_INACTIVE_USERS", SqlDbType.Bit, getParameterValue(pIncludeInactive)));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list_with_no_orgunits", prms.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_list_with_no_orgunits", prms.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -929,7 +929,7 @@ namespace TelsaVio.Data.Sql
             prms.Add(SqlHelper.createSqlParameter("@UserId", SqlDbType.UniqueIdentifier, getParameterValue(user)));
             prms.Add(SqlHelper.createSqlParameter("@OwnerId", SqlDbType.UniqueIdentifier, getParameterValue(owner)));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_relations", prms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0090_USER_relations", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             var result = new List<GeneralNodeDto>();
             foreach (DataRow dr in ds.Tables[0].Rows)
@@ -993,7 +993,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] prms = new SqlParameter[2];
             prms[0] = SqlHelper.createSqlParameter("@ID_0090", SqlDbType.UniqueIdentifier, userId);
             prms[1] = SqlHelper.createSqlParameter("@MinDate", ParameterDirection.Output, SqlDbType.Date, null);
-            SqlHelper.ExecuteNonQuery("sproc_SalesHistoricalDataRemovalGetDate", prms, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("sproc_SalesHistoricalDataRemovalGetDate", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // A NULL output parameter is returned as DateTime.MinValue, so callers can tell that
             // no date exists by comparing against that value rather than checking for null.
             return prms[1].Value is DBNull ? DateTime.MinValue : (DateTime)prms[1].Value;
@@ -1005,7 +1005,7 @@ namespace TelsaVio.Data.Sql
             prms.Add(SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, vo.Id));
             // A null scalar counts as zero, so a user with no matching tag gets false instead of
             // an exception.
-            int? count = Convert.ToInt32(SqlHelper.ExecuteScalar("proc_T0005_USERTAG_hasAdminTag", prms, CommandType.StoredProcedure, 300) ?? 0);
+            int? count = Convert.ToInt32(SqlHelper.ExecuteScalar("proc_T0005_USERTAG_hasAdminTag", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT) ?? 0);
 
             return count > 0;
         }

@@ -102,7 +102,7 @@ namespace TelsaVio.Data.Sql
         {
             List<UserDetailsVO> list = new List<UserDetailsVO>();
 
-            DataSet rsData = SqlHelper.ExecuteDataset("proc_T0094_USERDETAIL_list", null, CommandType.StoredProcedure, 300);
+            DataSet rsData = SqlHelper.ExecuteDataset("proc_T0094_USERDETAIL_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // A procedure returning no result set gives an empty list rather than an exception.
             if (rsData.Tables.Count == 0) return list;
@@ -138,7 +138,7 @@ namespace TelsaVio.Data.Sql
         {
             SqlParameter[] param = new SqlParameter[1];
             param[0] = SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, pUser.Id);
-            DataSet rsData = SqlHelper.ExecuteDataset("proc_T0094_USERDETAIL_find_for_User", param, CommandType.StoredProcedure, 300);
+            DataSet rsData = SqlHelper.ExecuteDataset("proc_T0094_USERDETAIL_find_for_User", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Unlike List, this assumes at least one result set and throws if none is returned.
             if (rsData.Tables[0].Rows.Count == 0) return null;
 

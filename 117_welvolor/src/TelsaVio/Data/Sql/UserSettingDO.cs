@@ -89,7 +89,7 @@ namespace TelsaVio.Data.Sql
 				};
 			DataSet ds;
 			ds = SqlHelper.ExecuteDataset("proc_T0091_SETTING_find_UserSetting", parameterArray,
-				System.Data.CommandType.StoredProcedure, 300);
+				System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			// Only the first result table is read; with no matching row the returned list is
 			// empty.
 			foreach (System.Data.DataRow dr in ds.Tables[0].Rows)
@@ -112,7 +112,7 @@ namespace TelsaVio.Data.Sql
 			// pChangeUser must not be null, because its LoginName is read unconditionally.
 			parameter[i++]=SqlHelper.createSqlParameter("@CHANGEUSER_0001",System.Data.SqlDbType.NVarChar,50,getParameterValue(pChangeUser.LoginName));
 			// 3) execute proc
-			SqlHelper.ExecuteNonQuery("proc_T0091_SETTING_save", parameter, System.Data.CommandType.StoredProcedure, 300);
+			SqlHelper.ExecuteNonQuery("proc_T0091_SETTING_save", parameter, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			// The Id parameter is InputOutput, so after the procedure runs it holds the Id it
 			// returned; copying it back lets a new setting keep the Id it was stored under.
 			pVO.Id=(Guid)parameter[0].Value;
@@ -140,7 +140,7 @@ namespace TelsaVio.Data.Sql
 			// 3) execute proc
 			if (tr == null)
 			{
-				SqlHelper.ExecuteNonQuery("proc_T0091_SETTING_save", parameter, System.Data.CommandType.StoredProcedure, 300);
+				SqlHelper.ExecuteNonQuery("proc_T0091_SETTING_save", parameter, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			}
 			else
 			{
@@ -216,7 +216,7 @@ namespace TelsaVio.Data.Sql
 		{
 
 			DataSet ds;
-			ds = SqlHelper.ExecuteDataset("proc_T0091_SETTING_list", null, CommandType.StoredProcedure, 300);
+			ds = SqlHelper.ExecuteDataset("proc_T0091_SETTING_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 			System.Collections.Generic.List<UserSettingVO> result = new System.Collections.Generic.List<UserSettingVO>();
 
@@ -235,7 +235,7 @@ namespace TelsaVio.Data.Sql
 		/// </summary>
 		public System.Collections.Generic.List<UserSettingVO> listForAT()
 		{
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0091_SETTING_list_for_AT", null, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0091_SETTING_list_for_AT", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			
 			System.Collections.Generic.List<UserSettingVO> result = new System.Collections.Generic.List<UserSettingVO>();
 

@@ -125,7 +125,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] args = new SqlParameter[1];
             args[0] = SqlHelper.createSqlParameter("@ID_0017", SqlDbType.UniqueIdentifier, vo.Id);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0017_WORKPLACE_find", args, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0017_WORKPLACE_find", args, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
                 return false;
 
@@ -138,7 +138,7 @@ namespace TelsaVio.Data.Sql
             args[0] = SqlHelper.createSqlParameter("@ID_0017", SqlDbType.UniqueIdentifier, vo.Id);
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0017_WORKPLACE_find_with_details", args,
-                                   CommandType.StoredProcedure, 300);
+                                   CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
                 return false;
             DataRow dr = ds.Tables[0].Rows[0];
@@ -162,7 +162,7 @@ namespace TelsaVio.Data.Sql
             var voList = new List<WorkplaceVO>();
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0017_WORKPLACE_list", null,
-                                   CommandType.StoredProcedure, 300);
+                                   CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // An empty result yields an empty list rather than null, so callers can always
             // enumerate it.
@@ -183,7 +183,7 @@ namespace TelsaVio.Data.Sql
             var voList = new List<WorkplaceVO>();
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0017_WORKPLACE_list_with_addresses", null,
-                                   CommandType.StoredProcedure, 300);
+                                   CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Unlike List, rows are read without base columns, so each object stays with IsLoaded
             // false.
@@ -213,7 +213,7 @@ namespace TelsaVio.Data.Sql
             args.Add(SqlHelper.createSqlParameter("@ID_0014_INSTUNIT", SqlDbType.UniqueIdentifier, pInstUnitId));
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0017_WORKPLACE_list_for_ids_with_addresses", args,
-                                   CommandType.StoredProcedure, 300);
+                                   CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0)
                 return voList;
@@ -234,7 +234,7 @@ namespace TelsaVio.Data.Sql
             var voList = new List<WorkplaceVO>();
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0017_WORKPLACE_list_for_users_AT", null,
-                                   CommandType.StoredProcedure, 300);
+                                   CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
                 return voList;
@@ -293,7 +293,7 @@ namespace TelsaVio.Data.Sql
             args.Add(SqlHelper.createSqlParameter("@ID_0015_POSITION5", SqlDbType.UniqueIdentifier, getParameterValue(pVO.Position5)));
             args.Add(SqlHelper.createSqlParameter("@ID_0023_WORKING_STATUS", SqlDbType.UniqueIdentifier, getParameterValue(pVO.WorkingStatus)));
 
-            SqlHelper.ExecuteNonQuery("proc_T0017_WORKPLACE_save", args.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0017_WORKPLACE_save", args.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The procedure writes the stored key back into the InputOutput parameter, so reading
             // it after the call gives a new record its Id and leaves an existing one unchanged;
             // this relies on @ID_0017 staying the first argument.
@@ -313,7 +313,7 @@ namespace TelsaVio.Data.Sql
             // The affected row count is read into i but the method reports true whenever the
             // procedure completes; any database error surfaces as an exception.
             i = SqlHelper.ExecuteNonQuery("proc_T0017_WORKPLACE_set_primary", args,
-                                                CommandType.StoredProcedure, 300);
+                                                CommandType.StoredProcedure, COMMAND_TIMEOUT);
             
             return true;
         }
@@ -345,7 +345,7 @@ namespace TelsaVio.Data.Sql
             var args = new List<SqlParameter>();
             args.Add(SqlHelper.createSqlParameter("@ID_0017_WORKPLACE_TO_LIVE", SqlDbType.UniqueIdentifier, getParameterValue(liveWpl)));
             args.Add(SqlHelper.createSqlParameter("@ID_0017_WORKPLACE_TO_DIE", SqlDbType.UniqueIdentifier, getParameterValue(deadWpl)));
-            SqlHelper.ExecuteNonQuery("proc_T0017_WORKPLACE_merge_duplicit", args.ToArray(), CommandType.StoredProcedure, 300);            
+            SqlHelper.ExecuteNonQuery("proc_T0017_WORKPLACE_merge_duplicit", args.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);            
             
         }
 
@@ -425,7 +425,7 @@ namespace TelsaVio.Data.Sql
             args.Add(SqlHelper.createSqlParameter("@ID_0015_POSITION5", SqlDbType.UniqueIdentifier, getParameterValue(pVO.Position5)));
             args.Add(SqlHelper.createSqlParameter("@ID_0023_WORKING_STATUS", SqlDbType.UniqueIdentifier, getParameterValue(pVO.WorkingStatus)));
 
-            SqlHelper.ExecuteNonQuery("proc_T0017_WORKPLACE_save_sync", args, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0017_WORKPLACE_save_sync", args, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Same write-back as in save: args[0] must remain the @ID_0017 InputOutput parameter
             // for this cast to read the stored key.
             pVO.Id = (Guid)args[0].Value;
@@ -473,7 +473,7 @@ namespace TelsaVio.Data.Sql
 
             // The method is an iterator, so the query runs only when the result is first
             // enumerated, and runs again on each new enumeration.
-            var ds = SqlHelper.ExecuteDataset(query.ToString(), args, CommandType.Text, 300);
+            var ds = SqlHelper.ExecuteDataset(query.ToString(), args, CommandType.Text, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 var vo = new WorkplaceVO();
@@ -493,7 +493,7 @@ namespace TelsaVio.Data.Sql
             var param = SqlHelper.createSqlParameter("@ID_0010", SqlDbType.UniqueIdentifier, personId);
             var ds = SqlHelper.ExecuteDataset(@"select min(PRIMARY_0017) as Min, max(PRIMARY_0017) as Max
                                                 from T0017_WORKPLACE 
-                                                where ID_0010_PERSON = @ID_0010", new SqlParameter[] { param }, CommandType.Text, 300);
+                                                where ID_0010_PERSON = @ID_0010", new SqlParameter[] { param }, CommandType.Text, COMMAND_TIMEOUT);
             var row = ds.Tables[0].Rows[0];
             // With no workplaces, MIN returns NULL and the result is (0, 0), the default pair,
             // which is indistinguishable from a person whose workplaces all have primary 0.

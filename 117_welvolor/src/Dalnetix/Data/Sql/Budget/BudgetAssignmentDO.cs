@@ -131,7 +131,7 @@ namespace dalnetix.Data.Sql.Budget
 
             // Command timeout of 300 is passed through to SqlHelper, as in every call in this
             // class.
-            DataSet dsResult = TelsaVio.Data.Sql.SqlHelper.ExecuteDataset("proc_T3505_BUDGETASSIGNMENT_list_WithRemainingAmount", parameters, CommandType.StoredProcedure, 300);
+            DataSet dsResult = TelsaVio.Data.Sql.SqlHelper.ExecuteDataset("proc_T3505_BUDGETASSIGNMENT_list_WithRemainingAmount", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (dsResult.Tables.Count < 1)
                 return returnCol;
 
@@ -161,7 +161,7 @@ namespace dalnetix.Data.Sql.Budget
             parameters[i++] = TelsaVio.Data.Sql.SqlHelper.createSqlParameter("@ID_0100_ORGUNIT", SqlDbType.UniqueIdentifier, (pOrgunitId == Guid.Empty) ? null : pOrgunitId);
             parameters[i++] = TelsaVio.Data.Sql.SqlHelper.createSqlParameter("@ID_0023_PERSONTYPE", SqlDbType.UniqueIdentifier, (pUserTypeId == Guid.Empty) ? null : pUserTypeId);
 
-            DataSet dsResult = TelsaVio.Data.Sql.SqlHelper.ExecuteDataset("proc_T3505_BUDGETASSIGNMENT_list", parameters, CommandType.StoredProcedure, 300);
+            DataSet dsResult = TelsaVio.Data.Sql.SqlHelper.ExecuteDataset("proc_T3505_BUDGETASSIGNMENT_list", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (dsResult.Tables.Count == 0)
                 return returnCol;
 
@@ -198,7 +198,7 @@ namespace dalnetix.Data.Sql.Budget
             parameters[i++] = TelsaVio.Data.Sql.SqlHelper.createSqlParameter("@BUDGET_ID_list",SqlDbType.VarChar, (pBudget != null) ? budgetString :null);
             parameters[i++] = TelsaVio.Data.Sql.SqlHelper.createSqlParameter("@ORGUNIT_ID_list", SqlDbType.VarChar, (pOrgUnit != null) ? orgUnitString : null);
                
-            DataSet dsResult = TelsaVio.Data.Sql.SqlHelper.ExecuteDataset("proc_T3505_BUDGETASSIGNMENT_forBudgetsBUsPeriods_list", parameters, CommandType.StoredProcedure, 300);
+            DataSet dsResult = TelsaVio.Data.Sql.SqlHelper.ExecuteDataset("proc_T3505_BUDGETASSIGNMENT_forBudgetsBUsPeriods_list", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (dsResult.Tables.Count < 1)
                 return returnCol;
@@ -282,7 +282,7 @@ namespace dalnetix.Data.Sql.Budget
             // An empty login name is sent as null; a null LoginName or change user throws here.
             parameters[i++] = TelsaVio.Data.Sql.SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("")) ? null : pChangeUser.LoginName);
 
-            TelsaVio.Data.Sql.SqlHelper.ExecuteNonQuery("proc_T3505_BUDGETASSIGNMENT_delete", parameters, CommandType.StoredProcedure, 300);
+            TelsaVio.Data.Sql.SqlHelper.ExecuteNonQuery("proc_T3505_BUDGETASSIGNMENT_delete", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -308,7 +308,7 @@ namespace dalnetix.Data.Sql.Budget
             // Currency is sent as a three-character fixed-length value.
             parameters[i++] = TelsaVio.Data.Sql.SqlHelper.createSqlParameter("@CURRENCY_3505", SqlDbType.Char, 3, pVO.Currency);
 
-            TelsaVio.Data.Sql.SqlHelper.ExecuteNonQuery("proc_T3505_BUDGETASSIGNMENT_save", parameters, CommandType.StoredProcedure, 300);
+            TelsaVio.Data.Sql.SqlHelper.ExecuteNonQuery("proc_T3505_BUDGETASSIGNMENT_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
     }

@@ -149,7 +149,7 @@ namespace dalnetix.Data.Sql.Budget
         public List<BudgetVO> list()
         {
             List<BudgetVO> L = new List<BudgetVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3500_BUDGET_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3500_BUDGET_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Both result sets are needed; if fewer come back the method returns an empty list
             // rather than budgets without their items.
@@ -251,7 +251,7 @@ namespace dalnetix.Data.Sql.Budget
         public List<BudgetPeriodVO> listPeriods()
         {
             List<BudgetPeriodVO> L = new List<BudgetPeriodVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3503_BUDGETPERIOD_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3503_BUDGETPERIOD_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Returns an empty list when the procedure gives no result set.
             if (ds.Tables.Count < 1)
@@ -278,7 +278,7 @@ namespace dalnetix.Data.Sql.Budget
             // An empty login name is sent as null instead of an empty string; the same rule is
             // used for every change-user parameter here.
             param[paramCount++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            SqlHelper.ExecuteNonQuery("proc_T3503_BUDGETPERIOD_save", param, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3503_BUDGETPERIOD_save", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // @ID_3503 is InputOutput, so after the call it holds the Id the procedure returned,
             // which may be newly assigned, and it is copied back onto the object.
@@ -293,7 +293,7 @@ namespace dalnetix.Data.Sql.Budget
             SqlParameter[] param = new SqlParameter[2];
             param[paramCount++] = SqlHelper.createSqlParameter("@ID_3503", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, getParameterValue(pBudgetPeriod.Id));
             param[paramCount++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            SqlHelper.ExecuteNonQuery("proc_T3503_BUDGETPERIOD_delete", param, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3503_BUDGETPERIOD_delete", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public void delete(BudgetVO pBudget, UserVO pChangeUser)
@@ -315,7 +315,7 @@ namespace dalnetix.Data.Sql.Budget
                     SqlParameter[] param = new SqlParameter[2];
                     param[paramCount++] = SqlHelper.createSqlParameter("@ID_3500", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, getParameterValue(pBudget.Id));
                     param[paramCount++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-                    SqlHelper.ExecuteNonQuery("proc_T3500_BUDGET_delete", param, CommandType.StoredProcedure, 300);
+                    SqlHelper.ExecuteNonQuery("proc_T3500_BUDGET_delete", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
                     // Only reached when every delete succeeded; otherwise disposing the scope
                     // rolls all of them back.
                     t.Complete();
@@ -337,7 +337,7 @@ namespace dalnetix.Data.Sql.Budget
                     // The two flags are sent as 0 or 1 integers, not as bit values.
                     param[paramCount++] = SqlHelper.createSqlParameter("@SHOWINANNUAL_3500", SqlDbType.Int, pBudget.ShowInAnnualSummary ? 1 : 0);
                     param[paramCount++] = SqlHelper.createSqlParameter("@SHOWINBUDGETTAB_3500", SqlDbType.Int, pBudget.ShowInBudgetTab ? 1 : 0);
-                    SqlHelper.ExecuteNonQuery("proc_T3500_BUDGET_save", param, CommandType.StoredProcedure, 300);
+                    SqlHelper.ExecuteNonQuery("proc_T3500_BUDGET_save", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
                     // EDItemsBudgeted must not be null here, unlike delete, which checks for it.
                     // Items are saved after the budget row, inside the same transaction, so a
@@ -369,7 +369,7 @@ namespace dalnetix.Data.Sql.Budget
             param[paramCount++] = SqlHelper.createSqlParameter("@ID_3500_BUDGET", SqlDbType.UniqueIdentifier, getParameterValue(pVO.BudgetId));
             param[paramCount++] = SqlHelper.createSqlParameter("@ID_3501_EDITEM", SqlDbType.UniqueIdentifier, getParameterValue(pVO.EDBudgetItem.Id));
             param[paramCount++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            SqlHelper.ExecuteNonQuery("proc_T3502_EDITEMSBUDGETED_save", param, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3502_EDITEMSBUDGETED_save", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         private void saveEDBudgetItemVO(EDBudgetItemVO pVO, UserVO pChangeUser)
@@ -387,7 +387,7 @@ namespace dalnetix.Data.Sql.Budget
             param[paramCount++] = SqlHelper.createSqlParameter("@ID_0700_COSTCENTER", SqlDbType.UniqueIdentifier, pVO.CostCenter != null ? getParameterValue(pVO.CostCenter.Id) : null);
             param[paramCount++] = SqlHelper.createSqlParameter("@ID_3006_EDENTRYDESCRIPTION", SqlDbType.UniqueIdentifier, getParameterValue(pVO.EntryDescription));
             param[paramCount++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            SqlHelper.ExecuteNonQuery("proc_T3501_EDBUDGETITEM_save", param, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3501_EDBUDGETITEM_save", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         private void deleteEDBudgetItemVO(EDBudgetItemVO pVO, UserVO pChangeUser)
@@ -399,7 +399,7 @@ namespace dalnetix.Data.Sql.Budget
             SqlParameter[] param = new SqlParameter[2];
             param[paramCount++] = SqlHelper.createSqlParameter("@ID_3501", SqlDbType.UniqueIdentifier, pVO.Id);
             param[paramCount++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            SqlHelper.ExecuteNonQuery("proc_T3501_EDBUDGETITEM_delete", param, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3501_EDBUDGETITEM_delete", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         private void deleteEDItemBudgetedVO(EDItemBudgetedVO pVO, UserVO pChangeUser)
@@ -414,7 +414,7 @@ namespace dalnetix.Data.Sql.Budget
             SqlParameter[] param = new SqlParameter[2];
             param[paramCount++] = SqlHelper.createSqlParameter("@ID_3502", SqlDbType.UniqueIdentifier, pVO.Id);
             param[paramCount++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            SqlHelper.ExecuteNonQuery("proc_T3502_EDITEMSBUDGETED_delete", param, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3502_EDITEMSBUDGETED_delete", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public DataTable ListByPeriod(BudgetPeriodVO period, List<PersonVO> reps)
@@ -435,7 +435,7 @@ namespace dalnetix.Data.Sql.Budget
                 sb.Remove(sb.Length - 1, 1);
             param.Add(SqlHelper.createSqlParameter("@REPS_LIST", SqlDbType.VarChar, -1, sb.ToString()));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3500_BUDGET_list_for_Period", param.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3500_BUDGET_list_for_Period", param.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Unlike the list methods this returns null, not an empty result, when there is no
             // table.

@@ -74,7 +74,7 @@ namespace Dalnetix.Data.Sql.Consulting
                 {
                     SqlHelper.createSqlParameter("@ID_0012_INSTITUTION", ParameterDirection.Input, SqlDbType.UniqueIdentifier, institutionId)  
                 };
-                DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_Get_Budget", parameters, CommandType.StoredProcedure, 300);
+                DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0064_DFVALUE_Get_Budget", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
                 // A result with no tables returns an empty list; a null DataSet would throw here.
                 if (dataSet.Tables.Count < 1)
                     return profiles;

@@ -75,7 +75,7 @@ namespace dalnetix.Data.Sql.EventManagement
                 SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, getParameterValue(owner)),
             ];
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0230_EVENTATTENDEE_listForEvent", sqlParameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0230_EVENTATTENDEE_listForEvent", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0)
                 return [];
 

@@ -54,7 +54,7 @@ namespace dalnetix.Data.Sql.EventManagement
         {
             List<CommissionVO> result = [];
             List<SqlParameter> sqlParameters = [];
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0240_COMMISSION_listUnproccessed", sqlParameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0240_COMMISSION_listUnproccessed", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0)
                 return result;
 

@@ -62,7 +62,7 @@ namespace dalnetix.Data.Sql.EventManagement
         public List<EventBudgetVO> ListForEvent(EventVO @event)
         {
             SqlParameter param = SqlHelper.createSqlParameter("@ID_0220_EVENT", SqlDbType.UniqueIdentifier, getParameterValue(@event));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0225_EVENT_BUDGET_listForEvent", new SqlParameter[] { param }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0225_EVENT_BUDGET_listForEvent", new SqlParameter[] { param }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0)
                 return [];
 

@@ -48,7 +48,7 @@ namespace dalnetix.Data.Sql.Tracking
 
             // The flag picks the stored procedure, so manager and user lists can differ in which
             // cars they include. Both calls pass the same parameters and timeout.
-            DataSet ds = SqlHelper.ExecuteDataset((!pUserIsManager ? "proc_T3055_CAR_list_for_User" : "proc_T3055_CAR_list_for_Manager"), _paramList.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset((!pUserIsManager ? "proc_T3055_CAR_list_for_User" : "proc_T3055_CAR_list_for_Manager"), _paramList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // When the first table has no rows, an empty list is returned rather than null, so
             // callers can iterate the result directly.
@@ -94,7 +94,7 @@ namespace dalnetix.Data.Sql.Tracking
             // whatever its validity dates.
             _paramList.Add(SqlHelper.createSqlParameter("@ID_3055", SqlDbType.UniqueIdentifier, getParameterValue(pCar)));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3056_USERCAR_list_for_car", _paramList.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3056_USERCAR_list_for_car", _paramList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count == 0)
             {
@@ -136,7 +136,7 @@ namespace dalnetix.Data.Sql.Tracking
             _paramList.Add(SqlHelper.createSqlParameter("@SPARE", SqlDbType.Bit, getParameterValue(getSpare)));
             _paramList.Add(SqlHelper.createSqlParameter("@HIDE_DEACTIVATED", SqlDbType.Bit, getParameterValue(pHideDeactivated)));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3055_CAR_list_for_OU_and_type", _paramList.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3055_CAR_list_for_OU_and_type", _paramList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count == 0)
             {
@@ -276,7 +276,7 @@ namespace dalnetix.Data.Sql.Tracking
             _paramList.Add(SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, !pValidFrom.HasValue ? null : (object)pValidFrom));
             _paramList.Add(SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, !pValidTo.HasValue ? null : (object)pValidTo));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3055_CAR_list_for_Users", _paramList.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3055_CAR_list_for_Users", _paramList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count == 0)
             {
@@ -312,7 +312,7 @@ namespace dalnetix.Data.Sql.Tracking
         {
             SqlParameter _sqlParam = SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, getParameterValue(driver));
 
-            return SqlHelper.ExecuteDataset("proc_T3055_CAR_required_service", new SqlParameter[] { _sqlParam }, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T3055_CAR_required_service", new SqlParameter[] { _sqlParam }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
     }
 }

@@ -89,7 +89,7 @@ namespace dalnetix.Data.Sql.Tracking
             _paramList.Add(SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, pUser == null ? null : getParameterValue(pUser.Id)));
             _paramList.Add(SqlHelper.createSqlParameter("@DATE", SqlDbType.DateTime, getParameterValue(pDate)));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0120_SEARCHCONFIG_list_TRACKING", _paramList.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0120_SEARCHCONFIG_list_TRACKING", _paramList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Returns false and leaves vo untouched when no configuration matches the user and
             // date.
@@ -112,7 +112,7 @@ namespace dalnetix.Data.Sql.Tracking
             // from each field's "Key".
             _paramList.Add(SqlHelper.createSqlParameter("@FIELDS", SqlDbType.NVarChar, -1, buildIdList(pFields, "Key")));
 
-            return SqlHelper.ExecuteDataset("proc_T0120_SEARCHCONFIG_search_TRACKING", _paramList.ToArray(), CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T0120_SEARCHCONFIG_search_TRACKING", _paramList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public List<TrackingConfigVO> ListTrackingConfigs()
@@ -120,7 +120,7 @@ namespace dalnetix.Data.Sql.Tracking
             List<TrackingConfigVO> ret = new List<TrackingConfigVO>();
             
             // The procedure takes no parameters and lists every tracking configuration.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0120_SEARCHCONFIG_list_TRACKING_for_AT", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0120_SEARCHCONFIG_list_TRACKING_for_AT", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count == 0)
             {

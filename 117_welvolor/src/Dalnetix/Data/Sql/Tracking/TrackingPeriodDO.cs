@@ -52,7 +52,7 @@ namespace dalnetix.Data.Sql.Tracking
             sqlParams.Add(SqlHelper.createSqlParameter("@ID_3055_CAR", SqlDbType.UniqueIdentifier, pCar == null ? null : getParameterValue(pCar.Id)));
 
             // Every call in this class uses a 300 second command timeout.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3051_TRACKINGPERIOD_list_for_Car", sqlParams.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3051_TRACKINGPERIOD_list_for_Car", sqlParams.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Only an empty first table returns early; with a null dataset or no tables, execution
             // falls through to the loop below.
             if (ds != null && ds.Tables.Count > 0)
@@ -99,7 +99,7 @@ namespace dalnetix.Data.Sql.Tracking
             List<SqlParameter> sqlParams = new List<SqlParameter>();            
             sqlParams.Add(SqlHelper.createSqlParameter("@ID_3055_CAR", SqlDbType.UniqueIdentifier, pCar == null ? null : getParameterValue(pCar.Id)));
             sqlParams.Add(SqlHelper.createSqlParameter("@DATE_FROM_3800", SqlDbType.DateTime, getParameterValue(pFromDate)));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3051_TRACKINGPERIOD_list_For_Car", sqlParams.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3051_TRACKINGPERIOD_list_For_Car", sqlParams.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds != null && ds.Tables.Count > 0)
             {
@@ -173,7 +173,7 @@ namespace dalnetix.Data.Sql.Tracking
         {
             List<TrackingPeriodVO> l = new List<TrackingPeriodVO>();
             List<SqlParameter> sqlParams = new List<SqlParameter>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3051_TRACKINGPERIOD_list", sqlParams.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3051_TRACKINGPERIOD_list", sqlParams.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds != null && ds.Tables.Count > 0)
             {
@@ -212,7 +212,7 @@ namespace dalnetix.Data.Sql.Tracking
             List<SqlParameter> sqlParams = new List<SqlParameter>();
             sqlParams.Add(SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, getParameterValue(pDateFrom)));
             sqlParams.Add(SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, getParameterValue(pDateTo)));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3051_TRACKINGPERIOD_list_for_date_range", sqlParams.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3051_TRACKINGPERIOD_list_for_date_range", sqlParams.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds != null && ds.Tables.Count > 0)
             {
@@ -279,7 +279,7 @@ namespace dalnetix.Data.Sql.Tracking
             sqlParams.Add(SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, pPeriod.Flag));
             sqlParams.Add(SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pPeriod.convertOriginToChar()));
 
-            SqlHelper.ExecuteNonQuery("proc_T3051_TRACKINGPERIOD_save_sync", sqlParams.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3051_TRACKINGPERIOD_save_sync", sqlParams.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Depends on the id staying at index 0 of the parameter list; moving it would read
             // back the wrong value.
             pPeriod.Id = (Guid)sqlParams[0].Value;
@@ -299,7 +299,7 @@ namespace dalnetix.Data.Sql.Tracking
             SqlParameter[] sqlParams = new SqlParameter[1];
             sqlParams[0] = SqlHelper.createSqlParameter("@ID_3051", SqlDbType.UniqueIdentifier, vo.Id);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3051_TRACKINGPERIOD_find", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3051_TRACKINGPERIOD_find", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Assumes at least one result table; a null dataset or one with no tables throws here.
             if (ds.Tables[0].Rows.Count == 0)
             {

@@ -41,7 +41,7 @@ namespace dalnetix.Data.Sql.Warehouse
                 SqlHelper.createSqlParameter("@ID_3700", SqlDbType.UniqueIdentifier, vo.Id)
             };
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3700_WAREHOUSE_find", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3700_WAREHOUSE_find", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // A missing row reports false and leaves vo untouched, so the caller's values stay as
             // they were.
             if (ds.Tables[0].Rows.Count == 0) return false;
@@ -123,7 +123,7 @@ namespace dalnetix.Data.Sql.Warehouse
                 SqlHelper.createSqlParameter("@VIEW_TYPE", SqlDbType.NVarChar, 20, viewType.ToString())
             };
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3700_WAREHOUSE_find_by_user", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3700_WAREHOUSE_find_by_user", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Returns null, not an empty list, when nothing matches; callers must check for null.
             if (ds.Tables[0].Rows.Count == 0) return null;
 
@@ -156,7 +156,7 @@ namespace dalnetix.Data.Sql.Warehouse
         public IList<WarehouseVO> listWarehouses()
         {
             var l = new List<WarehouseVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3700_WAREHOUSE_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3700_WAREHOUSE_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Returns null, not an empty list, when there are no rows.
             if (ds.Tables[0].Rows.Count == 0) return null;
 
@@ -174,13 +174,13 @@ namespace dalnetix.Data.Sql.Warehouse
         public IList<WarehouseVO> listWarehousesAll(bool activeOnly, bool activeUsersOnly)
         {
             var l = new List<WarehouseVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3700_WAREHOUSE_list_all", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3700_WAREHOUSE_list_all", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             var activeUser = new SqlParameter[] {
                 SqlHelper.createSqlParameter("@active", SqlDbType.Bit, activeUsersOnly)
             };
             // The user list is fetched even when activeUsersOnly is false; the @active flag
             // filters which users come back.
-            DataSet dsUsers = SqlHelper.ExecuteDataset("proc_T0090_USER_list_for_AT", activeUser, CommandType.StoredProcedure, 300);
+            DataSet dsUsers = SqlHelper.ExecuteDataset("proc_T0090_USER_list_for_AT", activeUser, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Returns null when there are no warehouses, but an empty list when all of them are
             // filtered out.
             if (ds.Tables[0].Rows.Count == 0) return null;
@@ -275,7 +275,7 @@ namespace dalnetix.Data.Sql.Warehouse
                 SqlHelper.createSqlParameter( "@ID_3700", SqlDbType.UniqueIdentifier, pVO.Id),
                 SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("")?null:pChangeUser.LoginName))
             };
-            SqlHelper.ExecuteNonQuery("proc_T3700_WAREHOUSE_delete", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3700_WAREHOUSE_delete", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Always returns true; failures surface only as exceptions from ExecuteNonQuery.
             return true;
         }
@@ -293,7 +293,7 @@ namespace dalnetix.Data.Sql.Warehouse
             parameters.Add(SqlHelper.createSqlParameter("@STATUS_3700", SqlDbType.NVarChar, WarehouseStatusMapper.ToString(pVO.Status)));
             parameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("")?null:pChangeUser.LoginName)));
 
-            SqlHelper.ExecuteNonQuery("proc_T3700_WAREHOUSE_save", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3700_WAREHOUSE_save", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // parameters[0] must stay the @ID_3700 parameter, or the wrong value is read back as
             // the id.
             pVO.Id = (Guid)((SqlParameter)parameters[0]).Value;
@@ -318,7 +318,7 @@ namespace dalnetix.Data.Sql.Warehouse
                 SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin))
             };
 
-            SqlHelper.ExecuteNonQuery("proc_T3700_WAREHOUSE_save_sync", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3700_WAREHOUSE_save_sync", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Relies on @ID_3700 staying first in the array.
             pVO.Id = (Guid)((SqlParameter)parameters[0]).Value;
             return true;
@@ -345,7 +345,7 @@ namespace dalnetix.Data.Sql.Warehouse
 
         public DataSet listOrgUnitTree()
         {
-            return SqlHelper.ExecuteDataset("proc_T3700_WAREHOUSE_list_treeview", null, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T3700_WAREHOUSE_list_treeview", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public List<ProductBatchVO> GetProductList(WarehouseVO warehouse)
@@ -397,7 +397,7 @@ namespace dalnetix.Data.Sql.Warehouse
             };
 
             return SqlHelper.ExecuteDataset("proc_T3700_WAREHOUSE_summaryByProducts", parameters.ToArray(),
-                CommandType.StoredProcedure, 300);
+                CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public WarehouseVO GetSuperiorWarehouse(WarehouseVO warehouse)

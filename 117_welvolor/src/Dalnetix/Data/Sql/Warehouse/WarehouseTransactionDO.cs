@@ -138,13 +138,13 @@ namespace dalnetix.Data.Sql.Warehouse
 					SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, pDateFrom.Equals(DateTime.MinValue) ? null : (object) pDateFrom),
 					SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, pDateTo.Equals(DateTime.MinValue) ? null : (object) pDateTo)
                 };
-            return SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_counts_by_RefBe", param, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_counts_by_RefBe", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public List<WarehouseTransactionVO> GetWFC(WarehouseVO wvo)
         {
             var warehouseParam = SqlHelper.createSqlParameter("@ID_3700_WAREHOUSE", SqlDbType.UniqueIdentifier, wvo.Id);
-            var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_find_WFC_by_warehouse", new[] { warehouseParam }, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_find_WFC_by_warehouse", new[] { warehouseParam }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // An empty result gives null here, not an empty list, unlike the other list methods.
             // Callers have to check for null.
             if (ds.Tables[0].Rows.Count == 0)
@@ -176,7 +176,7 @@ namespace dalnetix.Data.Sql.Warehouse
         	// An empty login name is sent as NULL. pChangeUser and its LoginName must not be null,
         	// or Equals throws.
         	param[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
-            index = SqlHelper.ExecuteNonQuery("proc_T3710_WHTRANSACTION_docid_update", param, CommandType.StoredProcedure, 300);
+            index = SqlHelper.ExecuteNonQuery("proc_T3710_WHTRANSACTION_docid_update", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The id is read back from the first parameter after the call. The method always
             // returns true; a failure shows up as an exception from ExecuteNonQuery.
             pVO.Id = (Guid) param[0].Value;
@@ -192,7 +192,7 @@ namespace dalnetix.Data.Sql.Warehouse
 		{
 			var replyParam = SqlHelper.createSqlParameter("@ID_3700_WAREHOUSE", SqlDbType.UniqueIdentifier, (BaseDO.getParameterValue(warehouse)));
 			
-			var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_find_by_warehouse", new[] { replyParam }, CommandType.StoredProcedure, 300);
+			var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_find_by_warehouse", new[] { replyParam }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			// The loop below reads tables 0 to 5 by position: transactions, items, warehouses,
 			// persons, institutions, activities. Fewer tables would fail with an index error
 			// further down, so the count is checked before any row is read.
@@ -291,7 +291,7 @@ namespace dalnetix.Data.Sql.Warehouse
 			parrams.Add(SqlHelper.createSqlParameter("@ID_0001_TARGET", SqlDbType.UniqueIdentifier, (BaseDO.getParameterValue(target))));
 			parrams.Add(SqlHelper.createSqlParameter("@TRANSFERDATE_3710", SqlDbType.DateTime, (BaseDO.getParameterValue(transferDate))));
 
-			var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_find_by_target_date", parrams.ToArray(), CommandType.StoredProcedure, 300);
+			var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_find_by_target_date", parrams.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			// When several transactions match, only the first row is used. No match gives null.
 			if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
 			{
@@ -311,7 +311,7 @@ namespace dalnetix.Data.Sql.Warehouse
 			// of range.
 			parrams.Add(SqlHelper.createSqlParameter("@TRANSFERDATE_3710", SqlDbType.DateTime, (transferDate)));
 
-			var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_find_by_owner_date", parrams.ToArray(), CommandType.StoredProcedure, 300);
+			var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_find_by_owner_date", parrams.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			if (ds == null || ds.Tables.Count == 0)
 			{
 				return new List<WarehouseTransactionVO>();
@@ -334,7 +334,7 @@ namespace dalnetix.Data.Sql.Warehouse
 					SqlHelper.createSqlParameter("@ROLE_LIST", SqlDbType.NVarChar, buildIdList(roles.ToArray())),
 					SqlHelper.createSqlParameter("@TRANSACTION_LIST", SqlDbType.NVarChar, buildIdList(transactions.ToArray())),
 				};
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T3713_WHPRINTTEMPLATE_list_for_UserRights_and_Transactions", param, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T3713_WHPRINTTEMPLATE_list_for_UserRights_and_Transactions", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			if (ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
 				return result;
 
@@ -350,7 +350,7 @@ namespace dalnetix.Data.Sql.Warehouse
 		public List<WarehousePrintTemplateVO> ListTemplates()
 		{
 			var result = new List<WarehousePrintTemplateVO>();
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T3713_WHPRINTTEMPLATE_list", null, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T3713_WHPRINTTEMPLATE_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			if (ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
 				return result;
 
@@ -366,7 +366,7 @@ namespace dalnetix.Data.Sql.Warehouse
 		public List<WarehousePrintTemplateRightVO> ListTemplateAssignments()
 		{
 			var result = new List<WarehousePrintTemplateRightVO>();
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T3720_WHPRINTTEMPLATERIGHT_list", null, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T3720_WHPRINTTEMPLATERIGHT_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			if (ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
 				return result;
 
@@ -437,7 +437,7 @@ namespace dalnetix.Data.Sql.Warehouse
             if (refBe == null) throw new ArgumentNullException("refBe");
 
             var param = SqlHelper.createSqlParameter("@RefBeId", SqlDbType.UniqueIdentifier, refBe.Id);
-            return SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_summaryForRefBe", new[] { param }, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_summaryForRefBe", new[] { param }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public List<WarehouseTransactionVO> ListByTargetDateAndOwner(IValueObject target, DateTime pTransferDate, UserVO pWarehouseOwner)
@@ -447,7 +447,7 @@ namespace dalnetix.Data.Sql.Warehouse
             var targetParam = SqlHelper.createSqlParameter("@TargetId", SqlDbType.UniqueIdentifier, target.Id);
             var dateParam = SqlHelper.createSqlParameter("@TransferDate", SqlDbType.DateTime, BaseDO.getParameterValue(pTransferDate));
             var ownerParam = SqlHelper.createSqlParameter("@WarehouseOwner", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pWarehouseOwner));
-            var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_listByTargetAndDate", new[] { targetParam, dateParam, ownerParam }, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_listByTargetAndDate", new[] { targetParam, dateParam, ownerParam }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
                 return new List<WarehouseTransactionVO>();
@@ -466,7 +466,7 @@ namespace dalnetix.Data.Sql.Warehouse
             var toDateParam = SqlHelper.createSqlParameter("@TRANSFERDATETO_3710", SqlDbType.DateTime, BaseDO.getParameterValue(pToDate));
             // Guid.Empty means no owner filter and is sent as NULL.
             var userParam = SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, (pUserId == Guid.Empty ? (Guid?) null : (Guid?) pUserId));
-            var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_listByDateRangeAndOwner", new[] { fromDateParam, toDateParam, userParam }, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_listByDateRangeAndOwner", new[] { fromDateParam, toDateParam, userParam }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
                 return result;
@@ -535,7 +535,7 @@ namespace dalnetix.Data.Sql.Warehouse
             param.Add(SqlHelper.createSqlParameter("@SinceDate", SqlDbType.DateTime, since));
             param.Add(SqlHelper.createSqlParameter("@ExcludedTransactionId", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(excludedTransaction)));
 
-            var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_ProductTypePrice", param, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_ProductTypePrice", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0)
             {
                 return new Dictionary<String, Decimal>();

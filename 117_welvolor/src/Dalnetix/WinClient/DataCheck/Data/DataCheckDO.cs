@@ -68,7 +68,7 @@ namespace Dalnetix.WinClient.DataCheck.Data
                 parameters.Add(SqlHelper.createSqlParameter("@TO", SqlDbType.Int, getParameterValue(rangeTo)));
             }
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0190_DATACHECK_List_with_details", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0190_DATACHECK_List_with_details", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Tables: 0 checks, 1 their parameters, 2 their translation links, 3 the translations.
             if (ds == null || ds.Tables.Count != 4)
@@ -105,7 +105,7 @@ namespace Dalnetix.WinClient.DataCheck.Data
                 SqlHelper.createSqlParameter("@ID_0190", SqlDbType.UniqueIdentifier, getParameterValue(dataCheck)),
                 SqlHelper.createSqlParameter("@IDS", SqlDbType.NVarChar, -1, string.Join(",", ids ?? Enumerable.Empty<string>()))
             };
-            return SqlHelper.ExecuteDataset("proc_T0190_DATACHECK_List_SalesData_Periods", parameters, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T0190_DATACHECK_List_SalesData_Periods", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         protected override List<SqlParameter> PrepareSaveParameters(DataCheckVO values)

@@ -88,7 +88,7 @@ namespace Dalnetix.WinClient.DataCheck.Data
             {
                 sqlParams.Add(SqlHelper.createSqlParameter("@Section", SqlDbType.NVarChar, 50, section));
             }
-            DataSet dataset = SqlHelper.ExecuteDataset("proc_T0193_DATACHECK_ROLE_get_DataChecks", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet dataset = SqlHelper.ExecuteDataset("proc_T0193_DATACHECK_ROLE_get_DataChecks", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Any other table count, or no dataset, gives an empty list instead of an exception;
             // table 0 holds the checks and table 1 their parameters.

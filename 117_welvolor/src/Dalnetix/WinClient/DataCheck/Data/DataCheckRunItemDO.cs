@@ -86,7 +86,7 @@ namespace Dalnetix.WinClient.DataCheck.Data
                 // its member names are the stored status values.
                 l.Add(SqlHelper.createSqlParameter("@STATUS_0188", SqlDbType.VarChar, 50, status));
             }
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0188_DATACHECK_RUN_ITEM_find_for_User_and_State", l, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0188_DATACHECK_RUN_ITEM_find_for_User_and_State", l, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0)
             {
                 // A missing result table gives an empty list, not null, unlike GetData in the data
@@ -115,13 +115,13 @@ namespace Dalnetix.WinClient.DataCheck.Data
             // An empty login is sent as null so the procedure can use its own default instead of
             // an empty name. A null changeUser or LoginName throws before the call.
             plist.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, changeUser.LoginName.Equals("") ? null : changeUser.LoginName));
-            SqlHelper.ExecuteNonQuery("proc_T0188_DATACHECK_RUN_ITEM_runClient", plist.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0188_DATACHECK_RUN_ITEM_runClient", plist.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
         public void RunServer(DataCheckRunItemVO dataCheck)
         {
             Microsoft.Data.SqlClient.SqlParameter p = SqlHelper.createSqlParameter("@ID_0188", SqlDbType.UniqueIdentifier, dataCheck.Id);
 
-            SqlHelper.ExecuteNonQuery("proc_T0188_DATACHECK_RUN_ITEM_runServer", new Microsoft.Data.SqlClient.SqlParameter[] { p }, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0188_DATACHECK_RUN_ITEM_runServer", new Microsoft.Data.SqlClient.SqlParameter[] { p }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public void CheckClient(DataCheckRunItemVO dataCheck, UserVO changeUser)
@@ -129,7 +129,7 @@ namespace Dalnetix.WinClient.DataCheck.Data
             List<Microsoft.Data.SqlClient.SqlParameter> plist = new List<Microsoft.Data.SqlClient.SqlParameter>();
             plist.Add(SqlHelper.createSqlParameter("@ID_0188", SqlDbType.UniqueIdentifier, dataCheck.Id));
             plist.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, changeUser.LoginName.Equals("") ? null : changeUser.LoginName));
-            SqlHelper.ExecuteNonQuery("proc_T0188_DATACHECK_RUN_ITEM_checkClient", plist.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0188_DATACHECK_RUN_ITEM_checkClient", plist.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         /// <summary>
@@ -163,14 +163,14 @@ namespace Dalnetix.WinClient.DataCheck.Data
         public void AddServerDatacheckDataToSyncPackage(DataCheckRunItemVO item)
         {
             Microsoft.Data.SqlClient.SqlParameter p = SqlHelper.createSqlParameter("@ID_0188", SqlDbType.UniqueIdentifier, item.Id);
-            SqlHelper.ExecuteNonQuery("proc_9505_SYNCPACKAGE_create_DataCheckServerData_Package", new Microsoft.Data.SqlClient.SqlParameter[] { p }, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_9505_SYNCPACKAGE_create_DataCheckServerData_Package", new Microsoft.Data.SqlClient.SqlParameter[] { p }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public List<DataCheckRunItemDto> ListDtosForRun(Guid DataCheckRunId)
         {
             List<Microsoft.Data.SqlClient.SqlParameter> l = new List<Microsoft.Data.SqlClient.SqlParameter>();
             l.Add(SqlHelper.createSqlParameter("@ID_0189_DATACHECK_RUN", SqlDbType.UniqueIdentifier, DataCheckRunId));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0188_DATACHECK_RUN_ITEM_ListDtosForRun", l, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0188_DATACHECK_RUN_ITEM_ListDtosForRun", l, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Unlike Find, there is no null check on the DataSet, so a missing result table throws
             // here.

@@ -49,7 +49,7 @@ namespace Dalnetix.WinClient.DataCheck.Data
             l.Add(SqlHelper.createSqlParameter("@TYPE_0187", SqlDbType.VarChar, 20, type));
             // The 300 passed here is the command timeout in seconds, longer than the usual
             // default, because chunked XML data can be large.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0187_DATACHECK_DATA_getData", l.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0187_DATACHECK_DATA_getData", l.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0)
             {
                 // Callers must handle null here: a missing result table gives null, while a table

@@ -70,7 +70,7 @@ namespace Dalnetix.WinClient.DataCheck.Data
             parms.Add(SqlHelper.createSqlParameter("@ID_0096_ROLE", SqlDbType.UniqueIdentifier, getParameterValue(role)));
             parms.Add(SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, getParameterValue(datacheckUser)));
 
-            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0193_DATACHECK_ROLE_list_TimeDependentSchedules", parms, System.Data.CommandType.StoredProcedure, 300);
+            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0193_DATACHECK_ROLE_list_TimeDependentSchedules", parms, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // A missing result set or a missing key column yields an empty list, not an exception.
             if (dataSet == null || dataSet.Tables.Count == 0 || !dataSet.Tables[0].Columns.Contains("KEY_0023_SECTION") || !dataSet.Tables[0].Columns.Contains("KEY_0023_SCHEDULE"))
                 return new List<SectionSchedulePair>();

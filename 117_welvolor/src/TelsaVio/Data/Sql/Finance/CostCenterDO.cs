@@ -177,7 +177,7 @@ namespace TelsaVio.Data.Sql.Finance
             sqlParams[0] = SqlHelper.createSqlParameter("@ID_0700", SqlDbType.UniqueIdentifier, vo.Id); ;
             // No row means no match. The found row fills the passed object in place, including its
             // base fields.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -194,7 +194,7 @@ namespace TelsaVio.Data.Sql.Finance
             SqlParameter[] sqlParams = new SqlParameter[1];
             sqlParams[0] = SqlHelper.createSqlParameter("@ID_0700", SqlDbType.UniqueIdentifier, vo.Id); ;
             // Same as find, but runs the procedure for deactivated cost centers.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_deactivated", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_deactivated", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -229,7 +229,7 @@ namespace TelsaVio.Data.Sql.Finance
             sqlParams[i++] = SqlHelper.createSqlParameter("@CORPORATE_0700", SqlDbType.Int, pVO.IsCorporate ? 1 : 0);
             sqlParams[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
 
-            i = SqlHelper.ExecuteNonQuery("proc_T0700_COSTCENTER_save", sqlParams, CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T0700_COSTCENTER_save", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The output value is only available after ExecuteNonQuery returns, so this read must
             // stay after the call.
             pVO.Id = (Guid)sqlParams[0].Value;
@@ -268,7 +268,7 @@ namespace TelsaVio.Data.Sql.Finance
 
             if (tr == null)
             {
-                SqlHelper.ExecuteNonQuery("proc_T0700_COSTCENTER_save", sqlParams, CommandType.StoredProcedure, 300);
+                SqlHelper.ExecuteNonQuery("proc_T0700_COSTCENTER_save", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             }
             else
             {
@@ -309,7 +309,7 @@ namespace TelsaVio.Data.Sql.Finance
             sqlParams[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pVO.ChangedUser);
             sqlParams[i++] = SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, pVO.Flag);
 
-            i = SqlHelper.ExecuteNonQuery("proc_T0700_COSTCENTER_save_sync", sqlParams, CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T0700_COSTCENTER_save_sync", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pVO.Id = (Guid)sqlParams[0].Value;
             return true;
         }//save
@@ -343,7 +343,7 @@ namespace TelsaVio.Data.Sql.Finance
             sqlParams[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
             // The row count from the call is not checked, so this returns true whenever no
             // exception is thrown.
-            i = SqlHelper.ExecuteNonQuery("proc_T0700_COSTCENTER_delete", sqlParams, CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T0700_COSTCENTER_delete", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }//delete
 
@@ -352,7 +352,7 @@ namespace TelsaVio.Data.Sql.Finance
             List<CostCenterVO> l = new List<CostCenterVO>();
             // A null dataset or one with no tables gives an empty list. The other list methods
             // read Tables[0] directly.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds != null && ds.Tables.Count > 0)
             {
                 foreach (DataRow dr in ds.Tables[0].Rows)
@@ -368,7 +368,7 @@ namespace TelsaVio.Data.Sql.Finance
         public ArrayList listAllWithNoValid()
         {
             ArrayList l = new ArrayList();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_list_with_No_Valid", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_list_with_No_Valid", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 CostCenterVO vo = new CostCenterVO();
@@ -384,7 +384,7 @@ namespace TelsaVio.Data.Sql.Finance
             SqlParameter[] sqlParams = new SqlParameter[1];
             // An empty number is sent as DBNull.
             sqlParams[0] = SqlHelper.createSqlParameter("@NO_0700", SqlDbType.VarChar, pNo != String.Empty ? (object)pNo : (object)DBNull.Value);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_list_duplicates", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_list_duplicates", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 CostCenterVO vo = new CostCenterVO();
@@ -400,7 +400,7 @@ namespace TelsaVio.Data.Sql.Finance
             SqlParameter[] sqlParams = new SqlParameter[1];
             // pGroup must not be null, since its Id is read directly.
             sqlParams[0] = SqlHelper.createSqlParameter("@ID_0701_CCGROUP", SqlDbType.UniqueIdentifier, pGroup.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_for_Group", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_for_Group", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 CostCenterVO vo = new CostCenterVO();
@@ -419,7 +419,7 @@ namespace TelsaVio.Data.Sql.Finance
             // pBU and pGroup must not be null, since their Ids are read directly.
             sqlParams[0] = SqlHelper.createSqlParameter("@ID_0100_BU", SqlDbType.UniqueIdentifier, pBU.Id);
             sqlParams[1] = SqlHelper.createSqlParameter("@ID_0701_CCGROUP", SqlDbType.UniqueIdentifier, pGroup.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_list_for_group_and_BU", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_list_for_group_and_BU", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 CostCenterVO vo = new CostCenterVO();
@@ -441,7 +441,7 @@ namespace TelsaVio.Data.Sql.Finance
             // yet.
             sqlParams[0] = SqlHelper.createSqlParameter("@ID_0001_REFOBJ", SqlDbType.UniqueIdentifier, pRefObj == null || pRefObj.IsNew ? null : (object)pRefObj.Id);
             sqlParams[1] = SqlHelper.createSqlParameter("@REFERENCE_DATE", SqlDbType.DateTime, !pReferenceDate.HasValue ? null : (object)pReferenceDate);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_for_Alloc_Ref", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_for_Alloc_Ref", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -465,7 +465,7 @@ namespace TelsaVio.Data.Sql.Finance
             // as it is.
             var cparam = SqlHelper.createSqlParameter("@ID_0001_BREFOBJ", SqlDbType.UniqueIdentifier, costCenter == null || costCenter.IsNew ? null : (object)costCenter.Id);
             SqlParameter[] sqlParams = new SqlParameter[] { cparam };
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_for_Alloc_Ref_AT", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_for_Alloc_Ref_AT", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -483,7 +483,7 @@ namespace TelsaVio.Data.Sql.Finance
             SqlParameter[] sqlParams = new SqlParameter[1];
             sqlParams[0] = SqlHelper.createSqlParameter("@ID_0001_REFOBJ", SqlDbType.UniqueIdentifier, pRefObj == null || pRefObj.IsNew ? null : (object)pRefObj.Id);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_for_Alloc_Ref_historical_only", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_for_Alloc_Ref_historical_only", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -507,7 +507,7 @@ namespace TelsaVio.Data.Sql.Finance
             sqlParams[1] = SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, !pDateFrom.HasValue ? null : (object)pDateFrom);
             sqlParams[2] = SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, !pDateTo.HasValue ? null : (object)pDateTo);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_for_Alloc_Ref_date_intersect", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_for_Alloc_Ref_date_intersect", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -562,7 +562,7 @@ namespace TelsaVio.Data.Sql.Finance
                 SqlHelper.createSqlParameter("@ID_0700_CHILD", SqlDbType.UniqueIdentifier, getParameterValue(costCenter))
             };
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_get_parent", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_get_parent", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {

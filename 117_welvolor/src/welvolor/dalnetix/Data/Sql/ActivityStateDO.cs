@@ -63,7 +63,7 @@ namespace welvolor.dalnetix.Data.Sql
         {
             List<SqlParameter> parameters = new List<SqlParameter>();
             parameters.Add(SqlHelper.createSqlParameter("@ID_0200_ACTIVITY", SqlDbType.UniqueIdentifier, getParameterValue(vo)));
-            DataSet dst = SqlHelper.ExecuteDataset("proc_T0208_ACTIVITYSTATE_find_for_activity", parameters, CommandType.StoredProcedure, 300);
+            DataSet dst = SqlHelper.ExecuteDataset("proc_T0208_ACTIVITYSTATE_find_for_activity", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (dst.Tables.Count == 1 && dst.Tables[0].Rows.Count == 1)
             {
                 ActivityStateVO ret = PopulateVO(dst.Tables[0].Rows[0], true);

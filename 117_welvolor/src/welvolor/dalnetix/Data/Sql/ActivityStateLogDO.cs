@@ -86,7 +86,7 @@ namespace welvolor.dalnetix.Data.Sql
         public ActivityStateLogVO  GetLocation(Guid activityId)
         {
 		    SqlParameter activityParameter = SqlHelper.createSqlParameter("@ID_0200_ACTIVITY", SqlDbType.UniqueIdentifier, activityId);
-            DataSet result = SqlHelper.ExecuteDataset("proc_T0209_ACTIVITYSTATELOG_getActivityLocation", new SqlParameter[] {activityParameter	}, CommandType.StoredProcedure, 300);
+            DataSet result = SqlHelper.ExecuteDataset("proc_T0209_ACTIVITYSTATELOG_getActivityLocation", new SqlParameter[] {activityParameter	}, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (result == null || result.Tables.Count == 0 || result.Tables[0].Rows.Count == 0)
                 return null;
 

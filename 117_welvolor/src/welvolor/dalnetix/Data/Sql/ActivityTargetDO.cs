@@ -79,7 +79,7 @@ namespace welvolor.dalnetix.Data.Sql
         {
           List<ActivityTargetVO> items = new List<ActivityTargetVO>();
           SqlParameter[] parameters = { SqlHelper.createSqlParameter("@ID_0200_ACTIVITY", SqlDbType.UniqueIdentifier, getParameterValue(pActivity)) };
-          DataSet dst = SqlHelper.ExecuteDataset("proc_T0204_ACTIVITYTARGET_find_for_Activity", parameters, CommandType.StoredProcedure, 300);
+          DataSet dst = SqlHelper.ExecuteDataset("proc_T0204_ACTIVITYTARGET_find_for_Activity", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
           // Assumes the procedure always returns at least one table; Tables[0] throws otherwise.
           foreach (DataRow dr in dst.Tables[0].Rows)

@@ -171,7 +171,7 @@ namespace welvolor.dalnetix.Data.Sql
             // is called on it.
             p.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (changeUser.LoginName.Equals("")) ? null : changeUser.LoginName));
 
-            await SqlHelper.ExecuteNonQueryAsync("proc_T0180_AUDIT_save", p, CommandType.StoredProcedure, 300).ConfigureAwait(false);
+            await SqlHelper.ExecuteNonQueryAsync("proc_T0180_AUDIT_save", p, CommandType.StoredProcedure, COMMAND_TIMEOUT).ConfigureAwait(false);
 
             // Items are written only after the audit row is saved. The first item that fails to
             // save stops the loop with false. Items saved before it, and the audit row, stay
@@ -267,7 +267,7 @@ namespace welvolor.dalnetix.Data.Sql
             // An empty login name is sent as null, the same as in SaveAsync.
             parameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (changeUser.LoginName.Equals("")) ? null : changeUser.LoginName));
             
-            SqlHelper.ExecuteNonQuery("proc_T0180_AUDIT_save", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0180_AUDIT_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (saveItems)
             {
@@ -302,7 +302,7 @@ namespace welvolor.dalnetix.Data.Sql
         {
             SqlParameter idPar = SqlHelper.createSqlParameter("@ID_0180", SqlDbType.UniqueIdentifier, audit.Id);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0180_AUDIT_find", new SqlParameter[] { idPar }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0180_AUDIT_find", new SqlParameter[] { idPar }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds.Tables[0].Rows.Count == 0)
             {
@@ -326,7 +326,7 @@ namespace welvolor.dalnetix.Data.Sql
 
             SqlParameter auditPar = SqlHelper.createSqlParameter("@ID_0180_AUDIT", SqlDbType.UniqueIdentifier, getParameterValue(audit));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0181_AUDIT_ITEM_list_for_Audit", new SqlParameter[] { auditPar }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0181_AUDIT_ITEM_list_for_Audit", new SqlParameter[] { auditPar }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
@@ -375,7 +375,7 @@ namespace welvolor.dalnetix.Data.Sql
                 parameters.Add(SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, vo.Flag));
                 parameters.Add(SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, vo.convertOriginToChar(vo.Origin)));
                 
-                SqlHelper.ExecuteNonQuery("proc_T0180_AUDIT_save_sync", parameters.ToArray(), CommandType.StoredProcedure, 300);
+                SqlHelper.ExecuteNonQuery("proc_T0180_AUDIT_save_sync", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
                 return true;
             }
@@ -408,7 +408,7 @@ namespace welvolor.dalnetix.Data.Sql
                 parameters.Add(SqlHelper.createSqlParameter("@Status", SqlDbType.VarChar, 20, status));
             }
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0180_AUDIT_list_DataCheck_for_admin", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0180_AUDIT_list_DataCheck_for_admin", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {

@@ -43,7 +43,7 @@ namespace welvolor.dalnetix.Data.Sql
             SqlHelper.ExecuteNonQuery($@"declare @parentId uniqueidentifier
                     select @parentId = ID_0012 from T0012_INSTITUTION where IDNO{idnoNo}_0012 = @parentIdno
                     exec proc_T0022_BERELATION_save @ID_0001_A = @parentId, @ID_0001_B = @childId,
-                     @PRIMARY_0022 = 0, @CHANGEUSER_0001 = @changeUser, @KEY_0020_RELTYPE = 'ACHAINPROVIDERBMEMBE'", pa, CommandType.Text, 300);
+                     @PRIMARY_0022 = 0, @CHANGEUSER_0001 = @changeUser, @KEY_0020_RELTYPE = 'ACHAINPROVIDERBMEMBE'", pa, CommandType.Text, COMMAND_TIMEOUT);
         }
 
         public void SaveParentInsitution(Guid parentId, Guid childId, string changeUser)
@@ -59,7 +59,7 @@ namespace welvolor.dalnetix.Data.Sql
             // passed directly.
             SqlHelper.ExecuteNonQuery($@"
                     exec proc_T0022_BERELATION_save @ID_0001_A = @parentId, @ID_0001_B = @childId,
-                     @PRIMARY_0022 = 0, @CHANGEUSER_0001 = @changeUser, @KEY_0020_RELTYPE = 'ACHAINPROVIDERBMEMBE'", pa, CommandType.Text, 300);
+                     @PRIMARY_0022 = 0, @CHANGEUSER_0001 = @changeUser, @KEY_0020_RELTYPE = 'ACHAINPROVIDERBMEMBE'", pa, CommandType.Text, COMMAND_TIMEOUT);
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace welvolor.dalnetix.Data.Sql
                 )
             };
 
-            SqlHelper.ExecuteNonQuery($"proc_{TableFullName}_save", pa, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery($"proc_{TableFullName}_save", pa, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
     }
 }

@@ -58,7 +58,7 @@ namespace welvolor.dalnetix.Data.Sql
         public bool Find(Tvo vo)
         {
             SqlParameter pa = SqlHelper.createSqlParameter(IdParamName, System.Data.SqlDbType.UniqueIdentifier, vo.Id);
-            System.Data.DataSet data = SqlHelper.ExecuteDataset("proc_" + TableFullName + "_find", new SqlParameter[] { pa }, System.Data.CommandType.StoredProcedure, 300);
+            System.Data.DataSet data = SqlHelper.ExecuteDataset("proc_" + TableFullName + "_find", new SqlParameter[] { pa }, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // An id with no row leaves vo unchanged and returns false instead of throwing.
             if (data.Tables[0].Rows.Count == 0)
                 return false;
@@ -70,7 +70,7 @@ namespace welvolor.dalnetix.Data.Sql
         {
             SqlParameter pa = SqlHelper.createSqlParameter(IdParamName, System.Data.SqlDbType.UniqueIdentifier, vo.Id);
             System.Data.DataSet data = await SqlHelper.ExecuteDataSetAsync("proc_" + TableFullName + "_find", new SqlParameter[] { pa }, System
-                .Data.CommandType.StoredProcedure, 300)
+                .Data.CommandType.StoredProcedure, COMMAND_TIMEOUT)
                 .ConfigureAwait(false);
             // The async helper may return null, which is treated the same as no row found.
             if (data == null || data.Tables[0].Rows.Count == 0)
@@ -102,14 +102,14 @@ namespace welvolor.dalnetix.Data.Sql
         public bool Delete(Guid id, string changeUser)
         {
             var pa = PrepareDeleteParameters(id, changeUser);
-            SqlHelper.ExecuteNonQuery("proc_" + TableFullName + "_delete", pa, System.Data.CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_" + TableFullName + "_delete", pa, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
         public async ValueTask<bool> DeleteAsync(Guid id, string changeUser)
         {
             var pa = PrepareDeleteParameters(id, changeUser);
-            await SqlHelper.ExecuteNonQueryAsync("proc_" + TableFullName + "_delete", pa, System.Data.CommandType.StoredProcedure, 300).ConfigureAwait(false);
+            await SqlHelper.ExecuteNonQueryAsync("proc_" + TableFullName + "_delete", pa, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT).ConfigureAwait(false);
             return true;
         }
 
@@ -123,7 +123,7 @@ namespace welvolor.dalnetix.Data.Sql
             pa.Add(SqlHelper.createSqlParameter(string.Concat("@CHANGEUSER_0001"), System.Data.SqlDbType.NVarChar, 50,
                 pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
 
-            SqlHelper.ExecuteNonQuery("proc_" + TableFullName + "_save", pa, System.Data.CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_" + TableFullName + "_save", pa, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Writes back the id the procedure returned, so a new record gets its generated id
             // here.
             pVO.Id = (Guid)pa[0].Value;
@@ -136,7 +136,7 @@ namespace welvolor.dalnetix.Data.Sql
             pa.Add(SqlHelper.createSqlParameter(string.Concat("@CHANGEUSER_0001"), System.Data.SqlDbType.NVarChar, 50,
                 pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
 
-            await SqlHelper.ExecuteNonQueryAsync("proc_" + TableFullName + "_save", pa, System.Data.CommandType.StoredProcedure, 300).ConfigureAwait(false);
+            await SqlHelper.ExecuteNonQueryAsync("proc_" + TableFullName + "_save", pa, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT).ConfigureAwait(false);
             pVO.Id = (Guid)pa[0].Value;
             return true;
         }
@@ -156,7 +156,7 @@ namespace welvolor.dalnetix.Data.Sql
             pa.Add(SqlHelper.createSqlParameter("@FLAG_0001", System.Data.SqlDbType.Char, 1, pVO.Flag));
             pa.Add(SqlHelper.createSqlParameter("@ORIGIN_0001", System.Data.SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin)));
 
-            SqlHelper.ExecuteNonQuery("proc_" + this.TableFullName + "_save_sync", pa.ToArray(), System.Data.CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_" + this.TableFullName + "_save_sync", pa.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pVO.Id = (Guid)pa[0].Value;
             return true;
         }
@@ -172,7 +172,7 @@ namespace welvolor.dalnetix.Data.Sql
             pa.Add(SqlHelper.createSqlParameter("@FLAG_0001", System.Data.SqlDbType.Char, 1, pVO.Flag));
             pa.Add(SqlHelper.createSqlParameter("@ORIGIN_0001", System.Data.SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin)));
 
-            await SqlHelper.ExecuteNonQueryAsync("proc_" + this.TableFullName + "_save_sync", pa, System.Data.CommandType.StoredProcedure, 300)
+            await SqlHelper.ExecuteNonQueryAsync("proc_" + this.TableFullName + "_save_sync", pa, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT)
                 .ConfigureAwait(false);
             pVO.Id = (Guid)pa[0].Value;
             return true;
@@ -200,7 +200,7 @@ namespace welvolor.dalnetix.Data.Sql
         /// </summary>
         public IEnumerable<Tvo> List()
         {
-            System.Data.DataSet data = SqlHelper.ExecuteDataset("proc_" + TableFullName + "_list", null, System.Data.CommandType.StoredProcedure, 300);
+            System.Data.DataSet data = SqlHelper.ExecuteDataset("proc_" + TableFullName + "_list", null, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return data.Tables.Count == 0 || data.Tables[0].Rows.Count == 0
                 ? new List<Tvo>()
                 : data.Tables[0].Rows.Cast<DataRow>().Select(row => PopulateVO(row, true));
@@ -208,7 +208,7 @@ namespace welvolor.dalnetix.Data.Sql
 
         public IEnumerable<Tvo> ListNoData()
         {
-            System.Data.DataSet data = SqlHelper.ExecuteDataset("proc_" + TableFullName + "_list_no_data", null, System.Data.CommandType.StoredProcedure, 300);
+            System.Data.DataSet data = SqlHelper.ExecuteDataset("proc_" + TableFullName + "_list_no_data", null, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return data.Tables.Count == 0 || data.Tables[0].Rows.Count == 0 ?
                 new List<Tvo>() :
                 data.Tables[0].Rows.Cast<DataRow>().Select(row => PopulateVO(row, true));
@@ -216,7 +216,7 @@ namespace welvolor.dalnetix.Data.Sql
 
         public async Task<IEnumerable<Tvo>> ListAsync()
         {
-            var data = await SqlHelper.ExecuteDataSetAsync("proc_" + TableFullName + "_list", null, System.Data.CommandType.StoredProcedure, 300)
+            var data = await SqlHelper.ExecuteDataSetAsync("proc_" + TableFullName + "_list", null, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT)
                 .ConfigureAwait(false);
             return data == null || data.Tables.Count == 0 || data.Tables[0].Rows.Count == 0 ?
                 new List<Tvo>() :
@@ -229,7 +229,7 @@ namespace welvolor.dalnetix.Data.Sql
         /// </summary>
         public IEnumerable<Tvo> ListAll()
         {
-            var data = SqlHelper.ExecuteDataset($"SELECT * FROM {TableFullName}", null, System.Data.CommandType.Text, 300);
+            var data = SqlHelper.ExecuteDataset($"SELECT * FROM {TableFullName}", null, System.Data.CommandType.Text, COMMAND_TIMEOUT);
             return data.Tables.Count == 0 || data.Tables[0].Rows.Count == 0 ?
                 new List<Tvo>() :
                 data.Tables[0].Rows.Cast<DataRow>().Select(row => PopulateVO(row, true));
@@ -237,7 +237,7 @@ namespace welvolor.dalnetix.Data.Sql
 
         public async Task<IEnumerable<Tvo>> ListAllAsync()
         {
-            var data = await SqlHelper.ExecuteDataSetAsync($"SELECT * FROM {TableFullName}", null, System.Data.CommandType.Text, 300)
+            var data = await SqlHelper.ExecuteDataSetAsync($"SELECT * FROM {TableFullName}", null, System.Data.CommandType.Text, COMMAND_TIMEOUT)
                 .ConfigureAwait(false);
             return data == null || data.Tables.Count == 0 || data.Tables[0].Rows.Count == 0
                 ? new List<Tvo>()

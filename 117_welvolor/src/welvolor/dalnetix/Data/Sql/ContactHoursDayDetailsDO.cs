@@ -87,7 +87,7 @@ namespace welvolor.dalnetix.Data.Sql
         {
             SqlParameter[] sqlParameters = new SqlParameter[1];
             sqlParameters[0] = SqlHelper.createSqlParameter("@ID_0018", SqlDbType.UniqueIdentifier, vo.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0018_CONTACTHOURS_findById", sqlParameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0018_CONTACTHOURS_findById", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // A missing id returns false and leaves the VO untouched rather than throwing.
             if (ds.Tables[0].Rows.Count == 0)
@@ -108,7 +108,7 @@ namespace welvolor.dalnetix.Data.Sql
             ArrayList resultSet = new ArrayList();
             SqlParameter[] sqlParameters = new SqlParameter[1];
             sqlParameters[0] = SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pOwnerId);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0018_CONTACTHOURS_findByOwner", sqlParameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0018_CONTACTHOURS_findByOwner", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -139,7 +139,7 @@ namespace welvolor.dalnetix.Data.Sql
 	        inParams[param++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ?  null :  pChangeUser.LoginName));
 	        inParams[param++] = SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog);
 
-	        param = SqlHelper.ExecuteNonQuery("proc_T0018_CONTACTHOURS_save", inParams, CommandType.StoredProcedure, 300);
+	        param = SqlHelper.ExecuteNonQuery("proc_T0018_CONTACTHOURS_save", inParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             updateAfterSave(pVO, (Guid)inParams[0].Value, pChangeUser);
 
             return true;
@@ -155,7 +155,7 @@ namespace welvolor.dalnetix.Data.Sql
 	        inParams[param++] = SqlHelper.createSqlParameter("@CHANGEUSER_0018", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ?  null :  pChangeUser.LoginName));
 	        inParams[param++] = SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog);
 
-	        param = SqlHelper.ExecuteNonQuery("proc_T0018_CONTACTHOURS_delete", inParams, CommandType.StoredProcedure, 300);
+	        param = SqlHelper.ExecuteNonQuery("proc_T0018_CONTACTHOURS_delete", inParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 	        pVO.Id	=	((Guid)(inParams[0].Value));
             return true;
         }
@@ -180,7 +180,7 @@ namespace welvolor.dalnetix.Data.Sql
 	        inParams[param++] = SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, pVO.Flag);
             inParams[param++] = SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin));
 
-	        param = SqlHelper.ExecuteNonQuery("proc_T0018_CONTACTHOURS_save_sync", inParams, CommandType.StoredProcedure, 300);
+	        param = SqlHelper.ExecuteNonQuery("proc_T0018_CONTACTHOURS_save_sync", inParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pVO.Id = (Guid)inParams[0].Value;    
             return true;
         }

@@ -100,7 +100,7 @@ namespace welvolor.dalnetix.Data.Sql
             param[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50,
                                                     pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
             #endregion INPUT
-            SqlHelper.ExecuteNonQuery("proc_T0069_DFGROUPLASTUSED_save", param, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0069_DFGROUPLASTUSED_save", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
         /// <summary>
@@ -124,7 +124,7 @@ namespace welvolor.dalnetix.Data.Sql
             param[i++] = SqlHelper.createSqlParameter("@CHANGEDATE_0001", SqlDbType.DateTime, pDFGroupLastUsed.ChangedDate);
             param[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pDFGroupLastUsed.ChangedUser);
             #endregion INPUT
-            SqlHelper.ExecuteNonQuery("proc_T0069_DFGROUPLASTUSED_save_sync", param, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0069_DFGROUPLASTUSED_save_sync", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 

@@ -28,7 +28,7 @@ namespace welvolor.dalnetix.Data.Sql
         public List<DBObjectVO> GetObjects(DBQuery query)
         {
             var result = new List<DBObjectVO>();
-            DataSet ds = SqlHelper.ExecuteDataset(query.CommandText, null, CommandType.Text, 300);
+            DataSet ds = SqlHelper.ExecuteDataset(query.CommandText, null, CommandType.Text, COMMAND_TIMEOUT);
             // A statement that returns no result set yields an empty list.
             if (ds.Tables.Count == 0)           
                 return result;
@@ -64,7 +64,7 @@ namespace welvolor.dalnetix.Data.Sql
 
         public DataSet GetPrefillData(string pCommandText) 
         {
-            return SqlHelper.ExecuteDataset(pCommandText, null, CommandType.Text, 300);
+            return SqlHelper.ExecuteDataset(pCommandText, null, CommandType.Text, COMMAND_TIMEOUT);
         }
 
         public string GetValue(string pCommandText)

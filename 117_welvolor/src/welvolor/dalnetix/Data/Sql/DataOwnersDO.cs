@@ -209,7 +209,7 @@ namespace welvolor.dalnetix.Data.Sql
             param[i++] = SqlHelper.createSqlParameter("@MANAGER_LINE1_0030", SqlDbType.Bit, pDataOwners.ManagerLine1);
 
             #endregion INPUT
-            i = SqlHelper.ExecuteNonQuery("proc_T0030_DATAOWNERS_save", param, CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T0030_DATAOWNERS_save", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             return true;
         }
@@ -247,7 +247,7 @@ namespace welvolor.dalnetix.Data.Sql
             param[i++] = SqlHelper.createSqlParameter("@MANAGER_LINE1_0030", SqlDbType.Bit, pDataOwners.ManagerLine1);
 
             #endregion INPUT
-            i = SqlHelper.ExecuteNonQuery("proc_T0030_DATAOWNERS_save_sync", param, CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T0030_DATAOWNERS_save_sync", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             return true;
         }

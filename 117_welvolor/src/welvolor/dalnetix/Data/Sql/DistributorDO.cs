@@ -163,7 +163,7 @@ namespace welvolor.dalnetix.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@IDNO7_5010", SqlDbType.NVarChar, -1, distributor.Idno7));
             parameters.Add(SqlHelper.createSqlParameter("@IDNO8_5010", SqlDbType.NVarChar, -1, distributor.Idno8));
             parameters.Add(SqlHelper.createSqlParameter("@IDNO9_5010", SqlDbType.NVarChar, -1, distributor.Idno9));
-            SqlHelper.ExecuteNonQuery("proc_T5010_DISTRIBUTOR_save", parameters.ToArray(), CommandType.StoredProcedure, 300); ;
+            SqlHelper.ExecuteNonQuery("proc_T5010_DISTRIBUTOR_save", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT); ;
             if (parameters[0].Value is Guid)
                 distributor.Id = (Guid)parameters[0].Value;
             return true;
@@ -177,7 +177,7 @@ namespace welvolor.dalnetix.Data.Sql
         {
             SqlParameter param_ID = SqlHelper.createSqlParameter("@ID_5010", SqlDbType.UniqueIdentifier, distributor.Id);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T5010_DISTRIBUTOR_find", new SqlParameter[] { param_ID }, CommandType.StoredProcedure, 300); ;
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T5010_DISTRIBUTOR_find", new SqlParameter[] { param_ID }, CommandType.StoredProcedure, COMMAND_TIMEOUT); ;
 
             if (ds.Tables[0].Rows.Count == 0)
                 return false;
@@ -234,7 +234,7 @@ namespace welvolor.dalnetix.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@IDNO2_5010", SqlDbType.NVarChar, -1, distributor.Idno2));
             parameters.Add(SqlHelper.createSqlParameter("@IDNO3_5010", SqlDbType.NVarChar, -1, distributor.Idno3));
 
-            SqlHelper.ExecuteNonQuery("proc_T5010_DISTRIBUTOR_save_sync", parameters.ToArray(), CommandType.StoredProcedure, 300); ;
+            SqlHelper.ExecuteNonQuery("proc_T5010_DISTRIBUTOR_save_sync", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT); ;
             return true;
         }
 
@@ -242,7 +242,7 @@ namespace welvolor.dalnetix.Data.Sql
         {
             SqlParameter param_LoadInstitution = SqlHelper.createSqlParameter("@LOAD_INSTITUTION", SqlDbType.Bit, loadInstitution);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T5010_DISTRIBUTOR_list", new SqlParameter[] { param_LoadInstitution }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T5010_DISTRIBUTOR_list", new SqlParameter[] { param_LoadInstitution }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
                 return null;
@@ -271,7 +271,7 @@ namespace welvolor.dalnetix.Data.Sql
         {
             SqlParameter param_HideDeactivated = SqlHelper.createSqlParameter("@HIDE_DEACTIVATED", SqlDbType.Bit, pHideDeactivated);
             List<DistributorVO> distributors = new List<DistributorVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T5010_DISTRIBUTOR_list_AT", new SqlParameter[] { param_HideDeactivated }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T5010_DISTRIBUTOR_list_AT", new SqlParameter[] { param_HideDeactivated }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
                 return distributors;
@@ -297,7 +297,7 @@ namespace welvolor.dalnetix.Data.Sql
             SqlParameter param_ID = SqlHelper.createSqlParameter("@ID_Template", SqlDbType.UniqueIdentifier, ID_Template);
             List<Guid> IDDistributors = new List<Guid>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0657_TOTEMPLATE_DISTRIBUTOR_findDistributors", new SqlParameter[] { param_ID }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0657_TOTEMPLATE_DISTRIBUTOR_findDistributors", new SqlParameter[] { param_ID }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
                 return IDDistributors;

@@ -102,7 +102,7 @@ namespace welvolor.dalnetix.Data.Sql
         {
             SqlParameter param_ID = SqlHelper.createSqlParameter("@ID_0160", SqlDbType.UniqueIdentifier, pDocument.Id);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0160_DOCUMENT_find", new SqlParameter[] { param_ID }, CommandType.StoredProcedure, 300); ;
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0160_DOCUMENT_find", new SqlParameter[] { param_ID }, CommandType.StoredProcedure, COMMAND_TIMEOUT); ;
 
             if (ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
                 return false;
@@ -120,7 +120,7 @@ namespace welvolor.dalnetix.Data.Sql
             parameters[p++] = SqlHelper.createSqlParameter("@ID_0160", SqlDbType.UniqueIdentifier, pVO.Id);
             parameters[p++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
             // The affected-row count overwrites p. The method still always returns true.
-            p = SqlHelper.ExecuteNonQuery("proc_T0160_DOCUMENT_delete", parameters, CommandType.StoredProcedure, 300); ;
+            p = SqlHelper.ExecuteNonQuery("proc_T0160_DOCUMENT_delete", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT); ;
             return true;
         }
 
@@ -132,7 +132,7 @@ namespace welvolor.dalnetix.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@ID_9140_BINARYDATA", SqlDbType.UniqueIdentifier, pDocument.BinaryDataId));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0023_SECTION", SqlDbType.UniqueIdentifier, getParameterValue(pDocument.Section)));
             parameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, changeUser.LoginName.Equals("") ? null : changeUser.LoginName));
-            SqlHelper.ExecuteNonQuery("proc_T0160_DOCUMENT_save", parameters.ToArray(), CommandType.StoredProcedure, 300); ;
+            SqlHelper.ExecuteNonQuery("proc_T0160_DOCUMENT_save", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT); ;
             return true;
         }
 
@@ -141,7 +141,7 @@ namespace welvolor.dalnetix.Data.Sql
         /// </summary>
         public List<DocumentVO> List()
         {
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0160_DOCUMENT_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0160_DOCUMENT_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
                 return null;

@@ -162,7 +162,7 @@ namespace welvolor.dalnetix.Data.Sql
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[0] = SqlHelper.createSqlParameter("@ID_0092", SqlDbType.UniqueIdentifier, getParameterValue(vo.Id));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0092_GROUP_find", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0092_GROUP_find", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds.Tables[0].Rows.Count == 0) return false;
 
@@ -183,7 +183,7 @@ namespace welvolor.dalnetix.Data.Sql
             // The change user is capped at 50 characters by the parameter size.
             parameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, string.IsNullOrEmpty(changeUser.LoginName) ? null : changeUser.LoginName));
 
-            SqlHelper.ExecuteNonQuery("proc_T0093_USERGROUP_save", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0093_USERGROUP_save", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public void RemoveUser(UserVO user, GroupVO group, UserVO changeUser)
@@ -194,7 +194,7 @@ namespace welvolor.dalnetix.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@ID_0092_GROUP", SqlDbType.UniqueIdentifier, getParameterValue(group)));
             parameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, string.IsNullOrEmpty(changeUser.LoginName) ? null : changeUser.LoginName));
 
-            SqlHelper.ExecuteNonQuery("proc_T0093_USERGROUP_delete", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0093_USERGROUP_delete", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         /// <summary>
@@ -210,7 +210,7 @@ namespace welvolor.dalnetix.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@ID_0092_GROUP", SqlDbType.UniqueIdentifier, getParameterValue(group)));
             parameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, string.IsNullOrEmpty(changeUser.LoginName) ? null : changeUser.LoginName));
 
-            SqlHelper.ExecuteNonQuery("proc_T0095_ORGUNIT_TYPE_GROUP_save", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0095_ORGUNIT_TYPE_GROUP_save", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public void RemoveOrgUnitAndPersonType(OrgUnitVO orgUnit, PersonTypeVO personType, GroupVO group, UserVO changeUser)
@@ -222,7 +222,7 @@ namespace welvolor.dalnetix.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@ID_0092_GROUP", SqlDbType.UniqueIdentifier, getParameterValue(group)));
             parameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, string.IsNullOrEmpty(changeUser.LoginName) ? null : changeUser.LoginName));
 
-            SqlHelper.ExecuteNonQuery("proc_T0095_ORGUNIT_TYPE_GROUP_delete", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0095_ORGUNIT_TYPE_GROUP_delete", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         /// <summary>
@@ -231,7 +231,7 @@ namespace welvolor.dalnetix.Data.Sql
         /// </summary>
         public List<GroupVO> List()
         {
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0092_GROUP_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0092_GROUP_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0) return null;
 
             var retVal = new List<GroupVO>();
@@ -252,7 +252,7 @@ namespace welvolor.dalnetix.Data.Sql
         public List<GroupVO> ListForUser(UserVO user)
         {
             SqlParameter parameter = SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, getParameterValue(user));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0092_GROUP_list_for_User", new SqlParameter[] { parameter }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0092_GROUP_list_for_User", new SqlParameter[] { parameter }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0) return null;
 
             var retVal = new List<GroupVO>();
@@ -269,7 +269,7 @@ namespace welvolor.dalnetix.Data.Sql
 
         public List<UserGroupRelationVO> ListUserRelations()
         {
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0093_USERGROUP_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0093_USERGROUP_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0) return null;
 
             var retVal = new List<UserGroupRelationVO>();
@@ -291,7 +291,7 @@ namespace welvolor.dalnetix.Data.Sql
         public List<UserGroupRelationVO> ListUserRelations(GroupVO group)
         {
             SqlParameter parameter = SqlHelper.createSqlParameter("@ID_0092_GROUP", SqlDbType.UniqueIdentifier, getParameterValue(group));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0092_GROUP_list_User_relations", new SqlParameter[] { parameter }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0092_GROUP_list_User_relations", new SqlParameter[] { parameter }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0) return null;
 
             var retVal = new List<UserGroupRelationVO>();
@@ -313,7 +313,7 @@ namespace welvolor.dalnetix.Data.Sql
 
         public List<OrgUnitPersonTypeGroupRelationVO> ListOrgUnitPersonTypeRelations()
         {
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0095_ORGUNIT_TYPE_GROUP_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0095_ORGUNIT_TYPE_GROUP_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0) return null;
 
             var retVal = new List<OrgUnitPersonTypeGroupRelationVO>();
@@ -331,7 +331,7 @@ namespace welvolor.dalnetix.Data.Sql
         public List<OrgUnitPersonTypeGroupRelationVO> ListOrgUnitPersonTypeRelations(GroupVO group)
         {
             SqlParameter parameter = SqlHelper.createSqlParameter("@ID_0092_GROUP", SqlDbType.UniqueIdentifier, getParameterValue(group));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0092_GROUP_list_OrgUnitPersonType_relations", new SqlParameter[] { parameter }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0092_GROUP_list_OrgUnitPersonType_relations", new SqlParameter[] { parameter }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0) return null;
 
             var retVal = new List<OrgUnitPersonTypeGroupRelationVO>();
@@ -358,7 +358,7 @@ namespace welvolor.dalnetix.Data.Sql
         public List<string> ListEmailsInGroup(System.Guid groupid)
         {
             SqlParameter parameter = SqlHelper.createSqlParameter("@ID_0092_GROUP", SqlDbType.UniqueIdentifier, groupid);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0092_GROUP_list_Users", new SqlParameter[] { parameter }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0092_GROUP_list_Users", new SqlParameter[] { parameter }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0) return new List<string>();
 
             List<string> resultList = new List<string>();

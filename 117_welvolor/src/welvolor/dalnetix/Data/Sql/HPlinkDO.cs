@@ -119,7 +119,7 @@ namespace welvolor.dalnetix.Data.Sql
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[0] = SqlHelper.createSqlParameter("@ID_0902", SqlDbType.UniqueIdentifier, pVO.Id);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0902_LINK_find_with_detail", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0902_LINK_find_with_detail", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Returns false only when all three lists are empty, leaving the lists on pVO
             // unchanged; otherwise each list is replaced, even by an empty one.
@@ -174,7 +174,7 @@ namespace welvolor.dalnetix.Data.Sql
             // The type key parameter is limited to 20 characters.
             parameters[1] = SqlHelper.createSqlStringParameter("@KEY_0023", 20, pTypeKey);            
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0902_LINK_find_for_user_and_key", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0902_LINK_find_for_user_and_key", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -193,7 +193,7 @@ namespace welvolor.dalnetix.Data.Sql
         {
             var retList = new List<HPlinkVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0902_LINK_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0902_LINK_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -210,7 +210,7 @@ namespace welvolor.dalnetix.Data.Sql
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[0] = SqlHelper.createSqlParameter("@ID_0902", SqlDbType.UniqueIdentifier, pVO.Id);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0902_LINK_find", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0902_LINK_find", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds.Tables[0].Rows.Count == 0) return false;
 

@@ -44,7 +44,7 @@ namespace welvolor.dalnetix.Data.Sql
 		public List<PeriodVO> listPeriodsWithCount()
 		{
 			List<PeriodVO> periodsWithCount = new List<PeriodVO>();
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T3800_PERIOD_list_with_ASSIGNMENTSCOUNT", null, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T3800_PERIOD_list_with_ASSIGNMENTSCOUNT", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 			// A result without any table gives an empty list rather than an error.
 			if (ds.Tables.Count < 1)
@@ -68,7 +68,7 @@ namespace welvolor.dalnetix.Data.Sql
         public List<PeriodVO> listPeriods()
         {
             List<PeriodVO> periodsWithCount = new List<PeriodVO>();
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T3800_PERIOD_list_with_TYPE", null, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T3800_PERIOD_list_with_TYPE", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 			if (ds.Tables.Count < 1)
 			{
@@ -98,7 +98,7 @@ namespace welvolor.dalnetix.Data.Sql
 			parameters.Add(SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, getParameterValue(pDateFrom)));
 			parameters.Add(SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, getParameterValue(pDateTo)));
 
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T3800_PERIOD_list_for_date_range", parameters.ToArray(), CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T3800_PERIOD_list_for_date_range", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 
 			if (ds.Tables.Count < 1)
@@ -123,7 +123,7 @@ namespace welvolor.dalnetix.Data.Sql
 		public List<PeriodTypeVO> listPeriodTypesWithCount()
 		{
 			List<PeriodTypeVO> periodTypesWithCount = new List<PeriodTypeVO>();
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_list_PERIODTYPES_with_count", null, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_list_PERIODTYPES_with_count", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 			if (ds.Tables.Count < 1)
 			{
@@ -161,7 +161,7 @@ namespace welvolor.dalnetix.Data.Sql
                 sqlParameters[1] = SqlHelper.createSqlParameter("@KEY_0023_PERIODRELTYPE", SqlDbType.NVarChar, periodRelationKey);
             }
 
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T3800_PERIOD_listAll_for_BU", sqlParameters, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T3800_PERIOD_listAll_for_BU", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 			if (ds.Tables.Count < 1)
 			{
@@ -193,7 +193,7 @@ namespace welvolor.dalnetix.Data.Sql
                 sqlParameters[0] = SqlHelper.createSqlParameter("@KEY_0024", SqlDbType.Char, 500, "PERIOD_TYPE");
                 sqlParameters[1] = SqlHelper.createSqlParameter("@APPLYONLYACTIVERECORD", SqlDbType.Bit, true);
 
-                DataSet ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_list_by_GROUP", sqlParameters, CommandType.StoredProcedure, 300);
+                DataSet ds = SqlHelper.ExecuteDataset("proc_T0023_BEITYPE_list_by_GROUP", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
                 types = new List<PeriodTypeVO>();
                 if (ds.Tables.Count > 0)
@@ -220,7 +220,7 @@ namespace welvolor.dalnetix.Data.Sql
 		public List<PeriodVO> listForTargetGroups()
 		{
 			List<PeriodVO> periods = new List<PeriodVO>();
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T3800_PERIOD_list_for_Target_Groups", null, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T3800_PERIOD_list_for_Target_Groups", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 			// Unlike the other list methods, there is no check for a missing result table, so an
 			// empty DataSet throws here.
@@ -242,7 +242,7 @@ namespace welvolor.dalnetix.Data.Sql
 			// An empty login name is passed as null; a null LoginName throws.
 			sqlParameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
 
-			index = SqlHelper.ExecuteNonQuery("proc_T3800_PERIOD_delete", sqlParameters, CommandType.StoredProcedure, 300);
+			index = SqlHelper.ExecuteNonQuery("proc_T3800_PERIOD_delete", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 		}
 
         /// <summary>
@@ -366,7 +366,7 @@ namespace welvolor.dalnetix.Data.Sql
             // An empty login name is sent as null so the stored procedure sees no change user
             // rather than an empty string; a null LoginName throws on Equals.
             sqlParameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName)));
-			SqlHelper.ExecuteNonQuery("proc_T0023_BEITYPE_save_with_GROUP_KEY", sqlParameters.ToArray(), CommandType.StoredProcedure, 300);
+			SqlHelper.ExecuteNonQuery("proc_T0023_BEITYPE_save_with_GROUP_KEY", sqlParameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			pPeriodType.Id = (Guid)((SqlParameter)sqlParameters[0]).Value;
             return pPeriodType.Id;
 		}
@@ -387,7 +387,7 @@ namespace welvolor.dalnetix.Data.Sql
             sqlParameters.Add(SqlHelper.createSqlParameter("@DATE_TO_3800", SqlDbType.DateTime, getParameterValue(pPeriod.DateTo)));
             sqlParameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName)));
 
-            SqlHelper.ExecuteNonQuery("proc_T3800_PERIOD_save", sqlParameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3800_PERIOD_save", sqlParameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pPeriod.Id = (Guid)((SqlParameter)sqlParameters[0]).Value;
             return pPeriod.Id;
         }
@@ -409,7 +409,7 @@ namespace welvolor.dalnetix.Data.Sql
 				sqlParameters.Add(SqlHelper.createSqlParameter("@VALID_TO_3803", SqlDbType.DateTime, getParameterValue(assignment.ValidTo)));
 				sqlParameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName)));
 
-				SqlHelper.ExecuteNonQuery("proc_T3803_ORGUNITPERIODREL_save_with_TYPE_KEY", sqlParameters.ToArray(), CommandType.StoredProcedure, 300);
+				SqlHelper.ExecuteNonQuery("proc_T3803_ORGUNITPERIODREL_save_with_TYPE_KEY", sqlParameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 				assignment.Id = (Guid)((SqlParameter)sqlParameters[0]).Value;
 				return assignment.Id;
 			}
@@ -434,7 +434,7 @@ namespace welvolor.dalnetix.Data.Sql
             sqlParameters.Add(SqlHelper.createSqlParameter("@VALID_TO_3803", SqlDbType.DateTime, getParameterValue(assignment.ValidTo)));
             sqlParameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName)));
 
-            SqlHelper.ExecuteNonQuery("proc_T3803_ORGUNITPERIODREL_save", sqlParameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3803_ORGUNITPERIODREL_save", sqlParameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             assignment.Id = (Guid)((SqlParameter)sqlParameters[0]).Value;
             return assignment.Id;
         }
@@ -528,7 +528,7 @@ namespace welvolor.dalnetix.Data.Sql
 
 			SqlParameter[] sqlParameters = new SqlParameter[1];
 			sqlParameters[0] = SqlHelper.createSqlParameter("@KEY_0023", SqlDbType.Char, 20, pAssignmentTypeKey);
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T3803_ORGUNITPERIODREL_list_with_ORGUNITS_and_PERIODS", sqlParameters, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T3803_ORGUNITPERIODREL_list_with_ORGUNITS_and_PERIODS", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 			if (ds.Tables.Count < 1)
 			{
@@ -551,7 +551,7 @@ namespace welvolor.dalnetix.Data.Sql
 
 			SqlParameter[] sqlParameters = new SqlParameter[1];
 			sqlParameters[0] = SqlHelper.createSqlParameter("@KEY_0023", SqlDbType.Char, 20, pAssignmentTypeKey);
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T3803_ORGUNITPERIODREL_list_with_all_BUs", sqlParameters, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T3803_ORGUNITPERIODREL_list_with_all_BUs", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 			if (ds.Tables.Count < 1)
 			{
@@ -576,7 +576,7 @@ namespace welvolor.dalnetix.Data.Sql
 			SqlParameter[] sqlParameters = new SqlParameter[2];
 			sqlParameters[0] = SqlHelper.createSqlParameter("@ID_0100_ORGUNIT", SqlDbType.UniqueIdentifier, pOrgUnit.Id);
 			sqlParameters[1] = SqlHelper.createSqlParameter("@KEY_0023", SqlDbType.Char, 20, pAssignmentTypeKey);
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T3803_ORGUNITPERIODREL_list_for_ORGUNIT_and_RELTYPE", sqlParameters, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T3803_ORGUNITPERIODREL_list_for_ORGUNIT_and_RELTYPE", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 			if (ds.Tables.Count < 1)
 			{
@@ -599,7 +599,7 @@ namespace welvolor.dalnetix.Data.Sql
 			sqlParameters[index++] = SqlHelper.createSqlParameter("@ID_0023", SqlDbType.UniqueIdentifier, getParameterValue(pPeriodType.Id));
 			sqlParameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
 
-			index = SqlHelper.ExecuteNonQuery("proc_T0023_BEITYPE_delete", sqlParameters, CommandType.StoredProcedure, 300);
+			index = SqlHelper.ExecuteNonQuery("proc_T0023_BEITYPE_delete", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 		}
 
 		public void deletePeriodAssignment(PeriodAssignmentVO pPeriodAssignment, UserVO pChangeUser)
@@ -609,13 +609,13 @@ namespace welvolor.dalnetix.Data.Sql
 			sqlParameters[index++] = SqlHelper.createSqlParameter("@ID_3803", SqlDbType.UniqueIdentifier, getParameterValue(pPeriodAssignment.Id));
 			sqlParameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
 
-			index = SqlHelper.ExecuteNonQuery("proc_T3803_ORGUNITPERIODREL_delete", sqlParameters, CommandType.StoredProcedure, 300);
+			index = SqlHelper.ExecuteNonQuery("proc_T3803_ORGUNITPERIODREL_delete", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 		}
 
 		public bool find(PeriodVO period)
 		{
 			SqlParameter idParameter = SqlHelper.createSqlParameter("@ID_3800", SqlDbType.UniqueIdentifier, period.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3800_PERIOD_find", new SqlParameter[] { idParameter }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3800_PERIOD_find", new SqlParameter[] { idParameter }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 			// Also assumes a result table is returned; the VO passed in is filled in place only
 			// when a row is found, and is left untouched otherwise.
@@ -660,7 +660,7 @@ namespace welvolor.dalnetix.Data.Sql
             sqlParameters.Add(SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, pPeriod.Flag));
             sqlParameters.Add(SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pPeriod.convertOriginToChar()));
 
-            SqlHelper.ExecuteNonQuery("proc_T3800_PERIOD_save_sync", sqlParameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3800_PERIOD_save_sync", sqlParameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The id returned by the procedure is written back to the period built from the row;
             // the method reports true whenever no exception is thrown.
             pPeriod.Id = (Guid)((SqlParameter)sqlParameters[0]).Value;

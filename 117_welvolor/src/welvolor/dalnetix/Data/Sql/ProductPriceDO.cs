@@ -102,7 +102,7 @@ namespace welvolor.dalnetix.Data.Sql
             list.Add(SqlHelper.createSqlParameter("@IDNO1_0606", SqlDbType.NVarChar, 100, pVO.Idno1));
 
             // Every call in this class uses a 300-second command timeout.
-            SqlHelper.ExecuteNonQuery("proc_T0606_PRODUCTPRICE_save", list.ToArray(), System.Data.CommandType.StoredProcedure, 300); 
+            SqlHelper.ExecuteNonQuery("proc_T0606_PRODUCTPRICE_save", list.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT); 
             pVO.Id = (Guid)((SqlParameter)list[0]).Value;
 
             return true;
@@ -121,7 +121,7 @@ namespace welvolor.dalnetix.Data.Sql
             list.Add(SqlHelper.createSqlParameter("@filterOnlySalesProducts", SqlDbType.Bit, filterOnlySalesProducts));
             list.Add(SqlHelper.createSqlParameter("@allCurrencies", SqlDbType.Bit, getParameterValue(allCurrencies)));
 
-            DataSet dsResult = SqlHelper.ExecuteDataset("proc_T0606_PRODUCTPRICE_search", list, System.Data.CommandType.StoredProcedure, 300);
+            DataSet dsResult = SqlHelper.ExecuteDataset("proc_T0606_PRODUCTPRICE_search", list, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (dsResult == null || dsResult.Tables.Count == 0)
             {
                 return null;
@@ -155,7 +155,7 @@ namespace welvolor.dalnetix.Data.Sql
             list.Add(SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin)));
 
 
-            SqlHelper.ExecuteNonQuery("proc_T0606_PRODUCTPRICE_save_sync", list.ToArray(), System.Data.CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0606_PRODUCTPRICE_save_sync", list.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pVO.Id = (Guid)((SqlParameter)list[0]).Value;
 
             return true;
@@ -193,7 +193,7 @@ namespace welvolor.dalnetix.Data.Sql
             list[lCol++] = SqlHelper.createSqlParameter("@ID_0606", SqlDbType.UniqueIdentifier, pVO.Id);
             list[lCol++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
 
-            lCol = SqlHelper.ExecuteNonQuery("proc_T0606_PRODUCTPRICE_delete", list, System.Data.CommandType.StoredProcedure, 300); 
+            lCol = SqlHelper.ExecuteNonQuery("proc_T0606_PRODUCTPRICE_delete", list, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT); 
             return true;
         }
 
@@ -206,7 +206,7 @@ namespace welvolor.dalnetix.Data.Sql
             SqlParameter[] list = new SqlParameter[1];
             list[0] = SqlHelper.createSqlParameter("@ID_0606", SqlDbType.UniqueIdentifier, vo.Id);
 
-            DataSet dsResult = SqlHelper.ExecuteDataset("proc_T0606_PRODUCTPRICE_find", list, System.Data.CommandType.StoredProcedure, 300);
+            DataSet dsResult = SqlHelper.ExecuteDataset("proc_T0606_PRODUCTPRICE_find", list, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (dsResult.Tables[0].Rows.Count == 0)
             {
@@ -228,7 +228,7 @@ namespace welvolor.dalnetix.Data.Sql
             list.Add(SqlHelper.createSqlParameter("@ID_0023_PRICETYPE", SqlDbType.UniqueIdentifier, getParameterValue(type)));
             list.Add(SqlHelper.createSqlParameter("@allCurrencies", SqlDbType.Bit, getParameterValue(allCurrencies)));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0606_PRODUCTPRICE_list", list.ToArray(), System.Data.CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0606_PRODUCTPRICE_list", list.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0)
             {
@@ -260,7 +260,7 @@ namespace welvolor.dalnetix.Data.Sql
             list.Add(SqlHelper.createSqlParameter("@DATE", SqlDbType.DateTime, getParameterValue(pDate)));
             list.Add(SqlHelper.createSqlParameter("@CURRENCY", SqlDbType.NVarChar, getParameterValue(currency)));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0606_PRODUCTPRICE_list_with_product_and_brand", list.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0606_PRODUCTPRICE_list_with_product_and_brand", list.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0) return null;
 
@@ -300,7 +300,7 @@ namespace welvolor.dalnetix.Data.Sql
             list.Add(SqlHelper.createSqlParameter("@DATE", SqlDbType.DateTime, getParameterValue(pDate)));
             list.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
 
-            SqlHelper.ExecuteNonQuery("proc_T0606_PRODUCTPRICE_delete_future", list.ToArray(), System.Data.CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0606_PRODUCTPRICE_delete_future", list.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public DataSet actualList(bool filterOnlySalesProducts, bool allCurrencies = false)
@@ -309,7 +309,7 @@ namespace welvolor.dalnetix.Data.Sql
             list.Add(SqlHelper.createSqlParameter("@filterOnlySalesProducts", SqlDbType.Bit, filterOnlySalesProducts));
             list.Add(SqlHelper.createSqlParameter("@allCurrencies", SqlDbType.Bit, getParameterValue(allCurrencies)));
 
-            DataSet dsResult = SqlHelper.ExecuteDataset("proc_T0606_PRODUCTPRICE_actualList", list, System.Data.CommandType.StoredProcedure, 300);
+            DataSet dsResult = SqlHelper.ExecuteDataset("proc_T0606_PRODUCTPRICE_actualList", list, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (dsResult == null || dsResult.Tables.Count == 0)
             {
@@ -333,7 +333,7 @@ namespace welvolor.dalnetix.Data.Sql
 
             DataSet ds = SqlHelper.ExecuteDataset(@"select *
 from vw_T0606_PRODUCTPRICE pp
-where pp.ID_0600_PRODUCT = @ID_0600_PRODUCT and pp.ID_0023_PRICETYPE = @ID_0023_PRICETYPE", list, System.Data.CommandType.Text, 300);
+where pp.ID_0600_PRODUCT = @ID_0600_PRODUCT and pp.ID_0023_PRICETYPE = @ID_0023_PRICETYPE", list, System.Data.CommandType.Text, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0)
             {
@@ -357,7 +357,7 @@ where pp.ID_0600_PRODUCT = @ID_0600_PRODUCT and pp.ID_0023_PRICETYPE = @ID_0023_
         {
             List<ProductPriceVO> result = new List<ProductPriceVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset(@"select * from T0606_PRODUCTPRICE", null, System.Data.CommandType.Text, 300);
+            DataSet ds = SqlHelper.ExecuteDataset(@"select * from T0606_PRODUCTPRICE", null, System.Data.CommandType.Text, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0)
             {

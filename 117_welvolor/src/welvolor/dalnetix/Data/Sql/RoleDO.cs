@@ -99,7 +99,7 @@ namespace welvolor.dalnetix.Data.Sql
             // An empty login name is sent as null, so the procedure sees no change user rather
             // than an empty string.
             pc.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, string.IsNullOrEmpty(changeUser.LoginName) ? null : changeUser.LoginName));    
-            SqlHelper.ExecuteNonQuery("proc_T0096_ROLE_save", pc.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0096_ROLE_save", pc.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Returns true whenever the call returns; the result of the procedure is not checked.
             return true;
@@ -108,7 +108,7 @@ namespace welvolor.dalnetix.Data.Sql
         {
             SqlParameter[] sqlA = new SqlParameter[1];
             sqlA[0] = SqlHelper.createSqlParameter("@ID_0096", SqlDbType.UniqueIdentifier, getParameterValue(vo.Id));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_find", sqlA, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_find", sqlA, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // A missing role gives false, and the object is left untouched. This assumes the
             // procedure always returns at least one table.
             if (ds.Tables[0].Rows.Count == 0) return false;
@@ -128,7 +128,7 @@ namespace welvolor.dalnetix.Data.Sql
             pc.Add(SqlHelper.createSqlParameter("@VALIDTO_0097", SqlDbType.DateTime, getParameterValue(groupRole.ValidTo)));
             // An empty login name is sent as null here as well.
             pc.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, string.IsNullOrEmpty(changeUser.LoginName) ? null : changeUser.LoginName));            
-            SqlHelper.ExecuteNonQuery("proc_T0097_GROUPROLE_save", pc.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0097_GROUPROLE_save", pc.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
         }
         public void RemoveGroup(GroupRoleVO groupRole, UserVO changeUser)
@@ -137,11 +137,11 @@ namespace welvolor.dalnetix.Data.Sql
             // Only the link id identifies the row to delete; role and group are not sent.
             pc.Add(SqlHelper.createSqlParameter("@ID_0097", SqlDbType.UniqueIdentifier, getParameterValue(groupRole)));
             pc.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, string.IsNullOrEmpty(changeUser.LoginName) ? null : changeUser.LoginName));
-            SqlHelper.ExecuteNonQuery("proc_T0097_GROUPROLE_delete", pc.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0097_GROUPROLE_delete", pc.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
         public List<RoleVO> List()
         {
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // No table or zero rows gives an empty list, never null.
             if (ds == null || 
                 ds.Tables.Count == 0 ||
@@ -173,7 +173,7 @@ namespace welvolor.dalnetix.Data.Sql
             sqlA[1] = SqlHelper.createSqlParameter("@KEY_0023_SECT", SqlDbType.NVarChar, 50, pSec.ToString());
             sqlA[2] = SqlHelper.createSqlParameter("@KEY_0023_ACT", SqlDbType.NVarChar, 50, pAct.ToString());
             sqlA[3] = SqlHelper.createSqlParameter("@KEY_0023_INST", SqlDbType.NVarChar, 50, pInst.ToString());
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_list_filtered", sqlA, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_list_filtered", sqlA, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // No table or zero rows gives an empty list.
             if (ds == null ||
                 ds.Tables.Count == 0 ||
@@ -212,7 +212,7 @@ namespace welvolor.dalnetix.Data.Sql
         }
         private List<RoleVO> ListForUser(SqlParameter[] pa)
         {
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_list_for_User", pa, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_list_for_User", pa, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // No table or zero rows gives an empty list.
             if (ds == null ||
                 ds.Tables.Count == 0 ||
@@ -235,7 +235,7 @@ namespace welvolor.dalnetix.Data.Sql
         public List<RoleVO> ListForGroup(GroupVO group)
         {
             SqlParameter pa = SqlHelper.createSqlParameter("@ID_0092_GROUP", SqlDbType.UniqueIdentifier, getParameterValue(group));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_list_for_Group", new SqlParameter[]{pa}, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_list_for_Group", new SqlParameter[]{pa}, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // No table or zero rows gives an empty list.
             if (ds == null ||
                 ds.Tables.Count == 0 ||
@@ -255,7 +255,7 @@ namespace welvolor.dalnetix.Data.Sql
         public List<UserVO> ListUsers(RoleVO role)
         {
             SqlParameter pa = SqlHelper.createSqlParameter("@ID_0096_ROLE", SqlDbType.UniqueIdentifier, getParameterValue(role));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_list_Users", new SqlParameter[]{pa}, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_list_Users", new SqlParameter[]{pa}, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // When there are no rows this returns null, not an empty list, unlike the role list
             // methods; callers must check for null.
             if (ds == null ||
@@ -276,7 +276,7 @@ namespace welvolor.dalnetix.Data.Sql
         public List<GroupVO> ListGroups(RoleVO role)
         {
             SqlParameter pa = SqlHelper.createSqlParameter("@ID_0096_ROLE", SqlDbType.UniqueIdentifier, getParameterValue(role));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_list_Group", new SqlParameter[] { pa }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_list_Group", new SqlParameter[] { pa }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Returns null when the role has no groups.
             if (ds == null ||
                 ds.Tables.Count == 0 ||
@@ -292,7 +292,7 @@ namespace welvolor.dalnetix.Data.Sql
         }
         public List<GroupRoleVO> ListGroupRelations()
         {
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0097_GROUPROLE_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0097_GROUPROLE_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Returns null when no group-role links exist.
             if (ds == null ||
                 ds.Tables.Count == 0 ||
@@ -309,7 +309,7 @@ namespace welvolor.dalnetix.Data.Sql
         public List<GroupRoleVO> ListGroupRelations(RoleVO role)
         {
             SqlParameter pa = SqlHelper.createSqlParameter("@ID_0096_ROLE", SqlDbType.UniqueIdentifier, getParameterValue(role));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_list_Group_relations", new SqlParameter[] { pa }, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_list_Group_relations", new SqlParameter[] { pa }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Returns null when the role has no group links.
             if (ds == null ||
                 ds.Tables.Count == 0 ||
@@ -330,7 +330,7 @@ namespace welvolor.dalnetix.Data.Sql
             sqlA.Add(SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, getParameterValue(pUserOwner)));
             sqlA.Add(SqlHelper.createSqlParameter("@ID_0090_WATCHER", SqlDbType.UniqueIdentifier, getParameterValue(pUserWatcher)));
             sqlA.Add(SqlHelper.createSqlParameter("@ID_0090_REFERENCED", SqlDbType.UniqueIdentifier, getParameterValue(pReferencedUser)));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_IsUserADataOwnerForRole", sqlA.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_IsUserADataOwnerForRole", sqlA.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Any returned row means true, and the row's contents are never read. No table or zero
             // rows means false.
             if (ds == null ||
@@ -349,7 +349,7 @@ namespace welvolor.dalnetix.Data.Sql
             sqlA.Add(SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, getParameterValue(pUserOwner)));
             sqlA.Add(SqlHelper.createSqlParameter("@ID_0090_WATCHER", SqlDbType.UniqueIdentifier, getParameterValue(pUserWatcher)));
             sqlA.Add(SqlHelper.createSqlParameter("@ID_0090_REFERENCED", SqlDbType.UniqueIdentifier, getParameterValue(pReferencedUser)));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_IsUserADataOwnerForRoleInstance", sqlA.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0096_ROLE_IsUserADataOwnerForRoleInstance", sqlA.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null ||
                 ds.Tables.Count == 0 ||
                 ds.Tables[0].Rows.Count == 0) return false;

@@ -62,7 +62,7 @@ namespace welvolor.dalnetix.Data.Sql {
 		{
 			SqlParameter[] aSqlParams = new SqlParameter[1];
 			aSqlParams[0] = SqlHelper.createSqlParameter("@ID_0300", (System.Data.SqlDbType.UniqueIdentifier), pSTDQ.Id);
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0303_STDQPRINTTEMP_get_By_STDQ", aSqlParams, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0303_STDQPRINTTEMP_get_By_STDQ", aSqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			// No template for the questionnaire gives null rather than an empty VO.
 			if (ds.Tables[0].Rows.Count == 0) return null;
 			STDQPrintTemplateVO vReport = new STDQPrintTemplateVO();
@@ -72,7 +72,7 @@ namespace welvolor.dalnetix.Data.Sql {
 		public List<STDQPrintTemplateVO> List()
 		{
 			List<STDQPrintTemplateVO> vReports = new List<STDQPrintTemplateVO>();
-			DataSet ds = SqlHelper.ExecuteDataset("proc_T0303_STDQPRINTTEMP_list", null, CommandType.StoredProcedure, 300);
+			DataSet ds = SqlHelper.ExecuteDataset("proc_T0303_STDQPRINTTEMP_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			// A missing result table or zero rows gives an empty list, never null.
 			if (ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0) return vReports;
 			foreach (DataRow dr in ds.Tables[0].Rows)

@@ -28,7 +28,7 @@ namespace welvolor.dalnetix.Data.Sql
             parameters[0] = SqlHelper.createSqlParameter("@ID_3800_PERIOD", SqlDbType.UniqueIdentifier, getParameterValue(period));
             // This name has no leading @, unlike the other parameter here.
             parameters[1] = SqlHelper.createSqlParameter("ID_0110_GEOUNIT", SqlDbType.UniqueIdentifier, getParameterValue(district));
-            SqlHelper.ExecuteNonQuery("proc_T5000_SALESDATA_delete", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T5000_SALESDATA_delete", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace welvolor.dalnetix.Data.Sql
             queryParams.Add(SqlHelper.createSqlParameter("@PIVOT_TYPE", SqlDbType.VarChar, search.CountOrPrice));
             queryParams.Add(SqlHelper.createSqlParameter("@SHOW_DISTRIBUTOR", SqlDbType.Bit, search.DistributorGrouping == SalesDataWarehouseGrouping.Warehouse));
 
-            var dataSet = SqlHelper.ExecuteDataset("proc_T5000_SALESDATA_search_by_InstitutionID_pivot", queryParams.ToArray(), CommandType.StoredProcedure, 300);
+            var dataSet = SqlHelper.ExecuteDataset("proc_T5000_SALESDATA_search_by_InstitutionID_pivot", queryParams.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Anything other than exactly one result table is treated as no result and returns
             // null.
             if (dataSet != null && dataSet.Tables.Count == 1)
@@ -165,7 +165,7 @@ namespace welvolor.dalnetix.Data.Sql
 
         public static List<PeriodVO> ListPeriodsWithData()
         {
-            var dataSet = SqlHelper.ExecuteDataset("proc_T5000_SALESDATA_list_Periods_with_data", null, CommandType.StoredProcedure, 300);
+            var dataSet = SqlHelper.ExecuteDataset("proc_T5000_SALESDATA_list_Periods_with_data", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // A missing dataset, missing table or empty table all give an empty list, never null.
             if (dataSet == null || dataSet.Tables.Count == 0 || dataSet.Tables[0].Rows.Count == 0)
             {
@@ -212,7 +212,7 @@ namespace welvolor.dalnetix.Data.Sql
 
             // Assumes the procedure always returns at least one table; a null dataset or no tables
             // throws here.
-            return SqlHelper.ExecuteDataset("proc_T5000_SALESDATA_search_by_InstitutionID", queryParams.ToArray(), CommandType.StoredProcedure, 300).Tables[0];
+            return SqlHelper.ExecuteDataset("proc_T5000_SALESDATA_search_by_InstitutionID", queryParams.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT).Tables[0];
         }
 
         public static void UpdateVdl(int liveVdl, int dieVdl)
@@ -221,7 +221,7 @@ namespace welvolor.dalnetix.Data.Sql
             queryParams.Add(SqlHelper.createSqlParameter("@LiveVdl", SqlDbType.Int, liveVdl));
             queryParams.Add(SqlHelper.createSqlParameter("@DieVdl", SqlDbType.Int, dieVdl));
 
-            SqlHelper.ExecuteNonQuery("proc_T5000_SALESDATA_updateVDL", queryParams.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T5000_SALESDATA_updateVDL", queryParams.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public static void GetSalesDataInfoForInstitution(int vdl, out DateTime dateFrom, out DateTime dateTo)
@@ -231,7 +231,7 @@ namespace welvolor.dalnetix.Data.Sql
             prms[1] = SqlHelper.createSqlParameter("@DateFrom", ParameterDirection.Output, SqlDbType.DateTime, null);
             prms[2] = SqlHelper.createSqlParameter("@DateTo", ParameterDirection.Output, SqlDbType.DateTime, null);
 
-            SqlHelper.ExecuteNonQuery("proc_T5000_SALESDATA_institutionMinMaxDates", prms, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T5000_SALESDATA_institutionMinMaxDates", prms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // A NULL output, as when the institution has no sales, maps to DateTime.MinValue for
             // both dates.
             dateFrom = prms[1].Value is System.DBNull ? DateTime.MinValue : (DateTime)prms[1].Value;
@@ -251,7 +251,7 @@ namespace welvolor.dalnetix.Data.Sql
             SqlParameter vdlParam = SqlHelper.createSqlParameter("@Vdl", SqlDbType.Int, vdl);
             var dataSet = SqlHelper.ExecuteDataset(@"select min(DATE_5000) as MinDate, max(DATE_5000) as MaxDate
                 from T5000_SALESDATA
-                where VDL_0012_INSTITUTION = @Vdl", new[] { vdlParam }, CommandType.Text, 300);
+                where VDL_0012_INSTITUTION = @Vdl", new[] { vdlParam }, CommandType.Text, COMMAND_TIMEOUT);
             // An aggregate query always returns one row; on no matching sales its columns are
             // NULL, handled below.
             if (dataSet == null || dataSet.Tables[0].Rows.Count == 0)

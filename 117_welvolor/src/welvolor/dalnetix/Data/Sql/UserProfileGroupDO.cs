@@ -104,7 +104,7 @@ namespace welvolor.dalnetix.Data.Sql
                                             SqlHelper.createSqlParameter("@ID_0140",SqlDbType.UniqueIdentifier, vo.Id)
                                         };
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0140_UPGROUP_find", sqlPars, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0140_UPGROUP_find", sqlPars, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
                 return null;
@@ -118,7 +118,7 @@ namespace welvolor.dalnetix.Data.Sql
         public List<UserProfileGroupVO> List()
         {
             List<UserProfileGroupVO> lst = new List<UserProfileGroupVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0140_UPGROUP_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0140_UPGROUP_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // An empty result gives an empty list, never null.
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
@@ -153,7 +153,7 @@ namespace welvolor.dalnetix.Data.Sql
 
             // The result is not read and the method returns true whenever no exception is thrown;
             // the id value is not copied back onto the object here.
-            SqlHelper.ExecuteNonQuery("proc_T0140_UPGROUP_save", lParam.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0140_UPGROUP_save", lParam.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             return true;
         }
@@ -186,7 +186,7 @@ namespace welvolor.dalnetix.Data.Sql
             // ID_0607_PRODUCTGROUP
             lParam.Add(SqlHelper.createSqlParameter("@ID_0607_PRODUCTGROUP", SqlDbType.UniqueIdentifier, getParameterValue(pUPGroup.ProductGroup)));
 
-            SqlHelper.ExecuteNonQuery("proc_T0140_UPGROUP_save_sync", lParam.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0140_UPGROUP_save_sync", lParam.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             return true;
         }
@@ -242,7 +242,7 @@ namespace welvolor.dalnetix.Data.Sql
             lParam.Add(SqlHelper.createSqlParameter("@ID_0680_G2N_DISCOUNT", SqlDbType.UniqueIdentifier, getParameterValue(g2nDiscountId)));
 
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0140_UPGROUP_getAllItemsAndValuesForGroup", lParam, CommandType.StoredProcedure,300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0140_UPGROUP_getAllItemsAndValuesForGroup", lParam, CommandType.StoredProcedure,COMMAND_TIMEOUT);
 
             // Unlike Find and List, this checks neither a null DataSet nor a missing table, and an
             // empty result gives null rather than an empty list, so callers must test for null.

@@ -146,7 +146,7 @@ namespace welvolor.dalnetix.Data.Sql
                 SqlHelper.createSqlParameter("@ID_0143", SqlDbType.UniqueIdentifier, vo.Id)
             };
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0143_UPVALUEHISTORY_find", sqlParameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0143_UPVALUEHISTORY_find", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return null;
@@ -163,7 +163,7 @@ namespace welvolor.dalnetix.Data.Sql
         public List<UserProfileValueHistoryVO> List()
         {
             List<UserProfileValueHistoryVO> vo = new List<UserProfileValueHistoryVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0143_UPVALUEHISTORY_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0143_UPVALUEHISTORY_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return vo;
@@ -208,7 +208,7 @@ namespace welvolor.dalnetix.Data.Sql
             sqlParameters.Add(SqlHelper.createSqlParameter("@ID_0205_ACTIVITYTYPEDETAIL", SqlDbType.UniqueIdentifier, getParameterValue(pUPValueHistory.ActivityId)));
             sqlParameters.Add(SqlHelper.createSqlParameter("@ID_9400_STANDARDREPORT", SqlDbType.UniqueIdentifier, getParameterValue(pUPValueHistory.ReportId)));
 
-            SqlHelper.ExecuteNonQuery("proc_T0143_UPVALUEHISTORY_save", sqlParameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0143_UPVALUEHISTORY_save", sqlParameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -241,7 +241,7 @@ namespace welvolor.dalnetix.Data.Sql
             sqlParameters.Add(SqlHelper.createSqlParameter("@ID_0205_ACTIVITYTYPEDETAIL", SqlDbType.UniqueIdentifier, getParameterValue(pUPValueHistory.ActivityId)));
             sqlParameters.Add(SqlHelper.createSqlParameter("@ID_9400_STANDARDREPORT", SqlDbType.UniqueIdentifier, getParameterValue(pUPValueHistory.ReportId)));
 
-            SqlHelper.ExecuteNonQuery("proc_T0143_UPVALUEHISTORY_save_sync", sqlParameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0143_UPVALUEHISTORY_save_sync", sqlParameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -285,7 +285,7 @@ namespace welvolor.dalnetix.Data.Sql
             
             };
 
-            var ds = SqlHelper.ExecuteDataset("proc_T0143_UPVALUEHISTORY_listForValue", sqlParameters, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T0143_UPVALUEHISTORY_listForValue", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return listVO;
@@ -315,7 +315,7 @@ namespace welvolor.dalnetix.Data.Sql
                 SqlHelper.createSqlParameter("@ID_0142_UPVALUE", SqlDbType.UniqueIdentifier, vo.UPValue.Id)
             };
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0143_UPVALUEHISTORY_isValueCrypted", sqlParameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0143_UPVALUEHISTORY_isValueCrypted", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;

@@ -55,7 +55,7 @@ namespace welvolor.dalnetix.Data.Sql
         SqlHelper.createSqlParameter("@ID_5010_DISTRIBUTOR", SqlDbType.UniqueIdentifier, distributorId),
         SqlHelper.createSqlParameter("@ID_0600_PRODUCT", SqlDbType.UniqueIdentifier, productId),
         SqlHelper.createSqlParameter("@ID_0023_PRODUCTTYPE", SqlDbType.UniqueIdentifier, productType)
-      }, CommandType.StoredProcedure, 300);
+      }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Guards against a procedure that returns no result set at all, not just an empty one.
             if (dataset.Tables.Count == 0 || dataset.Tables[0].Rows.Count == 0)
                 return new List<WholeSalerStockVO>();

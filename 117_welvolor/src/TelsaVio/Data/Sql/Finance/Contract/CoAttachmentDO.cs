@@ -69,7 +69,7 @@ public class CoAttachmentDO : BaseDOgeneric<CoAttachmentDO, CoAttachmentVO>
         List<SqlParameter> para = new List<SqlParameter>(1);
         para.Add(param);
 
-        DataSet ds = SqlHelper.ExecuteDataset("proc_T3131_CONTRACTATTACHMENT_listForContract", para, CommandType.StoredProcedure, 300);
+        DataSet ds = SqlHelper.ExecuteDataset("proc_T3131_CONTRACTATTACHMENT_listForContract", para, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
         List<CoAttachmentVO> attachments = new List<CoAttachmentVO>();
         // A contract with no attachments yields an empty list.
@@ -89,6 +89,6 @@ public class CoAttachmentDO : BaseDOgeneric<CoAttachmentDO, CoAttachmentVO>
         // An empty login name is sent as null.
         para.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName));
 
-        SqlHelper.ExecuteNonQuery("proc_T3131_CONTRACTATTACHMENT_delete", para, CommandType.StoredProcedure, 300);
+        SqlHelper.ExecuteNonQuery("proc_T3131_CONTRACTATTACHMENT_delete", para, CommandType.StoredProcedure, COMMAND_TIMEOUT);
     }
 }

@@ -116,7 +116,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
 
 			// The stored procedure can assign the id through the InputOutput parameter, and it is
 			// read back from args[0].
-			ndx = SqlHelper.ExecuteNonQuery("proc_T3105_COENTRY_save_sync",args,CommandType.StoredProcedure, 300);
+			ndx = SqlHelper.ExecuteNonQuery("proc_T3105_COENTRY_save_sync",args,CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pVO.Id = (System.Guid)args[0].Value;
 			return true;
 		}
@@ -208,7 +208,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
                 SQLparamlist[partNdx] = SqlHelper.createSqlParameter("@ListPart_" + partNdx.ToString(), SqlDbType.VarChar, cidListStr.ToString());
             }
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3105_COENTRY_list_for_contracts", SQLparamlist, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3105_COENTRY_list_for_contracts", SQLparamlist, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Moving ndx forward by the page size is what ends the caller's loop; if it stayed
             // put, listForContracts would never return.
             ndx = ndx + pageSize;

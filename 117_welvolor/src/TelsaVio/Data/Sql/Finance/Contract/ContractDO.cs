@@ -68,7 +68,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
         public IEnumerable<ContractVO> GetContractsOfPerson(Guid personId)
         {
             var personIdParam = SqlHelper.createSqlParameter("@ID_0010", SqlDbType.UniqueIdentifier, personId);
-            var dataset = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_getByPerson", new [] { personIdParam }, CommandType.StoredProcedure, 300);
+            var dataset = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_getByPerson", new [] { personIdParam }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow row in dataset.Tables[0].Rows)
             {
@@ -368,7 +368,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
         {
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[0] = SqlHelper.createSqlParameter("@ID_3100", SqlDbType.UniqueIdentifier, vo.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_find", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_find", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -386,7 +386,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             SqlParameter[] parameters = new SqlParameter[2];
             parameters[0] = SqlHelper.createSqlParameter("@Id0001Supplier", SqlDbType.UniqueIdentifier, pId0001Supplier);
             parameters[1] = SqlHelper.createSqlParameter("@ID_0023_COTYPE", SqlDbType.UniqueIdentifier, getParameterValue(pVo.Type));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_getLatest", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_getLatest", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds.Tables[0].Rows.Count == 0)
             {
@@ -404,7 +404,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
         {
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[0] = SqlHelper.createSqlParameter("@CONTRNUM_3100", SqlDbType.Char, 14, pVO.Number);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_find_by_number", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_find_by_number", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -418,7 +418,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
         {
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[0] = SqlHelper.createSqlParameter("@ID_3100_CONTRACT", SqlDbType.UniqueIdentifier, pVO.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3105_COENTRY_find_by_Contract", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3105_COENTRY_find_by_Contract", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Entries are replaced, not merged, on each load.
             pVO.Entries.Clear();
             foreach (DataRow dr in ds.Tables[0].Rows)
@@ -493,7 +493,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             parameters.Add(SqlHelper.createSqlParameter("@TAXABLE_FULFILLMENT_3100", SqlDbType.DateTime, getParameterValue(pVO.TaxableFulfillment)));
             parameters.Add(SqlHelper.createSqlParameter("@EXPIRATIONDATE_3100", SqlDbType.DateTime, getParameterValue(pVO.ExpirationDate)));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0600_PRODUCT", SqlDbType.UniqueIdentifier, getParameterValue(pVO.Product)));
-            SqlHelper.ExecuteNonQuery("proc_T3100_CONTRACT_save", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3100_CONTRACT_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The procedure returns the id through the InputOutput parameter, which is element 0
             // of the list. A new contract gets its generated id here, and it must be read before
             // the entries below are saved, because each entry is keyed by pVO.Id.
@@ -522,7 +522,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog);
                     // The row count is stored in paramIndex and then ignored, so a delete that
                     // affects no rows is not detected.
-                    paramIndex = SqlHelper.ExecuteNonQuery("proc_T3105_COENTRY_delete", entryparameters, CommandType.StoredProcedure, 300);
+                    paramIndex = SqlHelper.ExecuteNonQuery("proc_T3105_COENTRY_delete", entryparameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
                 }
                 else if (entryvo.IsDirty || entryvo.IsNew)
                 {
@@ -545,7 +545,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@AMOUNTDESC_3100", SqlDbType.NVarChar, 150, entryvo.AmountDesc);
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("")) ? null : pChangeUser.LoginName);
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog);
-                    paramIndex = SqlHelper.ExecuteNonQuery("proc_T3105_COENTRY_save", entryparameters, CommandType.StoredProcedure, 300);
+                    paramIndex = SqlHelper.ExecuteNonQuery("proc_T3105_COENTRY_save", entryparameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
                     entryvo.Id = (Guid)entryparameters[0].Value;
                 }
             }
@@ -617,7 +617,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             parameters.Add(SqlHelper.createSqlParameter("@EXPIRATIONDATE_3100", SqlDbType.DateTime, getParameterValue(pVO.ExpirationDate)));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0600_PRODUCT", SqlDbType.UniqueIdentifier, getParameterValue(pVO.Product)));
 
-            var result = SqlHelper.ExecuteNonQuery("proc_T3100_CONTRACT_save_sync", parameters, CommandType.StoredProcedure, 300);
+            var result = SqlHelper.ExecuteNonQuery("proc_T3100_CONTRACT_save_sync", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pVO.Id = (Guid)parameters[0].Value;
             return true;
         }
@@ -649,7 +649,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
         {
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[0] = SqlHelper.createSqlParameter("@ID_0023_COTYPE", SqlDbType.UniqueIdentifier, pContractTypeId);
-            return SqlHelper.ExecuteDataset("proc_T3107_COTEMP_find_type", parameters, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T3107_COTEMP_find_type", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         /// <summary>
@@ -681,7 +681,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             parameters.Add(SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, getParameterValue(pUser)));
 
             var resultDs = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_notification_counts", 
-                parameters.ToArray(), CommandType.StoredProcedure, 300);
+                parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach( DataRow row in resultDs.Tables[0].Rows )
             {
@@ -707,7 +707,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             parameters.Add(SqlHelper.createSqlParameter("@CONTRACT_ID_PARENT", SqlDbType.UniqueIdentifier, contractId));
 
             var resultDs = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_getChildrenContracts",
-                parameters.ToArray(), CommandType.StoredProcedure, 300);
+                parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // A result with no tables is treated as no children.
             if (resultDs.Tables.Count == 0) return retVal;
@@ -726,7 +726,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             var para = SqlHelper.createSqlParameter("@CONTRACT_ID_PARENT", SqlDbType.UniqueIdentifier, contractId);
 
             var resultDs = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_getChildrenContracts",
-                new[] { para }, CommandType.StoredProcedure, 300);
+                new[] { para }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Runs the full child-list procedure just to count rows.
             return resultDs.Tables.Count == 0 ? 0 : resultDs.Tables[0].Rows.Count;
@@ -749,7 +749,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             };
 
             var resultDs = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_GetContractCountForTargetTypeAndPeriod",
-                parameters.ToArray(), CommandType.StoredProcedure, 300);
+                parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (resultDs.Tables.Count == 0 || resultDs.Tables[0].Rows.Count == 0) return 0;
 
@@ -773,7 +773,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             }
 
             var resultDs = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_list_for_number_AT",
-                parameters.ToArray(), CommandType.StoredProcedure, 300);
+                parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (resultDs.Tables.Count == 0 || resultDs.Tables[0].Rows.Count == 0) return retVal;
 
@@ -813,7 +813,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             parameters.Add(SqlHelper.createSqlParameter("@SingleResult", SqlDbType.Bit, SingleResult));
 
             var resultDs = SqlHelper.ExecuteDataset(ParentContractDisplayNameQuery,
-                parameters, CommandType.Text, 300);
+                parameters, CommandType.Text, COMMAND_TIMEOUT);
 
             if (resultDs.Tables.Count == 0 || resultDs.Tables[0].Rows.Count == 0) return retVal;
 
@@ -838,7 +838,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             parameters.Add(SqlHelper.createSqlParameter("@CONTRACT_TYPE_KEY", SqlDbType.NVarChar, "'" + string.Join("','", typesKeysInGroup.ToArray()) + "'"));
 
             var resultDs = SqlHelper.ExecuteDataset("proc_T3100_GetListCFValueForContractType",
-                parameters.ToArray(), CommandType.StoredProcedure, 300);
+                parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (resultDs.Tables.Count == 0 || resultDs.Tables[0].Rows.Count == 0) return retVal;
 
@@ -872,7 +872,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             param.Add(SqlHelper.createSqlParameter("@ID_3100_CONTRACT", SqlDbType.UniqueIdentifier, getParameterValue(pVO)));
 
             var resultDs = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_GetManufacturerForProduct", 
-                param.ToArray(), CommandType.StoredProcedure, 300);
+                param.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Only the first manufacturer row is used.
             if (resultDs.Tables.Count == 0 || resultDs.Tables[0].Rows == null
@@ -894,7 +894,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COTYPE", SqlDbType.UniqueIdentifier, getParameterValue(_vo.Type)));
 
             var resultDs = SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_GetManufacturersForContractType",
-                parameters.ToArray(), CommandType.StoredProcedure, 300);
+                parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Returns null, not an empty list, when nothing is found.
             if (resultDs.Tables.Count == 0 || resultDs.Tables[0].Rows == null || resultDs.Tables[0].Rows.Count == 0) return null;
@@ -918,7 +918,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             parameters.Add(SqlHelper.createSqlParameter("@ID_3107_COTEMP", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(template)));
 
             return SqlHelper.ExecuteDataset("proc_T3100_CONTRACT_BuildDictionaryForReplacements",
-               parameters, CommandType.StoredProcedure, 300);
+               parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         /// <summary>
@@ -932,7 +932,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             parameters.Add(SqlHelper.createSqlParameter("@DESC_3100_0", SqlDbType.NVarChar, -1, pVO.Description0));
             parameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("")) ? null : pChangeUser.LoginName));
 
-            SqlHelper.ExecuteNonQuery("proc_T3100_CONTRACT_update_state", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3100_CONTRACT_update_state", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
         }
 
@@ -946,7 +946,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COTYPE", SqlDbType.UniqueIdentifier, ((pVO.Type == null) ? null : (object)pVO.Type.Id)));
             parameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("")) ? null : pChangeUser.LoginName));
 
-            SqlHelper.ExecuteNonQuery("proc_T3100_CONTRACT_update_type", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3100_CONTRACT_update_type", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
 
@@ -979,7 +979,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             // first column of each row is returned as a string.
             var resultDs = SqlHelper.ExecuteDataset(
                 procedureName ?? "proc_T3100_CONTRACT_GetTooFrequentTargetFromDatabase",
-                parameters.ToArray(), CommandType.StoredProcedure, 300);
+                parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (resultDs.Tables.Count == 0 || resultDs.Tables[0].Rows.Count == 0) return new List<string>();
 

@@ -359,7 +359,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
 				SqlHelper.createSqlParameter("@ID_3002", SqlDbType.UniqueIdentifier, vo.Id)
 			};
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3002_EDENTRY_find", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3002_EDENTRY_find", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
                 return false;
 
@@ -444,7 +444,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
 
             #endregion FenroTor6.7
 
-            SqlHelper.ExecuteNonQuery("proc_T3002_EDENTRY_save", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3002_EDENTRY_save", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The save procedure may assign a new Id through the InputOutput parameter. It must be
             // read back before the targets and cost centres are saved, because they are keyed by
             // the entry Id.
@@ -517,7 +517,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             #endregion FenroTor6.7
 
 
-            SqlHelper.ExecuteNonQuery("proc_T3002_EDENTRY_save_sync", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T3002_EDENTRY_save_sync", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             pVO.Id = (Guid)parameters[0].Value;
 
             return true;
@@ -558,7 +558,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
                             SqlHelper.createSqlParameter("@ID_3002", SqlDbType.UniqueIdentifier, getParameterValue(pVo)),
                             SqlHelper.createSqlParameter("@ID_3000", SqlDbType.UniqueIdentifier, getParameterValue(pVo.Diary))
                         };
-            parameterIndex = SqlHelper.ExecuteNonQuery("proc_T3002_EDENTRY_check_items_order", parms, CommandType.StoredProcedure, 300);
+            parameterIndex = SqlHelper.ExecuteNonQuery("proc_T3002_EDENTRY_check_items_order", parms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             return true;
         }
@@ -579,7 +579,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
                                 SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog)
                         };
 
-            parameterIndex = SqlHelper.ExecuteNonQuery("proc_T3002_EDENTRY_delete", parms, CommandType.StoredProcedure, 300);
+            parameterIndex = SqlHelper.ExecuteNonQuery("proc_T3002_EDENTRY_delete", parms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -599,7 +599,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
                                 SqlHelper.createSqlParameter("@ID_3000_DIARY", SqlDbType.UniqueIdentifier, pDiary.Id)
                         };
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3002_EDENTRY_find_for_Diary", parms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3002_EDENTRY_find_for_Diary", parms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -643,7 +643,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
                             SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog)
                         };
 
-            parameterIndex = SqlHelper.ExecuteNonQuery("proc_T3002_EDENTRY_update_Status", parms, CommandType.StoredProcedure, 300);
+            parameterIndex = SqlHelper.ExecuteNonQuery("proc_T3002_EDENTRY_update_Status", parms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -678,7 +678,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
 				SqlHelper.createSqlParameter("@ID_3002_EDENTRY", SqlDbType.UniqueIdentifier, pEntry.Id)
 			};
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3003_EDENTRYTARGET_list_for_EDENTRY", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3003_EDENTRYTARGET_list_for_EDENTRY", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Stored targets whose target is no longer on the entry are deleted first. Every
             // target still on the entry is then saved, whether it is new or already stored.
             foreach (DataRow dr in ds.Tables[0].Rows)
@@ -737,7 +737,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
                             SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser == null || pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName)
                         };
 
-            parameterIndex = SqlHelper.ExecuteNonQuery("proc_T3002_EDENTRY_approve", parms, CommandType.StoredProcedure, 300);
+            parameterIndex = SqlHelper.ExecuteNonQuery("proc_T3002_EDENTRY_approve", parms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -766,7 +766,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
                         SqlHelper.createSqlParameter("@DATESTARTTO_3001", SqlDbType.DateTime, pPeriodDateStartTo),
                         };
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3002_EDENTRY_list_BudgetedExpenses", parms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3002_EDENTRY_list_BudgetedExpenses", parms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 EntryVO vo = new EntryVO();
@@ -812,7 +812,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
 
             List<PaymentTypeExpenseVO> returnValue = new List<PaymentTypeExpenseVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3008_PAYMENTTYPEEXPENSE_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3008_PAYMENTTYPEEXPENSE_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 PaymentTypeExpenseVO vo = new PaymentTypeExpenseVO();

@@ -81,7 +81,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             parms[0] = SqlHelper.createSqlParameter("@ID_0023_ENTRYTYPE", SqlDbType.UniqueIdentifier, getParameterValue(pEntryType.Id));
 
             // The call has a 300-second timeout, and only the first result table is read.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3006_EDENTRYDESCRIPTION_find_forEntryType", parms, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3006_EDENTRYDESCRIPTION_find_forEntryType", parms, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -98,7 +98,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
         public List<EntryDescriptionVO> getList()
         {
             List<EntryDescriptionVO> vos = new List<EntryDescriptionVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3006_EDENTRYDESCRIPTION_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3006_EDENTRYDESCRIPTION_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {

@@ -102,7 +102,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
 				SqlHelper.createSqlParameter("@ID_3003", SqlDbType.UniqueIdentifier, vo.Id)
 			};
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3003_EDENTRYTARGET_find", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3003_EDENTRYTARGET_find", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // No row leaves vo untouched and returns false. A found row fills the base fields too
             // and marks the object loaded.
@@ -129,7 +129,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
                 SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName)), 
 			    SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog),
 			};
-            index = SqlHelper.ExecuteNonQuery("proc_T3003_EDENTRYTARGET_save", sqlParams, CommandType.StoredProcedure, 300);
+            index = SqlHelper.ExecuteNonQuery("proc_T3003_EDENTRYTARGET_save", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // @ID_3003 is InputOutput, so after the call the parameter holds the id the procedure
             // wrote back. This covers a new record whose id is assigned on insert.
@@ -161,7 +161,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
                                 SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pVO.ChangedUser),
                                 SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, pVO.Flag),
 			};
-            index = SqlHelper.ExecuteNonQuery("proc_T3003_EDENTRYTARGET_save_sync", sqlParams, CommandType.StoredProcedure, 300);
+            index = SqlHelper.ExecuteNonQuery("proc_T3003_EDENTRYTARGET_save_sync", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             pVO.Id = (Guid)sqlParams[0].Value;
 
@@ -197,7 +197,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
 				SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName)), 
 				SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog),
 			};
-            index = SqlHelper.ExecuteNonQuery("proc_T3003_EDENTRYTARGET_delete", sqlParams, CommandType.StoredProcedure, 300);
+            index = SqlHelper.ExecuteNonQuery("proc_T3003_EDENTRYTARGET_delete", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -214,7 +214,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             var sqlParams = new SqlParameter[]{
             SqlHelper.createSqlParameter("@ID_3002_EDENTRY", SqlDbType.UniqueIdentifier, pEntry.Id)
             };
-            var ds = SqlHelper.ExecuteDataset("proc_T3003_EDENTRYTARGET_list_for_EDENTRY", sqlParams, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T3003_EDENTRYTARGET_list_for_EDENTRY", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -231,7 +231,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             var sqlParams = new SqlParameter[]{
             SqlHelper.createSqlParameter("@ID_3000", SqlDbType.UniqueIdentifier, pDiary.Id)
             };
-            var ds = SqlHelper.ExecuteDataset("proc_T3003_EDENTRYTARGET_list_Addresses_for_DIARY", sqlParams, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T3003_EDENTRYTARGET_list_Addresses_for_DIARY", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {

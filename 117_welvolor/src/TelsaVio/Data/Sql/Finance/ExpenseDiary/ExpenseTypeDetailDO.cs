@@ -141,7 +141,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             SqlParameter[] sqlParams = new SqlParameter[]{
 				SqlHelper.createSqlParameter("@ID_0023_EXPTYPE", SqlDbType.UniqueIdentifier, getParameterValue(pExpense.Id))
 			};
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3005_EXPENSETYPEDETAIL_find_forExpense", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3005_EXPENSETYPEDETAIL_find_forExpense", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -157,7 +157,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             SqlParameter[] sqlParams = new SqlParameter[]{
 				SqlHelper.createSqlParameter("@ID_0023_EXPTYPE", SqlDbType.UniqueIdentifier, getParameterValue(pEntryTypeId))
 			};
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3005_EXPENSETYPEDETAIL_find_forExpense", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3005_EXPENSETYPEDETAIL_find_forExpense", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Gives null rather than throwing when there is no data set, no table or no row. The
             // bool overload only checks rows.
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
@@ -174,7 +174,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             SqlParameter[] sqlParams = new SqlParameter[]{
 				SqlHelper.createSqlParameter("@ID_3006_EDENTRYDESCRIPTION", SqlDbType.UniqueIdentifier, getParameterValue(pDescription.Id))
 			};
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3005_EXPENSETYPEDETAIL_find_forDescription", sqlParams, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3005_EXPENSETYPEDETAIL_find_forDescription", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -195,7 +195,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
         public List<EntryTypeVO> LoadDetails(List<EntryTypeVO> types)
         {
             var result = types.ToList();
-            var ds = SqlHelper.ExecuteDataset("proc_T3005_EXPENSETYPEDETAIL_list", null, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T3005_EXPENSETYPEDETAIL_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {
                 return types;

@@ -109,7 +109,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             para[0] = SqlHelper.createSqlParameter("@ID_3001", SqlDbType.UniqueIdentifier, vo.Id);
 
             // Only the first row is read; any further matches are ignored.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_find", para, System.Data.CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_find", para, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -127,7 +127,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             SqlParameter[] para = new SqlParameter[1];
             para[0] = SqlHelper.createSqlParameter("@DATESTART_3001", SqlDbType.DateTime, pFirstDayOfMonth);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_find_by_StartDate", para, System.Data.CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_find_by_StartDate", para, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return false;
@@ -158,7 +158,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             para[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", System.Data.SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
             // The affected-row count is not checked; the method returns true whenever the
             // procedure does not throw.
-            i = SqlHelper.ExecuteNonQuery("proc_T3001_EDPERIOD_save", para, System.Data.CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T3001_EDPERIOD_save", para, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             pVO.Id = (Guid)para[0].Value;
             return true;
@@ -187,7 +187,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             para[i++] = SqlHelper.createSqlParameter("@CHANGEDATE_0001", System.Data.SqlDbType.DateTime, pVO.ChangedDate);
             para[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", System.Data.SqlDbType.NVarChar, 50, pVO.ChangedUser);
             para[i++] = SqlHelper.createSqlParameter("@FLAG_0001", System.Data.SqlDbType.Char, 1, pVO.Flag);
-            i = SqlHelper.ExecuteNonQuery("proc_T3001_EDPERIOD_save_sync", para, System.Data.CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T3001_EDPERIOD_save_sync", para, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             pVO.Id = (Guid)para[0].Value;
             return true;
@@ -216,7 +216,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             SqlParameter[] para = new SqlParameter[2];
             para[i++] = SqlHelper.createSqlParameter("@ID_3001", System.Data.SqlDbType.UniqueIdentifier, pVO.Id);
             para[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", System.Data.SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            i = SqlHelper.ExecuteNonQuery("proc_T3001_EDPERIOD_delete", para, System.Data.CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T3001_EDPERIOD_delete", para, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             return true;
         }
@@ -225,7 +225,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             ArrayList results = new ArrayList();
 
             // Rows are added in the order the procedure returns them.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_list", null, System.Data.CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_list", null, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -247,7 +247,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             para[i++] = SqlHelper.createSqlParameter("@ID_3001", System.Data.SqlDbType.UniqueIdentifier, pVO.Id);
             para[i++] = SqlHelper.createSqlParameter("@STATUS_3001", System.Data.SqlDbType.VarChar, 20, mapStatusEnum(pVO.Status));
             para[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", System.Data.SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            i = SqlHelper.ExecuteNonQuery("proc_T3001_EDPERIOD_update_Status", para, System.Data.CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T3001_EDPERIOD_update_Status", para, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             return true;
         }
@@ -266,7 +266,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             // The start date goes through getParameterValue, unlike the list methods, which send
             // their dates unchanged.
             para[i++] = SqlHelper.createSqlParameter("@DATESTART_3001", System.Data.SqlDbType.DateTime, BaseDO.getParameterValue(pDateStart));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_find_Periods_For_Missing_Diaries", para, System.Data.CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_find_Periods_For_Missing_Diaries", para, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -286,7 +286,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             SqlParameter[] para = new SqlParameter[2];
             para[i++] = SqlHelper.createSqlParameter("@ID_0090_OWNER", System.Data.SqlDbType.UniqueIdentifier, pOwner.Id);
             para[i++] = SqlHelper.createSqlParameter("@DATESTART_3001", System.Data.SqlDbType.DateTime, BaseDO.getParameterValue(pDateStart));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_find_Periods_For_Existing_Diaries", para, System.Data.CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_find_Periods_For_Existing_Diaries", para, System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -305,7 +305,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             List<SqlParameter> para = new List<SqlParameter>();
             para.Add(SqlHelper.createSqlParameter("@YEAR", SqlDbType.Int, pYear));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_list_for_year", para.ToArray(), System.Data.CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_list_for_year", para.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // A null DataSet or an empty first table gives an empty list; the other queries index
             // Tables[0] directly.
@@ -330,7 +330,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             para.Add(SqlHelper.createSqlParameter("@FROM", SqlDbType.DateTime, from));
             para.Add(SqlHelper.createSqlParameter("@TO", SqlDbType.DateTime, to));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_list_from_to", para.ToArray(), System.Data.CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_list_from_to", para.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
                 return results;

@@ -81,7 +81,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance
             paramList.Add(SqlHelper.createSqlParameter("@ID_0700_PARENT", System.Data.SqlDbType.UniqueIdentifier, getParameterValue(pCostCenterId)));
             // The last argument, 300, is passed along with the procedure name to ExecuteDataset
             // for each call.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0703_COSTCENTERTREE_list_for_center", paramList, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0703_COSTCENTERTREE_list_for_center", paramList, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 
             foreach (DataRow dr in ds.Tables[0].Rows)

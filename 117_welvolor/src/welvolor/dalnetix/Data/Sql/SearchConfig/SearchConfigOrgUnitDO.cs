@@ -103,7 +103,7 @@ namespace welvolor.dalnetix.Data.Sql.SearchConfig {
 
 			DataSet ds =
 				SqlHelper.ExecuteDataset("proc_T0121_ORGUNITSEARCHCONFIG_find", parameters,
-					CommandType.StoredProcedure, 300);
+					CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			// An unknown id leaves the object untouched and reports false rather than throwing.
 			if (ds.Tables[0].Rows.Count == 0) {
 				return false;
@@ -120,7 +120,7 @@ namespace welvolor.dalnetix.Data.Sql.SearchConfig {
 			List<SqlParameter> paramList = new List<SqlParameter>();
 			paramList.Add(SqlHelper.createSqlParameter("@ID_0120_SEARCHCONFIG", SqlDbType.UniqueIdentifier, pVO.Id));
 			DataSet ds = SqlHelper.ExecuteDataset("proc_T0121_ORGUNITSEARCHCONFIG_find_by_config", paramList.ToArray(),
-				CommandType.StoredProcedure, 300);
+				CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			List<SearchConfigOrgUnitVO> OrgUnitscList = new List<SearchConfigOrgUnitVO>();
 			if (ds.Tables[0].Rows != null && ds.Tables[0].Rows.Count > 0) {
 				foreach (DataRow dr in ds.Tables[0].Rows) {
@@ -145,7 +145,7 @@ namespace welvolor.dalnetix.Data.Sql.SearchConfig {
 			// Iterated lazily: the query runs when enumeration starts, and each enumeration runs
 			// it again.
 			DataSet ds = SqlHelper.ExecuteDataset("proc_T0121_ORGUNITSEARCHCONFIG_list_by_OrgUnit_Date_and_Key", parameters,
-				CommandType.StoredProcedure, 300);
+				CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			foreach (DataRow row in ds.Tables[0].Rows) {
 				SearchConfigOrgUnitVO srcOrgUnit = new SearchConfigOrgUnitVO();
 				populateVO(srcOrgUnit, row, true);
@@ -194,7 +194,7 @@ namespace welvolor.dalnetix.Data.Sql.SearchConfig {
 			};
 			
 			SqlHelper.ExecuteNonQuery("proc_T0121_ORGUNITSEARCHCONFIG_delete", parameters,
-				CommandType.StoredProcedure, 300);
+				CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			// Copies the id parameter back onto the object after the delete.
 			pVO.Id = (Guid)parameters[0].Value;
 
@@ -249,7 +249,7 @@ namespace welvolor.dalnetix.Data.Sql.SearchConfig {
 
 		public List<SearchConfigOrgUnitVO> list() {
 			DataSet ds = SqlHelper.ExecuteDataset("proc_T0121_ORGUNITSEARCHCONFIG_list", null,
-				CommandType.StoredProcedure, 300);
+				CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			List<SearchConfigOrgUnitVO> SearchConfigOrgUnitVOList = new List<SearchConfigOrgUnitVO>(ds.Tables[0].Rows.Count);
 			foreach (DataRow dr in ds.Tables[0].Rows) {
 				SearchConfigOrgUnitVO SearchConfigOrgUnitVO = new SearchConfigOrgUnitVO();

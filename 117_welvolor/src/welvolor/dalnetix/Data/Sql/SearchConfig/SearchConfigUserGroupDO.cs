@@ -56,7 +56,7 @@ namespace welvolor.dalnetix.Data.Sql.SearchConfig {
 			List<SqlParameter> paramList = new List<SqlParameter>();
 			paramList.Add(SqlHelper.createSqlParameter("@ID_0120_SEARCHCONFIG", SqlDbType.UniqueIdentifier, pVO.Id));
 			DataSet ds = SqlHelper.ExecuteDataset("proc_T0123_GROUPSEARCHCONFIG_find_by_config", paramList.ToArray(),
-				CommandType.StoredProcedure, 300);
+				CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			List<SearchConfigUserGroupVO> groupscList = new List<SearchConfigUserGroupVO>();
 			if (ds.Tables[0].Rows != null && ds.Tables[0].Rows.Count > 0) {
 				foreach (DataRow dr in ds.Tables[0].Rows) {

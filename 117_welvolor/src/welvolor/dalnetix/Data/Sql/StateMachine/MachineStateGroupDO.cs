@@ -84,7 +84,7 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
             // is decided by the procedure.
             lparam.Add(SqlHelper.createSqlParameter("@PARTIALKEY_0024", SqlDbType.VarChar, 500, "STATEMACHINE"));
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0024_BEITYPEGROUP_list_by_partial_key", lparam.ToArray(),
-                CommandType.StoredProcedure, 300);
+                CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return list;

@@ -109,7 +109,7 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
                                                 SqlHelper.createSqlParameter("@ID_0027", SqlDbType.UniqueIdentifier, vo.Id),
                                             };
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0027_STATERIGHT_find", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0027_STATERIGHT_find", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // No row means no match; the object passed in stays unchanged and null is returned.
             if (ds.Tables[0].Rows.Count == 0)
@@ -126,7 +126,7 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
         {
             List<StateRightVO> tmpList = new List<StateRightVO>();
             
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0027_STATERIGHT_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0027_STATERIGHT_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // An empty result gives an empty list, never null.
             if (ds.Tables[0].Rows.Count == 0)
@@ -159,7 +159,7 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
 
         // The affected-row count is read but not checked, so this method returns true whenever the
         // call does not throw.
-        i = SqlHelper.ExecuteNonQuery("proc_T0027_STATERIGHT_save", parameters, CommandType.StoredProcedure, 300);
+        i = SqlHelper.ExecuteNonQuery("proc_T0027_STATERIGHT_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             
             return true;
         }
@@ -182,7 +182,7 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
                                                 SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pStateRight.ChangedUser)
                                             };
 
-            i = SqlHelper.ExecuteNonQuery("proc_T0027_STATERIGHT_save_sync", parameters, CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T0027_STATERIGHT_save_sync", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -220,7 +220,7 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
             // per role.
             param.Add(SqlHelper.createSqlParameter("@ROLE_ID_LIST", SqlDbType.NVarChar, buildIdList(list.ToArray())));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0027_STATERIGHT_listByRoleListForDictionary", param, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0027_STATERIGHT_listByRoleListForDictionary", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
                 return result;
 
@@ -260,7 +260,7 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
             List<SqlParameter> param = new List<SqlParameter>();
             param.Add(SqlHelper.createSqlParameter("@ID_0024", SqlDbType.UniqueIdentifier, pId));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0027_STATERIGHT_list_for_stategroup", param.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0027_STATERIGHT_list_for_stategroup", param.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds.Tables[0].Rows.Count == 0)
                 return tmpList;
@@ -280,7 +280,7 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
             List<SqlParameter> param = new List<SqlParameter>();
             param.Add(SqlHelper.createSqlParameter("@ID_0024", SqlDbType.UniqueIdentifier, pId));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0027_STATERIGHT_list_for_stategroup_with_related", param.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0027_STATERIGHT_list_for_stategroup_with_related", param.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds.Tables[0].Rows.Count == 0)
                 return tmpList;

@@ -121,7 +121,7 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
                                                 SqlHelper.createSqlParameter("@ID_0025", SqlDbType.UniqueIdentifier, vo.Id),
                                             };
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0025_STATESHIFT_find", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0025_STATESHIFT_find", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // No row means no match; the object passed in stays unchanged and null is returned.
             if (ds.Tables[0].Rows.Count == 0)
@@ -138,7 +138,7 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
             List<StateShiftVO> tmpList = new List<StateShiftVO>();
             
             // No parameters are sent; the procedure returns every shift.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0025_STATESHIFT_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0025_STATESHIFT_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // An empty result gives an empty list, never null.
             if (ds.Tables[0].Rows.Count == 0)
@@ -175,7 +175,7 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
                                             };
 
             // The affected-row count is ignored; the result is true unless the call throws.
-            i = SqlHelper.ExecuteNonQuery("proc_T0025_STATESHIFT_save", parameters, CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T0025_STATESHIFT_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             
             return true;
         }
@@ -205,7 +205,7 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
                                             };
 
 
-            i = SqlHelper.ExecuteNonQuery("proc_T0025_STATESHIFT_save_sync", parameters, CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T0025_STATESHIFT_save_sync", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -239,7 +239,7 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
             // All role ids are sent as one NVarChar list built by buildIdList.
             param.Add(SqlHelper.createSqlParameter("@ROLE_ID_LIST", SqlDbType.NVarChar, buildIdList(roles.ToArray())));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0025_STATESHIFT_listByRoleListForDictionary", param, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0025_STATESHIFT_listByRoleListForDictionary", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
                 return result;
             
@@ -285,7 +285,7 @@ namespace welvolor.dalnetix.Data.Sql.StateMachine
             List<SqlParameter> param = new List<SqlParameter>();
             param.Add(SqlHelper.createSqlParameter("@ID_0024", SqlDbType.UniqueIdentifier, pId));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0025_STATESHIFT_list_for_stategroup", param.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0025_STATESHIFT_list_for_stategroup", param.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds.Tables[0].Rows.Count == 0)
                 return tmpList;

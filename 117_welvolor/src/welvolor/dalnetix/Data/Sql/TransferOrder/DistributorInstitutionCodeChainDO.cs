@@ -77,7 +77,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrder
             sqlParameters.Add(SqlHelper.createSqlParameter("@DATE", SqlDbType.Date, date));
             // The date parameter is typed Date, so any time of day on the argument is dropped
             // before the comparison.
-            DataSet ds = SqlHelper.ExecuteDataset("select *\r\nfrom T5012_DISTRIB_INST_CODE_CHAIN dicc\r\nwhere dicc.ID_5010_DISTRIBUTOR = @ID_5010_DISTRIBUTOR\r\n    and dicc.CHAIN_5012 = @CHAIN_5012\r\nand isnull(dicc.VALIDTO_5012, '9999-12-31') >= @date", sqlParameters, CommandType.Text, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("select *\r\nfrom T5012_DISTRIB_INST_CODE_CHAIN dicc\r\nwhere dicc.ID_5010_DISTRIBUTOR = @ID_5010_DISTRIBUTOR\r\n    and dicc.CHAIN_5012 = @CHAIN_5012\r\nand isnull(dicc.VALIDTO_5012, '9999-12-31') >= @date", sqlParameters, CommandType.Text, COMMAND_TIMEOUT);
             List<DistributorInstitutionCodeChainVO> vos = new List<DistributorInstitutionCodeChainVO>();
 
             // An empty result gives an empty list, never null.
@@ -103,7 +103,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrder
             List<SqlParameter> sqlParameters = new();
             sqlParameters.Add(SqlHelper.createSqlParameter("@ID_5010_DISTRIBUTOR", SqlDbType.UniqueIdentifier, distributor.Id));
             sqlParameters.Add(SqlHelper.createSqlParameter("@DISTRIB_INST_CODE_5012", SqlDbType.NVarChar, code));
-            DataSet ds = SqlHelper.ExecuteDataset("select *\r\nfrom T5012_DISTRIB_INST_CODE_CHAIN dicc\r\nwhere dicc.ID_5010_DISTRIBUTOR = @ID_5010_DISTRIBUTOR\r\n    and dicc.DISTRIB_INST_CODE_5012 = @DISTRIB_INST_CODE_5012", sqlParameters, CommandType.Text, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("select *\r\nfrom T5012_DISTRIB_INST_CODE_CHAIN dicc\r\nwhere dicc.ID_5010_DISTRIBUTOR = @ID_5010_DISTRIBUTOR\r\n    and dicc.DISTRIB_INST_CODE_5012 = @DISTRIB_INST_CODE_5012", sqlParameters, CommandType.Text, COMMAND_TIMEOUT);
             List<DistributorInstitutionCodeChainVO> vos = new List<DistributorInstitutionCodeChainVO>();
 
             if (ds.Tables[0].Rows.Count == 0)
@@ -129,7 +129,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrder
             sqlParameters.Add(SqlHelper.createSqlParameter("@ID_5010_DISTRIBUTOR", SqlDbType.UniqueIdentifier, distributor.Id));
             sqlParameters.Add(SqlHelper.createSqlParameter("@DISTRIB_INST_CODE_5012", SqlDbType.NVarChar, code));
             sqlParameters.Add(SqlHelper.createSqlParameter("@CHAIN_5012", SqlDbType.NVarChar, chain));
-            DataSet ds = SqlHelper.ExecuteDataset("select *\r\nfrom T5012_DISTRIB_INST_CODE_CHAIN dicc\r\nwhere dicc.ID_5010_DISTRIBUTOR = @ID_5010_DISTRIBUTOR\r\n    and dicc.DISTRIB_INST_CODE_5012 = @DISTRIB_INST_CODE_5012\r\n    and dicc.CHAIN_5012 = @CHAIN_5012", sqlParameters, CommandType.Text, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("select *\r\nfrom T5012_DISTRIB_INST_CODE_CHAIN dicc\r\nwhere dicc.ID_5010_DISTRIBUTOR = @ID_5010_DISTRIBUTOR\r\n    and dicc.DISTRIB_INST_CODE_5012 = @DISTRIB_INST_CODE_5012\r\n    and dicc.CHAIN_5012 = @CHAIN_5012", sqlParameters, CommandType.Text, COMMAND_TIMEOUT);
             List<DistributorInstitutionCodeChainVO> vos = new List<DistributorInstitutionCodeChainVO>();
 
             if (ds.Tables[0].Rows.Count == 0)

@@ -136,7 +136,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrder
             ls.Add(SqlHelper.createSqlParameter("@OnlyApproved", SqlDbType.Bit, onlyApproved));
             ls.Add(SqlHelper.createSqlParameter("@FilterRejected", SqlDbType.Bit, filterRejected));
             DataSet ds = SqlHelper.ExecuteDataset("proc_T5011_DISTRIB_INST_CODE_get_codes", ls,
-                CommandType.StoredProcedure, 300);
+                CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // A null DataSet or one with no tables gives an empty list, while a table with no rows
             // gives an empty list through the loop.
@@ -199,7 +199,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrder
             ls.Add(SqlHelper.createSqlParameter("@FilterRejected", SqlDbType.Bit, filterRejected));
             ls.Add(SqlHelper.createSqlParameter("@Filter", SqlDbType.NVarChar, filter));
             DataSet ds = SqlHelper.ExecuteDataset("proc_T5011_DISTRIB_INST_CODE_get_codes_filter", ls,
-                CommandType.StoredProcedure, 300);
+                CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0)
             {

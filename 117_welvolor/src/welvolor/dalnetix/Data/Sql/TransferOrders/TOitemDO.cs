@@ -99,7 +99,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
 
             // A missing item returns null instead of the passed object. When found, the same
             // instance is filled and returned.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0652_TOITEM_find", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0652_TOITEM_find", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return null;
@@ -115,7 +115,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
         /// </summary>
         public IEnumerable<TOitemVO> List()
         {
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0652_TOITEM_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0652_TOITEM_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 yield break;
@@ -140,7 +140,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
                 SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, from),
                 SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, to)
             };
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0652_TOITEM_list_by_date", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0652_TOITEM_list_by_date", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return _list;
@@ -182,7 +182,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
 
             // The return value is always true. Database errors surface as exceptions, not as
             // false.
-            SqlHelper.ExecuteNonQuery("proc_T0652_TOITEM_save", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0652_TOITEM_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
         #endregion
@@ -217,7 +217,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             parameters.Add(SqlHelper.createSqlParameter("@SETTINGS_0652", SqlDbType.Xml, pTOitem.Settings?.OuterXml));
             parameters.Add(SqlHelper.createSqlParameter("@STOCKOUT_0652", SqlDbType.Bit, pTOitem.StockOut));
 
-            SqlHelper.ExecuteNonQuery("proc_T0652_TOITEM_save_sync", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0652_TOITEM_save_sync", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 

@@ -85,7 +85,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[parameterCounter++] = SqlHelper.createSqlParameter("@ID_0650", SqlDbType.UniqueIdentifier, vo.Id);
 
-            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0650_TOTEMPLATE_find", parameters, CommandType.StoredProcedure, 300);
+            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0650_TOTEMPLATE_find", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (dataSet.Tables[0].Rows.Count == 0)
             {
                 return null;
@@ -105,7 +105,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
 		{
 			List<TOtemplateVO> voList = new List<TOtemplateVO> ();
 
-			DataSet dataSet = SqlHelper.ExecuteDataset ("proc_T0650_TOTEMPLATE_list", null, CommandType.StoredProcedure, 300);
+			DataSet dataSet = SqlHelper.ExecuteDataset ("proc_T0650_TOTEMPLATE_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			if (dataSet.Tables [0].Rows.Count == 0) {
 				return voList;
 			}
@@ -126,7 +126,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
 			spList.Add(SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, pDateTo));
 			spList.Add(SqlHelper.createSqlParameter("@ID_0023_FSMTYPE", SqlDbType.UniqueIdentifier, pFsmTypeId));
 
-			DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0650_TOTEMPLATE_list_for_date_range", spList.ToArray(), CommandType.StoredProcedure, 300);
+			DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0650_TOTEMPLATE_list_for_date_range", spList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			if (dataSet == null || dataSet.Tables.Count == 0 || dataSet.Tables[0].Rows.Count == 0)
 			{
 				return voList;
@@ -154,7 +154,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
 			spList.Add(SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, BaseDO.getParameterValue(pDateTo)));
 			spList.Add(SqlHelper.createSqlParameter("@ID_0023_FSMTYPE", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pFsmTypeId)));
 
-			DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0650_TOTEMPLATE_list_for_date_range_and_salesDiscount", spList.ToArray(), CommandType.StoredProcedure, 300);
+			DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0650_TOTEMPLATE_list_for_date_range_and_salesDiscount", spList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			if (dataSet == null || dataSet.Tables.Count == 0 || dataSet.Tables[0].Rows.Count == 0)
 			{
 				return voList;
@@ -189,7 +189,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             // an Id here.
             parameters[parameterCounter++] = SqlHelper.createSqlParameter("@ID_0023_FSMTYPE", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pTOtemplate.TOtemplateFSMType));
 
-            int rowsAffected = SqlHelper.ExecuteNonQuery("proc_T0650_TOTEMPLATE_save", parameters, CommandType.StoredProcedure, 300);
+            int rowsAffected = SqlHelper.ExecuteNonQuery("proc_T0650_TOTEMPLATE_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             return true;
         }
@@ -217,7 +217,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             parameters[parameterCounter++] = SqlHelper.createSqlParameter("@VALIDTO_0650", SqlDbType.DateTime2, pTOtemplate.ValidTo);
             parameters[parameterCounter++] = SqlHelper.createSqlParameter("@ID_0023_FSMTYPE", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pTOtemplate.TOtemplateFSMType));
 
-            int rowsAffected = SqlHelper.ExecuteNonQuery("proc_T0650_TOTEMPLATE_save_sync", parameters, CommandType.StoredProcedure, 300);
+            int rowsAffected = SqlHelper.ExecuteNonQuery("proc_T0650_TOTEMPLATE_save_sync", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             return true;
         }
@@ -259,7 +259,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[parameterCounter++] = SqlHelper.createSqlParameter("@DATE", SqlDbType.DateTime, pDate);
 
-            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0650_TOTEMPLATE_listWithDetails", parameters, CommandType.StoredProcedure, 300);
+            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0650_TOTEMPLATE_listWithDetails", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (dataSet.Tables[0].Rows.Count == 0)
             {
                 return toVOList;
@@ -287,7 +287,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[parameterCounter++] = SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pUser));
 
-            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0650_TOTEMPLATE_list_for_user", parameters, CommandType.StoredProcedure, 300);
+            DataSet dataSet = SqlHelper.ExecuteDataset("proc_T0650_TOTEMPLATE_list_for_user", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // An empty first set returns at once, so the distributor set is never read.
             if (dataSet.Tables[0].Rows.Count == 0)
             {

@@ -317,7 +317,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
         {
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[0] = SqlHelper.createSqlParameter("@ID_0651", System.Data.SqlDbType.UniqueIdentifier, vo.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_find", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_find", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // This assumes the procedure always returns at least one table. With no table,
             // Tables[0] throws.
             if (ds.Tables[0].Rows.Count == 0)
@@ -336,7 +336,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
         public List<TOtemplateInstanceVO> List()
         {
             List<TOtemplateInstanceVO> tempInstances = new List<TOtemplateInstanceVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // This early return only skips building the loop. The result would be the same empty
             // list without it.
             if (ds.Tables[0].Rows.Count == 0)
@@ -444,7 +444,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             // does not need to match the procedure's declaration.
             parameters.Add(SqlHelper.createSqlParameter("@APPLIEDDISCOUNT2_0651", System.Data.SqlDbType.Decimal, getParameterValue(pTOtemplateInstance.AppliedDiscount2)));
 
-            SqlHelper.ExecuteNonQuery("proc_T0651_TOINSTANCE_save", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0651_TOINSTANCE_save", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The first parameter is the InputOutput id added at the top of this method. After
             // ExecuteNonQuery its Value holds the id the procedure set.
             SqlParameter outputIdParam = (SqlParameter)parameters[0];
@@ -537,7 +537,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             parameters.Add(SqlHelper.createSqlParameter("@ID_0023_PLATFORM", System.Data.SqlDbType.UniqueIdentifier, getParameterValue(pTOtemplateInstance.Platform)));
             parameters.Add(SqlHelper.createSqlParameter("@APPLIEDDISCOUNT2_0651", System.Data.SqlDbType.Decimal, getParameterValue(pTOtemplateInstance.AppliedDiscount2)));
 
-            SqlHelper.ExecuteNonQuery("proc_T0651_TOINSTANCE_save_sync", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0651_TOINSTANCE_save_sync", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -714,7 +714,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             parameters.Add(SqlHelper.createSqlParameter("@productProfiles", System.Data.SqlDbType.NVarChar, String.Join(",", pProductProfiles.ToArray())));
             // pFormulas must not be null. The items are joined with commas.
             parameters.Add(SqlHelper.createSqlParameter("@formulas", System.Data.SqlDbType.NVarChar, String.Join(",", pFormulas.ToArray())));
-            return SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_search2", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_search2", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         /// <summary>
@@ -731,7 +731,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             parameters[i++] = SqlHelper.createSqlParameter("@DATE", System.Data.SqlDbType.DateTime, getParameterValue(pDate));
             parameters[i++] = SqlHelper.createSqlParameter("@ID_0090_USER", System.Data.SqlDbType.UniqueIdentifier, pUser.Id);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_FindByDateAndInstitution", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_FindByDateAndInstitution", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return vos;
@@ -761,7 +761,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             parameters[i++] = SqlHelper.createSqlParameter("@DATE", System.Data.SqlDbType.DateTime, pDate);
             parameters[i++] = SqlHelper.createSqlParameter("@ID_0090_USER", System.Data.SqlDbType.UniqueIdentifier, pUser.Id);
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_FindByDateAndOwner", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_FindByDateAndOwner", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return vos;
@@ -786,7 +786,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             parameters[i++] = SqlHelper.createSqlParameter("@ID_0651", System.Data.SqlDbType.UniqueIdentifier, pTempInstance.Id);
             // An empty login name is sent as NULL, as in SaveValue.
             parameters[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", System.Data.SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            SqlHelper.ExecuteNonQuery("proc_T0651_TOINSTANCE_delete", parameters, CommandType.StoredProcedure, 300);
+            SqlHelper.ExecuteNonQuery("proc_T0651_TOINSTANCE_delete", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             return true;
         }
 
@@ -801,7 +801,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             parameters[i++] = SqlHelper.createSqlParameter("@ID_0651_TOINSTANCE", System.Data.SqlDbType.UniqueIdentifier, pTOtemplateInstanceVO.Id);
             // The key is limited to 20 characters.
             parameters[i++] = SqlHelper.createSqlParameter("@KEY_0023", System.Data.SqlDbType.NVarChar, 20, pKey);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_GetPriceSumByKey", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_GetPriceSumByKey", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
 
@@ -830,7 +830,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             List<SqlParameter> parameters = new List<SqlParameter>();
 
             parameters.Add(SqlHelper.createSqlParameter("@ID_0023_STATE", System.Data.SqlDbType.UniqueIdentifier, pStateId));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_List_for_state", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_List_for_state", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds.Tables.Count == 0)
             {
@@ -856,7 +856,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             List<SqlParameter> parameters = new List<SqlParameter>();
 
             parameters.Add(SqlHelper.createSqlParameter("@TOSearch", System.Data.SqlDbType.NVarChar, searchParam));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_search_TOnumber_and_institutionName", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_search_TOnumber_and_institutionName", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds.Tables.Count == 0)
             {
@@ -890,7 +890,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             parameters.Add(SqlHelper.createSqlParameter("@TO_TYPE_IDS", System.Data.SqlDbType.NVarChar, BaseDO.buildIdListSQL(toTypeKeys)));
             parameters.Add(SqlHelper.createSqlParameter("@TO_TEMPLATE", System.Data.SqlDbType.UniqueIdentifier, getParameterValue(template)));
 
-            return SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_searchForParents", parameters, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_searchForParents", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         /// <summary>
@@ -901,7 +901,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
         {
             List<SqlParameter> parameters = new List<SqlParameter>();
             parameters.Add(SqlHelper.createSqlParameter("@ID_0012_INSTITUTION", System.Data.SqlDbType.UniqueIdentifier, getParameterValue(institution)));
-            var ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_getProposedAmounts", parameters, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_getProposedAmounts", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             var res = new List<ProposedAmount>();
             if (ds != null && ds.Tables.Count > 0)
             {
@@ -933,7 +933,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             // references.
             List<SqlParameter> parameters = new List<SqlParameter>();
             parameters.Add(SqlHelper.createSqlParameter("@ID_5010_DISTRIBUTOR", System.Data.SqlDbType.UniqueIdentifier, getParameterValue(selectedDistributor)));
-            var ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_list_all_dist_emails_for_distributor", parameters, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_list_all_dist_emails_for_distributor", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             var res = new List<string>();
             if (ds != null && ds.Tables.Count > 0)
             {
@@ -953,7 +953,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             List<SqlParameter> parameters = new List<SqlParameter>();
             parameters.Add(SqlHelper.createSqlParameter("@ID_0012_INSTITUTION", System.Data.SqlDbType.UniqueIdentifier, getParameterValue(pInstitutionID)));
             parameters.Add(SqlHelper.createSqlParameter("@PERSON_TYPEKEY", System.Data.SqlDbType.NVarChar, 20, personTypeKey));
-            var ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_list_pharmacist", parameters, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T0651_TOINSTANCE_list_pharmacist", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             var res = new List<string>();
             if (ds != null && ds.Tables.Count > 0)
             {

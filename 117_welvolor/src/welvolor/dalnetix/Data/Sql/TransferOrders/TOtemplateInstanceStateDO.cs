@@ -96,7 +96,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
         {
             SqlParameter[] sqlParameters = new SqlParameter[1];
             sqlParameters[0] = SqlHelper.createSqlParameter("@ID_0654", SqlDbType.UniqueIdentifier, vo.Id);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0654_TOINSTANCESTATE_find", sqlParameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0654_TOINSTANCESTATE_find", sqlParameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return null;
@@ -111,7 +111,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
         public List<TOtemplateInstanceStateVO> List()
         {
             List<TOtemplateInstanceStateVO> retVal = new List<TOtemplateInstanceStateVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0654_TOINSTANCESTATE_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0654_TOINSTANCESTATE_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return retVal;
@@ -143,7 +143,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             param[index++] = SqlHelper.createSqlParameter("@ID_0023_STATE", SqlDbType.UniqueIdentifier, pTOinstanceState.State.Id);
             // An empty login name is sent as null rather than an empty string.
             param[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
-            index = SqlHelper.ExecuteNonQuery("proc_T0654_TOINSTANCESTATE_save", param, CommandType.StoredProcedure, 300);
+            index = SqlHelper.ExecuteNonQuery("proc_T0654_TOINSTANCESTATE_save", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             return true;
         }
@@ -165,7 +165,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             param[index++] = SqlHelper.createSqlParameter("@ADDUSER_0001", SqlDbType.NVarChar, 50, pTOinstanceState.CreatedUser);
             param[index++] = SqlHelper.createSqlParameter("@CHANGEDATE_0001", SqlDbType.DateTime, pTOinstanceState.ChangedDate);
             param[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pTOinstanceState.ChangedUser);
-            index = SqlHelper.ExecuteNonQuery("proc_T0654_TOINSTANCESTATE_save_sync", param, CommandType.StoredProcedure, 300);
+            index = SqlHelper.ExecuteNonQuery("proc_T0654_TOINSTANCESTATE_save_sync", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             return true;
         }

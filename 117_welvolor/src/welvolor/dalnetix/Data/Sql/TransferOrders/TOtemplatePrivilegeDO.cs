@@ -78,7 +78,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
         public List<TOTemplatePrivilegeVO> List()
         {
             List<TOTemplatePrivilegeVO> retVal = new List<TOTemplatePrivilegeVO>();
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0655_TOTEMPLATE_PRIVILEGE_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0655_TOTEMPLATE_PRIVILEGE_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // This early return gives the same empty list the loop would produce.
             if (ds.Tables[0].Rows.Count == 0)
             {
@@ -106,7 +106,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             SqlParameter[] param = new SqlParameter[2];
             param[0] = SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, from);
             param[1] = SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, to);
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0655_TOTEMPLATE_PRIVILEGE_list_by_date", param, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0655_TOTEMPLATE_PRIVILEGE_list_by_date", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
                 return retVal;

@@ -49,7 +49,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
             // class.
             var paramId3112 = SqlHelper.createSqlParameter("@LIST_ID_3112_COGROUPBOXES", SqlDbType.NVarChar, buildIdListSQL(pGroupBoxes, false));
 
-            var ds = SqlHelper.ExecuteDataset("proc_T3108_COFIELD_list_for_GroupBoxes", new SqlParameter[] { paramId3112 }, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T3108_COFIELD_list_for_GroupBoxes", new SqlParameter[] { paramId3112 }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // A null dataset, a missing table or an empty result all give an empty list, never
             // null.
             if ((ds == null) || (ds.Tables.Count == 0) || (ds.Tables[0].Rows.Count == 0))
@@ -99,7 +99,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
                 SqlHelper.createSqlParameter("@ID_3100_CONTRACT", SqlDbType.UniqueIdentifier, contractId),
                 SqlHelper.createSqlParameter("@KEY_3108", SqlDbType.NVarChar, 50, fieldKey),
             };
-            var ds = SqlHelper.ExecuteDataset("proc_T3111_COVALUE_get_by_key", parameters, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T3111_COVALUE_get_by_key", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // Unlike ListForGroupBoxes, this does not check ds for null. It returns null when no
             // value exists for the key.
@@ -151,7 +151,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
                 SqlHelper.createSqlParameter("@ID_3100_CONTRACT", SqlDbType.UniqueIdentifier, contractId),
                 SqlHelper.createSqlParameter("@ID_0023_COTYPE", SqlDbType.UniqueIdentifier, getParameterValue(coType)),
             };
-            return SqlHelper.ExecuteDataset("proc_T3111_COVALUE_list_for_contract", parameters, CommandType.StoredProcedure, 300);
+            return SqlHelper.ExecuteDataset("proc_T3111_COVALUE_list_for_contract", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
 
         public bool SaveValue(CoFieldValueVO pFieldValue, UserVO pChangeUser)
@@ -171,7 +171,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
 
             // The row count and the output id are ignored, so the method returns true whenever the
             // call does not throw. pFieldValue.Id is not updated here, unlike in SyncSave.
-            i = SqlHelper.ExecuteNonQuery("proc_T3111_COVALUE_save", parameters, CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T3111_COVALUE_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             return true;
         }
@@ -198,7 +198,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
                  SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, pFieldValue.Flag),
              };
 
-            i = SqlHelper.ExecuteNonQuery("proc_T3111_COVALUE_save_sync", parameters, CommandType.StoredProcedure, 300);
+            i = SqlHelper.ExecuteNonQuery("proc_T3111_COVALUE_save_sync", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The procedure may assign a new id through the InputOutput parameter, and this line
             // writes it back to the caller's object.
             pFieldValue.Id = (Guid)parameters[0].Value;
@@ -211,7 +211,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
             List<SqlParameter> parameters = new List<SqlParameter>();
 
             parameters.Add(SqlHelper.createSqlParameter("@LIST_ID_3112_COGROUPBOXES", SqlDbType.NVarChar, buildIdListSQL(pGroupBoxes, false)));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3109_COFIELDVALUELIST_list_for_GroupBoxes", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3109_COFIELDVALUELIST_list_for_GroupBoxes", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
 
             foreach (DataRow valueRow in ds.Tables[0].Rows)
@@ -229,7 +229,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
             SqlParameter[] parameters = new SqlParameter[1];
             parameters[0] = SqlHelper.createSqlParameter("@ID_3108_COFIELD", SqlDbType.UniqueIdentifier, pGuid);
 
-            var ds = SqlHelper.ExecuteDataset("proc_T3109_COFIELDVALUELIST_list_for_cofield", parameters, CommandType.StoredProcedure, 300);
+            var ds = SqlHelper.ExecuteDataset("proc_T3109_COFIELDVALUELIST_list_for_cofield", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow valueRow in ds.Tables[0].Rows)
             {
@@ -243,7 +243,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
         {
             // The query runs immediately, but the rows are converted lazily on each enumeration of
             // the result.
-            return SqlHelper.ExecuteDataset("select * from vw_T3109_COFIELDVALUELIST", null, CommandType.Text, 300).Tables[0].Rows
+            return SqlHelper.ExecuteDataset("select * from vw_T3109_COFIELDVALUELIST", null, CommandType.Text, COMMAND_TIMEOUT).Tables[0].Rows
                 .Cast<DataRow>().Select(valueRow => populateCoFieldValueListItemVO(valueRow));
         }
 
@@ -425,7 +425,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
         {
             List<CoFieldVO> fieldlist = new List<CoFieldVO>();
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3108_COFIELD_listAll", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3108_COFIELD_listAll", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // All choice items are loaded in one query and grouped by field, which avoids one
             // query per field. Each group is ordered by Sorder.
             var linked = GetValueListItems()
@@ -463,7 +463,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
             parameters.Add(SqlHelper.createSqlParameter("@ROLE_LIST", SqlDbType.NVarChar, buildIdListSQL<RoleVO>(pRoleList, false)));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0090_WATCHER", SqlDbType.UniqueIdentifier, pUserId));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3108_COFIELD_get_value_and_check_editability", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3108_COFIELD_get_value_and_check_editability", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             // With no matching row, this returns an empty CoFieldValueVO rather than null.
             if ((ds.Tables.Count > 0) && (ds.Tables[0].Rows.Count > 0))
@@ -484,7 +484,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
 
             parameters.Add(SqlHelper.createSqlParameter("@ID_3100_CONTRACTLIST", SqlDbType.NVarChar, buildIdListSQL<ContractVO>(pContractList, false)));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3108_COFIELD_list_all_for_contract_list", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3108_COFIELD_list_all_for_contract_list", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if ((ds.Tables.Count > 0) && (ds.Tables[0].Rows.Count > 0))
             {
@@ -511,7 +511,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
             parameters.Add(SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, pDateTo));
             parameters.Add(SqlHelper.createSqlParameter("@EXCLUDED_STATES", SqlDbType.NVarChar, pExcludedStates));
             
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3108_COFIELD_GetSumForTargetAndPeriod", parameters.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3108_COFIELD_GetSumForTargetAndPeriod", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if ((ds.Tables.Count == 0) || (ds.Tables[0].Rows.Count == 0))
             {
                 return 0.0M;
@@ -532,7 +532,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
 
             parameters.Add(SqlHelper.createSqlParameter("@ID_0001_SUPPLIER", SqlDbType.UniqueIdentifier, supplierId));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3108_COFIELD_list_last_for_supplier", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3108_COFIELD_list_last_for_supplier", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if ((ds.Tables.Count > 0) && (ds.Tables[0].Rows.Count > 0))
             {

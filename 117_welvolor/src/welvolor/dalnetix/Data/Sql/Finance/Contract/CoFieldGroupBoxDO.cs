@@ -86,7 +86,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
             List<CoFieldGroupBoxVO> list = new List<CoFieldGroupBoxVO>();
             List<SqlParameter> sqlParamList = new List<SqlParameter>();
             sqlParamList.Add(SqlHelper.createSqlParameter("@LIST_ID_0023_COTYPES", SqlDbType.NVarChar, buildIdListSQL(pTypes, false)));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3116_COFIELDGROUPBOX_list_for_types", sqlParamList.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3116_COFIELDGROUPBOX_list_for_types", sqlParamList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // An empty list is returned when the procedure yields no table, so callers never get
             // null.
             if (ds == null || ds.Tables.Count == 0)

@@ -34,7 +34,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
             List<CoGroupboxVO> list = new List<CoGroupboxVO>();
             List<SqlParameter> sqlParamList = new List<SqlParameter>();
             sqlParamList.Add(SqlHelper.createSqlParameter("@LIST_ID_0023_COTYPES", SqlDbType.NVarChar, buildIdListSQL(pTypes, false)));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3112_COGROUPBOX_list_for_types", sqlParamList.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3112_COGROUPBOX_list_for_types", sqlParamList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0)
             {
                 return list;
@@ -67,7 +67,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
             SqlParameter[] parameters = new SqlParameter[] { 
                 SqlHelper.createSqlParameter("@ID_3112", SqlDbType.UniqueIdentifier, vo.Id)
             };
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3112_COGROUPBOX_find", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3112_COGROUPBOX_find", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Unlike the list methods, a null DataSet or one with no table is not checked here.
             if (ds.Tables[0].Rows.Count == 0)
             {

@@ -119,7 +119,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
             sqlParamList.Add(SqlHelper.createSqlParameter("@ID_0023_COSTATE", SqlDbType.UniqueIdentifier, pContract.State.Id));
             sqlParamList.Add(SqlHelper.createSqlParameter("@ROLE_LIST", SqlDbType.NVarChar, buildIdList(pRoleList.ToArray())));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3113_COGROUPBOXVISIBILITY_list_for_coTypeStateAndRights", sqlParamList.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3113_COGROUPBOXVISIBILITY_list_for_coTypeStateAndRights", sqlParamList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables.Count > 0)
             {
                 foreach (DataRow dr in ds.Tables[0].Rows)
@@ -180,7 +180,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
             sqlParamList.Add(SqlHelper.createSqlParameter("@ID_0023_COSTATE", SqlDbType.UniqueIdentifier, _clonnedContract.State.Id));
             sqlParamList.Add(SqlHelper.createSqlParameter("@ROLE_LIST", SqlDbType.NVarChar, buildIdList(pRoleList.ToArray())));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3113_COGROUPBOXVISIBILITY_list_for_coTypeStateAndRights", sqlParamList.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3113_COGROUPBOXVISIBILITY_list_for_coTypeStateAndRights", sqlParamList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables.Count > 0)
             {
                 foreach (DataRow dr in ds.Tables[0].Rows)
@@ -207,7 +207,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
             List<CoGroupboxVisibilityVO> list = new List<CoGroupboxVisibilityVO>();
             List<SqlParameter> sqlParamList = new List<SqlParameter>();
             sqlParamList.Add(SqlHelper.createSqlParameter("@LIST_ID_0023_COTYPES", SqlDbType.NVarChar, buildIdListSQL(pTypes, false)));
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3113_COGROUPBOXVISIBILITY_list_for_types", sqlParamList.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3113_COGROUPBOXVISIBILITY_list_for_types", sqlParamList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0)
             {
                 return list;
@@ -236,7 +236,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
             sqlParamList.Add(SqlHelper.createSqlParameter("@ID_0023_COSTATE", SqlDbType.UniqueIdentifier, pContractVO.State.Id));
             sqlParamList.Add(SqlHelper.createSqlParameter("@ROLE_LIST", SqlDbType.NVarChar, buildIdList(pRoleList.ToArray())));
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3113_COGROUPBOXVISIBILITY_ListRolesForGroupboxesForContract", sqlParamList.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3113_COGROUPBOXVISIBILITY_ListRolesForGroupboxesForContract", sqlParamList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {

@@ -40,7 +40,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
                     SqlHelper.createSqlParameter("@DATE_VALID", System.Data.SqlDbType.DateTime, pDateValid), 
                 };
 
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3114_COSIGNER_list_for_user", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3114_COSIGNER_list_for_user", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Assumes the procedure always returns a table; a missing one throws.
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -56,7 +56,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
                 SqlHelper.createSqlParameter("@ID_0010_SIGNATOR", System.Data.SqlDbType.UniqueIdentifier, vo.Person.Id),
                 SqlHelper.createSqlParameter("@DATE_CREATED", System.Data.SqlDbType.DateTime, pDateCreated)
                 };
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_signer", parameters, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_signer", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             
             if (ds.Tables[0].Rows.Count == 0)
             {

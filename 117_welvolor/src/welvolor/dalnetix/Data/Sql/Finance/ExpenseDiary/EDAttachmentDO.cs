@@ -73,7 +73,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.ExpenseDiary
             paramList.Add(SqlHelper.createSqlParameter("@ID_3002_EDENTRY", System.Data.SqlDbType.UniqueIdentifier, getParameterValue(entry)));
             // The last argument, 300, is passed along with the procedure name to ExecuteDataset,
             // the same as in the cost-centre list.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T0174_ED_ATTACHMENT_listForEntry", paramList, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T0174_ED_ATTACHMENT_listForEntry", paramList, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)
             {

@@ -68,7 +68,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.ExpenseDiary
 
             // The procedure is filtered by entry id and given a 300-second timeout; only its first
             // result table is read.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3011_EDENTRYCOSTCENTER_list_for_EDENTRY", sqlParams.ToArray(), CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3011_EDENTRYCOSTCENTER_list_for_EDENTRY", sqlParams.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow row in ds.Tables[0].Rows)
             {

@@ -82,7 +82,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.ExpenseDiary
             ArrayList al = new ArrayList();
 
             // No parameters are passed; the procedure returns all due dates.
-            DataSet ds = SqlHelper.ExecuteDataset("proc_T3007_PAYMENTDUEDATE_list", null, CommandType.StoredProcedure, 300);
+            DataSet ds = SqlHelper.ExecuteDataset("proc_T3007_PAYMENTDUEDATE_list", null, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow row in ds.Tables[0].Rows)
             {
