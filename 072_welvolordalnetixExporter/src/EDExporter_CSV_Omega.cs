@@ -130,13 +130,13 @@ namespace welvolor.dalnetix.Exporter
             sw.Write("S" + _separator);
             sw.Write(_separator);
             sw.Write(_separator);
-            string xxx = "";
-            // If the type key has no mapping, TryGetValue leaves xxx null. Concatenating null
+            string expenseGroup = "";
+            // If the type key has no mapping, TryGetValue leaves expenseGroup null. Concatenating null
             // writes an empty field, and the caption below becomes empty too.
-            _settings.ExpenseTypeAdditionalKeyForExport.TryGetValue(entr.Type.TypeKey, out xxx);
-            sw.Write(xxx + _separator);
-            xxx = xxx == "VEHICLE" ? "Vehicle expenses" : xxx == "MARKE" ? "Marketing expenses" : xxx == "OFFICE" ? "Office administration expenses" : xxx == "TRAVEL" ? "Travel expenses" : "";
-            sw.Write(xxx + _separator);
+            _settings.ExpenseTypeAdditionalKeyForExport.TryGetValue(entr.Type.TypeKey, out expenseGroup);
+            sw.Write(expenseGroup + _separator);
+            expenseGroup = expenseGroup == "VEHICLE" ? "Vehicle expenses" : expenseGroup == "MARKE" ? "Marketing expenses" : expenseGroup == "OFFICE" ? "Office administration expenses" : expenseGroup == "TRAVEL" ? "Travel expenses" : "";
+            sw.Write(expenseGroup + _separator);
             // Only cost centers in a product group are written with their own number and caption.
             // All others fall back to 7000 / Réžia.
             sw.Write((entr.CostCenter.Group.IsProductCCG ? entr.CostCenter.No : "7000") + _separator);
@@ -182,11 +182,11 @@ namespace welvolor.dalnetix.Exporter
             sw.Write((entr.VAT == 10 ? "20A" : "21A") + _separator);
              sw.Write(_separator);
             sw.Write(_separator);
-            string xxx = "";
-            _settings.ExpenseTypeAdditionalKeyForExport.TryGetValue(entr.Type.TypeKey, out xxx);
-            sw.Write(xxx + _separator);
-            xxx = xxx == "VEHICLE" ? "Vehicle expenses" : xxx == "MARKE" ? "Marketing expenses" : xxx == "OFFICE" ? "Office administration expenses" : xxx == "TRAVEL" ? "Travel expenses" : "";
-            sw.Write(xxx + _separator);
+            string expenseGroup = "";
+            _settings.ExpenseTypeAdditionalKeyForExport.TryGetValue(entr.Type.TypeKey, out expenseGroup);
+            sw.Write(expenseGroup + _separator);
+            expenseGroup = expenseGroup == "VEHICLE" ? "Vehicle expenses" : expenseGroup == "MARKE" ? "Marketing expenses" : expenseGroup == "OFFICE" ? "Office administration expenses" : expenseGroup == "TRAVEL" ? "Travel expenses" : "";
+            sw.Write(expenseGroup + _separator);
             sw.Write((entr.CostCenter.Group.IsProductCCG ? entr.CostCenter.No : "7000") + _separator);
             sw.Write((entr.CostCenter.Group.IsProductCCG ? entr.CostCenter.Caption : "Réžia") + _separator);
             sw.Write("OST" + _separator);
@@ -415,11 +415,11 @@ namespace welvolor.dalnetix.Exporter
             sw.Write((entr.VAT == 0 ? "V" : (entr.VAT == 10 ? "XA" : "A")) + _separator);
             sw.Write(_separator);
             sw.Write(_separator);
-            string xxx = "";
-            _settings.ExpenseTypeAdditionalKeyForExport.TryGetValue(entr.Type.TypeKey, out xxx);
-            sw.Write(xxx + _separator);
-            xxx = xxx == "VEHICLE" ? "Vehicle expenses" : xxx == "MARKE" ? "Marketing expenses" : xxx == "OFFICE" ? "Office administration expenses" : xxx == "TRAVEL" ? "Travel expenses" : "";
-            sw.Write(xxx + _separator);
+            string expenseGroup = "";
+            _settings.ExpenseTypeAdditionalKeyForExport.TryGetValue(entr.Type.TypeKey, out expenseGroup);
+            sw.Write(expenseGroup + _separator);
+            expenseGroup = expenseGroup == "VEHICLE" ? "Vehicle expenses" : expenseGroup == "MARKE" ? "Marketing expenses" : expenseGroup == "OFFICE" ? "Office administration expenses" : expenseGroup == "TRAVEL" ? "Travel expenses" : "";
+            sw.Write(expenseGroup + _separator);
             sw.Write((entr.CostCenter.Group.IsProductCCG ? entr.CostCenter.No : "7000") + _separator);
             sw.Write((entr.CostCenter.Group.IsProductCCG ? entr.CostCenter.Caption : "Réžia") + _separator);
             sw.Write("OST" + _separator);
