@@ -153,13 +153,13 @@ namespace welvolor.dalnetix.Exporter
 			foreach (var kvp in ModuleSettings.SouhrnDictionary.Where(j => j.Value == "Režie"))
 			{
 
-				var eeke = Diary.DiaryEntries.Where(k => k.Status != EntryVO.EntryStatus.Deleted
+				var entries = Diary.DiaryEntries.Where(k => k.Status != EntryVO.EntryStatus.Deleted
 														&& k.Status != EntryVO.EntryStatus.Reviewed
 														&& k.Type.TypeKey == kvp.Key)
 							.OrderBy(var => var.No);
-				foreach (var kkkk in eeke)
+				foreach (var entry in entries)
 				{
-					Match m = Regex.Match(kkkk.Description, regexCount, RegexOptions.IgnoreCase);
+					Match m = Regex.Match(entry.Description, regexCount, RegexOptions.IgnoreCase);
 					if (m.Success)
 					{
 						string pasa = m.Groups[1].Value;
@@ -169,14 +169,14 @@ namespace welvolor.dalnetix.Exporter
 						pocetDokladu += int.Parse(pasa.Trim());
 					}
 
-					totalAmount += kkkk.Amount;
+					totalAmount += entry.Amount;
 
-					CommonXlsServices.CellSetValue(sheetRange, firstCell.Row + i, firstCell.Column, kkkk.No);
-					CommonXlsServices.CellSetValue(sheetRange, dateCell.Row + i, dateCell.Column, kkkk.Date);
-					CommonXlsServices.CellSetValue(sheetRange, descrCell.Row + i, descrCell.Column, kkkk.Description);
-					CommonXlsServices.CellSetValue(sheetRange, amountCell.Row + i, amountCell.Column, kkkk.Amount);
+					CommonXlsServices.CellSetValue(sheetRange, firstCell.Row + i, firstCell.Column, entry.No);
+					CommonXlsServices.CellSetValue(sheetRange, dateCell.Row + i, dateCell.Column, entry.Date);
+					CommonXlsServices.CellSetValue(sheetRange, descrCell.Row + i, descrCell.Column, entry.Description);
+					CommonXlsServices.CellSetValue(sheetRange, amountCell.Row + i, amountCell.Column, entry.Amount);
 					// The visa column holds Czech "ano"/"ne" (yes/no) text, not a boolean.
-					CommonXlsServices.CellSetValue(sheetRange, visaCell.Row + i, visaCell.Column, kkkk.PaidVisa ? "ano" : "ne");
+					CommonXlsServices.CellSetValue(sheetRange, visaCell.Row + i, visaCell.Column, entry.PaidVisa ? "ano" : "ne");
 					i++;
 				}
 
@@ -236,12 +236,12 @@ namespace welvolor.dalnetix.Exporter
 			// stack one after another in the order they appear here.
 			if (!ModuleSettings.NepocitaneTypy.Contains("EXP_579500 Obchodní"))
 			{
-				foreach (var kkkk in Diary.DiaryEntries.Where(k => k.Status != EntryVO.EntryStatus.Deleted
+				foreach (var entry in Diary.DiaryEntries.Where(k => k.Status != EntryVO.EntryStatus.Deleted
 														&& k.Status != EntryVO.EntryStatus.Reviewed
 														&& k.Type.TypeKey == "EXP_579500 Obchodní")
 											.OrderBy(var => var.No))
 				{
-					Match m = Regex.Match(kkkk.Description, regexCount, RegexOptions.IgnoreCase);
+					Match m = Regex.Match(entry.Description, regexCount, RegexOptions.IgnoreCase);
 					if (m.Success)
 					{
 						string pasa = m.Groups[1].Value;
@@ -251,13 +251,13 @@ namespace welvolor.dalnetix.Exporter
 						// from the previous row, or the overhead total for the first row.
 						pocetDokladu = int.Parse(pasa.Trim());
 					}
-					CommonXlsServices.CellSetValue(sheetRange33, firstCell.Row + i, firstCell.Column, kkkk.No);
-					CommonXlsServices.CellSetValue(sheetRange33, dateCell.Row + i, dateCell.Column, kkkk.Date);
+					CommonXlsServices.CellSetValue(sheetRange33, firstCell.Row + i, firstCell.Column, entry.No);
+					CommonXlsServices.CellSetValue(sheetRange33, dateCell.Row + i, dateCell.Column, entry.Date);
 					// The "PD: n" marker is removed from the visible description because its
 					// number has its own column.
-					CommonXlsServices.CellSetValue(sheetRange33, descrCell.Row + i, descrCell.Column, Regex.Replace(kkkk.Description, regexCount, "", RegexOptions.IgnoreCase).Trim());
-					CommonXlsServices.CellSetValue(sheetRange33, targetCell.Row + i, targetCell.Column, kkkk.Targets.Count);
-					CommonXlsServices.CellSetValue(sheetRange33, amountCell.Row + i, amountCell.Column, kkkk.Amount);
+					CommonXlsServices.CellSetValue(sheetRange33, descrCell.Row + i, descrCell.Column, Regex.Replace(entry.Description, regexCount, "", RegexOptions.IgnoreCase).Trim());
+					CommonXlsServices.CellSetValue(sheetRange33, targetCell.Row + i, targetCell.Column, entry.Targets.Count);
+					CommonXlsServices.CellSetValue(sheetRange33, amountCell.Row + i, amountCell.Column, entry.Amount);
 					CommonXlsServices.CellSetValue(sheetRange33, pocetDokladuCell.Row + i, pocetDokladuCell.Column, pocetDokladu);
 					CommonXlsServices.CellSetValue(sheetRange33, nameCell.Row + i, nameCell.Column, "OBJ");
 					i++;
@@ -266,23 +266,23 @@ namespace welvolor.dalnetix.Exporter
 
 			if (!ModuleSettings.NepocitaneTypy.Contains("EXP_579500 Seminář"))
 			{
-				foreach (var kkkk in Diary.DiaryEntries.Where(k => k.Status != EntryVO.EntryStatus.Deleted
+				foreach (var entry in Diary.DiaryEntries.Where(k => k.Status != EntryVO.EntryStatus.Deleted
 														&& k.Status != EntryVO.EntryStatus.Reviewed
 														&& k.Type.TypeKey == "EXP_579500 Seminář")
 											.OrderBy(var => var.No))
 				{
-					Match m = Regex.Match(kkkk.Description, regexCount, RegexOptions.IgnoreCase);
+					Match m = Regex.Match(entry.Description, regexCount, RegexOptions.IgnoreCase);
 					if (m.Success)
 					{
 						string pasa = m.Groups[1].Value;
 						Console.WriteLine(pasa);
 						pocetDokladu = int.Parse(pasa.Trim());
 					}
-					CommonXlsServices.CellSetValue(sheetRange33, firstCell.Row + i, firstCell.Column, kkkk.No);
-					CommonXlsServices.CellSetValue(sheetRange33, dateCell.Row + i, dateCell.Column, kkkk.Date);
-					CommonXlsServices.CellSetValue(sheetRange33, descrCell.Row + i, descrCell.Column, Regex.Replace(kkkk.Description, regexCount, "", RegexOptions.IgnoreCase).Trim());
-					CommonXlsServices.CellSetValue(sheetRange33, targetCell.Row + i, targetCell.Column, kkkk.Targets.Count);
-					CommonXlsServices.CellSetValue(sheetRange33, amountCell.Row + i, amountCell.Column, kkkk.Amount);
+					CommonXlsServices.CellSetValue(sheetRange33, firstCell.Row + i, firstCell.Column, entry.No);
+					CommonXlsServices.CellSetValue(sheetRange33, dateCell.Row + i, dateCell.Column, entry.Date);
+					CommonXlsServices.CellSetValue(sheetRange33, descrCell.Row + i, descrCell.Column, Regex.Replace(entry.Description, regexCount, "", RegexOptions.IgnoreCase).Trim());
+					CommonXlsServices.CellSetValue(sheetRange33, targetCell.Row + i, targetCell.Column, entry.Targets.Count);
+					CommonXlsServices.CellSetValue(sheetRange33, amountCell.Row + i, amountCell.Column, entry.Amount);
 					CommonXlsServices.CellSetValue(sheetRange33, pocetDokladuCell.Row + i, pocetDokladuCell.Column, pocetDokladu);
 					CommonXlsServices.CellSetValue(sheetRange33, nameCell.Row + i, nameCell.Column, "SEM");
 					i++;
@@ -291,23 +291,23 @@ namespace welvolor.dalnetix.Exporter
 
 			if (!ModuleSettings.NepocitaneTypy.Contains("EXP_579500 minisemin"))
 			{
-				foreach (var kkkk in Diary.DiaryEntries.Where(k => k.Status != EntryVO.EntryStatus.Deleted
+				foreach (var entry in Diary.DiaryEntries.Where(k => k.Status != EntryVO.EntryStatus.Deleted
 														&& k.Status != EntryVO.EntryStatus.Reviewed
 														&& k.Type.TypeKey == "EXP_579500 minisemin")
 											.OrderBy(var => var.No))
 				{
-					Match m = Regex.Match(kkkk.Description, regexCount, RegexOptions.IgnoreCase);
+					Match m = Regex.Match(entry.Description, regexCount, RegexOptions.IgnoreCase);
 					if (m.Success)
 					{
 						string pasa = m.Groups[1].Value;
 						Console.WriteLine(pasa);
 						pocetDokladu = int.Parse(pasa.Trim());
 					}
-					CommonXlsServices.CellSetValue(sheetRange33, firstCell.Row + i, firstCell.Column, kkkk.No);
-					CommonXlsServices.CellSetValue(sheetRange33, dateCell.Row + i, dateCell.Column, kkkk.Date);
-					CommonXlsServices.CellSetValue(sheetRange33, descrCell.Row + i, descrCell.Column, Regex.Replace(kkkk.Description, regexCount, "", RegexOptions.IgnoreCase).Trim());
-					CommonXlsServices.CellSetValue(sheetRange33, targetCell.Row + i, targetCell.Column, kkkk.Targets.Count);
-					CommonXlsServices.CellSetValue(sheetRange33, amountCell.Row + i, amountCell.Column, kkkk.Amount);
+					CommonXlsServices.CellSetValue(sheetRange33, firstCell.Row + i, firstCell.Column, entry.No);
+					CommonXlsServices.CellSetValue(sheetRange33, dateCell.Row + i, dateCell.Column, entry.Date);
+					CommonXlsServices.CellSetValue(sheetRange33, descrCell.Row + i, descrCell.Column, Regex.Replace(entry.Description, regexCount, "", RegexOptions.IgnoreCase).Trim());
+					CommonXlsServices.CellSetValue(sheetRange33, targetCell.Row + i, targetCell.Column, entry.Targets.Count);
+					CommonXlsServices.CellSetValue(sheetRange33, amountCell.Row + i, amountCell.Column, entry.Amount);
 					CommonXlsServices.CellSetValue(sheetRange33, pocetDokladuCell.Row + i, pocetDokladuCell.Column, pocetDokladu);
 					CommonXlsServices.CellSetValue(sheetRange33, nameCell.Row + i, nameCell.Column, "MINIS");
 					i++;
