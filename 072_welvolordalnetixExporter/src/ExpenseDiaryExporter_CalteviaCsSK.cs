@@ -56,13 +56,13 @@ namespace welvolor.dalnetix.Exporter
                 // kilometres filled in are kept. The projection assigns e.Diary as a side effect,
                 // which links each entry back to its tracking diary. Later code reads
                 // te.Diary.Car, so the assignment must stay before AddRange.
-                var axx = (from e in diary.Values.EntryDictionary.Values
+                var keptEntries = (from e in diary.Values.EntryDictionary.Values
                            where cd.IsValidInclusive(e.Date) &&
                                 e.ValueDictionary.Any(v => (v.Key == "TF_BUSINESSKM" || v.Key == "TF_PRIVATEKM") && !string.IsNullOrWhiteSpace(v.Value.Value))
                            select new { e, diary = e.Diary = diary.Values }
                             ).Select(a => a.e);
 
-                lstEntries.AddRange(axx);
+                lstEntries.AddRange(keptEntries);
             }
 
             // If several cars have an entry on the same day, only one entry is kept for that date.
