@@ -318,11 +318,11 @@ namespace welvolor.dalnetix.Exporter
                 // Only days inside the car's validity window with a non-blank business or private
                 // km value are kept. The select assigns e.Diary as a side effect, and line 281 and
                 // later code rely on it.
-                var eee = from e in entryDiary.Values.EntryDictionary.Values
+                var keptEntries = from e in entryDiary.Values.EntryDictionary.Values
                           where car.IsValidInclusive(e.Date) && e.ValueDictionary.Any(v => (v.Key == "TF_BUSINESSKM" || v.Key == "TF_PRIVATEKM") && !string.IsNullOrWhiteSpace(v.Value.Value))
                           select new { e, diary = (e.Diary = entryDiary.Values) };
 
-                tEntries.AddRange(eee.Select(contr => contr.e));
+                tEntries.AddRange(keptEntries.Select(contr => contr.e));
             }
 
             // One tracking entry is kept per date: where several cars have an entry on the same
