@@ -104,22 +104,22 @@ namespace welvolor.dalnetix.Exporter
 								CommonXlsServices.CellSetValue(cells, row_i, 5, val, false, CommonXlsServices.ExcelDataFormat.Unknown);
 							}
 
-							bool boo = false;
+							bool flag = false;
 							if(tev.ValueDictionary.ContainsKey("Pernotto"))
 							{
-								Boolean.TryParse(tev.ValueDictionary["Pernotto"].Value, out boo);
+								Boolean.TryParse(tev.ValueDictionary["Pernotto"].Value, out flag);
 							}
 							// Overnight and trip flags show as "X" only for a value
 							// Boolean.TryParse reads as true; missing or unparsable values give an
 							// empty cell.
-							CommonXlsServices.CellSetValue(cells, row_i, 6, boo ? "X" : "", true, CommonXlsServices.ExcelDataFormat.Unknown);
+							CommonXlsServices.CellSetValue(cells, row_i, 6, flag ? "X" : "", true, CommonXlsServices.ExcelDataFormat.Unknown);
 
-							boo = false;
+							flag = false;
 							if(tev.ValueDictionary.ContainsKey("Trasferta"))
 							{
-								Boolean.TryParse(tev.ValueDictionary["Trasferta"].Value, out boo);
+								Boolean.TryParse(tev.ValueDictionary["Trasferta"].Value, out flag);
 							}
-							CommonXlsServices.CellSetValue(cells, row_i, 7, boo ? "X" : "", true, CommonXlsServices.ExcelDataFormat.Unknown);
+							CommonXlsServices.CellSetValue(cells, row_i, 7, flag ? "X" : "", true, CommonXlsServices.ExcelDataFormat.Unknown);
 						}
 					}
 				}
