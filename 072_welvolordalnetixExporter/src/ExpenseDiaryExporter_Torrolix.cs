@@ -35,7 +35,7 @@ namespace welvolor.dalnetix.Exporter {
             int aRowsRangeStart = 10, aRowsRangeStart2 = 10, aRowsRangeStart3 = 10;
             IRange row = null, rowCells = null, row2 = null;
             Dictionary<EntryTypeVO, double> groupTypesExpenses = new Dictionary<EntryTypeVO, double>();
-            Dictionary<EntryTypeVO, double> groupTypesBalanceList = new Dictionary<EntryTypeVO, double>();
+            Dictionary<EntryTypeVO, double> groupTypesBalances = new Dictionary<EntryTypeVO, double>();
             // The entries are sorted in place, so the diary's own list keeps the type and number
             // order after this export.
             Diary.DiaryEntries.Sort(new EntryVO.EntryTypeNoSortComparer());
@@ -62,10 +62,10 @@ namespace welvolor.dalnetix.Exporter {
                     // repeated below so that the group totals and the row placement always split
                     // entries the same way.
                     if (entry.Type.TypeName.StartsWith(expenseDiaryExporterFilterByPrefix, true, System.Globalization.CultureInfo.InvariantCulture)) {
-                        if (groupTypesBalanceList.ContainsKey(entry.Type)) {
-                            groupTypesBalanceList[entry.Type] += entry.Amount;
+                        if (groupTypesBalances.ContainsKey(entry.Type)) {
+                            groupTypesBalances[entry.Type] += entry.Amount;
                         } else {
-                            groupTypesBalanceList.Add(entry.Type, entry.Amount);
+                            groupTypesBalances.Add(entry.Type, entry.Amount);
                         }
                     } else {
                         if (groupTypesExpenses.ContainsKey(entry.Type)) {
@@ -141,7 +141,7 @@ namespace welvolor.dalnetix.Exporter {
                 row2 = wsStdBalance[aRowsRangeStart, 1].EntireRow;
                 rowCells = row2;
 
-                var orderedBalances = new List<KeyValuePair<EntryTypeVO, double>>(groupTypesBalanceList);
+                var orderedBalances = new List<KeyValuePair<EntryTypeVO, double>>(groupTypesBalances);
                 orderedBalances.Sort(delegate (KeyValuePair<EntryTypeVO, double> a, KeyValuePair<EntryTypeVO, double> b) { return a.Key.DisplayName.CompareTo(b.Key.DisplayName); });
                 foreach (KeyValuePair<EntryTypeVO, double> iter in orderedBalances) {
                     CommonXlsServices.CellSetValue(rowCells, 1, 3, iter.Key.DisplayName, true, CommonXlsServices.ExcelDataFormat.Unknown);
