@@ -147,11 +147,11 @@ namespace Dalnetix.Warehouse.Dao.Hibernate
             var firstquery = targetcrit.List<Dao.Contract.Domain.WarehouseTransaction>();
             var secondquery = targetcrit2.List<Dao.Contract.Domain.WarehouseTransaction>();
 
-            List<Dao.Contract.Domain.WarehouseTransaction> test1 = firstquery.ToList();
-            List<Dao.Contract.Domain.WarehouseTransaction> test2 = secondquery.ToList();
+            List<Dao.Contract.Domain.WarehouseTransaction> transactions = firstquery.ToList();
+            List<Dao.Contract.Domain.WarehouseTransaction> sourceTransactions = secondquery.ToList();
             // A transfer whose source and target are both this site appears twice.
-            test1.AddRange(test2);
-            return test1;
+            transactions.AddRange(sourceTransactions);
+            return transactions;
 
         }
 
