@@ -219,24 +219,24 @@ namespace Welvolor.Dalnetix.AdminTool.VO.DataImport
             clonedObject.Note2 = Note2;
 
 
-            foreach (AttributeAliasVO myClass in Aliases)
+            foreach (AttributeAliasVO alias in Aliases)
             {
-                clonedObject.Aliases.Add(myClass.Clone());
+                clonedObject.Aliases.Add(alias.Clone());
             }
 
-            foreach (SqlEntityParamMappingVO myClass in ParamMappings)
+            foreach (SqlEntityParamMappingVO mapping in ParamMappings)
             {
-                clonedObject.ParamMappings.Add(myClass);
+                clonedObject.ParamMappings.Add(mapping);
             }
 
-            foreach (AttributeValueVO myClass in Values)
+            foreach (AttributeValueVO attributeValue in Values)
             {
-                clonedObject.Values.Add(myClass.Clone());
+                clonedObject.Values.Add(attributeValue.Clone());
             }
 
-            foreach (DBObjectVO myClass in Objects)
+            foreach (DBObjectVO dbObject in Objects)
             {
-                clonedObject.Objects.Add((DBObjectVO)myClass.Clone(true));
+                clonedObject.Objects.Add((DBObjectVO)dbObject.Clone(true));
             }
             return clonedObject;
         }

@@ -237,23 +237,23 @@ namespace Welvolor.Dalnetix.AdminTool.VO.DataImport
             clonedObject.CustomSQL = CustomSQL;
             clonedObject.Value = Value;
             clonedObject.Reload = Reload;
-            foreach (OptionVO myClass in Options)
+            foreach (OptionVO option in Options)
             {
-                clonedObject.Options.Add(myClass.Clone());
+                clonedObject.Options.Add(option.Clone());
             }
-            foreach (SqlEntityParamMappingVO myClass in ParamMappings)
+            foreach (SqlEntityParamMappingVO mapping in ParamMappings)
             {
-                clonedObject.ParamMappings.Add(myClass);
-            }
-
-            foreach (DBObjectVO myClass in Objects)
-            {
-                clonedObject.Objects.Add((DBObjectVO)myClass.Clone(true));
+                clonedObject.ParamMappings.Add(mapping);
             }
 
-            foreach (int myClass in LinkedOptions)
+            foreach (DBObjectVO dbObject in Objects)
             {
-                clonedObject.LinkedOptions.Add(myClass);
+                clonedObject.Objects.Add((DBObjectVO)dbObject.Clone(true));
+            }
+
+            foreach (int linkedOption in LinkedOptions)
+            {
+                clonedObject.LinkedOptions.Add(linkedOption);
             }
             return clonedObject;
         }

@@ -127,9 +127,9 @@ namespace Welvolor.Dalnetix.AdminTool.VO.DataImport
                 Generated = Generated,
                 Server = Server
             };
-            foreach (ImportAttributeVO myClass in Attributes)
+            foreach (ImportAttributeVO attribute in Attributes)
             {
-                clonedObject.Attributes.Add(myClass.Clone());
+                clonedObject.Attributes.Add(attribute.Clone());
             }
             foreach (ImportOptionVO importOption in Options)
             {

@@ -98,14 +98,14 @@ namespace Welvolor.Dalnetix.AdminTool.VO.DataImport
                 Title = Title,
                 Description = Description,
             };
-            foreach (AttributeOptionVO myClass in Attributes)
+            foreach (AttributeOptionVO attributeOption in Attributes)
             {
-                clonedObject.Attributes.Add(myClass.Clone());
+                clonedObject.Attributes.Add(attributeOption.Clone());
             }
 
-            foreach (OptionOptionVO myClass in Options)
+            foreach (OptionOptionVO option in Options)
             {
-                clonedObject.Options.Add(myClass.Clone());
+                clonedObject.Options.Add(option.Clone());
             }
             return clonedObject;
         }
