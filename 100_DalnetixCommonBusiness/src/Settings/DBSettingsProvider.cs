@@ -79,15 +79,15 @@ namespace Dalnetix.Common.Business.Settings
                 var typesArr = types.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                 // The whole array is bound to the IN list; each returned id is kept only if it
                 // parses as a Guid.
-                IList alfi = this.SQLRunnerDao.ExcecuteList("select id_3108 from T3108_COFIELD where TYPE_3108 in (:types)", new Dictionary<string, object>
+                IList coFieldIds = this.SQLRunnerDao.ExcecuteList("select id_3108 from T3108_COFIELD where TYPE_3108 in (:types)", new Dictionary<string, object>
                 {
                     {"types", typesArr}
                 });
 
-                if (alfi != null && alfi.Count > 0)
+                if (coFieldIds != null && coFieldIds.Count > 0)
                 {
                     tmpids = new List<Guid>();
-                    foreach (object st in alfi)
+                    foreach (object st in coFieldIds)
                     {
                         Guid ot = Guid.Empty;
                         if (Guid.TryParse(st.ToString(), out ot))
