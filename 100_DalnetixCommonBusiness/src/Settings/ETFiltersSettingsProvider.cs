@@ -50,13 +50,13 @@ namespace Dalnetix.Common.Business.Settings
             // show up in the defaults.
             foreach (string etKey in base.DefaultSettings.Filters.Keys)
             {
-                ETFilter nfs;
-                if (!filters.TryGetValue(etKey, out nfs))
+                ETFilter filter;
+                if (!filters.TryGetValue(etKey, out filter))
                 {
                     filters.Add(etKey, base.DefaultSettings.Filters[etKey]);
                 }
                 else
-                    if (nfs.Mode == ETFilterMode.Default)
+                    if (filter.Mode == ETFilterMode.Default)
                     {
                         filters[etKey] = base.DefaultSettings.Filters[etKey];
                     }
