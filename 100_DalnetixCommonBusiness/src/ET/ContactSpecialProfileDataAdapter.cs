@@ -82,7 +82,7 @@ namespace Dalnetix.Common.Business.ET
                             (data as List<DFItemValueDto>).AddRange(n);
                         }
                     }
-                    else if (contact != null && InstitutionItems.ContainsKey(key.UserId) && contact.BeTypeNumber == 12)
+                    else if (contact != null && InstitutionItems.ContainsKey(key.UserId) && contact.BeTypeNumber == (int)BeTypes.Institution)
                     {
                         data = new List<DFItemValueDto>();
                         foreach (var item in InstitutionItems[key.UserId])
@@ -114,7 +114,7 @@ namespace Dalnetix.Common.Business.ET
                                 PersonItems.Add(key.UserId, data.Select(x => new DFItemValueDto() { Values = x.Values, ItemId = x.ItemId, IsReadOnly = x.IsReadOnly, Name = x.Name, Key = x.Key }).ToList());
                             }
                         }
-                        else if (contact.BeTypeNumber == 12)
+                        else if (contact.BeTypeNumber == (int)BeTypes.Institution)
                         {
                             data = DFService.SearchItems(GroupType.Institution, null, null, key.TargetId, true, null, true, this.AllowedKeys, false);
                             if (data != null)
