@@ -175,7 +175,7 @@ namespace Dalnetix.UpdateRequest.Service
                 case ReqActKey.NewInst:
                 case ReqActKey.DuplicityInst:
                     upr.RefBe = uprdto.UpdatedInstitution.Id;
-                    upr.RefBeType = 12;
+                    upr.RefBeType = (int)BeTypes.Institution;
                     break;
             }
             
