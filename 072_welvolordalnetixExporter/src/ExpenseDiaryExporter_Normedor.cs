@@ -63,9 +63,9 @@ namespace welvolor.dalnetix.Exporter
             // With 3 targets, rows 7–9 are filled and rowFrom is 10. The inserted rows move the
             // template total to E11, which is rewritten as =SUM(E7:E10). The total is only
             // rewritten when that cell already holds a SUM.
-            var test = wsEntries.Range[$"{"E"}{rowFrom + 1}"];
-            if (test.Formula != null && test.Formula.StartsWith("=SUM"))
-                test.Formula = $"=SUM(E7:E{rowFrom})";
+            var totalCell = wsEntries.Range[$"{"E"}{rowFrom + 1}"];
+            if (totalCell.Formula != null && totalCell.Formula.StartsWith("=SUM"))
+                totalCell.Formula = $"=SUM(E7:E{rowFrom})";
 
             /////////////tymhle se data tisknou do dalsi sheetStart
             var rowFromBalancing = 8;
