@@ -52,31 +52,31 @@ namespace Welvolor.Dalnetix.AdminTool.VO.Periods
 
         #region IHaveClone implementation
         /// <summary>
-        /// Children are copied after tst.Id is settled, so they point at the copy: the source id
+        /// Children are copied after clone.Id is settled, so they point at the copy: the source id
         /// when pCloneId is true, the copy's new id otherwise. Moving the id copy below the loops
         /// would tie children to the wrong group.
         /// </summary>
         public override AtVO Clone(bool pCloneId)
         {
-            TargetGroupVO tst = new TargetGroupVO();
+            TargetGroupVO clone = new TargetGroupVO();
             if (pCloneId)
             {
-                tst.Id = Id;
+                clone.Id = Id;
             }
-            tst.Name = Name;
-            tst.PeriodId = PeriodId;
-            tst.DateValidTo = DateValidTo;
-            tst.DateValidFrom = DateValidFrom;
+            clone.Name = Name;
+            clone.PeriodId = PeriodId;
+            clone.DateValidTo = DateValidTo;
+            clone.DateValidFrom = DateValidFrom;
             foreach (var item in Assignments)
             {
-                tst.Assignments.Add(item.Clone(pCloneId, tst.Id));
+                clone.Assignments.Add(item.Clone(pCloneId, clone.Id));
             }
             foreach (var item in UserAssignments)
             {
-                tst.UserAssignments.Add(item.Clone(pCloneId, tst.Id));
+                clone.UserAssignments.Add(item.Clone(pCloneId, clone.Id));
             }
 
-            return tst;
+            return clone;
         }
         #endregion
     }
