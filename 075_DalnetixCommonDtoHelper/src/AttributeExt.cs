@@ -30,15 +30,15 @@ namespace Dalnetix.Common.Dto.Helper
 		{
 			// The root must be a "data" element or this throws; a missing "cond-formats" element
 			// leaves Formats as it was.
-			XElement dd = XDocument.Load(reader).
+			XElement formatsElement = XDocument.Load(reader).
 				Element("data").
 				Element("cond-formats");
 
-			if (dd != null)
+			if (formatsElement != null)
 			{
 				List<FormatDto> itms = new List<FormatDto>();
 
-				foreach (XElement elm in dd.Elements("format"))
+				foreach (XElement elm in formatsElement.Elements("format"))
 				{
 					// A format without a "value" attribute throws here and is skipped, so one bad
 					// entry does not drop the others.
