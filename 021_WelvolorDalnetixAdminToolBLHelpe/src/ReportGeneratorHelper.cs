@@ -224,8 +224,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
 
             foreach (System.Reflection.PropertyInfo prop in props)
             {
-                sheet.Range[5, i].Text = prop.Name;
-                sheet.Range[5, i].CellStyle.Font.Bold = true;
+                sheet.Range[HEADERS, i].Text = prop.Name;
+                sheet.Range[HEADERS, i].CellStyle.Font.Bold = true;
                 i++;
             }
 
@@ -252,7 +252,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
         /// </summary>
         private static IWorksheet FinalizeWorkSheet(IWorksheet pSheet)
         {
-            for (int i = 1; !string.IsNullOrEmpty(pSheet.Range[5, i].Value); i++)
+            for (int i = 1; !string.IsNullOrEmpty(pSheet.Range[HEADERS, i].Value); i++)
             {
                 pSheet.AutofitColumn(i);
             }
