@@ -216,7 +216,7 @@ namespace Dalnetix.Warehouse.Service
 
             if (this.SecurityService.IsUserInRole(login, "WinClient.Warehouse.Admin"))
             {
-                var query = ((IWarehouseDao)this.WarehouseDao!).GetActive(false);
+                var query = this.WarehouseDao!.GetActive(false);
                 if (!includeAllStates)
                 {
                     query = query.Where(w => (int)w.Status == (int)WarehouseStatus.Open);
@@ -1446,7 +1446,7 @@ namespace Dalnetix.Warehouse.Service
                 var firstAtt = att.FirstOrDefault();
                 if (firstAtt != null)
                 {
-                    file = FileManagerService!.Get((Guid)firstAtt.BinaryDataId!, new FileInfoDto { Filename = firstAtt.Name, Thumbnail = false, RelatedId = firstAtt.Id });
+                    file = FileManagerService!.Get(firstAtt.BinaryDataId!, new FileInfoDto { Filename = firstAtt.Name, Thumbnail = false, RelatedId = firstAtt.Id });
                 }
             }
             return file;
