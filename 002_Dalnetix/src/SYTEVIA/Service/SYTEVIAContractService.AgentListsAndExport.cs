@@ -131,7 +131,7 @@ join T0010_PERSON oz on oz.ID_0010 = c.VALUE_3111
                     // The date, number and amount values are left-joined, so a missing value
                     // arrives as null. A value of an unexpected type also becomes null instead of
                     // throwing.
-                    contract.Date = i[2] == null || !(i[2] is DateTime) ? (DateTime?)null : (i[2] as DateTime?);
+                    contract.Date = i[2] == null || !(i[2] is DateTime) ? null : (i[2] as DateTime?);
                     contract.ContractNumber = i[3] != null && i[3] is string ? (i[3] as string) : null;
                     contract.Value = i[4] as decimal?;
 

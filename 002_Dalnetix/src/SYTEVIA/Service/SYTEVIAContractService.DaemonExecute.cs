@@ -410,7 +410,7 @@ namespace Dalnetix.SYTEVIA.Service
             // A null id is passed as a NULL parameter, so the SQL decides whether to load all rows
             // or one contract.
             string sqlContract = StringHelper.ReadResource(Assembly.GetExecutingAssembly(), "SyteviaNetto.sql");
-            Dictionary<string, Tuple<Type, object>> pars = new Dictionary<string, Tuple<Type, object>> { { "contractId", new Tuple<Type, object>(typeof(Guid), id.HasValue ? (object)id.Value : null) } };
+            Dictionary<string, Tuple<Type, object>> pars = new Dictionary<string, Tuple<Type, object>> { { "contractId", new Tuple<Type, object>(typeof(Guid), id.HasValue ? id.Value : null) } };
 
             var data = SqlRunner.ToList<SyteviaNettoDto>(sqlContract, pars);
             Log.Information($"Loaded {data.Count} rows");

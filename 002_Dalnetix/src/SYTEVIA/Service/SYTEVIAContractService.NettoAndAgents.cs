@@ -145,7 +145,7 @@ namespace Dalnetix.SYTEVIA.Service
 			// result is rounded down
 			// value : 17.23 => result:  17
 			// value : -17.23 => result: -18
-			decimal netto = vlastniProstredky + bruttoZisk * (decimal)(100 - dto.VyseProvize) / 100;
+			decimal netto = vlastniProstredky + bruttoZisk * (100 - dto.VyseProvize) / 100;
 			// Math.Floor rounds toward negative infinity. Example: a value of 10000 + 500 * 80 /
 			// 100 = 10400 stays 10400, while 10400.5 becomes 10400.
 			netto = Math.Floor(netto);
