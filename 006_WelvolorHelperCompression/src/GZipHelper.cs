@@ -111,7 +111,7 @@ namespace Welvolor.Helper.Compression
         {
             // A gzip block starts with the bytes 1F 8B. Null input or input shorter than two bytes
             // is reported as not gzip.
-            return preamble != null && preamble.Length > 1 && preamble[0] == (byte)0x1F && preamble[1] == (byte)0x8B;
+            return preamble != null && preamble.Length > 1 && preamble[0] == 0x1F && preamble[1] == 0x8B;
         }
         #endregion
     }
