@@ -1558,7 +1558,7 @@ namespace Dalnetix.GrossToNet
                     dtoSearch.Items = this.G2NDiscountItemDao.FastLoadDto(dtoSearch.Items);
 
                     // On mail notification we need to show only row for distributor -> filtering DistributorInstitutions based on his distributorID 
-                    var g2n = (G2NDiscountDto)dtoSearch.Clone();
+                    var g2n = dtoSearch.Clone();
                     g2n.DistributorInstitutions = dtoSearch.DistributorInstitutions.Where(x => x.DistributorId == distributor).ToList();
                     if (g2n.DistributorInstitutions.Any())
                     {
@@ -1595,7 +1595,7 @@ namespace Dalnetix.GrossToNet
                         },
                     };
 
-                    eventToSend.To = ((IEnumerable<string>)this.ModuleSettingsProvider.Settings.SendTo).ToEmail();
+                    eventToSend.To = ModuleSettingsProvider.Settings.SendTo.ToEmail();
 
                     foreach (var email in this.ModuleSettingsProvider.Settings.DistributorsEmails[distributor])
                     {
@@ -1891,7 +1891,7 @@ namespace Dalnetix.GrossToNet
 
                     // An empty distributor, code or institution on this discount's row acts as a
                     // wildcard against the row.
-                    foreach (var di in dto.DistributorInstitutions.Where(x => (x.DistributorId == null || x.DistributorId == (row["ID_5010"] is DBNull ? null : (Guid?)row["ID_5010"])) && (string.IsNullOrEmpty(x.DistributorInstitutionCode) || x.DistributorInstitutionCode == (row["DISTRIB_INST_CODE_0681"] is DBNull ? string.Empty : (string)row["DISTRIB_INST_CODE_0681"])) && (x.Institution == null || (row["ID_0012_INSTITUTION"] is DBNull ? (Guid?)null : (Guid)row["ID_0012_INSTITUTION"]) == x.Institution.Id)))
+                    foreach (var di in dto.DistributorInstitutions.Where(x => (x.DistributorId == null || x.DistributorId == (row["ID_5010"] is DBNull ? null : (Guid?)row["ID_5010"])) && (string.IsNullOrEmpty(x.DistributorInstitutionCode) || x.DistributorInstitutionCode == (row["DISTRIB_INST_CODE_0681"] is DBNull ? string.Empty : (string)row["DISTRIB_INST_CODE_0681"])) && (x.Institution == null || (row["ID_0012_INSTITUTION"] is DBNull ? null : (Guid)row["ID_0012_INSTITUTION"]) == x.Institution.Id)))
                     {
                         if ((di.ValidFrom ?? dto.ValidFrom).AreDateRangesIntersecting(
                        di.ValidTo ?? dto.ValidTo, row["VALIDFROM_0681"] is DBNull ? (DateTime)row["VALIDFROM_0680"] : (DateTime)row["VALIDFROM_0681"], row["VALIDTO_0681"] is DBNull ? (DateTime)row["VALIDTO_0680"] : (DateTime)row["VALIDTO_0681"]))

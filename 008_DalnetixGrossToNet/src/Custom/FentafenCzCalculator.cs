@@ -501,7 +501,7 @@ namespace Dalnetix.GrossToNet.Custom
                             else
                             {
                                 //-1 kvuli tomu, ze SumaNakupCena je negativni
-                                dc.Discount = -1 * result.SalesData.Volume * ((item.BonusAbsolut != 0 ? Math.Abs(item.BonusAbsolut) : ((decimal)item.Amount * item.LoweredPrice * item.FinancialBonus / 100)) / item.Gross);
+                                dc.Discount = -1 * result.SalesData.Volume * ((item.BonusAbsolut != 0 ? Math.Abs(item.BonusAbsolut) : (item.Amount * item.LoweredPrice * item.FinancialBonus / 100)) / item.Gross);
                                 akz.Add(key);
                             }
                         }

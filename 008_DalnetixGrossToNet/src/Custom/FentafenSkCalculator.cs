@@ -489,7 +489,7 @@ public class FentafenSkCalculator : CyroraCzCalculator, ICalculator
                             * result.SalesData.Volume
                             * ((item.BonusAbsolut != 0
                                 ? Math.Abs(item.BonusAbsolut)
-                                : (decimal)item.Amount * item.LoweredPrice * item.FinancialBonus / 100)
+                                : item.Amount * item.LoweredPrice * item.FinancialBonus / 100)
                                 / item.Gross);
                         akz.Add(haskKey);
                     }

@@ -727,10 +727,10 @@ group by p.ID_0600";
             {
                 DistributorCodeAndSalesDto salesData = new DistributorCodeAndSalesDto
                 {
-                    DistributorId = groupByInstitutionId ? (Guid?)null : (Guid)row["DistributorId"],
+                    DistributorId = groupByInstitutionId ? null : (Guid)row["DistributorId"],
                     DistributorCode = !groupByInstitutionId && row["DistInstCode"].GetType() != typeof(DBNull) ? (string)row["DistInstCode"] : "",
                     Volume = Convert.ToDecimal(row["Volume"]),
-                    InstitutionId = !groupByInstitutionId ? (Guid?)null : (Guid)row["ID_0012"],
+                    InstitutionId = !groupByInstitutionId ? null : (Guid)row["ID_0012"],
                 };
                 salesPerInst.Add(salesData);
             }

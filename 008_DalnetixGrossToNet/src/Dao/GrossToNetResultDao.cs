@@ -231,11 +231,11 @@ namespace Dalnetix.GrossToNet.Dao
                 // The price validity columns exist only in the price-change breakdown; otherwise
                 // both bounds stay null.
                 DateTime? from = ds.Tables[0].Columns.Contains("VALIDFROM_0606")
-                    ? (!row["VALIDFROM_0606"].GetType().Equals(typeof(DBNull)) ? ((DateTime?)row["VALIDFROM_0606"]).ToUtcDate() : (DateTime?)null)
-                    : (DateTime?)null;
+                    ? (!row["VALIDFROM_0606"].GetType().Equals(typeof(DBNull)) ? ((DateTime?)row["VALIDFROM_0606"]).ToUtcDate() : null)
+                    : null;
                 DateTime? to = ds.Tables[0].Columns.Contains("VALIDTO_0606")
-                    ? (!row["VALIDTO_0606"].GetType().Equals(typeof(DBNull)) ? ((DateTime?)row["VALIDTO_0606"]).ToUtcDate() : (DateTime?)null)
-                    : (DateTime?)null;
+                    ? (!row["VALIDTO_0606"].GetType().Equals(typeof(DBNull)) ? ((DateTime?)row["VALIDTO_0606"]).ToUtcDate() : null)
+                    : null;
 
                 // A price validity that reaches the discount's start or end is collapsed to null,
                 // so only bounds falling inside the discount period are kept. For example, with a
