@@ -73,7 +73,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.CLM
                     // For example, 5,000,000 gives log base 1024 of about 2.2, so magnitude is 2
                     // (MB). Shifting right by 20 gives 4, so the result is "4 MB", rounded down.
                     magnitude = (int)Math.Log(DataSizeValue, 1024);
-                    adjustedSize = (int)(DataSizeValue >> (magnitude * 10));
+                    adjustedSize = DataSizeValue >> (magnitude * 10);
                 }
                 return string.Format("{0} {1}", adjustedSize, SizeSuffixes[magnitude]);
             }

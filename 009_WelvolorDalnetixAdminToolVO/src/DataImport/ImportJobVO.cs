@@ -30,7 +30,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.DataImport
         {
             get
             {
-                return Template == null ? (int?)null : Template.Id;
+                return Template == null ? null : Template.Id;
             }
         }
 

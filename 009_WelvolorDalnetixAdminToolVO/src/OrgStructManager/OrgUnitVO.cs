@@ -47,7 +47,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.OrgStructManager
         /// </summary>
         public Guid? ParentId
         {
-            get { return OrgUnitRelations != null ? OrgUnitRelations.ParentOrgUnitId : (Guid?)null; }
+            get { return OrgUnitRelations != null ? OrgUnitRelations.ParentOrgUnitId : null; }
             set 
             {
                 if (!value.HasValue)

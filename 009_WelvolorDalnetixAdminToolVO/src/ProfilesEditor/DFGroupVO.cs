@@ -215,7 +215,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.ProfilesEditor
 
             if (pVO.FontSize != 0)
             {
-                setNodeAttribute(_formatNode, "fontsizediff", (double)pVO.FontSize);
+                setNodeAttribute(_formatNode, "fontsizediff", pVO.FontSize);
             }
 
             // Colour 0 means unset. The constructor stores Color.Empty as ARGB, which is 0, so a
@@ -238,7 +238,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.ProfilesEditor
             if (pVO.Icon != null && pVO.Icon.Length > 0)
             {
                 _formatNode = _document.CreateElement("image");
-                setNodeAttribute(_formatNode, "size", (double)pVO.Icon.Length);
+                setNodeAttribute(_formatNode, "size", pVO.Icon.Length);
                 _main.AppendChild(_formatNode);
 
                 // Not appending, so the existing image element is reused; the payload ends up as

@@ -38,7 +38,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService
         /// <returns>True of objects are equal.</returns>
         public bool Equals( BaseObject other )
         {
-            if ((object) other == null )
+            if (other == null )
                 return false;
             if( ReferenceEquals( this, other )
                 )

@@ -346,14 +346,14 @@ namespace Welvolor.Dalnetix.AdminTool.VO.UserProfiles
 			clone.GroupId = pGroupId;
 			// The list contents are copied, so later changes to the copy's lists do not reach this
 			// item.
-			clone.ListValues = new List<string>((IEnumerable<string>) this.ListValues);
+			clone.ListValues = new List<string>(ListValues);
 			clone.IsDynamic = this.IsDynamic;
 			clone.DynamicSQL = this.DynamicSQL;
 			clone.Formula = this.Formula;
 			clone.FormulaTargetId = this.FormulaTargetId;
-			clone.DependOnUserProfiles = new List<Guid>((IEnumerable<Guid>) this.DependOnUserProfiles);
-			clone.DependOnProfiles = new List<Guid>((IEnumerable<Guid>)this.DependOnProfiles);
-			clone.DependOnModules = new List<string>((IEnumerable<string>) this.DependOnModules);
+			clone.DependOnUserProfiles = new List<Guid>(DependOnUserProfiles);
+			clone.DependOnProfiles = new List<Guid>(DependOnProfiles);
+			clone.DependOnModules = new List<string>(DependOnModules);
 			clone.LogHistory = this.LogHistory;
 			// The copy gets a stub holding only the predecessor's Id and Name. Its fields are not
 			// deep-copied, and this avoids following a chain of predecessors.
