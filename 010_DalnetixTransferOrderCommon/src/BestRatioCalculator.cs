@@ -216,12 +216,12 @@ namespace Dalnetix.TransferOrder.Common
                     }
 
                     //substract part of free pallets/boxes
-                    int free = (int)(item.Amount / (decimal)Math.Max(so.Paid.Value, 1)) * so.Free.Value;
+                    int free = (int)(item.Amount / Math.Max(so.Paid.Value, 1)) * so.Free.Value;
 
                     decimal? percentage = so.Percentage;
                     // Score is free pieces plus the percentage as equivalent pieces: Amount 20,
                     // 10+1 and 5% scores 2 + 1 = 3. The >= lets later equal offers win.
-                    decimal percentageOffer = percentage != null ? (decimal)free + ((decimal)so.Percentage / totalPercentage * item.Amount) : free;
+                    decimal percentageOffer = percentage != null ? free + ((decimal)so.Percentage / totalPercentage * item.Amount) : free;
 
                     if (percentageOffer >= bestOffer) {
                         bestOffer = percentageOffer;

@@ -88,12 +88,12 @@ namespace Dalnetix.TransferOrder.Common
                 // Picks the largest free count among ratios that is at least the best offer; 30
                 // pieces on 10+3 gives 9 free. A ratio replaces the offer, so offer id, action
                 // code and discount are cleared.
-                int? max = templateItem.AvailableRatios.Select(t => (int?)((decimal)item.Amount / t.Paid) * t.Free).Where(free => free >= bestOffer).Max();
+                int? max = templateItem.AvailableRatios.Select(t => (int?)(item.Amount / t.Paid) * t.Free).Where(free => free >= bestOffer).Max();
                 if (max != null)
                 {
                     item.SalesDiscountId = null;
                     item.DistributorActionCode = "";
-                    item.FreePieces = (decimal)max.Value;
+                    item.FreePieces = max.Value;
                     item.Discount = 0;
                     item.UnitPrice = unitPrice;
                 
@@ -116,7 +116,7 @@ namespace Dalnetix.TransferOrder.Common
 
                       item.SalesDiscountId = null;
                       item.DistributorActionCode = "";
-                      item.FreePieces = (decimal)freeItems;
+                      item.FreePieces = freeItems;
                       item.Discount = 0;
                       item.UnitPrice = unitPrice;
                   }

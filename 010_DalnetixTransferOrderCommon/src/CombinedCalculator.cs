@@ -37,7 +37,7 @@ namespace Dalnetix.TransferOrder.Common
             if (item1 == null || item2 == null)
                 return item1 ?? item2 ?? new ExpandoObject();
 
-            IDictionary<string, object> expando = new ExpandoObject() as IDictionary<string, object>;
+            IDictionary<string, object> expando = new ExpandoObject();
 
             foreach (var property in item1.GetType().GetProperties())
             {

@@ -129,14 +129,14 @@ namespace Dalnetix.TransferOrder.Common
             // example, 3 pieces × 10 at Discount 10 and DiscountNoleg 5 gives 30 × 0.85 = 25.5. It
             // reads discounts as they stand now, so limits applied earlier in the loop lower it
             // for the limits that follow.
-            decimal piecesOverallTotal = to.Items.Sum(x => x.Amount * x.UnitPrice * (1 - ((decimal)x.Discount / 100) - ((decimal)x.DiscountNoleg / 100)));
+            decimal piecesOverallTotal = to.Items.Sum(x => x.Amount * x.UnitPrice * (1 - (x.Discount / 100) - (x.DiscountNoleg / 100)));
             foreach (var min in prd.MinimalPiecesByProduct)
             {
                 var item = to.Items.FirstOrDefault(x => x.Product.Id == min.Key);
                 // Every listed product must be on the order with at least its minimum amount. One
                 // missing product fails the limit.
                 minPiecesReached &= item != null && item.Amount >= min.Value;
-                totalMinPiecesPriceValueIncrease += item == null ? 0 : (item.UnitPrice * item.Amount * (1 - ((decimal)item.Discount / 100) - ((decimal)item.DiscountNoleg / 100)));
+                totalMinPiecesPriceValueIncrease += item == null ? 0 : (item.UnitPrice * item.Amount * (1 - (item.Discount / 100) - (item.DiscountNoleg / 100)));
             }
 
             bool conditionalBrandAppliable = true;
@@ -180,7 +180,7 @@ namespace Dalnetix.TransferOrder.Common
             {
                 if (applyAutomatically)
                 {
-                    decimal expectedDiscountSum = toItems.Sum(x => x.UnitPrice * x.Amount * (decimal)x.Discount);
+                    decimal expectedDiscountSum = toItems.Sum(x => x.UnitPrice * x.Amount * x.Discount);
                     // The share of the item discounts already present on the matched lines is
                     // taken off MaxDiscount. For example, with MaxDiscount 10 and one line at 20
                     // pieces × 5 with Discount 2, the bruto is 100, the expected sum is 200 and
@@ -208,11 +208,11 @@ namespace Dalnetix.TransferOrder.Common
                             // line.
                             if (prd.IsAppliedDirectlyToDiscount)
                             {
-                                item.Discount = (decimal)prd.MaxDiscount;
+                                item.Discount = prd.MaxDiscount;
                             }
                             else
                             {
-                                item.Discount += (decimal)prd.MaxDiscount;
+                                item.Discount += prd.MaxDiscount;
                             }
                         }
                     }

@@ -32,7 +32,7 @@ namespace Dalnetix.TransferOrder.Common.Validators
 
                 // The paid sum is divided and cast to int before multiplying, so partial blocks
                 // give no free pieces: 7 paid at ratio 3:1 gives (int)(7/3)=2, so at most 2 free.
-                int maxPieces = (int)(paidProdsPieces / (decimal)validateMe.PaidProductsRatio) * validateMe.FreeProductsRatio;
+                int maxPieces = (int)(paidProdsPieces / validateMe.PaidProductsRatio) * validateMe.FreeProductsRatio;
 
                 // Every settings entry is checked and each failing entry adds its own message, so
                 // one order can report several errors.

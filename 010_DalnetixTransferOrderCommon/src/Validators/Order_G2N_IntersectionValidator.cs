@@ -86,12 +86,12 @@ public class Order_G2N_IntersectionValidator : BaseSimpleValidator
         DiscountSearchDto d = new DiscountSearchDto
         {
             DistributorInstituttionCode = to.DistribInstCode,
-            InstitutionId = ValidateInstitutionId ? (Guid?)to.Institution.Id : null,
+            InstitutionId = ValidateInstitutionId ? to.Institution.Id : null,
             DateTo = (DateTime?)to.Date.Date,
             DateFrom = (DateTime?)to.Date.Date,
             States = StateIds,
             ProfileValue = assortValDto == null ? null : assortValDto.Value,
-            DisableTO = DoNotUseDisableCreatingTo ? (bool?)null : true,
+            DisableTO = DoNotUseDisableCreatingTo ? null : true,
             DistributorID = to.DistributorId,
             Products = (from x in to.Items
                         where this.ValidateDiscountAndFreePieces ?
