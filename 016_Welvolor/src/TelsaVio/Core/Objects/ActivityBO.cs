@@ -69,7 +69,7 @@ namespace TelsaVio.Core.Objects
             get
             {
                 this.ensureTypeAssigned();
-                return (IValueObject)this._vo;
+                return _vo;
             }
         }
 
@@ -85,7 +85,7 @@ namespace TelsaVio.Core.Objects
                 // The Equals call boxes the enum constant and compares by value, so only an exact
                 // PERSON type group counts; a visit to any other referenced kind is neither a
                 // person nor an institution visit.
-                return this.IsVisit && this._vo.ReferencedObjectTypeGroup.Equals((object)TypeVO.TypeGroup.Persons);
+                return this.IsVisit && this._vo.ReferencedObjectTypeGroup.Equals(TypeVO.TypeGroup.Persons);
             }
         }
 
@@ -93,7 +93,7 @@ namespace TelsaVio.Core.Objects
         {
             get
             {
-                return this.IsVisit && this._vo.ReferencedObjectTypeGroup.Equals((object)TypeVO.TypeGroup.Institutions);
+                return this.IsVisit && this._vo.ReferencedObjectTypeGroup.Equals(TypeVO.TypeGroup.Institutions);
             }
         }
 
@@ -171,7 +171,7 @@ namespace TelsaVio.Core.Objects
                 // service visits. Otherwise it needs at least one target that has a Person; a null
                 // Targets list gives false.
                 if (!this.IsPersonVisit && !this.Values.Type.IsDoubleVisitWithAssessment && !this.Values.Type.IsServiceVisitPerson)
-                    return this.Values.Targets != null && this.Values.Targets.Any<ActivityTargetVO>((Func<ActivityTargetVO, bool>)(t => t.Person != null));
+                    return this.Values.Targets != null && this.Values.Targets.Any<ActivityTargetVO>(t => t.Person != null);
                 return true;
             }
         }
@@ -185,7 +185,7 @@ namespace TelsaVio.Core.Objects
             this.setLinkedStaticObjects();
             // The result is ignored here; the call is made for its side effect of caching
             // QuestionaireResult and ReportStatus on the VO.
-            if (this._vo.ReportStatus.Equals((object)ActivityVO.ActivityReportStatus.Unknown))
+            if (this._vo.ReportStatus.Equals(ActivityVO.ActivityReportStatus.Unknown))
                 this.getReportStatus();
             if (this._vo.IsNew)
                 return false;
@@ -197,7 +197,7 @@ namespace TelsaVio.Core.Objects
             ActivityVO activityVo = new ActivityVO(pType);
             // Absences cover a whole day by default; all other groups start with no time range so
             // the caller has to choose one.
-            if (pType.ActivityGroup.Equals((object)ActivityTypeVO.ActivityGroupType.ABSENCE))
+            if (pType.ActivityGroup.Equals(ActivityTypeVO.ActivityGroupType.ABSENCE))
                 activityVo.TimeRange = ActivityVO.ActivityTimeRangeType.Day;
             else
                 activityVo.TimeRange = ActivityVO.ActivityTimeRangeType.Custom;
@@ -282,9 +282,9 @@ namespace TelsaVio.Core.Objects
             // into DateTime.MinValue, which HasTimeEntered and getTimeFormattedForDisplay treat as
             // "not entered".
             if (pStartTime == null || !pStartTime.GetType().Equals(typeof(DateTime)))
-                pStartTime = (object)DateTime.MinValue;
+                pStartTime = DateTime.MinValue;
             if (pEndTime == null || !pEndTime.GetType().Equals(typeof(DateTime)))
-                pEndTime = (object)DateTime.MinValue;
+                pEndTime = DateTime.MinValue;
             this.updateActivityValues(pTimeRange, (DateTime)pStartTime, (DateTime)pEndTime);
         }
 
@@ -298,19 +298,19 @@ namespace TelsaVio.Core.Objects
             // by the person update, and the user always becomes ReferencedRelatedObject2.
             if (pType == ActivityTypeVO.ActivityTypes.DoubleVisitWithAssessment)
                 this._vo.Type = DramerexTypeSL<ActivityTypeVO, ActivityTypeSL>.Instance.getDoubleVisitWithAssesment();
-            this._vo.ReferencedRelatedObject2 = (IValueObject)pUser;
+            this._vo.ReferencedRelatedObject2 = pUser;
         }
 
         public void updateActivityValues(PersonBO pPerson, UserVO pUser)
         {
             this.updateActivityValues(pPerson);
-            this._vo.ReferencedRelatedObject2 = (IValueObject)pUser;
+            this._vo.ReferencedRelatedObject2 = pUser;
         }
 
         public void updateActivityValues(InstitutionBO pInstitution, UserVO pUser)
         {
             this.updateActivityValues(pInstitution);
-            this._vo.ReferencedRelatedObject2 = (IValueObject)pUser;
+            this._vo.ReferencedRelatedObject2 = pUser;
         }
 
         public void updateActivityValues(PersonBO pPerson)
@@ -325,13 +325,13 @@ namespace TelsaVio.Core.Objects
                 pPerson.findWithWorkplace(false, false);
             else if (pPerson.Workplace != null && !pPerson.Workplace.IsLoaded)
                 pPerson.Workplace.find();
-            this._vo.ReferencedObject = (IValueObject)pPerson.Values;
+            this._vo.ReferencedObject = pPerson.Values;
             // Without a workplace, only ReferencedObject is set. Specialization, District and the
             // report status are left unchanged, so they may still hold values from an earlier
             // referenced object.
             if (pPerson.Workplace == null)
                 return;
-            this._vo.ReferencedRelatedObject1 = (IValueObject)pPerson.Workplace.Values;
+            this._vo.ReferencedRelatedObject1 = pPerson.Workplace.Values;
             this._vo.Specialization = pPerson.Workplace.Values.Specialization1;
             if (pPerson.Workplace.Values.Address != null)
             {
@@ -350,12 +350,12 @@ namespace TelsaVio.Core.Objects
                 this._vo.Type = DramerexTypeSL<ActivityTypeVO, ActivityTypeSL>.Instance.getInstitutionVisit();
             if (!pInstitution.IsLoaded)
                 pInstitution.find();
-            this._vo.ReferencedObject = (IValueObject)pInstitution.Values;
+            this._vo.ReferencedObject = pInstitution.Values;
             // Without an address, the method returns before District and the report status are
             // refreshed, just as in the person overload.
             if (!pInstitution.HasAddress)
                 return;
-            this._vo.ReferencedRelatedObject1 = (IValueObject)pInstitution.Values.Address;
+            this._vo.ReferencedRelatedObject1 = pInstitution.Values.Address;
             new AddressBO(pInstitution.Values.Address).ensureLoaded();
             this._vo.District = pInstitution.Values.Address.GeoUnit;
             this.getReportStatus();
@@ -366,12 +366,12 @@ namespace TelsaVio.Core.Objects
             // Returns null unless the referenced object is a person and the related object is a
             // workplace. Callers that dereference it, such as getReferencedObjectPrintName, rely
             // on IsPersonVisit implying both.
-            return this._vo.ReferencedObject is PersonVO && this._vo.ReferencedRelatedObject1 is WorkplaceVO ? new PersonBO((PersonVO)this._vo.ReferencedObject, (WorkplaceVO)this._vo.ReferencedRelatedObject1) : (PersonBO)null;
+            return this._vo.ReferencedObject is PersonVO && this._vo.ReferencedRelatedObject1 is WorkplaceVO ? new PersonBO((PersonVO)this._vo.ReferencedObject, (WorkplaceVO)this._vo.ReferencedRelatedObject1) : null;
         }
 
         public UserBO getUserValues()
         {
-            return this._vo.ReferencedObject is UserVO ? new UserBO((UserVO)this._vo.ReferencedObject) : (UserBO)null;
+            return this._vo.ReferencedObject is UserVO ? new UserBO((UserVO)this._vo.ReferencedObject) : null;
         }
 
         public InstitutionBO getInstitutionValues()
@@ -435,7 +435,7 @@ namespace TelsaVio.Core.Objects
                 }
                 // Entries with any flag other than "A", including saved new targets whose flag
                 // differs from "A", are dropped from the in-memory list after saving.
-                this._vo.Targets = this._vo.Targets.FindAll((Predicate<ActivityTargetVO>)(p => p.Flag == "A"));
+                this._vo.Targets = this._vo.Targets.FindAll(p => p.Flag == "A");
             }
             if (pUpdatePlanAcitivity & flag)
                 this.savePlanNextActivity(pChangeUser, pChangeLog);
@@ -542,7 +542,7 @@ namespace TelsaVio.Core.Objects
             ActivityDO.Instance.updateContactReportStatus(this._vo, pChangeUser, pChangeLog);
         }
 
-        public void removePlanNext() => this._vo.PlanNextActivity = (ActivityVO)null;
+        public void removePlanNext() => this._vo.PlanNextActivity = null;
 
         /// <summary>
         /// Returns true only when this call changed the flag, so callers can tell whether there is
@@ -587,7 +587,7 @@ namespace TelsaVio.Core.Objects
                 if (!stdQnrResultBo.Values.IsCompleted)
                     return stdQnrResultBo;
             }
-            return (StdQnrResultBO)null;
+            return null;
         }
 
         public static List<ActivityVO> findAllForReferencedObject(IValueObject pReferencedObject, List<UserVO> pAllowedUsers)
@@ -619,7 +619,7 @@ namespace TelsaVio.Core.Objects
 
         public ActivityVO.ActivityReportStatus getReportStatus()
         {
-            StdQnrResultVO pResult = (StdQnrResultVO)null;
+            StdQnrResultVO pResult = null;
             return this.getReportStatus(ref pResult);
         }
 
@@ -768,80 +768,80 @@ namespace TelsaVio.Core.Objects
             userBo.loadOrgUnits();
             // Every key is added with Add, so each placeholder may appear only once; adding the
             // same key twice throws ArgumentException.
-            dictionary1.Add("[USER_NAME]", (object)((BaseVO)userBo.Values).DisplayName);
-            dictionary1.Add("[BUSINESS_UNIT]", (object)(userBo.Values.Person?.OrgUnits_DisplayName ?? ""));
+            dictionary1.Add("[USER_NAME]", userBo.Values.DisplayName);
+            dictionary1.Add("[BUSINESS_UNIT]", userBo.Values.Person?.OrgUnits_DisplayName ?? "");
             string parentOrgUnitDisplayName = "";
             if (userBo.Values.Person != null)
             {
                 // Parent org unit names are de-duplicated and joined with ", ". For example, units
                 // under parents North, North and South give "North, South".
-                parentOrgUnitDisplayName = userBo.Values.Person.OrgUnits.Cast<BEOrgUnitVO>().Select(be => new { be, parent = OrgUnitBO.GetParentOrgUnit(be.OrgUnit) }).Where(a => a.parent != null).Select(a => a.parent.OrgUnitName).Distinct<string>().Aggregate<string, string>(string.Empty, (Func<string, string, string>)((s, name) => s + (s != string.Empty ? ", " : "") + name));
+                parentOrgUnitDisplayName = userBo.Values.Person.OrgUnits.Cast<BEOrgUnitVO>().Select(be => new { be, parent = OrgUnitBO.GetParentOrgUnit(be.OrgUnit) }).Where(a => a.parent != null).Select(a => a.parent.OrgUnitName).Distinct<string>().Aggregate<string, string>(string.Empty, (s, name) => s + (s != string.Empty ? ", " : "") + name);
             }
-            dictionary1.Add("[PARENT_ORGUNIT]", (object)parentOrgUnitDisplayName);
+            dictionary1.Add("[PARENT_ORGUNIT]", parentOrgUnitDisplayName);
             if (this.HasReferencedObject)
             {
                 if (this.IsPersonVisit)
                 {
                     this.getPersonValues().ensureLoaded(true, false, false);
-                    dictionary1.Add("[TARGET_NAME]", (object)this.getPersonValues().Values.PrintName);
-                    dictionary1.Add("[TARGET_ADDRESS_PARISH]", (object)this.getDistrictName());
+                    dictionary1.Add("[TARGET_NAME]", getPersonValues().Values.PrintName);
+                    dictionary1.Add("[TARGET_ADDRESS_PARISH]", this.getDistrictName());
                     // The casts assume ReferencedRelatedObject1 is a WorkplaceVO with a non-null
                     // Address, which holds when it was set by the person overload of
                     // updateActivityValues.
-                    dictionary1.Add("[TARGET_ADDRESS_PRINT]", (object)(this.Values.ReferencedRelatedObject1 != null ? ((WorkplaceVO)this.Values.ReferencedRelatedObject1).Address.PrintName : ""));
-                    dictionary1.Add("[TARGET_ADDRESS_STREET]", (object)(this.Values.ReferencedRelatedObject1 != null ? ((WorkplaceVO)this.Values.ReferencedRelatedObject1).Address.AddressLine1 : ""));
-                    dictionary1.Add("[TARGET_ADDRESS_CITY]", (object)(this.Values.ReferencedRelatedObject1 != null ? ((WorkplaceVO)this.Values.ReferencedRelatedObject1).Address.City : ""));
-                    dictionary1.Add("[TARGET_ADDRESS_ZIP]", (object)(this.Values.ReferencedRelatedObject1 != null ? ((WorkplaceVO)this.Values.ReferencedRelatedObject1).Address.Zip : ""));
-                    dictionary1.Add("[TARGET_ADDRESS_PHONE]", (object)(this.Values.ReferencedRelatedObject1 != null ? ((WorkplaceVO)this.Values.ReferencedRelatedObject1).Address.PhoneWork1 : ""));
-                    dictionary1.Add("[TARGET_ADDRESS_EMAIL]", (object)(this.Values.ReferencedRelatedObject1 != null ? ((WorkplaceVO)this.Values.ReferencedRelatedObject1).Address.EmailWork : ""));
+                    dictionary1.Add("[TARGET_ADDRESS_PRINT]", this.Values.ReferencedRelatedObject1 != null ? ((WorkplaceVO)this.Values.ReferencedRelatedObject1).Address.PrintName : "");
+                    dictionary1.Add("[TARGET_ADDRESS_STREET]", this.Values.ReferencedRelatedObject1 != null ? ((WorkplaceVO)this.Values.ReferencedRelatedObject1).Address.AddressLine1 : "");
+                    dictionary1.Add("[TARGET_ADDRESS_CITY]", this.Values.ReferencedRelatedObject1 != null ? ((WorkplaceVO)this.Values.ReferencedRelatedObject1).Address.City : "");
+                    dictionary1.Add("[TARGET_ADDRESS_ZIP]", this.Values.ReferencedRelatedObject1 != null ? ((WorkplaceVO)this.Values.ReferencedRelatedObject1).Address.Zip : "");
+                    dictionary1.Add("[TARGET_ADDRESS_PHONE]", this.Values.ReferencedRelatedObject1 != null ? ((WorkplaceVO)this.Values.ReferencedRelatedObject1).Address.PhoneWork1 : "");
+                    dictionary1.Add("[TARGET_ADDRESS_EMAIL]", this.Values.ReferencedRelatedObject1 != null ? ((WorkplaceVO)this.Values.ReferencedRelatedObject1).Address.EmailWork : "");
                 }
                 else if (this.IsInstitutionVisit)
                 {
                     this.getInstitutionValues().ensureLoaded();
                     new AddressBO(this.getInstitutionValues().Values.Address).ensureLoaded();
-                    dictionary1.Add("[TARGET_NAME]", (object)this.getInstitutionValues().Values.PrintName);
-                    dictionary1.Add("[TARGET_ADDRESS_PARISH]", (object)this.getDistrictName());
+                    dictionary1.Add("[TARGET_NAME]", getInstitutionValues().Values.PrintName);
+                    dictionary1.Add("[TARGET_ADDRESS_PARISH]", this.getDistrictName());
                     // getInstitutionValues builds a new InstitutionBO around the same VO on each
                     // call, so the loading done above is visible to these reads.
-                    dictionary1.Add("[TARGET_ADDRESS_PRINT]", (object)(this.getInstitutionValues().Values != null ? this.getInstitutionValues().Values.Address.PrintName : ""));
-                    dictionary1.Add("[TARGET_ADDRESS_STREET]", (object)(this.getInstitutionValues().Values != null ? this.getInstitutionValues().Values.Address.AddressLine1 : ""));
-                    dictionary1.Add("[TARGET_ADDRESS_CITY]", (object)(this.getInstitutionValues().Values != null ? this.getInstitutionValues().Values.Address.City : ""));
-                    dictionary1.Add("[TARGET_ADDRESS_ZIP]", (object)(this.getInstitutionValues().Values != null ? this.getInstitutionValues().Values.Address.Zip : ""));
-                    dictionary1.Add("[TARGET_ADDRESS_PHONE]", (object)(this.getInstitutionValues().Values != null ? this.getInstitutionValues().Values.Address.PhoneWork1 : ""));
-                    dictionary1.Add("[TARGET_ADDRESS_EMAIL]", (object)(this.getInstitutionValues().Values != null ? this.getInstitutionValues().Values.Address.EmailWork : ""));
+                    dictionary1.Add("[TARGET_ADDRESS_PRINT]", this.getInstitutionValues().Values != null ? this.getInstitutionValues().Values.Address.PrintName : "");
+                    dictionary1.Add("[TARGET_ADDRESS_STREET]", this.getInstitutionValues().Values != null ? this.getInstitutionValues().Values.Address.AddressLine1 : "");
+                    dictionary1.Add("[TARGET_ADDRESS_CITY]", this.getInstitutionValues().Values != null ? this.getInstitutionValues().Values.Address.City : "");
+                    dictionary1.Add("[TARGET_ADDRESS_ZIP]", this.getInstitutionValues().Values != null ? this.getInstitutionValues().Values.Address.Zip : "");
+                    dictionary1.Add("[TARGET_ADDRESS_PHONE]", this.getInstitutionValues().Values != null ? this.getInstitutionValues().Values.Address.PhoneWork1 : "");
+                    dictionary1.Add("[TARGET_ADDRESS_EMAIL]", this.getInstitutionValues().Values != null ? this.getInstitutionValues().Values.Address.EmailWork : "");
                 }
                 else if (this.Values.ReferencedObject.GetType().Equals(typeof(UserVO)))
                 {
                     UserBO userBo1 = new UserBO(this.Values.ReferencedObject as UserVO);
                     userBo1.ensureLoaded(false, true);
-                    dictionary1.Add("[SUPERVISED_REP]", (object)((BaseVO)userBo1.Values).DisplayName);
-                    dictionary1.Add("[SUPERVISED_REP_AREA]", (object)userBo1.Values.Person.OrgUnits_DisplayName);
-                    string parentOrgUnits = userBo1.Values.Person.OrgUnits.Cast<BEOrgUnitVO>().Select(be => new { be, parent = OrgUnitBO.GetParentOrgUnit(be.OrgUnit) }).Where(a => a.parent != null).Select(a => a.parent.OrgUnitName).Distinct<string>().Aggregate<string, string>(string.Empty, (Func<string, string, string>)((s, name) => s + (s != string.Empty ? ", " : "") + name));
-                    dictionary1.Add("[SUPERVISED_REP_BU]", (object)parentOrgUnits);
+                    dictionary1.Add("[SUPERVISED_REP]", userBo1.Values.DisplayName);
+                    dictionary1.Add("[SUPERVISED_REP_AREA]", userBo1.Values.Person.OrgUnits_DisplayName);
+                    string parentOrgUnits = userBo1.Values.Person.OrgUnits.Cast<BEOrgUnitVO>().Select(be => new { be, parent = OrgUnitBO.GetParentOrgUnit(be.OrgUnit) }).Where(a => a.parent != null).Select(a => a.parent.OrgUnitName).Distinct<string>().Aggregate<string, string>(string.Empty, (s, name) => s + (s != string.Empty ? ", " : "") + name);
+                    dictionary1.Add("[SUPERVISED_REP_BU]", parentOrgUnits);
                 }
             }
-            dictionary1.Add("[NOTE]", (object)this.Values.Notes);
-            dictionary1.Add("[PLAN_NOTE]", (object)this.Values.PlanNote);
-            dictionary1.Add("[PLAN_NEXT_NOTE]", (object)this.Values.PlanNextNote);
+            dictionary1.Add("[NOTE]", Values.Notes);
+            dictionary1.Add("[PLAN_NOTE]", Values.PlanNote);
+            dictionary1.Add("[PLAN_NEXT_NOTE]", Values.PlanNextNote);
             Dictionary<string, object> dictionary2 = dictionary1;
             string key1 = "[DATE]";
             DateTime dateFrom = this.Values.DateFrom;
             string longDateString1 = dateFrom.ToLongDateString();
-            dictionary2.Add(key1, (object)longDateString1);
+            dictionary2.Add(key1, longDateString1);
             // Up to three earlier questionnaires for the same referenced object and owner are
             // used. Missing slots get empty note and date values, so the placeholders from 1 to 3
             // always exist.
             List<StdQnrResultVO> pListVOs = StdQnrResultBO.FindPreviousQuestionaires(this.Values.ReferencedObject.Id, this.Values.DateFrom, this.Values.Owner.Id, 3).ToList<StdQnrResultVO>();
             for (int index = 1; index <= 3; ++index)
             {
-                if (((IEnumerable<StdQnrResultVO>)pListVOs).Count<StdQnrResultVO>() < index)
+                if (pListVOs.Count<StdQnrResultVO>() < index)
                 {
-                    dictionary1.Add("[ACTREP_NOTE_LASTBUT" + index.ToString() + "]", (object)"");
-                    dictionary1.Add("[ACTREP_DATE_LASTBUT" + index.ToString() + "]", (object)"");
+                    dictionary1.Add("[ACTREP_NOTE_LASTBUT" + index.ToString() + "]", "");
+                    dictionary1.Add("[ACTREP_DATE_LASTBUT" + index.ToString() + "]", "");
                 }
                 else
                 {
-                    dictionary1.Add("[ACTREP_NOTE_LASTBUT" + index.ToString() + "]", (object)pListVOs[index - 1].NoteText);
+                    dictionary1.Add("[ACTREP_NOTE_LASTBUT" + index.ToString() + "]", pListVOs[index - 1].NoteText);
                     // The owning activity is loaded only so that its DateFrom is filled before the
                     // date is formatted.
                     new ActivityBO(pListVOs[index - 1].Owner).ensureLoaded();
@@ -849,7 +849,7 @@ namespace TelsaVio.Core.Objects
                     string key2 = "[ACTREP_DATE_LASTBUT" + index.ToString() + "]";
                     dateFrom = pListVOs[index - 1].Owner.DateFrom;
                     string longDateString2 = dateFrom.Date.ToLongDateString();
-                    dictionary3.Add(key2, (object)longDateString2);
+                    dictionary3.Add(key2, longDateString2);
                     StdQuestionaireBO stdQuestionaireBo = new StdQuestionaireBO(pListVOs[index - 1].StdQuestionaire);
                     stdQuestionaireBo.ensureLoaded();
                     stdQuestionaireBo.Result = new StdQnrResultBO(pListVOs[index - 1]);
@@ -858,7 +858,7 @@ namespace TelsaVio.Core.Objects
                         // Questions without a TemplateKey are skipped. A key that repeats within
                         // one questionnaire makes Add throw.
                         if (!string.IsNullOrEmpty(question.Values.TemplateKey))
-                            dictionary1.Add("[CR_DATA_" + question.Values.TemplateKey + "_" + index.ToString() + "]", (object)(question.Values.SelectedAnswer != null ? question.Values.SelectedAnswer.Text : ""));
+                            dictionary1.Add("[CR_DATA_" + question.Values.TemplateKey + "_" + index.ToString() + "]", question.Values.SelectedAnswer != null ? question.Values.SelectedAnswer.Text : "");
                     }
                 }
             }
@@ -874,43 +874,43 @@ namespace TelsaVio.Core.Objects
                     ActivityTargetVO target = this.Values.Targets[index];
                     if (target.Person != null && !target.Person.IsNew && target.Person.Workplaces.Count > 0 && target.Person.Workplaces[0].Address != null)
                     {
-                        dictionary1.Add(string.Format("[TARGET{0}_NAME]", (object)index.ToString()), (object)((BaseVO)target.Person).DisplayName);
-                        dictionary1.Add(string.Format("[TARGET{0}_ADDRESS]", (object)index.ToString()), (object)target.Person.Workplaces[0].Address.PrintName);
+                        dictionary1.Add(string.Format("[TARGET{0}_NAME]", index.ToString()), target.Person.DisplayName);
+                        dictionary1.Add(string.Format("[TARGET{0}_ADDRESS]", index.ToString()), target.Person.Workplaces[0].Address.PrintName);
                     }
                     else if (target.Institution != null && !target.Institution.IsNew && target.Institution.Address != null)
                     {
-                        dictionary1.Add(string.Format("[TARGET{0}_NAME]", (object)index.ToString()), (object)((BaseVO)target.Institution).DisplayName);
-                        dictionary1.Add(string.Format("[TARGET{0}_ADDRESS]", (object)index.ToString()), (object)target.Institution.Address.PrintName);
+                        dictionary1.Add(string.Format("[TARGET{0}_NAME]", index.ToString()), target.Institution.DisplayName);
+                        dictionary1.Add(string.Format("[TARGET{0}_ADDRESS]", index.ToString()), target.Institution.Address.PrintName);
                     }
                 }
                 else
                 {
-                    dictionary1.Add(string.Format("[TARGET{0}_NAME]", (object)index.ToString()), (object)"");
-                    dictionary1.Add(string.Format("[TARGET{0}_ADDRESS]", (object)index.ToString()), (object)"");
+                    dictionary1.Add(string.Format("[TARGET{0}_NAME]", index.ToString()), "");
+                    dictionary1.Add(string.Format("[TARGET{0}_ADDRESS]", index.ToString()), "");
                 }
             }
             // The referenced object's Id is always treated as an institution Id here, whatever
             // kind the activity refers to. Employee names are sorted by SortName and joined with
             // ", ".
-            string employees = new InstitutionBO(new InstitutionVO(this.Values.ReferencedObject.Id)).getPersonsList(true).OrderBy<PersonVO, string>((Func<PersonVO, string>)(x => x.SortName)).Select<PersonVO, string>((Func<PersonVO, string>)(x => x.PrintName)).Aggregate<string, string>(string.Empty, (Func<string, string, string>)((s, name) => s + (s != string.Empty ? ", " : "") + name));
-            dictionary1.Add("[EMPLOYEES]", (object)employees);
+            string employees = new InstitutionBO(new InstitutionVO(this.Values.ReferencedObject.Id)).getPersonsList(true).OrderBy<PersonVO, string>(x => x.SortName).Select<PersonVO, string>(x => x.PrintName).Aggregate<string, string>(string.Empty, (s, name) => s + (s != string.Empty ? ", " : "") + name);
+            dictionary1.Add("[EMPLOYEES]", employees);
             return dictionary1;
         }
 
         public void ResetReferencedObject()
         {
-            this.Values.ReferencedObject = (IValueObject)null;
-            this.Values.ReferencedRelatedObject1 = (IValueObject)null;
+            this.Values.ReferencedObject = null;
+            this.Values.ReferencedRelatedObject1 = null;
         }
 
-        public void ResetTargets() => this.Values.Targets = (List<ActivityTargetVO>)null;
+        public void ResetTargets() => this.Values.Targets = null;
 
         public ActivityTargetVO CreateActivityTargetFromReferencedObject()
         {
             // Only persons and institutions can become targets; any other referenced object,
             // including null, gives null.
             if (!(this.Values.ReferencedObject is PersonVO) && !(this.Values.ReferencedObject is InstitutionVO))
-                return (ActivityTargetVO)null;
+                return null;
             ActivityTargetVO fromReferencedObject = new ActivityTargetVO();
             fromReferencedObject.Activity = this.Values;
             if (this.Values.ReferencedObject is InstitutionVO)

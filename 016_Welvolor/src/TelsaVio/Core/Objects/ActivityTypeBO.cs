@@ -175,7 +175,7 @@ namespace TelsaVio.Core.Objects
             // an empty list.
             List<RoleVO> roles = new List<RoleVO>() { pRole };
             // The user is passed as null, so only the given role decides which types are returned.
-            return ActivityTypeDO.Instance.GetVisibleActivityTypesInPlanner((UserVO)null, roles, DramerexTypeSL<ActivityTypeVO, ActivityTypeSL>.Instance.List);
+            return ActivityTypeDO.Instance.GetVisibleActivityTypesInPlanner(null, roles, DramerexTypeSL<ActivityTypeVO, ActivityTypeSL>.Instance.List);
         }
 
         /// <summary>

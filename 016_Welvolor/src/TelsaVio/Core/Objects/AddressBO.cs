@@ -142,7 +142,7 @@ namespace TelsaVio.Core.Objects
         {
             // Linked static objects are resolved only after a successful load, because before that
             // Type and GeoUnit hold at most an Id.
-            if (AddressDO.Instance.find((AddressVO)_vo))
+            if (AddressDO.Instance.find(_vo))
             {
                 setLinkedStaticObjects();
                 return true;

@@ -75,7 +75,7 @@ namespace TelsaVio.Core.Objects
         public static ArrayList list(DynFldGroupVO.AccessListItem pGroup)
         {
                 // The cast throws if the access item is not a DynFldGroupVO.
-                return DynFldRightDO.Instance.list((DynFldGroupVO)pGroup);
+                return DynFldRightDO.Instance.list(pGroup);
         }
 
         public static List<DynFldRightVO> listWithGroupsAndOrgUnits(OrgUnitVO pBU)

@@ -96,7 +96,7 @@ namespace TelsaVio.Core.Objects
                 {
                     // Each relation type is swapped for the shared instance from the static list
                     // with the same Id, so callers compare and display the cached type.
-                    beGeoUnitVo.RelType = (RelTypeVO)RelTypeSL.Instance.getItemById(beGeoUnitVo.RelType.Id);
+                    beGeoUnitVo.RelType = RelTypeSL.Instance.getItemById(beGeoUnitVo.RelType.Id);
                 }
             }
             

@@ -29,7 +29,7 @@ namespace TelsaVio.Core.Objects {
         public PharmacyChainVO Values
         {
             set { _vo = value; }
-            get { return (PharmacyChainVO) _vo; }
+            get { return _vo; }
         }
 
 

@@ -24,7 +24,7 @@ namespace TelsaVio.Core.Objects {
             }
             get
             {
-                return (ProductTypeVO) _vo;
+                return _vo;
             }
         }
 

@@ -425,7 +425,7 @@ namespace TelsaVio.Core.Objects
 
 				if(pValue==null ||  !isValueEqual((int)pValue))
 				{
-					_vo.Value = pValue==null? null: (object)int.Parse(pValue.ToString());
+					_vo.Value = pValue==null? null: int.Parse(pValue.ToString());
 					_vo.Text = pValue==null ? "" : pValue.ToString();
 					return true;
 				}
@@ -440,7 +440,7 @@ namespace TelsaVio.Core.Objects
 				
 				if(pValue==null ||  !isValueEqual((double)pValue))
 				{
-					_vo.Value = pValue==null? null: (object)double.Parse(pValue.ToString());
+					_vo.Value = pValue==null? null: double.Parse(pValue.ToString());
 					_vo.Text = pValue==null ? "" : pValue.ToString();
 					return true;
 				}
@@ -463,7 +463,7 @@ namespace TelsaVio.Core.Objects
 				
 				if(pValue==null ||  !isValueEqual((DateTime)pValue))
 				{
-					_vo.Value = pValue==null? null: (object)DateTime.Parse(pValue.ToString());
+					_vo.Value = pValue==null? null: DateTime.Parse(pValue.ToString());
 					// A date answer's Text is the short date in the current culture. When the
 					// value is cleared, Text is left unchanged.
 					if(_vo.Value!=null && _vo.Value is DateTime)

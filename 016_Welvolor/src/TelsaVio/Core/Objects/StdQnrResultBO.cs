@@ -290,12 +290,12 @@ namespace TelsaVio.Core.Objects
                         // Multi-answer picks are joined with "|", for example "Red|Blue". The
                         // ordered variant sorts by Sorder before joining.
                         answerValue = string.Join("|",
-                            ((IEnumerable)question.SelectedAnswers).Cast<StdAnswerVO>().Select(
+                            question.SelectedAnswers.Cast<StdAnswerVO>().Select(
                                 a => a.Text));
                         break;
                     case StdQuestionVO.StdQuestionType.OrderedPicklistMultiAnswer:
                         answerValue = string.Join("|",
-                            ((IEnumerable)question.SelectedAnswers).Cast<StdAnswerVO>().OrderBy(x => x.Sorder).Select(
+                            question.SelectedAnswers.Cast<StdAnswerVO>().OrderBy(x => x.Sorder).Select(
                                 a => a.Text));
                         break;
                     case StdQuestionVO.StdQuestionType.Date:
@@ -359,7 +359,7 @@ namespace TelsaVio.Core.Objects
                     foreach (var target in questionaire.Values.ResultOwner.Targets)
                     {
                         BaseVO valuesOwner = target.Person == null || target.Person.IsNew
-                            ? (BaseVO)target.Institution
+                            ? target.Institution
                             : target.Person;
                         foreach (DynFldItemBO p in relatedDynFldItems)
                         {

@@ -468,7 +468,7 @@ namespace TelsaVio.Core.Objects
           dr["itemName"] = i.Text;
           // An item with no quantity is stored as DBNull, and updateListsFromDataSet maps DBNull
           // back to null.
-          dr["itemQty"] = i.Value != null ? (object)i.Value : DBNull.Value;
+          dr["itemQty"] = i.Value != null ? i.Value : DBNull.Value;
           dtItems.Rows.Add(dr);
         }
       }
@@ -856,7 +856,7 @@ namespace TelsaVio.Core.Objects
               // Ranked answers are re-sorted by Sorder after merging, because answers added from
               // the result go on the end of the list. The new ArrayList replaces the list object,
               // so anyone holding the old list reference will not see the new order.
-              q.Values.Answers = new ArrayList((((IEnumerable<StdAnswerVO>)q.Values.Answers.Cast<StdAnswerVO>().OrderBy((x) => { return x.Sorder; })).ToList()));
+              q.Values.Answers = new ArrayList((q.Values.Answers.Cast<StdAnswerVO>().OrderBy((x) => { return x.Sorder; }).ToList()));
             }
 
             else if (qr.Values.Type == StdQuestionVO.StdQuestionType.List)

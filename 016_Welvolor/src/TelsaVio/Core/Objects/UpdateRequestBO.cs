@@ -83,7 +83,7 @@ namespace TelsaVio.Core.Objects
             {
                 // Only the first source object is used; any further entries in the list are
                 // ignored.
-                InitializeUpdateRequest((IBusinessObject)pSourceBOList[0]);
+                InitializeUpdateRequest(pSourceBOList[0]);
             }
         }
 
@@ -343,21 +343,21 @@ namespace TelsaVio.Core.Objects
             xmlDoc.LoadXml("<update-request><detail></detail></update-request>");
 
             XmlNode xmlNodeDetails = xmlDoc.SelectSingleNode("/update-request/detail");
-            XmlNode xmlNodeOriginal = (XmlNode)xmlDoc.CreateNode(XmlNodeType.Element, "original", "");
+            XmlNode xmlNodeOriginal = xmlDoc.CreateNode(XmlNodeType.Element, "original", "");
             xmlNodeDetails.AppendChild(xmlNodeOriginal);
             // The return values of the generate methods are ignored; the method always returns
             // true.
             generateOriginalData(xmlNodeOriginal);
 
 
-            XmlNode xmlNodeUpdated = (XmlNode)xmlDoc.CreateNode(XmlNodeType.Element, "updated", "");
+            XmlNode xmlNodeUpdated = xmlDoc.CreateNode(XmlNodeType.Element, "updated", "");
             xmlNodeDetails.AppendChild(xmlNodeUpdated);
             generateUpdatedData(xmlNodeUpdated);
 
 
             // Overwrites any earlier Data, so call this after the original and updated state are
             // final.
-            Values.Data = (String)xmlDoc.OuterXml;
+            Values.Data = xmlDoc.OuterXml;
             return true;
         }
 

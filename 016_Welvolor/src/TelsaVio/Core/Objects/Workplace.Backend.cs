@@ -129,7 +129,7 @@ namespace TelsaVio.Core.Objects
         public bool delete(UserVO pChangeUser)
         {
             // Calls the delete declared on BaseDO rather than any WorkplaceDO overload.
-            return ((BaseDO)WorkplaceDO.Instance).delete(_vo, pChangeUser);
+            return WorkplaceDO.Instance.delete(_vo, pChangeUser);
         }
         public static System.Collections.Generic.List<WorkplaceVO> List() { return WorkplaceDO.Instance.List(); }
         public static System.Collections.Generic.List<WorkplaceVO> ListWithAddresses() { return WorkplaceDO.Instance.ListWithAddresses(); }

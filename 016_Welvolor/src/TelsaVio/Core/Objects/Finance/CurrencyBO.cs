@@ -18,7 +18,7 @@ namespace TelsaVio.Core.Objects.Finance
 
 		public CurrencyBO() { }
 		public CurrencyBO(CurrencyVO pVO) {
-			_vo = (object)pVO == null ? new CurrencyVO() : pVO;
+			_vo = pVO == null ? new CurrencyVO() : pVO;
 		}
 
 		/// <summary>

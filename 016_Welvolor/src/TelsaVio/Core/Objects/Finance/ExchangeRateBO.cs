@@ -15,7 +15,7 @@ namespace TelsaVio.Core.Objects.Finance
 
 		public ExchangeRateBO() { }
 		public ExchangeRateBO(ExchangeRateVO pVO) {
-			_vo = (object)pVO == null ? new ExchangeRateVO() : pVO;
+			_vo = pVO == null ? new ExchangeRateVO() : pVO;
 		}
 
 		public ExchangeRateVO Values

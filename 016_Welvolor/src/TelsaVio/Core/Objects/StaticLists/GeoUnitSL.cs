@@ -51,10 +51,10 @@ namespace TelsaVio.Core.Objects.StaticLists
                 {
                     // Live mode still caches, per provider, under _objectId rather than hitting
                     // the database on every read.
-                    return (List<GeoUnitVO>)(SqlConnector.CnnProvider.GetObjectFromCache<List<GeoUnitVO>>(_objectId, () =>
+                    return SqlConnector.CnnProvider.GetObjectFromCache<List<GeoUnitVO>>(_objectId, () =>
                         {
                             return GeoUnitBO.getListSortedByName(GeoUnitBO.GetDistrictsList()).ToList();
-                        }));
+                        });
                 }
 
                 return _districts;

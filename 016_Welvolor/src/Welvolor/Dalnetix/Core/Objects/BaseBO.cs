@@ -58,7 +58,7 @@ namespace welvolor.dalnetix.Core.Objects
 
         public IValueObject ValuesVO
         {
-            get { return Values as IValueObject; }
+            get { return Values; }
         }
         #endregion Public properties
 

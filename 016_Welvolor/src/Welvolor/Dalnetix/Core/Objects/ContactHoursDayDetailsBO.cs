@@ -94,7 +94,7 @@ namespace welvolor.dalnetix.Core.Objects
         {
             // Calls delete through the BaseDO base type with the value object cast to
             // IValueObject.
-            return ((BaseDO)ContactHoursDayDetailsDO.Instance).delete((IValueObject)_vo, pChangeUser);
+            return ContactHoursDayDetailsDO.Instance.delete(_vo, pChangeUser);
         }
 
         public static ArrayList findAllByOwner(Guid id)

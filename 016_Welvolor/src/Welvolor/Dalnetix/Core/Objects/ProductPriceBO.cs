@@ -218,7 +218,7 @@ namespace welvolor.dalnetix.Core.Objects
         public static List<ProductPriceVO> List(bool loadType)
         {
             // Passing null for both product and type asks for all prices, with a single currency.
-            var prices = ProductPriceDO.Instance.list((ProductVO)null, (ProductPriceTypeVO)null, false);
+            var prices = ProductPriceDO.Instance.list(null, null, false);
             if (loadType)
             {
                 // Replaces each price's Type with the cached item for the same id. This assumes

@@ -76,13 +76,13 @@ namespace dalnetix.Core.Objects.EventManagement
             dalnetix.Transport.EventManagement.AttendeeExpenseDTO dto = new dalnetix.Transport.EventManagement.AttendeeExpenseDTO() 
             {
                  Id = exp.Id,
-                 CostCenterId = exp.CostCenter != null ? (Guid?)exp.CostCenter.Id : null,
+                 CostCenterId = exp.CostCenter != null ? exp.CostCenter.Id : null,
                   CostCenterName = exp.CostCenter != null ? exp.CostCenter.DisplayName : "",
                    Currency = exp.Currency,
                    Date = exp.Date,
                    Description = exp.Description,
                    EventId = exp.Event.Id,
-                    ExpenseTypeId = exp.ExpenseType != null ? (Guid?)exp.ExpenseType.Id : null,
+                    ExpenseTypeId = exp.ExpenseType != null ? exp.ExpenseType.Id : null,
                      ExpenseTypeName = exp.ExpenseType != null ? exp.ExpenseType.TypeName : "",
                       OwnerId = exp.Owner.Id,
                        Price = exp.Price,

@@ -42,7 +42,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig {
             // saved user configuration.
             XmlHelper.setNodeAttribute(pFieldNode,"field-type", "calculated");
             XmlHelper.setNodeSubNodeCDataValue(pFieldNode,"equation", Values.Equation);
-            XmlHelper.setNodeAttribute(pFieldNode,"value-type", (object)Values.Type);
+            XmlHelper.setNodeAttribute(pFieldNode,"value-type", Values.Type);
         }
 
         public override bool loadFromUserConfigXml(XmlNode pFieldNode) {

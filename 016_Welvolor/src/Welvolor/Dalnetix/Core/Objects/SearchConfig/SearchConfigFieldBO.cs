@@ -78,7 +78,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig {
                             condition.ColumnKey = XmlHelper.getNodeStringAttributeValue(conditionNode, "column-key", "");
                             // The compare value is always read back as a string, whatever type it
                             // had when saved.
-                            condition.CompareValue = (object)XmlHelper.getNodeStringAttributeValue(conditionNode, "compare-value", "");
+                            condition.CompareValue = XmlHelper.getNodeStringAttributeValue(conditionNode, "compare-value", "");
                             condition.Operator = XmlHelper.getNodeStringAttributeValue(conditionNode, "operator", "");
                             filter.Conditions.Add(condition);
                         }
@@ -156,7 +156,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig {
                         {
                             ColumnFilterCondition condition = new ColumnFilterCondition();
                             condition.ColumnKey = XmlHelper.getNodeStringAttributeValue(conditionNode, "column-key", "");
-                            condition.CompareValue = (object)XmlHelper.getNodeStringAttributeValue(conditionNode, "compare-value", "");
+                            condition.CompareValue = XmlHelper.getNodeStringAttributeValue(conditionNode, "compare-value", "");
                             condition.Operator = XmlHelper.getNodeStringAttributeValue(conditionNode, "operator", "");
                             filter.Conditions.Add(condition);
                         }
@@ -180,11 +180,11 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig {
             XmlHelper.setNodeAttribute(pFieldNode, "hiddenFromGrid", this.Values.HiddenFromGrid);
             // Column position and width are written as doubles; -1 marks an unset width, matching
             // the load default.
-            XmlHelper.setNodeAttribute(pFieldNode, "colposindex", (double)this.Values.ColumnPositionIndex);
-            XmlHelper.setNodeAttribute(pFieldNode, "width", (double)this.Values.Width);
+            XmlHelper.setNodeAttribute(pFieldNode, "colposindex", Values.ColumnPositionIndex);
+            XmlHelper.setNodeAttribute(pFieldNode, "width", Values.Width);
             XmlHelper.setNodeAttribute(pFieldNode, "allow-edit", this.Values.AllowEdit);
             XmlHelper.setNodeAttribute(pFieldNode, "short-name", this.Values.ShortName);
-            XmlHelper.setNodeAttribute(pFieldNode, "groupby-index", (object)this.Values.GroupByIndex);
+            XmlHelper.setNodeAttribute(pFieldNode, "groupby-index", Values.GroupByIndex);
             XmlHelper.setNodeAttribute(pFieldNode, "edit-based-on", this.Values.EditabilityBasedOn);
             XmlHelper.setNodeAttribute(pFieldNode, "fixed", this.Values.FixedHeader);
 

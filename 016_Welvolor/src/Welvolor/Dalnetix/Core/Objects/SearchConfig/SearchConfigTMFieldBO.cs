@@ -79,7 +79,7 @@ namespace welvolor.dalnetix.Core.Objects.SearchConfig
                 XmlHelper.setNodeSubNodeCDataValue(pFieldNode, "product-id", product_id.ToString(), true);
             }
 
-            XmlHelper.setNodeAttribute(pFieldNode, "aggregate", (object)Values.Aggregate);
+            XmlHelper.setNodeAttribute(pFieldNode, "aggregate", Values.Aggregate);
 
         }
 

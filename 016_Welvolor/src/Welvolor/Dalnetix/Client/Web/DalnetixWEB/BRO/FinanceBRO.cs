@@ -1659,7 +1659,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
             try
             {
                 // An empty id is sent as DB null, so the procedure receives no unit filter.
-                SqlParameter parOrgUnit = SqlHelper.createSqlParameter("@ID_0100_ORGUNIT", System.Data.SqlDbType.UniqueIdentifier, pBUId == Guid.Empty ? null : (object)pBUId);
+                SqlParameter parOrgUnit = SqlHelper.createSqlParameter("@ID_0100_ORGUNIT", System.Data.SqlDbType.UniqueIdentifier, pBUId == Guid.Empty ? null : pBUId);
                 return SqlHelper.ExecuteDataset("proc_T0090_USER_list_For_BUnit",
                                                 new[] { parOrgUnit }, CommandType.StoredProcedure, 300).Tables[0];
             }
@@ -1693,7 +1693,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
             try
             {
                 return SqlHelper.ExecuteDataset("proc_T0090_USER_list_deactivated_forTimePeriod",
-                       (IEnumerable<SqlParameter>)null, CommandType.StoredProcedure, 300).Tables[0];
+                       null, CommandType.StoredProcedure, 300).Tables[0];
             }
             catch (Exception e)
             {
@@ -1709,7 +1709,7 @@ namespace Welvolor.Dalnetix.Client.Web.DalnetixWEB.BRO
             List<ExpenseDiaryPeriodVO> periodsVO;
             try
             {
-                SqlParameter parOrgUnit = SqlHelper.createSqlParameter("@ID_0100_ORGUNIT", System.Data.SqlDbType.UniqueIdentifier, pOrgUnit != null ? (object)pOrgUnit.Id : null);
+                SqlParameter parOrgUnit = SqlHelper.createSqlParameter("@ID_0100_ORGUNIT", System.Data.SqlDbType.UniqueIdentifier, pOrgUnit != null ? pOrgUnit.Id : null);
 
                 periodDS = SqlHelper.ExecuteDataset("proc_T3001_EDPERIOD_list_WithMoneyTransfer", new[] { parOrgUnit }, CommandType.StoredProcedure, 300);
             }

@@ -120,7 +120,7 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.Validators
                             Name = entry.GeoUnit.GeoUnitName
                         },
                         Supplier = entry.Supplier,
-                        Targets = (IList<EdEntryTargetDto>)(entry.Targets == null ? null:
+                        Targets = entry.Targets == null ? null :
                         new List<EdEntryTargetDto>(entry.Targets.Select(t =>
                         new EdEntryTargetDto()
                         {
@@ -131,8 +131,8 @@ namespace welvolor.dalnetix.Core.Objects.Finance.ExpenseDiary.Validators
                             Type =
                                 t.ReferencedObject is TelsaVio.Core.Values.PersonVO ? 10 :
                                 12
-                        })))
-                };
+                        }))
+                    };
                 // Errors found on the DTO go into the caller's errors collection.
                 retVal = Validator.Validate(dto, contextParams, errors);
 
