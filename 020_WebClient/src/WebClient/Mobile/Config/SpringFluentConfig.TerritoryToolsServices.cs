@@ -72,16 +72,16 @@ namespace WebClient.Mobile.Config
             // From is not the smaller bound, so read these values exactly as the LastVisitLevel
             // code reads them before changing any of them.
             ContextRegistrations.RegisterNamed<LastVisitLevel>(ctx, "LastVisitLevel1")
-                .BindProperty(x => x.Category).ToValue((byte)0)
+                .BindProperty(x => x.Category).ToValue(0)
                 .BindProperty(x => x.From).ToValue(20);
 
             ContextRegistrations.RegisterNamed<LastVisitLevel>(ctx, "LastVisitLevel2")
-                .BindProperty(x => x.Category).ToValue((byte)1)
+                .BindProperty(x => x.Category).ToValue(1)
                 .BindProperty(x => x.From).ToValue(30)
                 .BindProperty(x => x.To).ToValue(21);
 
             ContextRegistrations.RegisterNamed<LastVisitLevel>(ctx, "LastVisitLevel3")
-                .BindProperty(x => x.Category).ToValue((byte)2)
+                .BindProperty(x => x.Category).ToValue(2)
                 .BindProperty(x => x.To).ToValue(31);
 
             #endregion LastVisitLevels
