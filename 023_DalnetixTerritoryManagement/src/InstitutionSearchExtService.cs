@@ -90,7 +90,7 @@ namespace Dalnetix.TerritoryManagement{
             else
             {
                 // Loads the institution with counters for the resolved cycle and the current user.
-                var institution = InstitutionDao.FindExt(id.Value, currentCycle, SecurityService.CurrentUser.Id) as Institution;
+                var institution = InstitutionDao.FindExt(id.Value, currentCycle, SecurityService.CurrentUser.Id);
                 var instWithCounters = ActivityCountersHelper.CreateInstitutionWithCountersDto(institution);
                 instWithCounters.InstitutionType = DramerexTypeExt.CreateDto(institution.InstitutionType);
                 var p = InstitutionExt.CreateContactInfo(instWithCounters);
@@ -224,7 +224,7 @@ namespace Dalnetix.TerritoryManagement{
             // group is null when the profile has no value.
             if (dsfServiceProfileId != null)
             {
-                ((InstitutionWithCountersDto)dto).DaysFromLastVisitGroup = DFService.GetValue(dsfServiceProfileId, x.Id).FirstOrDefault()?.Value;
+                dto.DaysFromLastVisitGroup = DFService.GetValue(dsfServiceProfileId, x.Id).FirstOrDefault()?.Value;
             }
             return dto;
         }
