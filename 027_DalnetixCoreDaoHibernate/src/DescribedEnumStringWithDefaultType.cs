@@ -70,7 +70,7 @@ namespace Dalnetix.Core.Dao.Hibernate {
 		/// <exception cref="HibernateException" />
 		public override void Set(DbCommand cmd, object value, int index, ISessionImplementor session) {
 			// Null still maps to DBNull rather than the default, so nulls survive a round trip.
-			IDataParameter parameter = (IDataParameter)cmd.Parameters[index];
+			IDataParameter parameter = cmd.Parameters[index];
 			if (value == null) {
 				parameter.Value = DBNull.Value;
 				return;

@@ -84,7 +84,7 @@ namespace Dalnetix.Core.Dao.Hibernate
 
             if (flagfilter)
             {
-                q = q.Where(x => ((BaseObject)x).Flag == ObjectState.Active);
+                q = q.Where(x => x.Flag == ObjectState.Active);
             }
 
             return q;
