@@ -86,7 +86,7 @@ namespace Dalnetix.ActivityCR.Service
                 // The type settings lookup decides the split, and a person visit is checked before
                 // an institution visit, so each activity lands in exactly one of the three
                 // buckets.
-                var actTypeSett = (ActivityTypeDetailDto) ActivityTypeDetails.ET[act.ActivityType.Key];
+                var actTypeSett = ActivityTypeDetails.ET[act.ActivityType.Key];
 
                 var isCompleted = act.Completed > 0;
 

@@ -174,9 +174,9 @@ namespace Dalnetix.ActivityCR.Service
                     .First();
 
                 wp = new WayPointDto();
-                wp.Lat = (decimal?)stateEntry.Latitutde;
-                wp.Lng = (decimal?)stateEntry.Longitude;
-                wp.Acc = (decimal?)stateEntry.Accuracy;
+                wp.Lat = stateEntry.Latitutde;
+                wp.Lng = stateEntry.Longitude;
+                wp.Acc = stateEntry.Accuracy;
 
                 date = stateEntry.Date;
             }

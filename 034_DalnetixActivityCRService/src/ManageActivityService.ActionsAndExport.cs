@@ -405,7 +405,7 @@ namespace Dalnetix.ActivityCR.Service
             var atr = this.ActivityDao.Find(activityId, false);
             // Completing an activity twice is a no-op and saves nothing.
             if (atr.Completed == 1) { return; }
-            atr.Completed = (byte)1;
+            atr.Completed = 1;
             this.ActivityDao.Save(atr);
         }
     }

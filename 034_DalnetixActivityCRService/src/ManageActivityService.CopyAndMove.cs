@@ -128,7 +128,7 @@ namespace Dalnetix.ActivityCR.Service
             var actdetail = ActivityTypeDetails.ET.Lookup(new ActivityTypeDetailDto(act.ActivityType.Id));
             var user = SecurityService.CurrentUser.Login;
             AssertUtils.ArgumentNotNull(act, "Activity");
-            var typeguid = act.ActivityType == null ? (Guid?)null : (Guid?)act.ActivityType.Id;
+            var typeguid = act.ActivityType == null ? null : (Guid?)act.ActivityType.Id;
             Guid? subjectId = null;
 
             var type = ActivityType.Person;
@@ -254,7 +254,7 @@ namespace Dalnetix.ActivityCR.Service
                 ret.ErrorMessages.Add($"Activity {g} is closed");
                 return ret;
             }
-            var typeguid = act.ActivityType == null ? (Guid?)null : (Guid?)act.ActivityType.Id;
+            var typeguid = act.ActivityType == null ? null : (Guid?)act.ActivityType.Id;
 
             var newstart = date;
             if (act.TimeStart.HasValue) newstart = newstart.Date.ToUtcDate().AddMilliseconds(act.TimeStart.Value.TimeOfDay.TotalMilliseconds);

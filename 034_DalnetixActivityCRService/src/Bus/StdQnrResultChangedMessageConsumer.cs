@@ -357,7 +357,7 @@ namespace Dalnetix.ActivityCR.Service.Bus
             // prepare DTO
             dalnetixNotificationDataContext.Dto = dalnetixNotificationDataContext.StdQnrResultChangedData;
             var templateEmail = TemplateManager.GetTemplate(nevent.Template);
-            var placeholderValuesFromDb = GetPlaceholderValuesByPrintTemplateSQLQuery(resultWithActivityId.ActivityId, templateEmail != null ? new Guid(templateEmail.Id) : (Guid?)null);
+            var placeholderValuesFromDb = GetPlaceholderValuesByPrintTemplateSQLQuery(resultWithActivityId.ActivityId, templateEmail != null ? new Guid(templateEmail.Id) : null);
             foreach (var pholder in placeholderValuesFromDb)
             {
                 dalnetixNotificationDataContext.OutputData[pholder.Key] = pholder.Value;

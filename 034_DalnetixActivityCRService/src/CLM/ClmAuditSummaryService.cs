@@ -310,7 +310,7 @@ public class ClmAuditSummaryService : IClmAuditSummaryService
     {
         var item = r.Items?.FirstOrDefault(i => i.Key == key);
         // A missing item, a null value or text that is not a GUID all give null.
-        return Guid.TryParse(item?.Value?.ToString(), out var g) ? g : (Guid?)null;
+        return Guid.TryParse(item?.Value?.ToString(), out var g) ? g : null;
     }
 
     private static string StringItem(AuditRecordDto r, string key)

@@ -216,10 +216,10 @@ namespace Dalnetix.ActivityCR.Service.Commands
                 }
 
                 var confirm = new UserAction("CONFIRM", Guid.Empty);
-                ((Dictionary<string, object>)confirm.Data)["FILE_NAME"] = fileName;
-                ((Dictionary<string, object>)confirm.Data)["SENDER_EMAIL"] = senderEmail?.Address;
-                ((Dictionary<string, object>)confirm.Data)["RECIPIENT_EMAIL"] = recipients.ToString();
-                ((Dictionary<string, object>)confirm.Data)["USER_EMAIL"] = userEmail?.Address;
+                confirm.Data["FILE_NAME"] = fileName;
+                confirm.Data["SENDER_EMAIL"] = senderEmail?.Address;
+                confirm.Data["RECIPIENT_EMAIL"] = recipients.ToString();
+                confirm.Data["USER_EMAIL"] = userEmail?.Address;
                 return new NotifyShareMediaCommandResult()
                 {
                     Result = StateMachineActionResult.UserActionRequired, Actions = { confirm }
@@ -359,7 +359,7 @@ namespace Dalnetix.ActivityCR.Service.Commands
                     var result = new NotifyShareMediaCommandResult(){IsOk = true, IsEditable = nevent.SupportsEdit, Result = StateMachineActionResult.Valid, Template = dataWrapper.Template};
                     if (a != null)
                     {
-                        result.Actions = (IList<UserAction>)new List<UserAction>(){a};
+                        result.Actions = new List<UserAction>() { a };
                     }
 
                     return result;
