@@ -82,7 +82,7 @@ namespace Dalnetix.TransferOrder.Common.WebClient
             tms.DiscountByBruttoLevels = groupEl != null ? groupEl.DescendantNodes().Where(n => n is XElement).Cast<XElement>().Select(keyEl => new DiscountByBruttoLevel
             {
                 LevelFrom = keyEl.Attributes().Any(p => p.Name == "level-from") && !string.IsNullOrEmpty(keyEl.Attribute("level-from").Value) ? decimal.Parse(keyEl.Attribute("level-from").Value, CultureInfo.InvariantCulture) : decimal.MinValue,
-                LevelTo = keyEl.Attributes().Any(p => p.Name == "level-to") && !string.IsNullOrEmpty(keyEl.Attribute("level-to").Value) ? decimal.Parse(keyEl.Attribute("level-to").Value, CultureInfo.InvariantCulture) : (decimal?)null,
+                LevelTo = keyEl.Attributes().Any(p => p.Name == "level-to") && !string.IsNullOrEmpty(keyEl.Attribute("level-to").Value) ? decimal.Parse(keyEl.Attribute("level-to").Value, CultureInfo.InvariantCulture) : null,
                 Discount = keyEl.Attributes().Any(p => p.Name == "discount") ? decimal.Parse(keyEl.Attribute("discount").Value, CultureInfo.InvariantCulture) : decimal.Zero,
                 FSMTypeKey = keyEl.Attributes().Any(p => p.Name == "fsm-type-key") ? keyEl.Attribute("fsm-type-key").Value : string.Empty,
                 TemplateId = keyEl.Attributes().Any(p => p.Name == "template-id") ? new Guid(keyEl.Attribute("template-id").Value) : Guid.Empty,

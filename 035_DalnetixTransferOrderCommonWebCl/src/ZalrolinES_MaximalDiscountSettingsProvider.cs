@@ -65,7 +65,7 @@ namespace Dalnetix.TransferOrder.Common.WebClient
 
             // DescendantNodes walks every depth. Any element nested anywhere below "limits" is
             // read as a limit, not just the direct children.
-            foreach (XElement limitEl in ((IEnumerable<XNode>)root.Element("limits").DescendantNodes()).OfType<XElement>())
+            foreach (XElement limitEl in root.Element("limits").DescendantNodes().OfType<XElement>())
             {
                 ZalrolinES_MaximalDiscount item = new ZalrolinES_MaximalDiscount()
                 {
@@ -110,7 +110,7 @@ namespace Dalnetix.TransferOrder.Common.WebClient
 
                         // An all-zero GUID is stored as null, the same as leaving the attribute
                         // out.
-                        item.ProductGroupId = val != Guid.Empty ? val : (Guid?)null;
+                        item.ProductGroupId = val != Guid.Empty ? val : null;
                     }
                 }
 
@@ -127,7 +127,7 @@ namespace Dalnetix.TransferOrder.Common.WebClient
                             continue;
                         }
 
-                        item.BrandId = val != Guid.Empty ? val : (Guid?)null;
+                        item.BrandId = val != Guid.Empty ? val : null;
                     }
                 }
 
@@ -144,7 +144,7 @@ namespace Dalnetix.TransferOrder.Common.WebClient
                             continue;
                         }
 
-                        item.ProductId = val != Guid.Empty ? val : (Guid?)null;
+                        item.ProductId = val != Guid.Empty ? val : null;
                     }
                 }
 
@@ -161,7 +161,7 @@ namespace Dalnetix.TransferOrder.Common.WebClient
                             continue;
                         }
 
-                        item.ProfileId = val != Guid.Empty ? val : (Guid?)null;
+                        item.ProfileId = val != Guid.Empty ? val : null;
                     }
                 }
 
@@ -432,7 +432,7 @@ namespace Dalnetix.TransferOrder.Common.WebClient
                             continue;
                         }
 
-                        item.ConditionalProductGroupId = val != Guid.Empty ? val : (Guid?)null;
+                        item.ConditionalProductGroupId = val != Guid.Empty ? val : null;
                     }
                 }
 
@@ -463,7 +463,7 @@ namespace Dalnetix.TransferOrder.Common.WebClient
                             continue;
                         }
 
-                        item.ConditionalBrandId = val != Guid.Empty ? val : (Guid?)null;
+                        item.ConditionalBrandId = val != Guid.Empty ? val : null;
                     }
                 }
 
