@@ -640,7 +640,7 @@ namespace Dalnetix.TOrder.Dao.Contract.Domain
             get
             {
                 string valueA = GetValueFromSet(UiSettings, DistributorChainDfitemKey);
-                return valueA != null ? new Guid(valueA) : (Guid?)null;
+                return valueA != null ? new Guid(valueA) : null;
             }
         }
 
@@ -754,7 +754,7 @@ namespace Dalnetix.TOrder.Dao.Contract.Domain
             get
             {
                 string valueA = GetValueFromSet(UiSettings, PreloadPaymentDueDateFromProfileKey);
-                return valueA != null ? new Guid(valueA) : (Guid?)null;
+                return valueA != null ? new Guid(valueA) : null;
             }
         }
 
@@ -767,7 +767,7 @@ namespace Dalnetix.TOrder.Dao.Contract.Domain
             get
             {
                 string valueA = GetValueFromSet(UiSettings, PreloadPaymentTypeFromProfileKey);
-                return valueA != null ? new Guid(valueA) : (Guid?)null;
+                return valueA != null ? new Guid(valueA) : null;
             }
         }
 
@@ -812,7 +812,7 @@ namespace Dalnetix.TOrder.Dao.Contract.Domain
             get
             {
                 string valueA = GetValueFromSet(UiSettings, EditDisabledFidDiscountForProductTypeProfileIdKey);
-                return valueA != null ? new Guid(valueA) : (Guid?)null;
+                return valueA != null ? new Guid(valueA) : null;
             }
         }
 
