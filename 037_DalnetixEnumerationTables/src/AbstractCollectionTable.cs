@@ -61,7 +61,7 @@ public abstract class AbstractCollectionTable<T> : ICollection<T>
 
             // On a miss the adapter's items are copied into a new list and stored; there is no
             // lock, so two threads missing together may each load and store a list.
-            ret = new List<T>((IEnumerable<T>)_data.GetData());
+            ret = new List<T>(_data.GetData());
             Cache.Add(ret, GetCacheName());
             return ret;
         }
