@@ -30,7 +30,7 @@ public class PersonWithProfile
             return false;
 
         PersonWithProfile? p = obj as PersonWithProfile;
-        if ((object?)p == null)
+        if (p == null)
             return false;
 
         return this.personVO.Id == p.personVO.Id;

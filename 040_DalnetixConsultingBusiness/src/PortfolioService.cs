@@ -102,7 +102,7 @@ namespace Dalnetix.Consulting.Business
         /// <returns></returns>
         public CoTypeVO GetProductContractType(Guid productId)
         {
-            return ((ProductDO)ProductDO.Instance).GetProductContractType(productId);
+            return ProductDO.Instance.GetProductContractType(productId);
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace Dalnetix.Consulting.Business
         /// <returns></returns>
         public CoTypeVO GetProductGroupContractType(Guid productGroupId)
         {
-            return ((ProductDO)ProductDO.Instance).GetProductGroupContractType(productGroupId);
+            return ProductDO.Instance.GetProductGroupContractType(productGroupId);
         }
 
         public void LoadProduct(ProductVO product)
@@ -131,16 +131,16 @@ namespace Dalnetix.Consulting.Business
 
             // Child contracts are deleted before the parent so none is left pointing at a removed
             // contract.
-            foreach (ContractVO cont in ((ContractDO)ContractDO.Instance).GetChildrenContract(contract.Id))
+            foreach (ContractVO cont in ContractDO.Instance.GetChildrenContract(contract.Id))
             {
-                ((ContractDO)ContractDO.Instance).delete(cont, user);
+                ContractDO.Instance.delete(cont, user);
             }
-            ((ContractDO)ContractDO.Instance).delete(contract, user);
+            ContractDO.Instance.delete(contract, user);
         }
 
         public bool HasChildrenContracts(ContractVO contract)
         {
-            return ((ContractDO)ContractDO.Instance).GetChildrenContract(contract.Id).Any();
+            return ContractDO.Instance.GetChildrenContract(contract.Id).Any();
         }
 
         public IEnumerable<ContractVO> GetPersonPortfolioContracts(Guid personId)
@@ -185,29 +185,29 @@ namespace Dalnetix.Consulting.Business
         private IEnumerable<ContractVO> GetPersonContracts(Guid personId)
         {
             // Ordered by creation date, so all callers get contracts oldest first.
-            List<ContractVO> contracts = ((ContractDO)ContractDO.Instance).GetContractsOfPerson(personId).OrderBy(c => c.CreatedDate).ToList();
+            List<ContractVO> contracts = ContractDO.Instance.GetContractsOfPerson(personId).OrderBy(c => c.CreatedDate).ToList();
             // Contracts whose product does not resolve from the product list end up with a null
             // product and are dropped by the final filter.
-            contracts.ForEach(c => c.Product = (c.Product == null) ? null : ((ProductSL)ProductSL.Instance).getItemById(c.Product.Id));
-            contracts.ForEach(c => c.State = ((CoStateTypeSL)CoStateTypeSL.Instance).getItemById(c.State.Id));
+            contracts.ForEach(c => c.Product = (c.Product == null) ? null : ProductSL.Instance.getItemById(c.Product.Id));
+            contracts.ForEach(c => c.State = CoStateTypeSL.Instance.getItemById(c.State.Id));
             return contracts.Where(p => p.Product != null);
         }
 
         public ManufacturerVO GetProductManufacturer(Guid productId)
         {
-            return ((ManufacturerDO)ManufacturerDO.Instance).GetProductManufacturer(productId);
+            return ManufacturerDO.Instance.GetProductManufacturer(productId);
         }
 
         public List<ProductVO> GetProducsForManufacturer(ManufacturerVO man, CoTypeVO type)
         {
-            return ((ManufacturerDO)ManufacturerDO.Instance).GetProducsForManufacturer(man, type);
+            return ManufacturerDO.Instance.GetProducsForManufacturer(man, type);
         }
 
         public ProductGroupVO GetProductGroupByName(string name)
         {
             // Comparison ignores case; returns null if no group has the name, and throws if name
             // is null.
-            return ((IEnumerable<ProductGroupVO>)((ProductGroupSL)ProductGroupSL.Instance).List).Where(pg => pg.Name.ToLower() == name.ToLower()).FirstOrDefault();
+            return ProductGroupSL.Instance.List.Where(pg => pg.Name.ToLower() == name.ToLower()).FirstOrDefault();
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace Dalnetix.Consulting.Business
         {
             // Only groups valid today count; the product must belong to exactly one, otherwise an
             // exception is thrown.
-            IEnumerable<ProductGroupVO> groups = ((ProductGroupDO)ProductGroupDO.Instance).GetGroupsOfProduct(productId).Where(pg => pg.ValidFrom.Date <= DateTime.Now && pg.ValidTo.Date >= DateTime.Today);
+            IEnumerable<ProductGroupVO> groups = ProductGroupDO.Instance.GetGroupsOfProduct(productId).Where(pg => pg.ValidFrom.Date <= DateTime.Now && pg.ValidTo.Date >= DateTime.Today);
             if (groups.Count() != 1)
             {
                 throw new ApplicationException("There is 0 or > 1 product group items for product ID: " + productId.ToString());
@@ -228,7 +228,7 @@ namespace Dalnetix.Consulting.Business
 
             // Returns the instance from the static list rather than the loaded one; First throws
             // if the group is not in that list.
-            return ((IEnumerable<ProductGroupVO>)((ProductGroupSL)ProductGroupSL.Instance).List).Where(g => g.Id == productGroup.Id).First();
+            return ProductGroupSL.Instance.List.Where(g => g.Id == productGroup.Id).First();
         }
 
         public IEnumerable<CoGroupboxVisibilityVO> GetCofieldsForContract(ContractVO contract, List<RoleVO> roles)
@@ -239,12 +239,12 @@ namespace Dalnetix.Consulting.Business
         public IEnumerable<UserProfileItemVO> GetUserProfileItems(ProductGroupVO productGroup)
         {
             // Only items valid today and linked to the given product group are returned.
-            return ((IEnumerable<UserProfileItemVO>)welvolor.dalnetix.Core.Objects.Finance.Contract.StaticLists.UserProfileItemSL.Instance.List).Where(i => i.UPGroup.ProductGroup != null && i.UPGroup.ProductGroup.Id == productGroup.Id && i.ValidFrom.Date <= DateTime.Now && i.ValidTo.Date >= DateTime.Today);
+            return welvolor.dalnetix.Core.Objects.Finance.Contract.StaticLists.UserProfileItemSL.Instance.List.Where(i => i.UPGroup.ProductGroup != null && i.UPGroup.ProductGroup.Id == productGroup.Id && i.ValidFrom.Date <= DateTime.Now && i.ValidTo.Date >= DateTime.Today);
         }
 
         public List<ManufacturerVO> GetManufacturers()
         {
-            return ((ManufacturerDO)ManufacturerDO.Instance).List();
+            return ManufacturerDO.Instance.List();
         }
 
         /// <summary>
@@ -256,7 +256,7 @@ namespace Dalnetix.Consulting.Business
             // The type key is needed below to pick the investment settings, so an unloaded type is
             // replaced by the full item from the static list.
             if (!contract.Type.IsLoaded)
-                contract.Type = ((CoTypeSL)CoTypeSL.Instance).getItemById(contract.Type.Id);
+                contract.Type = CoTypeSL.Instance.getItemById(contract.Type.Id);
 
             var cofields = GetCofieldsForContract(contract, roles).SelectMany(gb => gb.CoGroupbox.CoFields);
 
