@@ -140,7 +140,7 @@ namespace Dalnetix.StateMachine
 
             // One row per configured shift; each row becomes one transition between two states,
             // and a row with no source type starts from the shared start state.
-            var shifts = this.StateShiftDao.GetStateModel(this._groupKey as string);
+            var shifts = this.StateShiftDao.GetStateModel(_groupKey);
 
             var statesD = new Dictionary<string, IState>();
             // total states in grafie
@@ -370,7 +370,7 @@ namespace Dalnetix.StateMachine
                     {
                         if (cond is DalnetixCondition actionobj)
                         {
-                            ((DalnetixCondition)actionobj).SetParams(conds[1]);
+                            actionobj.SetParams(conds[1]);
                         }
                     }
 
@@ -493,7 +493,7 @@ namespace Dalnetix.StateMachine
                 {
                     if (act is DalnetixAction actionobj)
                     {
-                        ((DalnetixAction)actionobj).SetParams(ssact.FirstParam);
+                        actionobj.SetParams(ssact.FirstParam);
                     }
                 }
 
