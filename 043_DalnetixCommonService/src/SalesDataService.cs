@@ -49,7 +49,7 @@ namespace Dalnetix.Common.Service
             var dfItemIds = new List<Guid>();
 	    var prgrphist = new List<Guid>();
             var orgUnitIds = new List<string>();
-            var toStates = QueryHelper.GetIdArray((IEnumerable<Guid>)null);
+            var toStates = QueryHelper.GetIdArray(null);
             var g2NTypes = new List<string>();
             var periodTypes = new List<string>();
             var productUps = new List<string>();

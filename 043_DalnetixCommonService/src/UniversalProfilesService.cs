@@ -82,7 +82,7 @@ namespace Dalnetix.Common.Service
             }
 
             dto.Id = val.Id;
-            dto.Item = ((UpItem) UpItemDao.Find(dto.UpItemId)).CreateDto();
+            dto.Item = UpItemDao.Find(dto.UpItemId).CreateDto();
 
             return dto;
         }

@@ -196,7 +196,7 @@ namespace Dalnetix.Common.Service.Attributes
             var v = obj as BaseObject;
             if (v != null)
             {
-                return ((BaseObject)v).Id.ToString();
+                return v.Id.ToString();
             }
             else if (obj is DateTime)
             {

@@ -29,7 +29,7 @@ namespace Dalnetix.Common.Service.Settings
                     // Each order-state element must have "type" and "state" attributes; First
                     // throws when one is missing.
                     var key = xe.Attributes().First(p => p.Name == "type").Value;
-                    var orderState = (Guid)new Guid(xe.Attributes().First(p => p.Name == "state").Value);
+                    var orderState = new Guid(xe.Attributes().First(p => p.Name == "state").Value);
                     System.Collections.Generic.IList<Guid> l = null;
                     // Several states for the same type add to one list, in document order.
                     if (!res.PersonTypeOrderStates.TryGetValue(key, out l))
