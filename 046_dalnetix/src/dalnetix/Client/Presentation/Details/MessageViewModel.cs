@@ -74,7 +74,7 @@ namespace dalnetix.Client.Presentation.Details
             // several replies tie, OrderByDescending keeps their original order and the first of
             // them is used.
             LastResultDate = Results == null || Results.Count == 0
-                             ? (DateTime?)null
+                             ? null
                              : Results.Max(x => x.ChangeDate);
             LastResultButton = Results == null || Results.Count == 0
                              ? string.Empty

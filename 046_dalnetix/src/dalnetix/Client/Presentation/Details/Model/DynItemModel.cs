@@ -51,7 +51,7 @@ public class DynItemModel : INotifyPropertyChanged
 		Item = item;
 		// Requires the item's group id in groups, or a KeyNotFoundException is thrown; replaces
 		// the item's group with the access-list entry.
-		Item.Group = (DynFldGroupVO) groups[item.Group.Id];
+		Item.Group = groups[item.Group.Id];
 		// Read-only when the item itself is, or the group right is below ReadWrite.
 		IsReadOnly = Item.IsReadOnly || groups[item.Group.Id].Right.Right < RightVO.Rights.Write;
 
