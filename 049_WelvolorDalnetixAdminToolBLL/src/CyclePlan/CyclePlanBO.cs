@@ -228,7 +228,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CyclePlan
                 ret.Institution = InstitutionBO.Instance.GetInstitution(dto.Target.Id);
             }
 
-            TelsaVio.Core.Objects.DynFldItemBO ratingBO = new TelsaVio.Core.Objects.DynFldItemBO((TelsaVio.Core.Values.DynFldItemVO)null);
+            TelsaVio.Core.Objects.DynFldItemBO ratingBO = new TelsaVio.Core.Objects.DynFldItemBO(null);
             ratingBO.find(dto.RatingId);
             ret.Rating = dynFieldItemVOToRatingVO(ratingBO.Values);
 
@@ -286,7 +286,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.CyclePlan
             else
                 ret.Specialization = specializtations.Find(x => x.Id == dto.SpecializationId);
 
-            TelsaVio.Core.Objects.DynFldItemBO ratingBO = new TelsaVio.Core.Objects.DynFldItemBO((TelsaVio.Core.Values.DynFldItemVO)null);
+            TelsaVio.Core.Objects.DynFldItemBO ratingBO = new TelsaVio.Core.Objects.DynFldItemBO(null);
             ratingBO.find(dto.Rating.ItemId);
             ret.Rating = dynFieldItemVOToRatingVO(ratingBO.Values);
 

@@ -339,9 +339,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
             // A default DateTime (0001-01-01 00:00:00) means the client never set the date, so it
             // becomes null instead of a real value. For example, an item with no fix yet gets
             // ClientFixDate == null rather than year 1.
-            dataCheckRunItem.ClientCheckDate = winClientDataCheckRunItem.ClientCheckDate != emptyDate ? winClientDataCheckRunItem.ClientCheckDate : (DateTime?)null;
-            dataCheckRunItem.ServerCheckDate = winClientDataCheckRunItem.ServerCheckDate != emptyDate ? winClientDataCheckRunItem.ServerCheckDate : (DateTime?)null;
-            dataCheckRunItem.ClientFixDate = winClientDataCheckRunItem.ClientFixDate != emptyDate ? winClientDataCheckRunItem.ClientFixDate : (DateTime?)null;
+            dataCheckRunItem.ClientCheckDate = winClientDataCheckRunItem.ClientCheckDate != emptyDate ? winClientDataCheckRunItem.ClientCheckDate : null;
+            dataCheckRunItem.ServerCheckDate = winClientDataCheckRunItem.ServerCheckDate != emptyDate ? winClientDataCheckRunItem.ServerCheckDate : null;
+            dataCheckRunItem.ClientFixDate = winClientDataCheckRunItem.ClientFixDate != emptyDate ? winClientDataCheckRunItem.ClientFixDate : null;
             dataCheckRunItem.CustomFix = winClientDataCheckRunItem.CustomFixPackageId;
             dataCheckRunItem.ScriptFix = winClientDataCheckRunItem.ScriptFixPackageId;
             dataCheckRunItem.SDFix = winClientDataCheckRunItem.SalesDataFixPackageId;
@@ -364,9 +364,9 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.Factories
             dataCheckRunItem.Status = winClientDataCheckRunItem.Status.ToString();
             // Same rule as the other overload: default DateTime values become null so unset dates
             // are not shown as year 1.
-            dataCheckRunItem.ClientCheckDate = winClientDataCheckRunItem.ClientCheckDate != emptyDate ? winClientDataCheckRunItem.ClientCheckDate : (DateTime?)null;
-            dataCheckRunItem.ServerCheckDate = winClientDataCheckRunItem.ServerCheckDate != emptyDate ? winClientDataCheckRunItem.ServerCheckDate : (DateTime?)null;
-            dataCheckRunItem.ClientFixDate = winClientDataCheckRunItem.ClientFixDate != emptyDate ? winClientDataCheckRunItem.ClientFixDate : (DateTime?)null;
+            dataCheckRunItem.ClientCheckDate = winClientDataCheckRunItem.ClientCheckDate != emptyDate ? winClientDataCheckRunItem.ClientCheckDate : null;
+            dataCheckRunItem.ServerCheckDate = winClientDataCheckRunItem.ServerCheckDate != emptyDate ? winClientDataCheckRunItem.ServerCheckDate : null;
+            dataCheckRunItem.ClientFixDate = winClientDataCheckRunItem.ClientFixDate != emptyDate ? winClientDataCheckRunItem.ClientFixDate : null;
             dataCheckRunItem.CustomFix = winClientDataCheckRunItem.CustomFixPackageId;
             dataCheckRunItem.ScriptFix = winClientDataCheckRunItem.ScriptFixPackageId;
             dataCheckRunItem.SDFix = winClientDataCheckRunItem.SalesDataFixPackageId;

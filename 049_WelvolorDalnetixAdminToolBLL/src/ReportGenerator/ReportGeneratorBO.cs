@@ -202,7 +202,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 				// The direct cast throws an InvalidCastException when PersonTypeSL.Instance.List
 				// is not actually a List<PersonTypeVO>. The catch below then wraps that exception
 				// like any other error.
-				List<PersonTypeVO> ptList = (List<PersonTypeVO>) PersonTypeSL.Instance.List;
+				List<PersonTypeVO> ptList = PersonTypeSL.Instance.List;
 
 				// The selected org unit Ids are passed as one comma-separated string, for example
 				// "id1,id2". Questionnaires are listed as available on today's date, and the three
@@ -416,7 +416,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 				string[] buIDs = pBUs.Select( ou => ou.Id.ToString() ).ToArray();
 				List<ActivityTypeVO> typeList = ActivityTypeSL.Instance.List;
 				List<SpecializationVO> specList = SpecializationSL.Instance.List;
-				List<PersonTypeVO> ptList = (List<PersonTypeVO>) PersonTypeSL.Instance.List;
+				List<PersonTypeVO> ptList = PersonTypeSL.Instance.List;
 
 				List<StdQuestionaireVO> questionaires =
 					new List<StdQuestionaireVO>(
@@ -458,7 +458,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.ReportGenerator
 				string[] buIDs = pBUs.Select(ou => ou.Id.ToString()).ToArray();
 				List<ActivityTypeVO> typeList = ActivityTypeSL.Instance.List;
 				List<SpecializationVO> specList = SpecializationSL.Instance.List;
-				List<PersonTypeVO> ptList = ( List<PersonTypeVO> ) PersonTypeSL.Instance.List;
+				List<PersonTypeVO> ptList = PersonTypeSL.Instance.List;
 
 				List<StdQuestionaireVO> questionaires =
 					new List<StdQuestionaireVO>(

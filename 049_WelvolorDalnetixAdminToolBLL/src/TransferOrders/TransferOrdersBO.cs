@@ -386,7 +386,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.TransferOrders
             {
                 // Templates already held in an open change request are skipped and reported as
                 // locked, so a second request is not opened for them.
-                if (RequestBO.Instance.GetObjectEditInfo(template.GetType(), (object)template.Id).ManagedInRequest)
+                if (RequestBO.Instance.GetObjectEditInfo(template.GetType(), template.Id).ManagedInRequest)
                 {
                     to.LockedTemplates.Add(template);
                     continue;

@@ -405,7 +405,7 @@ Exec proc_T0064_DFVALUE_save @ID_0061_DFITEM = @ID_0061, @ID_0001_OWNER = @ID_00
 			}
 
 			Log.Debug(sql);
-			TelsaVio.Data.Sql.SqlHelper.ExecuteNonQuery(sql, (IEnumerable<SqlParameter>)null, CommandType.Text, 300);
+			TelsaVio.Data.Sql.SqlHelper.ExecuteNonQuery(sql, null, CommandType.Text, 300);
 		}
 
 		protected virtual void SetPropertyValueInSQL(object? propertyValue, ref string sql, PropertyInfo prop)

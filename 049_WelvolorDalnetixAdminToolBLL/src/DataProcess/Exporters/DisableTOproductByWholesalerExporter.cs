@@ -13,7 +13,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Exporters
     public class DisableTOproductByWholesalerExporter : BaseModuleSettingExporter
     {
         public DisableTOproductByWholesalerExporter()
-            : base(((welvolor.dalnetix.Core.Values.ModuleSettingVO)new welvolor.dalnetix.Core.Objects.TransferOrder.Validation.DisableProductByWholesalerModuleSetting()).SettingsKey)
+            : base(new welvolor.dalnetix.Core.Objects.TransferOrder.Validation.DisableProductByWholesalerModuleSetting().SettingsKey)
         {
         }
 
@@ -31,7 +31,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Exporters
 
             List<XElement> addData = GetNewData(file);
 
-            items.Add((object)addData);
+            items.Add(addData);
 
             SqlHelper.ExecuteNonQuery(GetUpdateSql(createdData), null, System.Data.CommandType.Text, 300);
 

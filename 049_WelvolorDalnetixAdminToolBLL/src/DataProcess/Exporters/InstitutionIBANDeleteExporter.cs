@@ -62,7 +62,7 @@ END
             sql = sql.Replace("$(ID_0012)", "@InstitutionId");
             var institutionIdParam = new SqlParameter("@InstitutionId", SqlDbType.NVarChar, -1)
             {
-                Value = vid0012 == null ? DBNull.Value : (object)vid0012
+                Value = vid0012 == null ? DBNull.Value : vid0012
             };
             Log.Debug(sql);
             SqlHelper.ExecuteNonQuery(sql, new[] { institutionIdParam });

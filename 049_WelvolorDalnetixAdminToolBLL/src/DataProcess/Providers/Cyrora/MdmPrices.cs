@@ -356,7 +356,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.Cyrora
         private IEnumerable<GenericDto> PrepareData()
         {
             var productPrices = new List<GenericDto>();
-            var file = ExcelUtil.Read(ConfigurationManager.AppSettings["CyroraMdmPricesExcelPath"], SheetName, (List<string>)null);
+            var file = ExcelUtil.Read(ConfigurationManager.AppSettings["CyroraMdmPricesExcelPath"], SheetName, null);
             foreach (DataRow row in file.Rows)
             {
                 var dto = new GenericDto();
