@@ -141,8 +141,8 @@ namespace Dalnetix.Product.Service.Dto.Helper
                 Key = obj.PriceType.Key,
                 Price = obj.Price,
                 ProductId = obj.Product.Id,
-                GeoUnitId = obj.GeoUnit == null ? (System.Guid?)null : obj.GeoUnit.Id,
-                ManufacturerId = obj.Manufacturer == null ? (System.Guid?)null : obj.Manufacturer.Id,
+                GeoUnitId = obj.GeoUnit == null ? null : obj.GeoUnit.Id,
+                ManufacturerId = obj.Manufacturer == null ? null : obj.Manufacturer.Id,
                 PriceTypeId = obj.PriceType.Id,
 
                 Currency = obj.Currency,
