@@ -63,7 +63,7 @@ namespace Dalnetix.Common.Domain
 			// Derived from the Manufacturer reference; a null manufacturer gives a null id.
 			get
 			{
-			    return Manufacturer == null ? (Guid?)null : Manufacturer.Id;
+			    return Manufacturer == null ? null : Manufacturer.Id;
 			}
 			// Setting an id replaces Manufacturer with a new instance holding only that id, and
 			// null clears it; other manufacturer data is not loaded.

@@ -43,7 +43,7 @@ namespace Dalnetix.Common.Domain
             {
                 // Null address clears the type to null; otherwise it takes the address's
                 // BeTypeNumber.
-                Relbe1Type = value == null ? null : (int?)value.BeTypeNumber;
+                Relbe1Type = value == null ? null : value.BeTypeNumber;
                 // Stored after the type is set, so both change together.
                 m_address = value;
             }

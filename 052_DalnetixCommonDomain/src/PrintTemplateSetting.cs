@@ -152,7 +152,7 @@ namespace Dalnetix.Common.Domain
                     resultDictonaryModules.Add(
                         new TemplateAssignment
                         {
-                            TemplateId = (!string.IsNullOrEmpty(defDictionary["template-id"])) ? new Guid(defDictionary["template-id"]) : (Guid?)null,
+                            TemplateId = (!string.IsNullOrEmpty(defDictionary["template-id"])) ? new Guid(defDictionary["template-id"]) : null,
                             Module = defDictionary["module"],
                             DatabaseQuery = DatabaseQueries[defDictionary["query-key"]],
                             TemplateAssignmentKind = (TemplateAssignmentKind)Enum.Parse(typeof(TemplateAssignmentKind), defDictionary["kind"])
