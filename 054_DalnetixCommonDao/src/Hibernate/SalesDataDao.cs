@@ -89,7 +89,7 @@ namespace Dalnetix.Common.Dao.Hibernate
                     // the value carries float rounding, for example 12.3f becomes about
                     // 12.30000019.
                     dto.Volume = (decimal)(float)reader["VOLUME_5000"];
-                    dto.Lok = (int)(short)reader["LOK_5000"];
+                    dto.Lok = (short)reader["LOK_5000"];
                     dto.Sukl = (int)reader["SUKL_0600_PRODUCT"];
                     dto.Vdl = (int)reader["VDL_0012_INSTITUTION"];
 

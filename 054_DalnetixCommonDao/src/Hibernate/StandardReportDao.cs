@@ -62,9 +62,9 @@ namespace Dalnetix.Common.Dao.Hibernate
                 .AddScalar("KEY_0023", NHibernateUtil.String)
                 .AddScalar("NAME_9400", NHibernateUtil.String)
                 .AddScalar("NAME_9402", NHibernateUtil.String)
-                .AddScalar("ATTRIBS_9400", (IType)NHibernateUtil.XDoc)
+                .AddScalar("ATTRIBS_9400", NHibernateUtil.XDoc)
                 .AddScalar("MOBILEPROXYURL_9401", NHibernateUtil.String)
-                .AddScalar("DESCRIPTION_9400", (IType)NHibernateUtil.XDoc)
+                .AddScalar("DESCRIPTION_9400", NHibernateUtil.XDoc)
                 .AddScalar("SERVERURL_9401", NHibernateUtil.String)
                 .AddScalar("USERENC_9401", NHibernateUtil.String)
                 .AddScalar("PWDENC_9401", NHibernateUtil.String)
@@ -127,7 +127,7 @@ namespace Dalnetix.Common.Dao.Hibernate
             query.SetParameterList("brandIds", brandIds.Any() ? brandIds : new List<Guid> { Guid.Empty });
 
 
-            return (IList<StockDashboardResult>)query.List<StockDashboardResult>();
+            return query.List<StockDashboardResult>();
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace Dalnetix.Common.Dao.Hibernate
                 .SetParameter("distrId", distrId)
                 .SetParameter("productId", productId);
 
-            return (IList<StockDashboardResult>)reports.List<StockDashboardResult>();
+            return reports.List<StockDashboardResult>();
         }
     }
 }
