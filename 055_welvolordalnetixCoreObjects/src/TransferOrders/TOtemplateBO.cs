@@ -134,7 +134,7 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrders
                         TypeBO<TOitemTypeVO> types = new TypeBO<TOitemTypeVO>();
                         // Without a PRESENT item type, warehouses are treated as unused.
                         TOitemTypeVO presentType =
-                            types.List().FirstOrDefault(t => ((TypeVO) t).TypeKey == "PRESENT");
+                            types.List().FirstOrDefault(t => t.TypeKey == "PRESENT");
 
                         if (presentType == null)
                         {

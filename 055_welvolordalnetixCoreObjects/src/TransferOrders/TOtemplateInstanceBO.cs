@@ -167,14 +167,14 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrders
 		{
 			get {
 				if (Values.TOtemplate.TOtemplateFSMType.TypeKey == "TO_FSMTYPE_ANEXO" && this.ParentInstanceBO != null) {
-					return TOvaluesProducts.Where(p=>p.Value != 0).Sum(w=>(w.Price.HasValue ? w.Price.Value : (w.TOitem.Price.HasValue ? w.TOitem.Price.Value : 0))*((decimal)w.FreePieces+(decimal)w.Value*(w.Discount.HasValue ? w.Discount.Value : 0)/100)) + ParentInstanceBO.Summary_TotalDiscount;
+					return TOvaluesProducts.Where(p=>p.Value != 0).Sum(w=>(w.Price.HasValue ? w.Price.Value : (w.TOitem.Price.HasValue ? w.TOitem.Price.Value : 0))*(w.FreePieces + w.Value * (w.Discount.HasValue ? w.Discount.Value : 0)/100)) + ParentInstanceBO.Summary_TotalDiscount;
 				} else {
 					// The per-line term is price × (free pieces + pieces × line discount / 100),
 					// so free pieces are valued at full price. Example: price 10, 5 pieces, 2
 					// free, 20% discount gives 10 × (2 + 1) = 30. The order-level applied discount
 					// is then taken on the net from Summary_TotalNetProfitByBothDiscounts, not on
 					// the gross.
-					return TOvaluesProducts.Where(p=>p.Value != 0).Sum(w=>(w.Price.HasValue ? w.Price.Value : (w.TOitem.Price.HasValue ? w.TOitem.Price.Value : 0))*((decimal)w.FreePieces+(decimal)w.Value*(w.Discount.HasValue ? w.Discount.Value : 0)/100)) + Summary_TotalNetProfitByBothDiscounts * ((this.Values.AppliedDiscount.HasValue ? this.Values.AppliedDiscount.Value : 0)/100);            
+					return TOvaluesProducts.Where(p=>p.Value != 0).Sum(w=>(w.Price.HasValue ? w.Price.Value : (w.TOitem.Price.HasValue ? w.TOitem.Price.Value : 0))*(w.FreePieces + w.Value * (w.Discount.HasValue ? w.Discount.Value : 0)/100)) + Summary_TotalNetProfitByBothDiscounts * ((this.Values.AppliedDiscount.HasValue ? this.Values.AppliedDiscount.Value : 0)/100);            
 				}
 			}
 		}
@@ -299,7 +299,7 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrders
             get {
 				// The applied discount is multiplied in as (1 + p/100) here, and free pieces are
 				// added to the percentage fraction unpriced. The cash discount is added per line.
-				return TOvaluesProducts.Where(p=>p.Value != 0).Sum(w=>(((w.Price.HasValue ? w.Price.Value : (w.TOitem.Price.HasValue ? w.TOitem.Price.Value : 0))*w.Value)*((w.DiscountNonLeg+(w.Discount.HasValue ? w.Discount.Value : 0))/100+(decimal)w.FreePieces))*(1+(this.Values.AppliedDiscount.HasValue ? this.Values.AppliedDiscount.Value : 0)/100)+w.CashDiscount);
+				return TOvaluesProducts.Where(p=>p.Value != 0).Sum(w=>(((w.Price.HasValue ? w.Price.Value : (w.TOitem.Price.HasValue ? w.TOitem.Price.Value : 0))*w.Value)*((w.DiscountNonLeg+(w.Discount.HasValue ? w.Discount.Value : 0))/100+ w.FreePieces))*(1+(this.Values.AppliedDiscount.HasValue ? this.Values.AppliedDiscount.Value : 0)/100)+w.CashDiscount);
 			}
 		}
 
@@ -315,7 +315,7 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrders
 				// A nonzero StoredDiscount replaces the computed line discount. Cash discount is
 				// added only when the computed branch is used, because of how the conditional
 				// binds.
-				return TOvaluesProducts.Sum(w=>w.StoredDiscount != 0 ? w.StoredDiscount : ((w.Price.HasValue ? w.Price.Value : (w.TOitem.Price.HasValue ? w.TOitem.Price.Value : 0))*((decimal)w.Value*(w.Discount.HasValue ? w.Discount.Value : 0)/100+(decimal)w.FreePieces))+w.CashDiscount);
+				return TOvaluesProducts.Sum(w=>w.StoredDiscount != 0 ? w.StoredDiscount : ((w.Price.HasValue ? w.Price.Value : (w.TOitem.Price.HasValue ? w.TOitem.Price.Value : 0))*(w.Value * (w.Discount.HasValue ? w.Discount.Value : 0)/100+ w.FreePieces))+w.CashDiscount);
 			}
 		}
 
@@ -398,7 +398,7 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrders
             {
                 // This is the value still available up to each item's maximal discount. A missing
                 // maximum counts as 0 and yields a negative term.
-                return TOvaluesProducts.Sum(w => (w.Price.HasValue ? w.Price.Value : (w.TOitem.Price.HasValue ? w.TOitem.Price.Value : 0)) * w.Value * ((w.TOitem.MaximalDiscount.HasValue ? w.TOitem.MaximalDiscount.Value : (decimal)0) - (w.Discount.HasValue ? w.Discount.Value : 0)) / 100);
+                return TOvaluesProducts.Sum(w => (w.Price.HasValue ? w.Price.Value : (w.TOitem.Price.HasValue ? w.TOitem.Price.Value : 0)) * w.Value * ((w.TOitem.MaximalDiscount.HasValue ? w.TOitem.MaximalDiscount.Value : 0) - (w.Discount.HasValue ? w.Discount.Value : 0)) / 100);
             }
         }
 

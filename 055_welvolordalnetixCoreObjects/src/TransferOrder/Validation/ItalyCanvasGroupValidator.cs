@@ -96,7 +96,7 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrder.Validation
                 totalValueSum += item.Value * item.Price.Value;
             }
 
-            return (totalDiscountSum / totalValueSum) <= grp.Discount + (decimal)DiscountPercentLimit;
+            return (totalDiscountSum / totalValueSum) <= grp.Discount + DiscountPercentLimit;
 
         }
     }

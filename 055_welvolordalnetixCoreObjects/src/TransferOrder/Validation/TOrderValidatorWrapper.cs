@@ -69,11 +69,11 @@ namespace welvolor.dalnetix.Core.Objects.TransferOrder.Validation
                         {
                             Id = product.Product.Id
                         },
-                        Amount = (decimal)product.Value,
+                        Amount = product.Value,
                         Price = product.Price ?? 0,
                         Discount = product.Discount ?? 0,
                         DiscountNoleg = product.DiscountNonLeg,
-                        FreePieces = (decimal)product.FreePieces,
+                        FreePieces = product.FreePieces,
                         SalesDiscountId = product.TODiscount?.Id
                     });
 
