@@ -39,11 +39,11 @@ namespace Dalnetix.AspNetCore
             // returning the half-built object.
             if (index < 0)
             {
-                throw new ArgumentOutOfRangeException("index", (object)index, "PageIndex cannot be below 0.");
+                throw new ArgumentOutOfRangeException("index", index, "PageIndex cannot be below 0.");
             }
             if (pageSize < 0)
             {
-                throw new ArgumentOutOfRangeException("pageSize", (object)pageSize, "PageSize cannot be less than 0.");
+                throw new ArgumentOutOfRangeException("pageSize", pageSize, "PageSize cannot be less than 0.");
             }
             Items.AddRange(subset);
         }
