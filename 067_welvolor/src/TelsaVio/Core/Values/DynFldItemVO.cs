@@ -1048,7 +1048,7 @@ namespace TelsaVio.Core.Values
 				{
 					UpdateDirty(_item, value);
 					_item = value;
-					DynFldItemVO dynFldItem = _item as DynFldItemVO;
+					DynFldItemVO dynFldItem = _item;
 					if (dynFldItem != null && dynFldItem.OwnerVO != null)
 					{
 						// OwnerVO must be a UserVO here, or the cast throws.

@@ -248,8 +248,8 @@ namespace TelsaVio.Core.Values
         {
             public int Compare(object o1, object o2)
             {
-                IValueObject vo1 = (IValueObject)o1 as IValueObject;
-                IValueObject vo2 = (IValueObject)o2 as IValueObject;
+                IValueObject vo1 = (IValueObject)o1;
+                IValueObject vo2 = (IValueObject)o2;
                 return vo1.DisplayName.CompareTo(vo2.DisplayName);
             }
         }

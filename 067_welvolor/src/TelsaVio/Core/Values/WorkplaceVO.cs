@@ -173,15 +173,15 @@ namespace TelsaVio.Core.Values
             workplaceVO.Id = this.Id;
             if (this.Address != null)
             {
-                workplaceVO.Address = (AddressVO)this.Address.Clone();
+                workplaceVO.Address = this.Address.Clone();
             }
             if (this.Institution != null)
             {
-                workplaceVO.Institution = (InstitutionVO)this.Institution.Clone();
+                workplaceVO.Institution = this.Institution.Clone();
             }
             if (this.InstitutionUnit != null)
             {
-                workplaceVO.InstitutionUnit = (InstitutionUnitVO)this.InstitutionUnit.Clone();
+                workplaceVO.InstitutionUnit = this.InstitutionUnit.Clone();
             }
             if (this.Person != null)
             {

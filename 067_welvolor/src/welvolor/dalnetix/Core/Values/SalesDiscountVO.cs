@@ -74,7 +74,7 @@ namespace welvolor.dalnetix.Core.Values
             if (FreePieces != null && PaidPieces != null && PaidPieces != 0)
             {
                 // Integer division drops remainder pieces; zero paid pieces is ruled out above.
-                return ((int)(pieces / PaidPieces.Value)) * FreePieces.Value + Convert.ToDecimal(Percentage.HasValue ? Percentage.Value / 100 : 0) * pieces;
+                return pieces / PaidPieces.Value * FreePieces.Value + Convert.ToDecimal(Percentage.HasValue ? Percentage.Value / 100 : 0) * pieces;
             }
             else
             {

@@ -256,7 +256,7 @@ namespace TelsaVio.Core.Values.Finance.Contract
                     _coEntriesDisplay = new ArrayList();
                     var coEntries = _coEntries.GetEnumerator();
                     while (coEntries.MoveNext())
-                        if (((CoEntryVO)coEntries.Current).IsDeleted == false)
+                        if (coEntries.Current.IsDeleted == false)
                         {
                             _coEntriesDisplay.Add(coEntries.Current);
                         }
@@ -276,7 +276,7 @@ namespace TelsaVio.Core.Values.Finance.Contract
                 var coEntries = _coEntries.GetEnumerator();
                 while (coEntries.MoveNext())
                 {
-                    var cteVO = (CoEntryVO)coEntries.Current;
+                    var cteVO = coEntries.Current;
                     if (cteVO.IsDeleted == false)
                     {
                         if (!cteVO.Amount.Equals(0.00))

@@ -531,7 +531,7 @@ namespace TelsaVio.Core.Values.Finance.ExpenseDiary
                     {
                         PeriodId = keyEl.Attributes().Any(p => p.Name == "period-id") && !string.IsNullOrEmpty(keyEl.Attribute("period-id").Value)
                         ? Guid.Parse(keyEl.Attribute("period-id").Value)
-                            : (Guid?)null,
+                            : null,
 
                         TrackingDiaryValueKey = keyEl.Attributes().Any(p => p.Name == "td-value-key")
                         ? keyEl.Attribute("td-value-key").Value
@@ -551,7 +551,7 @@ namespace TelsaVio.Core.Values.Finance.ExpenseDiary
 
                         DecimalPlaces = keyEl.Attributes().Any(p => p.Name == "decimal-places") && int.TryParse (keyEl.Attribute("decimal-places").Value, out decimalplaces)
                         ? decimalplaces
-                            : (int?)null
+                            : null
                     }).ToList();
                 }
 

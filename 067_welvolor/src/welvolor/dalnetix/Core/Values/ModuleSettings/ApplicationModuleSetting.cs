@@ -143,7 +143,7 @@ namespace welvolor.dalnetix.Core.Values.ModuleSettings
             {
                 // Distinguishes unset, which gives null, from an explicit value, so callers can
                 // apply their own default.
-                return string.IsNullOrWhiteSpace(GetValue("use-extended-image-lists")) ? (bool?)null
+                return string.IsNullOrWhiteSpace(GetValue("use-extended-image-lists")) ? null
                    : GetBoolValue("use-extended-image-lists");
             }
 

@@ -35,7 +35,7 @@ namespace welvolor.dalnetix.Core.Values.ModuleSettings
                 var parametersElement = element.Element("parameters");
                 // Every descendant of parameters needs key and value attributes, else a
                 // NullReferenceException; a repeated key throws from ToDictionary.
-                var parameters = parametersElement == null ? new Dictionary<string, string>() : ((System.Collections.IEnumerable)parametersElement.Descendants()).Cast<XElement>().Select(keyEl => keyEl)
+                var parameters = parametersElement == null ? new Dictionary<string, string>() : parametersElement.Descendants().Cast<XElement>().Select(keyEl => keyEl)
                         .ToDictionary(e => e.Attribute("key").Value, e => e.Attribute("value").Value);
                 
                 var action = new ShortcutAction()
