@@ -594,7 +594,7 @@ namespace welvolor.dalnetix.Exporter
 
 		private static numericJDE_Type GetNumericJDE(decimal? value)
 		{
-			return GetNumericJDE(value, (byte)0);
+			return GetNumericJDE(value, 0);
 		}
 
 		private static numericJDE_Type GetNumericJDE(decimal? value, byte dec)
