@@ -55,7 +55,7 @@ namespace welvolor.dalnetix.Data.Sql.Trials
                 if (dr[column] != DBNull.Value)
                 {
                     if (populateBaseVO)
-                        populateBaseValueObject((BaseVO)vo, column, dr);
+                        populateBaseValueObject(vo, column, dr);
 
                     switch (column.ColumnName)
                     {
