@@ -780,7 +780,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
             // A RequestId of 0 marks a new row and is sent as NULL. The procedure returns the
             // assigned or existing id through the InputOutput parameter.
             cmd.Parameters.Add(CreateInputParam("@RequestId", SqlDbType.Int,
-                requestRow.RequestId != 0 ? (int?)requestRow.RequestId : (int?)null));
+                requestRow.RequestId != 0 ? requestRow.RequestId : (int?)null));
             cmd.Parameters.Add(CreateInputParam("@ChangeTypeId", SqlDbType.Int, requestRow.ChangeTypeId));
             cmd.Parameters.Add(CreateInputParam("@BatchId", SqlDbType.Int, requestRow.BatchId));
             cmd.Parameters.Add(CreateInputParam("@ReferenceEntityId", SqlDbType.UniqueIdentifier, requestRow.ReferenceEntityId));
@@ -1370,7 +1370,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
                     var requestRow = new RequestRow();
                     requestRow.RequestId = reader.GetInt32(requestIdOrdinal);
                     requestRow.ChangeTypeId = reader.GetInt32(changeTypeIdOrdinal);
-                    requestRow.BatchId = reader[batchIdOrdinal] != DBNull.Value ? (int?)reader.GetInt32(batchIdOrdinal) : null;
+                    requestRow.BatchId = reader[batchIdOrdinal] != DBNull.Value ? reader.GetInt32(batchIdOrdinal) : null;
                     requestRow.ReferenceEntityId = reader[referenceEntityIdOrdinal];
                     requestRow.DisplayName = reader.GetString(displayNameOrdinal);
                     requestRow.CreateDate = reader.GetDateTime(createDateOrdinal);
@@ -1387,7 +1387,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
                     // would throw IndexOutOfRangeException.
                     requestRow.Flag = reader.GetString(flagOrdinal)[0];
 
-                    requestRow.UserId = reader[userOrdinal] != DBNull.Value ? (int?)reader.GetInt32(userOrdinal) : null;
+                    requestRow.UserId = reader[userOrdinal] != DBNull.Value ? reader.GetInt32(userOrdinal) : null;
                     requestRow.Type = reader[typeOrdinal] == DBNull.Value ? null : reader.GetString(typeOrdinal);
 
                     requestList.Add(requestRow);
@@ -1507,10 +1507,10 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
                     batchRow.ChangeDate = reader.GetDateTime(changeDateOrdinal);
                     batchRow.ChangeUser = reader.GetString(changeUserOrdinal);
                     batchRow.ValidFrom = reader["ValidFrom"] != DBNull.Value
-                                             ? (DateTime?)reader.GetDateTime(validFromOrdinal)
+                                             ? reader.GetDateTime(validFromOrdinal)
                                              : null;
                     batchRow.ValidTo = reader["ValidTo"] != DBNull.Value
-                                           ? (DateTime?)reader.GetDateTime(validToOrdinal)
+                                           ? reader.GetDateTime(validToOrdinal)
                                            : null;
                     batchRow.Flag = reader.GetString(flagOrdinal)[0];
                     batchRows.Add(batchRow);
@@ -1542,7 +1542,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
                     var requestRow = new RequestRow();
                     requestRow.RequestId = reader.GetInt32(reader.GetOrdinal("RequestId"));
                     requestRow.ChangeTypeId = reader.GetInt32(reader.GetOrdinal("ChangeTypeId"));
-                    requestRow.BatchId = reader["BatchId"] != DBNull.Value ? (int?)reader.GetInt32(reader.GetOrdinal("BatchId")) : null;
+                    requestRow.BatchId = reader["BatchId"] != DBNull.Value ? reader.GetInt32(reader.GetOrdinal("BatchId")) : null;
                     requestRow.ReferenceEntityId = reader["ReferenceEntityId"];
                     requestRow.DisplayName = reader.GetString(reader.GetOrdinal("DisplayName"));
                     requestRow.CreateDate = reader.GetDateTime(reader.GetOrdinal("CreateDate"));
@@ -1557,7 +1557,7 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
                     requestRow.ChangeUser = reader.GetString(reader.GetOrdinal("ChangeUser"));
                     requestRow.Flag = reader.GetString(reader.GetOrdinal("Flag"))[0];
 
-                    requestRow.UserId = reader["User"] != DBNull.Value ? (int?)reader.GetInt32(reader.GetOrdinal("User")) : null;
+                    requestRow.UserId = reader["User"] != DBNull.Value ? reader.GetInt32(reader.GetOrdinal("User")) : null;
 
                     return requestRow;
                 }
@@ -1590,8 +1590,8 @@ namespace Welvolor.Dalnetix.AdminTool.RPE
                         batchRow.AddUser = reader.GetString(reader.GetOrdinal("AddUser"));
                         batchRow.ChangeDate = reader.GetDateTime(reader.GetOrdinal("ChangeDate"));
                         batchRow.ChangeUser = reader.GetString(reader.GetOrdinal("ChangeUser"));
-                        batchRow.ValidFrom = reader["ValidFrom"] != DBNull.Value ? (DateTime?)reader.GetDateTime(reader.GetOrdinal("ValidFrom")) : null;
-                        batchRow.ValidTo = reader["ValidTo"] != DBNull.Value ? (DateTime?)reader.GetDateTime(reader.GetOrdinal("ValidTo")) : null;
+                        batchRow.ValidFrom = reader["ValidFrom"] != DBNull.Value ? reader.GetDateTime(reader.GetOrdinal("ValidFrom")) : null;
+                        batchRow.ValidTo = reader["ValidTo"] != DBNull.Value ? reader.GetDateTime(reader.GetOrdinal("ValidTo")) : null;
                         batchRow.Flag = reader.GetString(reader.GetOrdinal("Flag"))[0];
 
                         return batchRow;
