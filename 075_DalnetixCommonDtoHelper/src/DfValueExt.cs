@@ -137,7 +137,7 @@ namespace Dalnetix.Common.Dto.Helper
 		{
 			dto.Value = obj.Value;
 			dto.Id = obj.Id;
-			dto.Author = obj.User == null ? (Guid?)null : obj.User.Id;
+			dto.Author = obj.User == null ? null : obj.User.Id;
 			dto.RelatedObject = obj.Owner;
 		}
 
@@ -150,7 +150,7 @@ namespace Dalnetix.Common.Dto.Helper
 				// DFValueDto
 				Value = obj.Value,
 				ItemId = obj.DfItem.Id,
-				Author = obj.User == null ? (Guid?)null : obj.User.Id,
+				Author = obj.User == null ? null : obj.User.Id,
 				RelatedObject = obj.Owner
 			};
 		}

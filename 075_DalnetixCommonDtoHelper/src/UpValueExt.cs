@@ -15,8 +15,8 @@ namespace Dalnetix.Common.Dto.Helper
             return new UpRightDto()
             {
                 Id = right.Id,
-                RoleId = right.Role != null ? right.Role.Id : (Guid?)null,
-                RoleGroupId = right.RoleGroup != null ? right.RoleGroup.Id : (Guid?)null,
+                RoleId = right.Role != null ? right.Role.Id : null,
+                RoleGroupId = right.RoleGroup != null ? right.RoleGroup.Id : null,
                 GroupId = right.UpGroup.Id,
                 GroupTypeId = right.UpGroup.GroupType.Id,
                 ReadRight = right.ReadRight,
@@ -166,7 +166,7 @@ namespace Dalnetix.Common.Dto.Helper
                 Id = obj.Id,
                 Name = obj.Name,
                 Description = obj.Description,
-                ProductGroupId = obj.ProductGroup != null ? obj.ProductGroup.Id : (Guid?)null,
+                ProductGroupId = obj.ProductGroup != null ? obj.ProductGroup.Id : null,
                 GroupType = obj.GroupType.CreateDto()
             };
         }

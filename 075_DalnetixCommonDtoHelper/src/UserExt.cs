@@ -39,7 +39,7 @@ namespace Dalnetix.Common.Dto.Helper
                 AddDate = obj.Adddate,
                 Name = obj.Person == null ? null : obj.Person.PrintName,
                 PersonId = obj.Person == null ? Guid.Empty : obj.Person.Id,
-                StartDate = (obj.Details == null || !obj.Details.Any()) ? (DateTime?)null : obj.Details[0].StartDate,
+                StartDate = (obj.Details == null || !obj.Details.Any()) ? null : obj.Details[0].StartDate,
                 PersonalNo = (obj.Details != null && obj.Details.Any()) ? obj.Details[0].PersonalNo : null
             };
         }

@@ -58,7 +58,7 @@ public static class WorkplaceExt
         new()
         {
             Id = ch.Id,
-            Day = (int)ch.Day,
+            Day = ch.Day,
 
             // compatibility
             From = ch.From ?? new DateTime(1900, 01, 01),
@@ -69,6 +69,6 @@ public static class WorkplaceExt
 
             IsPrimary = ch.IsPrimary ?? false,
 
-            Order = (int)ch.Seq,
+            Order = ch.Seq,
         };
 }
