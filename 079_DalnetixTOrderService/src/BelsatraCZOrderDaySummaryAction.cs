@@ -49,7 +49,7 @@ namespace Dalnetix.TOrder.Service
                     // For example, brutto 120 and net 100 give a discount of 20.
                     total += orderItem.Price;
                     totalPromo += orderItem.BruttoPrice;
-                    totalFreePcs += (decimal)orderItem.FreePieces;
+                    totalFreePcs += orderItem.FreePieces;
                 }
             }
 

@@ -320,7 +320,7 @@ namespace Dalnetix.TOrder.Service
 				}
 
 				// pokud kód existuje ale není platný v zadaném datu, 		
-				return approvedDistribInstCodes.IsDateValidInclusive(_ => date, dic => dic.ValidFrom, dic => dic.ValidTo).Any() ? vdl : (int?)null;
+				return approvedDistribInstCodes.IsDateValidInclusive(_ => date, dic => dic.ValidFrom, dic => dic.ValidTo).Any() ? vdl : null;
 
 			}
 		}

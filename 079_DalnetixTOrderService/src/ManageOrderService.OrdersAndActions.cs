@@ -110,7 +110,7 @@ namespace Dalnetix.TOrder.Service
 
             // The process is created with the final flag set to true, unlike
             // GetAvailableActionsForTO, and saving runs through the save action of the workflow.
-            var proces = ProcessFactory.CreateProcess(dto, null, StateModel, true) as TOProcess;
+            var proces = ProcessFactory.CreateProcess(dto, null, StateModel, true);
             await this.SaveAction.ExecuteAsync(proces, null, ct).ConfigureAwait(false);
 
             return proces.TO;
@@ -414,7 +414,7 @@ namespace Dalnetix.TOrder.Service
         {
             AssertUtils.ArgumentNotNull(action, "action");
             AssertUtils.ArgumentNotNull(to, "order");
-            var process = ProcessFactory.CreateProcess(to, audit, StateModel, loaddetails, confirmationKey) as TOProcess;
+            var process = ProcessFactory.CreateProcess(to, audit, StateModel, loaddetails, confirmationKey);
             process.SelectedEmails = selectedMails;
             process.Signatures = signatures?.Select(x => new AttachmentDto { Name = x.Key, Data = x.Data }).ToList();
 
@@ -471,7 +471,7 @@ namespace Dalnetix.TOrder.Service
                 item.Id = Guid.Empty;
             }
 
-            var process = ProcessFactory.CreateProcess(copy, null, StateModel, true) as TOProcess;
+            var process = ProcessFactory.CreateProcess(copy, null, StateModel, true);
             AsyncHelpers.RunSync(() => this.SaveAction.ExecuteAsync(process, null));
             return process.TO;
         }
@@ -479,7 +479,7 @@ namespace Dalnetix.TOrder.Service
         [Transaction]
         public IList<ActionDto> GetAvailableActionsForTO(TransferOrderDto to)
         {
-            var process = ProcessFactory.CreateProcess(to, null, StateModel) as TOProcess;
+            var process = ProcessFactory.CreateProcess(to, null, StateModel);
 
             IList<ITransition> validtransactions = new List<ITransition>();
             // Workflow errors are logged and give an empty action list instead of failing the

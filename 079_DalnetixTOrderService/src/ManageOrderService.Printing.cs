@@ -226,18 +226,18 @@ namespace Dalnetix.TOrder.Service
          // the address and identifiers read by the replacement dictionary; index [0] assumes the
          // search returns at least one entry.
          order.Institution =
-            ((BasicContactInformationDto)
-               InstitutionSearchService.GetInstitutionDetail(order.InstitutionId, null, false, false, false)[0])
+
+               InstitutionSearchService.GetInstitutionDetail(order.InstitutionId, null, false, false, false)[0]
             .Institution;
          if (order.BillToInstitution != null)
          {
             order.BillToInstitution =
-               ((BasicContactInformationDto)InstitutionSearchService.GetInstitutionDetail(
+               InstitutionSearchService.GetInstitutionDetail(
                    order.BillToInstitution.Id,
                    null,
                    false,
                    false,
-                   false)[0]).Institution;
+                   false)[0].Institution;
          }
 
          // The order dictionary is built only after both institutions are reloaded, since it reads

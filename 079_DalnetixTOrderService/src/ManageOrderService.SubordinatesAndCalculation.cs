@@ -63,7 +63,7 @@ namespace Dalnetix.TOrder.Service
 				if (printTemplateId == null)
 				{
 					if (templates.Count > 1)
-						Log.Warning("There are multiple print templates '{0}' for TO template '{1}'", string.Join(",", templates.Select(pt => (string)$"'{pt}'")), toTemplateId);
+						Log.Warning("There are multiple print templates '{0}' for TO template '{1}'", string.Join(",", templates.Select(pt => $"'{pt}'")), toTemplateId);
 					printTemplateId = templates.First();
 				}
 

@@ -39,8 +39,8 @@ namespace Dalnetix.TOrder.Service.Settings
                     setting.ProvadetDeleniObjednavek = (n.Attribute("provadet-deleni-objednavek") != null && n.Attribute("provadet-deleni-objednavek").Value != string.Empty) && bool.Parse(n.Attribute("provadet-deleni-objednavek").Value);
                     // Empty or missing limits give null; decimal.Parse uses the current culture,
                     // so the decimal separator depends on the server locale.
-                    setting.MinimalValueForSplit = (n.Attribute("minimal-order-value-for-split") != null && n.Attribute("minimal-order-value-for-split").Value != string.Empty) ? decimal.Parse(n.Attribute("minimal-order-value-for-split").Value) : (decimal?)null;
-                    setting.MinimalValueOfSplitPart = (n.Attribute("minimal-order-value-split-part") != null && n.Attribute("minimal-order-value-split-part").Value != string.Empty) ? decimal.Parse(n.Attribute("minimal-order-value-split-part").Value) : (decimal?)null;
+                    setting.MinimalValueForSplit = (n.Attribute("minimal-order-value-for-split") != null && n.Attribute("minimal-order-value-for-split").Value != string.Empty) ? decimal.Parse(n.Attribute("minimal-order-value-for-split").Value) : null;
+                    setting.MinimalValueOfSplitPart = (n.Attribute("minimal-order-value-split-part") != null && n.Attribute("minimal-order-value-split-part").Value != string.Empty) ? decimal.Parse(n.Attribute("minimal-order-value-split-part").Value) : null;
                     // A missing fsm-key throws, and a repeated key throws on Add.
                     ret.FsmTypeSettingDictionary.Add(n.Attribute("fsm-key").Value, setting);
                 }

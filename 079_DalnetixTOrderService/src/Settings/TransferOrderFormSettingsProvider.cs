@@ -27,7 +27,7 @@ namespace Dalnetix.TOrder.Service.Settings
             {
                 // The cast assumes the current user is an ObjectWithIdDto. Any other type throws
                 // InvalidCastException.
-                var input = ((ObjectWithIdDto)SecurityService.CurrentUser).Id;
+                var input = SecurityService.CurrentUser.Id;
                 // Returns at most HistoryDepth orders of the current user, newest first by Date.
                 // Each read of this property runs a new query, so a form with several detail
                 // settings queries once per setting.

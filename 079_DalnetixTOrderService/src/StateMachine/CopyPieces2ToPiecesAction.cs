@@ -16,7 +16,7 @@ public class CopyPieces2ToPiecesAction : TOAction
         {
             // Items with no second quantity keep their current amount.
             if (oi.Pieces2.HasValue)
-                oi.Amount = (decimal)oi.Pieces2.Value;
+                oi.Amount = oi.Pieces2.Value;
         }
         return Task.FromResult(AbstractAction.Done(lOrder));
     }

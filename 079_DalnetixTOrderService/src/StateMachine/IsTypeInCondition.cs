@@ -28,7 +28,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
 
             // Params may hold template names or ids, compared without case; Not inverts only a
             // resolved match.
-            var val = m_params.Contains((String)name, StringComparer.InvariantCultureIgnoreCase) || m_params.Contains((String)id, StringComparer.InvariantCultureIgnoreCase);
+            var val = m_params.Contains(name, StringComparer.InvariantCultureIgnoreCase) || m_params.Contains(id, StringComparer.InvariantCultureIgnoreCase);
             return Task.FromResult<bool>(Not ? !val : val);           
         }
     }

@@ -31,7 +31,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
       var order = context.TO;
 
       // SequenceLength is the number of parts. Null or 1 leaves the order whole.
-      var count = (byte)(order.SequenceLength ?? 1);
+      var count = order.SequenceLength ?? 1;
       if (count <= 1)
       {
         return Task.FromResult(Done(order));
@@ -43,7 +43,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
       if (stateTo == null)
       {
         Log.Warning("Invalid FSM configuration, {StateTo} not found for split action", stateToKey);
-        return Task.FromResult((IActionResult)Fail("Unable to split order"));
+        return Task.FromResult(Fail("Unable to split order"));
       }
 
       // The original order becomes part 1 and takes the generated number with trailing underscores

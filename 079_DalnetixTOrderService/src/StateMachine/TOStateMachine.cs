@@ -80,7 +80,7 @@ namespace Dalnetix.TOrder.Service.StateMachine
                     // A Fail result already set by the failing action is kept, so its messages are
                     // not replaced by the generic exception text.
                     if (!process.TryGetCurrentActionResult(out cur) || cur.State != ResultState.Failed)
-                        process.CurrentActionResult = (IActionResult)new ActionResult()
+                        process.CurrentActionResult = new ActionResult()
                         {
                             State = ResultState.Failed,
                             Messages = new List<string>() { ex.Message }
