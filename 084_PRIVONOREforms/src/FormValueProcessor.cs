@@ -541,7 +541,7 @@ namespace PRIVONOR.Eforms
 
                 // The context value must be text that the Guid constructor accepts. Any other text
                 // throws here instead of being ignored.
-                Guid? emailTemplateId = emailTemplateValue != null ? new Guid(emailTemplateValue.ToString()) : (Guid?)null;
+                Guid? emailTemplateId = emailTemplateValue != null ? new Guid(emailTemplateValue.ToString()) : null;
 
                 var placeholders = GetPlaceholderValuesByPrintTemplateSQLQuery(dto.Id, emailTemplateId);
 

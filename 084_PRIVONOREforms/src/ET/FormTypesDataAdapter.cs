@@ -70,7 +70,7 @@ namespace PRIVONOR.Eforms.ET
                     {
                         FormTemplateDto tgtval = null;
                         tgtval = new FormTemplateDto();
-                        tgtval.Type = (Dalnetix.Common.Service.Contract.Dto.DramerexTypeDto)beitype;
+                        tgtval.Type = beitype;
                         // A type with no visibility rows still gets a cached template, with no
                         // groups.
                         List<CoGroupBoxVisibility> gboxes = CoGroupBoxVisibilityDao.GetActive(false).Where(x => x.CoType.Id == beitype.Id).ToList();

@@ -128,7 +128,7 @@ namespace PRIVONOR.Eforms.Settings
             // -1 from GetIntValue is taken to mean the setting is absent and becomes null; any
             // other value, including 0, is kept.
             int printNumberDecimalDigits = ms.GetIntValue(PrintNumberDecimalDigitsKey);
-            settings.PrintNumberDecimalDigits = printNumberDecimalDigits != -1 ? printNumberDecimalDigits : (int?)null;
+            settings.PrintNumberDecimalDigits = printNumberDecimalDigits != -1 ? printNumberDecimalDigits : null;
             settings.SignatureUPProfileId = ms.GetGuidValue(SignatureUPProfileIdKey);
 
             return settings;
@@ -285,7 +285,7 @@ namespace PRIVONOR.Eforms.Settings
                 ShowProductCCInAmountsSection = el.Element(ShowProductCCInAmountsSectionKey) != null && bool.Parse(el.Element(ShowProductCCInAmountsSectionKey).FirstNode.ToString()),
                 ShowBrandCCInAmountsSection = el.Element(ShowBrandCCInAmountsSectionKey) != null && bool.Parse(el.Element(ShowBrandCCInAmountsSectionKey).FirstNode.ToString()),
                 ShowSupplier = el.Element(ShowSupplierKey) == null || bool.Parse(el.Element(ShowSupplierKey).FirstNode.ToString()),
-                DefaultSupplier = el.Element(DefaultSupplierKey) != null ? (Guid?)Guid.Parse(el.Element(DefaultSupplierKey).FirstNode.ToString()) : null,
+                DefaultSupplier = el.Element(DefaultSupplierKey) != null ? Guid.Parse(el.Element(DefaultSupplierKey).FirstNode.ToString()) : null,
                 UserCanCreate = el.Element(UserCanCreateKey) == null || bool.Parse(el.Element(UserCanCreateKey).FirstNode.ToString())
             };
             return sl;

@@ -85,7 +85,7 @@ public class DigitalSignAction : DalnetixAction<FormProcess>
         var att = attachments.FirstOrDefault(x => x.Name.StartsWith(attname));
         if (att == null)
         {
-            return Task.FromResult((IActionResult)Fail("Dokument není v prilohách"));
+            return Task.FromResult(Fail("Dokument není v prilohách"));
         }
 
         // The listing may not carry data, so the full attachment is reloaded before its content is
@@ -106,7 +106,7 @@ public class DigitalSignAction : DalnetixAction<FormProcess>
         // New.
         this.EformService.SaveAttachment(att.Id, context.Form.Id, att.Name, att.Data, att.FileName, false, AttachmentStatus.New);
 
-        return Task.FromResult((IActionResult)Done(context.Form));
+        return Task.FromResult(Done(context.Form));
     }
     /// <summary>
     /// Example output: "Acme, Order, 05. 03. 2024". The date format must match how attachments were

@@ -139,7 +139,7 @@ public class EmailAction : PrintAction
             }
             else
             {
-                att = EformService.GetFormAttachment((Guid) att2.Id);
+                att = EformService.GetFormAttachment(att2.Id);
             }
         }
         else
@@ -165,7 +165,7 @@ public class EmailAction : PrintAction
             var failresult = Fail(dto);
             failresult.Messages ??= new List<string>();
             failresult.Messages.Add(Dalnetix.Resources.SR.Messages.error_emailMissing);
-            return Task.FromResult((IActionResult)failresult);
+            return Task.FromResult(failresult);
         }
 
         if (!EmailHelper.IsValidEmail(to.Address))
@@ -173,7 +173,7 @@ public class EmailAction : PrintAction
             var failresult = Fail(dto);
             failresult.Messages ??= new List<string>();
             failresult.Messages.Add(Dalnetix.Resources.SR.Messages.error_emailFormat);
-            return Task.FromResult((IActionResult)failresult);
+            return Task.FromResult(failresult);
         }
 
         var nevent = (this.Notification.GetEvent(this.EventName) as EmailNotificationEvent);

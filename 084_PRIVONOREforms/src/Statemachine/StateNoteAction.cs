@@ -61,7 +61,7 @@ namespace PRIVONOR.Eforms.Statemachine
             // flag skips the next action while the note is awaited.
             if (statefulUserContext != null)
             {
-                ((ISkipActionTokenProcess)statefulUserContext).SkipNextAction = true;
+                statefulUserContext.SkipNextAction = true;
             }
 
             // This is also returned when the context does not implement IUserConfirmationProcess,

@@ -36,7 +36,7 @@ namespace PRIVONOR.Eforms.Template {
         // With processing info present, the PDF export uses it; otherwise a plain PDF export is
         // done.
         if (HasFormatingInfo(adapter)) {
-          IDalnetixDataContext contextFP = (IDalnetixDataContext)adapter.GetContext();
+          IDalnetixDataContext contextFP = adapter.GetContext();
           resultData = excelWorkbook.ExportToPdf(contextFP.ProcessingInfo);
         } else {
           resultData = excelWorkbook.Export(true);

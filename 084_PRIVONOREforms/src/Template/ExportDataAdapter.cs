@@ -21,7 +21,7 @@ namespace PRIVONOR.Eforms.Template {
     public override IXPathNavigable GetXmlData() {
       // The cast assumes OutputData is a Dictionary<string, object>, as EFExportContext.Create
       // sets it.
-      return ToXml((Dictionary<string, object>)GetContext().OutputData);
+      return ToXml(GetContext().OutputData);
     }
 
     #endregion
