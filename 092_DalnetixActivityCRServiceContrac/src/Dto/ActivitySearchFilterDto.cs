@@ -20,7 +20,7 @@ namespace Dalnetix.ActivityCR.Service.Contract.Dto
         public Guid? Owner
         {
             // With an empty Owners list the result is null, not Guid.Empty.
-            get => Owners.Count > 0 ? Owners[0] : null as Guid?;
+            get => Owners.Count > 0 ? Owners[0] : null;
             set
             {
                 // Setting null does nothing: it neither clears nor removes the first owner. A
