@@ -10,7 +10,7 @@ namespace Dalnetix.Common.Service.Contract.ET
     {
         protected override string GetMemberKey(DFItemValueDto member)
         {
-            return ((ObjectWithIdDto)member).Id.ToString();
+            return member.Id.ToString();
         }
     }
 }
