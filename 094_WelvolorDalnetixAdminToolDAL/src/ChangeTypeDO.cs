@@ -97,7 +97,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
             vo.Key = (string)pReader[ChangeTypeDO.ColumnNames.Key];
             vo.IsLoaded = true;
 
-            return vo as ChangeTypeVO;
+            return vo;
         }
 
         #endregion

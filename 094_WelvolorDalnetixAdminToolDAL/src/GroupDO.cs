@@ -299,7 +299,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
 			tmpGroup.Id =(int?) pReader["ID_0092"];
 			tmpGroup.Name =(string) pReader["NAME_0092"];
 			tmpGroup.Active =(bool?) pReader["ACTIVE_0092"];
-			tmpGroup.Note =(string) ( pReader["NOTE_0092"] == DBNull.Value ?  null : (string)pReader["NOTE_0092"]);
+			tmpGroup.Note = pReader["NOTE_0092"] == DBNull.Value ? null : (string)pReader["NOTE_0092"];
 
 			// Marks the VO as filled from the database, as opposed to built by the caller.
 			tmpGroup.IsLoaded = true;

@@ -340,7 +340,7 @@
                     comm = GetCommand("proc_T4054_MESSAGE_save");
 
                     // Guid.Empty is sent as NULL, which marks a new message.
-                    comm.Parameters.Add(CreateDbParameter("@ID_0054", message.Id == Guid.Empty ? DBNull.Value : (object)message.Id, DbType.Guid, ParameterDirection.InputOutput));
+                    comm.Parameters.Add(CreateDbParameter("@ID_0054", message.Id == Guid.Empty ? DBNull.Value : message.Id, DbType.Guid, ParameterDirection.InputOutput));
                     comm.Parameters.Add(CreateDbParameter("@TITLE_0054", message.Title));
                     comm.Parameters.Add(CreateDbParameter("@CONTENT_0054", message.Content));
                     comm.Parameters.Add(CreateDbParameter("@IS_HOMEPAGE_MESSAGE_0054", message.IsHomepage));

@@ -118,7 +118,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
                     switch (columnName)
                     {
                         case "ID_0090_USER":
-                            vo.User = new UserVO((int?)(int)pReader[columnName]);
+                            vo.User = new UserVO((int)pReader[columnName]);
                             break;
 
                         case "DATE_4060":
