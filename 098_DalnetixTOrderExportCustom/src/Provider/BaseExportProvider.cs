@@ -98,7 +98,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
             if (result.Status == OrderResultStatus.Unknown)
             {
                 result.Message = result.Message ?? string.Empty;
-                Log.Warning("Unknown order status recieved for {OrderId}", result.Order == null ? "null" : (object) result.Order.Id);
+                Log.Warning("Unknown order status recieved for {OrderId}", result.Order == null ? "null" : result.Order.Id);
                 result.Message += "Unknown order status recieved";
                 return;
             }

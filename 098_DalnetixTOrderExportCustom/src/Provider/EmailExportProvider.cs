@@ -163,7 +163,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider
                         // example, 14 gives midnight today plus 14 days.
                         DateTime? validTo = LinkValidDays > 0
                             ? DateTime.Today.AddDays(LinkValidDays)
-                            : (DateTime?)null;
+                            : null;
 
                         // The ValueTask is turned into a Task so the sync path can block until the
                         // links are ready.

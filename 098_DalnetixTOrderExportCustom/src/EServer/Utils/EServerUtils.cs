@@ -900,7 +900,7 @@ public class EServerUtils
                             var cell = hResult["result"][0]["fields"]["Result"]["fields"]["QueryBrowse"]["table"]["rows"
                                     ][j]
                                 [k]["Value"];
-                            row[k] = cell.Type == JTokenType.Null ? (object)DBNull.Value : cell.ToString();
+                            row[k] = cell.Type == JTokenType.Null ? DBNull.Value : cell.ToString();
                         }
 
                         table.Rows.Add(row);

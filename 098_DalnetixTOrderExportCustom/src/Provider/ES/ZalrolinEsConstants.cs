@@ -33,7 +33,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.ES
             // Each call builds a new DramerexTypeDto, so callers that change the result do not change
             // the shared channel.
             var channel = new DramerexTypeDto(ChannelId);
-            ((OrderedKeyNameDto)channel).Name = EmailSubjectName ?? ChannelName;
+            channel.Name = EmailSubjectName ?? ChannelName;
             return channel;
         }
 

@@ -353,7 +353,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.JdeEs
 				}
 				// The balance is reduced by the full ordered amount, not by the redeemed amount.
 				// With 150 available and 200 ordered under a forced export, -50 is stored.
-				decimal newPoints = (decimal)(available - ordered);
+				decimal newPoints = available - ordered;
 				if (orderPartNo == 0 && points != null && points.Count > 0)
 				{
 					points[0].Value = newPoints.ToString(CultureInfo.InvariantCulture);

@@ -557,7 +557,7 @@ Pozn: Jedná se o pilotní provoz této kontroly");
             {
                 Log.Error("Chybějící číslo objednávky: {OrderNo}", orderNo);
                 // A null order with status None tells callers not to touch any order.
-                return new OrderResult((TransferOrderDto)null, OrderResultStatus.Unknown, @"Chybějící číslo objednávky");
+                return new OrderResult(null, OrderResultStatus.Unknown, @"Chybějící číslo objednávky");
             }
             TransferOrderDto order = null;
             if (orders != null)
@@ -567,7 +567,7 @@ Pozn: Jedná se o pilotní provoz této kontroly");
             if (order == null)
             {
                 Log.Error("Neznámé číslo objednávky: {OrderNo}", orderNo);
-                return new OrderResult((TransferOrderDto)null, OrderResultStatus.Unknown, @"Neznámé číslo objednávky");
+                return new OrderResult(null, OrderResultStatus.Unknown, @"Neznámé číslo objednávky");
             }
             Log.Information("Returned {OrderId} for {orderNumber}", order?.Id, orderNo);
             return new OrderResult(order, OrderResultStatus.Closed);
