@@ -47,16 +47,16 @@ namespace Dalnetix.Common.Business.Settings
                 foreach (var descendantNode in element.Elements())
                 {
                     // A missing or malformed relation-type-id throws and aborts the whole parse.
-                    Guid typeId = Guid.Parse((string)((XElement)descendantNode).Attribute(RelationTypeIdKey));
+                    Guid typeId = Guid.Parse((string)descendantNode.Attribute(RelationTypeIdKey));
                     RelatedEntityType sourceEntityType;
                     // A missing or unknown entity type leaves the enum at its default value
                     // instead of failing.
-                    Enum.TryParse<RelatedEntityType>((string)((XElement)descendantNode).Attribute(SourceEntityTypeKey), out sourceEntityType);
+                    Enum.TryParse<RelatedEntityType>((string)descendantNode.Attribute(SourceEntityTypeKey), out sourceEntityType);
                     RelatedEntityType destinationEntityType;
-                    Enum.TryParse<RelatedEntityType>((string)((XElement)descendantNode).Attribute(DestinationEntityTypeKey), out destinationEntityType);
+                    Enum.TryParse<RelatedEntityType>((string)descendantNode.Attribute(DestinationEntityTypeKey), out destinationEntityType);
 
-                    var directionalNameDirect = GetAttributeValue(((XElement)descendantNode).Attribute(DirectRelationDirectionNameKey));
-                    var directionalNameReversed = GetAttributeValue(((XElement)descendantNode).Attribute(ReversedRelationDirectionNameKey));
+                    var directionalNameDirect = GetAttributeValue(descendantNode.Attribute(DirectRelationDirectionNameKey));
+                    var directionalNameReversed = GetAttributeValue(descendantNode.Attribute(ReversedRelationDirectionNameKey));
 
                     // A type is directional only when both labels are present; a single label is
                     // kept but never shown.

@@ -65,8 +65,8 @@ namespace Dalnetix.Common.Business.Settings
                 // nodes there are skipped; an entry missing its day or time attribute is skipped.
                 foreach (var descendantNode in element.Elements())
                 {
-                    var day = ((System.Xml.Linq.XElement)descendantNode)?.Attribute("day")?.Value;
-                    var time = ((System.Xml.Linq.XElement)descendantNode)?.Attribute("time")?.Value;
+                    var day = descendantNode?.Attribute("day")?.Value;
+                    var time = descendantNode?.Attribute("time")?.Value;
 
                     System.DayOfWeek? dayOfWeek = null;
                     if (day != null)
