@@ -149,8 +149,8 @@ namespace dalnetix.Communication.Synchronization
             var prms = new List<SqlParameter>();
             prms.Add(SqlHelper.createSqlParameter("@ID_9501_CLIENT", SqlDbType.UniqueIdentifier, pClientId));
             // DateTime.MinValue means "no bound" and is sent as NULL; the same holds for dateTo.
-            prms.Add(SqlHelper.createSqlParameter("@dateFrom", SqlDbType.DateTime, pDateFrom == DateTime.MinValue ? (object)DBNull.Value : pDateFrom));
-            prms.Add(SqlHelper.createSqlParameter("@dateTo", SqlDbType.DateTime, pDateTo == DateTime.MinValue ? (object)DBNull.Value : pDateTo));
+            prms.Add(SqlHelper.createSqlParameter("@dateFrom", SqlDbType.DateTime, pDateFrom == DateTime.MinValue ? DBNull.Value : pDateFrom));
+            prms.Add(SqlHelper.createSqlParameter("@dateTo", SqlDbType.DateTime, pDateTo == DateTime.MinValue ? DBNull.Value : pDateTo));
 
             return SqlHelper.ExecuteDataset("proc_T5020_CLIENTSALESDATAFILE_list_for_Client_Headers", prms.ToArray(), CommandType.StoredProcedure, sqlTimeOut);
         }
