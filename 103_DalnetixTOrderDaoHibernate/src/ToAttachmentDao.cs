@@ -33,7 +33,7 @@ namespace Dalnetix.TOrder.Dao.Hibernate
             // Matches on the binary-data id, not the attachment's own id; more than one active
             // match makes UniqueResult throw, and none gives null.
             criteria.Add(Restrictions.Eq("BinaryDataId", id));
-            return (ToAttachment)criteria.UniqueResult<ToAttachment>();
+            return criteria.UniqueResult<ToAttachment>();
         }
     }
 
