@@ -19,7 +19,7 @@ namespace Dalnetix.Contract.Domain
             {
                 // Keeps RelObject1Type in step with the state's BeTypeNumber, and clears it to
                 // null when the state is cleared, so both always change together.
-                RelObject1Type = (value != null) ? value.BeTypeNumber : (int?) null;
+                RelObject1Type = (value != null) ? value.BeTypeNumber : null;
                 _state = value;
             }
         }

@@ -857,7 +857,7 @@ namespace Dalnetix.Contract.Service
                 {
                     Contract = contract,
                     CommissionsValue = this.ContractCommissionDao.GetAmount(contract.Id, null),
-                    AttachmentId = this.CoAttachmentDao.HasAttachments(contract.Id) ? Guid.Empty : (Guid?)null
+                    AttachmentId = this.CoAttachmentDao.HasAttachments(contract.Id) ? Guid.Empty : null
                 };
 
                 yield return contractCommissionSummary;

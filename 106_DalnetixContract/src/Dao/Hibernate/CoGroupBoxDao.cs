@@ -78,7 +78,7 @@ namespace Dalnetix.Contract.Dao.Hibernate
         {
             // Both the given date and the default of today are reduced to midnight and converted
             // with ToUtcDate before comparing.
-            date = date.HasValue ? date.Value.Date.ToUtcDate() : (DateTime?)DateTime.Today.ToUtcDate();
+            date = date.HasValue ? date.Value.Date.ToUtcDate() : DateTime.Today.ToUtcDate();
 
             return query.Where(e =>
             {
@@ -164,7 +164,7 @@ namespace Dalnetix.Contract.Dao.Hibernate
                         case "ID_3111":
                             // Only this column may be null; it maps to a null Id_CoValue instead
                             // of throwing.
-                            objects.Id_CoValue = tuple[i] == null ? null : (Guid?)Guid.Parse(tuple[i].ToString());
+                            objects.Id_CoValue = tuple[i] == null ? null : Guid.Parse(tuple[i].ToString());
                             break;
 
                     }

@@ -70,7 +70,7 @@ namespace Dalnetix.Contract.Dao.Hibernate
         {
             ICriteria crit = DoGetSession().CreateCriteria(typeof(CoValue)).AddActiveFlag();
             crit.Add(
-                Restrictions.Where<CoValue>(x => RestrictionExtensions.IsIn((object)x.Id, (ICollection)ids)));
+                Restrictions.Where<CoValue>(x => RestrictionExtensions.IsIn(x.Id, ids)));
                     
              return crit.List<CoValue>();            
         }

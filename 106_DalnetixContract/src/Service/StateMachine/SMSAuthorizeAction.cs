@@ -55,7 +55,7 @@ namespace Dalnetix.Contract.Service.StateMachine
 
         protected override Task<IActionResult> InnerExecuteAsync(ContractProcess context, CancellationToken ct = default(CancellationToken))
         {
-            IUserConfirmationProcess process = (IUserConfirmationProcess)context;
+            IUserConfirmationProcess process = context;
             // Any input under ConfirmKey means a code was already sent and is now being checked.
             // Without it, a new code is generated and sent.
             if (context.UserInputs != null && context.UserInputs.Any(i => i.Key == ConfirmKey))

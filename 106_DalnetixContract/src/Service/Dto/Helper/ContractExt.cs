@@ -45,7 +45,7 @@ namespace Dalnetix.Contract.Service.Dto.Helper
             dto.State = contract.State?.CreateDto();
             dto.Type = contract.Type?.CreateDto();
             // The cast gives the conditional expression a type when its null branch is taken.
-            dto.ParentContract = contract.ParentContract == null ?  (ContractDto) null : contract.ParentContract.CreateDto();
+            dto.ParentContract = contract.ParentContract == null ? null : contract.ParentContract.CreateDto();
 
             return dto;
         }
