@@ -81,7 +81,7 @@ public static class ImpersonationClaims
 			}
 
 			// A missing or invalid tuid leaves tenantUserId null but still returns true.
-			tenantUserId = Guid.TryParse(StringProp("tuid"), out var tuid) ? tuid : (Guid?)null;
+			tenantUserId = Guid.TryParse(StringProp("tuid"), out var tuid) ? tuid : null;
 			login = StringProp("login");
 			// The name falls back to login, then to sub, and may end up null.
 			name = StringProp("name") ?? login ?? StringProp("sub");
