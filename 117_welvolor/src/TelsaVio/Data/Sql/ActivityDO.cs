@@ -398,19 +398,19 @@ namespace TelsaVio.Data.Sql
             // unset VO values become database nulls.
             param.Add(SqlHelper.createSqlParameter("@ID_0001_REFBE", SqlDbType.UniqueIdentifier, getParameterValue(pVO.ReferencedObject)));
             param.Add(SqlHelper.createSqlParameter("@ID_0002_REFBE", SqlDbType.Int, getBeTypeId(pVO.ReferencedObject)));
-            param.Add(SqlHelper.createSqlParameter("@ID_0001_RELBE1", SqlDbType.UniqueIdentifier, pVO.ReferencedRelatedObject1 == null || pVO.ReferencedRelatedObject1.Id == Guid.Empty ? (object)null : pVO.ReferencedRelatedObject1.Id));
+            param.Add(SqlHelper.createSqlParameter("@ID_0001_RELBE1", SqlDbType.UniqueIdentifier, pVO.ReferencedRelatedObject1 == null || pVO.ReferencedRelatedObject1.Id == Guid.Empty ? null : pVO.ReferencedRelatedObject1.Id));
             param.Add(SqlHelper.createSqlParameter("@ID_0002_RELBE1", SqlDbType.Int, getBeTypeId(pVO.ReferencedRelatedObject1)));
-            param.Add(SqlHelper.createSqlParameter("@ID_0001_RELBE2", SqlDbType.UniqueIdentifier, pVO.ReferencedRelatedObject2 == null || pVO.ReferencedRelatedObject2.Id == Guid.Empty ? (object)null : pVO.ReferencedRelatedObject2.Id));
+            param.Add(SqlHelper.createSqlParameter("@ID_0001_RELBE2", SqlDbType.UniqueIdentifier, pVO.ReferencedRelatedObject2 == null || pVO.ReferencedRelatedObject2.Id == Guid.Empty ? null : pVO.ReferencedRelatedObject2.Id));
             param.Add(SqlHelper.createSqlParameter("@ID_0002_RELBE2", SqlDbType.Int, getBeTypeId(pVO.ReferencedRelatedObject2)));
-            param.Add(SqlHelper.createSqlParameter("@ID_0023_ACTTYPE", SqlDbType.UniqueIdentifier, pVO.Type == null || pVO.Type.Id == Guid.Empty ? (object)null : pVO.Type.Id));
-            param.Add(SqlHelper.createSqlParameter("@ID_1001_SPECIALIZATION", SqlDbType.UniqueIdentifier, pVO.Specialization == null || pVO.Specialization.Id == Guid.Empty ? (object)null : pVO.Specialization.Id));
-            param.Add(SqlHelper.createSqlParameter("@ID_0110_GEOUNIT", SqlDbType.UniqueIdentifier, pVO.District == null || pVO.District.Id == Guid.Empty ? (object)null : pVO.District.Id));
+            param.Add(SqlHelper.createSqlParameter("@ID_0023_ACTTYPE", SqlDbType.UniqueIdentifier, pVO.Type == null || pVO.Type.Id == Guid.Empty ? null : pVO.Type.Id));
+            param.Add(SqlHelper.createSqlParameter("@ID_1001_SPECIALIZATION", SqlDbType.UniqueIdentifier, pVO.Specialization == null || pVO.Specialization.Id == Guid.Empty ? null : pVO.Specialization.Id));
+            param.Add(SqlHelper.createSqlParameter("@ID_0110_GEOUNIT", SqlDbType.UniqueIdentifier, pVO.District == null || pVO.District.Id == Guid.Empty ? null : pVO.District.Id));
             // The schedule day is always sent as NULL on save, whatever pVO.ScheduleDay holds.
             param.Add(SqlHelper.createSqlParameter("@ID_0201_SCHEDULEDAY", SqlDbType.UniqueIdentifier, null));
-            param.Add(SqlHelper.createSqlParameter("@DATEFROM_0200", SqlDbType.DateTime, pVO.DateFrom == DateTime.MinValue ? null : (object)pVO.DateFrom));
-            param.Add(SqlHelper.createSqlParameter("@DATETO_0200", SqlDbType.DateTime, pVO.DateTo == DateTime.MinValue ? null : (object)pVO.DateTo));
-            param.Add(SqlHelper.createSqlParameter("@TIMESTART_0200", SqlDbType.DateTime, pVO.TimeStart == DateTime.MinValue ? null : (object)pVO.TimeStart));
-            param.Add(SqlHelper.createSqlParameter("@TIMEEND_0200", SqlDbType.DateTime, pVO.TimeEnd == DateTime.MinValue ? null : (object)pVO.TimeEnd));
+            param.Add(SqlHelper.createSqlParameter("@DATEFROM_0200", SqlDbType.DateTime, pVO.DateFrom == DateTime.MinValue ? null : pVO.DateFrom));
+            param.Add(SqlHelper.createSqlParameter("@DATETO_0200", SqlDbType.DateTime, pVO.DateTo == DateTime.MinValue ? null : pVO.DateTo));
+            param.Add(SqlHelper.createSqlParameter("@TIMESTART_0200", SqlDbType.DateTime, pVO.TimeStart == DateTime.MinValue ? null : pVO.TimeStart));
+            param.Add(SqlHelper.createSqlParameter("@TIMEEND_0200", SqlDbType.DateTime, pVO.TimeEnd == DateTime.MinValue ? null : pVO.TimeEnd));
             param.Add(SqlHelper.createSqlParameter("@TIMERANGE_0200", SqlDbType.Char, 1, mapTimeRangeTypeEnum(pVO.TimeRange)));
             // Notes, PlanNote and the change user's LoginName must not be null; Equals("") is
             // called on them.
@@ -443,25 +443,25 @@ namespace TelsaVio.Data.Sql
             param.Add(SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pVO.Owner.Id));
             param.Add(SqlHelper.createSqlParameter("@ID_0001_REFBE", SqlDbType.UniqueIdentifier, getParameterValue(pVO.ReferencedObject)));
             param.Add(SqlHelper.createSqlParameter("@ID_0002_REFBE", SqlDbType.Int, getBeTypeId(pVO.ReferencedObject)));
-            param.Add(SqlHelper.createSqlParameter("@ID_0001_RELBE1", SqlDbType.UniqueIdentifier, pVO.ReferencedRelatedObject1 == null || pVO.ReferencedRelatedObject1.Id == Guid.Empty ? (object)null : pVO.ReferencedRelatedObject1.Id));
+            param.Add(SqlHelper.createSqlParameter("@ID_0001_RELBE1", SqlDbType.UniqueIdentifier, pVO.ReferencedRelatedObject1 == null || pVO.ReferencedRelatedObject1.Id == Guid.Empty ? null : pVO.ReferencedRelatedObject1.Id));
             param.Add(SqlHelper.createSqlParameter("@ID_0002_RELBE1", SqlDbType.Int, getBeTypeId(pVO.ReferencedRelatedObject1)));
-            param.Add(SqlHelper.createSqlParameter("@ID_0001_RELBE2", SqlDbType.UniqueIdentifier, pVO.ReferencedRelatedObject2 == null || pVO.ReferencedRelatedObject2.Id == Guid.Empty ? (object)null : pVO.ReferencedRelatedObject2.Id));
+            param.Add(SqlHelper.createSqlParameter("@ID_0001_RELBE2", SqlDbType.UniqueIdentifier, pVO.ReferencedRelatedObject2 == null || pVO.ReferencedRelatedObject2.Id == Guid.Empty ? null : pVO.ReferencedRelatedObject2.Id));
             param.Add(SqlHelper.createSqlParameter("@ID_0002_RELBE2", SqlDbType.Int, getBeTypeId(pVO.ReferencedRelatedObject2)));
-            param.Add(SqlHelper.createSqlParameter("@ID_0023_ACTTYPE", SqlDbType.UniqueIdentifier, pVO.Type == null || pVO.Type.Id == Guid.Empty ? (object)null : pVO.Type.Id));
-            param.Add(SqlHelper.createSqlParameter("@ID_1001_SPECIALIZATION", SqlDbType.UniqueIdentifier, pVO.Specialization == null || pVO.Specialization.Id == Guid.Empty ? (object)null : pVO.Specialization.Id));
-            param.Add(SqlHelper.createSqlParameter("@ID_0110_GEOUNIT", SqlDbType.UniqueIdentifier, pVO.District == null || pVO.District.Id == Guid.Empty ? (object)null : pVO.District.Id));
+            param.Add(SqlHelper.createSqlParameter("@ID_0023_ACTTYPE", SqlDbType.UniqueIdentifier, pVO.Type == null || pVO.Type.Id == Guid.Empty ? null : pVO.Type.Id));
+            param.Add(SqlHelper.createSqlParameter("@ID_1001_SPECIALIZATION", SqlDbType.UniqueIdentifier, pVO.Specialization == null || pVO.Specialization.Id == Guid.Empty ? null : pVO.Specialization.Id));
+            param.Add(SqlHelper.createSqlParameter("@ID_0110_GEOUNIT", SqlDbType.UniqueIdentifier, pVO.District == null || pVO.District.Id == Guid.Empty ? null : pVO.District.Id));
             param.Add(SqlHelper.createSqlParameter("@ID_0201_SCHEDULEDAY", SqlDbType.UniqueIdentifier, null));
-            param.Add(SqlHelper.createSqlParameter("@ID_0200_PLAN_ACTIVITY", SqlDbType.UniqueIdentifier, pVO.PlanNextActivity == null || pVO.PlanNextActivity.Id == Guid.Empty ? (object)null : pVO.PlanNextActivity.Id));
-            param.Add(SqlHelper.createSqlParameter("@DATEFROM_0200", SqlDbType.DateTime, pVO.DateFrom == DateTime.MinValue ? null : (object)pVO.DateFrom));
-            param.Add(SqlHelper.createSqlParameter("@DATETO_0200", SqlDbType.DateTime, pVO.DateTo == DateTime.MinValue ? null : (object)pVO.DateTo));
-            param.Add(SqlHelper.createSqlParameter("@TIMESTART_0200", SqlDbType.DateTime, pVO.TimeStart == DateTime.MinValue ? null : (object)pVO.TimeStart));
-            param.Add(SqlHelper.createSqlParameter("@TIMEEND_0200", SqlDbType.DateTime, pVO.TimeEnd == DateTime.MinValue ? null : (object)pVO.TimeEnd));
+            param.Add(SqlHelper.createSqlParameter("@ID_0200_PLAN_ACTIVITY", SqlDbType.UniqueIdentifier, pVO.PlanNextActivity == null || pVO.PlanNextActivity.Id == Guid.Empty ? null : pVO.PlanNextActivity.Id));
+            param.Add(SqlHelper.createSqlParameter("@DATEFROM_0200", SqlDbType.DateTime, pVO.DateFrom == DateTime.MinValue ? null : pVO.DateFrom));
+            param.Add(SqlHelper.createSqlParameter("@DATETO_0200", SqlDbType.DateTime, pVO.DateTo == DateTime.MinValue ? null : pVO.DateTo));
+            param.Add(SqlHelper.createSqlParameter("@TIMESTART_0200", SqlDbType.DateTime, pVO.TimeStart == DateTime.MinValue ? null : pVO.TimeStart));
+            param.Add(SqlHelper.createSqlParameter("@TIMEEND_0200", SqlDbType.DateTime, pVO.TimeEnd == DateTime.MinValue ? null : pVO.TimeEnd));
             param.Add(SqlHelper.createSqlParameter("@TIMERANGE_0200", SqlDbType.Char, 1, mapTimeRangeTypeEnum(pVO.TimeRange)));
             param.Add(SqlHelper.createSqlParameter("@ACTNOTE_0200", SqlDbType.NVarChar, 2000, pVO.Notes.Equals("") ? (object)null : pVO.Notes));
             param.Add(SqlHelper.createSqlParameter("@PLANNOTE_0200", SqlDbType.NVarChar, 500, pVO.PlanNote.Equals("") ? (object)null : pVO.PlanNote));
             param.Add(SqlHelper.createSqlParameter("@COMPLETED_0200", SqlDbType.Int, (pVO.Completed == true) ? 1 : 0));
             param.Add(SqlHelper.createSqlParameter("@CLOSED_0200", SqlDbType.Int, (pVO.Closed == true) ? 1 : 0));
-            param.Add(SqlHelper.createSqlParameter("@DATECLOSED_0200", SqlDbType.DateTime, pVO.DateClosed == DateTime.MinValue ? null : (object)pVO.DateClosed));
+            param.Add(SqlHelper.createSqlParameter("@DATECLOSED_0200", SqlDbType.DateTime, pVO.DateClosed == DateTime.MinValue ? null : pVO.DateClosed));
             param.Add(SqlHelper.createSqlParameter("@ACTREPSTATUS_0200", SqlDbType.VarChar, 20, mapReportStatusEnum(pVO.ReportStatus)));
             param.Add(SqlHelper.createSqlParameter("@ADDDATE_0001", SqlDbType.DateTime, pVO.CreatedDate));
             param.Add(SqlHelper.createSqlParameter("@ADDUSER_0001", SqlDbType.NVarChar, 50, pVO.CreatedUser));
@@ -577,7 +577,7 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] param = new SqlParameter[4];
             param[index++] = SqlHelper.createSqlParameter("@ID_0200", SqlDbType.UniqueIdentifier, pVO.Id);
             // An empty plan activity id clears the link.
-            param[index++] = SqlHelper.createSqlParameter("@ID_0200_PLAN_ACTIVITY", SqlDbType.UniqueIdentifier, pPlanActivityId.Equals(Guid.Empty) ? (object)null : pPlanActivityId);
+            param[index++] = SqlHelper.createSqlParameter("@ID_0200_PLAN_ACTIVITY", SqlDbType.UniqueIdentifier, pPlanActivityId.Equals(Guid.Empty) ? null : pPlanActivityId);
             param[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? (object)null : pChangeUser.LoginName);
             param[index++] = SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog);
 
@@ -792,9 +792,9 @@ namespace TelsaVio.Data.Sql
             var param = new SqlParameter[4];
             param[0] = SqlHelper.createSqlParameter("@ID_0001_REFBE", SqlDbType.UniqueIdentifier, pReferencedObjectId);
             // An empty owner or an unset date is sent as NULL, so that filter is not applied.
-            param[1] = SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pOwnerId.Equals(Guid.Empty) ? (object) null : pOwnerId);
-            param[2] = SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, pDateFrom.Equals(DateTime.MinValue) ? (object) null : pDateFrom);
-            param[3] = SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, pDateTo.Equals(DateTime.MinValue) ? (object) null : pDateTo);
+            param[1] = SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pOwnerId.Equals(Guid.Empty) ? null : pOwnerId);
+            param[2] = SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, pDateFrom.Equals(DateTime.MinValue) ? null : pDateFrom);
+            param[3] = SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, pDateTo.Equals(DateTime.MinValue) ? null : pDateTo);
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0200_ACTIVITY_counts_by_RefBe_Period_Owner",
                 param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
@@ -817,9 +817,9 @@ namespace TelsaVio.Data.Sql
             List<string> pSearchColumnsInstitution = null, List<string> pProfileList = null, Guid? selectedTargetId = null, List<string> pSearchColumnsActivity = null)
         {
             var parameters = new List<SqlParameter>();
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pOwnerId.Equals(Guid.Empty) ? (object) null : pOwnerId));
-            parameters.Add(SqlHelper.createSqlParameter("@DATEFROM_0200", SqlDbType.DateTime, pDateFrom.Equals(DateTime.MinValue) ? (object) null : pDateFrom));
-            parameters.Add(SqlHelper.createSqlParameter("@DATETO_0200", SqlDbType.DateTime, pDateTo.Equals(DateTime.MinValue) ? (object) null : pDateTo));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pOwnerId.Equals(Guid.Empty) ? null : pOwnerId));
+            parameters.Add(SqlHelper.createSqlParameter("@DATEFROM_0200", SqlDbType.DateTime, pDateFrom.Equals(DateTime.MinValue) ? null : pDateFrom));
+            parameters.Add(SqlHelper.createSqlParameter("@DATETO_0200", SqlDbType.DateTime, pDateTo.Equals(DateTime.MinValue) ? null : pDateTo));
             // Column lists are joined with commas, e.g. ["A","B"] becomes "A,B". An empty or null
             // list is sent as NULL.
             parameters.Add(SqlHelper.createSqlParameter("@column_list_person", SqlDbType.VarChar, 8000, (pSearchColumnsPerson == null || pSearchColumnsPerson.Count == 0) ? (object) null : string.Join(",", pSearchColumnsPerson.ToArray())));
@@ -843,10 +843,10 @@ namespace TelsaVio.Data.Sql
             DateTime pDateFrom, DateTime pDateTo, Guid activityTypeId, Guid? RefBeId)
         {
             var parameters = new List<SqlParameter>();
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pOwnerId.Equals(Guid.Empty) ? (object)null : pOwnerId));
-            parameters.Add(SqlHelper.createSqlParameter("@DATEFROM_0200", SqlDbType.DateTime, pDateFrom.Equals(DateTime.MinValue) ? (object)null : pDateFrom));
-            parameters.Add(SqlHelper.createSqlParameter("@DATETO_0200", SqlDbType.DateTime, pDateTo.Equals(DateTime.MinValue) ? (object)null : pDateTo));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_ACTTYPE", SqlDbType.UniqueIdentifier, activityTypeId.Equals(Guid.Empty) ? (object)null : activityTypeId));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pOwnerId.Equals(Guid.Empty) ? null : pOwnerId));
+            parameters.Add(SqlHelper.createSqlParameter("@DATEFROM_0200", SqlDbType.DateTime, pDateFrom.Equals(DateTime.MinValue) ? null : pDateFrom));
+            parameters.Add(SqlHelper.createSqlParameter("@DATETO_0200", SqlDbType.DateTime, pDateTo.Equals(DateTime.MinValue) ? null : pDateTo));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_ACTTYPE", SqlDbType.UniqueIdentifier, activityTypeId.Equals(Guid.Empty) ? null : activityTypeId));
             // A missing RefBeId is sent as NULL.
             parameters.Add(SqlHelper.createSqlParameter("@ID_0001_REFBE", SqlDbType.UniqueIdentifier, RefBeId.HasValue? RefBeId.Value : null));
 

@@ -239,7 +239,7 @@ namespace TelsaVio.Data.Sql{
 			// Passes every column through the meta mapper. Columns that are not meta columns are
 			// ignored there.
 			for(int i=0; i<dr.Table.Columns.Count; i++){
-				populateBaseValueObject(vo, (DataColumn)dr.Table.Columns[i], dr);
+				populateBaseValueObject(vo, dr.Table.Columns[i], dr);
 				}
 			}
 

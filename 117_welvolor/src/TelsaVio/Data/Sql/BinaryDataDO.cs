@@ -120,7 +120,7 @@ namespace TelsaVio.Data.Sql
             param.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName)));
             // DateTime.MinValue means no change date was set and is sent as NULL, since SQL Server
             // datetime cannot hold dates before 1753.
-            param.Add(SqlHelper.createSqlParameter("@CHANGEDATE_0001", SqlDbType.DateTime, 50, (pVO.ChangedDate == DateTime.MinValue ? null : (object)pVO.ChangedDate)));
+            param.Add(SqlHelper.createSqlParameter("@CHANGEDATE_0001", SqlDbType.DateTime, 50, (pVO.ChangedDate == DateTime.MinValue ? null : pVO.ChangedDate)));
 
             // Synchronize
             if (!String.IsNullOrEmpty(pVO.Flag))

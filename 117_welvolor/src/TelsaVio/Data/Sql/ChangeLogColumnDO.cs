@@ -97,8 +97,8 @@ namespace TelsaVio.Data.Sql
             param[i++] = SqlHelper.createSqlParameter("@VAL_NEW_9205", SqlDbType.NVarChar, pVO.CurrentValue);
             // Guid.Empty stands for no referenced record and is sent as NULL; the same rule
             // applies to the new Id.
-            param[i++] = SqlHelper.createSqlParameter("@ID_OLD_9205", SqlDbType.UniqueIdentifier, pVO.OriginalId.Equals(Guid.Empty) ? null : (object)pVO.OriginalId);
-            param[i++] = SqlHelper.createSqlParameter("@ID_NEW_9205", SqlDbType.UniqueIdentifier, pVO.CurrentId.Equals(Guid.Empty) ? null : (object)pVO.CurrentId);
+            param[i++] = SqlHelper.createSqlParameter("@ID_OLD_9205", SqlDbType.UniqueIdentifier, pVO.OriginalId.Equals(Guid.Empty) ? null : pVO.OriginalId);
+            param[i++] = SqlHelper.createSqlParameter("@ID_NEW_9205", SqlDbType.UniqueIdentifier, pVO.CurrentId.Equals(Guid.Empty) ? null : pVO.CurrentId);
             param[i++] = SqlHelper.createSqlParameter("@ADDDATE_0001", SqlDbType.DateTime, pVO.CreatedDate);
             param[i++] = SqlHelper.createSqlParameter("@ADDUSER_0001", SqlDbType.NVarChar, 50, pVO.CreatedUser);
             param[i++] = SqlHelper.createSqlParameter("@CHANGEDATE_0001", SqlDbType.DateTime, pVO.ChangedDate);
@@ -132,8 +132,8 @@ namespace TelsaVio.Data.Sql
             param.Add(SqlHelper.createSqlParameter("@COL_NAME_9205", SqlDbType.NVarChar, pVO.ColumnName));
             param.Add(SqlHelper.createSqlParameter("@VAL_OLD_9205", SqlDbType.NVarChar, pVO.OriginalValue));
             param.Add(SqlHelper.createSqlParameter("@VAL_NEW_9205", SqlDbType.NVarChar, pVO.CurrentValue));
-            param.Add(SqlHelper.createSqlParameter("@ID_OLD_9205", SqlDbType.UniqueIdentifier, pVO.OriginalId.Equals(Guid.Empty) ? null : (object)pVO.OriginalId));
-            param.Add(SqlHelper.createSqlParameter("@ID_NEW_9205", SqlDbType.UniqueIdentifier, pVO.CurrentId.Equals(Guid.Empty) ? null : (object)pVO.CurrentId));
+            param.Add(SqlHelper.createSqlParameter("@ID_OLD_9205", SqlDbType.UniqueIdentifier, pVO.OriginalId.Equals(Guid.Empty) ? null : pVO.OriginalId));
+            param.Add(SqlHelper.createSqlParameter("@ID_NEW_9205", SqlDbType.UniqueIdentifier, pVO.CurrentId.Equals(Guid.Empty) ? null : pVO.CurrentId));
             // Unlike the other classes, an empty login name is sent as it stands rather than as
             // NULL.
             param.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName));

@@ -400,7 +400,7 @@ namespace TelsaVio.Data.Sql
             Dictionary<Guid, DynFldGroupVO> groups = new Dictionary<Guid, DynFldGroupVO>();
             List<SqlParameter> parameters = new List<SqlParameter>();
             parameters.Add(SqlHelper.createSqlParameter("@LINKBEKEY_0062", SqlDbType.NVarChar, 20, getLinkBeKeyFromOwner((IValueObject)pOwnerVO)));
-            parameters.Add(SqlHelper.createSqlParameter("@LEVEL_0060", SqlDbType.Int, pLevel < 0 ? null : (object)pLevel));
+            parameters.Add(SqlHelper.createSqlParameter("@LEVEL_0060", SqlDbType.Int, pLevel < 0 ? null : pLevel));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0060_PARENT", SqlDbType.UniqueIdentifier, pDontFilterByParentGroup ? null : (object)pParentGroupId));
             parameters.Add(SqlHelper.createSqlParameter("@WithChildrenOnly", SqlDbType.Bit, pWithChildrenOnly));
             parameters.Add(SqlHelper.createSqlParameter("@LoadItems", SqlDbType.Bit, loadItems));
@@ -475,7 +475,7 @@ namespace TelsaVio.Data.Sql
             myParam[1] = SqlHelper.createSqlParameter("@ACCESS_OBJECT_ID", SqlDbType.UniqueIdentifier, getParameterValue(pAccessObjectId));
             myParam[2] = SqlHelper.createSqlParameter("@LEVEL_0060", SqlDbType.Int, pLevel);
             // Unlike the private list, pLevel is sent as is, negative values included.
-            myParam[3] = SqlHelper.createSqlParameter("@ID_0060_PARENT", SqlDbType.UniqueIdentifier, pDontFilterByParentGroup ? null : (object)pParentGroupId);
+            myParam[3] = SqlHelper.createSqlParameter("@ID_0060_PARENT", SqlDbType.UniqueIdentifier, pDontFilterByParentGroup ? null : pParentGroupId);
             myParam[4] = SqlHelper.createSqlParameter("@WithSubGroupsOnly", SqlDbType.Bit, pWithSubGroupsOnly);
             myParam[5] = SqlHelper.createSqlParameter("@WithItemsOnly", SqlDbType.Bit, pWithItemsOnly);
             myParam[6] = SqlHelper.createSqlParameter("@OverrideDateValidity", SqlDbType.Bit, pOverrideDateValidity);
@@ -616,7 +616,7 @@ namespace TelsaVio.Data.Sql
             }
             if (pGroup.Format.FontSizeDifference != 0)
             {
-                XmlHelper.setNodeAttribute(formatNode, "fontsizediff", (double)pGroup.Format.FontSizeDifference);
+                XmlHelper.setNodeAttribute(formatNode, "fontsizediff", pGroup.Format.FontSizeDifference);
             }
             if (!pGroup.Format.ForeColor.Equals(Color.Empty))
             {
@@ -637,7 +637,7 @@ namespace TelsaVio.Data.Sql
                 // CDATA content, so the element name stays the same one that parseAttributes reads
                 // back.
                 formatNode = doc.CreateElement("image");
-                XmlHelper.setNodeAttribute(formatNode, "size", (double)pGroup.Format.Icon.Length);
+                XmlHelper.setNodeAttribute(formatNode, "size", pGroup.Format.Icon.Length);
                 dataNode.AppendChild(formatNode);
                 XmlHelper.setNodeSubNodeCDataValue(dataNode, "image", Convert.ToBase64String(pGroup.Format.Icon));
             }
@@ -745,7 +745,7 @@ namespace TelsaVio.Data.Sql
                 if (groups.ContainsKey(item.Group.Id))
                 {
                     item.Group = groups[item.Group.Id];
-                    ((DynFldGroupVO)groups[item.Group.Id]).Items.Add(item);
+                    groups[item.Group.Id].Items.Add(item);
                 }
             }
 
@@ -755,10 +755,10 @@ namespace TelsaVio.Data.Sql
             // subgroup nor returned as a root, so it drops out of the output.
             foreach (var pair in groups.Where(g => g.Value.ParentGroup != null && groups.ContainsKey(g.Value.ParentGroup.Id)).Select(g => g.Value))
             {
-                ((DynFldGroupVO)groups[pair.ParentGroup.Id]).SubGroups.Add(pair);
+                groups[pair.ParentGroup.Id].SubGroups.Add(pair);
                 // Replaces the id-only placeholder set by populateVO with the loaded parent
                 // instance, so the tree can be walked upwards through fully populated objects.
-                pair.ParentGroup = (DynFldGroupVO)groups[pair.ParentGroup.Id];
+                pair.ParentGroup = groups[pair.ParentGroup.Id];
             }
 
             // Roots are only groups with no parent id at all. Example: rows A (no parent), B

@@ -415,7 +415,7 @@ namespace TelsaVio.Data.Sql
             prms[lIdx++] = createSqlParameter("@KEY_0061", SqlDbType.NVarChar, 20, pVO.Key);
             prms[lIdx++] = createSqlParameter("@IDNO1_0061", SqlDbType.NVarChar, 20, getParameterValue(pVO.IdNo1));
             prms[lIdx++] = createSqlParameter("@DATATYPE_0061", SqlDbType.NVarChar, 20, DynFldItemVO.MapDynFldValueTypeEnum(pVO.ValueType));
-            prms[lIdx++] = createSqlParameter("@VALUELIST_0061", SqlDbType.NText, (Object)pVO.ListValues);
+            prms[lIdx++] = createSqlParameter("@VALUELIST_0061", SqlDbType.NText, pVO.ListValues);
             prms[lIdx++] = createSqlParameter("@SEARCHABLE_0061", SqlDbType.Int, (pVO.IsSearchable ? 1 : 0));
             prms[lIdx++] = createSqlParameter("@READONLY_0061", SqlDbType.Int, (pVO.IsReadOnly ? 1 : 0));
             prms[lIdx++] = createSqlParameter("@ATTRIBS_0061", SqlDbType.NText, lAttribs.Length, lAttribs);
@@ -944,7 +944,7 @@ namespace TelsaVio.Data.Sql
                 lFormat = xdoc.CreateElement("image");
                 // The size is written as the icon length in bytes, which parseAttributes requires
                 // to be above zero before it decodes the image.
-                XmlHelper.setNodeAttribute(lFormat, "size", (double)pItem.Format.Icon.Length);
+                XmlHelper.setNodeAttribute(lFormat, "size", pItem.Format.Icon.Length);
                 lData.AppendChild(lFormat);
                 XmlHelper.setNodeSubNodeCDataValue(lData, "image", Convert.ToBase64String(pItem.Format.Icon));
             }
@@ -967,7 +967,7 @@ namespace TelsaVio.Data.Sql
             if (Format.Bold != false)
                 XmlHelper.setNodeAttribute(lResult, "bold", Format.Bold);
             if (Format.FontSizeDifference != 0)
-                XmlHelper.setNodeAttribute(lResult, "fontsizediff", (double)Format.FontSizeDifference);
+                XmlHelper.setNodeAttribute(lResult, "fontsizediff", Format.FontSizeDifference);
             if (!Format.ForeColor.Equals(Color.Empty))
                 XmlHelper.setNodeAttribute(lResult, "forecolor",
                     System.Drawing.ColorTranslator.ToHtml(Format.ForeColor));

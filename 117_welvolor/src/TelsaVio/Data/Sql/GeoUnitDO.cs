@@ -199,7 +199,7 @@ namespace TelsaVio.Data.Sql
 
             // Types outside the five known ones are sent as "OTHER", so such a call lists whatever
             // the procedure files under that key.
-            SqlParameter par = SqlHelper.createSqlParameter("@KEY_0111", SqlDbType.NVarChar, 20, (object)MapGeoUnitTypeEnum(type));
+            SqlParameter par = SqlHelper.createSqlParameter("@KEY_0111", SqlDbType.NVarChar, 20, MapGeoUnitTypeEnum(type));
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0110_GEOUNIT_list_by_TYPE", new SqlParameter[] { par }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
             foreach (DataRow dr in ds.Tables[0].Rows)

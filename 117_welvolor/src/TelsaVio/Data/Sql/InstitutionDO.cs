@@ -720,7 +720,7 @@ namespace TelsaVio.Data.Sql
             prams[i++] =
             SqlHelper.createSqlParameter("@ID_0012", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id);
             prams[i++] =
-                SqlHelper.createSqlParameter("@ID_0023_INSTTYPE", SqlDbType.UniqueIdentifier, pVO.Type == null ? null : (object)pVO.Type.Id);
+                SqlHelper.createSqlParameter("@ID_0023_INSTTYPE", SqlDbType.UniqueIdentifier, pVO.Type == null ? null : pVO.Type.Id);
             prams[i++] =
                 SqlHelper.createSqlParameter("@NAME_0012", SqlDbType.NVarChar, 500, pVO.CompanyName);
             prams[i++] =
@@ -738,7 +738,7 @@ namespace TelsaVio.Data.Sql
             prams[i++] =
                 SqlHelper.createSqlParameter("@VDL_0012", SqlDbType.Int, pVO.VDL);
             prams[i++] =
-                SqlHelper.createSqlParameter("@ID_0605_PHARMCHAIN", SqlDbType.UniqueIdentifier, pVO.PharmacyChain == null ? null : (object)pVO.PharmacyChain.Id);
+                SqlHelper.createSqlParameter("@ID_0605_PHARMCHAIN", SqlDbType.UniqueIdentifier, pVO.PharmacyChain == null ? null : pVO.PharmacyChain.Id);
             prams[i++] =
                 SqlHelper.createSqlParameter("@ADDDATE_0001", SqlDbType.DateTime, pVO.CreatedDate);
             prams[i++] =
@@ -752,7 +752,7 @@ namespace TelsaVio.Data.Sql
             prams[i++] =
                 SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin));
             prams[i++] =
-                SqlHelper.createSqlParameter("@ID_0011_ADDRESS", SqlDbType.UniqueIdentifier, pVO.Address == null ? null : (object)pVO.Address.Id);
+                SqlHelper.createSqlParameter("@ID_0011_ADDRESS", SqlDbType.UniqueIdentifier, pVO.Address == null ? null : pVO.Address.Id);
 
             prams[i++] =
                 SqlHelper.createSqlParameter("@ICO_0012", SqlDbType.NVarChar, 50, getParameterValue(pVO.Ico));

@@ -221,17 +221,17 @@ namespace TelsaVio.Data.Sql
             // InputOutput so the procedure can return the Id it assigns when a new unit is
             // inserted; the value is read back from p[0] after the call.
             p[index++] = createSqlParameter("@ID_0014", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id); 
-            p[index++] = createSqlParameter("@ID_0012_INSTITUTION", SqlDbType.UniqueIdentifier, (pVO.Institution == null ? null : ((object)pVO.Institution.Id)));
+            p[index++] = createSqlParameter("@ID_0012_INSTITUTION", SqlDbType.UniqueIdentifier, (pVO.Institution == null ? null : pVO.Institution.Id));
             // An empty Guid on the type is sent as NULL, so an unset type is stored as no type
             // rather than as the zero Guid.
-            p[index++] = createSqlParameter("@ID_0023_UNITTYPE", SqlDbType.UniqueIdentifier, (pVO.Type == null ? null : ((object)(pVO.Type.Id == Guid.Empty ? null : pVO.Type.Id))));
-            p[index++] = createSqlParameter("@NAME_0014", SqlDbType.NVarChar, 250, (object)pVO.InstUnitName);
+            p[index++] = createSqlParameter("@ID_0023_UNITTYPE", SqlDbType.UniqueIdentifier, (pVO.Type == null ? null : pVO.Type.Id == Guid.Empty ? null : pVO.Type.Id));
+            p[index++] = createSqlParameter("@NAME_0014", SqlDbType.NVarChar, 250, pVO.InstUnitName);
             p[index++] = createSqlParameter("@IDNO1_0014", SqlDbType.NVarChar, 20, ((pVO.IdNo1.Equals("") ? null : pVO.IdNo1)));
             p[index++] = createSqlParameter("@IDNO2_0014", SqlDbType.NVarChar, 20, ((pVO.IdNo2.Equals("") ? null : pVO.IdNo2)));
             p[index++] = createSqlParameter("@IDNO3_0014", SqlDbType.NVarChar, 20, ((pVO.IdNo3.Equals("") ? null : pVO.IdNo3)));
             p[index++] = createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, ((pChangeUser.LoginName.Equals("")) ? null : pChangeUser.LoginName));
-            p[index++] = createSqlParameter("@ID_0011_ADDRESS", SqlDbType.UniqueIdentifier, (pVO.Address == null ? null : ((object)pVO.Address.Id)));
-            p[index++] = createSqlParameter("@ID_0023_INST_SPEC", SqlDbType.UniqueIdentifier, (pVO.SpecializationType == null ? null : ((object)(pVO.SpecializationType.Id == Guid.Empty ? null : pVO.SpecializationType.Id))));
+            p[index++] = createSqlParameter("@ID_0011_ADDRESS", SqlDbType.UniqueIdentifier, (pVO.Address == null ? null : pVO.Address.Id));
+            p[index++] = createSqlParameter("@ID_0023_INST_SPEC", SqlDbType.UniqueIdentifier, (pVO.SpecializationType == null ? null : pVO.SpecializationType.Id == Guid.Empty ? null : pVO.SpecializationType.Id));
 
             // The returned row count is written into index but not checked, so save reports true
             // whenever no exception is thrown.

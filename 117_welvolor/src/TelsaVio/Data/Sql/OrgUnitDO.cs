@@ -654,7 +654,7 @@ namespace TelsaVio.Data.Sql
 			SqlHelper.ExecuteNonQuery("proc_T3804_TARGETGROUPORGUNITREL_save", parameters.ToArray());
 			// Only after ExecuteNonQuery returns does the parameter hold the procedure's output; a
 			// DBNull output makes this cast throw.
-			targetGroupAssignment.Id = (Guid)((DbParameter)parameters[0]).Value;
+			targetGroupAssignment.Id = (Guid)parameters[0].Value;
 
 			return targetGroupAssignment.Id;
 		}

@@ -390,7 +390,7 @@ namespace TelsaVio.Data.Sql
             {
                 // The casts assume Bu derives from BaseVO. Any other type throws
                 // InvalidCastException.
-                parameters[i++] = SqlHelper.createSqlParameter("@BUM", SqlDbType.UniqueIdentifier, ((BaseVO)csVO.Bu).Id);
+                parameters[i++] = SqlHelper.createSqlParameter("@BUM", SqlDbType.UniqueIdentifier, csVO.Bu.Id);
             }
             else
             {
@@ -491,8 +491,8 @@ namespace TelsaVio.Data.Sql
             SqlParameter[] parameters = new SqlParameter[2];
             // A new person sends NULL for its id. With loadFirstWorkplace the workplace id is NULL
             // too, and only the first row returned is used.
-            parameters[0] = SqlHelper.createSqlParameter("@ID_0010", SqlDbType.UniqueIdentifier, pPerson.IsNew ? DBNull.Value : (Object)pPerson.Id);
-            parameters[1] = SqlHelper.createSqlParameter("@ID_0017_WORKPLACE", SqlDbType.UniqueIdentifier, loadFirstWorkplace ? DBNull.Value : (Object)pWorkplace.Id);
+            parameters[0] = SqlHelper.createSqlParameter("@ID_0010", SqlDbType.UniqueIdentifier, pPerson.IsNew ? DBNull.Value : pPerson.Id);
+            parameters[1] = SqlHelper.createSqlParameter("@ID_0017_WORKPLACE", SqlDbType.UniqueIdentifier, loadFirstWorkplace ? DBNull.Value : pWorkplace.Id);
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_with_WORKPLACE_ids", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds.Tables[0].Rows.Count == 0)
             {
@@ -547,7 +547,7 @@ namespace TelsaVio.Data.Sql
             List<WorkplaceVO> retValue = new List<WorkplaceVO>();
 
             SqlParameter[] parameters = new SqlParameter[2];
-            parameters[0] = SqlHelper.createSqlParameter("@ID_0010", SqlDbType.UniqueIdentifier, pPerson.IsNew ? DBNull.Value : (Object)pPerson.Id);
+            parameters[0] = SqlHelper.createSqlParameter("@ID_0010", SqlDbType.UniqueIdentifier, pPerson.IsNew ? DBNull.Value : pPerson.Id);
             parameters[1] = SqlHelper.createSqlParameter("@IncludeDeleted", SqlDbType.Bit, loadDeactivated);
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_find_with_WORKPLACE_ids", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
@@ -583,7 +583,7 @@ namespace TelsaVio.Data.Sql
             // The id is an input/output parameter, and the value the procedure returns is copied
             // back into pVO.Id after the call.
             parameters.Add(SqlHelper.createSqlParameter("@ID_0010", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_PERSONTYPE", SqlDbType.UniqueIdentifier, pVO.Type == null || pVO.Type.Id == Guid.Empty ? null : (Object)pVO.Type.Id));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_PERSONTYPE", SqlDbType.UniqueIdentifier, pVO.Type == null || pVO.Type.Id == Guid.Empty ? null : pVO.Type.Id));
             parameters.Add(SqlHelper.createSqlParameter("@TITLE1_0010", SqlDbType.NVarChar, 100, pVO.TitleBefore));
             parameters.Add(SqlHelper.createSqlParameter("@TITLE2_0010", SqlDbType.NVarChar, 100, pVO.TitleAfter));
             parameters.Add(SqlHelper.createSqlParameter("@FNAME_0010", SqlDbType.NVarChar, 75, pVO.FirstName));
@@ -625,7 +625,7 @@ namespace TelsaVio.Data.Sql
         {
             var parameters = new List<SqlParameter>();
             parameters.Add(SqlHelper.createSqlParameter("@ID_0010", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_PERSONTYPE", SqlDbType.UniqueIdentifier, pVO.Type == null || pVO.Type.Id == Guid.Empty ? null : (Object)pVO.Type.Id));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_PERSONTYPE", SqlDbType.UniqueIdentifier, pVO.Type == null || pVO.Type.Id == Guid.Empty ? null : pVO.Type.Id));
             parameters.Add(SqlHelper.createSqlParameter("@TITLE1_0010", SqlDbType.NVarChar, 100, pVO.TitleBefore));
             parameters.Add(SqlHelper.createSqlParameter("@TITLE2_0010", SqlDbType.NVarChar, 100, pVO.TitleAfter));
             parameters.Add(SqlHelper.createSqlParameter("@FNAME_0010", SqlDbType.NVarChar, 75, pVO.FirstName));
@@ -694,7 +694,7 @@ namespace TelsaVio.Data.Sql
             var res = new List<PersonVO>();
             var parameters = new List<SqlParameter>();
             // A null or new manager sends NULL for the id.
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0010_PERSON", SqlDbType.UniqueIdentifier, manager == null || manager.IsNew ? null : (Object)manager.Id));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0010_PERSON", SqlDbType.UniqueIdentifier, manager == null || manager.IsNew ? null : manager.Id));
             parameters.Add(SqlHelper.createSqlParameter("@ONLY_REPS", SqlDbType.Bit, repsOnly));
             // The date parameter is only sent when it is supplied. Otherwise the procedure's
             // default applies.
@@ -716,7 +716,7 @@ namespace TelsaVio.Data.Sql
         public List<PersonVO> listRepresentatives(PersonVO pAreaManager)
         {
             SqlParameter parameter;
-            parameter = SqlHelper.createSqlParameter("@ID_0010_AREAMAN", SqlDbType.UniqueIdentifier, pAreaManager == null || pAreaManager.IsNew ? null : (Object)pAreaManager.Id);
+            parameter = SqlHelper.createSqlParameter("@ID_0010_AREAMAN", SqlDbType.UniqueIdentifier, pAreaManager == null || pAreaManager.IsNew ? null : pAreaManager.Id);
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0010_PERSON_list_Representatives", new SqlParameter[] { parameter }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             List<PersonVO> res = new List<PersonVO>();
             // A representative arrives once per org unit, so rows are folded into one PersonVO per

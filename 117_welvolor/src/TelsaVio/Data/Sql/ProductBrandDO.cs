@@ -100,7 +100,7 @@ namespace TelsaVio.Data.Sql
                 SqlHelper.createSqlParameter("@IDNO3_0601", SqlDbType.NVarChar, 20, BaseDO.getParameterValue(values.IdNo3)),
                 SqlHelper.createSqlParameter("@ID_0602_MOLECULE", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(values.Molecule)),
                 SqlHelper.createSqlParameter("@ID_5040_MANUFACTURER", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(values.Manufacturer)),
-                SqlHelper.createSqlParameter("@MYBRAND_0601", SqlDbType.NVarChar, 20, BaseDO.getParameterValue((object)values.MyBrand)),
+                SqlHelper.createSqlParameter("@MYBRAND_0601", SqlDbType.NVarChar, 20, BaseDO.getParameterValue(values.MyBrand)),
             };
         }
 

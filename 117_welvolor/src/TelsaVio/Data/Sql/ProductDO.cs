@@ -208,11 +208,11 @@ namespace TelsaVio.Data.Sql
 
                         SqlHelper.createSqlParameter( "@NO_0600", SqlDbType.NVarChar, 20, values.No ),
 
-                        SqlHelper.createSqlParameter( "@IDNO1_0600", SqlDbType.NVarChar, 20, values.IdNo1 == null || values.IdNo1.Equals("") ? (string) null : values.IdNo1),
+                        SqlHelper.createSqlParameter( "@IDNO1_0600", SqlDbType.NVarChar, 20, values.IdNo1 == null || values.IdNo1.Equals("") ?  null : values.IdNo1),
 
-                        SqlHelper.createSqlParameter( "@IDNO2_0600", SqlDbType.NVarChar, 20, values.IdNo2 == null || values.IdNo2.Equals("") ? (string)null : values.IdNo2),
+                        SqlHelper.createSqlParameter( "@IDNO2_0600", SqlDbType.NVarChar, 20, values.IdNo2 == null || values.IdNo2.Equals("") ? null : values.IdNo2),
 
-                        SqlHelper.createSqlParameter( "@IDNO3_0600", SqlDbType.NVarChar, 20, values.IdNo3== null || values.IdNo3.Equals("") ? (string)null : values.IdNo3),
+                        SqlHelper.createSqlParameter( "@IDNO3_0600", SqlDbType.NVarChar, 20, values.IdNo3== null || values.IdNo3.Equals("") ? null : values.IdNo3),
 
                         SqlHelper.createSqlParameter( "@DPH_0600", SqlDbType.Real, values.DPH ),
 

@@ -74,9 +74,9 @@ namespace TelsaVio.Data.Sql
 		public SettingVO FindSetting(Guid pOwnerId, SettingVO.KeyEnum pKey)
 		{
 			        SqlParameter[] parameters = new SqlParameter[2];
-            parameters[0] = SqlHelper.createSqlParameter("@ID_0001_OWNER",SqlDbType.UniqueIdentifier,(pOwnerId.Equals(Guid.Empty)? null : (object)pOwnerId));
+            parameters[0] = SqlHelper.createSqlParameter("@ID_0001_OWNER",SqlDbType.UniqueIdentifier,(pOwnerId.Equals(Guid.Empty)? null : pOwnerId));
             // A key that keyToDb cannot map is sent as null.
-            parameters[1] = SqlHelper.createSqlParameter("@KEY_0091",SqlDbType.NVarChar,(object)keyToDb(pKey));
+            parameters[1] = SqlHelper.createSqlParameter("@KEY_0091",SqlDbType.NVarChar, keyToDb(pKey));
             DataSet _DataSet = SqlHelper.ExecuteDataset("proc_T0091_SETTING_find_UserSetting", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			
 			if (_DataSet.Tables[0].Rows.Count == 0)
@@ -94,13 +94,13 @@ namespace TelsaVio.Data.Sql
              SqlParameter[] parameters = new SqlParameter[5];
              // InputOutput so the procedure can hand back the id; that returned value is written
              // back into pVO.Id after the call.
-             parameters[index++] = SqlHelper.createSqlParameter("@ID_0091", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier , (object)pVO.Id);
-             parameters[index++] = SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier , (object)pVO.OwnerId);
-             parameters[index++] = SqlHelper.createSqlParameter("@KEY_0091", SqlDbType.NVarChar, (object)keyToDb(pVO.Key));
-             parameters[index++] = SqlHelper.createSqlParameter("@VALUE_0091", SqlDbType.NVarChar, (object)pVO.Value);
+             parameters[index++] = SqlHelper.createSqlParameter("@ID_0091", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier , pVO.Id);
+             parameters[index++] = SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier , pVO.OwnerId);
+             parameters[index++] = SqlHelper.createSqlParameter("@KEY_0091", SqlDbType.NVarChar, keyToDb(pVO.Key));
+             parameters[index++] = SqlHelper.createSqlParameter("@VALUE_0091", SqlDbType.NVarChar, pVO.Value);
              // An empty login name is stored as null. A null pLoginName throws before any database
              // call.
-             parameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (object)(pLoginName.Equals("")? null : pLoginName));
+             parameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pLoginName.Equals("") ? null : pLoginName);
 
              // The affected-row count is not checked, so the method returns true whenever no
              // exception is raised.
@@ -117,11 +117,11 @@ namespace TelsaVio.Data.Sql
 		{
 			 int index = 0;
              SqlParameter[] parameters = new SqlParameter[5];
-             parameters[index++] = SqlHelper.createSqlParameter("@ID_0091", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier , (object)pVO.Id);
-             parameters[index++] = SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier , (object)pVO.OwnerId);
-             parameters[index++] = SqlHelper.createSqlParameter("@KEY_0091", SqlDbType.NVarChar, (object)keyToDb(pVO.Key));
-             parameters[index++] = SqlHelper.createSqlParameter("@VALUE_0091", SqlDbType.NVarChar, (object)pVO.Value);
-             parameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (object)(pLoginName.Equals("")? null : pLoginName));
+             parameters[index++] = SqlHelper.createSqlParameter("@ID_0091", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier , pVO.Id);
+             parameters[index++] = SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier , pVO.OwnerId);
+             parameters[index++] = SqlHelper.createSqlParameter("@KEY_0091", SqlDbType.NVarChar, keyToDb(pVO.Key));
+             parameters[index++] = SqlHelper.createSqlParameter("@VALUE_0091", SqlDbType.NVarChar, pVO.Value);
+             parameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pLoginName.Equals("") ? null : pLoginName);
 
              index = SqlHelper.ExecuteNonQuery("proc_T0091_SETTING_saveUnique", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			 pVO.Id = (Guid)parameters[0].Value;
@@ -329,11 +329,11 @@ namespace TelsaVio.Data.Sql
 		{
 			int index = 0;
              SqlParameter[] parameters = new SqlParameter[5];
-             parameters[index++] = SqlHelper.createSqlParameter("@ID_0091", SqlDbType.UniqueIdentifier , vo.Id.Equals(Guid.Empty)? null : (object)vo.Id);
-             parameters[index++] = SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier , vo.OwnerId.Equals(Guid.Empty)? null : (object)vo.OwnerId);
-             parameters[index++] = SqlHelper.createSqlParameter("@KEY_0091", SqlDbType.NVarChar, (object)keyToDb(vo.Key));
-             parameters[index++] = SqlHelper.createSqlParameter("@VALUE_0091", SqlDbType.NVarChar, (object)vo.Value);
-             parameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (object)(pChangeUser.LoginName.Equals("")? null : pChangeUser.LoginName));
+             parameters[index++] = SqlHelper.createSqlParameter("@ID_0091", SqlDbType.UniqueIdentifier , vo.Id.Equals(Guid.Empty)? null : vo.Id);
+             parameters[index++] = SqlHelper.createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier , vo.OwnerId.Equals(Guid.Empty)? null : vo.OwnerId);
+             parameters[index++] = SqlHelper.createSqlParameter("@KEY_0091", SqlDbType.NVarChar, keyToDb(vo.Key));
+             parameters[index++] = SqlHelper.createSqlParameter("@VALUE_0091", SqlDbType.NVarChar, vo.Value);
+             parameters[index++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
 
 			 index = SqlHelper.ExecuteNonQuery("proc_T0091_SETTING_save", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 			 // The cast assumes the procedure returned a Guid; a null returned id would throw

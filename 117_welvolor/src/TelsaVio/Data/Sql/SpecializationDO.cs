@@ -97,13 +97,13 @@ namespace TelsaVio.Data.Sql
 		public void Save(SpecializationVO vo, UserVO changeUser)
 		{
 			List<SqlParameter> paramList = new List<SqlParameter>();
-			paramList.Add(SqlHelper.createSqlParameter("@ID_1001", SqlDbType.UniqueIdentifier, (object)vo.Id));
-			paramList.Add(SqlHelper.createSqlParameter("@NAME_1001", SqlDbType.NVarChar, 250, (object)vo.SpecializationName));
-			paramList.Add(SqlHelper.createSqlParameter("@KEY_1001", SqlDbType.NVarChar, 20, (object)vo.Key));
-			paramList.Add(SqlHelper.createSqlParameter("@IDNO1_1001", SqlDbType.NVarChar, 20, (object)vo.IdNo1));
-			paramList.Add(SqlHelper.createSqlParameter("@IDNO2_1001", SqlDbType.NVarChar, 20, (object)vo.IdNo2));
-			paramList.Add(SqlHelper.createSqlParameter("@IDNO3_1001", SqlDbType.NVarChar, 20, (object)vo.IdNo3));
-			paramList.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (object)changeUser.LoginName));
+			paramList.Add(SqlHelper.createSqlParameter("@ID_1001", SqlDbType.UniqueIdentifier, vo.Id));
+			paramList.Add(SqlHelper.createSqlParameter("@NAME_1001", SqlDbType.NVarChar, 250, vo.SpecializationName));
+			paramList.Add(SqlHelper.createSqlParameter("@KEY_1001", SqlDbType.NVarChar, 20, vo.Key));
+			paramList.Add(SqlHelper.createSqlParameter("@IDNO1_1001", SqlDbType.NVarChar, 20, vo.IdNo1));
+			paramList.Add(SqlHelper.createSqlParameter("@IDNO2_1001", SqlDbType.NVarChar, 20, vo.IdNo2));
+			paramList.Add(SqlHelper.createSqlParameter("@IDNO3_1001", SqlDbType.NVarChar, 20, vo.IdNo3));
+			paramList.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, changeUser.LoginName));
 
 			SqlHelper.ExecuteNonQuery("proc_T1001_SPECIALIZATION_save", paramList.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
 		}

@@ -142,7 +142,7 @@ namespace TelsaVio.Data.Sql
             sqlParams.Add(createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pVO.Owner.Id));
             // DateTime.MinValue marks an unset date and is sent as NULL, since it lies below the
             // SQL datetime range (1753).
-            sqlParams.Add(createSqlParameter("@DATECLOSED_0301", SqlDbType.DateTime, (pVO.DateClosed == DateTime.MinValue ? null : (object)pVO.DateClosed)));
+            sqlParams.Add(createSqlParameter("@DATECLOSED_0301", SqlDbType.DateTime, (pVO.DateClosed == DateTime.MinValue ? null : pVO.DateClosed)));
             sqlParams.Add(createSqlParameter("@DATECOMPLETED_0301", SqlDbType.DateTime, getParameterValue(pVO.DateCompleted)));
             sqlParams.Add(createSqlParameter("@COMPLETED_0301", SqlDbType.Int, pVO.IsCompleted ? 1 : 0));
             sqlParams.Add(createSqlParameter("@CLOSED_0301", SqlDbType.Int, pVO.IsClosed ? 1 : 0));
@@ -213,8 +213,8 @@ namespace TelsaVio.Data.Sql
             sqlParams.Add(createSqlParameter("@ID_0301", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id));
             sqlParams.Add(createSqlParameter("@ID_0300_STDQNR", SqlDbType.UniqueIdentifier, pVO.StdQuestionaire.Id));
             sqlParams.Add(createSqlParameter("@ID_0001_OWNER", SqlDbType.UniqueIdentifier, pVO.Owner.Id));
-            sqlParams.Add(createSqlParameter("@DATECREATED_0301", SqlDbType.DateTime, (pVO.DateCreated == DateTime.MinValue ? null : (object)pVO.DateCreated)));
-            sqlParams.Add(createSqlParameter("@DATECLOSED_0301", SqlDbType.DateTime, (pVO.DateClosed == DateTime.MinValue ? null : (object)pVO.DateClosed)));
+            sqlParams.Add(createSqlParameter("@DATECREATED_0301", SqlDbType.DateTime, (pVO.DateCreated == DateTime.MinValue ? null : pVO.DateCreated)));
+            sqlParams.Add(createSqlParameter("@DATECLOSED_0301", SqlDbType.DateTime, (pVO.DateClosed == DateTime.MinValue ? null : pVO.DateClosed)));
             sqlParams.Add(createSqlParameter("@COMPLETED_0301", SqlDbType.Int, pVO.IsCompleted ? 1 : 0));
             sqlParams.Add(createSqlParameter("@CLOSED_0301", SqlDbType.Int, pVO.IsClosed ? 1 : 0));
             // The sync save stores only the compressed form; DATA_0301 is cleared so a stale

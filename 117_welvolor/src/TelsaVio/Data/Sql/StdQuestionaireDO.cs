@@ -192,9 +192,9 @@ namespace TelsaVio.Data.Sql
             // rather than as the all-zero value.
             SqlParameter[] param = { SqlHelper.createSqlParameter("@DATEACTIVE_0300", SqlDbType.DateTime, pActiveDate),
                                        SqlHelper.createSqlParameter("@OrgUnitIdList", SqlDbType.VarChar,8000, pOrgUnitIdList),
-                                       SqlHelper.createSqlParameter("@ID_1001_SPECIALIZATION",SqlDbType.UniqueIdentifier,pSpecializationId.Equals(Guid.Empty) ? null:(object)pSpecializationId),
-                                       SqlHelper.createSqlParameter("@ID_0023_ACTTYPE",SqlDbType.UniqueIdentifier,pActivityTypeId.Equals(Guid.Empty) ? null:(object)pActivityTypeId),
-                                       SqlHelper.createSqlParameter("@ID_0023_PERSONTYPE_USER",SqlDbType.UniqueIdentifier,pUserPersonTypeId.Equals(Guid.Empty) ? null:(object)pUserPersonTypeId)};
+                                       SqlHelper.createSqlParameter("@ID_1001_SPECIALIZATION",SqlDbType.UniqueIdentifier,pSpecializationId.Equals(Guid.Empty) ? null:pSpecializationId),
+                                       SqlHelper.createSqlParameter("@ID_0023_ACTTYPE",SqlDbType.UniqueIdentifier,pActivityTypeId.Equals(Guid.Empty) ? null:pActivityTypeId),
+                                       SqlHelper.createSqlParameter("@ID_0023_PERSONTYPE_USER",SqlDbType.UniqueIdentifier,pUserPersonTypeId.Equals(Guid.Empty) ? null:pUserPersonTypeId)};
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0300_STDQUESTIONAIRE_list_Available_for_OrgUnitsList",
                                                     param,
@@ -227,8 +227,8 @@ namespace TelsaVio.Data.Sql
             param.Add(SqlHelper.createSqlParameter("@DESCR_0300", SqlDbType.NVarChar, 1000, pVO.Description.Equals("") ? null : pVO.Description));
             // DateTime.MinValue marks an unset date and is sent as NULL, mirroring how a missing
             // value is represented after loading.
-            param.Add(SqlHelper.createSqlParameter("@DATEACTIVEFROM_0300", SqlDbType.DateTime, pVO.DateActiveFrom == DateTime.MinValue ? null : (object)pVO.DateActiveFrom));
-            param.Add(SqlHelper.createSqlParameter("@DATEACTIVETO_0300", SqlDbType.DateTime, pVO.DateActiveTo == DateTime.MinValue ? null : (object)pVO.DateActiveTo));
+            param.Add(SqlHelper.createSqlParameter("@DATEACTIVEFROM_0300", SqlDbType.DateTime, pVO.DateActiveFrom == DateTime.MinValue ? null : pVO.DateActiveFrom));
+            param.Add(SqlHelper.createSqlParameter("@DATEACTIVETO_0300", SqlDbType.DateTime, pVO.DateActiveTo == DateTime.MinValue ? null : pVO.DateActiveTo));
             param.Add(SqlHelper.createSqlParameter("@ACTIVE_0300", SqlDbType.Int, pVO.IsActive == false ? 0 : 1));
             param.Add(SqlHelper.createSqlParameter("@MANDATORY_0300", SqlDbType.Int, pVO.IsMandatory == false ? 0 : 1));
             param.Add(SqlHelper.createSqlParameter("@CLOSED_0300", SqlDbType.Int, pVO.IsClosed == false ? 0 : 1));
@@ -245,7 +245,7 @@ namespace TelsaVio.Data.Sql
             param.Add(SqlHelper.createSqlParameter("@PERSINSTTYPE_IDLST_0300", SqlDbType.VarChar, buildIdList(pVO.PersonInstitutionTypes)));
             param.Add(SqlHelper.createSqlParameter("@VISITFREQUENCY_LST_0300", SqlDbType.VarChar, buildList(pVO.Frequency, ';')));
             // A missing type or an empty type id is both written as NULL.
-            param.Add(SqlHelper.createSqlParameter("@ID_0023_QNRTYPE", SqlDbType.UniqueIdentifier, pVO.StdQnrType == null || pVO.StdQnrType.Id == Guid.Empty ? null : (object)pVO.StdQnrType.Id));
+            param.Add(SqlHelper.createSqlParameter("@ID_0023_QNRTYPE", SqlDbType.UniqueIdentifier, pVO.StdQnrType == null || pVO.StdQnrType.Id == Guid.Empty ? null : pVO.StdQnrType.Id));
             param.Add(SqlHelper.createSqlParameter("@SORDER_0300", SqlDbType.Int, pVO.Sorder));
             
             
@@ -286,7 +286,7 @@ namespace TelsaVio.Data.Sql
             List<StdQuestionaireVO> _list = new List<StdQuestionaireVO>();
             int idx = 0;
             SqlParameter[] param = new SqlParameter[3];
-            param[idx++] = SqlHelper.createSqlParameter("@ID_0100_BU", ParameterDirection.Input, SqlDbType.UniqueIdentifier, pBU != System.Guid.Empty ? (object)pBU : null);
+            param[idx++] = SqlHelper.createSqlParameter("@ID_0100_BU", ParameterDirection.Input, SqlDbType.UniqueIdentifier, pBU != System.Guid.Empty ? pBU : null);
             param[idx++] = SqlHelper.createSqlParameter("@DATE_FROM", ParameterDirection.Input, SqlDbType.DateTime, pDateFrom);
             // One day is added so the whole end day is included, e.g. a 5 March end date is sent
             // as 6 March 00:00.

@@ -88,7 +88,7 @@ namespace TelsaVio.Data.Sql
                 param[idx++] = SqlHelper.createSqlParameter("@ID_0080", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id);
                 param[idx++] = SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, pVO.Owner.Id);
                 param[idx++] = SqlHelper.createSqlParameter("@START_0080", SqlDbType.DateTime, pVO.DateStart);
-                param[idx++] = SqlHelper.createSqlParameter("@END_0080", SqlDbType.DateTime, pVO.DateEnd == DateTime.MinValue ? null : (object)pVO.DateEnd);
+                param[idx++] = SqlHelper.createSqlParameter("@END_0080", SqlDbType.DateTime, pVO.DateEnd == DateTime.MinValue ? null : pVO.DateEnd);
                 param[idx++] = SqlHelper.createSqlParameter("@STATUS_0080", SqlDbType.VarChar, 20, mapStatusEnum(pVO.Status));
                 param[idx++] = SqlHelper.createSqlParameter("@DIRECTION_0080", SqlDbType.VarChar, 20, mapDirectionEnum(pVO.Direction));
                 param[idx++] = SqlHelper.createSqlParameter("@DATA_0080", SqlDbType.NText, pVO.Data.Equals("") ? null : pVO.Data);

@@ -74,9 +74,9 @@ namespace TelsaVio.Data.Sql
             param[idx++] = SqlHelper.createSqlParameter("@ID_0081", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id);
             param[idx++] = SqlHelper.createSqlParameter("@ID_0080_SYNCSESSION", SqlDbType.UniqueIdentifier, pVO.Session.Id);
             param[idx++] = SqlHelper.createSqlParameter("@ID_0002_BETYPE", SqlDbType.Int, getBeTypeId(pVO.ValObj));
-            param[idx++] = SqlHelper.createSqlParameter("@ID_0001_BE_FIRST", SqlDbType.UniqueIdentifier, pVO.FirstId == System.Guid.Empty ? null : (object)pVO.FirstId);
-            param[idx++] = SqlHelper.createSqlParameter("@ID_0001_BE_LAST", SqlDbType.UniqueIdentifier, pVO.LastId == System.Guid.Empty ? null : (object)pVO.LastId);
-            param[idx++] = SqlHelper.createSqlParameter("@CHANGEDATE_0001_LAST", SqlDbType.DateTime, pVO.DateLastChange==DateTime.MinValue?null:(object) pVO.DateLastChange);
+            param[idx++] = SqlHelper.createSqlParameter("@ID_0001_BE_FIRST", SqlDbType.UniqueIdentifier, pVO.FirstId == System.Guid.Empty ? null : pVO.FirstId);
+            param[idx++] = SqlHelper.createSqlParameter("@ID_0001_BE_LAST", SqlDbType.UniqueIdentifier, pVO.LastId == System.Guid.Empty ? null : pVO.LastId);
+            param[idx++] = SqlHelper.createSqlParameter("@CHANGEDATE_0001_LAST", SqlDbType.DateTime, pVO.DateLastChange==DateTime.MinValue?null: pVO.DateLastChange);
             param[idx++] = SqlHelper.createSqlParameter("@RECORDSCNT_0081", SqlDbType.Int, pVO.RecordsCount);
             param[idx++] = SqlHelper.createSqlParameter("@STATUS_0081", SqlDbType.VarChar, 20, mapStatusEnum(pVO.Status));
             // Data must not be null, because .Equals is called on it; an empty string is stored as

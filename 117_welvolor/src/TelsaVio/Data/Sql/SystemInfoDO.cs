@@ -744,8 +744,8 @@ namespace TelsaVio.Data.Sql {
     public void WsLogAdd(WebServiceLogEntry pNewEntry) {
       SqlParameter[] param = new SqlParameter[] {
         SqlHelper.createSqlParameter("@ID_9001", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pNewEntry.Id),
-        SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, (pNewEntry.UserId == Guid.Empty) ? null : (object) pNewEntry.UserId),
-        SqlHelper.createSqlParameter("@TOKEN_9001", SqlDbType.UniqueIdentifier, (pNewEntry.TokenId == Guid.Empty) ? null : (object) pNewEntry.TokenId),
+        SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, (pNewEntry.UserId == Guid.Empty) ? null :  pNewEntry.UserId),
+        SqlHelper.createSqlParameter("@TOKEN_9001", SqlDbType.UniqueIdentifier, (pNewEntry.TokenId == Guid.Empty) ? null :  pNewEntry.TokenId),
         SqlHelper.createSqlParameter("@LOGIN_9001", SqlDbType.NVarChar, 50, pNewEntry.UserLogin),
         SqlHelper.createSqlParameter("@COMPONENT_9001", SqlDbType.VarChar, 50, pNewEntry.Component),
         SqlHelper.createSqlParameter("@METHOD_9001", SqlDbType.VarChar, 150, pNewEntry.Method),
@@ -764,7 +764,7 @@ namespace TelsaVio.Data.Sql {
           getParameterValue(pNewEntry.UserId)),
         SqlHelper.createSqlParameter("@ID_0002_BETYPE", SqlDbType.Int, getBeTypeId(pNewEntry.ValueObject)),
         SqlHelper.createSqlParameter("@DS_9003", SqlDbType.Image, pNewEntry.DataC.Length, pNewEntry.DataC),
-        SqlHelper.createSqlParameter("@SYNCID_9003", SqlDbType.UniqueIdentifier, syncId.Equals(Guid.Empty)? null : (object) syncId),
+        SqlHelper.createSqlParameter("@SYNCID_9003", SqlDbType.UniqueIdentifier, syncId.Equals(Guid.Empty)? null :  syncId),
         SqlHelper.createSqlParameter("@IS_CHUNK", SqlDbType.Bit,  isChunk? 1:0),
       };
       SqlHelper.ExecuteNonQuery("proc_T9003_USERDATA_add", param);
@@ -792,7 +792,7 @@ namespace TelsaVio.Data.Sql {
         SqlHelper.createSqlParameter("@ID_9002", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier,
           pUserInfo.Id),
         SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier,
-          (pUserInfo.UserId == Guid.Empty) ? null : (object) pUserInfo.UserId),
+          (pUserInfo.UserId == Guid.Empty) ? null :  pUserInfo.UserId),
         SqlHelper.createSqlParameter("@LOGIN_9002", SqlDbType.NVarChar, 50, pUserInfo.UserLogin),        
         SqlHelper.createSqlParameter("@WINCLIENTVERSION_9002", SqlDbType.VarChar, 20, pUserInfo.WinClientVersion),
         SqlHelper.createSqlParameter("@DBVERSION_9002", SqlDbType.VarChar, 20, pUserInfo.DatabaseVersion),
@@ -819,7 +819,7 @@ namespace TelsaVio.Data.Sql {
         SqlHelper.createSqlParameter("@ID_9002", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier,
           pUserInfo.Id),
         SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier,
-          (pUserInfo.UserId == Guid.Empty) ? null : (object) pUserInfo.UserId),
+          (pUserInfo.UserId == Guid.Empty) ? null :  pUserInfo.UserId),
         SqlHelper.createSqlParameter("@LOGIN_9002", SqlDbType.NVarChar, 50, pUserInfo.UserLogin),        
         SqlHelper.createSqlParameter("@LASTDATASYNC_9002", SqlDbType.DateTime, pUserInfo.LastSyncDate),
       };
@@ -834,7 +834,7 @@ namespace TelsaVio.Data.Sql {
         SqlHelper.createSqlParameter("@ID_9002", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier,
           pUserInfo.Id),
         SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier,
-          (pUserInfo.UserId == Guid.Empty) ? null : (object) pUserInfo.UserId),
+          (pUserInfo.UserId == Guid.Empty) ? null :  pUserInfo.UserId),
         SqlHelper.createSqlParameter("@LOGIN_9002", SqlDbType.NVarChar, 50, pUserInfo.UserLogin),        
         SqlHelper.createSqlParameter("@WINCLIENTASMBLIES_9002", SqlDbType.NText, 
           pUserInfo.WinClientAssemblies.Length+1, pUserInfo.WinClientAssemblies),
@@ -1131,7 +1131,7 @@ namespace TelsaVio.Data.Sql {
     #endregion
 
     public List<Guid> LoadExpenseDiaryHiddenTypes() {
-      var hiddenTypesStr = findValue("ED_HIDDENTYPES") as string;
+      var hiddenTypesStr = findValue("ED_HIDDENTYPES");
       if (hiddenTypesStr == null) {
         return null;
       }

@@ -160,7 +160,7 @@ namespace TelsaVio.Data.Sql
                 SqlHelper.createSqlParameter("@ID_0005", SqlDbType.UniqueIdentifier, values.Id),
                 SqlHelper.createSqlParameter("@ID_0007_TAG", SqlDbType.UniqueIdentifier, values.TagId),      
                 SqlHelper.createSqlParameter("@ID_0090_USER", SqlDbType.UniqueIdentifier, values.UserId),     
-                SqlHelper.createSqlParameter("@VALIDFROM_0005", SqlDbType.DateTime, values.ValidFrom == DateTime.MinValue ? (object)DBNull.Value : values.ValidFrom),      
+                SqlHelper.createSqlParameter("@VALIDFROM_0005", SqlDbType.DateTime, values.ValidFrom == DateTime.MinValue ? DBNull.Value : values.ValidFrom),      
                 SqlHelper.createSqlParameter("@VALIDTO_0005", SqlDbType.DateTime, values.ValidTo)     
             };
         }

@@ -476,7 +476,7 @@ namespace TelsaVio.Data.Sql
             {
                 // Relies on every returned row having KEY_0024. A missing column throws
                 // ArgumentException, and a group without a class gives null here.
-                TypeVO vo = (TypeVO)TypeDO.mapTypeGroupVO(TypeDO.mapTypeGroup(dr["KEY_0024"].ToString()));
+                TypeVO vo = TypeDO.mapTypeGroupVO(TypeDO.mapTypeGroup(dr["KEY_0024"].ToString()));
                 populateVO(vo, dr);
                 resList.Add(vo);
             }

@@ -77,7 +77,7 @@ namespace TelsaVio.Data.Sql
 					}
 				}
 			}
-			((BaseVO)vo).IsLoaded = populateBaseVO;
+            vo.IsLoaded = populateBaseVO;
 		}
 
 		public bool find(UpdateRequestVO vo)

@@ -84,7 +84,7 @@ namespace TelsaVio.Data.Sql
 			SqlParameter[] parameterArray;
 			parameterArray = new SqlParameter[2]
 				{
-					SqlHelper.createSqlParameter("@ID_0001_OWNER",	SqlDbType.UniqueIdentifier,	(System.Guid)pOwnerId),
+					SqlHelper.createSqlParameter("@ID_0001_OWNER",	SqlDbType.UniqueIdentifier, pOwnerId),
 					SqlHelper.createSqlParameter("@KEY_0091",	SqlDbType.NVarChar,	keyToDb(pKey))
 				};
 			DataSet ds;

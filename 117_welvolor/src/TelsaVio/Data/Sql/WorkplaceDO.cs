@@ -259,9 +259,9 @@ namespace TelsaVio.Data.Sql
                                                                 pVO.Institution.Id));
             args.Add(SqlHelper.createSqlParameter("@ID_0011_ADDRESS", SqlDbType.UniqueIdentifier, pVO.Address.Id));
             args.Add(SqlHelper.createSqlParameter("@ID_0015_POSITION", SqlDbType.UniqueIdentifier,
-                                                                pVO.Position == null ? null : (object)pVO.Position.Id));
+                                                                pVO.Position == null ? null : pVO.Position.Id));
             args.Add(SqlHelper.createSqlParameter("@ID_0014_INSTUNIT", SqlDbType.UniqueIdentifier,
-                                                                pVO.InstitutionUnit == null ? null : (object)pVO.InstitutionUnit.Id));
+                                                                pVO.InstitutionUnit == null ? null : pVO.InstitutionUnit.Id));
 
             args.Add(SqlHelper.createSqlParameter("@PRIMARY_0017", SqlDbType.Int, pVO.Primary));
             // The data column is always sent as NULL from this method.
@@ -279,13 +279,13 @@ namespace TelsaVio.Data.Sql
             // an Id that would point at nothing.
             args.Add(SqlHelper.createSqlParameter("@ID_1001_SPEC1", SqlDbType.UniqueIdentifier,
                                                   pVO.Specialization1 == null || pVO.Specialization1.IsNew ?
-                                                  null : (object)pVO.Specialization1.Id));
+                                                  null : pVO.Specialization1.Id));
             args.Add(SqlHelper.createSqlParameter("@ID_1001_SPEC2", SqlDbType.UniqueIdentifier,
                                                   pVO.Specialization2 == null || pVO.Specialization2.IsNew ?
-                                                  null : (object)pVO.Specialization2.Id));
+                                                  null : pVO.Specialization2.Id));
             args.Add(SqlHelper.createSqlParameter("@ID_1001_SPEC3", SqlDbType.UniqueIdentifier,
                                                   pVO.Specialization3 == null || pVO.Specialization3.IsNew ?
-                                                  null : (object)pVO.Specialization3.Id));
+                                                  null : pVO.Specialization3.Id));
             
             args.Add(SqlHelper.createSqlParameter("@ID_0015_POSITION2", SqlDbType.UniqueIdentifier, getParameterValue(pVO.Position2)));
             args.Add(SqlHelper.createSqlParameter("@ID_0015_POSITION3", SqlDbType.UniqueIdentifier, getParameterValue(pVO.Position3)));
@@ -386,9 +386,9 @@ namespace TelsaVio.Data.Sql
                                                             pVO.Institution.Id));
             args.Add(SqlHelper.createSqlParameter("@ID_0011_ADDRESS", SqlDbType.UniqueIdentifier, pVO.Address.Id));
             args.Add(SqlHelper.createSqlParameter("@ID_0015_POSITION", SqlDbType.UniqueIdentifier,
-                                                            pVO.Position == null ? null : (object)pVO.Position.Id));
+                                                            pVO.Position == null ? null : pVO.Position.Id));
             args.Add(SqlHelper.createSqlParameter("@ID_0014_INSTUNIT", SqlDbType.UniqueIdentifier,
-                                                            pVO.InstitutionUnit == null ? null : (object)pVO.InstitutionUnit.Id));
+                                                            pVO.InstitutionUnit == null ? null : pVO.InstitutionUnit.Id));
 
             args.Add(SqlHelper.createSqlParameter("@PRIMARY_0017", SqlDbType.Int, pVO.Primary));
             args.Add(SqlHelper.createSqlParameter("@DATA_0017", SqlDbType.NVarChar, 4000, null));
@@ -404,18 +404,18 @@ namespace TelsaVio.Data.Sql
                                                           pVO.ChangedUser));
             args.Add(SqlHelper.createSqlParameter("@ID_1001_SPEC1", SqlDbType.UniqueIdentifier,
                                                   pVO.Specialization1 == null || pVO.Specialization1.IsNew ?
-                                                  null : (object)pVO.Specialization1.Id));
+                                                  null : pVO.Specialization1.Id));
             args.Add(SqlHelper.createSqlParameter("@ID_1001_SPEC2", SqlDbType.UniqueIdentifier,
                                                   pVO.Specialization2 == null || pVO.Specialization2.IsNew ?
-                                                  null : (object)pVO.Specialization2.Id));
+                                                  null : pVO.Specialization2.Id));
             args.Add(SqlHelper.createSqlParameter("@ID_1001_SPEC3", SqlDbType.UniqueIdentifier,
                                                   pVO.Specialization3 == null || pVO.Specialization3.IsNew ?
-                                                  null : (object)pVO.Specialization3.Id));
+                                                  null : pVO.Specialization3.Id));
             
             args.Add(SqlHelper.createSqlParameter("@SORDER_0017", SqlDbType.Int, pVO.SortOrder));
             args.Add(SqlHelper.createSqlParameter("@ADDDATE_0001", SqlDbType.DateTime, getParameterValue(pVO.CreatedDate)));
             args.Add(SqlHelper.createSqlParameter("@ADDUSER_0001", SqlDbType.NVarChar, 50, pVO.CreatedUser));
-            args.Add(SqlHelper.createSqlParameter("@CHANGEDATE_0001", SqlDbType.DateTime, getParameterValue((object)pVO.ChangedDate)));
+            args.Add(SqlHelper.createSqlParameter("@CHANGEDATE_0001", SqlDbType.DateTime, getParameterValue(pVO.ChangedDate)));
             args.Add(SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, pVO.Flag));
             args.Add(SqlHelper.createSqlParameter("@ORIGIN_0001", SqlDbType.Char, 1, pVO.convertOriginToChar(pVO.Origin)));
 

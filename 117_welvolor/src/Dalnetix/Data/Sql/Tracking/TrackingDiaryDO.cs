@@ -472,7 +472,7 @@ namespace dalnetix.Data.Sql.Tracking
 
             SqlHelper.ExecuteNonQuery("proc_T3053_TRACKINGVALUE_save", parameters.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
         
-            pVO.Id = (Guid)((SqlParameter)parameters[0]).Value;
+            pVO.Id = (Guid)parameters[0].Value;
         }
 
         public void saveTrackingEntryVO(TrackingEntryVO pVO, UserVO pChangeUser)
@@ -491,7 +491,7 @@ namespace dalnetix.Data.Sql.Tracking
 
             SqlHelper.ExecuteNonQuery("proc_T3052_TRACKINGENTRY_save", parameters.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
         
-            pVO.Id = (Guid)((SqlParameter)parameters[0]).Value;
+            pVO.Id = (Guid)parameters[0].Value;
         }
 
         protected override List<SqlParameter> PrepareSaveParameters(TrackingDiaryVO values)
@@ -531,7 +531,7 @@ namespace dalnetix.Data.Sql.Tracking
 
             SqlHelper.ExecuteNonQuery("proc_T3053_TRACKINGVALUE_save_sync", parameters.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
-            pVO.Id = (Guid)((SqlParameter)parameters[0]).Value;
+            pVO.Id = (Guid)parameters[0].Value;
 
             return true;
         }
@@ -559,7 +559,7 @@ namespace dalnetix.Data.Sql.Tracking
 
             SqlHelper.ExecuteNonQuery("proc_T3052_TRACKINGENTRY_save_sync", parameters.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
-            pVO.Id = (Guid)((SqlParameter)parameters[0]).Value;
+            pVO.Id = (Guid)parameters[0].Value;
 
             return true;
         }
@@ -623,7 +623,7 @@ namespace dalnetix.Data.Sql.Tracking
 
             SqlHelper.ExecuteNonQuery("proc_T3054_TRACKINGBALANCE_save_sync", parameters.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
-            pVO.Id = (Guid)((SqlParameter)parameters[0]).Value;
+            pVO.Id = (Guid)parameters[0].Value;
 
             return true;
         }
@@ -691,7 +691,7 @@ namespace dalnetix.Data.Sql.Tracking
 
             SqlHelper.ExecuteNonQuery("proc_T3053_TRACKINGVALUE_delete", parameters.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
         
-            pVO.Id = (Guid)((SqlParameter)parameters[0]).Value;
+            pVO.Id = (Guid)parameters[0].Value;
         }
 
         public double GetTrackingValuesSum(TrackingValueVO pTrackingValue, System.Guid pEDEntryTrackingSystemId)

@@ -287,7 +287,7 @@ namespace dalnetix.Data.Sql.Warehouse
             // back after execution.
             parameters.Add(SqlHelper.createSqlParameter("@ID_3700", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id));
             // DateTime.MinValue means "not closed" and is stored as NULL.
-            parameters.Add(SqlHelper.createSqlParameter("@CLOSEDDATE_3700", SqlDbType.DateTime, ((pVO.ClosedDate == DateTime.MinValue) ? null : (object)pVO.ClosedDate)));
+            parameters.Add(SqlHelper.createSqlParameter("@CLOSEDDATE_3700", SqlDbType.DateTime, ((pVO.ClosedDate == DateTime.MinValue) ? null : pVO.ClosedDate)));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0023_WAREHOUSETYPE", SqlDbType.UniqueIdentifier, ((pVO.Type == null) ? (Guid?)null : pVO.Type.Id)));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, ((pVO.Owner == null) ? (Guid?)null : pVO.Owner.Id)));
             parameters.Add(SqlHelper.createSqlParameter("@STATUS_3700", SqlDbType.NVarChar, WarehouseStatusMapper.ToString(pVO.Status)));
@@ -296,7 +296,7 @@ namespace dalnetix.Data.Sql.Warehouse
             SqlHelper.ExecuteNonQuery("proc_T3700_WAREHOUSE_save", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // parameters[0] must stay the @ID_3700 parameter, or the wrong value is read back as
             // the id.
-            pVO.Id = (Guid)((SqlParameter)parameters[0]).Value;
+            pVO.Id = (Guid)parameters[0].Value;
             return true;
         }
 
@@ -306,7 +306,7 @@ namespace dalnetix.Data.Sql.Warehouse
             // source system's values are kept.
             var parameters = new SqlParameter[] {
                 SqlHelper.createSqlParameter( "@ID_3700", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id),
-                SqlHelper.createSqlParameter("@CLOSEDDATE_3700", SqlDbType.DateTime, ((pVO.ClosedDate == DateTime.MinValue ) ? null : (object) pVO.ClosedDate)),
+                SqlHelper.createSqlParameter("@CLOSEDDATE_3700", SqlDbType.DateTime, ((pVO.ClosedDate == DateTime.MinValue ) ? null :  pVO.ClosedDate)),
                 SqlHelper.createSqlParameter("@ID_0023_WAREHOUSETYPE", SqlDbType.UniqueIdentifier, ((pVO.Type==null) ? (Guid?)null : pVO.Type.Id)),
                 SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, ((pVO.Owner == null) ? (Guid?)null : pVO.Owner.Id)),
                 SqlHelper.createSqlParameter("@STATUS_3700", SqlDbType.NVarChar, WarehouseStatusMapper.ToString(pVO.Status)),
@@ -320,7 +320,7 @@ namespace dalnetix.Data.Sql.Warehouse
 
             SqlHelper.ExecuteNonQuery("proc_T3700_WAREHOUSE_save_sync", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // Relies on @ID_3700 staying first in the array.
-            pVO.Id = (Guid)((SqlParameter)parameters[0]).Value;
+            pVO.Id = (Guid)parameters[0].Value;
             return true;
         }
 

@@ -135,8 +135,8 @@ namespace dalnetix.Data.Sql.Warehouse
             SqlParameter[] param =
                 {
                     SqlHelper.createSqlParameter("@ID_0001_REFBE", SqlDbType.UniqueIdentifier, pReferencedObjectId),
-					SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, pDateFrom.Equals(DateTime.MinValue) ? null : (object) pDateFrom),
-					SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, pDateTo.Equals(DateTime.MinValue) ? null : (object) pDateTo)
+					SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, pDateFrom.Equals(DateTime.MinValue) ? null :  pDateFrom),
+					SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, pDateTo.Equals(DateTime.MinValue) ? null :  pDateTo)
                 };
             return SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_counts_by_RefBe", param, CommandType.StoredProcedure, COMMAND_TIMEOUT);
         }
@@ -392,7 +392,7 @@ namespace dalnetix.Data.Sql.Warehouse
 				{
 					case "ID_3713": vo.Id = (Guid)dr[c]; break;
 					case "DATA_3713": vo.Template = (Byte[])dr[c]; break;
-					case "NAME_3713": vo.Name = (String)dr[c].ToString(); break;
+					case "NAME_3713": vo.Name = dr[c].ToString(); break;
 					case "SORDER_3713": vo.Sorder = (Int32)dr[c]; break;
 					case "MAXITEMSCOUNT_3713": vo.MaxItemsCount = (Int32)dr[c]; break;
 				}
@@ -465,7 +465,7 @@ namespace dalnetix.Data.Sql.Warehouse
             var fromDateParam = SqlHelper.createSqlParameter("@TRANSFERDATEFROM_3710", SqlDbType.DateTime, BaseDO.getParameterValue(pFromDate));
             var toDateParam = SqlHelper.createSqlParameter("@TRANSFERDATETO_3710", SqlDbType.DateTime, BaseDO.getParameterValue(pToDate));
             // Guid.Empty means no owner filter and is sent as NULL.
-            var userParam = SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, (pUserId == Guid.Empty ? (Guid?) null : (Guid?) pUserId));
+            var userParam = SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, (pUserId == Guid.Empty ? null : (Guid?) pUserId));
             var ds = SqlHelper.ExecuteDataset("proc_T3710_WHTRANSACTION_listByDateRangeAndOwner", new[] { fromDateParam, toDateParam, userParam }, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {

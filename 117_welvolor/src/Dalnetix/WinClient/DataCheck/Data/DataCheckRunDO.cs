@@ -120,7 +120,7 @@ namespace Dalnetix.WinClient.DataCheck.Data
 
                     SqlHelper.createSqlParameter("@ID_9501_CLIENT",
                         SqlDbType.UniqueIdentifier,
-                        getParameterValue((object)values.SyncClientId)),
+                        getParameterValue(values.SyncClientId)),
 
                     SqlHelper.createSqlParameter("@ID_0023_SECTION",
                         SqlDbType.UniqueIdentifier,
@@ -128,7 +128,7 @@ namespace Dalnetix.WinClient.DataCheck.Data
 
                     SqlHelper.createSqlParameter("@PARAMETERS_0189",
                         SqlDbType.Xml,
-                        (values.SerializedParameters ?? SaveParametersDictionary((Dictionary<string, object>)values.ActualParameters))),
+                        (values.SerializedParameters ?? SaveParametersDictionary(values.ActualParameters))),
 
                     SqlHelper.createSqlParameter("@ID_0023_SCHEDULE_TYPE",
                         SqlDbType.UniqueIdentifier,

@@ -150,9 +150,9 @@ namespace Dalnetix.WinClient.DataCheck.Data
             // The indexes 2, 3 and 4 are the list positions of the output parameters, so
             // reordering the Add calls above breaks this mapping. A DBNull output turns into an
             // empty string, not null.
-            customScript = ((System.Data.Common.DbParameter)l[2]).Value.ToString();
-            sqlScript = ((System.Data.Common.DbParameter)l[3]).Value.ToString();
-            salesDataScript = ((System.Data.Common.DbParameter)l[4]).Value.ToString();
+            customScript = l[2].Value.ToString();
+            sqlScript = l[3].Value.ToString();
+            salesDataScript = l[4].Value.ToString();
         }
 
         public static DataCheckStatus String2DataCheckStatus(string status)

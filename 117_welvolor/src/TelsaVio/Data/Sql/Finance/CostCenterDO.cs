@@ -383,7 +383,7 @@ namespace TelsaVio.Data.Sql.Finance
             ArrayList l = new ArrayList();
             SqlParameter[] sqlParams = new SqlParameter[1];
             // An empty number is sent as DBNull.
-            sqlParams[0] = SqlHelper.createSqlParameter("@NO_0700", SqlDbType.VarChar, pNo != String.Empty ? (object)pNo : (object)DBNull.Value);
+            sqlParams[0] = SqlHelper.createSqlParameter("@NO_0700", SqlDbType.VarChar, pNo != String.Empty ? pNo : DBNull.Value);
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_list_duplicates", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
@@ -439,7 +439,7 @@ namespace TelsaVio.Data.Sql.Finance
             SqlParameter[] sqlParams = new SqlParameter[2];
             // A null or unsaved reference object is sent as NULL instead of an id it does not have
             // yet.
-            sqlParams[0] = SqlHelper.createSqlParameter("@ID_0001_REFOBJ", SqlDbType.UniqueIdentifier, pRefObj == null || pRefObj.IsNew ? null : (object)pRefObj.Id);
+            sqlParams[0] = SqlHelper.createSqlParameter("@ID_0001_REFOBJ", SqlDbType.UniqueIdentifier, pRefObj == null || pRefObj.IsNew ? null : pRefObj.Id);
             sqlParams[1] = SqlHelper.createSqlParameter("@REFERENCE_DATE", SqlDbType.DateTime, !pReferenceDate.HasValue ? null : (object)pReferenceDate);
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_for_Alloc_Ref", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
@@ -463,7 +463,7 @@ namespace TelsaVio.Data.Sql.Finance
             ArrayList l = new ArrayList();
             // A null or unsaved cost center is sent as NULL. The user read from each row is kept
             // as it is.
-            var cparam = SqlHelper.createSqlParameter("@ID_0001_BREFOBJ", SqlDbType.UniqueIdentifier, costCenter == null || costCenter.IsNew ? null : (object)costCenter.Id);
+            var cparam = SqlHelper.createSqlParameter("@ID_0001_BREFOBJ", SqlDbType.UniqueIdentifier, costCenter == null || costCenter.IsNew ? null : costCenter.Id);
             SqlParameter[] sqlParams = new SqlParameter[] { cparam };
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_for_Alloc_Ref_AT", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
@@ -481,7 +481,7 @@ namespace TelsaVio.Data.Sql.Finance
             ArrayList l = new ArrayList();
 
             SqlParameter[] sqlParams = new SqlParameter[1];
-            sqlParams[0] = SqlHelper.createSqlParameter("@ID_0001_REFOBJ", SqlDbType.UniqueIdentifier, pRefObj == null || pRefObj.IsNew ? null : (object)pRefObj.Id);
+            sqlParams[0] = SqlHelper.createSqlParameter("@ID_0001_REFOBJ", SqlDbType.UniqueIdentifier, pRefObj == null || pRefObj.IsNew ? null : pRefObj.Id);
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0700_COSTCENTER_find_for_Alloc_Ref_historical_only", sqlParams, CommandType.StoredProcedure, COMMAND_TIMEOUT);
 
@@ -503,7 +503,7 @@ namespace TelsaVio.Data.Sql.Finance
             var l = new ArrayList();
 
             SqlParameter[] sqlParams = new SqlParameter[3];
-            sqlParams[0] = SqlHelper.createSqlParameter("@ID_0001_REFOBJ", SqlDbType.UniqueIdentifier, pRefObj == null || pRefObj.IsNew ? null : (object)pRefObj.Id);
+            sqlParams[0] = SqlHelper.createSqlParameter("@ID_0001_REFOBJ", SqlDbType.UniqueIdentifier, pRefObj == null || pRefObj.IsNew ? null : pRefObj.Id);
             sqlParams[1] = SqlHelper.createSqlParameter("@DATE_FROM", SqlDbType.DateTime, !pDateFrom.HasValue ? null : (object)pDateFrom);
             sqlParams[2] = SqlHelper.createSqlParameter("@DATE_TO", SqlDbType.DateTime, !pDateTo.HasValue ? null : (object)pDateTo);
 

@@ -127,10 +127,10 @@ namespace TelsaVio.Data.Sql.Report
                                                                 pVO.Id);
             sqlParameters[res++] = SqlHelper.createSqlParameter("@ID_0023_RATING",
                                                                 SqlDbType.UniqueIdentifier,
-                                                                pVO.RatingId.Equals(Guid.Empty) ? null : (object)pVO.RatingId);
+                                                                pVO.RatingId.Equals(Guid.Empty) ? null : pVO.RatingId);
             sqlParameters[res++] = SqlHelper.createSqlParameter("@ID_0100_ORGUNIT",
                                                                 SqlDbType.UniqueIdentifier,
-                                                                pVO.OrgunitId.Equals(Guid.Empty) ? null : (object)pVO.OrgunitId);
+                                                                pVO.OrgunitId.Equals(Guid.Empty) ? null : pVO.OrgunitId);
             // An empty login name is sent as NULL; a null login name throws on Equals before any
             // database call.
             sqlParameters[res++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001",

@@ -52,7 +52,7 @@ namespace TelsaVio.Data.Sql.Report
                     // The cast to BaseVO makes this set the base Id, in case the item type
                     // declares its own Id member.
                     case "ID_3401":
-                        ((BaseVO)vo).Id = (Guid) dr[dc];
+                        vo.Id = (Guid) dr[dc];
                         break;
                     case "ID_3400_RATING":
                         vo.RatingId = dr[dc].Equals(DBNull.Value) ? Guid.Empty : (Guid) dr[dc];
@@ -104,24 +104,24 @@ namespace TelsaVio.Data.Sql.Report
             // Id after the call.
             sqlParameters[res++] = SqlHelper.createSqlParameter("@ID_3401",
                                                                 ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier,
-                                                                ((BaseVO)pVO).Id);
+                                                                pVO.Id);
             sqlParameters[res++] = SqlHelper.createSqlParameter("@ID_3400_RATING",
                                                                 SqlDbType.UniqueIdentifier,
-                                                                pVO.RatingId.Equals(Guid.Empty) ? null : (object)pVO.RatingId);
+                                                                pVO.RatingId.Equals(Guid.Empty) ? null : pVO.RatingId);
             sqlParameters[res++] = SqlHelper.createSqlParameter("@MONTH_3401",
                                                                 SqlDbType.Int, pVO.Month);
             sqlParameters[res++] = SqlHelper.createSqlParameter("@FREQUENCY_3401",
                                                                 SqlDbType.Int, pVO.Frequency);
             sqlParameters[res++] = SqlHelper.createSqlParameter("@LIMIT_5_3401",
-                                                                SqlDbType.Real, (float)pVO.Limit5);
+                                                                SqlDbType.Real, pVO.Limit5);
             sqlParameters[res++] = SqlHelper.createSqlParameter("@LIMIT_4_3401",
-                                                                SqlDbType.Real, (float)pVO.Limit4);
+                                                                SqlDbType.Real, pVO.Limit4);
             sqlParameters[res++] = SqlHelper.createSqlParameter("@LIMIT_3_3401",
-                                                                SqlDbType.Real, (float)pVO.Limit3);
+                                                                SqlDbType.Real, pVO.Limit3);
             sqlParameters[res++] = SqlHelper.createSqlParameter("@LIMIT_2_3401",
-                                                                SqlDbType.Real, (float)pVO.Limit2);
+                                                                SqlDbType.Real, pVO.Limit2);
             sqlParameters[res++] = SqlHelper.createSqlParameter("@LIMIT_1_3401",
-                                                                SqlDbType.Real, (float)pVO.Limit1);
+                                                                SqlDbType.Real, pVO.Limit1);
             sqlParameters[res++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001",
                                                                 SqlDbType.NVarChar, 50,
                                                                 pLoginName.Equals(string.Empty) ? null : pLoginName);
@@ -130,7 +130,7 @@ namespace TelsaVio.Data.Sql.Report
                                             sqlParameters,
                                             CommandType.StoredProcedure,
                                             300);
-            ((BaseVO)pVO).Id = (Guid)(sqlParameters[0].Value);
+            pVO.Id = (Guid)(sqlParameters[0].Value);
             return true;
         }
         #endregion
@@ -142,7 +142,7 @@ namespace TelsaVio.Data.Sql.Report
             SqlParameter[] sqlParameters = new SqlParameter[2];
             sqlParameters[0] = SqlHelper.createSqlParameter("@ID_3401",
                                                             SqlDbType.UniqueIdentifier,
-                                                            ((BaseVO)pVO).Id);
+                                                            pVO.Id);
             sqlParameters[1] = SqlHelper.createSqlParameter("@CHANGEUSER_0001",
                                                             SqlDbType.NVarChar, 50,
                                                             pLoginName.Equals(string.Empty) ? null : pLoginName);

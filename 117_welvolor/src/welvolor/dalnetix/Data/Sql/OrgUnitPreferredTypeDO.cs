@@ -49,7 +49,7 @@ namespace welvolor.dalnetix.Data.Sql
         public List<OrgUnitPreferredTypeVO> List()
         {
             var list = new List<OrgUnitPreferredTypeVO>();
-            var dataSet = SqlHelper.ExecuteDataset("proc_T0104_ORGUNIT_PREFERRED_TYPE_list", (SqlParameter[])null, CommandType.StoredProcedure);
+            var dataSet = SqlHelper.ExecuteDataset("proc_T0104_ORGUNIT_PREFERRED_TYPE_list", null, CommandType.StoredProcedure);
             if (dataSet == null || dataSet.Tables.Count == 0)
             {
                 return list;

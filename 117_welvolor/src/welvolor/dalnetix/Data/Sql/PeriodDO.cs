@@ -367,7 +367,7 @@ namespace welvolor.dalnetix.Data.Sql
             // rather than an empty string; a null LoginName throws on Equals.
             sqlParameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName)));
 			SqlHelper.ExecuteNonQuery("proc_T0023_BEITYPE_save_with_GROUP_KEY", sqlParameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
-			pPeriodType.Id = (Guid)((SqlParameter)sqlParameters[0]).Value;
+			pPeriodType.Id = (Guid)sqlParameters[0].Value;
             return pPeriodType.Id;
 		}
 
@@ -388,7 +388,7 @@ namespace welvolor.dalnetix.Data.Sql
             sqlParameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName)));
 
             SqlHelper.ExecuteNonQuery("proc_T3800_PERIOD_save", sqlParameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
-            pPeriod.Id = (Guid)((SqlParameter)sqlParameters[0]).Value;
+            pPeriod.Id = (Guid)sqlParameters[0].Value;
             return pPeriod.Id;
         }
 
@@ -410,7 +410,7 @@ namespace welvolor.dalnetix.Data.Sql
 				sqlParameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName)));
 
 				SqlHelper.ExecuteNonQuery("proc_T3803_ORGUNITPERIODREL_save_with_TYPE_KEY", sqlParameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
-				assignment.Id = (Guid)((SqlParameter)sqlParameters[0]).Value;
+				assignment.Id = (Guid)sqlParameters[0].Value;
 				return assignment.Id;
 			}
 			catch (Exception)
@@ -435,7 +435,7 @@ namespace welvolor.dalnetix.Data.Sql
             sqlParameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName)));
 
             SqlHelper.ExecuteNonQuery("proc_T3803_ORGUNITPERIODREL_save", sqlParameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
-            assignment.Id = (Guid)((SqlParameter)sqlParameters[0]).Value;
+            assignment.Id = (Guid)sqlParameters[0].Value;
             return assignment.Id;
         }
 
@@ -663,7 +663,7 @@ namespace welvolor.dalnetix.Data.Sql
             SqlHelper.ExecuteNonQuery("proc_T3800_PERIOD_save_sync", sqlParameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The id returned by the procedure is written back to the period built from the row;
             // the method reports true whenever no exception is thrown.
-            pPeriod.Id = (Guid)((SqlParameter)sqlParameters[0]).Value;
+            pPeriod.Id = (Guid)sqlParameters[0].Value;
             return true;
         }
     }

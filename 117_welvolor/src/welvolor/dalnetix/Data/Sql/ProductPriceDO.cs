@@ -103,7 +103,7 @@ namespace welvolor.dalnetix.Data.Sql
 
             // Every call in this class uses a 300-second command timeout.
             SqlHelper.ExecuteNonQuery("proc_T0606_PRODUCTPRICE_save", list.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT); 
-            pVO.Id = (Guid)((SqlParameter)list[0]).Value;
+            pVO.Id = (Guid)list[0].Value;
 
             return true;
         }
@@ -156,7 +156,7 @@ namespace welvolor.dalnetix.Data.Sql
 
 
             SqlHelper.ExecuteNonQuery("proc_T0606_PRODUCTPRICE_save_sync", list.ToArray(), System.Data.CommandType.StoredProcedure, COMMAND_TIMEOUT);
-            pVO.Id = (Guid)((SqlParameter)list[0]).Value;
+            pVO.Id = (Guid)list[0].Value;
 
             return true;
         }

@@ -135,7 +135,7 @@ namespace welvolor.dalnetix.Data.Sql {
 					case "VALUE_FROM_0620":
 						// Parsed the same way as the percentage, so a comma decimal separator is
 						// accepted.
-						vo.ValueFromLevel = (decimal?) Decimal.Parse(value.ToString().Replace(',', '.'), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+						vo.ValueFromLevel = Decimal.Parse(value.ToString().Replace(',', '.'), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
 						break;
 				
 					case "IS_CUMULATIVE_0620":
@@ -147,7 +147,7 @@ namespace welvolor.dalnetix.Data.Sql {
 						break;
 				
 					case "CONDITIONALGROUP_VALUE_FROM_0620":
-						vo.ConditionalProductGroup_ValueFromLevel = (decimal?) Decimal.Parse(value.ToString().Replace(',', '.'), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+						vo.ConditionalProductGroup_ValueFromLevel = Decimal.Parse(value.ToString().Replace(',', '.'), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
 						break;
 				
 					// The conditional product group follows the same rule: keep an existing
@@ -184,7 +184,7 @@ namespace welvolor.dalnetix.Data.Sql {
 					SqlHelper.createSqlParameter("@VALIDTO_0620", SqlDbType.DateTime, getParameterValue(values.ValidTo)) , 
 					SqlHelper.createSqlParameter("@ID_5010_DISTRIBUTOR", SqlDbType.UniqueIdentifier, getParameterValue(values.Distributor)), 
 					SqlHelper.createSqlParameter("@PAID_PIECES_0620", SqlDbType.Int, values.PaidPieces),
-					SqlHelper.createSqlParameter("@FREE_PIECES_0620", SqlDbType.Int, values.PaidPieces == null ? (int?) null : values.FreePieces),
+					SqlHelper.createSqlParameter("@FREE_PIECES_0620", SqlDbType.Int, values.PaidPieces == null ?  null : values.FreePieces),
 					SqlHelper.createSqlParameter("@DISTRIBUTOR_ACTION_CODE_0620", SqlDbType.NVarChar, 50, values.DistributorActionCode),
 					SqlHelper.createSqlParameter("@NAME_0620", SqlDbType.NVarChar, 500, values.Name),
 					SqlHelper.createSqlParameter("@ID_0023_TYPE", SqlDbType.UniqueIdentifier, getParameterValue(values.DiscountType)),

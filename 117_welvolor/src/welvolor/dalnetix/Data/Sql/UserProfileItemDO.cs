@@ -211,10 +211,10 @@ namespace welvolor.dalnetix.Data.Sql
             // bound is passed for that side.
             sqlParms[0] = SqlHelper.createSqlParameter("@DATE_FROM",
                                                        SqlDbType.DateTime,
-                                                       pDateFrom == DateTime.MinValue ? null : (object)pDateFrom);
+                                                       pDateFrom == DateTime.MinValue ? null : pDateFrom);
             sqlParms[1] = SqlHelper.createSqlParameter("@DATE_TO",
                                                        SqlDbType.DateTime,
-                                                       pDateTo == DateTime.MaxValue ? null : (object)pDateTo);
+                                                       pDateTo == DateTime.MaxValue ? null : pDateTo);
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0141_UPITEM_list_by_dates",
                                                   sqlParms,
                                                   CommandType.StoredProcedure,
@@ -238,7 +238,7 @@ namespace welvolor.dalnetix.Data.Sql
             // An unset group id (Guid.Empty) is sent as NULL rather than as a group id.
             sqlParms[0] = SqlHelper.createSqlParameter("@ID_0140_UPGROUP",
                                                        SqlDbType.UniqueIdentifier,
-                                                       pGroupId == Guid.Empty ? null : (object)pGroupId);
+                                                       pGroupId == Guid.Empty ? null : pGroupId);
             sqlParms[1] = SqlHelper.createSqlParameter("@LIST_VALID",
                                                        SqlDbType.Bit,
                                                        pIncludeInvalidDate);

@@ -259,7 +259,7 @@ namespace welvolor.dalnetix.Data.Sql
             SqlParameter[] parms = new SqlParameter[1];
             // An empty Guid goes to the procedure as a null parameter instead of the all-zero
             // value.
-            parms[0] = SqlHelper.createSqlParameter("@ID_0140_UPGROUP", ParameterDirection.Input, SqlDbType.UniqueIdentifier, (pUserGroupId == Guid.Empty ? null : (object)pUserGroupId));
+            parms[0] = SqlHelper.createSqlParameter("@ID_0140_UPGROUP", ParameterDirection.Input, SqlDbType.UniqueIdentifier, (pUserGroupId == Guid.Empty ? null : pUserGroupId));
             DataSet ds = SqlHelper.ExecuteDataset("proc_T0144_UPRIGHT_list_filtered", parms, CommandType.StoredProcedure, 5 * 60);
             if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
             {

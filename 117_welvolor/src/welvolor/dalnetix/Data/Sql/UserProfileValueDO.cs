@@ -273,7 +273,7 @@ namespace welvolor.dalnetix.Data.Sql
             parameters.Add(SqlHelper.createSqlParameter("@ID_9400_STANDARDREPORT", SqlDbType.UniqueIdentifier, getParameterValue(pUPValue.ReportId)));
 
             // The cast to object selects the overload that takes a size and a value.
-            parameters.Add(SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, (object)pUPValue.Flag));
+            parameters.Add(SqlHelper.createSqlParameter("@FLAG_0001", SqlDbType.Char, 1, pUPValue.Flag));
 
             SqlHelper.ExecuteNonQuery("proc_T0142_UPVALUE_save_sync", parameters.ToArray(), CommandType.StoredProcedure);
             return true;

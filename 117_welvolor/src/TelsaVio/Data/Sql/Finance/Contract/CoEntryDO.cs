@@ -96,17 +96,17 @@ namespace TelsaVio.Data.Sql.Finance.Contract
             SqlParameter[] args = new SqlParameter[15];
             args[ndx++] = SqlHelper.createSqlParameter("@ID_3105", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id);
             args[ndx++] = SqlHelper.createSqlParameter("@ID_3100_CONTRACT", SqlDbType.UniqueIdentifier, pVO.ContractId);
-            args[ndx++] = SqlHelper.createSqlParameter("@ID_0700_COSTCENTER", SqlDbType.UniqueIdentifier, pVO.CostCenter == null ? null : (object)pVO.CostCenter.Id);
+            args[ndx++] = SqlHelper.createSqlParameter("@ID_0700_COSTCENTER", SqlDbType.UniqueIdentifier, pVO.CostCenter == null ? null : pVO.CostCenter.Id);
             args[ndx++] = SqlHelper.createSqlParameter("@NO_3105", SqlDbType.Int, pVO.No);
             args[ndx++] = SqlHelper.createSqlParameter("@AMOUNT_3105", SqlDbType.Money, pVO.Amount);
             args[ndx++] = SqlHelper.createSqlParameter("@CURRENCY_3105", SqlDbType.Char, pVO.Currency);
             args[ndx++] = SqlHelper.createSqlParameter("@PROPOSEDAMOUNT_3105", SqlDbType.Money, pVO.AmountProposed);
-            args[ndx++] = SqlHelper.createSqlParameter("@ID_0023_AMOUNTFOR", SqlDbType.UniqueIdentifier, pVO.AmountFor == null ? null : (object)pVO.AmountFor.Id);
+            args[ndx++] = SqlHelper.createSqlParameter("@ID_0023_AMOUNTFOR", SqlDbType.UniqueIdentifier, pVO.AmountFor == null ? null : pVO.AmountFor.Id);
             // DateTime.MinValue stands for "no due date" and is sent as a null parameter.
             if (pVO.DueDate != DateTime.MinValue)
                 args[ndx++] = SqlHelper.createSqlParameter("@DUEDATE_3100", SqlDbType.DateTime, pVO.DueDate);
             else
-                args[ndx++] = SqlHelper.createSqlParameter("@DUEDATE_3100", SqlDbType.DateTime, (object)null);
+                args[ndx++] = SqlHelper.createSqlParameter("@DUEDATE_3100", SqlDbType.DateTime, null);
             args[ndx++] = SqlHelper.createSqlParameter("@AMOUNTDESC_3100", SqlDbType.NVarChar, pVO.AmountDesc);
 			args[ndx++] = SqlHelper.createSqlParameter("@ADDDATE_0001",SqlDbType.DateTime,pVO.CreatedDate);
 			args[ndx++] = SqlHelper.createSqlParameter("@ADDUSER_0001",SqlDbType.NVarChar,50,pVO.CreatedUser);

@@ -63,7 +63,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
 							vo.Template = (byte[])dr[dc];
 							break;
 						case "NAME_3107":	
-							vo.Name = (String)dr[dc].ToString();
+							vo.Name = dr[dc].ToString();
 							break;
 						case "SORDER_3107":						   
 							vo.Sorder = (Int32)dr[dc];

@@ -437,16 +437,16 @@ namespace TelsaVio.Data.Sql.Finance.Contract
         {
             List<SqlParameter> parameters = new List<SqlParameter>();
             parameters.Add(SqlHelper.createSqlParameter("@ID_3100", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0010_PERSON", SqlDbType.UniqueIdentifier, ((pVO.Person == null) ? null : (object)pVO.Person.Id)));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0001_SUPPLIER", SqlDbType.UniqueIdentifier, (pVO.BeSupplier == null) ? null : (object)pVO.BeSupplier.Id));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0010_PERSON", SqlDbType.UniqueIdentifier, ((pVO.Person == null) ? null : pVO.Person.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0001_SUPPLIER", SqlDbType.UniqueIdentifier, (pVO.BeSupplier == null) ? null : pVO.BeSupplier.Id));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0002_SUPPLIER", SqlDbType.Int, (pVO.BeSupplier == null) ? null : getBeTypeId(pVO.BeSupplier)));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, ((pVO.Owner == null) ? null : (object)pVO.Owner.Id)));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COTYPE", SqlDbType.UniqueIdentifier, ((pVO.Type == null) ? null : (object)pVO.Type.Id)));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_3107_COTEMP", SqlDbType.UniqueIdentifier, ((pVO.Template == null) ? null : (object)pVO.Template.Id)));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COATTACH", SqlDbType.UniqueIdentifier, ((pVO.Attachment == null) ? null : (object)pVO.Attachment.Id)));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COSTATETYPE", SqlDbType.UniqueIdentifier, ((pVO.State == null) ? null : (object)pVO.State.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, ((pVO.Owner == null) ? null : pVO.Owner.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COTYPE", SqlDbType.UniqueIdentifier, ((pVO.Type == null) ? null : pVO.Type.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_3107_COTEMP", SqlDbType.UniqueIdentifier, ((pVO.Template == null) ? null : pVO.Template.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COATTACH", SqlDbType.UniqueIdentifier, ((pVO.Attachment == null) ? null : pVO.Attachment.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COSTATETYPE", SqlDbType.UniqueIdentifier, ((pVO.State == null) ? null : pVO.State.Id)));
             parameters.Add(SqlHelper.createSqlParameter("@ID_3200_ACCOUNT", SqlDbType.UniqueIdentifier, null));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0011_ADDRESS", SqlDbType.UniqueIdentifier, ((pVO.Address == null) ? null : (object)pVO.Address.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0011_ADDRESS", SqlDbType.UniqueIdentifier, ((pVO.Address == null) ? null : pVO.Address.Id)));
             parameters.Add(SqlHelper.createSqlParameter("@CONTRNUM_3100", SqlDbType.Char, pVO.Number));
             parameters.Add(SqlHelper.createSqlParameter("@ACCEPTOR_3100", SqlDbType.NVarChar, pVO.Acceptor));
             parameters.Add(SqlHelper.createSqlParameter("@SUPPLIER_3100", SqlDbType.NVarChar, pVO.Supplier));
@@ -532,12 +532,12 @@ namespace TelsaVio.Data.Sql.Finance.Contract
                     // entryvo after this save.
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@ID_3105", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, entryvo.Id);
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@ID_3100_CONTRACT", SqlDbType.UniqueIdentifier, pVO.Id);
-                    entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@ID_0700_COSTCENTER", SqlDbType.UniqueIdentifier, (entryvo.CostCenter == null) ? null : (object)entryvo.CostCenter.Id);
+                    entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@ID_0700_COSTCENTER", SqlDbType.UniqueIdentifier, (entryvo.CostCenter == null) ? null : entryvo.CostCenter.Id);
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@NO_3105", SqlDbType.Int, entryvo.No);
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@AMOUNT_3105", SqlDbType.Money, entryvo.Amount);
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@CURRENCY_3105", SqlDbType.Char, entryvo.Currency);
                     entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@PROPOSEDAMOUNT_3105", SqlDbType.Money, entryvo.AmountProposed);
-                    entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@ID_0023_AMOUNTFOR", SqlDbType.UniqueIdentifier, (entryvo.AmountFor == null) ? null : (object)entryvo.AmountFor.Id);
+                    entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@ID_0023_AMOUNTFOR", SqlDbType.UniqueIdentifier, (entryvo.AmountFor == null) ? null : entryvo.AmountFor.Id);
                     if (entryvo.DueDate != DateTime.MinValue)
                         entryparameters[paramIndex++] = SqlHelper.createSqlParameter("@DUEDATE_3100", SqlDbType.DateTime, entryvo.DueDate);
                     else
@@ -561,16 +561,16 @@ namespace TelsaVio.Data.Sql.Finance.Contract
         {
             List<SqlParameter> parameters = new List<SqlParameter>();
             parameters.Add(SqlHelper.createSqlParameter("@ID_3100", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0010_PERSON", SqlDbType.UniqueIdentifier, ((pVO.Person == null) ? null : (object)pVO.Person.Id)));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0001_SUPPLIER", SqlDbType.UniqueIdentifier, (pVO.BeSupplier == null) ? null : (object)pVO.BeSupplier.Id));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0010_PERSON", SqlDbType.UniqueIdentifier, ((pVO.Person == null) ? null : pVO.Person.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0001_SUPPLIER", SqlDbType.UniqueIdentifier, (pVO.BeSupplier == null) ? null : pVO.BeSupplier.Id));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0002_SUPPLIER", SqlDbType.Int, (pVO.BeSupplier == null) ? null : getBeTypeId(pVO.BeSupplier)));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, ((pVO.Owner == null) ? null : (object)pVO.Owner.Id)));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COTYPE", SqlDbType.UniqueIdentifier, ((pVO.Type == null) ? null : (object)pVO.Type.Id)));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_3107_COTEMP", SqlDbType.UniqueIdentifier, ((pVO.Template == null) ? null : (object)pVO.Template.Id)));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COATTACH", SqlDbType.UniqueIdentifier, ((pVO.Attachment == null) ? null : (object)pVO.Attachment.Id)));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COSTATETYPE", SqlDbType.UniqueIdentifier, ((pVO.State == null) ? null : (object)pVO.State.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, ((pVO.Owner == null) ? null : pVO.Owner.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COTYPE", SqlDbType.UniqueIdentifier, ((pVO.Type == null) ? null : pVO.Type.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_3107_COTEMP", SqlDbType.UniqueIdentifier, ((pVO.Template == null) ? null : pVO.Template.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COATTACH", SqlDbType.UniqueIdentifier, ((pVO.Attachment == null) ? null : pVO.Attachment.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COSTATETYPE", SqlDbType.UniqueIdentifier, ((pVO.State == null) ? null : pVO.State.Id)));
             parameters.Add(SqlHelper.createSqlParameter("@ID_3200_ACCOUNT", SqlDbType.UniqueIdentifier, null));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0011_ADDRESS", SqlDbType.UniqueIdentifier, ((pVO.Address == null) ? null : (object)pVO.Address.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0011_ADDRESS", SqlDbType.UniqueIdentifier, ((pVO.Address == null) ? null : pVO.Address.Id)));
             parameters.Add(SqlHelper.createSqlParameter("@CONTRNUM_3100", SqlDbType.Char, pVO.Number));
             parameters.Add(SqlHelper.createSqlParameter("@ACCEPTOR_3100", SqlDbType.NVarChar, pVO.Acceptor));
             parameters.Add(SqlHelper.createSqlParameter("@SUPPLIER_3100", SqlDbType.NVarChar, pVO.Supplier));
@@ -928,7 +928,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
         {
             List<SqlParameter> parameters = new List<SqlParameter>();
             parameters.Add(SqlHelper.createSqlParameter("@ID_3100", SqlDbType.UniqueIdentifier, pVO.Id));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COSTATETYPE", SqlDbType.UniqueIdentifier, ((pVO.State == null) ? null : (object)pVO.State.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COSTATETYPE", SqlDbType.UniqueIdentifier, ((pVO.State == null) ? null : pVO.State.Id)));
             parameters.Add(SqlHelper.createSqlParameter("@DESC_3100_0", SqlDbType.NVarChar, -1, pVO.Description0));
             parameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("")) ? null : pChangeUser.LoginName));
 
@@ -943,7 +943,7 @@ namespace TelsaVio.Data.Sql.Finance.Contract
         {
             List<SqlParameter> parameters = new List<SqlParameter>();
             parameters.Add(SqlHelper.createSqlParameter("@ID_3100", SqlDbType.UniqueIdentifier, pVO.Id));
-            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COTYPE", SqlDbType.UniqueIdentifier, ((pVO.Type == null) ? null : (object)pVO.Type.Id)));
+            parameters.Add(SqlHelper.createSqlParameter("@ID_0023_COTYPE", SqlDbType.UniqueIdentifier, ((pVO.Type == null) ? null : pVO.Type.Id)));
             parameters.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("")) ? null : pChangeUser.LoginName));
 
             SqlHelper.ExecuteNonQuery("proc_T3100_CONTRACT_update_type", parameters, CommandType.StoredProcedure, COMMAND_TIMEOUT);

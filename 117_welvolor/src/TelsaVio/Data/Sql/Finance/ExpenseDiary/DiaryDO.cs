@@ -846,7 +846,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             var i = 0;
             sqlParams[i++] = SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pFilter.Owner));
             sqlParams[i++] = SqlHelper.createSqlParameter("@ID_3001_EDPERIOD", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pFilter.Period));
-            sqlParams[i++] = SqlHelper.createSqlParameter("@EDPERIOD_YEAR", SqlDbType.Int, (pFilter.PeriodYear == 0) ? null : (object)pFilter.PeriodYear);
+            sqlParams[i++] = SqlHelper.createSqlParameter("@EDPERIOD_YEAR", SqlDbType.Int, (pFilter.PeriodYear == 0) ? null : pFilter.PeriodYear);
             var ds = SqlHelper.ExecuteDataset("proc_rep_ED_Expenses_CC_Brand", sqlParams, CommandType.StoredProcedure);
             ds.Tables[0].TableName = "CostCenter";
             ds.Tables[1].TableName = "Brand";
@@ -864,7 +864,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             var sqlParams = new List<SqlParameter>();
             sqlParams.Add(SqlHelper.createSqlParameter("@ID_0090_OWNER", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pFilter.Owner)));
             sqlParams.Add(SqlHelper.createSqlParameter("@ID_3001_EDPERIOD", SqlDbType.UniqueIdentifier, BaseDO.getParameterValue(pFilter.Period)));
-            sqlParams.Add(SqlHelper.createSqlParameter("@EDPERIOD_YEAR", SqlDbType.Int, (pFilter.PeriodYear == 0) ? null : (object)pFilter.PeriodYear));
+            sqlParams.Add(SqlHelper.createSqlParameter("@EDPERIOD_YEAR", SqlDbType.Int, (pFilter.PeriodYear == 0) ? null : pFilter.PeriodYear));
             sqlParams.Add(SqlHelper.createSqlParameter("@COUNTRY", SqlDbType.VarChar, BaseDO.getParameterValue(pTerritory)));
             sqlParams.Add(SqlHelper.createSqlParameter("@SHOW_NETTO_AMOUNT", SqlDbType.Bit, showNettoAmount));
             sqlParams.Add(SqlHelper.createSqlParameter("@SHOW_BUDGETS", SqlDbType.Bit, showBudgets));

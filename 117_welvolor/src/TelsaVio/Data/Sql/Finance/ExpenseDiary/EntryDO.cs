@@ -400,7 +400,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             parameters.Add(SqlHelper.createSqlParameter("@ID_0700_COSTCENTER", SqlDbType.UniqueIdentifier, pVO.CostCenter == null ? null : pVO.CostCenter.Id));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0600_PRODUCT", SqlDbType.UniqueIdentifier, (pVO.Product == null ? null : pVO.Product.Id)));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0601_BRAND", SqlDbType.UniqueIdentifier, (pVO.Brand == null ? null : pVO.Brand.Id)));
-            parameters.Add(SqlHelper.createSqlParameter("@DATE_3002", SqlDbType.DateTime, pVO.Date == DateTime.MinValue ? null : (object)pVO.Date));
+            parameters.Add(SqlHelper.createSqlParameter("@DATE_3002", SqlDbType.DateTime, pVO.Date == DateTime.MinValue ? null : pVO.Date));
             parameters.Add(SqlHelper.createSqlParameter("@STATUS_3002", SqlDbType.VarChar, 20, mapStatusEnum(pVO.Status)));
             parameters.Add(SqlHelper.createSqlParameter("@NO_3002", SqlDbType.Int, pVO.No));
             parameters.Add(SqlHelper.createSqlParameter("@AMOUNT_3002", SqlDbType.Money, pVO.Amount));
@@ -422,7 +422,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             parameters.Add(SqlHelper.createSqlParameter("@APPROVED_3002", SqlDbType.Char, 1, mapApprovedEnum(pVO.Approved)));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0090_APPROVEDBY", SqlDbType.UniqueIdentifier, pVO.ApprovedBy == null ? null : pVO.ApprovedBy.Id));
             // MinValue is the in-memory marker for "no approval date" and is sent as null.
-            parameters.Add(SqlHelper.createSqlParameter("@APPROVEDATE_3002", SqlDbType.DateTime, pVO.ApproveDate == DateTime.MinValue ? null : (object)pVO.ApproveDate));
+            parameters.Add(SqlHelper.createSqlParameter("@APPROVEDATE_3002", SqlDbType.DateTime, pVO.ApproveDate == DateTime.MinValue ? null : pVO.ApproveDate));
             parameters.Add(SqlHelper.createSqlParameter("@PAIDVISA_3002", SqlDbType.Bit, pVO.PaidVisa));
             parameters.Add(SqlHelper.createSqlParameter("@CHANGELOG", SqlDbType.Bit, pChangeLog));
 
@@ -471,7 +471,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             parameters.Add(SqlHelper.createSqlParameter("@ID_0700_COSTCENTER", SqlDbType.UniqueIdentifier, pVO.CostCenter == null ? null : pVO.CostCenter.Id));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0600_PRODUCT", SqlDbType.UniqueIdentifier, (pVO.Product == null ? null : pVO.Product.Id)));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0601_BRAND", SqlDbType.UniqueIdentifier, (pVO.Brand == null ? null : pVO.Brand.Id)));
-            parameters.Add(SqlHelper.createSqlParameter("@DATE_3002", SqlDbType.DateTime, pVO.Date == DateTime.MinValue ? null : (object)pVO.Date));
+            parameters.Add(SqlHelper.createSqlParameter("@DATE_3002", SqlDbType.DateTime, pVO.Date == DateTime.MinValue ? null : pVO.Date));
             parameters.Add(SqlHelper.createSqlParameter("@STATUS_3002", SqlDbType.VarChar, 20, mapStatusEnum(pVO.Status)));
             parameters.Add(SqlHelper.createSqlParameter("@NO_3002", SqlDbType.Int, pVO.No));
             parameters.Add(SqlHelper.createSqlParameter("@AMOUNT_3002", SqlDbType.Money, pVO.Amount));
@@ -495,7 +495,7 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             parameters.Add(SqlHelper.createSqlParameter("@SAPACCOUNT_3002", SqlDbType.NVarChar, 100, getParameterValue(pVO.SapAccount)));
             parameters.Add(SqlHelper.createSqlParameter("@APPROVED_3002", SqlDbType.Char, 1, mapApprovedEnum(pVO.Approved)));
             parameters.Add(SqlHelper.createSqlParameter("@ID_0090_APPROVEDBY", SqlDbType.UniqueIdentifier, pVO.ApprovedBy == null ? null : pVO.ApprovedBy.Id));
-            parameters.Add(SqlHelper.createSqlParameter("@APPROVEDATE_3002", SqlDbType.DateTime, pVO.ApproveDate == DateTime.MinValue ? null : (object)pVO.ApproveDate));
+            parameters.Add(SqlHelper.createSqlParameter("@APPROVEDATE_3002", SqlDbType.DateTime, pVO.ApproveDate == DateTime.MinValue ? null : pVO.ApproveDate));
             parameters.Add(SqlHelper.createSqlParameter("@PAIDVISA_3002", SqlDbType.Bit, pVO.PaidVisa));
 
             #region CHC6.5

@@ -151,8 +151,8 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             para[i++] = SqlHelper.createSqlParameter("@DATEEND_3001", System.Data.SqlDbType.DateTime, pVO.DateEnd);
             // DateTime.MinValue stands for "no date" in the VO and is sent as null, matching how
             // populateVO reads null back.
-            para[i++] = SqlHelper.createSqlParameter("@DATEWARN_3001", System.Data.SqlDbType.DateTime, (pVO.DateWarn == DateTime.MinValue) ? null : (object)pVO.DateWarn);
-            para[i++] = SqlHelper.createSqlParameter("@DATECLOSE_3001", System.Data.SqlDbType.DateTime, (pVO.DateClose == DateTime.MinValue) ? null : (object)pVO.DateClose);
+            para[i++] = SqlHelper.createSqlParameter("@DATEWARN_3001", System.Data.SqlDbType.DateTime, (pVO.DateWarn == DateTime.MinValue) ? null : pVO.DateWarn);
+            para[i++] = SqlHelper.createSqlParameter("@DATECLOSE_3001", System.Data.SqlDbType.DateTime, (pVO.DateClose == DateTime.MinValue) ? null : pVO.DateClose);
             para[i++] = SqlHelper.createSqlParameter("@STATUS_3001", System.Data.SqlDbType.VarChar, 20, mapStatusEnum(pVO.Status));
             // An empty login name is sent as null rather than as an empty string.
             para[i++] = SqlHelper.createSqlParameter("@CHANGEUSER_0001", System.Data.SqlDbType.NVarChar, 50, pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName);
@@ -176,8 +176,8 @@ namespace TelsaVio.Data.Sql.Finance.ExpenseDiary
             para[i++] = SqlHelper.createSqlParameter("@TITLE_3001", System.Data.SqlDbType.NVarChar, 250, pVO.Title);
             para[i++] = SqlHelper.createSqlParameter("@DATESTART_3001", System.Data.SqlDbType.DateTime, pVO.DateStart);
             para[i++] = SqlHelper.createSqlParameter("@DATEEND_3001", System.Data.SqlDbType.DateTime, pVO.DateEnd);
-            para[i++] = SqlHelper.createSqlParameter("@DATEWARN_3001", System.Data.SqlDbType.DateTime, (pVO.DateWarn == DateTime.MinValue) ? null : (object)pVO.DateWarn);
-            para[i++] = SqlHelper.createSqlParameter("@DATECLOSE_3001", System.Data.SqlDbType.DateTime, (pVO.DateClose == DateTime.MinValue) ? null : (object)pVO.DateClose);
+            para[i++] = SqlHelper.createSqlParameter("@DATEWARN_3001", System.Data.SqlDbType.DateTime, (pVO.DateWarn == DateTime.MinValue) ? null : pVO.DateWarn);
+            para[i++] = SqlHelper.createSqlParameter("@DATECLOSE_3001", System.Data.SqlDbType.DateTime, (pVO.DateClose == DateTime.MinValue) ? null : pVO.DateClose);
             para[i++] = SqlHelper.createSqlParameter("@STATUS_3001", System.Data.SqlDbType.VarChar, 20, mapStatusEnum(pVO.Status));
             para[i++] = SqlHelper.createSqlParameter("@SORDER_3001", System.Data.SqlDbType.Int, pVO.SortNo);
             // Unlike DateWarn and DateClose, the audit dates are sent without the MinValue-to-null

@@ -57,8 +57,8 @@ namespace welvolor.dalnetix.Data.Sql.Issues
                {
                    SqlHelper.createSqlParameter("@ID_0852", SqlDbType.UniqueIdentifier, values.Id),
                    SqlHelper.createSqlParameter("@ID_0850_ISSUE", SqlDbType.UniqueIdentifier, values.Issue),
-                    SqlHelper.createSqlParameter("@ID_0012_INSTITUTION", SqlDbType.UniqueIdentifier, values.Institution.HasValue ? (object)values.Institution.Value : null),
-                   SqlHelper.createSqlParameter("@ID_0651_TOINSTANCE", SqlDbType.UniqueIdentifier, values.TOrderId.HasValue ? (object)values.TOrderId.Value : null)
+                    SqlHelper.createSqlParameter("@ID_0012_INSTITUTION", SqlDbType.UniqueIdentifier, values.Institution.HasValue ? values.Institution.Value : null),
+                   SqlHelper.createSqlParameter("@ID_0651_TOINSTANCE", SqlDbType.UniqueIdentifier, values.TOrderId.HasValue ? values.TOrderId.Value : null)
                };
         }
 

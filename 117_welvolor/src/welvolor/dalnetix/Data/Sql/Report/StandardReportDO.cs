@@ -196,7 +196,7 @@ namespace welvolor.dalnetix.Data.Sql.Report
             {
                 subNode = doc.CreateElement("image");
 
-                XmlHelper.setNodeAttribute(subNode, "size", (double)pReport.Format.Icon.Length);
+                XmlHelper.setNodeAttribute(subNode, "size", pReport.Format.Icon.Length);
 
                 node.AppendChild(subNode);
                 XmlHelper.setNodeSubNodeCDataValue(node, "image", Convert.ToBase64String(pReport.Format.Icon));
@@ -418,7 +418,7 @@ namespace welvolor.dalnetix.Data.Sql.Report
             List<SqlParameter> pList = new List<SqlParameter>();
 
             pList.Add(SqlHelper.createSqlParameter("@ID_9400", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id));
-            pList.Add(SqlHelper.createSqlParameter("@ID_9401_RSSETTING", SqlDbType.UniqueIdentifier, pVO.RSSetting == null ? null : (object)pVO.RSSetting.Id));
+            pList.Add(SqlHelper.createSqlParameter("@ID_9401_RSSETTING", SqlDbType.UniqueIdentifier, pVO.RSSetting == null ? null : pVO.RSSetting.Id));
             pList.Add(SqlHelper.createSqlParameter("@ID_0023_REPORTTYPE", SqlDbType.UniqueIdentifier, pVO.Type.Id));
             pList.Add(SqlHelper.createSqlParameter("@KEY_9400", SqlDbType.NVarChar, 200, pVO.Key));
             pList.Add(SqlHelper.createSqlParameter("@NAME_9400", SqlDbType.NVarChar, 500, pVO.Name));

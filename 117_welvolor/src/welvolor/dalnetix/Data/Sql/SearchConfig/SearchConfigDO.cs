@@ -200,7 +200,7 @@ namespace welvolor.dalnetix.Data.Sql.SearchConfig {
 			parameters[2] = SqlHelper.createSqlParameter("@HIDE_DEACTIVATED", SqlDbType.Bit, pHideDeactivated);
 			// Guid.Empty is sent as null, so no unit is passed to the procedure.
 			parameters[3] = SqlHelper.createSqlParameter("@ORGUNITID", SqlDbType.UniqueIdentifier,
-				(pOrgUnitID == Guid.Empty) ? null : (object)pOrgUnitID);
+				(pOrgUnitID == Guid.Empty) ? null : pOrgUnitID);
 
 			DataSet ds = SqlHelper.ExecuteDataset("proc_T0120_SEARCHCONFIG_list_data", parameters, CommandType.StoredProcedure);
 
@@ -223,7 +223,7 @@ namespace welvolor.dalnetix.Data.Sql.SearchConfig {
 			parameters[1] = SqlHelper.createSqlParameter("@DATETO", SqlDbType.DateTime, pDateTo);
 			parameters[2] = SqlHelper.createSqlParameter("@HIDE_DEACTIVATED", SqlDbType.Bit, pHideDeactivated);
 			parameters[3] = SqlHelper.createSqlParameter("@ORGUNITID", SqlDbType.UniqueIdentifier,
-				(pOrgUnitID == Guid.Empty) ? null : (object)pOrgUnitID);
+				(pOrgUnitID == Guid.Empty) ? null : pOrgUnitID);
 
 			DataSet ds = SqlHelper.ExecuteDataset("proc_T0120_SEARCHCONFIG_list_without_data_for_date_and_BU", parameters, CommandType.StoredProcedure);
 

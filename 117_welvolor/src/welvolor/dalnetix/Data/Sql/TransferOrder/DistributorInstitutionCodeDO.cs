@@ -151,7 +151,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrder
             {
                 // PopulateVO is called with true here, which makes this call differ from the chain
                 // queries that pass false.
-                DistributorInstitutionCodeVO vo = (DistributorInstitutionCodeVO) PopulateVO(row, true);
+                DistributorInstitutionCodeVO vo = PopulateVO(row, true);
                 // Institution and Distributor are set only when their id columns are not null. The
                 // nested objects are then filled from the same wide row, so the procedure must
                 // return their columns alongside the code columns.
@@ -210,7 +210,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrder
 
             foreach (DataRow row in ds.Tables[0].Rows)
             {
-                DistributorInstitutionCodeVO vo = (DistributorInstitutionCodeVO) PopulateVO(row, true);
+                DistributorInstitutionCodeVO vo = PopulateVO(row, true);
                 if (vo.Institution != null)
                 {
                     InstitutionDO.Instance.populateVO(vo.Institution, row, false);

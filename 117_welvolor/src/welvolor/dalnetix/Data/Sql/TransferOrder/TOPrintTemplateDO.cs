@@ -29,7 +29,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrder
             switch (columnName)
             {
                 case "ID_0656":
-                    ((BaseVO) vo).Id = (Guid) value;
+                    vo.Id = (Guid) value;
                     break;
                 case "ID_0150_PRINTTEMPLATE":
                     vo.PrintTemplate = new PrintTemplateVO((Guid) value);

@@ -29,7 +29,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrder
             {
                 // BaseColumns
                 case "ID_0658":
-                    ((BaseVO) vo).Id = (Guid) value;
+                    vo.Id = (Guid) value;
                     break;
                 case "ID_0653_TOVALUE":
                     vo.ToValueId = (Guid) value;

@@ -79,7 +79,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
                         case "SETTINGS_0652":
                             var xmlOut = new System.Xml.XmlDocument();
                             xmlOut.LoadXml(dr[col].ToString());
-                            vo.Settings = (System.Xml.XmlDocument)xmlOut; 
+                            vo.Settings = xmlOut; 
                             break;
                         case "DECIMALS_0652": vo.Decimals = (byte)dr[col]; break;
                         case "STOCKOUT_0652": vo.StockOut = getBooleanValue(dr[col]); break;

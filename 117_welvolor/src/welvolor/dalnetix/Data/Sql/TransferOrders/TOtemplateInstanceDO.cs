@@ -447,7 +447,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
             SqlHelper.ExecuteNonQuery("proc_T0651_TOINSTANCE_save", parameters.ToArray(), CommandType.StoredProcedure, COMMAND_TIMEOUT);
             // The first parameter is the InputOutput id added at the top of this method. After
             // ExecuteNonQuery its Value holds the id the procedure set.
-            SqlParameter outputIdParam = (SqlParameter)parameters[0];
+            SqlParameter outputIdParam = parameters[0];
             // The cast requires the procedure to leave a non-null uniqueidentifier in @ID_0651. A
             // DBNull value would throw.
             pTOtemplateInstance.Id = (Guid)outputIdParam.Value;
@@ -913,7 +913,7 @@ namespace welvolor.dalnetix.Data.Sql.TransferOrders
                 res.AddRange(ds.Tables[0].Rows.Cast<DataRow>().Select(row => new ProposedAmount
                 {
                     ProductId = new Guid(row["ID_0600_PRODUCT"].ToString()),
-                    Amount = row["AMOUNT"] == null || string.IsNullOrEmpty(row["AMOUNT"].ToString()) ? (int?)null : Convert.ToInt32(row["AMOUNT"]),
+                    Amount = row["AMOUNT"] == null || string.IsNullOrEmpty(row["AMOUNT"].ToString()) ? null : Convert.ToInt32(row["AMOUNT"]),
                     Color = Color.FromName(row["COLOR"].ToString()),
                     Message = row["MESSAGE"].ToString(),
                     IsProposed = row["IS_PROPOSED"].ToString().Equals("1"),

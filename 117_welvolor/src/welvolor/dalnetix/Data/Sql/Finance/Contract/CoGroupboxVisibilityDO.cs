@@ -60,7 +60,7 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
                         case "FIRSTCOLUMNABSOLUTEWIDTH_3113":
                             // The layout columns arrive as smallint, so they are unboxed as short
                             // before widening; a direct cast to int would throw.
-                            vo.FirstColAbsWidth = (int)(short)dr[col];
+                            vo.FirstColAbsWidth = (short)dr[col];
                             break;
                         case "VALIDFROM_3113":
                             // These dates are cast directly, unlike the other classes that use
@@ -74,16 +74,16 @@ namespace welvolor.dalnetix.Data.Sql.Finance.Contract
                             vo.EnableEdit = getBooleanValue(dr[col]);
                             break;
                         case "COLUMN_3113":
-                            vo.Column = (int)(short)dr[col];
+                            vo.Column = (short)dr[col];
                             break;
                         case "ROW_3113":
-                            vo.Row = (int)(short)dr[col];
+                            vo.Row = (short)dr[col];
                             break;
                         case "COLUMNSPAN_3113":
-                            vo.ColumnSpan = (int)(short)dr[col];
+                            vo.ColumnSpan = (short)dr[col];
                             break;
                         case "ROWSPAN_3113":
-                            vo.RowSpan = (int)(short)dr[col];
+                            vo.RowSpan = (short)dr[col];
                             break;
                         case "ID_0027_STATERIGHT":
                             vo.StateRight = new StateRightVO((Guid)dr[col]);
