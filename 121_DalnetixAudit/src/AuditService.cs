@@ -236,7 +236,7 @@ namespace Dalnetix.Audit
                 Key = item.Key,
                 Value = item.Value,
                 NumericValue = item.NumericValue,
-                DateValue = item.DateValue == null ? (DateTime?)null : DateTime.SpecifyKind(item.DateValue.Value, DateTimeKind.Utc)
+                DateValue = item.DateValue == null ? null : DateTime.SpecifyKind(item.DateValue.Value, DateTimeKind.Utc)
             };
         }
 

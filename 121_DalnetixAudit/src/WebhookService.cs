@@ -45,7 +45,7 @@ namespace Dalnetix.Audit
             {
                 Id = new Guid(id),
                 EnvelopeId = new Guid(envelopeId),
-                RecipientId = string.IsNullOrEmpty(recipientId) ? (Guid?) null : new Guid(recipientId),
+                RecipientId = string.IsNullOrEmpty(recipientId) ? null : new Guid(recipientId),
                 Time = DateTime.Parse(time, System.Globalization.CultureInfo.InvariantCulture,
                     System.Globalization.DateTimeStyles.AdjustToUniversal),
                 Event = @event,
