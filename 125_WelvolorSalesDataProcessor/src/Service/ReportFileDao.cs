@@ -378,7 +378,7 @@ public class ReportFileDao
                 ModifiedActor = r.ModifiedActor,
                 FileType = r.FileType,
                 LastDateOfSale = r.LastDateOfSale,
-                RowsProcessed = (int?)r.RowsProcessed ?? 0,
+                RowsProcessed = r.RowsProcessed ?? 0,
                 UnitsProcessed = r.UnitsProcessed ?? 0L
             })
             .ToListAsync(cancellationToken);

@@ -65,7 +65,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.CZ
                             parsed.Date = new DateTime(int.Parse(s[1]), int.Parse(s[0]), 1);
                             break;
                         case "KOD_PRIJEMCE":
-                            parsed.Pharmacy.PlaceCode = ((object)row[i]).ToString();
+                            parsed.Pharmacy.PlaceCode = row[i].ToString();
                             break;
                         case "NAZEV_PRIJEMCE":
                             parsed.Pharmacy.PlaceName = (string)row[i];
@@ -88,11 +88,11 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.CZ
                         case "KUSY":
                             // Excel gives numbers as double; a fractional count is cut, so 2.9
                             // becomes 2.
-                            parsed.Quantity = row[i] is double ? (int)(double)row[i] : int.Parse(((object)row[i]).ToString());
+                            parsed.Quantity = row[i] is double ? (int)(double)row[i] : int.Parse(row[i].ToString());
                             break;
                         case "PC_BDPH_KS":
                             // Text prices are parsed in Czech format, so "12,50" means 12.5.
-                            parsed.Price = (decimal?)(row[i] is double ? (double)row[i] : double.Parse(((object)row[i]).ToString(), _culture));
+                            parsed.Price = (decimal?)(row[i] is double ? (double)row[i] : double.Parse(row[i].ToString(), _culture));
                             break;
                     }
                 }

@@ -17,7 +17,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.CZ
 			// Weeks follow the ISO rule (Monday start, first week has four days), so days around
 			// New Year can land in week 52/53 or week 1.
 			int rowWeek = ISOWeek.GetWeekOfYear(row.Date);
-			int dateOfSaleWeek = ISOWeek.GetWeekOfYear(((ReportFileNoContent)fileInfo.ReportFile).DateOfSale);
+			int dateOfSaleWeek = ISOWeek.GetWeekOfYear(fileInfo.ReportFile.DateOfSale);
 
 			// Only the week numbers are compared, not the year, so a date in the same-numbered
 			// week of another year passes this check.

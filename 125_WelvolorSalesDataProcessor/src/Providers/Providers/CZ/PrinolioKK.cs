@@ -22,7 +22,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.CZ
 		/// </summary>
 		public override void CheckLine(InputFileInfo fileInfo, InputFileProviders.SalesInputRow row)
 		{
-			IsDateValid(PeriodType.Monthly, ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale, row.Date);
+			IsDateValid(PeriodType.Monthly, fileInfo.ReportFile.DateOfSale, row.Date);
 			base.CheckLine(fileInfo, row);
 		}
 

@@ -11,7 +11,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.PL
         {
             // The report month's date replaces any row date, because these rows carry no date of
             // their own.
-            row.Date = ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale;
+            row.Date = fileInfo.ReportFile.DateOfSale;
 
             base.CheckLine(fileInfo, row);
         }

@@ -15,9 +15,9 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.PL
         {
             // Only the month and year are compared, so any day within the report's month passes;
             // for example 2024-03-31 passes for 03/2024.
-            if (row.Date.Month != ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale.Month
-                || row.Date.Year != ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale.Year)
-                throw new ApplicationException(string.Format("Date {0:yyyy-MM-dd} is not within selected month {1:MM/yyyy}", row.Date, ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale));
+            if (row.Date.Month != fileInfo.ReportFile.DateOfSale.Month
+                || row.Date.Year != fileInfo.ReportFile.DateOfSale.Year)
+                throw new ApplicationException(string.Format("Date {0:yyyy-MM-dd} is not within selected month {1:MM/yyyy}", row.Date, fileInfo.ReportFile.DateOfSale));
 
             base.CheckLine(fileInfo, row);
         }

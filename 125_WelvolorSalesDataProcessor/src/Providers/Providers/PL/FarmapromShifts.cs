@@ -15,7 +15,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.PL
         public override void CheckLine(InputFileInfo fileInfo, SalesInputRow row)
         {
             // Every row takes the report month's date, whatever the file contains.
-            row.Date = ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale;
+            row.Date = fileInfo.ReportFile.DateOfSale;
             base.CheckLine(fileInfo, row);
         }
 

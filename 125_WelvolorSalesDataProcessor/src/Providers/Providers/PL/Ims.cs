@@ -13,7 +13,7 @@ namespace Welvolor.SalesDataProcessor.Providers.Providers.PL
     {
         public override void CheckLine(InputFileInfo fileInfo, SalesInputRow row)
         {
-            row.Date = ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale;
+            row.Date = fileInfo.ReportFile.DateOfSale;
 
             base.CheckLine(fileInfo, row);
         }

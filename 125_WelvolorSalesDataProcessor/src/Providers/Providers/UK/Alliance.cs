@@ -47,7 +47,7 @@ public class Alliance : InputFileConverterProvider
         // above and must come after ReadNextLine has filled them.
         row.Pharmacy.PlaceCode = row.Pharmacy.GenerateUniquePlaceCode();
         // Every line takes the report's month of sale, because the file carries no per-line date.
-        row.Date = ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale;
+        row.Date = fileInfo.ReportFile.DateOfSale;
         base.CheckLine(fileInfo, row);
     }
 }

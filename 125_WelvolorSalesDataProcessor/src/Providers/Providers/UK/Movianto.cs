@@ -47,7 +47,7 @@ public class Movianto : InputFileConverterProvider
 
     public override void CheckLine(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo, SalesInputRow row)
     {
-        row.Date = ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale;
+        row.Date = fileInfo.ReportFile.DateOfSale;
         row.Pharmacy.PlaceCode = row.Pharmacy.GenerateUniquePlaceCode();
         base.CheckLine(fileInfo, row);
     }

@@ -46,7 +46,7 @@ public class Udg : InputFileConverterProvider
 
     public override void CheckLine(Welvolor.SalesDataProcessor.Providers.Providers.InputFileInfo fileInfo, SalesInputRow row)
     {
-        row.Date = ((ReportFileNoContent)fileInfo.ReportFile).DateOfSale;
+        row.Date = fileInfo.ReportFile.DateOfSale;
         row.Pharmacy.PlaceCode = row.Pharmacy.GenerateUniquePlaceCode();
         base.CheckLine(fileInfo, row);
     }

@@ -123,7 +123,7 @@ public class PfdSales : InputFileConverterProvider
             {
                 // Only active institutions of the "HOSP" type are mapped, keyed by Idno3.
                 // ToDictionary throws if two of them share an Idno3.
-                var phamacyTypeId = ((ObjectWithIdDto)InstitutionTypes.ET["HOSP"]).Id;
+                var phamacyTypeId = InstitutionTypes.ET["HOSP"].Id;
                 _institutionMap = global::Dalnetix.Core.ServiceLocator.Locator.Get<IHibernateDaoSupportImpl>("HibernateDaoSupportImpl")
                     .GetActive<Institution>()
                     .Where(i => i.InstitutionType.Id == phamacyTypeId)

@@ -131,11 +131,11 @@ namespace Welvolor.SalesDataProcessor.Service.Providers.Providers.UK
 			// to avoid double counting.
 			foreach (var filename in transactionData.Select(l => l["PERIODID"]).Distinct())
 			{
-				if (((IQueryable<TransactionFile>)TransactionFileDao.List(fileInfo.ReportFile.DistributorBranch)).Any(f => f.OriginalFilename == filename))
+				if (TransactionFileDao.List(fileInfo.ReportFile.DistributorBranch).Any(f => f.OriginalFilename == filename))
 					throw new ProviderException($"TransactionFile {filename} already imported");
 			}
-			var filesContent = ((IQueryable<ReportFile>)ReportFileDao.List(fileInfo.ReportFile.DateOfSale, fileInfo.ReportFile.LastDateOfSale))
-					.Where(f => f.DistributorBranch.Id == fileInfo.ReportFile.DistributorBranch.Id && f.Id != fileInfo.ReportFile.Id)
+			var filesContent = ReportFileDao.List(fileInfo.ReportFile.DateOfSale, fileInfo.ReportFile.LastDateOfSale)
+                    .Where(f => f.DistributorBranch.Id == fileInfo.ReportFile.DistributorBranch.Id && f.Id != fileInfo.ReportFile.Id)
 					.Select(f => new {f.OriginalFilename, f.Content})
 					.ToList();
 			var measures = new Dictionary<string, List<Dictionary<string, string>>>();
