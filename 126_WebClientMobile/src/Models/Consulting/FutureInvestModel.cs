@@ -20,7 +20,7 @@ namespace WebClient.Mobile.Models.Consulting
         /// </summary>
         public DateTime? DateConverted
         {
-            get { return Date == null ? (DateTime?)null : Date.TryMapDate(); }
+            get { return Date == null ? null : Date.TryMapDate(); }
             set { if (value != null) Date = value.Value.TryMapDateValue(); }
         }
         public decimal Value { get; set; }
