@@ -55,7 +55,7 @@ namespace welvolor.dalnetix.Core.Objects.Warehouse.DisplayObjects
 		[DisplayNameLoc("IncomeAmount")]
 		public int? IncomeAmount
 		{
-			get { return (Amount < 0) ? -Amount : (int?)null; }
+			get { return (Amount < 0) ? -Amount : null; }
 		}
 
 		/// <summary>
@@ -64,7 +64,7 @@ namespace welvolor.dalnetix.Core.Objects.Warehouse.DisplayObjects
 		[DisplayNameLoc("ExpendAmount")]
 		public int? ExpendAmount
 		{
-			get { return (Amount > 0) ? Amount : (int?)null; }
+			get { return (Amount > 0) ? Amount : null; }
 		}
 
 		[DisplayNameLoc("whgrdPackage")]
