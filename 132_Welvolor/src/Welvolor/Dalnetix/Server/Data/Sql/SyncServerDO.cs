@@ -367,8 +367,8 @@ namespace Welvolor.Dalnetix.Server.Data.Sql
             p[0] = SqlHelper.createSqlParameter("@ID_9501_CLIENT", SqlDbType.UniqueIdentifier, pClientId);
             // DateTime.MinValue means "no bound" and is sent as NULL. This matters because
             // MinValue itself is outside the SQL datetime range and could not be sent as a value.
-            p[1] = SqlHelper.createSqlParameter("@dateFrom", SqlDbType.DateTime, pDateFrom == DateTime.MinValue ? DBNull.Value : (object)pDateFrom);
-            p[2] = SqlHelper.createSqlParameter("@dateTo", SqlDbType.DateTime, pDateTo == DateTime.MinValue ? System.DBNull.Value : (object)pDateTo);
+            p[1] = SqlHelper.createSqlParameter("@dateFrom", SqlDbType.DateTime, pDateFrom == DateTime.MinValue ? DBNull.Value : pDateFrom);
+            p[2] = SqlHelper.createSqlParameter("@dateTo", SqlDbType.DateTime, pDateTo == DateTime.MinValue ? System.DBNull.Value : pDateTo);
 
             DataSet ds = SqlHelper.ExecuteDataset("proc_T9505_SYNCPACKAGE_list_For_Client", p, CommandType.StoredProcedure, 600);
 
@@ -630,8 +630,8 @@ namespace Welvolor.Dalnetix.Server.Data.Sql
                 int index = 0;
                 // Guid.Empty is sent as a null value instead of the all-zero id, so the procedure
                 // can tell that no client was given.
-                p[index++] = SqlHelper.createSqlParameter("@ID_9501_CLIENT", SqlDbType.UniqueIdentifier, pClientId.Equals(Guid.Empty) ? null : (object)pClientId);
-                p[index++] = SqlHelper.createSqlParameter("@ID_9505_PACKAGE", SqlDbType.UniqueIdentifier, pPackageId.Equals(Guid.Empty) ? null : (object)pPackageId);
+                p[index++] = SqlHelper.createSqlParameter("@ID_9501_CLIENT", SqlDbType.UniqueIdentifier, pClientId.Equals(Guid.Empty) ? null : pClientId);
+                p[index++] = SqlHelper.createSqlParameter("@ID_9505_PACKAGE", SqlDbType.UniqueIdentifier, pPackageId.Equals(Guid.Empty) ? null : pPackageId);
                 // This condition must match the MinValue check above that reduced the array size.
                 // If the two disagree, the index either runs past the array or leaves a null
                 // entry.
@@ -703,7 +703,7 @@ namespace Welvolor.Dalnetix.Server.Data.Sql
 
             Guid repPackageId = Guid.Empty;
             int index = 0;
-            p[index++] = SqlHelper.createSqlParameter("@ID_9505_PACKAGE", SqlDbType.UniqueIdentifier, pPackageId.Equals(Guid.Empty) ? null : (object)pPackageId);
+            p[index++] = SqlHelper.createSqlParameter("@ID_9505_PACKAGE", SqlDbType.UniqueIdentifier, pPackageId.Equals(Guid.Empty) ? null : pPackageId);
             p[index++] = SqlHelper.createSqlParameter("@ID_9505", ParameterDirection.Output, SqlDbType.UniqueIdentifier, repPackageId);
 
             int result = SqlHelper.ExecuteNonQuery("psync_CreateRepairPackage", p, CommandType.StoredProcedure, 0);
@@ -717,7 +717,7 @@ namespace Welvolor.Dalnetix.Server.Data.Sql
 
             Guid repPackageId = Guid.Empty;
             int index = 0;
-            p[index++] = SqlHelper.createSqlParameter("@ID_9505_PACKAGE", SqlDbType.UniqueIdentifier, pPackageId.Equals(Guid.Empty) ? null : (object)pPackageId);
+            p[index++] = SqlHelper.createSqlParameter("@ID_9505_PACKAGE", SqlDbType.UniqueIdentifier, pPackageId.Equals(Guid.Empty) ? null : pPackageId);
             p[index++] = SqlHelper.createSqlParameter("@ID_9505", ParameterDirection.Output, SqlDbType.UniqueIdentifier, repPackageId);
 
             int result = SqlHelper.ExecuteNonQuery("psync_CreateRepairPackageForItemsInPackage", p, CommandType.StoredProcedure, 0);
@@ -1102,7 +1102,7 @@ namespace Welvolor.Dalnetix.Server.Data.Sql
                 sqlParams.Add(SqlHelper.createSqlParameter("@ENABLESYNC_9501", SqlDbType.Int, pEnableSync));
                 sqlParams.Add(SqlHelper.createSqlParameter("@ENABLEDOWNLOAD_9501", SqlDbType.Int, pEnableDownload));
                 // A profile id of 0 means "no profile" and is stored as NULL.
-                sqlParams.Add(SqlHelper.createSqlParameter("@ID_9508_SYNCPROFILE", SqlDbType.BigInt, pSyncProfileId == 0L ? null : (object)pSyncProfileId));
+                sqlParams.Add(SqlHelper.createSqlParameter("@ID_9508_SYNCPROFILE", SqlDbType.BigInt, pSyncProfileId == 0L ? null : pSyncProfileId));
                 SqlHelper.ExecuteNonQuery("proc_T9501_CLIENT_save", sqlParams, CommandType.StoredProcedure, 300);
             }
             catch (Exception e)
@@ -1307,9 +1307,9 @@ namespace Welvolor.Dalnetix.Server.Data.Sql
                 // trailing "Z" or offset, and are then converted to server local time. A UTC stamp
                 // such as "2020-01-01T10:00:00Z" is stored as the local equivalent, for example
                 // 11:00 on a UTC+1 server.
-                DateTime? d1 = it.Columns.Contains("S") ? DateTime.Parse(it.Rows[0]["S"].ToString(), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind).ToLocalTime() : (DateTime?)null;
-                DateTime? d2 = it.Columns.Contains("E") ? DateTime.Parse(it.Rows[0]["E"].ToString(), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind).ToLocalTime() : (DateTime?)null;
-                int? statementCount = it.Columns.Contains("C") ? int.Parse(it.Rows[0]["C"].ToString()) : (int?)null;
+                DateTime? d1 = it.Columns.Contains("S") ? DateTime.Parse(it.Rows[0]["S"].ToString(), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind).ToLocalTime() : null;
+                DateTime? d2 = it.Columns.Contains("E") ? DateTime.Parse(it.Rows[0]["E"].ToString(), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind).ToLocalTime() : null;
+                int? statementCount = it.Columns.Contains("C") ? int.Parse(it.Rows[0]["C"].ToString()) : null;
                 var failedCount = it.Columns.Contains("F") ? int.Parse(it.Rows[0]["F"].ToString()) : (int?)null;
 
                 SavePackageInfo(pPackageId, d1, d2, statementCount, failedCount);
