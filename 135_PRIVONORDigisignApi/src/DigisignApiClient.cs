@@ -206,7 +206,7 @@ namespace PRIVONOR.DigisignApi
             Envelope envelope = null;
             if (!string.IsNullOrEmpty(res.ResponseStr))
             {
-                envelope = JsonConvert.DeserializeObject<Envelope>(res.ResponseStr) as Envelope;
+                envelope = JsonConvert.DeserializeObject<Envelope>(res.ResponseStr);
                 envelopeid = envelope.id;
             }
             if (envelope == null)
@@ -217,7 +217,7 @@ namespace PRIVONOR.DigisignApi
             // A default body is sent only when the template supplies no email body, so a
             // template's own text is kept. The subject is always the contract id.
             res = await PutAsJsonAsync("api/envelopes/" + envelopeid,
-                string.IsNullOrEmpty(envelope.emailBody) ? (object)new { subject = query.ContractId.ToString(), body = "Please, sign the documents." }
+                string.IsNullOrEmpty(envelope.emailBody) ? (new { subject = query.ContractId.ToString(), body = "Please, sign the documents." })
                 : new { subject = query.ContractId.ToString() }).ConfigureAwait(false);
 
             res = await GetAsync("api/envelopes/" + envelopeid + "/documents").ConfigureAwait(false);
