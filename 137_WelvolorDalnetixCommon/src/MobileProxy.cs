@@ -690,7 +690,7 @@ namespace Welvolor.Dalnetix.Common
                     DateTime? Epoch(string name) =>
                         doc.RootElement.TryGetProperty(name, out var element) && element.TryGetInt64(out long seconds)
                             ? DateTimeOffset.FromUnixTimeSeconds(seconds).UtcDateTime
-                            : (DateTime?)null;
+                            : null;
 
                     return (Epoch("iat"), Epoch("exp") ?? DateTime.MinValue);
                 }
