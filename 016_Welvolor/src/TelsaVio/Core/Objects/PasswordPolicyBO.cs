@@ -250,7 +250,7 @@ namespace TelsaVio.Core.Objects
                 }
             }
 
-            // EPH-9096: server check of "forbidden passwords"
+            // server check of "forbidden passwords"
             var sec = Locator.Get<ISecurityService>("SecurityService");
             // A null forbidden list makes the comparison null, not true, so the password passes
             // this check.
