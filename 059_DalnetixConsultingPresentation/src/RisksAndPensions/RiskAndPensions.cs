@@ -106,7 +106,7 @@ public class RiskAndPensions: BaseViewModel
             // because the monthly savings are read from the result.
             investments1.YearsOfInvestment = pension1.PensionAge - 
                                               GetYears(pension1.Person.BirthDate);
-            investments1.Value = (double) pension1.LacksPension;
+            investments1.Value = pension1.LacksPension;
             InvestmentsService.Instance.Calculate(investments1);
             pension1.MonthlySavings = investments1.SelectedInvestmentType.MonthlyAmount;
         }
@@ -129,11 +129,11 @@ public class RiskAndPensions: BaseViewModel
 
             investments1.YearsOfInvestment = pension1.PensionAge - 
                                              GetYears(pension1.Person.BirthDate);
-            investments1.Value = (double) pension1.LacksPension;
+            investments1.Value = pension1.LacksPension;
 
             investments2.YearsOfInvestment = pension2.PensionAge - 
                                              GetYears(pension2.Person.BirthDate);
-            investments2.Value = (double) pension2.LacksPension;
+            investments2.Value = pension2.LacksPension;
 
             // Each Calculate runs after all inputs are assigned, and its monthly amount is copied
             // straight back into the matching pension.
