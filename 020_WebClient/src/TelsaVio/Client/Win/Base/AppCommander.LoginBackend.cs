@@ -167,14 +167,15 @@ namespace TelsaVio.Client.Win.Base
             // an expiry.
             var passwordExpiry = PasswordPolicyBO.CurrentPasswordPolicy.GetPasswordExpiryForLogin(loginName, PasswordExpiryTypeSL.Server);
 
-            // Any recovery task counts as a successful login, and the password hash is not checked
-            // against the local user.
+            // A recovery task counts as a successful login only for the owner of the local
+            // database, whose data the recovery works on; any other login name goes on to the
+            // ordinary login, which checks the hash against that user.
             var recoveryTasks = welvolor.dalnetix.Client.Win.App.Objects.RecoveryService.RecoverAsync(pwdHash);
-            if (recoveryTasks.Any())
+            if (recoveryTasks.Any() && AppSession.Instance.CurrentUser.findByLogin(loginName)
+                && AppSession.Instance.SystemInfo.getDbOwnerId().Equals(AppSession.Instance.CurrentUser.Values.Id))
             {
                 // Backup-recovery login succeeded. The online login flow is bypassed, so complete
-                // the login by resolving the local user and logging them in.
-                AppSession.Instance.CurrentUser.findByLogin(loginName);
+                // the login by loading the local user found above.
                 AppSession.Instance.CurrentUser.ensureLoaded(true, true);
                 return (LoginResult.LoggedSuccessfully, passwordExpiry, null);
             }
