@@ -170,13 +170,15 @@ namespace welvolor.dalnetix.Core.Objects
         /// <returns></returns>
         public static bool updateByState(List<ProductPriceVO> priceList, UserVO pChangeUser)
         {
-            // Every item is processed even if an earlier call returned false, and the result is
-            // always true. An exception stops the loop, and earlier items remain saved.
+            // Every item is processed even if an earlier call returned false; the result is false
+            // when any item failed. An exception stops the loop, and earlier items remain saved.
+            bool result = true;
             foreach (ProductPriceVO item in priceList)
             {
-                updateByState(item, pChangeUser);
+                if (!updateByState(item, pChangeUser))
+                    result = false;
             }
-            return true;
+            return result;
         }
 
         /// <summary>
@@ -188,19 +190,20 @@ namespace welvolor.dalnetix.Core.Objects
         {
             try
             {
-                // Added and Modified both go to save. Any other state, including an unchanged one,
-                // does nothing and still returns true.
+                // Added and Modified both go to save, and the data layer's result is returned. Any
+                // other state, including an unchanged one, does nothing and returns true.
+                bool result = true;
                 switch (price.State)
                 {
                     case VOStates.New:
                     case VOStates.Updated:
-                        ProductPriceDO.Instance.save(price, pChangeUser);
+                        result = ProductPriceDO.Instance.save(price, pChangeUser);
                         break;
                     case VOStates.Deleted:
-                        ProductPriceDO.Instance.delete(price, pChangeUser);
+                        result = ProductPriceDO.Instance.delete(price, pChangeUser);
                         break;
                 }
-                return true;
+                return result;
             }
             catch (Exception)
             {
