@@ -77,7 +77,7 @@ namespace welvolor.dalnetix.Core.Objects.Report
         }
         
         /// <summary>
-        /// Every branch returns the first list returned by listAll, whatever its validity dates.
+        /// Returns the first list from listAll that is valid now; when none is, the first list.
         /// The method returns null only when there are no lists.
         /// </summary>
         public static ReportListBO getCurrentReportList()
@@ -94,17 +94,9 @@ namespace welvolor.dalnetix.Core.Objects.Report
                         //je druha hranica mensia alebo rovna
                         return new ReportListBO(lVO);
                     }
-                    else
-                    {
-                        return new ReportListBO(lVO);
-                    }                    
-                }
-                else
-                {
-                    return new ReportListBO(lVO); // fallback: return first report list
                 }
             }
-            return null;
+            return (lList.Count > 0) ? new ReportListBO(lList[0]) : null; // fallback: return first report list
         }
 
         /// <summary>
