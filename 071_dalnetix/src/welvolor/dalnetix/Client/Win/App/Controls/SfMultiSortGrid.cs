@@ -1359,16 +1359,16 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
         private void Grid_CurrentCellRequestNavigate(object sender, CurrentCellRequestNavigateEventArgs e)
         {
-            // Marked handled so the grid never navigates by itself. Empty link text does nothing,
-            // and a failure to start the shell only gets logged.
+            // Marked handled so the grid never navigates by itself. Only an absolute http or https
+            // address is opened, and a failure to start the shell only gets logged.
             e.Handled = true;
-            if (string.IsNullOrWhiteSpace(e.NavigateText))
+            if (!Uri.TryCreate(e.NavigateText, UriKind.Absolute, out Uri uri) || uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps)
             {
                 return;
             }
             try
             {
-                System.Diagnostics.Process.Start(new ProcessStartInfo { FileName = e.NavigateText, UseShellExecute = true });
+                System.Diagnostics.Process.Start(new ProcessStartInfo { FileName = uri.AbsoluteUri, UseShellExecute = true });
             }
             catch (Exception ex)
             {
