@@ -13,6 +13,9 @@ namespace Welvolor.Notification;
 /// </summary>
 public static class SmtpHelper
 {
+    // How long a reply is awaited: the two minutes MailKit's SmtpClient, which sends the mail, waits.
+    private const int ResponseTimeoutMs = 120000;
+
     public static bool TestConnection(string host, int port)
     {
         IPEndPoint endPoint = new IPEndPoint(Dns.GetHostAddresses(host)[0], port);
@@ -41,12 +44,10 @@ public static class SmtpHelper
 
     private static bool CheckResponse(Socket socket, int expectedCode)
     {
-        // Waits with no timeout until data arrives, so a server that never answers blocks the
-        // calling thread indefinitely.
-        while (socket.Available == 0)
-        {
-            System.Threading.Thread.Sleep(100);
-        }
+        // Waits up to ResponseTimeoutMs for data; a server that stays silent, or closes the
+        // connection without a reply, fails the check.
+        if (!socket.Poll(ResponseTimeoutMs * 1000, SelectMode.SelectRead) || socket.Available == 0)
+            return false;
 
         byte[] responseArray = new byte[1024];
         // Reads at most what is already buffered into a 1024-byte array. Only the first three

@@ -160,4 +160,23 @@ public class NotificationTests : IClassFixture<SmtpFake>, IDisposable
         Assert.Equal("shop@e.test", message.ReplyTo.Mailboxes.Single().Address);
         Assert.Empty(MailSender.BuildMessage("shop@e.test", "a@e.test", "Hi", replyTo: "").ReplyTo);
     }
+
+    [Fact]
+    public void Smtp_check_fails_instead_of_waiting_when_the_server_closes_without_a_greeting()
+    {
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        try
+        {
+            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            var check = Task.Run(() => SmtpHelper.TestConnection("127.0.0.1", port));
+            listener.AcceptSocket().Close();
+            Assert.True(check.Wait(TimeSpan.FromSeconds(10)));
+            Assert.False(check.Result);
+        }
+        finally
+        {
+            listener.Stop();
+        }
+    }
 }
