@@ -41,7 +41,7 @@ namespace Dalnetix.Warehouse.Service.Validation
                 availableStatus.Add(status);
 
                 //immediate processing
-                if (to.Status == TransactionStatus.New && to.Operation.ImmediateProcessing)
+                if (to.Operation.ImmediateProcessing)
                 {
                     availableStatus.Add(TransactionStatus.Finished);
                 }
@@ -51,11 +51,11 @@ namespace Dalnetix.Warehouse.Service.Validation
                 // The caller's list is used directly, so the Closed and Canceled entries added
                 // below end up in it too.
                 availableStatus = availableStates;
-            }
 
-            // Trn state Final State : Closed or Canceled
-            availableStatus.Add(TransactionStatus.Finished);
-            availableStatus.Add(TransactionStatus.Rejected);
+                // Trn state Final State : Closed or Canceled
+                availableStatus.Add(TransactionStatus.Finished);
+                availableStatus.Add(TransactionStatus.Rejected);
+            }
 
             return availableStatus.Any(x => x == to.Status);
         }

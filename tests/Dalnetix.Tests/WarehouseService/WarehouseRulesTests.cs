@@ -50,6 +50,17 @@ public class WarehouseRulesTests
     }
 
     [Fact]
+    public void A_new_movement_is_not_taken_as_closed_or_canceled_unless_its_operation_is_immediate()
+    {
+        var immediate = new OperationTypeDto { ImmediateProcessing = true };
+        var normal = new OperationTypeDto();
+
+        Assert.False(TrnStateValidatorHelper.CheckFinalStatus(new TransactionEntryDto { Status = TransactionStatus.Finished, Operation = normal }, null));
+        Assert.False(TrnStateValidatorHelper.CheckFinalStatus(new TransactionEntryDto { Status = TransactionStatus.Rejected, Operation = normal }, null));
+        Assert.True(TrnStateValidatorHelper.CheckFinalStatus(new TransactionEntryDto { Status = TransactionStatus.Finished, Operation = immediate }, null));
+    }
+
+    [Fact]
     public void Items_must_not_expire_within_the_margin_of_the_recipient()
     {
         var validator = new ExpiredProductValidator { MonthsToExpireForPersons = 6, MonthsToExpireForInstitution = 2 };
