@@ -67,6 +67,14 @@ public class SyteviaServiceTests
     }
 
     [Fact]
+    public void Last_state_date_is_the_newest_statement_day()
+    {
+        var contract = new SYTEVIAContractDto { Date = new DateTime(2024, 5, 1), Contracts = [Sub(SubType.State, 10, 1000), Sub(SubType.State, 20, 1100), Sub(SubType.Add, 25, 300)] };
+
+        Assert.Equal(new DateTime(2024, 5, 20), new SYTEVIAContractService().GetLastStateDate(contract));
+    }
+
+    [Fact]
     public void Commission_gives_each_manager_only_the_percentage_above_those_below()
     {
         var agent = Guid.NewGuid();

@@ -34,9 +34,9 @@ namespace Dalnetix.SYTEVIA.Service
 
         public DateTime? GetLastStateDate(SYTEVIAContractDto contract)
         {
-            // Only BASIC_UCET_VK sub-contracts are considered. They are sorted ascending by date
-            // and the first one is taken.
-            var newestContract = (from x in contract.Contracts where x.Type == SYTEVIASubContractDto.ContractType.State orderby x.Date select (DateTime?)x.Date).FirstOrDefault();
+            // Only BASIC_UCET_VK sub-contracts are considered. They are sorted descending by date
+            // and the first one, the newest, is taken.
+            var newestContract = (from x in contract.Contracts where x.Type == SYTEVIASubContractDto.ContractType.State orderby x.Date descending select (DateTime?)x.Date).FirstOrDefault();
                                     
             if(newestContract != null)
             {
