@@ -68,11 +68,12 @@ namespace Dalnetix.Common.Service.FileStorage
             {
                 var attachments = new List<Guid>();
 
-                var attachment = di.Search(pFileSearchObject.RelatedEntityId);
+                DataOwnerInfo info = null;
                 if (SecurityService.EnsureRightsAreEvaluated("All.Note.ViewAttachments", SecurityService.CurrentUser.Id))
                 {
-                    var info = DataOwnerInfo.Watching(SecurityService.CurrentUser.Id).WithRole(Roles.ET["All.Note.ViewAttachments"]?.Id);
+                    info = DataOwnerInfo.Watching(SecurityService.CurrentUser.Id).WithRole(Roles.ET["All.Note.ViewAttachments"]?.Id);
                 }
+                var attachment = di.Search(pFileSearchObject.RelatedEntityId, info);
 
                 attachments.AddRange(attachment.Select(x => x.BinaryDataId).ToList());
 
