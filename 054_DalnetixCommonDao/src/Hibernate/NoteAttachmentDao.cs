@@ -32,7 +32,7 @@ namespace Dalnetix.Common.Dao.Hibernate
                 var dataOwnerSubQuery = DataOwnerCacheDao.GetDataOwnerSubQuery(dataownerfilter.Watcher, dataownerfilter.Roles);
                 
                 // The left outer join on Note is the join through which Owner.Id is filtered.
-                criteria.CreateAlias("Note", "n", JoinType.LeftOuterJoin).Add(Subqueries.PropertyIn("Owner.Id", dataOwnerSubQuery));
+                criteria.CreateAlias("Note", "n", JoinType.LeftOuterJoin).Add(Subqueries.PropertyIn("n.Owner.Id", dataOwnerSubQuery));
             }
 
             return criteria.List<NoteAttachment>();

@@ -128,4 +128,13 @@ public class DaoQueryTests
     {
         Assert.Null(Dao<Dalnetix.Common.Dao.Hibernate.ProductGroupDao>().GetSeparatedGroupIdForProduct(Guid.NewGuid()));
     }
+
+    [Fact]
+    public void Note_attachments_under_a_data_owner_filter_are_those_whose_note_owner_the_watcher_may_see()
+    {
+        var dao = Dao<Dalnetix.Common.Dao.Hibernate.NoteAttachmentDao>();
+
+        Assert.Empty(dao.Search(Guid.NewGuid(), Dalnetix.Core.Dto.DataOwnerInfo.Watching(Guid.NewGuid()).WithRole(Guid.NewGuid())));
+        Assert.Contains("n1_.ID_0001_OWNER in (", Assert.Single(EmptyDriver.Sql));
+    }
 }
