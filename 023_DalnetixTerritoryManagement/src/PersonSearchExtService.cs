@@ -107,11 +107,11 @@ namespace Dalnetix.TerritoryManagement
                 }
                 next.Person.WorkplaceId = w.Id;
                 next.Person.Address = w.Address.CreateDto();
+                next.Institution = w.Institution.CreateDto();
                 if (loadInstitutionAddress)
                 {
                     next.Institution.Address = w.Institution.Address.CreateDto();
                 }
-                next.Institution = w.Institution.CreateDto();
                 if (loadUnits)
                 {
                     next.Institution.InstitutionUnits = w.Institution.IntsUntis.Select(x => x.CreateDto()).ToList();

@@ -41,4 +41,22 @@ public class CounterSearchTests
         Assert.True(detail.IsActive);
         Assert.Equal([institution.Id, period, user], Fake.Get(dao).Calls.Single(c => c.Name == "FindExt").Args.Cast<Guid>());
     }
+
+    [Fact]
+    public void A_contact_detail_asked_with_the_institution_address_carries_it()
+    {
+        var address = new Address { IsActive = true, AddressType = new DramerexType(), City = "Nitra" };
+        var workplace = new Workplace { Id = Guid.NewGuid(), Person = new Person(), Address = address, Institution = new Institution { Name = "Clinic", Address = address } };
+        var service = new PersonSearchExtService
+        {
+            SecurityService = Fake.Of<ISecurityService>(("get_CurrentUser", _ => new UserDto { Id = Guid.NewGuid() })),
+            ManageContactDetailService = Fake.Of<IManageContactDetailService>(("GetActiveTg", _ => new DFItemValueWithPeriodTypeDto { PeriodId = Guid.NewGuid() })),
+            WorkplaceDao = Fake.Of<IWorkplaceDao>(("PersonFindWithWorkplace", _ => new List<Workplace> { workplace })),
+            ContactHourDao = Fake.Of<IContactHourDao>(("FindByOwner", _ => new List<ContactHour>()))
+        };
+
+        var detail = service.GetContactDetail(null, workplace.Id, loadInstitutionAddress: true).Single();
+
+        Assert.Equal(("Clinic", "Nitra"), (detail.Institution.Name, detail.Institution.Address.City));
+    }
 }
