@@ -12,7 +12,7 @@ namespace Dalnetix.Warehouse.Service.Contract.Dto
         ToPerson = 0,
         [Description("STOCK_OUT")]
         ToInstitution,
-        [Description("TRANSFER")]
+        [Description("TRAN_WARE")]
         ToWarehouse,
         [Description("STOCK_OUT")]
         ToActivity,
