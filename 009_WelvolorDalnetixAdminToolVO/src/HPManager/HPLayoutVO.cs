@@ -329,9 +329,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.HPManager
                 w.ColumnSpan = ColumnSpan;
                 w.Row = Row;
                 w.RowSpan = RowSpan;
-                // The same TypeVO instance is shared with the original, so setting WindowTypeKey
-                // on the copy also changes the original's key.
-                w.Type = Type;
+                // The copy gets its own TypeVO, so setting WindowTypeKey on it leaves the original.
+                w.Type = Type == null ? null : (TypeVO) Type.Clone(true);
                 w.WindowTypeKey = WindowTypeKey;
                 return w;
             }

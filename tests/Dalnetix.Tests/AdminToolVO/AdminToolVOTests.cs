@@ -1,5 +1,6 @@
 using Welvolor.Dalnetix.AdminTool.VO;
 using Welvolor.Dalnetix.AdminTool.VO.G2N;
+using Welvolor.Dalnetix.AdminTool.VO.HPManager;
 using Welvolor.Dalnetix.AdminTool.VO.Periods;
 using Welvolor.Dalnetix.AdminTool.VO.ProfilesEditor;
 using Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService;
@@ -73,5 +74,17 @@ public class AdminToolVOTests
         Assert.Equal("approved by sales", template.Note);
         Assert.Equal(string.Empty, copy.Note);
         Assert.Equal("approved by sales", ((G2NTemplateVO)template.Clone(true)).Note);
+    }
+
+    [Fact]
+    public void Layout_copy_window_key_change_leaves_the_source_window()
+    {
+        var layout = new HPLayoutVO();
+        layout.LayoutDefinition.Windows.Add(new HPLayoutVO.Layout.Window { Type = new Welvolor.Dalnetix.AdminTool.VO.CoreData.TypeVO { Key = "NEWS" } });
+
+        var copy = (HPLayoutVO)layout.Clone(false);
+        copy.LayoutDefinition.Windows[0].WindowTypeKey = "TASKS";
+
+        Assert.Equal("NEWS", layout.LayoutDefinition.Windows[0].WindowTypeKey);
     }
 }
