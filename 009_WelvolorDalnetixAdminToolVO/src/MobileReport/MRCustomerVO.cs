@@ -66,9 +66,18 @@ namespace Welvolor.Dalnetix.AdminTool.VO.MobileReport
             obj.Active = Active;
             obj.Order = Order;
             obj.Shared = Shared;
-            // Shares the source's list instance. Adding or removing links on the copy changes the
-            // source, and a copy with pCloneId false still holds links with the source CustomerId.
-            obj.Links = Links;
+            // Each link is copied and bound to the copy's Id, so changes to the copy's links leave
+            // the source.
+            if (Links != null)
+            {
+                obj.Links = new List<MRLinkVO>();
+                foreach (MRLinkVO link in Links)
+                {
+                    MRLinkVO l = (MRLinkVO)link.Clone(pCloneId);
+                    l.CustomerId = obj.Id;
+                    obj.Links.Add(l);
+                }
+            }
 	        
             return obj;
         }

@@ -1,6 +1,7 @@
 using Welvolor.Dalnetix.AdminTool.VO;
 using Welvolor.Dalnetix.AdminTool.VO.G2N;
 using Welvolor.Dalnetix.AdminTool.VO.HPManager;
+using Welvolor.Dalnetix.AdminTool.VO.MobileReport;
 using Welvolor.Dalnetix.AdminTool.VO.Periods;
 using Welvolor.Dalnetix.AdminTool.VO.ProfilesEditor;
 using Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService;
@@ -86,5 +87,19 @@ public class AdminToolVOTests
         copy.LayoutDefinition.Windows[0].WindowTypeKey = "TASKS";
 
         Assert.Equal("NEWS", layout.LayoutDefinition.Windows[0].WindowTypeKey);
+    }
+
+    [Fact]
+    public void Customer_copy_has_its_own_links_bound_to_the_copy()
+    {
+        var customer = new MRCustomerVO { Links = new List<MRLinkVO>() };
+        customer.Links.Add(new MRLinkVO { CustomerId = customer.Id, Path = "/sales" });
+
+        var copy = (MRCustomerVO)customer.Clone(false);
+        copy.Links.Add(new MRLinkVO { CustomerId = copy.Id });
+
+        Assert.Single(customer.Links);
+        Assert.Equal(copy.Id, copy.Links[0].CustomerId);
+        Assert.Equal("/sales", copy.Links[0].Path);
     }
 }
