@@ -82,7 +82,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.ReportManagement
             c.Name = Name;
             foreach (var i in ReportGroupItems)
             {
-                c.ReportGroupItems.Add((ReportGroupItemVO)i.Clone(pCloneId));
+                c.ReportGroupItems.Add((ReportGroupItemVO)i.Clone(c.Id, pCloneId));
             }
             c.DisplayDetail = DisplayDetail;
             return c;

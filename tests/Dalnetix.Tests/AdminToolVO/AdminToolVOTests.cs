@@ -4,6 +4,7 @@ using Welvolor.Dalnetix.AdminTool.VO.HPManager;
 using Welvolor.Dalnetix.AdminTool.VO.MobileReport;
 using Welvolor.Dalnetix.AdminTool.VO.Periods;
 using Welvolor.Dalnetix.AdminTool.VO.ProfilesEditor;
+using Welvolor.Dalnetix.AdminTool.VO.ReportManagement;
 using Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService;
 
 namespace Dalnetix.Tests.AdminToolVO;
@@ -101,5 +102,17 @@ public class AdminToolVOTests
         Assert.Single(customer.Links);
         Assert.Equal(copy.Id, copy.Links[0].CustomerId);
         Assert.Equal("/sales", copy.Links[0].Path);
+    }
+
+    [Fact]
+    public void Report_group_copy_items_belong_to_the_copy()
+    {
+        var group = new ReportGroupVO();
+        group.ReportGroupItems.Add(new ReportGroupItemVO { ReportGroupId = group.Id });
+
+        var copy = (ReportGroupVO)group.Clone(false);
+
+        Assert.Equal(copy.Id, copy.ReportGroupItems[0].ReportGroupId);
+        Assert.Equal(group.Id, group.ReportGroupItems[0].ReportGroupId);
     }
 }
