@@ -35,7 +35,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.SalesData
 
         /// <summary>Id</summary> 
         [Synchronization]
-        public Guid Id { get; set; }
+        public new Guid Id { get { return base.Id; } set { base.Id = value; } }
 
         /// <summary>Name</summary> 
         [Synchronization]

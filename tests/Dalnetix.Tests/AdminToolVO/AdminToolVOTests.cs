@@ -5,6 +5,7 @@ using Welvolor.Dalnetix.AdminTool.VO.MobileReport;
 using Welvolor.Dalnetix.AdminTool.VO.Periods;
 using Welvolor.Dalnetix.AdminTool.VO.ProfilesEditor;
 using Welvolor.Dalnetix.AdminTool.VO.ReportManagement;
+using Welvolor.Dalnetix.AdminTool.VO.SalesData;
 using Welvolor.Dalnetix.AdminTool.VO.UpdateRequestService;
 
 namespace Dalnetix.Tests.AdminToolVO;
@@ -114,5 +115,16 @@ public class AdminToolVOTests
 
         Assert.Equal(copy.Id, copy.ReportGroupItems[0].ReportGroupId);
         Assert.Equal(group.Id, group.ReportGroupItems[0].ReportGroupId);
+    }
+
+    [Fact]
+    public void Manufacturer_id_is_the_same_through_the_base_class()
+    {
+        var id = Guid.NewGuid();
+        BEVO manufacturer = new ManufacturerVO(id);
+
+        Assert.Equal(id, manufacturer.Id);
+        Assert.False(new ManufacturerVO().Equals(new ManufacturerVO()));
+        Assert.Equal(id, Welvolor.Dalnetix.AdminTool.RPE.Util.RpeUtil.GetObjectId(manufacturer));
     }
 }
