@@ -167,9 +167,9 @@ public class SendEmailToDistributorsAction : DalnetixAction<G2NProcess>
                     notificationEvent.To.Add(email.ToEmail());
                 }
 
-                notificationEvent.ReplyTo = new List<EmailAddress> { g2nLoaded.Owner.Email.ToEmail() };
-                // Either entry can be null when the owner's email or the Bcc setting is empty.
-                notificationEvent.Bcc = new List<EmailAddress> { g2nLoaded.Owner.Email.ToEmail(), ModuleSettingsProvider.Settings.Bcc?.ToEmail() };
+                notificationEvent.ReplyTo = new List<EmailAddress> { g2nLoaded.Owner?.Email.ToEmail() };
+                // Either entry can be null when the discount has no owner or the Bcc setting is empty.
+                notificationEvent.Bcc = new List<EmailAddress> { g2nLoaded.Owner?.Email.ToEmail(), ModuleSettingsProvider.Settings.Bcc?.ToEmail() };
 
                 var logData = new
                 {

@@ -14,6 +14,7 @@ using Dalnetix.GrossToNet.Dao;
 using Dalnetix.GrossToNet.Dao.Contract;
 using Dalnetix.GrossToNet.Domain;
 using Dalnetix.GrossToNet.Import;
+using Dalnetix.GrossToNet.Settings;
 using Dalnetix.GrossToNet.StateMachine;
 using Dalnetix.GrossToNet.Validators;
 using Dalnetix.Security.Service.Contract;
@@ -22,6 +23,8 @@ using Dalnetix.TOrder.Dao.Contract;
 using Dalnetix.Tests.Fakes;
 using Spring.Validation;
 using Syncfusion.XlsIO;
+using Welvolor.Notification;
+using Welvolor.StateMachine;
 
 namespace Dalnetix.Tests.GrossToNet;
 
@@ -140,5 +143,36 @@ public class GrossToNetTests
         book.SaveAs(data);
 
         Assert.Equal(["D1", "D2"], new NumberDiscounts().Import(data.ToArray()).Select(d => d.Number));
+    }
+
+    [Fact]
+    public async Task A_tender_discount_without_an_owner_is_still_mailed_to_its_distributor()
+    {
+        var distributor = Guid.NewGuid();
+        var discount = new G2NDiscountDto
+        {
+            Type = new DramerexTypeDto { Key = "B_SNIZ_CENA" },
+            State = new DramerexTypeDto(),
+            Items = [],
+            DistributorInstitutions = [new G2NDiscountDistribInstDto { DistributorId = distributor }]
+        };
+        var notification = Fake.Of<INotification>(("GetEvent", _ => new EmailNotificationEvent()));
+        var action = new SendEmailToDistributorsAction
+        {
+            G2NService = Fake.Of<IG2NService>(("PopulateDetail", a => a[0]), ("Export", _ => new AttachmentDto { Name = "x.xls", Data = [] })),
+            Notification = notification,
+            ModuleSettingsProvider = new SendEmailToDistributorsActionSettingProvider
+            {
+                Cache = new DictCache(),
+                ModuleSettingDao = Fake.Of<IModuleSettingDao>(),
+                DefaultSettings = new SendEmailToDistributorsActionSettingDto { DistributorsEmails = new() { [distributor] = ["d@x.example"] }, EmailTemplateSuffixByG2NType = [] }
+            }
+        };
+
+        var result = await action.ExecuteAsync(new G2NProcess { G2NDiscount = discount });
+
+        Assert.Equal(ResultState.OK, result.State);
+        var sent = (EmailNotificationEvent)Fake.Get(notification).Calls.Single(c => c.Name == "Notify").Args[0];
+        Assert.Contains(sent.To, a => a.Address == "d@x.example");
     }
 }
