@@ -32,7 +32,7 @@ namespace Dalnetix.TransferOrder.Common
                 // Default discounts are reset on every item before any limit is applied, so
                 // repeated calculation does not compound limits. A DefaultDiscount is skipped for
                 // FSM types listed in UseDefaultDiscountAsMaxForFSMTypes, and those fall back to
-                // the product-type default if one exists.
+                // the product-type default if one exists, else to zero.
                 foreach (var item in order.Items)
                 {
                     if (item.DefaultDiscount != null && !WinSettingsProvider.Settings.UseDefaultDiscountAsMaxForFSMTypes.Contains(order.Template.FSMTypeKey))
@@ -42,6 +42,10 @@ namespace Dalnetix.TransferOrder.Common
                     else if (WinSettingsProvider.Settings.DefaultItemDiscountForProductType.ContainsKey(item.Product.ProductType.Key))
                     {
                         item.Discount = WinSettingsProvider.Settings.DefaultItemDiscountForProductType[item.Product.ProductType.Key];
+                    }
+                    else
+                    {
+                        item.Discount = 0;
                     }
                 }
 

@@ -1,4 +1,8 @@
+using System.Reflection;
+using Dalnetix.Common.Service.Contract.Dto;
+using Dalnetix.ModuleSettings;
 using Dalnetix.Product.Service.Contract.Dto;
+using Dalnetix.Tests.Fakes;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.TransferOrder.Common;
 using Dalnetix.TransferOrder.Common.Validators;
@@ -91,5 +95,28 @@ public class CalculationRulesTests
 
         Assert.False(new OrderItemAmountValidator { CheckFreePieces = true }.Validate(Order(freeOnly), null));
         Assert.True(new OrderItemAmountValidator { SkipForFSMTypes = [fsm] }.Validate(Order(freeOnly), null));
+    }
+
+    [Fact]
+    public void Import_limits_stack_once_on_an_item_without_a_default_discount_however_often_it_is_calculated()
+    {
+        var item = Item(2, 10m);
+        item.Product.ProductType = new DramerexTypeDto { Key = "DRUG" };
+        var limit = new ZalrolinES_MaximalDiscount
+        {
+            IsForAutoTransferOnly = true, TOTemplates = [], Distributors = [], MinimalPiecesByProduct = [],
+            PeriodValidFrom = DateTime.Today.AddDays(-1), PeriodValidTo = DateTime.Today.AddDays(1), ProductId = item.Product.Id, MaxDiscount = 5
+        };
+        var type = typeof(BaseCalculator).Assembly.GetType("Dalnetix.TransferOrder.Common.ZalrolinESImportCalculator");
+        var calc = (BaseCalculator)Activator.CreateInstance(type, true);
+        type.GetProperty("SettingsProvider").SetValue(calc, Fake.Of<ISettingsProvider<ZalrolinES_MaximalDiscountSettings>>(("get_Settings", _ => new ZalrolinES_MaximalDiscountSettings { Limits = [limit] })));
+        type.GetProperty("WinSettingsProvider").SetValue(calc, Fake.Of<ISettingsProvider<WinTOModuleSettingDto>>(("get_Settings", _ => new WinTOModuleSettingDto { UseDefaultDiscountAsMaxForFSMTypes = [], DefaultItemDiscountForProductType = [] })));
+        type.GetProperty("FidelityDiscountModifyingTemplates", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(calc, new List<Guid>());
+        var order = new TransferOrderDto { Date = DateTime.Today, Template = new TransferOrderTemplateDto(), Items = [item] };
+
+        calc.Calculate(order);
+        calc.Calculate(order);
+
+        Assert.Equal(5m, item.Discount);
     }
 }
