@@ -61,9 +61,11 @@ namespace Dalnetix.Cache.Service {
 
         public void Clear() {
             // Keys are copied to a list first so removal does not change the cache while it is
-            // being enumerated.
+            // being enumerated. Each removed entry is announced as in Remove.
             foreach (var k in System.Runtime.Caching.MemoryCache.Default.Select(kvp => kvp.Key).ToList()) {
-                System.Runtime.Caching.MemoryCache.Default.Remove(k);
+                if (System.Runtime.Caching.MemoryCache.Default.Remove(k) != null) {
+                    OnItemRemoved(k);
+                }
             }
         }
 

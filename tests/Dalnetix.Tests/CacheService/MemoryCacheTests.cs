@@ -102,4 +102,21 @@ public class MemoryCacheTests
         Assert.Equal((key + "_" + anna, true), (msg.CacheKey, msg.IsUserCache));
         Assert.Equal("bob's", bobsCache.Get<string>(key));
     }
+
+    [Fact]
+    public void Clear_announces_every_entry_it_removes()
+    {
+        var (manager, bus) = Bus();
+        var cache = new MemoryCache { MessageBusManager = manager };
+        var evicted = new List<string>();
+        cache.ItemEvicted += evicted.Add;
+        var key = Guid.NewGuid().ToString();
+        cache.Add("value", key);
+
+        cache.Clear();
+
+        Assert.Null(cache.Get<string>(key));
+        Assert.Contains(bus.Published, m => m.CacheKey == key);
+        Assert.Contains(key, evicted);
+    }
 }
