@@ -214,8 +214,8 @@ public class SendEmailToDistributorsAction : DalnetixAction<G2NProcess>
                         notificationEvent.To.Add(email.ToEmail());
                     }
 
-                    notificationEvent.ReplyTo = new List<EmailAddress> { g2nLoaded.Owner.Email.ToEmail() };
-                    notificationEvent.Bcc = new List<EmailAddress> { g2nLoaded.Owner.Email.ToEmail(), ModuleSettingsProvider.Settings.Bcc?.ToEmail() };
+                    notificationEvent.ReplyTo = new List<EmailAddress> { g2nLoaded.Owner?.Email.ToEmail() };
+                    notificationEvent.Bcc = new List<EmailAddress> { g2nLoaded.Owner?.Email.ToEmail(), ModuleSettingsProvider.Settings.Bcc?.ToEmail() };
 
                     var logData = new
                     {

@@ -149,9 +149,10 @@ public class GrossToNetTests
     public async Task A_tender_discount_without_an_owner_is_still_mailed_to_its_distributor()
     {
         var distributor = Guid.NewGuid();
+        var unused = Guid.NewGuid();
         var discount = new G2NDiscountDto
         {
-            Type = new DramerexTypeDto { Key = "B_SNIZ_CENA" },
+            Type = new DramerexTypeDto { Key = "ACCB_TENDER" },
             State = new DramerexTypeDto(),
             Items = [],
             DistributorInstitutions = [new G2NDiscountDistribInstDto { DistributorId = distributor }]
@@ -161,18 +162,21 @@ public class GrossToNetTests
         {
             G2NService = Fake.Of<IG2NService>(("PopulateDetail", a => a[0]), ("Export", _ => new AttachmentDto { Name = "x.xls", Data = [] })),
             Notification = notification,
+            DistributorInstitutionCodeDao = Fake.Of<IDistributorInstitutionCodeDao>(("GetListForInstitutions", _ => new List<Dalnetix.TOrder.Dao.Contract.Domain.DistributorInstitutionCode> { new() })),
             ModuleSettingsProvider = new SendEmailToDistributorsActionSettingProvider
             {
                 Cache = new DictCache(),
                 ModuleSettingDao = Fake.Of<IModuleSettingDao>(),
-                DefaultSettings = new SendEmailToDistributorsActionSettingDto { DistributorsEmails = new() { [distributor] = ["d@x.example"] }, EmailTemplateSuffixByG2NType = [] }
+                DefaultSettings = new SendEmailToDistributorsActionSettingDto { DistributorsEmails = new() { [distributor] = ["d@x.example"], [unused] = ["u@x.example"] }, EmailTemplateSuffixByG2NType = [], InformUnusedDistributors = true }
             }
         };
 
         var result = await action.ExecuteAsync(new G2NProcess { G2NDiscount = discount });
 
         Assert.Equal(ResultState.OK, result.State);
-        var sent = (EmailNotificationEvent)Fake.Get(notification).Calls.Single(c => c.Name == "Notify").Args[0];
-        Assert.Contains(sent.To, a => a.Address == "d@x.example");
+        var sent = Fake.Get(notification).Calls.Where(c => c.Name == "Notify").Select(c => (EmailNotificationEvent)c.Args[0]).ToList();
+        Assert.Equal(2, sent.Count);
+        Assert.Contains(sent[0].To, a => a.Address == "d@x.example");
+        Assert.Contains(sent[1].To, a => a.Address == "u@x.example");
     }
 }
