@@ -162,7 +162,7 @@ public class NotificationTests : IClassFixture<SmtpFake>, IDisposable
     }
 
     [Fact]
-    public void Smtp_check_fails_instead_of_waiting_when_the_server_closes_without_a_greeting()
+    public async Task Smtp_check_fails_instead_of_waiting_when_the_server_closes_without_a_greeting()
     {
         var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         listener.Start();
@@ -171,8 +171,8 @@ public class NotificationTests : IClassFixture<SmtpFake>, IDisposable
             var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
             var check = Task.Run(() => SmtpHelper.TestConnection("127.0.0.1", port));
             listener.AcceptSocket().Close();
-            Assert.True(check.Wait(TimeSpan.FromSeconds(10)));
-            Assert.False(check.Result);
+            Assert.Same(check, await Task.WhenAny(check, Task.Delay(TimeSpan.FromSeconds(10))));
+            Assert.False(await check);
         }
         finally
         {
