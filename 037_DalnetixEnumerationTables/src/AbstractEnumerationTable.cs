@@ -237,15 +237,14 @@ public abstract class AbstractEnumerationTable<TSelf, TDto> : IEnumerable<TDto>
         if (DataAdapter is ICollectionGroupAdapter<TDto> collectionGroupAdapter)
         {
             collectionGroupAdapter.Add(item);
+            // The entry is removed so the next read reloads from the adapter.
+            Cache.Remove(CacheName);
         }
         else
         {
-            // Without a collection group adapter the item goes only into the cached list, and the
-            // following cache removal discards it, so it is not kept.
+            // Without a collection group adapter the item goes only into the cached list.
             GetData().Add(item);
         }
-        // The entry is removed in both branches so the next read reloads from the adapter.
-        Cache.Remove(CacheName);
     }
 
     /// <summary>

@@ -94,6 +94,14 @@ public class EnumerationTableTests
         Assert.Equal(2, adapter.Loads);
     }
 
+    [Fact]
+    public void Add_without_a_collection_adapter_is_kept_in_the_cached_list()
+    {
+        var table = new Table { Cache = new DictCache(), DataAdapter = new Fakes.ListAdapter<Item>(new Item("A", "Aspirin")) };
+        table.Add(new Item("B", "Brufen"));
+        Assert.Equal("Brufen", table["B"]?.Name);
+    }
+
     private class DictAdapter : IDictionaryDataAdapter<string, string>
     {
         public Dictionary<string, string> Store = new() { ["a"] = "x" };
