@@ -75,13 +75,12 @@ namespace Dalnetix.Consulting.Business.RisksAndPensions
         person1 = risk2.PersonRisk2;
       }
 
-      // These two use the DailyCompensation from before it is recalculated below, so the order of
-      // these lines matters.
-      riskChild.DailyHospitalizationCompensation = riskChild.DailyCompensation + (int)CalculationConstants.Instance.GetConstant("HOSPITALIZATION_BIAS");
-      riskChild.PhysicalDamage = riskChild.DailyCompensation * (int)CalculationConstants.Instance.GetConstant("PHYSICAL_DAMAGE_MULTIPLIER");
       // Dividing by 10d and multiplying by 10d does not round, so the value is just LacksDaily
       // raised to the minimum, e.g. 347 stays 347.
       riskChild.DailyCompensation = (int)Math.Max(person1.LacksDaily / 10d * 10d, (int)CalculationConstants.Instance.GetConstant("CHILD_DAILY_COMP_MINIMUM"));
+      // These two use the DailyCompensation just calculated above.
+      riskChild.DailyHospitalizationCompensation = riskChild.DailyCompensation + (int)CalculationConstants.Instance.GetConstant("HOSPITALIZATION_BIAS");
+      riskChild.PhysicalDamage = riskChild.DailyCompensation * (int)CalculationConstants.Instance.GetConstant("PHYSICAL_DAMAGE_MULTIPLIER");
       riskChild.SeriousDiseases = (int)Math.Max(person1.LacksYearly2 / 10000d * 10000d, (int)CalculationConstants.Instance.GetConstant("SERIOUS_DISEAE_MINIMUM"));
     }
 
