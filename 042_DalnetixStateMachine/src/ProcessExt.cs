@@ -60,7 +60,7 @@ public static class ProcessExt
                     dt.UserInputs ??= new List<UserInput>();
 
                     var uiar = ar as UserInputActionResult;
-                    dt.Result = StateMachineActionResult.UserActionRequired;
+                    dt.Result = dt.Result == StateMachineActionResult.Failed ? dt.Result : StateMachineActionResult.UserActionRequired;
                     dt.UserInputs.Add(uiar.UserInput);
                 }
 
@@ -70,7 +70,7 @@ public static class ProcessExt
                     dt.Actions ??= new List<UserAction>();
 
                     var uar = ar as UserActionActionResult;
-                    dt.Result = StateMachineActionResult.UserActionRequired;
+                    dt.Result = dt.Result == StateMachineActionResult.Failed ? dt.Result : StateMachineActionResult.UserActionRequired;
                     dt.Actions.Add(uar.Action);
                 }
 

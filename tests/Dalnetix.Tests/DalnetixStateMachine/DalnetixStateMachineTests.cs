@@ -41,6 +41,17 @@ public class DalnetixStateMachineTests
     }
 
     [Fact]
+    public void Failure_before_a_requested_user_action_still_reports_failed()
+    {
+        var result = new CompositeResult();
+        result.Add(new ActionResult { State = ResultState.Failed });
+        result.Add(new UserActionActionResult(new UserAction { Key = "PDF" }));
+        var process = new DataProcess { Id = "p", CurrentActionResult = result };
+
+        Assert.Equal(StateMachineActionResult.Failed, process.GetActionResultDto<ObjectWithIdDto>().Result);
+    }
+
+    [Fact]
     public async Task Discard_asks_for_confirmation_until_the_user_has_given_it()
     {
         var asking = new DataProcess { Id = "p" };
