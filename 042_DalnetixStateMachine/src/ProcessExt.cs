@@ -87,7 +87,7 @@ public static class ProcessExt
                     // messages are also added to that result's own list.
                     dt.Messages = ar.Messages;
                 }
-                else
+                else if (ar.Messages != null)
                 {
                     dt.Messages.AddRange(ar.Messages);
                 }

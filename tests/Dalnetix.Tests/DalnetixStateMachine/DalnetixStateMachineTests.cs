@@ -52,6 +52,17 @@ public class DalnetixStateMachineTests
     }
 
     [Fact]
+    public void Result_without_messages_after_a_failure_message_keeps_the_message()
+    {
+        var result = new CompositeResult();
+        result.Add(AbstractAction.Fail("no stock"));
+        result.Add(AbstractAction.Done(null!));
+        var process = new DataProcess { Id = "p", CurrentActionResult = result };
+
+        Assert.Equal(["no stock"], process.GetActionResultDto<ObjectWithIdDto>().Messages);
+    }
+
+    [Fact]
     public async Task Discard_asks_for_confirmation_until_the_user_has_given_it()
     {
         var asking = new DataProcess { Id = "p" };
