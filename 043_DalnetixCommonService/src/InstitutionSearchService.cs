@@ -450,8 +450,8 @@ namespace Dalnetix.Common.Service
                 }
 
                 // The next number is the current maximum plus one, e.g. a maximum of 1041 gives
-                // 1042. The read and the save happen in the same transaction under the lock, so
-                // two threads here cannot both read 1041.
+                // 1042. The maximum is read with a database lock held until the transaction ends,
+                // so two callers, here or on another server, cannot both read 1041.
                 var maxVdl = InstitutionDao.GetMaxVdl();
                 inst.Vdl = ++maxVdl;
 

@@ -334,15 +334,15 @@ namespace Dalnetix.Common.Dao.Hibernate
         }
 
         /// <summary>
-        /// Query caching is turned off so the maximum is read fresh; with no rows, or only null Vdl
+        /// UPDLOCK with HOLDLOCK keeps the range locked until the transaction ends, so concurrent
+        /// callers in transactions do not read the same maximum; with no rows, or only null Vdl
         /// values, the result is 0.
         /// </summary>
         [Transaction(ReadOnly = true)]
         public int GetMaxVdl()
         {
-            return Session.Query<Institution>()
-                .WithOptions(x => x.SetCacheable(false))
-                .Max(i => i.Vdl) ?? 0;
+            var scalar = Session.CreateSQLQuery("SELECT MAX(VDL_0012) FROM dbo.T0012_INSTITUTION WITH (UPDLOCK, HOLDLOCK)").UniqueResult();
+            return scalar == null ? 0 : Convert.ToInt32(scalar);
         }
     }
 }
