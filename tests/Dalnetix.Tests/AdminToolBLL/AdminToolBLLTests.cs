@@ -5,6 +5,7 @@ using Welvolor.Dalnetix.AdminTool.BLHelper;
 using Welvolor.Dalnetix.AdminTool.BLL;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers;
 using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.DalrolinSC;
+using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.UK;
 using Welvolor.Dalnetix.AdminTool.BLL.Factories;
 using Welvolor.Dalnetix.AdminTool.BLL.Managers.FentafenGPS;
 using Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest;
@@ -155,5 +156,16 @@ public class AdminToolBLLTests
 
         Assert.Equal("Praha", stored.City);
         Assert.Equal(global::Dalnetix.Common.Service.Contract.ManualLocationResolveStatus.NeedsToBeResolvedManually, stored.ManualLocationResolveStatus);
+    }
+
+    [Fact]
+    public void A_OneKey_address_changed_by_the_file_is_converted_as_an_update()
+    {
+        var provider = (OneKey)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(OneKey));
+        var changed = new AddressVO(Guid.NewGuid()) { IdNo1 = "ACT1", City = "Leeds" };
+        typeof(OneKey).GetProperty("Addresses", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
+            .SetValue(provider, new Dictionary<string, AddressVO> { ["ACT1"] = changed });
+
+        Assert.Equal(RecordStatus.Update, provider.Convert(changed).Status);
     }
 }

@@ -857,7 +857,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.UK
 
         /// <summary>
         /// The first record for an external id is stored. A later record for an id already present
-        /// is marked Duplicate unless it is new. New records and first-seen ids keep status New.
+        /// is marked Update unless it is new. New records and first-seen ids keep status Insert.
         /// </summary>
         private static void UpdateStatusByList<T>(ExportRecord record, T obj, Dictionary<String, T> list) where T : IValueObject
         {
@@ -867,7 +867,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.UK
             }
             else if (!obj.IsNew)
             {
-                record.Status = RecordStatus.Duplicate;
+                record.Status = RecordStatus.Update;
             }
         }
 
