@@ -137,4 +137,13 @@ public class DaoQueryTests
         Assert.Empty(dao.Search(Guid.NewGuid(), Dalnetix.Core.Dto.DataOwnerInfo.Watching(Guid.NewGuid()).WithRole(Guid.NewGuid())));
         Assert.Contains("n1_.ID_0001_OWNER in (", Assert.Single(EmptyDriver.Sql));
     }
+
+    [Fact]
+    public void Items_of_a_profile_group_are_loaded_by_the_items_group_column()
+    {
+        var items = (NHibernate.Persister.Collection.AbstractCollectionPersister)Factory.Value.GetCollectionMetadata(typeof(Dalnetix.Common.Domain.DfGroup).FullName + ".DfItems");
+        var item = (NHibernate.Persister.Entity.AbstractEntityPersister)Factory.Value.GetClassMetadata(typeof(Dalnetix.Common.Domain.DfItem));
+
+        Assert.Equal(item.GetPropertyColumnNames("DfGroup"), items.KeyColumnNames);
+    }
 }

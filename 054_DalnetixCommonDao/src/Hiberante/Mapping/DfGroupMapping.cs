@@ -23,9 +23,9 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
             // Self-reference; nullable so top-level groups carry no parent.
             References(x => x.ParentGroup).Class(typeof(DfGroup)).Nullable().Column("ID_0060_PARENT").Fetch.Select();
             Map(x => x.Sorder).Column("SORDER_0060");
-            // Inverse means the items own the ID_0060 foreign key, so adding to this bag alone
+            // Inverse means the items own the ID_0060_DFGROUP foreign key, so adding to this bag alone
             // does not write the link; set DfItem.DfGroup instead.
-            HasMany(x => x.DfItems).Inverse().Fetch.Select().AsBag().KeyColumn("ID_0060");
+            HasMany(x => x.DfItems).Inverse().Fetch.Select().AsBag().KeyColumn("ID_0060_DFGROUP");
         }
     }
 }

@@ -13,8 +13,8 @@ namespace Dalnetix.Common.Dao.Hiberante.Mapping
     {
         public DfItemMapping() : base(61, Cluster.VersionId_3, true, true)
         {
-            // Items belong to exactly one group through ID_0060_DFGROUP, a different column from
-            // the ID_0060 key the group's DfItems bag uses.
+            // Items belong to exactly one group through ID_0060_DFGROUP, the same column as the
+            // key the group's DfItems bag uses.
             Table("`T0061_DFITEM`");
             Schema("dbo");
             Map(x => x.Attributes).Column("ATTRIBS_0061");
