@@ -146,4 +146,13 @@ public class DaoQueryTests
 
         Assert.Equal(item.GetPropertyColumnNames("DfGroup"), items.KeyColumnNames);
     }
+
+    [Fact]
+    public void Relation_types_of_a_group_are_loaded_by_the_types_group_column()
+    {
+        var types = (NHibernate.Persister.Collection.AbstractCollectionPersister)Factory.Value.GetCollectionMetadata(typeof(Dalnetix.Common.Domain.RelationTypeGroup).FullName + ".RelationTypes");
+        var type = (NHibernate.Persister.Entity.AbstractEntityPersister)Factory.Value.GetClassMetadata(typeof(Dalnetix.Common.Domain.RelationType));
+
+        Assert.Equal(type.GetPropertyColumnNames("RelationTypeGroup"), types.KeyColumnNames);
+    }
 }

@@ -24,7 +24,7 @@ public class RelationTypeGroupMapping : BaseMap<RelationTypeGroup>
 
         // The child collection is lazy and loads in a separate select on first access.
         HasMany(x => x.RelationTypes)
-            .KeyColumn("ID_0021")
+            .KeyColumn("ID_0021_RELTYPEGROUP")
             .Fetch.Select()
             .LazyLoad()
             .AsBag();
