@@ -5,6 +5,7 @@ using TelsaVio.Core.Values;
 using TelsaVio.Core.Values.Finance.Contract;
 using welvolor.dalnetix.Core.Values.ModuleSettings;
 using welvolor.dalnetix.Core.Values.RelationMap;
+using welvolor.dalnetix.Core.Values.SearchConfig;
 using welvolor.dalnetix.Core.Values.SearchObjects;
 
 namespace Dalnetix.Tests.CoreValues;
@@ -77,6 +78,15 @@ public class CoreValuesTests
                                     "</OrgUnits></Person></UserVO></Owners></ContractSearch>").Deserialize<ContractSearchVO>();
 
         Assert.Equal("North", search.Owners.Single().Person.OrgUnits_DisplayName);
+    }
+
+    [Fact]
+    public void The_first_territory_field_registers_its_group_once()
+    {
+        var config = new SearchConfigVO();
+        var field = new SearchConfigTMFieldVO(config);
+
+        Assert.Same(field.Group, Assert.Single(config.Groups));
     }
 
     [Fact]

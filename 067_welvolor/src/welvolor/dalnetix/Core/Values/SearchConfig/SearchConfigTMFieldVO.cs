@@ -174,7 +174,7 @@ namespace welvolor.dalnetix.Core.Values.SearchConfig
             Group = pParentConfig.Groups.Where(g => g.Caption == GROUP_CAPTION).FirstOrDefault();
             if (Group == null)
             {
-                Group = new SearchConfigGroupVO(pParentConfig) { Caption = GROUP_CAPTION };
+                Group = new SearchConfigGroupVO() { Caption = GROUP_CAPTION };
                 pParentConfig.Groups.Add(Group);
             }
         }
