@@ -478,12 +478,14 @@ namespace TelsaVio.Client.Win.App.Controls.Activity
                     grdActivities.DisplayLayout.Bands[0].Columns["ACTNOTE_0200"].Hidden = !useInfo;
                 if (grdActivities.DisplayLayout.Bands[0].Columns.Exists("PLANNOTE_0200") && !grdActivities.DisplayLayout.Bands[0].Columns["PLANNOTE_0200"].Hidden)
                     grdActivities.DisplayLayout.Bands[0].Columns["PLANNOTE_0200"].Hidden = !useInfo;
-
-                this.grdActivities.EndUpdate();
             }
             catch (Exception ex)
             {
                 AppSession.showErrorMessage(ex);
+            }
+            finally
+            {
+                this.grdActivities.EndUpdate();
             }
         }
 
