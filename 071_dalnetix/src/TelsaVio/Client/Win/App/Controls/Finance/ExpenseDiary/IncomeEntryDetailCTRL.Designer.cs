@@ -627,7 +627,11 @@ using System;
 
             DialogResult dr = AppMessageBox.Show(Seltevan.Common.Utils.SharedStringsHelper.Text("txtEntryHasChanged", "Entry values has changed. Do you want to save them?"), Seltevan.Common.Utils.SharedStringsHelper.Text("capConfirmation", "Confirmation"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
             
-            if (dr == DialogResult.No)
+            if (dr == DialogResult.Yes)
+            {
+                this.save();
+            }
+            else if (dr == DialogResult.No)
             {
                 this._entry.Values.IsLoaded = false;
                 this._entry.ensureLoaded(true);
