@@ -153,9 +153,19 @@ namespace TelsaVio.Client.Win.App.Controls.SalesData
 		private async void cmdRunSearch_Click(object sender, System.EventArgs e)
 		{
 			// The progress indicator is started before the await and finished after it; an
-			// exception from runSearch skips Finish.
+			// exception from runSearch also finishes it and is shown to the user.
 			GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.ShowBusy);
-			bool done = await runSearch();
+			bool done;
+			try
+			{
+				done = await runSearch();
+			}
+			catch (System.Exception ex)
+			{
+				GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
+				AppSession.showErrorMessage(ex);
+				return;
+			}
 			GuiRequestor.Instance.DemandProgress(GuiRequestor.ProgressTypes.HideBusy);
 			if(!done)
 			{
