@@ -114,6 +114,8 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 		private Infragistics.Win.UltraWinTabControl.UltraTabPageControl ultraTabPageControl13;
 		private Dalnetix.Client.Win.GrossToNet.GrossToNetListModule _GrossToNetSearchForm;
 		private Dalnetix.Client.Win.Issues.IssueListModule _IssueSearchForm;
+		// Set once grpDiscounts is hidden and panRight has lost its 300 pixels.
+		private bool _discountsHidden;
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public Dalnetix.Common.Service.Contract.Dto.SalesData.SalesDataSearchDto SalesDataSearchConfig
@@ -225,11 +227,13 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 					// 1 April.
 					this.grdDiscounts.DataSource = SalesDiscountBO.ListForInstitution(this.Institution.Values.Id).Where(p => p.ValidFrom <= DateTime.Now.Date && p.ValidTo >= DateTime.Now.Date).ToList();
 					// With no current discount the group box is hidden and the right panel shrinks
-					// by 300, which is the designer width of grpDiscounts.
+					// by 300, which is the designer width of grpDiscounts, once only.
 					if (this.grdDiscounts.DataSource == null || ((List<SalesDiscountDTO>)this.grdDiscounts.DataSource).Count() == 0)
 					{
 						this.grpDiscounts.Visible = false;
-						this.panRight.Width -= 300;
+						if (!this._discountsHidden)
+							this.panRight.Width -= 300;
+						this._discountsHidden = true;
 					}
 					else
 					{
@@ -250,7 +254,9 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 					// Without the discount tab the group box is hidden and the right panel loses
 					// its 300 pixels, as in the empty case above.
 					this.grpDiscounts.Visible = false;
-					this.panRight.Width -= 300;
+					if (!this._discountsHidden)
+						this.panRight.Width -= 300;
+					this._discountsHidden = true;
 				}
 				// The SDP mapping tab is visible only to users who may configure chains, and its
 				// view is built only then.
