@@ -237,6 +237,12 @@ namespace TelsaVio.Client.Win.App.Forms.Details
 					}
 					else
 					{
+						if (this._discountsHidden)
+						{
+							this.grpDiscounts.Visible = true;
+							this.panRight.Width += 300;
+							this._discountsHidden = false;
+						}
 						// The hidden and resized columns are looked up by the property names of
 						// the bound rows, so renaming those properties breaks this layout.
 						grdDiscounts.DisplayLayout.Bands[0].Columns["Id"].Hidden = true;
