@@ -387,13 +387,14 @@ namespace TelsaVio.Client.Win.App.Forms.Details
         /// </summary>
         private DialogResult saveData()
         {
-            // The argument asks the control to confirm with the user; Yes means saved, and Abort
-            // or Cancel are treated by the closing handler as a reason to keep the form open.
+            // The argument asks the control to confirm with the user; None means nothing was
+            // pending, OK means saved, and Abort or Cancel are treated by the closing handler as a
+            // reason to keep the form open.
             DialogResult result = personContactHoursMain.SaveData(true);
-            if (result == DialogResult.Yes)
+            if (result != DialogResult.Abort && result != DialogResult.Cancel)
             {
                 // Clearing the flag forces the schedule to reload on the next refresh, so saved
-                // hours are read back from storage.
+                // hours are read back from storage and a changed workplace shows its own hours.
                 personContactHoursMain.Tag = false;
             }
 
@@ -690,8 +691,8 @@ namespace TelsaVio.Client.Win.App.Forms.Details
         {
             try
             {
-                // Contact hours load only while the Tag flag is unset; saveData clears it after a
-                // save.
+                // Contact hours load only while the Tag flag is unset; saveData clears it unless
+                // edits are still pending.
                 if (personContactHoursMain.Tag == null || !(bool) personContactHoursMain.Tag)
                 {
                     // If refreshData throws, EndProgress is never sent and the progress indicator
