@@ -535,9 +535,9 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                     for (int idxC = 1; idxC < 13; idxC++)
                     {
                         IRange r = worksheet.Range[getRange(2 * idxC, idxR)];
-                        if (r.Value2 != null)
+                        if (r.Value2 != null && !string.IsNullOrEmpty(r.Value2.ToString()))
                         {
-                            r.Value2 = CurrencyBO.getAmountInSecondaryCurrencyForDate((double)r.Value2, _priCur.Code, _date).ToString();
+                            r.Value2 = CurrencyBO.getAmountInSecondaryCurrencyForDate(Convert.ToDouble(r.Value2), _priCur.Code, _date).ToString();
                         }
                     }
                 }
