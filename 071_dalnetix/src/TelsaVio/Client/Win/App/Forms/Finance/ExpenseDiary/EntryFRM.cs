@@ -1223,7 +1223,7 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.ExpenseDiary
                 return;
             // The ranges overlap when each starts no later than the other ends. The boundary days
             // count, so periods that touch only on their end dates still overlap.
-            if (e.TrackingDiary.ValidFrom <= SelectedDiary.Values.ValidTo && SelectedDiary.Values.ValidFrom <= e.TrackingDiary.ValidTo)
+            if (SelectedDiary != null && e.TrackingDiary.ValidFrom <= SelectedDiary.Values.ValidTo && SelectedDiary.Values.ValidFrom <= e.TrackingDiary.ValidTo)
             {
                 // If at least part of the intervals match, reload.
                 refreshData();
