@@ -512,8 +512,10 @@ namespace TelsaVio.Client.Win.Base.Controls
             {
                 case "Bold":
                     {
+                        if (rtxtNotes.SelectionFont == null)
+                            break;
                         // new Font(prototype, style) reads SelectionFont. When the selection mixes
-                        // fonts that value is null, and this handler has no catch around it.
+                        // fonts that value is null, so Bold, Italic and Underline leave it unchanged.
                         if (((StateButtonTool)e.Tool).Checked == true)
                         {
                             rtxtNotes.SelectionFont = new Font(rtxtNotes.SelectionFont,
@@ -528,6 +530,8 @@ namespace TelsaVio.Client.Win.Base.Controls
                     }
                 case "Italic":
                     {
+                        if (rtxtNotes.SelectionFont == null)
+                            break;
                         if (((StateButtonTool)e.Tool).Checked == true)
                         {
                             rtxtNotes.SelectionFont = new Font(rtxtNotes.SelectionFont,
@@ -542,6 +546,8 @@ namespace TelsaVio.Client.Win.Base.Controls
                     }
                 case "Underline":
                     {
+                        if (rtxtNotes.SelectionFont == null)
+                            break;
                         if (((StateButtonTool)e.Tool).Checked == true)
                         {
                             rtxtNotes.SelectionFont = new Font(rtxtNotes.SelectionFont,
