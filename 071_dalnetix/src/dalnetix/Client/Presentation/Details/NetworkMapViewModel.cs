@@ -119,7 +119,7 @@ public class NetworkMapViewModel : BaseViewModel
 		// rebuilds the tree in memory.
 		if (Level > (double)_levelLoaded)
 		{
-			LoadAsync(_treeInternal.Clone());
+			LoadAsync(_treeInternal?.Clone());
 		}
 		else
 		{
