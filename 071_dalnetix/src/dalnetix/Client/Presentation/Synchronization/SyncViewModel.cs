@@ -83,8 +83,6 @@ public class SyncViewModel : ReactiveObject
             return true;
         }
         
-        Instance.RaiseSynchronizationStopped();
-
         // The handler is attached on every call while a run is active and is never removed, so
         // repeated close attempts stack handlers that each raise SynchronizationStopped when
         // IsRunning turns false.
@@ -125,8 +123,10 @@ public class SyncViewModel : ReactiveObject
             });
 
             GuiRequestor.Instance.DemandFormDisplay(GuiRequestor.FormTypes.SynchronizatorFRM, SyncWindowActions.SyncOnExit);
+            return true;
         }
 
+        Instance.RaiseSynchronizationStopped();
         return true;
     }
     
