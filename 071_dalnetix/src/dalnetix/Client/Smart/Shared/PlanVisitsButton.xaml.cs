@@ -153,8 +153,8 @@ public partial class PlanVisitsButton : UserControl
             return;
         }
 
-        calendarPopup.IsOpen = false;
         Model.PlanVisits(day);
+        calendarPopup.IsOpen = false;
     }
 
     private void CalendarPopup_Closed(object sender, EventArgs e)
