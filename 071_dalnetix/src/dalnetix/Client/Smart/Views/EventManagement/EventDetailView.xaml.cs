@@ -149,8 +149,8 @@ namespace dalnetix.Client.Smart.Views.EventManagement
                     MessageBoxButton.YesNo) ==
                 MessageBoxResult.No)
             {
-                // Answering No returns without cancelling the event, so the grid's own delete
-                // handling continues and only the view model notification is skipped.
+                // Answering No cancels the event, so the grid keeps the record.
+                e.Cancel = true;
                 return;
             }
 
