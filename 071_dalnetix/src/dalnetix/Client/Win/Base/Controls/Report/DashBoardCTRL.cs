@@ -278,11 +278,12 @@ namespace dalnetix.Client.Win.Base.Controls.Report
             bool blnBreak = false;
             var retVal = new System.Collections.Specialized.StringCollection();
 
-            // A null parameter becomes a collection that holds one null entry. The loop after it
-            // then also adds each entry of Values.
+            // A null parameter becomes a collection that holds only one null entry; any entries
+            // left in Values are skipped.
             if (p.IsNull)
             {
                 retVal.Add(null);
+                blnBreak = true;
             }
             else if (p.MultiValue)
             {
