@@ -1,3 +1,3 @@
 namespace dalnetix.Client.Win.Base.Controls.Report;
 
-public delegate void RSReportErrorEventHandler(object sender, RSReportErrorEventHandler e);
+public delegate void RSReportErrorEventHandler(object sender, Microsoft.Reporting.WinForms.ReportErrorEventArgs e);

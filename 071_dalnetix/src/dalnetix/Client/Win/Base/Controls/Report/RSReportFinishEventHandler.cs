@@ -1,3 +1,3 @@
 namespace dalnetix.Client.Win.Base.Controls.Report;
 
-public delegate void RSReportFinishEventHandler(object sender, RSReportFinishEventHandler e);
+public delegate void RSReportFinishEventHandler(object sender, EventArgs e);

@@ -1,3 +1,3 @@
 namespace dalnetix.Client.Win.Base.Controls.Report;
 
-public delegate void RSReportStartEventHandler(object sender, RSReportStartEventHandler e);
+public delegate void RSReportStartEventHandler(object sender, EventArgs e);
