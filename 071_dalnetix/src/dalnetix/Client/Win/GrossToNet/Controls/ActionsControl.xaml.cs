@@ -160,10 +160,10 @@ namespace Dalnetix.Client.Win.GrossToNet.Controls
                                 }
                             }
                             return;
-                            // Unknown prompt kinds return without showing anything or re-enabling
-                            // the window.
+                            // Unknown prompt kinds fall through to ShowActionResult, which shows the
+                            // messages and re-enables the window.
                             default:
-                                return;
+                                break;
                     }
                 }
 
