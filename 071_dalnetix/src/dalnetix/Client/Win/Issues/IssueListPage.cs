@@ -175,12 +175,12 @@ public sealed class IssueListPage : ModulePage {
             Types.Reset();
             Institution.Institution = null;
             InvoiceNo = DepositNo = Ico = IssueNo = null;
+            // Raised after all the assignments, so the summary reflects all three numbers at once,
+            // and inside the guard, so the notification does not clear the saved filter selection.
+            RaiseNumbers();
         } finally {
             _loading--;
         }
-        // Raised after the counter is restored, so the summary reflects all three numbers at once
-        // rather than each intermediate assignment.
-        RaiseNumbers();
     }
     private void ResetFilter(string key) {
         _loading++;
@@ -222,10 +222,10 @@ public sealed class IssueListPage : ModulePage {
                 bo.ensureLoaded();
                 Institution.Institution = bo.Values;
             }
+            RaiseNumbers();
         } finally {
             _loading--;
         }
-        RaiseNumbers();
     }
     /// <summary>
     /// Also used to fill a saved filter, so everything placed here is what gets persisted; the geo
