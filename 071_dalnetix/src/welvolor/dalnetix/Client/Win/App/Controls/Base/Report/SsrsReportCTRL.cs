@@ -42,6 +42,7 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Base.Report
         bool _showPrintButton;
         bool _showExportButton;
         bool _reportInitialized = false;
+        bool _hooksAttached = false;
         private readonly System.Windows.Forms.Timer _autoRefreshTimer = new System.Windows.Forms.Timer();
         private bool _firstResize = true;
 
@@ -127,14 +128,16 @@ namespace welvolor.dalnetix.Client.Win.App.Controls.Base.Report
             WebView2Initializer.Instance.WebView2InitializationProgressChanged -=
                 InstanceOnWebView2InitializationProgressChanged;
             
+            // The hooks and the filter below are attached once, on the first refresh.
+            if (_hooksAttached) return;
+            _hooksAttached = true;
+
             // The response hook is attached only when some toolbar part may need hiding.
             if (HideToolbar || !_showPrintButton || !_showExportButton)
             {
                 CoreWebView2.WebResourceResponseReceived += WebViewModifyResponse;
             }
             
-            // These handlers are added on every refresh, so each further call adds another copy of
-            // both.
             CoreWebView2.WebResourceRequested += CoreWebView2OnWebResourceRequested;
             // Links with the inceptioncrm scheme are caught here and raised as click events
             // instead of being fetched.
