@@ -364,8 +364,8 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
 
         /// <summary>
         /// Data cells are treated as profile edits: each change is highlighted and logged to
-        /// Modified. Edits to any other cell re-evaluate which dependent profile cells in that row
-        /// may be edited.
+        /// Modified. Every edit then re-evaluates which dependent profile cells in that row may be
+        /// edited.
         /// </summary>
         private void grdData_AfterCellUpdate(object sender, CellEventArgs e)
         {
@@ -384,7 +384,6 @@ namespace welvolor.dalnetix.Client.Win.App.Controls
                 // twice.
                 _ds.Tables["Modified"].Rows.Add(row);
                 grdData.UpdateData();
-                return;
             }
 
             //for EDITABILITY BASED ON
