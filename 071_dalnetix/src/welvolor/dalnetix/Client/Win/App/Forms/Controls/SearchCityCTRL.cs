@@ -58,9 +58,8 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Controls
             {
                 this.txtStreet.Text = value;
                 SearchEventArgs _e = new SearchEventArgs(this.Street == String.Empty);
-                // Street changes are raised on CitySet too; the flag covers only the street text,
-                // not the other fields.
-                if (CitySet != null) CitySet(this, _e);
+                // The flag covers only the street text, not the other fields.
+                if (StreetSet != null) StreetSet(this, _e);
             }
         }
 
@@ -103,7 +102,7 @@ namespace welvolor.dalnetix.Client.Win.App.Forms.Controls
         public void Reset()
         {
             // Clearing the editors runs their TextChanged handlers, so listeners hear of it
-            // through CitySet rather than through a separate reset event.
+            // through CitySet and StreetSet rather than through a separate reset event.
             this.teCity.Text = String.Empty;
             this.txtStreet.Text = String.Empty;
             this.txtZip.Text = String.Empty;
