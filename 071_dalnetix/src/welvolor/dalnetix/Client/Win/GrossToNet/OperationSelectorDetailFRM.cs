@@ -461,12 +461,15 @@ namespace welvolor.dalnetix.Client.Win.GrossToNet
                     {
                         if (dto.Items.Any())
                         {
-                            // Only the first item's product is compared. If it matches, nothing is
-                            // added to this condition. Otherwise the edited item is appended.
-                            if (dto.Items.Select(x => x.Product).First().Id == item.Product.Id)
+                            // An item of the same product is replaced by a copy of the edited one
+                            // that keeps the old item's Id, so the save updates it. Otherwise the
+                            // edited item is appended.
+                            int index = dto.Items.Select(x => x.Product.Id).ToList().IndexOf(item.Product.Id);
+                            if (index >= 0)
                             {
-                                dto.Items.Where(x => x.Product.Id == item.Product.Id).Select(x => x).FirstOrDefault();
-                                updatedItems.Where(x => x.Product.Id == item.Product.Id).Select(x => x).FirstOrDefault();
+                                var edited = updatedItems.Where(x => x.Product.Id == item.Product.Id).Select(x => x).FirstOrDefault().Clone();
+                                edited.Id = dto.Items[index].Id;
+                                dto.Items[index] = edited;
                                 continue;
                             }
                         }
