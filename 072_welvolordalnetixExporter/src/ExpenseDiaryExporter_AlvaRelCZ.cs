@@ -69,16 +69,16 @@ namespace welvolor.dalnetix.Exporter
       CommonXlsServices.CellSetValue(cells, 4, 2, (object) Diary.Values.Period.Title, false, CommonXlsServices.ExcelDataFormat.Unknown);
       CommonXlsServices.CellSetValue(cells, 23, 5, (object) Diary.Values.Period.DateEnd.Date, false, CommonXlsServices.ExcelDataFormat.Unknown);
       Decimal result1;
-      // A missing or unparsable profile value leaves result at 0, so it adds nothing. Values are
-      // parsed with the invariant culture, so a decimal comma is not read as a separator.
-      Decimal.TryParse(welvolor.dalnetix.Core.Objects.UserProfileValueBO.GetValueForTargetAndItemKey("UP_AUTO", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE, new Guid?(), Diary.Values.Owner, (welvolor.dalnetix.Core.Values.PeriodVO) null)?.Value, System.Globalization.NumberStyles.Any, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out result1);
+      // A missing or unparsable profile value leaves result at 0, so it adds nothing. Commas become
+      // dots and values are parsed with the invariant culture, so "1500,5" and "1500.5" both parse.
+      Decimal.TryParse(welvolor.dalnetix.Core.Objects.UserProfileValueBO.GetValueForTargetAndItemKey("UP_AUTO", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE, new Guid?(), Diary.Values.Owner, (welvolor.dalnetix.Core.Values.PeriodVO) null)?.Value?.Replace(",", "."), System.Globalization.NumberStyles.Any, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out result1);
       this.pausalPlusMimorad += result1;
       Decimal result2;
-      Decimal.TryParse(welvolor.dalnetix.Core.Objects.UserProfileValueBO.GetValueForTargetAndItemKey("UP_TELEFON", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE, new Guid?(), Diary.Values.Owner, (welvolor.dalnetix.Core.Values.PeriodVO) null)?.Value, System.Globalization.NumberStyles.Any, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out result2);
+      Decimal.TryParse(welvolor.dalnetix.Core.Objects.UserProfileValueBO.GetValueForTargetAndItemKey("UP_TELEFON", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE, new Guid?(), Diary.Values.Owner, (welvolor.dalnetix.Core.Values.PeriodVO) null)?.Value?.Replace(",", "."), System.Globalization.NumberStyles.Any, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out result2);
       // This profile value is subtracted, unlike the other two, which are added.
       this.pausalPlusMimorad -= result2;
       Decimal result3;
-      Decimal.TryParse(welvolor.dalnetix.Core.Objects.UserProfileValueBO.GetValueForTargetAndItemKey("UP_PRIPLATKY", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE, new Guid?(), Diary.Values.Owner, (welvolor.dalnetix.Core.Values.PeriodVO) null)?.Value, System.Globalization.NumberStyles.Any, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out result3);
+      Decimal.TryParse(welvolor.dalnetix.Core.Objects.UserProfileValueBO.GetValueForTargetAndItemKey("UP_PRIPLATKY", welvolor.dalnetix.Core.Values.UserProfileGroupTypeVO.GroupTypeEnum.CAR_USER_PERIOD_PROFILE, new Guid?(), Diary.Values.Owner, (welvolor.dalnetix.Core.Values.PeriodVO) null)?.Value?.Replace(",", "."), System.Globalization.NumberStyles.Any, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out result3);
       this.pausalPlusMimorad += result3;
     }
 
