@@ -123,15 +123,15 @@ public static class RpeUtil
                     {
                         return node.InnerText;
                     }
-                    // Original null, retrieve modified
-                    XmlNode xnModified = doc.SelectSingleNode("//modified");
-                    if (xnModified != null)
+                }
+                // Original null, retrieve modified
+                XmlNode xnModified = doc.SelectSingleNode("//modified");
+                if (xnModified != null)
+                {
+                    XmlNode node2 = xnModified.SelectSingleNode("//" + desc.Name);
+                    if (node2 != null)
                     {
-                        XmlNode node2 = xnModified.SelectSingleNode("//" + desc.Name);
-                        if (node2 != null)
-                        {
-                            return node2.InnerText;
-                        }
+                        return node2.InnerText;
                     }
                 }
             }

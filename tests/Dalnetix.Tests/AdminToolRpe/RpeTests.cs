@@ -2,6 +2,7 @@ using Welvolor.Dalnetix.AdminTool.RPE;
 using Welvolor.Dalnetix.AdminTool.RPE.Attributes;
 using Welvolor.Dalnetix.AdminTool.RPE.Data;
 using Welvolor.Dalnetix.AdminTool.RPE.Serialization;
+using Welvolor.Dalnetix.AdminTool.RPE.Util;
 using BinaryData = Welvolor.Dalnetix.AdminTool.RPE.BinaryData;
 
 namespace Dalnetix.Tests.AdminToolRpe;
@@ -18,6 +19,11 @@ public class RpeTests
 
     [RequestNameProperty("Missing")]
     public class Broken { }
+
+    public class Named
+    {
+        [EntityLocalizableKey] public string Title { get; set; }
+    }
 
     [Fact]
     public void Serializer_round_trips_an_update_request()
@@ -102,5 +108,13 @@ public class RpeTests
         cache.BatchAdded(new BatchRow { BatchId = 9 });
 
         Assert.Same(row, Assert.Single(cache.GetAllChangedObjects(9)).RequestRow);
+    }
+
+    [Fact]
+    public void Localizable_key_of_a_new_request_is_read_from_its_modified_object()
+    {
+        var data = RequestObjectSerializer.SerializeRequest(RequestFactory.CreateNewRequest(new Named { Title = "Aspirin" }), false).OuterXml;
+
+        Assert.Equal("Aspirin", RpeUtil.GetObjectLocalizableKey(data));
     }
 }
