@@ -766,8 +766,8 @@ namespace Dalnetix.TOrder.Service
 
         /// <summary>
         /// Gives a yyyyMMdd date plus a 6-digit counter that wraps from 999999 to 1. For example,
-        /// 20xx0101 followed by 000042. Only the increment is locked; the value is read after the
-        /// lock is released, so concurrent callers can build the same code.
+        /// 20xx0101 followed by 000042. The increment and the read of the value are both locked,
+        /// so concurrent callers get distinct codes.
         /// </summary>
         private static string NextOrderCode
         {
@@ -783,9 +783,9 @@ namespace Dalnetix.TOrder.Service
                     {
                         ++_NextOrderCode;
                     }
+                    string code = DateTime.Now.ToString("yyyyMMdd") + _NextOrderCode.ToString("000000");
+                    return code;
                 }
-                string code = DateTime.Now.ToString("yyyyMMdd") + _NextOrderCode.ToString("000000");
-                return code;
             }
         }
     }
