@@ -35,13 +35,14 @@ namespace Dalnetix.TOrder.Dao.Hibernate
             ICriteria cw = DoGetSession().CreateCriteria<SalesDiscountTorel>();
             cw.Add(Restrictions.Where<SalesDiscountTorel>(x => x.Flag == ObjectState.Active));
 
-            // Joins the parent discount and keeps links whose discount has no end date or ends on
-            // or after the valid date; there is no start-date check.
+            // Joins the parent discount and keeps links whose discount has no start date or starts
+            // on or before the valid date, and has no end date or ends on or after it.
             cw.CreateCriteria("SalesDiscount").Add(
 
                 Restrictions.Where<SalesDiscount>(
                 x =>
-                    x.ValidTo == null || x.ValidTo >= DateTime.SpecifyKind(validdate.Value, DateTimeKind.Utc)));
+                    (x.ValidFrom == null || x.ValidFrom <= DateTime.SpecifyKind(validdate.Value, DateTimeKind.Utc)) &&
+                    (x.ValidTo == null || x.ValidTo >= DateTime.SpecifyKind(validdate.Value, DateTimeKind.Utc))));
 
             if (templateId.HasValue)
             {

@@ -139,6 +139,15 @@ public class DaoQueryTests
     }
 
     [Fact]
+    public void Special_offers_of_a_template_are_the_discounts_already_started_on_the_date()
+    {
+        var dao = Dao<Dalnetix.TOrder.Dao.Hibernate.SalesDiscountTorelDao>();
+
+        Assert.Empty(dao.FindSpecialOffers(Guid.NewGuid(), validdate: new DateTime(2024, 5, 6)));
+        Assert.Contains(".VALIDFROM_0001 <=", Assert.Single(EmptyDriver.Sql));
+    }
+
+    [Fact]
     public void Items_of_a_profile_group_are_loaded_by_the_items_group_column()
     {
         var items = (NHibernate.Persister.Collection.AbstractCollectionPersister)Factory.Value.GetCollectionMetadata(typeof(Dalnetix.Common.Domain.DfGroup).FullName + ".DfItems");
