@@ -86,7 +86,7 @@ namespace Dalnetix.TOrder.Service
 
             ToTemplate tmpl = ToTemplateDao.Find(tfilter.TemplateId);
             AssertUtils.ArgumentNotNull(tmpl, "Template not found.");
-            TransferOrderTemplateDto template = GetTemplate(tfilter.TemplateId);
+            TransferOrderTemplateDto template = GetTemplate(tfilter.TemplateId, false, true);
             FSMConfigDto fsmsettings = GetModuleSetting().FSMtypes.FirstOrDefault(x => x.Id == template.FSMType.Id);
 
             bool removeB2BInactiveProducts = GetModuleSetting().RemoveB2BInactiveProducts;

@@ -1,11 +1,19 @@
 using System.Globalization;
 using System.Xml.Linq;
 using Dalnetix.Common.Domain;
+using Dalnetix.Cache.Service.Contract;
+using Dalnetix.Common.Dao.Contract;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Dto;
+using Dalnetix.Product.Service.Contract;
+using Dalnetix.Product.Service.Contract.Dto;
+using Dalnetix.Security.Service.Contract;
+using Dalnetix.TOrder.Dao.Contract;
+using Dalnetix.TOrder.Dao.Contract.Domain;
 using Dalnetix.TOrder.Service;
 using Dalnetix.TOrder.Service.Contract.Dto;
 using Dalnetix.TOrder.Service.Contract.ET;
+using Dalnetix.TOrder.Service.Settings;
 using Dalnetix.TOrder.Service.StateMachine;
 using Dalnetix.Tests.Fakes;
 using Dalnetix.TransferOrder.Common;
@@ -50,6 +58,31 @@ public class OrderActionsTests
         var failed = Service(new TOProcess { TO = order }, () => AbstractAction.Fail("no stock")).PerformAction("send", order);
         Assert.Equal((false, StateMachineActionResult.Failed, "no stock"), (failed.IsValid, failed.Result, failed.ErrorMessages.Single()));
         Assert.False(Service(new TOProcess { TO = order }, () => AbstractAction.Done(order)).PerformAction("unknown", order).IsValid);
+    }
+
+    /// <summary>Template products of an open template over a catalogue of brands named by <paramref name="brands"/>.</summary>
+    private static PagedDataDto<BrandDto> TemplateProducts(PagingInfoDto paging, SortingInfoDto sorting, params string[] brands)
+    {
+        TestLocator.Register(new TransferOrderTypes { Cache = new DictCache(), DataAdapter = new ListAdapter<DramerexTypeDto>(
+            new DramerexTypeDto { Id = Guid.NewGuid(), Key = "LOCKED" }, new DramerexTypeDto { Id = Guid.NewGuid(), Key = "UNLOCKED" }) });
+        var catalogue = brands.Select(n => new BrandDto { Id = Guid.NewGuid(), Name = n, Products = [new ProductDto { Id = Guid.NewGuid(), Name = n }] }).ToList();
+        var service = new ManageOrderService
+        {
+            SecurityService = Fake.Of<ISecurityService>(),
+            ToTemplateDao = Fake.Of<IToTemplateDao>(("Find", _ => new ToTemplate { TemplateType = new Dalnetix.Common.Domain.DramerexType { Id = Guid.NewGuid() }, Items = [] })),
+            CacheService = Fake.Of<ICacheService>(("GetOrCreate", _ => new TransferOrderTemplateDto { FSMType = new FSMConfigDto { Id = Guid.NewGuid() }, ValidTo = DateTime.Today.AddYears(1) })),
+            SettingsProvider = new TransferOrderSettingsProvider { Cache = new DictCache(), DefaultSettings = new TOModuleSettingDto { FSMtypes = [new FSMConfigDto { Id = Guid.NewGuid() }] }, ModuleSettingDao = Fake.Of<IModuleSettingDao>() },
+            ProductSearchService = Fake.Of<IProductSearchService>(("Search", _ => new PagedDataDto<BrandDto>(catalogue, catalogue.Count)))
+        };
+        return service.GetTemplateProducts(new TransferOrderProductSearchFilterDto { TemplateId = Guid.NewGuid(), PagingInfo = paging, SortingInfo = sorting });
+    }
+
+    [Fact]
+    public void Products_of_a_template_valid_beyond_today_are_listed_by_brand()
+    {
+        var res = TemplateProducts(new PagingInfoDto(0, 0), new SortingInfoDto(), "A", "B");
+
+        Assert.Equal(2, res.TotalItems);
     }
 
     [Fact]
