@@ -271,6 +271,11 @@ namespace Dalnetix.TOrder.Service
             // filters but before paging, so the client sees the full filtered total.
             int count = brands.Count();
 
+            // Sorting runs before paging, so each page is cut from the requested sort order.
+            brands = brands
+                .Sort(tfilter.SortingInfo.SortingColumn, tfilter.SortingInfo.SortDirection)
+                .ToList();
+
             // A page size of zero or less returns every matching brand unpaged; page index is
             // zero-based, e.g. index 2 with size 10 skips 20 brands.
             if (tfilter.PagingInfo.PageSize > 0)
@@ -280,13 +285,6 @@ namespace Dalnetix.TOrder.Service
                     .Take(tfilter.PagingInfo.PageSize)
                     .ToList();
             }
-
-            // Sorting runs after paging, so it orders only the brands on the current page; the
-            // page itself is cut from dictionary and append order, not from the requested sort
-            // column.
-            brands = brands
-                .Sort(tfilter.SortingInfo.SortingColumn, tfilter.SortingInfo.SortDirection)
-                .ToList();
 
             return new PagedDataDto<BrandDto>(brands, count);
         }

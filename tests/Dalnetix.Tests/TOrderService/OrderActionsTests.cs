@@ -86,6 +86,14 @@ public class OrderActionsTests
     }
 
     [Fact]
+    public void Template_products_are_sorted_before_the_page_is_cut()
+    {
+        var res = TemplateProducts(new PagingInfoDto(0, 2), new SortingInfoDto("Name", SortDirection.Ascending), "C", "A", "B");
+
+        Assert.Equal(["A", "B"], res.CurrentData.Select(b => b.Name));
+    }
+
+    [Fact]
     public async Task The_calculate_step_recalculates_the_order_with_a_freshly_initialized_calculator()
     {
         var calculator = Fake.Of<ICalculator>(("Calculate", a => a[0]));
