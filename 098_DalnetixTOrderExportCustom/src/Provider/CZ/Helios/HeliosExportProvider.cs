@@ -389,7 +389,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.Helios
 								var orderItems = order.Items.Where(x => x.Amount > 0);
 								foreach (TransferOrderItemDto orderItem in orderItems)
 								{
-									await ExportItem(orderItem, order, false, validovanyDIC, radaDokladu, slevaNaOrganizaci);
+									isOK &= await ExportItem(orderItem, order, false, validovanyDIC, radaDokladu, slevaNaOrganizaci);
 								}
 							}
 						}
@@ -476,7 +476,7 @@ namespace Dalnetix.TOrder.Export.Custom.Provider.CZ.Helios
 					var orderItems = order.Items.Where(x => x.FreePieces > 0);
 					foreach (TransferOrderItemDto orderItem in orderItems)
 					{
-						await ExportItem(orderItem, order, true, validovanyDIC, radaDokladu, 0);
+						isRabatOK &= await ExportItem(orderItem, order, true, validovanyDIC, radaDokladu, 0);
 					}
 				}
 			}

@@ -70,6 +70,7 @@ public class HeliosExportProviderDordelin : HeliosExportProvider
 
                 int radaCounter = 0;
                 isOK = true;
+                var itemsOK = true;
                 foreach (var row in orderedRows)
                 {
                     radaCounter++;
@@ -89,11 +90,11 @@ public class HeliosExportProviderDordelin : HeliosExportProvider
 
                     foreach (var item in row.Value)
                     {
-                        await ExportItem(item, order, false, new(), radaDokladu, 0, orderNum);
+                        itemsOK &= await ExportItem(item, order, false, new(), radaDokladu, 0, orderNum);
                     }
                 }
 
-                if (isOK)
+                if (isOK && itemsOK)
                 {
                     retList.Add(new OrderResult(order, OrderResultStatus.Exported));
                 } else
