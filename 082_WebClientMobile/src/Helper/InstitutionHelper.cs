@@ -54,8 +54,8 @@ namespace WebClient.Mobile.Helper
         [Transaction(ReadOnly = true)]
         public virtual ContactDetailAggregateModel GetInstitutionDetail(Guid id, bool loadtg = true, bool ratings = true, bool oou = true, bool spoffers = true, bool forcerefresh = false, bool announcements = true, bool evaluateOwnership = false)
         {
-            // The cache key is "InstitutionDetail_" plus the id. The cached model is the same
-            // instance that is then filled with user-specific data.
+            // The cache key is "InstitutionDetail_" plus the id. The cached model is copied before
+            // it is filled with user-specific data, so users never share those parts.
             ContactDetailAggregateModel cm = CacheService.Get<ContactDetailAggregateModel>(CacheSection + id.ToString());
             if (cm == null || forcerefresh)
             {
@@ -85,6 +85,7 @@ namespace WebClient.Mobile.Helper
                 }
                 CacheService.Add(cm, CacheSection + id.ToString());
             }
+            cm = cm.DeepClone();
             // The steps below run on cached and fresh models alike, so they reflect the current
             // user even on a cache hit.
             if (loadtg)
