@@ -103,8 +103,9 @@ public class PersonHelper
             CacheService.Add(model, CacheSection + wksid);
         }
 
+        model = model.DeepClone();
         // Everything from here on depends on the current user or role, so it is set on every call,
-        // cached or not.
+        // cached or not, on a copy that the cache does not share.
         if (loadtg)
         {
             model.ContactInformation.IsFromTargetGroup = IsFromTargetGroup(model.ContactInformation.Person.Id);
@@ -113,8 +114,8 @@ public class PersonHelper
         if (ratings)
         {
             var key = new ContactSpecialProfileKey(SecurityService.CurrentUser.Id, model.ContactInformation.Person.Id);
-            // The ratings and special profiles are keyed by user and person, so one cached model
-            // gets them per caller.
+            // The ratings and special profiles are keyed by user and person, so each caller's copy
+            // of the cached model gets its own.
             model.ContactInformation.Ratings = ContactRatings.ET[key];
             model.ContactInformation.SpecialProfiles = ContactSpecialProfiles.ET[key];
         }

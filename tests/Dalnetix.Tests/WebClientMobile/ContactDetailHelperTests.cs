@@ -34,4 +34,20 @@ public class ContactDetailHelperTests
         Assert.False(reader.AllowDirectEdit);
         Assert.False(cached.AllowDirectEdit);
     }
+
+    [Fact]
+    public void A_cached_contact_keeps_the_first_users_edit_right_when_another_user_reads_it()
+    {
+        var id = Guid.NewGuid();
+        var cached = new ContactDetailAggregateModel { ContactInformation = new ContactInformationDto { Person = new PersonSimpleDto { Id = Guid.NewGuid() } } };
+        var cache = CacheWith(PersonHelper.CacheSection + id, cached);
+        PersonHelper For(bool canEdit) => new() { CacheService = cache, SecurityService = User(canEdit ? PersonHelper.PersonEditRoleName : null), TargetGroupHelper = Tg, DFService = Fake.Of<IMaintainDynamicValuesService>() };
+
+        var editor = For(true).GetPersonDetail(id, false, false, false, announcements: false);
+        var reader = For(false).GetPersonDetail(id, false, false, false, announcements: false);
+
+        Assert.True(editor.AllowDirectEdit);
+        Assert.False(reader.AllowDirectEdit);
+        Assert.False(cached.AllowDirectEdit);
+    }
 }
