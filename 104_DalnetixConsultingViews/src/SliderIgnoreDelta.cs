@@ -8,8 +8,8 @@ namespace Dalnetix.Consulting.Views
     {
         protected override void OnThumbDragDelta(DragDeltaEventArgs e)
         {            
-            // Drag deltas reach the base Slider unchanged, so dragging moves the value.
-            base.OnThumbDragDelta(e);
+            // Drag deltas are not passed to the base Slider, so dragging the thumb does not move
+            // the value.
         }
     }
 }
