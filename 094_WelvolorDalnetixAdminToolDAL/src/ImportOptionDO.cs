@@ -117,9 +117,7 @@ namespace Welvolor.Dalnetix.AdminTool.DAL
                         if (pReader[lColumnName] == DBNull.Value) {
                             continue;
                         }
-                        // This column also writes ClientTable, so whichever of the two columns is
-                        // read last in schema order wins.
-                        lVO.ClientTable = new ClientTableVO((int)pReader[lColumnName]);
+                        lVO.AppEntityElement = new AppEntityElementVO((int)pReader[lColumnName]);
                         break;
                     case "ID_0601_IMPORTATTRIBUTE":
                         if (pReader[lColumnName] == DBNull.Value) {

@@ -9,6 +9,7 @@ using Welvolor.Dalnetix.AdminTool.BLL.DataProcess.Providers.UK;
 using Welvolor.Dalnetix.AdminTool.BLL.Factories;
 using Welvolor.Dalnetix.AdminTool.BLL.Managers.FentafenGPS;
 using Welvolor.Dalnetix.AdminTool.BLL.UpdateRequest;
+using Welvolor.Dalnetix.AdminTool.DAL;
 using Welvolor.Dalnetix.AdminTool.VO.DataProcess;
 using welvolor.dalnetix.Core.Values.Finance.Contract;
 using welvolor.dalnetix.Core.Values.StateMachine;
@@ -167,5 +168,20 @@ public class AdminToolBLLTests
             .SetValue(provider, new Dictionary<string, AddressVO> { ["ACT1"] = changed });
 
         Assert.Equal(RecordStatus.Update, provider.Convert(changed).Status);
+    }
+
+    [Fact]
+    public void An_import_option_row_keeps_its_client_table_and_sets_its_app_entity_element()
+    {
+        var table = new DataTable();
+        table.Columns.Add("ID_0603_CLIENTTABLE", typeof(int));
+        table.Columns.Add("ID_0504_APPENTITYELEMENT", typeof(int));
+        table.Rows.Add(3, 7);
+        using var reader = table.CreateDataReader();
+        reader.Read();
+
+        var vo = ImportOptionDO.Instance.populateVO(reader);
+
+        Assert.Equal((3, 7), (vo.ClientTable.Id, vo.AppEntityElement?.Id));
     }
 }
