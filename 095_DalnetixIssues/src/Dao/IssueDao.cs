@@ -80,6 +80,10 @@ namespace Dalnetix.Issues.Dao
             {
                 ps.Add(new SqlParameter("@STATE_ID_LIST", BuildInParameter(states, true)));
             }
+            if (geounits != null && geounits.Any())
+            {
+                ps.Add(new SqlParameter("@GEOUNIT_ID_LIST", BuildInParameter(geounits, true)));
+            }
 
             return this.ExecuteNativeQuery("proc_T0850_ISSUE_search", ps);
         }

@@ -5,12 +5,14 @@ using Dalnetix.Common.Domain;
 using Dalnetix.Common.Service.Contract.Dto;
 using Dalnetix.Core.Domain;
 using Dalnetix.Issues.Contract.Dto;
+using Dalnetix.Issues.Dao;
 using Dalnetix.Issues.Dao.Contract;
 using Dalnetix.Issues.Domain;
 using Dalnetix.Issues.Setting;
 using Dalnetix.Issues.StateMachine;
 using Dalnetix.Security.Service.Contract;
 using Dalnetix.Security.Service.Contract.DTO;
+using Microsoft.Data.SqlClient;
 using Welvolor.StateMachine;
 
 namespace Dalnetix.Tests.Issues;
@@ -121,5 +123,26 @@ public class IssuesTests
         Assert.Equal(new Dictionary<Guid, int> { [high] = 2 }, dto.DueDateByPrioirityList);
         Assert.Equal([done], dto.TerminalStates);
         Assert.Null(new IssueSettingProvider().ParseSettings(null).TerminalStates);
+    }
+
+    private class SearchDao : IssueDao
+    {
+        public List<SqlParameter> Sent = [];
+        protected override System.Data.DataSet ExecuteNativeQuery(string storedProcedure, IEnumerable<SqlParameter> parameters, CancellationToken token = default)
+        {
+            Sent.AddRange(parameters);
+            return new System.Data.DataSet();
+        }
+    }
+
+    [Fact]
+    public void Issue_search_sends_the_geo_units_it_is_restricted_to()
+    {
+        Guid g1 = Guid.NewGuid(), g2 = Guid.NewGuid();
+        var dao = new SearchDao();
+
+        dao.Search([], null, null, DateTime.MinValue, DateTime.MaxValue, null, null, null, null, [g1, g2], null, null, null, null);
+
+        Assert.Equal($"'{g1}', '{g2}'", Assert.Single(dao.Sent, p => p.ParameterName == "@GEOUNIT_ID_LIST").Value);
     }
 }
