@@ -234,6 +234,7 @@ namespace welvolor.dalnetix.Data.Sql.Report
         public bool save(ReportListVO pVO, TelsaVio.Core.Values.UserVO pChangeUser)
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
+            paramList.Add(SqlHelper.createSqlParameter("@ID_9404", ParameterDirection.InputOutput, SqlDbType.UniqueIdentifier, pVO.Id));
             paramList.Add(SqlHelper.createSqlParameter("@NAME_9404", SqlDbType.NVarChar, 300, pVO.Name));
             paramList.Add(SqlHelper.createSqlParameter("@CHANGEUSER_0001", SqlDbType.NVarChar, 50, (pChangeUser.LoginName.Equals("") ? null : pChangeUser.LoginName)));
             paramList.Add(SqlHelper.createSqlParameter("@ATTRIBS_9404", SqlDbType.Xml, -1, composeAttributes(pVO)));
