@@ -31,12 +31,11 @@ namespace Dalnetix.Common.Business.Helpers
             LinkedTargetSearchResDto lt = new LinkedTargetSearchResDto();
             PersonSimpleDto pdto = pers.CreateDto();
             InstitutionDto idto = null;
-            // A person without workplaces leaves the address, institution, specialization and
-            // position fields unset.
-            if (pers.Workplaces.Count > 0)
+            // A person without workplaces flagged Active leaves the address, institution,
+            // specialization and position fields unset.
+            if (pers.Workplaces.Any(x => x.Flag == Core.Domain.ObjectState.Active))
             {
-                // Takes the highest Primary value among workplaces flagged Active; if none are
-                // flagged, Max throws on an empty sequence.
+                // Takes the highest Primary value among workplaces flagged Active.
                 var prim = pers.Workplaces.Where(x => x.Flag == Core.Domain.ObjectState.Active).Max(x => x.Primary);
                 // Picks the first workplace whose Primary equals that maximum, so this one can be
                 // a workplace not flagged Active.
