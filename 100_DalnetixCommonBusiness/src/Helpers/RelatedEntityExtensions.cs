@@ -37,9 +37,8 @@ namespace Dalnetix.Common.Business.Helpers
             {
                 // Takes the highest Primary value among workplaces flagged Active.
                 var prim = pers.Workplaces.Where(x => x.Flag == Core.Domain.ObjectState.Active).Max(x => x.Primary);
-                // Picks the first workplace whose Primary equals that maximum, so this one can be
-                // a workplace not flagged Active.
-                var wp = pers.Workplaces.First(x => x.Primary == prim);
+                // Picks the first workplace flagged Active whose Primary equals that maximum.
+                var wp = pers.Workplaces.First(x => x.Flag == Core.Domain.ObjectState.Active && x.Primary == prim);
                 // Replaces the plain person DTO with the workplace DTO, so the names and type
                 // below come from the workplace.
                 pdto = wp.CreateDto();
