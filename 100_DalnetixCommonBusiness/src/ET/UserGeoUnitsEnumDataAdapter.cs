@@ -49,12 +49,13 @@ namespace Dalnetix.Common.Business.ET {
                     var relations = BeGeoUnitDao.GetAssociationsForUser(key, DateTime.Today);
                     graph = new List<GeoUnitDto>();
                     foreach (var rel in relations) {
-                        // The item comes from the shared GeoUnits table, so setting IsUserOwn changes
-                        // that shared object for every user that holds it.
+                        // The item comes from the shared GeoUnits table, so an owned unit is marked on
+                        // a copy and the shared object stays unmarked for the other users.
                         var enumItem = GeoUnits.ET[rel.GeoUnit.Id];
                         // Only the GEOUNITOWNER relation marks a unit as owned; the other relation
                         // types are added unmarked.
                         if (rel.RelationType.Key == "GEOUNITOWNER") {
+                            enumItem = (GeoUnitDto)enumItem.WithLocalizedName(enumItem.Name);
                             enumItem.IsUserOwn = true;
                         }
 
