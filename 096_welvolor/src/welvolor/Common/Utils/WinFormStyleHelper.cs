@@ -102,9 +102,10 @@ namespace welvolor.Common.Utils
         {
           pProcessedControls.Add(value);
 
-          // Each child is checked under every parent key, but recursion goes one level at a time
-          // with a single key. For example, for keys "A" and "A.f", child "b" is tried as "A.b"
-          // and "A.f.b".
+          // Each child is checked under every parent key, and recursion goes one level at a time
+          // with all those keys. For example, for keys "A" and "A.f", child "b" is tried as "A.b"
+          // and "A.f.b", and its own children under both.
+          keys.Clear();
           foreach (var parentKey in pParentKeys)
           {
             var key = string.Format("{0}.{1}", parentKey, value.Name);
@@ -115,10 +116,9 @@ namespace welvolor.Common.Utils
               info.value = value;
               pObjects.Add(info);
             }
-            keys.Clear();
             keys.Add(key);
-            loadMemberResources(value, keys, ref pObjects, ref pProcessedControls);
           }
+          loadMemberResources(value, keys, ref pObjects, ref pProcessedControls);
         }
       }
     }
