@@ -1623,10 +1623,7 @@ namespace Dalnetix.Warehouse.Service
 
             var ti = items.Select(x => this.CreateTransactionItem(whtrn, x)).ToList();
             whtrn.Items = ti;
-            if (type != TransactionType.StockIn)
-            {
-                this.CreatetransactionTarget(whtrn, dstobjectid!, type);
-            }
+            this.CreatetransactionTarget(whtrn, dstobjectid!, type);
             return whtrn;
         }
 

@@ -211,4 +211,25 @@ public class StockImportTests
         Assert.Equal([null, "Invalid quantity.", "The brand is missing.", "The product type Liquid was not found."], rows.Select(r => r.ErrorMessage));
         Assert.Equal("The file holds no valid rows.", service.ImportStockItems(Guid.NewGuid(), [Row("Aspirin", null, 0)], true).ErrorMessages.Single());
     }
+
+    [Fact]
+    public void A_stock_in_transaction_is_saved_with_its_warehouse_as_the_target_so_it_reads_back_as_a_stock_in()
+    {
+        var warehouse = new Dalnetix.Warehouse.Dao.Contract.Domain.Warehouse { Id = Guid.NewGuid(), User = new Dalnetix.Common.Domain.User { Id = Guid.NewGuid() } };
+        var targets = Fake.Of<Dalnetix.Core.Dao.IDao<WarehouseTransactionTarget>>();
+        var service = new MaintainWarehouseService(null)
+        {
+            WarehouseDao = Fake.Of<IWarehouseDao>(("Find", _ => warehouse)),
+            CalendarService = Fake.Of<Dalnetix.ActivityCR.Service.Contract.ICalendarService>(("GetFirstOpenDay", _ => new DaySummaryDto { Day = DateTime.Today })),
+            SecurityService = Fake.Of<ISecurityService>(),
+            Numbering = Fake.Of<ITransactionNumbering>(),
+            WarehouseTransactionDao = Fake.Of<IWarehouseTransactionDao>(),
+            WarehouseTransactionTargetDao = targets
+        };
+        var create = typeof(MaintainWarehouseService).GetMethod("CreateTransferTransaction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!;
+
+        create.Invoke(service, [warehouse.Id, warehouse.Id, new OperationTypeDto { Id = Guid.NewGuid() }, new List<TransactionItemDto>(), DateTime.Today, null, Guid.NewGuid(), TransactionType.StockIn, TransactionStatus.Finished]);
+
+        Assert.Same(warehouse, ((WarehouseTransactionTarget)Fake.Get(targets).Calls.Single(c => c.Name == "Save").Args[0]).Warehouse);
+    }
 }
