@@ -123,6 +123,18 @@ public class SalesDataProcessorTests
         Assert.Throws<ApplicationException>(() => SalesChecker.TranslateFieldName("Price", false));
     }
 
+    [Fact]
+    public void A_dalnolin_row_keeps_the_delivery_name_with_the_delivery_address_and_the_regular_name_with_the_regular_address()
+    {
+        var populate = typeof(Dalnolin).GetMethod("PopulateSalesRow", BindingFlags.NonPublic | BindingFlags.Static)!;
+        var row = new SalesInputRow();
+        foreach (var (field, val) in new[] { ("JMENO", "Pharma s.r.o."), ("ULICE", "Hlavni 1"), ("MESTO", "Praha"), ("JMENO_D", "Lekarna U Lva"), ("ULICE_D", "Dlouha 5"), ("MESTO_D", "Brno") })
+            populate.Invoke(null, [field, val, row]);
+
+        Assert.Equal(("Lekarna U Lva", "Dlouha 5", "Brno"), (row.Pharmacy.PlaceName, row.Pharmacy.PlaceAddress, row.Pharmacy.PlaceCity));
+        Assert.Equal("\"PlaceName\":\"Pharma s.r.o.\",\"PlaceAddress\":\"Hlavni 1\",\"PlaceCity\":\"Praha\",", row.Pharmacy.PlaceIdno2);
+    }
+
     private sealed class Probe : InputFileConverterProvider
     {
         public static bool Valid(PeriodType period, DateTime file, DateTime sale) => IsDateValid(period, file, sale);

@@ -12,8 +12,8 @@ using MimeKit;
 namespace Welvolor.SalesDataProcessor.Service.Providers.Providers.CZ
 {
 	/// <summary>
-	/// Converts the other supplier's report; pharmacies get generated codes, and the delivery
-	/// details are folded into the IČO field.
+	/// Converts the other supplier's report; pharmacies get generated codes, and the customer's
+	/// regular name and address are folded into the IČO field.
 	/// </summary>
 	public class Dalnolin : InputFileConverterProvider
 	{
@@ -69,8 +69,8 @@ namespace Welvolor.SalesDataProcessor.Service.Providers.Providers.CZ
 					parsed.Quantity = ConvertToInt(val);
 					break;
 
-				case "JMENO_D":
-					// Each delivery field adds one JSON pair; the trailing comma is removed in
+				case "JMENO":
+					// Each regular field adds one JSON pair; the trailing comma is removed in
 					// ReadSales.
 					parsed.Pharmacy.PlaceIdno2 += $"\"{nameof(PharmacyConversion.PlaceName)}\":\"{JsonEscape(val)}\",";
 					break;
@@ -91,7 +91,7 @@ namespace Welvolor.SalesDataProcessor.Service.Providers.Providers.CZ
 					parsed.Pharmacy.PlaceIco = val.ToString();
 					break;
 
-				case "JMENO":
+				case "JMENO_D":
 					parsed.Pharmacy.PlaceName = (string) val;
 					break;
 
