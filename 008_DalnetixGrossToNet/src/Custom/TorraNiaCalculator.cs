@@ -225,13 +225,13 @@ namespace Dalnetix.GrossToNet.Custom
 
 		protected override void LoadLoweredPrice(G2NDiscountDto discount)
 		{
-			// An ACCB discount with no distributors keeps its own lowered prices; the filter uses
-			// FinancialBonus, not LoweredPrice, to pick the items.
+			// An ACCB discount with no distributors keeps its own lowered prices as the existing
+			// ones instead of loading approved lowered prices.
 			if (discount.Type.Key.StartsWith("ACCB"))
 			{
 				if (discount.DistributorInstitutions.All(x => !x.DistributorId.HasValue))
 				{
-					foreach (var item in discount.Items.Where(x => x.FinancialBonus != 0)) item.ExistujiciSnizenaCena = item.LoweredPrice;
+					foreach (var item in discount.Items.Where(x => x.LoweredPrice != 0)) item.ExistujiciSnizenaCena = item.LoweredPrice;
 					return;
 				}
 			}

@@ -145,6 +145,22 @@ public class GrossToNetTests
         Assert.Equal(["D1", "D2"], new NumberDiscounts().Import(data.ToArray()).Select(d => d.Number));
     }
 
+    private class TorraNiaProbe : Dalnetix.GrossToNet.Custom.TorraNiaCalculator
+    {
+        public void Lowered(G2NDiscountDto discount) => LoadLoweredPrice(discount);
+    }
+
+    [Fact]
+    public void An_accord_price_tender_without_distributors_keeps_the_lowered_price_of_each_item_that_has_one()
+    {
+        var item = new G2NDiscountItemDto { LoweredPrice = 90, FinancialBonus = 0 };
+        var discount = new G2NDiscountDto { Type = new DramerexTypeDto { Key = "ACCB_TENDER" }, Items = [item, new G2NDiscountItemDto { FinancialBonus = 5 }] };
+
+        new TorraNiaProbe().Lowered(discount);
+
+        Assert.Equal([90m, 0m], discount.Items.Select(i => i.ExistujiciSnizenaCena));
+    }
+
     [Fact]
     public async Task A_tender_discount_without_an_owner_is_still_mailed_to_its_distributor()
     {
