@@ -92,7 +92,12 @@ public abstract class AbstractDictionaryTable<K, T> where T : class
             lock (this._writeLock)
             {
                 // Dictionary.Add throws on a duplicate key, so adding a key that is already cached
-                // fails before the adapter is written.
+                // fails before the adapter is written; a key cached only as a miss (null) is
+                // replaced.
+                if (this.Data.TryGetValue(key, out var cached) && cached == null)
+                {
+                    this.Data.Remove(key);
+                }
                 this.Data.Add(key, value);
             }
         }
@@ -199,6 +204,10 @@ public abstract class AbstractDictionaryTable<K, T> where T : class
     {
         if (this.UseCache)
         {
+            if (this.Data.TryGetValue(item.Key, out var cached) && cached == null)
+            {
+                this.Data.Remove(item.Key);
+            }
             this.Data.Add(item);
         }
         this.DataAdapter.Set(item.Key, item.Value);

@@ -130,6 +130,19 @@ public class EnumerationTableTests
         Assert.Equal("y", adapter.Store["a"]);
     }
 
+    [Fact]
+    public void Dictionary_table_adds_a_key_that_was_looked_up_before_as_missing()
+    {
+        var adapter = new DictAdapter();
+        var table = new DictTable { Cache = new DictCache(), DataAdapter = adapter };
+        Assert.False(table.TryGetValue("b", out _));
+
+        table.Add("b", "z");
+
+        Assert.Equal("z", adapter.Store["b"]);
+        Assert.Equal("z", table["b"]);
+    }
+
     private class CollTable : AbstractCollectionTable<Item>
     {
         public override void Initialize() { }
