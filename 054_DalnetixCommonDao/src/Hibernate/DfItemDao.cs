@@ -96,9 +96,10 @@ namespace Dalnetix.Common.Dao.Hibernate
             // Without a date, no period, validity or parent-group checks are applied at all.
             if (date != null)
             {
-                // The period join is a left outer join with the date range in its ON clause, so
-                // items without a matching period are not removed by this join alone.
-                criteria.CreateCriteria("Period", "p", JoinType.LeftOuterJoin, Restrictions.And(Restrictions.Le("DateFrom", date.Value), Restrictions.Ge("DateTo", date.Value)));
+                // The period is optional: an item without a period passes, one with a period only
+                // when that period covers the date.
+                criteria.CreateCriteria("Period", "p", JoinType.LeftOuterJoin);
+                criteria.Add(Restrictions.Or(Restrictions.IsNull("Period"), Restrictions.And(Restrictions.Le("p.DateFrom", date.Value), Restrictions.Ge("p.DateTo", date.Value))));
                 // A null ValidFrom or ValidTo counts as open-ended, so the item is valid on that
                 // side.
                 criteria.Add(Restrictions.And(Restrictions.Or(Restrictions.Le("ValidFrom", date.Value), Restrictions.IsNull("ValidFrom")), Restrictions.Or(Restrictions.Ge("ValidTo", date.Value), Restrictions.IsNull("ValidTo"))));

@@ -148,6 +148,17 @@ public class DaoQueryTests
     }
 
     [Fact]
+    public void Profile_items_found_by_groups_on_a_date_are_those_without_a_period_or_whose_period_covers_it()
+    {
+        var dao = Dao<Dalnetix.Common.Dao.Hibernate.DfItemDao>();
+
+        Assert.Empty(dao.FindByGroups(null, new DateTime(2024, 5, 6)));
+        var where = Assert.Single(EmptyDriver.Sql).Split("WHERE")[1];
+        Assert.Contains(".DATE_FROM_3800 <=", where);
+        Assert.Contains(".ID_3800_PERIOD is null", where);
+    }
+
+    [Fact]
     public void Items_of_a_profile_group_are_loaded_by_the_items_group_column()
     {
         var items = (NHibernate.Persister.Collection.AbstractCollectionPersister)Factory.Value.GetCollectionMetadata(typeof(Dalnetix.Common.Domain.DfGroup).FullName + ".DfItems");
