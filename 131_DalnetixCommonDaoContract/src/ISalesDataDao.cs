@@ -59,8 +59,8 @@ namespace Dalnetix.Common.Dao.Contract
 		/// </summary>
 		bool BulkInsertXml(string xml);
 		/// <summary>
-		/// Returns the latest date for which sales exist.
+		/// Returns the latest date for which sales exist, or null when there are none.
 		/// </summary>
-		DateTime GetLastDayOfSales();
+		DateTime? GetLastDayOfSales();
 	}
 }

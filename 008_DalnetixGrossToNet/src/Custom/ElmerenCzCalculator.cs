@@ -66,7 +66,7 @@ namespace Dalnetix.GrossToNet.Custom
 
         /// <summary>
         /// Turns transfer orders in the given date range into discounts; when no end date is
-        /// passed, the last day of sales data is used.
+        /// passed, the last day of sales data is used (no end date while there are no sales).
         /// </summary>
         protected override void HandleTransferOrders(List<BaseDiscount> discounts, DateTime since, DateTime? to)
         {

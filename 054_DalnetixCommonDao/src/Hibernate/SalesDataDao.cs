@@ -399,13 +399,12 @@ group by DATE_5000", parameters))
             return true;
         }
 
-        public DateTime GetLastDayOfSales()
+        public DateTime? GetLastDayOfSales()
         {
             var qry = "select MAX(DATE_5000) as MAXDATE from T5000_SALESDATA";
 
-            // MAX returns NULL on an empty table, which arrives as DBNull and makes this cast
-            // throw.
-            return (DateTime)QueryHelper.ExecuteScalar(DoGetSession(true), qry, null);
+            // MAX returns NULL on an empty table, which arrives as DBNull and gives null here.
+            return QueryHelper.ExecuteScalar(DoGetSession(true), qry, null) as DateTime?;
         }
 
         /// <summary>
