@@ -566,7 +566,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
             {
                 // Requests are saved one at a time with no database transaction around them. On
                 // failure the earlier requests stay saved, State becomes Failed, and the exception
-                // is swallowed, so callers have to check State.
+                // is rethrown to the caller.
                 State = TransactionState.PartiallyCommited;
 
                 try
@@ -578,6 +578,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
                 catch (Exception)
                 {
                     State = TransactionState.Failed;
+                    throw;
                 }
             }
 

@@ -184,4 +184,17 @@ public class AdminToolBLLTests
 
         Assert.Equal((3, 7), (vo.ClientTable.Id, vo.AppEntityElement?.Id));
     }
+
+    [Fact]
+    public void A_transaction_whose_request_cannot_be_saved_fails_its_commit_to_the_caller()
+    {
+        var tr = new RequestBO.RpeTransaction(new RequestBO.RpeSession());
+        var requests = (List<Welvolor.Dalnetix.AdminTool.RPE.Request>)typeof(RequestBO.RpeTransaction)
+            .GetField("Requests", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.GetValue(tr)!;
+        // No request store is set up here, so saving the request throws.
+        requests.Add(Welvolor.Dalnetix.AdminTool.RPE.RequestFactory.CreateNewRequest(new Welvolor.Dalnetix.AdminTool.VO.SalesData.ManufacturerVO(Guid.NewGuid()) { Name = "Zentiva" }));
+
+        Assert.Throws<BusinessException>(tr.Commit);
+        Assert.Equal(RequestBO.TransactionState.Failed, tr.State);
+    }
 }
