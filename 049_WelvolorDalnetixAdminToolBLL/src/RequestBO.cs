@@ -530,13 +530,11 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
                 State = TransactionState.Open;
             }
 
-            /// <summary>
-            /// Unlike the other Enlist methods this one does not check for null, so a null request
-            /// from CreateRequest is added to the list and breaks serialization at commit.
-            /// </summary>
             public void EnlistSave(BEVO obj)
             {
                 Request req = RequestBO.Instance.CreateRequest(null, obj);
+                if (req == null) return;
+
                 Requests.Add(req);
             }
 

@@ -197,4 +197,16 @@ public class AdminToolBLLTests
         Assert.Throws<BusinessException>(tr.Commit);
         Assert.Equal(RequestBO.TransactionState.Failed, tr.State);
     }
+
+    [Fact]
+    public void Saving_nothing_inside_a_transaction_enlists_no_request_and_the_commit_succeeds()
+    {
+        using var session = RequestBO.BeginSession();
+        var tr = session.BeginTransaction();
+
+        session.Save(null);
+        tr.Commit();
+
+        Assert.Equal(RequestBO.TransactionState.Commited, tr.State);
+    }
 }
