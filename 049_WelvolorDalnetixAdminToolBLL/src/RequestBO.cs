@@ -42,8 +42,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
                 Boolean isNew;
 
                 // For Modify the original object supplies the id and type and the cache is told it
-                // is an existing object. Every other change type uses the modified object and is
-                // treated as new.
+                // is an existing object. Every other change type uses the request's object (the
+                // original one for Delete) and is treated as new.
                 if (request.RequestChangeType == RequestChangeType.Update)
                 {
                     id = RpeUtil.GetObjectId(request.OriginalObject).Value;
@@ -53,8 +53,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
                 else
                 {
                     // Value throws if the object has no id, and the exception is rewrapped below.
-                    id = RpeUtil.GetObjectId(request.ModifiedObject).Value;
-                    type = request.ModifiedObject.GetType();
+                    id = RpeUtil.GetObjectId(request.RequestObject).Value;
+                    type = request.RequestObject.GetType();
                     isNew = true;
                 }
 
@@ -241,8 +241,8 @@ namespace Welvolor.Dalnetix.AdminTool.BLL
                 }
                 else
                 {
-                    guid = RpeUtil.GetObjectId(req.ModifiedObject).Value;
-                    type = req.ModifiedObject.GetType();
+                    guid = RpeUtil.GetObjectId(req.RequestObject).Value;
+                    type = req.RequestObject.GetType();
                     isNew = (req.RequestChangeType != RequestChangeType.Delete);
                 }
 

@@ -185,6 +185,11 @@ public class AdminToolBLLTests
         Assert.Equal((3, 7), (vo.ClientTable.Id, vo.AppEntityElement?.Id));
     }
 
+    private sealed class CacheProbe : RequestBO
+    {
+        public void Notify(Welvolor.Dalnetix.AdminTool.RPE.Request request) => UpdateCache(request);
+    }
+
     [Fact]
     public void A_transaction_whose_request_cannot_be_saved_fails_its_commit_to_the_caller()
     {
@@ -208,5 +213,16 @@ public class AdminToolBLLTests
         tr.Commit();
 
         Assert.Equal(RequestBO.TransactionState.Commited, tr.State);
+    }
+
+    [Fact]
+    public void A_delete_request_tells_the_cache_about_the_deleted_object()
+    {
+        var gone = new Welvolor.Dalnetix.AdminTool.VO.SalesData.ManufacturerVO(Guid.NewGuid()) { Name = "Zentiva" };
+
+        new CacheProbe().Notify(Welvolor.Dalnetix.AdminTool.RPE.RequestFactory.CreateDeleteRequest(gone));
+
+        var cache = Welvolor.Dalnetix.AdminTool.BLL.Cache.CacheBO.Instance;
+        Assert.Contains(cache.GetUpdates(0, cache.GetTimeStamp()), item => item.Id == gone.Id);
     }
 }
