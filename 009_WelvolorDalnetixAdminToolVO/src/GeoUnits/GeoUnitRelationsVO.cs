@@ -52,7 +52,8 @@ namespace Welvolor.Dalnetix.AdminTool.VO.GeoUnits
         #region Override methods
 
         /// <summary>
-        /// Copies the root, child and parent unit ids along with the relation id.
+        /// Copies the root, child and parent unit ids, and the relation id (the same as Id) only
+        /// with pCloneId.
         /// </summary>
         public override AtVO Clone(bool pCloneId)
         {
@@ -63,7 +64,7 @@ namespace Welvolor.Dalnetix.AdminTool.VO.GeoUnits
                 geoUnitRelationsVO.Id = this.Id;
             }
 
-            geoUnitRelationsVO.RelationId = this.RelationId;
+            if (pCloneId) geoUnitRelationsVO.RelationId = this.RelationId;
             geoUnitRelationsVO.RootGeoUnitId = this.RootGeoUnitId;
             geoUnitRelationsVO.ChildGeoUnitId = this.ChildGeoUnitId;
             geoUnitRelationsVO.ParentGeoUnitId = this.ParentGeoUnitId;

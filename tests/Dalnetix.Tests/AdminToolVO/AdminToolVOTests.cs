@@ -127,4 +127,14 @@ public class AdminToolVOTests
         Assert.False(new ManufacturerVO().Equals(new ManufacturerVO()));
         Assert.Equal(id, Welvolor.Dalnetix.AdminTool.RPE.Util.RpeUtil.GetObjectId(manufacturer));
     }
+
+    [Fact]
+    public void A_geo_unit_relation_cloned_without_its_id_gets_a_relation_id_of_its_own()
+    {
+        var relation = new Welvolor.Dalnetix.AdminTool.VO.GeoUnits.GeoUnitRelationsVO(Guid.NewGuid()) { ParentGeoUnitId = Guid.NewGuid() };
+        var copy = (Welvolor.Dalnetix.AdminTool.VO.GeoUnits.GeoUnitRelationsVO)relation.Clone(false);
+
+        Assert.NotEqual(relation.RelationId, copy.RelationId);
+        Assert.Equal(relation.ParentGeoUnitId, copy.ParentGeoUnitId);
+    }
 }
