@@ -1217,7 +1217,7 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                                                 {
                                                     attribute.Value = val.Value.Replace(",", ".");
                                                 }
-                                                else if (!String.IsNullOrEmpty(val.Value) && DateTime.TryParse(val.Value.Replace('.', ','), out value))
+                                                else if (!String.IsNullOrEmpty(val.Value) && DateTime.TryParseExact(val.Value, CultureInfo.CurrentCulture.DateTimeFormat.GetAllDateTimePatterns('d'), CultureInfo.CurrentCulture, DateTimeStyles.None, out value))
                                                 {
                                                     attribute.Value = value.ToString("yyyy-MM-dd");
                                                 }
@@ -1275,10 +1275,11 @@ namespace Welvolor.Dalnetix.AdminTool.BLHelper
                 }
                 break;
                 default:
-                    // In the default case any value that parses as a date under the current
-                    // culture is normalised to yyyy-MM-dd. Example: a date typed in the local
-                    // format is stored as 2024-03-01. Everything else is stored as escaped text.
-                    if (DateTime.TryParse(pVO.Value, out value))
+                    // In the default case a value that is a whole date in one of the current
+                    // culture's short date patterns is normalised to yyyy-MM-dd. Example: a date
+                    // typed in the local format is stored as 2024-03-01, while text such as "1.2"
+                    // is not a date here. Everything else is stored as escaped text.
+                    if (DateTime.TryParseExact(pVO.Value, CultureInfo.CurrentCulture.DateTimeFormat.GetAllDateTimePatterns('d'), CultureInfo.CurrentCulture, DateTimeStyles.None, out value))
                     {
                         itemNode.InnerXml = value.ToString("yyyy-MM-dd");
                     }

@@ -68,4 +68,24 @@ public class AdminToolBLHelperTests
         Assert.Equal(["Questionaire", "List", "Item", ""], Enumerable.Range(1, 4).Select(c => sheet.Range[ReportGeneratorHelper.HEADERS, c].Value));
         Assert.Equal(["Q1", "Colours", "Red"], Enumerable.Range(1, 3).Select(c => sheet.Range[ReportGeneratorHelper.DATA, c].Value));
     }
+
+    [Fact]
+    public void A_text_setting_that_only_looks_like_a_short_date_is_saved_as_typed()
+    {
+        var prior = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
+        try
+        {
+            var vo = ModuleSettingsHelper.parseConfig(new ModuleSettingsVO
+            {
+                Schema = "<schema><attribute key=\"version\" name=\"Version\" type=\"Text\"/><attribute key=\"start\" name=\"Start\" type=\"Text\"/>" +
+                         "<attribute key=\"app\" name=\"App\" type=\"Complex\"><attribute key=\"ver\" name=\"Ver\" type=\"Text\"/></attribute></schema>",
+                Data = "<settings><version>1.2</version><start>01.03.2024</start><app><item ver=\"2.5.1\" /></app></settings>"
+            });
+
+            Assert.Equal("<settings><version>1.2</version><start>2024-03-01</start><app><item ver=\"2.5.1\" /></app></settings>",
+                ModuleSettingsHelper.serializeSettings(vo).Data);
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = prior; }
+    }
 }
