@@ -59,13 +59,12 @@ namespace Dalnetix.ActivityCR.Service.Validator
             var data = ManageActivityService.SearchActivityByScheduleDay(filter, pgInfo, sortInfo);
             if (!data.CurrentData.Any())
                 return true;
-            // This also rejects re-saving an existing full-day activity, since it finds itself on
-            // the day.
-            if (data.CurrentData.First().Activities.Any(a => a.PercentageDuration == MAX_PERC)) //Check if there's any FullDay activities in this day
+            // The activity itself is left out, so an existing one can be saved again.
+            if (data.CurrentData.First().Activities.Any(a => a.Id != act.Id && a.PercentageDuration == MAX_PERC)) //Check if there's any FullDay activities in this day
                 return false;
-            // Only reached when no full-day activity exists, so a new full-day one needs an empty
-            // day.
-            if (act.PercentageDuration == MAX_PERC && data.CurrentData.First().Activities.Any()) //A full day activity can't be saved on a day that already has activities
+            // Only reached when no other full-day activity exists, so a full-day one needs a day
+            // with no other activity.
+            if (act.PercentageDuration == MAX_PERC && data.CurrentData.First().Activities.Any(a => a.Id != act.Id)) //A full day activity can't be saved on a day that already has activities
                 return false;
             return true;
         }

@@ -131,7 +131,7 @@ public class ActivityServiceRulesTests
             onDay == null ? [] : [new ScheduleDaySimpleDto { Day = day, Activities = onDay }], 1)));
         var validator = new FullDayCheckValidator { ManageActivityService = service };
         bool Valid(object o) => validator.Validate(o, new Dictionary<string, object>(), new ValidationErrors());
-        ActivitySimpleDto Act(decimal pct) => new() { PercentageDuration = pct };
+        ActivitySimpleDto Act(decimal pct) => new() { Id = Guid.NewGuid(), PercentageDuration = pct };
 
         Assert.True(Valid(new ActivityDto { DateFrom = day, DateTo = day, PercentageDuration = 100 }));   // empty day
         onDay = [Act(50)];
@@ -143,6 +143,19 @@ public class ActivityServiceRulesTests
         Assert.True(Valid(new DaySummaryDto { Day = day }));
         onDay = [Act(100), Act(30)];
         Assert.False(Valid(new DaySummaryDto { Day = day }));
+    }
+
+    [Fact]
+    public void Saving_an_existing_full_day_activity_again_is_not_refused_by_itself_on_its_day()
+    {
+        var day = new DateTime(2025, 5, 6);
+        var id = Guid.NewGuid();
+        var service = Fake.Of<IManageActivityService>(("SearchActivityByScheduleDay", _ => new ActivityPagedDataDto<ScheduleDaySimpleDto>(
+            [new ScheduleDaySimpleDto { Day = day, Activities = [new ActivitySimpleDto { Id = id, PercentageDuration = 100 }] }], 1)));
+        var validator = new FullDayCheckValidator { ManageActivityService = service };
+
+        Assert.True(validator.Validate(new ActivityDto { Id = id, DateFrom = day, DateTo = day, PercentageDuration = 100 }, new Dictionary<string, object>(), new ValidationErrors()));
+        Assert.False(validator.Validate(new ActivityDto { DateFrom = day, DateTo = day, PercentageDuration = 50 }, new Dictionary<string, object>(), new ValidationErrors()));
     }
 
     [Fact]
