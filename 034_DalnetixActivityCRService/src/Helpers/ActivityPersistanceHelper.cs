@@ -306,12 +306,11 @@ namespace Dalnetix.ActivityCR.Service.Helpers
                 }
                 // A start time is only stored when the UTC hour of datefrom is non-zero; a value
                 // at UTC midnight is treated as a whole-day activity and leaves TimeStart and
-                // TimeEnd unchanged. When this branch runs and cropTime is false, dateto must have
-                // a value.
+                // TimeEnd unchanged. With no dateto, TimeEnd is left unchanged, as DateTo is.
                 if (datefrom.Value.ToUniversalTime().Hour != 0)
                 {
                     act.TimeStart = cropTime ? null : datefrom.Value.ToUtcKindWithConverter();
-                    act.TimeEnd = cropTime ? null : dateto.Value.ToUtcKindWithConverter();
+                    act.TimeEnd = cropTime ? null : dateto.ToUtcKindWithConverter() ?? act.TimeEnd;
                 }
             }
             if (acttype.HasValue && dateto.HasValue)

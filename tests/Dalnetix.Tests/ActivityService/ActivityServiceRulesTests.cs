@@ -159,6 +159,25 @@ public class ActivityServiceRulesTests
     }
 
     [Fact]
+    public void Update_with_a_start_time_and_no_end_date_keeps_the_end_time_and_saves()
+    {
+        var end = new DateTime(2025, 5, 6, 12, 0, 0, DateTimeKind.Utc);
+        var act = new UserActivity { Id = Guid.NewGuid(), Owner = new User { Id = Guid.NewGuid() }, ActivityType = new DramerexType(), TimeEnd = end, Targets = new List<ActivityTarget>() };
+        var helper = new ActivityPersistanceHelper
+        {
+            ValidationService = Fake.Of<Dalnetix.Validation.Service.Contract.IValidationService>(),
+            ActivityDao = Fake.Of<Dalnetix.Common.Dao.Contract.IActivityDao>(("Save", a => a[0])),
+            GeneralSettingsProvider = Fake.Of<Dalnetix.ModuleSettings.ISettingsProvider<Dalnetix.Common.Service.Contract.Settings.GeneralSettings>>(("get_Settings", _ => new Dalnetix.Common.Service.Contract.Settings.GeneralSettings())),
+        };
+        var start = new DateTime(2025, 5, 6, 10, 0, 0, DateTimeKind.Utc);
+
+        var res = helper.ImUpdateActivity(start, null, null, "n", "p", null, act, start, "u", false);
+
+        Assert.Equal(OperationResultDto.OpResult.OK, res.Result);
+        Assert.Equal((start, end), (act.TimeStart, act.TimeEnd));
+    }
+
+    [Fact]
     public void Saved_report_is_read_from_the_result_that_is_not_deleted()
     {
         var data = QnrSerializationHelper.SerializeQuestionaire(new QuestionaireDto
