@@ -149,6 +149,7 @@ public class LifeSummary : BaseViewModel
         SetLifeItem(Life.DeathAccident, optimalContract, currentContract, offeredContract, ["DE_DOP_NEH"]);
 
         SetLifeItem(Life.DisabilityIllness, optimalContract, currentContract, offeredContract, ["DE_NEMOC_ID"]);
+        SetLifeItem(Life.DisabilityInjury, optimalContract, currentContract, offeredContract, ["DE_URAZ_ID"]);
 
         SetLifeItem(Life.InabilityUpTo15d, optimalContract, currentContract, offeredContract, ["DE_PN15"]);
         SetLifeItem(Life.InabilityUpTo1m, optimalContract, currentContract, offeredContract, ["DE_PN1M"]);
