@@ -61,13 +61,18 @@ public static class FieldHelper
         // hence the owner check below.
         pb.Loaded += (_, _) =>
         {
-            if (pb.Template?.FindName("PART_Reveal", pb) is not ButtonBase button
-                || GetRevealOwner(button) != null) //按钮只订阅一次
+            if (pb.Template?.FindName("PART_Reveal", pb) is not ButtonBase button)
+                return;
+
+            // The descriptor holds the button strongly, so Unloaded drops the subscription and each
+            // load makes it again; remove then add keeps exactly one.
+            IsPressedDescriptor.RemoveValueChanged(button, RevealButtonPressedChanged);
+            IsPressedDescriptor.AddValueChanged(button, RevealButtonPressedChanged);
+            if (GetRevealOwner(button) != null) //按钮只订阅一次
                 return;
 
             // The owner link lets the shared static handler find the PasswordBox from the button.
             SetRevealOwner(button, pb);
-            IsPressedDescriptor.AddValueChanged(button, RevealButtonPressedChanged);
 
             //显示着时用户继续输入, 跟着更新
             pb.PasswordChanged += (_, _) =>
@@ -75,6 +80,11 @@ public static class FieldHelper
                 if (GetIsRevealed(pb))
                     pb.SetValue(RevealedTextProperty, pb.Password);
             };
+        };
+        pb.Unloaded += (_, _) =>
+        {
+            if (pb.Template?.FindName("PART_Reveal", pb) is ButtonBase button)
+                IsPressedDescriptor.RemoveValueChanged(button, RevealButtonPressedChanged);
         };
     }
 
