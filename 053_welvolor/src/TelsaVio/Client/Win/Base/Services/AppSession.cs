@@ -1249,8 +1249,8 @@ namespace TelsaVio.Client.Win.Base.Services
             if (importedBeTypes.All(be => be == 91 || be == 195))
                 return;
 
-            // The org-unit tree is refreshed only when every imported code is one of these four.
-            if (importedBeTypes.All(be => be == 10 || be == 90 ||
+            // The org-unit tree is refreshed when any imported code is one of these four.
+            if (importedBeTypes.Any(be => be == 10 || be == 90 ||
                                           be == 100 || be == 103))
                 _orgUnitTreeHelper?.refreshDataSet();
 
