@@ -258,6 +258,13 @@ namespace TelsaVio.Client.Win.App.Forms.Details
                     noteLister.CanEditNotes = AppSession.Instance.IsUserInRole(SectionType.PersonDetail, ActionType.EditNotes);
                 if (tabData.Tabs["tabGoals"].Visible)
                     goalLister.CanEditNotes = AppSession.Instance.IsUserInRole(SectionType.PersonDetail, ActionType.EditGoals);
+                // Notes and goals load again for the person now shown: a tab on screen at once,
+                // the other when it is selected.
+                noteLister.Tag = goalLister.Tag = false;
+                if (tabData.SelectedTab?.Key == "tabNotes")
+                    RefreshNotes(noteLister);
+                if (tabData.SelectedTab?.Key == "tabGoals")
+                    RefreshNotes(goalLister);
                 
                 refreshContactHours();
                 refreshColleagues();
@@ -673,8 +680,8 @@ namespace TelsaVio.Client.Win.App.Forms.Details
         {
             try
             {
-                // Notes load once per form; the Tag flag stops reloads on later tab switches, even
-                // after the person changes.
+                // Notes load once per person; the Tag flag stops reloads on later tab switches, and
+                // refreshData clears it.
                 if (lister.Tag == null || !(bool) lister.Tag)
                 {
                     lister.LoadNotesAsync(_personBO.Values);
