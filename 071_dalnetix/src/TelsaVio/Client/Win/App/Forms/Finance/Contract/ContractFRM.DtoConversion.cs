@@ -210,12 +210,11 @@ namespace TelsaVio.Client.Win.App.Forms.Finance.Contract
                 parentBO.ensureLoaded();
                 parentBO.linkReferencedObjects();
                 // When the parent has no custom fields, they are rebuilt from the groupboxes
-                // visible to the data owner user's roles. The groupbox list is queried with this
-                // contract's values, not the parent's. A null CustomFields does not match, because
-                // null == 0 is false.
+                // visible to the data owner user's roles. The groupbox list is queried with the
+                // parent's values. A null CustomFields does not match, because null == 0 is false.
                 if (parentBO.CustomFields?.Count == 0)
                 {
-                    var groupboxVisibilityList = CoGroupboxVisibilityBO.ListGroupboxesForContract(bo.Values, AppSession.Instance.DataOwnerUser.Roles);
+                    var groupboxVisibilityList = CoGroupboxVisibilityBO.ListGroupboxesForContract(parentBO.Values, AppSession.Instance.DataOwnerUser.Roles);
                     parentBO.CustomFields =
                         groupboxVisibilityList.SelectMany(x => x.CoGroupbox.CoFields).ToList();
                 }
