@@ -108,7 +108,7 @@ namespace TelsaVio.Client.Win.App.Controls
                 // The raw label is read before the cell is overwritten, because the localization
                 // keys below are built from it and it is also the fallback text.
                 string entityLabel = oRow.Cells["ENTITY"].Text;
-                if (entityLabel == "ACT" && AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.PERSON_ACTIVITY_LIST))
+                if (entityLabel == "ACT" && !AppSession.Instance.IsUserInRole(SectionType.Contracts, ActionType.PERSON_ACTIVITY_LIST))
                 {
                     oRow.Hidden = true;
                 }
