@@ -90,9 +90,9 @@ namespace TelsaVio.Client.Win.App.Controls
                 return;
             }
 
-            List<CoStateTypeVO> costateTypeVOList = CoStateTypeSL.Instance.List;
-            // DISCARDED is taken out so that state type is not in the filter sent to
-            // GetEntityCounts.
+            List<CoStateTypeVO> costateTypeVOList = CoStateTypeSL.Instance.List.ToList();
+            // DISCARDED is taken out of a copy so that state type is not in the filter sent to
+            // GetEntityCounts, while the shared static list keeps it.
             costateTypeVOList.Remove(CoStateTypeSL.Instance.getItemByKey("DISCARDED"));
 
             List<System.Guid> coStateTypeList = costateTypeVOList.Select(x => x.Id).ToList();
